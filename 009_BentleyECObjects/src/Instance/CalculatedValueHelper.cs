@@ -1,0 +1,26 @@
+namespace Bentley.ECObjects.Instance
+{
+    using System.Xml.Serialization;
+    using Bentley.ECObjects.Schema;
+    using Bentley.ECObjects.Schema.Units;
+
+    internal static class CalculatedValueHelper
+        {
+        /// <summary>
+        /// Throws an exception if the specified instance is ready-only.
+        /// </summary>
+        /// <param name="instance"></param>
+        internal static void CheckReadOnly(IECInstance instance, IECCalculatedPropertyValue propValue)
+            {
+            if (instance != null && instance.IsReadOnly)
+                {
+                throw new ECObjectsException.ReadOnly(propValue);
+                }
+
+            if ((propValue.State == CalculatedPropertyState.Calculated) && propValue.Property.IsReadOnly)
+                {
+                throw new ECObjectsException.ReadOnly(propValue);
+                }
+            }
+        }
+    }

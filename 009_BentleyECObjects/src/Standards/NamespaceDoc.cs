@@ -1,0 +1,9 @@
+namespace Bentley.ECObjects.Standards
+{
+    /// <summary>
+    /// This namespace contains definitions for ECCustomAttributeContainers
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using Bentley.Structural.Ism.Api_5_0;
+using WellaNor;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Read-only view of the computed layout length of a circle parallel rebar. Writes and clears
+    /// are refused.
+    /// </summary>
+    internal class CIIsmCircleParallelRebar_AutoLayoutLength : INullableDouble
+    {
+        private IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_AutoLayoutLength(IIsmCircleParallelRebar Original)
+        {
+            this.mOriginal = Original;
+        }
+
+        public double Value {
+            get {
+                // Throws when no layout length is present, so test HasValue first.
+                if (mOriginal.AutoLayoutLength.HasValue) {
+                    return mOriginal.AutoLayoutLength.Value;
+                } else {
+                    throw new Exception("Doesn't have value");
+                }
+            }
+            set {
+                // Setting always throws, because the length is derived.
+                throw new Exception("It's readonly");
+            }
+        }
+
+        public  bool HasValue {
+            get {
+                return mOriginal.AutoLayoutLength.HasValue;
+            }
+        }
+
+        public  void Clear()
+        {
+            // Clearing always throws as well.
+            throw new Exception("It's readonly");
+        }
+    }
+}

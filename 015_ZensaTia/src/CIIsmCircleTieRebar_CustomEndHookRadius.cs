@@ -1,0 +1,45 @@
+using System;
+using Bentley.Structural.Ism.Api_5_0;
+using WellaNor;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Writable wrapper for the custom end hook radius of a circle tie rebar. Nothing is cached
+    /// locally.
+    /// </summary>
+    internal class CIIsmCircleTieRebar_CustomEndHookRadius : INullableDouble
+    {
+        private IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_CustomEndHookRadius(IIsmCircleTieRebar Original)
+        {
+            this.mOriginal = Original;
+        }
+
+        public double Value {
+            get {
+                // Reading an unset radius throws, so callers must check HasValue first.
+                if (mOriginal.CustomEndHookRadius.HasValue) {
+                    return mOriginal.CustomEndHookRadius.Value;
+                } else {
+                    throw new Exception("Doesn't have value");
+                }
+            }
+            set {
+                mOriginal.CustomEndHookRadius = value;
+            }
+        }
+
+        public  bool HasValue {
+            get {
+                return mOriginal.CustomEndHookRadius.HasValue;
+            }
+        }
+
+        public  void Clear()
+        {
+            // Clearing makes HasValue false until a radius is assigned again.
+            mOriginal.CustomEndHookRadius = null;
+        }
+    }
+}

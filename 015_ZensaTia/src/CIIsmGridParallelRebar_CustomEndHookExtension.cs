@@ -1,0 +1,50 @@
+using System;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Wraps the CustomEndHookExtension of one grid-parallel rebar. Reads and writes go straight to
+    /// the wrapped object.
+    /// </summary>
+    class CIIsmGridParallelRebar_CustomEndHookExtension : WellaNor.INullableDouble
+    {
+        Bentley.Structural.Ism.Api_5_0.IIsmGridParallelRebar mOriginal;
+
+        public CIIsmGridParallelRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmGridParallelRebar Original)
+        {
+            mOriginal = Original;
+        }
+        public double Value
+        {
+            get
+            {
+                if (mOriginal.CustomEndHookExtension.HasValue)
+                {
+                    return mOriginal.CustomEndHookExtension.Value;
+                }
+                else
+                {
+                    // An unset extension throws rather than reading as 0.0, so zero and "not set"
+                    // stay distinct and callers must check HasValue.
+                    throw new Exception("Doesn't have value");
+                }
+            }
+            set
+            {
+                mOriginal.CustomEndHookExtension = value;
+            }
+        }
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.CustomEndHookExtension.HasValue;
+            }
+        }
+        public void Clear()
+        {
+            // After clearing, HasValue is false and reading Value throws until a new value is set.
+            mOriginal.CustomEndHookExtension = null;
+        }
+    }
+}

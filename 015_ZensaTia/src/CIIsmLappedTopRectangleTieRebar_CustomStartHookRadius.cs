@@ -1,0 +1,50 @@
+using System;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Wraps the CustomStartHookRadius of one lapped-top rectangle tie rebar. Reads and writes go
+    /// straight to the wrapped object.
+    /// </summary>
+    class CIIsmLappedTopRectangleTieRebar_CustomStartHookRadius : WellaNor.INullableDouble
+    {
+        Bentley.Structural.Ism.Api_5_0.IIsmLappedTopRectangleTieRebar mOriginal;
+
+        public CIIsmLappedTopRectangleTieRebar_CustomStartHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmLappedTopRectangleTieRebar Original)
+        {
+            mOriginal = Original;
+        }
+        public double Value
+        {
+            get
+            {
+                if (mOriginal.CustomStartHookRadius.HasValue)
+                {
+                    return mOriginal.CustomStartHookRadius.Value;
+                }
+                else
+                {
+                    // An unset radius throws rather than reading as 0.0, so zero and "not set"
+                    // stay distinct and callers must check HasValue.
+                    throw new Exception("Doesn't have value");
+                }
+            }
+            set
+            {
+                mOriginal.CustomStartHookRadius = value;
+            }
+        }
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.CustomStartHookRadius.HasValue;
+            }
+        }
+        public void Clear()
+        {
+            // After clearing, HasValue is false and reading Value throws until a new value is set.
+            mOriginal.CustomStartHookRadius = null;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Wraps the EndHook of one lapped-top rectangle tie rebar. Reads and writes go straight to the
+    /// wrapped object.
+    /// </summary>
+    class CIIsmLappedTopRectangleTieRebar_EndHook : INullableIsmRebarHook
+    {
+        Bentley.Structural.Ism.Api_5_0.IIsmLappedTopRectangleTieRebar mOriginal;
+
+        public CIIsmLappedTopRectangleTieRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmLappedTopRectangleTieRebar Original)
+        {
+            mOriginal = Original;
+        }
+        public IsmRebarHook Value
+        {
+            get
+            {
+                if (mOriginal.EndHook.HasValue)
+                {
+                    return mOriginal.EndHook.Value;
+                }
+                else
+                {
+                    // An unset hook throws rather than returning a default enum member, so callers
+                    // must check HasValue first.
+                    throw new Exception("Doesn't have value");
+                }
+            }
+            set
+            {
+                mOriginal.EndHook = value;
+            }
+        }
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.EndHook.HasValue;
+            }
+        }
+        public void Clear()
+        {
+            // After clearing, HasValue is false and reading Value throws until a new value is set.
+            mOriginal.EndHook = null;
+        }
+    }
+}

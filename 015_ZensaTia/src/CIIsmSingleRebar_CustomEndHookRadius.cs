@@ -1,0 +1,52 @@
+using WellaNor;
+using Bentley.Structural.Ism.Api_5_0;
+namespace ZensaTia
+{
+    /// <summary>
+    /// Wraps the custom end hook radius of a rebar. The value can be read, set and cleared, and it
+    /// is stored on the IIsmRebar view of the wrapped object.
+    /// </summary>
+    internal class CIIsmSingleRebar_CustomEndHookRadius : INullableDouble
+    {
+        private IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_CustomEndHookRadius(IIsmSingleRebar Original)
+        {
+            mOriginal = Original;
+        }
+        public double Value
+        {
+            get
+            {
+                // An unset radius throws on read, so zero is never used as a silent default.
+                if ((mOriginal as IIsmRebar).CustomEndHookRadius != null)
+                {
+                    return (mOriginal as IIsmRebar).CustomEndHookRadius.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+            set
+            {
+                (mOriginal as IIsmRebar).CustomEndHookRadius = value;
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return (mOriginal as IIsmRebar).CustomEndHookRadius != null;
+            }
+        }
+
+        /// <summary>
+        /// After Clear, HasValue reports false until a new radius is assigned.
+        /// </summary>
+        public void Clear()
+        {
+            (mOriginal as IIsmRebar).CustomEndHookRadius = null;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using WellaNor;
+using Bentley.Structural.Ism.Api_5_0;
+namespace ZensaTia
+{
+    /// <summary>
+    /// Wraps the rebar use as a nullable IsmRebarUse. It can be read, set and cleared through the
+    /// IIsmRebar view of the single rebar.
+    /// </summary>
+    internal class CIIsmSingleRebar_Use : INullableIsmRebarUse
+    {
+        private IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_Use(IIsmSingleRebar Original)
+        {
+            mOriginal = Original;
+        }
+        public IsmRebarUse Value
+        {
+            get
+            {
+                // A missing use throws rather than falling back to a default enum value.
+                if ((mOriginal as IIsmRebar).Use != null)
+                {
+                    return (mOriginal as IIsmRebar).Use.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+            set
+            {
+                (mOriginal as IIsmRebar).Use = value;
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return (mOriginal as IIsmRebar).Use != null;
+            }
+        }
+
+        /// <summary>
+        /// After clearing, HasValue reports false and reading the value throws.
+        /// </summary>
+        public void Clear()
+        {
+            (mOriginal as IIsmRebar).Use = null;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using Bentley.Structural.Ism.Api_5_0;
+using WellaNor;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Exposes the optional bottom horizontal width of a standard steel deck as a nullable double
+    /// that can be read, set and cleared.
+    /// </summary>
+    class CIIsmStandardSteelDeck_BottomHorizontalWidth : WellaNor.INullableDouble
+    {
+        private IIsmStandardSteelDeck mOriginal; 
+ 
+        public CIIsmStandardSteelDeck_BottomHorizontalWidth(IIsmStandardSteelDeck Original) {
+            mOriginal = Original;
+        }
+ 
+        public double Value
+        {
+
+// Throws when the width is absent instead of returning zero, so callers should test HasValue
+// first.
+get{
+   if (mOriginal.BottomHorizontalWidth.HasValue)
+   return mOriginal.BottomHorizontalWidth.Value;
+else
+   throw new System.Exception("Doesn't have value");
+}
+set{mOriginal.BottomHorizontalWidth = value;
+}
+}
+ 
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.BottomHorizontalWidth.HasValue;
+            }
+        }
+
+        /// <summary>
+        /// After Clear, HasValue is false.
+        /// </summary>
+        public void Clear()
+        {
+            mOriginal.BottomHorizontalWidth = null;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using Bentley.Structural.Ism.Api_5_0;
+using WellaNor;
+
+namespace ZensaTia
+{
+    /// <summary>
+    /// Exposes the overlap width of a steel deck as a read-only nullable double for COM clients.
+    /// </summary>
+    class CIIsmSteelDeck_OverlapWidth : WellaNor.INullableDouble
+    {
+        private IIsmSteelDeck mOriginal; 
+ 
+        public CIIsmSteelDeck_OverlapWidth(IIsmSteelDeck Original) {
+            mOriginal = Original;
+        }
+ 
+        public double Value
+        {
+
+// Throws when no width is stored, so callers should check HasValue before reading.
+get{
+   if (mOriginal.OverlapWidth.HasValue)
+   return mOriginal.OverlapWidth.Value;
+else
+   throw new System.Exception("Doesn't have value");
+}
+// Setting and Clear both throw, so this wrapper never changes the overlap width.
+set{throw new System.Exception("It's readonly");
+}
+}
+ 
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.OverlapWidth.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            throw new System.Exception("It's readonly");
+        }
+    }
+}

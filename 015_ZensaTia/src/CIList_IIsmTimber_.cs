@@ -1,0 +1,96 @@
+namespace ZensaTia
+{
+  // No serialization because interface pointers are passed.
+  // No Comparable because interface pointers are passed.
+  [System.Runtime.InteropServices.ComVisible(false)]
+  public class CIList_IIsmTimber_ : IList_IIsmTimber_
+  {
+    // -------- Members ----------
+    private readonly System.Collections.Generic.IList<Bentley.Structural.Ism.Api_5_0.IIsmTimber> mAnyIListItem;
+
+    // -------- Constructor ----------
+    public CIList_IIsmTimber_()
+    {
+      // The default constructor owns a fresh empty list; nothing outside this wrapper sees it
+      // until GetInterface hands it out.
+      mAnyIListItem = new System.Collections.Generic.List<Bentley.Structural.Ism.Api_5_0.IIsmTimber>();
+    }
+
+    // -------- Constructor ----------
+    public CIList_IIsmTimber_(System.Collections.Generic.IList<Bentley.Structural.Ism.Api_5_0.IIsmTimber> AnyIListItem)
+    {
+      // The caller's list is kept by reference, not copied, so changes made here show up in that
+      // list and the other way round.
+      mAnyIListItem = AnyIListItem;
+    }
+
+    // -------- GetInterface ----------
+    public System.Collections.Generic.IList<Bentley.Structural.Ism.Api_5_0.IIsmTimber> GetInterface()
+    {
+      return mAnyIListItem;
+    }
+
+    // -------- IList_IIsmTimber_ Members ----------
+    public IIsmTimber this[int Index]
+    {
+      get
+      {
+        // Each read builds a new CIIsmTimber around the stored item, so two reads of one index
+        // give different wrapper objects.
+        return new CIIsmTimber(mAnyIListItem[Index]);
+      }
+      set
+      {
+        // Only the inner library object is stored; the wrapper passed in is not kept.
+        mAnyIListItem[Index] = value.GetInterface();
+      }
+    }
+
+    public void Insert(int Index, IIsmTimber Item)
+    {
+      mAnyIListItem.Insert (Index, Item.GetInterface());
+    }
+
+    public int IndexOf(IIsmTimber Item)
+    {
+      // The search uses the unwrapped item, so a match depends on the library object's equality.
+      return mAnyIListItem.IndexOf (Item.GetInterface());
+    }
+
+    public void RemoveAt(int Index)
+    {
+      mAnyIListItem.RemoveAt (Index);
+    }
+
+    public int Count
+    {
+      get { return mAnyIListItem.Count; }
+    }
+    
+    public bool IsReadOnly
+    {
+      get { return mAnyIListItem.IsReadOnly; }
+    }
+
+    public void Add(IIsmTimber Item)
+    {
+      mAnyIListItem.Add (Item.GetInterface());
+    }
+
+    public void Clear()
+    {
+      mAnyIListItem.Clear();
+    }
+
+    public bool Contains(IIsmTimber Item)
+    {
+      return mAnyIListItem.Contains (Item.GetInterface());
+    }
+
+    public bool Remove(IIsmTimber Item)
+    {
+      return mAnyIListItem.Remove (Item.GetInterface());
+    }
+
+  }
+}

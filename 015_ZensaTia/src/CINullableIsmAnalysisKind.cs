@@ -1,0 +1,48 @@
+namespace ZensaTia
+{
+  [System.Runtime.InteropServices.ComVisible(false)]
+  public class CINullableIsmAnalysisKind : INullableIsmAnalysisKind
+  {
+    // -------- Members ----------
+    private System.Nullable<Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind> mValue;
+
+    // -------- Constructor ----------
+    public CINullableIsmAnalysisKind()
+    {
+      // A new instance starts empty, so HasValue is false until Value is set.
+      mValue = default(System.Nullable<Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind>);
+    }
+
+    // -------- Constructor ----------
+    public CINullableIsmAnalysisKind( System.Nullable<Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind> Value )
+    {
+      mValue = Value;
+    }
+
+    // -------- Methods ----------
+    public Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind Value
+    {
+      get 
+      {
+        // Reading an empty value throws rather than returning the enum's default; test HasValue
+        // first.
+        if (mValue.HasValue){ return mValue.Value; }
+        else{ throw new System.Exception("Don't has value");}
+      }
+      set { mValue = new System.Nullable<Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind>(value); }
+    }
+
+    // -------- Methods ----------
+    public bool HasValue
+    {
+      get { return mValue.HasValue; }
+    }
+
+    // -------- Methods ----------
+    public void Clear()
+    {
+      // Clearing makes the value empty again, so Value throws until it is set.
+      mValue = default(System.Nullable<Bentley.Structural.Ism.Api_5_0.IsmAnalysisKind>);
+    }
+  }
+}

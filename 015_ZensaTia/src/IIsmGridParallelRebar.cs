@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.InteropServices;
+
+using Bentley.Structural.Ism.Api_5_0;
+
+using WellaNor;
+using Bentley_Structural_Ism_Api_5_0_Collections;
+using Bentley_Structural_Ism_Api_5_0_Collections_Generic;
+
+namespace ZensaTia {
+    /// <summary>
+    /// Rebar arranged in layers. The total bar count is LayerCount times BarsPerLayer, for example
+    /// 3 times 4 gives 12.
+    /// </summary>
+    [Guid("9882D0EB-623C-4268-BA96-88378EEB100B")] public interface IIsmGridParallelRebar: IIsmParallelRebar {
+        [ComVisible(false)] new Bentley.Structural.Ism.Api_5_0.IIsmGridParallelRebar GetInterface();
+        INullableDouble Depth { get; }
+        INullableDouble Width { get; }
+        INullableInt LayerCount { get; }
+        INullableInt BarsPerLayer { get; }
+    }
+}

@@ -1,0 +1,53 @@
+using Bentley.Structural.Ism.Api_7_0;
+using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
+using System;
+
+namespace ValleDor
+{
+  /// <summary>
+  /// Wraps a bend component's nullable IsRigid flag for COM. An unset flag is neither true nor
+  /// false here; reading it throws.
+  /// </summary>
+  class CIIsmPipingBendComponent_IsRigid : CalteRio.INullableBool
+  {
+    IIsmPipingBendComponent mOriginal;
+
+    public CIIsmPipingBendComponent_IsRigid(IIsmPipingBendComponent Original)
+    {
+      this.mOriginal = Original;
+    }
+    public bool Value
+    {
+      get
+      {
+        bool? d = mOriginal.IsRigid;
+        if (d != null)
+        {
+          // Reads the property a second time rather than using d.
+          return mOriginal.IsRigid.Value;
+        }
+        throw new System.Exception("Doesn't have value");
+      }
+      set
+      {
+        mOriginal.IsRigid = value;
+
+      }
+    }
+    public bool HasValue
+    {
+      get
+      {
+        return mOriginal.IsRigid != null;
+      }
+    }
+    /// <summary>
+    /// Clearing makes the flag unset, which differs from setting it false.
+    /// </summary>
+    public void Clear()
+    {
+      mOriginal.IsRigid = null;
+    }
+
+  }
+}

@@ -1,0 +1,53 @@
+using Bentley.Structural.Ism.Api_7_0;
+using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
+using System;
+
+namespace ValleDor
+{
+  /// <summary>
+  /// Wraps a piping component's nullable NominalDiameter for COM. This is separate from Diameter,
+  /// and each can be set or cleared on its own. Reading it unset throws.
+  /// </summary>
+  class CIIsmPipingComponent_NominalDiameter : CalteRio.INullableDouble
+  {
+    IIsmPipingComponent mOriginal;
+
+    public CIIsmPipingComponent_NominalDiameter(IIsmPipingComponent Original)
+    {
+      this.mOriginal = Original;
+    }
+    public double Value
+    {
+      get
+      {
+        double? d = mOriginal.NominalDiameter;
+        if (d != null)
+        {
+          // Reads the property a second time rather than using d.
+          return mOriginal.NominalDiameter.Value;
+        }
+        throw new System.Exception("Doesn't have value");
+      }
+      set
+      {
+        mOriginal.NominalDiameter = value;
+
+      }
+    }
+    public bool HasValue
+    {
+      get
+      {
+        return mOriginal.NominalDiameter != null;
+      }
+    }
+    /// <summary>
+    /// Sets NominalDiameter to null, after which HasValue is false.
+    /// </summary>
+    public void Clear()
+    {
+      mOriginal.NominalDiameter = null;
+    }
+
+  }
+}

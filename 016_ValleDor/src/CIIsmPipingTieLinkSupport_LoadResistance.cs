@@ -1,0 +1,151 @@
+namespace ValleDor
+{
+    using System;
+    using Bentley.Structural.Ism.Api_7_0;
+
+    /// <summary>
+    /// Exposes the optional LoadResistance of a tie-link support as a nullable value. It keeps no
+    /// copy, so each read sees the support's current state.
+    /// </summary>
+    internal class CIIsmPipingTieLinkSupport_LoadResistance : INullableIsmLoadResistance
+    {
+        private IIsmPipingTieLinkSupport mOriginal;
+
+        public CIIsmPipingTieLinkSupport_LoadResistance(IIsmPipingTieLinkSupport Original)
+        {
+            mOriginal = Original;
+        }
+
+        public IsmLoadResistance Value
+        {
+            get
+            {
+                // The cast reaches LoadResistance as declared on IIsmMember. The check must come
+                // before reading Value, because an empty Nullable would throw on its own.
+                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                {
+                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                }
+                else
+                {
+                    // Callers get a plain System.Exception when the value is unset, so they should
+                    // test HasValue first.
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+
+            set
+            {
+                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            ((IIsmMember)mOriginal).LoadResistance = null;
+        }
+    }
+
+    /// <summary>
+    /// Exposes the support's optional PipeDiameter through the IIsmPipingSupport view of the
+    /// wrapped object.
+    /// </summary>
+    internal class CIIsmPipingTieLinkSupport_PipeDiameter : CalteRio.INullableDouble
+    {
+        private IIsmPipingTieLinkSupport mOriginal;
+
+        public CIIsmPipingTieLinkSupport_PipeDiameter(IIsmPipingTieLinkSupport Original)
+        {
+            mOriginal = Original;
+        }
+
+        public double Value
+        {
+            get
+            {
+                // Reading an unset diameter raises an error here; it is not reported as zero.
+                if (((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue)
+                {
+                    return ((IIsmPipingSupport)mOriginal).PipeDiameter.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+
+            set
+            {
+                ((IIsmPipingSupport)mOriginal).PipeDiameter = new System.Nullable<double>(value);
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return ((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            ((IIsmPipingSupport)mOriginal).PipeDiameter = null;
+        }
+    }
+
+    /// <summary>
+    /// Exposes the tie-link support's own optional Stiffness.
+    /// </summary>
+    internal class CIIsmPipingTieLinkSupport_Stiffness : CalteRio.INullableDouble
+    {
+        private IIsmPipingTieLinkSupport mOriginal;
+
+        public CIIsmPipingTieLinkSupport_Stiffness(IIsmPipingTieLinkSupport Original)
+        {
+            mOriginal = Original;
+        }
+
+        public double Value
+        {
+            get
+            {
+                if (mOriginal.Stiffness.HasValue)
+                {
+                    return mOriginal.Stiffness.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+
+            set
+            {
+                // Setting always stores a present value. Only Clear makes it unset again.
+                mOriginal.Stiffness = new System.Nullable<double>(value);
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return mOriginal.Stiffness.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            mOriginal.Stiffness = null;
+        }
+    }
+}

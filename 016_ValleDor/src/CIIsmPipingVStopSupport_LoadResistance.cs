@@ -1,0 +1,55 @@
+namespace ValleDor
+{
+    using System;
+    using Bentley.Structural.Ism.Api_7_0;
+
+    /// <summary>
+    /// Exposes the V-stop support's optional LoadResistance through the IIsmMember view. Every call
+    /// goes to the wrapped support.
+    /// </summary>
+    internal class CIIsmPipingVStopSupport_LoadResistance : INullableIsmLoadResistance
+    {
+        private IIsmPipingVStopSupport mOriginal;
+
+        public CIIsmPipingVStopSupport_LoadResistance(IIsmPipingVStopSupport Original)
+        {
+            mOriginal = Original;
+        }
+
+        public IsmLoadResistance Value
+        {
+            get
+            {
+                // Check presence before reading, because an unset choice raises a plain
+                // System.Exception.
+                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                {
+                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+
+            // The setter always stores a present value. Only Clear unsets it.
+            set
+            {
+                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            ((IIsmMember)mOriginal).LoadResistance = null;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+namespace ValleDor
+{
+    using System;
+    using Bentley.Structural.Ism.Api_7_0;
+
+    /// <summary>
+    /// Exposes a point support's optional LoadResistance through the IIsmMember view. Nothing is
+    /// cached in this adapter.
+    /// </summary>
+    internal class CIIsmPointSupport_LoadResistance : INullableIsmLoadResistance
+    {
+        private IIsmPointSupport mOriginal;
+
+        public CIIsmPointSupport_LoadResistance(IIsmPointSupport Original)
+        {
+            mOriginal = Original;
+        }
+
+        public IsmLoadResistance Value
+        {
+            get
+            {
+                // Test HasValue first, because an unset choice raises a plain System.Exception.
+                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                {
+                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                }
+                else
+                {
+                    throw new System.Exception("Doesn't have value");
+                }
+            }
+
+            // The setter always stores a present value. Only Clear unsets it.
+            set
+            {
+                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+            }
+        }
+
+        public bool HasValue
+        {
+            get
+            {
+                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+            }
+        }
+
+        public void Clear()
+        {
+            ((IIsmMember)mOriginal).LoadResistance = null;
+        }
+    }
+}

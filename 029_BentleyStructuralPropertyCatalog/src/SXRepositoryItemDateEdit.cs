@@ -1,0 +1,57 @@
+using System;
+
+using System.ComponentModel;
+using System.Drawing.Design;
+using DevExpress.XtraVerticalGrid;
+using DevExpress.XtraVerticalGrid.Drawing;
+using DevExpress.XtraVerticalGrid.Editors;
+using DevExpress.XtraVerticalGrid.Internal;
+using DevExpress.XtraVerticalGrid.Rows;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+using DevExpress.XtraEditors;
+
+namespace Bentley.Structural.PropertyCatalog.UI
+{
+    public partial class SXRepositoryItemDateEdit : RepositoryItemDateEdit, IDisposable
+    {
+        /// <summary>
+        /// Never raised in the code shown. The value-change handler is hooked by both constructors.
+        /// </summary>
+        public event DateEditEventHandler DateItemValueChanged;
+        private bool disposed = false;
+        private System.ComponentModel.Component component = new System.ComponentModel.Component();
+        PropertyList parentContainer;
+
+        public SXRepositoryItemDateEdit()
+        {
+
+            this.EditValueChanged += new EventHandler(repositoryItemDateEdit_ValueChanged);
+        }
+        public SXRepositoryItemDateEdit(PropertyList pContainer)
+        {
+            parentContainer = pContainer;
+            this.EditValueChanged += new EventHandler(repositoryItemDateEdit_ValueChanged);
+        }
+        [Serializable]
+        public delegate void DateEditEventHandler(object sender, PropertyListEventArgs e);
+        /// <summary>
+        /// Unhooks the value-change handler. Repeat calls are ignored.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (!this.disposed)
+            {
+                if (disposing)
+                {
+                    this.EditValueChanged -= new EventHandler(repositoryItemDateEdit_ValueChanged);
+                    component.Dispose();
+                }
+            }
+            disposed = true;
+        }
+
+    }
+}

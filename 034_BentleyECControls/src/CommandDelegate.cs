@@ -1,0 +1,6 @@
+namespace Bentley.EC.Controls {
+    /// <summary>
+    /// A command callback that takes no arguments and returns nothing.
+    /// </summary>
+    public delegate void CommandDelegate();
+}

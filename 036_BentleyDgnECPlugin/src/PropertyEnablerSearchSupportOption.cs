@@ -1,0 +1,14 @@
+namespace Bentley.DgnECPlugin
+{
+    /// <summary>
+    /// All is the first member (0), so an unset field of this type is All.
+    /// </summary>
+    public enum PropertyEnablerSearchSupportOption
+    {
+        All,
+
+        None,
+
+        EngineeringContent
+    }
+}

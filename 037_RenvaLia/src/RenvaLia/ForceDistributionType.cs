@@ -1,0 +1,7 @@
+namespace RenvaLia;
+
+public enum ForceDistributionType
+{
+	Distributed,
+	Concentrated
+}

@@ -1,0 +1,11 @@
+namespace Bentley.UI.Controls.WinForms
+{
+    using System;
+
+    /// <summary>
+    /// Defines a method that will handle an action performed on a button tree node.
+    /// </summary>
+    /// <param name="senderIn">The source of the event.</param>
+    /// <param name="eventArgsIn">The <see cref="System.EventArgs" /> instance containing the event data.</param>
+    public delegate void ButtonTreeNodeSelectEventHandler(object senderIn, EventArgs eventArgsIn);
+}

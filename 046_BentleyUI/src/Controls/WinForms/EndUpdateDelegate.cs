@@ -1,0 +1,7 @@
+namespace Bentley.UI.Controls.WinForms
+{
+    /// <summary>
+    /// Delegate for ending updating of the container.
+    /// </summary>
+    public delegate void EndUpdateDelegate();
+}

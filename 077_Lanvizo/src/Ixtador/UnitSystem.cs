@@ -1,0 +1,10 @@
+using System.Xml.Serialization;
+
+namespace Ixtador
+{
+	public enum UnitSystem
+	{
+		Metric,
+		Imperial
+	}
+}

@@ -1,0 +1,131 @@
+using Bentley.Connect.Advisor.Business.Common;
+using Bentley.Connect.Advisor.Business.Globals;
+using Bentley.Connect.Advisor.Business.Security;
+using Bentley.Connect.Advisor.Entity;
+using Bentley.Connect.Advisor.Entity.KnowledgeMap;
+using Bentley.Connect.Cloud.Interface;
+using Bentley.Connect.Client.Framework;
+using Bentley.Connect.SmartAdvisor.UI.Properties;
+using Common.Logging;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+
+namespace Bentley.Connect.Advisor.Business.Services
+{
+  /// <summary>
+  /// Reads knowledge map and course data through the settings and RSS proxy services.
+  /// </summary>
+  public static class KnowledgeMapService
+  {
+    private static ILog Logger = LogManager.GetLogger(typeof (KnowledgeMapService));
+
+    /// <summary>
+    /// Returns the course from the proxy, retried up to MaxRetries times. If every attempt fails, a
+    /// blank LearnItem is returned rather than null, so callers cannot tell a failure from an empty
+    /// course by null checks.
+    /// </summary>
+    public static CommonItem GetCourseByCourseId(string courseId)
+    {
+      CommonItem commonItem = (CommonItem) new Entity.LearnModel.LearnItem();
+      try
+      {
+        KnowledgeMapService.Logger.Debug((object) " Fetching course");
+        string url = Utilities.rssProxyServiceUrl + "coursedetails?request.courseid=" + courseId;
+        string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.rssProxyServiceRelyingPartyUrl);
+        commonItem = Retry.Run<CommonItem>((Func<CommonItem>) (() => CARssProxyService.DeserializeCourseFromUrl(url, securityToken, ContentType.learn.ToString())), ConnectAdvisorSettings.MaxRetries, new Action<Exception>(FailureHandling.HandleFailure));
+        KnowledgeMapService.Logger.Debug((object) " Fetching course complete");
+      }
+      catch (Exception ex)
+      {
+        KnowledgeMapService.Logger.Error((object) ("Unable to get GetCourseByCourseId " + ex.Message));
+      }
+      return commonItem;
+    }
+
+    /// <summary>
+    /// Fetches the shared knowledge map for the session's product, up to 1000 rows in one page.
+    /// Returns an empty list when the network check fails or the status is not 200. Returns null if
+    /// the body is JSON null. Other exceptions are rethrown.
+    /// </summary>
+    public static List<KnowledgeMapItem> FetchKnowledgeMap()
+    {
+      List<KnowledgeMapItem> source = new List<KnowledgeMapItem>();
+      List<KnowledgeMapItem> knowledgeMapItemList = new List<KnowledgeMapItem>();
+      string empty1 = string.Empty;
+      string empty2 = string.Empty;
+      Dictionary<string, object> dictionary = new Dictionary<string, object>();
+      if (!Utilities.IsNetworkAvailable(false))
+      {
+        KnowledgeMapService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
+        return source;
+      }
+      try
+      {
+        empty1 = Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters";
+        empty2 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
+        // The map is shared, so it is stored under a fixed user id rather than the signed-in
+        // user's.
+        dictionary.Add("UserId", (object) Constants.dummyUserId);
+        dictionary.Add("ProductId", (object) Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.ProductId.ToString());
+        dictionary.Add("SettingType", (object) SettingType.KnowledgeMap.ToString());
+        ApiSettingsByParametersRequest parametersRequest = new ApiSettingsByParametersRequest()
+        {
+          Parameters = dictionary,
+          PageSize = 1000
+        };
+        using (HttpClient httpClient = WebClients.GetHttpClient())
+        {
+          httpClient.DefaultRequestHeaders.Add("Authorization", empty2);
+          httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
+          httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
+          httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
+          string s = JsonConvert.SerializeObject((object) parametersRequest);
+          byte[] bytes = Encoding.UTF8.GetBytes(s);
+          ByteArrayContent content = new ByteArrayContent(bytes);
+          content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+          HttpResponseMessage result = httpClient.PostAsync(empty1, (HttpContent) content).Result;
+          // Only 200 counts as success here. Other 2xx codes also return the empty list.
+          if (result.StatusCode != HttpStatusCode.OK)
+            return source;
+          string str = result.Content.ReadAsStringAsync().Result;
+          if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
+          {
+            KnowledgeMapService.Logger.Debug((object) ("Request URL is : " + empty1));
+            KnowledgeMapService.Logger.Debug((object) ("Response is : " + result.ToString()));
+            KnowledgeMapService.Logger.Debug((object) ("FetchKnowledgeMap: " + str));
+            ServiceCallsLogger.Log("POST", empty1, result, (object) parametersRequest);
+          }
+          if (!string.IsNullOrEmpty(str))
+          {
+            source = JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(str);
+            knowledgeMapItemList = source;
+            if (knowledgeMapItemList != null)
+            {
+              foreach (KnowledgeMapItem knowledgeMapItem in knowledgeMapItemList)
+              {
+                ContentType parsed;
+                // If CourseLevel does not parse (including null), parsed is the default
+                // ContentType value, so unknown levels map to that default rather than failing.
+                Enum.TryParse<ContentType>(knowledgeMapItem.CourseLevel, out parsed);
+                knowledgeMapItem.Type = parsed;
+              }
+            }
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        KnowledgeMapService.Logger.Error((object) ("FetchKnowledgeMap : " + empty1), ex);
+        if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
+          ServiceCallsLogger.Error("Failed in FetchKnowledgeMap", ex);
+        throw;
+      }
+      return knowledgeMapItemList;
+    }
+  }
+}

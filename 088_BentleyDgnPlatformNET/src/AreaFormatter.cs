@@ -1,0 +1,61 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Bentley.Exceptions;
+
+namespace Bentley.DgnPlatformNET
+{
+    /// <summary>
+    /// Controls output of area numbers such as 23m <superscript>2</superscript>.
+    /// </summary>
+    public partial class AreaFormatter : AreaOrVolumeFormatterBase, IDisposable
+    {
+        /// <summary>
+        /// Native area formatter. It also serves as the base pointer that the inherited properties
+        /// use.
+        /// </summary>
+        private unsafe DgnPlatform.AreaFormatter* m_native;
+        unsafe ReleaseMarshaller* m_marshaller;
+
+        internal unsafe DgnPlatform.AreaFormatter* GetNativeP()
+        {
+            return m_native;
+        }
+
+        /// <summary>
+        /// Returns a clone, a new AreaFormatter of the requested class.
+        /// </summary>
+        public AreaFormatter Clone()
+        {
+            // The clone is a separate wrapper created through the copy constructor.
+            return new AreaFormatter(this);
+        }
+
+        //! Dispose pattern for IDisposable
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Both branches free the marshaller, so an undisposed instance is still released by
+            // the finalizer.
+            if (disposing)
+            {
+                //! dispose call, clean up any managed resources and call the destructor
+                FreeMarshaller();
+            }
+            else
+            {
+                //! finalizer call clean up unmanaged resources here
+                FreeMarshaller();
+            }
+        }
+
+        /// <summary>
+        /// Dispose the AreaFormatter.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

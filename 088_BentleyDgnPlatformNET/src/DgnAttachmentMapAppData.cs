@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Bentley.DgnPlatformNET
+    {
+    /// <summary>
+    /// Opaque native app data; Size keeps the 16-byte footprint.
+    /// </summary>
+    [NativeCppClass]
+    [StructLayoutAttribute (LayoutKind.Sequential, Size = 16)]
+    internal unsafe struct DgnAttachmentMapAppData
+        {
+        private long pad;
+        }
+    }

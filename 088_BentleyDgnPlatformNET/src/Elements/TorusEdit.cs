@@ -1,0 +1,10 @@
+namespace Bentley.DgnPlatformNET.Elements
+{
+    public unsafe class TorusEdit : TorusQuery
+    {
+        /// <summary>
+        /// Private, so it is distinct from any field of the same name in TorusQuery.
+        /// </summary>
+        DgnPlatform.ITorusEdit* m_handler;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bentley.DgnPlatformNET
+{
+    /// <summary>
+    /// Holds a raw pointer to the native action this class wraps.
+    /// </summary>
+    public class FillColorOverrideAction : IDisplayRuleAction
+    {
+        unsafe DgnPlatform.FillColorOverrideAction* m_action;
+    }
+}

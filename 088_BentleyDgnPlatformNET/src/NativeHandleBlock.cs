@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Bentley.DgnPlatformNET
+{
+    /// <summary>
+    /// Opaque 16-byte holder for native handles. The size must match the native layout.
+    /// </summary>
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct NativeHandleBlock
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bentley.DgnPlatformNET
+{
+    /// <summary>
+    /// Wraps a pointer to the native action, which is unmanaged memory.
+    /// </summary>
+    public class StyleOverrideAction : IDisplayRuleAction
+    {
+        unsafe DgnPlatform.StyleOverrideAction* m_action;
+
+    }
+}

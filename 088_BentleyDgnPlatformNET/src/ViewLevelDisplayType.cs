@@ -1,0 +1,9 @@
+namespace Bentley.DgnPlatformNET
+{
+    public enum ViewLevelDisplayType
+    {
+        None = 0,
+        Normal = 1,
+        Effective = 2,
+    }
+}

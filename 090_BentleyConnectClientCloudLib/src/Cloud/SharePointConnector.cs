@@ -1,0 +1,17 @@
+#region Using directives
+
+using Bentley.Cloud.ThickClient.Util;
+using System.Net.Http;
+using System.Web;
+using Newtonsoft.Json.Linq;
+using Common.Logging;
+using Bentley.Discovery.Buddi.Client;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
+using Bentley.Cloud.ThickClient.Model;
+
+#endregion Using directives
+
+namespace Bentley.Connect.Client.CloudLib.Cloud
+{
+}

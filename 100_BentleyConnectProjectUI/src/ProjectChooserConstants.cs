@@ -1,0 +1,28 @@
+namespace Bentley.Connect.Project.UI
+{
+    public enum ViewFilterType
+    {
+        Favorites,
+        Recent,
+        All,
+        Other
+    }
+
+    /// <summary>
+    /// Tag passed with UI sync calls. None means the update did not come from a tracked user
+    /// action.
+    /// </summary>
+    public enum FeatureItem
+    {
+        None,
+        RegisterProjectClicked,
+        ReloadProjectsClicked,
+        ProjectListItemClicked,
+        PlayListRoleClicked,
+        PlayListItemClicked,
+        FilterByRecentClicked,
+        FilterByFavoritesClicked,
+        FilterByAllClicked,
+        SearchProjectList
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using B264 = System.Int64;
+using Bentley.ECN;
+using Bentley.ECObjects.Schema;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.XML.Persistance;
+using Bentley.ECObjects.XML;
+using MicroStation.Interfaces;
+using Bentley.Interop.MicroStationDGN;
+
+namespace Bentley.ECXAttributes
+{
+/// <summary>
+/// unsafe delegate called by native code to process IElemRefP pointers.
+/// </summary>
+/// <param name="elemRefP"> An element reference (read-only). </param>
+public unsafe delegate Int32 MdlScanElemRefDelegateUnsafe (IElementRef* elemRefP, void* callbackArg, scanCriteria* scP);
+} // Bentley.ECXAttributes

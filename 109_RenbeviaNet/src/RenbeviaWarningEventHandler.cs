@@ -1,0 +1,7 @@
+namespace Renbevia.Net
+{
+	/// <summary>
+	/// A warning event handler.
+	/// </summary>
+	public delegate void RenbeviaWarningEventHandler(object sender, RenbeviaWarningEventArgs e);
+}

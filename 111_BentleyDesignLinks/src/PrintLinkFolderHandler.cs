@@ -1,0 +1,51 @@
+using System;
+using Bentley.Geometry;
+using Bentley.Interop.MicroStationDGN;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.Schema;
+using Bentley.UI.Controls.WinForms;
+using Bentley.MicroStation;
+using Bentley.MicroStation.Extensibility;
+using Bentley.MicroStation.Print;
+using isCheckBox = ustation.isCheckBox;
+using VbDialog = ustation.VbDialog;
+
+namespace Bentley.DesignLinks
+	{
+	class PrintLinkFolderHandler : ILinkSetHandler
+		{
+
+		// public methods
+		public static int RegisterHandler()
+			{
+			return DesignLinks.GetManager().AddLinkSetHandler(new PrintLinkFolderHandler());
+			} // end RegisterHandler
+
+		// interface methods
+		public virtual bool CanHandleKey(string key)
+			{
+			return key.Equals(DesignLinks.LINKSET_TYPEKEY_PrintFolder);
+			} // end CanHandleKey()
+
+		public virtual string GetKey(ILinkTreeBranch node)
+			{
+			return DesignLinks.LINKSET_TYPEKEY_PrintFolder;
+			} // end GetKey()
+
+		public virtual ILinkSet CreateLinkSet(ILinkTreeBranch treeBranch)
+			{
+			return new PrintLinkFolder(treeBranch);
+			} // end CreateLinkSet()
+
+		public virtual IECSchema GetECSchema()
+			{
+			return null;
+			} // end GetECSchema()
+
+		public static void AddPropertiesToECClass(IECClass ecClass)
+			{
+			} // end AddProeprtiesToECClass()
+
+		} // end class PrintLinkFolderHandler
+
+	} // end namespace

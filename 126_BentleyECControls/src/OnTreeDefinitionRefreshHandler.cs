@@ -1,0 +1,5 @@
+namespace Bentley.EC.Controls
+{
+    /// <summary></summary>
+    public delegate void OnTreeDefinitionRefreshHandler(TreeDefinition sender);
+}

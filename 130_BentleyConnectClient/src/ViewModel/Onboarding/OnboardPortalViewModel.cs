@@ -1,0 +1,17 @@
+using GalaSoft.MvvmLight;
+using Bentley.Connect.Client.Services;
+using Bentley.Connect.Client.Properties;
+using GalaSoft.MvvmLight.Command;
+using Bentley.Connect.Client.Web;
+using System.Windows;
+
+namespace Bentley.Connect.Client.ViewModel.Onboarding
+{
+    /// <summary>
+    /// Holds no members; it exists only as a binding target for the portal onboarding view.
+    /// </summary>
+    public class OnboardPortalViewModel : ViewModelBase
+    {
+
+    }
+}

@@ -1,0 +1,19 @@
+using GalaSoft.MvvmLight;
+using System.Net.NetworkInformation;
+using System.Windows;
+using Bentley.Connect.Client.Services;
+using Bentley.Connect.Client.Properties;
+using Bentley.Connect.Client.FtuUI;
+using GalaSoft.MvvmLight.Command;
+using Bentley.Connect.Client.UserInterface;
+using Bentley.Connect.Client.Web;
+
+namespace Bentley.Connect.Client.ViewModel.Onboarding
+{
+    /// <summary>
+    /// Holds no members; a view can bind to it before any sign-in state is exposed.
+    /// </summary>
+    public class OnboardSignInViewModel : ViewModelBase
+    {
+    }
+}

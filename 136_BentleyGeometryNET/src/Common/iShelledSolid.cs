@@ -1,0 +1,10 @@
+namespace Bentley.GeometryNET.Common
+    {
+    /// <summary>
+    /// Solid bounded by a single closed surface.
+    /// </summary>
+    public interface IShelledSolid : ISolid, IGeometry
+        {
+        ISurface GetBoundingSurface (); 
+        }
+    }

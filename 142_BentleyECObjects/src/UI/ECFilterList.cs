@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Bentley.UI.Controls.Tree;
+
+namespace Bentley.ECObjects.UI
+    {
+    /// <summary>
+    /// List of presentation filters for ECObjects UI.
+    /// </summary>
+    public class ECFilterList : List<IECPresentationFilter>
+        {
+        }
+    }

@@ -1,0 +1,43 @@
+namespace Bentley.Geometry.Solvers
+    {
+    /// <summary>
+    /// Solves A(u) = B(v) as a 2x2 system: both residuals are component differences. The Jacobian
+    /// columns for v are negated because B is subtracted.
+    /// </summary>
+    internal class Newton2DifferenceEvaluator : Functions.IRRToRRD
+	{
+	public		Functions.IRToRRD	mEvaluatorA;
+	public		Functions.IRToRRD	mEvaluatorB;
+
+	public	Newton2DifferenceEvaluator (Functions.IRToRRD evaluatorA, Functions.IRToRRD evaluatorB)
+	    {
+	    mEvaluatorA = evaluatorA;
+	    mEvaluatorB = evaluatorB;
+	    }
+
+	public virtual bool EvaluateRRToRRD (double u, double v, ref double f, ref double g, ref double dfdu, ref double dfdv, ref double dgdu, ref double dgdv)
+	    {
+	    double dfdv1, dgdv1;
+	    double f_0, f_1, dfdu0, dfdu1;
+	    double fB, gB;
+
+	    // If either evaluator fails, false is returned and the ref outputs keep whatever they
+	    // held.
+	    if (mEvaluatorA.EvaluateRToRRD (u, out f_0, out f_1, out dfdu0, out dfdu1)
+		&&
+		mEvaluatorB.EvaluateRToRRD (v, out fB, out gB, out dfdv1, out dgdv1))
+		{
+		f = f_0 - fB;
+		g = f_1 - gB;
+		dfdu = dfdu0;
+		dfdv = -dfdv1;
+		dgdu = dfdu1;
+		dgdv = -dgdv1;
+		return true;
+		}
+
+	    return false;
+	    }
+
+	}
+    }

@@ -1,0 +1,51 @@
+using System;
+
+using Bentley.EC.Persistence.Query;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.Schema;
+using Bentley.ECObjects.Xml;
+using Bentley.ECUI.DataEntryRules.Configuration;
+using Bentley.Interop.MicroStationDGN;
+using Bentley.DGNECPlugin;
+using Bentley.ECSystem.Repository;
+using Bentley.Logging;
+using Bentley.Logging.LogAppender.Native;
+using Bentley.Logging.LogAppender.File;
+using Bentley.MicroStation;
+
+namespace Bentley.ScheduleLinker
+{
+    /// <summary>
+    /// Controls loading and unloading of plugin.
+    /// </summary>
+    [Bentley.MicroStation.AddIn(MdlTaskID = "ScheduleLinker", KeyinTree = "ScheduleLinker.Commands.xml", Password = "YOUR_ADDIN_PASSWORD")]
+    public sealed class ScheduleLinkerAddIn : AddIn
+    {
+        static ScheduleLinkerAddIn s_application = null;
+        static ILogger s_log;
+
+        ScheduleLinkerAddIn(IntPtr mdlDesc)
+            : base(mdlDesc)
+        {
+        }
+
+        internal static ScheduleLinkerAddIn Instance
+        {
+            get
+            {
+                return s_application;
+            }
+        }
+
+        internal static ILogger Log
+        {
+            get
+            {
+                if (null == s_log)
+                    s_log = LoggerRegistry.CreateLogger("Bentley.ScheduleLinker");
+
+                return s_log;
+            }
+        }
+    }
+}

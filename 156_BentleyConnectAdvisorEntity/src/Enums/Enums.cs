@@ -1,0 +1,201 @@
+using System;
+
+namespace Bentley.Connect.Advisor.Entity.Enums
+{
+    /// <summary>
+    /// Specifies the Service region code
+    /// </summary>
+    public enum RegionCode
+    {
+        /// <summary>
+        /// Count follows R9 and so equals 10, the number of valid regions; new members must go
+        /// before Count.
+        /// </summary>
+        Invalid = -1,
+        R0 = 0,
+        R1 = 1,
+        R2 = 2,
+        R3 = 3,
+        R4 = 4,
+        R5 = 5,
+        R6 = 6,
+        R7 = 7,
+        R8 = 8,
+        R9 = 9,
+        Count
+    }
+
+    /// <summary>
+    /// Provides region based endpoints
+    /// </summary>
+    public enum DevRegionCode
+    {
+        /// <summary>
+        /// Starts at 101, so these values never overlap RegionCode values.
+        /// </summary>
+        PROD = 101,
+        QA = 102,
+        DEV = 103
+    }
+
+    /// <summary>
+    /// Content Category code
+    /// </summary>
+    public enum CategoryCode
+    {
+        /// <summary>
+        /// Count is 11 and must stay last.
+        /// </summary>
+        Invalid = -1,
+        C0 = 0,
+        C1 = 1,
+        C2 = 2,
+        C3 = 3,
+        C4 = 4,
+        GE = 5,
+        CR = 6,
+        VR = 7,
+        NE = 8,
+        ED = 9,
+        RP = 10,
+        Count
+    }
+
+    /// <summary>
+    /// Settings Type
+    /// </summary>
+    public enum SettingType
+    {
+        KnowledgeMapBentley,
+        BuddiList,
+        SearchRelevance,
+        Favorites,
+        UserSettings,
+        RecommendedByOthers,
+        KnowledgeMapBentleyTemp,
+        WhatsNewTag,
+        CAKeyAndIV,
+        RecommendedByothersV2
+    }
+
+    /// <summary>
+    /// Values run from -1 to 2; VN is the only negative one.
+    /// </summary>
+    public enum VersionCompareMarker
+    {
+        VN = -1,
+        VG = 0,
+        VL = 1,
+        VE = 2
+    }
+
+    public enum WindowBehaviour
+    {
+        None = 0,
+        Resize,
+        Dock
+    }
+
+    /// <summary>
+    /// Content type
+    /// </summary>
+    public enum ContentType
+    {
+        /// <summary>
+        /// The order sets the implicit values from 0; inserting a member moves the values of all
+        /// later ones and changes any stored numbers.
+        /// </summary>
+        Communities,
+        LEARN,
+        YouTube,
+        RapidFeeds,
+        News,
+        ProductDocumentation,
+        Events,
+        ProprietaryContent,
+        YammerContent,
+        Beginner,
+        Intermediate,
+        Advanced,
+        LearningPath,
+        LiveCourses,
+        Project,
+        Asset
+    }
+
+    public enum TabName
+    {
+        General,
+        Favorites,
+        LearnPersonal,
+        Contextual,
+        ExpertAdvisor,
+        OfflineViewing
+    }
+
+    /// <summary>
+    /// Content sub type
+    /// </summary>
+    public enum ContentSubType
+    {
+        /// <summary>
+        /// None is explicitly 0, so default(ContentSubType) is None.
+        /// </summary>
+        None = 0,
+        SelfAssigned,
+        OrganizationAssigned,
+        BentleyAssigned,
+        Viewed,
+        PDFDocument,
+        CHMDocument,
+        Forum,
+        Wiki,
+        Idea,
+        MyFavorites,
+        RecommendByOthers,
+        SuggestedTrainings,
+        OngoingTrainings,
+        OfflineViewing,
+        RegisteredCourses,
+        LiveWebinars,
+        OnDemandWebinars
+    }
+
+    /// <summary>
+    /// Marks the course Status
+    /// </summary>
+    public enum CourseStatus
+    {
+        InProgress,
+        Completed,
+        NotStarted
+    }
+
+    /// <summary>
+    /// Marks the Sort type
+    /// </summary>
+    public enum SortType
+    {
+        ByAuthorAscending,
+        ByAuthorDescending,
+        ByDateAscending,
+        ByDateDescending,
+        ByRelevanceAscending,
+        ByRelevanceDescending,
+        ByTitleAscending,
+        ByTitleDescending,
+        BySortOrderAscending,
+        BySortOrderDescending,
+        ByCourseLevelAscending,
+        ByCourseLevelDescending,
+    }
+
+    /// <summary>
+    /// Marks the DataOrigin
+    /// </summary>
+    public enum DataSource
+    {
+        CacheOrWeb,
+        Web
+    }
+}

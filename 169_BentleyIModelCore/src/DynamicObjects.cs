@@ -1,0 +1,97 @@
+using System.Collections;
+using System.Collections.Generic;
+using Bentley.IModel.Core.BusinessData;
+using Bentley.IModel.Core.MetaData;
+using Bentley.EC.Persistence.Query;
+using Bentley.EC.Persistence;
+using Bentley.EC.Persistence.Operations;
+using Bentley.ECObjects.Schema;
+using Bentley.ECObjects.Instance;
+using Bentley.EC.Persistence.Base;
+using Bentley.ECObjects;
+using Bentley.Collections;
+using Bentley.ECObjects.Instance.Value;
+
+namespace Bentley.IModel.Core
+{
+    /// <summary>
+    /// Lazily runs a query for the stored instances of one class and yields each as a Dynamics
+    /// object, page by page. Each full enumeration runs the query afresh, because the results are
+    /// disposed once the last page has been read.
+    /// </summary>
+    class DynamicObjects : IEnumerable<Dynamics>
+    {
+        private Bentley.EC.Persistence.QueryResults m_container;
+        private Bentley.IModel.Core.MetaData.Class Class { get; set; }
+        private bool QueryPolymorphically;
+
+        public DynamicObjects(Bentley.IModel.Core.MetaData.Class c)
+        {
+            this.Class = c;
+            this.m_container = null;
+            this.QueryPolymorphically = false;
+        }
+
+        /// <summary>
+        /// This constructor does not set m_container, but it is a field and so starts out null,
+        /// which means GetItems still runs on the first enumeration.
+        /// </summary>
+        public DynamicObjects(Bentley.IModel.Core.MetaData.Class c, bool queryPolymorphically)
+        {
+            this.Class = c;
+            this.QueryPolymorphically = queryPolymorphically;
+        }
+
+        public IEnumerator<Dynamics> GetEnumerator()
+        {
+            // A query is run only when no result set is held. That happens on first use and again
+            // after a completed enumeration has released its results.
+            if (null == this.m_container)
+            {
+                this.GetItems();
+            }
+            // This rewinds to the first page, so an enumeration that starts while results are
+            // already held begins from the start rather than from wherever paging stopped.
+            this.m_container.FirstPage();
+            for (int i = 0; i < this.m_container.PageCount; i++)
+            {
+                foreach (IECInstance eInstance in this.m_container.ElementsInCurrentPage)
+                {
+                    yield return new Dynamics(this.Class.Schema.IModel, eInstance);
+                }
+                this.m_container.NextPage();
+            }
+            // The results are released only when enumeration runs to the end. If a caller stops
+            // early, the result set stays open until a later full pass completes.
+            this.m_container.Dispose();
+            this.m_container = null;
+        }
+
+        private void GetItems()
+        {
+            // The query is built for this class alone, or for the class and its subclasses when
+            // QueryPolymorphically is true.
+            ECQuery ecQuery = QueryHelper.CreateQuery(this.Class.Schema.m_ecschema, QueryPolymorphically, true, this.Class.Name);
+            // This asks for related instances one level deep. Backward relationships are dropped
+            // on the next line, so only forward-related instances load with each result.
+            QueryHelper.SelectAllRelatedInstances(ecQuery, true, 1);
+            ecQuery.SelectClause.SelectedRelatedInstances.RemoveAll(DynamicObjects.IsBackwardRelatedInstanceSelectCriteria);
+            // The settings value 100 goes to ECQuerySettings, and the loop above walks the results
+            // by PageCount.
+            this.m_container = PersistenceServiceFactory.GetService().ExecuteQuery(Class.Schema.IModel.Connection, ecQuery, new ECQuerySettings(100, default(LoadModifiers), null));
+        }
+        /// <summary>
+        /// This predicate is used with RemoveAll to drop select criteria whose related direction is
+        /// Backward.
+        /// </summary>
+        private static bool IsBackwardRelatedInstanceSelectCriteria(RelatedInstanceSelectCriteria criteria)
+        {
+            return RelatedInstanceDirection.Backward == criteria.RelatedClassSpecifier.RelatedDirection;
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+    }
+}

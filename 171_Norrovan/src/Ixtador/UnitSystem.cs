@@ -1,0 +1,9 @@
+namespace Ixtador {
+
+    public enum UnitSystem {
+
+        Metric,
+
+        Imperial
+    }
+}

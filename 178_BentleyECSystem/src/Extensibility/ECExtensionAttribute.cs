@@ -1,0 +1,11 @@
+using System;
+namespace Bentley.ECSystem.Extensibility
+{
+    /// <summary>
+    /// This attribute must be placed on any extension class.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ECExtensionAttribute : System.Attribute
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ixritra.Id.Client.API
+{
+    /// <summary>
+    /// How a subscription seat is held.
+    /// </summary>
+    public enum SubscriptionType
+    {
+        Named,
+        Shared,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ixtador
+{
+    public enum UnitSystem
+    {
+        Metric = 0,
+        Imperial = 1
+    }
+}

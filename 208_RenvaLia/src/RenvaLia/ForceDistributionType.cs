@@ -1,0 +1,10 @@
+using Ixtador;
+
+namespace RenvaLia
+{
+    public enum ForceDistributionType
+    {
+        Distributed,
+        Concentrated
+    }
+}

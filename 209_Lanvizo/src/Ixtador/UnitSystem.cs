@@ -1,0 +1,7 @@
+namespace Ixtador;
+
+public enum UnitSystem
+{
+    Metric,
+    Imperial
+}
