@@ -17,12 +17,10 @@ if [ ${#dlls[@]} -gt 0 ]; then
   out=$(mktemp)
   xvfb-run -a mono "$runner" "${dlls[@]}" -noappdomain -parallel none 2>&1 | tee "$out"
   [ "${PIPESTATUS[0]}" -eq 0 ] || rc=1
-  total=$(grep -E '^\s+GRAND TOTAL:|^\s+\S+\s+Total:' "$out" | tail -n 1)
-  t=$(echo "$total" | sed -nE 's/.*Total: *([0-9]+).*/\1/p'); t=${t:-0}
-  e=$(echo "$total" | sed -nE 's/.*Errors: *([0-9]+).*/\1/p'); e=${e:-0}
-  failed=$(echo "$total" | sed -nE 's/.*Failed: *([0-9]+).*/\1/p'); failed=${failed:-0}
-  s=$(echo "$total" | sed -nE 's/.*Skipped: *([0-9]+).*/\1/p'); s=${s:-0}
-  failed=$((failed + e)); passed=$((t - failed - s + e))
+  # one summary line an assembly: "Name  Total: N, Errors: N, Failed: N, Skipped: N, Time: ..."
+  read -r t e f sk < <(sed -nE 's/.*Total: *([0-9]+), Errors: *([0-9]+), Failed: *([0-9]+), Skipped: *([0-9]+).*/\1 \2 \3 \4/p' "$out" |
+    awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print t+0, e+0, f+0, s+0}')
+  failed=$((f + e)); passed=$((t - f - sk))
   [ "$failed" -eq 0 ] || rc=1
   rm -f "$out"
 fi
