@@ -19,8 +19,17 @@ namespace BeLogger
     [Export(typeof(ILoggerFactory))]
     class BeLoggerFactory : ILoggerFactory
     {
-        [DllImport("kernel32.dll")]
-        static extern void OutputDebugString(string lpOutputString);
+        [DllImport("kernel32.dll", EntryPoint = "OutputDebugString")]
+        static extern void NativeOutputDebugString(string lpOutputString);
+
+        static void OutputDebugString(string lpOutputString)
+        {
+            // kernel32 is Windows-only; elsewhere (Mono) the debugger output goes through Debug.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                NativeOutputDebugString(lpOutputString);
+            else
+                Debug.WriteLine(lpOutputString);
+        }
         /// <summary>
         /// Runs once per AppDomain before the first use, so logging is set up exactly once even
         /// when several factories are composed.

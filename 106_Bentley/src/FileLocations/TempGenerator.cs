@@ -58,7 +58,7 @@ namespace Bentley.FileLocations
 					System.IO.Directory.CreateDirectory(actualTempDirectory);
 				}
 
-				UInt32 returnVal = Kernel32.GetTempFileNameW(actualTempDirectory, threeCharPrefixString, uUnique, tempBuilder);
+				UInt32 returnVal = ManagedWin32.IsWindows ? Kernel32.GetTempFileNameW(actualTempDirectory, threeCharPrefixString, uUnique, tempBuilder) : ManagedWin32.GetTempFileName(actualTempDirectory, threeCharPrefixString, uUnique, tempBuilder);
 
 				if (returnVal == 0)
 				{

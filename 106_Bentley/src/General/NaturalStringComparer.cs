@@ -27,7 +27,7 @@ namespace Bentley.General
 		#region Public Methods
 		public static int NaturalCompare(string value1, string value2)
 		{		
-			return ShellLWAPI.StrCmpLogicalW(value1, value2);
+			return ManagedWin32.IsWindows ? ShellLWAPI.StrCmpLogicalW(value1, value2) : ManagedWin32.StrCmpLogical(value1, value2);
 		}
 		#endregion
 	}
