@@ -53,6 +53,11 @@ namespace Bentley.Units.Core
                 return valueInThisUnit/ m_doubleFactor; ;
 
             }
+
+        public string ECExpressionString
+            {
+            get { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "::{0}", m_doubleFactor); }
+            }
         #endregion
         }
     }

@@ -55,6 +55,11 @@ namespace Bentley.Units.Core
             // The offset is removed before dividing: (212 − 32) / 1.8 = 100, undoing FromBaseUnit.
             return (valueInThisUnit - m_offset) / m_factor;
             }
+
+        public string ECExpressionString
+            {
+            get { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "::{0}::{1}", m_factor, m_offset); }
+            }
         #endregion
         }
     }

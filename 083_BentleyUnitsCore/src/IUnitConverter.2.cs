@@ -10,6 +10,7 @@ namespace Bentley.Units.Core
         {
         double FromBaseUnit(double adouble);
         double ToBaseUnit(double adouble);
+        string ECExpressionString { get; }
         }
 
     public enum UnitsElementType

@@ -27,6 +27,11 @@ namespace Bentley.Units.Core
             return adouble;
             }
 
+        public string ECExpressionString
+            {
+            get { return string.Empty; }
+            }
+
         #endregion
         }
     }

@@ -25,5 +25,10 @@ namespace Bentley.Units.Core
 
             return 1 / adouble;
         }
+
+        public string ECExpressionString
+        {
+            get { return "::0"; }
+        }
     }
 }

@@ -648,7 +648,7 @@ namespace Bentley.Units.Core
                 }
 
             // Straightforward... if they have the same KoQ they're compatible.
-            if (unitSpecA.KindOfQuantity == unitSpecB.KindOfQuantity)
+            if (null != unitSpecA.KindOfQuantity && unitSpecA.KindOfQuantity == unitSpecB.KindOfQuantity)
                 {
                 return true;
                 }
@@ -658,7 +658,7 @@ namespace Bentley.Units.Core
 
             // That sounds easy, but if they're both derived KoQs 
             // with compatibles as their direct ancestor they are also compatibles.
-            if (baseKoQA == baseKoQB)
+            if (null != baseKoQA && baseKoQA == baseKoQB)
                 {
                 return true;
                 }
