@@ -17,9 +17,9 @@ namespace Bentley.GeometryNET.Solvers
             }
 
         public virtual bool EvaluateRRToRRD(double u, double v,
-                        ref double f, ref double g,
-                        ref double dfdu, ref double dfdv,
-                        ref double dgdu, ref double dgdv)
+                        out double f, out double g,
+                        out double dfdu, out double dfdv,
+                        out double dgdu, out double dgdv)
             {
             // differences f0..f1 and derivatives d0..d1 for A and B
             double f0A, f1A, d0A, d1A,
@@ -39,7 +39,8 @@ namespace Bentley.GeometryNET.Solvers
                 dgdv = -d1B;
                 return true;
                 }
-            // Fails when either evaluator fails; the ref outputs are then left as they were.
+            // Fails when either evaluator fails; the outputs are then zero.
+            f = g = dfdu = dfdv = dgdu = dgdv = 0.0;
             return false;
             }
         }

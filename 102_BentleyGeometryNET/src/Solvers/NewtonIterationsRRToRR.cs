@@ -105,7 +105,7 @@ namespace Bentley.GeometryNET.Solvers
                 double dfdu, dfdv, dgdu, dgdv;
                 // A failed evaluation ends the loop and returns false. The caller's u and v keep
                 // their input values.
-                if (!MathExtensions.EvaluateRsToRRD (evaluator, currentU, currentV, out f, out dfdu, out dfdv, out g, out dgdu, out dgdv))
+                if (!MathExtensions.EvaluateRsToRRD (evaluator, currentU, currentV, out f, out g, out dfdu, out dfdv, out dgdu, out dgdv))
                     break;
 
                 bool success;
@@ -159,7 +159,7 @@ namespace Bentley.GeometryNET.Solvers
             for (numIterations = 0; numIterations < mMaxIterations; numIterations++)
                 {
                 double dfdu, dfdv, dgdu, dgdv;
-                if (!evaluator.EvaluateRRToRRD (currentU, currentV, out f, out dfdu, out dfdv, out g, out dgdu, out dgdv))
+                if (!evaluator.EvaluateRRToRRD (currentU, currentV, out f, out g, out dfdu, out dfdv, out dgdu, out dgdv))
                     break;
 
                 // This is the 2x2 Newton formula.

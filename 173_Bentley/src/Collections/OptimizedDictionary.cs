@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using Bentley.Exceptions;
 
 namespace Bentley.Collections
@@ -1035,7 +1036,7 @@ namespace Bentley.Collections
         {
             if (keyName == null)
             { throw ThrowingPolicy.Apply(new System.ArgumentNullException("keyName")); }
-            if (keyName == null)
+            if (keyName.Length == 0)
             { throw ThrowingPolicy.Apply(new System.ArgumentException("value can not be empty string", "keyName")); }
 
             m_keyName = keyName;
