@@ -151,7 +151,7 @@ namespace Bentley.GeometryNET
 			)
 			{
 			// Normalization is done on a copy for the output; the stored vectors stay unchanged.
-			return DTransform3d.TryOrthogonalFrameFromOriginAndXZVectors (mOrigin, mVectorZ, mVectorX, out localToWorld, out worldToLocal);
+			return DTransform3d.TryOrthogonalFrameFromOriginAndZXVectors (mOrigin, mVectorZ, mVectorX, out localToWorld, out worldToLocal);
 			}
 
 		[DescriptionAttribute("Get the normalized coordinate system (local to world transformation) defined by the z and x axes.")]
@@ -163,7 +163,7 @@ namespace Bentley.GeometryNET
 			{
 			DTransform3d worldToLocal;
 			// The inverse is computed but not returned by this overload.
-			return DTransform3d.TryOrthogonalFrameFromOriginAndXZVectors (mOrigin, mVectorZ, mVectorX, out localToWorld, out worldToLocal);
+			return DTransform3d.TryOrthogonalFrameFromOriginAndZXVectors (mOrigin, mVectorZ, mVectorX, out localToWorld, out worldToLocal);
 			}
 
 		[return: MarshalAs (UnmanagedType.U1)]

@@ -66,6 +66,22 @@ namespace Bentley.GeometryNET
             }
 
         /// <summary>
+        /// Point at fraction 1, origin plus direction.
+        /// </summary>
+        public DPoint3d Target
+            {
+            get { return this.mOrigin + this.mDirection; }
+            }
+
+        /// <summary>
+        /// Reset the ray to run from origin to target (target at fraction 1).
+        /// </summary>
+        public void Init (DPoint3d origin, DPoint3d target)
+            {
+            this = new DRay3d (origin, target);
+            }
+
+        /// <summary>
         /// Construtor from origin and target points.
         /// </summary>
         /// <param name="origin">Ray origin</param>

@@ -889,6 +889,24 @@ namespace Bentley.GeometryNET
         }
 
         /// <summary>
+        /// Unit vector perpendicular to the xy projection of this vector (rotated 90 degrees CCW, z zero).
+        /// </summary>
+        /// <returns>false if the xy part has zero length (result is then zero).</returns>
+        public bool TryUnitPerpendicularXY(out DVector3d result)
+        {
+            result = new DVector3d();
+            return result.UnitPerpendicularXY(ref this);
+        }
+
+        /// <summary>
+        /// Return this vector with its xy part rotated 90 degrees counterclockwise; z is unchanged.
+        /// </summary>
+        public DVector3d Rotate90CCWXY()
+        {
+            return new DVector3d(-y, x, z);
+        }
+
+        /// <summary>
         /// Test if this vector is definitely in the small sector between the lines of two other vectors.
         /// </summary>
         /// <param name="vector0"></param>

@@ -6,6 +6,7 @@ namespace Bentley.GeometryNET
     public enum ParameterExtensionCode
     {
         ExtendNone  = 0,
+        None        = ExtendNone,
         Extend0     = 1,
         Extend1     = 2,
         Extend01    = 3,

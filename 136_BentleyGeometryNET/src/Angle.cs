@@ -663,6 +663,28 @@ public struct Angle
             }
         }
 
+    /// <summary>
+    /// Test if two angles are equal within Geometry.SmallAngle, without reducing either by 2PI.
+    /// </summary>
+    [return: MarshalAs (UnmanagedType.U1)]
+    public static bool AlmostEqualNoPeriodShift (Angle a, Angle b)
+        {
+        return Math.Abs (a.mRadians - b.mRadians) <= Geometry.SmallAngle;
+        }
+
+    /// <summary>
+    /// Test if the angle is near to 2PI (either sign, or more than a full turn).
+    /// </summary>
+    [Description ("Test if the angle is near to 2PI.")]
+    public bool IsFullCircle
+        {
+        [return: MarshalAs (UnmanagedType.U1)]
+        get
+            {
+            return Math.Abs (this.mRadians) >= TWOPI.mRadians - Geometry.SmallAngle;
+            }
+        }
+
 
     /// <summary>
     /// Format an Angle as string.

@@ -643,7 +643,7 @@ namespace Bentley.GeometryNET
         {
             DVector3d chord = new DVector3d(startPoint, endPoint);
             Angle inverseRotation = -xAxisRotation;
-            DVector3d localChord = chord.RotateXY(inverseRotation);
+            DVector3d localChord = chord; localChord.RotateXY(inverseRotation);
             DVector3d unitChord = default(DVector3d);
             result = UnitCircle;
             // The chord is scaled into the unit circle frame of the ellipse. A zero radius fails,
@@ -695,11 +695,11 @@ namespace Bentley.GeometryNET
                 // unit frame.
                 Angle startAngle = Angle.Atan2(-localY, -localX);
                 DVector3d scaledStartToCenter = new DVector3d(localX * xRadius, localY * yRadius, 0.0);
-                DVector3d centerOffset = scaledStartToCenter.RotateXY(xAxisRotation);
+                DVector3d centerOffset = scaledStartToCenter; centerOffset.RotateXY(xAxisRotation);
                 DVector3d xAxis = new DVector3d(xRadius, 0.0, 0.0);
                 DVector3d yAxis = new DVector3d(0.0, yRadius, 0.0);
-                DVector3d vector90 = yAxis.RotateXY(xAxisRotation);
-                DVector3d vector0 = xAxis.RotateXY(xAxisRotation);
+                DVector3d vector90 = yAxis; vector90.RotateXY(xAxisRotation);
+                DVector3d vector0 = xAxis; vector0.RotateXY(xAxisRotation);
                 DPoint3d center = startPoint + centerOffset;
                 result = new DEllipse3d(center, vector0, vector90, startAngle, sweep);
                 return true;

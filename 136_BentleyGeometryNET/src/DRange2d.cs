@@ -76,6 +76,13 @@ namespace Bentley.GeometryNET
             this.high = point;
             }
 
+        /// <summary>
+        /// Zero-size range at the xy part of a point; z is ignored.
+        /// </summary>
+        private DRange2d (DPoint3d point) : this (new DPoint2d (point))
+            {
+            }
+
 
         /// <summary>
         /// Initializes a new DRange2d structure with the specified lower and higher bounds.

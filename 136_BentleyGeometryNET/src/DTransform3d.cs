@@ -2865,6 +2865,19 @@ namespace Bentley.GeometryNET
             }
 
         /// <summary>
+        /// create an orthogonal coordinate system from an origin, a z vector and a vector towards the positive x part of the zx plane.
+        /// </summary>
+        [return:  System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public static bool TryOrthogonalFrameFromOriginAndZXVectors (DPoint3d origin, DVector3d vectorZ, DVector3d vectorX,
+                out DTransform3d localToWorld, out DTransform3d worldToLocal)
+            {
+            bool stat = DMatrix3d.TryOrthogonalFrameFromZXVectors (vectorZ, vectorX, out DMatrix3d matrix);
+            localToWorld = DTransform3d.FromMatrixAndTranslation (matrix, origin);
+            worldToLocal = FromPseudoInverse (localToWorld);
+            return stat;
+            }
+
+        /// <summary>
         /// Invert an orthogonal matrix.
         /// <para>No tests are done to ensure the transform is orthogonal.</para>
         /// </summary>

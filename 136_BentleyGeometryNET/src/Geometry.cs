@@ -746,10 +746,10 @@ public struct Geometry
     /// Test if two numbers are equal within a tolerance relative to their magnitudes.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    public static unsafe bool AlmostEqual(double* a, double*b)
+    public static bool AlmostEqual(double a, double b)
         {
-        double d0 = *a;
-        double d1 = *b;
+        double d0 = a;
+        double d1 = b;
         // Same rule for scalars, e.g. 1000 and 1000 + 1e-9 are equal since 1e-9 <= 1e-12 * 2001.
         double e = System.Math.Abs(d0) + 1.0 + System.Math.Abs(d1);
         return System.Math.Abs(d1 - d0) <= SmallAngle * e ? true : false;

@@ -70,5 +70,32 @@ namespace Bentley.Geometry
       return true;
       }
 
+  /// <summary>
+  /// Arc length of the set up section: a * (E(alpha1,k) - E(alpha0,k)), with E the incomplete
+  /// elliptic integral of the second kind.
+  /// </summary>
+  public double go ()
+      {
+      return a * (SecondKind (alpha1) - SecondKind (alpha0));
+      }
+
+  /// <summary>
+  /// E(phi,k) by Carlson's forms, after reducing phi to [-pi/2,pi/2] with E(phi + n pi) = E(phi) + 2n E(pi/2).
+  /// </summary>
+  unsafe double SecondKind (double phi)
+      {
+      double n = Math.Round (phi / (2.0 * piOver2));
+      double s = Math.Sin (phi - n * 2.0 * piOver2);
+      // A flat ellipse (mu 0) runs along a line and back: E(phi,1) = sin phi, E(pi/2,1) = 1.
+      if (mu == 0.0)
+          return s + 2.0 * n;
+      double kk = k * k, rf, rd, rf0, rd0;
+      double cc = 1.0 - s * s;
+      EllipticKernel.Rf (cc, 1.0 - kk * s * s, 1.0, &rf);
+      EllipticKernel.Rd (cc, 1.0 - kk * s * s, 1.0, &rd);
+      EllipticKernel.Rf (0.0, 1.0 - kk, 1.0, &rf0);
+      EllipticKernel.Rd (0.0, 1.0 - kk, 1.0, &rd0);
+      return s * rf - kk * s * s * s * rd / 3.0 + 2.0 * n * (rf0 - kk * rd0 / 3.0);
+      }
   }
   }

@@ -1,12 +1,12 @@
 using Bentley.Geometry;
-using Bentley.Geometry.Intrinsics;
+using Bentley.GeometryNET;
 
 namespace Bentley.Geometry {
 /// <summary>
 /// Supplies the speed term of a Bézier curve as a scalar function of the parameter, so that
 /// integrating it over the parameter gives the curve length.
 /// </summary>
-internal class BezierLengthIntegrand : Bentley.Numerics.IScalarFunction
+internal class BezierLengthIntegrand : IScalarFunction
     {
     DPoint4d[] mBezierPoints;
     int mOrder;

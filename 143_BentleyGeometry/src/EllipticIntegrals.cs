@@ -131,7 +131,7 @@ b2 = b * b;
             }
         }
 /* didn't converge - return the last estimate */
-    return ((localRadians + baseLength));
+    return ((localRadians + newRadians));
 }
 
 static public double RadiusOfCurvature 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Bentley.GeometryNET;
 
 namespace Bentley.Geometry
 {

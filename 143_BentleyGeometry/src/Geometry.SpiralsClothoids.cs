@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Bentley.Geometry.Solvers;
 using Bentley.Geometry.Functions;
+using Bentley.GeometryNET;
 
 namespace Bentley.Geometry
     {

@@ -128,6 +128,10 @@ namespace Bentley.Geometry
     /// <group>Indexed Geometry</group>
     public class IndexedPoints : IndexedPointsReadonly, IIndexedPoints
     {
+        /// <summary>
+        /// constructor.   Adopts the array for read and write access.
+        /// </summary>
+        public IndexedPoints (DPoint3d[] points) : base (points) { }
         #region Indexed Access
         /// <summary>
         /// Property setter.

@@ -15,14 +15,13 @@ namespace Bentley.Geometry.Solvers
 	    mEvaluatorB = evaluatorB;
 	    }
 
-	public virtual bool EvaluateRRToRRD (double u, double v, ref double f, ref double g, ref double dfdu, ref double dfdv, ref double dgdu, ref double dgdv)
+	public virtual bool EvaluateRRToRRD (double u, double v, out double f, out double g, out double dfdu, out double dfdv, out double dgdu, out double dgdv)
 	    {
 	    double dfdv1, dgdv1;
 	    double f_0, f_1, dfdu0, dfdu1;
 	    double fB, gB;
 
-	    // If either evaluator fails, false is returned and the ref outputs keep whatever they
-	    // held.
+	    // If either evaluator fails, false is returned with zero outputs.
 	    if (mEvaluatorA.EvaluateRToRRD (u, out f_0, out f_1, out dfdu0, out dfdu1)
 		&&
 		mEvaluatorB.EvaluateRToRRD (v, out fB, out gB, out dfdv1, out dgdv1))
@@ -36,6 +35,7 @@ namespace Bentley.Geometry.Solvers
 		return true;
 		}
 
+	    f = g = dfdu = dfdv = dgdu = dgdv = 0.0;
 	    return false;
 	    }
 

@@ -81,8 +81,8 @@ namespace Bentley.Geometry.Solvers
         /// </summary>
         public bool RunApproximateNewton (ref double u, Functions.IRToR evaluator, double maxdu)
             {
-            double f;
-            double df;
+            double f = 0.0;
+            double df = 0.0;
             int numIterations;
             double du;
             int numConverged = 0;
@@ -90,9 +90,9 @@ namespace Bentley.Geometry.Solvers
             for (numIterations = 0; numIterations < mMaxIterations; numIterations++)
                 {
                 // A failed evaluation or a zero derivative (SafeDivide failing) ends the solve at
-                // once with false, and u is left unchanged.
-                if (evaluator.EvaluateRToR (currentU, out f, out df)
-                    && Functions.SafeDivide (out du, f, df, 0.0)
+                // once with false, and u is left unchanged. The derivative is a finite difference.
+                if (Module1.EvaluateWithDerivatives (evaluator, currentU, ref f, ref df)
+                    && Geometry.SafeDivide (out du, f, df, 0.0)
                     )
                     {
                     if (Math.Abs (du) > maxdu)
@@ -131,7 +131,7 @@ namespace Bentley.Geometry.Solvers
             for (numIterations = 0; numIterations < mMaxIterations; numIterations++)
                 {
                 if (evaluator.EvaluateRToRD (currentU, out f, out df)
-                    && Functions.SafeDivide (out du, f, df, 0.0)
+                    && Geometry.SafeDivide (out du, f, df, 0.0)
                     )
                     {
                     currentU -= du;

@@ -92,9 +92,9 @@ namespace Bentley.Geometry.Solvers
         public bool RunApproximateNewton(ref double u, ref double v, IRRToRR evaluator, double maxdu, double maxdv)
             {
             double du, dv;
-            double fP, gP;  // Jacobian system partials
-            double fDerivativeU0, fDerivativeV0;  // parital derivatives from evaluator
-            double gDerivativeU0, gDerivativeV0;
+            double fP = 0.0, gP = 0.0;  // Jacobian system partials
+            double fDerivativeU0 = 0.0, fDerivativeV0 = 0.0;  // parital derivatives from evaluator
+            double gDerivativeU0 = 0.0, gDerivativeV0 = 0.0;
 
             double u0, v0;
             if (CheckIterationStart(ref u, ref v, 0))
@@ -104,7 +104,7 @@ namespace Bentley.Geometry.Solvers
                 int numConverge = 0;
                 for (int i = 0; i < this.mMaxIterations; i++)
                     {
-                    if (!evaluator.EvaluateRRToRR(u0, v0, out fP, out gP, out fDerivativeU0, out fDerivativeV0, out gDerivativeU0, out gDerivativeV0))
+                    if (!Module1.EvaluateWithDerivatives(evaluator, u0, v0, ref fP, ref gP, ref fDerivativeU0, ref fDerivativeV0, ref gDerivativeU0, ref gDerivativeV0))
                         return false;
                     // The Jacobian system J*d = (f, g) is solved and d is subtracted, which is a
                     // Newton step. A singular Jacobian ends the search with false.
