@@ -4,7 +4,6 @@ using System.Xml.Schema;
 using System.ComponentModel;
 
 using Bentley.Serialization;
-using LoopType = Bentley.GeometryNet.ParityRegionTopology.LoopType;
 
 namespace Bentley.Geometry.Common
 {

@@ -9,7 +9,7 @@ namespace Bentley.Geometry.Common
   /// helper class to define mesh's vertex indexes.
   /// </summary>
   [Serializable]
-  public class IndexedMesh : Bentley.Geometry.Common.NullGeometry, Bentley.Geometry.IIndexedMeshConstruction, Bentley.Geometry.IIndexedMeshGetIndexedData, Bentley.Geometry.IIndexedMesh, Bentley.Geometry.ISurface, Bentley.Geometry.IGeometry, Bentley.Collections.IExtendable, Bentley.Geometry.IIndexedMeshSetIndexedData
+  public class IndexedMesh : Bentley.Geometry.Common.NullGeometry, Bentley.Geometry.Common.IIndexedMeshConstruction, Bentley.Geometry.Common.IIndexedMeshGetIndexedData, Bentley.Geometry.Common.IIndexedMesh, Bentley.Geometry.Common.ISurface, Bentley.Geometry.Common.IGeometry, Bentley.Collections.IExtendable, Bentley.Geometry.Common.IIndexedMeshSetIndexedData
   {
   /// <summary>
   /// Every list stays null until its first Add, so a mesh without params, normals or colours

@@ -7,7 +7,7 @@ namespace Bentley.Geometry.Common
 /// <summary>
 /// Parsing callbacks
 /// </summary>
-internal delegate object D_RecursiveDeserializer(AbstractXMLParser me);
+internal delegate bool D_RecursiveDeserializer(XmlToCG xmlToCG, out IGeometry result);
 
 /// <summary>
 /// Dictionary of parser object constructors.

@@ -140,7 +140,7 @@ public abstract class AbstractCopier :
             Bentley.GeometryNET.Common.IPointChainConstruction construction = factory.NewPointChain();
             CopyExtendedData(g, construction);
       foreach ( var o in g.Points())
-          { construction.AddPoint(  this.Handle( o, ScaleMode.Container, factory) as Bentley.GeometryNET.ISinglePoint);}
+          { construction.AddPoint(  this.Handle( o, ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISinglePoint);}
       this.PopCopyState();
       return construction;
         }
@@ -250,7 +250,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
             bool vGetReversed            = this.Handle( g.GetReversed(), ScaleMode.None, factory);
             construction.SetReversed(vGetReversed);
-            ICurve vGetParentCurve     = this.Handle( g.GetParentCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.ICurve;
+            ICurve vGetParentCurve     = this.Handle( g.GetParentCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurve;
             construction.SetParentCurve(vGetParentCurve);
 
       this.PopCopyState();
@@ -268,7 +268,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( IPrimitiveCurve o in g.Curves())
         {
-        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.IPrimitiveCurve;
+        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.Common.IPrimitiveCurve;
         construction.AddCurve( item);
         }
       this.PopCopyState();
@@ -398,7 +398,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
             bool vGetReversed            = this.Handle( g.GetReversed(), ScaleMode.None, factory);
             construction.SetReversed(vGetReversed);
-            IPrimitiveCurve vGetParentCurve = this.Handle( g.GetParentCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.IPrimitiveCurve;
+            IPrimitiveCurve vGetParentCurve = this.Handle( g.GetParentCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.IPrimitiveCurve;
             construction.SetParentCurve(vGetParentCurve);
 
       this.PopCopyState();
@@ -494,7 +494,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( ISurfacePatch o in g.Patchs())
         {
-        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.ISurfacePatch;
+        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.Common.ISurfacePatch;
         construction.AddPatch( item);
         }
       this.PopCopyState();
@@ -514,13 +514,13 @@ public abstract class AbstractCopier :
             // The loop type is a classification and passes with None.
             LoopType vGetLoopType        = this.Handle( g.GetLoopType(), ScaleMode.None, factory);
             construction.SetLoopType(vGetLoopType);
-            IParametricSurface vGetSurface = this.Handle( g.GetSurface(), ScaleMode.Container, factory) as Bentley.GeometryNET.IParametricSurface;
+            IParametricSurface vGetSurface = this.Handle( g.GetSurface(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.IParametricSurface;
             construction.SetSurface(vGetSurface);
 
       foreach ( ICurveChain o in g.CurveChains())
         {
         // ScaleMode.Parametric marks trim curves given in surface (u,v) coordinates.
-        var item = this.Handle( o,  ScaleMode.Parametric, factory) as Bentley.GeometryNET.ICurveChain;
+        var item = this.Handle( o,  ScaleMode.Parametric, factory) as Bentley.GeometryNET.Common.ICurveChain;
         construction.AddCurveChain( item);
         }
       this.PopCopyState();
@@ -581,9 +581,9 @@ public abstract class AbstractCopier :
       this.PushCopyState( parentDimension);
             Bentley.GeometryNET.Common.ISurfaceBySweptCurveConstruction construction = factory.NewSurfaceBySweptCurve();
             CopyExtendedData(g, construction);
-            ICurve vGetBaseGeometry    = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.ICurve;
+            ICurve vGetBaseGeometry    = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurve;
             construction.SetBaseGeometry(vGetBaseGeometry);
-            ICurve vGetRailCurve       = this.Handle( g.GetRailCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.ICurve;
+            ICurve vGetRailCurve       = this.Handle( g.GetRailCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurve;
             construction.SetRailCurve(vGetRailCurve);
 
       this.PopCopyState();
@@ -601,7 +601,7 @@ public abstract class AbstractCopier :
         {
         // Sections are passed with Length, not Container, which is the dimension their handlers
         // receive.
-        var item = this.Handle( o,  ScaleMode.Length, factory) as Bentley.GeometryNET.ISweepable;
+        var item = this.Handle( o,  ScaleMode.Length, factory) as Bentley.GeometryNET.Common.ISweepable;
         construction.AddSection( item);
         }
       this.PopCopyState();
@@ -615,12 +615,12 @@ public abstract class AbstractCopier :
       this.PushCopyState( parentDimension);
             var construction = factory.NewSurfacePatch();
             CopyExtendedData(g, construction);
-            ICurveChain vGetExteriorLoop = this.Handle( g.GetExteriorLoop(), ScaleMode.Container, factory) as Bentley.GeometryNET.ICurveChain;
+            ICurveChain vGetExteriorLoop = this.Handle( g.GetExteriorLoop(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurveChain;
             construction.SetExteriorLoop(vGetExteriorLoop);
 
       foreach ( var o in g.HoleLoops())
         {
-        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.ICurveChain;
+        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.Common.ICurveChain;
         construction.AddHoleLoop( item);
         }
       this.PopCopyState();
@@ -748,7 +748,7 @@ public abstract class AbstractCopier :
 
       foreach ( IDgnCurveVectorMember o in g.Members())
         {
-        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.IDgnCurveVectorMember;
+        var item = this.Handle( o,  ScaleMode.None, factory) as Bentley.GeometryNET.Common.IDgnCurveVectorMember;
         construction.AddMember( item);
         }
       this.PopCopyState();
@@ -817,9 +817,9 @@ public abstract class AbstractCopier :
       this.PushCopyState( parentDimension);
             Bentley.GeometryNET.Common.ISolidBySweptSurfaceConstruction construction = factory.NewSolidBySweptSurface();
             CopyExtendedData(g, construction);
-            ISurface vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.ISurface;
+            ISurface vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISurface;
             construction.SetBaseGeometry(vGetBaseGeometry);
-            ICurve vGetRailCurve       = this.Handle( g.GetRailCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.ICurve;
+            ICurve vGetRailCurve       = this.Handle( g.GetRailCurve(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurve;
             construction.SetRailCurve(vGetRailCurve);
 
       this.PopCopyState();
@@ -835,7 +835,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( var o in g.Sections())
         {
-        var item = this.Handle( o,  ScaleMode.Length, factory) as Bentley.GeometryNET.ISweepable;
+        var item = this.Handle( o,  ScaleMode.Length, factory) as Bentley.GeometryNET.Common.ISweepable;
         construction.AddSection( item);
         }
       this.PopCopyState();
@@ -905,7 +905,7 @@ public abstract class AbstractCopier :
       this.PushCopyState( parentDimension);
             Bentley.GeometryNET.Common.IShelledSolidConstruction construction = factory.NewShelledSolid();
             CopyExtendedData(g, construction);
-            ISurface vGetBoundingSurface = this.Handle( g.GetBoundingSurface(), ScaleMode.Container, factory) as Bentley.GeometryNET.ISurface;
+            ISurface vGetBoundingSurface = this.Handle( g.GetBoundingSurface(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISurface;
             construction.SetBoundingSurface(vGetBoundingSurface);
 
       this.PopCopyState();
@@ -1030,7 +1030,7 @@ public abstract class AbstractCopier :
             construction.SetExtrusionVector(vGetExtrusionVector);
             bool vGetCapped              = this.Handle( g.GetCapped(), ScaleMode.None, factory);
             construction.SetCapped(vGetCapped);
-            ISweepable vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.ISweepable;
+            ISweepable vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISweepable;
             construction.SetBaseGeometry(vGetBaseGeometry);
 
       this.PopCopyState();
@@ -1053,7 +1053,7 @@ public abstract class AbstractCopier :
             construction.SetSweepAngle(vGetSweepAngle);
             bool vGetCapped              = this.Handle( g.GetCapped(), ScaleMode.None, factory);
             construction.SetCapped(vGetCapped);
-            ISweepable vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.ISweepable;
+            ISweepable vGetBaseGeometry  = this.Handle( g.GetBaseGeometry(), ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISweepable;
             construction.SetBaseGeometry(vGetBaseGeometry);
 
       this.PopCopyState();
@@ -1073,7 +1073,7 @@ public abstract class AbstractCopier :
 
       foreach ( var o in g.Contours())
         {
-        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.ISweepable;
+        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISweepable;
         construction.AddContour( item);
         }
       this.PopCopyState();
@@ -1122,7 +1122,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( ICurve o in g.Curves())
         {
-        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.ICurve;
+        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ICurve;
         construction.AddCurve( item);
         }
       this.PopCopyState();
@@ -1140,7 +1140,7 @@ public abstract class AbstractCopier :
 
       foreach ( IPoint o in g.Members())
         {
-        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.IPoint;
+        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.Common.IPoint;
         construction.AddMember( item);
         }
       this.PopCopyState();
@@ -1156,7 +1156,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( ISurface o in g.Surfaces())
         {
-        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.ISurface;
+        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISurface;
         construction.AddSurface( item);
         }
       this.PopCopyState();
@@ -1172,7 +1172,7 @@ public abstract class AbstractCopier :
             CopyExtendedData(g, construction);
       foreach ( ISolid o in g.Solids())
         {
-        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.ISolid;
+        var item = this.Handle( o,  ScaleMode.Container, factory) as Bentley.GeometryNET.Common.ISolid;
         construction.AddSolid( item);
         }
       this.PopCopyState();

@@ -4,9 +4,6 @@ using System.Xml;
 using Bentley.GeometryNET.Common;
 using Bentley.Serialization;
 using Bentley.GeometryNET;
-using Bentley.Serialization.Xml;
-using Bentley.Serialization.Json;
-using Bentley.Type.Handler;
 using Bentley.Collections;
 
 namespace Bentley.GeometryNET.Common

@@ -12,7 +12,7 @@ namespace Bentley.GeometryNET.Common
 /// Forwards every ICircularArc call to the wrapped client, so the proxy always reflects the
 /// client's current arc data.
 /// </summary>
-public class CircularArcProxy: GeometryProxy<ICircularArc>, ICircularArc
+public class CircularArcProxy: GeometryProxy<ICircularArc>, ICircularArc, IBoundedParametricCurve, IExtensibleParametricCurve
     {
     /// <summary>
     /// Proxy constructor

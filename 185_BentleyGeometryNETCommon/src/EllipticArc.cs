@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Bentley.DgnPlatformNET;
-using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
-using Bentley.ECObjects.Persistence.Operations;
-using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 
 namespace Bentley.GeometryNET.Common
     {

@@ -5,7 +5,7 @@ namespace Bentley.GeometryNET.Common
     /// <summary>
     /// EllipticArc
     /// </summary> 
-    public class EllipticArcProxy : GeometryProxy<IEllipticArc>, IEllipticArc
+    public class EllipticArcProxy : GeometryProxy<IEllipticArc>, IEllipticArc, IBoundedParametricCurve, IExtensibleParametricCurve
     {
         #region Constructors
         /// <summary>

@@ -6,7 +6,7 @@ namespace Bentley.GeometryNET.Common
     /// Wraps an ILineSegment and passes every query to Client through Curve, holding no geometry of
     /// its own.
     /// </summary>
-    public class LineSegmentProxy : GeometryProxy<ILineSegment>, ILineSegment
+    public class LineSegmentProxy : GeometryProxy<ILineSegment>, ILineSegment, IBoundedParametricCurve, IExtensibleParametricCurve
     {
         #region Constructors
         /// <summary>

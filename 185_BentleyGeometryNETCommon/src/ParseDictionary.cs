@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace Bentley.GeometryNET.Common
     {
+    // Nested in XmlToCG: the XmlReaderToCG reader has its own ParseDictionary in this namespace.
+    public partial class XmlToCG {
     /// <summary>
     /// Dictionary for the CG XML parsing.
     /// Just overrides the key type with a string and the value with a delegate to another class.
@@ -18,4 +20,5 @@ namespace Bentley.GeometryNET.Common
             {
             }
         }
+    }
     }

@@ -1,11 +1,5 @@
 using System;
 using Bentley.Collections;
-using Bentley.DgnPlatformNET;
-using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
-using Bentley.ECObjects.Persistence.Operations;
-using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 
 namespace Bentley.GeometryNET.Common
     {

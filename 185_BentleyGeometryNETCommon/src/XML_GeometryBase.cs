@@ -1,4 +1,3 @@
-using Bentley.GeometryNET.CGMath;
 
 namespace Bentley.GeometryNET.Common
     {

@@ -10,7 +10,7 @@ namespace Bentley.GeometryNET.Common
     /// <summary>
     /// Reads IGeometry objects from their XML format.
     /// </summary>
-    public class XmlToCG
+    public partial class XmlToCG
         {
         #region Private members
 
@@ -1260,7 +1260,7 @@ namespace Bentley.GeometryNET.Common
                         {
                         if (!xmlToCG.Read ())
                              return false;
-                        IGeometry member;
+                        IGeometry member = null;
                         object untypedResult;
                         // <Geometry></Geometry> with no child is allowed and sets a null geometry.
                         if (!xmlToCG.IsEndElement () && !xmlToCG.RecurseToContent<IGeometry> (out member, out untypedResult) && null == untypedResult)
@@ -1361,7 +1361,7 @@ namespace Bentley.GeometryNET.Common
                         {
                         if (!xmlToCG.Read ())
                              return false;
-                        IGeometry member;
+                        IGeometry member = null;
                         object untypedResult;
                         if (!xmlToCG.IsEndElement () && !xmlToCG.RecurseToContent<IGeometry> (out member, out untypedResult) && null == untypedResult)
                              return false;

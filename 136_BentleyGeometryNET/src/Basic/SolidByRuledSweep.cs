@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Utilities;
 
 namespace Bentley.GeometryNET.Basic
 {

@@ -1,6 +1,5 @@
 using System;
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Utilities;
 
 namespace Bentley.GeometryNET.Basic
 {

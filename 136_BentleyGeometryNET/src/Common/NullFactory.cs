@@ -21,7 +21,7 @@ namespace Bentley.GeometryNET.Common
             {
             // Both endpoints are passed straight through, start first. Reversing them changes the
             // segment's direction, not its shape.
-            return new Bentley.GeometryNET.Basic.LineSegment (startPoint, endPoint);
+            return new Bentley.GeometryNET.Common.LineSegment (startPoint, endPoint);
             }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Bentley.GeometryNET.Common
             {
             // The arc is forwarded with placement, radius, start and sweep in the same order as
             // the parameters. The placement reference is passed through, not a new one built here.
-            return new Bentley.GeometryNET.Basic.CircularArc (placement, radius, startAngle, sweepAngle);
+            return new Bentley.GeometryNET.Common.CircularArc (placement, radius, startAngle, sweepAngle);
             }
 
 
@@ -75,7 +75,7 @@ namespace Bentley.GeometryNET.Common
             // must reach the constructor in the order baseX, baseY, topX, topY, matching the
             // parameter list. This factory checks no value of its own; negative or zero sizes go
             // through as given.
-            return new Bentley.GeometryNET.Basic.DgnBox (baseOrigin, topOrigin, vectorX, vectorY, baseX, baseY, topX, topY, capped);
+            return new Bentley.GeometryNET.Common.DgnBox (baseOrigin, topOrigin, vectorX, vectorY, baseX, baseY, topX, topY, capped);
             }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Bentley.GeometryNET.Common
             // either pair compiles without error. Keep the order center, vectorX, vectorZ,
             // radiusXY, radiusZ, startLatitude, latitudeSweep, capped. Nothing here checks that
             // vectorX and vectorZ are non-zero or perpendicular.
-            return new Bentley.GeometryNET.Basic.DgnSphere (center, vectorX, vectorZ, radiusXY, radiusZ, startLatitude, latitudeSweep, capped);
+            return new Bentley.GeometryNET.Common.DgnSphere (center, vectorX, vectorZ, radiusXY, radiusZ, startLatitude, latitudeSweep, capped);
             }
 
 
@@ -142,7 +142,7 @@ namespace Bentley.GeometryNET.Common
             // radiusA belongs to centerA and radiusB to centerB. Reversing either pair alone flips
             // the taper of the cone while still compiling. No ordering or range check on the radii
             // is made in this factory.
-            return new Bentley.GeometryNET.Basic.DgnCone (centerA, centerB, vectorX, vectorY, radiusA, radiusB, capped);
+            return new Bentley.GeometryNET.Common.DgnCone (centerA, centerB, vectorX, vectorY, radiusA, radiusB, capped);
             }
 
 
@@ -173,7 +173,7 @@ namespace Bentley.GeometryNET.Common
             // majorRadius comes before minorRadius. Both are doubles, so a swap compiles and
             // silently exchanges the major circle with the pipe cross section. sweepAngle is
             // forwarded unchanged, with no clamping to a full turn.
-            return new Bentley.GeometryNET.Basic.DgnTorusPipe (center, vectorX, vectorY, majorRadius, minorRadius, sweepAngle, capped);
+            return new Bentley.GeometryNET.Common.DgnTorusPipe (center, vectorX, vectorY, majorRadius, minorRadius, sweepAngle, capped);
             }
 
 
@@ -197,7 +197,7 @@ namespace Bentley.GeometryNET.Common
             // bSolidFlag is forwarded in the last position, as capped is in the Dgn primitives.
             // cornerA and cornerB are passed as given, with no reordering into minimum and maximum
             // corners here.
-            return new Bentley.GeometryNET.Basic.Block (placement, cornerA, cornerB, bSolidFlag);
+            return new Bentley.GeometryNET.Common.Block (placement, cornerA, cornerB, bSolidFlag);
             }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Bentley.GeometryNET.Common
             {
             // The height runs along the placement's z axis. radiusA applies at the origin end and
             // radiusB at the far end; all three doubles are passed unchanged.
-            return new Bentley.GeometryNET.Basic.CircularCone (placement, height, radiusA, radiusB, bSolidFlag);
+            return new Bentley.GeometryNET.Common.CircularCone (placement, height, radiusA, radiusB, bSolidFlag);
             }
         /// <summary>
         /// Makes a cylindrical figure and allows specification of whether the figure is a solid.
@@ -238,7 +238,7 @@ namespace Bentley.GeometryNET.Common
             {
             // A single radius is used along the whole height. Values are forwarded with no check
             // of their own.
-            return new Bentley.GeometryNET.Basic.CircularCylinder (placement, height, radius, bSolidFlag);
+            return new Bentley.GeometryNET.Common.CircularCylinder (placement, height, radius, bSolidFlag);
             }
         /// <summary>
         /// Makes a disk (either flat or edge outline).
@@ -253,7 +253,7 @@ namespace Bentley.GeometryNET.Common
             {
             // The disk takes only a placement and a radius. Orientation comes entirely from the
             // placement.
-            return new Bentley.GeometryNET.Basic.CircularDisk (placement, radius);
+            return new Bentley.GeometryNET.Common.CircularDisk (placement, radius);
             }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace Bentley.GeometryNET.Common
             )
             {
             // The point is wrapped in a new Coordinate on every call.
-            return new Bentley.GeometryNET.Basic.Coordinate (xyz);
+            return new Bentley.GeometryNET.Common.Coordinate (xyz);
             }
         /// <summary>
         /// Makes an elliptical arc.
@@ -288,7 +288,7 @@ namespace Bentley.GeometryNET.Common
             // radiusA lies on the local X axis and radiusB on the local Y axis. The two Angle
             // values are forwarded in the order startAngle, sweepAngle, the same order the
             // constructor receives them.
-            return new Bentley.GeometryNET.Basic.EllipticArc (placement, radiusA, radiusB, startAngle, sweepAngle);
+            return new Bentley.GeometryNET.Common.EllipticArc (placement, radiusA, radiusB, startAngle, sweepAngle);
             }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Bentley.GeometryNET.Common
             )
             {
             // radiusA is the local x radius and radiusB the local y radius, in that order.
-            return new Bentley.GeometryNET.Basic.EllipticDisk (placement, radiusA, radiusB);
+            return new Bentley.GeometryNET.Common.EllipticDisk (placement, radiusA, radiusB);
             }
         /// <summary>
         /// Makes a line of text.
@@ -329,7 +329,7 @@ namespace Bentley.GeometryNET.Common
             // justification is passed as a raw int without range checking, and textString and
             // fontName are forwarded as they are, including null or empty values. The two
             // character sizes are width first, then height.
-            return new Bentley.GeometryNET.Basic.SingleLineText (placement, textString, fontName, characterXSize, characterYSize, justification);
+            return new Bentley.GeometryNET.Common.SingleLineText (placement, textString, fontName, characterXSize, characterYSize, justification);
             }
 
 
@@ -417,7 +417,7 @@ namespace Bentley.GeometryNET.Common
             {
             // Every call below returns a new, empty construction built with new. Two calls never
             // hand back the same object, so filling one cannot affect another.
-            return new Bentley.GeometryNET.Basic.IndexedMesh();
+            return new Bentley.GeometryNET.Common.IndexedMesh();
             }
         /// <summary>
         /// Makes an adjacent surface patches construction.

@@ -264,7 +264,7 @@ namespace Bentley.GeometryNET.Common
             DMatrix3d localToWorld;
             // The radii and angle outputs come straight from this call, on success and failure
             // alike.
-            if (ellipse.GetMajorMinorData (out xyz, out localToWorld, out radiusA, out radiusB, out startAngle, out sweepAngle, false))
+            if (ellipse.GetMajorMinorData (out xyz, out localToWorld, out radiusA, out radiusB, out startAngle, out sweepAngle))
                 {
                 placement = new PlacementZX (xyz, localToWorld.ColumnZ, localToWorld.ColumnX);
                 return true;

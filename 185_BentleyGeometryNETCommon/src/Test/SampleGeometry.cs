@@ -917,7 +917,7 @@ namespace Bentley.GeometryNET.Common.Test
                     return null;
                 // Every patch uses the same B-spline surface variant 0 as its base surface.
                 surfacePatch.SetSurface(CreateCanonicalIBsplineSurface(0) as IParametricSurface);
-                surfacePatch.SetLoopType(LoopType.ExteriorLoopAfterInteriorLoops);
+                surfacePatch.SetLoopType(LoopType.Parity);
                 surfacePatch.AddCurveChain(CreateBSurfBoundary(select));
 
                 // Returns null when the construction does not validate, so a caller can get null
