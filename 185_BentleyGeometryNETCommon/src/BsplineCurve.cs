@@ -11,7 +11,7 @@ namespace Bentley.GeometryNET.Common
     /// A general non-uniform rational b-spline curve.
     /// </summary>
     [Serializable]
-    public class BsplineCurve : NullGeometry, IBsplineCurveConstruction, IBsplineCurveSetIndexedData
+    public class BsplineCurve : NullGeometry, IBsplineCurveConstruction, IBsplineCurveGetIndexedData, IBsplineCurveSetIndexedData
     {
         /// <summary>
         /// Lists stay null until the first Add call, so every reader below treats null as an empty

@@ -888,17 +888,17 @@ namespace Bentley.GeometryNET.Common
                     {
                     // The chain of tries stops at the first helper whose tag matches; each helper
                     // leaves the reader in place on a mismatch.
-                    if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                    if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                    if (ReadTagString (xmlToCG, "textString", out textString))
+                    if (TagMatch (xmlToCG, "textString") && ReadTagString (xmlToCG, "textString", out textString))
                         continue;
-                    if (ReadTagString (xmlToCG, "fontName", out fontName))
+                    if (TagMatch (xmlToCG, "fontName") && ReadTagString (xmlToCG, "fontName", out fontName))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "characterXSize", out characterXSize))
+                    if (TagMatch (xmlToCG, "characterXSize") && ReadTagdouble (xmlToCG, "characterXSize", out characterXSize))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "characterYSize", out characterYSize))
+                    if (TagMatch (xmlToCG, "characterYSize") && ReadTagdouble (xmlToCG, "characterYSize", out characterYSize))
                         continue;
-                    if (ReadTagint (xmlToCG, "justification", out justification))
+                    if (TagMatch (xmlToCG, "justification") && ReadTagint (xmlToCG, "justification", out justification))
                         continue;
                     if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -926,9 +926,9 @@ namespace Bentley.GeometryNET.Common
                     {
                     // Tags are tried in order; a child named "xyz" whose text fails to parse has
                     // been consumed but returns false, so the next try sees the following child.
-                    if (ReadTagDPoint3d (xmlToCG, "xyz", out xyzPoint))
+                    if (TagMatch (xmlToCG, "xyz") && ReadTagDPoint3d (xmlToCG, "xyz", out xyzPoint))
                         continue;
-                    if (ReadTagDVector3d (xmlToCG, "vector", out vector))
+                    if (TagMatch (xmlToCG, "vector") && ReadTagDVector3d (xmlToCG, "vector", out vector))
                         continue;
                     if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -1164,13 +1164,13 @@ namespace Bentley.GeometryNET.Common
                 xmlToCG.Read ();
                 while (xmlToCG.IsStartElement ())
                     {
-                    if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                    if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "radius", out radius))
+                    if (TagMatch (xmlToCG, "radius") && ReadTagdouble (xmlToCG, "radius", out radius))
                         continue;
-                    if (ReadTagAngle (xmlToCG, "startAngle", out startAngle))
+                    if (TagMatch (xmlToCG, "startAngle") && ReadTagAngle (xmlToCG, "startAngle", out startAngle))
                         continue;
-                    if (ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
+                    if (TagMatch (xmlToCG, "sweepAngle") && ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
                         continue;
                     if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -1448,15 +1448,15 @@ namespace Bentley.GeometryNET.Common
                 xmlToCG.Read ();
                 while (xmlToCG.IsStartElement ())
                     {
-                    if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                    if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "radiusA", out radiusA))
+                    if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out radiusA))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "radiusB", out radiusB))
+                    if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out radiusB))
                         continue;
-                    if (ReadTagAngle (xmlToCG, "startAngle", out startAngle))
+                    if (TagMatch (xmlToCG, "startAngle") && ReadTagAngle (xmlToCG, "startAngle", out startAngle))
                         continue;
-                    if (ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
+                    if (TagMatch (xmlToCG, "sweepAngle") && ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
                         continue;
                     if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -1810,9 +1810,9 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                    {
-                   if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                   if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                   if (ReadTagdouble (xmlToCG, "radius", out radius))
+                   if (TagMatch (xmlToCG, "radius") && ReadTagdouble (xmlToCG, "radius", out radius))
                         continue;
                    if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -1838,11 +1838,11 @@ namespace Bentley.GeometryNET.Common
                 xmlToCG.Read ();
                 while (xmlToCG.IsStartElement ())
                     {
-                    if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                    if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "radiusA", out radiusA))
+                    if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out radiusA))
                         continue;
-                    if (ReadTagdouble (xmlToCG, "radiusB", out radiusB))
+                    if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out radiusB))
                         continue;
                     if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -2439,15 +2439,15 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                    {
-                   if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                   if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                   if (ReadTagDPoint3d (xmlToCG, "cornerA", out cornerA))
+                   if (TagMatch (xmlToCG, "cornerA") && ReadTagDPoint3d (xmlToCG, "cornerA", out cornerA))
                         continue;
-                   if (ReadTagDPoint3d (xmlToCG, "cornerB", out cornerB))
+                   if (TagMatch (xmlToCG, "cornerB") && ReadTagDPoint3d (xmlToCG, "cornerB", out cornerB))
                         continue;
                    // The solid flag is read from the tag "bSolidFlag"; a missing one leaves it
                    // false.
-                   if (ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
+                   if (TagMatch (xmlToCG, "bSolidFlag") && ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
                         continue;
                    if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -2476,15 +2476,15 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                    {
-                   if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                   if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                         continue;
-                   if (ReadTagdouble (xmlToCG, "height", out height))
+                   if (TagMatch (xmlToCG, "height") && ReadTagdouble (xmlToCG, "height", out height))
                         continue;
-                   if (ReadTagdouble (xmlToCG, "radiusA", out radiusA))
+                   if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out radiusA))
                         continue;
-                   if (ReadTagdouble (xmlToCG, "radiusB", out radiusB))
+                   if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out radiusB))
                         continue;
-                   if (ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
+                   if (TagMatch (xmlToCG, "bSolidFlag") && ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
                         continue;
                    if (!xmlToCG.SkipUnexpectedTag ())
                         {
@@ -2660,15 +2660,15 @@ namespace Bentley.GeometryNET.Common
                   xmlToCG.Read ();
                   while (xmlToCG.IsStartElement ())
                       {
-                      if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                      if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                            continue;
-                      if (ReadTagDPoint3d (xmlToCG, "centerB", out centerB))
+                      if (TagMatch (xmlToCG, "centerB") && ReadTagDPoint3d (xmlToCG, "centerB", out centerB))
                            continue;
-                      if (ReadTagdouble (xmlToCG, "radiusA", out radiusA))
+                      if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out radiusA))
                            continue;
-                      if (ReadTagdouble (xmlToCG, "radiusB", out radiusB))
+                      if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out radiusB))
                            continue;
-                      if (ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
+                      if (TagMatch (xmlToCG, "bSolidFlag") && ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
                            continue;
                       if (!xmlToCG.SkipUnexpectedTag ())
                            {
@@ -2728,19 +2728,19 @@ namespace Bentley.GeometryNET.Common
                   xmlToCG.Read ();
                   while (xmlToCG.IsStartElement ())
                       {
-                      if (ReadTagIPlacement (xmlToCG, "placement", out placement))
+                      if (TagMatch (xmlToCG, "placement") && ReadTagIPlacement (xmlToCG, "placement", out placement))
                            continue;
                       // The XML tags are radiusA and radiusB, while the values go to majorRadius
                       // and minorRadius in that order.
-                      if (ReadTagdouble (xmlToCG, "radiusA", out majorRadius))
+                      if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out majorRadius))
                            continue;
-                      if (ReadTagdouble (xmlToCG, "radiusB", out minorRadius))
+                      if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out minorRadius))
                           continue;
-                      if (ReadTagAngle (xmlToCG, "startAngle", out startAngle))
+                      if (TagMatch (xmlToCG, "startAngle") && ReadTagAngle (xmlToCG, "startAngle", out startAngle))
                           continue;
-                      if (ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
+                      if (TagMatch (xmlToCG, "sweepAngle") && ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
                           continue;
-                      if (ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
+                      if (TagMatch (xmlToCG, "bSolidFlag") && ReadTagbool (xmlToCG, "bSolidFlag", out bSolid))
                            continue;
                       if (!xmlToCG.SkipUnexpectedTag ())
                            {
@@ -2816,24 +2816,24 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                   {
-                  if (ReadTagDPoint3d (xmlToCG, "baseOrigin", out baseOrigin))
+                  if (TagMatch (xmlToCG, "baseOrigin") && ReadTagDPoint3d (xmlToCG, "baseOrigin", out baseOrigin))
                       continue;
-                  if (ReadTagDPoint3d (xmlToCG, "topOrigin", out topOrigin))
+                  if (TagMatch (xmlToCG, "topOrigin") && ReadTagDPoint3d (xmlToCG, "topOrigin", out topOrigin))
                       continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
+                  if (TagMatch (xmlToCG, "vectorX") && ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
                       continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
+                  if (TagMatch (xmlToCG, "vectorY") && ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
                       continue;
 
-                  if (ReadTagdouble (xmlToCG, "baseX", out baseX))
+                  if (TagMatch (xmlToCG, "baseX") && ReadTagdouble (xmlToCG, "baseX", out baseX))
                       continue;
-                  if (ReadTagdouble (xmlToCG, "baseY", out baseY))
+                  if (TagMatch (xmlToCG, "baseY") && ReadTagdouble (xmlToCG, "baseY", out baseY))
                       continue;
-                  if (ReadTagdouble (xmlToCG, "topX", out topX))
+                  if (TagMatch (xmlToCG, "topX") && ReadTagdouble (xmlToCG, "topX", out topX))
                       continue;
-                  if (ReadTagdouble (xmlToCG, "topY", out topY))
+                  if (TagMatch (xmlToCG, "topY") && ReadTagdouble (xmlToCG, "topY", out topY))
                       continue;
-                  if (ReadTagbool (xmlToCG, "capped", out bCapped))
+                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out bCapped))
                       continue;
                   if (!xmlToCG.SkipUnexpectedTag ())
                       {
@@ -2869,23 +2869,23 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                   {
-                  if (ReadTagDPoint3d (xmlToCG, "center", out center))
+                  if (TagMatch (xmlToCG, "center") && ReadTagDPoint3d (xmlToCG, "center", out center))
                       continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
+                  if (TagMatch (xmlToCG, "vectorX") && ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
                       continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorZ", out vectorZ))
+                  if (TagMatch (xmlToCG, "vectorZ") && ReadTagDVector3d (xmlToCG, "vectorZ", out vectorZ))
                      continue;
 
-                  if (ReadTagdouble (xmlToCG, "radiusXY", out radiusXY))
+                  if (TagMatch (xmlToCG, "radiusXY") && ReadTagdouble (xmlToCG, "radiusXY", out radiusXY))
                      continue;
-                  if (ReadTagdouble (xmlToCG, "radiusZ", out radiusZ))
+                  if (TagMatch (xmlToCG, "radiusZ") && ReadTagdouble (xmlToCG, "radiusZ", out radiusZ))
                      continue;
-                  if (ReadTagAngle (xmlToCG, "startLatitude", out startLatitude))
+                  if (TagMatch (xmlToCG, "startLatitude") && ReadTagAngle (xmlToCG, "startLatitude", out startLatitude))
                      continue;
-                  if (ReadTagAngle (xmlToCG, "latitudeSweep", out latitudeSweep))
+                  if (TagMatch (xmlToCG, "latitudeSweep") && ReadTagAngle (xmlToCG, "latitudeSweep", out latitudeSweep))
                      continue;
 
-                  if (ReadTagbool (xmlToCG, "capped", out b2))
+                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out b2))
                      continue;
                   if (!xmlToCG.SkipUnexpectedTag ())
                       {
@@ -2916,20 +2916,20 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                   {
-                  if (ReadTagDPoint3d (xmlToCG, "centerA", out centerA))
+                  if (TagMatch (xmlToCG, "centerA") && ReadTagDPoint3d (xmlToCG, "centerA", out centerA))
                       continue;
-                  if (ReadTagDPoint3d (xmlToCG, "centerB", out centerB))
+                  if (TagMatch (xmlToCG, "centerB") && ReadTagDPoint3d (xmlToCG, "centerB", out centerB))
                      continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
+                  if (TagMatch (xmlToCG, "vectorX") && ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
                      continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
+                  if (TagMatch (xmlToCG, "vectorY") && ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
                      continue;
 
-                  if (ReadTagdouble (xmlToCG, "radiusA", out radiusA))
+                  if (TagMatch (xmlToCG, "radiusA") && ReadTagdouble (xmlToCG, "radiusA", out radiusA))
                      continue;
-                  if (ReadTagdouble (xmlToCG, "radiusB", out radiusB))
+                  if (TagMatch (xmlToCG, "radiusB") && ReadTagdouble (xmlToCG, "radiusB", out radiusB))
                      continue;
-                  if (ReadTagbool (xmlToCG, "capped", out bCapped))
+                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out bCapped))
                      continue;
 
                   if (!xmlToCG.SkipUnexpectedTag ())
@@ -2961,20 +2961,20 @@ namespace Bentley.GeometryNET.Common
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
                   {
-                  if (ReadTagDPoint3d (xmlToCG, "center", out center))
+                  if (TagMatch (xmlToCG, "center") && ReadTagDPoint3d (xmlToCG, "center", out center))
                       continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
+                  if (TagMatch (xmlToCG, "vectorX") && ReadTagDVector3d (xmlToCG, "vectorX", out vectorX))
                      continue;
-                  if (ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
+                  if (TagMatch (xmlToCG, "vectorY") && ReadTagDVector3d (xmlToCG, "vectorY", out vectorY))
                      continue;
 
-                  if (ReadTagdouble (xmlToCG, "majorRadius", out majorRadius))
+                  if (TagMatch (xmlToCG, "majorRadius") && ReadTagdouble (xmlToCG, "majorRadius", out majorRadius))
                      continue;
-                  if (ReadTagdouble (xmlToCG, "minorRadius", out minorRadius))
+                  if (TagMatch (xmlToCG, "minorRadius") && ReadTagdouble (xmlToCG, "minorRadius", out minorRadius))
                      continue;
-                  if (ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
+                  if (TagMatch (xmlToCG, "sweepAngle") && ReadTagAngle (xmlToCG, "sweepAngle", out sweepAngle))
                      continue;
-                  if (ReadTagbool (xmlToCG, "capped", out bCapped))
+                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out bCapped))
                      continue;
 
                   if (!xmlToCG.SkipUnexpectedTag ())
