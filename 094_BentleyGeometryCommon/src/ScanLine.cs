@@ -185,7 +185,7 @@ namespace Bentley.Geometry.Common
             {
             // The plane's normal is (-slope, 1, 0), which matches the gradient of Altitude, so the
             // plane cuts the ellipse along the scan line.
-            DPlane3d plane = new DPlane3d(mRefPoint.x, mRefPoint.y, mRefPoint.z, -mSlope, 1.0, 0.0);
+            DPlane3d plane = new DPlane3d { mOrigin = mRefPoint, mNormal = new DVector3d(-mSlope, 1.0, 0.0) };
             double[] fractions = new double[2];
             DPoint3d[] points = new DPoint3d[2];
             int numInt;
