@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {
@@ -187,7 +188,7 @@ namespace AltaRel.DrawingControl2d
         screenTextTranslationRotation = 90.0f;
 
         // Sort our reversed rotations
-        quad = Geom.QuadrantForDegree(screenRotation+screenTextTranslationRotation);
+        quad = (Quadrant)Geom.QuadrantForDegree(screenRotation+screenTextTranslationRotation);
         // The same upside down check as the line itself, applied to the text frame after its extra
         // 90 degree turn.
         if((quad & Quadrant.X_Neg)==Quadrant.X_Neg) {
@@ -219,7 +220,7 @@ namespace AltaRel.DrawingControl2d
         }
 
         // Sort our reversed rotations
-        quad = Geom.QuadrantForDegree(screenRotation);
+        quad = (Quadrant)Geom.QuadrantForDegree(screenRotation);
         // Flipping the line negates all offsets, including the line half width and standoff, so
         // the line is drawn in the same screen place after the 180 degree turn.
         if((quad & Quadrant.X_Neg)==Quadrant.X_Neg) {

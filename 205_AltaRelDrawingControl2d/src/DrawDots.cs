@@ -1,4 +1,5 @@
 using System.Drawing;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {

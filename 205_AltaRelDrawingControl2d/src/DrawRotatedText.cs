@@ -1,4 +1,5 @@
 using System.Drawing;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {
@@ -45,7 +46,7 @@ namespace AltaRel.DrawingControl2d
   	  screenTextY = box.Height*m_standoff;
       
       // Sort our reversed rotations
-      Quadrant quad = Geom.QuadrantForDegree(screenRotation);
+      Quadrant quad = (Quadrant)Geom.QuadrantForDegree(screenRotation);
   	  // When the rotated text would point into negative X it is turned 180 degrees and the offsets
   	  // negated, which keeps the text upright on the same side of the point.
   	  if((quad & Quadrant.X_Neg)==Quadrant.X_Neg) {

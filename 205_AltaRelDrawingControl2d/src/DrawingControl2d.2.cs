@@ -77,7 +77,16 @@ namespace AltaRel.DrawingControl2d
     /// </summary>
     AutoSelectOnLButton		= LClick | 0x100,
     AutoSelectOnRButton		= RClick | 0x200,
-    AutoSelectAllowMulti	= 0x400
+    AutoSelectAllowMulti	= 0x400,
+
+    // Names used by the control and the modes for the same bits.
+    ClickLeft			= LClick,
+    DblClickLeft		= LDClick,
+    ClickRight			= RClick,
+    DblClickRight		= RDClick,
+    Temporary			= MoveForFeedback,	// dropped while the mode shows no feedback
+    AutoSelOnMouseBoxMask	= AutoSelectOnLButton,	// a left-button box selects
+    LButton_LDrag		= 0x800			// the mode captures a left-button drag
   }
 
   internal enum MousePointFind
@@ -102,6 +111,8 @@ namespace AltaRel.DrawingControl2d
   {
     YDown		= 0,
     YUp			= 1,
+    Screen		= YDown,
+    Far			= YUp,
   }
 
   public enum NavigationFlags
@@ -110,13 +121,15 @@ namespace AltaRel.DrawingControl2d
     AllowRotation	= 0x1,
     AllowPan		= 0x2,
     AllowZoom		= 0x4,
-    AllowAll		= AllowRotation|AllowPan|AllowZoom
+    AllowAll		= AllowRotation|AllowPan|AllowZoom,
+    All			= AllowAll
   }
   public enum FoundItemDrawingState
   {
     Unknown,
     Selected,
-    UnSelected
+    UnSelected,
+    NotSelected = UnSelected
   }
 
   public enum DotStyle
@@ -128,13 +141,6 @@ namespace AltaRel.DrawingControl2d
     SmallCircle,
     MediumCircle,
     LargeCircle
-  }
-
-  public enum MouseItemResult
-  {
-    None,
-    Single,
-    Multi
   }
 
   public enum MouseModeType

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {

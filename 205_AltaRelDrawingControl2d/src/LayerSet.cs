@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using AltaRel.Geometry;
 
 namespace AltaRel.DrawingControl2d
 {

@@ -9,6 +9,9 @@ namespace AltaRel.DrawingControl2d
 	/// </summary>
 	public class QueryMouseMode : MouseMode
 	{
+		private bool m_allowBox;
+		private MousePickFlags m_pickFlags;
+
 		/// <summary>
 		/// Box selection starts disabled; derived modes that want it set AllowBox after
 		/// construction.
