@@ -8,7 +8,7 @@ namespace Bentley.GeometryNET
 /// AnySolidPrimitive, or AnyGrep2d.  The Bentley.GeometryNET C#-side tries to include polymorphic
 /// behavior here only when there is a compelling case.
 /// </summary>
-public abstract class AnyGeometry
+public abstract partial class AnyGeometry
     {
     /// <summary>
     /// The base consturctor
@@ -151,7 +151,7 @@ public abstract class AnyGeometry
         // The IntPtr overload only converts the pointer and hands it to the native-pointer
         // overload. The caller must pass a pointer to a native IGeometry, because nothing checks
         // the pointer's type before it is cast.
-        return CreateStrongTypeFromNativeIGeometry ((Bentley.IGeometry*)value.ToPointer(), action);
+        return CreateStrongTypeFromNativeIGeometry ((Bentley.IRefCounted*)value.ToPointer(), action);
         }
     }
 /// <summary>

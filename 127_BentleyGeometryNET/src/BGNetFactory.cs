@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Common.ExternalCallback;
 
 namespace Bentley.GeometryNET
 {
@@ -74,7 +73,7 @@ public class BGNetFactory : NullFactory
         return new SingleLineText (placement, textString, fontName, characterXSize, characterYSize, justification);
         }
 
-    public override ILineSegment NewLineSegment (Bentley.GeometryNET.Structs.DPoint3d startPoint, Bentley.GeometryNET.Structs.DPoint3d endPoint)
+    public override ILineSegment NewLineSegment (DPoint3d startPoint, DPoint3d endPoint)
         {
         DSegment3d segment = new DSegment3d (startPoint, endPoint);
         return new LineSegment (segment);

@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 ///<summary>
 ///<para> This class inherits from StronglyTypedSolidPrimitive and defines the DgnBox class in Bentley C# Native code. </para>
 ///</summary>
-public class Block : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IBlock
+public partial class Block : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IBlock
     {
     /// <summary> Overriden to avoid dual dispatch .
     /// <para>This function is a simpler entry point for IGeometry objects to enter the dispatch process. 

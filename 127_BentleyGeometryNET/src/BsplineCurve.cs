@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 ///<summary>
 ///<para> This class inherits from CurvePrimitive, and defines the BcurveCurve class in Bentley C# Native code. </para>
 ///</summary>
-public class BsplineCurve : CurvePrimitive, Bentley.GeometryNET.Common.IBsplineCurve, Bentley.GeometryNET.Common.IBsplineCurveConstruction
+public partial class BsplineCurve : CurvePrimitive, Bentley.GeometryNET.Common.IBsplineCurve, Bentley.GeometryNET.Common.IBsplineCurveConstruction
     {
     /// <summary>
     /// These fields only gather input for the step-by-step construction interface; they are not

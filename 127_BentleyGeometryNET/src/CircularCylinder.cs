@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 ///<summary>
 ///<para> This class inherits from SolidPrimitive and defines the DgnCircularCylinder class in Bentley C# Native code. </para>
 ///</summary>
-public class CircularCylinder : SolidPrimitive, Bentley.GeometryNET.Common.ICircularCylinder
+public partial class CircularCylinder : SolidPrimitive, Bentley.GeometryNET.Common.ICircularCylinder
     {
     /// <summary> Overriden to avoid dual dispatch .
     /// <para>This function is a simpler entry point for IGeometry objects to enter the dispatch process. 

@@ -5,7 +5,7 @@ using Bentley.GeometryNET.Common;
 /// <summary>
 /// This class inherits from CurveVector and defines the DgnCircularDisk class in Bentley C# Native code.
 /// </summary>
-public class CircularDisk : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ICircularDisk {
+public partial class CircularDisk : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ICircularDisk {
   /// <summary> 
   /// Overriden to avoid dual dispatch.
   /// This function is a simpler entry point for IGeometry objects to enter the 

@@ -1,5 +1,4 @@
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Structs;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 

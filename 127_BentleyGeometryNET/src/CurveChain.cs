@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Construction object for a curve chain. Exposed to C# as a CurveVector which
 /// allows a limited number of specialized operations.
 /// </summary>
-public class CurveChain : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ICurveChain, Bentley.GeometryNET.Common.ICurveChainConstruction, Bentley.GeometryNET.Common.ICurve {
+public unsafe partial class CurveChain : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ICurveChain, Bentley.GeometryNET.Common.ICurveChainConstruction, Bentley.GeometryNET.Common.ICurve {
   /// <summary> Overriden to avoid dual dispatch.
   /// This function is a simpler entry point for IGeometry objects to enter the 
   /// dispatch process. There is no shortage of IGeometry methods.  Publically 

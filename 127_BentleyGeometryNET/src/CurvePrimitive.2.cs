@@ -1012,7 +1012,7 @@ public class DgnBoxDetail
 /// <summary>
 /// Encapsulation of SphereDetail. Contains center, radius, and start and sweep latitudes for partial circle (like cone, torus minor).
 /// </summary>
-public class DgnSphereDetail
+public partial class DgnSphereDetail
     {
     /// <summary>
     /// Latitude values are in radians relative to this local frame.

@@ -3,8 +3,6 @@ namespace Bentley.GeometryNET
 	using global::System.Runtime.CompilerServices;
 	using global::System.Runtime.InteropServices;
 	using FacetOptions = global::Bentley.GeometryNET.FacetOptions;
-	using MSBsplineCurve = global::Bentley.GeometryNET.MSBsplineCurve;
-	using MSInterpolationCurve = global::Bentley.GeometryNET.MSInterpolationCurve;
 	using PartialCurveDetail = global::Bentley.GeometryNET.PartialCurveDetail;
 	/// <summary>A CurvePrimitive is a wrapper for a ICurvePrimitive.</summary>
 	public partial class CurvePrimitive : global::Bentley.GeometryNET.AnyCurve, global::System.IDisposable

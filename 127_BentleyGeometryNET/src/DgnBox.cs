@@ -7,7 +7,7 @@ namespace Bentley.GeometryNET
     /// DgnBox is a solid primitive box described by a base and a top rectangle.
     /// </summary>
     /// <group>Solid Primitive</group>
-    public class DgnBox : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnBox
+    public partial class DgnBox : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnBox
         {
         /// <summary>
         /// Call DDHandle on the object of the DDHandler.  The DDHandler will in turn call back to this DgnBox to retrieve its properties.

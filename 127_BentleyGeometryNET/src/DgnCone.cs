@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 ///<summary>
 ///<para> This class inherits from StronglyTypedSolidPrimitive and defines the DgnCone class in Bentley C# Native code. </para>
 ///</summary>
-public class DgnCone : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnCone
+public partial class DgnCone : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnCone
     {
     /// <summary> Overriden to avoid dual dispatch .
     /// <para>This function is a simpler entry point for IGeometry objects to enter the dispatch process. 

@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 /// <summary>
 /// This class inherits from [ICurveVector] and defines the DgnShape class in Bentley C# Native code.
 /// </summary>
-public class DgnCurveVector : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.IDgnCurveVector, Bentley.GeometryNET.Common.IDgnCurveVectorConstruction, Bentley.GeometryNET.Common.ICurve {
+public unsafe partial class DgnCurveVector : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.IDgnCurveVector, Bentley.GeometryNET.Common.IDgnCurveVectorConstruction, Bentley.GeometryNET.Common.ICurve {
   /// <summary> Overriden to avoid dual dispatch.
   /// This function is a simpler entry point for IGeometry objects to enter the 
   /// dispatch process. There is no shortage of IGeometry methods.  Publically 

@@ -4,7 +4,7 @@ using Bentley.GeometryNET.Common;
 /// <summary>
 /// This class inherits from StronglyTypedSolidPrimitive and defines the DgnExtrusion class in Bentley C# Native code.
 /// </summary>
-public class DgnExtrusion : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnExtrusion, Bentley.GeometryNET.Common.IDgnExtrusionConstruction {
+public unsafe partial class DgnExtrusion : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnExtrusion, Bentley.GeometryNET.Common.IDgnExtrusionConstruction {
   /// <summary> Overriden to avoid dual dispatch .
   /// This function is a simpler entry point for IGeometry objects to enter the dispatch process. 
   /// There is no shortage of IGeometry methods.  Publically expected callers should

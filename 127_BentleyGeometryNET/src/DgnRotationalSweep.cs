@@ -1,6 +1,5 @@
 using System.Runtime.InteropServices;
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Structs;
 
 
 namespace Bentley.GeometryNET
@@ -9,7 +8,7 @@ namespace Bentley.GeometryNET
 /// Solid swept by rotating a profile about an axis. Each getter reads the rotational sweep detail
 /// and falls back to a fixed default when that detail is unavailable.
 /// </summary>
-public class DgnRotationalSweep : StronglyTypedSolidPrimitive, IDgnRotationalSweep, IDgnRotationalSweepConstruction
+public partial class DgnRotationalSweep : StronglyTypedSolidPrimitive, IDgnRotationalSweep, IDgnRotationalSweepConstruction
     {
     public virtual void DispatchToDDHandler (AbstractDDHandler handler)
         {

@@ -1,11 +1,10 @@
 using System.Runtime.InteropServices;
 using Bentley.GeometryNET.Common;
-using Bentley.GeometryNET.Structs;
 
 
 namespace Bentley.GeometryNET
 {
-public class DgnRuledSweep : StronglyTypedSolidPrimitive, IDgnRuledSweep, IDgnRuledSweepConstruction
+public partial class DgnRuledSweep : StronglyTypedSolidPrimitive, IDgnRuledSweep, IDgnRuledSweepConstruction
     {
     public virtual void DispatchToDDHandler (AbstractDDHandler handler)
         {

@@ -7,7 +7,7 @@ namespace Bentley.GeometryNET
     /// DgnSphere is a solid primitive sphere, possibly limited to a band of latitudes.
     /// </summary>
     /// <group>Solid Primitive</group>
-    public class DgnSphere : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnSphere
+    public partial class DgnSphere : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnSphere
         {
         /// <summary>
         /// Call DDHandle on the object of the DDHandler.  The DDHandler will in turn call back to this DgnSphere to retrieve its properties.

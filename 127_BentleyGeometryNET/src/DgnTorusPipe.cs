@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 ///<summary>
 ///<para> This class inherits from StronglyTypedSolidPrimitive and defines the DgnTorus class in Bentley C# Native code. </para>
 ///</summary>
-public class DgnTorusPipe : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnTorusPipe
+public partial class DgnTorusPipe : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Common.IDgnTorusPipe
     {
     /// <summary> Overriden to avoid dual dispatch .
     /// <para>This function is a simpler entry point for IGeometry objects to enter the dispatch process. 

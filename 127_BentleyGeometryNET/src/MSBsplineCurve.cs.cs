@@ -6,7 +6,6 @@ namespace Bentley.GeometryNET
     using System.Runtime.CompilerServices;
     using System.Runtime.ExceptionServices;
     using System.Runtime.InteropServices;
-    using Bentley.GeometryNET.Structs;
 
     public partial class MSBsplineCurve : System.IDisposable
     {

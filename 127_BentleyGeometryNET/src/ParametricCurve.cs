@@ -1,4 +1,3 @@
-using Bentley.GeometryNET.Structs;
 using Bentley.GeometryNET.Common;
 
 namespace Bentley.GeometryNET

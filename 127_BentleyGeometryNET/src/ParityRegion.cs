@@ -289,9 +289,9 @@ namespace Bentley.GeometryNET
                 // exception.
                 if (null != vectorP && index >= 0 && (uint)index < (uint)DllExtern.norlaniaCurveVector_getCount((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)vectorP + 8)))
                     {
-                    // Address of entry index = begin + index * 4; this step size assumes 4-byte
-                    // entries. For example, index 3 gives begin + 12.
-                    DllExtern.bvector_pointer_erase((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8), (Bentley.CurvePrimitivePtr*)((byte*)DllExtern.bvector_pointer_begin((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8)) + index * 4));
+                    // Address of entry index = begin + index * entry size (a smart pointer, 8 bytes
+                    // on a 64-bit process). For example, index 3 gives begin + 24.
+                    DllExtern.bvector_pointer_erase((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8), (Bentley.CurvePrimitivePtr*)((byte*)DllExtern.bvector_pointer_begin((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8)) + index * sizeof (Bentley.CurvePrimitivePtr)));
                     }
                 }
 

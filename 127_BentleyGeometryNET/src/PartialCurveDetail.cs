@@ -1,6 +1,5 @@
 namespace Bentley.GeometryNET
 {
-	using CurvePrimitive = global::Bentley.GeometryNET.CurvePrimitive;
 	/// <summary>
 	/// Records a stretch of a parent curve between two fractions, plus one caller-defined long
 	/// value.

@@ -7,7 +7,7 @@ namespace Bentley.GeometryNET
     {
     /// <summary>Polyface construction structure created from <see cref="FacetOptions"/>, which enables the option of working in arbitrary scaled and origin shifted coordinates.
     /// </summary>
-    public class PolyfaceConstruction : IDisposable
+    public partial class PolyfaceConstruction : IDisposable
         {
         /// <summary>
         /// Owns the native construction; every member below dereferences its Native pointer, so

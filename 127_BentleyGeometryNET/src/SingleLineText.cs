@@ -6,7 +6,7 @@ namespace Bentley.GeometryNET
     /// <summary>
     /// SingleLineText is a class describing a single line of text
     /// </summary>
-    public class SingleLineText : AnyGeometry, ISingleLineText
+    public partial class SingleLineText : AnyGeometry, ISingleLineText
         {
         private IPlacement m_placement;
         private string m_textString;
@@ -49,7 +49,7 @@ namespace Bentley.GeometryNET
     /// <summary>
     /// LineSegment is a class describing a line segment between two points
     /// </summary>
-    public class LineSegment : ParametricCurve, ILineSegment
+    public partial class LineSegment : ParametricCurve, ILineSegment
         {
         /// <summary>
         /// Call DDHandle on the object of the DDHandler.  The DDHandler will in turn call back to this LineSegment to retrieve its properties.
@@ -98,7 +98,7 @@ namespace Bentley.GeometryNET
     /// <summary>
     /// EllipticArc is a class describing an elliptic arc
     /// </summary>
-    public class EllipticArc : ParametricCurve, IEllipticArc
+    public partial class EllipticArc : ParametricCurve, IEllipticArc
         {
         /// <summary>
         /// Call DDHandle on the object of the DDHandler.  The DDHandler will in turn call back to this EllipticArc to retrieve its properties.
@@ -149,7 +149,7 @@ namespace Bentley.GeometryNET
     /// <summary>
     /// CircularArc is a class describing an arc in a plane
     /// </summary>
-    public class CircularArc : ParametricCurve, ICircularArc
+    public partial class CircularArc : ParametricCurve, ICircularArc
         {
         /// <summary>
         /// Call DDHandle on the object of the DDHandler.  The DDHandler will in turn call back to this CircularArc to retrieve its properties.
@@ -202,7 +202,7 @@ namespace Bentley.GeometryNET
     /// <summary>
     /// TransitionSpiral is a class describing a transition spiral
     /// </summary>
-    public class TransitionSpiral : CurvePrimitive, ITransitionSpiral, ITransitionSpiralConstruction
+    public partial class TransitionSpiral : CurvePrimitive, ITransitionSpiral, ITransitionSpiralConstruction
         {
 
         /// <summary>

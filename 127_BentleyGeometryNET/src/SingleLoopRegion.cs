@@ -1,4 +1,3 @@
-using Bentley.GeometryNET.Structs;
 
 namespace Bentley.GeometryNET
 {

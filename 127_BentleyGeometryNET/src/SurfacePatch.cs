@@ -6,7 +6,7 @@ using Bentley.GeometryNET.Common;
 /// Construction object for a planar polygonal region.  Exposed to C# as a CurveVector
 /// which allows a limited number of specialized operations.
 /// </summary>
-public class SurfacePatch : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ISurfacePatch, Bentley.GeometryNET.Common.ISurfacePatchConstruction {
+public unsafe partial class SurfacePatch : Bentley.GeometryNET.CurveVector, Bentley.GeometryNET.Common.ISurfacePatch, Bentley.GeometryNET.Common.ISurfacePatchConstruction {
   /// <summary>
   /// This index is never set here, so it stays 0: the first child is taken as the exterior loop.
   /// </summary>

@@ -2,7 +2,6 @@ namespace Bentley.GeometryNET
 {
     using System.Runtime.CompilerServices;
     using System.Runtime.ExceptionServices;
-    using Bentley.GeometryNET.Structs;
 
     /// <summary>
     /// Non-owning view of a native trim curve; it never frees the pointer.

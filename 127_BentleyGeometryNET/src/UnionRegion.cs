@@ -271,9 +271,9 @@ namespace Bentley.GeometryNET
                  Bentley.CurveVector* vectorP = m_native;
                 if (null != vectorP && index >= 0 && (uint)index < (uint)DllExtern.norlaniaCurveVector_getCount((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)vectorP + 8)))
                      {
-                     // Address of entry index = begin + index * 4; for example, index 2 gives
-                     // begin + 8. Invalid indices are ignored silently.
-                     DllExtern.bvector_pointer_erase((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8), (Bentley.CurvePrimitivePtr*)((byte*)DllExtern.bvector_pointer_begin((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8)) + index * 4));
+                     // Address of entry index = begin + index * entry size; for example, index 2
+                     // gives begin + 16 on a 64-bit process. Invalid indices are ignored silently.
+                     DllExtern.bvector_pointer_erase((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8), (Bentley.CurvePrimitivePtr*)((byte*)DllExtern.bvector_pointer_begin((Bentley.Bstdcxx.CurvePrimitivePtrVector*)((byte*)m_native + 8)) + index * sizeof (Bentley.CurvePrimitivePtr)));
                      }
                  }
          

@@ -2,25 +2,19 @@ namespace Bentley.GeometryNET
 {
 	using global::System.Runtime.InteropServices;
 	using global::Bentley.GeometryNET;
-	using CenterlineGeometry = global::Bentley.GeometryNET.CenterlineGeometry;
 	using CurveVector = global::Bentley.GeometryNET.CurveVector;
 	using CurvePrimitive = global::Bentley.GeometryNET.CurvePrimitive;
 	using DEllipse3d = global::Bentley.GeometryNET.DEllipse3d;
-	using DPoint2d = global::Bentley.GeometryNET.DPoint2d;
-	using DPoint3d = global::Bentley.GeometryNET.DPoint3d;
 	using DRange2d = global::Bentley.GeometryNET.DRange2d;
 	using DRange3d = global::Bentley.GeometryNET.DRange3d;
 	using DRay3d = global::Bentley.GeometryNET.DRay3d;
 	using DSegment3d = global::Bentley.GeometryNET.DSegment3d;
-	using DVector3d = global::Bentley.GeometryNET.DVector3d;
 	using FacetOptions = global::Bentley.GeometryNET.FacetOptions;
 	using MSBsplineCurve = global::Bentley.GeometryNET.MSBsplineCurve;
 	using MSInterpolationCurve = global::Bentley.GeometryNET.MSInterpolationCurve;
 	using MSBsplineSurface = global::Bentley.GeometryNET.MSBsplineSurface;
 	using PolyfaceHeader = global::Bentley.GeometryNET.PolyfaceHeader;
 	using PolyfaceVisitor = global::Bentley.GeometryNET.PolyfaceVisitor;
-	using RotMatrix = global::Bentley.GeometryNET.RotMatrix;
-	using Transform = global::Bentley.GeometryNET.Transform;
 	using PartialCurveDetail = global::Bentley.GeometryNET.PartialCurveDetail;
 	internal partial class WrapperHelper
 	{

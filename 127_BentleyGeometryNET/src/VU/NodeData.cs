@@ -1,7 +1,7 @@
 namespace Bentley.GeometryNET.VU
     {
     /// <summary>A graph node with its coordinates and user values.</summary>
-    public struct NodeData
+    public partial struct NodeData
         {
         private DPoint3d mXYZ;
         private Node mNode;
