@@ -1,9 +1,7 @@
 #region Using directives
 
 using Bentley.UI.Controls.WinForms;
-using Bentley.DistributedProcessing.MachineManagement;
 using Bentley.DistributedProcessing.JobManagement;
-using Bentley.DistributedProcessing.Listener;
 using Bentley.DistributedProcessing.UI;
 using Bentley.DistributedProcessing.Localization;
 

@@ -1150,13 +1150,13 @@ namespace Bentley
                         int controlCount = formIn.ControlCount;
 
                         Control childControl = null;
-                        TabControl tabControl = null;
+                        System.Windows.Forms.TabControl tabControl = null;
 
                         // A TabControl is used only when there are two or more items. With exactly
                         // one, that item's control is placed directly with no tab strip.
                         if (controlCount + childFormCount > 1)
                         {
-                            tabControl = new TabControl();
+                            tabControl = new System.Windows.Forms.TabControl();
                             tabControl.Dock = DockStyle.Fill;
                             childControl = tabControl;
                             ImageList imageList = formIn.ImageList;

@@ -64,7 +64,7 @@ namespace Bentley.UI.Drawing
         /// </summary>
         /// <param name="inColor">System.Drawing.Color object to use as a base for BColor</param>
         /// <returns>Returns a new BColor object</returns>
-        public static explicit operator BColor (System.Drawing.Color inColor)
+        public static implicit operator BColor (System.Drawing.Color inColor)
             {
             return new BColor(inColor);
             }

@@ -2,7 +2,7 @@
 
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using BentleyColor = Bentley.General.MixedMode1.ColorUtilities;
+using BentleyColor = Bentley.UI.Drawing.ColorUtilities;
 
 #endregion
 

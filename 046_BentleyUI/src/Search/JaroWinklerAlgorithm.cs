@@ -102,8 +102,8 @@ namespace Bentley.UI.Search
             // special cases
             if (value1Length == 0)
             {
-                // Two empty strings return 1.0; an empty source against any text returns 0.0.
-                return value2Length == 0 ? 1.0 : 0.0;
+                // Two empty strings are at distance 0.0; an empty source against any text is at 1.0.
+                return value2Length == 0 ? 0.0 : 1.0;
             }
 
             // This is the match window. Lengths 6 and 8 give 8/2 - 1 = 3. A one-character string
@@ -155,11 +155,11 @@ namespace Bentley.UI.Search
                 }
             }
 
-            // With no characters in common the method returns 0.0 directly, skipping the formula
-            // below.
+            // With no characters in common the method returns the largest distance, 1.0, directly,
+            // skipping the formula below.
             if (numMatches == 0)
             {
-                return 0.0;
+                return 1.0;
             }
 
             // Next, we've got to actually determine how many transpositions exist. This is done by
@@ -205,7 +205,7 @@ namespace Bentley.UI.Search
             // number of starting chars found from above (recommended at 4 chars, but may change)
             if (dw <= m_WeightThreshold)
             {
-                return dw;
+                return 1.0 - dw;
             }
 
             var numChars = Math.Min(m_NumChars, Math.Min(value1.Length, value2.Length));
@@ -219,7 +219,7 @@ namespace Bentley.UI.Search
 
             if (commonChars == 0)
             {
-                return dw;
+                return 1.0 - dw;
             }
 
             // MARTHA/MARHTA share MAR: 0.944 + 0.1 × 3 × 0.056 ≈ 0.961. This is returned as 1 -

@@ -35,6 +35,7 @@ namespace Bentley.Windowing.Docking
     public enum ZoneLocationType
     {
         FloatingZone                = 0x0000,
+        None                        = 0x0000,
         LeftZone                    = 0x0001,
         RightZone                   = 0x0002,
         TopZone                     = 0x0004,

@@ -8,20 +8,6 @@ using Bentley.Windowing.Docking.Controls;
 
 namespace Bentley.Windowing.Docking
 {
-	#region DockLocation
-
-	public enum DockLocation
-	{
-		None,
-		Left,
-		Right,
-		Top,
-		Bottom,
-		Fill
-	};
-
-	#endregion
-
 	public abstract class Zone : ContainerControl
 	{
 		private WindowManager _manager;

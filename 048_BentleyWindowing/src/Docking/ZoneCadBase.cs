@@ -9,15 +9,6 @@ using Bentley.Windowing.Docking.Controls;
 
 namespace Bentley.Windowing.Docking
 {
-    public enum CadZoneLocation
-    {
-        Top,
-        Bottom,
-        Left,
-        Right,
-        Center
-    }
-
     /// <summary>
     /// Base for the docking areas that surround the main view. Each instance owns one
     /// ZoneHostToolbar (Center gets none) and keeps its own size as the running total of its

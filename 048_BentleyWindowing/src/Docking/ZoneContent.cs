@@ -6,7 +6,6 @@ using System.Xml;
 
 using Bentley.Windowing.Docking.Controls;
 using Bentley.Windowing.Win32;
-using Bentley.Windowing.Docking.Design;
 using Bentley.UI.Drawing;
 using Bentley.UI.Controls.WinForms;
 

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Windows.Forms.VisualStyles;
 
 namespace Bentley.UI.Controls.WinForms
     {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 #region Structs
-internal static class Structs {
+internal static partial class Structs {
     #region SCROLLINFO
     /// <summary>
     /// Contains scroll bar parameters to be set by the SetScrollInfo function (or SBM_SETSCROLLINFO message), or retrieved by the GetScrollInfo function (or SBM_GETSCROLLINFO message). 
@@ -45,7 +45,7 @@ internal static class Structs {
 #endregion
 
 #region User32
-internal class User32 {
+internal partial class User32 {
     /// <summary>
     /// Gets the combo box Scrollbar info
     /// </summary>

@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using Bentley.UI.Controls;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Controls.WinForms.Interface;
 
 namespace Bentley.UI.Controls.WinForms
 {

@@ -11,8 +11,6 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
     using System.Windows.Forms;
 
     using Bentley.UI.Drawing;
-    using Bentley.UI.Drawing.UI;
-    using Bentley.UI.Texts;
 
     using Microsoft.Win32;
 

@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Bentley.UI.Controls.WinForms;
+using Xunit;
+
+namespace Bentley.UI.Tests
+{
+    public class ColorPickerTests
+    {
+        // Types into a field of the picker and leaves it, which is when the picker reads the field.
+        static void Type(TrueColorPicker picker, string field, string text)
+        {
+            Control box = picker.Controls[field];
+            box.Focus();
+            box.Text = text;
+            picker.Controls["trackBarRed"].Focus();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void TypingAHueTurnsRedIntoGreenAndOutOfRangeTextIsIgnored()
+        {
+            using (var form = new Form())
+            {
+                var picker = new TrueColorPicker(Color.FromArgb(255, 0, 0), 1.0);
+                form.Controls.Add(picker);
+                form.Show();
+                form.Activate();
+                int changes = 0;
+                picker.ValueChanged += delegate { changes++; };
+
+                Type(picker, "hueTextBox", "120");
+                Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), picker.SelectedColor.ToArgb());
+                Assert.Equal("255", picker.Controls["greenTextBox"].Text);
+                Assert.Equal(1, changes);
+
+                Type(picker, "hueTextBox", "400");
+                Type(picker, "redTextBox", "red");
+                Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), picker.SelectedColor.ToArgb());
+                Assert.Equal(1, changes);
+            }
+        }
+    }
+}

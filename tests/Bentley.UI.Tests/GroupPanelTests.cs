@@ -1,0 +1,37 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Bentley.UI.Controls.WinForms.GroupPanel;
+using Xunit;
+
+namespace Bentley.UI.Tests
+{
+    public class GroupPanelTests
+    {
+        [Fact]
+        public void SingleOpenContainerClosesTheOtherGroupAndStacksThePanels()
+        {
+            using (var form = new Form { ClientSize = new Size(300, 400) })
+            {
+                var container = new GroupPanelContainer { Dock = DockStyle.Fill, AllowMultipleOpenGroups = false };
+                GroupPanel first = new GroupPanel { Title = "General" }, second = new GroupPanel { Title = "Job data" };
+                container.Controls.Add(first);
+                container.Controls.Add(second);
+                form.Controls.Add(container);
+                form.Show();
+                second.DisplayState = GroupDisplayState.Closed;
+                var reasons = new System.Collections.Generic.List<GroupDisplayStateChangeReason>();
+                container.GroupPanelDisplayStateChanged += (sender, args) => reasons.Add(args.Reason);
+
+                container.ActivateGroup(second);
+                container.PerformLayout();
+
+                Assert.Equal(GroupDisplayState.Closed, first.DisplayState);
+                Assert.Equal(GroupDisplayState.Open, second.DisplayState);
+                Assert.Contains(GroupDisplayStateChangeReason.AnotherGroupOpening, reasons);
+                Assert.Equal(container.Padding.Top, first.Top);
+                Assert.Equal(first.Bottom + container.InterGroupPadding, second.Top);
+                Assert.Equal(first.Width, second.Width);
+            }
+        }
+    }
+}
