@@ -902,13 +902,16 @@ namespace DistributedProcessingController
             string currentProcessName = currentProcess.ProcessName;
             foreach (Process process in processes)
             {
-                if (process.ProcessName.Equals(currentProcessName, StringComparison.CurrentCultureIgnoreCase))
+                if (ProcessNames.Of(process).Equals(currentProcessName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     if (!process.Id.Equals(currentProcess.Id))
                     {
                         //ProcessorController just got hit...show active one and don't allow this to run.
-                        ShowWindowAsync(process.MainWindowHandle, WS_SHOWNORMAL);
-                        SetForegroundWindow(process.MainWindowHandle);
+                        if (IntPtr.Zero != process.MainWindowHandle) //none under Mono, which has no User32
+                        {
+                            ShowWindowAsync(process.MainWindowHandle, WS_SHOWNORMAL);
+                            SetForegroundWindow(process.MainWindowHandle);
+                        }
 
                         return false;
                     }

@@ -125,6 +125,11 @@ public enum LicenseStatus
     /// The license setting has been disabled on select server.
     /// </summary>
     DisabledByLogin,
+
+    /// <summary>
+    /// No licence has been checked out yet: the product's licensing is not configured.
+    /// </summary>
+    LICENSE_UNCONFIGURED,
     }
 
 /// <summary>
