@@ -2,7 +2,6 @@ namespace TALLENEX.StruCam
 {
     using System;
     using TALLENEX.StruCam.Utility;
-    using Interfaces;
 
     /// <summary>
     /// The class holds data on the holes that are processed on a part

@@ -4,7 +4,6 @@ namespace TALLENEX.StruCam
     using System.Collections.Generic;
     using System.Linq;
     using TALLENEX.StruCam.Utility;
-    using Interfaces;
 
     /// <summary>
     /// The Holes List class contains a list Hole objects that are associated with

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 
-using TALLENEX.StruCam.ExceptionHandling;
 using TALLENEX.StruCam.Utility;
 
 namespace TALLENEX.StruCam.IO
