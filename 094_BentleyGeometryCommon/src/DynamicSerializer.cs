@@ -11,7 +11,7 @@ namespace Bentley.Geometry.Common
     /// attribute and holding the geometry's CG XML (CGToXml in the default namespace); reading
     /// hands the content to XmlToCG.
     /// </summary>
-    internal static class DynamicSerializer
+    public static class DynamicSerializer
     {
         const string ElementName = "CommonGeometry";
         static bool s_registered;

@@ -31,6 +31,7 @@ namespace Bentley.Diagnostics
         public string Name { get { return m_name; } }
         public IDictionary<string, object> ExtendedData { get { return m_extendedData; } }
         public virtual long ElapsedMilliseconds { get { return m_stopwatch.ElapsedMilliseconds; } }
+        public double ElapsedSeconds { get { return ElapsedMilliseconds / 1000.0; } }
 
         public NamedTimer Start()
         {
