@@ -339,7 +339,7 @@ namespace TALLENEX.Shared.Clash
                                 }
 
                             }
-                            if (bfail)
+                            if (bfail && null != firstVertex)
                             {
                                 intersectionPoint = firstVertex.Position;
                                 return true;

@@ -1,0 +1,20 @@
+namespace TALLENEX.Shared.Geometry.SolidModel
+{
+    public class Vertex
+    {
+        public Vertex(Vector3 position)
+        {
+            Position = position;
+        }
+
+        public Vector3 Position { get; set; }
+
+        /// <summary>
+        /// True when the two vertices stand within Intersect.LinearTolerance of each other.
+        /// </summary>
+        public bool Compare(Vertex other)
+        {
+            return Position.DistanceToPoint(other.Position) <= Intersect.LinearTolerance;
+        }
+    }
+}
