@@ -354,7 +354,7 @@ namespace Bentley.ECObjects
 			if (null == s_stringResourceManager)
 				{
 				Assembly resourceAssembly = Assembly.GetAssembly (typeof (ECObjects));
-				s_stringResourceManager = new ResourceManager ("LocalizableStrings", resourceAssembly);
+				s_stringResourceManager = new ResourceManager ("Bentley.ECObjects.LocalizableStrings", resourceAssembly);
 				}
 
 			string message;
@@ -621,6 +621,72 @@ namespace Bentley.ECObjects
 					s_schemaLocaters.Add (new StandardSchemaLocater ());
 					}
 				return s_schemaLocaters;
+				}
+			}
+
+		/// <summary>
+		/// Gets the full schema name from the path of a schema file named "Name.MM.mm.ecschema.xml", e.g. "Name.MM.mm".
+		/// </summary>
+		public static string SchemaFullNameFromFilePath (string filePath)
+			{
+			if (null == filePath)
+				throw ThrowingPolicy.Apply (new ArgumentNullException ("filePath"));
+
+			string fileName = System.IO.Path.GetFileName (filePath);
+			const string extension = ".ecschema.xml";
+			if (fileName.EndsWith (extension, StringComparison.OrdinalIgnoreCase))
+				return fileName.Substring (0, fileName.Length - extension.Length);
+			return System.IO.Path.GetFileNameWithoutExtension (fileName);
+			}
+
+		/// <summary>
+		/// Reads the name, version, prefix, description and label of the schema in a schema file without reading
+		/// its classes; returns null if the file cannot be read as an ECSchema.
+		/// </summary>
+		public static SchemaFileInfo SchemaInfoFromFilePath (string filePath)
+			{
+			try
+				{
+				SchemaFileInfo schemaFileInfo = new SchemaFileInfo ();
+				using (ECSchemaXmlStreamReader reader = new ECSchemaXmlStreamReader (new System.IO.FileStream (filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)))
+					{
+					if (!reader.DeserializeSchemaAttributes (schemaFileInfo))
+						return null;
+					}
+				schemaFileInfo.FileName = filePath;
+				return schemaFileInfo;
+				}
+			catch (Exception e)
+				{
+				if (e is System.IO.IOException || e is UnauthorizedAccessException || e is ECObjectsException || e is System.Xml.XmlException)
+					{
+					Logger.debug ("Could not read schema information from \"" + filePath + "\": " + e.Message);
+					return null;
+					}
+				throw;
+				}
+			}
+
+		/// <summary>
+		/// Gets or sets the factory that creates the instances of classes that have no factory of their own; null
+		/// makes classes create plain ECInstances.
+		/// </summary>
+		public static IECInstanceFactory DefaultInstanceFactory { get; set; }
+
+		/// <summary>
+		/// Gets the locater of the standard schemas (the first one registered in <see cref="SchemaLocaters"/>).
+		/// </summary>
+		internal static IECSchemaLocater StandardSchemaLocater
+			{
+			get
+				{
+				foreach (IECSchemaLocater locater in SchemaLocaters)
+					if (locater is global::Bentley.ECObjects.XML.StandardSchemaLocater)
+						return locater;
+
+				IECSchemaLocater standardLocater = new global::Bentley.ECObjects.XML.StandardSchemaLocater ();
+				SchemaLocaters.Insert (0, standardLocater);
+				return standardLocater;
 				}
 			}
 
@@ -942,6 +1008,30 @@ namespace Bentley.ECObjects
 				}
 			// return null if we didn't find one
 			return null;
+			}
+
+		/// <summary>
+		/// Locates a schema by its full name ("Name.MM.mm"), the latest compatible version.
+		/// </summary>
+		public static IECSchema LocateSchema (string fullSchemaName)
+			{
+			return LocateSchema (fullSchemaName, SchemaMatchType.LatestCompatible, null, null);
+			}
+
+		/// <summary>
+		/// Locates a schema by its full name ("Name.MM.mm") without a context.
+		/// </summary>
+		public static IECSchema LocateSchema (string fullSchemaName, SchemaMatchType matchType)
+			{
+			return LocateSchema (fullSchemaName, matchType, null, null);
+			}
+
+		/// <summary>
+		/// Locates a schema by its full name ("Name.MM.mm") without a context.
+		/// </summary>
+		public static IECSchema LocateSchema (string fullSchemaName, SchemaMatchType matchType, IECSchema parentSchema)
+			{
+			return LocateSchema (fullSchemaName, matchType, parentSchema, null);
 			}
 
 		/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Upgrade;
 using Bentley.ECObjects.XML;
 using Bentley.Exceptions;
 using Bentley.GeometryNET;
@@ -18,7 +17,7 @@ namespace Bentley.ECObjects.Instance
     /// elements. The constructor only computes sizes; m_data and m_arrayOffset must point at the
     /// array before any shift runs.
     /// </summary>
-    internal unsafe class ArrayResizer
+    internal unsafe partial class ArrayResizer
         {
         private PropertyLayout      m_propertyLayout;
         private ECDMemoryBuffer     m_buffer;
@@ -312,8 +311,8 @@ namespace Bentley.ECObjects.Instance
 
         private static void memmove (void* destination, void* source, uint byteCount)
             {
-            // MemoryCopy handles overlapping ranges, which both shifts rely on.
-            Buffer.MemoryCopy (source, destination, (long)byteCount, (long)byteCount);
+            // Both shifts rely on overlapping ranges being handled, which Buffer.MemoryCopy does not do under Mono.
+            ECDMemoryBuffer.MoveBytes ((byte*)destination, (byte*)source, byteCount);
             }
         }
     }

@@ -12,6 +12,11 @@ namespace Bentley.ECObjects.Instance
     ///***************************************************************************************
     internal class ECDBooleanValue : ECDPrimitiveValue
         {
+        internal ECDBooleanValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         /// <summary>
         /// Gets or sets the Boolean value of this property.
         /// </summary>

@@ -9,6 +9,11 @@ namespace Bentley.ECObjects.Instance
     ///***************************************************************************************
     internal partial class ECDCalculatedDateTimeValue : ECDDateTimeValue, IECCalculatedPropertyValue
         {
+        internal ECDCalculatedDateTimeValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         /// <summary>
         /// Keeps the calculation state between reads, so a value with a valid calculated result is
         /// not evaluated again.
@@ -30,13 +35,13 @@ namespace Bentley.ECObjects.Instance
             if (m_calculating)
                 return;
 
-            if (CalculatedPropertyState.HadValidCalculatedValue == State)
+            if (CalculatedPropertyState.Calculated == State)
                 return;
 
             CalculatedECPropertyEvaluator evaluator = CalculatedECPropertyEvaluator.GetFromProperty(Property);
             // For a default-only specification, the calculation runs only once, from
             // NotCalculated; otherwise it runs on every read until a valid result exists.
-            if ((CalculatedPropertyState.NotCalculated == State) || !evaluator.Specification.IsDefaultValueOnly)
+            if ((CalculatedPropertyState.NotCalculatedYet == State) || !evaluator.Specification.IsDefaultValueOnly)
                 {
                 m_calculating = true;
                 Calculate(evaluator);
@@ -50,8 +55,8 @@ namespace Bentley.ECObjects.Instance
                 {
                 // For a default-only specification, a value that is already stored is treated as
                 // the assigned default.
-                if ((CalculatedPropertyState.NotCalculated == m_state) && CalculatedECPropertyEvaluator.GetFromProperty(Property).Specification.IsDefaultValueOnly && (!ECDValueContainer.IsNullProperty(this)))
-                    m_state = CalculatedPropertyState.CalculatedDefaultValueAssigned;
+                if ((CalculatedPropertyState.NotCalculatedYet == m_state) && CalculatedECPropertyEvaluator.GetFromProperty(Property).Specification.IsDefaultValueOnly && (!ECDValueContainer.IsNullProperty(this)))
+                    m_state = CalculatedPropertyState.Calculated;
 
                 return m_state;
                 }

@@ -12,6 +12,11 @@ namespace Bentley.ECObjects.Instance
     ///***************************************************************************************
     internal class ECDDateTimeValue : ECDPrimitiveValue
         {
+        internal ECDDateTimeValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         /// <summary>
         /// Gets or sets the DateTime value of this property in ECObjects.
         /// </summary>

@@ -16,6 +16,11 @@ namespace Bentley.ECObjects.Instance
     /// </summary>
     internal class ECDIntegerValue : ECDPrimitiveValue
     {
+        internal ECDIntegerValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+        {
+        }
+
         /// <summary>
         /// <see cref="IECIntegerValue.IntValue"/>
         /// </summary>

@@ -595,10 +595,10 @@ using Bentley.UI;
         case (ushort)PrimitiveType.Boolean:
           sizeOfType = 1;
           break;
-        case (ushort)PrimitiveType.DPoint2d:
+        case (ushort)PrimitiveType.Point2D:
           sizeOfType = 16;
           break;
-        case (ushort)PrimitiveType.DPoint3d:
+        case (ushort)PrimitiveType.Point3D:
           sizeOfType = 24;
           break;
         }
@@ -1109,7 +1109,7 @@ using Bentley.UI;
         return ECOStatus.IndexOutOfRange;
 
 	  // external (C++) function equivalent to memmove, which is not allowed in C# .NET framework
-      Module1.memmove(source, destination, totalDataSize);
+      MoveBytes(source, destination, totalDataSize);
       }
 
     // adjust offsets up to the next PropOffset value if data is non-zero
@@ -1227,9 +1227,9 @@ using Bentley.UI;
           return ((objType == typeof(int)) || (objType == typeof(UInt32)));
         case (ushort) PrimitiveType.Long:
           return ((objType == typeof(Int64)) || (objType == typeof(UInt64)));
-        case (ushort) PrimitiveType.DPoint2d:
+        case (ushort) PrimitiveType.Point2D:
           return (objType == typeof(Bentley.GeometryNET.DPoint2d));
-        case (ushort) PrimitiveType.DPoint3d:
+        case (ushort) PrimitiveType.Point3D:
           return (objType == typeof(Bentley.GeometryNET.DPoint3d));
         case (ushort) PrimitiveType.String:
           return (objType == typeof(String));

@@ -13,7 +13,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.XML;
 using Bentley.Exceptions;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 using Bentley.Logging;
 
 namespace Bentley.ECObjects.Instance
@@ -56,7 +56,7 @@ namespace Bentley.ECObjects.Instance
             IECType type = ecProperty.Type;            
             // Bit 0x80 of the type flags marks an array layout; a negative index asks for the
             // array itself, while a zero or positive index asks for one of its members.
-            if (0 != (propertyLayout.m_typeFlags & 0x80))
+            if (0 != ((uint)propertyLayout.m_typeFlags & 0x80))
                 {
                 IECArrayType arrayType = type as IECArrayType;
                 // A layout flagged as array whose property type is not an array type yields no
@@ -207,7 +207,7 @@ namespace Bentley.ECObjects.Instance
             
             if (ECOStatus.Success != classLayout.GetPropertyLayout (ref propertyLayout, accessStringWithoutArrayIndex))
                 {
-                if (ECObjects.Logger.isSeverityEnabled(SEVERITY.SEVERITY_Trace))
+                if (ECObjects.Logger.isSeverityEnabled(SEVERITY.LOG_TRACE))
                     ECObjects.Logger.trace ("Unable to locate property in class layout \"" + accessStringWithoutArrayIndex + "\"");
                 return null;
                 }
@@ -657,7 +657,7 @@ namespace Bentley.ECObjects.Instance
             {
             // The base implementation ignores the index and only logs the calling stack at debug
             // level, so callers relying on it have the wrong subclass.
-            if (ECObjects.Logger.isSeverityEnabled(SEVERITY.SEVERITY_Debug))
+            if (ECObjects.Logger.isSeverityEnabled(SEVERITY.LOG_DEBUG))
                 {
                 StackTrace st = new StackTrace();
                 ECObjects.Logger.debug

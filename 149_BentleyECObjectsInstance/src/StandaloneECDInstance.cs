@@ -45,7 +45,7 @@ namespace Bentley.ECObjects.Instance
             {
             // Made from the same class so the buffer layouts match before copying.
             StandaloneECDInstance newInstance = new StandaloneECDInstance (memoryInstance.Instance.ClassDefinition);
-            IMemoryBasedECDInstance.CopyInstanceData (newInstance, memoryInstance);
+            CopyInstanceData (newInstance, memoryInstance);
 
             return newInstance;
             }

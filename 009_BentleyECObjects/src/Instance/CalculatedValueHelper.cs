@@ -2,7 +2,6 @@ namespace Bentley.ECObjects.Instance
 {
     using System.Xml.Serialization;
     using Bentley.ECObjects.Schema;
-    using Bentley.ECObjects.Schema.Units;
 
     internal static class CalculatedValueHelper
         {

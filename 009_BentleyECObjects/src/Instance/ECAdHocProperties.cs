@@ -6,10 +6,10 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance; 
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 using Bentley.ECObjects.XML;
 using Bentley.Exceptions;
-using Bentley.ECObjects.Properties;
-using Bentley.GeometryNET;
+using Bentley.Geometry;
 using System.Globalization;
 
 namespace Bentley.ECObjects.Instance
@@ -147,7 +147,7 @@ namespace Bentley.ECObjects.Instance
 
             // Arrays are created if missing (fourth flag true), so a declared but empty container
             // still yields an array value.
-            m_adhocContainer = m_instance.FindPropertyValue(containerName, false, false, true, false) as IECArrayValue;
+            m_adhocContainer = m_instance.FindPropertyValue(containerName, false, false, true) as IECArrayValue;
             if (m_adhocContainer != null)
                 {
                 IECArrayType arrayType = m_adhocContainer.Type as IECArrayType;
@@ -157,7 +157,7 @@ namespace Bentley.ECObjects.Instance
                 if (m_adhocDefinition == null)
                     {
                     throw ThrowingPolicy.Apply(new ArgumentException(
-                        String.Format(System.Globalization.CultureInfo.InvariantCulture, ECObjects.GetLocalizedExceptionString("AdhocContainerNotConfigured"), containerName), "containerName"));
+                        String.Format(System.Globalization.CultureInfo.InvariantCulture, ECObjects.GetLocalizedString("AdhocContainerNotConfigured"), containerName), "containerName"));
                     }
                 }
             else

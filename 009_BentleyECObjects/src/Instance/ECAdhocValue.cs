@@ -4,6 +4,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.UI;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 
 namespace Bentley.ECObjects.Instance
 {
@@ -45,7 +46,7 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.TypeProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue (adhocDefinition.TypeProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.TypeProperty, false, false, false);
                 if (null != v && !v.IsNull)
                     type = ECAdhocProperties.GetKnownTypeForCode (v.IntValue);
                 }
@@ -55,7 +56,7 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.DisplayLabelProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue (adhocDefinition.DisplayLabelProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.DisplayLabelProperty, false, false, false);
                 if (null != v && !v.IsNull)
                     prop.DisplayLabel = v.StringValue;
                 }
@@ -71,11 +72,11 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.UnitProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue (adhocDefinition.UnitProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.UnitProperty, false, false, false);
                 if (null != v && !v.IsNull)
                     {
                     // An unknown unit name gives null, and then no unit attribute is added.
-                    Unit unit = UnitsLibrary.Current.GetUnit (v.StringValue);
+                    Unit unit = LibraryUnits.Current.GetUnit (v.StringValue);
                     if (null != unit)
                         {
                         IECSchema unitAttributesSchema = UnitsSchemaCreator.UnitAttributesSchema;
@@ -90,7 +91,7 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.ReadOnlyProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue (adhocDefinition.ReadOnlyProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.ReadOnlyProperty, false, false, false);
                 if (null != v && !v.IsNull)
                     m_readOnly = (bool)v.NativeValue;
                 }
@@ -98,14 +99,14 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.HiddenProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue (adhocDefinition.HiddenProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.HiddenProperty, false, false, false);
                 // A hidden flag that is false or null adds no attribute, so the property stays
                 // visible.
                 if (null != v && !v.IsNull && (bool)v.NativeValue)
                     {
                     // add a std hide property ca
                     // Hard-coded v1 of EditorCustomAttributes schema!
-                    IECSchema schema = ECObjects.LocateSchema ("EditorCustomAttributes", 1, 0, SchemaMatchType.Latest);
+                    IECSchema schema = ECObjects.LocateSchema ("EditorCustomAttributes", 1, 0, SchemaMatchType.Latest, null, null);
                     IECClass hidePropertyClass = schema["HideProperty"];
                     IECInstance hidePropertyInstance = hidePropertyClass.CreateInstance ();
                     // The attribute hides the property in both 2D and 3D.
@@ -118,12 +119,12 @@ namespace Bentley.ECObjects.Instance
             if (null != adhocDefinition.ExtendedTypeProperty)
                 {
                 IECPropertyValue v;
-                v = actualData.FindPropertyValue(adhocDefinition.ExtendedTypeProperty);
+                v = actualData.FindPropertyValue (adhocDefinition.ExtendedTypeProperty, false, false, false);
                 if (null != v && !v.IsNull)
                     {
                     // add an extendedtype custom attribute
                     // Hardcode v1 of EditorCustomAttributes schema!
-                    IECSchema schema = ECObjects.LocateSchema("EditorCustomAttributes", 1, 0, SchemaMatchType.Latest);
+                    IECSchema schema = ECObjects.LocateSchema("EditorCustomAttributes", 1, 0, SchemaMatchType.Latest, null, null);
                     IECClass extendedTypeClass = schema["ExtendType"];
                     IECInstance extendedTypeInstance = extendedTypeClass.CreateInstance();
                     extendedTypeInstance["Name"].StringValue = v.StringValue;
@@ -197,9 +198,9 @@ namespace Bentley.ECObjects.Instance
                 else if (ECObjects.DateTimeType == Property.Type)
                     { long ticks = ECObjects.StringToInt64 (value); DateTime dt = new DateTime (ticks); }
                 else if (ECObjects.PointType == Property.Type)
-                    { Bentley.GeometryNET.DPoint3d pt; ECObjects.StringToPoint (out pt, value); }
+                    { Bentley.Geometry.DPoint3d pt; ECObjects.StringToPoint (out pt, value); }
                 else if (ECObjects.Point2dType == Property.Type)
-                    { Bentley.GeometryNET.DPoint2d pt2d; ECObjects.StringToDPoint2d (out pt2d, value); }
+                    { Bentley.Geometry.DPoint2d pt2d; ECObjects.StringToDPoint2d (out pt2d, value); }
                 else if (ECObjects.BinaryType == Property.Type)
                     { try { byte[] buff = Convert.FromBase64String (value); } catch { throw new ECObjectsException.CantConvert ("string", "binary"); } }
                 // else no validation on this primitive type
@@ -340,9 +341,9 @@ namespace Bentley.ECObjects.Instance
                 else if (ECObjects.DateTimeType == Property.Type)
                     { DateTime val = new DateTime (ECObjects.StringToInt64 (StringValueNoTypeCheck)); returnVal = val; }
                 else if (ECObjects.PointType == Property.Type)
-                    { Bentley.GeometryNET.DPoint3d point; ECObjects.StringToPoint (out point, StringValueNoTypeCheck); returnVal = point; }
+                    { Bentley.Geometry.DPoint3d point; ECObjects.StringToPoint (out point, StringValueNoTypeCheck); returnVal = point; }
                 else if (ECObjects.Point2dType == Property.Type)
-                    { Bentley.GeometryNET.DPoint2d point2d; ECObjects.StringToDPoint2d (out point2d, StringValueNoTypeCheck); returnVal = point2d; }
+                    { Bentley.Geometry.DPoint2d point2d; ECObjects.StringToDPoint2d (out point2d, StringValueNoTypeCheck); returnVal = point2d; }
                 else if (ECObjects.BinaryType == Property.Type)
                     { try { returnVal = Convert.FromBase64String (StringValueNoTypeCheck); } catch { throw new ECObjectsException.CantConvert ("string", "binary"); } }
                 else
@@ -387,9 +388,9 @@ namespace Bentley.ECObjects.Instance
                 else if (ECObjects.DateTimeType == Property.Type)
                     { DateTime val = (DateTime)value; StringValueNoTypeCheck = String.Format (System.Globalization.CultureInfo.InvariantCulture, "{0:g}", val.Ticks); return; }
                 else if (ECObjects.PointType == Property.Type)
-                    { Bentley.GeometryNET.DPoint3d val = (Bentley.GeometryNET.DPoint3d)value; StringValueNoTypeCheck = ECObjects.PointToString (val); return; }
+                    { Bentley.Geometry.DPoint3d val = (Bentley.Geometry.DPoint3d)value; StringValueNoTypeCheck = ECObjects.PointToString (val); return; }
                 else if (ECObjects.Point2dType == Property.Type)
-                    { Bentley.GeometryNET.DPoint2d val = (Bentley.GeometryNET.DPoint2d)value; StringValueNoTypeCheck = ECObjects.Point2dToString (val); return; }
+                    { Bentley.Geometry.DPoint2d val = (Bentley.Geometry.DPoint2d)value; StringValueNoTypeCheck = ECObjects.Point2dToString (val); return; }
                 else if (ECObjects.BinaryType == Property.Type)
                     { byte[] val = (byte[])value; StringValueNoTypeCheck = System.Convert.ToBase64String (val); return; }
                 else

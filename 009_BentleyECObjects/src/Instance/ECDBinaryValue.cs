@@ -7,6 +7,11 @@ namespace Bentley.ECObjects.Instance
     // If the property is of type Binary, then the value object will be of this type
     internal class ECDBinaryValue : ECDPrimitiveValue
         {
+        internal ECDBinaryValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         #region Implementation
         [return: System.Runtime.InteropServices.MarshalAs (System.Runtime.InteropServices.UnmanagedType.U1)]
         protected bool Equals (byte[] value)

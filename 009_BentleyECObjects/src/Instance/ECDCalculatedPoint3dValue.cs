@@ -7,6 +7,11 @@ namespace Bentley.ECObjects.Instance
     [System.Reflection.DefaultMember("Item")] // rename indexer property to normal name for full-trust wrappers
     internal class ECDCalculatedPoint3dValue : ECDDPoint3dValue, IECCalculatedPropertyValue
         {
+        internal ECDCalculatedPoint3dValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         private CalculatedPropertyState m_state;
         private bool m_calculating;
 
@@ -43,7 +48,7 @@ namespace Bentley.ECObjects.Instance
             {
             // State is recorded before the equality check, so an unchanged or failed result still
             // updates the calculation outcome.
-            State = successfullyCalculated ? CalculatedPropertyState.Calculated : CalculatedPropertyState.CalculationFailedOnce;
+            State = successfullyCalculated ? CalculatedPropertyState.Calculated : CalculatedPropertyState.FailedToCalculate;
             if (!ECDValueContainer.IsNullProperty (this))
                 {
                 DPoint3d oldValue = this.InternalValue;

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.IO;
 using Bentley.Exceptions;
 using Bentley.GeometryNET;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance

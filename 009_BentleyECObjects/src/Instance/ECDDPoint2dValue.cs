@@ -2,7 +2,7 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using Bentley.GeometryNET;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECObjects.Instance
@@ -11,6 +11,11 @@ namespace Bentley.ECObjects.Instance
     // If the property is of type DPoint2d, then the value object will be of this type
     internal class ECDDPoint2dValue : ECDPrimitiveValue, IECPrimitiveStructValue
         {
+        internal ECDDPoint2dValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         #region implementation
         private string FormatAsStringValue ()
             {
@@ -115,9 +120,9 @@ namespace Bentley.ECObjects.Instance
                 }
             set
                 {
-                DPoint2d point = new DPoint2d();
+                Bentley.Geometry.DPoint2d point;
                 ECObjects.StringToDPoint2d (out point, value);
-                this.DPoint2dValue = point;
+                this.DPoint2dValue = new DPoint2d (point.X, point.Y);
                 }
             }
 
@@ -228,7 +233,7 @@ namespace Bentley.ECObjects.Instance
 
             // The 2D point is converted to DPoint3d so it can build a Coordinate geometry.
             DPoint3d value = (DPoint3d)this.DPoint2dValue;
-            geometryValue = new Coordinate (value);
+            geometryValue = new Coordinate (new Bentley.Geometry.DPoint3d (value.X, value.Y, value.Z));
             return true;
             }
 

@@ -5,7 +5,7 @@ using System.IO;
 
 using Bentley.Exceptions;
 using Bentley.ECObjects.Schema;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 
 namespace Bentley.ECObjects.Instance
     {
@@ -374,6 +374,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDDPoint3dValue : ECDPrimitiveValue, IECPrimitiveStructValue
         {
+        internal ECDDPoint3dValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         private string FormatAsStringValue()
             {
             // Callers check IsNull first, because the accessor itself may throw for a null point.
@@ -444,7 +449,8 @@ namespace Bentley.ECObjects.Instance
                 _dPoint3dValue = new DPoint3d();
                 // The parser result replaces the initial value, and the assignment runs only if
                 // StringToPoint returns without throwing.
-                ECObjects.StringToPoint (out _dPoint3dValue, value);
+                ECObjects.StringToPoint (out Bentley.Geometry.DPoint3d parsed, value);
+                _dPoint3dValue = new DPoint3d (parsed.X, parsed.Y, parsed.Z);
 
                 DPoint3dValue = _dPoint3dValue;
                 }
@@ -512,7 +518,8 @@ namespace Bentley.ECObjects.Instance
                 if (this.IsNull)
                     throw ThrowingPolicy.Apply (new ECObjectsException.NullValue (Property.Name));
                                     
-                return new Coordinate (this.DPoint3dValue);
+                DPoint3d point = this.DPoint3dValue;
+                return new Coordinate (new Bentley.Geometry.DPoint3d (point.X, point.Y, point.Z));
                 }
             set 
                 {
@@ -530,7 +537,8 @@ namespace Bentley.ECObjects.Instance
                 if (null == coordinate)
                     throw ThrowingPolicy.Apply (new ECObjectsException.CantConvert (value.GetType().Name, Property.Type.Name));
 
-                coordinate.GetCoordinate (out dPoint3d);
+                coordinate.GetCoordinate (out Bentley.Geometry.DPoint3d xyz);
+                dPoint3d = new DPoint3d (xyz.X, xyz.Y, xyz.Z);
                 // The setter already raises a change event on success, so the extra notification
                 // below makes listeners see two events for one assignment.
                 DPoint3dValue = dPoint3d;
@@ -650,7 +658,7 @@ namespace Bentley.ECObjects.Instance
                 }
 
             dpv = DPoint3dValue;
-            geometryValue = new Coordinate (dpv);
+            geometryValue = new Coordinate (new Bentley.Geometry.DPoint3d (dpv.X, dpv.Y, dpv.Z));
             return true;
             }
 

@@ -190,17 +190,17 @@ namespace Bentley.ECObjects.Instance
         /// <param name="bitIndex"></param>
         /// <param name="setBit"></param>
         /// <returns></returns>
-        public ECObjects.Instance.ECOStatus SetBitForAllProperties(PropertyFlagIndex bitIndex, [MarshalAs(UnmanagedType.U1)] bool setBit)
+        public Bentley.ECObjects.Instance.ECOStatus SetBitForAllProperties(PropertyFlagIndex bitIndex, [MarshalAs(UnmanagedType.U1)] bool setBit)
             {
             // Stops at the first failing property and returns its status, so properties before it
             // keep the new value and those after it are left unchanged.
             for (uint index = 0; index < (uint)m_numProperties; ++index)
                 {
-                ECObjects.Instance.ECOStatus status = SetPerPropertyBit(bitIndex, (UInt32)index, setBit);
-                if (ECObjects.Instance.ECOStatus.Success != status)
+                Bentley.ECObjects.Instance.ECOStatus status = SetPerPropertyBit(bitIndex, (UInt32)index, setBit);
+                if (Bentley.ECObjects.Instance.ECOStatus.Success != status)
                     return status;
                 }
-            return ECObjects.Instance.ECOStatus.Success;
+            return Bentley.ECObjects.Instance.ECOStatus.Success;
             }
 
         #endregion
@@ -296,7 +296,7 @@ namespace Bentley.ECObjects.Instance
             // shared by every instance made without an explicit layout.
             if (!ecClass.ExtendedData.TryGetValueAs<ClassLayout>(ClassLayout.ClassLayoutKey, out m_classLayout))
                 {
-                propertyLayouts = ClassLayout.BuildFromClass(ecClass);
+                propertyLayouts = ClassLayout.BuildFromClass(ecClass, 0, 0);
                 m_classLayout = propertyLayouts;
                 // Storing the built layout lets later instances of the same class reuse it instead
                 // of building it again.
@@ -403,7 +403,7 @@ namespace Bentley.ECObjects.Instance
             m_perPropertyFlagsHolder.SetPerPropertyBit(PropertyFlagIndex.IsLoaded, propertyLayout.m_propertyIndex, true);
             UInt32 structIndex = propertyLayout.m_parentStructIndex;
             // If the parent layout cannot be found, the walk stops quietly at the current level.
-            if (structIndex > 0 && ECObjects.Instance.ECOStatus.Success == m_classLayout.GetPropertyLayoutByIndex(ref parentLayout, structIndex))
+            if (structIndex > 0 && Bentley.ECObjects.Instance.ECOStatus.Success == m_classLayout.GetPropertyLayoutByIndex(ref parentLayout, structIndex))
                 {
                 SetIsLoadedFlag(parentLayout);
                 }
@@ -564,7 +564,7 @@ namespace Bentley.ECObjects.Instance
 
         public virtual IECPropertyValue FindPropertyValue(String accessor, [MarshalAs(UnmanagedType.U1)] bool createPropertyIfNotFound, [MarshalAs(UnmanagedType.U1)] bool createStructIfNotFound, [MarshalAs(UnmanagedType.U1)] bool createArrayIfNotFound)
             {
-            return ECObjects.Instance.ECDValue.FindPropertyValue(this, null, accessor, createPropertyIfNotFound, createStructIfNotFound, createArrayIfNotFound);
+            return Bentley.ECObjects.Instance.ECDValue.FindPropertyValue(this, null, accessor, createPropertyIfNotFound, createStructIfNotFound, createArrayIfNotFound);
             }
 
         public virtual IEnumerator<IECPropertyValue> GetEnumerator([MarshalAs(UnmanagedType.U1)] bool includeAll)

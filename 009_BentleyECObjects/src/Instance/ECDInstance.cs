@@ -11,10 +11,9 @@ using System.Text;
 using System.Xml;
 
 using Bentley.Exceptions;
-using Bentley.Extensions;
 
 using Bentley.GeometryNET;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 using Bentley.Collections;
 using Bentley.Logging;
 
@@ -26,6 +25,11 @@ namespace Bentley.ECObjects.Instance
 {
     internal class ECDGeometryValue : ECDBinaryValue, IECGeometryValue, System.Xml.Serialization.IXmlSerializable, IECBinaryFormattableValueWithContext
         {
+        internal ECDGeometryValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         /// <summary>
         /// A serializer supplied in the context takes precedence. Without one, a default
         /// CommonGeometryBinarySerializer is used, so a null or empty context still works.
@@ -565,7 +569,7 @@ namespace Bentley.ECObjects.Instance
             {
             // Bit 0x2 of the layout type flags marks a fixed-size array. It is read once at
             // construction, so IsFixedSize never changes for this object.
-            int isFixedBits = (0 != (this.Layout.m_typeFlags & ((UInt32) 0x00000002)) ? 1 : 0);
+            int isFixedBits = (0 != ((UInt32) this.Layout.m_typeFlags & ((UInt32) 0x00000002)) ? 1 : 0);
             m_isFixedSize = (0 != isFixedBits);
             }
         #endregion Constructor
@@ -671,7 +675,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="arrayIndex"></param>
         public override void SetArrayIndex (int arrayIndex)
             {
-            if (ECObjects.Logger.isSeverityEnabled (SEVERITY.DEBUG))
+            if (ECObjects.Logger.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 ECObjects.Logger.debug (string.Format (CultureInfo.InvariantCulture, "ECDArrayValue.SetArrayIndex() was incorrectly called from the following.\n{0}", new StackTrace().ToString()));
             }
 

@@ -7,12 +7,17 @@ using System.Runtime.InteropServices;
 using Bentley.Exceptions;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.Validation;
+using Bentley.ECObjects.Standards;
 
 namespace Bentley.ECObjects.Instance
     {
     internal class ECDStringValue : ECDPrimitiveValue
         {
+        internal ECDStringValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         #region IECPropertyValue Members
 
         /// <summary>
@@ -207,6 +212,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDCalculatedStringValue : ECDStringValue, IECCalculatedStringPropertyValue
         {
+        internal ECDCalculatedStringValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         CalculatedPropertyState m_state;
 
         /// <summary>
@@ -362,7 +372,7 @@ namespace Bentley.ECObjects.Instance
         public virtual bool Calculate (CalculatedECPropertyEvaluator evaluator)
             {
             string calcValue = null;
-            bool calculated = evaluator.TryCalculateExpressionStringValue (this, out calcValue);
+            bool calculated = evaluator.TryCalculateExpressionStringValue (this.Instance, out calcValue);
 
             if (calculated)
                 {
@@ -433,6 +443,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDCalculatedIntegerValue : ECDIntegerValue, IECCalculatedPropertyValue
         {
+        internal ECDCalculatedIntegerValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         CalculatedPropertyState m_state = CalculatedPropertyState.NotCalculatedYet;
         bool m_calculating = false;
 
@@ -591,6 +606,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDDoubleValue : ECDPrimitiveValue
         {
+        internal ECDDoubleValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         [return: MarshalAs (UnmanagedType.U1)]
         internal static bool CanConvertToInt (double doubleValue) { return (doubleValue <= int.MaxValue && doubleValue >= int.MinValue); }
 
@@ -779,6 +799,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDCalculatedDoubleValue : ECDDoubleValue, IECCalculatedPropertyValue
         {
+        internal ECDCalculatedDoubleValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         CalculatedPropertyState m_state = CalculatedPropertyState.NotCalculatedYet;
         bool m_calculating = false;
 
@@ -934,6 +959,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDLongValue : ECDPrimitiveValue
         {
+        internal ECDLongValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         [return: MarshalAs (UnmanagedType.U1)]
         private bool CanConvertToInt (long longValue) { return ((UInt64)(longValue + (long)Int32.MaxValue + 1)) <= UInt32.MaxValue; }
 
@@ -1131,6 +1161,11 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECDCalculatedLongValue : ECDLongValue, IECCalculatedPropertyValue
         {
+        internal ECDCalculatedLongValue (ECDInstance instance, IECProperty ecProperty, PropertyLayout propertyLayout, int arrayIndex, ECDValue parentPropertyValue)
+            : base (instance, ecProperty, propertyLayout, arrayIndex, parentPropertyValue)
+            {
+            }
+
         CalculatedPropertyState m_state = CalculatedPropertyState.NotCalculatedYet;
         bool m_calculating = false;
 

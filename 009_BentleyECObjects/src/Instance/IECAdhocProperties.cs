@@ -51,7 +51,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Standards.DuplicatePropertyException">Thrown if a value of the given name already exists.</exception>
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
-        void Add(string name, string displayLabel, string value, IECPrimitiveType type, Bentley.ECObjects.Units.Unit unit);
+        void Add(string name, string displayLabel, string value, IECPrimitiveType type, Bentley.Units.Core.Unit unit);
 
         /// <summary>
         /// Adds a property of the Integer type to this instance.
@@ -64,7 +64,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
         /// <remarks><see cref="Bentley.ECObjects.Standards.AdhocPropertyDefinition.Type"/>.</remarks>
-        void Add (string name, string displayLabel, int value, Bentley.ECObjects.Units.Unit unit);
+        void Add (string name, string displayLabel, int value, Bentley.Units.Core.Unit unit);
 
         /// <summary>
         /// Adds a property of the Long type to this instance.
@@ -77,7 +77,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
         /// <remarks><see cref="Bentley.ECObjects.Standards.AdhocPropertyDefinition.Type"/>.</remarks>
-        void Add (string name, string displayLabel, long value, Bentley.ECObjects.Units.Unit unit);
+        void Add (string name, string displayLabel, long value, Bentley.Units.Core.Unit unit);
 
         /// <summary>
         /// Adds a property of the Double type to this instance.
@@ -90,7 +90,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
         /// <remarks><see cref="Bentley.ECObjects.Standards.AdhocPropertyDefinition.Type"/>.</remarks>
-        void Add (string name, string displayLabel, double value, Bentley.ECObjects.Units.Unit unit);
+        void Add (string name, string displayLabel, double value, Bentley.Units.Core.Unit unit);
 
         /// <summary>
         /// Adds a property of the Boolean type to this instance.
@@ -138,7 +138,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
         /// <remarks><see cref="Bentley.ECObjects.Standards.AdhocPropertyDefinition.Type"/>.</remarks>
-        void Add (string name, string displayLabel, GeometryNET.DPoint2d value);
+        void Add (string name, string displayLabel, Geometry.DPoint2d value);
 
         /// <summary>
         /// Adds a property of the Point3D type to this instance.
@@ -150,7 +150,7 @@ namespace Bentley.ECObjects.Instance
         /// <exception cref="Bentley.ECObjects.Instance.NotAdhocPropertyException">Thrown if the existing property is not from the adhoc collection.</exception>
         /// <exception cref="System.ArgumentException">Thrown if 'name' is null or empty.</exception>
         /// <remarks><see cref="Bentley.ECObjects.Standards.AdhocPropertyDefinition.Type"/>.</remarks>
-        void Add (string name, string displayLabel, GeometryNET.DPoint3d value);
+        void Add (string name, string displayLabel, Geometry.DPoint3d value);
 
 		/// <summary>
 		/// Removes an adhoc property value of the specfied name from this instance.

@@ -1,6 +1,5 @@
 namespace Bentley.ECObjects.Instance
     {
-    using Structure;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.Standards;
 

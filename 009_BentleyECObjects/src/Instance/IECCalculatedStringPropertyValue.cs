@@ -2,12 +2,9 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Units;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Expressions;
-using Bentley.ECObjects.Structure;
 using Bentley.Exceptions;
 using Bentley.Diagnostics;
 using Bentley.Collections;
-using Bentley.ECObjects.Instance.Structure;
-using Bentley.GeometryNET.Structs;
 
 namespace Bentley.ECObjects.Instance
     {

@@ -1,6 +1,5 @@
 namespace Bentley.ECObjects.Instance
     {
-    using Structure;
 
     /// <summary>
     /// This is an interface for classes that extend ECStructs to allow customized serialization operations.  This

@@ -2,11 +2,9 @@ using System;
 using System.IO;
 
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Properties;
 using Bentley.Exceptions;
 using Bentley.Geometry.Common;
 
-using PSA = Bentley.ECObjects.PropertyStringWritersAndAccessors;
 
 namespace Bentley.ECObjects.Instance
     {

@@ -98,7 +98,7 @@ namespace Bentley.ECObjects.Instance
                 // default-value-only specification calculates only while the state is
                 // Uninitialized.
                 if (State != CalculatedPropertyState.DoNotCalculate
-                    && (!evaluator.Specification.IsDefaultValueOnly || State == CalculatedPropertyState.Uninitialized))
+                    && (!evaluator.Specification.IsDefaultValueOnly || State == CalculatedPropertyState.NotCalculatedYet))
                     Calculate(evaluator);
 
                 // Reads the stored field directly, so a null result comes back as the default

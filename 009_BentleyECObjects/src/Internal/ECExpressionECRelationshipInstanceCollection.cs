@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Bentley.ECObjects.Exceptions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

@@ -6,7 +6,7 @@ using Bentley.Exceptions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.GeometryNET.Json;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -542,7 +542,7 @@ namespace Bentley.ECObjects.Json
                     else
                         throw ThrowingPolicy.Apply(new InvalidInputException(String.Format(CultureInfo.CurrentCulture, LocalizableStrings.Json_ReadPoint_InvalidProperty, jProp.Name)));
                     }
-                propertyValue.NativeValue = new GeometryNET.DPoint3d(x, y, z);
+                propertyValue.NativeValue = new Bentley.Geometry.DPoint3d(x, y, z);
                 return;
                 }
 
@@ -562,7 +562,7 @@ namespace Bentley.ECObjects.Json
                     else
                         throw ThrowingPolicy.Apply(new InvalidInputException(String.Format(CultureInfo.CurrentCulture, LocalizableStrings.Json_ReadPoint_InvalidProperty, jProp.Name)));
                     }
-                propertyValue.NativeValue = new GeometryNET.DPoint2d(x, y);
+                propertyValue.NativeValue = new Bentley.Geometry.DPoint2d(x, y);
                 }
             }
 
@@ -825,7 +825,7 @@ namespace Bentley.ECObjects.Json
             ECDPoint2dValue tempDPoint2dVal = propertyValue as ECDPoint2dValue;
             if (null != tempDPoint2dVal)
                 {
-                GeometryNET.DPoint2d dPoint2d = tempDPoint2dVal.DPoint2dValue;
+                Bentley.Geometry.DPoint2d dPoint2d = tempDPoint2dVal.DPoint2dValue;
                 writer.WriteStartObject();
                 writer.WritePropertyName("x");
                 writer.WriteValue(dPoint2d.X);
@@ -838,7 +838,7 @@ namespace Bentley.ECObjects.Json
             ECDPoint3dValue tempDPoint3dVal = propertyValue as ECDPoint3dValue;
               if (null != tempDPoint3dVal)
                 {
-                GeometryNET.DPoint3d dPoint3d = tempDPoint3dVal.DPoint3dValue;
+                Bentley.Geometry.DPoint3d dPoint3d = tempDPoint3dVal.DPoint3dValue;
                 writer.WriteStartObject();
                 writer.WritePropertyName("x");
                 writer.WriteValue(dPoint3d.X);

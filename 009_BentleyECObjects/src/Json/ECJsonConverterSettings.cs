@@ -1,12 +1,10 @@
 namespace Bentley.ECObjects.Json
 {
     using Bentley.Collections;
-    using Bentley.Configuration;
     using Bentley.ECObjects.Instance;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.XML;
-    using Bentley.GeometryNET;
-    using Bentley.GeometryNET.Common;
+    using Bentley.Geometry.Common;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 

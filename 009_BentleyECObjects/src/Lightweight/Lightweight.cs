@@ -1,5 +1,3 @@
-using Bentley.Common;
-using Bentley.Common.Compatibility;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;

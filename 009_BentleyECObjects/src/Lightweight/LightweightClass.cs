@@ -9,11 +9,6 @@ using Bentley.ECObjects.Instance;
 namespace Bentley.ECObjects.Lightweight
     {
     /// <summary>
-    /// Decides whether the instance with the given id is read-only.
-    /// </summary>
-    public delegate bool ReadOnlyDelegate (ulong id);
-
-    /// <summary>
     /// An <see cref="ECClass"/> that defines a collection of properties through a property accessor of some user-defined 'INSTANCEDATA' (your business instance object).
     /// Derived IECLightweightClass subclasses must implement the essential Lightweight property get operations that eventually call into the 9 methods of 'IECLightweightPropertyAccessor', such as
     /// <c>object GetNativeValue(object propertyData, int arrayIndex, IECValue propVal);</c> which map the ECProperty values into your business object instance.

@@ -36,6 +36,8 @@ namespace Bentley.ECObjects.Schema
         internal KeyedList<IECProperty>     m_properties;
 
         Bentley.Collections.OptimizedDictionary<object> m_extendedData;
+        [NonSerialized]
+        IECInstanceFactory m_instanceFactory;
 
         // Constructors
 
@@ -198,7 +200,7 @@ namespace Bentley.ECObjects.Schema
             // Only schemas implementing IHaveResources can supply localized strings; for any other
             // schema this returns null.
             IHaveResources schemaResources = this.Schema as IHaveResources;
-            if (null != schemaResources)
+            if (null != schemaResources && null != schemaResources.ResourceManager)
                 {
                 string localizedString = schemaResources.ResourceManager.GetString(name);
                 // An empty resource string is treated the same as a missing one, so the caller
@@ -320,7 +322,21 @@ namespace Bentley.ECObjects.Schema
                 throw new ECObjectsException(string.Format(
                         ECObjects.GetLocalizedString("InstantiationOfNonInstantiableClass"), Name));
 
+            // A factory set on this class wins over the default factory of ECObjects; without either a plain
+            // ECInstance is created.
+            IECInstanceFactory factory = m_instanceFactory ?? ECObjects.DefaultInstanceFactory;
+            if (null != factory)
+                return factory.CreateInstance(this, initialPropertyValueCount);
+
             return new ECInstance(this, initialPropertyValueCount);
+            }
+
+        /// <summary>
+        /// Sets the factory that <see cref="CreateInstance(int)"/> uses for this class; null goes back to the default.
+        /// </summary>
+        public void SetInstanceFactory(IECInstanceFactory instanceFactory)
+            {
+            m_instanceFactory = instanceFactory;
             }
         /// <summary>
         /// Gets the <see cref="IECSchema"/> that owns this <see cref="IECClass"/>.

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.Schema;
 using System.Collections.ObjectModel;
-using Bentley.ECObjects.Xml;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Schema

@@ -95,6 +95,11 @@ namespace Bentley.ECObjects.Schema
             }
 
         /// <summary>
+        /// Gets/sets the description of the type.
+        /// </summary>
+        public virtual string Description { get; set; }
+
+        /// <summary>
         /// Clones the object.
         /// </summary>
         public virtual object Clone()

@@ -1,12 +1,8 @@
-using Bentley.Common;
 using Bentley.Exceptions;
 using Bentley.ECObjects.XML;
-using Bentley.Common.Shared;
 using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Units;
-using Bentley.Common.Compatibility;
-using Bentley.ECObjects.Instance.Persistence;
 
 namespace Bentley.ECObjects.Schema
     {

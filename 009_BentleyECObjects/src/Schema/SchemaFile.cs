@@ -46,7 +46,7 @@ namespace Bentley.ECObjects.Schema
             foreach (IECSchema schema in graph.AllSchemas)
                 {
                 // Standard schemas are skipped unless the caller asks for them.
-                if (!includeStandardSchemas && StandardSchemas.IsStandardSchema(schema))
+                if (!includeStandardSchemas && StandardSchemas.IsStandardSchema(schema.Name))
                     continue;
                 
                 Save(schema, destination);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Bentley.Globalization;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Schema

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bentley.Collections;
 using Bentley.ECObjects.Standards;
-using Bentley.ECObjects.Utilities;
 using Bentley.Exceptions;
 using Bentley.Logging;
 using System.Linq;
@@ -125,10 +124,10 @@ namespace Bentley.ECObjects.Schema
           IECSchema primary = node.PrimarySchema;
           // With UseSuppliedOrder the node's supplementals are used exactly as they are. Any other
           // setting first swaps them for freshly located instances.
-          if (schemaGraph.Options.SupplementalLocation != SupplementalSchemaLocationOption.UseSuppliedOrder)
+          if (schemaGraph.Options.SupplementalLocation != SupplementalSchemaLocationOption.UseExisting)
             RefreshSupplementalSchemas (node, schemaGraph.Options);
 
-          builder.UpdateSchema (primary, node.SupplementalSchemas, context);
+          builder.UpdateSchema (ref primary, node.SupplementalSchemas, context);
           }
         }
       }
@@ -163,7 +162,7 @@ namespace Bentley.ECObjects.Schema
       {
       if (schemaGraph.Options.SupplementationOptions == SchemaGraphCopyOption.DoNotSupplementSchemas)
         return false;
-      else if (schemaGraph.Options.SupplementationOptions == SchemaGraphCopyOption.SupplementCopiedSchemas)
+      else if (schemaGraph.Options.SupplementationOptions == SchemaGraphCopyOption.SupplementSchemas)
         return true;
       else
         {
@@ -449,7 +448,7 @@ namespace Bentley.ECObjects.Schema
       {
       var duplicateNodes = new Dictionary<string, List<SchemaGraphNode>>();
       // Works on an array copy so that later merges removing nodes do not disturb indexing.
-      var graphNodes = graph.ToArray();
+      var graphNodes = graph.ToArray<SchemaGraphNode>();
 
       for (var x = 0; x < graphNodes.Length; x++)
         {
@@ -475,7 +474,7 @@ namespace Bentley.ECObjects.Schema
           {
           // Standard schemas are merged even when merging is turned off. A non-standard duplicate
           // throws unless MergeDuplicatePrimarySchemaNodes is set.
-          if (options.MergeDuplicatePrimarySchemaNodes || StandardSchemas.IsStandardSchema(candidate.PrimarySchema))
+          if (options.MergeDuplicatePrimarySchemaNodes || StandardSchemas.IsStandardSchema(candidate.PrimarySchema.Name))
             {
             List<SchemaGraphNode> existingEntry = ObtainDuplicateEntry (duplicateStandardNodes, node);
 

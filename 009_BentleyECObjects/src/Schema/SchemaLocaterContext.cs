@@ -3,10 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Collections;
 using System.Collections.Generic;
 
-using Bentley.Common;
 using Bentley.Exceptions;
 using Bentley.ECObjects;
-using Bentley.IO;
 
 namespace Bentley.ECObjects.Schema
 {

@@ -63,7 +63,7 @@ namespace Bentley.ECObjects.Schema
                 {
                 // Null entries and standard schemas are skipped entirely, so none of their classes
                 // or attributes are copied in.
-                if (schema == null || StandardSchemas.IsStandardSchema(schema))
+                if (schema == null || StandardSchemas.IsStandardSchema(schema.Name))
                     continue;
 
                 // Schema-level custom attributes land on the merged schema; the first schema to

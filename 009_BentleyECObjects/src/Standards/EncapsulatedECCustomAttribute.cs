@@ -116,6 +116,14 @@ namespace Bentley.ECObjects.Standards
             return null != cachedSpecification;
             }
 
+        /// <summary>
+        /// Called by ApplyTo before the attribute is written onto the holder, so a subclass can drop
+        /// state it cached on the holder from an earlier attribute.
+        /// </summary>
+        public virtual void PrepareToApplyTo(K customAttributeHolder)
+            {
+            }
+
         public void ApplyTo(K customAttributeHolder)
             {
             if (null == customAttributeHolder)
@@ -123,6 +131,7 @@ namespace Bentley.ECObjects.Standards
                 throw ThrowingPolicy.Apply(new ArgumentNullException("customAttributeHolder"));
                 }
 
+            PrepareToApplyTo(customAttributeHolder);
 
             // Reuses an existing attribute instance and creates one only when none is attached.
             IECInstance ecCA = customAttributeHolder.GetCustomAttributes(NameOfECCustomAttributeClass);

@@ -3,7 +3,6 @@ using System;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.XmlSerialization;
 using Bentley.ECObjects.UI;
 
 namespace Bentley.ECObjects.Standards

@@ -225,7 +225,7 @@ namespace Bentley.ECObjects.Standards
         /// </summary>
         private static void BuildStandardSchemaList(out List<string> listOfStandardSchemas)
             {
-            List<IECSchemaLocater> lst = ECObjects.FindSchemaLocater(typeof(StandardSchemaLocater));
+            IList<IECSchemaLocater> lst = ECObjects.FindSchemaLocater(typeof(StandardSchemaLocater));
             if (lst.Count < 1)
                 {
                 throw ThrowingPolicy.Apply(new Bentley.Exceptions.ProgrammerException("The 'StandardSchemaLocater' can not be found"));

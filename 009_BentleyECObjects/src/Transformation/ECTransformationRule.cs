@@ -1,12 +1,9 @@
 using System;
-using Bentley.ECObjects.Utility;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Instance.Standards;
 using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Units;
 using Bentley.ECObjects.Standards;
-using Bentley.ECObjects.Structure;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Transformation
@@ -66,5 +63,6 @@ namespace Bentley.ECObjects.Transformation
         /// No change is needed.
         /// </summary>
         NoChange,
+        CompatibleChange,
         }
     }

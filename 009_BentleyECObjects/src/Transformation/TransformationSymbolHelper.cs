@@ -8,6 +8,7 @@ using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 
 using ECObjectsException = Bentley.ECObjects.ECObjectsException;
 
@@ -220,7 +221,7 @@ namespace Bentley.ECObjects.Transformation
                 throw ThrowingPolicy.Apply(exception, "SilentExceptionThrower");
                 }
 
-            sourceUnit = UnitsLibrary.Current.GetUnit(sourceUnitName);
+            sourceUnit = LibraryUnits.Current.GetUnit(sourceUnitName);
             if (sourceUnit == null)
                 {
                 Exception exception = GenerateException(sourceValue, targetValue, "ConvertFromUnit",

@@ -1,4 +1,5 @@
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 
 namespace Bentley.ECObjects.Transformation
     {

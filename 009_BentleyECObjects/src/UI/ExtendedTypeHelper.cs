@@ -1,4 +1,5 @@
 using System;
+using Bentley.Units.Core;
 
 namespace Bentley.ECObjects.UI
     {

@@ -121,6 +121,26 @@ namespace Bentley.ECObjects.Expressions
             return count;
             }
 
+        /// <summary>
+        /// Runs a static method symbol; a method that takes the context gets it ahead of the call's own arguments.
+        /// </summary>
+        private static object ExecuteStaticMethod (Symbol symbol, ECContext context, object[] args)
+            {
+            StaticMethodSymbol staticMethod = symbol as StaticMethodSymbol;
+            if (null != staticMethod)
+                return staticMethod.ExecuteMethod (args);
+
+            if (symbol is StaticMethodWithContextSymbol)
+                {
+                object[] withContext = new object[(null == args ? 0 : args.Length) + 1];
+                withContext[0] = context;
+                if (null != args)
+                    args.CopyTo (withContext, 1);
+                args = withContext;
+                }
+            return ((MethodSymbol)symbol).ExecuteMethod (args);
+            }
+
         private ECEvaluationResult CreateInvocationException (Symbol methodSymbol, Exception ex)
             {
             ECExpressionsException eex = ex as ECExpressionsException;
@@ -176,7 +196,7 @@ namespace Bentley.ECObjects.Expressions
             if (ResultCategory.StaticMethod == left.Category)
                 {
                 ECEvaluationResult exceptionResult;
-                StaticMethodSymbol sms = left.Symbol as StaticMethodSymbol;
+                Symbol sms = left.Symbol;
                 object[] args = GetArgumentArray (out exceptionResult, context, null, options);
                 if (null != exceptionResult)
                     return exceptionResult;
@@ -187,7 +207,7 @@ namespace Bentley.ECObjects.Expressions
                 {
                     try
                     {
-                        value = sms.ExecuteMethod(args);
+                        value = ExecuteStaticMethod(sms, context, args);
                     }
                     catch(Exception ex)
                     {
@@ -196,7 +216,7 @@ namespace Bentley.ECObjects.Expressions
                 }
                 else
                 {
-                    value = sms.ExecuteMethod(args);
+                    value = ExecuteStaticMethod(sms, context, args);
                 }
                 }
             else if (ResultCategory.InstanceMethod == left.Category)
@@ -283,7 +303,7 @@ namespace Bentley.ECObjects.Expressions
             if (ResultCategory.StaticMethod == left.Category)
                 {
                 ECEvaluationResult exceptionResult;
-                StaticMethodSymbol sms = left.Symbol as StaticMethodSymbol;
+                Symbol sms = left.Symbol;
                 object[] args = GetArgumentArray (out exceptionResult, context, null, options);
                 if (null != exceptionResult)
                     return exceptionResult;
@@ -292,7 +312,7 @@ namespace Bentley.ECObjects.Expressions
                 {
                     try
                     {
-                        value = sms.ExecuteMethod(args);
+                        value = ExecuteStaticMethod(sms, context, args);
                     }
                     catch(Exception ex)
                     {
@@ -301,7 +321,7 @@ namespace Bentley.ECObjects.Expressions
                 }
                 else
                 {
-                    value = sms.ExecuteMethod(args);
+                    value = ExecuteStaticMethod(sms, context, args);
                 }
                 }
             else if (ResultCategory.InstanceMethod == left.Category)

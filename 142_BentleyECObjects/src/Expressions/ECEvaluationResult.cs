@@ -415,7 +415,7 @@ namespace Bentley.ECObjects.Expressions
                 return;
                 }
 
-            if (symbol is StaticMethodSymbol)
+            if (symbol is StaticMethodSymbol || symbol is MethodSymbol)
                 m_category = ResultCategory.StaticMethod;
             }
 

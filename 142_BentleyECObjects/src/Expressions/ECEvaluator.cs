@@ -2,7 +2,6 @@ namespace Bentley.ECObjects.Expressions
 {
     using System;
 
-    using Bentley.ECObjects.Globalization;
     using Bentley.ECObjects.Instance;
     using Bentley.ECObjects.Schema;
     using Bentley.Logging;

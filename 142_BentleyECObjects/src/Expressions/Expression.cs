@@ -393,7 +393,7 @@ namespace Bentley.ECObjects.Expressions
 
                 if (null == m_type)
                     {
-                    throw new Bentley.ECObjects.ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindClass"), m_typeName, m_assemblyName));
+                    throw new ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindClass"), m_typeName, m_assemblyName));
                     }
                 }
             return m_type;
@@ -477,7 +477,7 @@ namespace Bentley.ECObjects.Expressions
 
             if (null == methodInfo)
                 {
-                throw new Bentley.ECObjects.ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindImpl"), m_methodName));
+                throw new ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindImpl"), m_methodName));
                 }
 
             return methodInfo;
@@ -558,7 +558,7 @@ namespace Bentley.ECObjects.Expressions
 
             if (null == methodInfo)
                 {
-                throw new Bentley.ECObjects.ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindImpl"), m_methodName));
+                throw new ECExpressionsException.EvaluatorException(String.Format(ECObjects.GetLocalizedString("CantFindImpl"), m_methodName));
                 }
 
             return methodInfo;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
@@ -130,11 +131,11 @@ namespace Bentley.ECObjects.Expressions
         /// <param name="options">EvaluationOptions object, controlling the exception behavior.</param>
         /// <returns></returns>
         /// <exception cref="ECExpressionsException.EvaluatorException"> if EvaluationThrowsExceptions is true</exception>
-        internal ECEvaluationResult HandleException(string exceptionText, EvaluationOptions options)
+        internal ECEvaluationResult HandleException(string exceptionText, EvaluationOptions options, Exception innerException = null)
             {
             // Every exception made here names this node as the failing one. FilterResult keeps
             // that node when the exception passes up through parent operators.
-            ECExpressionsException.EvaluatorException ex = new ECExpressionsException.EvaluatorException(exceptionText);
+            ECExpressionsException.EvaluatorException ex = new ECExpressionsException.EvaluatorException(exceptionText, innerException);
             ex.ExceptionNode = this;
 
             // In throwing mode the exception leaves from here. Callers that test the returned
@@ -152,6 +153,37 @@ namespace Bentley.ECObjects.Expressions
         /// If true, the node contains an exception of some sort in the tree beneath it.
         /// </summary>
         public virtual bool HasError { get { return false; } }
+
+        /// <summary>
+        /// The text of the node as it stands in the expression (a name, a literal); empty for operator nodes.
+        /// </summary>
+        public virtual string NodeValue { get { return string.Empty; } }
+
+        /// <summary>
+        /// Returns the node and its children as text, prefixed by spaces for its depth in the tree.
+        /// </summary>
+        public virtual string ToString(int indentation)
+            {
+            return Indent(indentation) + GetType().Name + " (" + NodeValue + ")\n";
+            }
+
+        /// <summary>
+        /// Returns the nodes of the tree under this node in-order; a leaf returns itself.
+        /// </summary>
+        public virtual IList<Node> InOrder()
+            {
+            return new List<Node>() { this };
+            }
+
+        internal static string Indent(int indentation) { return new string(' ', indentation); }
+
+        internal static int Increment(int indentation) { return indentation + 2; }
+
+        internal static void ConcatILists(ref IList<Node> first, IList<Node> second)
+            {
+            foreach (Node node in second)
+                first.Add(node);
+            }
 
         /// <summary>
         /// Gets the value from the node, which may be a literal or an expression.

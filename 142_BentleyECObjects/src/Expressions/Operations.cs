@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using ECExpressionsException = Bentley.ECObjects.Instance.ECExpressionsException;
+using ECExpressionsException = Bentley.ECObjects.Expressions.ECExpressionsException;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Expressions

@@ -36,7 +36,7 @@ namespace Bentley.ECObjects.Instance
                 CalculatedECPropertyEvaluator evaluator = CalculatedECPropertyEvaluator.GetFromProperty(this.Property);
 
                 // Most of the time, we cannot avoid the expression calculations, but in this special case we can.
-                if (this.m_state == CalculatedPropertyState.DoNotCalculate || (evaluator.Specification.IsDefaultValueOnly && this.m_state != CalculatedPropertyState.NotCalculated))
+                if (this.m_state == CalculatedPropertyState.DoNotCalculate || (evaluator.Specification.IsDefaultValueOnly && this.m_state != CalculatedPropertyState.NotCalculatedYet))
                     return this.InternalValue != null ? this.InternalValue : string.Empty;
 
                 this.Calculate(evaluator);

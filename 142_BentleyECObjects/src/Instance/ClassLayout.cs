@@ -344,7 +344,7 @@ namespace Bentley.ECObjects.Instance
            // Returns the stored list itself, not a copy, so changes made by the caller change the
            // map.
            properties = children;
-           return (children.Count > 0) ? ECOStatus.Success : ECOStatus.DefaultValueMissing;
+           return (children.Count > 0) ? ECOStatus.Success : ECOStatus.NoChildProperties;
             }
 
         //---------------------------------------------------------------------------------------
@@ -459,7 +459,9 @@ namespace Bentley.ECObjects.Instance
         //---------------------------------------------------------------------------------------        
         public ECOStatus GetPropertyLayout (ref PropertyLayout propertyLayout, string accessString)
             {
-            if (!m_propertyLayoutMap.TryGetValue (accessString, out PropertyLayout returnPropertyLayout))
+            // Array layouts are kept under the name with "[]" appended; the plain property name finds them too.
+            if (!m_propertyLayoutMap.TryGetValue (accessString, out PropertyLayout returnPropertyLayout) &&
+                !m_propertyLayoutMap.TryGetValue (accessString + "[]", out returnPropertyLayout))
                 {
                 return ECOStatus.PropertyNotFound;
                 }
@@ -961,7 +963,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="classLayout">The ClassLayout object to be converted to an ECInstance.<para /></param>
         public static IECInstance GetDump(ClassLayout classLayout)
             {
-            IECInstance layoutInstance = new ECDInstance (Schema["ClassLayout"]);
+            IECInstance layoutInstance = new StandaloneECDInstance (Schema["ClassLayout"]);
 
             string className = classLayout.m_className;
             ((IECValueContainer)(layoutInstance))["ClassName"].StringValue = className;

@@ -25,7 +25,7 @@ namespace Bentley.ECObjects.Instance
             {
             // The intent is to discourage callers from calling this.  That isn't always possible since it is shared by all PropertyValues.
             // Currently the only situation where this is ok is re-arranging an array.
-            if (ECObjects.Logger.isSeverityEnabled (Logging.SEVERITY.DEBUG))
+            if (ECObjects.Logger.isSeverityEnabled (Logging.SEVERITY.LOG_DEBUG))
                 {
                 // The stack trace is built only when debug logging is on, since capturing it costs
                 // far more than the check.
@@ -358,6 +358,29 @@ namespace Bentley.ECObjects.Instance
                 // the array contents as well as its length.
                 inst.OnECPropertyValueChanged (this);
                 }
+            }
+
+        /// <summary>
+        /// Inserts a new member at <paramref name="index"/>; the members from there on move up one.
+        /// </summary>
+        /// <exception cref="ECObjectsException.ArrayFixedSize">Thrown if the array is fixed size.</exception>
+        /// <exception cref="ECObjectsException.OutOfBounds">Thrown if <paramref name="index"/> is not within 0 to Count.</exception>
+        public virtual IECPropertyValue InsertAt (int index)
+            {
+            if (IsFixedSize)
+                throw new ECObjectsException.ArrayFixedSize (Property.Name);
+            if (index < 0 || index > Count)
+                throw new ECObjectsException.OutOfBounds (index, Property.Name);
+
+            IECPropertyValue newValue = ((IECArrayType) Type).ElementType.CreateArrayMember (this, index);
+            m_entriesArray.Insert (index, newValue);
+            for (int arrayIndex = index + 1; arrayIndex < m_entriesArray.Count; arrayIndex++)
+                m_entriesArray[arrayIndex].SetArrayIndex (arrayIndex);
+
+            IECInstance inst = Instance;
+            if (inst != null)
+                inst.OnECArrayCountChanged (this);
+            return newValue;
             }
 
         /// <summary>

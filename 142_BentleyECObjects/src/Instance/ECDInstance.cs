@@ -1,134 +1,12 @@
 using System.Diagnostics;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Utils;
-using Bentley.ECObjects.DateTime;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
-using Bentley.Units.Basic;
 using Bentley.Exceptions;
-using Bentley.Globalization;
 
 
 namespace Bentley.ECObjects.Instance
     {
-    /// <summary>
-    /// A utility class that resizes the MemoryBlock, Properties and Null sections of an ECDInstance.
-    /// </summary>
-    internal class ArrayResizer
-        {
-        /// <summary>
-        /// Set once in the constructor; the pre and post sizes below are derived from these
-        /// together with the allocated count read from the instance.
-        /// </summary>
-        PropertyLayout  m_propertyLayout;
-        ECDInstance     m_instance;
-        
-        uint            m_arrayOffset;
-        uint            m_resizeIndex;
-        uint            m_resizeElementCount;
-        uint            m_resizeFixedSectionByteCount;
-        PrimitiveType   m_elementType;
-        bool            m_elementTypeIsFixedSize;
-        uint            m_elementSizeInFixedSection;
-
-        uint            m_preAllocatedArrayCount;
-        uint            m_preNullFlagBitmasksCount;
-        uint            m_preHeaderByteCount;
-        uint            m_preFixedSectionByteCount;
-        uint            m_preArrayByteCount;
-
-        uint            m_postAllocatedArrayCount;
-        uint            m_postNullFlagBitmasksCount;
-        uint            m_postHeaderByteCount;
-        uint            m_postFixedSectionByteCount;
-
-        uint            m_postSecondaryOffsetOfResizeIndex;
-
-        unsafe byte*    m_pResizeIndexPreShift;
-        unsafe byte*    m_pResizeIndexPostShift;
-        unsafe byte*    m_data;
-
-        /// <summary>
-        /// constructor
-        /// </summary>
-        internal ArrayResizer (PropertyLayout propertyLayout, ECDInstance instance, uint resizeIndex, uint resizeElementCount)
-            {
-            m_propertyLayout        = propertyLayout; 
-            m_instance              = instance;
-            
-            m_resizeIndex           = resizeIndex;
-            m_resizeElementCount    = resizeElementCount;
-
-
-            // Element count currently allocated for this array property. The post-resize count is
-            // this plus resizeElementCount, so the array only grows.
-            m_preAllocatedArrayCount    = m_instance.GetAllocatedArrayCount (propertyLayout);
-            
-            ECTypeDescriptor elementTypeDescriptor = propertyLayout.m_typeDescriptor;
-            if (elementTypeDescriptor.IsPrimitiveArray ())
-                {
-                m_elementType = elementTypeDescriptor.GetPrimitiveType ();
-                }
-            else
-                {
-                // Struct array elements are sized as Integer entries, and the fixed-size test
-                // below treats struct arrays as fixed size whatever the layout flags say.
-                if (elementTypeDescriptor.IsStructArray ())
-                    {
-                    m_elementType = PrimitiveType.Integer;
-                    }
-                else
-                    {
-#pragma warning disable 0429
-                    // Only primitive and struct arrays are expected. In release builds any other
-                    // kind falls through and is sized as Binary.
-                    Debug.Assert (false);
-#pragma warning restore
-                    m_elementType = PrimitiveType.Binary;
-                    }
-                }
-            // Fixed-size elements sit directly in the fixed section. All other elements take one
-            // uint offset slot each.
-            m_elementTypeIsFixedSize = (PropertyFlags.IsFixedSize == ((PropertyFlags) propertyLayout.m_typeFlags & PropertyFlags.IsFixedSize)) ||
-                                       elementTypeDescriptor.IsStructArray ();
-
-            if (m_elementTypeIsFixedSize)
-                {
-                m_elementSizeInFixedSection = m_elementType.GetFixedStorageSize ();
-                }
-            else
-                {
-                // all variable sized elements are stored in memory blocks which are accessed via offsets in the fixed section.
-                m_elementSizeInFixedSection = sizeof (uint);
-                }
-
-
-            // An empty array (count 0) has no header at all, so growing from zero adds the whole
-            // header. A non-empty array has a 4-byte header plus 4 bytes per null-flag bitmask.
-            m_preNullFlagBitmasksCount                  = ByteMath.GetBitmaskCountForBitCount (m_preAllocatedArrayCount);
-            m_preHeaderByteCount                        = (0 == m_preAllocatedArrayCount) ? 0 : (4 * (m_preNullFlagBitmasksCount + 1));
-            m_preFixedSectionByteCount                  = (m_elementSizeInFixedSection * m_preAllocatedArrayCount) + m_preHeaderByteCount;
-            // The total byte size of the array's value as the instance reports it. It covers more
-            // than the fixed section computed above.
-            m_preArrayByteCount                         = instance.GetPropertyValueSize (propertyLayout);
-
-
-            m_postAllocatedArrayCount       = m_preAllocatedArrayCount + m_resizeElementCount;
-            m_postNullFlagBitmasksCount     = ByteMath.GetBitmaskCountForBitCount (m_postAllocatedArrayCount);
-            // Unlike the pre header, this is never zero: a header is always counted after the
-            // resize. Example with variable-size elements and one bitmask: growing from 0 to 5
-            // elements gives a header of 8 and a fixed section of 5*4+8 = 28 bytes.
-            m_postHeaderByteCount           = (uint) ((m_postNullFlagBitmasksCount + 1) * sizeof (int));
-            m_postFixedSectionByteCount     = (m_elementSizeInFixedSection * m_postAllocatedArrayCount) + m_postHeaderByteCount;
-
-            // Unsigned subtraction. It relies on the post size being at least the pre size, which
-            // holds because the element count only grows. If adding resizeElementCount wraps past
-            // uint.MaxValue, the subtraction wraps as well.
-            m_resizeFixedSectionByteCount   = m_postFixedSectionByteCount - m_preFixedSectionByteCount;
-            }
-        }
-
-
     #region ECDInstance Public API
     /// <summary>
     /// Class for static methods to abe to enable ECDInstances. This class cannot be instantiated.
@@ -204,7 +82,7 @@ namespace Bentley.ECObjects.Instance
         public virtual IECInstance CreateInstance (IECClass classForInstance, int initialPropertyValueCount)
             {
             // initialPropertyValueCount is ignored. The instance is built from the class alone.
-            return new ECDInstance (classForInstance);
+            return new StandaloneECDInstance (classForInstance);
             }
         #endregion
         }       // end of ECDInstanceFactory class

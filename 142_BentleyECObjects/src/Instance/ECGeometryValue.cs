@@ -12,7 +12,6 @@ using Bentley.Serialization;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 
 namespace Bentley.ECObjects.Instance
     {

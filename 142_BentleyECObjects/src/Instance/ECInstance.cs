@@ -216,7 +216,7 @@ namespace Bentley.ECObjects.Instance
         public virtual void TrimToSize ()
             {
             if (PropertyValueCollection.Count > 0)
-                PropertyValueCollection.TrimToSize ();
+                ((IECTrimToSize) PropertyValueCollection).TrimToSize ();
             }
 
         #region ECInstance Events

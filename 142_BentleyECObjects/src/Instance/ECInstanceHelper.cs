@@ -40,7 +40,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="accessString">The access string for the property</param>
         /// <param name="defaultValue">The value to return if the property is null, can't be found or can't be converted to a boolean</param>
         /// <returns>The boolean value of the EC property, <paramref name="defaultValue"/> otherwise </returns>
-        public static bool GetInstanceBoolValue(IECValueContainer container, string accessString, bool defaultValue)
+        public static bool GetInstanceBoolValue(this IECValueContainer container, string accessString, bool defaultValue)
         {
             if (container == null)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("container"));
@@ -68,7 +68,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="container">The <see cref='IECInstance'>EC Instance</see> containing the property value to get</param>
         /// <param name="accessString">The access string for the property</param>
         /// <param name="defaultValue">The value to return if the property is null or can't be converted to an Int32</param>
-        public static int GetInstanceIntValue(IECValueContainer container, string accessString, int defaultValue)
+        public static int GetInstanceIntValue(this IECValueContainer container, string accessString, int defaultValue)
         {
             if (container == null)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("container"));
@@ -89,7 +89,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="container">The <see cref='IECInstance'>EC Instance</see> containing the property value to get</param>
         /// <param name="accessString">The access string for the property</param>
         /// <param name="defaultValue">The value to return if the property is null or can't be converted to a Double</param>
-        public static double GetInstanceDoubleValue(IECValueContainer container, string accessString, double defaultValue)
+        public static double GetInstanceDoubleValue(this IECValueContainer container, string accessString, double defaultValue)
         {
             if (container == null)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("container"));
@@ -110,7 +110,7 @@ namespace Bentley.ECObjects.Instance
         /// <param name="container">The <see cref='IECInstance'>EC Instance</see> containing the property value to get</param>
         /// <param name="accessString">The access string for the property</param>
         /// <param name="defaultValue">The value to return if the property is null or can't be converted to an String</param>
-        public static string GetInstanceStringValue(IECValueContainer container, string accessString, string defaultValue)
+        public static string GetInstanceStringValue(this IECValueContainer container, string accessString, string defaultValue)
         {
             if (container == null)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("container"));
@@ -118,6 +118,28 @@ namespace Bentley.ECObjects.Instance
             IECPropertyValue ecVal = container.GetPropertyValue(accessString);
 
             return GetPropertyStringValue(ecVal, defaultValue);
+        }
+
+        /// <summary>
+        /// Gets the members of the specified string array <see cref='IECProperty'>EC Property</see>.
+        /// </summary>
+        /// <param name="container">The <see cref='IECInstance'>EC Instance</see> containing the property value to get</param>
+        /// <param name="accessString">The access string for the array property</param>
+        /// <param name="defaultValue">The value to return if the property is missing or not an array</param>
+        public static string[] GetInstanceStringArray(this IECValueContainer container, string accessString, string[] defaultValue)
+        {
+            if (container == null)
+                throw ThrowingPolicy.Apply(new ArgumentNullException("container"));
+
+            IECArrayValue arrayVal = container.GetPropertyValue(accessString) as IECArrayValue;
+            if (arrayVal == null)
+                return defaultValue;
+
+            string[] members = new string[arrayVal.Count];
+            for (int index = 0; index < members.Length; index++)
+                members[index] = GetPropertyStringValue(arrayVal[index], null);
+
+            return members;
         }
 
         internal static string GetPropertyStringValue(IECPropertyValue propertyVal, string defaultValue)
@@ -128,6 +150,26 @@ namespace Bentley.ECObjects.Instance
                 return defaultValue;
 
             return stringVal;
+        }
+
+        internal static double GetPropertyDoubleValue(IECPropertyValue propertyVal, double defaultValue)
+        {
+            double doubleVal;
+
+            if (propertyVal == null || !propertyVal.IsPrimitive || !propertyVal.TryGetDoubleValue(out doubleVal))
+                return defaultValue;
+
+            return doubleVal;
+        }
+
+        internal static DateTime GetPropertyDateTimeValue(IECPropertyValue propertyVal, DateTime defaultValue)
+        {
+            object nativeVal;
+
+            if (propertyVal == null || !propertyVal.IsPrimitive || !propertyVal.TryGetNativeValue(out nativeVal) || !(nativeVal is DateTime))
+                return defaultValue;
+
+            return (DateTime)nativeVal;
         }
 
         /// <summary>

@@ -659,7 +659,7 @@ namespace Bentley.ECObjects.Instance
         /// <summary>
         /// Throws a ReadOnly exception if the value cannot be modified in its current locaiton.
         /// </summary>
-        protected virtual void CheckReadOnly()
+        protected internal virtual void CheckReadOnly()
             {
             // An enclosing read-only instance blocks every edit, whether or not this value is
             // null.

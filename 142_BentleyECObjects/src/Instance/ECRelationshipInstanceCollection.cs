@@ -420,7 +420,7 @@ namespace Bentley.ECObjects.Instance
         /// Gets an IEnumerable enumerating the related instances that operate on the given ECRelationshipClass.  Will allocate any call to IECRelationshipInstance.GetTarget(or Source).
         /// </summary>
         /// <param name="relClass">Required. Will return any related instances that exist on a relationship matching the given relationship class.</param>
-        public IEnumerable<IECInstance> GetRelatedInstances (IECRelationshipClass relClass, RelatedInstanceDirection direction, IECClass toClass)
+        public virtual IEnumerable<IECInstance> GetRelatedInstances (IECRelationshipClass relClass, RelatedInstanceDirection direction, IECClass toClass)
             {
             if (null == relClass)
                 throw new ECObjectsException.ArgumentError ("CantBeNullExceptionMessage", "relClass");
@@ -747,7 +747,7 @@ namespace Bentley.ECObjects.Instance
 
         #region Private Methods and Objects
 
-        private class RelationshipInstancesEnumerable : IEnumerable<IECInstance>
+        internal class RelationshipInstancesEnumerable : IEnumerable<IECInstance>
             {
             #region private member variables
 

@@ -169,7 +169,7 @@ namespace Bentley.ECObjects.Instance
             {
             // The count check avoids trimming an empty or never-allocated collection.
             if (PropertyValueCollection.Count > 0)
-                PropertyValueCollection.TrimToSize ();
+                ((IECTrimToSize) PropertyValueCollection).TrimToSize ();
             }
         #endregion ECPropertyValue overrides
 

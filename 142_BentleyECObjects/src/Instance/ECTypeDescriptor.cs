@@ -24,12 +24,12 @@ namespace Bentley.ECObjects.Instance
 
         public static ECTypeDescriptor CreateStructArrayTypeDescriptor()
             {
-            return new ECTypeDescriptor( ValueKind.Array, ArrayKind.Struct, PrimitiveType.Undefined );
+            return new ECTypeDescriptor( ValueKind.Array, ArrayKind.Struct, PrimitiveType.Unknown );
             }
 
         public static ECTypeDescriptor CreateStructTypeDescriptor()
             {
-            return new ECTypeDescriptor( ValueKind.Struct, ArrayKind.None, PrimitiveType.Undefined );
+            return new ECTypeDescriptor( ValueKind.Struct, ArrayKind.None, PrimitiveType.Unknown );
             }
 
         /// <summary>

@@ -31,6 +31,13 @@ namespace Bentley.ECObjects.Instance
         IECPropertyValue Add ();
 
         /// <summary>
+        /// Inserts a new element at the specified index; the elements from there on move up one.
+        /// </summary>
+        /// <param name="index">The index.</param>
+        /// <returns>The new element.</returns>
+        IECPropertyValue InsertAt (int index);
+
+        /// <summary>
         /// Removes the element at the specified index.
         /// </summary>
         /// <param name="index">The index.</param>

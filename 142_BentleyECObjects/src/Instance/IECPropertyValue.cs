@@ -7,7 +7,7 @@ namespace Bentley.ECObjects.Instance
     /// <summary>
     /// General behavior for all value types
     /// </summary>
-    public interface IECPropertyValue : IECDump
+    public interface IECPropertyValue : IECValue, IECDump
         {
         #region Properties
 

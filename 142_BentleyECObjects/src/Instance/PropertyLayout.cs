@@ -16,7 +16,7 @@ namespace Bentley.ECObjects.Instance
         /// Bit flags describing characteristics of a property.
         /// </summary>
         [ Flags ]
-        private enum PropertyLayoutTypeFlags : uint
+        internal enum PropertyLayoutTypeFlags : uint
             {
             /// <summary>
             /// Flag indicating whether the property type is ValueKind.Array.
@@ -53,7 +53,11 @@ namespace Bentley.ECObjects.Instance
             /// <summary>
             /// Flag indicating whether the property has a fixed size (such as double and integer, but not strings or byte arrays)
             /// </summary>
-            IsFixedSized = 0x00000001
+            IsFixedSized = 0x00000001,
+
+            // Names the memory-buffer code uses for the same flags.
+            IS_FIXED_SIZE_ARRAY = IsFixedCountArray,
+            IS_PRIMITIVE_ARRAY = IsPrimitiveArray
             }
 
 
@@ -230,7 +234,8 @@ namespace Bentley.ECObjects.Instance
                  ( typeDescriptor.IsPrimitiveArray() && 1u == (modifierFlags & 1u) ) )
                 {
                 return ( typeDescriptor.GetPrimitiveType() != PrimitiveType.Binary &&
-                         typeDescriptor.GetPrimitiveType() != PrimitiveType.String );
+                         typeDescriptor.GetPrimitiveType() != PrimitiveType.String &&
+                         typeDescriptor.GetPrimitiveType() != PrimitiveType.IGeometry );
                 }
 
             return false;

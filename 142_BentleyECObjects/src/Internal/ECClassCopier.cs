@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Helpers;
 using Bentley.Collections;
 
 namespace Bentley.ECObjects.Internal

@@ -40,6 +40,16 @@ namespace Bentley.ECObjects.Internal
 
     public class ECPropertyCopyOptions : ECCustomAttributeContainerCopyOptions
         {
+        private bool m_copyTransient = true;
+
+        /// <summary>
+        /// Indicates if a property marked as transient (added during supplementation) keeps that mark on its copy.
+        /// </summary>
+        public bool CopyTransient
+            {
+            get { return m_copyTransient; }
+            set { m_copyTransient = value; }
+            }
         }
 
     public class ECClassCopyOptions : ECCustomAttributeContainerCopyOptions
@@ -128,6 +138,9 @@ namespace Bentley.ECObjects.Internal
             // The validator is assigned, not copied, so both properties share the same validator
             // object.
             toBeProperty.Validator = property.Validator;
+            toBeProperty.IsReadOnly = property.IsReadOnly;
+            if (propertyCopyOptions.CopyTransient && TransientPropertyAccessor.IsTransient (property))
+                TransientPropertyAccessor.SetAsTransient (toBeProperty);
 
             ECCustomAttributeContainerCopier.CopyTo (property, toBeProperty, propertyCopyOptions, parameters);
                         

@@ -5,11 +5,8 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.Geometry.Common;
 using System.ComponentModel;
-using Bentley.ECObjects.ECSchemaConversion;
 using Bentley.ECObjects.XML;
 using Bentley.ECObjects.UI;
-
-using CGTransform = Bentley.Geometry.Transform;
 
 namespace Bentley.ECObjects.Lightweight
 {

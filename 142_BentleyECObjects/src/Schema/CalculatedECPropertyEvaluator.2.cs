@@ -143,6 +143,151 @@ namespace Bentley.ECObjects.Schema
             }
 
         /// <summary>
+        /// Evaluates the expression for the instance that holds propertyValue; null if the evaluation failed or gave
+        /// a null value.
+        /// </summary>
+        private ECEvaluationResult EvaluateFor (IECPropertyValue propertyValue)
+            {
+            IECInstance ecInstance = propertyValue.Instance;
+            try
+                {
+                if (null == m_parsedExpression)
+                    m_parsedExpression = ECEvaluator.ParseValueExpressionAndCreateTree (m_spec.ECExpression);
+
+                ECInstanceList explicitECInstanceList = new ECInstanceList (1);
+                explicitECInstanceList.Add (ecInstance);
+                ECContext bridgingECContext = new ECContext (m_sharedExpressionContext, explicitECInstanceList);
+                bridgingECContext.PropertyDisplayMetadataCache = m_sharedExpressionContext.PropertyDisplayMetadataCache;
+                bridgingECContext.AddSymbol (new InstanceListSymbol (PropertyIndicator, explicitECInstanceList));
+
+                ECEvaluationResult evalResult = ECEvaluator.Evaluate (m_parsedExpression, bridgingECContext);
+                if (null != evalResult && !evalResult.IsNull)
+                    return evalResult;
+                }
+            catch (Exception e)
+                {
+                HandlingPolicy.Apply (e);
+                }
+            ECObjects.Logger.error ("Failed to calculate value for ECExpression \"" + Specification.ECExpression + "\" on ECInstance " + ecInstance);
+            return null;
+            }
+
+        /// <summary>
+        /// Evaluates for propertyValue and reads the result as T. On failure the specification's failure value (read by
+        /// parseFailureValue, null if it doesn't parse) is returned along with false.
+        /// </summary>
+        private bool TryCalculate<T> (IECPropertyValue propertyValue, Func<ECEvaluationResult, T> read, Func<string, T?> parseFailureValue, out T? calculatedValue) where T : struct
+            {
+            ECEvaluationResult evalResult = EvaluateFor (propertyValue);
+            if (null != evalResult)
+                {
+                try
+                    {
+                    calculatedValue = read (evalResult);
+                    return true;
+                    }
+                catch (Exception e)
+                    {
+                    if (!(e is FormatException || e is InvalidCastException || e is OverflowException))
+                        throw;
+                    ECObjects.Logger.error ("The value of ECExpression \"" + Specification.ECExpression + "\" has the wrong type: " + e.Message);
+                    }
+                }
+            calculatedValue = string.IsNullOrEmpty (Specification.FailureValue) ? null : parseFailureValue (Specification.FailureValue);
+            return false;
+            }
+
+        static T? Parse<T> (string text, Func<string, T> parse) where T : struct
+            {
+            try
+                {
+                return parse (text);
+                }
+            catch (Exception e)
+                {
+                if (e is FormatException || e is OverflowException || e is ECObjectsException)
+                    return null;
+                throw;
+                }
+            }
+
+        static Bentley.Geometry.DPoint3d ReadPoint (ECEvaluationResult evalResult)
+            {
+            object value = evalResult.NativeValue;
+            if (value is Bentley.Geometry.DPoint3d)
+                return (Bentley.Geometry.DPoint3d) value;
+            if (value is Bentley.Geometry.DPoint2d)
+                {
+                Bentley.Geometry.DPoint2d point2d = (Bentley.Geometry.DPoint2d) value;
+                return new Bentley.Geometry.DPoint3d { x = point2d.x, y = point2d.y };
+                }
+            if (value is string)
+                {
+                Bentley.Geometry.DPoint3d point;
+                ECObjects.StringToPoint (out point, (string) value);
+                return point;
+                }
+            throw new InvalidCastException ("Not a point: " + value);
+            }
+
+        static Bentley.Geometry.DPoint3d ParsePoint (string text)
+            {
+            Bentley.Geometry.DPoint3d point;
+            ECObjects.StringToPoint (out point, text);
+            return point;
+            }
+
+        /// <summary>Calculates the value of an integer property; see <see cref="TryCalculateExpressionStringValue"/>.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, out int? calculatedValue)
+            {
+            return TryCalculate (propertyValue, r => r.IntValue, t => Parse (t, ECObjects.StringToInt), out calculatedValue);
+            }
+
+        /// <summary>Calculates the value of a long property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, out long? calculatedValue)
+            {
+            return TryCalculate (propertyValue, r => r.LongValue, t => Parse (t, ECObjects.StringToInt64), out calculatedValue);
+            }
+
+        /// <summary>Calculates the value of a double property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, out double? calculatedValue)
+            {
+            return TryCalculate (propertyValue, r => r.DoubleValue, t => Parse (t, ECObjects.StringToDouble), out calculatedValue);
+            }
+
+        /// <summary>Calculates the value of a boolean property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, ref bool? calculatedValue)
+            {
+            bool? value;
+            bool calculated = TryCalculate (propertyValue, r => r.BooleanValue, t => Parse (t, ECObjects.StringToBoolean), out value);
+            calculatedValue = value;
+            return calculated;
+            }
+
+        /// <summary>Calculates the value of a dateTime property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, ref DateTime? calculatedValue)
+            {
+            DateTime? value;
+            bool calculated = TryCalculate (propertyValue, r => r.DateTimeValue, t => Parse (t, text => { DateTime d; ECObjects.StringToDateTime (out d, text); return d; }), out value);
+            calculatedValue = value;
+            return calculated;
+            }
+
+        /// <summary>Calculates the value of a point2d property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, out Bentley.GeometryNET.DPoint2d? calculatedValue)
+            {
+            Func<Bentley.Geometry.DPoint3d, Bentley.GeometryNET.DPoint2d> to2d = p => new Bentley.GeometryNET.DPoint2d (p.x, p.y);
+            return TryCalculate (propertyValue, r => to2d (ReadPoint (r)), t => Parse (t, text => to2d (ParsePoint (text))), out calculatedValue);
+            }
+
+        /// <summary>Calculates the value of a point3d property.</summary>
+        public bool TryCalculateExpressionValue (IECPropertyValue propertyValue, out Bentley.GeometryNET.DPoint3d? calculatedValue)
+            {
+            Func<Bentley.Geometry.DPoint3d, Bentley.GeometryNET.DPoint3d> to3d = p => new Bentley.GeometryNET.DPoint3d (p.x, p.y, p.z);
+            return TryCalculate (propertyValue, r => to3d (ReadPoint (r)), t => Parse (t, text => to3d (ParsePoint (text))), out calculatedValue);
+            }
+
+        /// <summary>
         /// Try to get the calculated property evaluator from the property.  If the evaluator does not already exist,
         /// one will be constructed and encapsulated with the property (if the property is appropriately marked with the CalculatedProperty
         /// extension/ECCustomAttribute pair.

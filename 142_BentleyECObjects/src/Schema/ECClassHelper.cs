@@ -13,6 +13,16 @@ namespace Bentley.ECObjects.Schema
     public static class ECClassHelper
         {
         /// <summary>
+        /// Enumerates the properties of the class; with includeBaseClassProperties also the inherited ones.
+        /// </summary>
+        public static IEnumerable<IECProperty> Properties (this IECClass ecClass, bool includeBaseClassProperties)
+            {
+            IEnumerator<IECProperty> properties = ecClass.GetEnumerator (includeBaseClassProperties);
+            while (properties.MoveNext ())
+                yield return properties.Current;
+            }
+
+        /// <summary>
         /// Number of ECProperties in this class.
         /// </summary>
         /// <param name="ecClass">ECClass from which to retrieve ECProperty count.</param>
@@ -26,7 +36,7 @@ namespace Bentley.ECObjects.Schema
         /// </summary>
         /// <param name="ecClass">Find ECProperty within this ECClass.</param>
         /// <param name="accessString">ECProperty access string.</param>
-        public static IECProperty FindECProperty (IECClass ecClass, string accessString)
+        public static IECProperty FindECProperty (this IECClass ecClass, string accessString)
             {
             IECClass classOfProperty = null;// don't need this
             return FindECProperty (ecClass, accessString, out classOfProperty, null);
@@ -613,7 +623,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Checks to see if sourceClass is, or derives from, the class named targetClassName in the schema named targetSchemaName
         /// </summary>
-        public static bool IsOfClass (IECClass sourceClass, string targetClassName, string targetSchemaName)
+        public static bool IsOfClass (this IECClass sourceClass, string targetClassName, string targetSchemaName)
             {
             if (sourceClass == null)
                 throw ThrowingPolicy.Apply (new ArgumentNullException ("sourceClass"));

@@ -390,6 +390,52 @@ namespace Bentley.ECObjects.Schema
             }
 
         /// <summary>
+        /// Gets the custom attributes of this container itself (the supplemented list if supplemented, else the
+        /// primary list), without base containers.  This returns the actual list, or null.
+        /// </summary>
+        public virtual IList<IECInstance> GetLocalCustomAttributes ()
+            {
+            return GetCustomAttributeList ();
+            }
+
+        /// <summary>
+        /// Gets the custom attribute of the given class name from this container itself, or null.
+        /// </summary>
+        public virtual IECInstance GetLocalCustomAttributes (string className)
+            {
+            return FindByClassName (GetLocalCustomAttributes (), className);
+            }
+
+        /// <summary>
+        /// Gets the primary custom attributes of this container itself, without base containers.  This returns
+        /// the actual list, or null.
+        /// </summary>
+        public virtual IList<IECInstance> GetLocalPrimaryCustomAttributes ()
+            {
+            return m_primaryCustomAttributes;
+            }
+
+        /// <summary>
+        /// Gets the primary custom attribute of the given class name from this container itself, or null.
+        /// </summary>
+        public virtual IECInstance GetLocalPrimaryCustomAttributes (string className)
+            {
+            return FindByClassName (m_primaryCustomAttributes, className);
+            }
+
+        static IECInstance FindByClassName (IList<IECInstance> instances, string className)
+            {
+            if (null == instances)
+                return null;
+            foreach (IECInstance instance in instances)
+                {
+                if (string.Equals (className, instance.ClassDefinition.Name))
+                    return instance;
+                }
+            return null;
+            }
+
+        /// <summary>
         /// Gets the specified custom attribute.  This will retrieve the supplemented and unsupplemented attributes.
         /// </summary>
         /// <param name="className">Name of the attribute.</param>

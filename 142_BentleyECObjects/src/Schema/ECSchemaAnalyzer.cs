@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Bentley.ECObjects.ECSchemaConversion;
 using Bentley.ECObjects.Instance;
 using Bentley.Diagnostics;
 using Bentley.Exceptions;
@@ -238,7 +237,7 @@ namespace Bentley.ECObjects.Schema
                     ECObjects.Logger.warning( message );
                     // The callstacks are looked up only when debug logging is on, so the extended
                     // data is not read in the normal case.
-                    if( ECObjects.Logger.isSeverityEnabled( Bentley.Logging.SEVERITY.debug ) )
+                    if( ECObjects.Logger.isSeverityEnabled( Bentley.Logging.SEVERITY.LOG_DEBUG ) )
                         {
                         string callstack;
 
@@ -530,176 +529,6 @@ namespace Bentley.ECObjects.Schema
                         yield return dr;
                     }
                 }
-            }
-        }
-
-    /// <summary>
-    /// Searches for IECSchemas in memory.
-    /// </summary>
-    internal class InMemorySchemaLocater : IECSchemaLocater
-        {
-        private Dictionary<string, List<IECSchema>> m_schemaDictionary;
-
-        public InMemorySchemaLocater()
-            {
-            m_schemaDictionary = new Dictionary<string, List<IECSchema>>();
-            }
-
-        /// <summary>
-        /// Adds a schema to the in-memory list used for locating
-        /// the schema.
-        /// </summary>
-        public void AddSchema( IECSchema schema )
-            {
-            if( null == schema )
-                throw ThrowingPolicy.Apply( new ArgumentNullException( "schema" ) );
-
-            List<IECSchema> schemaList;
-            if( !m_schemaDictionary.TryGetValue( schema.Name, out schemaList ) )
-                {
-                schemaList = new List<IECSchema>();
-                m_schemaDictionary.Add( schema.Name, schemaList );
-                }
-
-            // An equal schema already listed under this name is replaced, not duplicated. Only the
-            // first match is removed, which is enough because every add goes through this step.
-            RemoveExistingSchema( schema, schemaList );
-            schemaList.Add( schema );
-            }
-
-        /// <summary>
-        /// Removes a schema from the in-memory list used for locating
-        /// the schema.
-        /// </summary>
-        /// <param name="schema"></param>
-        public void RemoveSchema( IECSchema schema )
-            {
-            // A null schema is ignored here, while AddSchema throws on null.
-            if( null == schema )
-                return;
-
-            List<IECSchema> schemaList;
-            if( m_schemaDictionary.TryGetValue( schema.Name, out schemaList ) )
-                RemoveExistingSchema( schema, schemaList );
-            }
-
-        /// <summary>
-        /// Only the first schema for which ECSchemaHelper.AreEqual holds is removed. An empty list
-        /// is left in the dictionary.
-        /// </summary>
-        private static void RemoveExistingSchema( IECSchema schema, List<IECSchema> schemasWithName )
-            {
-            for( int i = 0; i < schemasWithName.Count; i++ )
-                {
-                IECSchema candidateSchema = schemasWithName[i];
-                if( ECSchemaHelper.AreEqual( candidateSchema, schema ) )
-                    {
-                    schemasWithName.RemoveAt( i );
-                    return;
-                    }
-                }
-            }
-
-        /// <summary>
-        /// Gets an enumerable over all registered schemas.
-        /// </summary>
-        public IEnumerable<IECSchema> RegisteredSchemas
-            {
-            get
-                {
-                foreach( List<IECSchema> schemas in m_schemaDictionary.Values )
-                    foreach( IECSchema schema in schemas )
-                        yield return schema;
-                }
-            }
-
-        /// <param name="schema">Parent <see cref="IECSchema">Schema</see> that references the one that we are locating. In some
-        /// cases, the SchemaLocater may need to know the parent schema in order to resolve which <see cref="IECSchema">Schema</see> should
-        /// be used. For example, with dynamic schemas, a reference may have the same name and version range, but
-        /// different prefix aliases.</param>
-        /// <param name="schemaName">Name of <see cref="IECSchema">Schema</see> to locate.</param>
-        /// <param name="versionMajor">Desired version</param>
-        /// <param name="versionMinor">Desired version</param>
-        /// <param name="matchType">Match type</param>
-        /// <param name="context">Context for this SchemaLocater</param>
-        /// <returns></returns>
-        public IECSchema LocateSchema( string schemaName, int versionMajor, int versionMinor, SchemaMatchType matchType,
-                                        IECSchema parentSchema, object context )
-            {
-            // Null or empty names return null instead of throwing.
-            if( string.IsNullOrEmpty( schemaName ) )
-                return null;
-
-            List<IECSchema> schemaList;
-            if( !m_schemaDictionary.TryGetValue( schemaName, out schemaList ) )
-                return null;
-
-            // Exact requires both the major and the minor version to match. Among equal versions,
-            // the one added earliest wins.
-            if( SchemaMatchType.Exact == matchType )
-                {
-                foreach( IECSchema schema in schemaList )
-                    if( schema.VersionMajor == versionMajor && schema.VersionMinor == versionMinor )
-                        return schema;
-                return null;
-                }
-            else if( SchemaMatchType.LatestCompatible == matchType )
-                {
-                // LatestCompatible keeps the same major version with a minor version at least the
-                // one requested. For example, a request for 2.1 accepts 2.1 and 2.5 but not 3.0 or
-                // 2.0, and then picks the highest.
-                List<IECSchema> compatibleSchemas = new List<IECSchema>();
-                foreach( IECSchema schema in schemaList )
-                    if( schema.VersionMajor == versionMajor && schema.VersionMinor >= versionMinor )
-                        compatibleSchemas.Add( schema );
-
-                return GetLatestSchema( compatibleSchemas );
-                }
-            else if( SchemaMatchType.Latest == matchType )
-                {
-                return GetLatestSchema( schemaList );
-                }
-
-            // Any other match type finds nothing.
-            return null;
-            }
-
-        /// <summary>
-        /// The highest major version wins, then the highest minor version. On an exact tie, the
-        /// earlier entry is kept because the comparisons are strict. An empty list gives null.
-        /// </summary>
-        private static IECSchema GetLatestSchema( List<IECSchema> schemaList )
-            {
-            IECSchema latestSchema = null;
-            foreach( IECSchema schema in schemaList )
-                {
-                if( null == latestSchema )
-                    {
-                    latestSchema = schema;
-                    }
-                else if( schema.VersionMajor > latestSchema.VersionMajor )
-                    {
-                    latestSchema = schema;
-                    }
-                else if( schema.VersionMajor == latestSchema.VersionMajor && schema.VersionMinor > latestSchema.VersionMinor )
-                    {
-                    latestSchema = schema;
-                    }
-                }
-            return latestSchema;
-            }
-
-        /// <summary>
-        /// Gets the priority of this SchemaLocater.
-        /// </summary>
-        public int GetPriority( object context )
-            {
-            // Arbitrarily say that the InMemorySchemaLocater should always be given a priority of Int32.MaxValue
-            if( this == context )
-                return Int32.MaxValue;
-
-            // But only when its the context we are loading.
-            return -1;
             }
         }
     }

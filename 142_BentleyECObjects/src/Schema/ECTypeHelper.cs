@@ -84,42 +84,42 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Null input gives false, because AreEqual treats one null side as unequal.
         /// </summary>
-        public static bool IsBoolean ( IECType type )
+        public static bool IsBoolean ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.BooleanType );
             }
 
-        public static bool IsDateTime ( IECType type )
+        public static bool IsDateTime ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.DateTimeType );
             }
 
-        public static bool IsDouble ( IECType type )
+        public static bool IsDouble ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.DoubleType );
             }
 
-        public static bool IsDPoint2D ( IECType type )
+        public static bool IsDPoint2D ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.Point2dType );
             }
 
-        public static bool IsDPoint3D ( IECType type )
+        public static bool IsDPoint3D ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.PointType );
             }
 
-        public static bool IsInteger ( IECType type )
+        public static bool IsInteger ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.IntegerType );
             }
 
-        public static bool IsLong ( IECType type )
+        public static bool IsLong ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.LongType );
             }
 
-        public static bool IsString ( IECType type )
+        public static bool IsString ( this IECType type )
             {
             return ECTypeHelper.AreEqual ( type, ECObjects.StringType );
             }
@@ -127,7 +127,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Only primitive types can be geometry; null and other kinds give false.
         /// </summary>
-        public static bool IsCommonGeometry ( IECType type )
+        public static bool IsCommonGeometry ( this IECType type )
             {
             if (null == type)
                 return false;
@@ -165,7 +165,7 @@ namespace Bentley.ECObjects.Schema
         /// Only primitives count as installed, whether registered geometry or a type listed by
         /// GetInstalledType. Arrays and classes always give false.
         /// </summary>
-        public static bool IsInstalledType ( IECType type )
+        public static bool IsInstalledType ( this IECType type )
             {
             if (null == type)
                 return false;
@@ -184,7 +184,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Null or non-array input gives false; the same holds for each array check below.
         /// </summary>
-        public static bool IsBooleanArray ( IECType arrayType )
+        public static bool IsBooleanArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -193,7 +193,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.BooleanType );
             }
 
-        public static bool IsDateTimeArray ( IECType arrayType )
+        public static bool IsDateTimeArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -202,7 +202,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.DateTimeType );
             }
 
-        public static bool IsDoubleArray ( IECType arrayType )
+        public static bool IsDoubleArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -211,7 +211,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.DoubleType );
             }
 
-        public static bool IsDPoint2DArray ( IECType arrayType )
+        public static bool IsDPoint2DArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -220,7 +220,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.Point2dType );
             }
 
-        public static bool IsDPoint3DArray ( IECType arrayType )
+        public static bool IsDPoint3DArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -229,7 +229,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.PointType );
             }
 
-        public static bool IsIntegerArray ( IECType arrayType )
+        public static bool IsIntegerArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -238,7 +238,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.IntegerType );
             }
 
-        public static bool IsLongArray ( IECType arrayType )
+        public static bool IsLongArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -247,7 +247,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.LongType );
             }
 
-        public static bool IsStringArray ( IECType arrayType )
+        public static bool IsStringArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -256,7 +256,7 @@ namespace Bentley.ECObjects.Schema
             return ECTypeHelper.AreEqual ( elementType, ECObjects.StringType );
             }
 
-        public static bool IsCommonGeometryArray ( IECType arrayType )
+        public static bool IsCommonGeometryArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -266,12 +266,12 @@ namespace Bentley.ECObjects.Schema
             return IsCommonGeometry ( elementType );
             }
 
-        public static bool IsPrimitive ( IECType type )
+        public static bool IsPrimitive ( this IECType type )
             {
             return type is IECPrimitiveType;
             }
 
-        public static bool IsPrimitiveArray ( IECType arrayType )
+        public static bool IsPrimitiveArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))
@@ -280,7 +280,7 @@ namespace Bentley.ECObjects.Schema
             return elementType is IECPrimitiveType;
             }
 
-        public static bool IsArray ( IECType type )
+        public static bool IsArray ( this IECType type )
             {
             return type is IECArrayType;
             }
@@ -304,12 +304,12 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Any IECClass counts as a struct here, relationship classes included.
         /// </summary>
-        public static bool IsStruct ( IECType type )
+        public static bool IsStruct ( this IECType type )
             {
             return type is IECClass;
             }
 
-        public static bool IsStructArray ( IECType arrayType )
+        public static bool IsStructArray ( this IECType arrayType )
             {
             IECType elementType = null;
             if (false == IsArray ( arrayType, out elementType ))

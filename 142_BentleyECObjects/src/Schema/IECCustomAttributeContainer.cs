@@ -193,6 +193,27 @@ namespace Bentley.ECObjects.Schema
         bool RemoveCustomAttribute (IECClass classDefinition);
 
         /// <summary>
+        /// Returns the custom attributes set on this container itself (supplemented ones included), without those
+        /// of base containers; null if none.
+        /// </summary>
+        IList<IECInstance> GetLocalCustomAttributes ();
+
+        /// <summary>
+        /// Returns the custom attribute of the given class name set on this container itself, or null.
+        /// </summary>
+        IECInstance GetLocalCustomAttributes (string className);
+
+        /// <summary>
+        /// Returns the primary custom attributes set on this container itself, without those of base containers; null if none.
+        /// </summary>
+        IList<IECInstance> GetLocalPrimaryCustomAttributes ();
+
+        /// <summary>
+        /// Returns the primary custom attribute of the given class name set on this container itself, or null.
+        /// </summary>
+        IECInstance GetLocalPrimaryCustomAttributes (string className);
+
+        /// <summary>
         /// Gets the base containers of this container.
         /// </summary>
         IECCustomAttributeContainer[] GetBaseContainers ();

@@ -13,24 +13,22 @@ namespace Bentley.ECObjects.Schema
     ///<item>IECClass          - anything except primitives and arrays are ECClasses</item>
     ///</list>
     /// </summary>
-    [SchemaReadMethodExclude]
-    [ECObjectsSchema (SchemaVersion.N06)]
-    public interface IECType : IECNameValueCollection
+    public interface IECType : IECNamed, IECDescribed, IECDump
         {
         /// <summary>
-        /// Name of the type.  This must match the name by which you will look up the type on the ECSchema.
+        /// Creates the value of property in container, as this type makes it.
         /// </summary>
-        string Name { get;  }
+        Bentley.ECObjects.Instance.IECPropertyValue CreateValue (IECProperty property, Bentley.ECObjects.Instance.IECValueContainer container);
 
         /// <summary>
-        /// The display label of the type. Used for user display.
+        /// Creates the member at arrayIndex of an array of this type.
         /// </summary>
-        string DisplayLabel { get; set; }
+        Bentley.ECObjects.Instance.IECPropertyValue CreateArrayMember (Bentley.ECObjects.Instance.IECArrayValue owningArray, int arrayIndex);
 
         /// <summary>
-        /// The description of the type.
+        /// Returns true if a property of overrideType may override a property of this type.
         /// </summary>
-        string Description { get; set; }
+        bool CanOverride (IECType overrideType);
 
         }//IECType
 

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
-using Bentley.ECObjects.Persistence;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Schema

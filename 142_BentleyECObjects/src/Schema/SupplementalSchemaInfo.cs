@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Bentley.Exceptions;
 using System.Xml.Serialization;
-using Bentley.ECObjects.Converters;
 
 namespace Bentley.ECObjects.Schema
     {

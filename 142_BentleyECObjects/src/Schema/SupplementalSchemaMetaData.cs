@@ -335,7 +335,7 @@ namespace Bentley.ECObjects.Schema
         {
             // The schema is looked up on every call, and a missing schema or class throws instead
             // of returning null.
-            IECSchema primarySchemaMetaDataSchema = ECObjects.LocateSchema("Bentley_Standard_CustomAttributes.01.00", Bentley.ECObjects.SchemaMatchType.Latest, null, null);
+            IECSchema primarySchemaMetaDataSchema = ECObjects.LocateSchema("Bentley_Standard_CustomAttributes.01.00", Bentley.ECObjects.Schema.SchemaMatchType.Latest, null, null);
             if (null == primarySchemaMetaDataSchema)
                 throw ThrowingPolicy.Apply(new ECObjectsException.SchemaNotFound("Bentley_Standard_CustomAttributes.01.00"));
             IECClass primarySchemaMetaDataClass = primarySchemaMetaDataSchema[CustomAttributeAccessor];

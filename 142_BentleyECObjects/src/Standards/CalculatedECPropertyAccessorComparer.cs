@@ -6,7 +6,7 @@ namespace Bentley.ECObjects.Standards
     /// <summary>
     /// Compares two <see cref="CalculatedECPropertyRequiredPropertyAccessor"/>s in reverse order.
     /// </summary>
-    internal class CalculatedECPropertyAccessorComparer : IComparer<CalculatedECPropertyRequiredPropertyAccessor>
+    internal partial class CalculatedECPropertyAccessorComparer : IComparer<CalculatedECPropertyRequiredPropertyAccessor>
         {
         /// <summary>
         /// Orders accessors by StartLocation, largest first. For example, with x at 3 and y at 10
@@ -17,33 +17,6 @@ namespace Bentley.ECObjects.Standards
             // The sign of the result carries the order and its size does not. Swapping the
             // operands would turn this into an ascending sort.
             return y.StartLocation - x.StartLocation;
-            }
-        }
-
-    ///<summary>
-    /// Error condition that may be encountered while using the functionality defined in this API namespace.
-    ///</summary>
-    [Serializable]
-    public class CalculatedECPropertyException : Exceptions.EnvironmentalException
-        {
-        ///<summary>Initializes a new instance of <see cref="CalculatedECPropertyException"/>.</summary>
-        public CalculatedECPropertyException ()
-            {
-            }
-
-        ///<summary><see cref="Exceptions.BaseException.Message"/></summary>
-        public CalculatedECPropertyException (string message) : base(message)
-            {
-            }
-
-        ///<summary><see cref="Exceptions.BaseException.Message"/></summary>
-        public CalculatedECPropertyException (string message, Exception innerException) : base(message, innerException)
-            {
-            }
-
-        ///<summary><see cref="Exceptions.BaseException.SerializationInfo"/></summary>
-        protected CalculatedECPropertyException (System.Runtime.Serialization.SerializationInfo serializationInfo, System.Runtime.Serialization.StreamingContext streamingContext) : base(serializationInfo, streamingContext)
-            {
             }
         }
     }

@@ -14,7 +14,7 @@ namespace Bentley.ECObjects.Standards
     /// <summary>
     /// Encapsulated form of the CalculatedECPropertySpecification ECCustomAttribute.
     /// </summary>
-    public class CalculatedECPropertySpecification : EncapsulatedECCustomAttribute<IECProperty, CalculatedECPropertySpecification>
+    public partial class CalculatedECPropertySpecification : EncapsulatedECCustomAttribute<IECProperty, CalculatedECPropertySpecification>
         {
         /// <summary>
         /// Matches "this." followed by a word and captures the word, e.g. "this.Width * 2" yields
@@ -1113,7 +1113,7 @@ namespace Bentley.ECObjects.Standards
                             relatedClassSpecifier.Length = classCapture.Length;
                             relatedClassSpecifiers.Add(relatedClassSpecifier);
                             }
-                        catch (ECObjects.ECObjectsException ex)
+                        catch (ECObjectsException ex)
                             {
                             // A capture that fails to parse is tolerated only when a default
                             // property was given. Otherwise the whole expression is rejected.

@@ -9,7 +9,7 @@ namespace Bentley.ECObjects.Standards
     /// <summary>
     /// An ECCustomAttribute that defines an <see cref="IECClass"/> or <see cref="IECInstance"/> has a Global Id.
     /// </summary>
-    public class GlobalIdSpecification : EncapsulatedECCustomAttribute<IECClass, GlobalIdSpecification>, ISinglePropertyBasedSpecification
+    public partial class GlobalIdSpecification : EncapsulatedECCustomAttribute<IECClass, GlobalIdSpecification>, ISinglePropertyBasedSpecification
         {
         /// <summary>
         /// Holds the value of PropertyName. It is set by the public constructor, or by

@@ -105,7 +105,7 @@ namespace Bentley.ECObjects.Standards
 
                     // A specification that names a property with no value is unexpected, so it is
                     // logged before the fallback. A missing Name or NAME value is not logged.
-                    if (ECObjects.Logger.isSeverityEnabled (Logging.SEVERITY.WARNING))
+                    if (ECObjects.Logger.isSeverityEnabled (Logging.SEVERITY.LOG_WARNING))
                         ECObjects.Logger.warning ("Found " + Enum.GetName (typeof (Strategy), cachedStrategy.m_strategy) + " for " + instance + ", but the \"" + propertyName + "\" ECProperty it specifies was not found or was Null.");
 
                     // Every strategy that reads a property falls back to the class display label.

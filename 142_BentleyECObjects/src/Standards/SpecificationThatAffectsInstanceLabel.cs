@@ -9,7 +9,7 @@ namespace Bentley.ECObjects.Standards
     /// <summary>
     /// Base class for <see cref="BusinessKeySpecification"/> and <see cref="InstanceLabelSpecification"/>.
     /// </summary>
-    public abstract class SpecificationThatAffectsInstanceLabel<T> : Bentley.ECObjects.Standards.EncapsulatedECCustomAttribute<IECClass, T>, ISinglePropertyBasedSpecification where T : EncapsulatedECCustomAttribute<IECClass, T>, new()
+    public abstract partial class SpecificationThatAffectsInstanceLabel<T> : Bentley.ECObjects.Standards.EncapsulatedECCustomAttribute<IECClass, T>, ISinglePropertyBasedSpecification where T : EncapsulatedECCustomAttribute<IECClass, T>, new()
         {
         /// <summary>
         /// Holds the value of PropertyName. A constructor sets it, or PopulateFromECCustomAttribute

@@ -5,7 +5,7 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// base class for simple mapping (takes a set of named definitions to alternative names...)
     /// </summary>
-    public class BaseMap
+    public partial class BaseMap
         {
         /// <summary>
         /// Undefined doubles as "not yet computed", so a result of Undefined (both names empty) is
@@ -64,35 +64,6 @@ namespace Bentley.ECObjects.Transformation
             // Derived classes may store a type directly; it stays in force until SourceName or
             // TargetName is set again.
             protected set { m_mappingType = value; }
-            }
-
-        /// <summary>
-        /// Determines the mapping type
-        /// </summary>
-        internal MappingType DetermineMappingType()
-            {
-            // if no input names, we don't know what we're mapping, so undefined
-            if (string.IsNullOrEmpty(m_sourceName) && (string.IsNullOrEmpty(m_targetName)))
-                return MappingType.Undefined;
-
-            // if source is null, the definition did not exist before.
-            if (string.IsNullOrEmpty(m_sourceName))
-                return MappingType.New;
-
-            // if target is null, the source does not exist anymore.
-            if (string.IsNullOrEmpty(m_targetName))
-                return MappingType.Deleted;
-
-            // if the source and the target name differ, the definition was renamed.
-            if (!String.Equals(m_sourceName, m_targetName))
-                {
-                // The comparison is ordinal and case-sensitive, so names differing only in letter
-                // case count as Renamed.
-                return MappingType.Renamed;
-                }
-
-            // else, the names are the same and nothing changes.
-            return MappingType.NoChange;
             }
 
         }

@@ -17,25 +17,12 @@ namespace Bentley.ECObjects.Transformation
     /// No assumptions should be made as to these classes. Both, one or even neither class will exist 
     /// in the ECSchemas that contain them.
     /// </summary>
-    [DebuggerDisplay ("ClassType:{ClassType}, SourceClassName:{SourceClassName}, TargetClassName:{TargetClassName}, #PropertyMaps:{PropertyMaps.Count}, MappingType:{MappingType}, RequiresTransform:{RequiresTransform}, HasNewElements:{HasNewElements}")]
-    public class ClassMap : BaseMap
+    public partial class ClassMap : BaseMap
         {
         #region Private Members
 
         // The SchemaMap in which this class map is contained.
         IECSchemaMap m_schemaMap;
-
-        // The full name of the source schema.
-        string m_sourceSchemaName;
-
-        // The full name of the target schema.
-        string m_targetSchemaName;
-
-        // The source class type.
-        ClassType m_classType;
-
-        // Maps the source to the target property names.
-        Dictionary<string, PropertyMap> m_propertyMaps;
 
         #endregion // Private Members
 
@@ -51,83 +38,6 @@ namespace Bentley.ECObjects.Transformation
             internal set
                 {
                 m_schemaMap = value;
-                }
-            }
-
-        /// <summary>
-        /// The source class name. Can be empty or null if the source class 
-        /// doesn't exist in the reality model.
-        /// </summary>
-        public string SourceClassName
-            {
-            get { return SourceName; }
-            set { SourceName = value; }
-            }
-
-        /// <summary>
-        /// The target class name. Can be empty or null if the target class 
-        /// doesn't exist in the reality model.
-        /// </summary>
-        public string TargetClassName
-            {
-            get { return TargetName; }
-            set { TargetName = value; }
-            }
-
-        /// <summary>
-        /// Get the source schema full name i.e. Name.WriteVersion.MinorVersion
-        /// </summary>
-        public string SourceSchemaFullName
-            {
-            get
-                {
-                return m_sourceSchemaName;
-                }
-            set
-                {
-                m_sourceSchemaName = value;
-                }
-            }
-
-        /// <summary>
-        /// Get the target schema i.e. Name.WriteVersion.MinorVersion
-        /// </summary>
-        public string TargetSchemaFullName
-            {
-            get
-                {
-                return m_targetSchemaName;
-                }
-            set
-                {
-                m_targetSchemaName = value;
-                }
-            }
-
-        /// <summary>
-        /// Gets or sets the <see cref = "ClassType"/>.
-        /// </summary>
-        public ClassType ClassType
-            {
-            get
-                {
-                return m_classType;
-                }
-            set
-                {
-                m_classType = value;
-                }
-            }
-
-        /// <summary>
-        /// Return all of the <see cref="PropertyMap">PropertyMaps</see> 
-        /// from the Source class to the Target class
-        /// </summary>
-        public Dictionary<string, PropertyMap> PropertyMaps
-            {
-            get
-                {
-                return m_propertyMaps;
                 }
             }
 
@@ -211,17 +121,7 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion // Properties
-
         #region Constructors
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        internal ClassMap ()
-            {
-            // Every constructor chains here, so the dictionary always exists after construction.
-            m_propertyMaps = new Dictionary<string, PropertyMap> ();
-            }
 
         /// <summary>
         /// Constructor when all the mapping infromation is known.
@@ -293,74 +193,8 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion
-
         #region Methods
         #region Internal/Private method
-
-        /// <summary>
-        /// Method create an ClassMapping object using the node
-        /// passed in
-        /// </summary>
-        /// <param name="classNode"></param>
-        /// <returns></returns>
-        internal static ClassMap GetClassMapping
-            (
-            XmlNode classNode
-            )
-            {
-            if (classNode == null)
-                {
-                return null;
-                }
-            ClassMap classMapObj = new ClassMap ();
-            // The plain class attributes are read first. The relationship attributes below
-            // overwrite them when both are present on the same node.
-            if (classNode.Attributes.GetNamedItem (TransformationConstants.SOURCE_CLASS_NAME) != null)
-                {
-                classMapObj.SourceClassName = classNode.Attributes.GetNamedItem (TransformationConstants.SOURCE_CLASS_NAME).Value.ToString ();
-                }
-            if (classNode.Attributes.GetNamedItem (TransformationConstants.TARGET_CLASS_NAME) != null)
-                {
-                classMapObj.TargetClassName = classNode.Attributes.GetNamedItem (TransformationConstants.TARGET_CLASS_NAME).Value.ToString ();
-                }
-            if (classNode.Attributes.GetNamedItem (TransformationConstants.SOURCE_RELATIONSHIP_CLASS_NAME) != null)
-                {
-                classMapObj.SourceClassName = classNode.Attributes.GetNamedItem (TransformationConstants.SOURCE_RELATIONSHIP_CLASS_NAME).Value.ToString ();
-                }
-            if (classNode.Attributes.GetNamedItem (TransformationConstants.TARGET_RELATIONSHIP_CLASS_NAME) != null)
-                {
-                classMapObj.TargetClassName = classNode.Attributes.GetNamedItem (TransformationConstants.TARGET_RELATIONSHIP_CLASS_NAME).Value.ToString ();
-                }
-            // The element name decides the class type. Any other element yields null, even after
-            // its name attributes have been read, and GetClassesList skips those nulls.
-            if (classNode.Name.ToString ().Equals (TransformationConstants.CLASS_MAPPING_TAG))
-                {
-                classMapObj.m_classType = ClassType.ECClass;
-                }
-            else if (classNode.Name.ToString ().Equals (TransformationConstants.RELATIONSHIP_CLASS_MAPPING_TAG))
-                {
-                classMapObj.m_classType = ClassType.ECRelationshipClass;
-                }
-            else
-                {
-                return null;
-                }
-            // Every child node is tried as a property mapping; children missing required data are
-            // filtered out by IsPropertyNull.
-            XmlNode propertyNode = classNode.FirstChild;
-            while (propertyNode != null)
-                {
-                PropertyMap propertyMapObj = GetPropertyMapping (propertyNode);
-                if (false == IsPropertyNull (propertyMapObj))
-                    {
-                    // Keyed by source property name here, whereas AddPropertyMaps keys by target
-                    // name. A repeated source name in the XML makes Add throw.
-                    classMapObj.m_propertyMaps.Add (propertyMapObj.SourcePropertyName, propertyMapObj);
-                    }
-                propertyNode = propertyNode.NextSibling;
-                }
-            return classMapObj;
-            }
 
         /// <summary>
         /// Method create a PropertyMapping object using the node passed in

@@ -12,7 +12,7 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// This utility class provides the ability to transform data from one instance to another.
     /// </summary>
-    public static class InstanceTransformation
+    public static partial class InstanceTransformation
     {
         /// <summary>
         /// The static constructor runs once per AppDomain, before the first call into this class,
@@ -22,7 +22,7 @@ namespace Bentley.ECObjects.Transformation
         static InstanceTransformation()
         {
             // Make sure the transformation symbols are loaded in the global ECSymbolProviderManager
-            ECObjects.Expressions.ECSymbolProviderManager.GlobalSymbolProviderManager.AddSymbolsProvider (new TransformationSymbolProvider ());
+            Bentley.ECObjects.Expressions.ECSymbolProviderManager.GlobalSymbolProviderManager.AddSymbolsProvider (new TransformationSymbolProvider ());
         }
         /// <summary>
         /// Transforms the source instance into the target instance using the custom mappings information in the ClassMap.
@@ -51,8 +51,8 @@ namespace Bentley.ECObjects.Transformation
                 foreach (PropertyTransformationFailureInfo failure in propertyTransformationFailures)
                 {
                     // Debug logging adds detail to every failure line in the message.
-                    bool isDebugMessage = Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_DEBUG);
-                    errorStrings.AppendLine (failure.BuildPropertyFailureMessage (includeHeader: true, isDebugMessage: isDebugMessage));
+                    bool isDebugMessage = ECObjects.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_DEBUG);
+                    errorStrings.AppendLine (failure.BuildPropertyFailureMessage (true, isDebugMessage));
                 }
                 errorMessage = errorStrings.ToString();
                 return false;
@@ -86,8 +86,8 @@ namespace Bentley.ECObjects.Transformation
                 StringBuilder errorStrings = new StringBuilder();
                 foreach (PropertyTransformationFailureInfo failure in propertyTransformationFailures)
                 {
-                    bool isDebugMessage = Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_DEBUG);
-                    errorStrings.AppendLine (failure.BuildPropertyFailureMessage (includeHeader: true, isDebugMessage: isDebugMessage));
+                    bool isDebugMessage = ECObjects.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_DEBUG);
+                    errorStrings.AppendLine (failure.BuildPropertyFailureMessage (true, isDebugMessage));
                 }
                 errorMessage = errorStrings.ToString();
                 return false;
@@ -115,20 +115,6 @@ namespace Bentley.ECObjects.Transformation
             // This assigns into the object returned by Default, so the value of CopyInstanceId
             // here follows from the caller's argument alone.
             options.CopyInstanceId = copyInstanceIdToTarget;
-            Transform (sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
-
-        /// <summary>
-        /// Transforms the source instance into the target instance.
-        /// </summary>
-        /// <param name="sourceInstance">The source instance.</param>
-        /// <param name="targetInstance">The target instance.</param>
-        /// <param name="schemaMaps">The schema maps.</param>
-        /// <param name="options">Options for transformation such as whether calculated properties should be transformed using their parser expression.</param>
-        public static IList<PropertyTransformationFailureInfo> Transform (IECInstance sourceInstance, IECInstance targetInstance, SchemaMapCollection schemaMaps, InstanceTransformationOptions options)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo> ();
             Transform (sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
             return propertyTransformationFailures;
         }
@@ -189,183 +175,8 @@ namespace Bentley.ECObjects.Transformation
         }
 
         #region INTERNAL_ONLY
-        /// <summary>
-        /// Transforms the source instance into the target instance.
-        /// </summary>
-        /// <param name="sourceContainer">The source instance.</param>
-        /// <param name="targetContainer">The target instance.</param>
-        /// <param name="schemaMaps">The schema maps.</param>
-        /// <returns>The list of errors that occured during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform (IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, SchemaMapCollection schemaMaps)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo> ();
-            // Failures are returned, not thrown. A missing schema map or class map still throws.
-            Transform (sourceContainer, targetContainer, schemaMaps, InstanceTransformationOptions.Default, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
-
-        /// <summary>
-        /// Transforms the source instance into the target instance.
-        /// </summary>
-        /// <param name="sourceContainer">The source instance.</param>
-        /// <param name="targetContainer">The target instance.</param>
-        /// <param name="schemaMaps">The schema maps.</param>
-        /// <param name="options">Specify special behaviors or requirements.</param>
-        /// <param name="propertyTransformationFailures">The property transformation failures.</param>
-        /// <returns>True if the transformation was successful. False if there are errors.</returns>
-        /// <exception cref="ArgumentNullException">thrown when sourceContainer, targetContainer, or schemaMaps are null</exception>
-        /// <exception cref="InstanceTransformationFailureException">thrown when a SchemaMap can not be found in the given schemaMaps or a class mapping is not found.</exception>
-        internal static bool Transform (IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, SchemaMapCollection schemaMaps, InstanceTransformationOptions options, ref IList<PropertyTransformationFailureInfo> propertyTransformationFailures)
-        {
-            if (null == sourceContainer)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("sourceContainer"));
-            if (null == targetContainer)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("targetContainer"));
-            if (null == schemaMaps)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("schemaMaps"));
-
-            // The map is looked up by the full schema name of the source class, and the class map
-            // by the plain class name.
-            String schemaName = sourceContainer.ClassDefinition.Schema.FullName;
-
-            String className = sourceContainer.ClassDefinition.Name;
-            IECSchemaMap schemaMap;
-            if (!schemaMaps.TryGetMapWithSourceSchemaName (schemaName, out schemaMap))
-                throw ThrowingPolicy.Apply (new InstanceTransformationFailureException (String.Format (System.Globalization.CultureInfo.CurrentCulture, LocalizableStrings.Transformation_SchemaMapNotFoundForClass, schemaName, className)));
-
-            // A null class map is not checked here. The overload below throws
-            // InstanceTransformationFailureException for it.
-            ClassMap classMap = schemaMap.GetClassMapping (className);
-            Transform (classMap, sourceContainer, targetContainer, schemaMaps, options, ref propertyTransformationFailures);
-            return 0 == propertyTransformationFailures.Count;
-        }
         #endregion
-
-
-        /// <summary>
-        /// Transforms the source instance into the target instance using the custom mappings information in the ClassMap.
-        /// If the <paramref name="classMap"/> is null, an attempt will be made to find the class map in the <paramref name="schemaMaps"/>.
-        /// </summary>
-        /// <param name="classMap">The custom class mapping.</param>
-        /// <param name="sourceContainer">The source instance or relationship instance.</param>
-        /// <param name="targetContainer">The target instance or relationship instance.</param>
-        /// <param name="schemaMaps">The schema maps that are needed => used by abstract and other classes that have other non-mapped classes for sub parts.</param>
-        /// <returns>The list of errors that occured during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform (ClassMap classMap, IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, SchemaMapCollection schemaMaps)
-        {
-            IList<PropertyTransformationFailureInfo> transformationFailures = new List<PropertyTransformationFailureInfo> ();
-            Transform (classMap, sourceContainer, targetContainer, schemaMaps, InstanceTransformationOptions.Default, ref transformationFailures);
-
-            // This public overload throws when any property fails, carrying the full failure list.
-            // It only returns an empty list.
-            if (transformationFailures.Count > 0)
-            {
-                throw ThrowingPolicy.Apply (new InstanceTransformationFailureException (LocalizableStrings.Transformation_InstanceTransformHadPropertyFailures, transformationFailures));
-            }
-
-            return transformationFailures;
-        }
-
         #region INTERNAL_ONLY
-        /// <summary>
-        /// Transforms the source instance into the target instance using the custom mappings information in the ClassMap.
-        /// If the <paramref name="classMap"/> is null, an attempt will be made to find the class map in the <paramref name="schemaMaps"/>.
-        /// </summary>
-        /// <param name="classMap">The custom class mapping.</param>
-        /// <param name="sourceContainer">The source instance or relationship instance.</param>
-        /// <param name="targetContainer">The target instance or relationship instance.</param>
-        /// <param name="schemaMaps">The schema maps that are needed => used by abstract and other classes that have other non-mapped classes for sub parts.</param>
-        /// <param name="options">Specify special behaviors or requirements.</param>
-        /// <param name="propertyTransformationFailures">The property transformation failures.</param>
-        /// <returns>True if the transformation was successful. False if there are errors.</returns>
-        internal static bool Transform (ClassMap classMap, IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, SchemaMapCollection schemaMaps, InstanceTransformationOptions options, ref IList<PropertyTransformationFailureInfo> propertyTransformationFailures)
-        {
-            if (null == sourceContainer)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("sourceContainer"));
-            if (null == targetContainer)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("targetContainer"));
-            if (null == schemaMaps)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("schemaMaps"));
-            if (null == propertyTransformationFailures)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("propertyTransformationFailures"));
-            if (null == options)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("options"));
-
-            // A class map is required here. The lookup in schemaMaps happens only in the overload
-            // that takes no class map.
-            if (null == classMap)
-            {
-                throw ThrowingPolicy.Apply (new InstanceTransformationFailureException (String.Format (System.Globalization.CultureInfo.CurrentCulture, LocalizableStrings.Transformation_ClassMapNotFoundForClass,
-                                                                                                      sourceContainer.ClassDefinition.Schema.FullName, sourceContainer.ClassDefinition.Name)));
-            }
-
-            // Relationship instances also implement IECInstance, but struct values do not, so
-            // nested containers never receive an id.
-            if (options.CopyInstanceId)
-            {
-                IECInstance sourceInstance = sourceContainer as IECInstance;
-                IECInstance targetInstance = targetContainer as IECInstance;
-                if (null != sourceInstance && null != targetInstance)
-                {
-                    targetInstance.InstanceId = sourceInstance.InstanceId;
-                }
-            }
-
-            // Each property is attempted independently. One failing property never stops the
-            // others.
-            foreach (PropertyMap propMap in classMap.AllPropertyMappings) //which has all the information for sub classes
-            {
-                try
-                {
-                    CopyPropertyValue (sourceContainer, targetContainer, propMap, schemaMaps, options, ref propertyTransformationFailures);
-                }
-                catch (Exception ex)
-                {
-                    // if the transformation threw an exception, then the property was not correctly handled and the output object is not valid.
-                    // Therefore, the property should be added to the list of failures and then the rest of the properties transformed to make efficient use of time.
-                    propertyTransformationFailures.Add (CreatePropertyTransformationFailureInfo (propMap, sourceContainer, targetContainer, -1, "", ex));
-                }
-            }
-
-            return 0 == propertyTransformationFailures.Count;
-        }
-
-        /// <summary>
-        /// Creates the failure information for a property.
-        /// </summary>
-        /// <param name="propMap">The property map.</param>
-        /// <param name="sourceContainer">The source named value container.</param>
-        /// <param name="targetContainer">The target named value container.</param>
-        /// <param name="arrayIndex">The array index.</param>
-        /// <param name="message">The failure message.</param>
-        /// <param name="ex">The underlying exception.</param>
-        /// <returns>The failure information</returns>
-        private static PropertyTransformationFailureInfo CreatePropertyTransformationFailureInfo (PropertyMap propMap, IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, int arrayIndex, string message, Exception ex)
-        {
-            string targetName, sourceName;
-
-            // For a struct value, the accessor becomes the path from the owning instance, such as
-            // "Parent.Child", so the failure points at the real instance.
-            IECInstance sourceInstance = GetInstance (propMap.SourcePropertyName, sourceContainer, out sourceName);
-            IECInstance targetInstance = GetInstance (propMap.TargetPropertyName, targetContainer, out targetName);
-
-            // An empty accessor falls back to the mapped property name.
-            if (String.IsNullOrEmpty (sourceName))
-                sourceName = propMap.SourcePropertyName;
-
-            if (String.IsNullOrEmpty (targetName))
-                targetName = propMap.TargetPropertyName;
-
-            // Array failures name the element. For example, index 2 turns "Items" into "Items[2]"
-            // on both sides.
-            if (arrayIndex >= 0)
-            {
-                string arrayMsg = "[" + arrayIndex + "]";
-                sourceName += arrayMsg;
-                targetName += arrayMsg;
-            }
-            return CreatePropertyTransformationFailureInfo (sourceInstance, targetInstance, sourceName, targetName, message, ex);
-        }
 
         private static PropertyTransformationFailureInfo CreatePropertyTransformationFailureInfo (IECInstance sourceInstance, IECInstance targetInstance, string sourcePropAccessor, string targetPropAccessor, string message, Exception ex)
         {
@@ -391,26 +202,6 @@ namespace Bentley.ECObjects.Transformation
                                                           targetPropertyValue.Type.Name,
                                                           targetValue,
                                                           ex);
-        }
-
-        private static IECInstance GetInstance (string propertyName, IECNamedValueContainer container, out string propertyAccessor)
-        {
-            propertyAccessor = propertyName;
-            IECInstance instance = container as IECInstance;
-            // Containers that are neither an instance nor a property value return null with the
-            // accessor unchanged.
-            if (null == instance)
-            {
-                IECPropertyValue propertyValue = container as IECPropertyValue;
-                if (null != propertyValue)
-                {
-                    // A nested struct value is reported through its owning instance, with its own
-                    // access string as a prefix.
-                    propertyAccessor = propertyValue.AccessString + "." + propertyName;
-                    return propertyValue.Instance;
-                }
-            }
-            return instance;
         }
 
         private static void CopyPrimitiveValue (PropertyMap propMap,
@@ -458,42 +249,6 @@ namespace Bentley.ECObjects.Transformation
             }
         }
 
-        /// <summary>
-        /// Determines whether a calculated property should be skipped.
-        /// In other words it is not time to transform it yet.
-        /// </summary>
-        private static bool IsCalculatedPropertyToSkip (PropertyMap propMap, IECPropertyValue targetPropertyValue, InstanceTransformationOptions options)
-        {
-            // Get the calculated properties specification
-            bool parserExpressionExists = false;
-            bool isDefaultValueOnly = false;
-            bool useLastValueOnFailure = false;
-
-            if (PropertyType.IsCalculatedPrimitive != propMap.PropertyType)
-                return false;
-
-            // Without the calculated-property custom attribute the property is treated as an
-            // ordinary primitive and is never skipped.
-            if (!GetCalculatedSpecificationValues (targetPropertyValue.Property, out parserExpressionExists, out useLastValueOnFailure, out isDefaultValueOnly))
-                return false;
-
-            // If none of the Calculated Properties Options are set, we should not be processing.
-            // It it isn't a calculated property it would have already aborted. so it is restricted to the replacement properties only.
-            bool shouldSkip = !parserExpressionExists && !useLastValueOnFailure && !isDefaultValueOnly;
-
-            // Otherwise check the rest of the rules currently defined.
-            if (IsSet (CalculatedECPropertyCopyOptions.CopyIfParserExpressionExists, options) && parserExpressionExists)
-                return shouldSkip;
-            if (IsSet (CalculatedECPropertyCopyOptions.CopyIfUseLastValueOnFailure, options) && useLastValueOnFailure)
-                return shouldSkip;
-            if (IsSet (CalculatedECPropertyCopyOptions.CopyIfDefaultValue, options) && isDefaultValueOnly)
-                return shouldSkip;
-
-            // When no enabled option matches a flag the property carries, it is skipped. This also
-            // covers the default of no copy options.
-            return true;
-        }
-
         private static bool GetCalculatedSpecificationValues (IECProperty property, out bool parserExpressionExists, out bool useLastValueOnFailure, out bool isDefaultValueOnly)
         {
             parserExpressionExists = false;
@@ -509,13 +264,6 @@ namespace Bentley.ECObjects.Transformation
             useLastValueOnFailure = attr.GetInstanceBoolValue (Bentley.ECObjects.Standards.CalculatedECPropertySpecification.PropertyName_UseLastValidValueOnFailure, false);
             isDefaultValueOnly = attr.GetInstanceBoolValue (Bentley.ECObjects.Standards.CalculatedECPropertySpecification.PropertyName_IsDefaultValueOnly, false);
             return true;
-        }
-
-        private static bool IsSet (CalculatedECPropertyCopyOptions optionToCheck, InstanceTransformationOptions options)
-        {
-            // All bits of optionToCheck must be present, so a combined flag passed as
-            // optionToCheck only matches when every part of it is set.
-            return (options.CalculatedPropertyCopyOptions & optionToCheck) == optionToCheck;
         }
 
         private static void SetPrimitiveValueOnTargetWithMatchingType (PropertyMap propMap, IECPropertyValue sourcePropertyValue, IECPropertyValue targetPropertyValue, ref IList<PropertyTransformationFailureInfo> transformationFailures)
@@ -784,76 +532,6 @@ namespace Bentley.ECObjects.Transformation
                                                              LocalizableStrings.Transformation_UnsupportedPropertyTypeConversion,
                                                              null);
                 transformationFailures.Add (info);
-            }
-        }
-
-        private static bool UnitConversionNeeded (IECPropertyValue sourcePropertyValue, IECPropertyValue targetPropertyValue, out Unit sourceUnit, out Unit targetUnit)
-        {
-            sourceUnit = ECObjects.Units.ECSchemaUnitsManager.GetPropertyValueUnit (sourcePropertyValue);
-            targetUnit = ECObjects.Units.ECSchemaUnitsManager.GetPropertyValueUnit (targetPropertyValue);
-            // Neither side having a unit means a plain copy with no check.
-            if (null == sourceUnit && null == targetUnit)
-                return false;
-
-            // A unit on only one side is an error, not a pass-through. Copying across would
-            // silently drop or invent a unit.
-            if (null == sourceUnit || null == targetUnit)
-            {
-                // The message names the side that lacks a unit first, then the side that has one,
-                // then that side's label.
-                throw ThrowingPolicy.Apply (new Unit.ConversionException (String.Format (System.Globalization.CultureInfo.CurrentCulture,
-                                                                                        LocalizableStrings.Transformation_UnitConversionFailed_MissingUnits,
-                                                                                        ((null != sourceUnit) ? LocalizableStrings.Target : LocalizableStrings.Source), ((null != sourceUnit) ? LocalizableStrings.Source : LocalizableStrings.Target), ((null != sourceUnit) ? sourceUnit.ShortLabel : targetUnit.ShortLabel)
-                                                                                        )));
-            }
-
-            // Units from different dimensions, such as length and time, cannot be converted and
-            // throw.
-            if (!sourceUnit.CanConvertBetween (targetUnit))
-            {
-                throw ThrowingPolicy.Apply (new Unit.ConversionException (String.Format (System.Globalization.CultureInfo.CurrentCulture,
-                                                                                        LocalizableStrings.Transformation_UnitConversionFailed_IncompatibleUnits,
-                                                                                        sourceUnit.ShortLabel,
-                                                                                        targetUnit.ShortLabel)));
-            }
-
-            // Compatible but equal units need no conversion, so callers copy the raw value.
-            return (sourceUnit != targetUnit);
-        }
-
-        private static void CopyArrayValue (PropertyMap propMap, IECNamedValueContainer sourceContainer, IECArrayValue sourceArrayValue, IECNamedValueContainer targetContainer, IECArrayValue targetArrayValue, SchemaMapCollection schemaMaps, InstanceTransformationOptions options, ref IList<PropertyTransformationFailureInfo> transformationFailures)
-        {
-            // A null source array leaves the target array untouched.
-            if (sourceArrayValue.IsNull)
-                return;
-
-            // Struct elements are transformed recursively through the schema maps. Primitive
-            // elements go through the same rules as single values.
-            bool isStructArray = ECTypeHelper.IsStructArray (sourceArrayValue.Type);
-
-            // Elements are addressed by the same index on both sides, so the target array must
-            // already have at least as many elements as the source.
-            for (int i = 0; i < sourceArrayValue.Count; ++i)
-            {
-                try
-                {
-                    if (isStructArray)
-                    {
-                        Transform (sourceArrayValue[i] as IECNamedValueContainer,
-                                   targetArrayValue[i] as IECNamedValueContainer,
-                                   schemaMaps, options, ref transformationFailures);
-                    }
-                    else
-                    {
-                        SetPrimitiveValue (propMap, sourceArrayValue[i], targetArrayValue[i], options, ref transformationFailures);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    // if the transformation threw an exception, then the property was not correctly handled and the output object is not valid.
-                    // Therefore, the property should be added to the list of failures and then the rest of the properties transformed to make efficient use of time.
-                    transformationFailures.Add (CreatePropertyTransformationFailureInfo (propMap, sourceContainer, targetContainer, i, "", ex));
-                }
             }
         }
 

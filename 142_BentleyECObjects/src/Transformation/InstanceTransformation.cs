@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 using Bentley.Exceptions;
 using Bentley.Geometry.Common;
 using Bentley.ECObjects.Units;
@@ -21,87 +20,7 @@ namespace Bentley.ECObjects.Transformation
         {
 
         #region Transform methods
-
         #region Original published API methods, should not remove since customers depend on them
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="classMapping"></param>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Contains the schema used to map the transformed value to the target instance upon return.  This should have the same type as targetContainer</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="errorMessage">Contains the error message, only set if an error occurred</param>
-        /// <returns>True if successful, False otherwise.</returns>
-        public static bool Transform(ClassMap classMapping, IECInstance sourceInstance, IECInstance targetInstance,
-                                SchemaMapCollection schemaMaps, out string errorMessage)
-            {
-            // The failures are folded into one message with a line per failure, and the result
-            // becomes a simple true or false.
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            Transform(classMapping, sourceInstance, targetInstance, schemaMaps, InstanceTransformationOptions.Default, ref propertyTransformationFailures);
-            if (propertyTransformationFailures.Count > 0)
-                {
-                StringBuilder sb = new StringBuilder();
-                foreach (PropertyTransformationFailureInfo failureInfo in propertyTransformationFailures)
-                    {
-                    sb.AppendLine(failureInfo.BuildPropertyFailureMessage(true, false));
-                    }
-                errorMessage = sb.ToString();
-                return false;
-                }
-            errorMessage = string.Empty;
-            return true;
-            }
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="classMapping"></param>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Contains the schema used to map the transformed value to the target instance upon return.  This should have the same type as targetContainer</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="errorMessage">Contains the error message, only set if an error occurred</param>
-        /// <returns>True if successful, False otherwise.</returns>
-        public static bool Transform(ClassMap classMapping, IECRelationshipInstance sourceInstance, IECRelationshipInstance targetInstance,
-                                     SchemaMapCollection schemaMaps, out string errorMessage)
-            {
-            // This behaves the same as the instance overload above, but for relationship
-            // instances.
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            Transform(classMapping, sourceInstance, targetInstance, schemaMaps, InstanceTransformationOptions.Default, ref propertyTransformationFailures);
-            if (propertyTransformationFailures.Count > 0)
-                {
-                StringBuilder sb = new StringBuilder();
-                foreach (PropertyTransformationFailureInfo failureInfo in propertyTransformationFailures)
-                    {
-                    sb.AppendLine(failureInfo.BuildPropertyFailureMessage(true, false));
-                    }
-                errorMessage = sb.ToString();
-                return false;
-                }
-            errorMessage = string.Empty;
-            return true;
-            }
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Receives the transformed value</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="copyInstanceIdToTarget">If set to <c>true</c> then will copy the sourceInstance.InstanceId to the targetInstance.InstanceId</param>
-        /// <returns>Any errors encountered during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform(IECInstance sourceInstance, IECInstance targetInstance,
-                                     SchemaMapCollection schemaMaps, bool copyInstanceIdToTarget)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            // Default options are taken first, and only the instance-id flag is changed from them.
-            var options = InstanceTransformationOptions.Default;
-            options.CopyInstanceId = copyInstanceIdToTarget;
-            Transform(sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
 
         /// <summary>
         /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
@@ -116,62 +35,6 @@ namespace Bentley.ECObjects.Transformation
         {
             IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
             Transform(sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="classMap"></param>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Receives the transformed value</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="copyInstanceIdToTarget">If set to <c>true</c> then will copy the sourceInstance.InstanceId to the targetInstance.InstanceId</param>
-        /// <returns>Any errors encountered during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform(ClassMap classMap, IECInstance sourceInstance, IECInstance targetInstance,
-                                     SchemaMapCollection schemaMaps, bool copyInstanceIdToTarget)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            var options = InstanceTransformationOptions.Default;
-            options.CopyInstanceId = copyInstanceIdToTarget;
-            Transform(classMap, sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Receives the transformed value</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="copyInstanceIdToTarget">If set to <c>true</c> then will copy the sourceInstance.InstanceId to the targetInstance.InstanceId</param>
-        /// <returns>Any errors encountered during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform(IECRelationshipInstance sourceInstance, IECRelationshipInstance targetInstance,
-                                     SchemaMapCollection schemaMaps, bool copyInstanceIdToTarget)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            var options = InstanceTransformationOptions.Default;
-            options.CopyInstanceId = copyInstanceIdToTarget;
-            Transform(sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
-            return propertyTransformationFailures;
-        }
-
-        /// <summary>
-        /// Performs a one way transformation of values from the supplied source instance into the supplied target instance using the schema conversion rules in the schema map collection
-        /// </summary>
-        /// <param name="classMap"></param>
-        /// <param name="sourceInstance">Reads the value to be transformed</param>
-        /// <param name="targetInstance">Receives the transformed value</param>
-        /// <param name="schemaMaps">Contains the mapping of schemas used to transform between the sourceContainer and the targetContainer</param>
-        /// <param name="copyInstanceIdToTarget">If set to <c>true</c> then will copy the sourceInstance.InstanceId to the targetInstance.InstanceId</param>
-        /// <returns>Any errors encountered during transformation</returns>
-        public static IList<PropertyTransformationFailureInfo> Transform(ClassMap classMap, IECRelationshipInstance sourceInstance, IECRelationshipInstance targetInstance,
-                                     SchemaMapCollection schemaMaps, bool copyInstanceIdToTarget)
-        {
-            IList<PropertyTransformationFailureInfo> propertyTransformationFailures = new List<PropertyTransformationFailureInfo>();
-            var options = InstanceTransformationOptions.Default;
-            options.CopyInstanceId = copyInstanceIdToTarget;
-            Transform(classMap, sourceInstance, targetInstance, schemaMaps, options, ref propertyTransformationFailures);
             return propertyTransformationFailures;
         }
 
@@ -492,30 +355,6 @@ namespace Bentley.ECObjects.Transformation
             return true;
             }
 
-        /// <summary>
-        /// The three flags start as false, so they are defined even when the attribute is absent.
-        /// </summary>
-        private static bool GetCalculatedSpecificationValues(IECProperty property, out bool parserExpressionExists, out bool useLastValueOnFailure, out bool isDefaultValueOnly)
-            {
-            parserExpressionExists = false;
-            useLastValueOnFailure = false;
-            isDefaultValueOnly = false;
-
-            // A null result means the property carries no calculated specification. The caller
-            // treats that as "do not skip".
-            IECInstance instance = property.GetCustomAttributes(CalculatedECPropertySpecification.CAClassName);
-            if (null == instance)
-                return false;
-
-            // Any non-empty expression string counts as existing. Both a missing string and an
-            // empty one read as false.
-            parserExpressionExists = !String.IsNullOrEmpty(instance.GetInstanceStringValue(CalculatedECPropertySpecification.PropertyName_ParserRegularExpression, null));
-            useLastValueOnFailure = instance.GetInstanceBoolValue(CalculatedECPropertySpecification.PropertyName_UseLastValidValueOnFailure, false);
-            isDefaultValueOnly = instance.GetInstanceBoolValue(CalculatedECPropertySpecification.PropertyName_IsDefaultValueOnly, false);
-
-            return true;
-            }
-
         private static bool IsSet(CalculatedECPropertyCopyOptions optionToCheck, InstanceTransformationOptions options)
             {
             // Every bit of optionToCheck must be present, not just one of them. If optionToCheck
@@ -566,23 +405,6 @@ namespace Bentley.ECObjects.Transformation
                 {
                 // Default copy when no data conversions, mapping or checks are required
                 targetPropertyValue.XmlStringValue = sourcePropertyValue.XmlStringValue;
-                }
-            }
-
-        /// <summary>
-        /// This throws only when the units on the two sides differ or only one side has a unit. The
-        /// source and target values are never changed here.
-        /// </summary>
-        private static void VerifyUnitsMatch(IECPropertyValue sourcePropertyValue, IECPropertyValue targetPropertyValue)
-            {
-            // Handle auto-conversion to unitless target
-            Unit sourceUnit, targetUnit;
-            if (UnitConversionNeeded(sourcePropertyValue, targetPropertyValue, out sourceUnit, out targetUnit))
-                {
-                throw ThrowingPolicy.Apply(new Unit.ConversionException(
-                    String.Format(CultureInfo.CurrentCulture, ECObjects.GetLocalizedString("CantConvertIntUnitsExceptionMessage"),
-                    sourcePropertyValue.Instance.ClassDefinition.Schema.FullName, sourcePropertyValue.Instance.ClassDefinition.Name, sourcePropertyValue.AccessString, sourcePropertyValue.StringValue, sourceUnit.ShortLabel,
-                    targetPropertyValue.Instance.ClassDefinition.Schema.FullName, targetPropertyValue.Instance.ClassDefinition.Name, targetPropertyValue.AccessString, targetUnit.ShortLabel)));
                 }
             }
 
@@ -642,14 +464,6 @@ namespace Bentley.ECObjects.Transformation
                     throw ThrowingPolicy.Apply(new InstanceTransformationFailureException(ECObjects.GetLocalizedString("Transformation_UnsupportedPropertyTypeConversion")));
                     }
                 }
-            }
-
-        private static bool HasTransformExpression(IECPropertyValue targetPropertyValue, out PropertyTransformationExpression transformAttribute)
-            {
-            // This reads the transform-expression custom attribute from the target property
-            // definition.
-            transformAttribute = EncapsulatedECCustomAttribute<IECProperty, PropertyTransformationExpression>.Get(targetPropertyValue.Property);
-            return false;
             }
 
         private static void DoStandardDataTransformation(IECPropertyValue sourcePropertyValue, IECPropertyValue targetPropertyValue, IECType sourceType, IECType targetType)
@@ -820,70 +634,15 @@ namespace Bentley.ECObjects.Transformation
                 }
             }
 
-        private static void CopyPropertyValue(IECNamedValueContainer sourceContainer, IECNamedValueContainer targetContainer, PropertyMap propertyMap, SchemaMapCollection schemaMaps, InstanceTransformationOptions options, ref IList<PropertyTransformationFailureInfo> transformationFailures)
+        /// <summary>
+        /// The expression transform for callers that have no property map or failure list (the members of a primitive
+        /// array): a failed expression is thrown, and the caller records it as a failure of the array member.
+        /// </summary>
+        private static void DoECExpressionTransform(IECPropertyValue sourcePropertyValue, IECPropertyValue targetPropertyValue, PropertyTransformationExpression transformAttribute)
             {
-
-            // Don't copy deleted properties
-            if (MappingType.Deleted == propertyMap.MappingType)
-                return;
-
-            // Don't copy ignored mapping
-            if (MappingType.Ignore == propertyMap.MappingType)
-                return;
-
-            // Handle all property cases
-            if (PropertyType.IsPrimitiveToArray == propertyMap.PropertyType)
-                {
-                var sourcePropertyValue = sourceContainer.GetPropertyValue(propertyMap.SourcePropertyName);
-                if (null == sourcePropertyValue) return;
-                var targetArrayValue = targetContainer[propertyMap.TargetPropertyName] as IECArrayValue;
-                // A single primitive source value goes into element 0 of the target array.
-                SetPrimitiveValue(propertyMap, sourcePropertyValue, targetArrayValue[0], options);
-                }
-            else if (PropertyType.IsStructToArray == propertyMap.PropertyType)
-                {
-                var sourcePropertyValue = sourceContainer.GetPropertyValue(propertyMap.SourcePropertyName);
-                if (null == sourcePropertyValue) return;
-                var targetArrayValue = targetContainer[propertyMap.TargetPropertyName] as IECArrayValue;
-                // A single struct source is transformed into element 0 of the target struct array.
-                Transform(sourcePropertyValue as IECNamedValueContainer, targetArrayValue[0] as IECNamedValueContainer, schemaMaps, options, ref transformationFailures);
-                }
-            else if (PropertyType.IsCalculatedPrimitive == propertyMap.PropertyType)
-                {
-                // Calculated primitives take the same path as plain ones. The skip rules are
-                // applied later, inside SetPrimitiveValue.
-                CopyPrimitiveValue(propertyMap, sourceContainer, targetContainer, options);
-                }
-            else if (PropertyType.IsPrimitive == propertyMap.PropertyType)
-                {
-                CopyPrimitiveValue(propertyMap, sourceContainer, targetContainer, options);
-                }
-            else if (PropertyType.IsPrimitiveArray == propertyMap.PropertyType)
-                {
-                var sourceValue = sourceContainer.GetPropertyValue(propertyMap.SourcePropertyName) as IECArrayValue;
-                if (null == sourceValue) return;
-                var targetValue = targetContainer[propertyMap.TargetPropertyName] as IECArrayValue;
-                CopyArrayValue(propertyMap, sourceContainer, sourceValue, targetContainer, targetValue, schemaMaps, options, ref transformationFailures);
-                }
-            else if (PropertyType.IsStruct == propertyMap.PropertyType)
-                {
-                var sourceValue = sourceContainer.GetPropertyValue(propertyMap.SourcePropertyName) as IECNamedValueContainer;
-                if (null == sourceValue) return;
-                var targetValue = targetContainer[propertyMap.TargetPropertyName] as IECNamedValueContainer;
-                // Nested structs are transformed with their own schema and class map, looked up
-                // from the struct's class.
-                Transform(sourceValue, targetValue, schemaMaps, options, ref transformationFailures);
-                }
-            else
-                {
-                // Any other property type cannot be mapped. It is recorded as a failure with a
-                // message and no exception.
-                string transformationFailureMessage = String.Format(CultureInfo.CurrentCulture, ECObjects.GetLocalizedString("Transformation_UnableToMapPropertyDueToType"),
-                                                                     sourceContainer.ClassDefinition.Schema.FullName, sourceContainer.ClassDefinition.Name, propertyMap.SourcePropertyName,
-                                                                     targetContainer.ClassDefinition.Schema.FullName, targetContainer.ClassDefinition.Name, propertyMap.TargetPropertyName);
-                transformationFailures.Add(CreatePropertyTransformationFailureInfo(propertyMap, sourceContainer, targetContainer, -1,
-                                                                                    transformationFailureMessage, null));
-                }
+            IList<PropertyTransformationFailureInfo> failures = new List<PropertyTransformationFailureInfo>();
+            if (!DoECExpressionTransform(null, sourcePropertyValue, targetPropertyValue, transformAttribute, ref failures) && failures.Count > 0)
+                throw ThrowingPolicy.Apply(new InstanceTransformationFailureException(LocalizableStrings.Transformation_PropertyTransformECExpressionFailure, failures));
             }
 
         #endregion

@@ -13,39 +13,8 @@ namespace Bentley.ECObjects.Transformation
     /// and the service settings specify that Transformations should continue after such failures.
     /// At the conclusion of the service, an instance of this exception with all the registered failures will be thrown.
     /// </remarks>
-    [Serializable()]
-    public class InstanceTransformationFailureException : UserFriendlyException
+    public partial class InstanceTransformationFailureException : UserFriendlyException
         {
-        /// <summary>
-        /// Key under which the failure list is stored when the exception is serialized.
-        /// </summary>
-        private const string s_propCopyExString = "PropertyTransformationFailures";
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="InstanceTransformationFailureException"/> class.
-        /// </summary>
-        public InstanceTransformationFailureException()
-            {
-            }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="InstanceTransformationFailureException"/> class.
-        /// </summary>
-        /// <param name="failureMessage">The failure message.</param>
-        public InstanceTransformationFailureException(string failureMessage)
-            : base(failureMessage)
-            {
-            }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="InstanceTransformationFailureException"/> class.
-        /// </summary>
-        /// <param name="failureMessage">The failure message.</param>
-        /// <param name="innerException">The inner exception.</param>
-        public InstanceTransformationFailureException(string failureMessage, Exception innerException)
-            : base(failureMessage, innerException)
-            {
-            }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="InstanceTransformationFailureException"/> class.
@@ -60,31 +29,7 @@ namespace Bentley.ECObjects.Transformation
             this.m_propertyTransformationFailures = propertyTransformationFailures;
             }
 
-        private IEnumerable<PropertyTransformationFailureInfo> m_propertyTransformationFailures;
-        /// <summary>
-        /// Gets the property Transformation failures.
-        /// </summary>
-        /// <value>
-        /// The property Transformation failures.
-        /// </value>
-        public IEnumerable<PropertyTransformationFailureInfo> PropertyTransformationFailures
-            {
-            get { return m_propertyTransformationFailures; }
-            }
-
         #region Serialization members
-        /// <summary>
-        /// Initializes a new instance of the <see cref="InstanceTransformationFailureException"/> class.
-        /// </summary>
-        /// <param name="serializationInfo">The serialization info.</param>
-        /// <param name="streamingContext">The streaming context.</param>
-        protected InstanceTransformationFailureException(SerializationInfo serializationInfo, StreamingContext streamingContext)
-                : base (serializationInfo, streamingContext)
-            {
-            // Reads back what GetObjectData stored; an exception built without a failure list
-            // round-trips as null.
-            m_propertyTransformationFailures = (IEnumerable<PropertyTransformationFailureInfo>)serializationInfo.GetValue(s_propCopyExString, typeof(IEnumerable<PropertyTransformationFailureInfo>));
-            }
 
         /// <summary>
         /// Stores the serialized data.

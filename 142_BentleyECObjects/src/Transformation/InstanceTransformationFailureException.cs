@@ -13,7 +13,7 @@ namespace Bentley.ECObjects.Transformation
     * included and contained in this exception.
     ***************************************************************************/
     [Serializable]
-    public class InstanceTransformationFailureException : UserFriendlyException
+    public partial class InstanceTransformationFailureException : UserFriendlyException
     {
         //****************************************************************************
         // Exception serialization parameters
@@ -51,30 +51,12 @@ namespace Bentley.ECObjects.Transformation
         {
         }
 
-        /// <summary>
-        /// The sequence is stored as it is, not enumerated. A lazy sequence is evaluated each time
-        /// it is read.
-        /// </summary>
-        public InstanceTransformationFailureException(string failureMessage, IEnumerable<PropertyTransformationFailureInfo> propertyTransformationFailures) : base(failureMessage)
-        {
-            m_propertyTransformationFailures = propertyTransformationFailures;
-        }
-
         protected InstanceTransformationFailureException(SerializationInfo serializationInfo, StreamingContext streamingContext) : 
             base (serializationInfo, streamingContext)
         {
             // The key must match the one written in GetObjectData. The stored sequence must have
             // been serializable when it was written.
             m_propertyTransformationFailures = (IEnumerable<PropertyTransformationFailureInfo>)serializationInfo.GetValue(s_propCopyExString, typeof(IEnumerable<PropertyTransformationFailureInfo>));
-        }
-
-        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.NoFlags | SecurityPermissionFlag.SerializationFormatter)]
-        public override void GetObjectData(SerializationInfo info, StreamingContext context)
-        {
-            // Adds this subclass's value before the base class writes its own state, so the base
-            // exception's fields are also round-tripped.
-            info.AddValue(s_propCopyExString, m_propertyTransformationFailures);
-            base.GetObjectData(info, context);
         }
     }
 }

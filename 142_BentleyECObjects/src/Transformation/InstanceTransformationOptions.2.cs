@@ -1,6 +1,6 @@
 namespace Bentley.ECObjects.Transformation
     {   
-    public class InstanceTransformationOptions
+    public partial class InstanceTransformationOptions
         {
         #region Static Members
 
@@ -39,34 +39,9 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion
-
         #region Constructors
-
-        /// <summary>
-        /// Private, so instances come only from the preset properties above; callers then adjust
-        /// the setters.
-        /// </summary>
-        private InstanceTransformationOptions ()
-            {
-            }
         #endregion
-
         #region Properties
-
-        bool m_copyInstanceId;
-        CalculatedECPropertyCopyOptions m_calculatedPropertyCopyOptions;
-
-        public bool CopyInstanceId
-            {
-            get { return m_copyInstanceId; }
-            set { m_copyInstanceId = value; }
-            }
-
-        public CalculatedECPropertyCopyOptions CalculatedPropertyCopyOptions
-            {
-            get { return m_calculatedPropertyCopyOptions; }
-            set { m_calculatedPropertyCopyOptions = value; }
-            }
         #endregion
         }
     }

@@ -3,7 +3,7 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// Contains options describing how to perform an ECInstanceTransformer transform
     /// </summary>
-    public class InstanceTransformationOptions
+    public partial class InstanceTransformationOptions
     {
         #region Private Members
         private bool m_copyInstanceId;
@@ -16,32 +16,6 @@ namespace Bentley.ECObjects.Transformation
         private InstanceTransformationOptions() { }
 
         #region Public Statics
-
-        /// <summary>
-        /// The default set of options. Copies the instance Id and only copies calculated ECProperties if they have a UseForPreviousValue attribute.
-        /// </summary>
-        public static InstanceTransformationOptions Default
-        {
-            get
-            {
-                // Calculated properties are copied only when they carry a UseForPreviousValue
-                // attribute.
-                return new InstanceTransformationOptions() { CopyInstanceId = true, CalculatedPropertyCopyOptions = CalculatedECPropertyCopyOptions.CopyIfHasUseForPreviousValue };
-            }
-        }
-
-        /// <summary>
-        /// A set of options that copies the instance Id and all settable calculated ECProperties.
-        /// </summary>
-        public static InstanceTransformationOptions AllSettableCalculatedProperties
-        {
-            get
-            {
-                // Any calculated property that can be set is copied, whether or not it carries
-                // that attribute.
-                return new InstanceTransformationOptions() { CopyInstanceId = true, CalculatedPropertyCopyOptions = CalculatedECPropertyCopyOptions.CopyIfCanBeSet };
-            }
-        }
         #endregion
 
         #region Properties

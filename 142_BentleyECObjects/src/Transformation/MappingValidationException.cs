@@ -8,13 +8,8 @@ namespace Bentley.ECObjects.Transformation
     /// Exception for issues found during mapping validation
     /// </summary>
     [Serializable]
-    public class MappingValidationException : ProgrammerException
+    public partial class MappingValidationException : ProgrammerException
     {
-        /// <summary>
-        /// Constructor with no arguments
-        /// </summary>
-        public MappingValidationException()
-        {}
 
         /// <summary>
         /// Constructor with failure message

@@ -3,125 +3,14 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
 
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Xml;
 
 namespace Bentley.ECObjects.Transformation
 {
     /// <summary>
     /// Helper class for successfully converting data between primitive types.
     /// </summary>
-    public static class PrimitiveTypeChangeHelper
+    public static partial class PrimitiveTypeChangeHelper
     {
-        /// <summary>
-        /// One lock guards all three lazy tables, so the first build of any table blocks the other
-        /// two until it finishes.
-        /// </summary>
-        static object s_initializationLock = new object();
-        /// <summary>
-        /// Keyed by source type, holding target types that CAST reaches without loss; a type with
-        /// no entry has no compatible targets.
-        /// </summary>
-        private static Dictionary<IECType, List<IECType>> s_compatibleTypes;
-        /// <summary>
-        /// Keyed by source type, holding targets whose values can be cast back to the original;
-        /// only Boolean and DateTime have entries.
-        /// </summary>
-        private static Dictionary<IECType, List<IECType>> s_convertibleTypes;
-        /// <summary>
-        /// Keyed by source type, holding targets reachable through a simple DataTransformation
-        /// expression, such as Integer to Boolean.
-        /// </summary>
-        private static Dictionary<IECType, List<IECType>> s_transformableTypes;
-
-        /// <summary>
-        /// Tests if the specified source type can be implicitly converted to the specified target type, without any loss of data, or the need for a DataTransformation expression.
-        /// </summary>
-        /// <param name="sourceType">Type to be converted from.</param>
-        /// <param name="targetType">Type to be converted to.</param>
-        /// <returns>True if the source type can be converted to the target type, without any loss of data.</returns>
-        /// <remarks>For example, converting from Integer to string doesn't lose data, since you can successfully convert that integer back to a string, using CAST.</remarks>
-        public static bool TypesAreCompatible(IECType sourceType, IECType targetType)
-        {
-            // A null on either side is never compatible, even when both are null.
-            if (sourceType == null || targetType == null)
-                return false;
-            // Identical types always pass, so the tables never list a type as its own target.
-            if (ECTypeHelper.AreEqual(sourceType, targetType))
-                return true;
-            // Only the forward direction is checked: Integer to Long passes, but Long to Integer
-            // is not listed here.
-            return TypeIsInList(targetType, GetCompatibleTypes(sourceType));
-        }
-        /// <summary>
-        /// Tests if the specified source type can be implicitly converted to the specified target type, AND have the data be successfully converted back to its original value.
-        /// </summary>
-        /// <param name="sourceType">Type to be converted from.</param>
-        /// <param name="targetType">Type to be converted to.</param>
-        /// <returns>True if the source type can be converted to the target type, and converted back to its original type, without losing any data.</returns>
-        /// <remarks>For example, converting from DateTime to string loses data since you cannot successfully convert that string back to a valid DateTime.</remarks>
-        public static bool TypesAreConvertible(IECType sourceType, IECType targetType)
-        {
-            if (sourceType == null || targetType == null)
-                return false;
-            if (ECTypeHelper.AreEqual(sourceType, targetType))
-                return true;
-            // Boolean to Long passes here, while Long to Boolean is only found in the
-            // transformable table.
-            return TypeIsInList(targetType, GetConvertibleTypes(sourceType));
-        }
-        /// <summary>
-        /// Tests if the specified source type can be converted to the specified target type, through the use of a simple valid DataTransformation expression.
-        /// </summary>
-        /// <param name="sourceType">Type to be converted from.</param>
-        /// <param name="targetType">Type to be converted to.</param>
-        /// <returns>True if the source type can be converted to the target type, through the use of a simple DataTransformation expression.</returns>
-        /// <remarks>For example, Integer is transformable into Boolean with the expression less(source.Value, 1).</remarks>
-        public static bool TypesAreTransformable(IECType sourceType, IECType targetType)
-        {
-            if (sourceType == null || targetType == null)
-                return false;
-            if (ECTypeHelper.AreEqual(sourceType, targetType))
-                return true;
-            // Double to Integer passes here; the expression is needed because the cast alone would
-            // drop the fraction.
-            return TypeIsInList(targetType, GetTransformableTypes(sourceType));
-        }
-        /// <summary>
-        /// Informs you if a simple type conversion can be used, or if using a custom type conversion expression is required.
-        /// </summary>
-        /// <param name="sourceType">Source type.</param>
-        /// <param name="targetType">Target type.</param>
-        /// <returns>True if the change between the source type and the target type can be made without the use of a custom conversion expression</returns>
-        public static bool CanChangeTypeWithoutCustomTransform(IECType sourceType, IECType targetType)
-        {
-            if (sourceType == null || targetType == null)
-                return false;
-            if (ECTypeHelper.AreEqual(sourceType, targetType))
-                return true;
-            // The three tables are checked in order and the first hit wins, so the result is the
-            // union of all three lists.
-            if (TypeIsInList(targetType, GetCompatibleTypes(sourceType)))
-                return true;
-            if (TypeIsInList(targetType, GetConvertibleTypes(sourceType)))
-                return true;
-            if (TypeIsInList(targetType, GetTransformableTypes(sourceType)))
-                return true;
-            return false;
-        }
-
-        /// <summary>
-        /// Matching uses ECTypeHelper.AreEqual rather than reference equality, so an equal type
-        /// from another instance still matches.
-        /// </summary>
-        private static bool TypeIsInList(IECType ecType, IEnumerable<IECType> typeList)
-        {
-            foreach (IECType iecType in typeList)
-            {
-                if (ECTypeHelper.AreEqual(ecType, iecType))
-                    return true;
-            }
-            return false;
-        }
 
         /// <summary>
         /// Returns all of the ECTypes successfuly convertible from the specified input ECType by through direct casting.

@@ -6,7 +6,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Units;
 using Bentley.Exceptions;
 using Bentley.Units.Core;
-using Bentley.ECObjects.Xml;
 using System.Diagnostics;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
@@ -20,38 +19,13 @@ namespace Bentley.ECObjects.Transformation
     /// No assumptions should be made as to these properties. Both, one or even neither property will exist 
     /// in the ECSchemas that contain them.
     /// </summary>
-    [DebuggerDisplay ("SourcePropertyName={SourcePropertyName}, TargetPropertyName:{TargetPropertyName}, MappingType:{MappingType}, PropertyType:{PropertyType}, RequiresTransform:{RequiresTransform}")]
-    public class PropertyMap : BaseMap
+    public partial class PropertyMap : BaseMap
         {
-        #region Fields
 
-        /// <summary>
-        /// None marks a map not yet typed; IsPropertyNull rejects maps left in this state.
-        /// </summary>
-        private PropertyType m_propertyType = PropertyType.None;
+        #region Fields
 
         // The ClassMap in which this property map is contained.
         private ClassMap m_classMap;
-
-        /// <summary>
-        /// When set, this forces RequiresTransform to true regardless of names or types.
-        /// </summary>
-        bool m_requiresUnitConversion;
-
-        // Indicates whether transforms are required between the source and target property.
-        bool m_requiresTransform;
-
-        /// <summary>
-        /// This is recomputed by SetRequiresTransform; it keeps its old value when either name is
-        /// empty, because that branch is skipped.
-        /// </summary>
-        DataTypeChange m_typeChange = DataTypeChange.NoChange;
-
-        // The type of the Source property.
-        IECType m_sourcePropertyType;
-
-        // The type of the Target property.
-        IECType m_targetPropertyType;
 
         #endregion // Fields
 
@@ -236,21 +210,6 @@ namespace Bentley.ECObjects.Transformation
             }
 
         /// <summary>
-        /// Gets or sets the method used to migrate these two properties.
-        /// </summary>
-        public PropertyType PropertyType
-            {
-            get
-                {
-                return m_propertyType;
-                }
-            set
-                {
-                m_propertyType = value;
-                }
-            }
-
-        /// <summary>
         /// Gets a value indicating whether this unit mapping requires a unit conversion to migrate.
         /// </summary>
         public bool RequiresUnitConversion
@@ -305,15 +264,7 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion // Properties
-
         #region Constructors
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        internal PropertyMap ()
-            {
-            }
 
         /// <summary>
         /// Constructor when all the mapping information is known.
@@ -416,34 +367,9 @@ namespace Bentley.ECObjects.Transformation
                 }
             return false;
             }
+
         #endregion // internal Methods
-
         #region Methods
-
-        /// <summary>
-        /// Create a string representation of this property map.
-        /// </summary>
-        /// <returns></returns>
-        public override string ToString ()
-            {
-            StringBuilder sb = new StringBuilder ();
-            if (!string.IsNullOrEmpty (this.SourcePropertyName))
-                {
-                sb.AppendFormat (CultureInfo.CurrentCulture, "Source Property: '{0}'{1}", this.SourcePropertyName, Environment.NewLine);
-                if (this.SourcePropertyType != null)
-                    sb.AppendFormat(CultureInfo.CurrentCulture, "Source Type:     '{0}'{1}", this.SourcePropertyType.Name, Environment.NewLine);
-                }
-            if (!string.IsNullOrEmpty (this.TargetPropertyName))
-                {
-                sb.AppendFormat (CultureInfo.CurrentCulture, "Target Property: '{0}'{1}", this.TargetPropertyName, Environment.NewLine);
-                if (this.TargetPropertyType != null)
-                    sb.AppendFormat(CultureInfo.CurrentCulture, "Target Type:     '{0}'{1}", this.TargetPropertyType, Environment.NewLine);
-                }
-            sb.AppendFormat (CultureInfo.CurrentCulture, "Mapping Type: '{0}'{1}", MappingType, Environment.NewLine);
-            sb.AppendFormat (CultureInfo.CurrentCulture, "Requires Transform: '{0}'{1}", this.RequiresTransform, Environment.NewLine);
-            sb.AppendFormat (CultureInfo.CurrentCulture, "Requires Unit Conversion: '{0}'{1}", this.RequiresUnitConversion, Environment.NewLine);
-            return sb.ToString ();
-            }
 
         #endregion // Methods
         }

@@ -6,7 +6,6 @@ using Bentley.Exceptions;
 using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.SchemaMap;
 
 using StringCollection = System.Collections.Specialized.StringCollection;
 

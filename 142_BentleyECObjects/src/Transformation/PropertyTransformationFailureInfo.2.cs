@@ -14,64 +14,14 @@ namespace Bentley.ECObjects.Transformation
     /// </summary>
     /// <seealso cref="Bentley.ECObjects.Transformation.Service"/>
     /// <seealso cref="Bentley.ECObjects.Transformation.InstanceTransformationFailureException"/>
-    [DebuggerDisplay("Source:{SourceSchemaFullName}:{SourceClassName}.{SourcePropertyAccessor} - {SourcePropertyTypeName}  SourceValue: {SourcePropertyValue}       Target:{TargetSchemaFullName}:{TargetClassName}.{TargetPropertyAccessor} - {TargetPropertyTypeName}   -   {FailureMessage}")]
-    [Serializable()]
-    public class PropertyTransformationFailureInfo : ISerializable
+    public partial class PropertyTransformationFailureInfo : ISerializable
         {
+
         #region Serializer Constants
-        /// <summary>
-        /// These names are the keys written by GetObjectData and read back by the serialization
-        /// constructor; renaming one breaks reading of data serialized earlier.
-        /// </summary>
-        private const string s_failureExceptionName = "FailureException";
-        private const string s_failureMessageName = "FailureMessage";
-        private const string s_sourceInstanceIdFieldName = "SourceInstanceId";
-        private const string s_sourceSchemaFieldName = "SourceSchemaFullName";
-        private const string s_sourceClassFieldName = "SourceClassName";
-        private const string s_sourcePropertyFieldName = "SourcePropertyAccessor";
-        private const string s_sourcePropertyTypeFieldName = "SourcePropertyTypeName";
-        private const string s_sourcePropertyValueFieldName = "SourcePropertyValue";
-        private const string s_targetInstanceIdFieldName = "TargetInstanceId";
-        private const string s_targetSchemaFieldName = "TargetSchemaFullName";
-        private const string s_targetClassFieldName = "TargetClassName";
-        private const string s_targetPropertyFieldName = "TargetPropertyAccessor";
-        private const string s_targetPropertyTypeFieldName = "TargetPropertyTypeName";
-        private const string s_targetPropertyValueFieldName = "TargetPropertyValue";
         #endregion
-
         #region fields
-        /// <summary>
-        /// Only set by the constructor or the internal setter; it is neither written by
-        /// GetObjectData nor read back, so it is always null after deserialization.
-        /// </summary>
-        private PropertyMap m_propMap;
-        private Exception m_propertyTransformationFailureException;
-        private string m_propertyTransformationFailureMessage;
-        private string m_sourceInstanceId;
-        private string m_sourceSchemaFullName;
-        private string m_sourceClassName;
-        private string m_sourcePropertyAccessor;
-        private string m_sourcePropertyTypeName;
-        private string m_sourcePropertyValue;
-
-        private string m_targetInstanceId;
-        private string m_targetSchemaFullName;
-        private string m_targetClassName;
-        private string m_targetPropertyAccessor;
-        private string m_targetPropertyTypeName;
-        private string m_targetPropertyValue;
         #endregion
-
         #region construction
-        /// <summary>
-        /// Initializes a new instance of the <see cref="PropertyTransformationFailureInfo"/> class.
-        /// </summary>
-        /// <remarks>
-        /// For use by deserializers only.
-        /// </remarks>
-        public PropertyTransformationFailureInfo()
-            {           
-            }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PropertyTransformationFailureInfo"/> class.
@@ -104,192 +54,8 @@ namespace Bentley.ECObjects.Transformation
             {
             }
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="PropertyTransformationFailureInfo"/> class.
-        /// </summary>
-        /// <param name="propMap">The property map that was being processed when the failure occurred.</param>
-        /// <param name="failureMessage">The failure message.</param>
-        /// <param name="sourceInstanceId">The source instance id.</param>
-        /// <param name="sourceSchemaFullName">The source schema name.</param>
-        /// <param name="sourceClassName">The source class name.</param>
-        /// <param name="sourcePropertyAccessor">The source property accessor.</param>
-        /// <param name="sourcePropertyTypeName">The source property's type.</param>
-        /// <param name="sourcePropertyValue">The source property value.</param>
-        /// <param name="targetInstanceId">The target instance id.</param>
-        /// <param name="targetSchemaFullName">The target schema name.</param>
-        /// <param name="targetClassName">The target class name.</param>
-        /// <param name="targetPropertyAccessor">The target property accessor.</param>
-        /// <param name="targetPropertyTypeName">The target property's type.</param>
-        /// <param name="targetPropertyValue">The target property's value.</param>
-        /// <param name="failureException">The failure exception, if an exception occurred.</param>
-        public PropertyTransformationFailureInfo(PropertyMap propMap,
-                                string failureMessage, 
-                                string sourceInstanceId, string sourceSchemaFullName, string sourceClassName,
-                                string sourcePropertyAccessor, string sourcePropertyTypeName, string sourcePropertyValue,
-                                string targetInstanceId, string targetSchemaFullName, string targetClassName,
-                                string targetPropertyAccessor, string targetPropertyTypeName, string targetPropertyValue,
-                                Exception failureException)
-            {   
-            // The property map may be null, since the overload without a map passes null here.
-            m_propMap = propMap;
-
-            // FailureMessage and FailureException have internal setters, so they are assigned
-            // through the properties here and outside this assembly can only be read.
-            FailureMessage = failureMessage;
-            FailureException = failureException;
-            SourceInstanceId    = sourceInstanceId;
-            SourceSchemaFullName = sourceSchemaFullName;
-            SourceClassName = sourceClassName;
-            SourcePropertyAccessor = sourcePropertyAccessor;
-            SourcePropertyTypeName = sourcePropertyTypeName;
-            SourcePropertyValue = sourcePropertyValue;
-
-            TargetInstanceId = targetInstanceId;
-            TargetSchemaFullName = targetSchemaFullName;
-            TargetClassName = targetClassName;
-            TargetPropertyAccessor = targetPropertyAccessor;
-            TargetPropertyTypeName = targetPropertyTypeName;
-            TargetPropertyValue = targetPropertyValue;
-            }
         #endregion
-
         #region Properties
-        /// <summary>
-        /// Gets or sets the source instance id.
-        /// </summary>
-        public string SourceInstanceId
-            {
-            get { return m_sourceInstanceId; }
-            set { m_sourceInstanceId = value; }
-            }
-        /// <summary>
-        /// Gets or sets the schema name of the source instance.
-        /// </summary>
-        public string SourceSchemaFullName
-            {
-            get { return m_sourceSchemaFullName; }
-            set { m_sourceSchemaFullName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the name of the class of the source instance.
-        /// </summary>
-        public string SourceClassName
-            {
-            get { return m_sourceClassName; }
-            set { m_sourceClassName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the accessor of the source property.
-        /// </summary>
-        public string SourcePropertyAccessor
-            {
-            get { return m_sourcePropertyAccessor; }
-            set { m_sourcePropertyAccessor = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the type name of the source property.
-        /// </summary>
-        public string SourcePropertyTypeName
-            {
-            get { return m_sourcePropertyTypeName; }
-            set { m_sourcePropertyTypeName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the source property value.
-        /// </summary>
-        public string SourcePropertyValue
-            {
-            get { return m_sourcePropertyValue; }
-            set { m_sourcePropertyValue = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the target instance id.
-        /// </summary>
-        public string TargetInstanceId
-            {
-            get { return m_targetInstanceId; }
-            set { m_targetInstanceId = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the schema name of the target instance.
-        /// </summary>
-        public string TargetSchemaFullName
-            {
-            get { return m_targetSchemaFullName; }
-            set { m_targetSchemaFullName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the name of the class of the target instance.
-        /// </summary>
-        public string TargetClassName
-            {
-            get { return m_targetClassName; }
-            set { m_targetClassName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the accessor of the target property.
-        /// </summary>
-        public string TargetPropertyAccessor
-            {
-            get { return m_targetPropertyAccessor; }
-            set { m_targetPropertyAccessor = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the type name of the target property.
-        /// </summary>
-        public string TargetPropertyTypeName
-            {
-            get { return m_targetPropertyTypeName; }
-            set { m_targetPropertyTypeName = value; }
-            }
-
-        /// <summary>
-        /// Gets or sets the target property value.
-        /// </summary>
-        public string TargetPropertyValue
-            {
-            get { return m_targetPropertyValue; }
-            set { m_targetPropertyValue = value; }
-            }
-        /// <summary>
-        /// Gets the property map that was being processed when the failure occurred.
-        /// </summary>
-        public PropertyMap PropertyMap
-            {
-            get { return m_propMap; }
-            internal set { m_propMap = value; }
-            }
-
-        /// <summary>
-        /// Gets the property failure message.
-        /// </summary>
-        public string FailureMessage
-            {
-            get { return m_propertyTransformationFailureMessage; }
-            internal set { m_propertyTransformationFailureMessage = value; }
-            }
-
-        /// <summary>
-        /// Gets a value indicating whether an exception was thrown at the time of the failure in question.
-        /// </summary>
-        /// <value>
-        ///     <c>true</c> if an exception was thrown; otherwise, <c>false</c>.
-        /// </value>
-        public bool ExceptionThrown
-            {
-            // Derived only from FailureException, so a deserialized instance reports the same
-            // value as the one it came from.
-            get { return (null != FailureException); }
-            }
 
         /// <summary>
         /// Gets the the exception that caused the failure, if an exception was thrown, otherwise null.
@@ -356,20 +122,6 @@ namespace Bentley.ECObjects.Transformation
                 AddExceptionMessage (fullMessage, FailureException, includeExceptionStacks);
 
             return fullMessage.ToString();
-            }
-
-        /// <summary>
-        /// Writes the message, and optionally the stack trace, of the exception and then of each
-        /// inner exception in turn, outermost first. A trace that is null still adds an empty line.
-        /// </summary>
-        private void AddExceptionMessage(StringBuilder builder, Exception exception, bool includeExceptionStacks)
-            {
-            builder.AppendLine(exception.Message);
-            if (includeExceptionStacks)
-                builder.AppendLine(exception.StackTrace);
-
-            if (exception.InnerException != null)
-                AddExceptionMessage(builder, exception.InnerException, includeExceptionStacks);
             }
 
         #region ISerializable

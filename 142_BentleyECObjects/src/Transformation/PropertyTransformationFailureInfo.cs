@@ -13,7 +13,7 @@ namespace Bentley.ECObjects.Transformation
     /// </summary>
     [Serializable]
     [System.Diagnostics.DebuggerDisplay("Source:{SourceSchemaFullName}:{SourceClassName}.{SourcePropertyAccessor} - {SourcePropertyTypeName}  SourceValue: {SourcePropertyValue}       Target:{TargetSchemaFullName}:{TargetClassName}.{TargetPropertyAccessor} - {TargetPropertyTypeName}   -   {FailureMessage}")]
-    public class PropertyTransformationFailureInfo : ISerializable
+    public partial class PropertyTransformationFailureInfo : ISerializable
     {
         //Serialization parameters;
         private const string s_failureExceptionName = "FailureException";
@@ -63,29 +63,6 @@ namespace Bentley.ECObjects.Transformation
         /// the null fields format as empty text.
         /// </summary>
         public PropertyTransformationFailureInfo()
-        {
-        }
-
-        /// <summary>
-        /// Delegates with a null property map. It is for failures that have no map to point at.
-        /// </summary>
-        public PropertyTransformationFailureInfo(string failureMessage, 
-            string sourceInstanceId, 
-            string sourceSchemaFullName, 
-            string sourceClassName, 
-            string sourcePropertyAccessor, 
-            string sourcePropertyTypeName, 
-            string sourcePropertyValue,
-            string targetInstanceId, 
-            string targetSchemaFullName, 
-            string targetClassName, 
-            string targetPropertyAccessor, 
-            string targetPropertyTypeName, 
-            string targetPropertyValue,
-            Exception failureException) :
-
-            this (null, failureMessage, sourceInstanceId, sourceSchemaFullName, sourceClassName, sourcePropertyAccessor, sourcePropertyTypeName, sourcePropertyValue,
-                 targetInstanceId, targetSchemaFullName, targetClassName, targetPropertyAccessor, targetPropertyTypeName, targetPropertyValue, failureException)
         {
         }
 
@@ -234,84 +211,6 @@ namespace Bentley.ECObjects.Transformation
             get { return (null == FailureException) ? false : true;  }
         }
 
-        /***************************************************************************
-        * The exception causing the failure, if one occurred.
-        * 
-        * @bsiproperty
-        ***************************************************************************/
-        public Exception FailureException
-        {
-            get { return m_propertyTransformationFailureException; }
-            internal set { m_propertyTransformationFailureException = value; }
-        }
-
-        /***************************************************************************
-        * A key used to pair two or more occurrences of the failure.
-        ***************************************************************************/
-        public string GetFailureKey
-        {
-            get 
-            {
-            
-                // The key leaves out instance ids, values and messages. Two failures on the same
-                // source and target properties with the same exception type therefore share a key.
-                // For example, "S.01.00:Pipe.Dia->T.02.00:Tube.Size-FormatException". When there
-                // is no exception the key ends in a bare "-".
-                return String.Format(CultureInfo.InvariantCulture, 
-                    "{0}:{1}.{2}->{3}:{4}.{5}-{6}",
-                    SourceSchemaFullName,
-                    SourceClassName,
-                    SourcePropertyAccessor,
-                    TargetSchemaFullName,
-                    TargetClassName,
-                    TargetPropertyAccessor,
-                    FailureException == null? "" : FailureException.GetType().Name);
-            }
-        }        
-
-        /***************************************************************************
-        * The failure message, including specific details.
-        * @param   includeExceptionMessage    Indicates whether the message for
-        *          the failure's exception, if present, should be
-        *          included in the message.
-        * @bsimethod
-        ***************************************************************************/
-        public string BuildPropertyFailureMessage(bool includeExceptionMessage, bool includeExceptionStacks)
-        {
-            // The invariant culture is not used here, because this text is meant for users and
-            // uses a localized format string.
-            StringBuilder sb = new StringBuilder();
-            sb.AppendLine(FailureMessage);
-            // The localized format string must accept positional arguments 0 to 11 in this order:
-            // the six source fields, then the six target fields. Reordering the arguments silently
-            // swaps the text.
-            sb.AppendFormat(CultureInfo.CurrentCulture,
-                            ECObjects.GetLocalizedString("Transformation_PropertyCopyFailure"),
-                            SourcePropertyValue,
-                            SourceInstanceId,
-                            SourceSchemaFullName,
-                            SourceClassName,
-                            SourcePropertyAccessor,
-                            SourcePropertyTypeName,
-                            TargetPropertyValue,
-                            TargetInstanceId,
-                            TargetSchemaFullName,
-                            TargetClassName,
-                            TargetPropertyAccessor,
-                            TargetPropertyTypeName);
-
-
-            // Ends the formatted line so that any exception text starts on its own line.
-            sb.AppendLine("");
-            // Exception text is added only when the caller asks for it and an exception was
-            // recorded. The stack flag has no effect unless includeExceptionMessage is true.
-            if (includeExceptionMessage && this.ExceptionThrown)
-            {
-                AddExceptionMessage(sb, FailureException, includeExceptionStacks);
-            }
-            return sb.ToString();
-        }
-
         /// <summary>
         /// Walks the InnerException chain from the outer exception inward, writing one message per
         /// level and, if requested, its stack trace. The chain is followed until an InnerException
@@ -331,51 +230,6 @@ namespace Bentley.ECObjects.Transformation
             {
                 AddExceptionMessage(builder, exception.InnerException, includeExceptionStacks);
             }
-        }
-
-        //****************************************************************************
-        // Serialization Support
-        //****************************************************************************
-
-        protected PropertyTransformationFailureInfo(SerializationInfo serializationInfo, StreamingContext streamingContext)
-        {
-            // Reads back exactly the keys GetObjectData writes. A missing key makes GetValue
-            // throw, so both lists must change together.
-            m_propertyTransformationFailureException = (Exception)serializationInfo.GetValue(s_failureExceptionName, typeof(Exception));
-            m_propertyTransformationFailureMessage = (string)serializationInfo.GetValue(s_failureMessageName, typeof(string));
-            m_sourceInstanceId = (string)serializationInfo.GetValue(s_sourceInstanceIdFieldName, typeof(string));
-            m_sourceSchemaFullName = (string)serializationInfo.GetValue(s_sourceSchemaFieldName, typeof(string));
-            m_sourceClassName = (string)serializationInfo.GetValue(s_sourceClassFieldName, typeof(string));
-            m_sourcePropertyAccessor = (string)serializationInfo.GetValue(s_sourcePropertyFieldName, typeof(string));
-            m_sourcePropertyTypeName = (string)serializationInfo.GetValue(s_sourcePropertyTypeFieldName, typeof(string));
-            m_sourcePropertyValue = (string)serializationInfo.GetValue(s_sourcePropertyValueFieldName, typeof(string));
-            m_targetInstanceId = (string)serializationInfo.GetValue(s_targetInstanceIdFieldName, typeof(string));
-            m_targetSchemaFullName = (string)serializationInfo.GetValue(s_targetSchemaFieldName, typeof(string));
-            m_targetClassName = (string)serializationInfo.GetValue(s_targetClassFieldName, typeof(string));
-            m_targetPropertyAccessor = (string)serializationInfo.GetValue(s_targetPropertyFieldName, typeof(string));
-            m_targetPropertyTypeName = (string)serializationInfo.GetValue(s_targetPropertyTypeFieldName, typeof(string));
-            m_targetPropertyValue = (string)serializationInfo.GetValue(s_targetPropertyValueFieldName, typeof(string));
-        }
-
-        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.NoFlags | SecurityPermissionFlag.SerializationFormatter)]
-        public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
-        {
-            // The exception is serialized with the record, so its type must itself be
-            // serializable.
-            info.AddValue(s_failureExceptionName, m_propertyTransformationFailureException);
-            info.AddValue(s_failureMessageName, m_propertyTransformationFailureMessage);
-            info.AddValue(s_sourceInstanceIdFieldName, m_sourceInstanceId);
-            info.AddValue(s_sourceSchemaFieldName, m_sourceSchemaFullName);
-            info.AddValue(s_sourceClassFieldName, m_sourceClassName);
-            info.AddValue(s_sourcePropertyFieldName, m_sourcePropertyAccessor);
-            info.AddValue(s_sourcePropertyTypeFieldName, m_sourcePropertyTypeName);
-            info.AddValue(s_sourcePropertyValueFieldName, m_sourcePropertyValue);
-            info.AddValue(s_targetInstanceIdFieldName, m_targetInstanceId);
-            info.AddValue(s_targetSchemaFieldName, m_targetSchemaFullName);
-            info.AddValue(s_targetClassFieldName, m_targetClassName);
-            info.AddValue(s_targetPropertyFieldName, m_targetPropertyAccessor);
-            info.AddValue(s_targetPropertyTypeFieldName, m_targetPropertyTypeName);
-            info.AddValue(s_targetPropertyValueFieldName, m_targetPropertyValue);
         }
 
     }

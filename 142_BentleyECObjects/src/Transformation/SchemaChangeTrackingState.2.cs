@@ -16,7 +16,7 @@ namespace Bentley.ECObjects.Transformation
     /// change to the history must go through this class so the list and the array stay
     /// index-aligned.
     /// </summary>
-    internal class SchemaChangeTrackingState : ECInstanceBackedObject, IEnumerable<SchemaFinalizationInfo>
+    internal partial class SchemaChangeTrackingState : ECInstanceBackedObject, IEnumerable<SchemaFinalizationInfo>
         {
         private static IECClass s_changeTrackingStateClass = (IECClass)StandardSchemas.Bentley_Standard_CustomAttributes ["SchemaChangeTrackingState"];
 
@@ -65,36 +65,6 @@ namespace Bentley.ECObjects.Transformation
             CreatePreviousFinalizationListFromArray ();
             }
 
-        /// <summary>
-        /// Rebuilds the mirror list from the backing array, so entries appear in array order, with
-        /// the oldest finalization first. An empty array gives an empty list.
-        /// </summary>
-        private void CreatePreviousFinalizationListFromArray ()
-            {
-            m_schemaFinalizationEntries = new List<SchemaFinalizationInfo> ();
-            m_schemaFinalizationHistoryArray = m_backingInstance ["FinalizationHistory"] as IECArrayValue;
-            foreach (IECPropertyValue prop in m_schemaFinalizationHistoryArray)
-                {
-                IECStructValue sval = prop as IECStructValue;
-                m_schemaFinalizationEntries.Add (new SchemaFinalizationInfo (sval));
-                }
-            }
-
-        public static IECClass ECClass
-            {
-            get
-                {
-                return s_changeTrackingStateClass;
-                }
-            }
-        internal static string ECClassName
-            {
-            get
-                {
-                return s_changeTrackingStateClass.Name;
-                }
-            }
-
         public bool IsFinalizedForRelease
             {
             get
@@ -118,85 +88,6 @@ namespace Bentley.ECObjects.Transformation
                 {
                 GetProperty (ref m_trackingEnabled, "TrackingEnabled").NativeValue = value;
                 }
-            }
-
-        public string SchemaFullNameAtEditingStart
-            {
-            get
-                {
-                // A missing value reads as an empty string, never null.
-                return BI.ECInstanceHelper.GetPropertyStringValue (GetProperty (ref m_schemaFullNameAtEditingStart, "SchemaFullNameAtEditingStart"), "");
-                }
-            set
-                {
-                GetProperty (ref m_schemaFullNameAtEditingStart, "SchemaFullNameAtEditingStart").StringValue = value;
-                }
-            }
-
-        /// <summary>
-        /// Counts back from the newest entry. With 3 entries, skip 0 gives index 2 (the newest) and
-        /// skip 2 gives index 0. A negative skip or a skip of 3 or more falls outside the range and
-        /// returns false with a null key.
-        /// </summary>
-        public bool TryGetFinalizedSchemaNameKey (int numberOfPreviousKeysToSkip, out string schemaFullNameKey)
-            {
-            int index = m_schemaFinalizationEntries.Count - 1 - numberOfPreviousKeysToSkip;
-            if (index < 0 || index >= m_schemaFinalizationEntries.Count)
-                {
-                schemaFullNameKey = null;
-                return false;
-                }
-            schemaFullNameKey = m_schemaFinalizationEntries [index].SchemaFullNameKey;
-            return true;
-            }
-
-        /// <summary>
-        /// The new array element is appended first and then wrapped, so the list entry and the
-        /// array element share the same index. The key and date are written through the wrapper
-        /// into that element.
-        /// </summary>
-        public void AddFinalizationInfo (string schemaFullNameKey, System.DateTime finalizationDate)
-            {
-            SchemaFinalizationInfo info;
-            IECStructValue sval = m_schemaFinalizationHistoryArray.Add () as IECStructValue;
-            info = new SchemaFinalizationInfo (sval);
-            m_schemaFinalizationEntries.Add (info);
-            info.SchemaFullNameKey = schemaFullNameKey;
-            info.FinalizationDate = finalizationDate;
-            }
-
-        /// <summary>
-        /// Returns null when the history is empty. Otherwise the list entry and the array element
-        /// at the same last index are removed together, which keeps both collections aligned.
-        /// </summary>
-        public SchemaFinalizationInfo GetAndRemoveLastFinalizedSchemaNameKey ()
-            {
-            if (m_schemaFinalizationEntries.Count < 1)
-                {
-                return null;
-                }
-            SchemaFinalizationInfo result;
-            int lastIndex = m_schemaFinalizationEntries.Count - 1;
-            result = m_schemaFinalizationEntries [lastIndex];
-            // Remove matches by equality and takes the first match. If an earlier entry is
-            // considered equal to the last, that earlier one is removed instead of the last.
-            m_schemaFinalizationEntries.Remove (result);
-            m_schemaFinalizationHistoryArray.RemoveAt (lastIndex);
-            return result;
-            }
-
-        public bool HasFinalizationEntries
-            {
-            get
-                {
-                return m_schemaFinalizationEntries.Count > 0;
-                }
-            }
-
-        public IEnumerator<SchemaFinalizationInfo> GetEnumerator ()
-            {
-            foreach (SchemaFinalizationInfo skd in m_schemaFinalizationEntries)
-                yield return skd;
             }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator ()

@@ -7,7 +7,6 @@ using Bentley.ECObjects.Standards;
 using Bentley.Collections;
 using System.Globalization;
 using Bentley.Exceptions;
-using Bentley.ECObjects.Schema.Serialization;
 
 #region SchemaChangeTrackingState helper class
 
@@ -81,69 +80,8 @@ namespace Bentley.ECObjects.Transformation
     /// SchemaFinalizationInfo wrappers alongside the FinalizationHistory array. Entries are added
     /// and removed in both so that index i in the list matches index i in the array.
     /// </summary>
-    class SchemaChangeTrackingState : ECInstanceBackedObject, IEnumerable<SchemaFinalizationInfo>, IEnumerable
+    partial class SchemaChangeTrackingState : ECInstanceBackedObject, IEnumerable<SchemaFinalizationInfo>, IEnumerable
         {
-        // The property values are looked up once and cached.
-        IECPropertyValue m_isFinalizedForRelease;
-        IECPropertyValue m_trackingEnabled;
-        IECPropertyValue m_schemaFullNameAtEditingStart;
-
-        IECArrayValue m_schemaFinalizationHistoryArray;
-
-        List<SchemaFinalizationInfo> m_schemaFinalizationEntries;
-
-        /// <summary>
-        /// Resolved once per type from the standard custom attributes schema. Every constructor
-        /// check compares against this class.
-        /// </summary>
-        static IECClass s_changeTrackingStateClass = StandardSchemas.Bentley_Standard_CustomAttributes["SchemaChangeTrackingState"];
-
-        /// <summary>
-        /// Constructs a SchemaChangeTrackingState out of the supplied SchemaChangeTrackingState instance.  See
-        /// SchemaChangeTrackingState( IECSchema ) if you need to construct a state object and attach it to
-        /// an IECSchema with no change tracking state.
-        /// </summary>
-        /// <param name="changeTrackingStateAttribute">must be a SchemaChangeTrackingState IECInstance.</param>
-        public SchemaChangeTrackingState (IECNamedValueContainer changeTrackingStateAttribute)
-            {
-            if (null == changeTrackingStateAttribute)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("changeTrackingStateAttribute"));
-
-            // The class is checked before m_backingInstance is set, so a wrong instance never
-            // becomes the backing instance.
-            if (!ECClassHelper.AreEqual (s_changeTrackingStateClass, changeTrackingStateAttribute.ClassDefinition))
-                throw ThrowingPolicy.Apply (new ProgrammerException (string.Format (CultureInfo.CurrentCulture, "Expected the class '{0}' but got '{1}'", s_changeTrackingStateClass.Name, changeTrackingStateAttribute.ClassDefinition.Name)));
-
-            m_backingInstance = changeTrackingStateAttribute;
-            CreatePreviousFinalizationListFromArray ();
-            }
-
-        /// <summary>
-        /// Gets the SchemaChangeTrackingState from the IECSchema, or creates one and attaches it to the schema if none is there.
-        /// </summary>
-        /// <param name="schema">The schema that holds the state.</param>
-        public SchemaChangeTrackingState (IECSchema schema)
-            {
-            if (null == schema)
-                throw ThrowingPolicy.Apply (new ArgumentNullException ("schema"));
-
-            // Try and find the instance of SchemaChangeTrackingState attached to the IECSchema.
-            m_backingInstance = GetInstanceFromContainer (schema, s_changeTrackingStateClass, false);
-
-            // Creating and attaching the attribute here means a schema without tracking state
-            // gains one as a side effect of constructing this object.
-            if (null == m_backingInstance)
-                {
-                // No instance was found. Create a new one so we can populate it.
-                m_backingInstance = s_changeTrackingStateClass.CreateInstance ();
-
-                // The new instance is attached to the schema before the history list is built, so
-                // later edits through this object land on the schema's attribute.
-                schema.SetCustomAttribute (m_backingInstance as IECInstance);
-                }
-
-            CreatePreviousFinalizationListFromArray ();
-            }
 
         /// <summary>
         /// Rebuilds the typed list from the FinalizationHistory array in array order, so the last
@@ -181,37 +119,6 @@ namespace Bentley.ECObjects.Transformation
             get
                 {
                 return s_changeTrackingStateClass.Name;
-                }
-            }
-
-        /// <summary>
-        /// If false then the schema is not guaranteed to be released.
-        /// </summary>
-        public bool IsFinalizedForRelease
-            {
-            get
-                {
-                return ECInstanceHelper.GetPropertyBoolValue (GetProperty (ref m_isFinalizedForRelease, "IsFinalizedForRelease"), false);
-                }
-
-            set
-                {
-                GetProperty (ref m_isFinalizedForRelease, "IsFinalizedForRelease").NativeValue = value;
-                }
-            }
-
-        /// <summary>
-        /// State of the SchemaChangeTracker that was active when the file version was last saved.
-        /// </summary>
-        public bool TrackingEnabled
-            {
-            get
-                {
-                return ECInstanceHelper.GetPropertyBoolValue (GetProperty (ref m_trackingEnabled, "TrackingEnabled"), false);
-                }
-            set
-                {
-                GetProperty (ref m_trackingEnabled, "TrackingEnabled").NativeValue = value;
                 }
             }
 
@@ -321,13 +228,7 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion
-
         #region IEnumerable Members
-
-        IEnumerator IEnumerable.GetEnumerator ()
-            {
-            return GetEnumerator ();
-            }
 
         #endregion
         }

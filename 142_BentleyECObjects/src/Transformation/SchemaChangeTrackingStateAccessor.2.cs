@@ -2,7 +2,7 @@ using Bentley.Collections;
 
 namespace Bentley.ECObjects.Transformation
     {
-    internal class SchemaChangeTrackingStateAccessor : NamedValueAccessor<SchemaChangeTrackingStateAccessor, SchemaChangeTrackingState>
+    internal partial class SchemaChangeTrackingStateAccessor : NamedValueAccessor<SchemaChangeTrackingStateAccessor, SchemaChangeTrackingState>
         {
         #region Public Static Methods
         /// <summary>

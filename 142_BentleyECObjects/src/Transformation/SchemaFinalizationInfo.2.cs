@@ -12,18 +12,11 @@ namespace Bentley.ECObjects.Transformation
     /// Wraps one SchemaFinalizationInfo struct element from the FinalizationHistory array. Reads
     /// and writes go directly to that element.
     /// </summary>
-    internal class SchemaFinalizationInfo : ECInstanceBackedObject
+    internal partial class SchemaFinalizationInfo : ECInstanceBackedObject
         {
         private static IECClass s_schemaFinalizationInfo = (IECClass)StandardSchemas.Bentley_Standard_CustomAttributes ["SchemaFinalizationInfo"];
         private IECPropertyValue m_finalizationDate;
         private IECPropertyValue m_schemaFullNameKey;
-        internal static IECClass ECClass
-            {
-            get
-                {
-                return s_schemaFinalizationInfo;
-                }
-            }
         /// <summary>
         /// Creates the little instrument from the Bentley_Standard_CustomAttributes Schema.
         /// </summary>

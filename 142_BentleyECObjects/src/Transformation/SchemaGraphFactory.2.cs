@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Bentley.Collections;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.Transformation
@@ -11,7 +10,7 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// Static class used to Create graphs of Schemas from the provided node all the way up the chain.
     /// </summary>
-    public static class SchemaGraphFactory
+    public static partial class SchemaGraphFactory
     {
 
         /// <summary>
@@ -31,42 +30,6 @@ namespace Bentley.ECObjects.Transformation
         AddNodes(node, ref nodeDictionary);
 
         return nodeDictionary;
-        }
-
-        /// <summary>
-        /// This is a depth-first walk both up to referencing schemas and down to referenced ones,
-        /// so the result is the whole connected component. The recursion depth grows with the
-        /// length of the chain.
-        /// </summary>
-        private static void AddNodes(SchemaGraphNode node, ref SchemaGraphNodeDictionary nodeDictionary)
-        {
-        // Step up chain.
-        foreach (SchemaGraphNode tempNode in node.ReferencingSchemas)
-            {
-            // Avoid cyclical references.
-            if (nodeDictionary.Contains(tempNode))
-                continue;
-
-            // Add node to dictionary.
-            nodeDictionary.Add(tempNode);
-
-            // Call for the nodes referencing schemas.
-            AddNodes(tempNode, ref nodeDictionary);
-            }
-
-        // Step down chain.
-        foreach (SchemaGraphNode tempNode in node.ReferencedSchemas)
-            {
-            // Avoid cyclical references.
-            if (nodeDictionary.Contains(tempNode))
-                continue;
-
-            // Add node to dictionary.
-            nodeDictionary.Add(tempNode);
-
-            // Call for the nodes referenced schemas.
-            AddNodes(tempNode, ref nodeDictionary);
-            }
         }
 
         /// <summary>
@@ -315,38 +278,6 @@ namespace Bentley.ECObjects.Transformation
         }
 
         /// <summary>
-        /// Gets the last index of a schema that is referenced by the provided schema graph node.
-        /// </summary>
-        /// <param name="orderedSchemas">The ordered list of schemas</param>
-        /// <param name="node">the node for which we which to know the last index of a schema referenced by that node.</param>
-        /// <returns>A integer value respresenting the location of the last schema that is referenced by the<see cref="IECSchema"/> associated with the given node, or -1 if none are found.</returns>
-        private static Int32 GetIndexOfLastReferencedSchema(List<IECSchema> orderedSchemas, SchemaGraphNode node)
-        {
-            Int32 schemaIndex;
-            Int32 lastReferencedSchemaIndex = -1;
-            foreach (SchemaGraphNode referencedNode in node.ReferencedSchemas)
-            {
-                // We want to find the correct natural placement for the referenced schema.
-                // Here we follow the assumption that the last index of the referenced schema that comes up in our search
-                // will be the natural placename for it.
-                // In other words, we are assuming that if there is more than one schema referenced by the node in question
-                // it will always be referenced by the latest referenced schema.
-                // Not only that, it will be referenced by the last natural index of the latest referenced schema that comes up in our search.
-                for (schemaIndex = 0; schemaIndex < orderedSchemas.Count; schemaIndex++)
-                    {
-                    // Skipping indices at or below the current maximum makes the result the
-                    // highest position of any referenced schema, whichever reference is visited
-                    // first. For example, references found at 1 and 4 give 4 in either visiting
-                    // order.
-                    if (schemaIndex > lastReferencedSchemaIndex) // Prevents us from assigning a smaller index to the variable then the one we found already.
-                        if (ECSchemaHelper.AreEqual(referencedNode.PrimarySchema, orderedSchemas[schemaIndex]))
-                            lastReferencedSchemaIndex = schemaIndex;
-                    }
-            }
-        return lastReferencedSchemaIndex;
-        }
-
-        /// <summary>
         /// Check whether the schema in the given schema graph node is referenced or not.
         /// </summary>
         /// <param name="node">The <see cref="SchemaGraphNode"/> we wish to determine whether or not is being referenced.</param>
@@ -356,42 +287,6 @@ namespace Bentley.ECObjects.Transformation
         // Only referencing nodes already linked in the graph count. A node referenced by nothing
         // in the graph can go to the end.
         return (node.ReferencingSchemas.Count == 0);
-        }
-
-        /// <summary>
-        /// Check whether the schema in the given schema graph node is at the end of the referenece chain. Meaning that it does not have any referred schemas, or that all of its referenced schemas are standard schemas which are excluded.
-        /// </summary>
-        /// <param name="node">The <see cref="SchemaGraphNode"/> we wish to determine whether or not is at the end of the inheritance loop.</param>
-        /// <returns>True if the schema associated with the source node does not have any referred schema that is taken into account.</returns>
-        private static bool IsBaseNode(SchemaGraphNode node, bool includeStandardSchemas)
-        {
-            // Simplest case.
-            if (node.ReferencedSchemas.Count == 0)
-                return true;
-
-            // Any referenced schema that is taken into account means this is not a base node.
-            foreach (SchemaGraphNode nodeInChain in node.ReferencedContainers.Nodes)
-                {
-                if (!includeStandardSchemas && nodeInChain.IsStandardSchema)
-                    continue;
-
-                else
-                    return false;
-                }
-
-            // At this point, the schema only has standard references, and we have chosen to not include those.
-            // Therefore, the schema being examined must be a base node.  Return true.
-            return true;
-        }
-
-        /// <summary>
-        /// Creates a SchamaGraphNodeDictionary from a list of <see cref="IECSchema"/>. Uses the default supplementalMode of <see cref="SchemaGraphFactorySupplementalMode.AlwaysAddToPrimaryNodes"/>.
-        /// </summary>
-        /// <param name="schemas">The collection of <see cref="IECSchema"/> from which we will create a schema graph.</param>
-        /// <returns>A new <see cref="SchemaGraphNodeDictionary"/> for the provided collection of schemas.</returns>
-        public static SchemaGraphNodeDictionary Create(IEnumerable<IECSchema> schemas)
-        {
-            return Create(schemas, SchemaGraphFactorySupplementalMode.AlwaysAddToPrimaryNodes);
         }
 
         /// <summary>

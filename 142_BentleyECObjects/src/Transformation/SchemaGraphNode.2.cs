@@ -14,60 +14,14 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// A <see cref="IECSchema"/> container that lists a schema and references to other schemas it's associated with.
     /// </summary>
-    [DebuggerDisplay("Schema={PrimarySchema.FullName}, #Referenced:{ReferencedSchemas.Count}, #Referencing:{ReferencingSchemas.Count}, #Supplemental:{SupplementalSchemas.Count}")]
-    public class SchemaGraphNode
+    public partial class SchemaGraphNode
         {
+
         #region Fields
-        private IECSchema m_primarySchema;
-        private List<IECSchema> m_supplementalSchemas;
-        private SchemaGraphNodeDictionary m_referencedSchemas;
-        private SchemaGraphNodeDictionary m_referencingSchemas;
-
-        /// <summary>
-        /// Both flags are computed once from the primary schema when the node is initialized and
-        /// are not updated if PrimarySchema is later replaced.
-        /// </summary>
-        private bool m_isStandardSchema;
         private bool m_isLonesomeSupplemental;
+
         #endregion Fields
-
         #region Constructors
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SchemaGraphNode"/> class.
-        /// </summary>
-        /// <param name="primarySchema">The primary schema.</param>
-        public SchemaGraphNode(
-            IECSchema primarySchema)
-            {
-            InitializeNode(primarySchema, null, null, null, true);
-            }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SchemaGraphNode"/> class.
-        /// </summary>
-        /// <param name="primarySchema">The primary schema.</param>
-        /// <param name="supplementalSchemas">The supplemental schemas.</param>
-        public SchemaGraphNode(
-            IECSchema primarySchema,
-            IEnumerable<IECSchema> supplementalSchemas)
-            {
-            InitializeNode(primarySchema, supplementalSchemas, null, null, true);
-            }
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SchemaGraphNode"/> class.
-        /// </summary>
-        /// <param name="primarySchema">The primary schema.</param>
-        /// <param name="supplementalSchemas">The supplemental schemas.</param>
-        /// <param name="referencedSchemas">The referenced schemas.</param>
-        /// <param name="referencingSchemas">The referencing schemas.</param>
-        public SchemaGraphNode(
-            IECSchema primarySchema,
-            IEnumerable<IECSchema> supplementalSchemas,
-            IEnumerable<SchemaGraphNode> referencedSchemas,
-            IEnumerable<SchemaGraphNode> referencingSchemas)
-            {
-            InitializeNode(primarySchema, supplementalSchemas, referencedSchemas, referencingSchemas, true);
-            }
 
 
         /// <summary>
@@ -129,20 +83,6 @@ namespace Bentley.ECObjects.Transformation
             return false;
             }
 
-        /// <summary>
-        /// Plain ordinal, case-sensitive comparison of full names.
-        /// </summary>
-        static private bool NoSchemaWithSameFullName(string fullName, List<IECSchema> schemaList)
-            {
-            foreach (var schema in schemaList)
-                {
-                // A null entry in the list throws here when its FullName is read.
-                if (string.Equals(fullName, schema.FullName))
-                    return false;
-                }
-            return true;
-            }
-
         internal void ValidateAllSupplementalsSupplied()
             {
             // A primary schema that is not supplemented needs nothing supplied.
@@ -168,74 +108,8 @@ namespace Bentley.ECObjects.Transformation
                 }
             }
 
-        /// <summary>
-        /// Builds a node and, through ObtainSchemaContainer, nodes for every schema it references,
-        /// sharing a single dictionary so that each schema gets at most one node.
-        /// </summary>
-        internal SchemaGraphNode(IECSchema primarySchema, ref SchemaGraphNodeDictionary schemaDictionary)
-            {
-            InitializeNode(primarySchema, null, null, null, false);
-
-            if (schemaDictionary == null)
-                schemaDictionary = new SchemaGraphNodeDictionary();
-
-            // The node registers itself before its references are walked, so a reference cycle
-            // finds the node already present and stops instead of recursing forever.
-            if (!schemaDictionary.Contains(primarySchema))
-                schemaDictionary.Add(this);
-
-            // Only referenced schemas are filled in here; referencing links are added separately
-            // through AddReferencingSchema.
-            AddReferencedSchemas(ref schemaDictionary, primarySchema.GetReferencedSchemas());
-            }
-
-        static private SchemaGraphNode ObtainSchemaContainer(SchemaGraphNodeDictionary schemaDictionary, IECSchema schema)
-            {
-            SchemaGraphNode container = null;
-
-            // Creates a node only when the schema is not yet in the dictionary. The constructor
-            // normally adds it itself; the second Contains check keeps the node from being added
-            // twice.
-            if (!schemaDictionary.TryGetValue(schema, out container))
-                {
-                container = new SchemaGraphNode(schema, ref schemaDictionary);
-
-                if (!schemaDictionary.Contains(schema))
-                    schemaDictionary.Add(container);
-                }
-            return container;
-            }
         #endregion Constructors
-
         #region Properties
-
-        /// <summary>
-        /// Gets the primary <see cref="IECSchema"/>.
-        /// </summary>
-        /// <value>
-        /// The schema.
-        /// </value>
-        public IECSchema PrimarySchema
-            {
-            get { return m_primarySchema; }
-            // Setting this does not recompute IsStandardSchema, IsLonesomeSupplemental or the
-            // supplemental list.
-            set { m_primarySchema = value; }
-            }
-
-        /// <summary>
-        /// Gets a value indicating whether this schema is a standard ec schema.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance is ec schema; otherwise, <c>false</c>.
-        /// </value>
-        public bool IsStandardSchema
-            {
-            get
-                {
-                return m_isStandardSchema;
-                }
-            }
 
         /// <summary>
         /// Gets a value indicating whether this schema is a stand alone supplemental schema, and not a schema that is itself supplemented.
@@ -248,116 +122,9 @@ namespace Bentley.ECObjects.Transformation
             get { return m_isLonesomeSupplemental; }
             }
 
-        /// <summary>
-        /// Gets the supplemental schemas.
-        /// </summary>
-        /// <value>
-        /// The supplemental schemas.
-        /// </value>
-        public IList<IECSchema> SupplementalSchemas
-            {
-            get { return m_supplementalSchemas; }
-            }
-
-        /// <summary>
-        /// Gets a value indicating whether this instance has supplemental schema.
-        /// </summary>
-        /// <value>
-        /// <c>true</c> if this instance has supplemental schema; otherwise, <c>false</c>.
-        /// </value>
-        public bool HasSupplementalSchema
-            {
-            get { return m_supplementalSchemas.Count > 0; }
-            }
-
-        /// <summary>
-        /// Gets the referenced containers.
-        /// </summary>
-        /// <value>
-        /// The referenced containers.
-        /// </value>
-        public SchemaGraphNodeDictionary ReferencedContainers
-            {
-            get { return m_referencedSchemas; }
-            }
-
-        /// <summary>
-        /// Gets the referenced schemas.
-        /// </summary>
-        /// <value>
-        /// The referenced schemas.
-        /// </value>
-        public IList<SchemaGraphNode> ReferencedSchemas
-            {
-            // Returns the same dictionary as ReferencedContainers viewed as a list, so changes
-            // made through either are seen by both.
-            get { return m_referencedSchemas; }
-            }
-
-        /// <summary>
-        /// Gets the contexts/schemas that reference this schema.
-        /// </summary>
-        /// <value>
-        /// The referencing contexts.
-        /// </value>
-        public SchemaGraphNodeDictionary ReferencingContainers
-            {
-            get { return m_referencingSchemas; }
-            }
-
-        /// <summary>
-        /// Gets the contexts/schemas that reference this schema.
-        /// </summary>
-        /// <value>
-        /// The referencing contexts.
-        /// </value>
-        public IList<SchemaGraphNode> ReferencingSchemas
-            {
-            get { return m_referencingSchemas; }
-            }
         #endregion Properties
-
         #region Public methods
-
         #region Reference methods
-        /// <summary>
-        /// A null array does nothing; a schema already linked is skipped, so calling this twice
-        /// with the same schema adds one entry. Nodes for new schemas are taken from or added to
-        /// the shared dictionary.
-        /// </summary>
-        internal void AddReferencingSchema(ref SchemaGraphNodeDictionary schemaDictionary, params IECSchema[] schemas)
-            {
-            if (schemas == null)
-                return;
-
-            if (schemaDictionary == null)
-                schemaDictionary = new SchemaGraphNodeDictionary();
-
-            foreach (IECSchema schema in schemas)
-                {
-                if (!ReferencingContainers.Contains(schema))
-                    ReferencingContainers.Add(ObtainSchemaContainer(schemaDictionary, schema));
-                }
-            }
-
-        /// <summary>
-        /// Same rules as AddReferencingSchema, applied to the referenced side; a null dictionary is
-        /// replaced by a new one and handed back through the ref parameter.
-        /// </summary>
-        internal void AddReferencedSchemas(ref SchemaGraphNodeDictionary schemaDictionary, params IECSchema[] schemas)
-            {
-            if (schemas == null)
-                return;
-
-            if (schemaDictionary == null)
-                schemaDictionary = new SchemaGraphNodeDictionary();
-
-            foreach (IECSchema schema in schemas)
-                {
-                if (!ReferencedContainers.Contains(schema))
-                    ReferencedContainers.Add(ObtainSchemaContainer(schemaDictionary, schema));
-                }
-            }
         #endregion Reference methods
         #endregion Public methods
         }

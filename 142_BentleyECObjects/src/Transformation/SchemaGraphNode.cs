@@ -12,7 +12,7 @@ namespace Bentley.ECObjects.Transformation
     /// that share a dependency.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("Schema={PrimarySchema.FullName}, #Referenced:{ReferencedSchemas.Count}, #Referencing:{ReferencingSchemas.Count}, #Supplemental:{SupplementalSchemas.Count}")]
-    public class SchemaGraphNode
+    public partial class SchemaGraphNode
     {
         /// <summary>
         /// Each node holds one primary schema. Edges are kept as two dictionaries, pointing in each
@@ -63,53 +63,6 @@ namespace Bentley.ECObjects.Transformation
         }
 
         /// <summary>
-        /// The primary schema must be non-null. The supplemental schemas are copied into a new
-        /// list, so later changes to the caller's sequence are not seen. A null edge collection
-        /// becomes an empty dictionary, so the edge properties are never null.
-        /// </summary>
-        private void InitializeNode(IECSchema primarySchema, IEnumerable<IECSchema> supplementalSchemas, IEnumerable<SchemaGraphNode> referencedSchemas, IEnumerable<SchemaGraphNode> referencingSchemas, bool validateAllSupplementalsSupplied)
-        {
-            if (primarySchema == null)
-            {
-                throw ThrowingPolicy.Apply(new ArgumentNullException("primarySchema"));
-            }
-            m_primarySchema = primarySchema;
-            // Computed once from the name at construction time. Assigning PrimarySchema later does
-            // not update it.
-            m_isStandardSchema = StandardSchemas.IsStandardSchema(primarySchema.Name);
-            m_supplementalSchemas = new List<IECSchema>();
-            if (supplementalSchemas != null)
-            {
-                m_supplementalSchemas.AddRange(supplementalSchemas);
-            }
-
-            // This check runs before the edge dictionaries are built. A throw here leaves the node
-            // partly initialized, but no caller can reach it.
-            if (validateAllSupplementalsSupplied)
-            {
-                ValidateAllSupplementalsSupplied();
-            }
-
-            if (referencedSchemas != null)
-            {
-                m_referencedSchemas = new SchemaGraphNodeDictionary(referencedSchemas);
-            }
-            else
-            {
-                m_referencedSchemas = new SchemaGraphNodeDictionary();
-            }
-
-            if (referencingSchemas != null)
-            {
-                m_referencingSchemas = new SchemaGraphNodeDictionary(referencingSchemas);
-            }
-            else
-            {
-                m_referencingSchemas = new SchemaGraphNodeDictionary();
-            }
-        }
-
-        /// <summary>
         /// Matching uses exact, ordinal, case-sensitive full names. A supplemental whose name
         /// differs only in case counts as missing.
         /// </summary>
@@ -123,34 +76,6 @@ namespace Bentley.ECObjects.Transformation
                 }
             }
             return true;
-        }
-
-        /// <summary>
-        /// Does nothing for an unsupplemented primary schema. Otherwise, every supplemental name
-        /// the primary schema lists must match the full name of a supplied schema. Extra supplied
-        /// schemas are allowed.
-        /// </summary>
-        internal void ValidateAllSupplementalsSupplied()
-        {
-            if (!PrimarySchema.IsSupplemented)
-            {
-                return;
-            }
-
-            // This gives a clearer error for the common case of a supplemented schema with no
-            // supplementals at all.
-            if (m_supplementalSchemas.Count == 0)
-            {
-                throw ThrowingPolicy.Apply(new ProgrammerException(String.Format(CultureInfo.CurrentCulture, "Cannot create schema node for '{0}' because the 'primarySchema' is supplemented but no supplementals are provided.", m_primarySchema.FullName)));
-            }
-
-            foreach (string expectedSupplementalName in m_primarySchema.SupplementalInformation.SupplementalSchemaNames)
-            {
-                if (NoSchemaWithSameFullName(expectedSupplementalName, m_supplementalSchemas))
-                {
-                    throw ThrowingPolicy.Apply(new ProgrammerException(String.Format(CultureInfo.CurrentCulture, "Cannot create the schema node for '{0}' because the supplemental '{1}' is used in '{0}' but was not provied.", m_primarySchema.FullName, expectedSupplementalName)));
-                }
-            }
         }
 
         /// <summary>

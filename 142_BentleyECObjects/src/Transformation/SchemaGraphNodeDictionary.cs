@@ -14,7 +14,7 @@ namespace Bentley.ECObjects.Transformation
 
 
     [System.Diagnostics.DebuggerDisplay("#Nodes={Count}")]
-    public sealed class SchemaGraphNodeDictionary : IList<SchemaGraphNode>, IDictionary<IECSchema, SchemaGraphNode>
+    public sealed partial class SchemaGraphNodeDictionary : IList<SchemaGraphNode>, IDictionary<IECSchema, SchemaGraphNode>
     {
         /// <summary>
         /// Constructs an empty <see cref="SchemaGraphNodeDictionary"/> dictionary.
@@ -64,16 +64,6 @@ namespace Bentley.ECObjects.Transformation
         internal SchemaKeyedCollection SchemaCollection { get { return m_schemaContainers; } }
 
         #region IDictionary Interface
-
-        /// <summary>
-        /// Whether or not this <see cref="SchemaGraphNodeDictionary"/> contains the given schema.
-        /// </summary>
-        public bool Contains (IECSchema schema)
-        {
-            // Lookup goes by the KeyedCollection key, the node's PrimarySchema, using the key
-            // comparer of IECSchema.
-            return SchemaCollection.Contains(schema);
-        }
 
         /// <summary>
         /// Gets the <see cref="SchemaGraphNode"/> with the given schema.
@@ -145,37 +135,9 @@ namespace Bentley.ECObjects.Transformation
         /// The collection of <see cref="SchemaGraphNode"/>s that make up this <see cref="SchemaGraphNodeDictionary"/>.
         /// </summary>
         public ICollection<SchemaGraphNode> Nodes { get { return this; } }
+
         #endregion
-
         #region IList<SchemaGraphNode> Members
-
-        int IList<SchemaGraphNode>.IndexOf(SchemaGraphNode item)
-        {
-            return SchemaCollection.IndexOf(item);
-        }
-
-        void IList<SchemaGraphNode>.Insert(int index, SchemaGraphNode item)
-        {
-            SchemaCollection.Insert(index, item);
-        }
-
-        void IList<SchemaGraphNode>.RemoveAt(int index)
-        {
-            SchemaCollection.RemoveAt(index);
-        }
-
-        SchemaGraphNode IList<SchemaGraphNode>.this[int index]
-        {
-            get
-            {
-                return SchemaCollection[index];
-            }
-            set
-            {
-                // The KeyedCollection re-keys the slot from the new node's PrimarySchema.
-                SchemaCollection[index] = value;
-            }
-        }
 
         #endregion
 
@@ -191,41 +153,6 @@ namespace Bentley.ECObjects.Transformation
         }
 
         /// <summary>
-        /// Clears all the nodes from the dictionary.
-        /// </summary>
-        public void Clear()
-        {
-            SchemaCollection.Clear();
-        }
-
-        /// <summary>
-        /// Gets whether or not the given node is contained within this dictionary.
-        /// </summary>
-        /// <param name="item"></param>
-        public bool Contains(SchemaGraphNode item)
-        {
-            return SchemaCollection.Contains(item);
-        }
-
-        /// <summary>
-        /// Copies the nodes within the current dictionary to the supplied array.
-        /// </summary>
-        /// <param name="array">The array into which the nodes should be placed.</param>
-        /// <param name="arrayIndex">The index at which the nodes should be placed in the supplied array.</param>
-        public void CopyTo(SchemaGraphNode[] array, int arrayIndex)
-        {
-            SchemaCollection.CopyTo(array, arrayIndex);
-        }
-
-        /// <summary>
-        /// The current number of nodes in this dictionary.
-        /// </summary>
-        public int Count
-        {
-            get { return SchemaCollection.Count; }
-        }
-
-        /// <summary>
         /// Whether or not the current collection is considered read-only.  Always returns false.
         /// </summary>
         public bool IsReadOnly
@@ -233,51 +160,12 @@ namespace Bentley.ECObjects.Transformation
             get { return false; }
         }
 
-        /// <summary>
-        /// Removes the supplied node from the collection.
-        /// </summary>
-        /// <param name="item"></param>
-        /// <returns></returns>
-        public bool Remove(SchemaGraphNode item)
-        {
-            return SchemaCollection.Remove(item);
-        }
-
         #endregion
-
         #region IEnumerable<SchemaGraphNode> Members
-
-        /// <summary>
-        /// Gets an enumerator to enumerate over the nodes.
-        /// </summary>
-        /// <returns></returns>
-        public IEnumerator<SchemaGraphNode> GetEnumerator()
-        {
-            return SchemaCollection.GetEnumerator();
-        }
-
         #endregion
-
         #region IEnumerable Members
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return SchemaCollection.GetEnumerator();
-        }
-
         #endregion
-
         #region IDictionary<IECSchema, SchemaGraphNode> Members
-
-        /// <summary>
-        /// Removes the <see cref="SchemaGraphNode"/> with the given schema from this dictionary.
-        /// </summary>
-        /// <param name="key"></param>
-        /// <returns></returns>
-        public bool Remove(IECSchema key)
-        {
-            return SchemaCollection.Remove(key);
-        }
 
         /// <summary>
         /// Attempts to get a <see cref="SchemaGraphNode"/> from the <see cref="SchemaGraphNodeDictionary"/> with the given <see cref="IECSchema"/>.
@@ -299,37 +187,9 @@ namespace Bentley.ECObjects.Transformation
             }
         }
 
-        SchemaGraphNode IDictionary<IECSchema, SchemaGraphNode>.this[IECSchema schema]
-        {
-            get
-            {
-                return SchemaCollection[schema];
-                
-            }
-            set
-            {
-                // This setter ignores the given key for insertion: it removes that key, then adds
-                // the value under its own PrimarySchema.
-                SchemaCollection.Remove(schema);
-                SchemaCollection.Add(value);
-            }
-        }
-
         bool IDictionary<IECSchema, SchemaGraphNode>.ContainsKey(IECSchema key)
         {
             return Contains(key);
-        }
-
-        void IDictionary<IECSchema, SchemaGraphNode>.Add(IECSchema key, SchemaGraphNode value)
-        {
-            if (null == value)
-                { throw ThrowingPolicy.Apply(new ArgumentNullException("value")); }
-            // The key must be the very same instance as value.PrimarySchema, because storage is
-            // keyed by that schema.
-            if (!object.ReferenceEquals(key, value.PrimarySchema))
-                { throw ThrowingPolicy.Apply(new ProgrammerException("The key and the value.PrimarySchema are not the same memory reference.")); }
-
-            Add(value);
         }
 
         ICollection<IECSchema> IDictionary<IECSchema, SchemaGraphNode>.Keys
@@ -351,30 +211,7 @@ namespace Bentley.ECObjects.Transformation
         }
 
         #endregion
-
         #region ICollection<KeyValuePair<IECSchema,SchemaGraphNode>> Members
-
-        void ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.Add(KeyValuePair<IECSchema, SchemaGraphNode> item)
-        {
-            // Pairs must key by the same instance as the node's PrimarySchema.
-            if (!object.ReferenceEquals(item.Key, item.Value.PrimarySchema))
-                { throw ThrowingPolicy.Apply(new ProgrammerException("The key and the value.PrimarySchema are not the same memory reference.")); }
-
-            Add(item.Value);
-        }
-
-        void ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.Clear()
-        {
-            Clear();
-        }
-
-        bool ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.Contains(KeyValuePair<IECSchema, SchemaGraphNode> item)
-        {
-            if (!object.ReferenceEquals(item.Key, item.Value.PrimarySchema))
-                { throw ThrowingPolicy.Apply(new ProgrammerException("The key and the value.PrimarySchema are not the same memory reference.")); }
-
-            return Contains(item.Key);
-        }
 
         void ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.CopyTo(KeyValuePair<IECSchema, SchemaGraphNode>[] array, int arrayIndex)
         {
@@ -384,11 +221,6 @@ namespace Bentley.ECObjects.Transformation
         int ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.Count
         {
             get { return Count; }
-        }
-
-        bool ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.IsReadOnly
-        {
-            get { return IsReadOnly; }
         }
 
         bool ICollection<KeyValuePair<IECSchema, SchemaGraphNode>>.Remove(KeyValuePair<IECSchema, SchemaGraphNode> item)
@@ -401,16 +233,7 @@ namespace Bentley.ECObjects.Transformation
         }
 
         #endregion
-
         #region IEnumerable<KeyValuePair<IECSchema,SchemaGraphNode>> Members
-
-        IEnumerator<KeyValuePair<IECSchema, SchemaGraphNode>> IEnumerable<KeyValuePair<IECSchema, SchemaGraphNode>>.GetEnumerator()
-        {
-            // Pairs are made lazily from the live list, so changing the dictionary while
-            // enumerating them hits the underlying enumerator.
-            foreach (SchemaGraphNode node in this)
-                { yield return new KeyValuePair<IECSchema, SchemaGraphNode>(node.PrimarySchema, node); }
-        }
         #endregion
 
         #region data
@@ -423,7 +246,7 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// A <see cref="KeyedCollection{TKey,TItem}"/> of <see cref="SchemaGraphNode"/>s.
     /// </summary>
-    internal class SchemaKeyedCollection : KeyedCollection<IECSchema, SchemaGraphNode>
+    internal partial class SchemaKeyedCollection : KeyedCollection<IECSchema, SchemaGraphNode>
     {
         /// <summary>
         /// Gets the key of the given item.

@@ -4,11 +4,10 @@ using System.Linq;
 
 namespace Bentley.ECObjects.Transformation
     {
-    public class SchemaMapCollection : IList<IECSchemaMap>
+    public partial class SchemaMapCollection : IList<IECSchemaMap>
         {
-        #region Member Variables
 
-        List<IECSchemaMap> m_schemaMapList;
+        #region Member Variables
         TransformationValueMaps m_valueMapCollection;
 
         #endregion
@@ -104,45 +103,7 @@ namespace Bentley.ECObjects.Transformation
             }
 
         #endregion
-
         #region IList<IECSchemaMap> members
-
-        public int IndexOf (IECSchemaMap item)
-            {
-            return m_schemaMapList.IndexOf (item);
-            }
-
-        public void Insert (int index, IECSchemaMap item)
-            {
-            m_schemaMapList.Insert (index, item);
-            }
-
-        public void RemoveAt (int index)
-            {
-            m_schemaMapList.RemoveAt (index);
-            }
-
-        public IECSchemaMap this [int index]
-            {
-            get { return m_schemaMapList[index] ; }
-            set { m_schemaMapList[index] = value; }
-            }
-
-        /// <summary>
-        /// Looks up by source schema name and gives null when no map matches. It is read-only,
-        /// unlike the integer indexer.
-        /// </summary>
-        public IECSchemaMap this[string sourceSchemaFullName]
-            {
-            get 
-                {
-                IECSchemaMap schemaMap;
-                if (TryGetMapWithSourceSchemaName (sourceSchemaFullName, out schemaMap))
-                    return schemaMap;
-                
-                return null;
-                }
-            }
 
         #endregion
 
@@ -162,31 +123,6 @@ namespace Bentley.ECObjects.Transformation
             // Empties both the list and the merged value maps, so no values from removed maps
             // remain.
             m_valueMapCollection.Clear ();
-            }
-
-        public bool Contains (IECSchemaMap item)
-            {
-            return m_schemaMapList.Contains (item);
-            }
-
-        public void CopyTo (IECSchemaMap[] array, int arrayIndex)
-            {
-            m_schemaMapList.CopyTo (array, arrayIndex);
-            }
-
-        public int Count
-            {
-            get { return m_schemaMapList.Count; }
-            }
-
-        public bool IsReadOnly
-            {
-            get { return ((IList<IECSchemaMap>)m_schemaMapList).IsReadOnly; }
-            }
-
-        public bool Remove (IECSchemaMap item)
-            {
-            return m_schemaMapList.Remove (item);
             }
 
         #endregion

@@ -8,97 +8,15 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// A collection of SchemaMaps
     /// </summary>
-    public class SchemaMapCollection : IList<IECSchemaMap>
+    public partial class SchemaMapCollection : IList<IECSchemaMap>
     {
         #region Private member fields
         private List<IECSchemaMap> m_schemaMapList;
-        #endregion
 
+        #endregion
         #region Constructors
-        /// <summary>
-        /// Empty ctor.
-        /// </summary>
-        public SchemaMapCollection()
-        {
-            m_schemaMapList = new List<IECSchemaMap>();
-        }
-
-        /// <summary>
-        /// A constructor that takes an IEnumerable of IECSchemaMap
-        /// </summary>
-        /// <param name="schemaMaps">A collection of IECSchemaMap objects to add to the SchemaMapCollection.</param>
-        public SchemaMapCollection(IEnumerable<IECSchemaMap> schemaMaps)
-        {
-            m_schemaMapList = new List<IECSchemaMap>(schemaMaps);
-        }
-
-        /// <summary>
-        /// A constructor that takes a params array of IECSchemaMap objects.
-        /// </summary>
-        /// <param name="schemaMaps">The IECSchemaMaps that will be contained in the SchemaMapCollection.</param>
-        public SchemaMapCollection(params IECSchemaMap[] schemaMaps)
-        {
-            // Only this params constructor rejects null. The IEnumerable constructor passes null
-            // on to List, which throws its own ArgumentNullException.
-            if (schemaMaps == null)
-            {
-                throw ThrowingPolicy.Apply(new ArgumentNullException("schemaMaps"));
-            }
-            m_schemaMapList = new List<IECSchemaMap>();
-            foreach (IECSchemaMap schemaMap in schemaMaps)
-            {
-                m_schemaMapList.Add(schemaMap);
-            }
-        }        
         #endregion
-
         #region Public methods
-        /// <summary>
-        /// Tries to get an IECSchemaMap by its source schema's full name
-        /// </summary>
-        /// <param name="schemaFullName">The full name of the source schema in the IECSchemaMap.</param>
-        /// <param name="schemaMap">An out parameter for the schema map that the full name maps to.  If a match is not found, this is null.</param>
-        /// <returns>true if a match is found, false if a match isn't found.</returns>
-        public bool TryGetMapWithSourceSchemaName(string schemaFullName, out IECSchemaMap schemaMap)
-        {
-            // A linear scan that returns the first map whose source full name matches exactly with
-            // an ordinal comparison. Maps for added schemas have no source name and never match a
-            // non-null name.
-            foreach (IECSchemaMap map in this)
-            {
-                if (string.Equals(schemaFullName, map.SourceSchemaFullName))
-                {
-                    schemaMap = map;
-                    return true;
-                }
-            }
-
-            schemaMap = null;
-            return false;
-        }
-
-        /// <summary>
-        /// Tries to get an IECSchemaMap by thetarget schema's full name
-        /// </summary>
-        /// <param name="schemaFullName">The full name of the target schema in the IECSchemaMap.</param>
-        /// <param name="schemaMap">An out parameter for the schema map that the full name maps to.  If a match is not found, this is null.</param>
-        /// <returns>true if a match is found, false if a match isn't found.</returns>
-        public bool TryGetMapWithTargetSchemaName(string schemaFullName, out IECSchemaMap schemaMap)
-        {
-            // Returns the first match only; if several maps share a target name, the later ones
-            // cannot be reached through this method.
-            foreach (IECSchemaMap map in this)
-            {
-                if (string.Equals(schemaFullName, map.TargetSchemaFullName))
-                {
-                    schemaMap = map;
-                    return true;
-                }
-            }
-
-            schemaMap = null;
-            return false;
-        }
         #endregion
 
         #region IList Methods and Properties
@@ -168,23 +86,6 @@ namespace Bentley.ECObjects.Transformation
         }
 
         /// <summary>
-        /// Adds an IECSchemaMap to the SchemaMapCollection.
-        /// </summary>
-        /// <param name="item">An IECSchemaMap that will be added to the SchemaMapCollection.</param>
-        public void Add(IECSchemaMap item)
-        {
-            m_schemaMapList.Add(item);
-        }
-
-        /// <summary>
-        /// Clears all the IECSchemaMaps in the collection.
-        /// </summary>
-        public void Clear()
-        {
-            m_schemaMapList.Clear();
-        }
-
-        /// <summary>
         /// Returns true if the SchemaMapCollection contains the item. Uses object equality.
         /// </summary>
         /// <param name="item">An IECSchemaMap to look for.</param>
@@ -235,24 +136,6 @@ namespace Bentley.ECObjects.Transformation
         public bool Remove(IECSchemaMap item)
         {
             return m_schemaMapList.Remove(item);
-        }
-
-        /// <summary>
-        /// Gets the IEnumerator for this SchemaMapCollection.
-        /// </summary>
-        /// <returns>An IEnumerator of IECSchemaMap types contained in this SchemaMapCollection.</returns>
-        public IEnumerator<IECSchemaMap> GetEnumerator()
-        {
-            return m_schemaMapList.GetEnumerator();
-        }
-
-        /// <summary>
-        /// Gets the non-generic IEnumerator for this SchemaMapCollection.
-        /// </summary>
-        /// <returns>An IEnumerator of objects contained in this SchemaMapCollection.</returns>
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return m_schemaMapList.GetEnumerator();
         }
         #endregion
     }

@@ -11,17 +11,8 @@ namespace Bentley.ECObjects.Transformation
     /// <summary>
     /// Provides methods for generating defaults for SchemaMaps.
     /// </summary>
-    public static class SchemaMapFactory
+    public static partial class SchemaMapFactory
     {
-        /// <summary>
-        /// Prefix for property maps that have no target. Keys run DeletedProperty0,
-        /// DeletedProperty1 and so on, skipping numbers already used.
-        /// </summary>
-        private const string PROPERTYKEY = "DeletedProperty";
-        /// <summary>
-        /// Prefix for GetClassMapKey; it produces NewClass0, NewClass1 and so on in the same way.
-        /// </summary>
-        private const string CLASSKEY = "NewClass";
 
         /// <summary>
         /// Builds one property map. When only one side is present, the property is new or deleted,
@@ -197,62 +188,6 @@ namespace Bentley.ECObjects.Transformation
             }
         }
 
-        /// <summary>
-        /// Generates SchemaMapCollection using ECChangeTrackingAttributes (if present) or a simple name matching algorithm to generate SchemaMaps.
-        /// </summary>
-        /// <param name="sourceSchemaGraph">Graph of all ECSchemas for the starting version of ECSchemas.</param>
-        /// <param name="targetSchemaGraph">Graph of all ECSchemas for the ending version of ECSchemas.</param>
-        /// <returns>SchemaMapCollection containing SchemaMaps between all compatible schemas between the old and new versions of the ECSchemas.</returns>
-        public static SchemaMapCollection GenerateSchemaMaps(SchemaGraphNodeDictionary sourceSchemaGraph, SchemaGraphNodeDictionary targetSchemaGraph)
-        {
-            if (sourceSchemaGraph == null)
-                throw ThrowingPolicy.Apply(new ArgumentNullException("sourceSchemaGraph"));
-            if (targetSchemaGraph == null)
-                throw ThrowingPolicy.Apply(new ArgumentNullException("targetSchemaGraph"));
-            
-            SchemaMapCollection maps = new SchemaMapCollection();
-
-            // Copies of the node lists, so that matched schemas can be removed without changing
-            // the graphs.
-            List<SchemaGraphNode> sourceSchemas = new List<SchemaGraphNode>(sourceSchemaGraph.Nodes);
-            List<SchemaGraphNode> targetSchemas = new List<SchemaGraphNode>(targetSchemaGraph.Nodes);
-
-            GenerateSchemaMapsUsingChangeTrackingAttributes(ref maps,
-                                                            sourceSchemaGraph, ref sourceSchemas,
-                                                            targetSchemaGraph, ref targetSchemas,
-                                                            true);
-            GenerateSchemaMapsUsingChangeTrackingAttributes(ref maps,
-                                                            targetSchemaGraph, ref targetSchemas,
-                                                            sourceSchemaGraph, ref sourceSchemas,
-                                                            false);
-
-            // Schemas left after the rename passes are paired by primary schema name. A target
-            // with no match becomes a map with no source.
-            foreach (SchemaGraphNode targetSchemaNode in targetSchemas)
-            {
-                SchemaGraphNode foundItem = null;
-                foreach (SchemaGraphNode sourceSchemaNode in sourceSchemas)
-                {
-                    if (String.Equals(targetSchemaNode.PrimarySchema.Name, sourceSchemaNode.PrimarySchema.Name))
-                    {
-                        maps.Add(GenerateSchemaMap(sourceSchemaNode.PrimarySchema, targetSchemaNode.PrimarySchema));
-                        foundItem = sourceSchemaNode;
-                        break;
-                    }
-                }
-                if (foundItem != null)
-                    sourceSchemas.Remove(foundItem);
-                else
-                    maps.Add(GenerateSchemaMap(null, targetSchemaNode.PrimarySchema));
-            }
-            // Any remaining source schema has no target and is mapped as removed.
-            foreach (SchemaGraphNode sourceSchemaNode in sourceSchemas)
-            {
-                maps.Add(GenerateSchemaMap(sourceSchemaNode.PrimarySchema, null));
-            }
-            return maps;
-        }
-
         private static void GenerateSchemaMapsUsingChangeTrackingAttributes(ref SchemaMapCollection maps,
                                                                             SchemaGraphNodeDictionary schemaDictionaryWithoutAttributes, ref List<SchemaGraphNode> schemasWithoutAttribtues,
                                                                             SchemaGraphNodeDictionary schemaDictionaryWithAttributes, ref List<SchemaGraphNode> schemasWithAttributes,
@@ -357,20 +292,6 @@ namespace Bentley.ECObjects.Transformation
                 map.AddClassMappingWithoutValidation(SchemaMapFactory.GenerateClassMap(map, sourceClass, null));
             }
         }
-        private static void FillClassLists(IECSchema schema, out Dictionary<string, IECClass> classes, out Dictionary<string, IECClass> relationshipClasses)
-        {
-            classes = new Dictionary<string, IECClass>();
-            relationshipClasses = new Dictionary<string, IECClass>();
-
-            // Duplicate class names throw, because Dictionary.Add does not accept repeated keys.
-            foreach (IECClass ecClass in schema)
-            {
-                if (ecClass is IECRelationshipClass)
-                    relationshipClasses.Add(ecClass.Name, ecClass);
-                else
-                    classes.Add(ecClass.Name, ecClass);
-            }
-        }
         private static void GenerateClassMapsUsingChangeTrackingAttributes(ref SchemaMap map,
                                                                            ref Dictionary<string, IECClass> classesWithoutAttributes,
                                                                            ref Dictionary<string, IECClass> classesWithAttributes,
@@ -426,29 +347,6 @@ namespace Bentley.ECObjects.Transformation
             {
                 classesWithAttributes.Remove(usedItemKey);
             }
-        }
-
-        /// <summary>
-        /// A linear probe; for example, with DeletedProperty0 and DeletedProperty1 already taken,
-        /// it returns DeletedProperty2.
-        /// </summary>
-        internal static string GetPropertyMapKey(Dictionary<string, PropertyMap> propertyMappings)
-        {
-            int i = 0;
-            while (propertyMappings.ContainsKey(PROPERTYKEY + i))
-            {
-                i++;
-            }
-            return PROPERTYKEY + i;
-        }
-        internal static string GetClassMapKey(Dictionary<string, ClassMap> classMappings)
-        {
-            int i = 0;
-            while (classMappings.ContainsKey(CLASSKEY + i))
-            {
-                i++;
-            }
-            return CLASSKEY + i;
         }
     }
 }

@@ -9,7 +9,7 @@ using Bentley.ECObjects.XML;
 
 namespace Bentley.ECObjects.Transformation
     {
-    public static class SchemaMapHelper
+    public static partial class SchemaMapHelper
         {
         /// <summary>
         /// This is the generic failure code returned when there is no instance to write, the file
@@ -136,65 +136,6 @@ namespace Bentley.ECObjects.Transformation
             else
                 schemaMapFromSchemas = new SchemaMap (sourceSchemaFullName, targetSchemaFullName, sourceSchemaNamespacePrefix, targetSchemaNamespacePrefix, classMappings);
             return schemaMapFromSchemas;
-            }
-        /// <summary>
-        /// Converts a Schema Map Object to its string representation
-        /// </summary>
-        /// <param name="schemaMapObject">An object implementing IECSchemaMap.</param>
-        /// <param name="result">Receives the string representation of the schema map.</param>
-        /// <returns>
-        /// A status code.
-        /// </returns>
-        /// <result>
-        /// <list type="table">
-        /// <listheader>
-        /// <term>Possible Result Codes</term>
-        /// <description>Description</description>
-        /// </listheader>
-        /// <item>
-        /// <term><see cref="ECObjectsStatus.Success">SUCCESS</see> (<see cref="int">int</see> value 0) </term>
-        /// <description>Returned when <paramref name="schemaMapObject"/> object is serialized to a string.</description>
-        /// </item>
-        /// <item>
-        /// <term><see cref="ECObjectsStatus.NullSource">NULL_OR_EMPTY</see> (<see cref="int">int</see> value 1)</term>
-        /// <description>Returned when <paramref name="schemaMapObject"/> is null</description>
-        /// </item>
-        /// <item>
-        /// <term>Any other status returned by <see cref="IECSchemaMap.GetECInstanceValue"/></term>
-        /// <description>Returned when the instance value of <paramref name="schemaMapObject"/> could not be obtained.</description>
-        /// </item>
-        /// <item>
-        /// <term>(<see cref="int">int</see> value 21)</term>
-        /// <description>Returned when <paramref name="schemaMapObject"/> yields no instance value to serialize.</description>
-        /// </item>
-        /// </list>
-        /// </result>
-        public static int WriteSchemaMapToString (IECSchemaMap schemaMapObject, out string result)
-            {
-            // result is empty, never null, on every failure path.
-            result = String.Empty;
-            if (schemaMapObject == null)
-                return (int)ECObjectsStatus.NullSource;
-
-            int ret = ((int)ECObjectsStatus.Success);
-            IECInstance valueToWrite;
-            // The status from GetECInstanceValue replaces the initial success value and is
-            // returned unchanged when it is not success.
-            ret = schemaMapObject.GetECInstanceValue (out valueToWrite);
-
-            if (ret != ((int)ECObjectsStatus.Success))
-                {
-                return ret;
-                }
-
-            // A success status with no instance is still a failure, reported as 21.
-            if (valueToWrite == null)
-                return FailureStatus;
-
-            //Create a new XML writer
-            ECInstanceXmlStringWriter xmlWriter = new ECInstanceXmlStringWriter ();
-            result = xmlWriter.Serialize (valueToWrite);
-            return ret;
             }
 
         /// <summary>

@@ -4,7 +4,7 @@ namespace Bentley.ECObjects.Transformation
     /// These are the element and attribute names used by the mapping data. Changing a value changes
     /// what existing mapping data has to contain to be read.
     /// </summary>
-    static internal class TransformationConstants
+    static internal partial class TransformationConstants
     {
         /// <summary>
         /// Names under the SchemaMap layout. They are constants, so they are copied into callers

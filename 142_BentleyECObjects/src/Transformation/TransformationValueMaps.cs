@@ -110,7 +110,7 @@ namespace Bentley.ECObjects.Transformation
             if (null == valueMapInstance)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("valueMapInstance"));
 
-            if (!ECClass.AreEqual(valueMapInstance.ClassDefinition))
+            if (!ECClassHelper.AreEqual(ECClass, valueMapInstance.ClassDefinition))
                 throw ThrowingPolicy.Apply(new ProgrammerException(string.Format(System.Globalization.CultureInfo.CurrentCulture, "The input custom attribute is of the wrong class.  Expected: '{0}'   Actual: '{1}'", ECClass.Name, valueMapInstance.ClassDefinition.Name)));
             }
 
@@ -148,13 +148,13 @@ namespace Bentley.ECObjects.Transformation
                 Dictionary<string, string> valueMapDictionary = new Dictionary<string, string>(transformationStructArray.Count);
                 foreach (IECValueContainer sourceKeyEntry in transformationStructArray.ContainedValues)
                     {
-                    string key = ECInstanceHelper.GetInstanceStringValue(sourceKeyEntry, ValueMapEntryKeyPropertyName);
+                    string key = ECInstanceHelper.GetInstanceStringValue(sourceKeyEntry, ValueMapEntryKeyPropertyName, null);
                     // Entries with a null or empty key or value are dropped, so such pairs do not
                     // survive a write-then-read round trip.
                     if (string.IsNullOrEmpty(key))
                         continue;
 
-                    string value = ECInstanceHelper.GetInstanceStringValue(sourceKeyEntry, ValueMapEntryValuePropertyName);
+                    string value = ECInstanceHelper.GetInstanceStringValue(sourceKeyEntry, ValueMapEntryValuePropertyName, null);
                     if (string.IsNullOrEmpty(value))
                         continue;
 
@@ -370,7 +370,7 @@ namespace Bentley.ECObjects.Transformation
                 {
                 ecInstance = ECClass.CreateInstance();
                 }
-            else if (!ECClass.AreEqual(ecInstance.ClassDefinition))
+            else if (!ECClassHelper.AreEqual(ECClass, ecInstance.ClassDefinition))
                 {
                 throw ThrowingPolicy.Apply(new ProgrammerException(string.Format(System.Globalization.CultureInfo.CurrentCulture,
                     "The input instance was not of the expected class.  Expected: '{0}'  Actual: '{1}'.",

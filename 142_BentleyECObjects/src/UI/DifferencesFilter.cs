@@ -1,5 +1,5 @@
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Instance.ECInstanceDifferences;
+using static Bentley.ECObjects.Instance.ECInstanceDifferences;
 using Bentley.ECObjects.Schema;
 using System.Collections.Generic;
 

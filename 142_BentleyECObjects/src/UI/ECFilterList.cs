@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Bentley.UI.Controls.Tree;
 
 namespace Bentley.ECObjects.UI
     {

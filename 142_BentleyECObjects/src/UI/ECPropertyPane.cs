@@ -3089,6 +3089,16 @@ namespace Bentley.ECObjects.UI
             }
 
         /// <summary>
+        /// Get settings from the ArrayBehavior attribute for an IECProperty, and whether the property has that
+        /// attribute at all, which marks its arrays as ones the user may add to and remove from.
+        /// </summary>
+        public static void GetArrayBehavior (out bool showOneElementAsArray, out bool showEmptyArray, out bool hasArrayBehavior, IECProperty ecProperty)
+            {
+            GetArrayBehavior (out showOneElementAsArray, out showEmptyArray, ecProperty);
+            hasArrayBehavior = null != ecProperty.GetCustomAttributes (ARRAY_BEHAVIOR_CLASSNAME);
+            }
+
+        /// <summary>
         /// Create an Array behavior attribute (advanced setting of an IECProperty to indicate whether if an IECArray has one element or zero elements
         /// the UI should show it as an array (default is to show just the single element as if it were a scaler element (w/o array elements) )
         /// </summary>

@@ -18,13 +18,10 @@ using System.Xml.Serialization;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.URI;
 using Bentley.ECObjects.XML;
-using Bentley.UI.AttachmentManagers;
 using Bentley.UI.Controls.WinForms.GroupPanel;
 using Bentley.UI.Drawing;
 using Bentley.UI.Attributes;
-using Bentley.UI.Nodes;
 using Bentley.Windowing;
 
 namespace Bentley.ECObjects.UI
@@ -329,7 +326,7 @@ namespace Bentley.ECObjects.UI
             public override int ComputePreferredHeaderHeight (GroupHeader header)
                 {
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return base.ComputePreferredHeaderHeight (header);
 
                 switch (header.DisplayState)
@@ -354,7 +351,7 @@ namespace Bentley.ECObjects.UI
                 base.PaintHeaderBackground (header, args);
 
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return;
 
                 SmoothingMode oldSmoothingMode = args.Graphics.SmoothingMode;
@@ -401,7 +398,7 @@ namespace Bentley.ECObjects.UI
                 base.PaintHeaderForeground (header, args);
 
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return;
 
                 SmoothingMode oldSmoothingMode = args.Graphics.SmoothingMode;
@@ -464,7 +461,7 @@ namespace Bentley.ECObjects.UI
             protected override bool IsMouseOverHeader (GroupHeader header)
                 {
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return base.IsMouseOverHeader (header);
 
                 // Hover is tested only on the bottom half, so the caption band does not react as
@@ -477,7 +474,7 @@ namespace Bentley.ECObjects.UI
             protected override Rectangle ComputeHeaderDrawingRectangle (GroupHeader header)
                 {
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return base.ComputeHeaderDrawingRectangle (header);
 
                 if (!this.m_useBottomRectangleAsDrawingRectangle)
@@ -489,7 +486,7 @@ namespace Bentley.ECObjects.UI
             protected override Rectangle ComputeHeaderContentRectangle (GroupHeader header)
                 {
                 GridPanel gridPanel = header.Parent as GridPanel;
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState || !gridPanel.UseTwoLineHeader || !gridPanel.IsFirstGridPanel)
                     return base.ComputeHeaderContentRectangle (header);
 
                 if (!this.m_useBottomRectangleAsDrawingRectangle)
@@ -503,7 +500,7 @@ namespace Bentley.ECObjects.UI
                 GridPanel gridPanel = header.Parent as GridPanel;
                 // Titles are centred in every panel whenever the first panel uses the two-line
                 // header, so all titles line up under the split captions.
-                if (null == gridPanel || GroupDisplayState.Fixed == header.DisplayState)
+                if (null == gridPanel || GroupDisplayState.OpenNoHeader == header.DisplayState)
                     return base.CreateHeaderStringFormat (header);
 
                 MultiPropertyGrid parent = gridPanel.Parent as MultiPropertyGrid;
@@ -2968,7 +2965,7 @@ namespace Bentley.ECObjects.UI
                 }
 
             ContextMenu = new MultiGridContextMenu (this, null);
-            LayoutPreset = GroupLayoutPreset.Column1;
+            LayoutPreset = GroupLayoutPreset.SingleColumn;
             m_serviceContainer = new System.ComponentModel.Design.ServiceContainer ();
             // The value-UI service is shared by every grid through its site. Extended property
             // types can add glyphs through the dispatcher below.

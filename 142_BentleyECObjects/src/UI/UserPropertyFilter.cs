@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.General.Switchboard;
+using static Bentley.General.Switchboard;
 
 namespace Bentley.ECObjects.UI
 {

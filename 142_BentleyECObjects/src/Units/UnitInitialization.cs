@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Schema.ValueProxies;
 using Bentley.ECObjects.XML;
 using Bentley.Units;
 using Bentley.Units.Core;
@@ -20,7 +19,7 @@ namespace Bentley.ECObjects.Units
     // Initializes the UnitsFramework pseudo singleton.
     //</summary>
     //--------------+---------------+---------------+---------------+---------------+------
-    public class UnitInitialization
+    public partial class UnitInitialization
         {
         #region PrivateConstants
         static string KOQSchemaName = "KindOfQuantity_Schema.01.01";

@@ -9,7 +9,7 @@ namespace Bentley.ECObjects.Units
     /// serialization boundaries.
     /// </summary>
     [Serializable]
-    public class UnitsFrameworkInitializationExecption : ProgrammerException
+    public partial class UnitsFrameworkInitializationExecption : ProgrammerException
         {
         public UnitsFrameworkInitializationExecption()
             {

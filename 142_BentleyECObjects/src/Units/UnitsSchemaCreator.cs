@@ -517,7 +517,7 @@ namespace Bentley.ECObjects.Units
                 {
                 // The same class and property twice is a conflict, even when both specifications
                 // are identical.
-                if (!unitizedClass.Contains(unitSpecification.PropertyName))
+                if (!ECClassHelper.Contains(unitizedClass, unitSpecification.PropertyName))
                     {
                     AddPropertyToClass(unitSpecification, unitSpecClass, unitizedClass);
                     }

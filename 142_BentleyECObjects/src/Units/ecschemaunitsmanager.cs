@@ -243,7 +243,7 @@ namespace Bentley.ECObjects.Units
             for (int index = 0; index < listOfMergedUnitSpecs.Count; index++)
                 {
                 UnitSpecification unitSpec = listOfMergedUnitSpecs[index];
-                IECValueContainer unitSpecValueContainer = unitSpecArray[index];
+                IECValueContainer unitSpecValueContainer = (IECValueContainer)unitSpecArray[index];
                 UnitsSchemaCreator.BuildCustomAttributeFromUnitSpecification(unitSpec, ref unitSpecValueContainer);
                 }
 
@@ -960,13 +960,13 @@ namespace Bentley.ECObjects.Units
             // Check to see Dimension
             if (unitSpec.Dimension != null)
                 {
-                return unitSpec.Dimension.Units;
+                return new List<Unit> (unitSpec.Dimension.Units);
                 }
 
             // Check to see if we have a unit - which is also a dimension
             if (unitSpec.Unit != null)
                 {
-                return unitSpec.Unit.Dimension.Units;
+                return new List<Unit> (unitSpec.Unit.Dimension.Units);
                 }
 
             return null;
@@ -1073,13 +1073,13 @@ namespace Bentley.ECObjects.Units
             // Check to see Dimension
             if (unitSpec.Dimension != null)
                 {
-                return unitSpec.Dimension.Units;
+                return new List<Unit> (unitSpec.Dimension.Units);
                 }
 
             // Check to see if we have a unit - which is also a dimension
             if (unitSpec.Unit != null)
                 {
-                return unitSpec.Unit.Dimension.Units;
+                return new List<Unit> (unitSpec.Unit.Dimension.Units);
                 }
 
             return null;

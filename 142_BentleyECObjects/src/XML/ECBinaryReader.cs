@@ -8,7 +8,6 @@ using Bentley.Exceptions;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.Serialization;
 using Bentley.ECObjects.XML;
 using Bentley.Geometry;
 using Bentley.Collections;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.ECQL;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.XML

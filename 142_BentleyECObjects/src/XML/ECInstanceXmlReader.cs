@@ -127,7 +127,7 @@ namespace Bentley.ECObjects.XML
             if (containingInstance != null
                 && !object.ReferenceEquals(containingInstance, propertyValueContainer))
                 {
-                propertyValueAccessString = propertyValueContainer.AccessString;
+                propertyValueAccessString = ((IECPropertyValue) propertyValueContainer).AccessString;
                 }
 
             IDictionary<string, IECProperty> propertiesByName = GetPropertiesOfClass(classDefinition);

@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using Bentley.Collections;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.IO;
 using Bentley.Exceptions;
 
 namespace Bentley.ECObjects.XML
@@ -17,7 +16,7 @@ namespace Bentley.ECObjects.XML
     /// <summary>
     /// Deserializes an ECSchema from Xml
     /// </summary>
-    public abstract class ECSchemaXmlReader
+    public abstract partial class ECSchemaXmlReader
         {
         #region XML strings
 
@@ -29,7 +28,7 @@ namespace Bentley.ECObjects.XML
         /// <summary>
         /// The namespace for the deserialized ECSchema.
         /// </summary>
-        internal const string        EC_NAMESPACE_URI = "http://www.ecschemas.example/schemas/ECXML.2.0";
+        internal const string        EC_NAMESPACE_URI = "http://www.bentley.com/schemas/Bentley.ECXML.2.0";
 
         // Xml name strings
         internal const string        EC_CUSTOM_ATTRIBUTES_ELEMENT    = "ECCustomAttributes";
@@ -170,7 +169,7 @@ namespace Bentley.ECObjects.XML
 
         #region Public static deserialize methods
         // Try to convert a XML version fragment (such as "4.1l") to its components. Set returned value to default on error.
-        private static void ParseVersionNumber(out int versionMajor, out int versionMinor, string versionString)
+        internal static void ParseVersionNumber(out int versionMajor, out int versionMinor, string versionString)
             {
             versionMajor = 1;
             versionMinor = 0;
@@ -280,6 +279,47 @@ namespace Bentley.ECObjects.XML
                 }
 
             DeserializeClassesAndStructs(reader);
+            }
+
+        /// <summary>
+        /// While true (see <see cref="SuppressMissingSchemaReferenceExceptions"/>), a referenced schema that cannot be
+        /// located is skipped with a warning instead of failing the read.
+        /// </summary>
+        public static bool IgnoreMissingSchemaReferences { get; set; }
+
+        /// <summary>
+        /// Reads only the attributes of the ECSchema root element into schemaFileInfo, without reading the schema.
+        /// Returns false when the XML has no ECSchema root element.
+        /// </summary>
+        protected static bool DeserializeSchemaAttributes (XmlTextReader reader, SchemaFileInfo schemaFileInfo)
+            {
+            try
+                {
+                if (XmlNodeType.Element != reader.MoveToContent () || EC_SCHEMA_ELEMENT != reader.LocalName || EC_NAMESPACE_URI != reader.NamespaceURI)
+                    return false;
+
+                Dictionary<string, string> unexpectedAttributes;
+                Dictionary<string, string> attributes = GetAttributes (reader, out unexpectedAttributes, SCHEMA_NAME_ATTRIBUTE, SCHEMA_NAMESPACE_PREFIX_ATTRIBUTE, NAMESPACE_ATTRIBUTE, SCHEMA_VERSION_ATTRIBUTE, DESCRIPTION_ATTRIBUTE, DISPLAY_LABEL_ATTRIBUTE);
+                string schemaName = GetAttribute (attributes, SCHEMA_NAME_ATTRIBUTE);
+                if (null == schemaName)
+                    return false;
+
+                int versionMajor, versionMinor;
+                ParseVersionNumber (out versionMajor, out versionMinor, GetAttribute (attributes, SCHEMA_VERSION_ATTRIBUTE));
+                schemaFileInfo.SchemaName            = schemaName;
+                schemaFileInfo.VersionMajor          = versionMajor;
+                schemaFileInfo.VersionMinor          = versionMinor;
+                schemaFileInfo.SchemaNamespacePrefix = GetAttribute (attributes, SCHEMA_NAMESPACE_PREFIX_ATTRIBUTE) ?? string.Empty;
+                schemaFileInfo.SchemaNamespace       = reader.NamespaceURI;
+                schemaFileInfo.Description           = GetAttribute (attributes, DESCRIPTION_ATTRIBUTE) ?? string.Empty;
+                schemaFileInfo.DisplayLabel          = GetAttribute (attributes, DISPLAY_LABEL_ATTRIBUTE) ?? string.Empty;
+                schemaFileInfo.IsSupplemental        = schemaName.Contains ("_Supplemental");
+                return true;
+                }
+            catch (XmlException e)
+                {
+                throw ThrowingPolicy.Apply (new ECObjectsException.ECXMLFormatError (e.Message, e));
+                }
             }
 
         private static string GetAttribute(Dictionary<string, string> expectedAttributes, string attributeKey)
@@ -796,7 +836,13 @@ namespace Bentley.ECObjects.XML
                 }
 
             if (null == referencedSchema)
-                throw ThrowingPolicy.Apply (new ECObjectsException.SchemaNotFound (parentSchema, name, versionString));
+                {
+                if (!IgnoreMissingSchemaReferences)
+                    throw ThrowingPolicy.Apply (new ECObjectsException.SchemaNotFound (parentSchema, name, versionString));
+                ECObjects.Logger.warning ("The schema \"" + name + "." + versionString + "\" referenced by \"" + parentSchema.FullName + "\" was not found and is ignored.");
+                reader.Skip ();
+                return;
+                }
 
             if (null == m_referencedSchemaMap)
                 m_referencedSchemaMap = new Dictionary<string,IECSchema>();

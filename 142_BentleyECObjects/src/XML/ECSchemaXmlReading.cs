@@ -148,6 +148,21 @@ namespace Bentley.ECObjects.XML
             
             return m_schema;
         	}
+        /// <summary>
+        /// Reads only the schema name, version, prefix, description and display label of the ECSchema in the stream
+        /// (and the file name of a file stream) into schemaFileInfo. Returns false when the stream holds no ECSchema.
+        /// </summary>
+        public bool DeserializeSchemaAttributes (SchemaFileInfo schemaFileInfo)
+            {
+            FileStream fileStream = m_stream as FileStream;
+            if (null != fileStream)
+                schemaFileInfo.FileName = fileStream.Name;
+
+            m_firstPassReader = new XmlTextReader (m_stream);
+            m_firstPassReader.XmlResolver = null;
+            return DeserializeSchemaAttributes (m_firstPassReader, schemaFileInfo);
+            }
+
         #region IDisposable Members
 
         /// <summary>
@@ -314,7 +329,7 @@ namespace Bentley.ECObjects.XML
 
 		    // Timing is logged only on success; every failure path above throws before reaching
 		    // this line.
-		    ECObjects.Logger.debug ("Read ECSchema '" + m_schema.FullName + "' in " + namedTimer.ElapsedSeconds + " seconds.");
+		    ECObjects.Logger.debug ("Read ECSchema '" + m_schema.FullName + "' in " + (namedTimer.ElapsedMilliseconds / 1000.0) + " seconds.");
 			return m_schema;
 		    }
 		}

@@ -433,7 +433,7 @@ namespace Bentley.ECObjects.XML
                             SupplementedSchemaBuilder builder = new SupplementedSchemaBuilder();
                             // The builder takes the schema by ref and may replace it with the
                             // supplemented one, which is what gets cached below.
-                            builder.UpdateSchema(ref retVal, supplementalSchemas, context: context);
+                            builder.UpdateSchema(ref retVal, supplementalSchemas, schemaContext: context);
                             }
                         needsToSaveCaches |= createdNewConstructionCache;
                         }
@@ -600,8 +600,8 @@ namespace Bentley.ECObjects.XML
                     }
 
                 // Now that we have an potential list of supplemental schemas, inspect them to make sure they meet criteria (i.e. proper primary schema)
-                supplementalSchemas = SupplementedSchemaBuilder.BuildListOfSupplementalSchemas(primarySchemaName,
-                                                                                               primaryVersionMajor, primaryVersionMinor, candidateSupplementalSchemas, null);
+                supplementalSchemas = new List<IECSchema>(SupplementedSchemaBuilder.BuildListOfSupplementalSchemas(primarySchemaName,
+                                                                                               primaryVersionMajor, primaryVersionMinor, candidateSupplementalSchemas, null));
 
                 if (null != supplementalSchemas)
                     {

@@ -1,6 +1,6 @@
 namespace Bentley.ECObjects.XML
     {
-    internal class UnknownPropertyAccessor : Collections.NamedValueAccessor<UnknownPropertyAccessor, UnknownXmlFragmentList>
+    internal partial class UnknownPropertyAccessor : Collections.NamedValueAccessor<UnknownPropertyAccessor, UnknownXmlFragmentList>
         {
         /// <summary>
         /// Accepts an instance or a property value and resolves it to its owning instance. Anything

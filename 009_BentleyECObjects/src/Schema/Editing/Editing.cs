@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 using Bentley.ECObjects.Schema;
 using System.Globalization;
 

@@ -72,8 +72,8 @@ namespace Bentley.ECObjects.Schema.Localization
             IECSchema localizationSupplementalSchema = new ECSchema(suppSchemaName, versionMajor, versionMinor, namespacePrefix);
             // Both classes come from the standard custom-attribute schema; if either is missing,
             // generation throws instead of building a partial schema.
-            IECClass locSpecClass = ECObjects.Standards.StandardSchemas.Bentley_Standard_CustomAttributes["LocalizationSpecification"];
-            IECClass locDataClass = ECObjects.Standards.StandardSchemas.Bentley_Standard_CustomAttributes["LocalizationData"];
+            IECClass locSpecClass = Standards.StandardSchemas.Bentley_Standard_CustomAttributes["LocalizationSpecification"];
+            IECClass locDataClass = Standards.StandardSchemas.Bentley_Standard_CustomAttributes["LocalizationData"];
             if (locSpecClass == null)
             {
                 throw ThrowingPolicy.Apply(new ECObjectsException.ClassNotFound(
