@@ -184,7 +184,7 @@ namespace ObteVel
 
             if (dstvData.MarkContours.Count > 0)
             {
-                    trimmedScribeContours = this.trimScribes.TrimScribeContours(dstvData, header, toolDiameter: 10.0, edgeLimit: 5);
+                    trimmedScribeContours = this.trimScribes.TrimScribeContours(dstvData, header, TOOLWIDTH: 10.0, ENDTOLERANCE: 5);
             }
 
             // Scribe X values use the same origin offset as holes so both share one datum.

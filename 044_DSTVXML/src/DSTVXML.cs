@@ -832,7 +832,7 @@ public class DSTVXML
                                 this.AddAttributeToElement(cojobNode, "location", "inner");
                                 break;
 
-                            case Profile.ProfileType.Feature:
+                            case Profile.ProfileType.Scribe:
                                 break;
                         }
 

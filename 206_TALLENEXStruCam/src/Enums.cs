@@ -9,7 +9,15 @@ namespace TALLENEX.StruCam
         Web,
         RearWeb,
         TopFlange,
-        BottomFlange
+        BottomFlange,
+        // Faces of DSTV data (AC.DSTV), as the machine sees a piece lying on its web; the
+        // description is the DSTV face letter.
+        [System.ComponentModel.Description("h")] Top,
+        [System.ComponentModel.Description("v")] Bottom,
+        [System.ComponentModel.Description("o")] Left,
+        [System.ComponentModel.Description("u")] Right,
+        Profile,
+        None = Undefined
     }
 
     /// <summary>
@@ -18,7 +26,11 @@ namespace TALLENEX.StruCam
     public enum DimensionReference
     {
         None,
-        Symmetric
+        Symmetric,
+        // DSTV reference letters o, s and u.
+        Toe,
+        Spine,
+        Heel
     }
 
     /// <summary>
@@ -32,7 +44,14 @@ namespace TALLENEX.StruCam
         Countersunk,
         Line,
         PopMark,
-        Stamp
+        Stamp,
+        // The DSTV-XML converter's names; the ones the cam model already has are the same tools.
+        Rad14_SlothFull = Square,
+        Rad14_SlotHalf = Stamp + 1,
+        Rad15_SlotSpecialLeft,
+        Rad15_SlotSpecialRight,
+        Rad17_HoleSinking = Countersunk,
+        Rad6_Tap = PopMark
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace TALLENEX.StruCam
     /// contours that outline it.
     /// </summary>
     [Serializable]
-    public class Fitting
+    public partial class Fitting
     {
         public Fitting()
         {

@@ -1,4 +1,3 @@
-using AC.DSTV.DstvUtility;
 using TALLENEX.StruCam;
 
 namespace ObteVel.CoordinateSystem

@@ -1,6 +1,5 @@
 using System;
 using AC.DSTV;
-using AC.DSTV.DstvUtility;
 using TALLENEX.StruCam;
 using ObteVel.Enums;
 using ObteVel.Interfaces;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using AC.DSTV.DstvUtility;
+using static AC.DSTV.DstvUtility;
 
 namespace ObteVel.EntityClasses
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using AC.DSTV;
-using AC.DSTV.DstvUtility;
 
 namespace ObteVel.Scribing
 {
