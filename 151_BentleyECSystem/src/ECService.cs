@@ -15,7 +15,7 @@ namespace Bentley.ECSystem
     /// <summary>
     /// Base class for all ECOM ECServices.
     /// </summary>
-    public abstract class ECService<TServicePolicy, TProvider>
+    public abstract class ECService<TServicePolicy, TProvider> : IRefreshOnExtensionRegistration
         where TServicePolicy : ECPolicy, new()
         where TProvider : ECProvider<TServicePolicy>
     {
@@ -120,6 +120,21 @@ namespace Bentley.ECSystem
             // the same provider.
             m_providersInOrder.Add(provider);
             m_providerIDsInOrder.Add(ecPluginID);
+        }
+
+        /// <summary>
+        /// Adds the providers that extension assemblies loaded after this service was created bring.
+        /// </summary>
+        public void OnExtensionRegistered()
+        {
+            TProvider[] implementations = (TProvider[])ExtensionDirectory.GetSharedImplementationsOf(typeof(TProvider));
+            if (implementations == null)
+                return;
+            foreach (TProvider p in implementations)
+            {
+                if (!m_providersInOrder.Contains(p))
+                    AddProvider(p);
+            }
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml;
-using Bentley.Globalization;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;

@@ -121,6 +121,7 @@ namespace Bentley.ECSystem.Operations
             }
         }
 
+#if ECSYSTEM_151_REPEATS // InvalidOperationSequenceException and OperationSequenceHelper stand again, built, in 178/src/Operations
     /// <summary>
     /// Represents an exception that is thrown when an operation sequence is not valid and/or cannot be fixed.
     /// </summary>
@@ -235,4 +236,5 @@ namespace Bentley.ECSystem.Operations
             return new List<ECOperation>(operations);
             }
         }
+#endif
     }

@@ -23,6 +23,7 @@ using Bentley.Serialization;
 
 namespace Bentley.ECSystem.ServiceModel
     {
+#if ECSYSTEM_151_REPEATS // these classes stand again, built, in 178/src/ServiceModel (one file each)
     /// <summary>
     /// Operation context extension that holds a repository connection.
     /// </summary> 
@@ -630,6 +631,7 @@ namespace Bentley.ECSystem.ServiceModel
             }
         }
 
+#endif
     /// <summary>
     /// Message inspector for CultureInfo.
     /// </summary>

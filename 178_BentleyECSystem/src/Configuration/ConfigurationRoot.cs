@@ -221,11 +221,11 @@ namespace Bentley.ECSystem.Configuration
                 }
 
             //if this path is not rooted with a drive letter
-            if ( path.IndexOf(":", StringComparison.Ordinal) == -1 )
+            if ( path.IndexOf(":", StringComparison.Ordinal) == -1 && !Path.IsPathRooted(path) )
                 {
                 // ApplicationBase usually ends with a separator already, giving a doubled
                 // backslash, which Windows path handling accepts.
-                path      =   AppDomain.CurrentDomain.SetupInformation.ApplicationBase + @"\" + path;
+                path      =   Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, path);
                 }
 
             return path;
@@ -266,6 +266,9 @@ namespace Bentley.ECSystem.Configuration
             //maintain a behavioural look up as support for app.config settings too
             if ( s == null )
                 s             =   ConfigurationManager.AppSettings[name];
+            if ( s == null )
+                lock ( s_setAppSettings )
+                    s_setAppSettings.TryGetValue(name, out s);
 
             return s;
             }
@@ -339,8 +342,21 @@ namespace Bentley.ECSystem.Configuration
             // ConfigurationManager.AppSettings is normally read-only, so this fallback can throw
             // at run time.
             if ( !didSet )
-                ConfigurationManager.AppSettings[name]      =   value;
+                {
+                try
+                    {
+                    ConfigurationManager.AppSettings[name]      =   value;
+                    }
+                catch ( NotSupportedException )
+                    {
+                    // Mono's AppSettings collection is read-only: the value is kept here for GetAppSetting.
+                    lock ( s_setAppSettings )
+                        s_setAppSettings[name]                  =   value;
+                    }
+                }
             }
+
+        private static readonly Dictionary<String, String> s_setAppSettings = new Dictionary<String, String>();
 
 
         /// <summary>

@@ -196,7 +196,7 @@ namespace Bentley.ECSystem.Extensibility
                         hooks.Insert(0, eventHookHandler);
                     }
 
-                    if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.dbg))
+                    if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_DEBUG))
                     {
                         Logger.Instance.debug(string.Format(
                             CultureInfo.InvariantCulture,

@@ -144,9 +144,9 @@ namespace Bentley.ECSystem.Extensibility
                     // assemblies can already be found in the supporting paths.
                     AppDomain.CurrentDomain.AssemblyResolve += SupportingPathResolveHandler;
 
-                    LoadSystemAssembly ( "Bentley.ECSystem3.dll" ); // must load first since the rest of the core assemblies depend on this.
-                    LoadSystemAssembly ( "Bentley.EC.Persistence3.dll" ); // must load second since Bentley.EC.Presentation3.RelatedItems depends on Bentley.EC.Persistence3.dll
-                    LoadSystemAssembly ( "Bentley.EC.Presentation3.dll" );
+                    LoadSystemAssembly ( "Bentley.ECSystem.dll" ); // must load first since the rest of the core assemblies depend on this.
+                    LoadSystemAssembly ( "Bentley.EC.Persistence.dll" ); // must load second since Bentley.EC.Presentation3.RelatedItems depends on Bentley.EC.Persistence3.dll
+                    LoadSystemAssembly ( "Bentley.EC.Presentation.dll" );
 
                     // The probing directories are added to Path before any configured extension
                     // loads, so their native dependencies can be found.
@@ -189,10 +189,12 @@ namespace Bentley.ECSystem.Extensibility
                                 }
                             }
 
+                    LoadExtensionsBesideProgram ( );
+
                     Logger.Instance.info ( "Extension interfaces initialized" );
 
                         // In case anyone is listening, dump all the interface/implementation pairs we found
-                    if ( Logger.Instance.isSeverityEnabled ( Bentley.Logging.SEVERITY.debug ) )
+                    if ( Logger.Instance.isSeverityEnabled ( Bentley.Logging.SEVERITY.LOG_DEBUG ) )
                       {
                       // Entries that are null or have no implementers are skipped, so the dump
                       // lists only the pairs that can actually be served.
@@ -281,7 +283,7 @@ namespace Bentley.ECSystem.Extensibility
                 return;
                 }
 
-            string pathEnvVariable = Environment.GetEnvironmentVariable ( "Path" );
+            string pathEnvVariable = Environment.GetEnvironmentVariable ( "Path" ) ?? "";
             // Empty entries are dropped, so a value such as "bin;;lib" yields two directories.
             string[] probingPaths = probingPathNode.Value.Split ( new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries );
             foreach ( string probingPath in probingPaths )
@@ -311,19 +313,19 @@ namespace Bentley.ECSystem.Extensibility
         /// </summary>
         private static void ConfigureDynamicXmlSerializer ( )
             {
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.AbstractUI", "Bentley.EC.AbstractUI3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Controls", "Bentley.EC.Controls3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.ObjectSpaces", "Bentley.EC.Persistence3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Presentation", "Bentley.EC.Presentation3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECObjects", "Bentley.ECObjects3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECSystem", "Bentley.ECSystem3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.Geometry", "Bentley.Geometry3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.AbstractUI.2.0", "Bentley.EC.AbstractUI3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECControls.2.0", "Bentley.EC.Controls3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Persistence.2.0", "Bentley.EC.Persistence3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Presentation.2.0", "Bentley.EC.Presentation3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECObjects.2.0", "Bentley.ECObjects3" );
-            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECSystem.2.0", "Bentley.ECSystem3" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.AbstractUI", "Bentley.EC.AbstractUI" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Controls", "Bentley.EC.Controls" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.ObjectSpaces", "Bentley.EC.Persistence" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Presentation", "Bentley.EC.Presentation" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECObjects", "Bentley.ECObjects" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECSystem", "Bentley.ECSystem" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.Geometry", "Bentley.Geometry" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.AbstractUI.2.0", "Bentley.EC.AbstractUI" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECControls.2.0", "Bentley.EC.Controls" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Persistence.2.0", "Bentley.EC.Persistence" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.EC.Presentation.2.0", "Bentley.EC.Presentation" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECObjects.2.0", "Bentley.ECObjects" );
+            DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.ECSystem.2.0", "Bentley.ECSystem" );
             DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.Geometry.2.0", "Bentley.Geometry" );
             DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.Platform2", "Bentley.Platform" );
             DynamicXmlSerializer.AddAssemblyConversion ( "Bentley.UI2", "Bentley.UI" );
@@ -531,10 +533,10 @@ namespace Bentley.ECSystem.Extensibility
                     }
                 // Uppercasing first makes FullName uppercase, so the Contains check below catches
                 // duplicates that differ only in case.
-                var dir = new DirectoryInfo ( resolvedDirectory.ToUpperInvariant ( ) );
+                var dir = new DirectoryInfo ( resolvedDirectory ); // not upper-cased: that names no folder on a case-sensitive file system
                 if ( dir.Exists )
                     {
-                    if ( !m_supportingPaths.Contains ( dir.FullName ) )
+                    if ( !m_supportingPaths.Contains ( dir.FullName, StringComparer.OrdinalIgnoreCase ) )
                         {
                         m_supportingPaths.Add ( dir.FullName );
                         }
@@ -554,7 +556,7 @@ namespace Bentley.ECSystem.Extensibility
                 {
                 return null;
                 }
-            path = path.ToUpperInvariant();
+            // path stays as given: the cache maps ignore case, and an upper-cased path names no file on a case-sensitive file system
 
             if (m_loadMap.ContainsKey(path))
                 {
@@ -630,7 +632,7 @@ namespace Bentley.ECSystem.Extensibility
             if (!implementers.Contains(implementingType))
                 {
                 implementers.Add(implementingType);
-                if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.trace))
+                if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_TRACE))
                     {
                     Logger.Instance.trace(String.Format(CultureInfo.InvariantCulture, "New '{0}' implementation of '{1}' interface was added to extensions",
                                                         implementingType.FullName, interfaceType.FullName));
@@ -676,7 +678,7 @@ namespace Bentley.ECSystem.Extensibility
                 {
                 m_interfaceMap.Remove ( interfaceType );
                 }
-            if (Logger.Instance.isSeverityEnabled ( Bentley.Logging.SEVERITY.trace ) )
+            if (Logger.Instance.isSeverityEnabled ( Bentley.Logging.SEVERITY.LOG_TRACE ) )
                 {
                 Logger.Instance.trace(String.Format(CultureInfo.InvariantCulture, "'{0}' implementation of '{1}' interface was removed from extensions",
                                                     implementingType.FullName, interfaceType.FullName));
@@ -895,14 +897,14 @@ namespace Bentley.ECSystem.Extensibility
                     return null;
                     }
 
-                if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.trace))
+                if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_TRACE))
                     {
                     Logger.Instance.trace("Loading extensions from assembly: " + path);
                     }
 
                 // Paths are uppercased before they are used as cache keys, matching how
                 // GetLoadedAssembly normalizes them.
-                path = path.ToUpperInvariant();
+                // path stays as given (see GetLoadedAssembly)
 
                 if (File.Exists(path))
                     {
@@ -944,7 +946,7 @@ namespace Bentley.ECSystem.Extensibility
                 // substring test.
                 string filePath = FileUtilities.FilePathOfAssembly(loadedAssem);
                 string dirStr = Path.GetDirectoryName(filePath) + "\\";
-                string pathEnvVar = Environment.GetEnvironmentVariable("Path");
+                string pathEnvVar = Environment.GetEnvironmentVariable("Path") ?? "";
                 if (!pathEnvVar.ToUpperInvariant().Contains(dirStr.ToUpperInvariant()))
                     {
                     pathEnvVar = pathEnvVar + ";" + dirStr;
@@ -974,6 +976,111 @@ namespace Bentley.ECSystem.Extensibility
                 }
 
             return loadedAssem;
+            }
+
+        /// <summary>
+        /// Loads the extension assemblies installed beside the program: the assemblies that reference this one in the
+        /// application's folder, in the folder this assembly was loaded from, and in the folder of each assembly
+        /// already loaded that references this one (a test runner loads test assemblies from their own folders).
+        /// This stands where installation registered the plug-ins with ExtensionDiscovery.
+        /// </summary>
+        private static void LoadExtensionsBesideProgram ( )
+            {
+            List<string> directories = new List<string> ( );
+            directories.Add ( AppDomain.CurrentDomain.BaseDirectory );
+            foreach ( Assembly loaded in AppDomain.CurrentDomain.GetAssemblies ( ) )
+                {
+                if ( loaded == typeof ( ExtensionDirectory ).Assembly || ReferencesThisAssembly ( loaded ) )
+                    directories.Add ( Path.GetDirectoryName ( FileUtilities.FilePathOfAssembly ( loaded ) ) );
+                }
+            foreach ( string directory in directories.Where ( d => !String.IsNullOrEmpty ( d ) ).Select ( d => Path.GetFullPath ( d ).TrimEnd ( Path.DirectorySeparatorChar ) ).Distinct ( StringComparer.OrdinalIgnoreCase ) )
+                {
+                foreach ( string file in FindExtensionAssembliesIn ( directory ) )
+                    LoadExtensionAssembly ( file, null, false );
+                }
+            AppDomain.CurrentDomain.AssemblyLoad += ExtensionAssemblyLoaded;
+            }
+
+        /// <summary>
+        /// When an assembly that references this one is loaded after initialization (a plug-in, or a test assembly
+        /// beside its plug-ins), the extension assemblies of its folder are loaded as LoadExtension does.
+        /// </summary>
+        private static void ExtensionAssemblyLoaded ( object sender, AssemblyLoadEventArgs args )
+            {
+            if ( s_findingExtensions || s_loadingExtensions || !ReferencesThisAssembly ( args.LoadedAssembly ) || m_loadNameMap.ContainsKey ( args.LoadedAssembly.GetName ( ).Name ) )
+                return;
+            lock ( m_initializationMutexLock )
+                {
+                s_loadingExtensions = true;
+                try
+                    {
+                    string file = FileUtilities.FilePathOfAssembly ( args.LoadedAssembly );
+                    if ( !String.IsNullOrEmpty ( file ) )
+                        foreach ( string extensionFile in FindExtensionAssembliesIn ( Path.GetDirectoryName ( file ) ) )
+                            LoadExtension ( extensionFile );
+                    }
+                catch ( Exception e )
+                    {
+                    // the load that raised the event must not fail because of its extensions
+                    Logger.Instance.error ( "Failed to load the extensions beside " + args.LoadedAssembly.FullName + "\n" + e );
+                    }
+                finally
+                    {
+                    s_loadingExtensions = false;
+                    }
+                }
+            }
+
+        private static bool s_findingExtensions;
+        private static bool s_loadingExtensions;
+
+        private static bool ReferencesThisAssembly ( Assembly assembly )
+            {
+            try
+                {
+                string thisName = typeof ( ExtensionDirectory ).Assembly.GetName ( ).Name;
+                return !assembly.IsDynamic && assembly.GetReferencedAssemblies ( ).Any ( r => r.Name == thisName );
+                }
+            catch ( Exception )
+                {
+                return false;
+                }
+            }
+
+        /// <summary>
+        /// The assemblies of the folder that reference this one and are not loaded as extensions yet.
+        /// </summary>
+        private static List<string> FindExtensionAssembliesIn ( string directory )
+            {
+            List<string> found = new List<string> ( );
+            if ( !Directory.Exists ( directory ) )
+                return found;
+            s_findingExtensions = true;
+            try
+                {
+                foreach ( string file in Directory.GetFiles ( directory, "*.dll" ) )
+                    {
+                    try
+                        {
+                        AssemblyName name = AssemblyName.GetAssemblyName ( file );
+                        if ( m_loadNameMap.ContainsKey ( name.Name ) )
+                            continue;
+                        Assembly assembly = AppDomain.CurrentDomain.GetAssemblies ( ).FirstOrDefault ( a => a.GetName ( ).Name == name.Name ) ?? Assembly.LoadFrom ( file );
+                        if ( ReferencesThisAssembly ( assembly ) )
+                            found.Add ( file );
+                        }
+                    catch ( Exception e )
+                        {
+                        // not a managed assembly, or one that can't be loaded here
+                        Logger.Instance.trace ( "Skipped " + file + ": " + e.Message );
+                        }
+                    }
+                }
+            finally
+                {
+                s_findingExtensions = false;
+                }
+            return found;
             }
 
         /// <summary>

@@ -391,7 +391,7 @@ namespace Bentley.ECSystem.Repository
             {
             // Only the repository overloads set the category; message-only instances keep whatever
             // category the base gives them.
-            Category = ExceptionCategory.AccessDenied_Authentication;
+            Category = ExceptionCategory.EnvironmentalException;
             }
 
         /// <exclude/>
@@ -399,7 +399,7 @@ namespace Bentley.ECSystem.Repository
             (RepositoryIdentifier repository, string message, int errorCode, Exception innerException)
             : base (repository, message, errorCode, innerException)
             {
-            Category = ExceptionCategory.AccessDenied_Authentication;
+            Category = ExceptionCategory.EnvironmentalException;
             }
 
 

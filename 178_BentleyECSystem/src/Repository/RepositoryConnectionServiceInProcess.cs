@@ -377,7 +377,7 @@ namespace Bentley.ECSystem.Repository
                 // A null FailureMessage from the handlers is replaced with an empty string so the
                 // exception always carries a message.
                 if (0 == swallowCount)
-                    throw ThrowingPolicy.Apply(new FailedToOpenException(new RepositoryIdentifier(pluginID, location), (prevent.FailureMessage == null) ? "" : prevent.FailureMessage, 0));
+                    throw ThrowingPolicy.Apply(new FailedToOpenException(new RepositoryIdentifier(pluginID, location, null, null, null), (prevent.FailureMessage == null) ? "" : prevent.FailureMessage, 0));
 
                 // The pre event's ExtendedParameters are passed on rather than the caller's, so
                 // handlers can change what the provider receives.

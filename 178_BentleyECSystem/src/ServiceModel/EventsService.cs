@@ -8,7 +8,6 @@ using Bentley.ECSystem.Extensibility;
 using Bentley.Logging;
 
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.ServiceModel.Utilities;
 
 using System.ServiceModel.Channels;
 

@@ -71,7 +71,7 @@ namespace Bentley.ECSystem.ServiceModel
                 }
             else
                 {
-                m_exceptionCategory = ExceptionCategory.Environmental;
+                m_exceptionCategory = ExceptionCategory.EnvironmentalException;
                 }
             }
 
@@ -120,17 +120,17 @@ namespace Bentley.ECSystem.ServiceModel
                 // the server's classification.
                 switch (Category)
                     {
-                    case ExceptionCategory.Environmental:
+                    case ExceptionCategory.EnvironmentalException:
                         {
                         ex = new EnvironmentalException (exceptionMessage);
                         break;
                         }
-                    case ExceptionCategory.Programmer:
+                    case ExceptionCategory.ProgrammerException:
                         {
                         ex = new ProgrammerException (exceptionMessage);
                         break;
                         }
-                    case ExceptionCategory.UserFriendly:
+                    case ExceptionCategory.UserFriendlyException:
                         {
                         ex = new UserFriendlyException (exceptionMessage);
                         break;

@@ -95,7 +95,7 @@ namespace Bentley.ECSystem
         /// <summary>
         /// The list of criteria to use when filtering.
         /// </summary>
-        public System.Collections.Generic.ICollection<string> Criteria
+        public virtual System.Collections.Generic.ICollection<string> Criteria
             {
             get
                 {
@@ -142,7 +142,7 @@ namespace Bentley.ECSystem
         /// </summary>
         /// <param name="stringValue"></param>
         /// <returns></returns>
-        public bool IsVisible(string stringValue)
+        public virtual bool IsVisible(string stringValue)
             {
             // Inclusive shows only listed strings, so an empty inclusive criteria list hides
             // everything; exclusive hides only listed strings.
@@ -182,6 +182,22 @@ namespace Bentley.ECSystem
         public ProviderFilter (bool inclusive, params string[] pluginIDs)
                         : base (inclusive, pluginIDs)
                     {}
+
+        /// <summary>
+        /// Filters the provider ids for the given kind of provider; this filter names ids only, so the kind is not looked at.
+        /// </summary>
+        public virtual System.Collections.Generic.ICollection<string> Filter (System.Collections.Generic.ICollection<string> originalCollection, ProviderTypes providerType)
+            {
+            return Filter (originalCollection);
+            }
+
+        /// <summary>
+        /// Whether the provider id is visible for the given kind of provider; this filter names ids only.
+        /// </summary>
+        public virtual bool IsVisible (string providerId, ProviderTypes providerType)
+            {
+            return IsVisible (providerId);
+            }
         }
 
     /// <summary>

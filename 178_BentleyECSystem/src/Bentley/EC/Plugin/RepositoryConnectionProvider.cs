@@ -8,7 +8,6 @@ using System.Xml.XPath;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.ECXml;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
