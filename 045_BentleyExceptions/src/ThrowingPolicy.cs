@@ -19,7 +19,7 @@ namespace Bentley.Exceptions
     /// the AddThrowingPolicy methods to register another name with an IThrowingExceptionHandler which implements
     /// the policy.
     /// </remarks>
-    public static class ThrowingPolicy
+    public static partial class ThrowingPolicy
     {
         #region Standard Policies
         /// <summary>

@@ -18,7 +18,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.Collections;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.AbstractUI.Resources;
+using static Bentley.EC.AbstractUI.Resources;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Extensibility;
@@ -1017,8 +1017,8 @@ namespace Bentley.EC.AbstractUI {
                     return (RelationalOperator)Enum.Parse(typeof(RelationalOperator), (string)ide.Key);
                 }
             }
-            // UNEqual is returned when no text matches.
-            return RelationalOperator.UNEqual;
+            // NE (not equal; the older enum called it UNEqual) is returned when no text matches.
+            return RelationalOperator.NE;
         }
 
         /// <summary>
@@ -1028,9 +1028,9 @@ namespace Bentley.EC.AbstractUI {
         /// <returns>LogicalOperator string</returns>
         public static string LogicalOperatorToString (LogicalOperator logicalOperator) {
             switch (logicalOperator) {
-                case LogicalOperator.And:
+                case LogicalOperator.AND:
                     return LocalizedStrings.GetString("AND");
-                case LogicalOperator.Or:
+                case LogicalOperator.OR:
                     return LocalizedStrings.GetString("OR");
                 default:
                     return string.Empty;
@@ -1045,9 +1045,9 @@ namespace Bentley.EC.AbstractUI {
         public static LogicalOperator LogicalOperatorFromString (string stringLogOperator) {
             // Any text other than the localized "OR" is read as And.
             if (stringLogOperator == LocalizedStrings.GetString("OR")) {
-                return LogicalOperator.Or;
+                return LogicalOperator.OR;
             }
-            return LogicalOperator.And;
+            return LogicalOperator.AND;
         }
         #endregion
 

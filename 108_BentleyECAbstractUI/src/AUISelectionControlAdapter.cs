@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Bentley.ECObjects.Instance;
 
 namespace Bentley.EC.AbstractUI
     {
@@ -27,10 +28,26 @@ namespace Bentley.EC.AbstractUI
             {
             // The sequence is kept as given without copying; a lazy sequence is enumerated again
             // on each read.
-            SelectedDisplayItems = displayItems;
+            SelectedDisplayItems = m_displayItems = displayItems;
             // This count is not checked against the items, so the two can disagree when the caller
             // passes a wrong count.
             SelectedDisplayItemsCount = itemsCount;
+            }
+
+        private IEnumerable<AUIDisplayItem> m_displayItems;
+
+        /// <summary>
+        /// Selects, among the display items the adapter was made with, those that show one of the given instances
+        /// (the same object or the same instance id); null selects none.
+        /// </summary>
+        public void SelectIECInstances (IEnumerable<IECInstance> instances)
+            {
+            List<IECInstance> wanted = (instances != null) ? instances.Where (i => i != null).ToList () : new List<IECInstance> ();
+            List<AUIDisplayItem> selected = (m_displayItems == null) ? new List<AUIDisplayItem> () :
+                m_displayItems.Where (item => item != null && item.IECInstance != null &&
+                    wanted.Any (i => i == item.IECInstance || (i.InstanceId != null && i.InstanceId == item.IECInstance.InstanceId))).ToList ();
+            SelectedDisplayItems = selected;
+            SelectedDisplayItemsCount = selected.Count;
             }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Bentley.ECSystem;
-using Bentley.ECSystem.QueryControl;
 using Bentley.ECObjects.Instance;
 using Bentley.Collections;
 using System.Diagnostics.CodeAnalysis;

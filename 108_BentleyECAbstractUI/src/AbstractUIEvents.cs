@@ -7,10 +7,10 @@ using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Permissions;
-using Bentley.ECSystem.QueryControl;
 using Bentley.ECObjects.Schema;
 using Bentley.Collections;
 using Bentley.Exceptions;
+using Bentley.EC.Persistence;
 
 namespace Bentley.EC.AbstractUI
     {
@@ -603,5 +603,78 @@ namespace Bentley.EC.AbstractUI
         public Object Node { get { return m_node; } }
         public bool Cancel { get { return m_cancel; } set { m_cancel = value; } }
         public IExtendedParameters ExtendedParameters { get { return m_extendedParameters; } }
+        }
+
+    // From 192 (the older copy of this assembly), which alone holds these two events.
+	/// <summary>
+	/// Used to notify listeners that a key has been activated, and the context of the activation.
+	/// </summary>
+	/// <remarks>This event indicates that some object associated with the key has been activated, but may not be selected.</remarks>
+	public class KeyActivatedEvent : KeyEvent
+		{
+		/// <summary>Event Code, unique for the event handler.</summary>
+		[CLSCompliant ( false )]
+		public const int EVENTCODE = 1;
+
+		/// <summary>
+		/// Code 1 marks activation; it must stay distinct from the selection code 0.
+		/// </summary>
+		public override int EventCode
+			{
+			[System.Diagnostics.DebuggerStepThrough]
+			get { return EVENTCODE; }
+			}
+
+		public KeyActivatedEvent ( ECSession session, Object source, Object eventHub, RepositoryConnection connection, ECTypedKey typedKey, AUIDisplayItem displayItem )
+			:
+			base ( session, source, eventHub, connection, typedKey, displayItem )
+			{
+			}
+		}
+
+    /// <summary>
+    /// Carries change records keyed by string. Both dictionaries are stored by reference and are
+    /// not checked for null, so handlers see later changes the caller makes to them.
+    /// </summary>
+    public class ContentControlUpdateEvent : AUIEvent
+        {
+        [CLSCompliant(false)]
+        public const int EventCodeKey = 9;
+
+        private IDictionary<string, InstanceChangeRecord> m_instanceChanges;
+        private IDictionary<string, RelationshipChangeRecord> m_relationshipChanges;
+
+
+        public ContentControlUpdateEvent
+            (
+            ECSession session,
+            object source,
+            object eventHub,
+            RepositoryConnection connection,
+            IDictionary<string, InstanceChangeRecord> instanceChanges,
+            IDictionary<string, RelationshipChangeRecord> relationshipChanges
+            )
+            :
+            base(session, source, eventHub, connection)
+            {
+            this.m_instanceChanges = instanceChanges;
+            this.m_relationshipChanges = relationshipChanges;
+            }
+
+
+        public IDictionary<string, InstanceChangeRecord> InstanceChanges
+            {
+            get { return m_instanceChanges; }
+            }
+
+        public IDictionary<string, RelationshipChangeRecord> RelationshipChanges
+            {
+            get { return m_relationshipChanges; }
+            }
+
+        public override int EventCode
+            {
+            get { return EventCodeKey; }
+            }
         }
     }

@@ -28,6 +28,17 @@ namespace Bentley.EC.AbstractUI
         /// specified anchor node. If the anchor node is at the root level,
         /// AtChildLevelLast is used to insert the node
         /// </summary>
-        AtChildLevelBeforeAnchor
+        AtChildLevelBeforeAnchor,
+
+        /// <summary>
+        /// The node is inserted before the anchor node at the anchor's level; with no anchor
+        /// (as TreeNodeInsertEvent gives when there is no parent) it goes at the root level
+        /// </summary>
+        Before,
+
+        /// <summary>
+        /// The node is inserted within the anchor node, as its last child
+        /// </summary>
+        Within
         }
     }

@@ -1,5 +1,4 @@
 using Bentley.Logging;
-using Bentley.Logging.SeverityLevel;
 
 namespace Bentley.EC.Presentation
 {

@@ -1,6 +1,4 @@
 using System;
-using Bentley.Common;
-using Bentley.ECObjects.Query;
 
 namespace Bentley.EC.Presentation
 {
@@ -273,6 +271,10 @@ namespace Bentley.EC.Presentation
         /// Name of repository connection service on client to be used to create repository connections
         /// </summary>
         public const string RepositoryConnectionService                         = "RepositoryConnectionService";
+        /// <summary>
+        /// Extended-parameter key under which a caller passes that repository connection service
+        /// </summary>
+        public const string EXTENDEDDATA_REPOSITORYCONNECTIONSERVICE             = RepositoryConnectionService;
 
         /// <summary>
         /// Different System field categories.

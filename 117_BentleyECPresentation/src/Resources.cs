@@ -41,7 +41,7 @@ namespace Bentley.EC.Presentation
         /// <summary>
         /// Returns the bitmap image for the small icon
         /// </summary>
-        public static Image SmallClassImage
+        public static System.Drawing.Image SmallClassImage
         {
             get 
             {
@@ -55,7 +55,7 @@ namespace Bentley.EC.Presentation
         /// <summary>
         /// Returns the bitmap image for the small icon
         /// </summary>
-        public static Image LargeClassImage
+        public static System.Drawing.Image LargeClassImage
         {
             get
             {

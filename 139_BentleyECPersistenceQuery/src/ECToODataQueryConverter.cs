@@ -435,11 +435,11 @@ namespace Bentley.EC.WsgInteroperability
             {
                 if (relationalOperator == RelationalOperator.EQ)
                 {
-                    relationalOperator = RelationalOperator.NULLEQ;
+                    relationalOperator = RelationalOperator.ISNULL;
                 }
                 else if (relationalOperator == RelationalOperator.NE)
                 {
-                    relationalOperator = RelationalOperator.NULLNE;
+                    relationalOperator = RelationalOperator.ISNOTNULL;
                 }
                 else
                 {
@@ -525,20 +525,20 @@ namespace Bentley.EC.WsgInteroperability
                     return "ne";
                 case RelationalOperator.LT:
                     return "lt";
-                case RelationalOperator.GE:
+                case RelationalOperator.GTEQ:
                     return "ge";
-                case RelationalOperator.LE:
+                case RelationalOperator.LTEQ:
                     return "le";
-                case RelationalOperator.IS_LIKE:
+                case RelationalOperator.LIKE:
                     desiredRightSideType = RightSideType.String;
                     return "like";
-                case RelationalOperator.IS_NOT_LIKE:
+                case RelationalOperator.NOTLIKE:
                     desiredRightSideType = RightSideType.String;
                     return "notlike";
                 case RelationalOperator.IN:
                     desiredRightSideType = RightSideType.Array;
                     return "in";
-                case RelationalOperator.NOT_IN:
+                case RelationalOperator.NOTIN:
                     desiredRightSideType = RightSideType.Array;
                     return "notin";
                 case RelationalOperator.STARTSWITH:
@@ -550,10 +550,10 @@ namespace Bentley.EC.WsgInteroperability
                 case RelationalOperator.MATCHESREGEX:
                     desiredRightSideType = RightSideType.String;
                     return "matchesregex";
-                case RelationalOperator.NULLEQ:
+                case RelationalOperator.ISNULL:
                     desiredRightSideType = RightSideType.None;
                     return "eq+null";
-                case RelationalOperator.NULLNE:
+                case RelationalOperator.ISNOTNULL:
                     desiredRightSideType = RightSideType.None;
                     return "ne+null";
                 default:

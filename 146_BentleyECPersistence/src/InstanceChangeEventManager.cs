@@ -276,7 +276,7 @@ namespace Bentley.EC.Persistence
                 }
             }
 
-        private SEVERITY m_loggingSeverity = SEVERITY.debug;
+        private SEVERITY m_loggingSeverity = SEVERITY.LOG_DEBUG;
 
         /// <summary>
         /// Sets the severity level for all logging of this object.

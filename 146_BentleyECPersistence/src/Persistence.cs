@@ -30,6 +30,9 @@ namespace Bentley.EC.Persistence
         public abstract void ExecuteOperations (RepositoryConnection connection, ECQuery query, String comments, IList<ECOperation> operationSequence, LoadModifiers loadModifiers, WriteModifiers writeModifiers, BatchExecutionController<IECInstance> batchExecutionController, IExtendedParameters extendedParameters);
         public abstract String SupportsSchema (RepositoryConnection connection, String providerID, String schemaName, int versionMajor, int versionMinor, SchemaMatchType matchType);
         public abstract void ImportSchema (RepositoryConnection connection, String providerID, IECSchema schema, IExtendedParameters extendedParameters);
+        public abstract void UpdateSchema (RepositoryConnection connection, String providerID, SchemaGraph schemaGraph, bool deleteSchemasMarkedForDeletion, IExtendedParameters extendedParameters);
+        public abstract void UpdateSchema (RepositoryConnection connection, String providerID, SchemaGraph schemaGraph, SchemaMapCollection schemaMaps, bool deleteSchemasMarkedForDeletion, IExtendedParameters extendedParameters);
+        public abstract void UpdateSchema (RepositoryConnection connection, String providerID, IECSchema schema, IExtendedParameters extendedParameters);
         /// <summary>
         /// failedToFindProvider tells "no provider could answer" apart from "the provider answered
         /// with no schema". LocateSchema caches only the second case as a failure.
@@ -50,6 +53,35 @@ namespace Bentley.EC.Persistence
         public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query)
             {
             return ExecuteQuery (connection, query, new ECQuerySettings ());
+            }
+
+        /// <summary>
+        /// The page-size forms that earlier callers use: each runs the query with settings of that page
+        /// size, load modifiers (None when not given) and extended parameters (null when not given).
+        /// </summary>
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize, LoadModifiers loadModifiers, IExtendedParameters extendedParameters)
+            {
+            return ExecuteQuery (connection, query, new ECQuerySettings (pageSize, loadModifiers, extendedParameters));
+            }
+
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize, LoadModifiers loadModifiers)
+            {
+            return ExecuteQuery (connection, query, new ECQuerySettings (pageSize, loadModifiers));
+            }
+
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize, IExtendedParameters extendedParameters)
+            {
+            return ExecuteQuery (connection, query, new ECQuerySettings (pageSize, extendedParameters));
+            }
+
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize)
+            {
+            return ExecuteQuery (connection, query, new ECQuerySettings (pageSize));
+            }
+
+        public virtual ICollection<QueryResults> ExecuteQueries (RepositoryConnection connection, IEnumerable<ECQuery> queries, int pageSize, LoadModifiers loadModifiers, IExtendedParameters extendedParameters)
+            {
+            return ExecuteQueries (connection, queries, new ECQuerySettings (pageSize, loadModifiers, extendedParameters));
             }
 
         /// <summary>

@@ -5,9 +5,7 @@ namespace Bentley.EC.Persistence
 
     using Bentley.ECObjects.Schema;
     using Bentley.ECSystem;
-    using Bentley.ECSystem.Schema;
     using Bentley.Exceptions;
-    using Bentley.Platform;
     using System.Runtime.Serialization.Json;
     using Bentley.EC.Persistence.Query;
 

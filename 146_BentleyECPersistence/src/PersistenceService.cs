@@ -1,9 +1,7 @@
 using Bentley.Collections;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.SchemaChanges;
 using Bentley.ECObjects.Transformation;
-using Bentley.ECObjects.Xml;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;

@@ -305,7 +305,7 @@ namespace Bentley.EC.Persistence {
         /// <returns>The results of executing the specified query.</returns>
         private QueryResults ExecuteQueryAgainstProvider(PersistenceProvider provider, RepositoryConnection connection, ECQuery query, bool queryContainsOrderBy, bool queryContainsResultRangeOffset, bool queryContainsMaxResults, ECQuerySettings querySettings)
         {
-            if (s_logInstance.isSeverityEnabled(SEVERITY.TRACE))
+            if (s_logInstance.isSeverityEnabled(SEVERITY.LOG_TRACE))
             {
                 LogQueryInfo(query, provider.GetECPluginIdentifier(connection.Session).ECPluginID);
             }
@@ -460,6 +460,15 @@ namespace Bentley.EC.Persistence {
             return postprocessedResults;
         }
 
+        /// <summary>
+        /// The providers that the extended parameters select, in the service's provider order.
+        /// </summary>
+        private IEnumerable<PersistenceProvider> GetProvidersInOrder(IExtendedParameters extendedParameters)
+        {
+            foreach (string providerID in FilterProviderCollection(extendedParameters))
+                yield return GetProviderInstance(providerID);
+        }
+
         private static void CheckPolicyBeforeQuery(PersistenceProvider provider, RepositoryConnection connection, bool queryContainsOrderBy, 
             bool queryContainsResultRangeOffset, bool queryContainsMaxResults, out bool requiresSortingEmulation, out bool requiresResultRangeOffsetEmulation, out bool requiresMaxResultsEmulation)
         {
@@ -559,7 +568,7 @@ namespace Bentley.EC.Persistence {
                  PersistenceProvider provider = GetProviderInstance(name);
                  try
                  {
-                     if (s_logInstance.isSeverityEnabled(SEVERITY.TRACE))
+                     if (s_logInstance.isSeverityEnabled(SEVERITY.LOG_TRACE))
                      {
                          foreach (ECQuery query in queries)
                          {
@@ -1006,7 +1015,7 @@ namespace Bentley.EC.Persistence {
 
         public sealed override void UpdateSchema(RepositoryConnection connection, string providerId, IECSchema schema, IExtendedParameters extendedParameters)
         {
-            SchemaGraph schemaGraph = SchemaGraphFactory.Create(new IECSchema[] { schema });
+            SchemaGraph schemaGraph = Bentley.ECObjects.Schema.SchemaGraphFactory.Create(new IECSchema[] { schema });
             UpdateSchema(connection, providerId, schemaGraph, false, extendedParameters);
         }
 
@@ -1149,6 +1158,20 @@ namespace Bentley.EC.Persistence {
                 }
             }
             return schema;
+        }
+
+        public bool EventCallback(string application, int hookCode, object args, ref int returnCode)
+        {
+            // A connection about to refresh, or closed, drops its cached schema context and standard
+            // classes, so the next lookup reads the repository's schemas again.
+            RepositoryConnectionEvent connectionEvent = args as RepositoryConnectionEvent;
+            if (application == RepositoryEvent.APPLICATION && connectionEvent != null && connectionEvent.RepositoryConnection != null
+                && (hookCode == RefreshConnectionPreEvent.EVENTCODE || hookCode == CloseConnectionPostEvent.EVENTCODE))
+            {
+                connectionEvent.RepositoryConnection.ExtendedData.Remove("Bentley.EC.Persistence:schema");
+                RepositoryStandardClassesHelper.ClearCache(connectionEvent.RepositoryConnection);
+            }
+            return false;
         }
 
         public string[] ApplicationTypes

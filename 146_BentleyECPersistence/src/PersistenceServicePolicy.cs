@@ -30,7 +30,7 @@ namespace Bentley.EC.Persistence
             PersistenceServicePolicy policy = new PersistenceServicePolicy ();
             // Enforcement is Disabled because this policy stands in when a service supplies none.
             // It describes "nothing supported" without being enforced against callers.
-            policy.PolicyEnforcement = ECPolicyEnforcement.Disabled;
+            policy.PolicyEnforcement = ECPolicyEnforcement.None;
             policy.AssignsIDsOnInsert = new AssignsIdOnInsertPolicyAssertion (false);
             policy.ChangeTrackable = new ChangeTrackablePolicyAssertion (false);
             policy.Deleteable = new DeleteablePolicyAssertion (false);

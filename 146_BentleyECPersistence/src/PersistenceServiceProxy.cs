@@ -437,7 +437,11 @@ namespace Bentley.EC.Persistence
         /// </summary>
         public IEnumerable GetPageableContainerCurrentPage (RepositoryConnection connection, string containerID)
             {
-            IPageableContainer backendContainer = PageableContainerService.FindContainer(connection.Session, containerID);
+            // The session keeps its live containers by ID under this key (see SystemHookHandler).
+            IPageableContainer backendContainer = null;
+            var containersInSession = connection.Session["Bentley.ECSystem.PageableContainer:allContainers"] as System.Collections.Concurrent.ConcurrentDictionary<string, IPageableContainer>;
+            if (null != containersInSession)
+                containersInSession.TryGetValue(containerID, out backendContainer);
 
             if (null == backendContainer)
                 {

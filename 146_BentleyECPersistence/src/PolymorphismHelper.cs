@@ -5,7 +5,6 @@ using Bentley.Collections;
 using Bentley.ECSystem.Repository;
 using System.Runtime.Serialization;
 using Bentley.Exceptions;
-using Bentley.ECSystem.Schema;
 using Bentley.EC.Plugin;
 
 namespace Bentley.EC.Persistence

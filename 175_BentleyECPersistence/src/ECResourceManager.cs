@@ -7,7 +7,6 @@ using Bentley.EC.Persistence.Query;
 using System.Security.Cryptography;
 using Bentley.Exceptions;
 using Bentley.ECSystem.Repository;
-using Bentley.ECObjects.Procedures;
 
 namespace Bentley.EC.Persistence
     {

@@ -10,6 +10,7 @@ using Bentley.Exceptions;
 
 namespace Bentley.EC.Persistence
     {
+#if PERSISTENCE_175_REPEATS // 146 PersistencePolicyAssertion.cs holds these, fuller
     /// <summary>
     /// Policy Assertion for SpatialQueries
     /// </summary>
@@ -434,6 +435,7 @@ namespace Bentley.EC.Persistence
             }
         }
 
+#endif
     /// <summary>
     /// Gives access to the "LocalizedStrings" resources embedded in this assembly.
     /// </summary>

@@ -10,7 +10,7 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence.Query;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Logging;
 using System.Runtime.Serialization;
@@ -56,6 +56,23 @@ namespace Bentley.EC.Persistence
 	        : this (connection, elementCount, pageSize, -1, resultSupplier, query)
 	        {
 	        }
+
+        /// <summary>
+        /// QueryResults constructor taking its page size and cached page count from the query settings.
+        /// </summary>
+        public QueryResults (Bentley.ECSystem.Repository.RepositoryConnection connection, int elementCount, ECQuerySettings querySettings, IPageableContainerDataSupplier<IECInstance> resultSupplier, ECQuery query)
+            : this (connection, elementCount, querySettings.PageSize, querySettings.CachedPageCount, resultSupplier, query)
+            {
+            m_querySettings = querySettings;
+            }
+
+        private ECQuerySettings m_querySettings;
+
+        /// <summary> The settings these results were made with; results made with a plain page size get settings of that size. </summary>
+        public ECQuerySettings QuerySettings
+            {
+            get { return m_querySettings ?? new ECQuerySettings (PageSize); }
+            }
 
         private Dictionary<string, IECInstance> m_potentialDuplicates = new Dictionary<string, IECInstance>();
 

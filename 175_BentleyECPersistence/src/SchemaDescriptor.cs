@@ -35,6 +35,19 @@ namespace Bentley.EC.Persistence
             }
 
         /// <summary>
+        /// SchemaDescriptor for a schema known by name and version
+        /// </summary>
+        public SchemaDescriptor(string schemaName, int versionMajor, int versionMinor, string provider, IECSchema schema)
+            {
+            m_schemaName = schemaName;
+            m_major = versionMajor;
+            m_minor = versionMinor;
+            m_schemaFullName = ECObjects.ECObjects.FormatFullSchemaName(schemaName, versionMajor, versionMinor);
+            m_provider = provider;
+            m_schema = schema;
+            }
+
+        /// <summary>
         /// schema name
         /// </summary>
         public string Name

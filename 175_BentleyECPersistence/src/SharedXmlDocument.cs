@@ -293,7 +293,7 @@ namespace Bentley.EC.Persistence
                            if (obj != null)
                                {
                                { 
-                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
                                        int val = (int)obj;
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(IOException) HResult Value = {0}", val.ToString(System.Globalization.CultureInfo.CurrentCulture)));
@@ -310,7 +310,7 @@ namespace Bentley.EC.Persistence
                            else
                                {
                                {
-                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(IOException) obj = <null>" ));
                                    }
@@ -321,7 +321,7 @@ namespace Bentley.EC.Persistence
                        else
                            {
                            {
-                               if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                               if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                {
                                    Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(IOException) HResult = <undefined>" ));
                                }
@@ -345,7 +345,7 @@ namespace Bentley.EC.Persistence
                            if (obj != null)
                                {
                                {
-                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
                                        int val = (int)obj;
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(Exception) HResult Value = {0}", val.ToString(System.Globalization.CultureInfo.CurrentCulture)));
@@ -362,7 +362,7 @@ namespace Bentley.EC.Persistence
                            else
                                {
                                {
-                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                                   if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(Exception) obj = <null>" ));
                                    }
@@ -373,7 +373,7 @@ namespace Bentley.EC.Persistence
                        else
                            {
                            {
-                               if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                               if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                {
                                    Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(Exception) HResult = <undefined>" ));
                                }

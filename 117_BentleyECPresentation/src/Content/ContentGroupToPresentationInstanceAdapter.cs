@@ -11,12 +11,12 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.UI;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Logging;
 using Bentley.Exceptions;
-using PreferredUnitType = Bentley.ECObjects.Standards.PreferredUnitType;
-using Bentley.GeometryNET;
-using Bentley.GeometryNET.Common;
+using Bentley.Geometry;
+using Bentley.Geometry.Common;
 using System.Diagnostics;
 
 namespace Bentley.EC.Presentation.Content
@@ -760,12 +760,12 @@ namespace Bentley.EC.Presentation.Content
                 // A null backing instance means the related instance on a relationship path does
                 // not exist yet. That is reported as optional rather than as a plain null.
                 if (null == backingElement && null != pd && pd.IsNamedRelatedPropertyAccessor)
-                    return LWIsNullReturnValue.IsNullAndFieldIsOptional;
+                    return LWIsNullReturnValue.IsNullCantSet;
 
-                return LWIsNullReturnValue.IsNull;
+                return LWIsNullReturnValue.IsNullCanSet;
             }
 
-            return LWIsNullReturnValue.IsNotNull;
+            return LWIsNullReturnValue.NotNull;
         }
 
         //------------------------------------------------------------------------------------------
@@ -1128,7 +1128,7 @@ namespace Bentley.EC.Presentation.Content
                     lightweightProperty = new LightweightProperty(property.Name, lightweightClassType, property);
 
                     {// copy in custom attributes
-                        IECInstance[] localCustomAttributes = property.GetLocalCustomAttributes();
+                        IList<IECInstance> localCustomAttributes = property.GetLocalCustomAttributes();
                         if (localCustomAttributes != null)
                         {
                             foreach (IECInstance instance in localCustomAttributes)
@@ -1509,7 +1509,7 @@ namespace Bentley.EC.Presentation.Content
             // For now we're mainly looking to deal with struct or struct array case. 
             if (ECPropertyPane.GetDontShowNullProperties(property.ClassDefinition))
             {
-                ECPropertyPane.SetDoNotShowNullProperty(adapterProperty);
+                adapterProperty.SetCustomAttribute(ECPropertyPane.CreateDontShowNullPropertiesAttribute());
             }
         }
 
@@ -1553,9 +1553,7 @@ namespace Bentley.EC.Presentation.Content
                     case ECPropertyPane.PropertyExtendedType.Distance:
                         isConflicting = !StandardUnits.METRE.CanConvertBetween(propertyUnit);
                         break;
-                    case ECPropertyPane.PropertyExtendedType.Force: 
-                        isConflicting = !StandardUnits.METRE.CanConvertBetween(propertyUnit);
-                        break;
+                    // (a Force case stood here: the EC objects library has no Force extended type)
                     case ECPropertyPane.PropertyExtendedType.Volume:
                         isConflicting = !StandardUnits.METRE_CUBED.CanConvertBetween(propertyUnit);
                         break;
@@ -1723,7 +1721,7 @@ namespace Bentley.EC.Presentation.Content
             }
             else
             {
-                instance = (LightweightInstance)((LightweightClass)cachedAdapter.AdapterClass).CreateInstance(element, LightweightHelper.GetHeavyweightPropertyValue);
+                instance = (LightweightInstance)((LightweightClass)cachedAdapter.AdapterClass).CreateInstance(element);
 
                 if (hasThreeDData)
                     instance.ExtendedDataValueSetter.Add("Has3DData", hasThreeDData);
@@ -1800,7 +1798,7 @@ namespace Bentley.EC.Presentation.Content
             {
                 // The flyweight is created only on the first request for a class. Later calls take
                 // the early-return branch above and only swap the element underneath it.
-                cachedAdapter.FlyweightInstance = (LightweightInstance)((LightweightClass)cachedAdapter.AdapterClass).CreateInstance(element, LightweightHelper.GetHeavyweightPropertyValue);
+                cachedAdapter.FlyweightInstance = (LightweightInstance)((LightweightClass)cachedAdapter.AdapterClass).CreateInstance(element);
                 instance = cachedAdapter.FlyweightInstance;
 
                 if (createdRegisteredClassThreeDData)

@@ -5,7 +5,6 @@ using Bentley.EC.Plugin;
 using Bentley.EC.Presentation.View;
 using Bentley.ECSystem.Operations;
 using Bentley.Logging;
-using Bentley.Logging.SeverityLevel;
 using Bentley.Collections;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem;

@@ -30,10 +30,10 @@ namespace Bentley.EC.Presentation.Content
         public Bentley.EC.Persistence.ChangeSetElementState ElementChangeSetElementState;
 
         /// <summary>
-        /// Without a state argument the element is marked Undefined.
+        /// Without a state argument the element is marked Existing.
         /// </summary>
         public ContentServiceElement (object element, string mapperAssembly, string mapperType)
-            : this (element, mapperAssembly, mapperType, ChangeSetElementState.Undefined)
+            : this (element, mapperAssembly, mapperType, ChangeSetElementState.Existing) // the persistence enum has no Undefined: its default, Existing
             {
             }
 

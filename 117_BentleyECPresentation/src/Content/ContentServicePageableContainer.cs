@@ -15,9 +15,7 @@ using Bentley.ECSystem.Session;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation.View;
-using Bentley.EC.Presentation.View.Legacy;
-using Bentley.GeometryNET;
-using Bentley.EC.Presentation.View.Enhanced;
+using Bentley.Geometry;
 
 namespace Bentley.EC.Presentation.Content
 {
@@ -440,7 +438,7 @@ namespace Bentley.EC.Presentation.Content
             {
                 // Related instances are added recursively only when the content group has related
                 // fields; this avoids walking relationships for plain content.
-                m_changeSet.Add ( instance, ChangeSetElementState.None, HasRelatedFields );
+                m_changeSet.Add ( instance, ChangeSetElementState.Existing, HasRelatedFields ); // content comes from the repository (the persistence enum has no None)
 
                 if ( HasRelatedFields )
                 {

@@ -11,7 +11,6 @@ namespace Bentley.EC.Presentation.Content
 	using Bentley.ECSystem;
 	using Bentley.ECSystem.ServiceModel;
 	using Bentley.ECSystem.Operations;
-	using Bentley.ECSystem.Persistence;
 	using Bentley.Exceptions;
 	using Bentley.Collections;
 	using Bentley.EC.AbstractUI;
@@ -47,7 +46,7 @@ namespace Bentley.EC.Presentation.Content
 			{
 				if (application == ExtensionDirectoryEvent.APPLICATION)
 				{
-					if ((int)ExtensionDirectoryEvent.Shutdown == hookCode)
+					if (ExtensionDirectoryShuttingDownEvent.EVENTCODE == hookCode)
 					{
 						// This closes the channel of the proxy that ContentServiceFactory hands
 						// out, not necessarily the instance this handler was created with.

@@ -5,7 +5,6 @@ using System.Linq;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Converters;
 using Bentley.Exceptions;
 
 namespace Bentley.EC.Presentation.Content

@@ -95,11 +95,11 @@ namespace Bentley.EC.Presentation.Content
             }
 
         /// <inheritdoc/>
-        public override Bentley.GeometryNET.Common.IGeometry GetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal)
+        public override Bentley.Geometry.Common.IGeometry GetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal)
             {
             // A value that is not a geometry yields null here rather than throwing, unlike
             // TryGetGeometryValue, which casts directly.
-            return m_valueDelegate (instanceData, propertyData, arrayIndex, propVal) as Bentley.GeometryNET.Common.IGeometry;
+            return m_valueDelegate (instanceData, propertyData, arrayIndex, propVal) as Bentley.Geometry.Common.IGeometry;
             }
 
         /// <inheritdoc/>
@@ -158,14 +158,14 @@ namespace Bentley.EC.Presentation.Content
             }
 
         /// <inheritdoc/>
-        public override bool TryGetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal, out Bentley.GeometryNET.Common.IGeometry geometryValue)
+        public override bool TryGetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal, out Bentley.Geometry.Common.IGeometry geometryValue)
             {
             object result;
             if (m_tryValueDelegate (instanceData, propertyData, arrayIndex, propVal, out result))
                 {
                 // A direct cast, so a successful result that is not a geometry throws
                 // InvalidCastException.
-                geometryValue = (Bentley.GeometryNET.Common.IGeometry)result;
+                geometryValue = (Bentley.Geometry.Common.IGeometry)result;
                 return true;
                 }
 
@@ -215,7 +215,7 @@ namespace Bentley.EC.Presentation.Content
             }
 
         /// <inheritdoc/>
-        public override void SetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal, Bentley.GeometryNET.Common.IGeometry value)
+        public override void SetGeometryValue (Object instanceData, Object propertyData, int arrayIndex, IECPropertyValue propVal, Bentley.Geometry.Common.IGeometry value)
             {
             if (null == m_setDelegate)
                 throw new ECObjectsException.ReadOnly(propVal);

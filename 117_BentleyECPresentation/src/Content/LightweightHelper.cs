@@ -80,11 +80,13 @@ namespace Bentley.EC.Presentation.Content
             else
                 {
                 // Case 2b: it is an array
-                Lightweight.LightweightArrayValue array = propertyValue as Lightweight.LightweightArrayValue;
+                // (the EC objects library keeps its lightweight array value internal: it is reached as an
+                // array value that is a lightweight container)
+                Lightweight.IECLightweightContainer array = (propertyValue as IECArrayValue) as Lightweight.IECLightweightContainer;
                 if (null != array)
                     {
                     lwInstance = array.LWInstance;
-                    lwProperty = (Lightweight.LightweightProperty) array.Property;
+                    lwProperty = (Lightweight.LightweightProperty) ((IECArrayValue) array).Property;
                     }
                 else
                     {

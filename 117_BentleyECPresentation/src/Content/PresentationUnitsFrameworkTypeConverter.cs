@@ -3,6 +3,7 @@ using Bentley.ECObjects.UI;
 using System.Globalization;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Units;
+using Bentley.Units.Core;
 
 namespace Bentley.EC.Presentation.Content
     {

@@ -7,7 +7,6 @@ namespace Bentley.EC.Presentation.Image
     using Image = System.Drawing.Image;
     using Bentley.EC.Persistence.Query;
     using Bentley.ECSystem;
-    using Bentley.Logging.Debug;
     using Bentley.ECSystem.Logging;
 
     /// <summary>

@@ -226,7 +226,7 @@ namespace Bentley.EC.Presentation.Image
         public ImageKey GetKeyFromClass(RepositoryConnection connection, string schemaName, string className, System.Drawing.Size size, IExtendedParameters extendedParameters)
         {
             PersistenceService persist = PersistenceServiceFactory.GetService();
-            IECSchemaContext context = persist.GetSchemaContext(connection);
+            object context = persist.GetSchemaContext(connection);
             // A missing schema or class is not checked here before use.
             IECSchema schema = ECObjects.ECObjects.LocateSchema(schemaName, SchemaMatchType.Exact, null, context);
             IECClass ecClassForIcon = schema[className];

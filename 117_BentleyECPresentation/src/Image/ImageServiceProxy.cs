@@ -6,7 +6,6 @@ namespace Bentley.EC.Presentation.Image
     using System.Drawing;
     using System.ServiceModel;
     using System.ServiceModel.Channels;
-    using Bentley.Configuration;
     using Bentley.Exceptions;
     using Bentley.Logging;
     using Bentley.EC.Persistence;
@@ -16,16 +15,11 @@ namespace Bentley.EC.Presentation.Image
     using Bentley.ECSystem.ServiceModel;
     using Bentley.ECSystem.Repository;
     using Bentley.ECSystem.Session;
-    using Bentley.ECSystem.ContextTokens;
-    using Bentley.ECSystem.Persistence;
     using Bentley.Collections;
     using Bentley.ECSystem.Extensibility;
     using Bentley.ECObjects;
-    using Bentley.ECObjects.Formatting;
     using Bentley.ECObjects.Instance;
-    using Bentley.ECObjects.Query;
     using Bentley.ECObjects.Schema;
-    using Bentley.ECSystem.Extensions;
 
 
 

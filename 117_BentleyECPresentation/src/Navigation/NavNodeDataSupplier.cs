@@ -3,13 +3,10 @@ using System.Collections.Generic;
 
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Query;
 using Bentley.ECObjects.XML;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Query.Joins;
-using Bentley.EC.Persistence.Query.Specialized;
 using Bentley.ECSystem.Session;
 using Bentley.Collections;
 

@@ -6,7 +6,6 @@ using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence;
 using Bentley.ECSystem.Session;
 using Bentley.Logging;
-using Bentley.Logging.SeverityLevel;
 
 namespace Bentley.EC.Presentation.Navigation
 {

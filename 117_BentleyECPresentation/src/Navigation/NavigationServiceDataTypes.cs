@@ -6,11 +6,8 @@ using Bentley.ECSystem.Session;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.Collections;
-using Bentley.ECObjects.Xml.Serialization;
-using Bentley.EC.Persistence.DynamicSchema;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation;
-using Bentley.EC.Persistence.Instance;
 using Bentley.EC.AbstractUI;
 using Bentley.Exceptions;
 

@@ -7,11 +7,9 @@ using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.ServiceModel;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Tracing;
 using Bentley.Collections;
 using Bentley.Exceptions;
 using Bentley.Logging;
-using Bentley.General.Localization;
 
 using Bentley.EC.Persistence;
 using Bentley.EC.Plugin;
@@ -134,7 +132,7 @@ namespace Bentley.EC.Presentation.Navigation
                 }
 
                 NavProviderPreGetChildrenEvent onEvent = new NavProviderPreGetChildrenEvent(provider);
-                int ret = onEvent.Trigger(false, EventHookManager.TriggerEventFlags.AllowProviderStopToRun);
+                int ret = onEvent.Trigger(false, EventHookManager.TriggerEventFlags.AggragateZero);
                 // A handler result of zero or less vetoes this provider for this call only; other
                 // providers still run.
                 if (0 >= ret)
@@ -321,7 +319,7 @@ namespace Bentley.EC.Presentation.Navigation
                     // Extended handling:
                     //      NavNodePreReturnEvent -- let event handlers do some nav node client side tailering. For example, set additional properties.
                     NavNodePreReturnEvent onEvent = new NavNodePreReturnEvent(rn, null);
-                    onEvent.Trigger(false, EventHookManager.TriggerEventFlags.None);
+                    onEvent.Trigger(false, EventHookManager.TriggerEventFlags.IgnoreReturnCode);
 
                     return rn;
                 }
@@ -361,7 +359,7 @@ namespace Bentley.EC.Presentation.Navigation
                     // Extended handling:
                     //      NavNodePreReturnEvent -- let event handlers do some nav node client side tailering. For example, set additional properties.
                     NavNodePreReturnEvent onEvent = new NavNodePreReturnEvent(rn, null);
-                    onEvent.Trigger(false, EventHookManager.TriggerEventFlags.None);
+                    onEvent.Trigger(false, EventHookManager.TriggerEventFlags.IgnoreReturnCode);
 
                     return rn;
                 }

@@ -17,7 +17,7 @@ namespace Bentley.EC.Presentation.Navigation
             // The default blocks on enforcement and has updates switched off, so UpdateNodes skips
             // any provider that falls back to it.
             NavigationServicePolicy nsp = new NavigationServicePolicy();
-            nsp.PolicyEnforcement = ECPolicyEnforcement.Block;
+            nsp.PolicyEnforcement = ECPolicyEnforcement.OptInOnly; // the service layer's enforcing value (it has no Block)
             nsp.SupportsUpdate = new SupportsUpdatePolicyAssertion(false);
             // Read-only, so the shared default instance cannot be changed by callers.
             nsp.SetReadOnly();

@@ -11,8 +11,6 @@ using Bentley.ECSystem.Repository;
 using System.Runtime.CompilerServices;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.EC.Persistence.DynamicSchema;
-using Bentley.EC.Persistence.Instance;
 namespace Bentley.EC.Presentation.Navigation
 {
     /// <summary>
@@ -642,7 +640,7 @@ namespace Bentley.EC.Presentation.Navigation
             {
                 // Only the before-shutdown event of the extension directory application is
                 // handled. Any other application or hook code returns false without side effects.
-                if ( application == ExtensionDirectoryEvent.APPLICATION && ( int ) ExtensionDirectoryEvent.EventCodes.BEFORE_SHUTDOWN == hookCode )
+                if ( application == ExtensionDirectoryEvent.APPLICATION && ExtensionDirectoryShuttingDownEvent.EVENTCODE == hookCode )
                 {
                     // This closes the service returned by the factory, which need not be this
                     // proxy instance. Each proxy's own channel is closed only when that proxy is

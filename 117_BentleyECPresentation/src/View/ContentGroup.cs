@@ -12,8 +12,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
 using Bentley.ECObjects.UI;
-using Bentley.ECObjects.Converters;
-using Bentley.ECObjects.Parser;
 using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Standards;
 #endregion Using
@@ -206,7 +204,7 @@ namespace Bentley.EC.Presentation.View
                     properties.AddRange (query.SelectClause.SelectedProperties);
                     // Explicit selections are sorted so that field order does not depend on the
                     // order they were written in.
-                    properties.Sort (new ECPropertyComparer ());
+                    properties.Sort ((p1, p2) => string.Compare (p1.DisplayLabel, p2.DisplayLabel)); // as the EC objects library's internal ECPropertyComparer
                     }
 
                 // first generate standard based property fields

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Bentley.Collections;
 using Bentley.ECSystem.Session;
 using Bentley.EC.Presentation.Navigation;
-using Bentley.EC.Presentation.Resources;
+using static Bentley.EC.Presentation.Resources;
 
 namespace Bentley.EC.Presentation.View
 {

@@ -138,7 +138,7 @@ namespace Bentley.EC.Presentation.View
 			if (ecType is IECPrimitiveType)
 			{
 				IECPrimitiveType type = ecType as IECPrimitiveType;
-				if (type.NativeCLRType is Bentley.GeometryNET.Common.IGeometry)
+				if (typeof (Bentley.Geometry.Common.IGeometry).IsAssignableFrom (type.NativeCLRType))
 				{
 					string message = "IECType \"" + ecType.Name + "\" is an IGeometry type, which cannot be displayed as a field.";
 					// It logs and asserts but does not throw, so control falls through and the

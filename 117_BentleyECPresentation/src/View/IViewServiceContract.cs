@@ -5,7 +5,6 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.AbstractUI;
-using Bentley.EC.AbstractUI.Selection;
 using Bentley.ECSystem.ServiceModel;
 using Bentley.Serialization;
 using Bentley.Collections;

@@ -104,7 +104,7 @@ namespace Bentley.EC.Presentation.View
 			if (null == instance)
 				return "";
 
-			IECSchemaContext context = PersistenceServiceFactory.GetService().GetSchemaContext (data.Connection);
+			object context = PersistenceServiceFactory.GetService().GetSchemaContext (data.Connection);
 
 			return ECRelationshipUtility.GetRelatedPropertyValue (instance, data.DisplayStringPropertyName, context).StringValue;
 		}
@@ -250,7 +250,7 @@ namespace Bentley.EC.Presentation.View
 			if (null == instance)
 				return null;
 
-			IECSchemaContext context = PersistenceServiceFactory.GetService().GetSchemaContext (valueData.Connection);
+			object context = PersistenceServiceFactory.GetService().GetSchemaContext (valueData.Connection);
 
 			return ECRelationshipUtility.GetRelatedPropertyValue (instance, fieldName, context);
 		}
@@ -273,7 +273,7 @@ namespace Bentley.EC.Presentation.View
 			// The default is int. This is overridden by the "Type" extended data that
 			// CreateQueryBackedValueListAttribute stores.
 			string dataType = typeof(int).FullName;
-			IECInstance attributeInstance = propVal.Container.Instance;
+			IECInstance attributeInstance = propVal.Instance;
 			attributeInstance.ExtendedData.TryGetValueAs<string>("Type", out dataType);
 			IECPropertyValue relatedValue = ValueListGetFieldValue(instanceData, propertyData, arrayIndex, propVal, data, data.ValuePropertyName);
 
@@ -287,7 +287,7 @@ namespace Bentley.EC.Presentation.View
 		private static void AddValueListToValueMapper (IECPropertyValue relatedPropertyValue, IECPropertyValue propVal, int arrayIndex, Type targetType)
 		{
 			ArrayList valueList = null;
-            IECInstance attributeInstance = propVal.Container.Instance;
+            IECInstance attributeInstance = propVal.Instance;
             if (attributeInstance.ExtendedData.ContainsKey("ValueMap"))
             {
                 valueList = attributeInstance.ExtendedData["ValueMap"] as ArrayList;

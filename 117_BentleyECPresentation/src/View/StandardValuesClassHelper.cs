@@ -59,7 +59,7 @@ namespace Bentley.EC.Presentation.View
 				new LightweightProperty
                     (
 						VALUEMAP_CLASS_NAME, 
-						new LightweightArrayType((IECLightweightType)valueMapClass, countDelegate)
+						new LightweightArrayType((IECLightweightType)valueMapClass, countDelegate), null
 					)
 				);
 

@@ -10,8 +10,6 @@ using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.Exceptions;
-using Bentley.Globalization;
-using Bentley.EC.Presentation.Xml;
 
 namespace Bentley.EC.Presentation.View
 {

@@ -94,7 +94,7 @@ namespace Bentley.EC.Presentation.View
 			
 			// Only the first selected display item counts; anything that is not a NavNode leaves
 			// node null.
-			IDisplayItem displayItem = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl);
+			AUIDisplayItem displayItem = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl);
 			NavNode node = displayItem as NavNode;
 
 			// Selecting the default root node is treated as no selection, so providers fill the

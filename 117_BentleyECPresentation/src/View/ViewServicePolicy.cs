@@ -30,7 +30,7 @@ namespace Bentley.EC.Presentation.View
 		private static ViewServicePolicy InitializeViewServicePolicy()
 		{
 			ViewServicePolicy defaultViewServicePolicy = new ViewServicePolicy();
-			defaultViewServicePolicy.PolicyEnforcement = ECPolicyEnforcement.Log;
+			defaultViewServicePolicy.PolicyEnforcement = ECPolicyEnforcement.None; // the service layer has no Log value
 			defaultViewServicePolicy.SupportsPreferredDisplayType = new SupportsPreferredDisplayTypePolicyAssertion(false);
 
 			// Made read-only so the shared default cannot be changed by callers.

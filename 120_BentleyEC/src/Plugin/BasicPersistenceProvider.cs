@@ -133,7 +133,7 @@ namespace Bentley.EC.Plugin
             // As per SCR 40080 all ExecuteOperations override has to be implemented in terms of a query followed by one or more operations linked to the query instances.
             // The code below implements that requirement using our standard implementation for all ECPlugin
             // It might need to be reevaluated in the future if some specific ECPlugin does not allow queries to result in instances that can be used with operations.
-            ECQuerySettings querySettings = new ECQuerySettings{ PageSize = 50, PagingMode = PagingMode.None, LoadModifiers = loadModifiers, ExtendedParameters = extendedParameters };
+            ECQuerySettings querySettings = new ECQuerySettings{ PageSize = 50, PagingMode = PagingMode.ForwardOnly, LoadModifiers = loadModifiers, ExtendedParameters = extendedParameters };
             QueryResults queryResults = ExecuteQuery(connection, query, querySettings);
             // Both a null result and an empty result end the call without running any operation.
             // An operation sequence that needs no query instances therefore never executes here.

@@ -54,13 +54,13 @@ namespace Bentley.EC.Plugin
             // A null connection, or one with no session, reports Unknown instead of throwing, so
             // callers can ask about any connection.
             if (null == connection)
-                return ConnectionState.Unknown;
+                return ConnectionState.NonAccessible;
 
             ECSession session = connection.Session;
 
             // "this connection" is not active.
             if (null == session)
-                return  ConnectionState.Unknown;
+                return  ConnectionState.NonAccessible;
 
             // The collection is keyed in the session by TSignatureType, so each concrete manager
             // subclass keeps its own connection set in a shared session.
@@ -72,16 +72,16 @@ namespace Bentley.EC.Plugin
                 // if there are no active connections then this connection is not active.
                 if (!NamedValueAccessor<TSignatureType, RepositoryConnectionCollection>.TryGetFrom(session, out activeConnections)
                         || null == activeConnections)
-                    return ConnectionState.Unknown;
+                    return ConnectionState.NonAccessible;
 
             }// lock (session)
 
             // if this connection is not found then it is not active.
             if (!activeConnections.Contains(connection))
-                return ConnectionState.IsClosed;
+                return ConnectionState.Closed;
 
             // This connection exists and is active.
-            return ConnectionState.IsOpen;
+            return ConnectionState.Open;
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace Bentley.EC.Plugin
         {
             // Unknown and IsClosed both cause the throw; only IsOpen passes.
             ArgumentChecker.ThrowIfNull(connection, "connection");
-            if (GetConnectionState(connection) != ConnectionState.IsOpen)
+            if (GetConnectionState(connection) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier, connection.ConnectionInfo));
         }
         #endregion

@@ -5,7 +5,6 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.EC.PluginBuilder;
-using Bentley.Globalization;
 
 namespace Bentley.EC.PluginBuilder
     {

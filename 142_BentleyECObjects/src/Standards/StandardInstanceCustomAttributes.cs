@@ -637,6 +637,18 @@ namespace Bentley.ECObjects.Standards
                 }
             }
 
+        /// <summary>
+        /// True when the "HideRelated" option is set: the class's items are left out of related-item listings.
+        /// </summary>
+        public bool HideRelated
+            {
+            get
+                {
+                bool hideRelated;
+                return bool.TryParse(GetSpecifiedDisplayOption("HideRelated"), out hideRelated) && hideRelated;
+                }
+            }
+
         public String GetHiddenDisplayOption(IExtensibleMetadata ecClass)
             {
             // The argument is ignored. The "Hidden" key always exists because the constructor sets

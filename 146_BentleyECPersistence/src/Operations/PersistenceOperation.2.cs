@@ -8,10 +8,8 @@ using Bentley.ECObjects.Instance;
 using Bentley.Exceptions;
 using Bentley.ECObjects;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Serialization;
 using Bentley.General;
 using Bentley.Serialization;
-using Bentley.Platform;
 using Bentley.EC.Persistence.Query;
 
 namespace Bentley.EC.Persistence.Operations

@@ -18,7 +18,8 @@ namespace Bentley.EC.Persistence.Operations
         /// <summary>
         /// Keep the local changes regardless of the underlying state
         /// </summary>
-        KeepLocalChanges = 2
+        KeepLocalChanges = 2,
+        Warn = 3
     }
 
     /// <summary>

@@ -5,17 +5,15 @@ using System.Xml;
 using Bentley.Serialization;
 using System.Xml.Serialization;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Xml;
-using Bentley.ECObjects.Query;
 using Bentley.Collections;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using System.Globalization;
-using Bentley.ECObjects.Serialization;
 using Bentley.Exceptions;
 using System.Runtime.Serialization;
 using Bentley.GeometryNET;
 using Bentley.EC.Persistence.Operations;
+using Bentley.General;
 
 namespace Bentley.EC.Persistence.Query
     {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Bentley.ECSystem.Repository;
 
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Formatting;
 using Bentley.ECObjects.XML;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects;
@@ -149,7 +149,7 @@ namespace Bentley.EC.Persistence.Query
                 {
                 // Standard, system and supplemental schemas are skipped, so only the repository's
                 // own domain classes are counted.
-                if (!StandardSchemas.IsStandardSchema(schema) && !StandardSchemas.IsSystemSchema(schema) && !SupplementalSchemaMetaData.IsSupplemental(schema))
+                if (!StandardSchemas.IsStandardSchema(schema.Name) && /* no system-schema notion in ECObjects here */ !SupplementalSchemaMetaData.IsSupplemental(schema))
                     classes.AddRange(schema.GetDomainClasses());
                 }
 

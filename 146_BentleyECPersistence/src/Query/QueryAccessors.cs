@@ -1,8 +1,5 @@
 using Bentley.Collections;
-using Bentley.ECObjects.ECSchema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Metadata;
-using Bentley.ECObjects.Query;
 
 
 namespace Bentley.EC.Persistence.Query

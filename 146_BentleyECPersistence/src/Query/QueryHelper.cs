@@ -10,7 +10,6 @@ using Bentley.ECSystem.Repository;
 using Bentley.ECSystem;
 using Bentley.Exceptions;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.Policy;
 using Bentley.EC.Persistence.Query;
 
 namespace Bentley.EC.Persistence.Query

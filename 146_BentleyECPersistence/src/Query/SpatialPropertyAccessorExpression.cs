@@ -3,8 +3,6 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using Bentley.Collections;
-using Bentley.Collections.Extensions;
-using Bentley.EC.Persistence.Query.Builders;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.Serialization;
-using Bentley.ECObjects.XmlSerialization;
 using Bentley.Collections;
 using Bentley.Exceptions;
 

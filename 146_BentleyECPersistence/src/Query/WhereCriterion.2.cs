@@ -5,7 +5,6 @@ using Bentley.Diagnostics;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Transformation;
-using Bentley.ECObjects.Xml;
 using Bentley.EC.Persistence.Operations;
 
 using Bentley.ECObjects;

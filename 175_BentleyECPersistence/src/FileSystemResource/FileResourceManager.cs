@@ -12,7 +12,6 @@ using Bentley.ECSystem.Repository;
 using System.Xml;
 using System.Globalization;
 using Bentley.EC.Persistence.Operations;
-using Bentley.ECSystem.Core.WebServices;
 using Bentley.Exceptions;
 using Bentley.ECSystem.Operations;
 
@@ -382,7 +381,7 @@ namespace Bentley.EC.Persistence.FileSystemResource
             System.DateTime lastModifiedTime = System.IO.File.GetLastWriteTime(fullFilePath);
             bool bLocalUpdated = false;
 
-            if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.info))
+            if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.LOG_INFO))
                 {
                 Logger.Instance.info("Checking " + fullFilePath + " for local update\n  Local File Time " + lastModifiedTime.ToString() + "\n  Last synchronized File Time " + record.LastUpdateTimeAtSynchronization.ToString());
                 }
@@ -736,7 +735,7 @@ namespace Bentley.EC.Persistence.FileSystemResource
 
             bool bUpdated = false;
 
-            if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.info))
+            if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.LOG_INFO))
                 {
                 Logger.Instance.info("Checking " + fullFilePath +
                                      " for server update\n  Server File Time " + descriptor.LastUpdateTime.ToString() +

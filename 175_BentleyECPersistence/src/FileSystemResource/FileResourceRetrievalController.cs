@@ -189,7 +189,7 @@ namespace Bentley.EC.Persistence.FileSystemResource
             QueryPerfCounter perfCounter = null;
             try
                 {
-                if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.trace))
+                if (Logger.Instance.isSeverityEnabled(Logging.SEVERITY.LOG_TRACE))
                     {
                     Logger.Instance.trace("BEGIN FileResourceRetrievalController.Start");
                     perfCounter = new QueryPerfCounter();
@@ -200,13 +200,13 @@ namespace Bentley.EC.Persistence.FileSystemResource
                 TransferStartedEvent fileStartEvent = new TransferStartedEvent(ResourceManager.Connection.Session, ResourceManager.Connection.RepositoryIdentifier.ECPluginID, fileName, 0, System.Threading.Thread.CurrentThread.GetHashCode(), 0);
                 // A result of 0 from the start event means a client cancelled, and the run stops
                 // before any file is touched.
-                if (fileStartEvent.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.Client) == 0)
+                if (fileStartEvent.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.AggragateZero) == 0)
                     {
                     throw new BatchExecutionTerminatedException(null, new FileTransferCancelException());
                     }
 
                 TransferInProgressUpdateEvent evF = new TransferInProgressUpdateEvent(ResourceManager.Connection.Session, 0, 0, System.Threading.Thread.CurrentThread.GetHashCode(), Resources.LocalizedStrings.GetString(LSID_CHECKINGLOCALCACHE, ResourceManager.Connection.Session.Culture));
-                evF.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.Client);
+                evF.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.AggragateZero);
 
                 // To transfer or not to transfer
                 bool fileExists = System.IO.File.Exists(fullFilePath);
@@ -404,7 +404,7 @@ namespace Bentley.EC.Persistence.FileSystemResource
                 // The end event always fires, even after a cancel or conflict exception, so client
                 // progress tracking is closed.
                 TransferEndedEvent transferEndEvent = new TransferEndedEvent(ResourceManager.Connection.Session, System.Threading.Thread.CurrentThread.GetHashCode(), 0, null);
-                transferEndEvent.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.Client);
+                transferEndEvent.Trigger(false, Bentley.ECSystem.Extensibility.EventHookManager.TriggerEventFlags.AggragateZero);
 
                 if (perfCounter != null)
                     {

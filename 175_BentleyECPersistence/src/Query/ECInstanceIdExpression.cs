@@ -7,6 +7,19 @@ namespace Bentley.EC.Persistence.Query
     /// </summary>
     public class ECInstanceIdExpression : Expression
         {
+        // Double dispatch to the evaluator's and visitor's own handler for this criterion.
+        public override TResult AcceptEvaluator<TResult> (IWhereCriterionEvaluator<TResult> evaluator)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (evaluator, "evaluator");
+            return evaluator.EvaluateInstanceIdExpression (this);
+            }
+
+        public override void AcceptVisitor (IWhereCriterionVisitor visitor)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (visitor, "visitor");
+            visitor.VisitInstanceIdExpression (this);
+            }
+
         public static readonly string LHS_ECInstanceID = "ECInstanceID";
 
         /// <summary>

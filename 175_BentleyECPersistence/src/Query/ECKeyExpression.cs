@@ -9,6 +9,19 @@ namespace Bentley.EC.Persistence.Query
     /// </summary>
     public class ECKeyExpression : Expression
         {
+        // Double dispatch to the evaluator's and visitor's own handler for this criterion.
+        public override TResult AcceptEvaluator<TResult> (IWhereCriterionEvaluator<TResult> evaluator)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (evaluator, "evaluator");
+            return evaluator.EvaluateKeyExpression (this);
+            }
+
+        public override void AcceptVisitor (IWhereCriterionVisitor visitor)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (visitor, "visitor");
+            visitor.VisitKeyExpression (this);
+            }
+
         public static readonly string LHS_ECKey = "ECKey";
 
         /// <summary>

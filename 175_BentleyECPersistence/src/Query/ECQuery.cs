@@ -196,6 +196,12 @@ namespace Bentley.EC.Persistence.Query
             set { m_limit = value; }
             }
 
+        /// <summary> Number of leading results to skip, for paging together with MaxResults; zero skips none. </summary>
+        public int ResultRangeOffset { get; set; }
+
+        /// <summary> Whether string values in the order-by are compared naturally ("a2" before "a10"). </summary>
+        public bool IsNaturalSortedQuery { get; set; }
+
         /// <summary> Determines whether queries containing strings shall be case sensitive </summary>
         public bool IsCaseSensitive
             {
@@ -377,7 +383,7 @@ namespace Bentley.EC.Persistence.Query
                 {
                 // Schemas are matched by their latest version, so a query written against an older
                 // schema version binds to the newest one found.
-                IECSchema schema = ECObjects.LocateSchema (ecSchemaAttribute, SchemaMatchType.Latest, null, schemaContext);
+                IECSchema schema = ECObjects.ECObjects.LocateSchema (ecSchemaAttribute, SchemaMatchType.Latest, null, schemaContext);
                 if (null == schema)
                     throw ThrowingPolicy.Apply(new ECObjectsException.SchemaNotFound (ecSchemaAttribute));
 
@@ -416,7 +422,7 @@ namespace Bentley.EC.Persistence.Query
                     if (null == ecSchemaAttribute)
                         throw ThrowingPolicy.Apply(new XmlFormatError (XmlElementSearchClass + " does not contain " + XmlAttributeECSchema + " attribute", reader));
 
-                    IECSchema schema = ECObjects.LocateSchema (ecSchemaAttribute, SchemaMatchType.Latest, null, schemaContext);
+                    IECSchema schema = ECObjects.ECObjects.LocateSchema (ecSchemaAttribute, SchemaMatchType.Latest, null, schemaContext);
                     if (null == schema)
                         throw ThrowingPolicy.Apply(new ECObjectsException.SchemaNotFound (ecSchemaAttribute));
 

@@ -68,7 +68,7 @@ namespace Bentley.EC.Persistence.Query
                 {
                     // The And branch skips the criterion when the running result is already false.
                     // The result stays false, but a later Or can still replace it.
-                    if (LogicalOperator.And == whereCriteria.GetLogicalOperatorBefore(i))
+                    if (LogicalOperator.AND == whereCriteria.GetLogicalOperatorBefore(i))
                     {
                         if (!(result.GetValueOrDefault(false)) && (result != null))
                             continue;
@@ -269,7 +269,7 @@ namespace Bentley.EC.Persistence.Query
                 IECPrimitiveType primTypeLeftSide = pv.Type as IECPrimitiveType;
                 if (null != primTypeLeftSide)
                 {
-                    if (ECTypeHelper.IsNumeric(primTypeLeftSide))
+                    if (primTypeLeftSide.IsInteger() || primTypeLeftSide.IsLong() || primTypeLeftSide.IsDouble())
                     {
                         isNumericType = true;
                     }
@@ -566,7 +566,7 @@ namespace Bentley.EC.Persistence.Query
 
                 // Any Or means rows could match without the id expression, so the set is not
                 // constrained by instance id.
-                if ((i > 0) && (LogicalOperator.And != where.GetLogicalOperatorBefore(i)))
+                if ((i > 0) && (LogicalOperator.AND != where.GetLogicalOperatorBefore(i)))
                 {
                     return false;
                 }

@@ -23,6 +23,19 @@ namespace Bentley.EC.Persistence.Query
     /// </remarks>
     public class Expression : WhereCriterion
         {
+        // Double dispatch to the evaluator's and visitor's own handler for this criterion.
+        public override TResult AcceptEvaluator<TResult> (IWhereCriterionEvaluator<TResult> evaluator)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (evaluator, "evaluator");
+            return evaluator.EvaluateExpression (this);
+            }
+
+        public override void AcceptVisitor (IWhereCriterionVisitor visitor)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (visitor, "visitor");
+            visitor.VisitExpression (this);
+            }
+
         #region XML Serialization
         private static string XmlElementName = "Expression";
         /// <summary>

@@ -2,7 +2,7 @@ using Bentley.Collections;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.Exceptions;
 
 namespace Bentley.EC.Persistence.Query

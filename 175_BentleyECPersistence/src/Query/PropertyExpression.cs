@@ -7,7 +7,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;
 using System.Xml;
 using System.Globalization;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using System.Runtime.Serialization;
 using Bentley.Serialization;
 using Bentley.Collections;

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects;
@@ -200,7 +200,7 @@ namespace Bentley.EC.Persistence.Query
 
             // Exact match means the schema name written by WriteXml, which uses Schema.FullName,
             // must resolve to that same schema; no version fallback is attempted.
-            var schema = ECObjects.LocateSchema (ecSchemaName, SchemaMatchType.Exact, null, schemaContext);
+            var schema = ECObjects.ECObjects.LocateSchema (ecSchemaName, SchemaMatchType.Exact, null, schemaContext);
             if (schema == null)
                 throw new SchemaNotFound (ecSchemaName).Apply();
 

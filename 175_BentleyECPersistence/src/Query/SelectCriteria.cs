@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Instance;
 
 using Bentley.Serialization;
@@ -154,7 +154,7 @@ namespace Bentley.EC.Persistence.Query
                     if (ecPropertyName == null)
                         throw new XmlFormatError (XmlElementPropertyReference + " does not contain " + XmlAttributePropertyName + " attribute", reader).Apply();
 
-                    var schema = ECObjects.LocateSchema (ecSchemaName, SchemaMatchType.Exact, null, schemaContext);
+                    var schema = ECObjects.ECObjects.LocateSchema (ecSchemaName, SchemaMatchType.Exact, null, schemaContext);
                     if (schema == null)
                         throw new SchemaNotFound (ecSchemaName).Apply();
 

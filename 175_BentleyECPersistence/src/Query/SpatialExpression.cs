@@ -11,6 +11,19 @@ namespace Bentley.EC.Persistence.Query
     {
     public class SpatialExpression : PropertyExpression
         {
+        // Double dispatch to the evaluator's and visitor's own handler for this criterion.
+        public override TResult AcceptEvaluator<TResult> (IWhereCriterionEvaluator<TResult> evaluator)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (evaluator, "evaluator");
+            return evaluator.EvaluateSpatialExpression (this);
+            }
+
+        public override void AcceptVisitor (IWhereCriterionVisitor visitor)
+            {
+            Bentley.Exceptions.ArgumentChecker.ThrowIfNull (visitor, "visitor");
+            visitor.VisitSpatialExpression (this);
+            }
+
         private SpatialOperator m_spatialOp;
         #region XML Serialization
         private const string XmlElementName = "SpatialExpression";

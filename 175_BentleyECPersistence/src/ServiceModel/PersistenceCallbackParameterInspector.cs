@@ -181,15 +181,15 @@ namespace Bentley.EC.Persistence.ServiceModel
                                     {
                                     switch (inner.Category)
                                         {
-                                        case ExceptionCategory.Environmental:
+                                        case ExceptionCategory.EnvironmentalException:
                                             newInnerException = new EnvironmentalException(newInnerException.Message);
                                             break;
 
-                                        case ExceptionCategory.Programmer:
+                                        case ExceptionCategory.ProgrammerException:
                                             newInnerException = new ProgrammerException(newInnerException.Message);
                                             break;
 
-                                        case ExceptionCategory.UserFriendly:
+                                        case ExceptionCategory.UserFriendlyException:
                                             newInnerException = new UserFriendlyException(newInnerException.Message);
                                             break;
                                         }

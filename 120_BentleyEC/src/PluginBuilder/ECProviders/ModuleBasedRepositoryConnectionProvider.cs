@@ -272,7 +272,7 @@ namespace Bentley.EC.PluginBuilder.ECProviders
             // A connection opened by another plugin is reported as ExternalConnection without
             // asking the connection module.
             if (!ModuleBasedECPlugin.IsMatchingPluginId(connection))
-                return ConnectionState.ExternalConnection;
+                return ConnectionState.NonAccessible;
 
             return ModuleBasedECPlugin.GetModule<ConnectionModule>(true).GetState(connection, extendedParameters);
         }

@@ -92,13 +92,13 @@ namespace Bentley.EC.PluginBuilder.Modules
                 // result.
                 switch (state)
                     {
-                    case ChangeSetElementState.Added:
+                    case ChangeSetElementState.New:
                         operationHandlerSequence = insertSequence.Value;
                         break;
                     case ChangeSetElementState.Modified:
                         operationHandlerSequence = updateSequence.Value;
                         break;
-                    case ChangeSetElementState.Removed:
+                    case ChangeSetElementState.Deleted:
                         operationHandlerSequence = deleteSequence.Value;
                         break;
                     }
@@ -364,6 +364,11 @@ namespace Bentley.EC.PluginBuilder.Modules
                 {
                 ArgumentChecker.ThrowIfNull(executeOperationHandler, "executeOperationHandler");
                 m_executeOperationAction = executeOperationHandler;
+                }
+
+            internal override OperationHandler CreateOperationHandler(ECOperation operation, int operationIndex)
+                {
+                return new OperationHandler<TOperation>((TOperation)operation, m_executeOperationAction, operationIndex);
                 }
             }
 

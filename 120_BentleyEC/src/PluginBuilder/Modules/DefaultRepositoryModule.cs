@@ -63,7 +63,7 @@ namespace Bentley.EC.PluginBuilder.Modules
         {
         // The default location is used as both the location and the display label, with an empty
         // description.
-        yield return new RepositoryIdentifier (base.ParentECPlugin.ECPluginId, locationFormat.DefaultLocation, locationFormat.DefaultLocation, string.Empty);
+        yield return new RepositoryIdentifier (base.ParentECPlugin.ECPluginId, locationFormat.DefaultLocation, locationFormat.DefaultLocation, string.Empty, null);
         }
       }
     }

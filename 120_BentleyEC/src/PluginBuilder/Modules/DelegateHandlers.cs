@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Bentley.Collections;
 using Bentley.ECObjects.Instance;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.Configuration;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;

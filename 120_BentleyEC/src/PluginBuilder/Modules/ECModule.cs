@@ -250,7 +250,7 @@ namespace Bentley.EC.PluginBuilder.Modules
             // Open is reported only when this exact connection (by ==) is among the cached
             // connections for its repository; anything else is Closed.
             if (!ParentECPlugin.IsMatchingPluginId(connection))
-                return ConnectionState.ExternalConnection;
+                return ConnectionState.NonAccessible;
 
             var openConnections = GetOpenConnections(connection.Session, extendedParameters, connection.RepositoryIdentifier);
             if (null == openConnections)

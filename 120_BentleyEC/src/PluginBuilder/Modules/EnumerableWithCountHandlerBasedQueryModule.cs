@@ -5,7 +5,6 @@ using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Schema;
 using Bentley.Exceptions;
 
 namespace Bentley.EC.PluginBuilder.Modules

@@ -1,7 +1,6 @@
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Schema;
 using Bentley.Exceptions;
 
 namespace Bentley.EC.PluginBuilder.Modules

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bentley.EC.PluginBuilder;
-using Bentley.EC.PluginBuilder.Common;
 using Bentley.ECObjects.Standards;
 using Bentley.ECSystem.Repository;
 using Bentley.ECObjects;

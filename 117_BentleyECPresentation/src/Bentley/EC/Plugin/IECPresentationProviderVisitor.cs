@@ -1,4 +1,3 @@
-using Bentley.Plugin;
 
 namespace Bentley.EC.Plugin
     {

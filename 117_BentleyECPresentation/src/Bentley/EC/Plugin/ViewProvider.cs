@@ -5,9 +5,7 @@ using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.Exceptions;
-using Bentley.Globalization;
 using Bentley.EC.Persistence.Operations;
-using Bentley.ECObjects.DDL;
 
 namespace Bentley.EC.Plugin
 {

@@ -26,6 +26,19 @@ namespace Bentley.EC.Plugin
         /// </summary>
         public abstract string[] GetLocalSchemaNames (RepositoryConnection connection);
 
+        /// <summary>
+        /// A persistence-aware visitor gets VisitPersistenceProvider; any other visitor the base dispatch.
+        /// </summary>
+        public override void AcceptVisitor (IECProviderVisitor visitor)
+            {
+            ArgumentChecker.ThrowIfNull (visitor, "visitor");
+            IECPersistenceProviderVisitor persistenceVisitor = visitor as IECPersistenceProviderVisitor;
+            if (null != persistenceVisitor)
+                persistenceVisitor.VisitPersistenceProvider (this);
+            else
+                base.AcceptVisitor (visitor);
+            }
+
         public abstract IECSchema GetSchema (RepositoryConnection connection, string schemaFullName);
 
         /// <summary>
@@ -65,9 +78,54 @@ namespace Bentley.EC.Plugin
             throw ThrowingPolicy.Apply(new NotImplementedException("Provider does not support schema import."));
             }
 
+        /// <summary>
+        /// The schema-graph form of UpdateSchema, which the persistence service calls; the default hands the
+        /// graph's schemas to the node-dictionary form.
+        /// </summary>
+        public virtual void UpdateSchema (RepositoryConnection connection, SchemaGraph schemaGraph, SchemaMapCollection schemaMaps,
+                                          bool deleteSchemasMarkedForDeletion, Bentley.Collections.IExtendedParameters extendedParameters)
+            {
+            SchemaGraphNodeDictionary nodes = null;
+            if (null != schemaGraph)
+                {
+                List<IECSchema> schemas = new List<IECSchema> ();
+                foreach (Bentley.ECObjects.Schema.SchemaGraphNode node in schemaGraph)
+                    schemas.AddRange (node.PrimaryAndSupplementals);
+                nodes = Bentley.ECObjects.Transformation.SchemaGraphFactory.Create (schemas);
+                }
+            UpdateSchema (connection, nodes, schemaMaps, deleteSchemasMarkedForDeletion, extendedParameters);
+            }
+
         // Query methods
-        public abstract QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize, 
-                                                   LoadModifiers loadModifiers, Bentley.Collections.IExtendedParameters extendedParameters);
+        // A provider overrides one of the two ExecuteQuery forms; each one's default calls the other.
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, int pageSize, 
+                                                   LoadModifiers loadModifiers, Bentley.Collections.IExtendedParameters extendedParameters)
+            {
+            return ExecuteQuery (connection, query, new ECQuerySettings (pageSize, loadModifiers, extendedParameters));
+            }
+
+        /// <summary>
+        /// The form the persistence service calls.
+        /// </summary>
+        public virtual QueryResults ExecuteQuery (RepositoryConnection connection, ECQuery query, ECQuerySettings querySettings)
+            {
+            if (null == querySettings)
+                throw ThrowingPolicy.Apply (new ArgumentNullException ("querySettings"));
+            return ExecuteQuery (connection, query, querySettings.PageSize, querySettings.LoadModifiers, querySettings.ExtendedParameters);
+            }
+
+        /// <summary>
+        /// The default runs the queries one by one through ExecuteQuery and returns the results in that order.
+        /// </summary>
+        public virtual ICollection<QueryResults> ExecuteQueries (RepositoryConnection connection, IEnumerable<ECQuery> queries, ECQuerySettings querySettings)
+            {
+            if (null == queries)
+                throw ThrowingPolicy.Apply (new ArgumentNullException ("queries"));
+            List<QueryResults> results = new List<QueryResults> ();
+            foreach (ECQuery query in queries)
+                results.Add (ExecuteQuery (connection, query, querySettings));
+            return results;
+            }
 
         /// <summary>
         /// The default runs the queries one by one through ExecuteQuery, in enumeration order, and
