@@ -2,10 +2,10 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Plugin;
 using Bentley.EC.Presentation.Navigation;
+using Bentley.EC.Presentation.Image;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem;
-using Bentley.ECSystem.ClassHierarchy;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
@@ -63,7 +63,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             //we need to get the instance for the node that is being passed into us.
@@ -95,7 +95,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             List<NavNode> nodes = new List<NavNode>();
@@ -154,7 +154,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             //we want to make sure is is ok to try and get information out of the key.
@@ -171,9 +171,9 @@ namespace Bentley.MyComputerECPlugin
 
             IECClass testClass = schema.GetClass (ecNavNode.Key.ClassName);
 
-            // Subdirectories are selected through the backward "DirectoryParent" relationship to
+            // Subdirectories are selected through the forward (child to parent) "DirectoryParent" relationship to
             // the directory whose instance ID is the node's path.
-            QueryRelatedClassSpecifier firstRelatedSpecifier = new QueryRelatedClassSpecifier (schema, null, "DirectoryParent", RelatedInstanceDirection.Backward, testClass.Name);
+            QueryRelatedClassSpecifier firstRelatedSpecifier = new QueryRelatedClassSpecifier (schema, null, "DirectoryParent", RelatedInstanceDirection.Forward, testClass.Name);
             RelatedCriterion firstRelatedCriterion = new RelatedCriterion (firstRelatedSpecifier, new Bentley.EC.Persistence.Query.WhereCriteria());
             firstRelatedCriterion.RelatedWhereCriteria.Add (new ECInstanceIdExpression (ecNavNode.Key.InstanceId));
             firstQuery.WhereClause.Add (firstRelatedCriterion);
@@ -190,7 +190,7 @@ namespace Bentley.MyComputerECPlugin
                 ECQuery secondQuery = QueryHelper.CreateQuery (schema, "Document");
                 secondQuery.SelectClause.SelectAllProperties = true;
 
-                firstRelatedSpecifier = new QueryRelatedClassSpecifier (schema, null, "DocumentParent", RelatedInstanceDirection.Backward, "Directory");
+                firstRelatedSpecifier = new QueryRelatedClassSpecifier (schema, null, "DocumentParent", RelatedInstanceDirection.Forward, "Directory");
                 firstRelatedCriterion = new RelatedCriterion (firstRelatedSpecifier, new Bentley.EC.Persistence.Query.WhereCriteria ());
                 firstRelatedCriterion.RelatedWhereCriteria.Add (new ECInstanceIdExpression (ecNavNode.Key.InstanceId));
                 secondQuery.WhereClause.Add (firstRelatedCriterion);
@@ -242,7 +242,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             IECSchema schema = Utility.GetMyCompSchema (connection);
@@ -300,7 +300,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             IECSchema schema = Utility.GetMyCompSchema (connection);
@@ -363,7 +363,7 @@ namespace Bentley.MyComputerECPlugin
             if (!provider.supportsConnection (connection))
                 return null;
 
-            if (RepositoryState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             // The moniker is just the instance ID path, returned only while that path still exists

@@ -134,7 +134,7 @@ namespace Bentley.MyComputerECPlugin
             MyCompRepositoryProvider repProvider = new MyCompRepositoryProvider ();
             if (!repProvider.supportsConnection (connection))
                 return;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
             List<ECOperation> insertSequence = new List<ECOperation> ();
             List<ECOperation> updateSequence = new List<ECOperation> ();
@@ -172,7 +172,7 @@ namespace Bentley.MyComputerECPlugin
             // The enumeration is breadth first and shares the tracker with
             // ProcessChangeSetInstance, so an instance reached both directly and through a
             // relationship runs its sequence only once.
-            IEnumerator changeSetEnumerator = changeSet.GetEnumerator (ChangeSetEnumeratorFlags.BreadthFirst, instanceTracker);
+            IEnumerator changeSetEnumerator = changeSet.GetEnumerator (ChangeSetEnumeratorFlags.None, instanceTracker);
             IECInstance temp = null;
             while (changeSetEnumerator.MoveNext ())
                 {
@@ -326,7 +326,7 @@ namespace Bentley.MyComputerECPlugin
             csState = changeSet.GetState (currInstance);
             switch (csState)
                 {
-                case ChangeSetElementState.Inserted:
+                case ChangeSetElementState.New:
                     {
                     ExecuteOperationSequenceOnInstance (connection, currInstance,
                            comments, insertSequence,
@@ -389,7 +389,7 @@ namespace Bentley.MyComputerECPlugin
             MyCompRepositoryProvider repProvider = new MyCompRepositoryProvider ();
             if (!repProvider.supportsConnection (connection))
                 return;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
             QueryResults container;
             // The full query runs with page size -1 and the results are disposed once every
@@ -431,7 +431,7 @@ namespace Bentley.MyComputerECPlugin
             MyCompRepositoryProvider repProvider = new MyCompRepositoryProvider ();
             if (!repProvider.supportsConnection (connection))
                 return;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             // ElementsInAllPages walks every page, so the sequence is applied to the whole
@@ -465,7 +465,7 @@ namespace Bentley.MyComputerECPlugin
             MyCompRepositoryProvider repProvider = new MyCompRepositoryProvider ();
             if (!repProvider.supportsConnection (connection))
                 return null;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
             QueryResults results = null;
             String fileSystemType = null;
@@ -582,7 +582,7 @@ namespace Bentley.MyComputerECPlugin
             MyCompRepositoryProvider repProvider = new MyCompRepositoryProvider ();
             if (!repProvider.supportsConnection (connection))
                 return null;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
             string[] result = new string[1];
             result[0] = "Bentley_MyComputer.01.00";
@@ -613,7 +613,7 @@ namespace Bentley.MyComputerECPlugin
             // Is the Connection open and supported for this session
             if (!repProvider.supportsConnection (connection))
                 return null;
-            if (repProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             // Check to make sure the schema name is one supported by this persistence provider
@@ -641,7 +641,7 @@ namespace Bentley.MyComputerECPlugin
                 LoggerManager.LogErrorAndAssert (m_logger, "MyCompPersistentrovider could not load the schema " + schemaFile);
                 throw ThrowingPolicy.Apply (new FileNotFoundException ("The Schema can not be found on the disk"));
                 }
-            LoggerManager.LogSessionMessage (m_logger, connection.Session, SEVERITY.TRACE, "MyCompPersistentrovider.GetSchema loading schema " + schemaFile);
+            LoggerManager.LogSessionMessage (m_logger, connection.Session, SEVERITY.LOG_TRACE, "MyCompPersistentrovider.GetSchema loading schema " + schemaFile);
             // Read the contents of the xml file
             using (FileStream fileStream = File.Open (schemaFile, FileMode.Open, FileAccess.Read))
                 {
@@ -698,7 +698,7 @@ namespace Bentley.MyComputerECPlugin
                 {
                 if (PersistenceServicePolicy.PolicyAssertionNames.Deleteable == policyAssertion)
                     {
-                    policy.Deleteable = new PolicyAssertion (true);
+                    policy.Deleteable = new DeleteablePolicyAssertion (true);
                     }
                 else
                     if (PersistenceServicePolicy.PolicyAssertionNames.FileBackable == policyAssertion)
@@ -715,17 +715,17 @@ namespace Bentley.MyComputerECPlugin
                 else
                             if (PersistenceServicePolicy.PolicyAssertionNames.Insertable == policyAssertion)
                     {
-                    policy.Insertable = new PolicyAssertion (true);
+                    policy.Insertable = new InsertablePolicyAssertion (true);
                     }
                 else
                                 if (PersistenceServicePolicy.PolicyAssertionNames.Selectable == policyAssertion)
                     {
-                    policy.Selectable = new PolicyAssertion (true);
+                    policy.Selectable = new SelectablePolicyAssertion (true);
                     }
                 else
                                     if (PersistenceServicePolicy.PolicyAssertionNames.SupportsFilterExpressions == policyAssertion)
                     {
-                    policy.SupportsFilterExpressions = new PolicyAssertion (true);
+                    policy.SupportsFilterExpressions = new SupportsFilterExpressionsPolicyAssertion (true);
                     }
                 else
                                         if (PersistenceServicePolicy.PolicyAssertionNames.SupportsMonikers == policyAssertion)
@@ -737,7 +737,7 @@ namespace Bentley.MyComputerECPlugin
                 else
                                             if (PersistenceServicePolicy.PolicyAssertionNames.Updateable == policyAssertion)
                     {
-                    policy.Updateable = new PolicyAssertion (true);
+                    policy.Updateable = new UpdateablePolicyAssertion (true);
                     }
                 }
             }
@@ -879,7 +879,7 @@ namespace Bentley.MyComputerECPlugin
             {
             // The moniker descriptor is attached only when the caller asked for it. Its moniker is
             // the instance id, which is the full path.
-            if ((loadModifiers & LoadModifiers.GetMonikerDescriptors) > 0)
+            if ((loadModifiers & LoadModifiers.IncludeLocationMoniker) > 0)
                 {
                 if (instance.InstanceId != null)
                     {
@@ -912,22 +912,22 @@ namespace Bentley.MyComputerECPlugin
                         {
                         if (PersistenceServicePolicy.PolicyAssertionNames.Selectable == policyAssertion)
                             {
-                            policy.Selectable = new PolicyAssertion (true);
+                            policy.Selectable = new SelectablePolicyAssertion (true);
                             }
                         else
                             if (PersistenceServicePolicy.PolicyAssertionNames.Deleteable == policyAssertion && !policyNotSupported)
                             {
-                            policy.Deleteable = new PolicyAssertion (true);
+                            policy.Deleteable = new DeleteablePolicyAssertion (true);
                             }
                         else
                                 if (PersistenceServicePolicy.PolicyAssertionNames.Insertable == policyAssertion && !policyNotSupported)
                             {
-                            policy.Insertable = new PolicyAssertion (true);
+                            policy.Insertable = new InsertablePolicyAssertion (true);
                             }
                         else
                                     if (PersistenceServicePolicy.PolicyAssertionNames.Updateable == policyAssertion && !policyNotSupported)
                             {
-                            policy.Updateable = new PolicyAssertion (true);
+                            policy.Updateable = new UpdateablePolicyAssertion (true);
                             }
                         else
                                         if (PersistenceServicePolicy.PolicyAssertionNames.SupportsMonikers == policyAssertion)
@@ -981,12 +981,12 @@ namespace Bentley.MyComputerECPlugin
                         {
                         if (PersistenceServicePolicy.PolicyAssertionNames.Insertable == policyAssertion && !policyNotSupported)
                             {
-                            policy.Insertable = new PolicyAssertion (true);
+                            policy.Insertable = new InsertablePolicyAssertion (true);
                             }
                         else
                             if (PersistenceServicePolicy.PolicyAssertionNames.Updateable == policyAssertion && !policyNotSupported)
                             {
-                            policy.Updateable = new PolicyAssertion (true);
+                            policy.Updateable = new UpdateablePolicyAssertion (true);
                             }
                         }
                     }
@@ -1071,7 +1071,7 @@ namespace Bentley.MyComputerECPlugin
                         resetReadOnlyProperty (instance, "HasSubFolders", "0");
                         }
 
-                    if (((loadModifiers & LoadModifiers.GetFolderBackedDescriptors) > 0) && fileSystemObject != null)
+                    if (((loadModifiers & LoadModifiers.IncludeFolderBackedDescriptor) > 0) && fileSystemObject != null)
                         {
                         NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.SetIn (instance, new FolderBackedDescriptor (fileSystemObject));
                         }
@@ -1126,7 +1126,7 @@ namespace Bentley.MyComputerECPlugin
                     // reported.
                     resetReadOnlyProperty (instance, "DateModified", Convert.ToString (DateTime.Today));
 
-                    if (((loadModifiers & LoadModifiers.GetFolderBackedDescriptors) > 0) && fileSystemObject != null)
+                    if (((loadModifiers & LoadModifiers.IncludeFolderBackedDescriptor) > 0) && fileSystemObject != null)
                         {
                         NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.SetIn (instance, new FolderBackedDescriptor (fileSystemObject));
                         }
@@ -1154,7 +1154,7 @@ namespace Bentley.MyComputerECPlugin
                     // form depends on the machine's locale settings.
                     resetReadOnlyProperty (instance, "Size", Convert.ToString (localFile.Length, CultureInfo.CurrentCulture));
                     resetReadOnlyProperty (instance, "DateModified", Convert.ToString (localFile.LastWriteTime, CultureInfo.CurrentCulture));
-                    if (((loadModifiers & LoadModifiers.GetFileBackedDescriptors) > 0) && fileSystemObject != null)
+                    if (((loadModifiers & LoadModifiers.IncludeFileBackedDescriptor) > 0) && fileSystemObject != null)
                         NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn (instance, new FileBackedDescriptor (connection.RepositoryIdentifier.ECPluginID, fileSystemObject, localFile.LastWriteTime));
                     break;
                     }
@@ -1181,7 +1181,7 @@ namespace Bentley.MyComputerECPlugin
         /// </summary>
         private void resetReadOnlyProperty (IECInstance instance, String accessString, String propertyValue)
             {
-            if (instance.FindPropertyValue (accessString) == null)
+            if (instance.FindPropertyValue (accessString, false, false, false) == null)
                 instance.SetAsString (accessString, propertyValue);
             else
                 if (instance.GetAsString (accessString) != propertyValue)
@@ -1474,7 +1474,7 @@ namespace Bentley.MyComputerECPlugin
                 return;
                 }
             else
-                    if ((writeModifiers & WriteModifiers.WriteBackingFile) > 0 && isFileInstance (instance))
+                    if ((writeModifiers & WriteModifiers.IncludeBackingFiles) > 0 && isFileInstance (instance))
                 {
                 if (!NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn (instance.ExtendedData))
                     throw ThrowingPolicy.Apply (new FileBackedDescriptorMissingException ());
@@ -1486,7 +1486,7 @@ namespace Bentley.MyComputerECPlugin
                 return;
                 }
             else
-                        if ((writeModifiers & WriteModifiers.WriteFolder) > 0 && isFolderInstance (instance))
+                        if ((writeModifiers & WriteModifiers.IncludeBackingFolders) > 0 && isFolderInstance (instance))
                 {
                 if (!NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn (instance.ExtendedData))
                     throw ThrowingPolicy.Apply (new FolderBackedDescriptorMissingException ());
@@ -1577,12 +1577,12 @@ namespace Bentley.MyComputerECPlugin
                     }
                 return;
                 }
-            if ((writeModifiers & WriteModifiers.WriteBackingFile) > 0 && policy.FileBackable.Required && policy.FileBackable.Supported && isFileInstance (instance))
+            if ((writeModifiers & WriteModifiers.IncludeBackingFiles) > 0 && policy.FileBackable.Required && policy.FileBackable.Supported && isFileInstance (instance))
                 {
                 UpdateFile (instance, connection, extendedParameters);
                 return;
                 }
-            if ((writeModifiers & WriteModifiers.WriteFolder) > 0 && policy.FolderBackable.Required && policy.FolderBackable.Supported && isFolderInstance (instance))
+            if ((writeModifiers & WriteModifiers.IncludeBackingFolders) > 0 && policy.FolderBackable.Required && policy.FolderBackable.Supported && isFolderInstance (instance))
                 {
                 UpdateFolder (instance, connection, extendedParameters);
                 return;

@@ -11,7 +11,6 @@ using Bentley.EC.Persistence.FileSystemResource;
 using Bentley.EC.Plugin;
 using Bentley.Exceptions;
 using Bentley.Logging;
-using Bentley.ECSystem.Presentation;
 using Bentley.Collections;
 
 
@@ -161,7 +160,7 @@ namespace Bentley.MyComputerECPlugin
                 }
             else
                 {
-                LoggerManager.LogSessionMessage (s_log, session, SEVERITY.trace, "Creating New connection to MyComputer Repository");
+                LoggerManager.LogSessionMessage (s_log, session, SEVERITY.LOG_TRACE, "Creating New connection to MyComputer Repository");
                 // The connection is made with no connection info and the current process user
                 // name, because there is nothing to log on to. It is marked not rooted so that
                 // working directories are not resolved against a repository root.
@@ -207,7 +206,7 @@ namespace Bentley.MyComputerECPlugin
 
             // Every valid connection reports the same fixed state, because the local computer
             // needs no logon and never goes offline.
-            return ConnectionState.Open | ConnectionState.AccessUnattended | ConnectionState.MultiUser;
+            return ConnectionState.Open;
             }
 
         /// <summary>Open a repository connection (UNSUPPORTED)</summary>
@@ -283,7 +282,7 @@ namespace Bentley.MyComputerECPlugin
             }
             else
             {
-            LoggerManager.LogSessionMessage (s_log, session, SEVERITY.trace, "MyComputer Repository will be opened");
+            LoggerManager.LogSessionMessage (s_log, session, SEVERITY.LOG_TRACE, "MyComputer Repository will be opened");
             repositoryIdentifier = new RepositoryIdentifier ("Bentley.MyComputerECPlugin", m_myComputerLocation, Resources.LocalizedStrings.GetString ("ProviderDisplayName", session.Culture), null, MyCompImageProvider.IMAGE_MYCOMPUTER.ToString ());
             session[repositoryKey] = repositoryIdentifier;
             }

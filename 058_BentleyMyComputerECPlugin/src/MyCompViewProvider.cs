@@ -4,16 +4,14 @@ using System.Text;
 using Bentley.EC.Plugin;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
-using Bentley.EC.Persistence.Metadata;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.RepositoryConstants;
-using Bentley.ECObjects.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.View;
 using Bentley.EC.Presentation.Navigation;
+using Bentley.EC.AbstractUI;
 using Bentley.Exceptions;
 using Bentley.ECSystem;
 using Bentley.Collections;
@@ -36,8 +34,9 @@ namespace Bentley.MyComputerECPlugin
         /// <summary>
         /// Return a ECView for current navigation node.
         /// </summary>
-        public override void GetView(RepositoryConnection connection, ECView ecView, NavNode navNode, string[] requiredFields, Bentley.Collections.IExtendedParameters extendedParameters)
+        public override void GetView(RepositoryConnection connection, ECView ecView, IAUISelectionControl selectionControl, string[] requiredFields, string preferredDisplayType, Bentley.Collections.IExtendedParameters extendedParameters)
             {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             // A null connection is a caller error and throws, while a connection for another
             // plug-in is simply ignored below.
             if (null == connection)
@@ -57,7 +56,7 @@ namespace Bentley.MyComputerECPlugin
                 }
             // Only an open repository can be queried; a closed one throws rather than leaving the
             // view half filled.
-            if (provider.GetState(connection, null) != RepositoryState.Open)
+            if (provider.GetState(connection, null) != ConnectionState.Open)
                 {
                 throw Bentley.Exceptions.ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }  	
@@ -145,9 +144,9 @@ namespace Bentley.MyComputerECPlugin
                 ECQuery dirQuery = QueryHelper.CreateQuery(myCompSchema, MyComputerConstants.DIRECTORY_CLASS);
                 dirQuery.SelectClause.SelectAllProperties = true;
                 IECClass dirClass = myCompSchema.GetClass(MyComputerConstants.DIRECTORY_CLASS);
-                // Backward over DirectoryParent selects directories whose parent is the instance
+                // Forward (child to parent) over DirectoryParent selects directories whose parent is the instance
                 // matched by the related criterion, that is, the children of the node.
-                QueryRelatedClassSpecifier relatedClassSpecifier1 = new QueryRelatedClassSpecifier(myCompSchema, null, MyComputerConstants.DIRECTORY_PARENT_CLASS, RelatedInstanceDirection.Backward, dirClass.Name);
+                QueryRelatedClassSpecifier relatedClassSpecifier1 = new QueryRelatedClassSpecifier(myCompSchema, null, MyComputerConstants.DIRECTORY_PARENT_CLASS, RelatedInstanceDirection.Forward, dirClass.Name);
                 RelatedCriterion relatedCriterion1 = new RelatedCriterion(relatedClassSpecifier1, new WhereCriteria());
                 // Both queries filter on this same instance id, so folders and documents come from
                 // the same parent.
@@ -160,7 +159,7 @@ namespace Bentley.MyComputerECPlugin
                 docQuery.SelectClause.SelectAllProperties = true;
                 // The relationship ends at the Directory class for documents too, since a
                 // document's parent is always a folder or drive.
-                QueryRelatedClassSpecifier relatedClassSpecifier2 = new QueryRelatedClassSpecifier(myCompSchema, null, MyComputerConstants.DOCUMENT_PARENT_CLASS, RelatedInstanceDirection.Backward, dirClass.Name);
+                QueryRelatedClassSpecifier relatedClassSpecifier2 = new QueryRelatedClassSpecifier(myCompSchema, null, MyComputerConstants.DOCUMENT_PARENT_CLASS, RelatedInstanceDirection.Forward, dirClass.Name);
                 RelatedCriterion relatedCriterion2 = new RelatedCriterion(relatedClassSpecifier2, new WhereCriteria());
                 relatedCriterion2.RelatedWhereCriteria.Add(new ECInstanceIdExpression(instanceID));
                 docQuery.WhereClause.Add(relatedCriterion2);

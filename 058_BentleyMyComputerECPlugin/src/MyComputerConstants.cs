@@ -1,6 +1,4 @@
 using System;
-using Bentley.EC.Persistence.Metadata;
-using Bentley.EC.Persistence.RepositoryConstants;
 
 namespace Bentley.MyComputerECPlugin
     {

@@ -9,15 +9,14 @@ using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
 using Bentley.Logging;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.RepositoryConstants;
 using Bentley.EC.Persistence.Query;
-using Bentley.ECObjects.Query;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.EC.Presentation.Content;
 using Bentley.EC.Presentation.View;
+using Bentley.EC.AbstractUI;
 using Bentley.Exceptions;
 
 
@@ -48,8 +47,9 @@ namespace Bentley.MyComputerECPlugin
         /// <summary>
         ///Getting content(in PageableContainer) by ECQuery
         /// </summary>
-        public override int GetContents(RepositoryConnection connection, IList<ContentProviderPageableContainer> contentProviderPageableContainers, ContentGroup contentGroup, NavNode navNode, int pageSize, Bentley.Collections.IExtendedParameters extendedParameters)
+        public override int GetContents(RepositoryConnection connection, IList<ContentProviderPageableContainer> contentProviderPageableContainers, ContentGroup contentGroup, IAUISelectionControl selectionControl, int pageSize, Bentley.Collections.IExtendedParameters extendedParameters)
             {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             if (null == connection)
                 {
                 throw Bentley.Exceptions.ThrowingPolicy.Apply(new System.ArgumentNullException("connection"));
@@ -73,7 +73,7 @@ namespace Bentley.MyComputerECPlugin
                 {
                 return 0;
                 }
-            if (provider.GetState(connection, null) != RepositoryState.Open)
+            if (provider.GetState(connection, null) != Bentley.ECSystem.Repository.ConnectionState.Open)
                 {
                 throw Bentley.Exceptions.ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }

@@ -4,8 +4,6 @@ using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem.Repository;
-using Bentley.EC.Persistence.RepositoryConstants;
-using Bentley.ECObjects.XmlSerialization;
 
 
 namespace Bentley.MyComputerECPlugin

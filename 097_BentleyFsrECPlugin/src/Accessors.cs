@@ -23,4 +23,13 @@ namespace Bentley.FsrECPlugin
         {
 
         }
+
+    /// <summary>
+    /// Carries this plug-in's connection to the computer browser's providers, which are called
+    /// with the local computer connection, and back to the overrides they call here.
+    /// </summary>
+    internal class FsrRepositoryConnectionAccesor : NamedValueAccessor<FsrRepositoryConnectionAccesor, Bentley.ECSystem.Repository.RepositoryConnection>
+        {
+
+        }
     }

@@ -6,7 +6,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Instance;
 using Bentley.ECSystem.Logging;
 
 using Bentley.EC.Persistence;
@@ -21,7 +20,7 @@ namespace Bentley.FsrECPlugin
     /// Supplies pages of query results; each item is projected onto the query's select clause only
     /// when it is read.
     /// </summary>
-    internal class ResultSetSupplier : Bentley.ECSystem.IPageableContainerDataSupplier<IECInstance>
+    internal class ResultSetSupplier : Bentley.ECSystem.IPageableContainerDataSupplier<IECInstance>, IEnumerable<IECInstance>
         {
         internal RepositoryConnection m_connection;
         internal LoadModifiers m_loadModifiers;

@@ -3,9 +3,7 @@
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.ExtendedParameters;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.QueryLanguage;
 
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Content;

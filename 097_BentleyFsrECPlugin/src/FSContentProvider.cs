@@ -13,8 +13,6 @@ using Bentley.MyComputerECPlugin;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.ExtendedParameters;
-using Bentley.ECSystem.ViewModel;
 using Bentley.ECSystem.Session;
 
 using Bentley.EC.AbstractUI;
@@ -25,6 +23,7 @@ using Bentley.EC.Presentation.Content;
 using Bentley.EC.Presentation.View;
 using Bentley.EC.Presentation.Navigation;
 using System.Data;
+using ConnectionState = Bentley.ECSystem.Repository.ConnectionState;
 using Microsoft.Win32;
 
 using Bentley.FsrECPlugin.Resources;
@@ -57,12 +56,13 @@ namespace Bentley.FsrECPlugin
         /// <param name="connection">The connection.</param>
         /// <param name="contentProviderPageableContainers">The content provider pageable containers to fill in.</param>
         /// <param name="contentGroup">The content group to get the contents for.</param>
-        /// <param name="navNode">The navigation node.</param>
+        /// <param name="selectionControl">The selection, whose first item is the navigation node.</param>
         /// <param name="pageSize">Size of the page.</param>
         /// <param name="extendedParameters">The extended parameters.</param>
         public override int GetContents (RepositoryConnection connection, IList <ContentProviderPageableContainer> contentProviderPageableContainers, ContentGroup contentGroup,
-            NavNode navNode, int pageSize, Bentley.Collections.IExtendedParameters extendedParameters)
+            IAUISelectionControl selectionControl, int pageSize, Bentley.Collections.IExtendedParameters extendedParameters)
             {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem (selectionControl) as NavNode;
             if (connection == null)
                 throw Bentley.Exceptions.ThrowingPolicy.Apply (new ArgumentNullException ("connection"));
             if (contentGroup == null)
@@ -82,7 +82,7 @@ namespace Bentley.FsrECPlugin
 
             // Only an open repository can be queried; any state other than Ok is reported as a
             // closed repository instead of returning an empty list.
-            if (provider.GetState (connection, null) != Bentley.EC.Plugin.NavigationProvider.State.Ok)
+            if (provider.GetState (connection, null) != ConnectionState.Open)
                 throw Bentley.Exceptions.ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             // Local-disk groups are delegated to the computer browser's provider. It is given the
@@ -97,7 +97,7 @@ namespace Bentley.FsrECPlugin
 
                 Bentley.Collections.NamedValueAccessor <FsrRepositoryConnectionAccesor, RepositoryConnection>.SetIn (extendedParameters, connection);
                 RepositoryConnection mcConnection = Utility.GetMyComputerConnection (connection.Session);
-                recordsAmount = base.GetContents (mcConnection, contentProviderPageableContainers, contentGroup, FSNavigationProvider.GetInstance ().ConvertToMcpNavNode (connection, navNode), pageSize, extendedParameters);
+                recordsAmount = base.GetContents (mcConnection, contentProviderPageableContainers, contentGroup, new AUISelectionControlAdapter (new AUIDisplayItem[] { FSNavigationProvider.GetInstance ().ConvertToMcpNavNode (connection, navNode) }), pageSize, extendedParameters);
 
                 // The stored connection is removed again so it does not linger in a parameter set
                 // that the caller may reuse.

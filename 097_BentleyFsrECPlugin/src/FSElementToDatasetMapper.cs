@@ -5,7 +5,6 @@ using System.Data;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.ExtendedParameters;
 
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Content;

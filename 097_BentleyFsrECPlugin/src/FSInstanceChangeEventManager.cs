@@ -20,7 +20,7 @@ namespace Bentley.FsrECPlugin
             {
             // The severity check keeps the message string, including the connection's text form,
             // from being built when debug logging is off.
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager: FSInstanceChangeEventManager was created for connection: " + connection);
             }
 
@@ -31,7 +31,7 @@ namespace Bentley.FsrECPlugin
         public override void Clear()
             {
             base.Clear();
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager: all cached records were cleared.");
             }
 
@@ -41,7 +41,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override void OnInstanceChanged(Bentley.ECObjects.Instance.IECInstance instance, IList<PropertyValueDifference> propertyDifferences, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager.OnInstanceChange: An InstanceChangeRecord is being added to the cache.");
 
             base.OnInstanceChanged(instance, propertyDifferences, changeAction);
@@ -52,7 +52,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override InstanceChangePreviewEventArguments OnInstanceChangePreview (Bentley.ECObjects.Instance.IECInstance instance, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager.OnInstanceChangePreview: InstanceChangeRecord is being previewed by listeners");
 
             return base.OnInstanceChangePreview (instance, changeAction);
@@ -63,28 +63,28 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override InstanceChangingEventArguments OnInstanceChanging (Bentley.ECObjects.Instance.IECInstance previousInstance, Bentley.ECObjects.Instance.IECInstance newInstance, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager.OnInstanceChanging: InstanceChangingEvent is being triggered for listeners");
 
             return base.OnInstanceChanging (previousInstance, newInstance, changeAction);
             }
         public override InstanceChangingEventArguments OnRelationshipChanging (Bentley.ECObjects.Instance.IECRelationshipInstance previousRelationshipInstance, Bentley.ECObjects.Instance.IECRelationshipInstance newRelationshipInstance, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager.OnRelationshipChanging: InstanceChangingEvent is being triggered for listeners");
 
             return base.OnRelationshipChanging (previousRelationshipInstance, newRelationshipInstance, changeAction);
             }
         public override InstanceChangePreviewEventArguments OnRelationshipChangePreview (Bentley.ECObjects.Instance.IECRelationshipInstance relationshipInstance, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager.OnRelationshipChangePreview: RelationshipChangeRecord is being previewed by listeners");
 
             return base.OnRelationshipChangePreview (relationshipInstance, changeAction);
             }
         public override void OnRelationshipChanged (Bentley.ECObjects.Instance.IECRelationshipInstance relationshipInstance, ChangeSetElementState changeAction)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager:.OnRelationshipChange: RelationshipChangeRecord was added to the cache");
 
             base.OnRelationshipChanged (relationshipInstance, changeAction);
@@ -95,7 +95,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override void OnRelationshipChanged (Bentley.ECObjects.Instance.IECRelationshipInstance previousRelationshipInstance, Bentley.ECObjects.Instance.IECRelationshipInstance updatedRelationshipInstance)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager:.OnRelationshipChange: RelationshipChangeRecord was added to the cache");
 
             base.OnRelationshipChanged (previousRelationshipInstance, updatedRelationshipInstance);
@@ -106,7 +106,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override void TriggerChangedEvent(ChangeClassification changeClassification, ICollection<InstanceChangeRecord> instanceChangeRecords, ICollection<RelationshipChangeRecord> relationshipChangeRecords)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager: Triggering " + changeClassification.ToString() + " event with " + instanceChangeRecords.Count.ToString(CultureInfo.InvariantCulture) + " InstanceChangeRecords and " + relationshipChangeRecords.Count.ToString(CultureInfo.InvariantCulture) + " RelationshipChangeRecords.");
 
             base.TriggerChangedEvent(changeClassification, instanceChangeRecords, relationshipChangeRecords);
@@ -117,7 +117,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override InstanceChangingEventArguments TriggerChangingEvent(ChangeClassification changeClassification, InstanceChangeRecord instanceChangeRecord, RelationshipChangeRecord relationshipChangeRecord, Bentley.ECObjects.Instance.IECInstance previousInstance)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager: Triggering Instance Changing event");
 
             return base.TriggerChangingEvent(changeClassification, instanceChangeRecord, relationshipChangeRecord, previousInstance);
@@ -127,7 +127,7 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         public override InstanceChangePreviewEventArguments TriggerChangeEventPreview(ChangeClassification changeClassification, InstanceChangeRecord instanceChangeRecord, RelationshipChangeRecord relationshipChangeRecord)
             {
-            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.Debug))
+            if (FSPersistenceProvider.s_log.isSeverityEnabled (SEVERITY.LOG_DEBUG))
                 FSPersistenceProvider.s_log.debug ("FSInstanceChangeEventManager: Triggering preview of " + changeClassification.ToString() + " instance change event");
 
             return base.TriggerChangeEventPreview(changeClassification, instanceChangeRecord, relationshipChangeRecord);

@@ -3,15 +3,14 @@ using System.IO;
 using System.Collections.Generic;
 using System.Drawing.Design;
 using System.Data;
+using ConnectionState = Bentley.ECSystem.Repository.ConnectionState;
 using System.Text;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.IECPluginServices;
 using Bentley.Collections;
 using Bentley.ECSystem.Session;
 using Bentley.Logging;
 using Bentley.ECSystem.Logging;
-using Bentley.ECSystem.Storage.Relational;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Instance;
@@ -250,7 +249,7 @@ namespace Bentley.FsrECPlugin
             {
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
             }
-            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.TRACE, "FSNavigationProvider - GetNodeByMoniker");
+            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_TRACE, "FSNavigationProvider - GetNodeByMoniker");
 
             if (moniker == null)
             {
@@ -301,7 +300,7 @@ namespace Bentley.FsrECPlugin
             {
                 throw ThrowingPolicy.Apply(new ArgumentNullException("navNode"));
             }
-            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.TRACE, "FSNavigationProvider - GetMonikerByNode");
+            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_TRACE, "FSNavigationProvider - GetMonikerByNode");
 
             FSRepositoryProvider mcp = new FSRepositoryProvider();
             if (!mcp.SupportsConnection(connection))

@@ -3,32 +3,23 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
-using Bentley.ECObjects.DatabaseSchema;
-using Bentley.ECObjects.DatabaseSchemaProvider;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Properties;
-using Bentley.EC.Support;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem;
-using Bentley.ECSystem.BaseServices;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence.FileSystemResource;
-using Bentley.EC.Persistence.Query.Standards;
-using Bentley.EC.Persistence.BackingStore;
 using Bentley.MyComputerECPlugin;
 using Bentley.Exceptions;
 using Bentley.Collections;
 using NORLANIA.EC.Persistence;
-using DORVANEX.EC.DORVANEXMethodology.RepositoryPlugins;
 using Bentley.Logging;
-using Bentley.Platform;
 using System.Data.SqlClient;
-using Bentley.ECObjects.Instance.ECInstanceDifferences;
+using static Bentley.ECObjects.Instance.ECInstanceDifferences;
 using Bentley.EC.Plugin;
 
 
@@ -75,17 +66,17 @@ namespace Bentley.FsrECPlugin
             // here stops at the IsProcessed check.
             processedInstanceTracker.MarkProcessed(instance);
 
-            LoadModifiers cachingOptions = LoadModifiers.Normal;
+            LoadModifiers cachingOptions = LoadModifiers.None;
             // Write modifiers are translated into the matching load modifiers that
             // CopyInstanceData expects.
-            if ((writeModifiers & WriteModifiers.PersistToCache) > 0)
+            if ((writeModifiers & WriteModifiers.None) > 0)
             {
-                cachingOptions |= LoadModifiers.PersistToCache;
+                cachingOptions |= LoadModifiers.None;
             }
 
-            if ((writeModifiers & WriteModifiers.NoConcurrencyChecks) > 0)
+            if ((writeModifiers & WriteModifiers.None) > 0)
             {
-                cachingOptions |= LoadModifiers.NoConcurrencyChecks;
+                cachingOptions |= LoadModifiers.None;
             }
 
             List<String> changedPropertyAccessorList = new List<string>();
@@ -248,7 +239,7 @@ namespace Bentley.FsrECPlugin
             IECInstance cachedEndpointInstance = cache.Get(endpointInstance.ClassDefinition, endpointInstance.InstanceId, false, null);
             if (null == cachedEndpointInstance)
             {
-                ECTypedKey key = Utility.CreateECObjectsKey(endpointInstance);
+                ECTypedKey key = Bentley.EC.Persistence.Utility.CreateECObjectsKey(endpointInstance);
                 if (changeSet == null || changeSet.FindInstance(key) == null)
                 {
                     throw ThrowingPolicy.Apply (new RelationshipEndpointNotExistException("Relationship instance " + relationshipInstance.InstanceId + " can't be committed because the endpoint instance " + key.InstanceId + " does not exist."));
@@ -318,7 +309,7 @@ namespace Bentley.FsrECPlugin
 
                 FolderMetaData metaData = new FolderMetaData();
                 metaData.ProviderId = "Bentley.FsrECPlugin";
-                metaData.Key = Utility.CreateECObjectsKey(instance);
+                metaData.Key = Bentley.EC.Persistence.Utility.CreateECObjectsKey(instance);
                 // Trailing separators are trimmed so that GetFileName returns the last folder name
                 // and not an empty string. For example, "proj\\docs\\" becomes "proj\\docs", which
                 // gives "docs".
@@ -442,7 +433,7 @@ namespace Bentley.FsrECPlugin
             // parent relationship can then be found by the in-memory scan.
             QueryHelper.SelectAllRelatedInstances(query, false, 1);
 
-            using (QueryResults containingFolderResults = ExecuteQuery(connection, query, -1, LoadModifiers.NoConcurrencyChecks, null))
+            using (QueryResults containingFolderResults = ExecuteQuery(connection, query, -1, LoadModifiers.None, null))
             {
                 // Only a single unambiguous result is used. Zero or several matches give no
                 // containing folder.

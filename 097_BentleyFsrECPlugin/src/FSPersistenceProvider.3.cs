@@ -10,7 +10,7 @@ using Bentley.EC.Persistence.Operations;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using ECSR = Bentley.ECSystem.Repository;
 using Bentley.Exceptions;
 using Bentley.Logging;
@@ -106,7 +106,7 @@ namespace Bentley.FsrECPlugin
 
                             // Manifest metadata is keyed by the old full path, so that entry is
                             // dropped once the file has moved.
-                            FileSystemResource.ManifestXmlDocument.RemoveFileMetaData(destPath);
+                            Bentley.EC.Persistence.FileSystemResource.ManifestXmlDocument.RemoveFileMetaData(destPath);
 
                             // The date and attribute steps below must act on the renamed file, and
                             // the caller also reads this value back.
@@ -259,7 +259,7 @@ namespace Bentley.FsrECPlugin
                                                ref IExtendedParameters extendedParameters,
                                                InstanceChangeEventContext eventContext)
         {
-            var folderBackedDescriptor = NamedValueAccessor<FolderBackedDescriptor>.GetFrom (folderBackedInstance.ExtendedData);
+            var folderBackedDescriptor = NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.GetFrom (folderBackedInstance.ExtendedData);
             string[] pathSegments = null;
             if (null != folderBackedDescriptor.RelativePath)
             {
@@ -282,7 +282,7 @@ namespace Bentley.FsrECPlugin
             {
                 newRelativePath = GetNewFileSystemResourceRelativePath (connection, folderBackedInstance, folderName, cache, insertOrUpdateRelatedInstances, writeModifiers, versions, ref extendedParameters, eventContext);
             }
-            string workingDirectory = FileSystemResource.WorkingDirectoryManager.Get (connection);
+            string workingDirectory = Bentley.EC.Persistence.FileSystemResource.WorkingDirectoryManager.Get (connection);
 
             string destPath = Path.Combine (workingDirectory, newRelativePath);
             string sourcePath = Path.Combine (workingDirectory, folderBackedDescriptor.RelativePath);
@@ -305,9 +305,9 @@ namespace Bentley.FsrECPlugin
 
                     // Metadata recorded under the pre-move path is removed once the folder has
                     // moved.
-                    FileSystemResource.ManifestXmlDocument.RemoveFolderMetaData(sourceRelativeDir);
+                    Bentley.EC.Persistence.FileSystemResource.ManifestXmlDocument.RemoveFolderMetaData(sourceRelativeDir);
                 }
-                else if ((writeModifiers & WriteModifiers.WriteFolderBackedInstance) > 0)
+                else if ((writeModifiers & WriteModifiers.IncludeBackingFolders) > 0)
                 {
                     Directory.CreateDirectory (destPath);
                 }
@@ -368,7 +368,7 @@ namespace Bentley.FsrECPlugin
                             // The parent part is kept, so "p\old" renamed to "new" becomes
                             // "p\new".
                             newRelativePath = Path.Combine (Path.GetDirectoryName (newRelativePath), folderName);
-                            FileSystemResource.ManifestXmlDocument.RemoveFolderMetaData(destPath);
+                            Bentley.EC.Persistence.FileSystemResource.ManifestXmlDocument.RemoveFolderMetaData(destPath);
 
                             destPath = destPathNewGroupName;
                         }
@@ -487,7 +487,7 @@ namespace Bentley.FsrECPlugin
             if (null != clientInstanceAsRel)
             {
                 // Check cardinality.
-                if (!NamedValueAccessor<SkipCardinalityCheckAccessor>.IsContainedIn(extendedParameters))
+                if (!NamedValueAccessor<SkipCardinalityCheckAccessor, SkipCardinalityCheckAccessor>.IsContainedIn(extendedParameters))
                 {
                     // Check Cardinality before even slightly modifying anything
                     var relClass = clientInstanceAsRel.ClassDefinition as IECRelationshipClass;
@@ -518,7 +518,7 @@ namespace Bentley.FsrECPlugin
 
             // A file-backed descriptor is honored only when the write modifiers include
             // file-backed writes. Otherwise the descriptor is ignored here.
-            if ((writeModifiers & WriteModifiers.WriteFileBackedInstance) > 0 && NamedValueAccessor<FileBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
+            if ((writeModifiers & WriteModifiers.IncludeBackingFiles) > 0 && NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
             {
                 // Only the repository's document class may be inserted as file-backed. Any other
                 // class carrying the descriptor is rejected.
@@ -532,7 +532,7 @@ namespace Bentley.FsrECPlugin
                 }
             }
 
-            if (((writeModifiers & WriteModifiers.WriteFolderBackedInstance) > 0) && NamedValueAccessor<FolderBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
+            if (((writeModifiers & WriteModifiers.IncludeBackingFolders) > 0) && NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
             {
                 // Likewise, only the repository's folder class may be inserted as folder-backed.
                 if (ECClassHelper.AreEqual(clientInstance.ClassDefinition, RepositoryStandardClassesHelper.FolderClass (connection)))

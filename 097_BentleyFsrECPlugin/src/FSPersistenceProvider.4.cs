@@ -7,7 +7,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence.FileSystemResource;
-using Bentley.EC.Persistence.Connection;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
@@ -82,7 +81,7 @@ namespace Bentley.FsrECPlugin
 
 				// Create Instance...
 				writableRelationshipInstance = clientInstance.ClassDefinition.CreateInstance() as IECRelationshipInstance;
-				CopyInstanceData(connection, clientInstance, writableRelationshipInstance, ECInstanceHelper.GetAsPropertyAccessors(clientInstance), Bentley.EC.Persistence.LoadModifiers.Do_not_resolve, true, extendedParameters);
+				CopyInstanceData(connection, clientInstance, writableRelationshipInstance, ECInstanceHelper.GetAsPropertyAccessors(clientInstance), Bentley.EC.Persistence.LoadModifiers.None, true, extendedParameters);
 			}
 			else
 			{
@@ -93,7 +92,7 @@ namespace Bentley.FsrECPlugin
 				// files.
 				if (relationshipInstances.Count > 1)
 				{
-					LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.ERROR, "CommitResourceBackedRelationshipEndpoints can not update resources for a resource backed instance with multiple parent folders.");
+					LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_ERROR, "CommitResourceBackedRelationshipEndpoints can not update resources for a resource backed instance with multiple parent folders.");
 					return cache.Get(clientInstance.ClassDefinition, clientInstance.InstanceId);
 				}
 
@@ -281,7 +280,7 @@ namespace Bentley.FsrECPlugin
 
 			// write the resources as update might have realized the file or directory needs an update ...
 			// if client provided an updated file structure then re-write the file backing the instance
-			if ((0 < (writeModifiers & WriteModifiers.Write_file)) && NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
+			if ((0 < (writeModifiers & WriteModifiers.IncludeBackingFiles)) && NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
 			{
 				WriteBackingFile(connection, clientInstance, cache, insertOrUpdateRelatedInstances, writeModifiers, versions, true, false, changeSet, ref extendedParameters, eventContext);
 			}
@@ -315,7 +314,7 @@ namespace Bentley.FsrECPlugin
 				}
 			}
 
-			if ((0 < (writeModifiers & WriteModifiers.Write_folder)) && NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
+			if ((0 < (writeModifiers & WriteModifiers.IncludeBackingFolders)) && NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn(clientInstance.ExtendedData))
 			{
 				WriteBackingFolder(connection, clientInstance, cache, insertOrUpdateRelatedInstances, false, writeModifiers, versions, ref extendedParameters, eventContext);
 			}
@@ -422,7 +421,7 @@ namespace Bentley.FsrECPlugin
 			Boolean isGlobalIdDelete = !string.IsNullOrEmpty(globalIdValue);
 			if (isGlobalIdDelete)
 			{
-				query.WherePropertyExpressions(InstanceGlobalId.GetPropertyName(clientInstance.ClassDefinition), RelationalOperator.EQ, globalIdValue);
+				QueryHelper.WherePropertyExpressions(query, InstanceGlobalId.GetPropertyName(clientInstance.ClassDefinition), RelationalOperator.EQ, globalIdValue);
 			}
 			else
 			{
@@ -433,12 +432,12 @@ namespace Bentley.FsrECPlugin
 			{
 				query.SelectClause.SelectedProperties.Add(globalIdProperty.Property);
 			}
-			query.SelectAllRelatedInstances(false, 1);
+			QueryHelper.SelectAllRelatedInstances(query, false, 1);
 
 			// The query yields the stored instance together with its direct relationships, which
 			// drive the cascade below. Results are disposed even on the not-found path. When
 			// bThrowOnNotExist is false, a missing instance simply ends the delete.
-			QueryResults results = PersistenceServiceFactory.GetService().ExecuteQuery(connection, query, -1, Bentley.EC.Persistence.LoadModifiers.Do_not_resolve | Bentley.EC.Persistence.LoadModifiers.Do_not_load_data | Bentley.EC.Persistence.LoadModifiers.Do_not_load_relationships);
+			QueryResults results = PersistenceServiceFactory.GetService().ExecuteQuery(connection, query, -1, Bentley.EC.Persistence.LoadModifiers.None);
 			try
 			{
 				if (results.Count == 0)
@@ -650,7 +649,7 @@ namespace Bentley.FsrECPlugin
 		/// </summary>
 		private static void MarkAsProcessed(ChangeSet changeSet, IECRelationshipInstance relationshipInstance, ProcessedInstanceTracker processedInstances)
 		{
-			ECTypedKey sourceKey = Utility.CreateECObjectsKey(relationshipInstance.Source);
+			ECTypedKey sourceKey = Bentley.EC.Persistence.Utility.CreateECObjectsKey(relationshipInstance.Source);
 			IECInstance sourceInstance = changeSet.FindInstance(sourceKey);
 			if (null != sourceInstance)
 			{

@@ -8,11 +8,11 @@ namespace Bentley.FsrECPlugin
 
 	using Bentley.Collections;
 	using Bentley.ECObjects.Instance;
-	using Bentley.ECObjects.Query;
 	using Bentley.ECObjects.Schema;
 	using Bentley.ECObjects.Standards;
 	using Bentley.ECObjects.Transformation;
-	using Bentley.ECObjects.ECObjectsException;
+	using SchemaGraphFactory = Bentley.ECObjects.Transformation.SchemaGraphFactory;
+	using static Bentley.ECObjects.ECObjectsException;
 	using Bentley.ECSystem;
 	using Bentley.ECSystem.Extensibility;
 	using Bentley.ECSystem.Logging;
@@ -22,7 +22,6 @@ namespace Bentley.FsrECPlugin
 	using Bentley.EC.Persistence.FileSystemResource;
 	using Bentley.EC.Persistence.Operations;
 	using Bentley.EC.Persistence.Query;
-	using Bentley.EC.Persistence.Validation;
 	using Bentley.EC.Plugin;
 	using Bentley.Logging;
 	using BE = Bentley.ECObjects;
@@ -269,7 +268,7 @@ namespace Bentley.FsrECPlugin
 				return null;    // Other providers may be in the stack...
 
 			// Queries run only against an open repository. Any other state throws.
-			if (RepositoryState.Open != fsp.GetState(connection, null))
+			if (ConnectionState.Open != fsp.GetState(connection, null))
 				throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
 			// Used when we need to query against a file/folder's properties.   It caches these so we don't have
@@ -752,7 +751,7 @@ namespace Bentley.FsrECPlugin
 				//  and wasn't able to figure out which range the connection was active on and thus we need to get all.
 				List<IECClass> classlist = new List<IECClass>();
 				string[] schemaNames = GetLocalSchemaNames(connection);
-				ISchemaContext schemaContext =
+				object schemaContext =
 							 PersistenceServiceFactory.GetService().GetSchemaContext(connection);
 
 				// We don't even know what ranges this data source is compatible with...
@@ -834,7 +833,7 @@ namespace Bentley.FsrECPlugin
 				throw ThrowingPolicy.Apply(new NotSupportedException(
 							"The FSRECPlugin does not support schema import against the specified repository"));
 
-			if (RepositoryState.Open != fsp.GetState(connection, null))
+			if (ConnectionState.Open != fsp.GetState(connection, null))
 				throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
 			string repositoryMetaDataPath = fsp.GetRepositoryMetaDataPath(connection.RepositoryIdentifier);
@@ -843,7 +842,7 @@ namespace Bentley.FsrECPlugin
 			//     be opened, but just to be sure...
 			if (null == repositoryMetaDataPath)
 			{
-				LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.FATAL,
+				LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_FATAL,
 						"FSRepositoryProvider.GetOpenRepositoryMetaDataPath returned null.  This is unexpected because the method should throw an exception if the repository is not open.");
 
 				throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));

@@ -3,6 +3,7 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Transformation;
+using SchemaGraphNode = Bentley.ECObjects.Transformation.SchemaGraphNode;
 using Bentley.ECObjects.Units;
 using Bentley.ECObjects.XML;
 using Bentley.ECSystem.Repository;
@@ -241,7 +242,7 @@ namespace Bentley.FsrECPlugin
                 return untransformedInstance;
 
             // Return the transformed instance.
-            return cache.GetInstance (map.TargetSchema[classMap.TargetClassName], untransformedInstance.InstanceId);
+            return cache.GetInstance (((SchemaMap) map).TargetSchema[classMap.TargetClassName], untransformedInstance.InstanceId);
             }
         
         private static IECSchema SerializeAndSupplementTargetSchema(RepositoryConnection connection, SchemaGraphNodeDictionary targetSchemas, String path, SupplementedSchemaBuilder builder, SchemaMap map)
@@ -321,7 +322,7 @@ namespace Bentley.FsrECPlugin
             // DeleteSchemaAndInstances builds, so the two must stay in step.
             string fileName = Path.Combine(path, schema.FullName + ".ecschema.xml");
 
-            s_log.LogSessionMessage (connection.Session, SEVERITY.Debug, string.Format (CultureInfo.CurrentCulture, "FSPersistenceProvider.{0} '{1}' to {2}", methodNameOfCaller, schema.FullName, fileName));
+            s_log.LogSessionMessage (connection.Session, SEVERITY.LOG_DEBUG, string.Format (CultureInfo.CurrentCulture, "FSPersistenceProvider.{0} '{1}' to {2}", methodNameOfCaller, schema.FullName, fileName));
 
             // Write the xml content into a file.
             using (FileStream stream = SharedDocument.Open (fileName, FileMode.Create, FileAccess.ReadWrite))
@@ -360,7 +361,7 @@ namespace Bentley.FsrECPlugin
 
             // The enum is compared as an int so that any state other than Open, including an
             // unknown value, is treated as closed.
-            if ((int) RepositoryConnectionState.Open != (int)repositoryProvider.GetState (connection, null))
+            if ((int) ConnectionState.Open != (int)repositoryProvider.GetState (connection, null))
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             String metaDataPath = repositoryProvider.GetRepositoryMetaDataPath (connection.RepositoryIdentifier);
@@ -368,7 +369,7 @@ namespace Bentley.FsrECPlugin
             // closed-repository error a caller would get from the state check.
             if (null == metaDataPath)
                 {
-                s_log.LogSessionMessage (connection.Session, SEVERITY.Fatal, "FSRepositoryProvider.GetOpenRepositoryMetaDataPath returned null.  This is unexpected because the method should throw an exception if the repository is not open.");
+                s_log.LogSessionMessage (connection.Session, SEVERITY.LOG_FATAL, "FSRepositoryProvider.GetOpenRepositoryMetaDataPath returned null.  This is unexpected because the method should throw an exception if the repository is not open.");
                 throw ThrowingPolicy.Apply (new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
                 }
 
@@ -414,29 +415,29 @@ namespace Bentley.FsrECPlugin
             foreach (String policyName in policyAssertions)
                 {
                 if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Deleteable)
-                    policy.Deleteable = new PolicyAssertion (true);
+                    policy.Deleteable = new DeleteablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.FileBackable)
                     policy.FileBackable = new FileBackedPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.FolderBackable)
                     policy.FolderBackable = new FolderBackedPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Insertable)
-                    policy.Insertable = new PolicyAssertion (true);
+                    policy.Insertable = new InsertablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SchemaImport)
-                    policy.SchemaImport = new PolicyAssertion (true);
+                    policy.SchemaImport = new SchemaImportPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Selectable)
-                    policy.Selectable = new PolicyAssertion (true);
+                    policy.Selectable = new SelectablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SelectablePolymorphically)
-                    policy.SelectablePolymorphically = new PolicyAssertion (true);
+                    policy.SelectablePolymorphically = new SelectablePolymorphicallyPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsFilterExpressions)
-                    policy.SupportsFilterExpressions = new PolicyAssertion (true);
+                    policy.SupportsFilterExpressions = new SupportsFilterExpressionsPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMaxResults)
-                    policy.SupportsMaxResults = new PolicyAssertion (true);
+                    policy.SupportsMaxResults = new SupportsMaxResultsPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMonikers)
                     policy.SupportsMonikers = new MonikerPolicyAssertion (true, true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMultipleSearchClasses)
-                    policy.SupportsMultipleSearchClasses = new PolicyAssertion (true);
+                    policy.SupportsMultipleSearchClasses = new SupportsMultipleSearchClassesPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsOrderedRelationships)
-                    policy.SupportsOrderedRelationships = new PolicyAssertion (true);
+                    policy.SupportsOrderedRelationships = new SupportsOrderedRelationshipsPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsSupplementedSchemas)
                     {
                     // Supplementals for custom purposes and units are imported, matching the unit
@@ -459,9 +460,9 @@ namespace Bentley.FsrECPlugin
                     policy.SupportsUnits = unitPolicy;
                     }
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Updateable)
-                    policy.Updateable = new PolicyAssertion (true);
+                    policy.Updateable = new UpdateablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsGlobalId)
-                    policy.SupportsGlobalId = new PolicyAssertion (true);
+                    policy.SupportsGlobalId = new SupportsGlobalIdPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsInstanceChangeEvents)
                     {
                     InstanceChangeEventsPolicyAssertion instChangeEventPolicy = new InstanceChangeEventsPolicyAssertion (true);
@@ -476,7 +477,7 @@ namespace Bentley.FsrECPlugin
                     policy.SupportsInstanceChangeEvents = instChangeEventPolicy;
                     }
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsUnitExtensionSchemas)
-                    policy.SupportsUnitExtensionSchemas = new PolicyAssertion (true);
+                    policy.SupportsUnitExtensionSchemas = new SupportsUnitExtensionSchemasPolicyAssertion (true);
                 }
             }
 
@@ -564,9 +565,9 @@ namespace Bentley.FsrECPlugin
             foreach (String policyName in policyAssertions)
                 {
                 if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Selectable)
-                    policy.Selectable = new PolicyAssertion (true);
+                    policy.Selectable = new SelectablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMaxResults)
-                    policy.SupportsMaxResults = new PolicyAssertion (true);
+                    policy.SupportsMaxResults = new SupportsMaxResultsPolicyAssertion (true);
                 }
             }
 
@@ -579,23 +580,23 @@ namespace Bentley.FsrECPlugin
             foreach (String policyName in policyAssertions)
                 {
                 if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Deleteable)
-                    policy.Deleteable = new PolicyAssertion (true);
+                    policy.Deleteable = new DeleteablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.FileBackable && isFileBackable)
                     policy.FileBackable = new FileBackedPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.FolderBackable && isFolderBackable)
                     policy.FolderBackable = new FolderBackedPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Insertable)
-                    policy.Insertable = new PolicyAssertion (true);
+                    policy.Insertable = new InsertablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SchemaImport)
-                    policy.SchemaImport = new PolicyAssertion (true);
+                    policy.SchemaImport = new SchemaImportPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Selectable)
-                    policy.Selectable = new PolicyAssertion (true);
+                    policy.Selectable = new SelectablePolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SelectablePolymorphically)
-                    policy.SelectablePolymorphically = new PolicyAssertion (true);
+                    policy.SelectablePolymorphically = new SelectablePolymorphicallyPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsFilterExpressions)
-                    policy.SupportsFilterExpressions = new PolicyAssertion (true);
+                    policy.SupportsFilterExpressions = new SupportsFilterExpressionsPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMaxResults)
-                    policy.SupportsMaxResults = new PolicyAssertion (true);
+                    policy.SupportsMaxResults = new SupportsMaxResultsPolicyAssertion (true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsMonikers)
                     policy.SupportsMonikers = new MonikerPolicyAssertion (true, true);
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.SupportsSupplementedSchemas)
@@ -617,7 +618,7 @@ namespace Bentley.FsrECPlugin
                     policy.SupportsUnits = unitPolicy;
                     }
                 else if (policyName == PersistenceServicePolicy.PolicyAssertionNames.Updateable)
-                    policy.Updateable = new PolicyAssertion (true);
+                    policy.Updateable = new UpdateablePolicyAssertion (true);
                 }
             }
 

@@ -5,7 +5,7 @@ using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Instance;
 using Bentley.EC.Plugin;
 using Bentley.EC.Persistence.Operations;
@@ -181,7 +181,7 @@ namespace Bentley.FsrECPlugin
                 throw ThrowingPolicy.Apply(new ArgumentNullException("key"));
 
             // The request is only for the ECObjects type system.
-            if (!key.TypeSystem.Equals(Utility.TYPESYSTEM_ECOBJECTS))
+            if (!key.TypeSystem.Equals(Bentley.EC.Persistence.Utility.TYPESYSTEM_ECOBJECTS))
                 return false;
             
             // Check if the schema exists and if the class is supported by the FSR
@@ -273,7 +273,7 @@ namespace Bentley.FsrECPlugin
             IECInstance newInstance = newClass.CreateInstance();
             
             // copy the properties from the old instance to the new instance
-            FSPersistenceProvider.CopyInstanceData(connection, existingInstance, newInstance, ECInstanceHelper.GetAsPropertyAccessors(superClass), Bentley.EC.Persistence.LoadModifiers.MergeFile | Bentley.EC.Persistence.LoadModifiers.MergeFolder, true /*copy extended data*/, null/*extendedParameters*/);
+            FSPersistenceProvider.CopyInstanceData(connection, existingInstance, newInstance, ECInstanceHelper.GetAsPropertyAccessors(superClass), Bentley.EC.Persistence.LoadModifiers.IncludeFileBackedDescriptor | Bentley.EC.Persistence.LoadModifiers.IncludeFolderBackedDescriptor, true /*copy extended data*/, null/*extendedParameters*/);
 
             IList<IECSchema> schemas = PersistenceServiceFactory.GetService().GetConnectionSchemas(connection);
             // Fix up relationships
@@ -426,7 +426,7 @@ namespace Bentley.FsrECPlugin
                     {
                     // File descriptors are copied only when MergeFile is set; otherwise the file
                     // link is dropped, even when IncludeAdditionalExtendedData is true.
-                    if ((loadModifiers & Bentley.EC.Persistence.LoadModifiers.MergeFile) > 0)
+                    if ((loadModifiers & Bentley.EC.Persistence.LoadModifiers.IncludeFileBackedDescriptor) > 0)
                         {
                         InstanceCache instanceCache = InstanceCache.GetInstance(connection);
                         FileBackedDescriptor fbd = ((FileBackedDescriptor)pair.Value);
@@ -446,7 +446,7 @@ namespace Bentley.FsrECPlugin
                     }
                 else if (pair.Value is FolderBackedDescriptor)
                     {
-                    if ((loadModifiers & Bentley.EC.Persistence.LoadModifiers.MergeFolder) > 0)
+                    if ((loadModifiers & Bentley.EC.Persistence.LoadModifiers.IncludeFolderBackedDescriptor) > 0)
                         {
                         InstanceCache instanceCache = InstanceCache.GetInstance(connection);
                         FolderBackedDescriptor fbd = ((FolderBackedDescriptor)pair.Value);
@@ -605,7 +605,7 @@ namespace Bentley.FsrECPlugin
 
         private static void SetMonikerDescriptors(RepositoryConnection connection, IECInstance fromInstance, IECInstance toInstance, Bentley.EC.Persistence.LoadModifiers loadModifiers)
             {
-            if ((loadModifiers & LoadModifiers.MergeMoniker) > 0)
+            if ((loadModifiers & LoadModifiers.IncludeLocationMoniker) > 0)
                 {
                 IECInstance targetInstance = null;
                 // Only when neither descriptor is on the given instance is the cached copy used;
@@ -645,7 +645,7 @@ namespace Bentley.FsrECPlugin
 
             // The permanent moniker is built from the repository location and the source instance,
             // so it does not depend on a file or folder existing.
-            if ((loadModifiers & LoadModifiers.MergePermanentMoniker) > 0)
+            if ((loadModifiers & LoadModifiers.IncludePermanentMoniker) > 0)
                 {
                 string permanentLocation = MonikerSupport.BuildPermanentMoniker(connection.RepositoryIdentifier.Location, fromInstance);
                 MonikerDescriptor mDescriptor = new MonikerDescriptor(permanentLocation);

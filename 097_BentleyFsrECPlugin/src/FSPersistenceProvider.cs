@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Data;
+using ConnectionState = Bentley.ECSystem.Repository.ConnectionState;
 using System.Data.SqlTypes;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -15,7 +16,6 @@ using Bentley.Collections;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECSystem.Config;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Operations;
@@ -56,7 +56,7 @@ namespace Bentley.FsrECPlugin
             if (!repositoryProvider.SupportsConnection (connection))
                 return null;
 
-            if (repositoryProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repositoryProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             string metaDataPath = repositoryProvider.GetRepositoryMetaDataPath (connection.RepositoryIdentifier);
@@ -76,7 +76,7 @@ namespace Bentley.FsrECPlugin
                 // cut off. For example, "Foo.01.00.ecschema.xml" becomes "Foo.01.00".
                 names[i] = fileName.Substring (0, fileName.LastIndexOf (".ecschema.xml"));
 
-                LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.Trace, "FSPersistenceProvider.GetLocalSchemaNames found schema "+ names[i]);
+                LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_TRACE, "FSPersistenceProvider.GetLocalSchemaNames found schema "+ names[i]);
                 }
 
             return names;
@@ -98,7 +98,7 @@ namespace Bentley.FsrECPlugin
             if (!repositoryProvider.SupportsConnection (connection))
                 return null;
 
-            if (repositoryProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repositoryProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             IECSchema schema = null;
@@ -172,11 +172,11 @@ namespace Bentley.FsrECPlugin
             // resolve the name.
             if (!File.Exists (filePath))
                 {
-                LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.Trace, "FSPersistenceProvider.DeserializeSchemaFile is not loading " + filePath + " because the path does not exist.\nThis is not necessarily an error because another provider or registered schema locator may be able to resolve the schema name");
+                LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_TRACE, "FSPersistenceProvider.DeserializeSchemaFile is not loading " + filePath + " because the path does not exist.\nThis is not necessarily an error because another provider or registered schema locator may be able to resolve the schema name");
                 return null;
                 }
 
-            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.Trace, "FSPersistenceProvider.DeserializeSchemaFile loading schema " + filePath);
+            LoggerManager.LogSessionMessage(s_log, connection.Session, SEVERITY.LOG_TRACE, "FSPersistenceProvider.DeserializeSchemaFile loading schema " + filePath);
 
             using (FileStream fileStream = SharedDocument.Open (filePath, FileMode.Open, FileAccess.Read))
                 {
@@ -233,7 +233,7 @@ namespace Bentley.FsrECPlugin
             if (!repositoryProvider.SupportsConnection (connection))
                 return;
 
-            if (repositoryProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repositoryProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             InstanceCache cache = InstanceCache.GetInstance (connection);
@@ -292,7 +292,7 @@ namespace Bentley.FsrECPlugin
 
                     // Only StagedForAdd counts as an insert for the type check. Modify and delete
                     // both pass false.
-                    if (state == ChangeSetElementState.StagedForAdd)
+                    if (state == ChangeSetElementState.New)
                         insertOperation = true;
 
                     IECClass   differentVersion;
@@ -306,16 +306,16 @@ namespace Bentley.FsrECPlugin
                     if (instanceTracker.IsProcessed(instance))
                         continue;
 
-                    ECInstanceId instanceId = instance.InstanceId;
+                    string instanceId = instance.InstanceId;
 
                     switch (state)
                         {
-                        case ChangeSetElementState.StagedForAdd:
+                        case ChangeSetElementState.New:
                             if (ExecuteOperationSequenceOnInstance (cache, versions, connection, instance, differentVersion, changeSet, insertSequence, LoadModifiers.None, writeModifiers, batchExecutionController, ref extendedParameters, removeExtendedDataFromInstancs, changeEventContext))
                                 insertedInstances.Add (instance);
                             break;
 
-                        case ChangeSetElementState.StagedForDelete:
+                        case ChangeSetElementState.Deleted:
                             // The delete sequence is given a null change set, so the change set is
                             // handed over through extendedParameters instead. It is added only
                             // once, even when several instances are deleted.
@@ -325,7 +325,7 @@ namespace Bentley.FsrECPlugin
                                 deletedInstances.Add (instance);
                             break;
 
-                        case ChangeSetElementState.StagedForModify:
+                        case ChangeSetElementState.Modified:
                             if (ExecuteOperationSequenceOnInstance (cache, versions, connection, instance, differentVersion, changeSet, updateSequence, LoadModifiers.None, writeModifiers, batchExecutionController, ref extendedParameters, removeExtendedDataFromInstancs, changeEventContext))
                                 updatedInstances.Add (instance);
                             break;
@@ -356,7 +356,7 @@ namespace Bentley.FsrECPlugin
             RaiseWriteResults (updatedInstances, classNameToWriteResultMap, updateSequence, batchExecutionController);
 
             changeEventContext.ChangeEventManager.SuppressEventTrigger = false;
-            changeEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.None);
+            changeEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.Do);
             changeEventContext.Dispose();
             }
 
@@ -371,7 +371,7 @@ namespace Bentley.FsrECPlugin
             if (!repositoryProvider.SupportsConnection (connection))
                 return;
 
-            if (repositoryProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repositoryProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             // Passing -1 as the query limit here appears to mean no limit. The results are
@@ -398,7 +398,7 @@ namespace Bentley.FsrECPlugin
             if (!repositoryProvider.SupportsConnection (connection))
                 return;
 
-            if (repositoryProvider.GetState (connection, null) != RepositoryState.Open)
+            if (repositoryProvider.GetState (connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             InstanceCache cache = InstanceCache.GetInstance (connection);
@@ -447,7 +447,7 @@ namespace Bentley.FsrECPlugin
             RaiseWriteResults (processedInstances, classNameToWriteResultMap, operationSequence, batchExecutionController);
 
             changeEventContext.ChangeEventManager.SuppressEventTrigger = false;
-            changeEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.None);
+            changeEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.Do);
             changeEventContext.Dispose();
             }
 

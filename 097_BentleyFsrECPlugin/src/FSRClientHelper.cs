@@ -229,7 +229,7 @@ namespace Bentley.FsrECPlugin
                 // which keeps repeat runs from importing it again.
                 if (null == persistenceService.SupportsSchema(connection, FSRPluginId, m_ecmSchema.Name, 0, 0, SchemaMatchType.Latest))
                     {
-                    persistenceService.ImportSchema(connection, FSRPluginId, m_ecmSchema);
+                    persistenceService.ImportSchema(connection, FSRPluginId, m_ecmSchema, null);
                     }
 
                 // Scan the instances in the location given by the caller.
@@ -245,7 +245,7 @@ namespace Bentley.FsrECPlugin
             finally
                 {
                 // The connection is closed even when scanning or committing throws.
-                repositoryConnectionService.Close(connection);
+                repositoryConnectionService.Close(connection, null);
                 }
 
             return repositoryIdentifier;
@@ -269,8 +269,8 @@ namespace Bentley.FsrECPlugin
 
             // verify that the repository is open.
             FSRepositoryProvider fsrProvider = new FSRepositoryProvider();
-            RepositoryState state = fsrProvider.GetState(connection);
-            if (RepositoryState.Open != state)
+            ConnectionState state = fsrProvider.GetState(connection, null);
+            if (ConnectionState.Open != state)
                 {
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier)); 
                 }
@@ -285,8 +285,8 @@ namespace Bentley.FsrECPlugin
             // Cloning seems to pick up odd things, so copy the instance data instead.
             IECInstance clonedYear = project.ClassDefinition.CreateInstance();
             FSPersistenceProvider.CopyInstanceData ( connection, project, clonedYear,
-                                                        project.ClassDefinition.GetAsPropertyAccessors(),
-                                                        LoadModifiers.LoadForInstantiation,
+                                                        ECInstanceHelper.GetAsPropertyAccessors(project.ClassDefinition),
+                                                        LoadModifiers.None,
                                                         true,
                                                         null );
 
@@ -322,8 +322,8 @@ namespace Bentley.FsrECPlugin
 
             // verify that the repository is open.
             FSRepositoryProvider fsrProvider = new FSRepositoryProvider();
-            RepositoryState state = fsrProvider.GetState(connection);
-            if (RepositoryState.Open != state)
+            ConnectionState state = fsrProvider.GetState(connection, null);
+            if (ConnectionState.Open != state)
                 {
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }
@@ -372,8 +372,8 @@ namespace Bentley.FsrECPlugin
 
             // verify that the repository is open.
             FSRepositoryProvider fsrProvider = new FSRepositoryProvider();
-            RepositoryState state = fsrProvider.GetState(connection);
-            if (RepositoryState.Open != state)
+            ConnectionState state = fsrProvider.GetState(connection, null);
+            if (ConnectionState.Open != state)
                 {
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }
@@ -573,8 +573,8 @@ namespace Bentley.FsrECPlugin
 		public  IECInstance ConvertFolderToManagedFolder (RepositoryConnection connection, string folderFullPath)
             {
             FSRepositoryProvider fsrProvider = new FSRepositoryProvider();
-            RepositoryState state = fsrProvider.GetState(connection);
-            if (RepositoryState.Open != state)
+            ConnectionState state = fsrProvider.GetState(connection, null);
+            if (ConnectionState.Open != state)
                 {
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }
@@ -618,20 +618,20 @@ namespace Bentley.FsrECPlugin
             newFolder.InstanceId = relativePath;
             //No need to add these as relationship properties, because we'll persist them.
             newFolder.SetAsString("Name", selectedFolderDI.Name);
-            newFolder.SetDescriptor(new FolderBackedDescriptor(relativePath));
+            NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.SetIn (newFolder, new FolderBackedDescriptor(relativePath));
             
             // only interested in folder-folder relationship here
             if( null != parent )
                 newFolder.GetRelationshipInstances().Add ( this.FolderParentClass,
                                                             RelatedInstanceDirection.Backward,
-                                                            parent);
+                                                            parent, System.Guid.NewGuid ().ToString ());
 
             using (ChangeSet changeSet = new ChangeSet())
                 {
                 changeSet.Add(newFolder, ChangeSetElementState.New);
             
                 PersistenceService persistenceService = PersistenceServiceFactory.GetService();
-                persistenceService.CommitChangeSet(connection, changeSet, null, WriteModifiers.HonorPersistenceComputed, null, null, null);
+                persistenceService.CommitChangeSet(connection, changeSet, null, WriteModifiers.None, null, null, null);
                 }
             // Send back our API's ECInstance wrapper.
             return newFolder;
@@ -695,7 +695,7 @@ namespace Bentley.FsrECPlugin
 			IECInstance instance = null;
 
             System.IO.DirectoryInfo selectedFolderDI = new DirectoryInfo(sourceFolderFullPath);
-            string relativePath = this.GetRelativePath(connection.RepositoryIdentifier.Location, selectedFolderDI);
+            string relativePath = GetRelativePath(connection.RepositoryIdentifier.Location, selectedFolderDI);
 
             // convert path to instanceId or get otherwise
             IECInstance parent = GetFolderById(connection, relativePath);
@@ -774,7 +774,7 @@ namespace Bentley.FsrECPlugin
 
                         // The descriptor points at the source file, while the InstanceId and Name
                         // come from the target path.
-                        document.SetDescriptor(new FileBackedDescriptor(fi.FullName));
+                        NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn (document, new FileBackedDescriptor(fi.FullName));
 
                         DirectoryInfo targetDI = new DirectoryInfo(targetDirectory);
                         string targetDirRelativePath = GetRelativePath(connection.RepositoryIdentifier.Location, targetDI);
@@ -783,7 +783,7 @@ namespace Bentley.FsrECPlugin
                             {
 					        document.GetRelationshipInstances().Add( this.DocumentParentClass,
 													                    RelatedInstanceDirection.Backward,
-													                    parentFolder);
+													                    parentFolder, System.Guid.NewGuid ().ToString ());
                             }
 
 					    newDocuments.Add(document);
@@ -868,7 +868,7 @@ namespace Bentley.FsrECPlugin
                     string relativePath = GetRelativePath(connection.RepositoryIdentifier.Location, fileInfo);
                     document.InstanceId = relativePath; // our primary key
 
-                    document.SetDescriptor (new FileBackedDescriptor (fi.FullName));
+                    NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn (document, new FileBackedDescriptor (fi.FullName));
 
                     DirectoryInfo targetDI = new DirectoryInfo(targetDirectory);
                     string targetDirRelativePath = GetRelativePath(connection.RepositoryIdentifier.Location, targetDI);
@@ -877,7 +877,7 @@ namespace Bentley.FsrECPlugin
                         {
 					    document.GetRelationshipInstances().Add( this.DocumentParentClass,
 													                    RelatedInstanceDirection.Backward,
-													                    parentFolder);
+													                    parentFolder, System.Guid.NewGuid ().ToString ());
                         }
 					newDocuments.Add(document);
                     }
@@ -906,7 +906,7 @@ namespace Bentley.FsrECPlugin
                     string relativePath = GetRelativePath(connection.RepositoryIdentifier.Location, fi);
                     document.InstanceId = relativePath; // our primary key
 
-                    document.SetDescriptor(new FileBackedDescriptor(fi.FullName));
+                    NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn (document, new FileBackedDescriptor(fi.FullName));
 
                     DirectoryInfo targetDI = new DirectoryInfo(fi.DirectoryName);
                     string targetDirRelativePath = GetRelativePath(connection.RepositoryIdentifier.Location, targetDI);
@@ -915,7 +915,7 @@ namespace Bentley.FsrECPlugin
                         {
                         document.GetRelationshipInstances().Add(this.DocumentParentClass,
                                                                     RelatedInstanceDirection.Backward,
-                                                                    parentFolder);
+                                                                    parentFolder, System.Guid.NewGuid ().ToString ());
                         }
                     newDocuments.Add(document);
                     }
@@ -940,9 +940,7 @@ namespace Bentley.FsrECPlugin
             persistenceService.ExecuteOperations(connection, pageableInstances, null,
                 OperationSequenceHelper.CreateSequence(PersistenceOperation.InsertOrUpdate),
                 LoadModifiers.None /** no load required **/,
-                WriteModifiers.ValidateAfterModify | 
-                WriteModifiers.HonorPersistenceReadOnly | 
-                WriteModifiers.HonorPersistenceComputed,
+                WriteModifiers.None,
                 null, null);
             }
 		
@@ -981,13 +979,13 @@ namespace Bentley.FsrECPlugin
                 folder.SetAsString("Name", directoryInfo.Name);
                 string relativePath = GetRelativePath(rootDirectoryPath, directoryInfo);
                 folder.InstanceId = relativePath; // our primary key
-                folder.SetDescriptor(new FolderBackedDescriptor (directoryInfo.FullName));
+                NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.SetIn (folder, new FolderBackedDescriptor (directoryInfo.FullName));
 
                 // Now add the parenting relationship
                 if ( null != containingFolder )
                     folder.GetRelationshipInstances().Add ( this.FolderParentClass,
                                                 RelatedInstanceDirection.Backward,
-                                                containingFolder);
+                                                containingFolder, System.Guid.NewGuid ().ToString ());
 
                 folders.Add(folder);
 
@@ -1012,13 +1010,13 @@ namespace Bentley.FsrECPlugin
                 document.SetAsString("Name", fi.Name); // Our key property code on the .cs file needs to match this string.
                 string relativePath = GetRelativePath(rootDirectoryPath, fi);
                 document.InstanceId = relativePath; // our primary key
-                document.SetDescriptor (new FileBackedDescriptor (fi.FullName));
+                NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn (document, new FileBackedDescriptor (fi.FullName));
 
                 // Now add the relationship
                 if ( null != containingFolder )
                  document.GetRelationshipInstances().Add ( this.DocumentParentClass,
                                              RelatedInstanceDirection.Backward,
-                                             containingFolder);
+                                             containingFolder, System.Guid.NewGuid ().ToString ());
 
                 documents.Add(document);
                 }

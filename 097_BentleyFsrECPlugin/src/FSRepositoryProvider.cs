@@ -150,7 +150,7 @@ namespace Bentley.FsrECPlugin
         public override ConnectionFormatInfo GetConnectionFormat(ECSession session, bool includeValues, IExtendedParameters extendedParameters)
             {
             ConnectionFormatInfo connectionFormatInfo = new ConnectionFormatInfo();
-            connectionFormatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.Directory;
+            connectionFormatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.BrowseFolders;
             return connectionFormatInfo;
             }
 
@@ -175,14 +175,14 @@ namespace Bentley.FsrECPlugin
             // checked on disk to tell an openable repository from a missing one.
             if (context != null && context.ConnectionList.Contains(connection)) // check if we already have a connection object
                 { 
-                return ConnectionState.Open | ConnectionState.Connected;
+                return ConnectionState.Open;
                 }
             else if (IsInExistingFSRLocation(connection.RepositoryIdentifier.Location, out validatedLocation)) // otherwise try to open a one
                 {
-                return ConnectionState.Available;
+                return ConnectionState.Closed;
                 }
             else
-                return ConnectionState.None;
+                return ConnectionState.NonAccessible;
             }    
             
         public override RepositoryConnection Open(ECSession session, string location, ConnectionInfo connectionInfo, IExtendedParameters extendedParameters)
@@ -232,12 +232,12 @@ namespace Bentley.FsrECPlugin
                 // returns the stored instance for a known location.
                 if (oldConnection.RepositoryIdentifier == identifier)
                     {
-                    LoggerManager.LogSessionMessage(s_log, session, SEVERITY.Debug, "File System Repository is already open " + identifier.Location);
+                    LoggerManager.LogSessionMessage(s_log, session, SEVERITY.LOG_DEBUG, "File System Repository is already open " + identifier.Location);
                     return oldConnection;
                     }
                 }
 
-            LoggerManager.LogSessionMessage(s_log, session, SEVERITY.Debug, "Opening File System Repository at path " + identifier.Location);
+            LoggerManager.LogSessionMessage(s_log, session, SEVERITY.LOG_DEBUG, "Opening File System Repository at path " + identifier.Location);
 
             RepositoryConnection connection = new RepositoryConnection(session, identifier, connectionInfo, Environment.UserName);
             // The connection is added to the session before schemas are read, so later calls on
@@ -255,7 +255,7 @@ namespace Bentley.FsrECPlugin
             foreach (string schemaName in unitCustomizationSchemaNames)
                 {
                 initialSchemas.Add(persistenceProvider.GetSchema(connection, schemaName));
-                LoggerManager.LogSessionMessage(s_log, session, SEVERITY.Debug, "Loading unit customizations from schema: " + schemaName);
+                LoggerManager.LogSessionMessage(s_log, session, SEVERITY.LOG_DEBUG, "Loading unit customizations from schema: " + schemaName);
                 }
             UnitInitialization.LoadUnitsFrameworkCustomizations(initialSchemas.ToArray());
             return connection;
@@ -293,7 +293,7 @@ namespace Bentley.FsrECPlugin
             string validatedLocation = (null == location) ? null : location.TrimEnd('\\', '/');
             if (string.IsNullOrEmpty(validatedLocation))
                 {
-                throw ThrowingPolicy.Apply(new FailedToCreateException("Bentley.FsrECPlugin", string.Format(Resources.LocalizedStrings.GetString(LSID_INVALIDPATHERROR, session.Culture), validatedLocation)));
+                throw ThrowingPolicy.Apply(new FailedToCreateException("Bentley.FsrECPlugin", string.Format(Resources.LocalizedStrings.GetString(LSID_INVALIDPATHERROR, session.Culture), validatedLocation), 0));
                 }
 
             //Create path;
@@ -302,7 +302,7 @@ namespace Bentley.FsrECPlugin
             // instead of reusing it.
             if (Directory.Exists(FSRPath))
                 {
-                throw ThrowingPolicy.Apply(new FailedToCreateException("Bentley.FsrECPlugin", string.Format(Resources.LocalizedStrings.GetString(LSID_REPOSITORYALREADYEXISTSERROR, session.Culture), validatedLocation)));
+                throw ThrowingPolicy.Apply(new FailedToCreateException("Bentley.FsrECPlugin", string.Format(Resources.LocalizedStrings.GetString(LSID_REPOSITORYALREADYEXISTSERROR, session.Culture), validatedLocation), 0));
                 }
 
             // CreateDirectory also creates missing parent folders, so the location itself need not
@@ -313,7 +313,7 @@ namespace Bentley.FsrECPlugin
             // kept.
             DirInfo.Attributes = DirInfo.Attributes | FileAttributes.Hidden;
 
-            LoggerManager.LogSessionMessage(s_log, session, SEVERITY.Debug, "Creating File System Repository at path " + validatedLocation);
+            LoggerManager.LogSessionMessage(s_log, session, SEVERITY.LOG_DEBUG, "Creating File System Repository at path " + validatedLocation);
 
             FSRRepositoryManagerContext context = null;
             FSRRepositoryManagerContext.TryGetFrom(session, out context);
@@ -469,11 +469,11 @@ namespace Bentley.FsrECPlugin
                 {
                 if (assertion == Bentley.ECSystem.Repository.RepositoryConnectionServicePolicy.PolicyAssertionNames.Openable)
                     {
-                    policy.Openable = new PolicyAssertion(true);
+                    policy.Openable = new OpenablePolicyAssertion (true);
                     }
                 else if (assertion == Bentley.ECSystem.Repository.RepositoryConnectionServicePolicy.PolicyAssertionNames.Creatable)
                     {
-                    policy.Creatable = new PolicyAssertion(true);
+                    policy.Creatable = new CreatablePolicyAssertion (true);
                     }
                 }
             }
@@ -491,7 +491,7 @@ namespace Bentley.FsrECPlugin
                 {
                 if (assertion == RepositoryConnectionServicePolicy.PolicyAssertionNames.Openable)
                     {
-                    policy.Openable = new PolicyAssertion(true);
+                    policy.Openable = new OpenablePolicyAssertion (true);
                     }
                 }
             }

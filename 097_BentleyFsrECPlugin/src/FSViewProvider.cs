@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using Bentley.Collections;
-using Bentley.Collections.Generic;
 using Bentley.Exceptions;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
@@ -58,11 +57,13 @@ namespace Bentley.FsrECPlugin
         /// </summary>
         /// <param name="connection">The <see cref="RepositoryConnection"/>.</param>
         /// <param name="ecView">The <see cref="ECView"/> to be returned.</param>
-        /// <param name="navNode">Optional <see cref="NavNode"/> to which the view corresponds.</param>
+        /// <param name="selectionControl">Optional selection whose first item is the <see cref="NavNode"/> to which the view corresponds.</param>
         /// <param name="requiredFields">Specifies the fields to compute for the view.</param>
+        /// <param name="preferredDisplayType">The preferred display type, which this provider ignores.</param>
         /// <param name="extendedParameters">Extended parameters to allow passing additional name-value pairs that would not otherwise be part of the IECViewProvider interface.</param>
-        public override void GetView(RepositoryConnection connection, ECView ecView, NavNode navNode, string[] requiredFields, IExtendedParameters extendedParameters)
+        public override void GetView(RepositoryConnection connection, ECView ecView, IAUISelectionControl selectionControl, string[] requiredFields, string preferredDisplayType, IExtendedParameters extendedParameters)
             {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             if (null == connection)
                 {
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
@@ -78,7 +79,7 @@ namespace Bentley.FsrECPlugin
 
             // Any state other than Opened, including a connection that is still opening, is
             // reported as a closed repository.
-            if (provider.GetState(connection, null) != FSRepositoryProvider.FSRState.Opened)
+            if (provider.GetState(connection, null) != ConnectionState.Open)
                 {            
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
                 }
@@ -95,7 +96,7 @@ namespace Bentley.FsrECPlugin
                 //Pass along the information in an extended parameter
                 NamedValueAccessor<FsrRepositoryConnectionAccesor, RepositoryConnection>.SetIn(extendedParameters, connection);
                 RepositoryConnection mcpConnection = Utility.GetMyComputerConnection(connection.Session);
-                base.GetView(mcpConnection, ecView, navNode, requiredFields, extendedParameters);
+                base.GetView(mcpConnection, ecView, selectionControl, requiredFields, preferredDisplayType, extendedParameters);
                 NamedValueAccessor<FsrRepositoryConnectionAccesor, RepositoryConnection>.RemoveFrom(extendedParameters);
                 }
             else
@@ -434,7 +435,7 @@ namespace Bentley.FsrECPlugin
             // The repository node is converted to the local-computer form before the base call,
             // because the base provider works on the local-computer connection, not this
             // repository's.
-            base.GetView(mcpConnection, ecView, FSNavigationProvider.GetInstance().ConvertToMcpNavNode(connection, navNode), requiredFields, extendedParameters);
+            base.GetView(mcpConnection, ecView, new AUISelectionControlAdapter(new AUIDisplayItem[] { FSNavigationProvider.GetInstance().ConvertToMcpNavNode(connection, navNode) }), requiredFields, null, extendedParameters);
             NamedValueAccessor<FsrRepositoryConnectionAccesor, RepositoryConnection>.RemoveFrom(extendedParameters);
             // Only the first group the base view returns is used; with none, the result is null
             // and the caller adds that null to its group list.

@@ -18,11 +18,9 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Operations;
 using Bentley.EC.Persistence.Operations;
-using Bentley.EC.Persistence.RelationshipRules;
 
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Interop;
 
 using Bentley.Serialization;
 
@@ -116,8 +114,8 @@ namespace Bentley.FsrECPlugin
         }
 
                 FSRepositoryProvider provider = new FSRepositoryProvider();
-                RepositoryState state = provider.GetState(connection, null);
-                if (state != RepositoryState.Open)
+                ConnectionState state = provider.GetState(connection, null);
+                if (state != ConnectionState.Open)
         {
                     throw ThrowingPolicy.Apply (new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
         }
@@ -419,11 +417,11 @@ namespace Bentley.FsrECPlugin
 
             FileBackedDescriptor fileBackedDescriptor = null;
             FolderBackedDescriptor folderBackedDescriptor = null;
-            if (FileBackedDescriptor.TryGetFrom(instance, out fileBackedDescriptor))
+            if (FileBackedDescriptorAccessor.TryGetFrom(instance, out fileBackedDescriptor))
                 {
                 SetRelativePathForFileInstance (instance, pathCache, fileBackedDescriptor);
             }
-            else if (FolderBackedDescriptor.TryGetFrom (instance.ExtendedData, out folderBackedDescriptor))
+            else if (FolderBackedDescriptorAccessor.TryGetFrom (instance.ExtendedData, out folderBackedDescriptor))
                 {
                 SetRelativePathForFolderInstance (instance, pathCache, folderBackedDescriptor);
                 }

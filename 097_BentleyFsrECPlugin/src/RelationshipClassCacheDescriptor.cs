@@ -44,8 +44,8 @@ namespace Bentley.FsrECPlugin
             String orderIdSourceProperty, orderIdTargetProperty;
             // Ordered relationships get positional placement in both indexes; all others are
             // appended once to each end's list.
-            if (OrderedECRelationshipHelper.SupportsOrderedRelationships(instance.ClassDefinition) &&
-                OrderedECRelationshipHelper.GetOrderIdProperties(instance.ClassDefinition, out orderIdSourceProperty, out orderIdTargetProperty))
+            if (OrderedECRelationshipHelper.SupportsOrderedRelationships((IECRelationshipClass) instance.ClassDefinition) &&
+                OrderedECRelationshipHelper.GetOrderIdProperties((IECRelationshipClass) instance.ClassDefinition, out orderIdSourceProperty, out orderIdTargetProperty))
                 {
                 AddOrderedRelationship(instance, orderIdSourceProperty, orderIdTargetProperty);
                 }
@@ -136,10 +136,10 @@ namespace Bentley.FsrECPlugin
             if (instance.ExtendedData.Count > 0)
                 {
                 // This is an update operation. Get rid of NextSourceInstance and NextTargetInstance properties and reinsert at correct location.
-                sourceNextInstance = OrderedECRelationshipHelper.GetNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.SourceEnd);
-                targetNextInstance = OrderedECRelationshipHelper.GetNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.TargetEnd);
-                OrderedECRelationshipHelper.RemoveNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.SourceEnd);
-                OrderedECRelationshipHelper.RemoveNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.TargetEnd);
+                sourceNextInstance = OrderedECRelationshipHelper.GetNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.Source);
+                targetNextInstance = OrderedECRelationshipHelper.GetNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.Target);
+                OrderedECRelationshipHelper.RemoveNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.Source);
+                OrderedECRelationshipHelper.RemoveNextRelationshipInstance(instance, OrderedECRelationshipHelper.OrderEnd.Target);
                 }
             // Source and target ends are ordered independently, each with its own order id
             // property and index.

@@ -13,8 +13,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Instance;
-using Bentley.ECSystem.Schema;
 using Bentley.ECSystem.Logging;
 
 using Bentley.Collections;
@@ -73,7 +71,7 @@ namespace Bentley.FsrECPlugin
             FSRepositoryProvider provider = new FSRepositoryProvider ();
             // The metadata path is only meaningful for an open repository, so the state check
             // comes before the path lookup.
-            if (RepositoryOpenState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             string path = provider.GetRepositoryMetaDataPath (connection.RepositoryIdentifier);

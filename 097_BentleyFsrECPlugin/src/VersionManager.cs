@@ -13,8 +13,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Instance;
-using Bentley.ECSystem.Schema;
 using Bentley.ECSystem.Logging;
 
 using Bentley.Collections;
@@ -62,7 +60,7 @@ namespace Bentley.FsrECPlugin
                 throw ThrowingPolicy.Apply(new ArgumentNullException ("connection"));
 
             FSRepositoryProvider provider = new FSRepositoryProvider ();
-            if (RepositoryOpenState.Open != provider.GetState (connection, null))
+            if (ConnectionState.Open != provider.GetState (connection, null))
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException (connection.Session, connection.RepositoryIdentifier));
 
             string path = provider.GetRepositoryMetaDataPath (connection.RepositoryIdentifier);
@@ -99,7 +97,7 @@ namespace Bentley.FsrECPlugin
                     }
 
                 // Add key to the list of versions
-                ECTypedKey key = Utility.CreateECObjectsKey(instance);
+                ECTypedKey key = Bentley.EC.Persistence.Utility.CreateECObjectsKey(instance);
                 // Avoids listing the same version twice when an instance is added again.
                 if(!versions.Contains(key))
                     {

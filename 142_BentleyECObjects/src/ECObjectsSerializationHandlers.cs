@@ -81,7 +81,11 @@ namespace Bentley.ECObjects
             {
             reader.MoveToContent ();
             string schemaFullName = reader.GetAttribute (SchemaAttributeName);
-            IECSchema schema = ECObjects.LocateSchema (schemaFullName, SchemaMatchType.LatestCompatible, null, null);
+            // the schema is located in the caller's schema context when the parameters carry one (a repository's schemas)
+            object schemaContext = null;
+            if (null != parameters)
+                SchemaContextAccessor.TryGetFrom (parameters, out schemaContext);
+            IECSchema schema = ECObjects.LocateSchema (schemaFullName, SchemaMatchType.LatestCompatible, null, schemaContext);
             if (null == schema)
                 throw new ECObjectsException.SchemaNotFound (schemaFullName);
 

@@ -45,6 +45,29 @@ namespace Bentley.ECObjects.Instance
                 {
                 return m_accessStrings.Contains (accessString);
                 }
+
+            /// <summary>
+            /// One record per differing value (only those named in accessStrings, when given): its access
+            /// string and its XML value in the instance before and the instance after the change, null
+            /// where the value is null or missing; includeNullValues false leaves out values null on one side.
+            /// </summary>
+            public IList<PropertyValueDifference> GetPropertyValueDifferences (IECInstance before, IECInstance after, ICollection<string> accessStrings, bool includeNullValues)
+                {
+                Dictionary<string, string> beforeValues = new Dictionary<string, string> ();
+                Dictionary<string, string> afterValues = new Dictionary<string, string> ();
+                CollectValues (before, beforeValues);
+                CollectValues (after, afterValues);
+                List<PropertyValueDifference> differences = new List<PropertyValueDifference> ();
+                foreach (string accessString in m_accessStrings)
+                    {
+                    string beforeValue, afterValue;
+                    beforeValues.TryGetValue (accessString, out beforeValue);
+                    afterValues.TryGetValue (accessString, out afterValue);
+                    if ((null == accessStrings || accessStrings.Contains (accessString)) && (includeNullValues || (null != beforeValue && null != afterValue)))
+                        differences.Add (new PropertyValueDifference { AccessString = accessString, Before = beforeValue, After = afterValue });
+                    }
+                return differences;
+                }
             }
 
         /// <summary>
