@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.PropertyValueNS;
 
 namespace Bentley.Transformation.Denormalization
 {

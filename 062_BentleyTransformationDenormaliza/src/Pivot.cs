@@ -138,7 +138,7 @@ namespace Bentley.Transformation.Denormalization
             // columns to exist in the header.
             get
             {
-                if (Operation == PivotOperation.None)
+                if (Operation == PivotOperation.Disabled)
                     return false;
                 else if (PivotColumnSource == null || PivotValueSource == null || PivotRowID == null)
                     return false;
@@ -248,7 +248,7 @@ namespace Bentley.Transformation.Denormalization
         {
             // With no operation the source is handed back untouched, together with the same header
             // list object.
-            if (this.Operation == PivotOperation.None)
+            if (this.Operation == PivotOperation.Disabled)
             {
                 pivotHeader = header;
                 return source;
@@ -292,7 +292,7 @@ namespace Bentley.Transformation.Denormalization
         /// <param name="source">Source table.</param>
         /// <param name="header">List of column names in the order they will be transformed.</param>
         /// <param name="pivotHeader">List of column names for the generated table.</param>
-        /// <returns>Transformed pivot table, or source if Pivot.Operation is <see cref="PivotOperation.None"/>.</returns>
+        /// <returns>Transformed pivot table, or source if Pivot.Operation is <see cref="PivotOperation.Disabled"/>.</returns>
         public IEnumerable<DataRowAsList> Transform(IEnumerable<DataRowAsList> source, List<String> header, out List<String> pivotHeader)
         {
             // Passing no type makes Sum, Min and Max work in double, and Average always does.

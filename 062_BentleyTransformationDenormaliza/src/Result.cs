@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.PropertyValueNS;
 
 using Bentley.ECSystem.Repository;
 

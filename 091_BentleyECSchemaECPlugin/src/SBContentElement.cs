@@ -2,7 +2,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Content;
-using Bentley.EC.Presentation.Filters;
 using Bentley.EC.Presentation.View;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;

@@ -10,8 +10,6 @@ using Bentley.Exceptions;
 using Bentley.EC.Persistence;
 using Bentley.ECSystem.Configuration;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Repository.ECInstance;
-using Bentley.ECObjects.Query;
 
 namespace Bentley.ECExchange
 {

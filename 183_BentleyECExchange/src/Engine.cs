@@ -489,7 +489,7 @@ namespace Bentley.ECExchange
                // m_instanceIdMap is created only on this path.
                // CommitResultsAndTrackChangingInstanceIds is reached under the same condition, so
                // the map is never null when it is used.
-               if (m_modifyTargetEcInstanceIds || m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection).AssignsIDsOnInsert.Supported)
+               if (m_modifyTargetEcInstanceIds || m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null).AssignsIDsOnInsert.Supported)
                   {
                   // This should help performance during InstanceTransformation.
                   m_instanceIdMap = new Dictionary<ECKey, string>();
@@ -514,8 +514,8 @@ namespace Bentley.ECExchange
             m_instanceTransformationChain.SourceRepositoryConnection = m_sourceRepositoryConnection;
             m_instanceTransformationChain.TargetRepositoryConnection = m_targetRepositoryConnection;
 
-            PersistenceServicePolicy sourcePolicy = PersistenceServiceFactory.GetService().GetRepositoryConnectionPolicy(m_sourceRepositoryConnection);
-            PersistenceServicePolicy targetPolicy = PersistenceServiceFactory.GetService().GetRepositoryConnectionPolicy(m_targetRepositoryConnection);
+            PersistenceServicePolicy sourcePolicy = PersistenceServiceFactory.GetService().GetRepositoryConnectionPolicy(m_sourceRepositoryConnection, null);
+            PersistenceServicePolicy targetPolicy = PersistenceServiceFactory.GetService().GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null);
 
             // Unit conversion is set up only when both persistence services support units and both
             // repositories have a units manager. Otherwise m_unitsManager stays null and values
@@ -567,28 +567,28 @@ namespace Bentley.ECExchange
       private void SetLoadAndWriteModifiers(Options exchangeOptions)
          {
          // Load: determines what components are populated in the QueryResults.
-         // For example, If you don't populate the ECFiles  (LoadModifiers.Files) 
+         // For example, If you don't populate the ECFiles  (LoadModifiers.IncludeFileBackedDescriptor) 
          // in the QueryResults then you can't write back the file to the commit
          // database (look at WriteModifiers).
          //
          if (exchangeOptions.PassFiles)
             {
-            m_loadModifiers |= LoadModifiers.Files;
-            m_writeModifiers |= WriteModifiers.Files;
+            m_loadModifiers |= LoadModifiers.IncludeFileBackedDescriptor;
+            m_writeModifiers |= WriteModifiers.IncludeBackingFiles;
             }
          if (exchangeOptions.PassFolders)
             {
-            m_loadModifiers |= LoadModifiers.Folders;
-            m_writeModifiers |= WriteModifiers.Folders;
+            m_loadModifiers |= LoadModifiers.IncludeFolderBackedDescriptor;
+            m_writeModifiers |= WriteModifiers.IncludeBackingFolders;
             }
          if (exchangeOptions.PassQueries)
             {
-            m_loadModifiers |= LoadModifiers.Queries;
-            m_writeModifiers |= WriteModifiers.Queries;
+            m_loadModifiers |= LoadModifiers.IncludeECQueryBackedDescriptor;
+            m_writeModifiers |= WriteModifiers.IncludeBackingECQueries;
             }
          if (exchangeOptions.LoadGeometry)
             {
-            m_loadModifiers |= LoadModifiers.GeometryInline;
+            m_loadModifiers |= LoadModifiers.LoadGeometryFromDGN;
             }
          }
 
@@ -645,7 +645,7 @@ namespace Bentley.ECExchange
          // If EnforceInsert is set or the target cannot update, everything is sent as plain
          // inserts. Otherwise InsertOrUpdate is used, which overwrites instances that already
          // exist.
-         if (m_definition.Options.EnforceInsert || !m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection).Updateable.Supported)
+         if (m_definition.Options.EnforceInsert || !m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null).Updateable.Supported)
             {
             CommitResultsToTargetRepository(newOrUpdated, null, null, deleted, null);
             }
@@ -684,7 +684,7 @@ namespace Bentley.ECExchange
             // Tracking is needed when this engine rewrites ids or when the target assigns its own
             // ids on insert. In both cases the ids stored in the target differ from the source
             // ids.
-            if (m_modifyTargetEcInstanceIds || m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection).AssignsIDsOnInsert.Supported)
+            if (m_modifyTargetEcInstanceIds || m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null).AssignsIDsOnInsert.Supported)
                {
                // A This provides identity continuity between the results of a source query and the instances committed to the target.
                // This is especially useful in cases where FKD is defined by referential integrity
@@ -1225,7 +1225,7 @@ namespace Bentley.ECExchange
 
          PageableContainer<IECInstance> results = ExecuteQuery(m_targetRepositoryConnection, queryName, buildHierarchicalResults);
 
-         var policy = m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection);
+         var policy = m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null);
          try
             {
             // Convert Units
@@ -1312,9 +1312,9 @@ namespace Bentley.ECExchange
             Logger.warning(LocalizedStrings.NoComponentRetrieved);
             }
          // if True, unpack documents
-         else if ((m_loadModifiers & LoadModifiers.Files) > 0)
+         else if ((m_loadModifiers & LoadModifiers.IncludeFileBackedDescriptor) > 0)
             {
-            PersistenceServicePolicy policy = GetPersistenceServiceByConnection(connection).GetRepositoryConnectionPolicy(connection);
+            PersistenceServicePolicy policy = GetPersistenceServiceByConnection(connection).GetRepositoryConnectionPolicy(connection, null);
 
             if (policy.FileBackable.Supported)
                {
@@ -1611,7 +1611,7 @@ namespace Bentley.ECExchange
          }
 
       // Adds errors to the source or target section of the error report.
-      private void AddOrRemoveSourceTargetErrors(RepositoryConnection connection, ErrorCollection errors)
+      private void AddOrRemoveSourceTargetErrors(RepositoryConnection connection, List<KeyValuePair<ECKey, ExecutionError>> errors)
          {
          if (connection == m_sourceRepositoryConnection)
             {
@@ -1682,7 +1682,7 @@ namespace Bentley.ECExchange
             // This is to pass out source repository connection for target persistence service uploading file backing file.
             NamedValueAccessor<SourceRepositoryConnectionAccessor, RepositoryConnection>.SetIn(extendedCommitParameters, m_sourceRepositoryConnection);
             // This is to remove per instance unit override to conform to the destination schema requirement, without writing extended parameter modifier every place.
-            extendedCommitParameters.Add(new KeyValuePair<string, object>("RemovePerInstanceUnitOverrides", null));
+            extendedCommitParameters.Add("RemovePerInstanceUnitOverrides", null);
 
             // Order is inserts, then updates, then insert-or-updates, then deletions, then
             // backing-file removals. All of them share one batch controller and one error
@@ -2013,7 +2013,7 @@ namespace Bentley.ECExchange
             throw ThrowingPolicy.Apply(new SchemaNotSupportedException(LocalizedStrings.SourceDoesntContainAnySchemas));
             }
 
-         PersistenceServicePolicy targetPolicy = m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection);
+         PersistenceServicePolicy targetPolicy = m_targetPersistenceService.GetRepositoryConnectionPolicy(m_targetRepositoryConnection, null);
 
          if (!targetPolicy.SchemaImport.Supported)
             {
@@ -2055,7 +2055,7 @@ namespace Bentley.ECExchange
                   if (existingSchemas.TryGetValue(sourceSchema.Name, out targetSchema))
                      {
                      // Target has a schema compatible by name/version but incompatible with source
-                     ExchangeFailedException schemaMismatchException = new RepositorySchemaMismatchException(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.TargetContainsSchema0WhichIsNotCompatibleWithSourceSchema1, targetSchema.FullName, sourceSchema.FullName));
+                     var schemaMismatchException = new RepositorySchemaMismatchException(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.TargetContainsSchema0WhichIsNotCompatibleWithSourceSchema1, targetSchema.FullName, sourceSchema.FullName));
                      throw ThrowingPolicy.Apply(schemaMismatchException);
                      }
 
@@ -2157,7 +2157,7 @@ namespace Bentley.ECExchange
          RaiseExchangeProgress(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.Opening0Session, m_definition.Source.RepositoryIdentifier.DisplayLabel));
 
          // Connect to source data provider.
-         ConnectionFormatInfo sourceFormat = m_sourceRepositoryConnectionService.GetConnectionFormat(m_ecSession, m_definition.Source.RepositoryIdentifier.ECPluginID, true);
+         ConnectionFormatInfo sourceFormat = m_sourceRepositoryConnectionService.GetConnectionFormat(m_ecSession, m_definition.Source.RepositoryIdentifier.ECPluginID, true, null);
          // Log the source connection information.
          Logger.info(LocalizedStrings.OpeningSourceSession + " " + m_definition.Source.RepositoryIdentifier.DisplayLabel + " " + ConnectionInfoToString(m_definition.Source, sourceFormat));
 
@@ -2201,7 +2201,7 @@ namespace Bentley.ECExchange
             }
 
 
-         ConnectionFormatInfo targetFormat = m_targetRepositoryConnectionService.GetConnectionFormat(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID, true);
+         ConnectionFormatInfo targetFormat = m_targetRepositoryConnectionService.GetConnectionFormat(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID, true, null);
          // Log the target connection information.
          Logger.info(LocalizedStrings.OpeningTargetSession + " " + m_definition.Target.RepositoryIdentifier.DisplayLabel + " " + ConnectionInfoToString(new RepositoryConnectionInfo(repositoryIdentifier, m_definition.Target.ConnectionInfo), targetFormat));
          if (BeforeOpenTargetConnection != null)
@@ -2274,13 +2274,13 @@ namespace Bentley.ECExchange
       private RepositoryConnection ConnectToRepository(ECSession ecSession, string ecPluginID, string location, ConnectionInfo connectionInfo)
          {
          // Both sides are opened through the target connection service.
-         return m_targetRepositoryConnectionService.Open(ecSession, ecPluginID, location, connectionInfo);
+         return m_targetRepositoryConnectionService.Open(ecSession, ecPluginID, location, connectionInfo, null);
          }
 
       //Creates a repository based off what is set in the definition file
       private RepositoryIdentifier CreateTargetRepository()
          {
-         ICollection<IECClass> creationProperties = m_targetRepositoryConnectionService.GetCreationProperties(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID);
+         ICollection<IECClass> creationProperties = m_targetRepositoryConnectionService.GetCreationProperties(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID, null);
          IECClass[] entryClass = new IECClass[creationProperties.Count];
          creationProperties.CopyTo(entryClass, 0);
          // Only the first creation class is filled. Definition property names must exist on that
@@ -2292,7 +2292,7 @@ namespace Bentley.ECExchange
             ecInstance[propertyName].StringValue = value;
             }
 
-         return m_targetRepositoryConnectionService.Create(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID, ecInstance);
+         return m_targetRepositoryConnectionService.Create(m_ecSession, m_definition.Target.RepositoryIdentifier.ECPluginID, ecInstance, null);
          }
 
       private void OpenConnectionsAndSession()
@@ -2349,7 +2349,7 @@ namespace Bentley.ECExchange
             RaiseExchangeProgress(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.Closing0Session, m_definition.Source.RepositoryIdentifier.DisplayLabel));
             Logger.info(LocalizedStrings.ClosingSourceSession + LocalizedStrings.Ellipsis);
 
-            ConnectionState sourceConnectionState = m_sourceRepositoryConnectionService.GetState(m_sourceRepositoryConnection);
+            ConnectionState sourceConnectionState = m_sourceRepositoryConnectionService.GetState(m_sourceRepositoryConnection, null);
 
             // Open and close events fire only for connections that are actually open. Closing
             // twice is harmless.
@@ -2360,7 +2360,7 @@ namespace Bentley.ECExchange
                   BeforeCloseSourceConnection(this, new ConnectionEventArgs(m_sourceRepositoryConnection));
                   }
 
-               m_sourceRepositoryConnectionService.Close(m_sourceRepositoryConnection);
+               m_sourceRepositoryConnectionService.Close(m_sourceRepositoryConnection, null);
 
                if (AfterCloseSourceConnection != null)
                   {
@@ -2384,7 +2384,7 @@ namespace Bentley.ECExchange
             RaiseExchangeProgress(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.Closing0Session, m_definition.Target.RepositoryIdentifier.DisplayLabel));
             Logger.info(LocalizedStrings.ClosingTargetSession + LocalizedStrings.Ellipsis);
 
-            ConnectionState targetConnectionState = m_targetRepositoryConnectionService.GetState(m_targetRepositoryConnection);
+            ConnectionState targetConnectionState = m_targetRepositoryConnectionService.GetState(m_targetRepositoryConnection, null);
 
             if (targetConnectionState == ConnectionState.Open)
                {
@@ -2393,7 +2393,7 @@ namespace Bentley.ECExchange
                   BeforeCloseTargetConnection(this, new ConnectionEventArgs(m_targetRepositoryConnection));
                   }
 
-               m_targetRepositoryConnectionService.Close(m_targetRepositoryConnection);
+               m_targetRepositoryConnectionService.Close(m_targetRepositoryConnection, null);
 
                if (AfterCloseTargetConnection != null)
                   {
@@ -2418,7 +2418,7 @@ namespace Bentley.ECExchange
          if (repositoryConnection == null)
             throw ThrowingPolicy.Apply(new ArgumentNullException("repositoryConnection"));
 
-         PersistenceServicePolicy policy = persistenceService.GetRepositoryConnectionPolicy(repositoryConnection);
+         PersistenceServicePolicy policy = persistenceService.GetRepositoryConnectionPolicy(repositoryConnection, null);
 
          if (policy.FileBackable.Supported)
             {

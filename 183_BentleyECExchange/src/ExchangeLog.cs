@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bentley.Logging;
 using System.Collections;
-using Bentley.Logging.LogPublishers;
 
 namespace Bentley.ECExchange
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Persistence;
 
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;

@@ -3,7 +3,6 @@ using System.Globalization;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Operations;
-using Bentley.ECSystem.Persistence;
 
 using Bentley.EC.Persistence;
 using Bentley.Collections;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Bentley.Collections;
-using Bentley.Collections.Generic;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem.Repository;
 using System.Globalization;

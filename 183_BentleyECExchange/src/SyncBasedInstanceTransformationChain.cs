@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.IO;
 using Bentley.ECExchange.Synchronization;
 using Bentley.ECObjects;
 using Bentley.Collections;

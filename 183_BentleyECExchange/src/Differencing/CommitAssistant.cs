@@ -7,7 +7,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Configuration;
-using Bentley.ECSystem.Exceptions;
 using Bentley.ECSystem.Repository;
 using Bentley.ECExchange.Synchronization;
 using Bentley.Exceptions;
@@ -341,7 +340,7 @@ namespace Bentley.ECExchange.Differencing
                 // descriptor and with its relationships detached.
                 IECInstance clone = (IECInstance)pair.Target.Instance.Clone();
                 clone.GetRelationshipInstances().Clear();
-                clone.ExtendedDataValueSetter.SetIn<FileBackedDescriptor>(pair.Target.FileBackedDescriptor);
+                Bentley.Collections.NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn(clone.ExtendedDataValueSetter, pair.Target.FileBackedDescriptor);
                 resetModPointTargetsChangeSet.Add(clone);
                 }
 
@@ -496,7 +495,7 @@ namespace Bentley.ECExchange.Differencing
                         String syncIDPropertyName = SyncIDAccessor.GetSyncIDProperty(queryClass);
                         if ( !String.IsNullOrEmpty(syncIDPropertyName) )
                             {
-                            query.WhereClause.Add(QueryHelper.GetExpression(queryClass, instancesIDs.ToArray()));
+                            query.WhereClause.Add(Synchronization.QueryHelper.GetExpression(queryClass, instancesIDs.ToArray()));
                             query.SelectClause.SelectedProperties.Add(queryClass[syncIDPropertyName]);
                             }
                         else
@@ -684,9 +683,9 @@ namespace Bentley.ECExchange.Differencing
             if ( pair.IsResourceBacked )
                 {
                 if ( DiffStatus.New == pair.BackedFileStatus || DiffStatus.Modified == pair.BackedFileStatus )
-                    returnInstance.ExtendedDataValueSetter.SetIn<FileBackedDescriptor>(pair.Source.FileBackedDescriptor);
+                    Bentley.Collections.NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.SetIn(returnInstance.ExtendedDataValueSetter, pair.Source.FileBackedDescriptor);
                 if ( DiffStatus.New == pair.BackedFolderStatus || DiffStatus.Modified == pair.BackedFolderStatus )
-                    returnInstance.ExtendedDataValueSetter.SetIn<FolderBackedDescriptor>(pair.Source.FolderBackedDescriptor);
+                    Bentley.Collections.NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.SetIn(returnInstance.ExtendedDataValueSetter, pair.Source.FolderBackedDescriptor);
                 }
             return returnInstance;
             }

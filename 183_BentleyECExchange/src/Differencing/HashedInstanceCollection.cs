@@ -6,7 +6,6 @@ using Bentley.EC.Persistence.FileSystemResource;
 using Bentley.EC.Persistence;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.IO;
 using Bentley.ECObjects.XML;
 using System.IO;
 
@@ -271,22 +270,22 @@ namespace Bentley.ECExchange.Differencing
             /// <summary>
             /// Returns true if the instance is a file-backed object
             /// </summary>
-            public bool IsFileBacked { get { return FileBackedDescriptor.IsContainedIn (Instance.ExtendedData); } }
+            public bool IsFileBacked { get { return Bentley.Collections.NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn (Instance.ExtendedData); } }
             
             /// <summary>
             /// Returns true if the instance is a folder-backed object
             /// </summary>
-            public bool IsFolderBacked { get { return FolderBackedDescriptor.IsContainedIn (Instance.ExtendedData); } }
+            public bool IsFolderBacked { get { return Bentley.Collections.NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn (Instance.ExtendedData); } }
 
             /// <summary>
             /// returns a valid descriptor if there is file backing
             /// </summary>
-            public FileBackedDescriptor FileBackedDescriptor { get { return FileBackedDescriptor.GetFrom (Instance.ExtendedData); } }
+            public FileBackedDescriptor FileBackedDescriptor { get { return Bentley.Collections.NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.GetFrom (Instance.ExtendedData); } }
             
             /// <summary>
             /// returns a valid descriptor if there is folder backing
             /// </summary>
-            public FolderBackedDescriptor FolderBackedDescriptor { get { return FolderBackedDescriptor.GetFrom (Instance.ExtendedData); } }
+            public FolderBackedDescriptor FolderBackedDescriptor { get { return Bentley.Collections.NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.GetFrom (Instance.ExtendedData); } }
 
             /// <summary>
             /// returns true if the instance is either file or folder backed

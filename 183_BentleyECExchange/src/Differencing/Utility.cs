@@ -3,7 +3,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECExchange.Differencing;
 using Bentley.ECExchange.Synchronization;
-using Bentley.ECObjects.Meta;
 
 namespace Bentley.ECExchange.Differencing
 {

@@ -6,7 +6,6 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Units;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Persistence;
 using Bentley.EC.Persistence.Query;
 
 namespace Bentley.ECExchange.Units

@@ -172,7 +172,7 @@ namespace Bentley.ECExchange.Units
                 schemas.Add(schema);
 
                 if (null == schema)
-                    throw new ECObjectsException.SchemaNotFound(schemaName);
+                    throw new Bentley.ECObjects.ECObjectsException.SchemaNotFound(schemaName);
                 }
 
             return schemas;

@@ -1,6 +1,7 @@
 using System.Linq;
 
 using Bentley.Units.Core;
+using Bentley.ECObjects.Transformation;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
