@@ -1,3 +1,4 @@
+using Bentley.EC.DBStructure;
 namespace Bentley.EC.SchemaMapping.SQLBuilder
     {
     /// <summary>

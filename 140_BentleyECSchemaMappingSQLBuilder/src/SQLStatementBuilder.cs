@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Globalization;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.DBStructure;
-using Bentley.EC.Persistence.Operation;
 using Bentley.EC.SchemaMapping;
 
 
