@@ -124,7 +124,7 @@ namespace Bentley.ConfigurableECPlugin
                                         if (((ECKey)selectedDisplayItem.Key).Compare ((IECKey)node.Key))
                                             {
                                             TreeNodeSelectEvent selectEvent = new TreeNodeSelectEvent (connection, node);
-                                            selectEvent.Trigger();
+                                            selectEvent.Trigger(false);
                                             return true;
                                             }
                                         continue;
@@ -215,17 +215,17 @@ namespace Bentley.ConfigurableECPlugin
                     if (customNodeData != null && customNodeData.Count > 0)
                         {
                         TreeNodeInsertEvent insertEvent = new TreeNodeInsertEvent (searchNode, customNodeData[0].Node, TreeNodeInsertLocation.After, connection);
-                        insertEvent.Trigger();
+                        insertEvent.Trigger(false);
                         }
                     else
                         {
                         TreeNodeInsertEvent insertEvent = new TreeNodeInsertEvent (searchNode, null, connection);
-                        insertEvent.Trigger();
+                        insertEvent.Trigger(false);
                         }
                         
                     // The new node is selected so its results are shown at once.
                     TreeNodeSelectEvent selectEvent = new TreeNodeSelectEvent (connection, searchNode);
-                    selectEvent.Trigger();
+                    selectEvent.Trigger(false);
                     return true;
                     }
 
@@ -280,10 +280,10 @@ namespace Bentley.ConfigurableECPlugin
                 searchNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode (searchNode.Queries, -1);
                 
                 var updateEvent = new TreeNodeUpdateEvent (searchNode, true, true, connection);
-                updateEvent.Trigger();
+                updateEvent.Trigger(false);
                 
                 var selectEvent = new TreeNodeSelectEvent (connection, searchNode);
-                selectEvent.Trigger();
+                selectEvent.Trigger(false);
                 return true;
                 }
 
@@ -309,7 +309,7 @@ namespace Bentley.ConfigurableECPlugin
                     }
 
                 var updateEvent = new ContentControlEditSearchEvent (connection, searchNode);
-                updateEvent.Trigger();
+                updateEvent.Trigger(false);
                 return true;
                 }
 
@@ -329,7 +329,7 @@ namespace Bentley.ConfigurableECPlugin
                     if (MSAUICommandManagerExtension.IsDisplayItemSupported(item))
                         {
                         var treeDeleteEvent = new TreeNodeDeleteEvent(item, connection);
-                        treeDeleteEvent.Trigger();
+                        treeDeleteEvent.Trigger(false);
                         }
                     }
                 return true;
@@ -400,10 +400,10 @@ namespace Bentley.ConfigurableECPlugin
                 }
 
             var updateEvent = new TreeNodeUpdateEvent (searchNode, true, true, connection);
-            updateEvent.Trigger();
+            updateEvent.Trigger(false);
             
             var selectEvent = new TreeNodeSelectEvent (connection, searchNode);
-            selectEvent.Trigger();
+            selectEvent.Trigger(false);
             return true;
             }
 

@@ -6,7 +6,6 @@ using Bentley.Collections;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Service;
 using Bentley.ECSystem.Repository;
 
 using Bentley.ECObjects;
@@ -16,14 +15,9 @@ using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.UI;
 using Bentley.Exceptions;
 using Bentley.EC.AbstractUI;
-using Bentley.EC.AbstractUI.ActionSystem;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Controls.ECPropertyBrowsing;
-using Bentley.EC.Controls.ECGrid;
 using Bentley.EC.Presentation.Content;
-using Bentley.EC.Presentation.Host;
-using Bentley.EC.Presentation.Interop;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.EC.Presentation.View;
 using Bentley.EC.Plugin;
@@ -44,8 +38,9 @@ namespace Bentley.ConfigurableECPlugin
             {
             }
   
-        public override int GetContents(RepositoryConnection connection, IList<ContentProviderPageableContainer> contentProviderPageableContainers, ContentGroup contentGroup, NavNode navNode, int pageSize, IExtendedParameters extendedParameters)
+        public override int GetContents(RepositoryConnection connection, IList<ContentProviderPageableContainer> contentProviderPageableContainers, ContentGroup contentGroup, IAUISelectionControl selectionControl, int pageSize, IExtendedParameters extendedParameters)
             {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             // validate parameters
             if (null == connection)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
@@ -107,7 +102,7 @@ namespace Bentley.ConfigurableECPlugin
                 return 0;
 
             RepositoryConnectionService repositoryConnectionService = RepositoryConnectionServiceFactory.GetService();
-            if (repositoryConnectionService.GetState(connection, null) != RepositoryConnectionState.Open)
+            if (repositoryConnectionService.GetState(connection, null) != ConnectionState.Open)
                 {
                 // Throws if connection is invalid or not open
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
@@ -839,7 +834,7 @@ namespace Bentley.ConfigurableECPlugin
                 navNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(navNode.Queries, resultsCount);
                 }
             TreeNodeUpdateEvent updateEvent = new TreeNodeUpdateEvent(navNode, updateNode, connection);
-            updateEvent.Trigger();
+            updateEvent.Trigger(false);
             }
 
         /// <summary>
@@ -848,12 +843,12 @@ namespace Bentley.ConfigurableECPlugin
         /// </summary>
         private static void AddItemToTheChangesList(IList<object> newInstances, IList<object> modifiedInstances, IList<object> deletedInstances, InstanceChangeRecord record)
             {
-            if (ChangeSetElementState.AddedToChangeSet == record.InstanceChangeType)
+            if (ChangeSetElementState.New == record.InstanceChangeType)
                 newInstances.Add(record.InstanceAfterChange);
-            if (ChangeSetElementState.ModifiedInChangeSet == record.InstanceChangeType)
+            if (ChangeSetElementState.Modified == record.InstanceChangeType)
                 modifiedInstances.Add(record.InstanceAfterChange);
 
-             if (ChangeSetElementState.DeletedInChangeSet == record.InstanceChangeType)
+             if (ChangeSetElementState.Deleted == record.InstanceChangeType)
                  {
                  IECInstance deletedInstance = record.ClassOfInstance.CreateInstance();
                  deletedInstance.InstanceId = record.InstanceIdBeforeChange;
@@ -869,9 +864,10 @@ namespace Bentley.ConfigurableECPlugin
         /// again. The out count is the total of the three lists, or 0.
         /// </summary>
         public override ContentUpdateStatus UpdateContents(RepositoryConnection connection, IList<ContentProviderPageableContainer> updatedContentProviderPageableContainers, out int totalNumberOfElementsInUpdatedContainer,
-           ContentGroup contentGroup, NavNode navNode, int pageSize, IDictionary<string, InstanceChangeRecord> instanceChangeRecords,
-           IDictionary<string, RelationshipChangeRecord> relationshipChangeRecords, IExtendedParameters extendedParameters)
+           ContentGroup contentGroup, IAUISelectionControl selectionControl, int pageSize, IDictionary<IECKey, InstanceChangeRecord> instanceChangeRecords,
+           IDictionary<IECKey, RelationshipChangeRecord> relationshipChangeRecords, IExtendedParameters extendedParameters)
         {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             totalNumberOfElementsInUpdatedContainer = 0;
 
             // validate parameters
@@ -884,7 +880,7 @@ namespace Bentley.ConfigurableECPlugin
                 return ContentUpdateStatus.RefreshingParentContainerRecommended;
 
             RepositoryConnectionService repositoryConnectionService = RepositoryConnectionServiceFactory.GetService();
-            if (repositoryConnectionService.GetState(connection, null) != RepositoryConnectionState.Open)
+            if (repositoryConnectionService.GetState(connection, null) != ConnectionState.Open)
                 {
                 // Throws if connection is invalid or not open
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
@@ -935,7 +931,7 @@ namespace Bentley.ConfigurableECPlugin
                 // is redrawn instead of patched.
                 foreach (InstanceChangeRecord record in instanceChangeRecords.Values)
                     {
-                    if (ChangeSetElementState.AddedToChangeSet == record.InstanceChangeType)
+                    if (ChangeSetElementState.New == record.InstanceChangeType)
                         {
                         return ContentUpdateStatus.FullRefreshContentWithoutRequerying;
                         }
@@ -994,7 +990,7 @@ namespace Bentley.ConfigurableECPlugin
                         InstanceChangeRecord record = instanceChangeRecords[entry.Key.InstanceId];
                         // Additions are ignored for single instance items, because an added
                         // instance cannot be the item already being shown.
-                        if (ChangeSetElementState.AddedToChangeSet != record.InstanceChangeType)
+                        if (ChangeSetElementState.New != record.InstanceChangeType)
                             ConfigurableContentProvider.AddItemToTheChangesList(newInstances, modifiedInstances, deletedInstances, record);
                         }
                     }
@@ -1041,7 +1037,7 @@ namespace Bentley.ConfigurableECPlugin
                         if (!instanceChangeRecords.ContainsKey(displayItem.Key.InstanceId))
                             return ContentUpdateStatus.RefreshingParentContainerRecommended;
                         InstanceChangeRecord changeRecord = instanceChangeRecords[displayItem.Key.InstanceId];
-                        if (ChangeSetElementState.AddedToChangeSet == changeRecord.InstanceChangeType)
+                        if (ChangeSetElementState.New == changeRecord.InstanceChangeType)
                             break;
                         ConfigurableContentProvider.AddItemToTheChangesList(newInstances, modifiedInstances, deletedInstances, changeRecord);
                         break;
@@ -1071,8 +1067,8 @@ namespace Bentley.ConfigurableECPlugin
                                 // A change to any class the query searches may alter which results
                                 // appear, so the content is redrawn from cache instead of being
                                 // diffed.
-                                if ((ChangeSetElementState.DeletedInChangeSet == record.InstanceChangeType || ChangeSetElementState.ModifiedInChangeSet == record.InstanceChangeType
-                                                || ChangeSetElementState.AddedToChangeSet == record.InstanceChangeType) && query.ContainsSearchClass(record.ClassOfInstance))
+                                if ((ChangeSetElementState.Deleted == record.InstanceChangeType || ChangeSetElementState.Modified == record.InstanceChangeType
+                                                || ChangeSetElementState.New == record.InstanceChangeType) && query.ContainsSearchClass(record.ClassOfInstance))
                                     {
                                     return ContentUpdateStatus.FullRefreshContentWithoutRequerying;
                                     }
@@ -1096,21 +1092,21 @@ namespace Bentley.ConfigurableECPlugin
             if (newInstances.Count > 0)
             {
                 ContentProviderPageableContainer container = new ContentProviderPageableContainer(contentGroup, connection, newInstances.Count, pageSize, new ForwardCursorDataSupplier<object>(newInstances));
-                container.ChangeSetElementState = ChangeSetElementState.AddedToChangeSet;
+                container.ChangeSetElementState = ChangeSetElementState.New;
                 updatedContentProviderPageableContainers.Add(container);
             }
 
             if (modifiedInstances.Count > 0)
             {
                 ContentProviderPageableContainer container = new ContentProviderPageableContainer(contentGroup, connection, modifiedInstances.Count, pageSize, new ForwardCursorDataSupplier<object>(modifiedInstances));
-                container.ChangeSetElementState = ChangeSetElementState.ModifiedInChangeSet;
+                container.ChangeSetElementState = ChangeSetElementState.Modified;
                 updatedContentProviderPageableContainers.Add(container);
             }
 
             if (deletedInstances.Count > 0)
             {
                 ContentProviderPageableContainer container = new ContentProviderPageableContainer(contentGroup, connection, deletedInstances.Count, pageSize, new ForwardCursorDataSupplier<object>(deletedInstances));
-                container.ChangeSetElementState = ChangeSetElementState.DeletedInChangeSet;
+                container.ChangeSetElementState = ChangeSetElementState.Deleted;
                 updatedContentProviderPageableContainers.Add(container);
             }
 
@@ -1126,9 +1122,9 @@ namespace Bentley.ConfigurableECPlugin
             {
             // The provider opts in to content updates, so the host calls UpdateContents instead of
             // always requerying.
-            PolicyAssertion assertion = new PolicyAssertion(true);
+            Bentley.EC.Presentation.Content.SupportsUpdatePolicyAssertion assertion = new Bentley.EC.Presentation.Content.SupportsUpdatePolicyAssertion(true);
 
-            ContentServicePolicy contentPolicy = new ContentServicePolicy(ECPolicyEnforcement.Optin);
+            ContentServicePolicy contentPolicy = new ContentServicePolicy(ECPolicyEnforcement.OptInOnly);
             contentPolicy.SupportsUpdate = assertion;
             policy.AcquireOptInPolicyAssertions(contentPolicy);
             }

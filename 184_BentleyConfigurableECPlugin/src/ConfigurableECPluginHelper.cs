@@ -584,7 +584,7 @@ namespace Bentley.ConfigurableECPlugin
             if (query == null || connection == null || extendedParameters == null)
                 return null;
 
-            if (ConnectionState.Connected != RepositoryConnectionServiceFactory.GetService().GetState(connection, extendedParameters))
+            if (ConnectionState.Open != RepositoryConnectionServiceFactory.GetService().GetState(connection, extendedParameters))
             {
                 return null;
             }

@@ -6,20 +6,13 @@ using System.Windows.Forms;
 using Bentley.General;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Utils;
 using Bentley.EC.Persistence;
-using Bentley.ECObjects.DataSerializerXml;
 using Bentley.ECObjects;
 using Bentley.Exceptions;
 using Bentley.EC.Controls;
 using Bentley.EC.Presentation;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Source;
-using Bentley.EC.Persistence.Connection;
-using Bentley.EC.Persistence.RuleEntity;
 using Bentley.ECObjects.Expressions;
-using Bentley.EC.AbstractUI.Shell;
-using Bentley.EC.Persistence.Declarations.QueryEntity;
 
 namespace Bentley.ConfigurableECPlugin
 {

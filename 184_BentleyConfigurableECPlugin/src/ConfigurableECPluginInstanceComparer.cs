@@ -4,7 +4,6 @@ using Bentley.Collections;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECSystem.Plugins;
 using Bentley.EC.AbstractUI;
 using Bentley.ECObjects.Instance;
 using Bentley.General;

@@ -8,9 +8,6 @@ using Bentley.EC.Presentation.Navigation;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Pool;
-using Bentley.ECSystem.Instance;
-using Bentley.ECSystem.ObjectSelection;
 
 using Bentley.Collections;
 

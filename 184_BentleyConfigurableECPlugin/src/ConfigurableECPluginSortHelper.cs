@@ -7,7 +7,6 @@ using Bentley.EC.Presentation.Navigation;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
-using Bentley.ECSystem.Plugins;
 using Bentley.ECSystem.Repository;
 using Bentley.Collections;
 using Bentley.Exceptions;
@@ -511,7 +510,7 @@ namespace Bentley.ConfigurableECPlugin
                     query.OrderBy.Add(new OrderByItem(propertyName, !isDescending));
             }
 
-            if (InstanceSortingTypes.Natural == sortType || 0 < query.OrderBy.Count)
+            if (InstanceSortingTypes.NaturalSorting == sortType || 0 < query.OrderBy.Count)
                 sortingSpecified = true;
 
             return sortingSpecified;

@@ -170,7 +170,7 @@ namespace Bentley.ConfigurableECPlugin
 
                     // The label is rebuilt for every ad hoc search node, including nodes whose
                     // results were not reset.
-                    firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries);
+                    firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries, -1);
                     }
                 }
             while (null != (firstNode = navigationControl.GetNextNode(firstNode))); // Move next node
@@ -381,7 +381,7 @@ namespace Bentley.ConfigurableECPlugin
                                 }
                             }
 
-                        firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries);
+                        firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries, -1);
                         break;
                         }
                     default:
@@ -677,7 +677,7 @@ namespace Bentley.ConfigurableECPlugin
                                 }
                             }
 
-                        firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries);
+                        firstNode.Label = ConfigurableNavigationProvider.GetDisplayLabelForSearchNode(searchNavNode.Queries, -1);
                         }
                     // The node is matched on the id from before the change, since the change may
                     // have altered the instance id.

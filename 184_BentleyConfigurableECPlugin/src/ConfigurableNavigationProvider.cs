@@ -11,7 +11,7 @@ using Bentley.EC.Persistence.Query;
 using Bentley.EC.Plugin;
 using Bentley.EC.Presentation.Image;
 using Bentley.EC.Presentation.Navigation;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
@@ -1094,10 +1094,10 @@ namespace Bentley.ConfigurableECPlugin
 
             ECQuery query = InstanceCountHelper.CreateInstanceCountQuery( nonHiddenClasses );
             if ( null != onlyInSchema )
-                query.WhereClause.Add( new Expression( RelationalOperator.IsEqual, "ECSchemaName", onlyInSchema.FullName ) );
+                query.WhereClause.Add( new Expression( RelationalOperator.EQ, "ECSchemaName", onlyInSchema.FullName ) );
             // Only rows with Count > 0 are returned, so every class in the map has at least one
             // instance.
-            PropertyExpression propertyExpression = new PropertyExpression( RelationalOperator.IsGreater, StandardClassesHelper.InstanceCountClass[ "Count" ], 0 );
+            PropertyExpression propertyExpression = new PropertyExpression( RelationalOperator.GT, StandardClassesHelper.InstanceCountClass[ "Count" ], 0 );
             query.WhereClause.Add( propertyExpression );
 
             using ( QueryResults results = PersistenceServiceFactory.GetService().ExecuteQuery( connection, query, 1 /* limit */, extendedParameters ) )
@@ -1172,7 +1172,7 @@ namespace Bentley.ConfigurableECPlugin
 
                                 // The message is built only when debug logging is on, but it is
                                 // written at info severity.
-                                if ( s_log.isSeverityEnabled( SEVERITY.debug ) )
+                                if ( s_log.isSeverityEnabled( SEVERITY.LOG_DEBUG ) )
                                     {
                                     string topLevelClassesDefinedBy = ( ConfigurableECPluginHelper.IsTopLevelClassesDefinedByCustomAttribute( schema ) ) ? "CustomAttribute" : "custom filter or CFG variable" ;
                                     string logMessage = "ConfigurableNavigationProvider: TopLevel classes are defined for schema \"" + schema.FullName + "\" by " + topLevelClassesDefinedBy + ": ";
@@ -1551,7 +1551,7 @@ namespace Bentley.ConfigurableECPlugin
 
                 // Sends a refresh
                 TreeNodeUpdateEvent e = new TreeNodeUpdateEvent( node, false, connection );
-                e.Trigger ( false, EventHookManager.TriggerEventFlags.None );
+                e.Trigger ( false, EventHookManager.TriggerEventFlags.IgnoreReturnCode );
                 }
 
             // An empty result still returns one informational node, so the expanded search node is
@@ -1746,7 +1746,7 @@ namespace Bentley.ConfigurableECPlugin
                 if ( null != topLevelECClasses )
                     {
                     classesToSearchArray = topLevelECClasses.ToArray();
-                    if ( s_log.isSeverityEnabled(SEVERITY.debug) )
+                    if ( s_log.isSeverityEnabled(SEVERITY.LOG_DEBUG) )
                         {
                         string topLevelClassesDefinedBy = ( ConfigurableECPluginHelper.IsTopLevelClassesDefinedByCustomAttribute( ecSchema ) ) ? "CustomAttribute" : "custom filter or CFG variable" ;
                         string logMessage = "ConfigurableNavigationProvider: TopLevel classes are defined for schema \"" + ecSchema.FullName + "\" by " + topLevelClassesDefinedBy + ": ";

@@ -16,7 +16,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.UI;
-using Bentley.ECObjects.Xml;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Logging;
@@ -54,6 +53,7 @@ namespace Bentley.ConfigurableECPlugin
         internal const string NODE_HAS_NO_CHILDREN = "NODE_HAS_NO_CHILDREN";
         internal const string RELATED_ITEMS_ADDED = "RELATED_ITEMS_ADDED";
         internal const string FIELD_CLASSNAMES_KEY = "ClassNamesKey";
+        internal const string DISPLAY_TYPE_COMPOSEDINSTANCES = "Propertypane_For_ComposedInstances";
 
         // Default Settings which should be Configurable
         private static ConfigurableECPluginViewOptions s_defaultViewOptions = new ConfigurableECPluginViewOptions();
@@ -92,8 +92,9 @@ namespace Bentley.ConfigurableECPlugin
         /// If navigation node is not null,  a view with one content group will be added and the appropriate detailType will be obtained based on the
         /// diplay item type.
         /// </remarks>
-        public override void GetView( RepositoryConnection connection, ECView ecView, NavNode navNode, string[] requiredFields, Bentley.Collections.IExtendedParameters extendedParameters )
+        public override void GetView( RepositoryConnection connection, ECView ecView, IAUISelectionControl selectionControl, string[] requiredFields, string preferredDisplayType, Bentley.Collections.IExtendedParameters extendedParameters )
         {
+            NavNode navNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             if( connection == null )
             {
                 throw ThrowingPolicy.Apply( new ArgumentNullException( "connection" ) );
@@ -963,7 +964,7 @@ namespace Bentley.ConfigurableECPlugin
         public override void GetProviderPolicy( ViewServicePolicy policy, System.Collections.Generic.ICollection<string> policyAssertions, IExtendedParameters extendedParameters )
         {
             PolicyAssertion assertionValue = new PolicyAssertion( true );
-            ViewServicePolicy newPolicy = new ViewServicePolicy( ECPolicyEnforcement.Off );
+            ViewServicePolicy newPolicy = new ViewServicePolicy( ECPolicyEnforcement.None );
 
             newPolicy.SupportsSpecialGridView = assertionValue;
             policy.AcquireOptInPolicyAssertions( newPolicy );

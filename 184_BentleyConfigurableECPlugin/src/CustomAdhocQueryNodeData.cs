@@ -7,17 +7,12 @@ using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation.Navigation;
 
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Pool;
-using Bentley.ECSystem.Instance;
-using Bentley.ECSystem.ObjectSelection;
-using Bentley.ECSystem.Structure;
 
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
 using Bentley.EC.AbstractUI;
 using Bentley.Collections;
-using Bentley.ePlatform.UserLocale;
 using Bentley.Logging;
 
 

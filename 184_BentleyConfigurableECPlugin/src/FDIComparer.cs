@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Bentley.Geometry;
 
 using Bentley.EC.Presentation;
-using Bentley.EC.Presentation.Data;
 using Bentley.EC.Presentation.View;
 
 using Bentley.EC.AbstractUI;
@@ -12,11 +11,9 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 
 using Bentley.ECObjects;
-using Bentley.ECObjects.DDL;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
 
-using Bentley.EC.Controls.TermSetControl;
 using Bentley.General;
 
 namespace Bentley.ConfigurableECPlugin

@@ -1,4 +1,3 @@
-using Bentley.EC.Presentation.Diagnostics.Events;
 using Bentley.EC.Presentation.Navigation;
 namespace Bentley.ConfigurableECPlugin
 {

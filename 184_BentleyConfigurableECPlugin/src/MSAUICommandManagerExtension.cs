@@ -1,7 +1,6 @@
 using Bentley.Collections;
 using Bentley.EC;
 using Bentley.EC.AbstractUI;
-using Bentley.EC.Persistence.Navigation.Query;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.ECSystem;
