@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Applications.Cam.Drawing;
 using TALLENEX.Applications.Cam.Forms;
 using TALLENEX.Shared.Utility;
 

@@ -1,6 +1,4 @@
-using TALLENEX.Shared.CoreGeometry;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Imports;
 using TALLENEX.Applications.Cam.Geometry;
 using System.ComponentModel;
 

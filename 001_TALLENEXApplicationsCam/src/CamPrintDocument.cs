@@ -1,5 +1,4 @@
 using Infragistics.Win.UltraWinToolbars;
-using Infragistics.Shared;
 using TALLENEX.Shared.Utility;
 using Infragistics.Win.Printing;
 using System.Drawing.Printing;

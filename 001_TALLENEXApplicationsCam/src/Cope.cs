@@ -1,7 +1,6 @@
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.StruCam;
 using TALLENEX.Shared.Utility;
 
 using System;

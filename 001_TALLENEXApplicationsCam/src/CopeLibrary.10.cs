@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Style;
-using StruCad3D.SPLConstructor;
-using static TALLENEX.Shared.Geometry.ISpan;
 
 namespace TALLENEX.Applications.Cam
 {

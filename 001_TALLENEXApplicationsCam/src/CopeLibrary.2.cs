@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TALLENEX.Applications.Cam.General;
-using TALLENEX.Shared.StruCadAPI;
 using TALLENEX.Applications.Cam.Geometry;
-using TALLENEX.Applications.Cam.BeamIntersection;
-using TALLENEX.Applications.Cam.Components;
 
 namespace TALLENEX.Applications.Cam
 {
@@ -440,8 +436,8 @@ namespace TALLENEX.Applications.Cam
 							break;
 						}
 
-						double startDist = (edge.StartVertex.Position - mirror.StartVertex.Position).Length();
-						double endDist = (edge.EndVertex.Position - mirror.EndVertex.Position).Length();
+						double startDist = (edge.StartVertex.Position - mirror.StartVertex.Position).Length;
+						double endDist = (edge.EndVertex.Position - mirror.EndVertex.Position).Length;
 						if ((startDist > tol) || (endDist > tol))
 						{
 							isSymetrical = false;
@@ -459,8 +455,8 @@ namespace TALLENEX.Applications.Cam
 							Edge2D mirror = edges[numEdgePairs].Clone();
 							mirror.FlipInProfileY(profileHeight);
 
-							double startDist = (edge.StartVertex.Position - mirror.StartVertex.Position).Length();
-							double endDist = (edge.EndVertex.Position - mirror.EndVertex.Position).Length();
+							double startDist = (edge.StartVertex.Position - mirror.StartVertex.Position).Length;
+							double endDist = (edge.EndVertex.Position - mirror.EndVertex.Position).Length;
 							if ((startDist > tol) || (endDist > tol))
 							{
 								isSymetrical = false;

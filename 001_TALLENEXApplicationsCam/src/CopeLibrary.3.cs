@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared;
-using TALLENEX.Structural.Stru3D;
-using TALLENEX.Structural.StruCad;
-using TALLENEX.Structural.StruCam;
-using TALLENEX.Extras;
 
 namespace TALLENEX.Applications.Cam
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Math;
 
 namespace TALLENEX.Applications.Cam
 {

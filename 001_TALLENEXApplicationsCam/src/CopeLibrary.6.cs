@@ -1,4 +1,3 @@
-using TALLENEX.Shared.CamData;
 using TALLENEX.Shared.Geometry;
 using System.Collections.Generic;
 

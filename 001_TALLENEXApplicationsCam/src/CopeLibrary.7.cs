@@ -250,7 +250,7 @@ namespace TALLENEX.Applications.Cam
 			
 			// we can modify other cope sides when we modify one, so we need to
 			// clamp within (internal) limits set by other cope sides.
-			Geometry.Vector2 copeSideBounds = GetLimitsDefinedByOtherCopeSidesForVariableBounds(var);
+			TALLENEX.Shared.Geometry.Vector2 copeSideBounds = GetLimitsDefinedByOtherCopeSidesForVariableBounds(var);
 			
 			// same for the webThk
 			double webWidth, webHeight;
@@ -367,7 +367,7 @@ namespace TALLENEX.Applications.Cam
 			
 			// we can modify other cope sides when we modify one, so we need to
 			// clamp within (internal) limits set by other cope sides.
-			Geometry.Vector2 copeSideBounds = GetLimitsDefinedByOtherCopeSidesForVariableBounds(var);
+			TALLENEX.Shared.Geometry.Vector2 copeSideBounds = GetLimitsDefinedByOtherCopeSidesForVariableBounds(var);
 			
 			// The radius branch sets only max, so min stays 0.0 from here. Names that no branch
 			// matches leave both at 0.0 unless the depth call below sets them.

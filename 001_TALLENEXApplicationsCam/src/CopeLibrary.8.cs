@@ -1,24 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TALLENEX.Shared.Geometry;
 
 
-using StruCad.Interfaces;
 
-using StruCad.Utilities.Geometry;
-using StruCad.Utilities.Enumerations;
-using StruCad.Utilities.Formats;
 
-using StruCad.CAM;
-using StruCad.CAM.Agents;
-using StruCad.Geometry.Edges;
-using StruCad.Graphics.Geometry;
-using StruCad.Graphics.Tools;
-using StruCad.CAM.Cope;
-using StruCad.CAM.Manufacturing;
-using TALLENEX.Applications.Cam.Export.Ficep;
 
-using StruCad.CAM.Machines.GPF;
 
 namespace TALLENEX.Applications.Cam
 {
@@ -304,7 +292,7 @@ namespace TALLENEX.Applications.Cam
                                 double expectedAngle;
                                 // Left and right copes are mirror images, so the arc is approached
                                 // along the opposite tangent on each side.
-                                if (copeSide == StruCad.Utilities.Enumerations.CopeSide.Left)
+                                if (copeSide == CopeSide.Left)
                                 {
                                     expectedAngle = angleT2InDegrees;
                                 }
@@ -333,7 +321,7 @@ namespace TALLENEX.Applications.Cam
                                 double angleT2InDegrees = angleT2 * 180 / Math.PI;
                                 double edgeToEdgeAngle = Math.Atan2(edge2Start.Y - edge2End.Y, edge2Start.X - edge2End.X) * 180 / Math.PI;
                                 double expectedAngle;
-                                if (copeSide == StruCad.Utilities.Enumerations.CopeSide.Left)
+                                if (copeSide == CopeSide.Left)
                                 {
                                     expectedAngle = angleT1InDegrees;
                                 }
@@ -509,8 +497,8 @@ namespace TALLENEX.Applications.Cam
         {
             ArcEdgeParameters topHalfArcParams = arcParams.Clone() as ArcEdgeParameters;
             ArcEdgeParameters botHalfArcParams = arcParams.Clone() as ArcEdgeParameters;
-            topHalfArcParams.EndAngle = copeSide == StruCad.Utilities.Enumerations.CopeSide.Left ? 180 : 0;
-            botHalfArcParams.StartAngle = copeSide == StruCad.Utilities.Enumerations.CopeSide.Left ? 180 : 0;
+            topHalfArcParams.EndAngle = copeSide == CopeSide.Left ? 180 : 0;
+            botHalfArcParams.StartAngle = copeSide == CopeSide.Left ? 180 : 0;
             TALLENEX.Applications.Cam.Geometry.ArcEdge2D arcTop = topHalfArcParams.GenerateEdge(TALLENEX.Shared.Geometry.Vector2.Zero, new Vector2(double.MaxValue, double.MaxValue)) as Applications.Cam.Geometry.ArcEdge2D;
             TALLENEX.Applications.Cam.Geometry.ArcEdge2D arcBot = botHalfArcParams.GenerateEdge(TALLENEX.Shared.Geometry.Vector2.Zero, new Vector2(double.MaxValue, double.MaxValue)) as Applications.Cam.Geometry.ArcEdge2D;
             double angleTolerance = 0.0001;
@@ -552,7 +540,7 @@ namespace TALLENEX.Applications.Cam
 
             double endAngle;
             double startAngle;
-            if (copeSide == StruCad.Utilities.Enumerations.CopeSide.Left)
+            if (copeSide == CopeSide.Left)
             {
                 endAngle = angleT2InDegress + 180;
                 startAngle = angleT3InDegree;
@@ -578,7 +566,7 @@ namespace TALLENEX.Applications.Cam
         {
             bool success = true;
             Vector2 centreToPoint = (arcCentre - point);
-            double hypotenuse = centreToPoint.Length();
+            double hypotenuse = centreToPoint.Length;
             double sine = 0;
             // A point at the centre has no direction; the sine stays 0 and both angles come out
             // equal, but the call reports failure.
@@ -615,7 +603,7 @@ namespace TALLENEX.Applications.Cam
                 // The parameters are cloned so that trimming to the lower half does not change the
                 // arc stored on the edge component.
                 ArcEdgeParameters arcParamsBot = var.EdgeComponents[CopeLibrary.BullNoseComponentArcRadius].EdgeParameters.Clone() as ArcEdgeParameters;
-                arcParamsBot.StartAngle = var.CopeSide == StruCad.Utilities.Enumerations.CopeSide.Left ? 180 : 0;
+                arcParamsBot.StartAngle = var.CopeSide == CopeSide.Left ? 180 : 0;
                 Vector2[] arcBoundsBot = (arcParamsBot.GenerateEdge(TALLENEX.Shared.Geometry.Vector2.Zero, new Vector2(double.MaxValue, double.MaxValue))
                     as TALLENEX.Applications.Cam.Geometry.ArcEdge2D).GetBounds();
                 double widthBot = arcBoundsBot[1].X - arcBoundsBot[0].X;
@@ -629,7 +617,7 @@ namespace TALLENEX.Applications.Cam
                 double topEdgeLength;
                 var.EdgeComponents[CopeLibrary.BullNoseComponentTopWidth].GetComponentValue(out topEdgeLength);
                 ArcEdgeParameters arcParamsTop = var.EdgeComponents[CopeLibrary.BullNoseComponentArcRadius].EdgeParameters.Clone() as ArcEdgeParameters;
-                arcParamsTop.EndAngle = var.CopeSide == StruCad.Utilities.Enumerations.CopeSide.Left ? 180 : 0;
+                arcParamsTop.EndAngle = var.CopeSide == CopeSide.Left ? 180 : 0;
                 Vector2[] arcBoundsTop = (arcParamsTop.GenerateEdge(TALLENEX.Shared.Geometry.Vector2.Zero, new Vector2(double.MaxValue, double.MaxValue))
                     as TALLENEX.Applications.Cam.Geometry.ArcEdge2D).GetBounds();
                 double widthTop = arcBoundsTop[1].X - arcBoundsTop[0].X;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Applications.Cam.Geometry;
-using DSTV.Edge;
 using System.Linq;
 
 namespace TALLENEX.Applications.Cam {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using TALLENEX.Shared.Geometry;
-using CamDstv;
 
 namespace TALLENEX.Applications.Cam
 {

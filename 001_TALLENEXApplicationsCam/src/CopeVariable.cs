@@ -341,7 +341,7 @@ namespace TALLENEX.Applications.Cam
 				if (intersections.Length == 1)
 				{
 					Vector2 pos = intersections[0];
-					double dist = (pos - labelEndPos).Length();
+					double dist = (pos - labelEndPos).Length;
 					if (dist < nearestIntersectDistance)
 					{
 						nearestIntersectDistance = dist;
@@ -353,8 +353,8 @@ namespace TALLENEX.Applications.Cam
 				{
 					// With two or more intersections, only the first two are compared and the
 					// nearer one is kept.
-					Vector2 pos = (((intersections[0] - labelEndPos).Length() < (intersections[1] - labelEndPos).Length()) ? intersections[0] : intersections[1]);
-					double dist = (pos - labelEndPos).Length();
+					Vector2 pos = (((intersections[0] - labelEndPos).Length < (intersections[1] - labelEndPos).Length) ? intersections[0] : intersections[1]);
+					double dist = (pos - labelEndPos).Length;
 					if (dist < nearestIntersectDistance)
 					{
 						nearestIntersectDistance = dist;
@@ -386,7 +386,7 @@ namespace TALLENEX.Applications.Cam
 						if (intersections.Length == 1)
 						{
 							Vector2 pos = intersections[0];
-							double dist = (pos - labelEndPos).Length();
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -396,8 +396,8 @@ namespace TALLENEX.Applications.Cam
 						}
 						else
 						{
-							Vector2 pos = (((intersections[0] - labelEndPos).Length() < (intersections[1] - labelEndPos).Length()) ? intersections[0] : intersections[1]);
-							double dist = (pos - labelEndPos).Length();
+							Vector2 pos = (((intersections[0] - labelEndPos).Length < (intersections[1] - labelEndPos).Length) ? intersections[0] : intersections[1]);
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -411,7 +411,7 @@ namespace TALLENEX.Applications.Cam
 						if (intersections.Length == 1)
 						{
 							Vector2 pos = intersections[0];
-							double dist = (pos - labelEndPos).Length();
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -421,8 +421,8 @@ namespace TALLENEX.Applications.Cam
 						}
 						else
 						{
-							Vector2 pos = (((intersections[0] - labelEndPos).Length() < (intersections[1] - labelEndPos).Length()) ? intersections[0] : intersections[1]);
-							double dist = (pos - labelEndPos).Length();
+							Vector2 pos = (((intersections[0] - labelEndPos).Length < (intersections[1] - labelEndPos).Length) ? intersections[0] : intersections[1]);
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -446,7 +446,7 @@ namespace TALLENEX.Applications.Cam
 						if (intersections.Length == 1)
 						{
 							Vector2 pos = intersections[0];
-							double dist = (pos - labelEndPos).Length();
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -456,8 +456,8 @@ namespace TALLENEX.Applications.Cam
 						}
 						else
 						{
-							Vector2 pos = (((intersections[0] - labelEndPos).Length() < (intersections[1] - labelEndPos).Length()) ? intersections[0] : intersections[1]);
-							double dist = (pos - labelEndPos).Length();
+							Vector2 pos = (((intersections[0] - labelEndPos).Length < (intersections[1] - labelEndPos).Length) ? intersections[0] : intersections[1]);
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -471,7 +471,7 @@ namespace TALLENEX.Applications.Cam
 						if (intersections.Length == 1)
 						{
 							Vector2 pos = intersections[0];
-							double dist = (pos - labelEndPos).Length();
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;
@@ -481,8 +481,8 @@ namespace TALLENEX.Applications.Cam
 						}
 						else
 						{
-							Vector2 pos = (((intersections[0] - labelEndPos).Length() < (intersections[1] - labelEndPos).Length()) ? intersections[0] : intersections[1]);
-							double dist = (pos - labelEndPos).Length();
+							Vector2 pos = (((intersections[0] - labelEndPos).Length < (intersections[1] - labelEndPos).Length) ? intersections[0] : intersections[1]);
+							double dist = (pos - labelEndPos).Length;
 							if (dist < nearestIntersectDistance)
 							{
 								nearestIntersectDistance = dist;

@@ -1138,9 +1138,9 @@ namespace TALLENEX.Applications.Cam
                         // the length. With a length of 10 and distances 3 and 7, the fraction is
                         // 0.3 and the sum is 1.0, so it is kept. With distances 12 and 2, the sum
                         // is 1.4, so it is dropped.
-                        double len = scribeEdge.DirectionVector.Length();
-                        double lenS1 = (result1 - ls).Length() / len;
-                        double lenE1 = (result1 - le).Length() / len;
+                        double len = scribeEdge.DirectionVector.Length;
+                        double lenS1 = (result1 - ls).Length / len;
+                        double lenE1 = (result1 - le).Length / len;
                         // Rounding can make a sum for a point on the segment a little above 1.0,
                         // which drops that crossing. No tolerance is applied here.
                         if (lenS1 + lenE1 <= 1.0)
@@ -1148,8 +1148,8 @@ namespace TALLENEX.Applications.Cam
                             intersections.Add(lenS1);
                         }
 
-                        double lenS2 = (result2 - ls).Length() / len;
-                        double lenE2 = (result2 - le).Length() / len;
+                        double lenS2 = (result2 - ls).Length / len;
+                        double lenE2 = (result2 - le).Length / len;
                         if (lenS2 + lenE2 <= 1.0)
                         {
                             intersections.Add(lenS2);
@@ -1418,7 +1418,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         //Don't add scribes with zero length
                         StruCam.ContourEdge cEdge = new StruCam.ContourEdge(edge.StartVertex.Position, edge.EndVertex.Position);
-                        if (cEdge.DirectionVector.Length() > 0)
+                        if (cEdge.DirectionVector.Length > 0)
                         {
                             sc.AddEdge(cEdge);
                         }

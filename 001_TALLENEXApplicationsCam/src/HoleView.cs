@@ -10,7 +10,6 @@ using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.DSTV;
 using System.Windows.Forms;
-using TALLENEX.Applications.Cam.StruWalker.Features;
 
 namespace TALLENEX.Applications.Cam
 {
@@ -112,7 +111,7 @@ namespace TALLENEX.Applications.Cam
 				{
 					if(ParentPiece != null)
 					{
-						PlateProfileView pv = ParentPiece.GetProfileView(Face);
+						ProfileView pv = ParentPiece.GetProfileView(Face);
 						double pieceDepth = pv.PlateDepth;
 						// A blind or countersunk depth must lie strictly between 0 and the plate
 						// depth of this face. Anything outside that range is reset to half the
@@ -269,7 +268,7 @@ namespace TALLENEX.Applications.Cam
 				  // When the end point equals the start, the length becomes 0 and the slot falls
 				  // back to the height-based direction. The angle is cleared only when there is no
 				  // height either.
-				  if(vecSE.Length() == 0)
+				  if(vecSE.Length == 0)
 				  {
 					  mSlotLength = 0; 
 					  if(mSlotHeight == 0)

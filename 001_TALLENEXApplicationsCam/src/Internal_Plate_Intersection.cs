@@ -10,6 +10,7 @@ namespace TALLENEX.Applications.Cam
         {
             Origins = 0x01,
             Bevels = 0x02,
+            Solid = Origins | Bevels,
         };
 
         private const double RadToDeg = 180.0 / System.Math.PI;

@@ -61,7 +61,7 @@ namespace TALLENEX.Applications.Cam
          /// Gives the face on the opposite side of the same plate, flange to flange and web to web;
          /// any other face gives Unknown.
          /// </summary>
-         internal static FaceType GetSharedFaceType(FaceType faceType)
+         internal static FaceType GetSharedFaceType(this FaceType faceType)
          {
              switch (faceType)
              {

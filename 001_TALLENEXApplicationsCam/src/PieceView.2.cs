@@ -30,7 +30,7 @@ namespace TALLENEX.Applications.Cam
                 for (int e = 0; e < edgeList.Count; e++)
                 {
                     Vector2 dir = edgeList[e].DirectionVector;
-                    if (dir.Length() == 0)
+                    if (dir.Length == 0)
                     {
                         // Removing at index e shifts the next edge into slot e, so the index steps
                         // back one to avoid skipping it. Zero-length edges have no direction, so

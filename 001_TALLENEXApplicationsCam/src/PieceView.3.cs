@@ -6,20 +6,12 @@ using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared.Utility;
 using TALLENEX.Applications.Cam.Controls;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Geometry.Polygons;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using TALLENEX.Applications.Cam.Geometry.Cam;
 using TALLENEX.CamDstv;
-using TALLENEX.CamDstv.ParDstv;
 using ObteVel.EntityClasses;
 using FeniceWriter;
-using TALLENEX.Applications.Cam.Cutouts;
 using TALLENEX.Applications.Cam.Forms;
-using TALLENEX.Applications.Cam.Graphics3D;
-using TALLENEX.Applications.Cam.Macros;
-using TALLENEX.Applications.Cam.Settings;
-using TALLENEX.Shared.Utility.Misc;
 
 namespace TALLENEX.Applications.Cam
 {
@@ -923,7 +915,7 @@ namespace TALLENEX.Applications.Cam
                     if (!dctOutputHoleGroupsForInputHoleGroups.ContainsKey(editHole.Group))
                     {
                         // An output hole group needs to be created as one does not already exist
-                        holeGroup = editHole.Group.ArrayOrderingAxis == HoleViewGroup.enumArrayOrderingAxis.X
+                        holeGroup = editHole.Group.ArrayOrderingAxis == HoleViewGroup.ArrayOrderAxis.XAxis
                                         ? new HoleGroup(HoleGroup.GroupType.dstvXBfirst)
                                         : new HoleGroup(HoleGroup.GroupType.dstvYBfirst);
                         dctOutputHoleGroupsForInputHoleGroups.Add(editHole.Group,holeGroup);

@@ -2,6 +2,7 @@ using TALLENEX.Applications.Cam.Controls;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Utility;
+using TALLENEX.Shared.StruCad;
 using TALLENEX.StruCam;
 using System;
 using System.Collections.Generic;
@@ -94,7 +95,7 @@ namespace TALLENEX.Applications.Cam
                         }
                         if (bFromBottomRight)
                         {
-                            scribeContour.FlipInFaceYAxis(bContourCCW: false);
+                            scribeContour.FlipInFaceYAxis(flipDirection: false);
                         }
                         fitting.AddContour(scribeContour);
                         outputPiece.Fittings.Add(fitting);
@@ -462,10 +463,10 @@ namespace TALLENEX.Applications.Cam
                     }
 
                     double lineLength = 20000;
-                    double tVal;
+                    double tVal = 0;
                     // The midpoint of each inner segment is projected onto each outer segment, and
                     // the closest hit is kept as the pair joined by the seam.
-                    if (Functions.PointLineIntersection2D(seamMidPoint, outerPoint0, outerPoint1, out tVal, lineLength))
+                    if (Functions.PointLineIntersection2D(seamMidPoint, outerPoint0, outerPoint1, ref tVal, lineLength))
                     {
                         Vector2 pointOnShape = outerPoint0 + tVal*(outerPoint1 - outerPoint0);
                         var distToShapePoint = pointOnShape.DistanceToPoint(seamMidPoint);
@@ -474,9 +475,9 @@ namespace TALLENEX.Applications.Cam
                             // Projections within 0.5 of either end of the outer segment are
                             // rejected, so the seam never lands on a corner. If every candidate is
                             // rejected the indices stay -1 and paramValue stays -1.
-                            if ((pointOnShape - outerPoint0).Length() > 0.5)
+                            if ((pointOnShape - outerPoint0).Length > 0.5)
                             {
-                                if ((pointOnShape - outerPoint1).Length() > 0.5)
+                                if ((pointOnShape - outerPoint1).Length > 0.5)
                                 {
                                     nearestDistance = distToShapePoint;
                                     nearestOuterSegmentIndex = iOuterPoint;

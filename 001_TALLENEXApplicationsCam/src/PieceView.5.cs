@@ -1,8 +1,8 @@
 using TALLENEX.DSTV;
-using TALLENEX.DSTV.DstvUtility;
+using static TALLENEX.DSTV.DstvUtility;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Imports;
 using TALLENEX.Shared.Utility;
+using TALLENEX.Shared.StruCad;
 using TALLENEX.StruCam;
 using System;
 using System.Collections.Generic;
@@ -12,14 +12,8 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using TALLENEX.Applications.Cam.Properties;
-using TALLENEX.Geometry.Tools;
 using TALLENEX.Applications.Cam.Geometry;
-using ValvaLio.WindowsForms.PropertyGridControls;
-using TALLENEX.Geometry.Intersect;
-using TALLENEX.Applications.Cam.Imports;
 using System.Xml.Linq;
-using TALLENEX.Imports;
-using TALLENEX.StruCam.CopeLibrary;
 
 namespace TALLENEX.Applications.Cam
 {

@@ -938,7 +938,7 @@ namespace TALLENEX.Applications.Cam
 				AutoDetectCopeFromContours(CopeSide.Bot);
 			}
 
-			RefreshCopes(copeSidesToRefresh: null);
+			RefreshCopes(null);
 
 			if (!isRedetecting)
 			{
@@ -1029,7 +1029,7 @@ namespace TALLENEX.Applications.Cam
 
 				// The refresh runs on both the success and revert paths, so derived cope state
 				// follows whichever cope is current.
-				RefreshCopes(copeSidesToRefresh: null);
+				RefreshCopes(null);
 			}
 
 			return matchResult;
@@ -1043,7 +1043,7 @@ namespace TALLENEX.Applications.Cam
 				//Apply our own copes first, so the variables are in a reference frame
 				foreach (CopeCommentLine commentLine in mCopeCommentBlock.ParsedCommentLines)
 				{
-					mCope.ApplyPatternWithDefaults(commentLine.CopePatternID, commentLine.CopeSide, updateCopeTool: true);
+					mCope.ApplyPatternWithDefaults(commentLine.CopePatternID, commentLine.CopeSide);
 				}
 
 				//Set our initial parameters to zero, as variable values are relative to the default shape
@@ -1090,7 +1090,7 @@ namespace TALLENEX.Applications.Cam
 				}
 			}
 
-			RefreshCopes(copeSidesToRefresh: null);
+			RefreshCopes(null);
 		}
 	}
 }

@@ -73,7 +73,7 @@ namespace TALLENEX.Applications.Cam
                     // The spacing is read in the units of the edited object when it is an
                     // IUnitsProvider; otherwise the provider passed is null.
                     if (int.TryParse(hole.Substring(0, separator), out number) == false
-                        || Length.TryParse(hole.Substring(separator + 1), context.Instance as IUnitsProvider, ref holeSpacing) == false)
+                        || Length.TryParse(hole.Substring(separator + 1), context.Instance as IUnitsProvider, out holeSpacing) == false)
                     {
                         break;      // error
                     }
@@ -85,7 +85,7 @@ namespace TALLENEX.Applications.Cam
                 }
                 else
                 {
-                    if (Length.TryParse(hole, context.Instance as IUnitsProvider, ref holeSpacing) == false)
+                    if (Length.TryParse(hole, context.Instance as IUnitsProvider, out holeSpacing) == false)
                     {
                         break; // error
                     }

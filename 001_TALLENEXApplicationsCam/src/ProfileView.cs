@@ -409,7 +409,7 @@ namespace TALLENEX.Applications.Cam {
 
                   // Only the start displacement length is kept. It is the measure the stack passes
                   // use to compare how far each edge has moved in.
-                  profileBevelDistance = startDisplacement.Length();
+                  profileBevelDistance = startDisplacement.Length;
 
                   edgeAtDepth.StartVertex.Position += startDisplacement;
                   edgeAtDepth.EndVertex.Position += endDisplacement;
@@ -457,7 +457,7 @@ namespace TALLENEX.Applications.Cam {
 
                   // When both bevels apply at this depth, the farside distance overwrites the
                   // nearside one.
-                  profileBevelDistance = startDisplacement.Length();
+                  profileBevelDistance = startDisplacement.Length;
 
                   edgeAtDepth.StartVertex.Position += startDisplacement;
                   edgeAtDepth.EndVertex.Position += endDisplacement;
@@ -616,7 +616,7 @@ namespace TALLENEX.Applications.Cam {
 
             // The gap is measured from the previous edge's end to this edge's start. Any bridging
             // edges found are inserted before this edge.
-            bool joinedOK = (prevEdge.EndVertex.Position - edge.StartVertex.Position).Length() <= tolerence;
+            bool joinedOK = (prevEdge.EndVertex.Position - edge.StartVertex.Position).Length <= tolerence;
 
             NotchEdgesToAdd notchEdgesToAdd = new NotchEdgesToAdd();
             if (!joinedOK) {
@@ -734,7 +734,7 @@ namespace TALLENEX.Applications.Cam {
       // is already at badEdge1's start.
       if (EdgeToFollowingEdgeIntersection(notch0, badEdge1, out bestNotchIntersectPoint) && badEdge1.PointOnEdgeAndWithinExtents(bestNotchIntersectPoint, tolerence) && notch0.PointOnEdgeAndWithinExtents(bestNotchIntersectPoint, tolerence)) {
         // adjust notch1 and notch0 to fit with bad0
-        if ((bestNotchIntersectPoint - badEdge1.StartVertex.Position).Length() > tolerence) {
+        if ((bestNotchIntersectPoint - badEdge1.StartVertex.Position).Length > tolerence) {
           badEdge1.StartVertex.Position = bestNotchIntersectPoint;
           v1Vertex = new Vertex2D(badEdge1.StartVertex.Position);
           notch1 = new Edge2D(bestNotchVertex, v1Vertex, new Bevel2D(), new Bevel2D());
@@ -746,7 +746,7 @@ namespace TALLENEX.Applications.Cam {
       // the previous block.
       if (EdgeToFollowingEdgeIntersection(notch1, badEdge0, out bestNotchIntersectPoint) && badEdge0.PointOnEdgeAndWithinExtents(bestNotchIntersectPoint, tolerence) && notch1.PointOnEdgeAndWithinExtents(bestNotchIntersectPoint, tolerence)) {
         // adjust notch1 and notch0 to fit with bad1
-        if ((bestNotchIntersectPoint - badEdge0.EndVertex.Position).Length() > tolerence) {
+        if ((bestNotchIntersectPoint - badEdge0.EndVertex.Position).Length > tolerence) {
           badEdge0.EndVertex.Position = bestNotchIntersectPoint;
           v0Vertex = new Vertex2D(badEdge0.EndVertex.Position);
           notch0 = new Edge2D(v0Vertex, bestNotchVertex, new Bevel2D(), new Bevel2D());
@@ -809,14 +809,14 @@ namespace TALLENEX.Applications.Cam {
         if (Functions.LineIntersectsWithCircle(nextEdgePoint, nextEdgeDirection, e1Arc.Centre, e1Arc.Radius, out point0, out point1)) {
           // A line or circle crossing gives two points, and the one nearest e1's end is taken as
           // the corner.
-          intersectPoint = (point0 - e1End).Length() < (point1 - e1End).Length() ? point0 : point1;
+          intersectPoint = (point0 - e1End).Length < (point1 - e1End).Length ? point0 : point1;
           intersectFound = true;
         }
       }
       else if (e1Arc != null && e2Arc != null) {
         Vector2 point0, point1;
         if (Functions.CircleIntersectsWithCircle(e1Arc.Centre, e1Arc.Radius, e2Arc.Centre, e2Arc.Radius, out point0, out point1)) {
-          intersectPoint = (point0 - e1End).Length() < (point1 - e1End).Length() ? point0 : point1;
+          intersectPoint = (point0 - e1End).Length < (point1 - e1End).Length ? point0 : point1;
           intersectFound = true;
         }
       }
@@ -938,8 +938,8 @@ namespace TALLENEX.Applications.Cam {
     }
 
     private bool DirWithinTolerence(Vector2 v1, Vector2 v2) {
-      v1 *= 1.0 / v1.Length();
-      v2 *= 1.0 / v2.Length();
+      v1 *= 1.0 / v1.Length;
+      v2 *= 1.0 / v2.Length;
 
       double d0 = Math.Atan2(v1.X, v1.Y);
       double d1 = Math.Atan2(v2.X, v2.Y);
@@ -991,7 +991,7 @@ namespace TALLENEX.Applications.Cam {
           if (PosWithinTolerence(start.Y, axisPos, TOLLERENCE ) || PosWithinTolerence(end.Y, axisPos, TOLLERENCE)) {
             Vector2 edgeDir = end - start;
             // Near-zero-length edges have no usable direction, so they are accepted at any angle.
-            if (edgeDir.Length() < TOLLERENCE_EDGELENGTH) {
+            if (edgeDir.Length < TOLLERENCE_EDGELENGTH) {
               suitable = true;
             }
             else {
@@ -2454,7 +2454,7 @@ namespace TALLENEX.Applications.Cam {
         if (sidesToDraw.Contains(side)) {
           ProfileSide profileSide = Cope.CopeSideToProfileSide(mFaceType, side);
 
-          CopeSideParameters sideParams = cope.GetSideParameters(side);
+          SideParameters sideParams = cope.GetSideParameters(side);
           var orderedParams = sideParams.GetOrderedParametersForFace(mFaceType);
 
           foreach (ProfileParameters profileParams in orderedParams) {
@@ -2676,7 +2676,7 @@ namespace TALLENEX.Applications.Cam {
       foreach (CopeSide side in Cope.TopBotSides) {
         ProfileSide profileSide = Cope.CopeSideToProfileSide(mFaceType, side);
 
-        CopeSideParameters sideParams = cope.GetSideParameters(side);
+        SideParameters sideParams = cope.GetSideParameters(side);
         foreach (ProfileParameters profileParams in sideParams.GetOrderedParametersForFace(mFaceType)) {
           if (!profileParams.GetBounds(out Vector2[] bounds, false))
             continue;

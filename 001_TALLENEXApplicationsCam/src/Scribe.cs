@@ -28,7 +28,8 @@ namespace TALLENEX.Applications.Cam
         public enum ProfileMarkType
         {
             Punch,
-            Powder
+            Powder,
+            None, Cut, Internal // the cam fitting's mark types (TALLENEX.StruCam.Fitting.ProfileMarkType)
         }
 
         GroupType mGroupType;
@@ -685,7 +686,7 @@ namespace TALLENEX.Applications.Cam
 
                         // Dashes no longer than minLength in real units are dropped; with the
                         // default 0 only zero-length ones go.
-                        if (currDash * edge.DirectionVector.Length() > minLength)
+                        if (currDash * edge.DirectionVector.Length > minLength)
                         {
                             Vector2 posAtStart = edge.GetPositionAlongEdge(currStart);
                             Vector2 posAtEnd = edge.GetPositionAlongEdge(currStart + currDash);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TALLENEX.Shared.Geometry;
-using StruCad3D;
 using TALLENEX.Shared.Utility;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared.Graphics3D;

@@ -8,7 +8,7 @@ namespace TALLENEX.StruCam
     /// overrides the geometry for arcs.
     /// </summary>
     [Serializable]
-    public class ContourEdge
+    public partial class ContourEdge
     {
         protected Vector2 mStart;
         protected Vector2 mEnd;

@@ -17,7 +17,20 @@ namespace TALLENEX.StruCam
         [System.ComponentModel.Description("o")] Left,
         [System.ComponentModel.Description("u")] Right,
         Profile,
-        None = Undefined
+        None = Undefined,
+        // The CAM viewer's names (TALLENEX.Applications.Cam); the ones the cam model already has
+        // are the same faces. FrontFlange and RearFlange are the DSTV front and rear flange faces.
+        Unknown = Undefined,
+        Unspecified = Undefined,
+        WebFront = Web,
+        WebRear = RearWeb,
+        BotFlange = BottomFlange,
+        dstvCFaceWebTop = Web,
+        dstvCFaceTop = TopFlange,
+        dstvCFaceBottom = RearWeb,
+        dstvCFaceRight = BottomFlange,
+        FrontFlange = Profile + 1,
+        RearFlange
     }
 
     /// <summary>
@@ -30,7 +43,14 @@ namespace TALLENEX.StruCam
         // DSTV reference letters o, s and u.
         Toe,
         Spine,
-        Heel
+        Heel,
+        // The CAM viewer's names: from the top (toe), bottom (heel) or centre (spine), and the
+        // scribe references.
+        FromTop = Toe,
+        FromBottom = Heel,
+        ZeroOffSet = Spine,
+        CaMaster = Heel + 1,
+        WorkFace
     }
 
     /// <summary>
@@ -51,7 +71,22 @@ namespace TALLENEX.StruCam
         Rad15_SlotSpecialLeft,
         Rad15_SlotSpecialRight,
         Rad17_HoleSinking = Countersunk,
-        Rad6_Tap = PopMark
+        Rad6_Tap = PopMark,
+        // The CAM viewer's names; the ones the cam model already has are the same tools.
+        CounterSunk = Countersunk,
+        SquareHole = Square,
+        Hole = Regular,
+        Unspecified = Unknown,
+        LeftThreaded = 10,
+        RightThreaded,
+        Pierce,
+        SquareSlot,
+        BlindHole,
+        WeldAccess,
+        JackholeTool,
+        Drill,
+        Polygon = 32,
+        Polygon_RegionDefinition = 64
     }
 
     /// <summary>
@@ -70,13 +105,17 @@ namespace TALLENEX.StruCam
     public enum ProfileDirection
     {
         Positive,
-        Negative
+        Negative,
+        // The CAM viewer's name for the positive direction.
+        dstvCProfileCounterClockWise = Positive
     }
 
     public enum ScribeType
     {
         Unknown,
-        Regular
+        Regular,
+        // The CAM viewer's scribe of an internal outline.
+        InternalNormal
     }
 
     public enum ArcDirection

@@ -27,7 +27,7 @@ namespace TALLENEX.StruCam
     /// A group of fittings on a piece. The piece only keeps the list of groups.
     /// </summary>
     [Serializable]
-    public class FittingGroup
+    public partial class FittingGroup
     {
     }
 }

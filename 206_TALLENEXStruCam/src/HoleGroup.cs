@@ -6,7 +6,7 @@ namespace TALLENEX.StruCam
     /// A group of holes on a piece. The piece only keeps the list of groups.
     /// </summary>
     [Serializable]
-    public class HoleGroup
+    public partial class HoleGroup
     {
     }
 }

@@ -63,7 +63,9 @@ namespace TALLENEX.StruCam
 			/// <summary>
 			/// The data points define a clockwise profile (value = -1).
 			/// </summary>
-			Clockwise = -1
+			Clockwise = -1,
+			// The CAM viewer's name.
+			CounterClockwise = AntiClockwise
 		}
 
 		/// <summary>
@@ -82,7 +84,19 @@ namespace TALLENEX.StruCam
 			/// <summary>
 			/// A scribe line.
 			/// </summary>
-			Scribe = 2
+			Scribe = 2,
+			// The CAM viewer's names: o is the DSTV outline letter. INVALID marks the outline the
+			// viewer makes for a face given no profile (the whole face, so an external outline),
+			// Maximum the outline of the most material a face may hold, SquareProcessed a
+			// profile already squared off.
+			ExternalContour = External,
+			Outside = External,
+			o = External,
+			InteralContour = Internal,
+			Inside = Internal,
+			Maximum = 3,
+			SquareProcessed = 4,
+			INVALID = External
 		};
 
 		#endregion Public enumerations

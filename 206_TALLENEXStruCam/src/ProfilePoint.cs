@@ -12,7 +12,7 @@ namespace TALLENEX.StruCam
 		/// This enumeration is for the type of edge type this vertex was from.
 		/// Can be used for re-orienting the profile.
 		///</summary>
-		public enum EdgeType {Unknown, Line, ArcEnd, ArcMid };
+		public enum EdgeType {Unknown, Line, ArcEnd, ArcMid, StartEnd = ArcEnd, Mid = ArcMid }; // StartEnd and Mid: the CAM viewer's names
 
 		#region Private member variables
 

@@ -6,7 +6,7 @@ namespace TALLENEX.StruCam
     /// A scribe (marking) line on a face, built from a profile read from a cam file.
     /// </summary>
     [Serializable]
-    public class ScribeContour : Contour
+    public partial class ScribeContour : Contour
     {
         public ScribeContour(Profile profile)
             : base(ContourType.Scribe, profile)

@@ -6,7 +6,7 @@ namespace TALLENEX.Shared.Geometry
     /// An axis-aligned bounding box. A new box with no points is empty: it meets nothing until
     /// points are added.
     /// </summary>
-    public class Box
+    public partial class Box
     {
         public Box()
         {

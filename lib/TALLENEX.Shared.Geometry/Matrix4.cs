@@ -7,7 +7,7 @@ namespace TALLENEX.Shared.Geometry
     /// M14, M24 and M34, and the bottom row gives the homogeneous weight.
     /// </summary>
     [Serializable]
-    public struct Matrix4
+    public partial struct Matrix4
     {
         public double M11, M12, M13, M14;
         public double M21, M22, M23, M24;

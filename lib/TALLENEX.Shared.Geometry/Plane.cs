@@ -4,7 +4,7 @@ namespace TALLENEX.Shared.Geometry
     /// The plane of points p with Normal % p + Distance = 0. The normal is stored with length 1,
     /// so Normal % p + Distance is the signed distance of p from the plane.
     /// </summary>
-    public class Plane : Surface
+    public partial class Plane : Surface
     {
         public Plane(Vector3 normal, double distance)
         {

@@ -6,7 +6,7 @@ namespace TALLENEX.Shared.Geometry
     /// A 2D point or direction held by value, so copies never share their coordinates.
     /// </summary>
     [Serializable]
-    public struct Vector2
+    public partial struct Vector2
     {
         public double X;
         public double Y;

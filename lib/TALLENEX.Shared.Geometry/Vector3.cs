@@ -6,7 +6,7 @@ namespace TALLENEX.Shared.Geometry
     /// A 3D point or direction held by value, so copies never share their coordinates.
     /// </summary>
     [Serializable]
-    public struct Vector3
+    public partial struct Vector3
     {
         public double X;
         public double Y;

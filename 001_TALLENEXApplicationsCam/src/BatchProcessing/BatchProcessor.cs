@@ -93,11 +93,11 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
         {
             if (inputFileNames.Count == 0)
             {
-                LogMessage(LogLevel.Error, Resources.CamViewerStrings.NoFilesToProcess);
+                LogMessage(LogLevel.Error, CamViewerStrings.NoFilesToProcess);
                 return;
             }
 
-            LogMessage(LogLevel.Information, Resources.CamViewerStrings.StartedProcessing, inputFileNames.Count);
+            LogMessage(LogLevel.Information, CamViewerStrings.StartedProcessing, inputFileNames.Count);
 
             List<string> outputFileNames = new List<string>();
             List<FileOutputType> outputFileTypes = new List<FileOutputType>();
@@ -125,13 +125,13 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
 
                 LogMessage(LogLevel.Information, "----------------------------------------------------------------------------------------");
 
-                LogMessage(LogLevel.Information, Resources.CamViewerStrings.LoadingCamFile, inputFileName);
+                LogMessage(LogLevel.Information, CamViewerStrings.LoadingCamFile, inputFileName);
 
                 PieceView pieceView = PieceView.LoadCamFile(inputFileName, false, false);
 
                 if (pieceView == null)
                 {
-                    LogMessage(LogLevel.Error, Resources.CamViewerStrings.ErrorLoadingCamFile, inputFileName);
+                    LogMessage(LogLevel.Error, CamViewerStrings.ErrorLoadingCamFile, inputFileName);
                     failed++;
                     continue;
                 }
@@ -160,12 +160,12 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
                     this.RemovePieceScribing(pieceView);
 
                     pieceView.SavePiece(outputFileName, 30);
-                    LogMessage(LogLevel.Information, Resources.CamViewerStrings.SavedCamFileCaption, outputFileName);
+                    LogMessage(LogLevel.Information, CamViewerStrings.SavedCamFileCaption, outputFileName);
                 }
                 else if (fileOutputType == FileOutputType.DSTV)
                 {
                     pieceView.SavePieceAsDstv(outputFileName, CamDstv.ParDstv.NotchVersion.Cs6);
-                    LogMessage(LogLevel.Information, Resources.CamViewerStrings.SavedCamFileCaption, outputFileName);
+                    LogMessage(LogLevel.Information, CamViewerStrings.SavedCamFileCaption, outputFileName);
                 }
                 else if (fileOutputType == FileOutputType.FENICE)
                 {
@@ -182,11 +182,11 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
                     // count.
                     if (pieceView.SavePieceAsFenice(outputFileName, feniceMachineParameterFileName) == true)
                     {
-                        LogMessage(LogLevel.Information, Resources.CamViewerStrings.SavedCamFileCaption, outputFileName);
+                        LogMessage(LogLevel.Information, CamViewerStrings.SavedCamFileCaption, outputFileName);
                     }
                     else
                     {
-                        LogMessage(LogLevel.Warning, Resources.CamViewerStrings.NotSavedFiniceCamFileCaption, outputFileName);
+                        LogMessage(LogLevel.Warning, CamViewerStrings.NotSavedFiniceCamFileCaption, outputFileName);
                     }
                 }
             }
@@ -196,11 +196,11 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
             if (failed > 0)
             {
 
-                LogMessage(LogLevel.Error, Resources.CamViewerStrings.FailedToProcess, failed, inputFileNames.Count);
+                LogMessage(LogLevel.Error, CamViewerStrings.FailedToProcess, failed, inputFileNames.Count);
             }
             else
             {
-                LogMessage(LogLevel.Information, Resources.CamViewerStrings.SuccessfullyProcessed, inputFileNames.Count);
+                LogMessage(LogLevel.Information, CamViewerStrings.SuccessfullyProcessed, inputFileNames.Count);
             }
         }
         
@@ -354,7 +354,7 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
             // Remove piece scribing
             if (pieceView.Scribes.Count > 0)
             {                        
-                LogMessage(LogLevel.Information, Resources.CamViewerStrings.RemovingScribes, pieceView.Scribes.Count);
+                LogMessage(LogLevel.Information, CamViewerStrings.RemovingScribes, pieceView.Scribes.Count);
 
                pieceView.Scribes.Clear();
             }
@@ -579,7 +579,7 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
                                     holeView.HoleType = (HoleType)value;
 
                                     // Setting a hole to PopMark also forces its diameter to zero.
-                                    if(holeView.HoleType == Shared.StruCad.HoleType.PopMark)
+                                    if(holeView.HoleType == HoleType.PopMark)
                                     {
                                         // Disallow diameter on popmarks
                                         holeView.Diameter = new Length(0.0);

@@ -17,6 +17,7 @@ using TALLENEX.Shared.Graphics3D;
 using TALLENEX.StruCam;
 
 using static TALLENEX.Shared.Graphics3D.Render;
+using DrawMode = TALLENEX.Shared.Graphics3D.DrawMode;
 
 namespace TALLENEX.Applications.Cam.Controls;
 
@@ -510,7 +511,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
             // The length comes from the unrotated delta, which rotation does not change. "N3"
             // gives three decimals with the current culture's group separator, e.g. 1234.5 shows
             // as 1,234.500 in an English culture.
-            Render.Impl.DrawTextWithBox(halfwaypoint, delta.Length().ToString("N3"), FontManager.HorizontalAlignment.Center, FontManager.VerticalAlignment.Center, System.Drawing.Color.Black, System.Drawing.Color.White, System.Drawing.Color.Black, false);
+            Render.Impl.DrawTextWithBox(halfwaypoint, delta.Length.ToString("N3"), FontManager.HorizontalAlignment.Center, FontManager.VerticalAlignment.Center, System.Drawing.Color.Black, System.Drawing.Color.White, System.Drawing.Color.Black, false);
 
             Render.Impl.EnableDepthStencilState(RenderConst.DepthStencilState.DepthWrite);
             return;
@@ -539,7 +540,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
 
             Render.Impl.EnableDepthStencilState(RenderConst.DepthStencilState.DepthWrite);
 
-            Render.Impl.DrawTextWithBox(halfwaypoint, delta.Length().ToString("N3"), FontManager.HorizontalAlignment.Center, FontManager.VerticalAlignment.Center, System.Drawing.Color.Black, System.Drawing.Color.White, System.Drawing.Color.Black, false);
+            Render.Impl.DrawTextWithBox(halfwaypoint, delta.Length.ToString("N3"), FontManager.HorizontalAlignment.Center, FontManager.VerticalAlignment.Center, System.Drawing.Color.Black, System.Drawing.Color.White, System.Drawing.Color.Black, false);
             return;
         }
     }
@@ -1174,7 +1175,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
 
                     for (idsInternalSequence = 0; idsInternalSequence < plateToPickDraw.NumEdgeVertices / 2; idsInternalSequence++)
                     {
-                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length();
+                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length;
                         Vector3 edgeDirection = plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2);
                         edgeDirection.Normalize();
 
@@ -1244,7 +1245,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
                     for (idsInternalSequence = 0; idsInternalSequence < plateToPickDraw.NumEdgeVertices / 2; idsInternalSequence++)
                     {
                         Render.Impl.PushName((uint)idsInternalSequence);
-                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length();
+                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length;
                         Vector3 edgeDirection = plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2);
                         edgeDirection.Normalize();
 
@@ -1270,7 +1271,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
                         // quarter by its end vertex, so the result handlers pass the name straight
                         // to GetEdgeVertex. The middle half is left to the midpoint group.
                         Render.Impl.PushName((uint)(idsInternalSequence * 2));
-                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length();
+                        double edgeLengthRounded = (plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2)).Length;
                         Vector3 edgeDirection = plateToPickDraw.GetEdgeVertex((idsInternalSequence * 2) + 1) - plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2);
                         edgeDirection.Normalize();
                         Render.Impl.DrawLine3d(plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2), plateToPickDraw.GetEdgeVertex(idsInternalSequence * 2) + (edgeLengthRounded * 0.25) * edgeDirection);
@@ -1383,7 +1384,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
                             case SnapGroupType.MidPoint:
                                 {
                                     uint edgeNumber = (uint)pickResult.GetMinDepthChild();
-                                    double edgeLengthRounded = (plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2))).Length();
+                                    double edgeLengthRounded = (plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2))).Length;
                                     Vector3 edgeDirection = plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2));
                                     edgeDirection.Normalize();
 
@@ -1697,7 +1698,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
                             case SnapGroupType.MidPoint:
                                 {
                                     uint edgeNumber = (uint)pickResult.GetMinDepthChild();
-                                    double edgeLengthRounded = (plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2))).Length();
+                                    double edgeLengthRounded = (plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2))).Length;
                                     Vector3 edgeDirection = plateToPickResult.GetEdgeVertex((int)((edgeNumber * 2) + 1)) - plateToPickResult.GetEdgeVertex((int)(edgeNumber * 2));
                                     edgeDirection.Normalize();
 

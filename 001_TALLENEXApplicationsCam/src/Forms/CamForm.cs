@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using TALLENEX.Shared.Controls;
-using TALLENEX.Shared.Imports;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Controls.Forms;
 using System.Reflection;
@@ -135,7 +134,7 @@ namespace TALLENEX.Applications.Cam.Forms
 
         #region Main Form Controls
 
-        private UltraTrackBar mDesiredLengthTrackBar;
+        private Infragistics.Win.UltraWinEditors.UltraTrackBar mDesiredLengthTrackBar;
 
         #region CamForm()
 

@@ -64,7 +64,7 @@ namespace TALLENEX.Applications.Cam.Geometry
                     {
                         // Taken from Edge1's start, one of the three points the circle was fitted
                         // through.
-                        radius = (Edge1.StartVertex.Position - Centre.Value).Length();
+                        radius = (Edge1.StartVertex.Position - Centre.Value).Length;
                     }
                 }
 
@@ -77,7 +77,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 		{
 			get
 			{
-				return (Edge1.StartVertex.Position - Edge1.EndVertex.Position).Length();
+				return (Edge1.StartVertex.Position - Edge1.EndVertex.Position).Length;
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 		{
 			get
 			{
-				return (Edge2.StartVertex.Position - Edge2.EndVertex.Position).Length();
+				return (Edge2.StartVertex.Position - Edge2.EndVertex.Position).Length;
 			}
 		}
 

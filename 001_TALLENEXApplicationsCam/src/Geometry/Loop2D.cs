@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using TALLENEX.StruCam;
-using TALLENEX.StruCam.Profile;
+using static TALLENEX.StruCam.Profile;
 using TALLENEX.Shared.Geometry;
 
 namespace TALLENEX.Applications.Cam.Geometry

@@ -125,7 +125,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 					{
 						// Edges no longer than the tolerance are left out of both lists, so
 						// degenerate edges do not affect the match.
-						if (edge.DirectionVector.Length() > tolerence)
+						if (edge.DirectionVector.Length > tolerence)
 						{
 							edges1.Add(edge);
 						}
@@ -139,7 +139,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 				{
 					foreach (Edge2D edge in loop.Edges)
 					{
-						if (edge.DirectionVector.Length() > tolerence)
+						if (edge.DirectionVector.Length > tolerence)
 						{
 							edges2.Add(edge);
 						}

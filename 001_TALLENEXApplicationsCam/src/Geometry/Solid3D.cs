@@ -5,13 +5,12 @@ using System.Linq;
 using TALLENEX;
 using TALLENEX.DSTV;
 using TALLENEX.Shared;
-using TALLENEX.Shared.Drawing;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Geometry.SolidModel;
 using TALLENEX.Shared.Graphics3D;
-using TALLENEX.Shared.Text;
 using TALLENEX.StruCam;
-using TALLENEX.StruCam.Profile;
+using static TALLENEX.StruCam.Profile;
+using Face = TALLENEX.Shared.Geometry.SolidModel.Face;
 
 
 
@@ -339,7 +338,7 @@ namespace TALLENEX.Applications.Cam.Geometry
                     Vector3 centre = this.TransformPosProfile2DToWorld3D(faceType, arcLoop.Centre);
                     // The arc axis follows the arc direction: along the profile -Z in world terms
                     // for counter-clockwise, and the opposite way for clockwise.
-                    Vector3 axisDepth = (arcLoop.Direction == ArcEdge2D.ArcDirection.CounterClockwise) ? worldDepthDirection : (-worldDepthDirection);
+                    Vector3 axisDepth = (arcLoop.Direction == CurveDirection.AntiClockwise) ? worldDepthDirection : (-worldDepthDirection);
                     double radius = arcLoop.Radius;
 
                     TALLENEX.Shared.Geometry.SolidModel.Arc arc = new TALLENEX.Shared.Geometry.SolidModel.Arc(centre, axisDepth, radius);
@@ -348,7 +347,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 
                 vertices[i].AddEdge(edge);
 
-                coedges[i] = new TALLENEX.Shared.Geometry.SolidModel.Coedge(null, edge, TALLENEX.Shared.Geometry.SolidModel.Coedge.Direction.Same);
+                coedges[i] = new TALLENEX.Shared.Geometry.SolidModel.Coedge(null, edge, TALLENEX.Shared.Geometry.SolidModel.Coedge.Direction.Forward);
             }
 
             return new TALLENEX.Shared.Geometry.SolidModel.Loop(coedges);
@@ -591,7 +590,7 @@ namespace TALLENEX.Applications.Cam.Geometry
         /// null if none is hit. Flange holes search only flange plates and web holes only web
         /// plates. Hits are on bounding boxes, not on the exact face outline.
         /// </summary>
-        private double? FindHoleFaceAndDistance(Vector3 startpos, Vector3 direction, FaceType holeFace, out Face returnface)
+        private double? FindHoleFaceAndDistance(Vector3 startpos, Vector3 direction, FaceType holeFace, out TALLENEX.Shared.Geometry.SolidModel.Face returnface)
         {
             bool parallel_to_profile = (holeFace == FaceType.TopFlange || holeFace == FaceType.BotFlange);
 

@@ -7,7 +7,7 @@ namespace TALLENEX.Shared.Geometry.SolidModel
     /// A boundary-represented solid: lumps of shells of faces, each face bounded by loops of
     /// coedges over edges shared between neighbouring faces.
     /// </summary>
-    public class BrepSolid
+    public partial class BrepSolid
     {
         public BrepSolid()
         {

@@ -1,6 +1,6 @@
 namespace TALLENEX.Shared.Geometry.SolidModel
 {
-    public class Vertex
+    public partial class Vertex
     {
         public Vertex(Vector3 position)
         {
