@@ -6,8 +6,8 @@ static class UnitFormatting
 {
     public static string FormatValue(double value, uint decimals = 2)
     {
-        string decNum = "";
-        for (int i = 0; i < decimals; i++) decNum += "";
+        string decNum = "0.";
+        for (int i = 0; i < decimals; i++) decNum += "#";
         return value.ToString(decNum, System.Globalization.CultureInfo.CurrentCulture);
     }
     
@@ -30,7 +30,7 @@ static class UnitFormatting
     {
         string result = FormatValue(value);
         result += (units == UnitSystem.Metric) ? $" kN/m" : $" lbs/ft";
-        result += (Dep) ? "" : "*";
+        result += (Dep) ? "*" : "";
         return result;
     }
     

@@ -7,7 +7,7 @@ static internal class UnitConversion
 	/// <param name="decimals">The maximum number of decimal places to use in the conversion.</param>
 	public static string FormatValue(double value, uint decimals = 2)
 	{
-		string format = "";
+		string format = "0.";
 
 		for (int i = 0; i < decimals; i++)
 		{

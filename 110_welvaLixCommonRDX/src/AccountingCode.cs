@@ -26,6 +26,10 @@ namespace welvaLix.Common.RDX
 		public const string EventsId = "88f0dcb7-34e7-4554-882d-15d7491832b7";
 		#endregion
 
+		private string m_AcctCodeID;
+		private string m_AcctCodeDesc;
+		private NonStandardData m_NonStandardData;
+
 		public AccountingCode()
 		{
 			// Both constructors create the container, so GetXML and AddNonStandardElement can rely

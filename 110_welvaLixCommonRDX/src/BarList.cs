@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Common;
+using static welvaLix.Common.RDX.Common;
+using BarMarkDetl = welvaLix.Common.RDX.RDXMark;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.Common.RDX.Interfaces;
@@ -16,6 +17,12 @@ namespace welvaLix.Common.RDX
     [Guid("C874D0D2-B8B8-42bb-9340-74D7D068E563")]
     public partial class BarList : Validation
     {
+        private EnvData m_EnvData;
+        private BarListHeader m_Header;
+        private List<BarMarkDetl> m_BarMarks;
+        private List<MeshMark> m_MeshMarks;
+        private BarTkfDtls m_TkfDtls;
+
         /// <summary>
         /// Adds the mark only if Utilities.IsEqual finds no equal mark already in the list, and
         /// returns whether it was added. The empty-list branch skips the scan.
@@ -62,32 +69,32 @@ namespace welvaLix.Common.RDX
         /// <summary>
         /// The number returned is fixed for this type.
         /// </summary>
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
 
         {
             return 448;
-        }
+        } }
 
-        public override string get_ID()
+        public override string ID { get
         {
             return Header.CtrlCode;
         }
-        public override void set_ID(string value)
+        set
         {
             Header.CtrlCode = value;
-        }
+        } }
         /// <summary>
         /// Builds the description from job, release and drawing. Setting it is ignored, so this
         /// value is read-only in practice.
         /// </summary>
-        public override string get_Desc()
+        public override string Desc { get
         {
             return $"{Header.JobID} {Header.RelID} {Header.DwgDesc}";
         }
-        public override void set_Desc(string value)
+        set
         {
             // Do nothing with this
-        }
+        } }
         #endregion
 
         #endregion
@@ -110,7 +117,7 @@ namespace welvaLix.Common.RDX
         public welvaLix.Common.RDX.Interfaces.iaSaMark get_BarMark(string Mark)
         {
             Func<BarMarkDetl, bool> BarMarkExists = m => Operators.CompareString(m.BarMark, Mark, false) == 0;
-            Func<MeshMark, bool> MeshMarkExists = mm => Operators.CompareString(mm.BarMark, Mark, false) == 0;
+            Func<MeshMark, bool> MeshMarkExists = mm => Operators.CompareString(mm.get_BarMark(), Mark, false) == 0;
             //
             var found = m_BarMarks.Where(BarMarkExists).FirstOrDefault();
             if (found != null)
@@ -130,7 +137,7 @@ namespace welvaLix.Common.RDX
         public void set_BarMark(string Mark, welvaLix.Common.RDX.Interfaces.iaSaMark value)
         {
             Func<BarMarkDetl, bool> BarMarkExists = m => Operators.CompareString(m.BarMark, Mark, false) == 0;
-            Func<MeshMark, bool> MeshMarkExists = mm => Operators.CompareString(mm.BarMark, Mark, false) == 0;
+            Func<MeshMark, bool> MeshMarkExists = mm => Operators.CompareString(mm.get_BarMark(), Mark, false) == 0;
             Func<VaryDetl, bool> VaryDetlAssociated = v => Operators.CompareString(v.BarMark, Mark, false) == 0;
             //
             var markExists = m_BarMarks.Where(BarMarkExists).FirstOrDefault();
@@ -197,7 +204,7 @@ namespace welvaLix.Common.RDX
                 foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_BarMarks.Where(m => m.VaryDetls.Count > 0).Where(m => m.FailedValidation == 1))
                     vBarMarks.Add(m);
                 //
-                foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_MeshMarks.Where(mm => mm.FailedValidation == 1))
+                foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_MeshMarks.Where(mm => mm.get_FailedValidation() == 1))
                     vBarMarks.Add(m);
                 //
                 return vBarMarks;
@@ -474,8 +481,8 @@ namespace welvaLix.Common.RDX
                 //
                 foreach (BarMarkDetl m in BarMarks.Where(m => Operators.CompareString(m.ShpNameID, Shp.ShpNameID, false) == 0))
                     m.ShpNameID = ((ShpName)NewObj).ShpNameID;
-                foreach (MeshMark m in MeshMarks.Where(m => Operators.CompareString(m.ShpNameID, Shp.ShpNameID, false) == 0))
-                    m.ShpNameID = ((ShpName)NewObj).ShpNameID;
+                foreach (MeshMark m in MeshMarks.Where(m => Operators.CompareString(m.get_ShpNameID(), Shp.ShpNameID, false) == 0))
+                    m.set_ShpNameID(((ShpName)NewObj).ShpNameID);
                 AddValidationDetl(ValidationResults.Updating, ValidationActions.NoUploadXML, -1, ValidationDetl.ErrorField.None, 0,
                     LocalizedObjectTypeName, Shp.ShpNameID, ((ShpName)NewObj).ShpNameID, CCLocalized, this.Header.CtrlCode);
             }

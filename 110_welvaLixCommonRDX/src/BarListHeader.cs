@@ -21,10 +21,10 @@ namespace welvaLix.Common.RDX
     private int? m_JobKey = -1;
     private int m_BldgCodeKey = -1;
     private int? m_SOKey = -1;
-    private List<welvaLix.Common.RDX.Comment> m_CoverPageComments = new List<welvaLix.Common.RDX.Comment>();
-    private List<welvaLix.Common.RDX.Comment> m_TopPageComments = new List<welvaLix.Common.RDX.Comment>();
-    private List<welvaLix.Common.RDX.Comment> m_BottomPageComments = new List<welvaLix.Common.RDX.Comment>();
-    private List<welvaLix.Common.RDX.Comment> m_SchedNotes = new List<welvaLix.Common.RDX.Comment>();
+    private List<welvaLix.Common.RDX.ReportNote> m_CoverPageComments = new List<welvaLix.Common.RDX.ReportNote>();
+    private List<welvaLix.Common.RDX.ReportNote> m_TopPageComments = new List<welvaLix.Common.RDX.ReportNote>();
+    private List<welvaLix.Common.RDX.ReportNote> m_BottomPageComments = new List<welvaLix.Common.RDX.ReportNote>();
+    private List<welvaLix.Common.RDX.ReportNote> m_SchedNotes = new List<welvaLix.Common.RDX.ReportNote>();
     private welvaLix.Common.RDX.JobDetails m_JobDetails = new welvaLix.Common.RDX.JobDetails();
     private welvaLix.Common.RDX.Address m_ShpToAddr = new welvaLix.Common.RDX.Address();
     private int m_LowBldgCodeKey;
@@ -185,23 +185,23 @@ namespace welvaLix.Common.RDX
 
       // Each list is rebuilt from scratch, so a list assigned before this point is replaced, and a
       // missing section gives an empty list rather than null.
-      m_CoverPageComments = new List<welvaLix.Common.RDX.Comment>();
+      m_CoverPageComments = new List<welvaLix.Common.RDX.ReportNote>();
       // Every child element of the section becomes a comment, whatever its name; GetXML writes
       // them back under fixed names such as COVER_PAGE_COMMENT.
       foreach (XElement CP in XElem.Elements(XName.Get("COVER_PAGE_COMMENTS", "")).Elements())
-        m_CoverPageComments.Add(new welvaLix.Common.RDX.Comment(CP));
+        m_CoverPageComments.Add(new welvaLix.Common.RDX.ReportNote(CP));
 
-      m_TopPageComments = new List<welvaLix.Common.RDX.Comment>();
+      m_TopPageComments = new List<welvaLix.Common.RDX.ReportNote>();
       foreach(XElement TC in XElem.Elements(XName.Get("TOP_COMMENTS","")).Elements())
-        m_TopPageComments.Add(new welvaLix.Common.RDX.Comment(TC));
+        m_TopPageComments.Add(new welvaLix.Common.RDX.ReportNote(TC));
 
-      m_BottomPageComments = new List<welvaLix.Common.RDX.Comment>();
+      m_BottomPageComments = new List<welvaLix.Common.RDX.ReportNote>();
       foreach(XElement BC in XElem.Elements(XName.Get("BOTTOM_COMMENTS","")).Elements())
-        m_BottomPageComments.Add(new welvaLix.Common.RDX.Comment(BC));
+        m_BottomPageComments.Add(new welvaLix.Common.RDX.ReportNote(BC));
 
-      m_SchedNotes = new List<welvaLix.Common.RDX.Comment>();
+      m_SchedNotes = new List<welvaLix.Common.RDX.ReportNote>();
       foreach(XElement SN in XElem.Elements(XName.Get("SCHEDULING_NOTES","")).Elements())
-        m_SchedNotes.Add(new welvaLix.Common.RDX.Comment(SN));
+        m_SchedNotes.Add(new welvaLix.Common.RDX.ReportNote(SN));
 
       // ElementAtOrDefault(0) takes the first JOB_DETAILS section and passes null when there is
       // none.
@@ -214,32 +214,32 @@ namespace welvaLix.Common.RDX
     /// <summary>
     /// Fixed type number this class reports through its Validation base.
     /// </summary>
-    public override int get_StringTypeNo()
+    public override int StringTypeNo { get
     {
       return 448;
-    }
+    } }
 
-    public override string get_ID()
+    public override string ID { get
     {
       return this.CtrlCode;
     }
-    public override void set_ID(string value)
+    set
     {
       this.CtrlCode = value;
-    }
+    } }
 
     /// <summary>
     /// Built from JobID, RelID and DwgDesc; set_Desc does nothing, so the description cannot be set
     /// on its own.
     /// </summary>
-    public override string get_Desc()
+    public override string Desc { get
     {
       return this.JobID + " " + this.RelID + " " + this.DwgDesc;
     }
 
-    public override void set_Desc(string value)
+    set
     {
-    }
+    } }
 
     public int RelKey
     {
@@ -586,22 +586,22 @@ namespace welvaLix.Common.RDX
       set { m_AcctCodeID = value; }
     }
 
-    public List<welvaLix.Common.RDX.Comment> CoverPageComments
+    public List<welvaLix.Common.RDX.ReportNote> CoverPageComments
     {
       get { return m_CoverPageComments; }
       set { m_CoverPageComments = value; }
     }
-    public List<welvaLix.Common.RDX.Comment> TopPageComments
+    public List<welvaLix.Common.RDX.ReportNote> TopPageComments
     {
       get { return m_TopPageComments; }
       set { m_TopPageComments = value; }
     }
-    public List<welvaLix.Common.RDX.Comment> BottomPageComments
+    public List<welvaLix.Common.RDX.ReportNote> BottomPageComments
     {
       get { return m_BottomPageComments; }
       set { m_BottomPageComments = value; }
     }
-    public List<welvaLix.Common.RDX.Comment> SchedNotes
+    public List<welvaLix.Common.RDX.ReportNote> SchedNotes
     {
       get { return m_SchedNotes; }
       set { m_SchedNotes = value; }

@@ -186,10 +186,10 @@ namespace welvaLix.Common.RDX
 		/// <summary>
 		/// The fixed string type number for this class within the Validation hierarchy.
 		/// </summary>
-		public override int get_StringTypeNo()
+		public override int StringTypeNo { get
 		{
 			return 480;
-		}
+		} }
 		
 		
 		#region "Extension Methods"
@@ -197,16 +197,16 @@ namespace welvaLix.Common.RDX
 		/// The bar mark serves as the identifier. set_ID and set_Desc ignore their value, so ID and
 		/// Desc can only be changed through BarMark, BarSzID, GrdID and CtgID.
 		/// </summary>
-		public override string get_ID()
+		public override string ID { get
 		{
 			return BarMark;
 		}
 		
-		public override void set_ID(string value)
+		set
 		{
-		}
+		} }
 		
-		public override string get_Desc()
+		public override string Desc { get
 		{
 			// The parts are joined with single spaces. For example, mark "A12", size "15M", grade
 			// "400W" and a null coating give "A12 15M 400W ". A null part becomes an empty string
@@ -214,9 +214,9 @@ namespace welvaLix.Common.RDX
 			return BarMark + " " + BarSzID + " " + GrdID + " " + CtgID;
 		}
 		
-		public override void set_Desc(string value)
+		set
 		{
-		}
+		} }
 		#endregion
 		
 		

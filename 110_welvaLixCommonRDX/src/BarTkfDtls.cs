@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Microsoft.VisualBasic;
+using PlacingNote = welvaLix.Common.RDX.ReceiptNote;
 
 namespace welvaLix.Common.RDX
 {

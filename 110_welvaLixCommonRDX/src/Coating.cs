@@ -50,7 +50,7 @@ namespace welvaLix.Common.RDX
         public override int StringTypeNo
         {
             // Tells the shared pick-list code that this item is a coating type.
-            get { return LocalizedText.PickListTypes.eCoatingType; }
+            get { return (int)Common.StringTypeNos.Coating; }
         }
 
         /// <summary>

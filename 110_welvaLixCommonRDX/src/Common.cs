@@ -29,6 +29,7 @@ namespace welvaLix.Common.RDX
             AccountingCode = 7,
             LapTable = 8,
             Units = 9,
+            UnitMeasure = Units,
             ItemClass = 10,
             Item = 11,
             Shape = 12,
@@ -62,7 +63,9 @@ namespace welvaLix.Common.RDX
             DoNotImport = 0,
             Validated = 1,
             Warnings = 2,
-            Failed = 3
+            Failed = 3,
+            Updating = DataUpdated,
+            Suspect = Warnings
         }
         public enum ValidationActions
         {
@@ -84,8 +87,18 @@ namespace welvaLix.Common.RDX
             YesDefault = 12,
             YesCancel = 13,
             Ignore = 14,
-            ValueMissing = 15
+            ValueMissing = 15,
+            Substituted = 16,
+            NoUploadXML = 17
         }
+        public enum State
+        {
+            Release,
+            Debug,
+            RTMDebug
+        }
+        public static State CurrentState = State.Release;
+
         public enum RoundToNearest : int
         {
             Inches = 0,

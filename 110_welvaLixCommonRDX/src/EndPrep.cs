@@ -58,30 +58,30 @@ namespace welvaLix.Common.RDX
 
         #region "Processing"
 
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
         {
             return 554;
-        }
+        } }
 
-        public override string get_ID()
+        public override string ID { get
         {
             return this.EPID;
         }
 
-        public override void set_ID(string value)
+        set
         {
             this.EPID = value;
-        }
+        } }
 
-        public override string get_Desc()
+        public override string Desc { get
         {
             return this.EPDesc;
         }
 
-        public override void set_Desc(string value)
+        set
         {
             this.EPDesc = value;
-        }
+        } }
         #endregion
         #region "Constructors"
 

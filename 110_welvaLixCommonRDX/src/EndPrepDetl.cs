@@ -63,32 +63,32 @@ namespace welvaLix.Common.RDX
 
         #region "Processing"
 
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
         {
             return 554;
-        }
+        } }
 
         /// <summary>
         /// Detail lines have no ID or description of their own. These overrides return null and
         /// ignore assignments to satisfy the Validation base.
         /// </summary>
-        public override string get_ID()
+        public override string ID { get
         {
             return null;
         }
 
-        public override void set_ID(string value)
+        set
         {
-        }
+        } }
 
-        public override string get_Desc()
+        public override string Desc { get
         {
             return null;
         }
 
-        public override void set_Desc(string value)
+        set
         {
-        }
+        } }
         #endregion
         #region "Public Properties"
 

@@ -124,30 +124,30 @@ namespace welvaLix.Common.RDX
         }
 
         // Validation members
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
         {
             return 591;
-        }
+        } }
 
-        public override string get_ID()
+        public override string ID { get
         {
             return ItemID;
         }
 
-        public override void set_ID(string value)
+        set
         {
             ItemID = value;
-        }
+        } }
 
-        public override string get_Desc()
+        public override string Desc { get
         {
             return ShortDesc;
         }
 
-        public override void set_Desc(string value)
+        set
         {
             ShortDesc = value;
-        }
+        } }
 
         public string ItemID
         {

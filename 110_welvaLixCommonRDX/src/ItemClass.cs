@@ -98,30 +98,30 @@ namespace welvaLix.Common.RDX
 			this.ProdTagUMID = Common.GetValue(XElem, "ProductionTagUM");
 		}
 
-		public override int get_StringTypeNo()
+		public override int StringTypeNo { get
 		{
-			return sa.StringTypes.dsInventoryItemClass;
-		}
+			return (int)Common.StringTypeNos.ItemClass;
+		} }
 
-		public override string get_ID()
+		public override string ID { get
 		{
 			return ItemClassID;
 		}
 
-		public override void set_ID(string value)
+		set
 		{
 			ItemClassID = value;
-		}
+		} }
 
-		public override string get_Desc()
+		public override string Desc { get
 		{
 			return ItemClassName;
 		}
 
-		public override void set_Desc(string value)
+		set
 		{
 			ItemClassName = value;
-		}
+		} }
 
 		public string ItemClassID
 		{

@@ -381,14 +381,14 @@ namespace welvaLix.Common.RDX {
             // CustomerCONumber, ApproveInitials); GetXML must use the same names for the data to
             // round-trip.
             m_COID = Common.GetValue(XElem, "ChangeOrderID");
-            m_CODate = Conversions.ToDate(Common.GetValue(XElem, "CODate"));
+            m_CODate = Conversions.ToDate((object)Common.GetValue(XElem, "CODate"));
             m_CODesc = Common.GetValue(XElem, "CODesc");
             m_CONo = Common.GetValue(XElem, "CONumber");
             m_Comment = Common.GetValue(XElem, "Comment");
             m_CustCONo = Common.GetValue(XElem, "CustomerCONumber");
             m_BillType = Common.GetValue(XElem, "BillType");
-            m_BillDate = Conversions.ToDate(Common.GetValue(XElem, "BillDate"));
-            m_ApproveDate = Conversions.ToDate(Common.GetValue(XElem, "ApproveDate"));
+            m_BillDate = Conversions.ToDate((object)Common.GetValue(XElem, "BillDate"));
+            m_ApproveDate = Conversions.ToDate((object)Common.GetValue(XElem, "ApproveDate"));
             m_ApproveIni = Common.GetValue(XElem, "ApproveInitials");
         }
         #endregion

@@ -50,29 +50,29 @@ namespace welvaLix.Common.RDX
             // holds no value until a length is stored.
             this.m_LapLgth = Common.UMLToMM(ref lengthValue, LgthUOM);
         }
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
         {
             return 2246;
-        }
+        } }
 
-        public override string get_ID()
+        public override string ID { get
         {
             // The bar size serves as the entry's ID, so setting ID also changes BarSzID.
             return BarSzID;
         }
-        public override void set_ID(string value)
+        set
         {
             BarSzID = value;
-        }
-        public override string get_Desc()
+        } }
+        public override string Desc { get
         {
             // This entry has no description; the setter ignores its value and this getter always
             // returns null.
             return null;
         }
-        public override void set_Desc(string value)
+        set
         {
-        }
+        } }
         
         #region Public Methods
 

@@ -161,26 +161,26 @@ namespace welvaLix.Common.RDX
 		/// <summary>
 		/// Fixed type number reported for mesh marks through the base class.
 		/// </summary>
-		public override int get_StringTypeNo()
+		public override int StringTypeNo { get
 		{
 			return 369;
-		}
+		} }
 		/// <summary>
 		/// The bar mark doubles as this object's ID, so changing either one changes the other.
 		/// </summary>
-		public override string get_ID()
+		public override string ID { get
 		{
 			return get_BarMark();
 		}
-		public override void set_ID(string value)
+		set
 		{
 			set_BarMark(value);
-		}
+		} }
 
 		/// <summary>
 		/// Only the shape name is real data here. The rest of the string is fixed text.
 		/// </summary>
-		public override string get_Desc()
+		public override string Desc { get
 		{
 			return get_ShpNameID() + "  Bar Sz Grade Coating goes here";
 		}
@@ -188,9 +188,9 @@ namespace welvaLix.Common.RDX
 		/// <summary>
 		/// Ignores the value, because the description is always derived in get_Desc.
 		/// </summary>
-		public override void set_Desc(string value)
+		set
 		{
-		}
+		} }
 
 		public string get_BarMark()
 		{

@@ -603,16 +603,16 @@ namespace welvaLix.Common.RDX
         /// <summary>
         /// Type number this class reports to the Validation base class.
         /// </summary>
-        public override int get_StringTypeNo()
+        public override int StringTypeNo { get
         {
             return 8518;
-        }
+        } }
 
         /// <summary>
         /// The bar mark serves as the validation identifier. The setter below ignores its value, so
         /// the ID can only change through BarMark.
         /// </summary>
-        public override string get_ID()
+        public override string ID { get
         {
             return BarMark;
         }
@@ -620,16 +620,16 @@ namespace welvaLix.Common.RDX
         /// <summary>
         /// Left empty on purpose: the ID is derived from BarMark and cannot be set directly.
         /// </summary>
-        public override void set_ID(string value)
+        set
         {
 
-        }
+        } }
 
         /// <summary>
         /// The description is the bar mark and the item ID joined by one space; for example, bar
         /// mark "M1" and item ID "42" give "M1 42". A null part concatenates as an empty string.
         /// </summary>
-        public override string get_Desc()
+        public override string Desc { get
         {
             return BarMark + " " + ItemID;
         }
@@ -638,10 +638,10 @@ namespace welvaLix.Common.RDX
         /// Left empty on purpose: the description is derived from BarMark and ItemID and cannot be
         /// set directly.
         /// </summary>
-        public override void set_Desc(string value)
+        set
         {
 
-        }
+        } }
         #endregion
 
         #region " Properties "

@@ -182,32 +182,32 @@ namespace welvaLix.Common.RDX
 		/// Type number reported to the Validation base; it tells this record kind apart from
 		/// others, such as PlacingCode's 805.
 		/// </summary>
-		public override int get_StringTypeNo()
+		public override int StringTypeNo { get
 		{
 			return 5;
-		}
+		} }
 		
 		/// <summary>
 		/// ID and Desc both come from ItemID. Their setters do nothing, so ItemID can only change
 		/// through its own property.
 		/// </summary>
-		public override string get_ID()
+		public override string ID { get
 		{
 			return ItemID;
 		}
 		
-		public override void set_ID(string value)
+		set
 		{
-		}
+		} }
 		
-		public override string get_Desc()
+		public override string Desc { get
 		{
 			return ItemID;
 		}
 		
-		public override void set_Desc(string value)
+		set
 		{
-		}
+		} }
 		
 		public string ItemID
 		{

@@ -68,30 +68,30 @@ namespace welvaLix.Common.RDX
 		/// <summary>
 		/// Type number reported to the Validation base for this record kind.
 		/// </summary>
-		public override int get_StringTypeNo()
+		public override int StringTypeNo { get
 		{
 			return 805;
-		}
+		} }
 		
-		public override string get_ID()
+		public override string ID { get
 		{
 			return PlacingID;
 		}
 		
-		public override void set_ID(string value)
+		set
 		{
 			PlacingID = value;
-		}
+		} }
 		
-		public override string get_Desc()
+		public override string Desc { get
 		{
 			return PlacingDesc;
 		}
 		
-		public override void set_Desc(string value)
+		set
 		{
 			PlacingDesc = value;
-		}
+		} }
 		
 		public string PlacingDesc
 		{

@@ -12,6 +12,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Encryption = welvaLix.PC.Framework.Encryption;
 
 namespace welvaLix.Common.RDX
 {
@@ -77,6 +78,7 @@ namespace welvaLix.Common.RDX
 		private string m_WgtUOM;
 		private EnvData _EnvData;
 		private NonStandardData m_NonStandardData;
+		private List<BarList> m_BarLists;
 
 		public const string c_EncryptKey = ("YOUR_ENCRYPTION_KEY");
 
@@ -1246,6 +1248,25 @@ namespace welvaLix.Common.RDX
 					LoadBarLists(RDXDoc.Elements(XName.Get("RDX")).Elements(XName.Get("BAR_LISTS")).Elements(), FileName);
 
 				return ImportErrorCodes.ImportSuccess;
+			}
+
+			/// <summary>
+			/// Checks the document against the RDX schema (RDX.xsd, built into this assembly) and
+			/// returns one RDXXSDError per message; an empty list means the document is valid. The
+			/// line numbers are those of the file the document was loaded from with
+			/// LoadOptions.SetLineInfo, and 0 when it was loaded without line information.
+			/// </summary>
+			public static List<RDXXSDError> ValidateXSD(XDocument RDXDoc)
+			{
+				var Errors = new List<RDXXSDError>();
+				var Schemas = new System.Xml.Schema.XmlSchemaSet();
+				using (Stream xsd = typeof(RDXFile).Assembly.GetManifestResourceStream("welvaLix.Common.RDX.RDX.xsd"))
+					Schemas.Add(null, System.Xml.XmlReader.Create(xsd));
+
+				System.Xml.Schema.Extensions.Validate(RDXDoc, Schemas, (sender, e) =>
+					Errors.Add(new RDXXSDError(e.Severity == System.Xml.Schema.XmlSeverityType.Error ? RDXXSDError.ErrorLevel.XSDError : RDXXSDError.ErrorLevel.XSDWarning,
+						((System.Xml.IXmlLineInfo)sender).LineNumber, e.Message)));
+				return Errors;
 			}
 
 			private void LoadBarLists(IEnumerable<XElement> XElems, string FileName)

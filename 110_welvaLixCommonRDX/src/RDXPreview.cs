@@ -89,7 +89,7 @@ namespace welvaLix.Common.RDX
             for (int i = 0; i <= RDXprev.Count - 1; i++)
             {
                 // Desc can be null here, for example for a grade.
-                Info.Add(new RDXPreview(Convert.ToInt32(RDXprev[i].StringTypeNo), RDXprev[i].ID, RDXprev[i].Desc));
+                Info.Add(new RDXPreview(Convert.ToInt32(RDXprev.get_Item(i).StringTypeNo), RDXprev.get_Item(i).ID, RDXprev.get_Item(i).Desc));
             }
 
             return Info;

@@ -78,19 +78,19 @@ namespace welvaLix.Common.RDX
 
 
 
-        public override int get_StringTypeNo() => (int)Common.StringType.UnitMeasConv;
+        public override int StringTypeNo => (int)Common.StringTypeNos.Units;
 
         /// <summary>
         /// ID is another name for TargetUnitMeasID. A conversion has no description, so Desc reads
         /// null and ignores writes.
         /// </summary>
-        public override string get_ID() => TargetUnitMeasID;
+        public override string ID { get => TargetUnitMeasID;
 
-        public override void set_ID(string value) => TargetUnitMeasID = value;
+        set => TargetUnitMeasID = value; }
 
-        public override string get_Desc() => null;
+        public override string Desc { get => null;
 
-        public override void set_Desc(string value) { }
+        set { } }
 
 
 

@@ -101,15 +101,15 @@ namespace welvaLix.Common.RDX
 
 
 
-        public override int get_StringTypeNo() => (int)Common.StringType.UnitMeasure;
+        public override int StringTypeNo => (int)Common.StringTypeNos.Units;
 
-        public override string get_ID() => UnitMeasID;
+        public override string ID { get => UnitMeasID;
 
-        public override void set_ID(string value) => UnitMeasID = value;
+        set => UnitMeasID = value; }
 
-        public override string get_Desc() => null;
+        public override string Desc { get => null;
 
-        public override void set_Desc(string value) { }
+        set { } }
 
 
 

@@ -42,6 +42,10 @@ namespace welvaLix.Common.RDX
             Common.Init(ref V);
         }
 
+        public abstract int StringTypeNo { get; }
+        public abstract string ID { get; set; }
+        public abstract string Desc { get; set; }
+
         public bool Import
         {
             get => _Import;
@@ -130,7 +134,7 @@ namespace welvaLix.Common.RDX
             _ValidationDetls.Add(VD);
         }
 
-        public void AddValidationDetl(Common.ValidationResults Validation, Common.ValidationActions Action, int QstnNo, ValidationDetl.ErrorField Field, int MessageNo, string[] Params)
+        public void AddValidationDetl(Common.ValidationResults Validation, Common.ValidationActions Action, int QstnNo, ValidationDetl.ErrorField Field, int MessageNo, params string[] Params)
         {
             ValidationDetl VD = new ValidationDetl();
 

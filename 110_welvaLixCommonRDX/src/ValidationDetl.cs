@@ -13,6 +13,7 @@ namespace welvaLix.Common.RDX
         public enum ErrorField
         {
             NA,
+            None = NA,
             ID,
             JobID,
             Release,

@@ -10,7 +10,7 @@ internal static class UnitFormatter
 	/// </summary>
 	public static string FormatWithPrecision(double value, uint decimals = 2)
 	{
-		string format = "";
+		string format = "0.";
 
 		for (int i = 0; i < decimals; i++)
 		{

@@ -1,7 +1,7 @@
 internal static class UnitFormatter {
     // Format a double to a string using the current culture and format specifier.
     public static string FormatNumber(double value, uint digits = 2u) {
-        string format = "";
+        string format = "0.";
         for (int index = 0; index < digits; index++) {
             format += "0";
         }

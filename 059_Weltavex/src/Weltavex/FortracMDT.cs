@@ -242,7 +242,7 @@ namespace Weltavex
         [Label("Interface Adhesion")]
         public string InterfaceAdhesionDisplay
         {
-            get { return _InterfaceAdhesion.ToString() + (unit == UnitSystem.SI ? " kPa" : " psf"); }
+            get { return _InterfaceAdhesion.ToString() + (unit == UnitSystem.Metric ? " kPa" : " psf"); }
         }
         double _InterfaceAdhesion = 0.0;
         [Label("Surface Area Factor")]
@@ -254,7 +254,7 @@ namespace Weltavex
         {
             GeosyntheticCalculatedProperties g = new GeosyntheticCalculatedProperties();
             g.foSDependent = IsFofSDependent;
-            g.integrationOption = ForceDistribution == ForceDistributionType.Integrated ? IntegrationOption.Integrated : IntegrationOption.Nodalized;
+            g.integrationOption = ForceDistribution == ForceDistributionType.Distributed ? IntegrationOption.Distributed : IntegrationOption.Concentrated;
             g.interfaceAdhesion = _InterfaceAdhesion;
             g.tensileCapacityReductionFactor = RedFactor;
             g.interfaceShearAngle = InterfaceShearAngle;

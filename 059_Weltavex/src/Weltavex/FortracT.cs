@@ -426,7 +426,7 @@ namespace Weltavex
                 faceAnchorage = Anchorage,
                 foSDependent = IsFofSDependent,
                 // automation:
-                integrationOption = (ForceDistribution == ForceDistributionType.Average) ? IntegrationOption.RoundUp : IntegrationOption.Exact,
+                integrationOption = (ForceDistribution == ForceDistributionType.Distributed) ? IntegrationOption.Distributed : IntegrationOption.Concentrated,
                 interfaceAdhesion = this.interfaceAdhesion,
                 tensileCapacityReductionFactor = RFtotal,
                 interfaceShearAngle = FRshtA,

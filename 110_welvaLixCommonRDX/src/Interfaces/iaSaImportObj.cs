@@ -12,6 +12,9 @@ namespace welvaLix.Common.RDX.Interfaces
 	public interface iaSaImportObj
 	{
 		bool Import { get; set; }
+		int StringTypeNo { get; }
+		string ID { get; set; }
+		string Desc { get; set; }
 		Common.ValidationResults ValidationStatus { get; set; }
 		List<string> FileName { get; set; }
 		List<ValidationDetl> ValidationDetls { get; set; }
@@ -21,7 +24,7 @@ namespace welvaLix.Common.RDX.Interfaces
 		/// Overload for a message tied to a question number and field, with parameters filled into
 		/// the message.
 		/// </summary>
-		void AddValidationDetl(Common.ValidationResults Validation, Common.ValidationActions Action, int QstnNo, ValidationDetl.ErrorField Field, int MessageNo, string[] Params);
+		void AddValidationDetl(Common.ValidationResults Validation, Common.ValidationActions Action, int QstnNo, ValidationDetl.ErrorField Field, int MessageNo, params string[] Params);
 		void ClearValidation();
 		void Append(List<ValidationDetl> Detls);
 	}

@@ -32,7 +32,7 @@ namespace Norrovan {
         /// public constructor
         /// </summary>
         public ParaGrid() {
-            _units = Utilities.GetUnitSystem();
+            _units = UnitFormatter.DetectUnitSystem();
             _pulloutReductionCoefficient = 1.0;
             _internalFrictionAngle = 0.0;
             _forceOrientation = 0.0;
@@ -110,7 +110,7 @@ namespace Norrovan {
         /// </summary>
         [Label("Interface Shear Angle (°)")]
         public string InterfaceShearAngleDisplay {
-            get { return Utilities.Format(InterfaceShearAngle, 2u); }
+            get { return UnitFormatter.FormatWithPrecision(InterfaceShearAngle, 2u); }
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Norrovan {
         /// </summary>
         [Label("Tensile Capacity")]
         public string TensileCapacityDisplay {
-            get { return Utilities.F2(TensileCapacity, _units); }
+            get { return UnitFormatter.FormatWithUnitSuffix(TensileCapacity, _units); }
         }
         #endregion
         #region private computed properties
@@ -214,8 +214,8 @@ namespace Norrovan {
         /// </summary>
         double RFCR {
             get {
-                if (Analysis == CommonAnalysis.LongTerm) {
-                    if (Temperature == CommonTemperature.Ambient) {
+                if (Analysis == CommonAnalysis.Static) {
+                    if (Temperature == CommonTemperature.C20) {
                         switch (DesignLife) {
                             case ParaGridDesignLife.Year60: // 60 years
                                 return 1.37;
@@ -244,7 +244,7 @@ namespace Norrovan {
         double RFD {
             get {
                 switch (Temperature) {
-                    case CommonTemperature.Ambient:
+                    case CommonTemperature.C20:
                         switch (DesignLife) {
                             case ParaGridDesignLife.Year60:
                                 switch (PH) {
@@ -396,14 +396,14 @@ namespace Norrovan {
         /// </summary>
         [Label("Overall Reduction Factor")]
         public string OverallRFDisplay {
-            get { return Utilities.Format(RFOverall, 4u); }
+            get { return UnitFormatter.FormatWithPrecision(RFOverall, 4u); }
         }
         /// <summary>
         /// Factored Tensile capacity
         /// </summary>
         double TensileDesign {
             get {
-                return Utilities.ConvertToMetricStrength(TensileCapacity, _units) / RFOverall;
+                return UnitFormatter.ConvertForSystem(TensileCapacity, _units) / RFOverall;
             }
         }
         /// <summary>
@@ -411,7 +411,7 @@ namespace Norrovan {
         /// </summary>
         [Label("Factored Tensile Capacity")]
         public string FactoredTensileCapacityDisplay {
-            get { return Utilities.F2(TensileDesign, IsFofSDependent, _units); }
+            get { return UnitFormatter.FormatLabel(TensileDesign, IsFofSDependent, _units); }
         }
         #endregion
 
@@ -468,15 +468,15 @@ namespace Norrovan {
               new GeosyntheticCalculatedProperties();
             geogridCalculatedProperties.foSDependent = IsFofSDependent;
             geogridCalculatedProperties.integrationOption =
-              ((ForceDistribution == ForceDistributionType.SingleAverage) ?
-                  IntegrationOption.SingleAveragePoint : IntegrationOption.SlicePoints);
+              ((ForceDistribution == ForceDistributionType.Distributed) ?
+                  IntegrationOption.Distributed : IntegrationOption.Concentrated);
             geogridCalculatedProperties.interfaceAdhesion = _adhesion;
             geogridCalculatedProperties.surfaceAreaFactor = SurfaceAreaFactor;
             geogridCalculatedProperties.pulloutReductionFactor = ResRF;
             geogridCalculatedProperties.tensileCapacityReductionFactor = RFOverall;
             geogridCalculatedProperties.interfaceShearAngle = InterfaceShearAngle;
             geogridCalculatedProperties.faceAnchorage = Anchorage;
-            geogridCalculatedProperties.tensileCapacity = Utilities.ConvertToMetricStrength(TensileCapacity, _units);
+            geogridCalculatedProperties.tensileCapacity = UnitFormatter.ConvertForSystem(TensileCapacity, _units);
             geogridCalculatedProperties.forceOrientation = ForceOrientation;
             base.SetProperties(geogridCalculatedProperties);
         }

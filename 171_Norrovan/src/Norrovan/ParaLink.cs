@@ -12,7 +12,7 @@ namespace Norrovan
 
         public ParaLink()
         {
-            unitSystemType = Settings.GetUnitSystem();
+            unitSystemType = UnitFormatter.DetectUnitSystem();
             InternalFrictionAngle = 0;
             ForceOrientation = 0;
             ResRF = 1.0;
@@ -77,7 +77,7 @@ namespace Norrovan
         }
 
         [Label("Interface Shear Angle (°)")]
-        public string InterfaceShearAngleDisplay => Settings.GetAsString(interfaceShearAngle, 2);
+        public string InterfaceShearAngleDisplay => UnitFormatter.FormatWithPrecision(interfaceShearAngle, 2);
 
         [Label("Pullout Resistance Reduction Factor")]
         public double ResRF
@@ -122,7 +122,7 @@ namespace Norrovan
         }
 
         [Label("Tensile Capacity")]
-        public string TensileCapacityDisplay => Settings.GetAsString(tensileCapacity, unitSystemType);
+        public string TensileCapacityDisplay => UnitFormatter.FormatWithUnitSuffix(tensileCapacity, unitSystemType);
 
         private double tensileCapacity
         {
@@ -195,11 +195,11 @@ namespace Norrovan
         {
             get
             {
-                if (Analysis == CommonAnalysis.Permanent)
+                if (Analysis == CommonAnalysis.Static)
                 {
                     switch (Temperature)
                     {
-                        case CommonTemperature.Below27:
+                        case CommonTemperature.C20:
                             switch (DesignLife)
                             {
                                 case CommonDesignLife.Year2:
@@ -233,7 +233,7 @@ namespace Norrovan
             {
                 switch (Temperature)
                 {
-                    case CommonTemperature.Below27:
+                    case CommonTemperature.C20:
                         if (DesignLife == CommonDesignLife.Year2)
                         {
                             switch (PH)
@@ -436,18 +436,18 @@ namespace Norrovan
         }
 
         [Label("Overall Reduction Factor")]
-        public string OverallRFDisplay => Settings.GetAsString(overallReductionFactor, 4);
+        public string OverallRFDisplay => UnitFormatter.FormatWithPrecision(overallReductionFactor, 4);
 
         double factoredTensileCapacity
         {
             get
             {
-                return Settings.Convert(tensileCapacity, unitSystemType) / overallReductionFactor;
+                return UnitFormatter.ConvertForSystem(tensileCapacity, unitSystemType) / overallReductionFactor;
             }
         }
 
         [Label("Factored Tensile Capacity")]
-        public string FactoredTensileCapacityDisplay => Settings.GetAsString(factoredTensileCapacity, IsFofSDependent, unitSystemType);
+        public string FactoredTensileCapacityDisplay => UnitFormatter.FormatLabel(factoredTensileCapacity, IsFofSDependent, unitSystemType);
 
         bool isFofSDependent = false;
 
@@ -510,7 +510,7 @@ namespace Norrovan
         public void Initialize()
         {
             GeosyntheticCalculatedProperties calculatedProperties = new GeosyntheticCalculatedProperties();
-            calculatedProperties.tensileCapacity = Settings.Convert(tensileCapacity, unitSystemType);
+            calculatedProperties.tensileCapacity = UnitFormatter.ConvertForSystem(tensileCapacity, unitSystemType);
             calculatedProperties.interfaceShearAngle = interfaceShearAngle;
             calculatedProperties.pulloutReductionFactor = ResRF;
             calculatedProperties.interfaceAdhesion = interfaceAdhesion;
@@ -518,7 +518,7 @@ namespace Norrovan
             calculatedProperties.faceAnchorage = Anchorage;
             calculatedProperties.tensileCapacityReductionFactor = overallReductionFactor;
             calculatedProperties.foSDependent = IsFofSDependent;
-            calculatedProperties.integrationOption = ForceDistribution == ForceDistributionType.Deformed ? IntegrationOption.Deformed : IntegrationOption.Undeformed;
+            calculatedProperties.integrationOption = ForceDistribution == ForceDistributionType.Distributed ? IntegrationOption.Distributed : IntegrationOption.Concentrated;
             calculatedProperties.forceOrientation = ForceOrientation;
 
             SetProperties(calculatedProperties);

@@ -1,7 +1,6 @@
 using System;
 using Ixtador.Slope;
 using Ixtador.Slope.Reinforcement;
-using Ixtador.Geometry.Display;
 
 namespace Norrovan
 {
@@ -273,9 +272,9 @@ namespace Norrovan
         {
             get
             {
-                if (Analysis != CommonAnalysis.LongTerm) return 1;
+                if (Analysis != CommonAnalysis.Static) return 1;
 
-                if (Temperature == CommonTemperature.Main)
+                if (Temperature == CommonTemperature.C20)
                 {
                     switch (DesignLife)
                     {
@@ -300,7 +299,7 @@ namespace Norrovan
         {
             get
             {
-                if (Temperature == CommonTemperature.Main)
+                if (Temperature == CommonTemperature.C20)
                 {
                     if (DesignLife == CommonDesignLife.Year2)
                     {
@@ -537,7 +536,7 @@ namespace Norrovan
             GeosyntheticCalculatedProperties calculatedProperties = new GeosyntheticCalculatedProperties();
 
             calculatedProperties.foSDependent = IsFofSDependent;
-            calculatedProperties.integrationOption = (ForceDistribution == ForceDistributionType.Nonuniform ? IntegrationOption.Nonuniform : IntegrationOption.Uniform);
+            calculatedProperties.integrationOption = (ForceDistribution == ForceDistributionType.Distributed ? IntegrationOption.Distributed : IntegrationOption.Concentrated);
             calculatedProperties.pulloutReductionFactor = ResRF;
             calculatedProperties.tensileCapacityReductionFactor = reductionFactor;
             calculatedProperties.tensileCapacity = UnitFormatter.ConvertForSystem(TensileCapacity, reinforcementUnit);

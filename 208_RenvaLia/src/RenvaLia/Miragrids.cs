@@ -219,7 +219,7 @@ namespace RenvaLia
             var cashedProperties = new Ixtador.Slope.Reinforcement.GeosyntheticCalculatedProperties {
                 foSDependent = this.IsFofSDependent,
                 integrationOption = this.ForceDistribution == ForceDistributionType.Distributed
-                    ? Ixtador.Slope.Reinforcement.IntegrationOption.Uniform
+                    ? Ixtador.Slope.Reinforcement.IntegrationOption.Distributed
                     : Ixtador.Slope.Reinforcement.IntegrationOption.Concentrated,
                 faceAnchorage = this.Anchorage,
                 pulloutReductionFactor = this.ResRF,

@@ -41,7 +41,7 @@ public class REGrid : Geosynthetic
 
     public REGrid()
     {
-        unitSystem = UnitDisplay.GetUnitSystem();
+        unitSystem = UnitConversion.GetUnitSystem();
         InternalFrictionAngle = 0.0;
         ForceOrientation = 0.0;
         PulloutCoefficient = 0.8;
@@ -201,7 +201,7 @@ public class REGrid : Geosynthetic
     }
 
     [LabelAttribute("Interface Shear Angle (°)")]
-    public string InterfaceShearAngleDisplay => UnitDisplay.FormatValue(InterfaceShearAngle, 2u);
+    public string InterfaceShearAngleDisplay => UnitConversion.FormatValue(InterfaceShearAngle, 2u);
 
     private double CreepRF
     {
@@ -281,7 +281,7 @@ public class REGrid : Geosynthetic
     }
 
     [LabelAttribute("Tensile Capacity")]
-    public string TensileCapacityDisplay => UnitDisplay.FormatWithUnit(UltimateTensileStrength, unitSystem);
+    public string TensileCapacityDisplay => UnitConversion.FormatWithUnit(UltimateTensileStrength, unitSystem);
 
     private double UltimateTensileStrength
     {
@@ -302,12 +302,12 @@ public class REGrid : Geosynthetic
     private double OverallRF => CreepRF * InstallationDamageRF * environmentalRF * extrapolationRF * durabilityRF;
 
     [LabelAttribute("Overall Reduction Factor")]
-    public string OverallRFDisplay => UnitDisplay.FormatValue(OverallRF, 4u);
+    public string OverallRFDisplay => UnitConversion.FormatValue(OverallRF, 4u);
 
-    private double FactoredTensileCapacity => UnitDisplay.ToDisplayUnits(UltimateTensileStrength, unitSystem) / OverallRF;
+    private double FactoredTensileCapacity => UnitConversion.ToDisplayUnits(UltimateTensileStrength, unitSystem) / OverallRF;
 
     [LabelAttribute("Factored Tensile Capacity")]
-    public string FactoredTensileCapacityDisplay => UnitDisplay.FormatFactoredValue(FactoredTensileCapacity, IsFofSDependent, unitSystem);
+    public string FactoredTensileCapacityDisplay => UnitConversion.FormatFactoredCapacity(FactoredTensileCapacity, IsFofSDependent, unitSystem);
 
     [LabelAttribute("Interface Adhesion")]
     public string InterfaceAdhesionDisplay => Convert.ToString(interfaceAdhesion) + ((unitSystem == UnitSystem.Metric) ? ("kPa") : ("psf"));
@@ -320,7 +320,7 @@ public class REGrid : Geosynthetic
         GeosyntheticCalculatedProperties properties = default(GeosyntheticCalculatedProperties);
         properties.foSDependent = IsFofSDependent;
         properties.integrationOption = ((ForceDistribution != 0) ? IntegrationOption.Concentrated : IntegrationOption.Distributed);
-        properties.tensileCapacity = UnitDisplay.ToDisplayUnits(UltimateTensileStrength, unitSystem);
+        properties.tensileCapacity = UnitConversion.ToDisplayUnits(UltimateTensileStrength, unitSystem);
         properties.forceOrientation = ForceOrientation;
         properties.tensileCapacityReductionFactor = OverallRF;
         properties.pulloutReductionFactor = PulloutResistanceRF;

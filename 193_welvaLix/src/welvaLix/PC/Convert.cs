@@ -20,10 +20,15 @@ namespace welvaLix.PC
             RiseRunEntered = -5
         }
 
+        /// <summary>
+        /// Only Inches rounds differently; every other value formats to the quarter inch.
+        /// </summary>
         public enum RoundToNearest : int
         {
             Inches = 0,
-            QuarterInches = 1
+            QuarterInches = 1,
+            Half = 2,
+            kDecimals = 3
         }
 
         /// <summary>
@@ -601,7 +606,7 @@ namespace welvaLix.PC
                 case "C":
                     {
                         // 1234 mm gives 123.4.
-                        Number = SymArith(Value / 10.0d, 1d);
+                        Number = SymArith(Value / 10.0d, 10d);
                         return Number.ToString();
                     }
 

@@ -106,6 +106,9 @@ namespace welvaLix.PC.Common.Dimension
                     return (Length / 1000d).ToString();
 
                 case DimensionType.Numeric:
+                case DimensionType.DepDimLeft:
+                case DimensionType.DepDimRight:
+                case DimensionType.Angular:
                     return Length.ToString();
 
                 case DimensionType.Length:

@@ -8,5 +8,23 @@ namespace welvaLix.PC.Common.Dimension
         Length = 0,
         Numeric = 1,
         Fractional = 2,
+        // A leg made a dependent count by a NUMERIC, NUMLXTRNS or NUMRXTRNS rule, and an angle leg.
+        DepDimLeft = 3,
+        DepDimRight = 4,
+        Angular = 5,
+        // The names the validation code formats with: kDEF is a length shown in the unit of
+        // measure, kRAD a plain number, kDST a value held in thousandths.
+        kDEF = Length,
+        kRAD = Numeric,
+        kDST = Fractional,
+        None = Length,
+        Linear = Length,
+        Span = Length,
+        Num = Length,
+        Exact = Length,
+        English = Length,
+        Metric = Length,
+        DIM_NORMAL = Length,
+        Quantity = Numeric,
     }
 }
