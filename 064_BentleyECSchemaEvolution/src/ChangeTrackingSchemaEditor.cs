@@ -14,6 +14,8 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Transformation;
+using SchemaGraphFactory = Bentley.ECObjects.Transformation.SchemaGraphFactory;
+using SchemaGraphNode = Bentley.ECObjects.Transformation.SchemaGraphNode;
 using Bentley.ECObjects.Units;
 using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;
@@ -145,7 +147,7 @@ namespace Bentley.EC.SchemaEvolution
 
             RepositoryConnectionService connectionService = RepositoryConnectionServiceFactory.GetPrivateService (providers);
             // An existing connection must already be open; this editor does not open or close it.
-            if (connectionService.GetState (connection, null) != RepositoryConnectionState.Open)
+            if (connectionService.GetState (connection, null) != ConnectionState.Open)
                 {
                 throw ThrowingPolicy.Apply (new ProgrammerException ("Repository connection not open."));
                 }
@@ -158,6 +160,7 @@ namespace Bentley.EC.SchemaEvolution
             this.m_persistenceService = PersistenceServiceFactory.GetPrivateService (providers2);
 
             this.m_metaSchemaConnection = connection;
+            this.m_session = connection.Session;
 
             // The MetaSchema classes must be located before the schemas can be queried.
             this.Setup ();
@@ -370,7 +373,7 @@ namespace Bentley.EC.SchemaEvolution
             // the constructor leaves the service null and stays open.
             if (null != this.m_metaSchemaConnection && null != this.m_connectionService)
                 {
-                this.m_connectionService.Close (this.m_metaSchemaConnection);
+                this.m_connectionService.Close (this.m_metaSchemaConnection, null);
                 }
             }
 
@@ -610,13 +613,13 @@ namespace Bentley.EC.SchemaEvolution
                     }
 
                 // add it to the change set
-                changeSet.Add (supplementalSchemaMetaData, ChangeSetElementState.None);
+                changeSet.Add (supplementalSchemaMetaData, ChangeSetElementState.Existing);
 
                 // update the attribute
                 supplementalSchemaMetaData.SetAsString ("PrimarySchemaName", newSchemaName);
 
                 // now the supplemental schemas as well
-                changeSet.Add (supplementalSchema, ChangeSetElementState.None);
+                changeSet.Add (supplementalSchema, ChangeSetElementState.Existing);
 
                 // Every occurrence of the old name is replaced, so a supplemental name that
                 // contains it twice changes twice.
@@ -1062,7 +1065,7 @@ namespace Bentley.EC.SchemaEvolution
             // are joined with Or.
             for (int i = 1; i < caQuery.WhereClause.Count; i++)
                 {
-                caQuery.WhereClause.SetLogicalOperatorBefore (i, LogicalOperator.Or);
+                caQuery.WhereClause.SetLogicalOperatorBefore (i, LogicalOperator.OR);
                 }
 
             using (QueryResults results = this.m_persistenceService.ExecuteQuery (this.m_metaSchemaConnection, caQuery))
@@ -1113,7 +1116,7 @@ namespace Bentley.EC.SchemaEvolution
                     // ChangeSet will throw if it is added twice
                     if (null == changeSet.FindInstance (new ECKey (caInstance)))
                         {
-                        changeSet.Add (caInstance, ChangeSetElementState.None);
+                        changeSet.Add (caInstance, ChangeSetElementState.Existing);
                         }
 
                     propertyValue.StringValue = newName;
@@ -1159,7 +1162,7 @@ namespace Bentley.EC.SchemaEvolution
                             }
                         }
 
-                    changes.Add (currentInstance, ChangeSetElementState.None);
+                    changes.Add (currentInstance, ChangeSetElementState.Existing);
 
                     if (!onlyChangeDisplayLabel)
                         {
@@ -2155,7 +2158,7 @@ namespace Bentley.EC.SchemaEvolution
                         }
 
                     IECInstance schemaInstance = this.GetSchemaInstance (node.PrimarySchema.FullName);
-                    changeSet.Add (schemaInstance, ChangeSetElementState.None);
+                    changeSet.Add (schemaInstance, ChangeSetElementState.Existing);
                     // Supplementals are finalized inside this call and added to the same change
                     // set.
                     this.SetSchemaChangeTrackingState (schemaInstance, changeSet, true);
@@ -2196,7 +2199,7 @@ namespace Bentley.EC.SchemaEvolution
                         }
 
                     IECInstance modifiedSchemaInstance = this.GetSchemaInstance (map.TargetSchemaFullName);
-                    changeSet.Add (modifiedSchemaInstance, ChangeSetElementState.None);
+                    changeSet.Add (modifiedSchemaInstance, ChangeSetElementState.Existing);
                     this.SetSchemaChangeTrackingState (modifiedSchemaInstance, changeSet, true);
                     versionsChanged |= VersionSchema (map, modifiedSchemaInstance);
                     ECSchemaUnitsManager.RemoveManagerForSchema (map.TargetSchema);
@@ -2269,7 +2272,7 @@ namespace Bentley.EC.SchemaEvolution
             using (ChangeSet changeSet = new ChangeSet())
                 {
                 List<IECInstance> previousNamesCopies = this.GetCustomAttributesOfClass (PreviousNameCollection.ECClass);
-                changeSet.Add (previousNamesCopies, ChangeSetElementState.None);
+                changeSet.Add (previousNamesCopies, ChangeSetElementState.Existing);
 
                 // set all the collections to no longer track the editing state
                 foreach (IECInstance previousName in previousNamesCopies)
@@ -2295,7 +2298,7 @@ namespace Bentley.EC.SchemaEvolution
             IEnumerable<IECInstance> stateArray = schemaInstance.GetRelationshipInstances().GetRelatedInstances (this.m_customAttributeContainerHasLocalAttribute, RelatedInstanceDirection.Forward, SchemaChangeTrackingState.ECClass);
             foreach (IECInstance state in stateArray)
                 {
-                changeSet.Add (state, ChangeSetElementState.None);
+                changeSet.Add (state, ChangeSetElementState.Existing);
 
                 // if finalizing, move the last change entry to a finalized entry and reset the head.
                 SchemaChangeTrackingState tally = new SchemaChangeTrackingState (state);
@@ -2318,7 +2321,7 @@ namespace Bentley.EC.SchemaEvolution
             List<IECInstance> supplementalSchemas = this.GetSupplementalSchemasForPrimary (fullSchemaName);
             foreach (IECInstance suppSchemaInstance in supplementalSchemas)
                 {
-                changeSet.Add (suppSchemaInstance, ChangeSetElementState.None);
+                changeSet.Add (suppSchemaInstance, ChangeSetElementState.Existing);
                 // Supplementals are finalized recursively through the same method, so their own
                 // supplementals are handled too.
                 this.SetSchemaChangeTrackingState (suppSchemaInstance, changeSet, finalizing);
@@ -2338,7 +2341,7 @@ namespace Bentley.EC.SchemaEvolution
             IEnumerable<IECInstance> stateArray = schemaInstance.GetRelationshipInstances().GetRelatedInstances (this.m_customAttributeContainerHasLocalAttribute, RelatedInstanceDirection.Forward, SchemaChangeTrackingState.ECClass);
             foreach (IECInstance state in stateArray)
                 {
-                changeSet.Add (state, ChangeSetElementState.None);
+                changeSet.Add (state, ChangeSetElementState.Existing);
                 SchemaChangeTrackingState tally = new SchemaChangeTrackingState (state);
 
                 if (null != tally)
@@ -2382,7 +2385,7 @@ namespace Bentley.EC.SchemaEvolution
                     // grows with the number of tracked elements.
                     if (collection.ContainsKey (schemaFullNameKey))
                         {
-                        changeSet.Add (instance, ChangeSetElementState.None);
+                        changeSet.Add (instance, ChangeSetElementState.Existing);
                         // Setting the flag back reopens entries of the rolled-back revision for
                         // editing.
                         instance["PreviousNameAlreadySaved"].NativeValue = true;
@@ -3022,7 +3025,7 @@ namespace Bentley.EC.SchemaEvolution
                 // so a class matches any of the values.
                 if (idx > 0)
                     {
-                    queryForBaseClasses.WhereClause.SetLogicalOperatorBefore (idx, LogicalOperator.Or);
+                    queryForBaseClasses.WhereClause.SetLogicalOperatorBefore (idx, LogicalOperator.OR);
                     }
                 }
             }

@@ -995,6 +995,8 @@ namespace Bentley.DistributedProcessing
                     success = true;
                 }
                 catch (System.IO.IOException) { }
+                // Mono does not keep readers out of a file that a save has just truncated.
+                catch (XmlException) when (new FileInfo(filename).Length == 0) { }
                 catch (Exception exc)
                 {
                     Log.Ref.Error(DPLog.Namespaces.Core, "Error loading xml file: " + filename, exc);

@@ -9,6 +9,10 @@ namespace Bentley.Licensing.ServiceInterface.V1
         /// </summary>
         Off = -1,
         Duration,
+        // Names the feature-level selector and the service use for the same two modes.
+        NotConfigured = Off,
+        NoAction = Off,
+        DurationReset = Duration,
     }
     
     public interface IAPILicenseCallback : IAPILicenseCallback_base
@@ -18,6 +22,6 @@ namespace Bentley.Licensing.ServiceInterface.V1
         /// cannot see a return value or fault.
         /// </summary>
         [OperationContract(IsOneWay = true)]
-        void EventRaised(int code, string data);
+        void EventRaised(int code, string data = null);
     }
 }

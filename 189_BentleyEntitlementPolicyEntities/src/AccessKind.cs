@@ -9,6 +9,9 @@ namespace Bentley.Entitlement.PolicyEntities
         Maybe = 2,
         Denied = 3,
         TrialExpired = 4,
-        AvailableForTrial = 5
+        AvailableForTrial = 5,
+        Grant = 6,
+        Free = 7,
+        Reduced = 8
     }
 }

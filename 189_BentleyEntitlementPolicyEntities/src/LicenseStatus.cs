@@ -12,6 +12,9 @@ namespace Bentley.Entitlement.PolicyEntities
         AvailableForTrial = 3,
         AllowedEvaluation = 4,
         Denied = -1,
-        DeniedTrial = -2
+        DeniedTrial = -2,
+        Active = 5,
+        ActiveUnassigned = 6,
+        ActiveVisaTrial = 7
     }
 }

@@ -1,4 +1,3 @@
-using Bentley.Services;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

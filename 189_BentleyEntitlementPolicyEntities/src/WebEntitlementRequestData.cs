@@ -1,6 +1,5 @@
 using Bentley.SelectServer.SES.ApiContracts;
 using Bentley.SES.ApiContracts.Core;
-using Bentley.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

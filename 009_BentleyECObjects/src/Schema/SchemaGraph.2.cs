@@ -29,6 +29,11 @@ namespace Bentley.ECObjects.Schema
         /// was supplemented.
         /// </summary>
         OnlyAddToSupplementedPrimaryNodes,
+        /// <summary>
+        /// PreferChanged Mode- schemas read back from an editing repository, which hold the changed state: supplementals are
+        /// added to their primary nodes as in AlwaysAddToPrimaryNodes.
+        /// </summary>
+        PreferChanged,
         }
 
     #region SearchedForSchemaArgs

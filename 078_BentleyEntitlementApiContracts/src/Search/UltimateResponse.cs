@@ -1,7 +1,7 @@
 namespace Bentley.Entitlement.ApiContracts.Search
 {
     using Bentley.Entitlement.PolicyEntities;
-    using LegacyResponse.Response.ImsDoc;
+    using static LegacyResponse.Response.ImsDoc;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;

@@ -5,22 +5,12 @@ namespace Bentley.UsageLogging.ApiContracts.Common
     /// <summary>
     /// General http api that returns a result, message, and response model.
     /// </summary>
-    public class ApiResponseResult<TResult, TStatus>
+    public partial class ApiResponseResult<TResult, TStatus>
     {
         /// <summary>
         /// The status returned from the endpoint.
         /// </summary>
         public TStatus StatusCode { get; set; }
-
-        /// <summary>
-        /// (if Error) A message describing the error.
-        /// </summary>
-        public string Message { get; set; }
-
-        /// <summary>
-        /// The data being requested. Null if there is an error.
-        /// </summary>
-        public TResult Result { get; set; }
 
         /// <summary>
         /// Request tracing fields sent with the response: trace id, span id, version and flags.

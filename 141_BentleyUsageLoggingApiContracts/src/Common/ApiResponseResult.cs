@@ -6,7 +6,7 @@ namespace Bentley.UsageLogging.ApiContracts.Common
     /// <summary>
     /// Envelope with a payload. The "result" key must be present but may be null.
     /// </summary>
-    public class ApiResponseResult<TResult, TStatus> : ApiResponseBase<TStatus>
+    public partial class ApiResponseResult<TResult, TStatus> : ApiResponseBase<TStatus>
     {
         [JsonProperty("result", Required = Required.AllowNull)]
         [DataMember(Name = "result")]

@@ -1,3 +1,4 @@
+using Bentley.UsageLogging.ApiContracts.Alerting;
 using System;
 using System.Collections.Generic;
 

@@ -86,6 +86,15 @@ namespace Bentley.ECObjects.Schema
 
 
         /// <summary>
+        /// The name of a supplemental schema of the given purpose for a primary schema: "Primary_Supplemental_Purpose",
+        /// the form the schema file locaters look for.
+        /// </summary>
+        public static string ConstructSupplementalSchemaName(string primarySchemaName, string purpose)
+            {
+            return primarySchemaName + "_Supplemental_" + purpose;
+            }
+
+        /// <summary>
         /// Constructs a ECSchema that can be used as a supplemental ECSchema.
         /// </summary>
         public static IECSchema ConstructSupplementalSchema(string supplementalSchemaName,

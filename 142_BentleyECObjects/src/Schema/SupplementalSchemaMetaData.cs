@@ -248,6 +248,11 @@ namespace Bentley.ECObjects.Schema
             {
                 get { return "Localization"; }
             }
+
+            public static string ChangeTracking
+            {
+                get { return "ChangeTracking"; }
+            }
         }
 
         public bool IsForPrimarySchema(string primarySchemaName, int primarySchemaVersionMajor, int primarySchemaVersionMinor, SchemaMatchType matchType)

@@ -404,7 +404,7 @@ namespace Bentley.ECObjects.Transformation
             if (supplementalMode == SchemaGraphFactorySupplementalMode.NeverAddToPrimaryNodes)
                 return false;
 
-            if (supplementalMode == SchemaGraphFactorySupplementalMode.AlwaysAddToPrimaryNodes)
+            if (supplementalMode == SchemaGraphFactorySupplementalMode.AlwaysAddToPrimaryNodes || supplementalMode == SchemaGraphFactorySupplementalMode.PreferChanged)
                 return true;
 
             // Values not handled here fall through to false, so supplementals are attached only

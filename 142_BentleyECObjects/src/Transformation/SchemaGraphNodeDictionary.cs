@@ -192,7 +192,7 @@ namespace Bentley.ECObjects.Transformation
             return Contains(key);
         }
 
-        ICollection<IECSchema> IDictionary<IECSchema, SchemaGraphNode>.Keys
+        public ICollection<IECSchema> Keys
         {
             get
             {

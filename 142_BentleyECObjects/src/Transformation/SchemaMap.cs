@@ -221,6 +221,20 @@ namespace Bentley.ECObjects.Transformation
             get { return MappingType.Renamed == MappingType || ClassMapsRequireTransform (); }
             }
 
+        /// <summary>True when any class map holds an element that is new in the target.</summary>
+        public bool HasNewElements
+            {
+            get
+                {
+                foreach (ClassMap classMap in m_classMaps.Values)
+                    {
+                    if (classMap.HasNewElements)
+                        return true;
+                    }
+                return false;
+                }
+            }
+
         /// <inheritdoc/>
         public TransformationValueMaps ValueMapCollection { get { return m_valueMaps; } }
 
