@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using welvaLix.PC.Shape.DAL;
 using welvaLix.PC.Shape.Graphics;
 using welvaLix.PC.Shape.Collections;
+using ComponentCollection = welvaLix.PC.Shape.Collections.ComponentCollection;
 using welvaLix.PC.Shape;
 using welvaLix.PC.Framework;
 using welvaLix.PC.Common;
@@ -572,7 +573,7 @@ namespace welvaLix.PC.Shape
             {
                 shpCmp = _with66;
                 if (shpCmp.GetLegDisplayFlag(ref DrawMode, ref sPlane))
-                    shpCmp.CheckBounds(ref objShapeGraphics, sPlane, FontToUse(DrawMode), IncludeDims & shpCmp.DspElemDim, ref bPlanesFlipped);
+                    shpCmp.CheckBounds(ref objShapeGraphics, sPlane, get_FontToUse(DrawMode), IncludeDims & shpCmp.DspElemDim, ref bPlanesFlipped);
             }
 
             // Attempting some serious 2D projection just for purposes of fitting it to display.

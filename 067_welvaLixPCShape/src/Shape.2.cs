@@ -50,28 +50,28 @@ namespace welvaLix.PC.Shape
 			{
 				ProjectData.SetProjectError(anex);
 				ArgumentNullException anx = anex;
-				functionReturnValue = (int)eErrorType.ARGUMENT_NULL_EXCEPTION;
+				functionReturnValue = (int)ShapeReturnCode.GeneralArgumentNull;
 				ProjectData.ClearProjectError();
 			}
 			catch (ArgumentOutOfRangeException aoex)
 			{
 				ProjectData.SetProjectError(aoex);
 				ArgumentOutOfRangeException aox = aoex;
-				functionReturnValue = (int)eErrorType.ARGUMENT_OUT_OF_RANGE_EXCEPTION;
+				functionReturnValue = (int)ShapeReturnCode.GeneralArgumentOutOfRange;
 				ProjectData.ClearProjectError();
 			}
 			catch (ApplicationException apex)
 			{
 				ProjectData.SetProjectError(apex);
 				ApplicationException apx = apex;
-				functionReturnValue = (int)eErrorType.APPLICATION_EXCEPTION;
+				functionReturnValue = (int)ShapeReturnCode.GeneralFailure;
 				ProjectData.ClearProjectError();
 			}
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
 				Exception x = ex;
-				functionReturnValue = (int)eErrorType.APPLICATION_EXCEPTION;
+				functionReturnValue = (int)ShapeReturnCode.GeneralFailure;
 				ProjectData.ClearProjectError();
 			}
 			finally

@@ -5,16 +5,12 @@ namespace welvaLix.PC.Shape
 	using System.Linq;
 	using welvaLix.Framework;
 	using welvaLix.Framework.Localization;
-	using welvaLix.Framework.Utility;
 	using welvaLix.PC.Shape.Collections;
 	using welvaLix.PC.Shape.Graphics;
 	using welvaLix.PC.Common;
-	using welvaLix.PC.Common.Collection;
-	using welvaLix.PC.Common.BLL.Settings;
 	using welvaLix.PC.Common.Dimension;
-	using welvaLix.PC.Common.JobInformation.BLL;
-	using welvaLix.PC.Common.Adder;
 	using welvaLix.PC.Shape.DAL;
+	using Convert = welvaLix.PC.MiscFunctions.Convert;
 
 	public partial class Shape : _Shape, IShapeCreateModify, System.IDisposable
 	{

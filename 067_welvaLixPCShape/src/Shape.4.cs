@@ -3,7 +3,6 @@ using welvaLix.PC.Shape.Graphics;
 using welvaLix.PC.MiscFunctions;
 using welvaLix.PC.Common;
 using welvaLix.PC.Shape.Collections;
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Shape.DAL;
 using Convert = welvaLix.PC.MiscFunctions.Convert;
 using System;

@@ -4,7 +4,6 @@ using System.Linq;
 using welvaLix.PC.Framework;
 using welvaLix.PC.Shape.Collections;
 using welvaLix.PC.Shape.Graphics;
-using welvaLix.PC.Shape.ShapeGlobals;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 

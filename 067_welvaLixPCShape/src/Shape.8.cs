@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Microsoft.VisualBasic;
 using welvaLix.PC.Shape.DAL;
-using System.Windows.Media.Media3D;
 using welvaLix.PC.Common;
 using welvaLix.Framework;
 using Framework_Localization_BLL = welvaLix.Framework.Localization.LocalizationBLL;

@@ -526,7 +526,7 @@ namespace welvaLix.PC.Shape
     }
 
 
-    ShapeComponent IShapeCreateModify.TmpComp
+    public ShapeComponent TmpComp
     {
       get
       {
@@ -596,7 +596,7 @@ namespace welvaLix.PC.Shape
     }
 
 
-    bool IShapeCreateModify.PreventOnTheFlyLegs
+    public bool PreventOnTheFlyLegs
     {
       get { return m_PreventOnTheFlyLegs; }
       set { m_PreventOnTheFlyLegs = value; }

@@ -20,7 +20,7 @@ namespace welvaLix.PC.Shape
         /// them, so they must stay unchanged.
         /// </summary>
         public const string ClassId = "B63C2536-3F80-4f47-8016-B01FF2C67371";
-        public const string InterfaceId = "E801F5AE-7A7E-41af-BF42-629F248FENLERIO97";
+        public const string InterfaceId = "E801F5AE-7A7E-41af-BF42-629F24800097";
         public const string EventsId = "8170F3AD-E3FD-47d6-B14F-B29FC1E7DC82";
         #endregion
 
@@ -385,7 +385,7 @@ namespace welvaLix.PC.Shape
             }
             set
             {
-                this.m_ShapeCompData.ArcDirection = Convert.ToInt32(value);
+                this.m_ShapeCompData.ArcDirection = System.Convert.ToInt32(value);
             }
         }
 
@@ -2727,7 +2727,7 @@ namespace welvaLix.PC.Shape
                 // Leader and dimension placement coordinates are left out, so only bar geometry
                 // sets the extreme. Values of 9000 or more are treated as missing points. With no
                 // qualifying point the result is 0.
-                if ((Strings.Compare(oCoord.CoordType, "Ld1")) != 0 && ((Strings.Compare(oCoord.CoordType, "Ld2")) != 0) && ((Strings.Compare(oCoord.CoordType, "Ld3")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmT")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmS")) != 0) && ((Strings.Compare(oCoord.CoordType, "Dim")) != 0) && ((Strings.Compare(oCoord.CoordType, "Iso")) != 0))
+                if ((Strings.StrComp(oCoord.CoordType, "Ld1")) != 0 && ((Strings.StrComp(oCoord.CoordType, "Ld2")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Ld3")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmT")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmS")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Dim")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Iso")) != 0))
                 {
                     if (bFirstPoint && (oCoord.Point.X < 9000d))
                     {
@@ -2778,7 +2778,7 @@ namespace welvaLix.PC.Shape
             foreach (ShapeCoordinate currentOCoord in objCoords)
             {
                 var oCoord = currentOCoord;
-                if ((Strings.Compare(oCoord.CoordType, "Ld1")) != 0 && ((Strings.Compare(oCoord.CoordType, "Ld2")) != 0) && ((Strings.Compare(oCoord.CoordType, "Ld3")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmT")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmS")) != 0) && ((Strings.Compare(oCoord.CoordType, "Dim")) != 0) && ((Strings.Compare(oCoord.CoordType, "Iso")) != 0))
+                if ((Strings.StrComp(oCoord.CoordType, "Ld1")) != 0 && ((Strings.StrComp(oCoord.CoordType, "Ld2")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Ld3")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmT")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmS")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Dim")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Iso")) != 0))
                 {
                     if (bFirstPoint && (oCoord.Point.X < 9000d))
                     {
@@ -2828,7 +2828,7 @@ namespace welvaLix.PC.Shape
             foreach (ShapeCoordinate currentOCoord in objCoords)
             {
                 var oCoord = currentOCoord;
-                if ((Strings.Compare(oCoord.CoordType, "Ld1")) != 0 && ((Strings.Compare(oCoord.CoordType, "Ld2")) != 0) && ((Strings.Compare(oCoord.CoordType, "Ld3")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmT")) != 0) && ((Strings.Compare(oCoord.CoordType, "DmS")) != 0) && ((Strings.Compare(oCoord.CoordType, "Dim")) != 0) && ((Strings.Compare(oCoord.CoordType, "Iso")) != 0))
+                if ((Strings.StrComp(oCoord.CoordType, "Ld1")) != 0 && ((Strings.StrComp(oCoord.CoordType, "Ld2")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Ld3")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmT")) != 0) && ((Strings.StrComp(oCoord.CoordType, "DmS")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Dim")) != 0) && ((Strings.StrComp(oCoord.CoordType, "Iso")) != 0))
                 {
                     // In the YZ view, "left" is the smallest Z.
                     if (bFirstPoint && (oCoord.Point.Z < 9000d))

@@ -19,113 +19,38 @@ namespace welvaLix.PC.Shape
         /// Each code is a fixed two-character string that other code compares by exact value.
         /// Changing one breaks stored shapes that already use the old code.
         /// </summary>
-        public static string Straight
-        {
-            get { return "B"; }
-        }
-        public static string Slope
-        {
-            get { return "SB"; }
-        }
-        public static string Radius
-        {
-            get { return "RB"; }
-        }
-        public static string UBar
-        {
-            get { return "UB"; }
-        }
-        public static string T3
-        {
-            get { return "T3"; }
-        }
-        public static string Hook90
-        {
-            get { return "H9"; }
-        }
-        public static string Hook135
-        {
-            get { return "H3"; }
-        }
-        public static string Hook180
-        {
-            get { return "H8"; }
-        }
-        public static string GraphicOnly
-        {
-            get { return "GO"; }
-        }
+        public const string Straight = "B";
+        public const string Slope = "SB";
+        public const string Radius = "RB";
+        public const string UBar = "UB";
+        public const string T3 = "T3";
+        public const string Hook90 = "H9";
+        public const string Hook135 = "H3";
+        public const string Hook180 = "H8";
+        public const string GraphicOnly = "GO";
         /// <summary>
         /// Spiral and RectangularSpiral are the two codes IsSpiralType accepts.
         /// </summary>
-        public static string Spiral
-        {
-            get { return "SP"; }
-        }
-        public static string RectangularSpiral
-        {
-            get { return "RS"; }
-        }
-        public static string EndPrep
-        {
-            get { return "EP"; }
-        }
+        public const string Spiral = "SP";
+        public const string RectangularSpiral = "RS";
+        public const string EndPrep = "EP";
         /// <summary>
         /// Witness, DiagWitness, RadiusWitness, ArcedWitness, WitnessNoLeg and FreeFormText make up
         /// the IsWitnessType set.
         /// </summary>
-        public static string Witness
-        {
-            get { return "WS"; }
-        }
-        public static string Witness2P
-        {
-            get { return "W2"; }
-        }
-        public static string DiagWitness
-        {
-            get { return "WD"; }
-        }
-        public static string RadiusWitness
-        {
-            get { return "WR"; }
-        }
-        public static string ArcedWitness
-        {
-            get { return "WA"; }
-        }
-        public static string WitnessNoLeg
-        {
-            get { return "WN"; }
-        }
-        public static string LegName
-        {
-            get { return "LN"; }
-        }
-        public static string MovLegName
-        {
-            get { return "ML"; }
-        }
-        public static string StretchWit
-        {
-            get { return "SW"; }
-        }
-        public static string FreeFormSlope
-        {
-            get { return "FS"; }
-        }
-        public static string FreeFormIn
-        {
-            get { return "FI"; }
-        }
-        public static string FreeFormOut
-        {
-            get { return "FO"; }
-        }
-        public static string FreeFormText
-        {
-            get { return "FT"; }
-        }
+        public const string Witness = "WS";
+        public const string Witness2P = "W2";
+        public const string DiagWitness = "WD";
+        public const string RadiusWitness = "WR";
+        public const string ArcedWitness = "WA";
+        public const string WitnessNoLeg = "WN";
+        public const string LegName = "LN";
+        public const string MovLegName = "ML";
+        public const string StretchWit = "SW";
+        public const string FreeFormSlope = "FS";
+        public const string FreeFormIn = "FI";
+        public const string FreeFormOut = "FO";
+        public const string FreeFormText = "FT";
         public static bool IsWitnessType(string type)
         {
             // Matches only WS, WD, WR, WA, FT and WN. W2 and SW are not counted as witness types

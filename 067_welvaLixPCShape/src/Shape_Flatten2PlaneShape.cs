@@ -6,12 +6,9 @@ using System.Windows.Forms;
 
 using welvaLix.PC.Shape.Collections;
 
-using welvaLix.PC.Shape.Exceptions;
 
-using welvaLix.PC.Shape.Sorting;
 using welvaLix.PC.Shape.Graphics;
 using System.Collections.Generic;
-using welvaLix.PC.BillMarks;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 

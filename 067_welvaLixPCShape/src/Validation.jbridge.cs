@@ -4,8 +4,6 @@ using System.Collections;
 
 namespace welvaLix.PC.Shape { 
     using Microsoft.VisualBasic.CompilerServices;
-    using welvaLix.PC.Common.DAL;
-    using welvaLix.Framework.ExceptionHandling;
     using welvaLix.Framework.Localization;
     using welvaLix.PC.Common;
     using welvaLix.PC.Shape.DAL;
@@ -290,7 +288,7 @@ namespace welvaLix.PC.Shape {
                 // and evaluation carries on.
                 if (localAnswer == Strings.Chr(255).ToString()) {
                     // Error is non-blocking. Validation will not just quit but continue on evaluation.
-                    this.SelectErrorToThrow(sOperator, true, "Eval", Strings.Mid(clsExp.Operand, 3, Strings.Len(clsExp.Operand) - 3));
+                    this.SelectErrorToThrow(sOperator, true, "Eval", Strings.Mid(clsExp.Operand, 3, Strings.Len(clsExp.Operand) - 3), "", "");
                 }
             }
 

@@ -1,6 +1,5 @@
 using welvaLix.PC.Common;
 using welvaLix.PC.Common.BarSize.Collections;
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Common.Dimension;
 using welvaLix.PC.MiscFunctions;
 using welvaLix.PC.Shape.Graphics;
@@ -516,7 +515,7 @@ namespace welvaLix.PC.Shape
             Exception Ex;
             // m_Index must lie within 0 to Count-1 of m_RuleMatches. DisplayShape only sends
             // in-range indexes here.
-            ShapeDataNameWorker MyPair = m_ShapeFinder.m_RuleMatches.get_Item(m_Index);
+            ShapeDataNameWorker MyPair = m_ShapeFinder.m_RuleMatches[m_Index];
             // The label shows a one-based position, for example index 2 of 5 matches shows "3 of
             // 5".
             lblResNum.Text = m_Index + 1 + " of " + m_ShapeFinder.m_RuleMatches.Count;

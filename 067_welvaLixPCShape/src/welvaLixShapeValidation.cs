@@ -193,7 +193,7 @@ namespace welvaLix.PC.Shape
 					// comes back as 1.5.
 					if (shapeObj.Components[I].DimType == welvaLix.PC.Common.Dimension.DimensionType.Metric) {
 						//convert it back to metric and return
-						return (objShape.Components[I].Length / 1000);
+						return (objShape.Components[I].Length / 1000d);
 					} else {
 						//don't need to convert
 						return (objShape.Components[I].Length);

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Shape.DAL.ShapeDSTableAdapters;
 using welvaLix.PC.Shape.DAL;
-using welvaLix.PC.Common.DAL.BaseTableAdapters;
 
 namespace welvaLix.PC.Shape.Collections
 {
@@ -62,6 +61,13 @@ namespace welvaLix.PC.Shape.Collections
         public void set_Item(int Index, ShapeFlag Value)
         {
             List[Index] = Value;
+        }
+
+        [System.Runtime.CompilerServices.IndexerName("Flag")]
+        public ShapeFlag this[int Index]
+        {
+            get { return get_Item(Index); }
+            set { set_Item(Index, value); }
         }
 
         public void Remove(ShapeFlag Value)

@@ -78,6 +78,13 @@ namespace welvaLix.PC.Shape.Collections
             List[Index] = Value;
         }
 
+        [System.Runtime.CompilerServices.IndexerName("Rule")]
+        public ShapeRule this[int Index]
+        {
+            get { return get_Item(Index); }
+            set { set_Item(Index, value); }
+        }
+
         public void Insert(int Index, ShapeRule value)
         {
             List.Insert(Index, value);

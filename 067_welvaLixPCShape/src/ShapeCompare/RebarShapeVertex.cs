@@ -169,9 +169,9 @@ namespace welvaLix.PC.Shape.ShapeCompare
         /// Length and PinSz are not changed, so a scaling matrix leaves them out of step with the
         /// geometry.
         /// </summary>
-        public void Transform(ref System.Windows.Media.Media3D.Matrix3D Mat)
+        public void Transform(ref Graphics.Matrix3D Mat)
         {
-            System.Windows.Media.Media3D.Point3D TestPoint = new System.Windows.Media.Media3D.Point3D();
+            Graphics.Point3D TestPoint = new Graphics.Point3D();
 
             // One Point3D is reused for both points; each one is loaded fresh before its
             // transform, so the two results do not mix.
@@ -183,7 +183,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             TestPoint = Mat.Transform(TestPoint);
             Center.Copy(TestPoint);
 
-            TestPoint = new System.Windows.Media.Media3D.Point3D();
+            TestPoint = new Graphics.Point3D();
         }
 
 
@@ -210,7 +210,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             [System.Runtime.InteropServices.DispId(7)]
             void Copy(welvaLix.PC.Shape.ShapeCompare.RebarShapeVertex Other);
             [System.Runtime.InteropServices.DispId(8)]
-            void Transform(ref System.Windows.Media.Media3D.Matrix3D Mat);
+            void Transform(ref Graphics.Matrix3D Mat);
         }
     }
 }

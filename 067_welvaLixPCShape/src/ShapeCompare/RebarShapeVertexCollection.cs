@@ -129,7 +129,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
         /// <summary>
         /// Transforms each vertex in place; the matrix is passed by ref only to avoid copying it.
         /// </summary>
-        public void Transform(ref System.Windows.Media.Media3D.Matrix3D Mat)
+        public void Transform(ref Graphics.Matrix3D Mat)
         {
 			
 			foreach (RebarShapeVertex Inner in this) {
@@ -179,7 +179,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             [System.Runtime.InteropServices.DispId(9)]
             void Copy(RebarShapeVertexCollection Other);
             [System.Runtime.InteropServices.DispId(10)]
-            void Transform(ref System.Windows.Media.Media3D.Matrix3D Mat);
+            void Transform(ref Graphics.Matrix3D Mat);
             [System.Runtime.InteropServices.DispId(11)]
             double PinSz();
         }

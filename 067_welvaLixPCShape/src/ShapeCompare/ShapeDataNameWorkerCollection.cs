@@ -68,7 +68,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 		{
 			if (! disposedValue) {
 				if (disposing) {
-					Shape.ShapeCompare.ShapeDataNameWorker ND = default(ShapeDataNameWorker);
+					ShapeDataNameWorker ND = default(ShapeDataNameWorker);
 					IEnumerator _LIST = this.GetEnumerator();
 					try {
 						while (_LIST.MoveNext()) {
@@ -283,7 +283,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 		public int MaxShpNameKey()
 		{
 			int InMaxKey = -1;
-			Shape.ShapeCompare.ShapeDataNameWorker ND = null;
+			ShapeDataNameWorker ND = null;
 			IEnumerator _LIST = this.GetEnumerator();
 			try {
 				while (_LIST.MoveNext()) {

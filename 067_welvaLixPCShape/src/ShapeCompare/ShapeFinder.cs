@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Windows.Media.Media3D;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Common;
@@ -148,6 +147,16 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 m_Comps.Dispose();
             }
             m_Comps = null;
+        }
+
+        public ShapeFinder()
+        {
+            m_XUnit = new Vector3D(1.0, 0.0, 0.0);
+            m_YUnit = new Vector3D(0.0, 1.0, 0.0);
+            m_ZUnit = new Vector3D(0.0, 0.0, 1.0);
+            m_PresetHvyLgtStrID = string.Empty;
+            UnloadShapes();
+            Initialize();
         }
 
         private void Initialize()
@@ -668,12 +677,12 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 return;
             }
 
-            RadComp = MyShapeData.Legs.get_Item(1);
-            TailComp = MyShapeData.Legs.get_Item(0);
+            RadComp = MyShapeData.Legs[1];
+            TailComp = MyShapeData.Legs[0];
             startCanBe180Hook = LegsCanBe180DegreeHook(RadComp, TailComp);
 
-            RadComp = MyShapeData.Legs.get_Item(MyShapeData.Legs.Count - 2);
-            TailComp = MyShapeData.Legs.get_Item(MyShapeData.Legs.Count - 1);
+            RadComp = MyShapeData.Legs[MyShapeData.Legs.Count - 2];
+            TailComp = MyShapeData.Legs[MyShapeData.Legs.Count - 1];
             endCanBe180Hook = LegsCanBe180DegreeHook(RadComp, TailComp);
 
             if (startCanBe180Hook)
@@ -683,8 +692,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 // leg.
                 if (endCanBe180Hook && MyShapeData.Legs.Count == 3)
                 {
-                    RadComp = MyShapeData.Legs.get_Item(0);
-                    TailComp = MyShapeData.Legs.get_Item(2);
+                    RadComp = MyShapeData.Legs[0];
+                    TailComp = MyShapeData.Legs[2];
                     if (GetCompLength(RadComp) > GetCompLength(TailComp))
                     {
                         startCanBe180Hook = false;
@@ -1143,7 +1152,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
                 if (legIndex >= 0)
                 {
-                    testComp.Copy(Shape2.Comps.get_Item(legIndex));
+                    testComp.Copy(Shape2.Comps[legIndex]);
 
                     // If they are both straight, then see if they are parallel
                     if (Operators.CompareString(currComp.ElemType.Trim(), ShapeModes.Straight, false) == 0 & Operators.CompareString(testComp.ElemType.Trim(), ShapeModes.Straight, false) == 0)
@@ -1299,7 +1308,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 index = newShape.Comps.IndexOfLegName(comp.LegName);
                 if (index >= 0 && index <= newShape.Comps.Count - 1)
                 {
-                    comp.Length = newShape.Comps.get_Item(index).Length;
+                    comp.Length = newShape.Comps[index].Length;
                 }
             }
 
@@ -1309,7 +1318,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 index = newShape.Comps.IndexOfLegName(comp.LegName);
                 if (index >= 0 && index <= newShape.Comps.Count - 1)
                 {
-                    comp.Length = newShape.Comps.get_Item(index).Length;
+                    comp.Length = newShape.Comps[index].Length;
                 }
             }
 
@@ -1688,7 +1697,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             if (m_ThisBarSz.HookLgthData.Count > 0)
             {
-                ctgKey = m_ThisBarSz.HookLgthData[0].CtgKey;
+                ctgKey = m_ThisBarSz.HookLgthData.get_Item(0).CtgKey;
             }
 
             foreach (ShapeComponent shapeComponent in myShape.Components)
@@ -2141,7 +2150,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 parallelCounts = null;
                 // The last two ref arguments are passed in the opposite order to the first call
                 // above.
-                Comps1.GetOrientations(DirectionCompareType.ParallelAndAntiParallel, ref Orientations, ref orientationIndexes, ref parallelCounts);
+                Comps1.GetOrientations(DirectionCompareType.ParallelOnly, ref Orientations, ref orientationIndexes, ref parallelCounts);
                 m_OrientationCount = Orientations.Count();
                 oneHVStrs = new SimpleCompCollection();
 
@@ -2367,7 +2376,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 // Geometry matches are checked in their sorted preference order. The first one
                 // that passes the rules becomes the recorded match, and with ValidateAllMatches
                 // false the search stops there.
-                if (PCValidateRules(Comps1, m_GeometryMatches.get_Item(tmp)))
+                if (PCValidateRules(Comps1, m_GeometryMatches[tmp]))
                 {
                     if (i < 0)
                     {
@@ -2375,7 +2384,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                         i = tmp;
                     }
 
-                    m_RuleMatches.Add(new ShapeDataNameWorker(m_GeometryMatches.get_Item(tmp)));
+                    m_RuleMatches.Add(new ShapeDataNameWorker(m_GeometryMatches[tmp]));
                     if (!ValidateAllMatches)
                     {
                         break;
@@ -2389,7 +2398,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             }
 
             // Record the selected match
-            var tmp1 = this.m_GeometryMatches.get_Item(i);
+            var tmp1 = this.m_GeometryMatches[i];
             m_MatchShpNameKey = tmp1.ShpNameKey;
             m_MatchShpNameID = tmp1.ShpNameID;
             m_MatchLegNames = tmp1.LegNameList(false, tmp1.MatchDirection);
@@ -2401,7 +2410,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             // through its T3LAP rule.
             for (int j = 0; j <= tmp1.Legs.Count - 1; j++)
             {
-                myLeg = tmp1.Legs.get_Item(j);
+                myLeg = tmp1.Legs[j];
                 if (!ShapeModes.IsWitnessType(myLeg.ElemType))
                 {
                     m_LastLgthTheor = m_LastLgthTheor + myLeg.Length;
@@ -2724,7 +2733,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             shapeCount = -1;
             for (var i = 0; i <= m_GeometryMatches.Count - 1; i++)
             {
-                if (WELVALIXValidateRules(myShapeData.SimpleComps, m_GeometryMatches.get_Item(i), ConnectionString))
+                if (WELVALIXValidateRules(myShapeData.SimpleComps, m_GeometryMatches[i], ConnectionString))
                 {
                     if (shapeCount >= 0)
                     {
@@ -2742,7 +2751,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             }
 
             // Record the selected match
-            var tmpMyShape = m_GeometryMatches.get_Item(shapeCount);
+            var tmpMyShape = m_GeometryMatches[shapeCount];
             m_MatchShpNameKey = tmpMyShape.ShpNameKey;
             m_MatchShpNameID = tmpMyShape.ShpNameID;
             m_MatchLegNames = tmpMyShape.LegNameList(false, tmpMyShape.MatchDirection);
@@ -2790,7 +2799,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 return retVal;
             }
 
-            HookLength lHookLength = m_ThisBarSz.HookLgthData[0];
+            HookLength lHookLength = m_ThisBarSz.HookLgthData.get_Item(0);
             double intConversion;
             RebarShapeVertex tmpVert = null;
 
@@ -2805,7 +2814,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             for (var i = 0; i <= barVerts.Count - 1; i++)
             {
-                tmpVert = barVerts.get_Item(i);
+                tmpVert = barVerts[i];
                 if (tmpVert.Flag != 0)
                 {
                     // use the pin size if set, otherwise the diameter from the geometry
@@ -2972,7 +2981,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             // hook data.
             for (var i = 0; i <= m_ThisBarSz.HookLgthData.Count - 1; i++)
             {
-                myHook = m_ThisBarSz.HookLgthData[i];
+                myHook = m_ThisBarSz.HookLgthData.get_Item(i);
                 if (Operators.CompareString(myHook.HookDegID, matTopDeg, false) == 0)
                 {
                     hookLgthTop = myHook;
@@ -2999,7 +3008,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             if (ShapeModes.IsHookType(startHook))
             {
-                tmpVert = barVerts.get_Item(0);
+                tmpVert = barVerts[0];
                 interiorRad = 0.0;
 
                 if (Operators.CompareString(m_HvyLgtStrID, "H", false) == 0)
@@ -3053,7 +3062,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             {
                 // The end hook is read from the second-to-last vertex. The last vertex seems to
                 // close the bar without holding a length.
-                tmpVert = barVerts.get_Item(barVerts.Count - 2);
+                tmpVert = barVerts[barVerts.Count - 2];
                 interiorRad = 0.0;
 
                 if (Operators.CompareString(m_HvyLgtStrID, "H", false) == 0)
@@ -3130,7 +3139,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             for (var i = 0; i <= BarVerts.Count - 2; i++)
             {
-                barVert = BarVerts.get_Item(i);
+                barVert = BarVerts[i];
 
                 if (barVert.PinSz > 0)
                 {
@@ -3148,7 +3157,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             // A straight two-vertex bar can only match when the loaded code defines a straight
             // shape.
-            if (BarVerts.Count <= 2 && BarVerts.get_Item(0).Flag == 0 && !m_BldgCodeHasStraightShape)
+            if (BarVerts.Count <= 2 && BarVerts[0].Flag == 0 && !m_BldgCodeHasStraightShape)
             {
                 return ShapeMatchResults.NoMatchFound;
             }
@@ -3662,7 +3671,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             RebarShapeVertex barVert;
             for (var v = 0; v <= BarVerts.Count - 2; v++)
             {
-                barVert = BarVerts.get_Item(v);
+                barVert = BarVerts[v];
                 if (barVert.PinSz > 0)
                 {
                     m_PCPinSz = barVert.PinSz - BarDiam * 0.5;
@@ -3688,7 +3697,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             {
                 return ShapeOptionResults.NoChange;
             }
-            else if (BarVerts.Count <= 2 && BarVerts.get_Item(0).Flag == 0 && !m_BldgCodeHasStraightShape)
+            else if (BarVerts.Count <= 2 && BarVerts[0].Flag == 0 && !m_BldgCodeHasStraightShape)
             {
                 return ShapeOptionResults.NoChange;
             }
@@ -3706,7 +3715,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             // selected, or with -1 when it is not found.
             for (i = 0; i <= m_RuleMatches.Count - 1; i++)
             {
-                myShapeData = m_RuleMatches.get_Item(i);
+                myShapeData = m_RuleMatches[i];
 
                 // compare the leg lists regardless of their order
                 if (shpNameKeyOrig == myShapeData.ShpNameKey && LegListsAreEqual(myShapeData.LegNameList(false, myShapeData.MatchDirection), myShapeData.LegLgthList(false, myShapeData.MatchDirection), legNamesOrig, legLgthsOrig))
@@ -3754,7 +3763,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             if (i >= 0 & i <= m_RuleMatches.Count - 1)
             {
-                var hold = m_RuleMatches.get_Item(i);
+                var hold = m_RuleMatches[i];
                 ShpNameKey = hold.ShpNameKey;
                 tmpStr = hold.ShpNameID;
                 LegNames = hold.LegNameList(false, hold.MatchDirection);

@@ -1,5 +1,5 @@
 using System;
-using System.Windows.Media.Media3D;
+using welvaLix.PC.Shape.Graphics;
 
 namespace welvaLix.PC.Shape.ShapeCompare
 {

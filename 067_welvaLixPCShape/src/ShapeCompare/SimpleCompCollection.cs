@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Media.Media3D;
+using welvaLix.PC.Shape.Graphics;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -624,6 +624,10 @@ namespace welvaLix.PC.Shape.ShapeCompare
         /// This constructor instantiates a copy of the type SimpleCompCollection.
         /// </summary>
         /// <remarks></remarks>
+        public SimpleCompCollection()
+        {
+        }
+
         public SimpleCompCollection(SimpleCompCollection Other) : this()
         {
             Copy(Other);

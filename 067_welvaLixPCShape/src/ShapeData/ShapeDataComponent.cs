@@ -21,7 +21,7 @@ namespace welvaLix.PC.Shape.ShapeData {
         // and its COM interfaces. If you change them, existing 
         // clients will no longer be able to access the class.
         public const string ClassId = "8C7415A5-B768-43c3-96A3-D741AEE6CEFF";
-        public const string InterfaceId = "A47F2AB4-2204-433e-AD53-B5FENLERIO767E430";
+        public const string InterfaceId = "A47F2AB4-2204-433e-AD53-B5000767E430";
         public const string EventsId = "7180A1C2-1858-4134-BE13-8DD0F6714E7F";
 
 #endregion
@@ -321,7 +321,7 @@ namespace welvaLix.PC.Shape.ShapeData {
         /// existing clients.
         /// </summary>
         [
-        Guid("A47F2AB4-2204-433e-AD53-B5FENLERIO767E430"),
+        Guid("A47F2AB4-2204-433e-AD53-B5000767E430"),
         ComVisible(true)
         ]
         public interface _ShapeDataComponent {

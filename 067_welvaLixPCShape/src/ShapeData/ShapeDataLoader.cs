@@ -254,7 +254,7 @@ namespace welvaLix.PC.Shape.ShapeData
         private static void GetTagValue(string tagValuePair, ref string tag, ref string value)
         {
             string[] fieldArray;
-            fieldArray = tagValuePair.Split(Convert.ToChar("="));
+            fieldArray = tagValuePair.Split(System.Convert.ToChar("="));
             if (fieldArray.Length == 2)
             {
                 tag = Conversions.ToString(fieldArray[0].ToString().ToLower().Trim());
@@ -397,7 +397,7 @@ namespace welvaLix.PC.Shape.ShapeData
                 }
             }
             // ====== LOAD 90 Main Bar Lengths into HookItem Structure
-            ang = Convert.ToDouble(Math.PI / 2);
+            ang = System.Convert.ToDouble(Math.PI / 2);
             if (BarInfo.MainBending.L1 == 0)
             {
                 Lgth = 0;
@@ -425,7 +425,7 @@ namespace welvaLix.PC.Shape.ShapeData
 
             // Math.Round and Convert.ToInt32 both round halves to even, so 140.5 is stored as 140
             // and 141.5 as 142.
-            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 1, "90", Convert.ToInt32(Math.Round(Math.Round(Lgth))), Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, 0, 0, Convert.ToInt32(Math.Round(Math.Round((L1)))), Convert.ToInt32(Math.Round(Math.Round((J1)))), Convert.ToInt32(Math.Round((BRad))), Convert.ToInt32(Math.Round((ARad))));
+            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 1, "90", System.Convert.ToInt32(Math.Round(Math.Round(Lgth))), System.Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, 0, 0, System.Convert.ToInt32(Math.Round(Math.Round((L1)))), System.Convert.ToInt32(Math.Round(Math.Round((J1)))), System.Convert.ToInt32(Math.Round((BRad))), System.Convert.ToInt32(Math.Round((ARad))));
             ang = (Math.PI * 3) / 4;
             if (BarInfo.MainBending.L2 == 0)
             {
@@ -476,7 +476,7 @@ namespace welvaLix.PC.Shape.ShapeData
                 J1 = Math.Round((double)BarInfo.AltBending.L2SchedValue);
             }
 
-            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 2, "135", Convert.ToInt32(Math.Round(Math.Round(Lgth))), Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, Convert.ToInt32(Math.Round(Math.Round(A2))), Convert.ToInt32(Math.Round(Math.Round(H1))), Convert.ToInt32(Math.Round(Math.Round(L1))), Convert.ToInt32(Math.Round(Math.Round(J1))), Convert.ToInt32(Math.Round((BRad))), Convert.ToInt32(Math.Round((ARad))));
+            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 2, "135", System.Convert.ToInt32(Math.Round(Math.Round(Lgth))), System.Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, System.Convert.ToInt32(Math.Round(Math.Round(A2))), System.Convert.ToInt32(Math.Round(Math.Round(H1))), System.Convert.ToInt32(Math.Round(Math.Round(L1))), System.Convert.ToInt32(Math.Round(Math.Round(J1))), System.Convert.ToInt32(Math.Round((BRad))), System.Convert.ToInt32(Math.Round((ARad))));
             // When L4 is zero below, the S135 row keeps what the 135 step left in Lgth, A2, L1,
             // lgth2, H1 and J1, and so repeats the 135 figures.
             ang = (Math.PI * 3) / 4;
@@ -520,7 +520,7 @@ namespace welvaLix.PC.Shape.ShapeData
                 J1 = Math.Round((double)BarInfo.AltBending.L4SchedValue);
             }
 
-            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 4, "S135", Convert.ToInt32(Math.Round(Math.Round(Lgth))), Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, Convert.ToInt32(Math.Round(Math.Round(A2))), Convert.ToInt32(Math.Round(Math.Round(H1))), Convert.ToInt32(Math.Round(Math.Round(L1))), Convert.ToInt32(Math.Round(Math.Round(J1))), Convert.ToInt32(Math.Round((BRad))), Convert.ToInt32(Math.Round((ARad))));
+            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 4, "S135", System.Convert.ToInt32(Math.Round(Math.Round(Lgth))), System.Convert.ToInt32(Math.Round(Math.Round(lgth2))), 0, 0, System.Convert.ToInt32(Math.Round(Math.Round(A2))), System.Convert.ToInt32(Math.Round(Math.Round(H1))), System.Convert.ToInt32(Math.Round(Math.Round(L1))), System.Convert.ToInt32(Math.Round(Math.Round(J1))), System.Convert.ToInt32(Math.Round((BRad))), System.Convert.ToInt32(Math.Round((ARad))));
 
             ang = Math.PI;
             if (BarInfo.MainBending.L3 == 0)
@@ -592,7 +592,7 @@ namespace welvaLix.PC.Shape.ShapeData
                 J1 = Math.Round((double)BarInfo.AltBending.L3SchedValue);
             }
 
-            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 3, "180", Convert.ToInt32(Math.Round(Math.Round(Lgth))), Convert.ToInt32(Math.Round(Math.Round(lgth2))), Convert.ToInt32(Math.Round(Math.Round((double)A4))), Convert.ToInt32(Math.Round(Math.Round(H3))), Convert.ToInt32(Math.Round(Math.Round(A2))), Convert.ToInt32(Math.Round(Math.Round(H1))), Convert.ToInt32(Math.Round(Math.Round(L1))), Convert.ToInt32(Math.Round(Math.Round(J1))), Convert.ToInt32(Math.Round((BRad))), Convert.ToInt32(Math.Round((ARad))));
+            BarSize.AddHookLength(coatID, BarSize.MatTypeID, 3, "180", System.Convert.ToInt32(Math.Round(Math.Round(Lgth))), System.Convert.ToInt32(Math.Round(Math.Round(lgth2))), System.Convert.ToInt32(Math.Round(Math.Round((double)A4))), System.Convert.ToInt32(Math.Round(Math.Round(H3))), System.Convert.ToInt32(Math.Round(Math.Round(A2))), System.Convert.ToInt32(Math.Round(Math.Round(H1))), System.Convert.ToInt32(Math.Round(Math.Round(L1))), System.Convert.ToInt32(Math.Round(Math.Round(J1))), System.Convert.ToInt32(Math.Round((BRad))), System.Convert.ToInt32(Math.Round((ARad))));
 
 
 

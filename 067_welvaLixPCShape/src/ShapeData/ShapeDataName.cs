@@ -547,14 +547,14 @@ namespace welvaLix.PC.Shape.ShapeData
 				for (int i = shapeDataComponentCollection.Count - 1; i >= 0; i += -1)
 				{
 					// Reading Legs at index 0 relies on the start leg having been found above.
-					ShapeDataComponent comp = shapeDataComponentCollection.get_Item(i);
-					if (string.CompareOrdinal(comp.Base, this.Legs.get_Item(0).LegName + "s") == 0)
+					ShapeDataComponent comp = shapeDataComponentCollection[i];
+					if (string.CompareOrdinal(comp.Base, this.Legs[0].LegName + "s") == 0)
 					{
 						this.Legs.Insert(0, comp);
 						shapeDataComponentCollection.Remove(comp);
 						flag = true;
 					}
-					else if (string.CompareOrdinal(comp.Base, this.Legs.get_Item(this.Legs.Count - 1).LegName + "e") == 0)
+					else if (string.CompareOrdinal(comp.Base, this.Legs[this.Legs.Count - 1].LegName + "e") == 0)
 					{
 						this.Legs.Add(comp);
 						shapeDataComponentCollection.Remove(comp);
@@ -884,7 +884,7 @@ namespace welvaLix.PC.Shape.ShapeData
 			index = this.Comps.IndexOfLegName(LegName);
 			if (index >= 0 && index <= this.Comps.Count - 1)
 			{
-				this.Comps.get_Item(index).Length = Length;
+				this.Comps[index].Length = Length;
 			}
 		}
 
@@ -903,7 +903,7 @@ namespace welvaLix.PC.Shape.ShapeData
 			index = this.Comps.IndexOfLegName(LegName);
 			if (index >= 0 && index <= this.Comps.Count - 1)
 			{
-				return this.Comps.get_Item(index).Length;
+				return this.Comps[index].Length;
 			}
 			return 0;
 		}

@@ -4,7 +4,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Shape.Graphics;
 using ShapeDAL = welvaLix.PC.Shape.DAL;
-using Media3D = System.Windows.Media.Media3D;
+using Media3D = welvaLix.PC.Shape.Graphics;
 
 namespace welvaLix.PC.Shape.ShapeData
 {

@@ -124,13 +124,13 @@ namespace welvaLix.PC.Shape.Validation
                                 //Leg <long> must be more than <displayed_length>
                                 sErrorMessage = m_Local.GetLocalMessage(3901, sLngLegName,
                                                                         ConvertLengthToDisplayString(
-                                                                            (Convert.ToDouble(iDiamValP)/2),
+                                                                            (System.Convert.ToDouble(iDiamValP)/2),
                                                                             sUML, DimensionType.Span));
                             }
                             else
                             {
                                 sErrorMessage = "Leg " + sLngLegName + " must be greater than " +
-                                                ConvertLengthToDisplayString((Convert.ToDouble(iDiamValP)/2), sUML,
+                                                ConvertLengthToDisplayString((System.Convert.ToDouble(iDiamValP)/2), sUML,
                                                                              DimensionType.Span) + ".";
                             }
                         }
@@ -187,13 +187,13 @@ namespace welvaLix.PC.Shape.Validation
                                 //Leg <short> must be more than <displayed_length>
                                 sErrorMessage = m_Local.GetLocalMessage(3901, sShrtLegName,
                                                                         ConvertLengthToDisplayString(
-                                                                            (Convert.ToDouble(iDiamValP)/2),
+                                                                            (System.Convert.ToDouble(iDiamValP)/2),
                                                                             sUML, DimensionType.Span));
                             }
                             else
                             {
                                 sErrorMessage = "Leg " + sShrtLegName + " must be greater than " +
-                                                ConvertLengthToDisplayString((Convert.ToDouble(iDiamValP)/2), sUML,
+                                                ConvertLengthToDisplayString((System.Convert.ToDouble(iDiamValP)/2), sUML,
                                                                              DimensionType.Span) + ".";
                             }
                         }

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Common;
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Framework;
 using welvaLix.PC.Shape.Graphics;
 
@@ -37,17 +36,17 @@ namespace welvaLix.PC.Shape.Validation
 			{
 				// Comparison is case-insensitive, and the Hor and Ver forms count alike. The first
 				// matching rule sets the angle.
-				if (string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Hor90Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Ver90Hk(Dim[" + sLegName + "])"), false) == 0)
+				if (string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Hor90Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Ver90Hk(Dim[" + sLegName + "])"), false) == 0)
 				{
 					sHookType = "90";
 					break;
 				}
-				else if (string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Hor135Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Ver135Hk(Dim[" + sLegName + "])"), false) == 0)
+				else if (string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Hor135Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Ver135Hk(Dim[" + sLegName + "])"), false) == 0)
 				{
 					sHookType = "135";
 					break;
 				}
-				else if (string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Hor180Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(objShape.Rules[iTmpLeg].Equation.vTStr()), Strings.UCase("Ver180Hk(Dim[" + sLegName + "])"), false) == 0)
+				else if (string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Hor180Hk(Dim[" + sLegName + "])"), false) == 0 || string.Compare(Strings.UCase(Utilities.vTStr(objShape.Rules[iTmpLeg].Equation)), Strings.UCase("Ver180Hk(Dim[" + sLegName + "])"), false) == 0)
 				{
 					sHookType = "180";
 					break;

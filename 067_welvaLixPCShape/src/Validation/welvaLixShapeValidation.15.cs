@@ -26,11 +26,11 @@ namespace welvaLix.PC.Shape.Validation
             // true flag. Only a ValidateLegNameAndType call can set it false, and the flag is
             // handed to SelectErrorToThrow to pick the message.
             bool bErrorFlag = true;
-            op1 = Convert.ToString(m_Stack.Pop());
-            string op2 = Convert.ToString(m_Stack.Pop());
+            op1 = System.Convert.ToString(m_Stack.Pop());
+            string op2 = System.Convert.ToString(m_Stack.Pop());
             // The default is the error marker, so any operator not matched by the switch pushes a
             // failure and reports an error.
-            answer = Convert.ToString(Strings.Chr(255));
+            answer = System.Convert.ToString(Strings.Chr(255));
             try
             {
                 // The arithmetic and comparison cases share one pattern. The first operand is
@@ -47,7 +47,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170))) //first char is a marker
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170))) //first char is a marker
                         {
                             // The leading Chr(170) marker is stripped from the operand, and the
                             // first character of clsExp.Operand is stripped too. "abc" becomes
@@ -64,7 +64,7 @@ namespace welvaLix.PC.Shape.Validation
                             {
                                 // Breaking here skips the second operand, so a bad first leg
                                 // reference is reported on its own.
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 //no reason to keep checking RP
                                 break;
                             }
@@ -76,7 +76,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255)); //False
+                            answer = System.Convert.ToString(Strings.Chr(255)); //False
                             break;
                         }
 
@@ -85,7 +85,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1";
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -95,7 +95,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 //False
                             }
                         }
@@ -106,7 +106,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255)); //False result
+                            answer = System.Convert.ToString(Strings.Chr(255)); //False result
                         }
                         // Whatever the second-operand check assigned is the final answer for this
                         // operator.
@@ -118,7 +118,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -128,7 +128,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -138,7 +138,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255)); //False or error
+                            answer = System.Convert.ToString(Strings.Chr(255)); //False or error
                             break;
                         }
 
@@ -148,7 +148,7 @@ namespace welvaLix.PC.Shape.Validation
                             answer = "1";
                             //indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -157,7 +157,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255)); //False or error
+                                answer = System.Convert.ToString(Strings.Chr(255)); //False or error
                             }
                         }
                         else if ((Utilities.vInt(op2) != 0) || ((Utilities.vInt(op2) == 0) && (op2 == "0")))
@@ -167,7 +167,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -177,7 +177,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -186,7 +186,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -196,7 +196,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255)); //False or error
+                            answer = System.Convert.ToString(Strings.Chr(255)); //False or error
                             break;
                         }
 
@@ -206,7 +206,7 @@ namespace welvaLix.PC.Shape.Validation
                             answer = "1";
                             //indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -227,7 +227,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -238,7 +238,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -247,7 +247,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -257,7 +257,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                             break;
                         }
 
@@ -266,7 +266,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1";//indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
 
@@ -276,7 +276,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                             }
                         }
                         else if ((Utilities.vInt(op2) != 0) || ((Utilities.vInt(op2) == 0) && (op2 == "0")))
@@ -285,7 +285,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -296,7 +296,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -305,7 +305,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -315,7 +315,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                             break;
                         }
 
@@ -324,7 +324,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1";//indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
 
@@ -334,7 +334,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                             }
                         }
                         else if ((Utilities.vInt(op2) != 0) || ((Utilities.vInt(op2) == 0) && (op2 == "0")))
@@ -343,7 +343,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -351,9 +351,9 @@ namespace welvaLix.PC.Shape.Validation
                     // For the angle operators, op2 must be a Chr(170) leg reference. Any other op2
                     // is an immediate error. These validations pass the stripped operand as the
                     // fourth argument as well, unlike the arithmetic cases, which pass "".
-                    case string sOp when sOp == Convert.ToString(Strings.Chr(176))://angle between 2 comps function Chr(176)
+                    case string sOp when sOp == System.Convert.ToString(Strings.Chr(176))://angle between 2 comps function Chr(176)
 
-                        if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)));
 
@@ -361,7 +361,7 @@ namespace welvaLix.PC.Shape.Validation
                             {
                                 // The first operand may be another leg reference. In that case the
                                 // leg named inside op2 must also have an Angular dimension type.
-                                if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                                if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                                 {
                                     bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                                     if ((bErrorFlag == true & objShape.Components[objShape.Components.IndexOf(Strings.Mid(op2, 3, Strings.InStr(op2, "]") - 3))].DimType == DimensionType.Angular))
@@ -370,7 +370,7 @@ namespace welvaLix.PC.Shape.Validation
                                     }
                                     else
                                     {
-                                        answer = Convert.ToString(Strings.Chr(255));
+                                        answer = System.Convert.ToString(Strings.Chr(255));
                                     }
                                 }
                                 else if (((Utilities.vInt(op1) != 0) || ((Utilities.vInt(op1) == 0) && (op1 == "0"))) && (Utilities.vInt(op1) >= 0 & Utilities.vInt(op1) <= 360))
@@ -381,21 +381,21 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
                     // This case has the same checks as the two-component angle case above. Only
                     // the operator character differs.
-                    case string sOp when sOp == Convert.ToString(Strings.Chr(177))://angle between 3 coordinates Chr(177)
+                    case string sOp when sOp == System.Convert.ToString(Strings.Chr(177))://angle between 3 coordinates Chr(177)
 
-                        if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)));
 
                             if (bErrorFlag == true)
                             {
-                                if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                                if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                                 {
                                     bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                                     if ((bErrorFlag == true & objShape.Components[objShape.Components.IndexOf(Strings.Mid(op2, 3, Strings.InStr(op2, "]") - 3))].DimType == DimensionType.Angular))
@@ -404,7 +404,7 @@ namespace welvaLix.PC.Shape.Validation
                                     }
                                     else
                                     {
-                                        answer = Convert.ToString(Strings.Chr(255));
+                                        answer = System.Convert.ToString(Strings.Chr(255));
                                     }
                                 }
                                 else if (((Utilities.vInt(op1) != 0) || ((Utilities.vInt(op1) == 0) && (op1 == "0"))) && (Utilities.vInt(op1) >= 0 & Utilities.vInt(op1) <= 360))
@@ -415,7 +415,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -423,9 +423,9 @@ namespace welvaLix.PC.Shape.Validation
                     // end of op2's leg or its start must equal the start of the operand's leg,
                     // compared exactly on X, Y and Z. Coordinates that differ only by rounding
                     // count as not connected.
-                    case string sOp when sOp == Convert.ToString(Strings.Chr(182))://special function for 3 RP Chr(182)
+                    case string sOp when sOp == System.Convert.ToString(Strings.Chr(182))://special function for 3 RP Chr(182)
 
-                        if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             // bErrorFlag is stored before bConnected is computed. If the lookups
                             // below throw, the catch reports with the flag from this validation.
@@ -442,7 +442,7 @@ namespace welvaLix.PC.Shape.Validation
                             // true.
                             if (bErrorFlag == true & bConnected)
                             {
-                                if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                                if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                                 {
                                     bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                                     // When this check fails there is no else branch, and answer
@@ -461,15 +461,15 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
                     // This mirrors the case above, but connection is judged against the end of the
                     // operand's leg. Either the end or the start of op2's leg must meet it.
-                    case string sOp when sOp == Convert.ToString(Strings.Chr(183))://special function for 3 RP Chr(183)
+                    case string sOp when sOp == System.Convert.ToString(Strings.Chr(183))://special function for 3 RP Chr(183)
 
-                        if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)));
                             ComponentCollection colComps = objShape.Components;
@@ -481,7 +481,7 @@ namespace welvaLix.PC.Shape.Validation
                                 | (colComps[colComps.IndexOf(sLeg)].Coords.GetStart().X == colComps[colComps.IndexOf(sOperandLeg)].Coords.GetEnd().X & colComps[colComps.IndexOf(sLeg)].Coords.GetStart().Y == colComps[colComps.IndexOf(sOperandLeg)].Coords.GetEnd().Y & colComps[colComps.IndexOf(sLeg)].Coords.GetStart().Z == colComps[colComps.IndexOf(sOperandLeg)].Coords.GetEnd().Z);
                             if (bErrorFlag == true & bConnected)
                             {
-                                if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                                if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                                 {
                                     bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                                     if ((bErrorFlag == true & objShape.Components[objShape.Components.IndexOf(Strings.Mid(op2, 3, Strings.InStr(op2, "]") - 3))].DimType == DimensionType.Angular))
@@ -498,16 +498,16 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
                     // For this operator both operands must be leg references. Plain numbers and
                     // "1" results are rejected.
-                    case string sOp when sOp == Convert.ToString(Strings.Chr(187))://body angle Chr(187)
+                    case string sOp when sOp == System.Convert.ToString(Strings.Chr(187))://body angle Chr(187)
 
                         // check first operand
-                        if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             // A failed validation here does not break. answer keeps its initial
                             // error marker and the second operand is still checked. A passing
@@ -521,12 +521,12 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                             break;
                         }
 
                         // check the second operand
-                        if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             // A failed second validation only leaves answer unchanged. If the
@@ -539,7 +539,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -551,7 +551,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -561,7 +561,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -572,7 +572,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));//False
+                            answer = System.Convert.ToString(Strings.Chr(255));//False
                             break;
                         }
 
@@ -582,7 +582,7 @@ namespace welvaLix.PC.Shape.Validation
                             answer = "1";
                             //indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -592,7 +592,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 //False
                             }
                         }
@@ -603,7 +603,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -613,7 +613,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -623,7 +623,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -634,7 +634,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));//False
+                            answer = System.Convert.ToString(Strings.Chr(255));//False
                             break;
                         }
 
@@ -644,7 +644,7 @@ namespace welvaLix.PC.Shape.Validation
                             answer = "1";
                             //indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -654,7 +654,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 //False
                             }
                         }
@@ -665,7 +665,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));
+                            answer = System.Convert.ToString(Strings.Chr(255));
                         }
                         break;
 
@@ -675,7 +675,7 @@ namespace welvaLix.PC.Shape.Validation
                         {
                             answer = "1"; //if it's a number
                         }
-                        else if (Strings.Left(op1, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -685,7 +685,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 break;
                             }
                         }
@@ -696,7 +696,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255));//False
+                            answer = System.Convert.ToString(Strings.Chr(255));//False
                             break;
                         }
 
@@ -706,7 +706,7 @@ namespace welvaLix.PC.Shape.Validation
                             answer = "1";
                             //indicate that SR is a True answer
                         }
-                        else if (Strings.Left(op2, 1) == Convert.ToString(Strings.Chr(170)))
+                        else if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
@@ -716,7 +716,7 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                answer = Convert.ToString(Strings.Chr(255));
+                                answer = System.Convert.ToString(Strings.Chr(255));
                                 //False
                             }
                         }
@@ -726,7 +726,7 @@ namespace welvaLix.PC.Shape.Validation
                         }
                         else
                         {
-                            answer = Convert.ToString(Strings.Chr(255)); //False
+                            answer = System.Convert.ToString(Strings.Chr(255)); //False
                         }
                         break;
                 }
@@ -734,13 +734,13 @@ namespace welvaLix.PC.Shape.Validation
             catch (Exception)
             {
                 //Don't even bother displaying a message here
-                answer = Convert.ToString(Strings.Chr(255));
+                answer = System.Convert.ToString(Strings.Chr(255));
             }
 
             // The result is always pushed, so the stack shrinks by exactly one per call no matter
             // what the outcome is. Callers that keep evaluating depend on that balance.
             m_Stack.Push(answer);
-            if (answer == Convert.ToString(Strings.Chr(255)))
+            if (answer == System.Convert.ToString(Strings.Chr(255)))
             {
                 // Only failures are reported. The leg name passed here is clsExp.Operand without
                 // its first two characters and its last character, the same slicing used for

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.VisualBasic;
 using welvaLix.PC.Shape.DAL;
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Framework;
 
 

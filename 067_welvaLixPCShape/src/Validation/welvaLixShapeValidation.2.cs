@@ -418,7 +418,7 @@ namespace welvaLix.PC.Shape.Validation
                         objShape.m_ShapeException = null;
                     }
                     // Save the error for future review.
-                    if (objLocShpExcep.ExcepMsg != "")
+                    if (!string.IsNullOrEmpty(objLocShpExcep.ExcepMsg))
                     {
                         objShape.m_ShapeException = new welvaLix.PC.Shape.ShapeException(objLocShpExcep.ExcepMsg, objLocShpExcep.LegList, objLocShpExcep.ErrorLevel);
                     }

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Data.SqlTypes;
 using System.Linq;
 
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Shape.Collections;
 using welvaLix.PC.Shape.DAL;
 using welvaLix.PC.Framework;
-using welvaLix.PC.MiscFunctions.BLL;
 using welvaLix.Framework.Localization;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;

@@ -1,4 +1,5 @@
 using welvaLix.PC.Common;
+using BuildingCode = welvaLix.PC.Common.BuildingCode;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 

@@ -2,12 +2,9 @@ using System;
 using System.Data;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using welvaLix.Framework.Collections;
-using welvaLix.MiscFunctions;
 using welvaLix.PC.Common;
 using welvaLix.PC.Common.BarSize.Collections;
 using welvaLix.PC.Common.Dimension;
-using welvaLix.PC.Common.Localization;
 using welvaLix.PC.Framework;
 using static welvaLix.PC.Framework.Utilities;
 
@@ -22,8 +19,6 @@ namespace welvaLix.PC.Shape.Validation
 public partial class welvaLixShapeValidation
 {
 
-    protected internal Shape objShape;
-    protected internal BarSizeCollection BarSizeData;
 
     /// <summary>
 /// Check Final Rule ValidationUse.
@@ -31,9 +26,7 @@ public partial class welvaLixShapeValidation
 /// <remarks>
 /// Set this to False to allow user interaction with shape dims. True will keep the shape strict with checks and balances.
 /// </remarks>
-private bool m_FinalValidation;
 
-    protected internal welvaLix.Framework.Localization.LocalizationBLL m_Local;
 
 // Checks Spiral Dims against Bar Diameters.
 

@@ -11,7 +11,7 @@ namespace welvaLix.PC.Shape.Validation
 		//?"I" - UML - U.S. Customary
 		//?"M" - Metric
 
-		protected internal int ProcessSlopeRuleCalculations(ref welvaLix.PC.Common.BLL.Bar.PublicShape.Shape sObjShape, int iHypIndex, int iVerIndex, int iHorIndex, string sUML, bool FinalValid)
+		protected internal int ProcessSlopeRuleCalculations(ref Shape sObjShape, int iHypIndex, int iVerIndex, int iHorIndex, string sUML, bool FinalValid)
 		{
 			double db = default;
 			double dc = default;
@@ -831,7 +831,7 @@ namespace welvaLix.PC.Shape.Validation
 		/// The fourth value is refreshed only when it is not -1 and its index is above 0, so index
 		/// 0 is never read for it.
 		/// </summary>
-		private void ResetIValuesFromOShape(ref welvaLix.PC.Common.BLL.Bar.PublicShape.Shape oShape, int iIndex1, int iIndex2, int iIndex3, ref int iVal1, ref int iVal2, ref int iVal3, [System.Runtime.InteropServices.Optional][System.Runtime.InteropServices.DefaultParameterValue(-1)] int iIndex4, [System.Runtime.InteropServices.Optional][System.Runtime.InteropServices.DefaultParameterValue(-1)] ref int iVal4)
+		private void ResetIValuesFromOShape(ref Shape oShape, int iIndex1, int iIndex2, int iIndex3, ref int iVal1, ref int iVal2, ref int iVal3, [System.Runtime.InteropServices.Optional][System.Runtime.InteropServices.DefaultParameterValue(-1)] int iIndex4, [System.Runtime.InteropServices.Optional][System.Runtime.InteropServices.DefaultParameterValue(-1)] ref int iVal4)
 		{
 			iVal1 = oShape.Components[iIndex1].Length;
 			iVal2 = oShape.Components[iIndex2].Length;

@@ -1,9 +1,6 @@
 using System;
-using welvaLix.PC.Common.DataValidation;
-using welvaLix.PC.Common.DAL;
 using welvaLix.PC.Common.Dimension;
 using welvaLix.PC.Framework;
-using welvaLix.PC.Framework.Expression;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Shape.DAL;

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using welvaLix.PC.Framework;
-using welvaLix.PC.Shape.BNE;
 
 
 namespace welvaLix.PC.Shape.Validation

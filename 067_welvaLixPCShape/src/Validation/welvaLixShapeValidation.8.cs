@@ -3,7 +3,6 @@
 using System;
 using welvaLix.PC.Common;
 using welvaLix.Framework.Localization;
-using welvaLix.PC.Common.Shape;
 using welvaLix.PC.Framework;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;

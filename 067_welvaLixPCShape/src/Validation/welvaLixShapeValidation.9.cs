@@ -182,10 +182,10 @@ namespace welvaLix.PC.Shape.Validation
                     // whole number. Convert.ToInt64 rounds halves to the even neighbour, so
                     // 1234.46 becomes 1234.5 and then 1234, while 1235.46 becomes 1235.5 and then
                     // 1236. A stored leg must equal that whole number to count as consistent.
-                    if (Diam != Convert.ToInt64(System.Math.Round(fDiamCalc, 1))
-                         | Len != Convert.ToInt64(System.Math.Round(fLenCalc, 1))
-                         | Lng != Convert.ToInt64(System.Math.Round(fShrtCalc, 1))
-                         | Shrt != Convert.ToInt64(System.Math.Round(fLongCalc, 1)))
+                    if (Diam != System.Convert.ToInt64(System.Math.Round(fDiamCalc, 1))
+                         | Len != System.Convert.ToInt64(System.Math.Round(fLenCalc, 1))
+                         | Lng != System.Convert.ToInt64(System.Math.Round(fShrtCalc, 1))
+                         | Shrt != System.Convert.ToInt64(System.Math.Round(fLongCalc, 1)))
                     {
                         // Each pass starts again from the lengths stored in the shape, because
                         // UBarModifyDimension may have written corrected values into it. All four
@@ -211,25 +211,25 @@ namespace welvaLix.PC.Shape.Validation
                             fShrtCalc = UBarCalcShortOrLongFromLengthDiameterAndLongOrShort(Len, Shrt, Diam, I);
                             fLongCalc = UBarCalcShortOrLongFromLengthDiameterAndLongOrShort(Len, Lng, Diam, I);
                             fDiamCalc = UBarCalcDiameterFromShortLongAndLength(Shrt, Lng, Len, I);
-                            if (Len != Convert.ToInt64(System.Math.Round(fLenCalc, 1)))
+                            if (Len != System.Convert.ToInt64(System.Math.Round(fLenCalc, 1)))
                             {
                                 bCaseWeak = true;
                                 UBarModifyDimension(ref sObjShape, iCases, 1, iLenIndex, System.Convert.ToDouble(Len), fLenCalc, sUML,
                                                 ref Len, ref LenOld, ref sMarkLen, ref sDspLen, ref FShrtWeak, ref bSoleWeak);
                             }
-                            if (Lng != Convert.ToInt64(System.Math.Round(fShrtCalc, 1)))
+                            if (Lng != System.Convert.ToInt64(System.Math.Round(fShrtCalc, 1)))
                             {
                                 bCaseWeak = true;
                                 UBarModifyDimension(ref sObjShape, iCases, 2, iLngIndex, System.Convert.ToDouble(Lng), fShrtCalc, sUML,
                                                 ref Lng, ref LngOld, ref sMarkLng, ref sDspLng, ref bLenWeak, ref bLngWeak);
                             }
-                            if (Shrt != Convert.ToInt64(System.Math.Round(fLongCalc, 1)))
+                            if (Shrt != System.Convert.ToInt64(System.Math.Round(fLongCalc, 1)))
                             {
                                 bCaseWeak = true;
                                 UBarModifyDimension(ref sObjShape, iCases, 3, iShrtIndex, System.Convert.ToDouble(Shrt), fLongCalc, sUML,
                                                 ref Shrt, ref ShrtOld, ref sMarkShrt, ref sDspShrt, ref bDiamWeak, ref bShrtWeak);
                             }
-                            if (Diam != Convert.ToInt64(System.Math.Round(fDiamCalc, 1)))
+                            if (Diam != System.Convert.ToInt64(System.Math.Round(fDiamCalc, 1)))
                             {
                                 bCaseWeak = true;
                                 UBarModifyDimension(ref sObjShape, iCases, 0, iDiamIndex, System.Convert.ToDouble(Diam), fDiamCalc, sUML,

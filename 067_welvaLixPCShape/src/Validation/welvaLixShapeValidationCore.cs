@@ -4,13 +4,12 @@ namespace welvaLix.PC.Shape.Validation
     using Microsoft.VisualBasic.CompilerServices;
     using welvaLix.Framework.Localization;
     using welvaLix.PC.Common;
-    using welvaLix.PC.Common.BarSize.BLL;
     using welvaLix.PC.Common.BarSize.Collections;
     using welvaLix.PC.Framework;
     using welvaLix.PC.MiscFunctions;
     using welvaLix.PC.Shape;
-    using welvaLix.PC.Shape.BLL;
     using welvaLix.PC.Shape.Collections;
+    using Convert = welvaLix.PC.MiscFunctions.Convert;
     using System;
     using System.Linq;
 

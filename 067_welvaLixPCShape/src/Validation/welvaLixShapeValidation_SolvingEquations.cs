@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using welvaLix.PC.Common;
 using welvaLix.PC.Common.BarSize;
-using welvaLix.PC.Common.Line;
-using welvaLix.PC.Common.Line.Collections;
 using welvaLix.PC.MiscFunctions;
 using welvaLix.PC.Shape;
 using welvaLix.PC.Shape.DAL;

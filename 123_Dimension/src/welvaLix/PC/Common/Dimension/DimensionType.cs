@@ -23,7 +23,7 @@ namespace welvaLix.PC.Common.Dimension
         Num = Length,
         Exact = Length,
         English = Length,
-        Metric = Length,
+        Metric = Fractional,
         DIM_NORMAL = Length,
         Quantity = Numeric,
     }
