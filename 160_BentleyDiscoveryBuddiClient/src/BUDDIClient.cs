@@ -34,6 +34,7 @@ namespace Bentley.Discovery.Buddi.Client
                     string.Format("{0}/GetUrl?url={1}&region={2}",
                         buddiServiceUrl, urlName, regionCode));
                 request.Method = "GET";
+                if (Proxy != null) request.Proxy = Proxy;
                 using (WebResponse response = request.GetResponse())
                 {
                     using (var responseStream = new System.IO.StreamReader(response.GetResponseStream() ?? throw new NullReferenceException()))
@@ -64,6 +65,7 @@ namespace Bentley.Discovery.Buddi.Client
                 HttpWebRequest request = (HttpWebRequest)WebRequest.CreateHttp(
                     string.Concat(BUDDIWebserviceUrl, "/GetRegions"));
                 request.Method = "GET";
+                if (Proxy != null) request.Proxy = Proxy;
                 using (WebResponse response = request.GetResponse())
                 {
                     using (var responseStream = new System.IO.StreamReader(response.GetResponseStream() ?? throw new NullReferenceException()))

@@ -1,3 +1,4 @@
+using Bentley.Select.Shareable;
 using Common.Logging;
 using Microsoft.Win32;
 using System;
@@ -396,6 +397,8 @@ namespace Bentley.Cloud.ThickClient.Util
             /// <returns>An instance of the Process class.</returns>
             public static Process GetParentProcess()
             {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    return GetParentProcessFromProcFs(Process.GetCurrentProcess().Id);
                 return GetParentProcess(Process.GetCurrentProcess().Handle);
             }
 
@@ -408,6 +411,8 @@ namespace Bentley.Cloud.ThickClient.Util
             {
                 // GetProcessById throws ArgumentException when no running process has this id.
                 var process = Process.GetProcessById(id);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    return GetParentProcessFromProcFs(id);
 
                 return GetParentProcess(process.Handle);
             }
@@ -417,6 +422,25 @@ namespace Bentley.Cloud.ThickClient.Util
             /// </summary>
             /// <param name="handle">The process handle.</param>
             /// <returns>An instance of the Process class or null if an error occurred.</returns>
+            /// <summary>
+            /// The managed equivalent of the ntdll query where there is no ntdll (Mono on Linux):
+            /// the parent id is the field after the state in /proc/&lt;id&gt;/stat.
+            /// </summary>
+            private static Process GetParentProcessFromProcFs(int id)
+            {
+                // The command name in brackets may hold spaces, so the fields are read after its ')'.
+                string stat = File.ReadAllText("/proc/" + id + "/stat");
+                int parentId = int.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]);
+                try
+                {
+                    return Process.GetProcessById(parentId);
+                }
+                catch (ArgumentException)
+                {
+                    return null;
+                }
+            }
+
             public static Process GetParentProcess(IntPtr handle)
             {
                 var pbi = new ParentProcessUtilities();
