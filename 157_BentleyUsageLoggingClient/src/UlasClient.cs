@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
 using Bentley.SelectServer.SES.ApiContracts;
+using Product = Bentley.UsageLogging.ApiContracts.Checkout.Product;
 using Bentley.UsageLogging.ApiContracts.AccessKey;
 using Bentley.UsageLogging.ApiContracts.Alerting;
 using Bentley.UsageLogging.ApiContracts.Checkout;

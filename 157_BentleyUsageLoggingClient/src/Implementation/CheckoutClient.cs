@@ -1,4 +1,5 @@
 using Bentley.SelectServer.SES.ApiContracts;
+using Product = Bentley.UsageLogging.ApiContracts.Checkout.Product;
 using Bentley.UsageLogging.ApiContracts.Checkout;
 using Bentley.UsageLogging.ApiContracts.Common;
 using Common.Logging;
@@ -716,7 +717,7 @@ namespace Bentley.UsageLogging.Client.Implementation
                 // one bad id aborts the whole call.
                 if (products != null)
                 {
-                    products.ForEach(p => ArgumentChecker.CheckProductId(p.Id));
+                    products.ForEach(p => ArgumentChecker.CheckProductId(p.ProductID));
                     data = JsonConvert.SerializeObject(products);
                 }
                 Logger.Debug("GetMaxCheckoutDateForProduct data - '" + data + "'");

@@ -1,5 +1,4 @@
 using Bentley.UsageLogging.ApiContracts.Consumption;
-using Bentley.UsageLogging.Client.Utilities;
 using Common.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

@@ -3,7 +3,6 @@
 // Typescript clients and C# service interface specifications for the API defined by Bentley.UsageLogging.Client.Generator.FeatureLogProcessing.IFeatureLogProcessing.
 // Changes to this file may cause incorrect behavior and will be overwritten when the file is regenerated.
 namespace Bentley.UsageLogging.Client.Implementation {
-    using Bentley.UsageLogging.Client.Messages.Request;
     using System;
     using System.Diagnostics;
     using System.IdentityModel.Tokens;
@@ -11,9 +10,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
     using System.Text;
     using System.Threading.Tasks;
 
-    using Bentley.ULAS.ServiceErrorHandling;
     using Bentley.UsageLogging.ApiContracts.FeatureLogsProcessing;
-    using Bentley.UsageLogging.ApiContracts.FeatureLogsProcessing.Requests;
 
     using Common.Logging;
 

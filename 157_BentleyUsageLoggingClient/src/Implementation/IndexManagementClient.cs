@@ -3,8 +3,6 @@ using System;
 using System.IdentityModel.Tokens;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Bentley.UsageLogging.Configuration;
-using Bentley.UsageLogging.Utilities;
 using Common.Logging;
 
 namespace Bentley.UsageLogging.Client.Implementation

@@ -3,7 +3,6 @@
 // Typescript clients and C# service interface specifications for the API defined by Bentley.UsageLogging.Client.Generator.Info.IInfoService.
 // Changes to this file may cause incorrect behavior and will be overwritten when the file is regenerated.
 namespace Bentley.UsageLogging.Client.Implementation {
-    using Bentley.UsageLogging.Client.Messages.Request;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -12,7 +11,6 @@ namespace Bentley.UsageLogging.Client.Implementation {
     using System.Text;
     using System.Threading.Tasks;
 
-    using Bentley.ULAS.ServiceErrorHandling;
     using Bentley.UsageLogging.ApiContracts.Common;
     using Bentley.UsageLogging.ApiContracts.InfoService;
 

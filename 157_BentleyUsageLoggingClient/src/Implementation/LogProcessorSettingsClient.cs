@@ -1,7 +1,5 @@
 using Bentley.UsageLogging.ApiContracts.Common;
 using Bentley.UsageLogging.ApiContracts.LogProcessorSettings;
-using Bentley.UsageLogging.Configuration;
-using Bentley.UsageLogging.Utilities;
 using Common.Logging;
 using Newtonsoft.Json;
 using System;

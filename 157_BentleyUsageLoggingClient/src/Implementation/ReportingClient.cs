@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.IdentityModel.Tokens;
 using System.Threading.Tasks;
-using Bentley.Exceptions;
 using Bentley.UsageLogging.ApiContracts.Reporting;
 using Common.Logging;
 using Bentley.UsageLogging.ApiContracts.Common;

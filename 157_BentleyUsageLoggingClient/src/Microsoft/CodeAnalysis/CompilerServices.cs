@@ -22,6 +22,8 @@ namespace System.Runtime.CompilerServices
     ]
     internal sealed partial class NullableAttribute : Attribute
         {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// A single flag applies to the whole annotated type, including any nested type arguments.
         /// </summary>

@@ -1,8 +1,8 @@
 namespace Bentley.Entitlement.Gateway.Client;
 
 using Bentley.Entitlement.ApiContracts.Search;
-using Bentley.Entitlement.ApiContracts.Search.LegacyResponse.Response.Doc;
-using Bentley.Entitlement.ApiContracts.Search.LegacyResponse.Response.ImsDoc;
+using static Bentley.Entitlement.ApiContracts.Search.LegacyResponse.Response.Doc;
+using static Bentley.Entitlement.ApiContracts.Search.LegacyResponse.Response.ImsDoc;
 using Common.Logging;
 using Newtonsoft.Json;
 using System;

@@ -19,6 +19,12 @@ using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
 using System.Xml;
 using System.Xml.Serialization;
+using System.Web.Http.Results;
+using Bentley.Entitlement.PolicyEntities;
+using Bentley.Entitlement.ApiContracts.PolicyService;
+using JwtSecurityTokenHandler = System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler;
+using TokenValidationParameters = Microsoft.IdentityModel.Tokens.TokenValidationParameters;
+using X509SecurityKey = Microsoft.IdentityModel.Tokens.X509SecurityKey;
 
 namespace Bentley.Entitlement.Gateway.Client
 {
@@ -49,8 +55,6 @@ namespace Bentley.Entitlement.Gateway.Client
         private string m_registerTokenApiKey;
         private string m_imsFederationMetadataUrl;
         
-        private static IssuingAuthority s_authority;
-
         private IBUDDIProvider _buddi = new BUDDIProvider();
 
         #endregion
@@ -225,8 +229,8 @@ namespace Bentley.Entitlement.Gateway.Client
             return InternalGetPolicyTokenAsync(input, RequestType.Policy);
         }
 
-        public async Task<PolicyEntities.Enterprise.EnterprisePolicyDataToken> GetEnterprisePolicyData(long ultimateId,
-            string countryIso, Bentley.Entitlement.PolicyEntities.Enterprise.EnterprisePolicyDataInputType enterprisePolicyDataInputType)
+        public async Task<PolicyEntities.EnterprisePolicyDataToken> GetEnterprisePolicyData(long ultimateId,
+            string countryIso, Bentley.Entitlement.PolicyEntities.EnterprisePolicyDataInputType enterprisePolicyDataInputType)
         {
             // Values are interpolated without URL-encoding, and the enum renders by its name.
             // countryIso must hold only URL-safe characters.
@@ -236,7 +240,7 @@ namespace Bentley.Entitlement.Gateway.Client
             {
                  // All input travels in the query string, so the POST body is empty.
                  requestMessage.Content = new StringContent(String.Empty, Encoding.UTF8, JsonContentType);
-                 return await MakeRequest<PolicyEntities.Enterprise.EnterprisePolicyDataToken>(requestMessage);
+                 return await MakeRequest<PolicyEntities.EnterprisePolicyDataToken>(requestMessage);
             }
         }
         
@@ -371,7 +375,7 @@ namespace Bentley.Entitlement.Gateway.Client
                 IssuerSigningKey = x509securityKey,
                 ValidIssuer = tokenIssuerName
             };
-            SecurityToken validatedToken;
+            Microsoft.IdentityModel.Tokens.SecurityToken validatedToken;
             return handler.ValidateToken(token, parameter, out validatedToken);
         }
 
@@ -446,6 +450,47 @@ namespace Bentley.Entitlement.Gateway.Client
             }
         }
         
+        public async Task<NegotiatedContentResult<PolicyWithCert>> GetPolicyWithCertTokenAsync(RequestData input)
+        {
+            using (var requestMessage = new HttpRequestMessage(HttpMethod.Post, "api/PolicyWithCert"))
+            {
+                requestMessage.Content = new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, JsonContentType);
+                return await MakeNegotiatedRequest<PolicyWithCert>(requestMessage);
+            }
+        }
+
+        public Task<HttpResponseMessage> GetDocumentsFromCosmosDb(CosmosDbRequestData requestData)
+        {
+            return PostForResponse("api/CosmosDb/GetDocuments", requestData);
+        }
+
+        public Task<HttpResponseMessage> UpsertDocumentsInCosmosDb(CosmosDbUpsertRequestData requestData)
+        {
+            return PostForResponse("api/CosmosDb/UpsertDocuments", requestData);
+        }
+
+        public Task<HttpResponseMessage> DeleteDocumentsFromCosmosDb(CosmosDbRequestData requestData)
+        {
+            return PostForResponse("api/CosmosDb/DeleteDocuments", requestData);
+        }
+
+        public Task<HttpResponseMessage> DeleteDocumentsFromCosmosDbTrialEntitlement(List<string> principalIds)
+        {
+            return PostForResponse("api/CosmosDb/DeleteTrialEntitlementDocuments", principalIds);
+        }
+
+        /// <summary>
+        /// POSTs the data as JSON and hands back the raw response; status and body are the caller's to read.
+        /// </summary>
+        private async Task<HttpResponseMessage> PostForResponse(string requestPath, object data)
+        {
+            using (var requestMessage = new HttpRequestMessage(HttpMethod.Post, requestPath))
+            {
+                requestMessage.Content = new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, JsonContentType);
+                return await MakeRequest(requestMessage);
+            }
+        }
+
         public async Task<SES.ApiContracts.EntitlementManagement.SubscriptionInformation>
             GetSubscriptionInformationAsync(string ultimateSapId, string countryIso)
         {

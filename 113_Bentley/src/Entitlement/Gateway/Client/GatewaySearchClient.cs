@@ -9,7 +9,6 @@ using Bentley.Entitlement.ContractEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Common.Logging;
 using Newtonsoft.Json.Linq;
-using Bentley.Licensing.CloudServices.Exceptions;
 using System.IdentityModel.Tokens;
 
 namespace Bentley.Entitlement.Gateway.Client

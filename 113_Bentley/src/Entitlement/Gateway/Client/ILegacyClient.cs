@@ -3,18 +3,14 @@ using System.IdentityModel.Tokens;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Bentley.Entitlement.ApiContracts;
-using Bentley.Entitlement.ApiContracts.Responses;
-using Bentley.Entitlement.ApiContracts.Responses.EntitlementCache;
 using Bentley.Entitlement.ApiContracts.Search;
 using Bentley.Entitlement.PolicyEntities;
 using Common.Logging;
 using Common.Logging.Configuration;
-using Microsoft.Azure.Search.Data;
 using Newtonsoft.Json;
 using Policy = Bentley.Entitlement.PolicyEntities.Policy;
 using Bentley.Entitlement.ContractEntities;
 using Bentley.Entitlement.Gateway.Client;
-using Bentley.Entitlement.ApiContracts.Responses.EntitlementManagement.ServicePrincipal;
 using System.Net.Http;
 
 namespace Bentley.Entitlement.Gateway.Client

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Bentley.Entitlement.ApiContracts;
 using Bentley.Entitlement.ApiContracts.Search;
 using Bentley.Entitlement.ApiContracts.Search.IndexResponseObjects;
-using Bentley.Licensing.CloudServices.Exceptions;
 using Common.Logging;
 using Newtonsoft.Json;
 using Microsoft.Azure.Search.Models;

@@ -4,7 +4,6 @@ using Bentley.Licensing.CloudServices.Interfaces;
 using System.Threading.Tasks;
 using System.Web.Http.Results;
 using Newtonsoft.Json.Linq;
-using Microsoft.Azure.Search.Data;
 using Bentley.Entitlement.ApiContracts.PolicyService;
 using Bentley.Entitlement.ApiContracts;
 using System.Net.Http;
