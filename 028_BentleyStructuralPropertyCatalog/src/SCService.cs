@@ -56,7 +56,7 @@ namespace Bentley.Structural.PropertyCatalog.Server
             if (smb == null)
             {
                 smb = new ServiceMetadataBehavior();
-                smb.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+                SetPolicy15(smb);
                 host.Description.Behaviors.Add(smb);
             }
             host.AddServiceEndpoint(typeof(IMetadataExchange),
@@ -78,7 +78,7 @@ namespace Bentley.Structural.PropertyCatalog.Server
             if (smb2 == null)
             {
                 smb2 = new ServiceMetadataBehavior();
-                smb2.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+                SetPolicy15(smb2);
                 AdminHost.Description.Behaviors.Add(smb2);
             }
             AdminHost.AddServiceEndpoint(typeof(IMetadataExchange),
@@ -90,6 +90,13 @@ namespace Bentley.Structural.PropertyCatalog.Server
             AdminHost.Open();
         }
  
+        // Mono's MetadataExporter has no PolicyVersion, and a method that names it does not compile
+        // there: it stands alone so that OnStart runs where App.config already gives the behaviour.
+        private static void SetPolicy15(ServiceMetadataBehavior smb)
+        {
+            smb.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+        }
+
         protected override void OnStop()
         {
             if (host != null)

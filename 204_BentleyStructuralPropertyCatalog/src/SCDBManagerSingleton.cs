@@ -2424,10 +2424,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 if (!String.IsNullOrEmpty(document.DocumentElement.Name))
                 {
 
-                    XmlNodeList MaterialTemplates = document.GetElementsByTagName("MaterialTemplate");
+                    XmlNodeList materialNodes = document.GetElementsByTagName("MaterialTemplate");
                     XmlNode node = null;
 
-                    foreach (XmlNode MaterialTemplate in MaterialTemplates)
+                    foreach (XmlNode MaterialTemplate in materialNodes)
                     {
                         string srtMaterialTemplateID = string.Empty;
 

@@ -159,7 +159,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             }
             if (strAssemblyPath == null)
             {
-                strAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + strAssembly;
+                strAssemblyPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), strAssembly);
             }
             // If the file is missing, or CreateInstance finds no such type, _driver stays null and
             // the query methods cannot run.

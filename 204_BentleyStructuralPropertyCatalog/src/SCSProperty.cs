@@ -6,6 +6,23 @@ using System.Runtime.Serialization;
 
 namespace Bentley.Structural.PropertyCatalog.ServerData
 {
+    /// <summary>
+    /// These are mutable static fields, not constants, so any caller can reassign a category name
+    /// process-wide.
+    /// </summary>
+    public static class SCSPropertyCategory
+    {
+        public static string Unknown = "Unknown";
+        public static string Common = "Common";
+        public static string Elastic = "Elastic";
+        public static string Plastic = "Plastic";
+        public static string Design = "Design";
+        public static string Other = "Other";
+        public static string Geometric = "Geometric";
+        public static string Detailing = "Detailing";
+        
+    }
+
 	/// <summary>
 	/// One catalog property: its identifiers, value text, a unit for each unit system and free-form
 	/// attributes. It is sent over WCF as a data contract and can be written to and read from XML.
@@ -556,7 +573,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 		/// A null or empty val only checks that the key exists. Otherwise the stored value must
 		/// match exactly.
 		/// </summary>
-		public bool CheckAttribute(string name, string val)
+		public bool CheckAttribute(string name, string val = null)
 		{
 			if (_attributes != null)
 			{

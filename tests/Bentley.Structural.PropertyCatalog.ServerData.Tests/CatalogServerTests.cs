@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Data;
+using Bentley.Structural.PropertyCatalog.ServerData;
+using Xunit;
+
+namespace Bentley.Structural.PropertyCatalog.ServerData.Tests
+{
+    // The server contract over the shipped catalogue (CatalogData beside the assemblies), as the
+    // catalogue service hosts it: its database manager loads the configuration, the XML catalogue
+    // and the SQL CE driver on the catalogue file.
+    public class CatalogServerTests
+    {
+        private static SpcServerContract Connect()
+        {
+            SpcServerContract server = new SpcServerContract();
+            Assert.True(server.Initialize("1.0", "en-US"));
+            return server;
+        }
+
+        [Fact]
+        public void ListsTheSectionTypesByTemplate()
+        {
+            SpcServerContract server = Connect();
+
+            Assert.Equal(new[] { "WideFlange:W", "WideFlange:S" }, server.GetSectionTypeNames());
+            SCSSectionType w = server.GetSectionType("W");
+            Assert.Equal("W shapes", w.DisplayName);
+            Assert.Contains("tw", w.Template.Properties.Keys);
+        }
+
+        [Fact]
+        public void ReadsASectionAndAMaterial()
+        {
+            SpcServerContract server = Connect();
+
+            SCSQueryResult section = server.QuerySingleSection("S,W", "W12X26");
+            Assert.True(section.Successful);
+            Assert.Equal("W", section.TypeID);
+            DataRow row = section.Table.Rows[0];
+            Assert.Equal(12.2, (double)row["d"], 6);
+            Assert.Equal(6.49, (double)row["bf"], 6);
+            Assert.False((bool)row["Obsolete"]);
+
+            SCSQueryResult material = server.QueryMaterial("ASTM", "", "Name = 'A992'", "", false);
+            Assert.True(material.Successful);
+            Assert.Equal(1, material.DataCount);
+            Assert.Equal(50.0, (double)material.Table.Rows[0]["Fy"], 6);
+        }
+
+        [Fact]
+        public void AnUnknownSectionIsNotFound()
+        {
+            SpcServerContract server = Connect();
+
+            SCSQueryResult result = server.QuerySingleSection("W,S", "W99X1");
+            Assert.False(result.Successful);
+            Assert.Null(result.Table);
+            Assert.Throws<KeyNotFoundException>(() => server.QuerySingleSection("HP", "HP10X42"));
+        }
+    }
+}
