@@ -33,7 +33,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// <summary>
         /// Only get and set are used here. Nothing in this class changes the state by itself.
         /// </summary>
-        SpcTemplateState _state = SpcTemplateState.CreateDefaultState();
+        SpcTemplateState _state = SpcTemplateState.Uptodate;
 
         string _strCodeBehindLanguage = string.Empty;
         string _strCodeBehindFileName = string.Empty;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Bentley.Structural.PropertyCatalog.Client.ServiceContract;
-using Bentley.Structural.PropertyCatalog.Client.Resources;
 
 namespace Bentley.Structural.PropertyCatalog.Client
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bentley.Structural.PropertyCatalog.Types;
 using Bentley.Structural.PropertyCatalog.Calc;
-using Bentley.Structural.PropertyCatalog.Calc.Base;
-using Bentley.Structural.PropertyCatalog.Calc.Extension.SectionCalculator;
 
 namespace Bentley.Structural.PropertyCatalog.Client
 {

@@ -34,6 +34,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         SolidSection = 0,
         OpenThinWalledSection = 1,
         ClosedThinWalledSection = 2,
+        RolledSection = 3,
+        Other = 4,
     }
 
     /// <summary>
@@ -77,6 +79,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         SolidPipeSupport = 0,
         OpenThinWalledPipeSupport = 1,
         ClosedThinWalledPipeSupport = 2,
+        General = 3,
     }
     /// <summary>
     /// Uses the same numeric values as SpcTemplateState.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.Client.PropertyCatalogGeometryService;
 
 namespace Bentley.Structural.PropertyCatalog.Client
 {

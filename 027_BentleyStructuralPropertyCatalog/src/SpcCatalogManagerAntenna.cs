@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Bentley.Structural.PropertyCatalog.Client.ServiceContract;
-using Bentley.Structural.PropertyCatalog.Client.Resources;
 using System.IO;
 using System.Drawing;
 using System.CodeDom.Compiler;
@@ -108,7 +107,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         private string _strServerLoacation = null;
         private SpcPropertyDictionary _properties;
         private SpcLocalConvention _localConvention;
-        private SpcTemplateState _state = SpcTemplateState.Committed;
+        private SpcTemplateState _state = SpcTemplateState.Uptodate;
         private SpcCodeBehind _codeBehind;
         private bool _canLoadAssembly = false;
         private bool _bNeedUpdateFromServer = false;

@@ -187,7 +187,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             maxX = maxY = double.MinValue;
             minX = minY = double.MaxValue;
 
-            if (closedRegionType == SpcClosedRegionType.Polygon)
+            if (closedRegionType == SpcClosedRegionType.Polygonal)
             {
                 // Polygon points are moved in place, and the extents are recomputed from the
                 // shifted coordinates.

@@ -84,6 +84,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// argument leaves its placeholder word in the result. Returns an empty string when no
         /// template was set.
         /// </summary>
+        public string CreateUnitID(string lengthUnit)
+        {
+            return CreateUnitID(lengthUnit, null, null, null, null);
+        }
+
         public string CreateUnitID(string lengthUnit, string forceUnit, string timeUnit, string temperatureUnit, string angleUnit)
         {
             string strID = string.Empty;

@@ -192,7 +192,7 @@ namespace Bentley.EC.Controls
         /// <summary>Collection changed</summary>
         private void CollectionChanged(object sender, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemsChangedEventArgs.ChangeType.Insert)
+            if (e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 // ItemIndices holds the inserted entries themselves, since each one is cast to
                 // AutoCompleteEntry.

@@ -85,8 +85,8 @@ namespace Bentley.EC.Controls
             for (int ix = 0; ix < displayStrings.Count; ix++)
             {
                 this.AddRadioChoice(displayStrings[ix], choices[ix]);
-                if (choices[ix] == Persistence.Operations.ResourceConflictHandling.UseLocal && this.m_saveLocalButton == null)
-                    this.m_saveLocalButton = this.AddRadioChoice(LocalizedStrings.CopyLocalChanges, Persistence.Operations.ResourceConflictHandling.UseLocal);
+                if (choices[ix] == Persistence.Operations.ResourceConflictHandling.KeepLocalChanges && this.m_saveLocalButton == null)
+                    this.m_saveLocalButton = this.AddRadioChoice(LocalizedStrings.CopyLocalChanges, Persistence.Operations.ResourceConflictHandling.KeepLocalChanges);
             }
 
             // Leaves 80 pixels below the last radio slot. For example, selectLabel at Y 100 and

@@ -34,7 +34,6 @@ using Bentley.EC.Presentation.Content;
 using Bentley.EC.Presentation.Image;
 using Bentley.EC.Presentation;
 using Bentley.EC.Plugin;
-using Bentley.ECSchemaLibrary;
 
 using AxSHDocVw;
 
@@ -198,8 +197,8 @@ namespace Bentley.EC.Controls
 
                 if (application == RepositoryEvent.APPLICATION)
                     {
-                    if (hookCode == (int) EventHookManager.HookCode.PreRepositoryConnectionOpen ||
-                        hookCode == (int) EventHookManager.HookCode.PreRepositoryConnectionClose)
+                    if (hookCode == OpenConnectionPreEvent.EVENTCODE ||
+                        hookCode == CloseConnectionPreEvent.EVENTCODE)
                         {
                         RepositoryConnectionEvent repositoryConnectionEvent = (RepositoryConnectionEvent) args;
 
@@ -249,7 +248,7 @@ namespace Bentley.EC.Controls
                     // Selection events are handled here only when delayed listening is off.
                     // Otherwise DelayedEventCallback handles them, so each selection is processed
                     // once.
-                    if (hookCode == (int)EventHookManager.HookCode.Selected && !ListenForDelayedSelectionEvent)
+                    if (hookCode == KeyMultiSelectedEvent.EVENTCODE && !ListenForDelayedSelectionEvent)
                         {
                         // a control requested immediate handling of the selection event
                         return HandleSelectionEvent(args);
@@ -293,7 +292,7 @@ namespace Bentley.EC.Controls
                 {
                 if (application == MultiSelectedEvent.APPLICATION)
                     {
-                    if (hookCode == (int)EventHookManager.HookCode.Selected)
+                    if (hookCode == KeyMultiSelectedEvent.EVENTCODE)
                         {
                         if (ListenForDelayedSelectionEvent)
                             {
@@ -305,7 +304,7 @@ namespace Bentley.EC.Controls
                     }
                 else if (application == RepositoryEvent.APPLICATION)
                     {
-                    if (hookCode == (int)EventHookManager.HookCode.RepositoryConnectionOpenOrCloseComplete)
+                    if (hookCode == RefreshConnectionPostEvent.EVENTCODE)
                         {
                         RefreshConnectionPostEvent refreshConnectionPostEvent = (RefreshConnectionPostEvent)args;
 
@@ -907,7 +906,7 @@ namespace Bentley.EC.Controls
         /// <summary>
         /// Gets the ContentModelObserver for currently displayed Content Group of type List/Grid
         /// </summary>
-        public Bentley.EC.Presentation.Content.ContentModelObserver PanelsContentModelObserver
+        public ContentModelObserver PanelsContentModelObserver
         {
             get
             {
@@ -1201,7 +1200,7 @@ namespace Bentley.EC.Controls
                 {
                 KeyMultiSelectedEvent e = new KeyMultiSelectedEvent(Session, this, EventHub, connection, m_selectionControl, false, this.ExtendedParameters);
                 e.DisplayLabel = this.DisplayLabel;
-                e.Trigger();
+                e.Trigger(false);
                 }
 
             return true;
@@ -1562,7 +1561,7 @@ namespace Bentley.EC.Controls
                     }
 
                 PreViewDisplayEvent e = new PreViewDisplayEvent(Session, this, EventHub, (null == BaseNode) ? null : GetRepository(BaseNode), view);
-                e.Trigger();
+                e.Trigger(false);
 
                 //Check for a user setting not to refresh content groups regardless of base node.
                 bool retainViewStateOverrideRequired = RetainPreviousViewState && AreEqual(m_view, view);
@@ -2131,7 +2130,7 @@ namespace Bentley.EC.Controls
                 RepositoryConnection repository = GetRepository(SelectedNode);
 
                 KeySelectedEvent selectionEvent = new KeySelectedEvent(Session, this, EventHub, repository, SelectedKey, SelectedNode as AUIDisplayItem);
-                selectionEvent.Trigger();
+                selectionEvent.Trigger(false);
                 }
             }
 
@@ -2168,11 +2167,11 @@ namespace Bentley.EC.Controls
                                                                                              this,
                                                                                              EventHub,
                                                                                              GetRepository(navNode),
-                                                                                             new AUISelectionControlAdapter(navNode),
+                                                                                             new AUISelectionControlAdapter(new AUIDisplayItem[] { navNode }),
                                                                                              IsSubSelectionProvider,
                                                                                              ExtendedParameters);
                             selectionEvent.DisplayLabel = DisplayLabel;
-                            selectionEvent.Trigger();
+                            selectionEvent.Trigger(false);
                             }
                         }
                     }
@@ -2212,11 +2211,11 @@ namespace Bentley.EC.Controls
                                                                                              this,
                                                                                              EventHub,
                                                                                              GetRepository(navNode),
-                                                                                             new AUISelectionControlAdapter(navNode),
+                                                                                             new AUISelectionControlAdapter(new AUIDisplayItem[] { navNode }),
                                                                                              IsSubSelectionProvider,
                                                                                              this.ExtendedParameters);
                             selectionEvent.DisplayLabel = DisplayLabel;
-                            selectionEvent.Trigger();
+                            selectionEvent.Trigger(false);
                             }
                         }
                     }
@@ -2263,7 +2262,7 @@ namespace Bentley.EC.Controls
                 RepositoryConnection repository = GetRepository(SelectedNode);
 
                 KeySelectedEvent selectionEvent = new KeySelectedEvent(Session, this, EventHub, repository, SelectedKey, SelectedNode as AUIDisplayItem);
-                selectionEvent.Trigger();
+                selectionEvent.Trigger(false);
                 }
             }
         #endregion ListView / Grid UI Events
@@ -2830,7 +2829,7 @@ namespace Bentley.EC.Controls
         /// <returns>The RepositoryConnection.</returns>
         private RepositoryConnection GetRepository(Bentley.EC.Presentation.Navigation.NavNode navNode)
             {
-            return GetRepository(new AUISelectionControlAdapter(navNode));
+            return GetRepository(new AUISelectionControlAdapter(new AUIDisplayItem[] { navNode }));
             }
 
         /// <summary>
@@ -2944,7 +2943,7 @@ namespace Bentley.EC.Controls
             RepositoryConnectionService service = RepositoryConnectionServiceFactory.GetService();
             // Selections on connections that are not online are ignored, so the view is never
             // built against an unavailable repository.
-            if (RepositoryConnectionState.Online != service.GetState(eventMultKey.RepositoryConnection))
+            if (Bentley.ECSystem.Repository.ConnectionState.Open != service.GetState(eventMultKey.RepositoryConnection, null))
                 {
                 return false;
                 }
@@ -2985,7 +2984,7 @@ namespace Bentley.EC.Controls
                 return;
 
             ContentControlRefreshEvent contentControlRefreshEvent = new ContentControlRefreshEvent(Session, this, EventHub, BaseNodeRepositoryConnection, m_selectionControl);
-            contentControlRefreshEvent.Trigger();
+            contentControlRefreshEvent.Trigger(false);
             }
 
         #region IEventHookHandler Specific Methods
@@ -3188,7 +3187,7 @@ namespace Bentley.EC.Controls
         static private void TriggerRetainPreviousViewStateEvent()
             {
             RetainPreviousViewStateEvent retainPreviousViewState = new RetainPreviousViewStateEvent();
-            retainPreviousViewState.Trigger();
+            retainPreviousViewState.Trigger(false);
             }
 
         /// <summary>
@@ -3471,7 +3470,7 @@ namespace Bentley.EC.Controls
                 {
                 // The base panel cannot update incrementally. Returning false with RemoveRecord
                 // leaves the panel in place, without a placeholder.
-                updateStatus = ContentUpdateStatus.RemoveRecord;
+                updateStatus = ContentUpdateStatus.RefreshAll;
                 return false;
                 }
 
@@ -3570,7 +3569,7 @@ namespace Bentley.EC.Controls
                     {
                     if (application == ContentControlEvent.APPLICATION)
                         {
-                        if (hookCode == (int)ContentControlEvent.HookCode.Reload)
+                        if (hookCode == ContentControlRefreshEvent.EVENTCODE)
                             {
                             // Reload events are handled only in retain-view-state mode. In that
                             // mode the panel refreshes in place instead of being rebuilt.
@@ -3634,7 +3633,7 @@ namespace Bentley.EC.Controls
                                 }
                             }
                         // Handle request to update the search
-                        else if (hookCode == (int)ContentControlEvent.HookCode.EditSearch)
+                        else if (hookCode == ContentControlEditSearchEvent.EVENTCODE)
                             {
                             ContentControlEditSearchEvent editSearchEvent = args as ContentControlEditSearchEvent;
                             if (m_contentControl.Session != editSearchEvent.Session)
@@ -3699,7 +3698,7 @@ namespace Bentley.EC.Controls
                         }
                     else if (application == MultiSelectedEvent.APPLICATION)
                         {
-                        if (hookCode == (int)ProxyMultiSelectedEvent.HookCode.Selected)
+                        if (hookCode == KeyMultiSelectedEvent.EVENTCODE)
                             {
                             KeyMultiSelectedEvent keyMultiSelectedEvent = args as KeyMultiSelectedEvent;
                             if (null == keyMultiSelectedEvent)
@@ -3799,7 +3798,7 @@ namespace Bentley.EC.Controls
                         }
                     else if (application == RepositoryEvent.APPLICATION)
                         {
-                        if (hookCode == (int)EventHookManager.HookCode.RepositoryConnectionOpenOrCloseComplete)
+                        if (hookCode == RefreshConnectionPostEvent.EVENTCODE)
                             {
                             RefreshConnectionPostEvent refreshConnectionPostEvent = (RefreshConnectionPostEvent)args;
 
@@ -3817,7 +3816,7 @@ namespace Bentley.EC.Controls
                         }
                     else if (application == Bentley.EC.Persistence.InstanceChangedEvent.ApplicationKey
                         && ContentControl.UpdateContentControlAutomatically
-                        && (int)EventHookManager.HookCode.InstancePreCommit == hookCode)
+                        && Bentley.EC.Persistence.InstanceChangedEvent.EventCodeKey == hookCode)
                         {
                         // Set while a new, non-sub-selection is pending under delayed selection.
                         // Changes that belong to the old selection are ignored until the delayed
@@ -3890,7 +3889,7 @@ namespace Bentley.EC.Controls
                     {
                     if (application == MultiSelectedEvent.APPLICATION)
                         {
-                        if (hookCode == (int)ProxyMultiSelectedEvent.HookCode.Selected)
+                        if (hookCode == KeyMultiSelectedEvent.EVENTCODE)
                             {
                             KeyMultiSelectedEvent keyMultiSelectedEvent = (KeyMultiSelectedEvent)args;
 
@@ -4005,7 +4004,7 @@ namespace Bentley.EC.Controls
                     RepositoryConnectionService service = RepositoryConnectionServiceFactory.GetService();
                     // When the connection is not online, the update is skipped rather than
                     // attempted against an unavailable repository.
-                    if (RepositoryConnectionState.Online != service.GetState (ContentControl.BaseNodeRepositoryConnection))
+                    if (Bentley.ECSystem.Repository.ConnectionState.Open != service.GetState (ContentControl.BaseNodeRepositoryConnection, null))
                         {
                         return;
                         }
@@ -4100,11 +4099,11 @@ namespace Bentley.EC.Controls
                         // a change and re-run OnRefresh.
                         m_previousNodeCount = 0;
 
-                        ContentUpdateStatus status = ContentUpdateStatus.RemoveRecord;
+                        ContentUpdateStatus status = ContentUpdateStatus.RefreshAll;
                         // The panel is replaced with a NoContentPanel only when OnUpdate reports
                         // failure with a status other than RemoveRecord. A false result with
                         // RemoveRecord leaves this panel in place.
-                        if (false == OnUpdate(instanceChangeRecords, relationshipChangeRecords, out status) && ContentUpdateStatus.RemoveRecord != status)
+                        if (false == OnUpdate(instanceChangeRecords, relationshipChangeRecords, out status) && ContentUpdateStatus.RefreshAll != status)
                             {
                             Panel parentPanel = Parent as Panel;
                             if (null != parentPanel)
@@ -4586,7 +4585,7 @@ namespace Bentley.EC.Controls
                 // A placeholder cannot update in place. It asks for a full refresh and reports the
                 // model as refreshed.
                 ContentControl.Refresh();
-                updateStatus = ContentUpdateStatus.RefreshEntireModel;
+                updateStatus = ContentUpdateStatus.RefreshAll;
  
                 return true;
                 }
@@ -4686,7 +4685,7 @@ namespace Bentley.EC.Controls
                     updateStatus = m_observer.UpdateModel(instanceChangeRecords, relationshipChangeRecords);
 
                     //if the model was refreshed, try to set content control again
-                    if (updateStatus == ContentUpdateStatus.RefreshEntireModel)
+                    if (updateStatus == ContentUpdateStatus.RefreshAll)
                         {
                         // A full model refresh re-applies the current selection. When that changes
                         // nothing, a refresh is forced.
@@ -4713,7 +4712,7 @@ namespace Bentley.EC.Controls
                     }
 
                 // returns
-                return (ContentUpdateStatus.RemoveRecord == updateStatus ? false : true);
+                return (ContentUpdateStatus.RefreshAll == updateStatus ? false : true);
                 }
 
             /// <summary>
@@ -4812,7 +4811,7 @@ namespace Bentley.EC.Controls
             /// <returns>True if the panel was updated. False if it should be removed.</returns>
             public override bool OnUpdate(IDictionary<IECKey, InstanceChangeRecord> instanceChangeRecords, IDictionary<IECKey, RelationshipChangeRecord> relationshipChangeRecords, out ContentUpdateStatus updateStatus)
                 {
-                updateStatus = ContentUpdateStatus.RemoveRecord;
+                updateStatus = ContentUpdateStatus.RefreshAll;
 
                 // Without a loaded container there is nothing to update, and the panel reports
                 // removal.
@@ -4826,14 +4825,14 @@ namespace Bentley.EC.Controls
                 updateStatus = Bentley.EC.Presentation.Content.ContentServiceFactory.GetService().UpdateContents(ContentControl.BaseNodeRepositoryConnection, out containerChange, m_contentGroup, this.SelectionControl, 1000, instanceChangeRecords, relationshipChangeRecords, this.ContentControl.ExtendedParameters);
                 try
                     {
-                    if (ContentUpdateStatus.RemoveRecord == updateStatus)
+                    if (ContentUpdateStatus.RefreshAll == updateStatus)
                         {
                         return false;
                         }
 
                     Bentley.EC.Presentation.Content.ContentServicePageableContainer newContainer;
 
-                    if (ContentUpdateStatus.RefreshEntireModel == updateStatus)
+                    if (ContentUpdateStatus.RefreshAll == updateStatus)
                         {
                         ContentControl.Refresh();
                         }
@@ -5295,7 +5294,7 @@ namespace Bentley.EC.Controls
                 {
                 if (null != m_ecPropGrid)
                     {
-                    m_ecPropGrid.SelectProperty(className, accessor, true);
+                    m_ecPropGrid.SelectProperty(className, accessor);
                     return true;
                     }
                 return false;

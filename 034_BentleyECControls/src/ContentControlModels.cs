@@ -16,7 +16,6 @@ using Bentley.EC.Presentation.View;
 using Bentley.EC.Presentation.Content;
 
 using Bentley.EC.Persistence.Query;
-using Bentley.ECObjects.Utilities;
 using System.Data;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Exceptions;
@@ -212,15 +211,15 @@ namespace Bentley.EC.Controls
             (string requestor, string controlType, string propertyEnabler, string category, string stateFileName, Bentley.ECObjects.Instance.IECPropertyValue propertyValue, Bentley.ECObjects.Instance.ECInstanceListSet instanceListSet)
             {
             if (null == propertyValue)
-                return Bentley.ECObjects.UI.PresentationFilterReturnValue.Show;
+                return Bentley.ECObjects.UI.PresentationFilterReturnValue.ShowEnabled;
 
             if (propertyValue.IsAlwaysNull)
-                return Bentley.ECObjects.UI.PresentationFilterReturnValue.Hide;
+                return Bentley.ECObjects.UI.PresentationFilterReturnValue.DontShow;
 
             // With no lists, or an empty first list, there is nothing to compare against, so the
             // property is shown.
             if (null == instanceListSet || 0 == instanceListSet.Count || null == instanceListSet[0] || 0 == instanceListSet[0].Count)
-                return Bentley.ECObjects.UI.PresentationFilterReturnValue.Show;
+                return Bentley.ECObjects.UI.PresentationFilterReturnValue.ShowEnabled;
             int idx = -1;
             // idx stays -1 when no list holds the instance. The second loop then skips every list
             // and the property is shown.
@@ -242,10 +241,10 @@ namespace Bentley.EC.Controls
                     continue;
                 IECPropertyValue pv = instance.GetPropertyValue (propertyValue.AccessString);
                 if (null != pv && pv.IsAlwaysNull)
-                    return Bentley.ECObjects.UI.PresentationFilterReturnValue.Hide;
+                    return Bentley.ECObjects.UI.PresentationFilterReturnValue.DontShow;
                 }
 
-            return Bentley.ECObjects.UI.PresentationFilterReturnValue.Show;
+            return Bentley.ECObjects.UI.PresentationFilterReturnValue.ShowEnabled;
             }
         }
 
@@ -281,7 +280,7 @@ namespace Bentley.EC.Controls
         /// </summary>
         private static IECSchema[] GetSchemas (RepositoryConnection connection)
             {
-            ECSchemaFilter contextFilter = PersistenceServiceFactory.GetService().GetSchemaContext (connection);
+            object contextFilter = PersistenceServiceFactory.GetService().GetSchemaContext (connection);
             string[] schemaFullNames = PersistenceServiceFactory.GetService().GetSchemaFullNames (connection);
 
             System.Collections.ArrayList schemaList = new System.Collections.ArrayList ();

@@ -66,7 +66,7 @@ namespace Bentley.EC.Controls
         public virtual ContentUpdateStatus UpdateModel(out ContentServicePageableContainer updatedContainer, IDictionary<IECKey, InstanceChangeRecord> instanceChangeRecords, IDictionary<IECKey, RelationshipChangeRecord> relationshipChangeRecords)
             {
             updatedContainer = null;
-            return ContentUpdateStatus.ModelNotChanged;
+            return ContentUpdateStatus.NothingToUpdate;
             }
 
         #endregion

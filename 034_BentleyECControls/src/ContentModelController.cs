@@ -718,7 +718,7 @@ namespace Bentley.EC.Controls
                 foreach (KeyValuePair<string, object> item in Observer.ExtendedParameters)
                 {
                     if(!commandArgs.ContainsKey(item.Key))
-                        commandArgs.Add(item);
+                        commandArgs.Add(item.Key, item.Value);
                 }
             }
 
@@ -1021,7 +1021,7 @@ namespace Bentley.EC.Controls
             foreach (KeyValuePair<string, object> entry in Observer.ExtendedParameters)
             {
                 if (!parameters.ContainsKey(entry.Key))
-                    parameters.Add(entry);
+                    parameters.Add(entry.Key, entry.Value);
             }
             return parameters;
         }

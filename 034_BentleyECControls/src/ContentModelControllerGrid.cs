@@ -6,7 +6,6 @@ using System.Windows.Forms;
 namespace Bentley.EC.Controls
 {
     using Bentley.EC.Persistence.Query;
-    using Bentley.EC.Presentation.Selection;
     using Presentation.View;
     using Bentley.UI.Controls.WinForms;
     using Bentley.Exceptions;

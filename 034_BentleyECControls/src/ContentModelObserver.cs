@@ -1128,11 +1128,11 @@ namespace Bentley.EC.Controls
                 }
             }
 
-        public virtual ContentUpdateStatus UpdateModel (IDictionary<ECObjects.Instance.IECKey, InstanceChangeRecord> instanceChangeRecords, IDictionary<ECObjects.Instance.IECKey, RelationshipChangeRecord> relationshipChangeRecords)
+        public virtual ContentUpdateStatus UpdateModel (IDictionary<Bentley.ECObjects.Instance.IECKey, InstanceChangeRecord> instanceChangeRecords, IDictionary<Bentley.ECObjects.Instance.IECKey, RelationshipChangeRecord> relationshipChangeRecords)
             {
             Cursor currentCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
-            ContentUpdateStatus retStatus = ContentUpdateStatus.Error;
+            ContentUpdateStatus retStatus = ContentUpdateStatus.RefreshAll;
             try
                 {
                 EnsureThatSortingIsSetToQuery ();
@@ -1144,14 +1144,14 @@ namespace Bentley.EC.Controls
                     // Only LoadedChanges rebuilds the grid. Any other status from the adapter is
                     // passed back unchanged, and the update container is still disposed in the
                     // inner finally.
-                    if (retStatus != ContentUpdateStatus.LoadedChanges)
+                    if (retStatus != ContentUpdateStatus.Update)
                         return retStatus;
 
                     ContentServicePageableContainer updatedContainer;
                     // If the merge is not possible the status is reported as NoChanges, even
                     // though the adapter returned LoadedChanges.
                     if (!TryGetUpdatedContainer (this.PageableContainer, updateContainer, out updatedContainer))
-                        return ContentUpdateStatus.NoChanges;
+                        return ContentUpdateStatus.NothingToUpdate;
 
                     this.OnBeforeModelLoaded();
                     // Checked instances are captured before DisposeModel, because InitializeCache
@@ -1228,7 +1228,7 @@ namespace Bentley.EC.Controls
                     // Added instances go only into newInstances and `continue` skips
                     // updatedElements, so they can never match an old row. They are always
                     // appended at the end.
-                    case ChangeSetElementState.Added:
+                    case ChangeSetElementState.New:
                         // Dictionary.Add throws on a duplicate key, so the update must not list
                         // the same instance twice.
                         newInstances.Add (key, instance);
@@ -1389,7 +1389,7 @@ namespace Bentley.EC.Controls
                 {
                 // This method sets IsMemorySufficient, Pagecaching, and the first page load
                 bool msufficient = IsMemorySufficient(pageableContainer.Count, this.ModelAdapter.ContentGroup.FieldDisplayInfos.Count);
-                bool pagecaching = pageableContainer.CachingMode != PageCachingMode.None;
+                bool pagecaching = pageableContainer.CachingMode != PageCachingMode.CurrentPageOnly;
                 // It's Possible it's not sufficient without page caching but will be sufficient with page caching.
                 if (!msufficient && !pagecaching && pageableContainer.PageCount > 1 && pageableContainer != null)
                     {
@@ -1397,7 +1397,7 @@ namespace Bentley.EC.Controls
                     // pages' worth of rows. This is done only when the page size is above 5000.
                     // Example: a page size of 6000 is checked as 18000 rows.
                     pageableContainer.NumberOfPreviousPagesToCache = 3;
-                    pagecaching = pageableContainer.CachingMode != PageCachingMode.None;
+                    pagecaching = pageableContainer.CachingMode != PageCachingMode.CurrentPageOnly;
                     // And it may sometimes be sufficient if it loads less on the first page too.
                     if (pageableContainer.PageSize > 5000)
                         msufficient = this.IsMemorySufficient(3 * pageableContainer.PageSize, this.ModelAdapter.ContentGroup.FieldDisplayInfos.Count);
@@ -1482,7 +1482,7 @@ namespace Bentley.EC.Controls
                     {
                     // The schema context is passed only for a connected repository. Otherwise the
                     // group is deserialized without it.
-                    if (Bentley.ECSystem.Repository.RepositoryConnectionService.ConnectionState.Connected == Bentley.ECSystem.Repository.RepositoryConnectionServiceFactory.GetService().GetState(this.m_adapter.Connection, options))
+                    if (Bentley.ECSystem.Repository.ConnectionState.Open == Bentley.ECSystem.Repository.RepositoryConnectionServiceFactory.GetService().GetState(this.m_adapter.Connection, options))
                         {
                         NamedValueAccessor<QueryDeserializationSchemaContext, object>.SetIn(options, PersistenceServiceFactory.GetService().GetSchemaContext(this.m_adapter.Connection));
                         }

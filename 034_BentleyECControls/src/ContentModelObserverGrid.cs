@@ -14,7 +14,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.IO;
 using Bentley.ECObjects.Lightweight;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.Presentation;
@@ -1172,15 +1171,15 @@ namespace Bentley.EC.Controls
                             WhereCriteria boundCriteria = new WhereCriteria();
 
                             //Add the first bound filter value
-                            FilterExpression firstBoundCriteria = new FilterExpression(RelationalOperator.GreaterThanOrEqual, property, firstBoundValue);
+                            FilterExpression firstBoundCriteria = new FilterExpression(RelationalOperator.GTEQ, property, firstBoundValue);
                             boundCriteria.Add(firstBoundCriteria);
 
                             //Add the second bound filter value
-                            FilterExpression secondBoundCriteria = new FilterExpression(RelationalOperator.LessThanOrEqual, property, secondBoundValue);
+                            FilterExpression secondBoundCriteria = new FilterExpression(RelationalOperator.LTEQ, property, secondBoundValue);
                             boundCriteria.Add(secondBoundCriteria);
 
                             //Ensure the second bound is applied as an "and" and is not applied to the first bound
-                            boundCriteria.SetLogicalOperatorBefore(1/*0-based index of second item in collection*/, LogicalOperator.And);
+                            boundCriteria.SetLogicalOperatorBefore(1/*0-based index of second item in collection*/, LogicalOperator.AND);
 
                             retCriteria.Add(boundCriteria);
                         }
@@ -1202,11 +1201,11 @@ namespace Bentley.EC.Controls
                             // other term is ORed with what came before.
                             if ((int)FilterOperatorsEnum.Not == (int)filter.FilterOperator)
                             {
-                                retCriteria.SetLogicalOperatorBefore(addedIndex, LogicalOperator.And); //it does not have a negation operator here, must "and" with previous value(s)
+                                retCriteria.SetLogicalOperatorBefore(addedIndex, LogicalOperator.AND); //it does not have a negation operator here, must "and" with previous value(s)
                             }
                             else
                             {
-                                retCriteria.SetLogicalOperatorBefore(addedIndex, LogicalOperator.Or); //assume the user wanted this "or"ed here
+                                retCriteria.SetLogicalOperatorBefore(addedIndex, LogicalOperator.OR); //assume the user wanted this "or"ed here
                             }
                         }
                     }
@@ -1224,21 +1223,21 @@ namespace Bentley.EC.Controls
             switch (filterOperator)
             {
                 case FilterOperatorsEnum.Equal:
-                    return RelationalOperator.Equal;
+                    return RelationalOperator.EQ;
                 case FilterOperatorsEnum.Great:
-                    return RelationalOperator.GreaterThan;
+                    return RelationalOperator.GT;
                 case FilterOperatorsEnum.GreatEqual:
-                    return RelationalOperator.GreaterThanOrEqual;
+                    return RelationalOperator.GTEQ;
                 case FilterOperatorsEnum.Less:
-                    return RelationalOperator.LessThan;
+                    return RelationalOperator.LT;
                 case FilterOperatorsEnum.LessEqual:
-                    return RelationalOperator.LessThanOrEqual;
+                    return RelationalOperator.LTEQ;
                 case FilterOperatorsEnum.Not:
-                    return RelationalOperator.NotEqual;
+                    return RelationalOperator.NE;
                 default:
                     // Unknown operators fall back to Equal in release builds.
                     Debug.Assert(false, "Operator Unknown for filter.");
-                    return RelationalOperator.Equal;
+                    return RelationalOperator.EQ;
             }
         }
 
@@ -2956,7 +2955,7 @@ namespace Bentley.EC.Controls
                             if (0 != addedIndex && addedIndex < query.WhereClause.Count)
                             {
                                 //We "and" it since the default behavior for where clauses when parsing a query is to "or" each additional where clause and "and" after any ';'
-                                query.WhereClause.SetLogicalOperatorBefore(addedIndex, LogicalOperator.And);
+                                query.WhereClause.SetLogicalOperatorBefore(addedIndex, LogicalOperator.AND);
                             }
 
                             break;
@@ -2988,7 +2987,7 @@ namespace Bentley.EC.Controls
                             if (0 != addedNonStringIndex && addedNonStringIndex < query.WhereClause.Count)
                             {
                                 //We "and" it since the default behavior for where clauses when parsing a query is to "or" each additional where clause and "and" after any ';'
-                                query.WhereClause.SetLogicalOperatorBefore(addedNonStringIndex, LogicalOperator.And);
+                                query.WhereClause.SetLogicalOperatorBefore(addedNonStringIndex, LogicalOperator.AND);
                             }
                             break;
 

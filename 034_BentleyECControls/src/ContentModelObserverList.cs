@@ -10,7 +10,6 @@ using System.Globalization;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Exceptions;
 using Bentley.EC.AbstractUI;
-using Bentley.EC.Persistence.Querying;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
@@ -388,7 +387,9 @@ namespace Bentley.EC.Controls
         private void InitializeListView()
             {
             m_listView.SuspendLayout();
-            m_listView.Clear();
+            // A virtual list holds no items of its own, so only its columns are cleared (Mono
+            // refuses Items.Clear on a virtual list).
+            m_listView.Columns.Clear();
             m_listView.VirtualListSize = 0;
 
             List<FieldDisplayInfo>  fieldDisplayInfos = ModelAdapter.ContentGroup.FieldDisplayInfos;

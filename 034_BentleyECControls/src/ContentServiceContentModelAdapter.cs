@@ -136,7 +136,7 @@ namespace Bentley.EC.Controls
             // selection control or connection, so it reports INCAPABLE and leaves the container
             // null.
             if (null == this.SelectionControl || null == Connection)
-                return ContentUpdateStatus.INCAPABLE;
+                return ContentUpdateStatus.RefreshAll;
 
             try
             {
@@ -149,7 +149,7 @@ namespace Bentley.EC.Controls
 
             // Reached only after a handled exception; the updated container may hold whatever the
             // service assigned before failing.
-            return ContentUpdateStatus.INCAPABLE;
+            return ContentUpdateStatus.RefreshAll;
         }
 
         /// <summary>

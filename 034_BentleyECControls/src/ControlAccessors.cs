@@ -4,9 +4,7 @@ using Bentley.ECObjects;
 using Bentley.ECSystem;
 
 using Bentley.Collections;
-using Bentley.EC.Persistence.Collections;
 using Bentley.EC.Persistence;
-using Bentley.ECSystem.Workflow;
 using Bentley.EC.Presentation;
 
 using Bentley.Windowing;

@@ -39,11 +39,11 @@ namespace Bentley.EC.Controls
             // The list order here must stay EQ, NEQ, LT, LE, GT, GE. The Operator setter finds
             // items by their Tag, but SelectedIndex = 0 below depends on EQ being the first item.
             this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.EQ), RelationalOperator.EQ));
-            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.NEQ), RelationalOperator.NEQ));
+            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.NE), RelationalOperator.NE));
             this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.LT), RelationalOperator.LT));
-            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.LE), RelationalOperator.LE));
+            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.LTEQ), RelationalOperator.LTEQ));
             this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.GT), RelationalOperator.GT));
-            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.GE), RelationalOperator.GE));
+            this.m_comboBox.Items.Add(new IconComboItem(String.Empty, 0, GetRelationalOperatorImage(RelationalOperator.GTEQ), RelationalOperator.GTEQ));
             // This selection raises ComboBox_SelectedIndexChanged, which sets m_operator and
             // raises OperatorChanged. No handler can be attached yet, so nothing reaches a caller.
             this.m_comboBox.SelectedIndex = 0;
@@ -210,15 +210,15 @@ namespace Bentley.EC.Controls
                 {
                     case RelationalOperator.EQ:
                         return "=";
-                    case RelationalOperator.NEQ:
+                    case RelationalOperator.NE:
                         return "!=";
                     case RelationalOperator.LT:
                         return "<";
-                    case RelationalOperator.LE:
+                    case RelationalOperator.LTEQ:
                         return "<=";
                     case RelationalOperator.GT:
                         return ">";
-                    case RelationalOperator.GE:
+                    case RelationalOperator.GTEQ:
                         return ">=";
                     // Values outside the six listed operators show as "=", matching the EQ image
                     // fallback in GetRelationalOperatorImage.
@@ -419,19 +419,19 @@ namespace Bentley.EC.Controls
                 case RelationalOperator.EQ:
                     image = (Image)resources.GetObject("Equal.Image");
                     break;
-                case RelationalOperator.NEQ:
+                case RelationalOperator.NE:
                     image = (Image)resources.GetObject("NotEqual.Image");
                     break;
                 case RelationalOperator.GT:
                     image = (Image)resources.GetObject("GreaterThan.Image");
                     break;
-                case RelationalOperator.GE:
+                case RelationalOperator.GTEQ:
                     image = (Image)resources.GetObject("GreaterEqual.Image");
                     break;
                 case RelationalOperator.LT:
                     image = (Image)resources.GetObject("LessThan.Image");
                     break;
-                case RelationalOperator.LE:
+                case RelationalOperator.LTEQ:
                     image = (Image)resources.GetObject("LessEqual.Image");
                     break;
 

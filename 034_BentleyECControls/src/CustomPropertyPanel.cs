@@ -73,16 +73,16 @@ namespace Bentley.EC.Controls
 
             // The image stream is applied after InitializeComponent has created the list.
             // OnClassChanged uses indices 0, 1 and 2 and the same plus 5, up to 7. The condition
-            // box starts with every operator except IsDefined, string-matching ones included.
+            // box starts with every operator except the extended one (X), string-matching ones included.
             // AddRemoveStringMatchingOperators prunes these once a property is chosen.
             m_imageList.ImageStream = (System.Windows.Forms.ImageListStreamer) (Resource.ResourceManager.GetObject("imageList.ImageStream"));
 
             // Fill condition combo box
             foreach (RelationalOperator op in Enum.GetValues(typeof(RelationalOperator)))
                 {
-                // Exclude the IsDefined relation operator
+                // Exclude the extended relation operator (X)
                 // as it is not currently supported by the criterion expression conditions
-                if (op != RelationalOperator.IsDefined)
+                if (op != RelationalOperator.X)
                     m_conditionComboBox.Items.Add (AUIQueryBuilder.RelationalOperatorToString (op));
                 }
             // Make "Equal To" the default for the condition combo box
@@ -187,9 +187,9 @@ namespace Bentley.EC.Controls
             m_conditionComboBox.SelectedItem = AUIQueryBuilder.RelationalOperatorToString(RelationalOperator.EQ);
 
             IList<IECProperty> properties;
-            // Similar searches offer only the properties shared by the search classes. Other
+            // Single-class searches offer only the properties shared by the search classes. Other
             // search types offer every property of any search class.
-            if (m_queryBuilder.SearchType == SearchType.Similar)
+            if (m_queryBuilder.SearchType == SearchType.Class)
                 properties = m_queryBuilder.GetCommonPropertiesOfSearchClasses();
             else
                 properties = m_queryBuilder.GetAllPropertiesOfSearchClasses();
@@ -204,7 +204,7 @@ namespace Bentley.EC.Controls
                     continue;
 
                 // Image index is 0 for string, 2 for DateTime and 1 for any other primitive.
-                // Polymorphic searches add 5, so a polymorphic DateTime property gets 7.
+                // Properties-first searches add 5, so such a DateTime property gets 7.
                 int image = 1; // Attribute image
                 if (((IECPrimitiveType) property.Type).NativeCLRType == typeof(DateTime))
                     image = 2; // DateTime image
@@ -212,7 +212,7 @@ namespace Bentley.EC.Controls
                     image = 0; // String image
 
                 // Indicate instance properties
-                if (m_queryBuilder.SearchType == SearchType.Polymorphic)
+                if (m_queryBuilder.SearchType == SearchType.PropertyFirst)
                     image += 5;
 
                 m_propertyComboBox.Items.Add(new PropertyItem(property, image));
@@ -312,7 +312,7 @@ namespace Bentley.EC.Controls
             m_conditionComboBox.SelectedItem = AUIQueryBuilder.RelationalOperatorToString (op);
 
             // Then place (if any) proper data into either value control, or list, according to op.
-            if (RelationalOperator.In == op || RelationalOperator.NotIn == op)
+            if (RelationalOperator.IN == op || RelationalOperator.NOTIN == op)
             {
                 // If property does not exist in property list, then the value may fail to compare on reproduction of search.
                 // Because the PropertyItem struct does not have an IComparable, but only an IEquatable, I cannot easily find
@@ -328,7 +328,7 @@ namespace Bentley.EC.Controls
             {
                 // IsNull and IsNotNull carry an empty string as right side, matching what
                 // CreatePropertyExpression builds.
-                if (RelationalOperator.IsNull == op || RelationalOperator.IsNotNull == op)
+                if (RelationalOperator.ISNULL == op || RelationalOperator.ISNOTNULL == op)
                     m_valueControl.Value = string.Empty;
                 else
                     m_valueControl.Value = expression.RightSide;
@@ -422,13 +422,8 @@ namespace Bentley.EC.Controls
             // These operators are offered only as a group, added or removed together.
             RelationalOperator[] stringMatchingOperators = 
                 { 
-                RelationalOperator.Like, 
-                RelationalOperator.NotLike, 
-                RelationalOperator.StartsWith, 
-                RelationalOperator.LtLike, 
-                RelationalOperator.LtGtLike, 
-                RelationalOperator.GtLike, 
-                RelationalOperator.GtLtLike
+                RelationalOperator.LIKE, 
+                RelationalOperator.NOTLIKE
                 };
 
             // see if the property can support rich operators (like LIKE) with a type converter
@@ -524,14 +519,14 @@ namespace Bentley.EC.Controls
             RelationalOperator op = AUIQueryBuilder.StringToRelationalOperator((string)m_conditionComboBox.SelectedItem);
             // The value editor and the value-list panel share cell (2, 0) of the table, so exactly
             // one is visible: the list for In and NotIn, the editor for every other operator.
-            m_valueControl.Visible = (RelationalOperator.In != op && RelationalOperator.NotIn != op);
+            m_valueControl.Visible = (RelationalOperator.IN != op && RelationalOperator.NOTIN != op);
 
             // if IN or NOT IN criteria, show the value list control. Don't show the standard value controls.
-            m_panelValueList.Visible = (RelationalOperator.In == op || RelationalOperator.NotIn == op);
+            m_panelValueList.Visible = (RelationalOperator.IN == op || RelationalOperator.NOTIN == op);
 
             // IsNull and IsNotNull take no value. The editor is disabled and blanked, and
             // CreatePropertyExpression supplies an empty string.
-            if (RelationalOperator.IsNotNull == op || RelationalOperator.IsNull == op)
+            if (RelationalOperator.ISNOTNULL == op || RelationalOperator.ISNULL == op)
                 {
                 m_valueControl.Enabled = false;
                 m_valueControl.Text = string.Empty;
@@ -546,7 +541,7 @@ namespace Bentley.EC.Controls
             // as modified at once.
             SetModifiedFlag (m_propertyComboBox.SelectedProperty, m_valueControl.Visible);
 
-            if (RelationalOperator.Like == op || RelationalOperator.NotLike == op)
+            if (RelationalOperator.LIKE == op || RelationalOperator.NOTLIKE == op)
                 {
                 // Before OnClassChanged there is no query control, and the button is shown.
                 bool showExpressionBuilder = ((null == m_queryControl)
@@ -896,7 +891,7 @@ namespace Bentley.EC.Controls
             // to one operator.
             RelationalOperator op = AUIQueryBuilder.StringToRelationalOperator ((string) m_conditionComboBox.SelectedItem);
 
-            if (RelationalOperator.In == op || RelationalOperator.NotIn == op)
+            if (RelationalOperator.IN == op || RelationalOperator.NOTIN == op)
                 {
                 // The values come from Tag, not Text. Tag holds the object[] from the value-list
                 // form or the RightSide stored by OnEditCriterion. If that RightSide is not an
@@ -919,7 +914,7 @@ namespace Bentley.EC.Controls
                         };
                 
                 }
-            else if (RelationalOperator.IsNull == op || RelationalOperator.IsNotNull == op)
+            else if (RelationalOperator.ISNULL == op || RelationalOperator.ISNOTNULL == op)
                 {
                 // IsNull and IsNotNull skip Validate and ignore the editor entirely.
                 return new PropertyExpression (op, property, string.Empty)

@@ -28,7 +28,7 @@ namespace Bentley.EC.Controls
                 string propertyDisplay = pe.LeftSideProperty.DisplayLabel;
                 string criteriaDisplay = AUIQueryBuilder.RelationalOperatorToString(pe.Operator);
                 // form like "<PropertyName> (not) set."
-                if ((pe.Operator == RelationalOperator.IsNotSet) || (pe.Operator == RelationalOperator.IsSet))
+                if ((pe.Operator == RelationalOperator.ISNULL) || (pe.Operator == RelationalOperator.ISNOTNULL))
                     {
                     return string.Format(System.Globalization.CultureInfo.CurrentCulture, LocalizedStrings.CustomPropertyPanelSummaryFormatWithoutValue, propertyDisplay, criteriaDisplay);
                     }

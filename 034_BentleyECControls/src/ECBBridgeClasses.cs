@@ -9,16 +9,12 @@ using System.Globalization;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Policy;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECSystem.Operation;
-using Bentley.ECSystem.Discovery;
 
 using Bentley.EC.AbstractUI;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Navigation;
-using Bentley.EC.PresentationSchemaV2;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 
@@ -26,9 +22,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.Collections;
 using Bentley.EC.Controls.ECBSettings;
-using Bentley.EC.Controls.UiComponent;
 using Bentley.UI.Controls.WinForms;
-using ECSettings = Bentley.EC.Persistence.Operation.ECSettings;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.EC.Controls
@@ -291,7 +285,7 @@ namespace Bentley.EC.Controls
             foreach (AUIDisplayItem item in items)
             {
                 TreeNodeDeleteEvent ecEvent = new TreeNodeDeleteEvent(item, connection);
-                ecEvent.Trigger();
+                ecEvent.Trigger(false);
             }
             return true;
         }
@@ -464,7 +458,7 @@ namespace Bentley.EC.Controls
         public void UnregisterAllExtensions()
         {
             AUICommandManager manager = AUICommandManager.GetInstance();
-            manager.UnregisterExtension(this);
+            manager.UnregisterExtension(this as IAUICommandManagerExtension);
             // The extension is registered under both interfaces, so unregistering must remove both
             // registrations.
             manager.UnregisterExtension(this as IAUIMultiItemCommandManagerExtension);
@@ -476,7 +470,7 @@ namespace Bentley.EC.Controls
         public void RegisterExtension()
         {
             AUICommandManager manager = AUICommandManager.GetInstance();
-            manager.RegisterExtension(this);
+            manager.RegisterExtension(this as IAUICommandManagerExtension);
             // The extension is registered once for single-item menus and once for multi-item
             // menus; UnregisterAllExtensions has to undo both.
             manager.RegisterExtension(this as IAUIMultiItemCommandManagerExtension);

@@ -94,7 +94,7 @@ namespace Bentley.EC.Controls
             // propertyPane
             // 
             resources.ApplyResources(this.m_propertyPane, "m_propertyPane");
-            this.m_propertyPane.SplitterSizingOption = MultiPropertyGrid.SplitterSizingType.FixedSplitWidth;
+            this.m_propertyPane.SplitterSizingOption = MultiPropertyGrid.SplitterSizingType.FixedLeftColumn;
             this.m_propertyPane.AutoSize = true;
             this.m_propertyPane.MaximumSize = new System.Drawing.Size(381, 518);
             // 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Bentley.ECObjects;
-using Bentley.ECObjects.Navigation;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 

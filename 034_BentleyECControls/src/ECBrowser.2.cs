@@ -8,7 +8,6 @@ using Bentley.EC.AbstractUI;
 using System.Diagnostics.CodeAnalysis;
 using System.Data;
 using Bentley.Exceptions;
-using Bentley.Globalization;
 using Bentley.UI;
 using Bentley.UI.Controls.WinForms;
 using Bentley.ECSystem;
@@ -915,7 +914,7 @@ namespace Bentley.EC.Controls
                     DEFAULT_ECB_TOOLBAR_REFRESH_ID,
                     LocalizedStrings.RefreshActiveTreeLabel,
                     LocalizedStrings.RefreshActiveTreeToolTip);
-                refreshItem.DisplayStyle = AUICommandItem.DisplayStyleOption.Image;
+                refreshItem.DisplayStyle = (int)DisplayStyle.Image;
 
                 // If no arguments are passed with the refreshItem copy arguments of default provider function parameter.
                 refreshItem.CommandArgs = ExtendedParameters.Create(extendedParameters);

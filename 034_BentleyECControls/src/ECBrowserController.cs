@@ -130,7 +130,7 @@ namespace Bentley.EC.Controls
 
             // Any state other than Usable, not only a closed one, raises
             // ClosedRepositoryException.
-            if (RepositoryConnectionServiceFactory.GetService().GetState(connection, null) != RepositoryUsability.Usable)
+            if (RepositoryConnectionServiceFactory.GetService().GetState(connection, null) != ConnectionState.Open)
                 throw ThrowingPolicy.Apply(new ClosedRepositoryException(connection.Session, connection.RepositoryIdentifier));
 
             // The tree is named after the repository's display label. It is added but neither
@@ -317,7 +317,7 @@ namespace Bentley.EC.Controls
             m_ecBrowser.ActivateTreeDefinition(treeDefinition);
 
             // Save the change
-            TreeDefinitionPersistence.ChangeTreeDefinitions(m_ecBrowser.Session, new TreeDefinition[] { treeDefinition }, ChangeSetElementState.Created, m_ecBrowser.ExtendedParameters);
+            TreeDefinitionPersistence.ChangeTreeDefinitions(m_ecBrowser.Session, new TreeDefinition[] { treeDefinition }, ChangeSetElementState.New, m_ecBrowser.ExtendedParameters);
 
             return treeDefinition;
         }

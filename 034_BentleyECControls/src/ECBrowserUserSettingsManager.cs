@@ -231,7 +231,7 @@ namespace Bentley.EC.Controls
                 {
                 // Every failure, including file access errors, is logged and reported as false;
                 // nothing is thrown to the caller.
-                if (s_log.isSeverityEnabled(SEVERITY.error))
+                if (s_log.isSeverityEnabled(SEVERITY.LOG_ERROR))
                     {
                     s_log.error("Error saving settings to stream:  " + e.Message);
                     }
@@ -296,7 +296,7 @@ namespace Bentley.EC.Controls
                 }
             catch (Exception e)
                 {
-                if (s_log.isSeverityEnabled(SEVERITY.error))
+                if (s_log.isSeverityEnabled(SEVERITY.LOG_ERROR))
                     {
                     s_log.error("Error loading settings from stream:  " + e.Message);
                     }

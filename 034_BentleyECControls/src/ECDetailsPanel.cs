@@ -233,7 +233,7 @@ namespace Bentley.EC.Controls
 		public bool DelayedEventCallback(string application, int hookCode, object args)
 			{
 			// delayed multi selection event
-			if( application == AbstractUI.MultiSelectedEvent.APPLICATION && hookCode == (int)AbstractUI.MultiSelectedEvent.MultiSelectionOptions.SelectionComitted ) 
+			if( application == AbstractUI.MultiSelectedEvent.APPLICATION && hookCode == Bentley.EC.AbstractUI.KeyMultiSelectedEvent.EVENTCODE ) 
 				{
 				// The cast gives null for other argument types, and that null is then
 				// dereferenced.

@@ -35,7 +35,7 @@ namespace Bentley.EC.Controls
         private object                                        m_eventHub;
         private RepositoryConnection                          m_connection;
         private ContentControl                                m_propertyControl;
-        private NavigationControl                             m_navigationControl;
+        private WPF.NavigationControl                             m_navigationControl;
         private System.Windows.Forms.Integration.ElementHost  m_navigationControlElementHost;
         private string[]                                      m_applTypes;
         private ICollection<string>                           m_delayedApplTypes;
@@ -209,7 +209,7 @@ namespace Bentley.EC.Controls
                     (ECPropertyPanelComponentsVisibility.ShowPropertyTreeOnly == ComponentsVisibility))
                     {
                     // DefaultPageSizeForNavigationControl sets the tree's page size to 50.
-                    m_navigationControl = new NavigationControl(DefaultPageSizeForNavigationControl, m_navigationMultiSelect);
+                    m_navigationControl = new WPF.NavigationControl(DefaultPageSizeForNavigationControl, m_navigationMultiSelect);
                     m_navigationControl.DisableContextMenus = m_disableNavigationContextMenus;
                     m_navigationControlElementHost = new System.Windows.Forms.Integration.ElementHost();
                     m_navigationControlElementHost.Dock = DockStyle.Fill;
@@ -614,7 +614,7 @@ namespace Bentley.EC.Controls
             try
                 {
                 TreeRefreshEvent treeEvent;
-                if (application == TreeEvent.APPLICATION && hookCode == (int) TreeEvent.HOOK_CODES.TreeRefresh)
+                if (application == TreeEvent.APPLICATION && hookCode == TreeRefreshEvent.EVENTCODE)
                     {
                     treeEvent = args as TreeRefreshEvent;
                     // A refresh is handled only for the connection the panel currently shows. The
@@ -629,7 +629,7 @@ namespace Bentley.EC.Controls
                     }
 
                 KeyMultiSelectedEvent multiSelectedEvent;
-                if (application == MultiSelectedEvent.APPLICATION && hookCode == (int)MultiSelectedEvent.HOOK_CODES.MultiSelected)
+                if (application == MultiSelectedEvent.APPLICATION && hookCode == KeyMultiSelectedEvent.EVENTCODE)
                     {
                     multiSelectedEvent = args as KeyMultiSelectedEvent;
                     if (null == multiSelectedEvent)
@@ -691,7 +691,7 @@ namespace Bentley.EC.Controls
             try
                 {
                 KeyMultiSelectedEvent multiSelectedEvent;
-                if (application == MultiSelectedEvent.APPLICATION && hookCode == (int)MultiSelectedEvent.HOOK_CODES.MultiSelected)
+                if (application == MultiSelectedEvent.APPLICATION && hookCode == KeyMultiSelectedEvent.EVENTCODE)
                     {
                     multiSelectedEvent = args as KeyMultiSelectedEvent;
                     if (null == multiSelectedEvent)
@@ -851,7 +851,7 @@ namespace Bentley.EC.Controls
             IList<NavNode> nodesToSelect = new List<NavNode>();
             foreach (AUIDisplayItem selectedItem in itemsToSelect)
                 {
-                foreach (AUIDisplayItem rootNode in rootNodes)
+                foreach (NavNode rootNode in rootNodes)
                     {
                     // A root whose key equals the selected key is used directly. Otherwise the
                     // navigation service looks below that root. The first root that yields a node

@@ -65,7 +65,7 @@ namespace Bentley.EC.Controls
         {
             // A new schema, class and instance are built on every call, so each request gets a
             // fresh instance holding the current stored value.
-            IECSchema newSchema = new ECSchema(UserSettingsSchemaName, 1, 0, UserSettingsSchemaPrefix);
+            IECSchema newSchema = new Bentley.ECObjects.Schema.ECSchema(UserSettingsSchemaName, 1, 0, UserSettingsSchemaPrefix);
 
             IECClass newClass = new ECClass(UserSettingsClassName);
 
@@ -79,11 +79,11 @@ namespace Bentley.EC.Controls
             // The values 0, 1 and 2 label the options in the order shown. SaveSettings casts the
             // chosen integer straight to ECPropertyPanelComponentsVisibility, so the enum's
             // numbering must match this list.
-            ECObjects.UI.ECPropertyPane.SetStandardIntValues(componentsVisibilityProperty, displayName: true, names: new[] { LocalizedStrings.ECPropertyPanel_ShowBoth, LocalizedStrings.ECPropertyPanel_ShowPropertyPaneOnly, LocalizedStrings.ECPropertyPanel_ShowPropertyTreeOnly }, values: new[] { 0, 1, 2 });
+            ECObjects.UI.ECPropertyPane.SetStandardIntValues(componentsVisibilityProperty, true, new[] { LocalizedStrings.ECPropertyPanel_ShowBoth, LocalizedStrings.ECPropertyPanel_ShowPropertyPaneOnly, LocalizedStrings.ECPropertyPanel_ShowPropertyTreeOnly }, new[] { 0, 1, 2 });
             componentsVisibilityProperty.DisplayLabel = LocalizedStrings.ECPropertyPanel_PropertyDialogComponents;
 
             IECInstance dialogComponentsLayoutSettings = newClass.CreateInstance();
-            dialogComponentsLayoutSettings.Value(UserSettingsComponentsVisibilityPropertyName).IntValue = (int)ActivePanelComponentsSettings;
+            dialogComponentsLayoutSettings[UserSettingsComponentsVisibilityPropertyName].IntValue = (int)ActivePanelComponentsSettings;
 
             return new[] { dialogComponentsLayoutSettings };
         }
@@ -107,7 +107,7 @@ namespace Bentley.EC.Controls
 
             // A null value counts as 0. Integers that are not enum members fall back to ShowBoth,
             // so a stray number is never stored.
-            int settingValue = settingsInstance.Value(UserSettingsComponentsVisibilityPropertyName).IsNull ? 0 : settingsInstance.Value(UserSettingsComponentsVisibilityPropertyName).IntValue;
+            int settingValue = settingsInstance[UserSettingsComponentsVisibilityPropertyName].IsNull ? 0 : settingsInstance[UserSettingsComponentsVisibilityPropertyName].IntValue;
             ECPropertyPanelComponentsVisibility value = Enum.IsDefined(typeof (ECPropertyPanelComponentsVisibility), settingValue) ? (ECPropertyPanelComponentsVisibility) settingValue : ECPropertyPanelComponentsVisibility.ShowBoth;
 
             if (ECBrowserUserSettingsManager.IsEnabled)

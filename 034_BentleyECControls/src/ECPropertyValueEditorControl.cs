@@ -104,7 +104,7 @@ namespace Bentley.EC.Controls
         /// <param name="pd">The PropertyDescriptor to use for the property value.</param>
         /// <param name="existing">The editor we're replacing.</param>
         protected ECPropertyValueEditorControl(IECPropertyValue ecPropertyValue, PropertyDescriptor pd, ECPropertyValueEditorControl existing)
-            : base(existing.TypeEditorService)
+            : base()
         {
             this.InitializeControl(ecPropertyValue, pd);
             // When we change editors, copy the selection state to the new editor.

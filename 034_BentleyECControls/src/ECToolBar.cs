@@ -185,7 +185,7 @@ namespace Bentley.EC.Controls
             foreach ( ToolStrip toolStrip in toolStrips )
             {
                 // Default settings
-                DockLocation dock = DockLocation.TopDockable;
+                DockLocation dock = DockLocation.Top;
                 bool visible = true;
                 bool stretch = false;
                 bool hasSearchBar = false;
@@ -227,16 +227,16 @@ namespace Bentley.EC.Controls
                 ToolStripPanel panel = toolStripContainer.TopToolStripPanel;
                 switch (dock)
                 {
-                    case DockLocation.TopDockable:
+                    case DockLocation.Top:
                         panel = toolStripContainer.TopToolStripPanel;
                         break;
-                    case DockLocation.BottomDockable:
+                    case DockLocation.Bottom:
                         panel = toolStripContainer.BottomToolStripPanel;
                         break;
-                    case DockLocation.LeftDockable:
+                    case DockLocation.Left:
                         panel = toolStripContainer.LeftToolStripPanel;
                         break;
-                    case DockLocation.RightDockable:
+                    case DockLocation.Right:
                         panel = toolStripContainer.RightToolStripPanel;
                         break;
                 }
@@ -608,7 +608,7 @@ namespace Bentley.EC.Controls
             {
                 // The dash entry separates the per-item toggles from Show All.
                 // CorrectContextMenuAvailability skips it by its text.
-                MenuItem separator = new MenuItem(LocalizedStrings.Dash, null);
+                MenuItem separator = new MenuItem(LocalizedStrings.Dash, (EventHandler)null);
                 contextMenu.Add(separator);
                 MenuItem showAll = new MenuItem(LocalizedStrings.ShowAllMenuLabel, new EventHandler(ToolbarMenuHandler));
                 showAll.Name = ECToolBarHelper.SHOW_ALL_MENU_ID;

@@ -176,7 +176,7 @@ namespace Bentley.EC.Controls
             foreach (var panel in m_propertyPane.GroupPanels)
             {
                 // Collapses each group to a single line to keep the dialog compact.
-                panel.DisplayState = GroupDisplayState.SingleLine;
+                panel.DisplayState = GroupDisplayState.OpenNoHeader;
             }
 
             m_validContext = true;

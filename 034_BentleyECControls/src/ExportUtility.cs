@@ -57,26 +57,26 @@ namespace Bentley.EC.Controls
                     File.Delete(fileName);
 
                 string strFileExtension = Path.GetExtension(fileName);
-                FileFormats fileFormat = FileFormats.Xlsx;
+                FileFormats fileFormat = FileFormats.ExcelWorkbook;
                 // Matching is case-sensitive, so ".XLS" or an unknown extension falls to the
                 // default and is written as Xlsx.
                 switch (strFileExtension)
                 {
                     case ".xls":
-                        fileFormat = FileFormats.Xls;
+                        fileFormat = FileFormats.Excel2003Workbook;
                         break;
 
                     case ".xlsx":
                     default:
-                        fileFormat = FileFormats.Xlsx;
+                        fileFormat = FileFormats.ExcelWorkbook;
                         break;
 
                     case ".xlsb":
-                        fileFormat = FileFormats.Xlsb;
+                        fileFormat = FileFormats.ExcelBinaryWorkbook;
                         break;
 
                     case ".xlsm":
-                        fileFormat = FileFormats.Xlsm;
+                        fileFormat = FileFormats.ExcelMacroEnabledWorkbook;
                         break;
                 }
 

@@ -92,10 +92,10 @@ namespace Bentley.EC.Controls
         private Panel panel1;
         private ToolBar toolBar1;
         private ImageList imageList1;
-        private ToolBarButton m_navigateUpButton;
-        private ToolBarButton m_viewButton;
+        private System.Windows.Forms.ToolBarButton m_navigateUpButton;
+        private System.Windows.Forms.ToolBarButton m_viewButton;
         private ContextMenu contextMenu1;
-        private ToolBarButton m_createFolderButton;
+        private System.Windows.Forms.ToolBarButton m_createFolderButton;
         private IContainer components;
         protected Toolbox m_providerToolbox;
         protected System.Windows.Forms.Panel m_contentPanel;
@@ -373,9 +373,9 @@ namespace Bentley.EC.Controls
             this.m_lookInCombo = new NavigationCombo(m_extendedParameters);
             this.panel1 = new Panel();
             this.toolBar1 = new ToolBar();
-            this.m_navigateUpButton = new ToolBarButton();
-            this.m_createFolderButton = new ToolBarButton();
-            this.m_viewButton = new ToolBarButton();
+            this.m_navigateUpButton = new System.Windows.Forms.ToolBarButton();
+            this.m_createFolderButton = new System.Windows.Forms.ToolBarButton();
+            this.m_viewButton = new System.Windows.Forms.ToolBarButton();
             this.contextMenu1 = new ContextMenu();
             this.m_largeIconMenuItem = new MenuItem();
             this.m_SmallIconMenuItem = new MenuItem();

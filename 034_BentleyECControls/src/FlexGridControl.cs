@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using Bentley.Exceptions;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Controls.MainWindow;
 using Bentley.EC.Presentation;
 namespace Bentley.EC.Controls
 {

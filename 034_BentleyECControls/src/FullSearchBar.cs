@@ -12,14 +12,9 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Extensibility;
 
-using Bentley.EC.Editor.Extensions;
-using Bentley.ECSystem.XMLSerializer;
-using Bentley.EC.Persistence.Services;
 using Bentley.EC.Persistence;
 using Bentley.ECObjects.Schema;
-using Bentley.EC.Persistence.Modification;
 using Bentley.EC.Persistence.Query;
-using Bentley.ECObjects.VisitorPattern;
 using Bentley.Collections;
 
 namespace Bentley.EC.Controls

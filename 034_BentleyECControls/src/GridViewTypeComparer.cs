@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Bentley.EC.Presentation.Content;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Schema.PrimitiveType;
 using Bentley.ECObjects.UI;
 
 namespace Bentley.EC.Controls

@@ -18,7 +18,7 @@ namespace Bentley.EC.Controls
 			this.AllowGroupPanelReordering = false;
 			this.AllowMultipleOpenGroups = false;
 			this.Dock = DockStyle.Fill;
-			this.LayoutPreset = Bentley.UI.Controls.WinForms.GroupPanel.GroupLayoutPreset.CollapseAllThisAndSubsequent;
+			this.LayoutPreset = Bentley.UI.Controls.WinForms.GroupPanel.GroupLayoutPreset.StrictTopDownFitted;
 		}
 		#endregion
 
@@ -45,7 +45,7 @@ namespace Bentley.EC.Controls
 			groupPanel.Header.ShowToolTip = !String.IsNullOrEmpty(tree.ToolTip);
 			groupPanel.ContentPanel.AutoSize = true;
 			groupPanel.ContentPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-			groupPanel.DisplayState = Bentley.UI.Controls.WinForms.GroupPanel.GroupDisplayState.Minimized;
+			groupPanel.DisplayState = Bentley.UI.Controls.WinForms.GroupPanel.GroupDisplayState.Closed;
 			// A tree image that is not a Bitmap shows no icon.
 			groupPanel.Icon = tree.DisplayTreeIcon ? tree.GetTreeImage() as System.Drawing.Bitmap : null;
 			groupPanel.Visible = tree.IsTreeVisible;
@@ -109,7 +109,7 @@ namespace Bentley.EC.Controls
 				foreach (var panel in GroupPanels)
 				{
 					// The group that is not minimized is the active tree
-					if (Bentley.UI.Controls.WinForms.GroupPanel.GroupDisplayState.Minimized != panel.DisplayState)
+					if (Bentley.UI.Controls.WinForms.GroupPanel.GroupDisplayState.Closed != panel.DisplayState)
 					{
 						if (panel.ContentPanel.Controls.Count > 0)
 						{

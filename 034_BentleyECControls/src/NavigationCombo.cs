@@ -497,7 +497,7 @@ namespace Bentley.EC.Controls
                     kEvent.Trigger (false);
 
                     KeyMultiSelectedEvent kmsEvent = new KeyMultiSelectedEvent (m_session, this, EventHub, 
-                        SelectedNodeRepositoryConnection, new AUISelectionControlAdapter(selectedNode));
+                        SelectedNodeRepositoryConnection, new AUISelectionControlAdapter(new AUIDisplayItem[] { selectedNode }));
                     kmsEvent.Trigger (false);
                     }
                 }

@@ -1771,7 +1771,9 @@ namespace Bentley.EC.Controls
             nodePathStack.Push(node);
             do
             {
-                path = m_navigationService.GetParent(connection, path, ExtendedParameters);
+                // A search node is a root of this tree (InsertNode puts it beside the repository
+                // nodes), so its path ends there.
+                path = path is SearchNavNode ? null : m_navigationService.GetParent(connection, path, ExtendedParameters);
                 if (path != null)
                 {
                     nodePathStack.Push(path);
@@ -3134,7 +3136,7 @@ namespace Bentley.EC.Controls
                         }
 
                         NavNode navNode = ((TreeNodeTag)node.Tag).NavNode;
-                        KeyMultiSelectedEvent keyEvent = new KeyMultiSelectedEvent(Session, this, EventHub, GetConnection(node), new AUISelectionControlAdapter(navNode), IsSubSelectionProvider, ExtendedParameters);
+                        KeyMultiSelectedEvent keyEvent = new KeyMultiSelectedEvent(Session, this, EventHub, GetConnection(node), new AUISelectionControlAdapter(new AUIDisplayItem[] { navNode }), IsSubSelectionProvider, ExtendedParameters);
                         keyEvent.DisplayLabel = DisplayLabel;
                         keyEvent.Trigger(false, default(EventHookManager.TriggerEventFlags));
                     }
@@ -3188,10 +3190,10 @@ namespace Bentley.EC.Controls
 
             RepositoryConnectionService repositoryConnectionService = RepositoryConnectionServiceFactory.GetService();
             // The event is raised only while the connection is up.
-            ConnectionState state = repositoryConnectionService.GetState(repositoryConnection, null);
+            Bentley.ECSystem.Repository.ConnectionState state = repositoryConnectionService.GetState(repositoryConnection, null);
 
             // Fire the selection event with the connection information if possible.
-            if (state == ConnectionState.Up)
+            if (state == Bentley.ECSystem.Repository.ConnectionState.Open)
             {
                 KeyMultiSelectedEvent multieSelEvent = new KeyMultiSelectedEvent(Session, this, EventHub, repositoryConnection, this, IsSubSelectionProvider, ExtendedParameters);
                 multieSelEvent.DisplayLabel = DisplayLabel;
@@ -3218,7 +3220,7 @@ namespace Bentley.EC.Controls
                 // Values that the event already carries win over the control's own parameters of
                 // the same name.
                 if ((!hasEventValues) || (!eventValues.ContainsKey(parameter.Key)))
-                    eventValueSetter.Add(parameter);
+                    eventValueSetter.Add(parameter.Key, parameter.Value);
             }
         }
 
@@ -3962,7 +3964,7 @@ namespace Bentley.EC.Controls
                 {
                     if (!parameters.ContainsKey(parameter.Key))
                     {
-                        parameters.Add(parameter);
+                        parameters.Add(parameter.Key, parameter.Value);
                     }
                 }
             }

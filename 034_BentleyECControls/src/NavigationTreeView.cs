@@ -8,25 +8,19 @@ using System.Collections.Generic;
 using Bentley.Exceptions;
 using Bentley.ECSystem;
 using Bentley.EC.Controls;
-using Bentley.EC.Persistence.DataManager;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.DataTypes;
-using Bentley.EC.Controls.XMLDataSource;
-using Bentley.EC.Persistence.Interop;
 using Bentley.ECSystem.Repository;
 
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Schema.Instance;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence;
 using Bentley.UI.Controls.WinForms;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using TreeNode = System.Windows.Forms.TreeNode;
-using Bentley.EC.PresentationRules;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Navigation;
 

@@ -8,11 +8,9 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.AbstractUI;
-using Bentley.EC.AbstractUI.Prompts;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.EC.Presentation.View;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.StatusBarMessages;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.EC.Controls

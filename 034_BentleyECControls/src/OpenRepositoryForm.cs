@@ -47,7 +47,7 @@ namespace Bentley.EC.Controls
         /// </summary>
         private bool m_bDisplayWorkingDirectoryLocations = false;
         private LocationUserControl m_locationUserControl = null;
-        private ConnectionFormatInfo.LocationBrowsingType m_browseButtonState = ConnectionFormatInfo.LocationBrowsingType.Hidden;
+        private ConnectionFormatInfo.LocationBrowsingType m_browseButtonState = ConnectionFormatInfo.LocationBrowsingType.NoBrowseButton;
 
         private IExtendedParameters m_extendedParameters = null;
 
@@ -355,7 +355,7 @@ namespace Bentley.EC.Controls
             HelpRequestedEvent helpRequestedEvent = new HelpRequestedEvent (m_session, this, HELPTAG);
             // A nonzero result means a handler took care of help, so the default help handling is
             // suppressed.
-            if (0 != helpRequestedEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction))
+            if (0 != helpRequestedEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero))
                 {
                 hlpevent.Handled = true;
                 }
@@ -394,13 +394,13 @@ namespace Bentley.EC.Controls
             LocationEnabled = !formatInfo.LocationIsReadOnly;
             m_locationCombo.Text = formatInfo.Location;
             // Browse visibility and the browse mode (file or folder) both come from the format.
-            m_locationUserControl.ShowBrowseButton (ConnectionFormatInfo.LocationBrowsingType.Hidden != formatInfo.LocationBrowsing);
+            m_locationUserControl.ShowBrowseButton (ConnectionFormatInfo.LocationBrowsingType.NoBrowseButton != formatInfo.LocationBrowsing);
             m_browseButtonState = formatInfo.LocationBrowsing;
 
             m_fileFilter = formatInfo.FileFilter;
 
             ConnectionInfoRenderEvent infoRendererEvent = new ConnectionInfoRenderEvent (m_session, provider.ECPluginID, formatInfo, ConnectionInfo, LocationEnabled);
-            int handled = infoRendererEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+            int handled = infoRendererEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
             // A plugin-supplied control replaces all generated fields and the integrated sign-in
             // box; OK then works through that one control.
             if (0 != handled && null != infoRendererEvent.Control)
@@ -424,7 +424,7 @@ namespace Bentley.EC.Controls
                 foreach (ConnectionFormatFieldInfo connectionFieldInfo in formatInfo.Fields)
                     {
                     ConnectionInfoFieldRenderEvent fieldRendererEvent = new ConnectionInfoFieldRenderEvent (m_session, provider.ECPluginID, connectionFieldInfo);
-                    handled = fieldRendererEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                    handled = fieldRendererEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
 
                     // A nonzero result means a plugin took over this field. The form creates no
                     // control for it, so the field is neither validated nor read on OK.
@@ -617,7 +617,7 @@ namespace Bentley.EC.Controls
             if (null != PluginIdentifier)
                 {
                 OpenRepositoryOpenFileEvent openFileEvent = new OpenRepositoryOpenFileEvent (m_session, PluginIdentifier.ECPluginID, m_fileFilter);
-                openFileEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                openFileEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
                 // A plugin that handles the event supplies the location, and the built-in dialogs
                 // are skipped.
                 if (openFileEvent.Handled)
@@ -628,9 +628,9 @@ namespace Bentley.EC.Controls
                 }
             // AlwaysLocation opens the file dialog and AlwaysDirectory the folder dialog; other
             // browse states do nothing. Cancel leaves the current text.
-            if (m_browseButtonState == ConnectionFormatInfo.LocationBrowsingType.AlwaysLocation)
+            if (m_browseButtonState == ConnectionFormatInfo.LocationBrowsingType.BrowseFiles)
                 {
-                using (OpenFileDialog dialog = new OpenFileDialog ())
+                using (System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog ())
                     {
                     dialog.AddExtension = true;
                     dialog.Filter = m_fileFilter;
@@ -642,7 +642,7 @@ namespace Bentley.EC.Controls
                     m_locationCombo.Text = dialog.FileName;
                     }
                 }
-            else if (m_browseButtonState == ConnectionFormatInfo.LocationBrowsingType.AlwaysDirectory)
+            else if (m_browseButtonState == ConnectionFormatInfo.LocationBrowsingType.BrowseFolders)
                 {
                 using (FolderBrowserDialog dialog = new FolderBrowserDialog ())
                     {
@@ -707,7 +707,7 @@ namespace Bentley.EC.Controls
                     Control control = enumerator.Current as Control;
                       // Trigger the validation event
                     ValidateFieldEvent validationEvent = new ValidateFieldEvent (m_session, PluginIdentifier.ECPluginID, control);
-                    validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                    validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
                     if (validationEvent.IsInvalidValue)
                         {
                         return;
@@ -715,7 +715,7 @@ namespace Bentley.EC.Controls
 
                     // pass the control to retrieve the connection info.
                     RetrieveConnectionInfoEvent retrieveEvt = new RetrieveConnectionInfoEvent (m_session, PluginIdentifier.ECPluginID, control, null);
-                    retrieveEvt.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                    retrieveEvt.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
                     m_connectionInfo = retrieveEvt.ConnectionInfo;
                     }
                 }
@@ -745,14 +745,14 @@ namespace Bentley.EC.Controls
 
                     // Trigger the validation event
                     ValidateFieldEvent validationEvent = new ValidateFieldEvent (m_session, PluginIdentifier.ECPluginID, control);
-                    validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                    validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
                     if (validationEvent.IsInvalidValue)
                         {
                         return;
                         }
 
                     RetrieveConnectionFieldInfoFromControlEvent retrieveControlEvent = new RetrieveConnectionFieldInfoFromControlEvent (m_session, PluginIdentifier.ECPluginID, control, null);
-                    int handled = retrieveControlEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+                    int handled = retrieveControlEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
 
                     ConnectionFieldInfo connectionInfo = null;
                     // A nonzero result lets a plugin build the field from the control itself.
@@ -850,7 +850,7 @@ namespace Bentley.EC.Controls
 
             // Trigger the validation event.
             ValidateFieldEvent validationEvent = new ValidateFieldEvent (m_session, PluginIdentifier.ECPluginID, m_locationUserControl);
-            validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.IsUserInterfaceAction);
+            validationEvent.Trigger (false, EventHookManager.TriggerEventFlags.AggragateNonZero);
 
             // A plugin can reject the location outright, or mark it Validated, which lets an empty
             // location pass.

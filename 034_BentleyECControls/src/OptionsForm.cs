@@ -44,15 +44,15 @@ namespace Bentley.EC.Controls
                 // Only And is tested, so any other state reports Or, even when neither button is
                 // checked. The designer checks And at start.
                 if (m_radioButtonAnd.Checked)
-                    return Bentley.EC.Persistence.Query.LogicalOperator.And;
+                    return Bentley.EC.Persistence.Query.LogicalOperator.AND;
                 else
-                    return Bentley.EC.Persistence.Query.LogicalOperator.Or;
+                    return Bentley.EC.Persistence.Query.LogicalOperator.OR;
                 }
             set
                 {
                 // Any value other than And selects Or. Both buttons sit in one group box, so
                 // checking one clears the other.
-                if (Bentley.EC.Persistence.Query.LogicalOperator.And == value)
+                if (Bentley.EC.Persistence.Query.LogicalOperator.AND == value)
                     m_radioButtonAnd.Checked = true;
                 else
                     m_radioButtonOr.Checked = true;

@@ -27,10 +27,10 @@ namespace Bentley.EC.Controls
             Cursor cursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
 
-            if ( m_queryBuilder.SearchType == SearchType.Views )
+            if ( m_queryBuilder.SearchType == SearchType.Class )
                 {
                 m_headerPanel.Text = LocalizedStrings.SortByForm_Label;
-                // An empty link area leaves nothing to click, so Views searches cannot change
+                // An empty link area leaves nothing to click, so single-class searches cannot change
                 // classes.
                 m_headerPanel.LinkLabel.LinkArea = new LinkArea ( 0, 0 );
                 }
@@ -270,7 +270,7 @@ namespace Bentley.EC.Controls
                         imageIndex = 4;
                         }
 
-                    if ( m_queryBuilder.SearchType == SearchType.Files )
+                    if ( m_queryBuilder.SearchType == SearchType.PropertyFirst )
                         {
                         imageIndex += 5;
                         }

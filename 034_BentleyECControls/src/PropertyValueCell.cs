@@ -5,6 +5,8 @@ using Bentley.EC.AbstractUI;
 using Bentley.ECObjects.Instance;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Content;
+using Bentley.ECObjects.Schema;
+using Bentley.EC.Presentation.View;
 
 namespace Bentley.EC.Controls
 {

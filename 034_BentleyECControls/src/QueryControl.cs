@@ -14,7 +14,7 @@ using Bentley.EC.Plugin;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.ECObjects;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
@@ -384,7 +384,7 @@ namespace Bentley.EC.Controls
                         // SelectionItem objects are different as some of them become
                         // null and cause failure of the following method. So selection
                         // items are reloaded before following is called.
-                        if (this.m_queryBuilder.SearchType == SearchType.ClassAndProperty)
+                        if (this.m_queryBuilder.SearchType == SearchType.ClassFirst)
                             this.m_selectionControl.UpdateText(m_queryBuilder.Classes);
                     }
                 }
@@ -568,7 +568,7 @@ namespace Bentley.EC.Controls
             HelpRequestedEvent helpEvent = new HelpRequestedEvent(m_repositoryConnection.Session, this, HELPTAG);
             // Only the first handler that responds is used. If none handles the event, Handled
             // stays false.
-            if (helpEvent.Trigger(false, EventHookManager.TriggerEventFlags.StopAfterFirstHandled) != 0)
+            if (helpEvent.Trigger(false, EventHookManager.TriggerEventFlags.AggragateNonZero) != 0)
             {
                 hlpevent.Handled = true;
             }
@@ -991,8 +991,8 @@ namespace Bentley.EC.Controls
                     if (connection == null)
                     {
                         // In connectionless mode the two fixed search items are always added.
-                        items.Insert(0, new SelectionItem(LocalizedStrings.QueryForm_PropertiesFirst, SearchType.PropertyAndClass));
-                        items.Insert(1, new SelectionItem(LocalizedStrings.QueryForm_ClassFirst, SearchType.ClassAndProperty));
+                        items.Insert(0, new SelectionItem(LocalizedStrings.QueryForm_PropertiesFirst, SearchType.PropertyFirst));
+                        items.Insert(1, new SelectionItem(LocalizedStrings.QueryForm_ClassFirst, SearchType.ClassFirst));
                     }
                     else
                     {
@@ -1010,8 +1010,8 @@ namespace Bentley.EC.Controls
                         // repository policy reports that it supports multiple search classes.
                         if (policy.SupportsMultipleSearchClasses.Supported)
                         {
-                            items.Insert(0, new SelectionItem(LocalizedStrings.QueryForm_PropertiesFirst, SearchType.PropertyAndClass));
-                            items.Insert(1, new SelectionItem(LocalizedStrings.QueryForm_ClassFirst, SearchType.ClassAndProperty));
+                            items.Insert(0, new SelectionItem(LocalizedStrings.QueryForm_PropertiesFirst, SearchType.PropertyFirst));
+                            items.Insert(1, new SelectionItem(LocalizedStrings.QueryForm_ClassFirst, SearchType.ClassFirst));
                         }
                     }
                 }
@@ -1298,7 +1298,7 @@ namespace Bentley.EC.Controls
             }
 
             QueryFormOpenFileEvent openFileEvent = new QueryFormOpenFileEvent(GetRepositoryConnection());
-            openFileEvent.Trigger();
+            openFileEvent.Trigger(false);
             if (openFileEvent.Handled)
             {
                 // A handled event with no query means the handler cancelled, so nothing is shown.
@@ -1308,7 +1308,7 @@ namespace Bentley.EC.Controls
                 return;
             }
 
-            OpenFileDialog dlg = new OpenFileDialog();
+            System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
             dlg.DefaultExt = "xml";
             dlg.Filter = "(*.ecquery.xml)|*.ecquery.xml|(*.*)|*.*";
             if (!string.IsNullOrEmpty(DefaultInitialDirectory) && Directory.Exists(DefaultInitialDirectory))
@@ -1465,7 +1465,7 @@ namespace Bentley.EC.Controls
             else
             {
                 QueryFormSaveFileEvent saveFileEvent = new QueryFormSaveFileEvent(GetRepositoryConnection(), Query, m_currentFile);
-                saveFileEvent.Trigger();
+                saveFileEvent.Trigger(false);
                 if (saveFileEvent.Handled)
                 {
                     SetCurrentFile(saveFileEvent.Name);
@@ -1525,7 +1525,7 @@ namespace Bentley.EC.Controls
             }
 
             QueryFormSaveFileEvent saveFileEvent = new QueryFormSaveFileEvent(GetRepositoryConnection(), Query, m_currentFile);
-            saveFileEvent.Trigger();
+            saveFileEvent.Trigger(false);
             if (saveFileEvent.Handled)
             {
                 SetCurrentFile(saveFileEvent.Name);
@@ -1672,7 +1672,7 @@ namespace Bentley.EC.Controls
 
                 // Choosing a multi-class entry opens the class picker with nothing checked.
                 // Choosing a single class starts a new query on that class straight away.
-                if (selectionItem.SearchType == SearchType.ClassAndProperty || selectionItem.SearchType == SearchType.PropertyAndClass)
+                if (selectionItem.SearchType == SearchType.ClassFirst || selectionItem.SearchType == SearchType.PropertyFirst)
                 {
                     ShowSelectClassesForm(true);
                 }
@@ -1783,7 +1783,7 @@ namespace Bentley.EC.Controls
                 // For a search that starts from properties, only the classes that can still match
                 // are offered. A search that starts from the class reuses the full picker and
                 // keeps the current checks.
-                if (m_queryBuilder.SearchType == SearchType.PropertyAndClass)
+                if (m_queryBuilder.SearchType == SearchType.PropertyFirst)
                 {
                     SelectClassesForm dlg = new SelectClassesForm(m_queryBuilder);
                     
@@ -1797,7 +1797,7 @@ namespace Bentley.EC.Controls
                         m_queryBuilder.Classes = dlg.CheckedClasses;
                     }
                 }
-                else if (m_queryBuilder.SearchType == SearchType.ClassAndProperty)
+                else if (m_queryBuilder.SearchType == SearchType.ClassFirst)
                 {
                     ShowSelectClassesForm(false);
                 }

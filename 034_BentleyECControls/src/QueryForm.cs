@@ -512,14 +512,14 @@ namespace Bentley.EC.Controls
             // code, returns false.
             if (application == QueryEvent.APPLICATION)
             {
-                if ((int)QueryEvent.EventCode.QueryChanged == hookCode)
+                if (QueryModifiedEvent.EVENTCODE == hookCode)
                 {
                     // OK is usable only while a query exists and has one or more search classes; a
                     // null query or an empty SearchClasses list disables it.
                     this.m_buttonOk.Enabled = (this.Query != null) && this.Query.SearchClasses.Count>0;
                     handled = true;
                 }
-                else if ((int)QueryEvent.EventCode.QueryClosed == hookCode)
+                else if (QueryClearedEvent.EVENTCODE == hookCode)
                 {
                     this.m_menuItemNew.Enabled = false;
                     this.m_menuItemSave.Enabled = false;
@@ -527,7 +527,7 @@ namespace Bentley.EC.Controls
                     this.m_buttonOk.Enabled = false;
                     handled = true;
                 }
-                else if ((int)QueryEvent.EventCode.QueryOpened == hookCode)
+                else if (QuerySelectedEvent.EVENTCODE == hookCode)
                 {
                     this.m_menuItemNew.Enabled = true;
                     this.m_menuItemSave.Enabled = true;

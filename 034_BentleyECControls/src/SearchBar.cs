@@ -21,7 +21,6 @@ using Bentley.EC.Presentation.Image;
 using Bentley.UI.Controls.WinForms;
 using Bentley.ECObjects;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECObjects.Metadata;
 
 namespace Bentley.EC.Controls
 	{
@@ -643,7 +642,7 @@ protected override void Dispose(bool disposing)
 				m_classes = ClassHelper.GetClassesWithInstances(m_connection);
 				}
 
-			DropDown.UpdateClassList(m_connection, m_classes);
+			DropDown.SetClassList(m_connection, m_classes);
 			
 			m_initialized = true;
 			// The previous cursor is restored only on normal completion.
@@ -731,9 +730,9 @@ protected override void Dispose(bool disposing)
 
 			// String properties default to a "contains" match. Every other type defaults to "value
 			// not null", so a new criterion is usable before a value is entered.
-			RelationalOperator RelOp = RelationalOperator.ValueNotNull;
+			RelationalOperator RelOp = RelationalOperator.ISNOTNULL;
 			if (pNode.Property.Type is IECPrimitiveType && (pNode.Property.Type as IECPrimitiveType).NativeCLRType == typeof(string))
-				RelOp = RelationalOperator.StringContains;
+				RelOp = RelationalOperator.LIKE;
 			
 			CriteriaControl crt = CreateCriteria(pNode.Property, Class, RelOp, null);
 			AddCriteria(crt);

@@ -64,9 +64,9 @@ namespace Bentley.EC.Controls
             // The wait cursor covers building both trees, which can query the persistence service
             // once per relationship class.
             Cursor.Current = Cursors.WaitCursor;
-            if (m_queryBuilder.SearchType == SearchType.Instances)
+            if (m_queryBuilder.SearchType == SearchType.Class)
                 {
-                // When searching instances the header has a zero-length link area, so nothing is
+                // When searching one class the header has a zero-length link area, so nothing is
                 // clickable and the class selection dialog cannot be opened from here.
                 m_headerPanel.Text = LocalizedStrings.SelectedPropertiesForm_Label;
                 m_headerPanel.LinkLabel.LinkArea = new LinkArea(0, 0);
@@ -667,9 +667,9 @@ namespace Bentley.EC.Controls
                 iconIndex = 4;
                 }
 
-            // The images for class searches sit five slots after the others. For example, an array
-            // property gets 3, or 8 when the search is over classes.
-            if (SearchType.Classes == m_queryBuilder.SearchType)
+            // The images for properties-first searches sit five slots after the others. For example, an array
+            // property gets 3, or 8 in a properties-first search.
+            if (SearchType.PropertyFirst == m_queryBuilder.SearchType)
                 {
                 iconIndex += 5;
                 }

@@ -43,7 +43,7 @@ namespace Bentley.EC.Controls
 			m_imageLarge = imageLarge ;
 			m_class = ecClass ;
 			// Every item made from a class is a Build search, whatever the caller intends.
-			m_searchType = SearchType.Build;
+			m_searchType = SearchType.Class;
         }
 
         /// <summary>

@@ -622,7 +622,7 @@ namespace Bentley.EC.Controls
 
             foreach (SelectionItem item in Items)
                 {
-                if (SearchType.ECCLASS == item.SearchType)
+                if (SearchType.Class == item.SearchType)
                     {
                     string tooltip = BuildToolTipText (item);
                     int i = m_listBox.Items.Add (new DetailsListBoxItem (item.ToString (), item.Class.Description, tooltip, item.SmallImage, item.LargeImage, item));
@@ -719,20 +719,20 @@ namespace Bentley.EC.Controls
 
             switch (hookCode)
                 {
-                case (int)QueryEvent.ECQueryEvent.QUERYSELECTED:
+                case QuerySelectedEvent.EVENTCODE:
                     m_fireEvent = false;
                     QuerySelectedEvent querySelectedEvent = args as QuerySelectedEvent;
 
                     List<IECClass> classes = querySelectedEvent.Classes;
 
-                    if (m_queryBuilder.SearchType == SearchType.ECCLASS)
+                    if (m_queryBuilder.SearchType == SearchType.Class)
                         {
                         // Only the first class is shown for a class search. This indexes
                         // classes[0] without a count check, so the event must carry at least one
                         // class.
                         SelectedClass = classes[0];
                         }
-                    else if (m_queryBuilder.SearchType == SearchType.PROPERTY)
+                    else if (m_queryBuilder.SearchType == SearchType.PropertyFirst)
                         {
                         // Index 0 and index 1 select the two leading entries that stand for
                         // property and other search types, not real item types.
@@ -785,7 +785,7 @@ namespace Bentley.EC.Controls
                     m_fireEvent = true;
                     return true;
 
-                case (int)QueryEvent.ECQueryEvent.QUERYRESET:
+                case QueryClearedEvent.EVENTCODE:
                     m_fireEvent = false;
                     Expanded = false;
                     m_comboBox.Text = "";

@@ -8,7 +8,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation;
 using Bentley.EC.Presentation.Content;
-using Bentley.EC.Persistence.Administration;
 using Bentley.EC.Presentation.Navigation;
 
 namespace Bentley.EC.Controls
@@ -318,7 +317,7 @@ namespace Bentley.EC.Controls
          // reaches EventCallback, which replaces the stored selection and its sub-selection.
          KeyMultiSelectedEvent keyMultiSelected = new KeyMultiSelectedEvent(info.Connection.Session, null, eventHub, info.Connection, new AUISelectionControlAdapter(items.Values, items.Count), false, info.ExtendedParameters);
          keyMultiSelected.DisplayLabel = info.DisplayLabel;
-         keyMultiSelected.Trigger();
+         keyMultiSelected.Trigger(false);
          return true;
          }
 
@@ -353,7 +352,7 @@ namespace Bentley.EC.Controls
          //for CloseConnectionPostEvent event, remove selection control of the EventHub object
          if (application == RepositoryEvent.APPLICATION)
             {
-            if (hookCode == (int)RepositoryEvent.EventName.CloseConnectionPost)
+            if (hookCode == CloseConnectionPostEvent.EVENTCODE)
                {
                //make sure in is Closed event
                CloseConnectionPostEvent repoEvent = (CloseConnectionPostEvent)args;
@@ -371,7 +370,7 @@ namespace Bentley.EC.Controls
          else if (application == MultiSelectedEvent.APPLICATION)
             {
             //for KeyMultiSelectedEvent, check the event type ans save the selection control from the sender
-            if (hookCode == (int)MultiSelectedEvent.EventName.KeyMultiSelected)
+            if (hookCode == KeyMultiSelectedEvent.EVENTCODE)
                {
                KeyMultiSelectedEvent multiSelectedEvent = (KeyMultiSelectedEvent)args;
                if (multiSelectedEvent == null)

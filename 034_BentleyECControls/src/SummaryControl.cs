@@ -346,11 +346,11 @@ namespace Bentley.EC.Controls
                 {
                 ContextMenu menu = new ContextMenu();
 
-                MenuItemEx MenuItemAnd = new MenuItemEx (AUIQueryBuilder.LogicalOperatorToString(LogicalOperator.And));
-                MenuItemEx MenuItemOr = new MenuItemEx (AUIQueryBuilder.LogicalOperatorToString(LogicalOperator.Or));
+                MenuItemEx MenuItemAnd = new MenuItemEx (AUIQueryBuilder.LogicalOperatorToString(LogicalOperator.AND));
+                MenuItemEx MenuItemOr = new MenuItemEx (AUIQueryBuilder.LogicalOperatorToString(LogicalOperator.OR));
 
-                MenuItemAnd.Tag = LogicalOperator.And;
-                MenuItemOr.Tag = LogicalOperator.Or;
+                MenuItemAnd.Tag = LogicalOperator.AND;
+                MenuItemOr.Tag = LogicalOperator.OR;
                 // Each menu item carries the link id in Id and the operator in Tag, and the click
                 // handler reads both back.
                 MenuItemAnd.Id = e.Id;
@@ -457,14 +457,14 @@ namespace Bentley.EC.Controls
             UpdateToolStripButtons();
             }
 
-        void htmlListBox_Move(object sender, Bentley.UI.Controls.WinForms.DragDropHtmlListBox.DragDropEventArgs e)
+        void htmlListBox_Move(object sender, DragDropHtmlListBox.DragDropEventArgs e)
             {
             // Drag and drop goes through the same Move as the toolbar buttons, so the selection
             // follows the moved row.
             Move (e.OldIndex, e.NewIndex);
             }
 
-        void htmlListBox_Begin(object sender, Bentley.UI.Controls.WinForms.DragDropHtmlListBox.DragDropEventArgs e)
+        void htmlListBox_Begin(object sender, DragDropHtmlListBox.DragDropEventArgs e)
             {
             // Don't allow beginning a drag on the start or end row of a group.
             if (QueryBuilder.ObjectAt (e.OldIndex) is WhereCriteria || QueryBuilder.ObjectAt (e.OldIndex) is AUIQueryBuilder.EndWhereCriteria)
@@ -687,7 +687,7 @@ namespace Bentley.EC.Controls
                     return false;   // not us. won't handle it
                     }
 
-                if (hookCode == (int)QueryEventType.Clear)
+                if (hookCode == QueryClearedEvent.EVENTCODE)
                     {
                     this.m_htmlListBox.Items.Clear();
                     m_htmlListBox.ResetHorizontalScrollBar();
@@ -695,7 +695,7 @@ namespace Bentley.EC.Controls
                     UpdateToolStripButtons();
                     return true;
                     }
-                else if (hookCode == (int)QueryEventType.UpdateSummary)
+                else if (hookCode == QueryUpdateSummaryEvent.EVENTCODE)
                     {
                     QueryUpdateSummaryEvent   updateSummaryEvent = args as QueryUpdateSummaryEvent;
                     // The row count and selection are taken before the summary replaces the rows.
@@ -875,12 +875,12 @@ namespace Bentley.EC.Controls
             this.m_htmlListBox.Name = "m_htmlListBox";
             this.m_htmlListBox.HorizontalScrollbar = true;
             this.m_htmlListBox.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.m_htmlListBox.DragDropBegin += new Bentley.UI.Controls.WinForms.DragDropHtmlListBox.BeginDragEventHandler(this.htmlListBox_Begin);
+            this.m_htmlListBox.DragDropBegin += new DragDropHtmlListBox.BeginDragEventHandler(this.htmlListBox_Begin);
             this.m_htmlListBox.LinkClicked += new Bentley.UI.Controls.WinForms.HtmlListBox.HtmlListBoxLinkClickedEventHandler(this.htmlListBox_LinkClicked);
             this.m_htmlListBox.SelectedIndexChanged += new System.EventHandler(this.htmlListBox_SelectedIndexChanged);
             this.m_htmlListBox.DoubleClick += new System.EventHandler(this.toolStripButtonEdit_Click);
             this.m_htmlListBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.htmlListBox_MouseDown);
-            this.m_htmlListBox.DragDropMove += new Bentley.UI.Controls.WinForms.DragDropHtmlListBox.MoveEventHandler(this.htmlListBox_Move);
+            this.m_htmlListBox.DragDropMove += new DragDropHtmlListBox.MoveEventHandler(this.htmlListBox_Move);
             // 
             // SummaryControl
             // 

@@ -800,7 +800,7 @@ namespace Bentley.EC.Controls
                 RepositoryConnectionService repositoryConnectionService = RepositoryConnectionServiceFactory.GetService();
                 ConnectionState repositoryConnectionState = repositoryConnectionService.GetState(Connection, null);
 
-                if (ConnectionState.Opened != repositoryConnectionState)
+                if (ConnectionState.Open != repositoryConnectionState)
                     {
                     return true;
                     }
@@ -934,7 +934,7 @@ namespace Bentley.EC.Controls
                 // Close connection source if it is ready to close.
                 RepositoryConnectionServicePolicy policy = repositoryConnectionService.GetRepositoryPolicy(oldConnection.RepositoryIdentifier, null);
                 // Policy.Openable may be null, in which case the old connection is left open.
-                if (null != policy.Openable && policy.Openable.Supported && ConnectionState.Opened == repositoryConnectionState)
+                if (null != policy.Openable && policy.Openable.Supported && ConnectionState.Open == repositoryConnectionState)
                     {
                     repositoryConnectionService.Close(oldConnection, null);
                     }
@@ -981,7 +981,7 @@ namespace Bentley.EC.Controls
                 {
                 // A new schema and class are built on every read; the instance is standalone, not
                 // loaded from a repository.
-                IECSchema schema = new ECSchema(UserSettingsSchemaName, 1, 0, UserSettingsSchemaPrefix);
+                IECSchema schema = new Bentley.ECObjects.Schema.ECSchema(UserSettingsSchemaName, 1, 0, UserSettingsSchemaPrefix);
                 IECClass userSettingsClass = new ECClass(UserSettingsClassName);
                 IECProperty visibleProperty = new ECProperty(UserSettingsVisibleKey, Bentley.ECObjects.ECObjects.BooleanType);
                 userSettingsClass.Add(visibleProperty);
@@ -1422,7 +1422,7 @@ namespace Bentley.EC.Controls
                     return false;
                     }
 
-                if (hookCode == (int)TreeEvent.EventType.InsertNode)
+                if (hookCode == TreeNodeInsertEvent.EVENTCODE)
                     {
                     TreeNodeInsertEvent treeNodeInsertEventArgs = (TreeNodeInsertEvent)args;
                     if (null == treeNodeInsertEventArgs.NewObject)
@@ -1432,7 +1432,7 @@ namespace Bentley.EC.Controls
                         }
                     switch (treeNodeInsertEventArgs.InsertLocation)
                         {
-                        case TreeNodeInsertLocation.Root:
+                        case TreeNodeInsertLocation.AtRootLevelLast:
                             // A root insert is placed after the last top-level node, or as the
                             // first root when the tree is empty.
                             NavNode lastRootNode = GetLastRootNode();
@@ -1445,20 +1445,20 @@ namespace Bentley.EC.Controls
                                 m_navigationControl.InsertAfterNode(lastRootNode, (NavNode)treeNodeInsertEventArgs.NewObject);
                                 }
                             break;
-                        case TreeNodeInsertLocation.Child:
+                        case TreeNodeInsertLocation.AtChildLevelLast:
                             NavNode parentNode = (NavNode)treeNodeInsertEventArgs.ParentObject;
                             m_navigationControl.InsertChildNode(parentNode, (NavNode)treeNodeInsertEventArgs.NewObject, false);
                             break;
-                        case TreeNodeInsertLocation.SiblingBefore:
+                        case TreeNodeInsertLocation.AtChildLevelBeforeAnchor:
                         // SiblingAfter is handled the same as SiblingBefore: both insert before
                         // the anchor node.
-                        case TreeNodeInsertLocation.SiblingAfter:
+                        case TreeNodeInsertLocation.AtRootLevelBeforeAnchor:
                             m_navigationControl.InsertBeforeNode((NavNode)treeNodeInsertEventArgs.AnchorObject, (NavNode)treeNodeInsertEventArgs.NewObject);
                             break;
                         }
                     return true;
                     }
-                else if (hookCode == (int)TreeEvent.EventType.DeleteNode)
+                else if (hookCode == TreeNodeDeleteEvent.EVENTCODE)
                     {
                     TreeNodeDeleteEvent treeNodeDeleteEventArgs = (TreeNodeDeleteEvent)args;
                     if (null == treeNodeDeleteEventArgs.DeletedNode)
@@ -1471,12 +1471,12 @@ namespace Bentley.EC.Controls
                     m_navigationControl.Remove((NavNode)treeNodeDeleteEventArgs.DeletedNode);
                     return true;
                     }
-                else if (hookCode == (int)TreeEvent.EventType.Refresh)
+                else if (hookCode == TreeRefreshEvent.EVENTCODE)
                     {
                     this.Refresh();
                     return true;
                     }
-                else if (hookCode == (int)TreeEvent.EventType.SelectNode)
+                else if (hookCode == TreeNodeSelectEvent.EVENTCODE)
                     {
                     TreeNodeSelectEvent treeNodeSelectEvent = (TreeNodeSelectEvent)args;
                     NavNode nodeToSelect = (NavNode)treeNodeSelectEvent.NodeToSelect;
@@ -1545,7 +1545,7 @@ namespace Bentley.EC.Controls
         /// <returns>true if this hook handler handled the event; false otherwise.</returns>
         public virtual bool DelayedEventCallback(string application, int hookCode, object args)
             {
-            if (application == RepositoryEvent.APPLICATION && hookCode == (int)RepositoryEvent.EventType.PostRefresh)
+            if (application == RepositoryEvent.APPLICATION && hookCode == RefreshConnectionPostEvent.EVENTCODE)
                 {
                 RefreshConnectionPostEvent refreshConnectionPostEventArgs = (RefreshConnectionPostEvent)args;
                 // Reference comparison; only a post-refresh of this tree's own connection is

@@ -313,7 +313,7 @@ namespace Bentley.EC.Controls
                     // A definition that returns no instance for this connection is left out of the
                     // save without any error.
                     if (instance != null)
-                        changeSet.Add(instance, ChangeSetElementState.Created);
+                        changeSet.Add(instance, ChangeSetElementState.New);
                     }
 
                 persistenceService.CommitChangeSet(connection, changeSet);
@@ -369,7 +369,7 @@ namespace Bentley.EC.Controls
                             using (ChangeSet changeSet = new ChangeSet())
                                 {
                                 if (changeState == ChangeSetElementState.Deleted ||
-                                    changeState == ChangeSetElementState.Updated)
+                                    changeState == ChangeSetElementState.Modified)
                                     {
                                     // Only stored trees whose TreeID matches one of the given
                                     // definitions are deleted; other trees in the repository are
@@ -377,15 +377,15 @@ namespace Bentley.EC.Controls
                                     AddExistingTreesToChangeSet(repositoryConnection, changeSet, treeDefinitionList, ChangeSetElementState.Deleted, extendedParameters);
                                     }
 
-                                if (changeState == ChangeSetElementState.Created ||
-                                    changeState == ChangeSetElementState.Updated)
+                                if (changeState == ChangeSetElementState.New ||
+                                    changeState == ChangeSetElementState.Modified)
                                     {
                                     foreach (TreeDefinition treeDefinition in treeDefinitionList)
                                         {
                                         IECInstance instance = treeDefinition.GetInstanceToSave(repositoryConnection);
 
                                         if (instance != null)
-                                            changeSet.Add(instance, ChangeSetElementState.Created);
+                                            changeSet.Add(instance, ChangeSetElementState.New);
                                         }
                                     }
 

@@ -5,7 +5,6 @@ namespace Bentley.EC.Controls
 	using Bentley.ECObjects;
 	using Bentley.ECObjects.Schema;
 	using Bentley.ECObjects.Instance;
-	using Bentley.AbstractUI.Controls.Settings;
 
 	using Bentley.Collections;
 

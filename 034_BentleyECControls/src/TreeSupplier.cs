@@ -13,7 +13,6 @@ namespace Bentley.EC.Controls
     using Bentley.EC.Persistence;
     using Bentley.EC.Persistence.Query;
     using System.Globalization;
-    using Bentley.EC.SchemaHelpers;
     using Bentley.Exceptions;
 
     /// <summary>

@@ -14,7 +14,7 @@ using Bentley.ECObjects.Lightweight;
 using Bentley.Exceptions;
 
 using BisToPresentation = Bentley.EC.Presentation.Content.LightweightHelper;
-using Bentley.General.Switchboard;
+using static Bentley.General.Switchboard;
 
 
 namespace Bentley.EC.Controls
@@ -476,9 +476,9 @@ namespace Bentley.EC.Controls
                         {
                         if (!AnyStructMemberDisplayed(selectionValue as IECStructValue))
                             {
-                            return PresentationFilterReturnValue.NoDisplay;
+                            return PresentationFilterReturnValue.DontShow;
                             }
-                        return PresentationFilterReturnValue.No_Filter;
+                        return PresentationFilterReturnValue.NoEffect;
                         }
                     // The stored value has three states. Null means the pane default, nonzero
                     // means show, and zero means hide.
@@ -486,18 +486,18 @@ namespace Bentley.EC.Controls
                         {
                         if (0 != selectionValue.IntValue)
                             {
-                            return PresentationFilterReturnValue.No_Filter;
+                            return PresentationFilterReturnValue.NoEffect;
                             }
-                        return PresentationFilterReturnValue.NoDisplay;
+                        return PresentationFilterReturnValue.DontShow;
                         }
                     }
                 // Reached when nothing is stored for the property, either because no entry exists
                 // or because the value is null.
                 if (!m_defaultPropertyState)
                     {
-                    return PresentationFilterReturnValue.NoDisplay;
+                    return PresentationFilterReturnValue.DontShow;
                     }
-                return PresentationFilterReturnValue.No_Filter;
+                return PresentationFilterReturnValue.NoEffect;
                 }
 
             /// <summary>
@@ -818,7 +818,7 @@ namespace Bentley.EC.Controls
             {
             // A null state file name means filtering is off for this pane, so nothing is hidden.
             if (null == stateFileName)
-                return PresentationFilterReturnValue.No_Filter;
+                return PresentationFilterReturnValue.NoEffect;
             if (null == m_stateFileToPropertyPaneInfo)
                 {
                 m_stateFileToPropertyPaneInfo = new Hashtable ();
@@ -874,7 +874,7 @@ namespace Bentley.EC.Controls
             {
             // This name has to match DecoratedName, because lookups and the state file are keyed
             // by the decorated name. The selection schema is always version 1.0.
-            ECSchema selectionSchema = new ECSchema((string.Format(CultureInfo.InvariantCulture, "{0}_select", originalSchema.Name)), 1, 0, "");
+            Bentley.ECObjects.Schema.ECSchema selectionSchema = new Bentley.ECObjects.Schema.ECSchema((string.Format(CultureInfo.InvariantCulture, "{0}_select", originalSchema.Name)), 1, 0, "");
 
             foreach (IECClass originalClass in originalSchema)
                 {

@@ -11,7 +11,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.UI;
 using Bentley.UI.Attributes;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Mvp;
 
 
 namespace Bentley.EC.Controls

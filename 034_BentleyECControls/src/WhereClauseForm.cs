@@ -1,11 +1,9 @@
 using System.Windows.Forms;
 
-using Bentley.Common;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem.Repository;
-using Bentley.KeyinManagement;
 using Bentley.UI;
 using Bentley.UI.Attributes;
 using Bentley.UI.Controls.WinForms;

@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Globalization;
+using System.Linq;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
 
@@ -84,6 +85,9 @@ namespace Bentley.EC.Controls
                 RefreshList();
                 }
             }
+
+        /// <summary>Property filters: a property that any of them filters out is not listed.</summary>
+        public IEnumerable<IECPropertyFilter> Filters { get; set; }
 
         /// <summary>Gets the list of known, non-empty properties.</summary>
         /// <returns>The list of known, non-empty properties.</returns>
@@ -460,11 +464,12 @@ namespace Bentley.EC.Controls
             m_listBox.ProcessKeys(e);
             }
 
-        private static void AddPropertiesToGroup(AutoCompleteEntry group, IList<IECProperty> properties, IECClass ecClass)
+        private void AddPropertiesToGroup(AutoCompleteEntry group, IList<IECProperty> properties, IECClass ecClass)
             {
             foreach (IECProperty property in properties)
                 {
-                if (!ECPropertyPane.IsHidden(property) && property.Type is IECPrimitiveType)
+                if (!ECPropertyPane.IsHidden(property) && property.Type is IECPrimitiveType &&
+                    (null == Filters || !Filters.Any(f => f.FilterProperty(property, ecClass ?? property.ClassDefinition))))
                     {
                     Type type = ((IECPrimitiveType) property.Type).NativeCLRType;
 

@@ -76,6 +76,26 @@ namespace Bentley.EC.Persistence
         /// Use this ChangeSet if it is active when we undoing.
         /// </summary>
         Dependency = 3,
+        /// <summary>
+        /// The change left the instances as they were.
+        /// </summary>
+        NoChange = 4,
+        /// <summary>
+        /// Only property values of existing instances changed.
+        /// </summary>
+        Property = 5,
+        /// <summary>
+        /// A schema definition changed.
+        /// </summary>
+        Definition = 6,
+        /// <summary>
+        /// A lockable schema definition changed.
+        /// </summary>
+        LockableSchemaDefinition = 7,
+        /// <summary>
+        /// The instances were set as a change set was first applied, not changed by a user.
+        /// </summary>
+        Set = 8,
     }
 
     /// <summary>

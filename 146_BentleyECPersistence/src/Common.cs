@@ -99,6 +99,10 @@ namespace Bentley.EC.Persistence
         /// Include updates for changed geometries
         /// </summary>
         IncludeBackingGeometries = 8,
+        /// <summary>
+        /// Asks the provider to roll back what it has written of the commit when one write fails
+        /// </summary>
+        RollbackOnFailure = 16,
     }
 
 

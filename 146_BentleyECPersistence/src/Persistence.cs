@@ -185,6 +185,14 @@ namespace Bentley.EC.Persistence
             return this.LocateSchema (schemaName, versionMajor, versionMinor, matchType, null, schemaContext);
             }
 
+        /// <summary>
+        /// Locates the schema of a full schema name, or a later compatible version of it.
+        /// </summary>
+        public IECSchema LocateSchema (RepositoryConnection connection, string schemaFullName)
+            {
+            return LocateSchema (connection, schemaFullName, SchemaMatchType.LatestCompatible);
+            }
+
         public IECSchema LocateSchema (RepositoryConnection connection, string schemaFullName, SchemaMatchType matchType)
             {
             string schemaName;

@@ -425,6 +425,14 @@ namespace Bentley.ECSystem
         }
 
         /// <summary>
+        /// Returns the service policy for a repositoryConnection, with no extended parameters.
+        /// </summary>
+        public TServicePolicy GetRepositoryConnectionPolicy(RepositoryConnection repositoryConnection)
+        {
+            return GetRepositoryConnectionPolicy(repositoryConnection, (IExtendedParameters)null);
+        }
+
+        /// <summary>
         /// Returns the service policy for a repositoryConnection
         /// </summary>
         /// <param name="repositoryConnection">The <see cref="RepositoryConnection"/> to retrieve the policy for.</param>
@@ -692,6 +700,14 @@ namespace Bentley.ECSystem
             }
 
             return policies;
+        }
+
+        /// <summary>
+        /// Returns the service policy for a specific instance, with no extended parameters.
+        /// </summary>
+        public TServicePolicy GetInstancePolicy(RepositoryConnection repositoryConnection, IECInstance instance)
+        {
+            return GetInstancePolicy(repositoryConnection, instance, (IExtendedParameters)null);
         }
 
         /// <summary>

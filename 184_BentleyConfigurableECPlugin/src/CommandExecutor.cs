@@ -211,10 +211,10 @@ namespace Bentley.ConfigurableECPlugin
                         }
 
                     // When custom ad-hoc query nodes are configured, the new search node goes
-                    // right after the first one. Otherwise it is inserted at the default position.
+                    // beside the first one (the tree puts it before that node). Otherwise it is inserted at the default position.
                     if (customNodeData != null && customNodeData.Count > 0)
                         {
-                        TreeNodeInsertEvent insertEvent = new TreeNodeInsertEvent (searchNode, customNodeData[0].Node, TreeNodeInsertLocation.After, connection);
+                        TreeNodeInsertEvent insertEvent = new TreeNodeInsertEvent (searchNode, customNodeData[0].Node, TreeNodeInsertLocation.AtRootLevelBeforeAnchor, connection);
                         insertEvent.Trigger(false);
                         }
                     else

@@ -877,7 +877,7 @@ namespace Bentley.ConfigurableECPlugin
 
             // For now we only support SqlConnection
             if (!ConfigurableECPluginHelper.IsConnectionSupported(connection))
-                return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                return ContentUpdateStatus.RefreshAll;
 
             RepositoryConnectionService repositoryConnectionService = RepositoryConnectionServiceFactory.GetService();
             if (repositoryConnectionService.GetState(connection, null) != ConnectionState.Open)
@@ -890,26 +890,26 @@ namespace Bentley.ConfigurableECPlugin
                 throw ThrowingPolicy.Apply(new ArgumentNullException("contentGroup"));
 
             if (contentGroup.Queries == null)
-                return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                return ContentUpdateStatus.RefreshAll;
 
             //Get the EC content from the navigation node...
             AUIDisplayItem auiDisplayItem = navNode;
 
             if (auiDisplayItem == null || !auiDisplayItem.Key.TypeSystem.Equals("StandardDisplayItemTypes"))
-                return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                return ContentUpdateStatus.RefreshAll;
 
             string displayItemType = null;
             NamedValueAccessor<DisplayItemType, string>.TryGetFrom(auiDisplayItem.ExtendedData, out displayItemType);
 
             if (string.IsNullOrEmpty(displayItemType))
-                return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                return ContentUpdateStatus.RefreshAll;
 
             // A "too many results" item has no content of its own, so its parent node is used.
             if (ECBrowserConstants.ECBrowserTooManyResultsItem == displayItemType)
             {
                 auiDisplayItem = (NavNode)NavigationHelper.GetParentNode(auiDisplayItem);
                 if (auiDisplayItem == null)
-                    return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                    return ContentUpdateStatus.RefreshAll;
             }
 
 
@@ -933,7 +933,7 @@ namespace Bentley.ConfigurableECPlugin
                     {
                     if (ChangeSetElementState.New == record.InstanceChangeType)
                         {
-                        return ContentUpdateStatus.FullRefreshContentWithoutRequerying;
+                        return ContentUpdateStatus.RefreshAll;
                         }
                     }
 
@@ -966,7 +966,7 @@ namespace Bentley.ConfigurableECPlugin
                     string dt = null;
                     NamedValueAccessor<DisplayItemType, string>.TryGetFrom(displayItem.ExtendedData, out dt);
                     if (ECBrowserConstants.ECInstanceItem != dt)
-                        return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                        return ContentUpdateStatus.RefreshAll;
                     }
                 }
 
@@ -985,9 +985,9 @@ namespace Bentley.ConfigurableECPlugin
                 {
                 foreach (AUIDisplayItem entry in displayItems)
                     {
-                    if (instanceChangeRecords.ContainsKey(entry.Key.InstanceId))
+                    if (instanceChangeRecords.ContainsKey(new PolicyBasedECKey(connection, entry.Key)))
                         {
-                        InstanceChangeRecord record = instanceChangeRecords[entry.Key.InstanceId];
+                        InstanceChangeRecord record = instanceChangeRecords[new PolicyBasedECKey(connection, entry.Key)];
                         // Additions are ignored for single instance items, because an added
                         // instance cannot be the item already being shown.
                         if (ChangeSetElementState.New != record.InstanceChangeType)
@@ -1007,7 +1007,7 @@ namespace Bentley.ConfigurableECPlugin
                         // A schema item shows its instances only when class nodes are hidden.
                         // Otherwise its content is class-based and is refreshed instead.
                         if (ConfigurableNavigationProvider.ClassDisplayOptions.Hide != classDisplayOption)
-                            return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                            return ContentUpdateStatus.RefreshAll;
 
                         ConfigurableNavigationProvider.ShowHiddenTypesOption showHiddenTypesOption = ConfigurableNavigationProvider.GetShowHiddenTypesOption(extendedParameters);
                         foreach (InstanceChangeRecord record in instanceChangeRecords.Values)
@@ -1034,9 +1034,9 @@ namespace Bentley.ConfigurableECPlugin
                         break;
                              
                     case ECBrowserConstants.ECInstanceItem:
-                        if (!instanceChangeRecords.ContainsKey(displayItem.Key.InstanceId))
-                            return ContentUpdateStatus.RefreshingParentContainerRecommended;
-                        InstanceChangeRecord changeRecord = instanceChangeRecords[displayItem.Key.InstanceId];
+                        if (!instanceChangeRecords.ContainsKey(new PolicyBasedECKey(connection, displayItem.Key)))
+                            return ContentUpdateStatus.RefreshAll;
+                        InstanceChangeRecord changeRecord = instanceChangeRecords[new PolicyBasedECKey(connection, displayItem.Key)];
                         if (ChangeSetElementState.New == changeRecord.InstanceChangeType)
                             break;
                         ConfigurableContentProvider.AddItemToTheChangesList(newInstances, modifiedInstances, deletedInstances, changeRecord);
@@ -1044,20 +1044,20 @@ namespace Bentley.ConfigurableECPlugin
 
                     case ECBrowserConstants.ECRelationshipClassItem:
                         // Too much of a pain to calculate Related item changes for a relationship.
-                        return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                        return ContentUpdateStatus.RefreshAll;
                             
                     case ECBrowserConstants.ECBrowserSearchRootItem:
                         // update only if the results are not shown in the tree and it contains an instance from the query
                         ConfigurableNavigationProvider.AdhocQueryDisplayOptions adhocQueryDisplayOptions = ConfigurableNavigationProvider.GetAdhocQueryDisplayOptions();
                         if (adhocQueryDisplayOptions == ConfigurableNavigationProvider.AdhocQueryDisplayOptions.ShowResultsInTree)
-                            return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                            return ContentUpdateStatus.RefreshAll;
 
                         SearchNavNode searchNode = displayItem as SearchNavNode;
                         if (null == searchNode)
-                            return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                            return ContentUpdateStatus.RefreshAll;
 
                         if (searchNode.Queries == null)
-                            return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                            return ContentUpdateStatus.RefreshAll;
 
                         foreach (ECQuery query in searchNode.Queries)
                             {
@@ -1070,7 +1070,7 @@ namespace Bentley.ConfigurableECPlugin
                                 if ((ChangeSetElementState.Deleted == record.InstanceChangeType || ChangeSetElementState.Modified == record.InstanceChangeType
                                                 || ChangeSetElementState.New == record.InstanceChangeType) && query.ContainsSearchClass(record.ClassOfInstance))
                                     {
-                                    return ContentUpdateStatus.FullRefreshContentWithoutRequerying;
+                                    return ContentUpdateStatus.RefreshAll;
                                     }
                                 }
                             }
@@ -1078,14 +1078,14 @@ namespace Bentley.ConfigurableECPlugin
 
 
                     default:
-                        return ContentUpdateStatus.RefreshingParentContainerRecommended;
+                        return ContentUpdateStatus.RefreshAll;
                     }
                 }
 
             // Having no matching changes also leads to a parent refresh, because an empty update
             // would report no change at all.
             if (newInstances.Count <= 0 && modifiedInstances.Count <= 0 && deletedInstances.Count <= 0)
-                return ContentUpdateStatus.RefreshingParentContainerRecommended; 
+                return ContentUpdateStatus.RefreshAll; 
 
             totalNumberOfElementsInUpdatedContainer = newInstances.Count + modifiedInstances.Count + deletedInstances.Count;
 
@@ -1110,7 +1110,7 @@ namespace Bentley.ConfigurableECPlugin
                 updatedContentProviderPageableContainers.Add(container);
             }
 
-            return ContentUpdateStatus.UpdatedFullContent;
+            return ContentUpdateStatus.Update;
 
         }
         public override ECPluginIdentifier GetECPluginIdentifier(ECSession session)

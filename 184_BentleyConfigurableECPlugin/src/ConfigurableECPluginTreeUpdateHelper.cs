@@ -875,7 +875,7 @@ namespace Bentley.ConfigurableECPlugin
 
                 // A page size of 1 is enough, because the id filter leaves at most one match.
                 QueryResults queryResults = service.ExecuteQuery(connection, query, 1/*queryPageSize*/
-                    , LoadModifiers.SkipDisplayLabel, null);
+                    , LoadModifiers.None, null);
                 using (queryResults)
                     {
                     if (1 != queryResults.Count)

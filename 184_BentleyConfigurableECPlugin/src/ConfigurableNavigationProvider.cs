@@ -443,7 +443,7 @@ namespace Bentley.ConfigurableECPlugin
 
             ConfigurableECPluginSortHelper.PrepareQueryForSorting( ecQuery );
 
-            QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE, LoadModifiers.InstanceLoadTechniqueDefaultNoQueryResultsCaching, extendedParameters );
+            QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE, LoadModifiers.None, extendedParameters );
             // The try/finally disposes the results even on the early return inside.
             try
                 {
@@ -490,7 +490,7 @@ namespace Bentley.ConfigurableECPlugin
                 IECClass sortBaseClass = query.SearchClasses[ 0 ].Class;
                 string sortingProperty = null;
                 bool sortAscending = false;
-                if ( InstanceSortingTypes.SortStandardsSortingProperty == ConfigurableECPluginSortHelper.GetSortingOptions( sortBaseClass, out sortingProperty, out sortAscending ) )
+                if ( InstanceSortingTypes.Property == ConfigurableECPluginSortHelper.GetSortingOptions( sortBaseClass, out sortingProperty, out sortAscending ) )
                     {
                     IECProperty ecProperty = sortBaseClass.FindLocalProperty( sortingProperty );
                     if ( null != ecProperty && false == query.SelectClause.SelectedProperties.Contains( ecProperty ) )
@@ -1690,7 +1690,7 @@ namespace Bentley.ConfigurableECPlugin
             PersistenceService persistenceService = PersistenceServiceFactory.GetService();
             List<NavNode> sortedNodes = new List<NavNode>();
 
-            using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.InstanceLoadTechniqueDefaultNoQueryResultsCaching, extendedParameters ) )
+            using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.None, extendedParameters ) )
                 {
                 foreach ( IECInstance ecInstance in queryResults.ElementsInAllPages )
                     sortedNodes.Add( CreateInstanceNavNode( ecInstance ) );
@@ -1782,7 +1782,7 @@ namespace Bentley.ConfigurableECPlugin
                 // No ordinary properties are loaded here; labels come from the reload step below.
                 ecQuery.SelectClause.SelectAllProperties = false;
 
-                using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.InstanceLoadTechniqueDefaultNoQueryResultsCaching, extendedParameters ) )
+                using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, ecQuery, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.None, extendedParameters ) )
                     {
                     // Each schema is checked on its own result count, so the total over several
                     // schemas can pass the limit with no too-many node.
@@ -1893,7 +1893,7 @@ namespace Bentley.ConfigurableECPlugin
                 SelectInstanceLabelAndSortPropertyInQuery ( query );
                 bool sortingIsSupported = ConfigurableECPluginSortHelper.PrepareQueryForSorting( query );
 
-                using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, query, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.InstanceLoadTechniqueDefaultNoQueryResultsCaching, extendedParameters ) )
+                using ( QueryResults queryResults = persistenceService.ExecuteQuery( connection, query, QUERY_PAGE_SIZE /*limit*/, LoadModifiers.None, extendedParameters ) )
                     {
                     instanceNodes = CreateNodesFromInstances( queryResults, showRelationshipClasses, extendedParameters, sortingIsSupported , true);
                     }

@@ -6,7 +6,7 @@ using Bentley.ECObjects.XML;
 
 namespace Bentley.ConfigurableECPlugin
 {
-    internal class ConfigurableSchema : ECSchema
+    internal class ConfigurableSchema : Bentley.ECObjects.Schema.ECSchema
     {
         /// <summary>
         /// One shared instance is built on first use of the type; a missing or unreadable resource

@@ -959,14 +959,14 @@ namespace Bentley.ConfigurableECPlugin
 
         #region Policy
         /// <summary>
-        /// Indicates explicit support for special grid selection ability from ECGridControl.
+        /// Declares support for preferred display types, which the special grid view of ECGridControl asks for.
         /// </summary>
         public override void GetProviderPolicy( ViewServicePolicy policy, System.Collections.Generic.ICollection<string> policyAssertions, IExtendedParameters extendedParameters )
         {
-            PolicyAssertion assertionValue = new PolicyAssertion( true );
+            SupportsPreferredDisplayTypePolicyAssertion assertionValue = new SupportsPreferredDisplayTypePolicyAssertion( true );
             ViewServicePolicy newPolicy = new ViewServicePolicy( ECPolicyEnforcement.None );
 
-            newPolicy.SupportsSpecialGridView = assertionValue;
+            newPolicy.SupportsPreferredDisplayType = assertionValue;
             policy.AcquireOptInPolicyAssertions( newPolicy );
         }
 

@@ -1566,7 +1566,7 @@ namespace Ixtador.Setup.BA
                         description = IxtadorBA.GetLocalizedString("IVM_Applied_Update");
                         break;
                     default:
-                        description = IxtadorBA.GetLocalizedString("IVM_Applied_UnkownAction");
+                        description = IxtadorBA.GetLocalizedString("IVM_Applied_UnknownAction");
                         break;
                 }
 

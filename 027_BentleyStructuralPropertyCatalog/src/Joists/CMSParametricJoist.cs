@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Diagnostics;
 using Bentley.Structural.PropertyCatalog.Calc;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.Server;
 using System.Data.OleDb;
 
 namespace Bentley.Structural.PropertyCatalog.Client.Joists

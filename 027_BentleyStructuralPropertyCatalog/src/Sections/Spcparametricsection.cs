@@ -9,7 +9,6 @@
 \*-----------------------------------------------------------------------*/
 
 using System;
-using Bentley.Structural.PropertyCatalog.Extensibility;
 
 using System.ServiceModel;
 using Bentley.Structural.PropertyCatalog;

@@ -39,7 +39,7 @@ namespace Bentley.EC.Controls.ECBSettings
             // The warning is logged only when there was a real conflict. The chosen item is
             // returned either way.
             if (ambiguousSettings.Count > 1 &&
-                ECSettingsManager.Log.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                ECSettingsManager.Log.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
             {
                 ECSettingsManager.Log.warning(String.Format(System.Globalization.CultureInfo.InvariantCulture, "DefaultECSettingsAmbiguitySolvingExtension.Solve: {0} ECSettingsItems were found for the same SettingsItemName \"{1}\" in \"{2}\" repository.", ambiguousSettings.Count, settingsItemName, connection.ToString()));
             }

@@ -231,15 +231,15 @@ namespace Bentley.EC.Controls.ECBSettings
                         if (!existingInstance.IsReadOnly)
                         {
                             settingsInstance.InstanceId = existingInstance.InstanceId;
-                            changeSet.Add(settingsInstance, ChangeSetElementState.Updated);
+                            changeSet.Add(settingsInstance, ChangeSetElementState.Modified);
                         }
                         else
                         {
                             // A read-only instance cannot be replaced, so a new instance with the
                             // same name is added beside it; reads then see duplicates and resolve
                             // them through the ambiguity solver.
-                            changeSet.Add(settingsInstance, ChangeSetElementState.Added);
-                            if (Log.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                            changeSet.Add(settingsInstance, ChangeSetElementState.New);
+                            if (Log.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                             {
                                 Log.warning(String.Format(CultureInfo.InvariantCulture,"StoreSettings: Can not replace read-only settings instance: {0}-{1}", settings.SettingsItemName,existingInstance.InstanceId));
                             }
@@ -248,7 +248,7 @@ namespace Bentley.EC.Controls.ECBSettings
                     else
                     {
                         // If there is no existing settings just add a new one.
-                        changeSet.Add(settingsInstance, ChangeSetElementState.Added);
+                        changeSet.Add(settingsInstance, ChangeSetElementState.New);
                     }
                 }
                 // Save it to the DB
@@ -371,7 +371,7 @@ namespace Bentley.EC.Controls.ECBSettings
                     }
                     else
                     {
-                        if (Log.isSeverityEnabled(Bentley.Logging.SEVERITY.warning))
+                        if (Log.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                         {
                             Log.warning(String.Format(CultureInfo.InvariantCulture, "RemoveSettings: We can not remove read-only settings instance: {0}-{1}", settingsItemName, settings.InstanceId));
                         }
@@ -582,7 +582,7 @@ namespace Bentley.EC.Controls.ECBSettings
                 return;
 
             IList<ECSettingsItem> resultSettingItems = new List<ECSettingsItem>();
-            ChangeSetElementState state = ChangeSetElementState.Unknown;
+            ChangeSetElementState state = ChangeSetElementState.Existing;
 
             // Collect every changed settings item
             foreach (IECInstance instance in changeSet)

@@ -1,14 +1,12 @@
 namespace Bentley.EC.Controls.ECBSettings
 {
     using Bentley.ECObjects;
-    using Bentley.ECObjects.Query;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.Standards;
     using Bentley.ECObjects.Instance;
     using Bentley.ECObjects.XML;
     using Bentley.ECSystem;
     using Bentley.ECSystem.Repository;
-    using Bentley.ECSystem.Repository.Instances;
     using Bentley.EC.Persistence;
     using Bentley.Collections;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Bentley.EC.Persistence;
 using Bentley.ECSystem.Repository;
 using Bentley.Exceptions;
-using Bentley.ECSystem.PersistenceManager;
 using System.Collections;
 using Bentley.ECSystem;
 
@@ -84,14 +83,14 @@ namespace Bentley.EC.Controls.ECBSettings
                // stored for the same name becomes the visible value.
                if (ChangeSetElementState.Deleted == e.State)
                     Remove(new KeyValuePair<string, ECSettingsItem>(setting.SettingsItemName, setting));
-                if ((ChangeSetElementState.Created == e.State) ||
+                if ((ChangeSetElementState.New == e.State) ||
                     (ChangeSetElementState.Modified == e.State))
                     this[setting.SettingsItemName] = setting;
                 }
 
             // Any state other than Unknown re-raises the original arguments, whether or not an
             // entry changed.
-            if ((ChangeSetElementState.Unknown != e.State) && (null != this.ECSettingsTrackingDictionaryChanged))
+            if ((ChangeSetElementState.Existing != e.State) && (null != this.ECSettingsTrackingDictionaryChanged))
                 this.ECSettingsTrackingDictionaryChanged(this, e);
             }
         #endregion

@@ -152,13 +152,13 @@ namespace Bentley.EC.Controls.ECBSettings
             return topLevelClassesFilter;
             }
 
-        static public bool SaveTopLevelClassFilterToRepository(RepositoryConnection connection, string filter, IExtendedParameters extendedParameters)
+        static public bool SaveTopLevelClassFilterToRepository(RepositoryConnection connection, string filter, IExtendedParameters extendedParameters = null)
             {
             // Uses level 9000 when the caller gives none.
             return SaveTopLevelClassFilterToRepository(connection, filter, 9000, extendedParameters);
             }
 
-        static public bool SaveTopLevelClassFilterToRepository(RepositoryConnection connection, string filter, int level, IExtendedParameters extendedParameters)
+        static public bool SaveTopLevelClassFilterToRepository(RepositoryConnection connection, string filter, int level, IExtendedParameters extendedParameters = null)
             {
             if (null == connection)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
@@ -169,13 +169,13 @@ namespace Bentley.EC.Controls.ECBSettings
             return ECSettingsManager.Instance.StoreSettings(connection, settings, extendedParameters);
             }
 
-        static public bool ReadTopLevelClassFilterFromRepository(RepositoryConnection connection, out string filter, IExtendedParameters extendedParameters)
+        static public bool ReadTopLevelClassFilterFromRepository(RepositoryConnection connection, out string filter, IExtendedParameters extendedParameters = null)
             {
             int level;
             return ReadTopLevelClassFilterFromRepository(connection, out filter, out level, extendedParameters);
             }
 
-        static public bool ReadTopLevelClassFilterFromRepository(RepositoryConnection connection, out string filter, out int level, IExtendedParameters extendedParameters)
+        static public bool ReadTopLevelClassFilterFromRepository(RepositoryConnection connection, out string filter, out int level, IExtendedParameters extendedParameters = null)
             {
             if (null == connection)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));

@@ -14,7 +14,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Repository.InstanceWrappers;
 using System.Globalization;
 
 namespace Bentley.EC.Controls.WPF

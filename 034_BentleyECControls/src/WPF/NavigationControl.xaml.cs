@@ -1435,10 +1435,10 @@ namespace Bentley.EC.Controls.WPF
 
                     // The common case for large trees: nothing under this parent changed, so no
                     // view model is touched.
-                    if (status == HierarchyUpdateStatus.NoChanges) // fast update of large trees
+                    if (status == HierarchyUpdateStatus.NothingToUpdate) // fast update of large trees
                         continue;
 
-                    if (status == HierarchyUpdateStatus.NodesReplaced)
+                    if (status == HierarchyUpdateStatus.RefreshAll)
                         {
                         // A replaced root-level container has no view model to swap, so the whole
                         // tree is rebuilt, keeping expanded nodes.
@@ -3658,7 +3658,7 @@ namespace Bentley.EC.Controls.WPF
                     TreeNodeDoubleClickEvent treeNodeDoubleClickEventArgs = new TreeNodeDoubleClickEvent(model.Connection, model.NavNode);
                     // A double-click listener that returns 1 takes over, and the node is not
                     // toggled. Otherwise the double-click expands or collapses it.
-                    if (1 == treeNodeDoubleClickEventArgs.Trigger(false, EventHookManager.TriggerEventFlags.Delayed)) // only trigger if some one else haven't done something already
+                    if (1 == treeNodeDoubleClickEventArgs.Trigger(false, EventHookManager.TriggerEventFlags.AggragateNonZero)) // only trigger if some one else haven't done something already
                         return;
                     }
 
@@ -3805,7 +3805,7 @@ namespace Bentley.EC.Controls.WPF
                     // The command's own arguments win; the shared parameters only fill in keys
                     // that are missing.
                     if (!commandArgs.ContainsKey(kv.Key))
-                        commandArgs.Add(kv);
+                        commandArgs.Add(kv.Key, kv.Value);
                     }
                 }
 
@@ -3926,16 +3926,16 @@ namespace Bentley.EC.Controls.WPF
             // with the resolved position.
             AUIDragNDropExecutor.GetInstance().DragDrop(Session, map, argsData);
 
-            DragDropPosition dragDropPosition = DragDropPosition.On;
+            DragDropPosition dragDropPosition = DragDropPosition.Inside;
             if (options != null)
                 {
                 if (options.DropPosition == Telerik.Windows.Controls.DropPosition.Before)
                     {
-                    dragDropPosition = DragDropPosition.Above;
+                    dragDropPosition = DragDropPosition.Before;
                     }
                 else if (options.DropPosition == Telerik.Windows.Controls.DropPosition.After)
                     {
-                    dragDropPosition = DragDropPosition.Below;
+                    dragDropPosition = DragDropPosition.After;
                     }
                 }
             else
@@ -4002,16 +4002,16 @@ namespace Bentley.EC.Controls.WPF
             // first call the source AUIDragNDropExtension to fill in the DataObject
             AUIDragNDropExecutor.GetInstance().DragOver(Session, map, argsData);
 
-            DragDropPosition dragDropPosition = DragDropPosition.On;
+            DragDropPosition dragDropPosition = DragDropPosition.Inside;
             if (options != null)
                 {
                 if (options.DropPosition == Telerik.Windows.Controls.DropPosition.Before)
                     {
-                    dragDropPosition = DragDropPosition.Above;
+                    dragDropPosition = DragDropPosition.Before;
                     }
                 else if (options.DropPosition == Telerik.Windows.Controls.DropPosition.After)
                     {
-                    dragDropPosition = DragDropPosition.Below;
+                    dragDropPosition = DragDropPosition.After;
                     }
                 }
             else
@@ -4487,15 +4487,15 @@ namespace Bentley.EC.Controls.WPF
             double positionPercentage = point.Y/item.ActualHeight;
             if (positionPercentage < 0.35)
                 {
-                return DragDropPosition.Above;
+                return DragDropPosition.Before;
                 }
 
             if (positionPercentage > 0.75)
                 {
-                return DragDropPosition.Below;
+                return DragDropPosition.After;
                 }
 
-            return DragDropPosition.On;
+            return DragDropPosition.Inside;
             }
 
         #endregion

@@ -70,7 +70,7 @@ namespace Bentley.EC.Controls.WPF
                 // Created lazily with no lock, so concurrent first calls could build separate
                 // instances; the label is read from localized strings on first use only.
                 if (m_unknownHost == null)
-                    m_unknownHost = new PropertyHostVM ("Unknown", Bentley.EC.Controls.Properties.LocalizedStrings.ECPropertyPicker_UnknownHostLabel, "");
+                    m_unknownHost = new PropertyHostVM ("Unknown", LocalizedStrings.ECPropertyPicker_UnknownHostLabel, "");
                 return m_unknownHost;
                 }
             }

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Query.ExpressionSymbols;
 using Bentley.ECObjects.Expressions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Internal;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Transformation;
-using Bentley.ECSystem.Internal;
 using Bentley.Exceptions;
 using Bentley.UI.WpfComponents;
 

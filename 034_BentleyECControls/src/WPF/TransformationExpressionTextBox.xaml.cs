@@ -6,7 +6,6 @@ using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Expressions;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Standards;
-using Bentley.EC.Persistence.Query.ExpressionSymbols;
 using System.Windows.Markup;
 using Bentley.UI.WpfComponents;
 using Bentley.ECObjects.Internal;

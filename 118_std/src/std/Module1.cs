@@ -169,7 +169,7 @@ namespace ixtador.mngsrv.impl
 
 namespace ixtador.mngsrv.impl
 {
-    public sealed class DataParamType
+    public sealed partial class DataParamType
     {
         /// <summary>
         /// Engine globals are set up once, before the first use of this type.
@@ -203,7 +203,7 @@ namespace NativeLayouts
 
 namespace ixtador.mngsrv.impl
 {
-    public sealed class DataTable : IDataTable, IDisposable
+    public sealed partial class DataTable : IDataTable, IDisposable
     {
         [HandleProcessCorruptedStateExceptions]
         protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -466,7 +466,7 @@ namespace ixtador.mngsrv.impl
 
 namespace ixtador.mngsrv.impl
 {
-    public class DeepContext : IDeepContext
+    public partial class DeepContext : IDeepContext
     {
         public DeepContext()
         {
@@ -818,7 +818,7 @@ namespace Ixtador
 
 namespace Ixtador
 {
-    public class OCViewCollection : IEnumerable<IOC>, IEnumerable<string>, IDisposable
+    public partial class OCViewCollection : IEnumerable<IOC>, IEnumerable<string>, IDisposable
     {
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -865,7 +865,7 @@ namespace Ixtador
 
 namespace ixtador.mngsrv.impl
 {
-    public class Reinforcement : ILineForce, IDisposable
+    public partial class Reinforcement : ILineForce, IDisposable
     {
         protected IntPtr Memory
         {
@@ -994,7 +994,7 @@ namespace ixtador.mngsrv.impl
 
 namespace ixtador.mngsrv.impl
 {
-    public class ShallowContext : IShallowContext
+    public partial class ShallowContext : IShallowContext
     {
         public ShallowContext()
         {

@@ -336,7 +336,7 @@ namespace Bentley.ECObjects.Instance
     /// Provides convenient, house-keeping operations for dealing with ECRelationship
     /// instances.
     /// </summary>
-    public class ECRelationshipUtility
+    public static class ECRelationshipUtility
         {
         /// <summary>
         /// Gets the parent <see cref="Schema.IECRelationshipConstraint"/> of a given <see cref="Schema.IECRelationshipClass"/>.
@@ -369,7 +369,7 @@ namespace Bentley.ECObjects.Instance
         /// <summary>
         /// Gets a property value that may be on a related instance.
         /// </summary>
-        public static IECPropertyValue GetRelatedPropertyValue (IECInstance instance, string propertyAccessor, object schemaContext)
+        public static IECPropertyValue GetRelatedPropertyValue (this IECInstance instance, string propertyAccessor, object schemaContext)
             {
             return GetRelatedPropertyValue (instance, propertyAccessor, schemaContext, false);
             }

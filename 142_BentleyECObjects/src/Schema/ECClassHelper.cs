@@ -235,7 +235,7 @@ namespace Bentley.ECObjects.Schema
         /// <param name="includeBaseClasses">Include base class properties</param>
         /// <param name="propertyDisplayLabel">Display label of the IECProperty to find.</param>
         /// <param name="type">Type of the IECProperty to find.</param>
-        public static IECProperty FindPropertyByDisplayLabel (IECClass ecClass, bool includeBaseClasses, string propertyDisplayLabel, IECType type)
+        public static IECProperty FindPropertyByDisplayLabel (this IECClass ecClass, bool includeBaseClasses, string propertyDisplayLabel, IECType type)
             {
             if (null == ecClass)
                 throw ThrowingPolicy.Apply (new ArgumentNullException ("ecClass"));
@@ -521,7 +521,7 @@ namespace Bentley.ECObjects.Schema
         /// </summary>
         /// <param name="propertyA">first ECProperty.</param>
         /// <param name="propertyB">second ECProperty.</param>
-        public static bool AreEqual (IECProperty propertyA, IECProperty propertyB)
+        public static bool AreEqual (this IECProperty propertyA, IECProperty propertyB)
             {
             if (null == propertyA || null == propertyB)
                 return false;
@@ -599,7 +599,7 @@ namespace Bentley.ECObjects.Schema
         /// <summary>
         /// Returns true if the ECTypes are equal, by checking name and type
         /// </summary>
-        public static bool AreEqual (IECType typeA, IECType typeB)
+        public static bool AreEqual (this IECType typeA, IECType typeB)
             {
             if (typeA == null || typeB == null)
                 return false;

@@ -129,6 +129,16 @@ namespace Bentley.ECObjects.UI
             get { return m_ignoreShowNullsCustomAttribute; }
             set { m_ignoreShowNullsCustomAttribute = value; }
         }
+
+        /// <summary>
+        /// When true, every property is shown read-only.
+        /// </summary>
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>
+        /// When true, the properties of a category keep their order instead of being sorted by priority.
+        /// </summary>
+        public bool DisablePropertiesSorting { get; set; }
         
         /// <summary>
         /// Set by descriptors when they store a computed value. ClearCachedValues does nothing
@@ -660,7 +670,7 @@ namespace Bentley.ECObjects.UI
                     {
                         IECProperty property = propertyValue.Property;
                         string displayLabel = property.DisplayLabel;
-                        bool isReadOnly = propertyValue.IsReadOnly;
+                        bool isReadOnly = IsReadOnly || propertyValue.IsReadOnly;
                         int categoryPriority;
                         string categoryDisplayLabel;
                         string categoryDescription;
@@ -1488,7 +1498,8 @@ namespace Bentley.ECObjects.UI
                 if (null != m_workingPropertyDescriptors)
                 {
                     // Sorts by priority, highest first, using Compare above.
-                    m_workingPropertyDescriptors.Sort(this);
+                    if (!ContainingAdapter.DisablePropertiesSorting)
+                        m_workingPropertyDescriptors.Sort(this);
 
                     foreach (object wpd in m_workingPropertyDescriptors)
                     {

@@ -131,6 +131,39 @@ namespace Bentley.ECObjects.UI
             }
 
         /// <summary>
+        /// Create a new ECPropertyPane object that may show its properties read-only and unsorted.
+        /// </summary>
+        /// <param name="readOnly">Whether every property is shown read-only</param>
+        /// <param name="disablePropertiesSorting">Whether the properties keep their order instead of being sorted by priority</param>
+        public ECPropertyPane (ECInstanceListSet instanceListSet, ECFilterList filterList, ECMenuProviderList menuProviderList, string requestor,
+            bool showNullProperties, bool handleArrayCountChanges, bool handleRefreshReloadChanges, string stateFileName, int refreshTimeout,
+            bool readOnly, bool disablePropertiesSorting)
+            : this (instanceListSet, filterList, menuProviderList, requestor, showNullProperties, handleArrayCountChanges, handleRefreshReloadChanges, stateFileName, refreshTimeout)
+            {
+            m_isReadOnly = readOnly;
+            m_disablePropertiesSorting = disablePropertiesSorting;
+            if (readOnly || disablePropertiesSorting)
+                ShowInstanceLists ();
+            }
+
+        /// <summary>
+        /// Whether every property is shown read-only; applies when the instances are next shown.
+        /// </summary>
+        public bool IsReadOnly
+            {
+            get { return m_isReadOnly; }
+            set { m_isReadOnly = value; }
+            }
+
+        /// <summary>
+        /// The number of categories shown in the left grid.
+        /// </summary>
+        public int CategoriesCount
+            {
+            get { return (null == m_adapterLeft) ? 0 : (m_adapterLeft.GetTypeDescriptors ()?.Count ?? 0); }
+            }
+
+        /// <summary>
         /// Set a new ECDragDropMonikerProvider (used to return a moniker to external apps
         /// who can then convert it into a live ECInstance)
         /// </summary>
@@ -203,6 +236,8 @@ namespace Bentley.ECObjects.UI
         private ECFilterList m_filterList;
         private ECMenuProviderList m_menuProviders;
         private string m_requestor;
+        private bool m_isReadOnly;
+        private bool m_disablePropertiesSorting;
         private bool m_showNullProperties;
         private bool m_ignoreShowNullsCustomAttribute = false;
 
@@ -420,6 +455,8 @@ namespace Bentley.ECObjects.UI
                 // handler subscriptions to this pane and are dropped without unsubscribing.
                 m_adapterLeft = new ECMultiInstancePropertyAdapter (m_instanceListSetLeft, m_filterList, m_menuProviders, m_requestor, m_showNullProperties, StateFileName);
                 m_adapterLeft.IgnoreShowNullsCustomAttribute = m_ignoreShowNullsCustomAttribute;
+                m_adapterLeft.IsReadOnly = m_isReadOnly;
+                m_adapterLeft.DisablePropertiesSorting = m_disablePropertiesSorting;
                 m_adapterLeft.DragDropMonikerProvider = m_dragDropMonikerProvider;
                 // The left adapter takes the current SelectionMode, so a mode set before the
                 // adapters existed is still applied.
@@ -434,6 +471,8 @@ namespace Bentley.ECObjects.UI
                     {
                     m_adapterRight = new ECMultiInstancePropertyAdapter (m_instanceListSetRight, m_filterList, m_menuProviders, m_requestor, m_showNullProperties, StateFileName);
                     m_adapterRight.IgnoreShowNullsCustomAttribute = m_ignoreShowNullsCustomAttribute;
+                    m_adapterRight.IsReadOnly = m_isReadOnly;
+                    m_adapterRight.DisablePropertiesSorting = m_disablePropertiesSorting;
                     m_adapterRight.DragDropMonikerProvider = m_dragDropMonikerProvider;
                     m_adapterRight.SelectionMode = SelectionModeRight;
                     m_adapterRight.ECMultiInstanceBeforeChange += new ECMultiInstanceChangeHandler (BeforePropertyChangeEventHandler);

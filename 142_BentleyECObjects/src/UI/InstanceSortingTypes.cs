@@ -6,8 +6,12 @@ namespace Bentley.ECObjects.Standards
     /// </summary>
     public enum InstanceSortingTypes
         {
+        /// <summary>Sorted by the class's instance label property (an unreadable stored value reads as 0).</summary>
+        Default = 0,
         /// <summary>Sorted in natural order of their labels ("Item2" before "Item10").</summary>
         NaturalSorting = 1,
+        /// <summary>Sorted by the property that the custom attribute names in SortingProperty.</summary>
+        Property = 2,
         }
 
     /// <summary>

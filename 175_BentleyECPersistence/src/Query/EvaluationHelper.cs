@@ -330,7 +330,7 @@ namespace Bentley.EC.Persistence.Query
                     string lhsValLike;
                     // LIKE and NOTLIKE both fail when the value has no string form. NOTLIKE does
                     // not turn this into a match.
-                    if (!pv.TryGetStringValue(out lhsValLike))
+                    if (!TryGetMatchString(expression, pv, out lhsValLike))
                         return false;
 
                     return sfLike.Pass(lhsValLike);
@@ -343,7 +343,7 @@ namespace Bentley.EC.Persistence.Query
                         sfNotLike = new FilterExpressions.StringFilter(expression.RightSideString);
 
                     string lhsValNotLike;
-                    if (!pv.TryGetStringValue(out lhsValNotLike))
+                    if (!TryGetMatchString(expression, pv, out lhsValNotLike))
                         return false;
 
                     return !sfNotLike.Pass(lhsValNotLike);
@@ -393,6 +393,14 @@ namespace Bentley.EC.Persistence.Query
                     Logger.Instance.warning("EvaluationHelper.EvaluateExpression encountered an unrecognized operator \"" + expression.Operator.ToString() + "\".");
                     return false;
             }
+        }
+
+        // A property expression set to use display values is matched on the value's display string.
+        private static bool TryGetMatchString(Expression expression, IECPropertyValue pv, out string value)
+        {
+            if ((expression as PropertyExpression)?.UseDisplayValue == true)
+                return null != (value = Bentley.ECObjects.UI.ECPropertyValueDisplayStringGetter.Get(pv));
+            return pv.TryGetStringValue(out value);
         }
 
         /// <summary>

@@ -137,6 +137,11 @@ namespace Bentley.EC.Persistence.Query
             }
 
         /// <summary>
+        /// Whether LIKE and NOTLIKE match the property's display string, as the UI shows it, instead of its native string value.
+        /// </summary>
+        public bool UseDisplayValue { get; set; }
+
+        /// <summary>
         /// Constructs a new PropertyExpression.
         /// </summary>
         /// <param name="relationalOperator">The relational operator of the expression.</param>

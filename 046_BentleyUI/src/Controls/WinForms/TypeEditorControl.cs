@@ -44,7 +44,16 @@ namespace Bentley.UI.Controls.WinForms
             m_preview.Click += delegate { OpenEditor (); };
             m_dropButton.Click += delegate { OpenEditor (); };
             m_textBox.Validating += delegate (object sender, CancelEventArgs e) { CommitText (); };
-            m_textBox.KeyDown += delegate (object sender, KeyEventArgs e) { if (Keys.Enter == e.KeyCode) CommitText (); };
+            m_textBox.KeyDown += delegate (object sender, KeyEventArgs e)
+                {
+                // PreKeyDown handlers may stop the key before the editor and KeyDown see it.
+                PreKeyDown?.Invoke (this, e);
+                if (e.Handled)
+                    return;
+                if (Keys.Enter == e.KeyCode)
+                    CommitText ();
+                OnKeyDown (e);
+                };
             Controls.Add (m_textBox);
             Controls.Add (m_preview);
             Controls.Add (m_dropButton);
@@ -108,7 +117,39 @@ namespace Bentley.UI.Controls.WinForms
         public TypeConverter Converter { get { return m_converter; } }
 
         /// <summary>The editor that paints and edits the value, or null.</summary>
-        public UITypeEditor Editor { get { return m_editor; } }
+        public UITypeEditor Editor
+            {
+            get { return m_editor; }
+            set
+                {
+                m_editor = value;
+                m_dropButton.Visible = null != value && UITypeEditorEditStyle.None != value.GetEditStyle (this);
+                }
+            }
+
+        /// <summary>Raised for a key pressed in the text box before the editor handles it; setting Handled stops it.</summary>
+        public event EventHandler<KeyEventArgs> PreKeyDown;
+
+        /// <summary>The property being edited, or null when a type is edited.</summary>
+        public PropertyDescriptor PropertyDescriptor { get { return m_propertyDescriptor; } }
+
+        /// <summary>The text box that shows the value's text.</summary>
+        public TextBox TextBox { get { return m_textBox; } }
+
+        /// <summary>The start of the text selected in the text box.</summary>
+        public int SelectionStart { get { return m_textBox.SelectionStart; } set { m_textBox.SelectionStart = value; } }
+
+        /// <summary>The length of the text selected in the text box.</summary>
+        public int SelectionLength { get { return m_textBox.SelectionLength; } set { m_textBox.SelectionLength = value; } }
+
+        /// <summary>The alignment of the text in the text box.</summary>
+        public HorizontalAlignment TextAlign { get { return m_textBox.TextAlign; } set { m_textBox.TextAlign = value; } }
+
+        /// <summary>Selects all the text in the text box.</summary>
+        protected void SelectAllTextBox ()
+            {
+            m_textBox.SelectAll ();
+            }
 
         /// <summary>The context handed to the converter and the editor: this control.</summary>
         public ITypeDescriptorContext Context { get { return this; } }

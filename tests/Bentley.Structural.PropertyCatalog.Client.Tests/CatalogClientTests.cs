@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceProcess;
+using Bentley.Structural.PropertyCatalog.Calc;
+using Bentley.Structural.PropertyCatalog.Client;
+using Bentley.Structural.PropertyCatalog.Server;
+using Xunit;
+
+namespace Bentley.Structural.PropertyCatalog.Client.Tests
+{
+    /// <summary>
+    /// The catalogue server (028's SCService, started as the service control manager starts it) and a client
+    /// that joins it through SpcConnection, both in an application domain whose configuration is this
+    /// assembly's App.config: the server's net.tcp endpoints and the client's.
+    /// </summary>
+    public class CatalogSession : MarshalByRefObject
+    {
+        private ServiceBase _service;
+        private SpcCatalogManager _manager;
+
+        public void StartServer()
+        {
+            // The client's assembly resolver wants an SPC server installation folder.
+            string serverDir = Path.Combine(Path.GetTempPath(), "spc-client-tests");
+            Directory.CreateDirectory(Path.Combine(serverDir, "Implementation\\5.0\\Winx64\\"));
+            Environment.SetEnvironmentVariable("SPC_SERVER_DIR", serverDir);
+
+            _service = new SCService();
+            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_service, new object[] { new string[0] });
+        }
+
+        public void Stop()
+        {
+            if (_manager != null)
+                _manager.Dispose();
+            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_service, null);
+        }
+
+        public bool ConnectWithUnknownClientID()
+        {
+            return SpcConnection.Connect("not-registered", "1.0") == null;
+        }
+
+        /// <summary>
+        /// Connects (once) and gives the state, the catalogue version and the section type IDs.
+        /// </summary>
+        public string[] Connect()
+        {
+            if (_manager == null)
+                _manager = SpcConnection.Connect(SpcConnection.RegisterClient("ClientTests", "en-US"), "1.0");
+            if (_manager == null)
+                return null;
+            return new[] { _manager.State.ToString(), _manager.DataVersion }.Concat(_manager.SectionTypes.Keys.OrderBy(k => k)).ToArray();
+        }
+
+        /// <summary>
+        /// The section's dimensions d, bf, tf, tw and its A, IX, IY (in the template's units); null when the
+        /// catalogue has no such section.
+        /// </summary>
+        public double[] ReadSection(string type, string designation)
+        {
+            Connect();
+            SpcSection section = _manager.GetSection(type, designation);
+            if (section == null)
+                return null;
+            return new[] { "d", "bf", "tf", "tw", "A", "IX", "IY" }.Select(id => section[id].DValue ?? double.NaN).ToArray();
+        }
+
+        public string[] ErrorCodes()
+        {
+            SpcClientInfo info = _manager.ClientInfo;
+            object stack = typeof(SpcClientInfo).GetProperty("ErrorStack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info);
+            IEnumerable<SpcError> errors = (IEnumerable<SpcError>)stack.GetType().GetProperty("ErrorsAndWarnings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stack);
+            return errors.Select(e => e.ErrorCode).ToArray();
+        }
+
+        /// <summary>
+        /// The material's yield strength and elastic modulus (ksi); null when there is no such material.
+        /// </summary>
+        public double[] ReadMaterial(string type, string name)
+        {
+            Connect();
+            SpcMaterial material = _manager.GetMaterials(type, "RTRIM(Name) = '" + name + "'", "").FirstOrDefault();
+            if (material == null)
+                return null;
+            return new[] { material["Fy"].DValue.Value, material["E"].DValue.Value };
+        }
+    }
+
+    public sealed class CatalogServerFixture : IDisposable
+    {
+        private AppDomain _domain;
+        public CatalogSession Session { get; private set; }
+
+        public CatalogServerFixture()
+        {
+            Assembly tests = typeof(CatalogSession).Assembly;
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = Path.GetDirectoryName(tests.Location);
+            setup.ConfigurationFile = tests.Location + ".config";
+            _domain = AppDomain.CreateDomain("catalog", null, setup);
+            Session = (CatalogSession)_domain.CreateInstanceAndUnwrap(tests.FullName, typeof(CatalogSession).FullName);
+            Session.StartServer();
+        }
+
+        public void Dispose()
+        {
+            // The domain is left to the process's end: unloading it under Mono while WCF threads wind down can abort.
+            Session.Stop();
+        }
+    }
+
+    public class CatalogClientTests : IClassFixture<CatalogServerFixture>
+    {
+        private readonly CatalogSession _session;
+
+        public CatalogClientTests(CatalogServerFixture fixture)
+        {
+            _session = fixture.Session;
+        }
+
+        [Fact]
+        public void Connect_ListsTheCatalogueSectionTypes()
+        {
+            string[] result = _session.Connect();
+
+            Assert.Equal(new[] { "Connected", "1.0", "S", "W" }, result);
+        }
+
+        [Fact]
+        public void Connect_UnregisteredClient_GivesNoConnection()
+        {
+            Assert.True(_session.ConnectWithUnknownClientID());
+        }
+
+        [Fact]
+        public void GetSection_ComputesAreaAndMomentsOfInertiaFromTheShape()
+        {
+            double[] v = _session.ReadSection("W", "W10X49");
+
+            double d = 9.98, bf = 10.0, tf = 0.56, tw = 0.34, hw = d - 2 * tf;
+            Assert.Equal(new[] { d, bf, tf, tw }, v.Take(4).ToArray());
+            Assert.Equal(2 * bf * tf + hw * tw, v[4], 6);
+            Assert.Equal((bf * d * d * d - (bf - tw) * hw * hw * hw) / 12, v[5], 6);
+            Assert.Equal((2 * tf * bf * bf * bf + hw * tw * tw * tw) / 12, v[6], 6);
+        }
+
+        [Fact]
+        public void GetSection_UnknownDesignationOrType_GivesNullAndTheError()
+        {
+            Assert.Null(_session.ReadSection("W", "W99X999"));
+            Assert.Contains("SectionNotFound", _session.ErrorCodes());
+            Assert.Null(_session.ReadSection("NoSuchType", "W10X49"));
+            Assert.Contains("UnknownSectionType", _session.ErrorCodes());
+        }
+
+        [Fact]
+        public void GetMaterials_ReadsTheGrade()
+        {
+            Assert.Equal(new[] { 50.0, 29000.0 }, _session.ReadMaterial("ASTM", "A992"));
+        }
+
+        [Fact]
+        public void SectionPropertyCalculator_TorsionConstantOfASquare()
+        {
+            SectionPropertyCalculator calculator = new SectionPropertyCalculator();
+            SectionPart part = calculator.Parts[calculator.AddPart()];
+            foreach (double[] p in new[] { new[] { 0.0, 0.0 }, new[] { 10.0, 0.0 }, new[] { 10.0, 10.0 }, new[] { 0.0, 10.0 } })
+                part.AddBoundaryPoint(p[0], p[1], 0);
+
+            calculator.Calculate(0.5, 0.3, 1);
+
+            // Saint-Venant: J = 0.1406 a^4 for a square of side a; the shear centre is the centre.
+            Assert.InRange(calculator.J, 1400, 1415);
+            Assert.Equal(5.0, calculator.xs, 6);
+            Assert.Equal(5.0, calculator.ys, 6);
+        }
+    }
+}
