@@ -41,6 +41,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         private Dictionary<string, CMSJoistMasterTemplate> _joistMasters;
         private CMSJoistTemplateCollection _joistTemplates;
         private Dictionary<string, CMSJoistType> _joistTypes;
+        private CMSAntennaTemplateCollection _antennaTemplates;
+        private CMSAntennaTypeCollection _antennaTypes;
 
         internal Dictionary<string, Assembly> SectionAssemblies = new Dictionary<string, Assembly>();
         internal Dictionary<string, Assembly> MaterialAssemblies = new Dictionary<string, Assembly>();
@@ -445,6 +447,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
         public Dictionary<string, SpcMaterialTemplate> MaterialTemplates { get { return _materialTemplates; } }
         public Dictionary<string, SpcMaterialType> MaterialTypes { get { return _materialTypes; } }
         public Dictionary<string, CMSMetalDeckTemplate> MetalDeckTemplates { get { LoadMetalDecks(); return _metalDeckTemplates; } }
+        public Dictionary<string, CMSMetalDeckType> MetalDeckTypes { get { LoadMetalDecks(); return _metalDeckTypes; } }
+        public Dictionary<string, CMSAntennaTemplate> AntennaTemplates { get { LoadAntennas(); return _antennaTemplates; } }
+        public Dictionary<string, CMSAntennaType> AntennaTypes { get { LoadAntennas(); return _antennaTypes; } }
 
         /// <summary>
         /// The catalogue's subsystems that hold entries in the given version: "Sections", "Materials" (and, with
@@ -787,6 +792,36 @@ namespace Bentley.Structural.PropertyCatalog.Client
         }
 
         /// <summary>
+        /// Antenna templates and types, read from the server on first use; a type takes the template the
+        /// server names for it.
+        /// </summary>
+        private void LoadAntennas()
+        {
+            if (_antennaTemplates != null)
+                return;
+            _antennaTemplates = new CMSAntennaTemplateCollection(this);
+            foreach (string id in _server.GetAntennaTemplateNames() ?? new string[0])
+            {
+                CMSAntennaTemplate template = new CMSAntennaTemplate(this, _cacheLocation, id, _activeConvention);
+                template.TemplateReceiver = (string templateID, ref CMSAntennaTemplate.GetAntennaTemplateCodeBehindFromServer code) => _server.GetAntennaTemplate(templateID);
+                template.NeedUpdateFromServer = true;
+                _antennaTemplates.Add(id, template);
+            }
+            _antennaTypes = new CMSAntennaTypeCollection(this, _antennaTemplates, _tablePropertyTypes, null, null);
+            foreach (string id in _server.GetAntennaTypeNames() ?? new string[0])
+            {
+                CMSSAntennaType st = _server.GetAntennaType(id);
+                CMSAntennaTemplate template;
+                if (st == null || st.TemplateID == null || !_antennaTemplates.TryGetValue(st.TemplateID, out template))
+                    continue;
+                CMSAntennaType type = new CMSAntennaType(this, id, template, _tablePropertyTypes);
+                type.TypeReceiver = _server.GetAntennaType;
+                type._needUpdateFromServer = true;
+                _antennaTypes.Add(id, type);
+            }
+        }
+
+        /// <summary>
         /// Metal deck types whose table properties meet the query (as FindSectionTypes).
         /// </summary>
         public List<CMSMetalDeckType> FindMetalDeckTypes(string strQuery)
@@ -846,7 +881,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 conditions.Add("[LoadSpec] = '" + strLoadSpec.Replace("'", "''") + "'");
             List<CMSJoist> joists = new List<CMSJoist>();
             CMSJoistType type;
-            if (!JoistTypes.TryGetValue(strJoistType ?? string.Empty, out type))
+            if (!JoistAndGirderTypes.TryGetValue(strJoistType ?? string.Empty, out type))
                 return joists;
             string sql = "SELECT * FROM [" + type.DBTableName + "]" + (conditions.Count > 0 ? " where " + string.Join(" and ", conditions) : string.Empty);
             if (!string.IsNullOrEmpty(strOrderByClause))
@@ -865,7 +900,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// <summary>
         /// Joist and girder types, read from the server with their templates and master templates on first use.
         /// </summary>
-        internal Dictionary<string, CMSJoistType> JoistTypes
+        internal Dictionary<string, CMSJoistType> JoistAndGirderTypes
         {
             get
             {
@@ -917,10 +952,32 @@ namespace Bentley.Structural.PropertyCatalog.Client
             get { return TemplatesOf(_server.GetGirderTemplateNames()); }
         }
 
+        /// <summary>
+        /// Joist types by ID (girder types are in GirderTypes).
+        /// </summary>
+        public Dictionary<string, CMSJoistType> JoistTypes
+        {
+            get { return TypesOf(_server.GetJoistTypeNames()); }
+        }
+
+        public Dictionary<string, CMSJoistType> GirderTypes
+        {
+            get { return TypesOf(_server.GetGirderTypeNames()); }
+        }
+
+        private Dictionary<string, CMSJoistType> TypesOf(string[] names)
+        {
+            Dictionary<string, CMSJoistType> types = new Dictionary<string, CMSJoistType>();
+            foreach (string name in names ?? new string[0])
+                if (JoistAndGirderTypes.ContainsKey(NamePart(name)))
+                    types[NamePart(name)] = JoistAndGirderTypes[NamePart(name)];
+            return types;
+        }
+
         private Dictionary<string, CMSJoistTemplate> TemplatesOf(string[] names)
         {
             Dictionary<string, CMSJoistTemplate> templates = new Dictionary<string, CMSJoistTemplate>();
-            if (JoistTypes != null)
+            if (JoistAndGirderTypes != null)
                 foreach (string name in names ?? new string[0])
                     if (_joistTemplates.ContainsKey(NamePart(name)))
                         templates[NamePart(name)] = _joistTemplates[NamePart(name)];
@@ -933,7 +990,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         public string FindJoistTypeIDs(string strQuery)
         {
             List<KeyValuePair<string, string>> conditions = ParseTablePropertyQuery(strQuery);
-            return string.Join(",", JoistTypes.Values.Where(t => Matches(t.Properties, conditions)).Select(t => t.ID));
+            return string.Join(",", JoistAndGirderTypes.Values.Where(t => Matches(t.Properties, conditions)).Select(t => t.ID));
         }
 
         /// <summary>
@@ -962,7 +1019,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             {
                 SCSQueryResult result = _server.QuerySingleJoist(typeID, strJoistName, strLoadSpec ?? string.Empty, string.Empty);
                 if (result != null && result.Successful && result.Table != null && result.Table.Rows.Count > 0)
-                    return JoistTypes[typeID].CreateParametricJoist(result.Table.Rows[0]);
+                    return JoistAndGirderTypes[typeID].CreateParametricJoist(result.Table.Rows[0]);
             }
             ReadServerErrors();
             return null;

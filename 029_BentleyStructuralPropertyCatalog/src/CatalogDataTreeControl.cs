@@ -9,11 +9,8 @@ using System.IO;
 using System.Threading;
 using Bentley.Structural.PropertyCatalog.Client;
 using Bentley.Structural.PropertyCatalog.Client.Sections;
-using Bentley.Structural.PropertyCatalog.Client.Materials;
-using Bentley.Structural.PropertyCatalog.Client.Connection;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
-using AltaRelDrawingControl2d;
 
 namespace Bentley.Structural.PropertyCatalog.UI
 {

@@ -394,12 +394,12 @@ namespace Bentley.Structural.PropertyCatalog.UI
                     if (!dimLine.DrawExtensionLine)
                     {
                         layer.AddDimensionLine(dimLine.ID, (int)PenID.LeaderPen, (int)PenID.LoadPen, (int)BrushID.DotBrush,
-                        pt1, pt2, dimLine.DimensionText, dimLine.StandOff, dimLine.DimLineEndStyle, dimLine.DimLineTextPoint, dimLine.DimLineTextDirection);
+                        pt1, pt2, dimLine.DimensionText, dimLine.StandOff, (AltaRel.DrawingControl2d.DimLineEndStyle)dimLine.DimLineEndStyle, (AltaRel.DrawingControl2d.DimLineTextPoint)dimLine.DimLineTextPoint, (AltaRel.DrawingControl2d.DimLineTextDirection)dimLine.DimLineTextDirection);
                     }
                     else
                     {
                         layer.AddDimensionLine(dimLine.ID, (int)PenID.DefaultPen, (int)PenID.LoadPen, (int)BrushID.DotBrush,
-                        pt1, pt2, dimLine.DimensionText, dimLine.StandOff, dimLine.DimLineEndStyle, dimLine.DimLineTextPoint, dimLine.DimLineTextDirection, (int)PenID.DefaultPen);
+                        pt1, pt2, dimLine.DimensionText, dimLine.StandOff, (AltaRel.DrawingControl2d.DimLineEndStyle)dimLine.DimLineEndStyle, (AltaRel.DrawingControl2d.DimLineTextPoint)dimLine.DimLineTextPoint, (AltaRel.DrawingControl2d.DimLineTextDirection)dimLine.DimLineTextDirection, (int)PenID.DefaultPen);
                     }                    
                 }
 
@@ -422,7 +422,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 #region Front Section
                 foreach (Client.CMSGeomEntity curEntity in _metalDeck.Profile.HighResBounday)
                 {
-                    if (curEntity.EntityType == Client.CMSGeomEntityType.Polyline)
+                    if (curEntity.EntityType == Client.CMSGeomEntityType.cmsPolyLine)
                     {
                         Client.CMSPolyLine polyLine = (Client.CMSPolyLine)curEntity;
                         List<Client.SpcPoint> spcPoints;
@@ -435,7 +435,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                             layer.AddLine(spcPoints[i].ID, (int)PenID.BoundaryPen, pointF1, pointF2);
                         }
                     }
-                    else if (curEntity.EntityType == Client.CMSGeomEntityType.Sincurve)
+                    else if (curEntity.EntityType == Client.CMSGeomEntityType.cmsSinCurve)
                     {
                         Client.CMSSinCurve sinCurve = (Client.CMSSinCurve)curEntity;
                         layer.AddSinCurve("S1", (int)PenID.BoundaryPen, (float)sinCurve.StartX, (float)sinCurve.EndX, (float)sinCurve.Amplitude, (float)sinCurve.WaveLength, (float)sinCurve.OffsetY, sinCurve.Divisions);
@@ -558,7 +558,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         continue;
                     float x = Convert.ToSingle(pt.X);
                     float y = Convert.ToSingle(pt.Y);
-                    layer.AddDot(null, (int)PenID.TextPen, AltaRel.DrawingControl2d.DotStyle.Circle, new System.Drawing.PointF(x, y));
+                    layer.AddDot(null, (int)PenID.TextPen, AltaRel.DrawingControl2d.DotStyle.MediumCircle, new System.Drawing.PointF(x, y));
                 }
             }
             catch
@@ -609,7 +609,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 layer.AddText(null, (int)PenID.LoadPen, (int)BrushID.TextBrush, p1, "Y-");
                 #endregion Y-Axis
 
-                layer.AddDot(null, (int)PenID.DimensionLinePen, AltaRel.DrawingControl2d.DotStyle.Cross, new System.Drawing.PointF(0, 0));
+                layer.AddDot(null, (int)PenID.DimensionLinePen, AltaRel.DrawingControl2d.DotStyle.SmallRect, new System.Drawing.PointF(0, 0));
             }
             catch
             {
@@ -995,7 +995,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
         private void AddJoistShape(Client.SpcClosedRegion scRegion, AltaRel.DrawingControl2d.Layer layer, bool bOpening)
         {
-            if (scRegion.RegionType == Client.SpcClosedRegionType.Polygon) // polygon
+            if (scRegion.RegionType == Client.SpcClosedRegionType.Polygonal) // polygon
             {
                 System.Drawing.PointF[] pts = new System.Drawing.PointF[scRegion.Points.Count];
                 for (int i = 1; i < scRegion.Points.Count; i++)
@@ -1010,7 +1010,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
         private void AddShapeFromClosedRegion(Client.SpcClosedRegion scRegion, AltaRel.DrawingControl2d.Layer layer, bool bOpening)
         {
-            if (scRegion.RegionType == Client.SpcClosedRegionType.Polygon) // polygon
+            if (scRegion.RegionType == Client.SpcClosedRegionType.Polygonal) // polygon
             {
                 System.Drawing.PointF[] pts = new System.Drawing.PointF[scRegion.Points.Count];
                 for (int i = 0; i < scRegion.Points.Count; i++)
@@ -1029,7 +1029,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
                 layer.AddShapePolyLine(pts);
             }
-            else if (scRegion.RegionType == Client.SpcClosedRegionType.Circle) // circle
+            else if (scRegion.RegionType == Client.SpcClosedRegionType.Circular) // circle
             {
                 System.Drawing.PointF center = new System.Drawing.PointF((float)scRegion.Center.X, (float)scRegion.Center.Y);
                 if (bOpening)
@@ -1042,7 +1042,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
                 layer.AddCircleToShape(center, (float)scRegion.Radius);
             }
-            else if (scRegion.RegionType == Client.SpcClosedRegionType.Ellipse) // ellipse
+            else if (scRegion.RegionType == Client.SpcClosedRegionType.Elliptical) // ellipse
             {
                 System.Drawing.PointF center = new System.Drawing.PointF((float)scRegion.Center.X, (float)scRegion.Center.Y);
                 if (bOpening)

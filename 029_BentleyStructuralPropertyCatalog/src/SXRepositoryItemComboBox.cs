@@ -2,12 +2,8 @@ using System;
 using System.Windows.Forms;
 
 using System.ComponentModel;
-using DevExpress.Utils.Win;
-using DevExpress.Utils.Drawing;
 using System.Drawing.Design;
 using DevExpress.XtraVerticalGrid;
-using DevExpress.XtraVerticalGrid.Drawing;
-using DevExpress.XtraVerticalGrid.Internal;
 using DevExpress.XtraVerticalGrid.Rows;
 
 using DevExpress.XtraEditors.Controls;

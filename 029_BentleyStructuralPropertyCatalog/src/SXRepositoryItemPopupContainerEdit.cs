@@ -2,10 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
-using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.XtraEditors.Popup;
 
 
 namespace Bentley.Structural.PropertyCatalog.UI

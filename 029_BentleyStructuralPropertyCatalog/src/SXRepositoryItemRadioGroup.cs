@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Repository;
 using System.Data.OleDb;
 

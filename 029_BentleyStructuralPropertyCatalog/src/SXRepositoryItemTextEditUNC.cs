@@ -2,7 +2,6 @@ using System;
 using DevExpress .XtraEditors .Repository ;
 using Bentley.Structural .PropertyCatalog .Client ;
 using System .Windows .Forms ;
-using DevExpress.Data.Mask;
 using DevExpress.XtraEditors;
 using System.Text;
 using System.Text.RegularExpressions;

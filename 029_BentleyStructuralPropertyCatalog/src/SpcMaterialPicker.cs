@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraLayout.Utils;
 using Bentley.Structural.PropertyCatalog.UI.Controls;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.UI.Grids;
 
 
 namespace Bentley.Structural.PropertyCatalog.UI

@@ -10,7 +10,6 @@ using DevExpress.XtraVerticalGrid.Events;
 using Bentley.Structural.PropertyCatalog.Client;
 using Bentley.Structural.PropertyCatalog.Client.Sections;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Grid;
 
@@ -170,7 +169,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
             {
                 if (prop.IsInput)
                 {
-                    if (prop.PropertyType == SpcPropertyType.Double)
+                    if (prop.PropertyType == SpcPropertyType.SCDouble)
                     {
                         // Double defaults are converted into the unit the section property stores
                         // natively. Other types are copied as strings.
@@ -293,12 +292,12 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         string str1 = prop.DBID;
                         if (prop.IsInput || prop.DBID == "Designation")
                         {
-                            if (prop.PropertyType == SpcPropertyType.String)
+                            if (prop.PropertyType == SpcPropertyType.SCString)
                             {
                                 string str3 = section[prop.DBID].SValue.ToString();
                                 row[prop.DBID] = str3;
                             }
-                            else if (prop.PropertyType == SpcPropertyType.Double)
+                            else if (prop.PropertyType == SpcPropertyType.SCDouble)
                             {
                                 string str4 = section[prop.DBID].SNativeData;
                                 string[] vals = str4.Split(new char[] { ' ' });
@@ -374,7 +373,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         // taken as the value and the last as the unit.
                         string[] vals = val.Split(new char[] { ' ' });
                         prop.UserInput(vals[0], vals[vals.Length - 1]);
-                        if (prop.PropertyType == SpcPropertyType.Double)
+                        if (prop.PropertyType == SpcPropertyType.SCDouble)
                         {
                             tempSection[prop.ID].InputUnit = vals[vals.Length - 1];
                             tempSection[prop.ID].SValue = vals[0];

@@ -6,7 +6,6 @@ using DevExpress.XtraEditors;
 using Bentley.Structural.PropertyCatalog;
 using Bentley.Structural.PropertyCatalog.Client;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraGrid.Views.Base;
@@ -150,11 +149,12 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         }
                         else
                         {
-                            // Designation is always the first grid column in standard mode, so
-                            // ItemArray[0] holds it. Single quotes are doubled so that a
-                            // designation containing an apostrophe cannot end the filter literal
-                            // early. The first matching section is taken.
-                            List<SpcSection> spcSections = _scoreDBManager.GetSections(this.selectedSecType, "Designation = '" + datarow.ItemArray[0].ToString().Replace("'", "''") + "'", ""); ;
+                            // Designation is the first grid column in standard mode, but the data
+                            // row starts with REC_ID, so the value is read by column name. Single
+                            // quotes are doubled so that a designation containing an apostrophe
+                            // cannot end the filter literal early. The first matching section is
+                            // taken.
+                            List<SpcSection> spcSections = _scoreDBManager.GetSections(this.selectedSecType, "Designation = '" + datarow["Designation"].ToString().Replace("'", "''") + "'", ""); ;
                             selectedSecList.Add(spcSections[0]);
                         }
                     }
@@ -606,12 +606,12 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         // created above.
                         if (sp.IsInput || sp.DBID == "Designation")
                         {
-                            if (sp.PropertyType == SpcPropertyType.spcStringType)
+                            if (sp.PropertyType == SpcPropertyType.SCString)
                             {
                                 string str2 = spcSection[sp.DBID].SValue.ToString();
                                 dr[sp.DBID] = str2;
                             }
-                            else if (sp.PropertyType == SpcPropertyType.spcDoubleType)
+                            else if (sp.PropertyType == SpcPropertyType.SCDouble)
                             {
                                 string strWithUnit = spcSection[sp.DBID].SValue;
                                 string[] tempArray = strWithUnit.Split(' ');

@@ -211,13 +211,13 @@ namespace Bentley.Structural.PropertyCatalog.UI
                          // Same filter as the column loop, so every ID written here has a column.
                          if (p.ID == "Equivalent" || p.IsVariableProperty == true) continue;
                          //If the property type is string 
-                         if (p.PropertyType == SpcPropertyType.STRING)
+                         if (p.PropertyType == SpcPropertyType.SCString)
                          {
                              string fValue = m[p.ID].SValue;
                              dataRow[p.ID] = fValue;
                          }
                              //If the property type is double 
-                         else if (p.PropertyType == SpcPropertyType.DOUBLE)
+                         else if (p.PropertyType == SpcPropertyType.SCDouble)
                          {
                              string fValue = m[p.ID].SValue;
                              string[] fdata;
@@ -268,7 +268,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
              // because the new grade was created with it.
              foreach (SpcProperty p in tempMaterial.Properties.Values)
              {
-                 if (p.PropertyType == SpcPropertyType.DOUBLE)
+                 if (p.PropertyType == SpcPropertyType.SCDouble)
                      tempNonPersistent.Properties[p.ID].DNativeData = p.ConvertTo(tempNonPersistent.Properties[p.ID].NativeUnit);
                  else if (!p.ID.Equals("Name"))
                      tempNonPersistent.Properties[p.ID].SNativeData= p.SNativeData;

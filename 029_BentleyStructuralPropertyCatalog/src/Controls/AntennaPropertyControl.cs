@@ -63,7 +63,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         {
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.Double)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     if (scp.DNativeData == null)
                     {
@@ -71,7 +71,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                         return;
                     }
                 }
-                if (scp.PropertyType == SpcPropertyType.Double)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     // 12.3 with unit "m" becomes "12.30000 m", using the current culture's decimal
                     // separator.
@@ -99,7 +99,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             this.propertyList1.Rows[scp.ID].Tag = scp.ID;
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.Double)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     if (scp.DNativeData == null)
                     {
@@ -107,7 +107,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                         return;
                     }
                 }
-                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.Double)
+                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, string.Format("{0:F5}", ((double)scp.DValue)) + " " + scp.OutputUnit);
                 }
@@ -118,7 +118,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             }
             else
             {
-                if (scp.PropertyType == SpcPropertyType.Double)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     if (scp.DNativeData == null)
                     {
@@ -130,7 +130,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
 
                 // Unitless doubles get no unit suffix: 2.5 becomes "2.50000". Infinite values show
                 // SValue instead of a formatted number.
-                if (scp.PropertyType == SpcPropertyType.Double)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     if (double.IsInfinity((double)scp.DValue))
                         this.propertyList1.SetValueInCtrl(scp.ID, scp.SValue);

@@ -173,19 +173,19 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
 
         private void SetValueInProperty(SpcProperty scp)
         {
-            // "NoUnit" marks a unitless value. Non-structural properties with units are shown with
-            // five decimals and the unit, e.g. 12.5 with "mm" becomes "12.50000 mm". Structural
-            // properties use the text already held in SValue.
+            // "NoUnit" marks a unitless value. Double properties with units are shown with five
+            // decimals and the unit, e.g. 12.5 with "mm" becomes "12.50000 mm". Other properties
+            // use the text already held in SValue.
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                // Non-structural properties without native data were not computed, so DValue is
-                // not read for them.
-                if (scp.PropertyType == SpcPropertyType.NonStructProperty && scp.DNativeData == null)
+                // Double properties without native data were not computed, so DValue is not read
+                // for them.
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.PropertyType == SpcPropertyType.NonStructProperty)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, string.Format("{0:F5}", scp.DValue.Value) + " " + scp.OutputUnit);
                     return;
@@ -205,12 +205,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             this.propertyList1.Rows[scp.ID].Tag = scp.ID;
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.NonStructProperty && scp.DNativeData == null)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.NonStructProperty)
+                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, string.Format("{0:F5}", scp.DValue.Value) + " " + scp.OutputUnit);
                     return;
@@ -219,12 +219,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             }
             else
             {
-                if (scp.PropertyType == SpcPropertyType.NonStructProperty && scp.DNativeData == null)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.PropertyType == SpcPropertyType.NonStructProperty)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     // An infinite unitless value is shown through SValue instead of being
                     // formatted to five decimals.
@@ -260,7 +260,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 this.propertyList1.Rows[a.ID].Tag = a.ID;
                 if (a.OutputUnit.Trim() != "NoUnit")
                 {
-                    if (a.PropertyType == SpcPropertyType.NonStructProperty && a.DNativeData == null)
+                    if (a.PropertyType == SpcPropertyType.SCDouble && a.DNativeData == null)
                     {
                         this.propertyList1.SetValueInCtrl(a.ID, "Not Calculated");
                         continue;

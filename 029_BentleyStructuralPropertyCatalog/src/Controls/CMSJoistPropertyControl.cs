@@ -173,11 +173,11 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
                 // A decimal with no native data shows "Not Calculated" instead of reading DValue.
-                if (scp.PropertyType == SpcPropertyType.Decimal && !scp.DNativeData.HasValue)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && !scp.DNativeData.HasValue)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                 }
-                else if ((scp.PropertyType == SpcPropertyType.Decimal))
+                else if ((scp.PropertyType == SpcPropertyType.SCDouble))
                 {
                     // F5 gives five decimals before the unit is added, e.g. 12.3456789 with unit
                     // "in" shows "12.34568 in".
@@ -203,11 +203,11 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             this.propertyList1.Rows[scp.ID].Tag = scp.ID;
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.Decimal && !scp.DNativeData.HasValue)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && !scp.DNativeData.HasValue)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                 }
-                else if (scp.DNativeData.HasValue && (scp.PropertyType == SpcPropertyType.Decimal))
+                else if (scp.DNativeData.HasValue && (scp.PropertyType == SpcPropertyType.SCDouble))
                 {
                     this.propertyList1.SetValueInCtrl((scp.ID), string.Format("{0:F5}", scp.DValue.Value) + " " + scp.OutputUnit);
                 }
@@ -220,9 +220,9 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             {
                 // A unitless decimal shows its number alone, and an infinite value shows its
                 // SValue rather than the formatted double.
-                if (scp.PropertyType == SpcPropertyType.Decimal && !scp.DNativeData.HasValue)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && !scp.DNativeData.HasValue)
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
-                else if ((scp.PropertyType == SpcPropertyType.Decimal))
+                else if ((scp.PropertyType == SpcPropertyType.SCDouble))
                 {
                     double dd = scp.DValue.Value;
                     if(double.IsInfinity(dd))
@@ -266,7 +266,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 {
                     // Any other property with a unit is formatted through DValue, so it needs a
                     // value there.
-                    if (item.PropertyType == SpcPropertyType.Decimal && !item.DNativeData.HasValue)
+                    if (item.PropertyType == SpcPropertyType.SCDouble && !item.DNativeData.HasValue)
                         this.propertyList1.SetValueInCtrl(item.ID, "Not Calculated");
                     else
                     {

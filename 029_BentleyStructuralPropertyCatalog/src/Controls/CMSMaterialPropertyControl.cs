@@ -58,12 +58,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             {
                 // A double with null DNativeData counts as not computed and is checked before
                 // DValue is read.
-                if (scp.PropertyType == SpcPropertyType.DoubleValued && scp.DNativeData == null)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.PropertyType == SpcPropertyType.DoubleValued)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     // F5 uses the current culture, so 2.5 with unit "MPa" shows "2.50000 MPa".
                     this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
@@ -87,12 +87,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
 
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.DoubleValued && scp.DNativeData == null)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.DoubleValued)
+                if (scp.DNativeData != null && scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
                 }
@@ -103,12 +103,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             }
             else
             {
-                if (scp.PropertyType == SpcPropertyType.DoubleValued && scp.DNativeData == null)
+                if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     return;
                 }
-                if (scp.PropertyType == SpcPropertyType.DoubleValued)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     // An infinite unitless double shows its SValue text in place of an F5 number.
                     if (double.IsInfinity(scp.DValue.Value))
@@ -145,7 +145,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 this.propertyList1.Rows[scp.ID].Tag = scp.ID;
                 if (scp.OutputUnit.Trim() != "NoUnit")
                 {
-                    if (scp.PropertyType == SpcPropertyType.DoubleValued && scp.DNativeData == null)
+                    if (scp.PropertyType == SpcPropertyType.SCDouble && scp.DNativeData == null)
                     {
                         this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                         continue;

@@ -41,7 +41,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             {
                 // A numeric with no native data shows "Not Calculated" instead of a number,
                 // whether or not it has a unit.
-                if (scp.PropertyType == SpcPropertyType.Numeric)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     double? n = scp.DNativeData;
                     if (!n.HasValue)
@@ -51,7 +51,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                     }
                 }
                 double? nullable2 = scp.DNativeData;
-                if (nullable2.HasValue && (scp.PropertyType == SpcPropertyType.Numeric))
+                if (nullable2.HasValue && (scp.PropertyType == SpcPropertyType.SCDouble))
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
                 }
@@ -61,7 +61,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 }
                 return;
             }
-            else if (scp.PropertyType == SpcPropertyType.Numeric)
+            else if (scp.PropertyType == SpcPropertyType.SCDouble)
             {
                 double? nullable3 = scp.DNativeData;
                 if (!nullable3.HasValue)
@@ -72,7 +72,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             }
             // Without a unit, an infinite numeric shows SValue instead of "Infinity". A finite one
             // shows five decimals and no unit.
-            if (scp.PropertyType == SpcPropertyType.Numeric)
+            if (scp.PropertyType == SpcPropertyType.SCDouble)
             {
                 double? nullable4 = scp.DValue;
                 if (double.IsInfinity(nullable4.Value))
@@ -280,7 +280,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 // Otherwise, with a unit, DValue is shown to five decimals followed by the unit.
                 if (property.OutputUnit.Trim() != "NoUnit")
                 {
-                    if (property.PropertyType == SpcPropertyType.Numeric)
+                    if (property.PropertyType == SpcPropertyType.SCDouble)
                     {
                         double? n = property.DNativeData;
                         if (!n.HasValue)
@@ -327,7 +327,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         {
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if (scp.PropertyType == SpcPropertyType.Numeric)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     double? n = scp.DNativeData;
                     if (!n.HasValue)
@@ -336,7 +336,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                         return;
                     }
                 }
-                if (scp.PropertyType == SpcPropertyType.Numeric)
+                if (scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
                 }

@@ -249,13 +249,13 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             {
                 // A double without native data is shown as "Not Calculated". DValue.Value is read
                 // only when DNativeData is set.
-                if ( scp.PropertyType == SpcPropertyType.Double && ( scp.DNativeData == null ) )
+                if ( scp.PropertyType == SpcPropertyType.SCDouble && ( scp.DNativeData == null ) )
                 {
                     propertyList1.SetValueInCtrl( scp.ID, "Not Calculated" );
                 }
                 else
                 {
-                    if ( scp.PropertyType == SpcPropertyType.Double)
+                    if ( scp.PropertyType == SpcPropertyType.SCDouble)
                     {
                         // Five decimals plus the unit, e.g. 0.1 with unit "cm" gives "0.10000 cm".
                         propertyList1.SetValueInCtrl(scp.ID, String.Format("{0:F5}", scp.DValue.Value) + " " + scp.OutputUnit);
@@ -283,13 +283,13 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             propertyList1.Rows[scp.ID].Tag = scp.ID;
             if (scp.OutputUnit.Trim() != "NoUnit")
             {
-                if ( scp.PropertyType == SpcPropertyType.Double && ( scp.DNativeData == null ) )
+                if ( scp.PropertyType == SpcPropertyType.SCDouble && ( scp.DNativeData == null ) )
                 {
                     propertyList1.SetValueInCtrl( scp.ID, "Not Calculated" );
                     // Leaves the row in place with the placeholder text.
                     return;
                 }
-                if ( scp.DNativeData != null && scp.PropertyType == SpcPropertyType.Double )
+                if ( scp.DNativeData != null && scp.PropertyType == SpcPropertyType.SCDouble )
                 {
                     propertyList1.SetValueInCtrl( scp.ID, String.Format( "{0:F5}", scp.DValue.Value ) + " " + scp.OutputUnit );
                 }
@@ -300,11 +300,11 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             }
             else
             {
-                if ( scp.PropertyType == SpcPropertyType.Double && ( scp.DNativeData == null ) )
+                if ( scp.PropertyType == SpcPropertyType.SCDouble && ( scp.DNativeData == null ) )
                 {
                     propertyList1.SetValueInCtrl( scp.ID, "Not Calculated" );
                 }
-                else if ( scp.PropertyType == SpcPropertyType.Double)
+                else if ( scp.PropertyType == SpcPropertyType.SCDouble)
                 {
                     // Infinite doubles show SValue instead of a formatted number.
                     if (Double.IsInfinity(scp.DValue.Value))
@@ -346,7 +346,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 propertyList1.Rows[scp.ID].Tag = scp.ID;
                 if (scp.OutputUnit.Trim() != "NoUnit")
                 {
-                    if (scp.PropertyType == SpcPropertyType.Double && (scp.DNativeData == null))
+                    if (scp.PropertyType == SpcPropertyType.SCDouble && (scp.DNativeData == null))
                     {
                         propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     }
@@ -392,7 +392,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         {
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
-            this.propertyList1 = new Bentley.Structural.PropertyCatalog.UI.Controls.PropertyList();
+            this.propertyList1 = new Bentley.Structural.PropertyCatalog.UI.PropertyList();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
             this.splitContainer1.SuspendLayout();

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceProcess;
+using System.Windows.Forms;
+using Bentley.Structural.PropertyCatalog.Client;
+using Bentley.Structural.PropertyCatalog.Server;
+using Xunit;
+
+namespace Bentley.Structural.PropertyCatalog.UI.Tests
+{
+    /// <summary>
+    /// The catalogue server (028's SCService, started as the service control manager starts it), a client
+    /// joined through SpcConnection and the section picker over it, in an application domain whose
+    /// configuration is this assembly's App.config.
+    /// </summary>
+    public class PickerSession : MarshalByRefObject
+    {
+        private ServiceBase _service;
+        private SpcCatalogManager _manager;
+
+        public void StartServer()
+        {
+            // The client's assembly resolver wants an SPC server installation folder.
+            string serverDir = Path.Combine(Path.GetTempPath(), "spc-ui-tests");
+            Directory.CreateDirectory(Path.Combine(serverDir, "Implementation\\5.0\\Winx64\\"));
+            Environment.SetEnvironmentVariable("SPC_SERVER_DIR", serverDir);
+
+            _service = new SCService();
+            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_service, new object[] { new string[0] });
+            _manager = SpcConnection.Connect(SpcConnection.RegisterClient("PickerTests", "en-US"), "1.0");
+        }
+
+        public void Stop()
+        {
+            if (_manager != null)
+                _manager.Dispose();
+            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_service, null);
+        }
+
+        /// <summary>
+        /// Fills the picker from the catalogue, presses Search for the first profile type, then selects
+        /// the second row and presses Add Profile. Gives the profile type, the listed designations and
+        /// the designations of the sections the picker handed on.
+        /// </summary>
+        public string[][] SearchAndAdd()
+        {
+            SpcSectionAndMaterialPicker picker = new SpcSectionAndMaterialPicker();
+            List<SpcSection> added = new List<SpcSection>();
+            picker.SectionsSelected += (sender, sections) => added.AddRange(sections);
+            picker.SetDbManager(_manager);
+
+            Control section = picker.SectionPicker;
+            ((Button)section.Controls.Find("SearchButton", true)[0]).PerformClick();
+            DataGridView rows = (DataGridView)section.Controls.Find("profileGrid", true)[0].Controls[0];
+            string[] listed = ((DataTable)rows.DataSource).Rows.Cast<DataRow>().Select(r => (string)r["Designation"]).ToArray();
+
+            rows.ClearSelection();
+            rows.Rows[1].Selected = true;
+            ((Button)section.Controls.Find("addProfileButton", true)[0]).PerformClick();
+
+            return new[]
+            {
+                new[] { section.Controls.Find("profile_comboBoxEditSectionType", true)[0].Text },
+                listed,
+                added.Select(s => s.Name).ToArray(),
+            };
+        }
+    }
+
+    public sealed class PickerServerFixture : IDisposable
+    {
+        private AppDomain _domain;
+        public PickerSession Session { get; private set; }
+
+        public PickerServerFixture()
+        {
+            Assembly tests = typeof(PickerSession).Assembly;
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = Path.GetDirectoryName(tests.Location);
+            setup.ConfigurationFile = tests.Location + ".config";
+            _domain = AppDomain.CreateDomain("picker", null, setup);
+            Session = (PickerSession)_domain.CreateInstanceAndUnwrap(tests.FullName, typeof(PickerSession).FullName);
+            Session.StartServer();
+        }
+
+        public void Dispose()
+        {
+            Session.Stop();
+            AppDomain.Unload(_domain);
+        }
+    }
+
+    public class SectionPickerTests : IClassFixture<PickerServerFixture>
+    {
+        private readonly PickerSession _session;
+
+        public SectionPickerTests(PickerServerFixture fixture)
+        {
+            _session = fixture.Session;
+        }
+
+        [Fact]
+        public void Search_ListsTheSectionsOfTheProfileType_AndAddHandsOnTheSelectedOne()
+        {
+            string[][] result = _session.SearchAndAdd();
+
+            Assert.Equal(new[] { "W shapes" }, result[0]);
+            Assert.Equal(new[] { "W10X49", "W12X26", "W14X22" }, result[1]);
+            Assert.Equal(new[] { "W12X26" }, result[2]);
+        }
+    }
+}
