@@ -80,7 +80,9 @@ namespace Bentley.EC.Controls
         public const string DragAndDropArgsNavNodeAtPointKey = "NavNodeAtPoint";
         #endregion
 
-        private Bentley.EC.Controls.WPF.NavigationControl m_navigationControl;
+        // The WPF navigation control, or the WinForms one where WPF is not available (Mono); held
+        // as dynamic so that this class loads without WPF and the calls bind to whichever it is.
+        private dynamic m_navigationControl;
         private FullSearchBar m_fullSearchBar;
 
         private ToolStrip[] m_toolStrips;
@@ -364,12 +366,10 @@ namespace Bentley.EC.Controls
                 this.m_toolStripContainer.LeftToolStripPanel.Enabled = false;
                 this.m_toolStripContainer.RightToolStripPanel.Enabled = false;
 
-                System.Windows.Forms.Integration.ElementHost eh = new System.Windows.Forms.Integration.ElementHost();
-                eh.Dock = DockStyle.Fill;
                 // Reading NavigationTreeControl creates the navigation control on demand, which
                 // also activates the tree and refreshes it if it does not exist yet.
-                eh.Child = this.NavigationTreeControl;
-                eh.BackColor = System.Drawing.SystemColors.Window;
+                Control eh = this.NavigationTreeControl as Control ?? this.HostWpfNavigationControl();
+                eh.Dock = DockStyle.Fill;
 
                 this.m_treePanel = new System.Windows.Forms.Panel();
                 this.m_treePanel.Dock = DockStyle.Fill;
@@ -450,11 +450,25 @@ namespace Bentley.EC.Controls
             }
         #endregion
 
+        // Apart so that only the WPF path compiles code naming WPF types.
+        private Control HostWpfNavigationControl()
+            {
+            System.Windows.Forms.Integration.ElementHost eh = new System.Windows.Forms.Integration.ElementHost();
+            eh.Child = m_navigationControl;
+            eh.BackColor = System.Drawing.SystemColors.Window;
+            return eh;
+            }
+
+        private object CreateWpfNavigationControl()
+            {
+            return new Bentley.EC.Controls.WPF.NavigationControl(m_pageSizeForNavigationControl, this.AllowMultiSelect, m_extendedParameters);
+            }
+
         /// <summary>
         /// Gets the navigation control.
         /// </summary>
-        /// <value>The navigation control.</value>
-        public Bentley.EC.Controls.WPF.NavigationControl NavigationTreeControl
+        /// <value>The WPF navigation control, or the WinForms one where WPF is not available.</value>
+        public dynamic NavigationTreeControl
             {
             get
                 {
@@ -886,7 +900,8 @@ namespace Bentley.EC.Controls
             set
                 {
                 m_contentOutOfDate = value;
-                if (null != m_navigationControl)
+                // Only the WPF navigation control holds back hierarchy updates.
+                if (null != m_navigationControl && !(m_navigationControl is Control))
                     {
                     m_navigationControl.SuppressHierarchyUpdate = m_contentOutOfDate;
                     }
@@ -952,8 +967,11 @@ namespace Bentley.EC.Controls
             if (null != m_navigationControl)
                 {
                 // The selection is cleared before the switch so no node from the old connection
-                // stays selected.
-                m_navigationControl.SelectNode(null);
+                // stays selected. The WinForms navigation control takes the connection too.
+                if (m_navigationControl is Control)
+                    m_navigationControl.SelectNode(null, null);
+                else
+                    m_navigationControl.SelectNode(null);
                 if ((null != oldConnection) && (null != connection))
                     {
                     m_navigationControl.ResetConnectionForSearchNodes(oldConnection, connection);
@@ -1281,7 +1299,15 @@ namespace Bentley.EC.Controls
             {
             if (null == m_navigationControl)
                 {
-                m_navigationControl = new Bentley.EC.Controls.WPF.NavigationControl(m_pageSizeForNavigationControl, this.AllowMultiSelect, m_extendedParameters);
+                try
+                    {
+                    m_navigationControl = CreateWpfNavigationControl();
+                    }
+                catch (TypeLoadException)
+                    {
+                    // No WPF (Mono): the WinForms navigation control shows the tree.
+                    m_navigationControl = new NavigationControl(m_pageSizeForNavigationControl, this.AllowMultiSelect, m_extendedParameters);
+                    }
                 m_navigationControl.AllowDrag = AllowDrag;
                 m_navigationControl.DisplayLabel = this.TreeName;
                 m_navigationControl.RepopulateTreeNodes = false;

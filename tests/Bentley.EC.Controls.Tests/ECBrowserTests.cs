@@ -10,7 +10,6 @@ using Bentley.EC.Persistence.Query;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.UI.Controls.WinForms;
@@ -19,9 +18,9 @@ using Xunit;
 namespace Bentley.EC.Controls.Tests
     {
     /// <summary>
-    /// The browser's WinForms parts over an FSR repository, joined as the program joins them: the navigation tree and the
-    /// content control share an event hub, so the content of the node selected in the tree is listed; a search published
-    /// for the repository becomes a selected node of the tree.
+    /// The EC browser form over an FSR repository, as the program builds it: without WPF (Mono) its tree shows the
+    /// repository in the WinForms navigation control; a content control on the browser's event hub lists the content of
+    /// the node selected in that tree; a search published for the repository becomes a selected node of the tree.
     /// </summary>
     public class ECBrowserTests : IDisposable
         {
@@ -37,8 +36,8 @@ namespace Bentley.EC.Controls.Tests
         private readonly ECSession m_session = SessionManager.CreateSession ();
         private readonly RepositoryConnection m_connection;
         private readonly IECClass m_widget;
-        private readonly object m_eventHub = new object ();
-        private readonly Form m_form = new Form ();
+        private readonly TreeDefinition m_treeDefinition;
+        private readonly ECBrowser m_browser;
         private readonly NavigationControl m_tree;
         private readonly ContentControl m_content;
 
@@ -64,22 +63,20 @@ namespace Bentley.EC.Controls.Tests
                 PersistenceServiceFactory.GetService ().CommitChangeSet (m_connection, changeSet);
                 }
 
-            // The tree shows this repository only, and takes the searches made for it.
-            IExtendedParameters treeParameters = ExtendedParameters.Create ();
-            NamedValueAccessor<RepositoryConnectionFilter, RepositoryConnectionFilter>.SetIn (treeParameters, new RepositoryConnectionFilter (true, m_connection));
-            m_tree = new NavigationControl (-1, treeParameters) { Dock = DockStyle.Left, Session = m_session, EventHub = m_eventHub, HandleSearchNode = true };
-            m_content = new ContentControl { Dock = DockStyle.Fill, Session = m_session, EventHub = m_eventHub, UpdateContentControlAutomatically = true };
-            m_form.Controls.Add (m_content);
-            m_form.Controls.Add (m_tree);
-            m_form.Show ();
-            m_tree.SetRootNode (m_connection);
-            m_tree.Expand (m_connection, m_tree.RootNode);
+            // The browser shows one tree of this repository. Its search bar stays off: the bar's watermark box needs
+            // Windows' user32.
+            m_treeDefinition = new CustomTreeDefinition ("Shop", m_connection, ExtendedParameters.Create ()) { IsSearchSupported = false };
+            m_browser = new ECBrowser (m_session, new[] { m_treeDefinition }, ExtendedParameters.Create ());
+            m_content = new ContentControl { Dock = DockStyle.Right, Session = m_session, EventHub = m_browser.ECBControl.EventHub, UpdateContentControlAutomatically = true };
+            m_browser.Controls.Add (m_content);
+            m_browser.Show ();
             Pump ();
+            m_tree = m_treeDefinition.NavigationTreeControl;
             }
 
         public void Dispose ()
             {
-            m_form.Dispose ();
+            m_browser.Dispose ();
             SessionManager.CloseSession (m_session);
             Directory.Delete (m_root, true);
             }
@@ -114,10 +111,12 @@ namespace Bentley.EC.Controls.Tests
         private static IEnumerable<Control> All (Control control) => new[] { control }.Concat (control.Controls.Cast<Control> ().SelectMany (All));
 
         [Fact]
-        public void SelectingAFolderOfTheRepository_ListsItsContent ()
+        public void TheBrowserShowsTheRepositorysFolders_AndSelectingOneListsItsContent ()
             {
-            NavNode fsr = Children (m_tree.RootNode).First ();
-            Assert.Equal ("FSR", fsr.Label);
+            Assert.Same (m_treeDefinition, m_browser.ECBControl.Controller.ActiveTreeDefinition);
+            Assert.True (m_tree.Visible);
+            NavNode fsr = Children (null).First ();
+            Assert.Equal (new[] { "FSR", "ECSchemas" }, Children (null).Select (node => node.Label));
             m_tree.Expand (m_connection, fsr);
             NavNode shop = Children (fsr).Single ();
             Assert.Equal ("Shop.01.00", shop.Label);
