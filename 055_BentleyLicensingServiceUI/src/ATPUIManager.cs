@@ -1,3 +1,4 @@
+using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.ServiceUI.ViewModel;
 using System;
 
@@ -142,6 +143,13 @@ namespace Bentley.Licensing.ServiceUI {
             return Properties.Resources.NoVersionAvailable;
         }
 
+        public void ShowAlerts(IntPtr parentWindowHandle, Policy policy, string productName) {
+            return;
+        }
+
+        public string GetDeviceId() {
+            return Environment.MachineName;
+        }
 
         /// <summary>
         /// All DialogSelection prompts route through this one helper, so changing the answer here

@@ -1,4 +1,3 @@
-using Bentley.FENLERIO.Licensing.Client;
 using Bentley.Discovery.Buddi.Client;
 
 namespace Bentley.Licensing.Common
@@ -17,7 +16,7 @@ namespace Bentley.Licensing.Common
             _buddi = new BUDDIClient();
             // The machine region is read once here, so a later change to it is not seen by this
             // instance.
-            _regionCode = CCBuddiRegion.GetCode();
+            _regionCode = UrlCache.GetBUDDIRegionCode();
         }
 
         public string GetUrl(string urlKey, int? buddiRegionCode = null, string defaultUrlValue = null)

@@ -26,6 +26,7 @@ namespace Bentley.Licensing.Common
         private const string ValFIPSENABLED = "FIPSENABLED"; //STS only
         private const string ValNameHeadless = "Headless";
         private const string ValNameNoLogHeader = "NoLogHeader";
+        private const string ValNameUseFLSService = "UseFLSService";
         private const string ValNameCCNeverLaunch = "LCNeverLaunchCC";
         private const string ValNamedKeySYSTEMProcess = "NamedKeySYSTEMProcess";
         private const string ValNameServerModeEnabled = "ServerModeEnabled";
@@ -138,6 +139,9 @@ namespace Bentley.Licensing.Common
 
             using (WindowsIdentity currentIdentity = WindowsIdentity.GetCurrent())
             {
+                // Mono has no SIDs (User is not implemented): there the identity's IsSystem answers, true for root.
+                if (Type.GetType("Mono.Runtime") != null)
+                    return currentIdentity.IsSystem;
                 logger.DebugFormat("Instance (PID:{0}) running as user = {1}...", Process.GetCurrentProcess().Id, currentIdentity.User.ToString());
 
                 StringBuilder IdString = new StringBuilder();
@@ -255,6 +259,14 @@ namespace Bentley.Licensing.Common
         {
             // Not cached, so a change in the registry takes effect on the next read.
             get { return CheckHKLMandHKCU(ValNameNoLogHeader); }
+        }
+
+        /// <summary>
+        /// The feature-level selector service shows the licence alerts; not cached.
+        /// </summary>
+        public static bool UseFLSService
+        {
+            get { return CheckHKLMandHKCU(ValNameUseFLSService); }
         }
 
         //I don't want to provide a set here.
@@ -695,7 +707,7 @@ namespace Bentley.Licensing.Common
             if (keyRoot != @"HKEY_CURRENT_USER" && keyRoot != @"HKEY_LOCAL_MACHINE")
                 throw new Exception("Incorrect root registry key!!!!");
 
-            string newPath = Path.Combine(keyRoot, keyPath);
+            string newPath = keyRoot + @"\" + keyPath;
             // Both a missing key and a missing value return null, since the default passed is
             // null.
             return Registry.GetValue(newPath, valueName, null);

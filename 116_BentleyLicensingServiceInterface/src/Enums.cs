@@ -55,6 +55,14 @@ namespace Bentley.Licensing.ServiceInterface.V1
         /// The license authorization for the user not entitled.
         /// </summary>
         NotEntitled = 110,
+        /// <summary>
+        /// The license authorization is granted (the same as Ok).
+        /// </summary>
+        Entitled = Ok,
+        /// <summary>
+        /// The product is free of charge for the user.
+        /// </summary>
+        FreeOfCharge = 114,
         }
 
     /// <summary>
@@ -154,6 +162,10 @@ namespace Bentley.Licensing.ServiceInterface.V1
         /// The product is an offline server software using a server based license.
         /// </summary>
         Server = 2,
+        // Names the client API and the service use for the same kinds.
+        License = Desktop,
+        LocalConnect = Desktop,
+        ConnectExtension = Client,
     }
 
     /// <summary>

@@ -10,6 +10,19 @@ namespace Bentley.Licensing.ServiceInterface.V1
     [DataContract]
     public class ProductInfo
     {
+        public ProductInfo()
+        {
+        }
+
+        /// <summary>The product's id, name, version and feature string.</summary>
+        public ProductInfo(Product product)
+        {
+            ProductId = product.Id;
+            ProductName = product.Name;
+            ProductVersion = product.Version;
+            FeatureString = product.FeatureString;
+        }
+
         [DataMember]
         public Guid ImsId { get; set; }
 

@@ -1,5 +1,3 @@
-using Bentley.FENLERIO.Licensing.Client.Domain.Events;
-using Bentley.FENLERIO.Licensing.Client.Weblet;
 using Bentley.FENLERIO.Licensing.Interface.V1;
 
 using Bentley.Cloud.ThickClient.Util;
@@ -34,7 +32,6 @@ using System.Runtime.Serialization.Json;
 using System.Web;
 using Bentley.FENLERIO.Licensing.Client.PKCE;
 using Bentley.FENLERIO.Licensing.Client.Request;
-using Bentley.FENLERIO.Licensing.Client.OIDC;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Data.SQLite;
@@ -140,16 +137,19 @@ namespace Bentley.FENLERIO.Licensing.Client
         {
             get
             {
-                // Region 1 uses "licenseservice.db" and any other region gets a suffix, for
-                // example region 102 gives "licenseservice-102.db".
+                // Region 1 uses "LicenseService.db" and any other region gets a suffix, for
+                // example region 102 gives "LicenseService-102.db": the licensing database's own
+                // file names, which differ from lower case on a case-sensitive file system.
                 return Path.Combine(MachineConfiguration.LicensingDataPath,
-                                    UrlCache.GetBUDDIRegionCode() == 1 ? "licenseservice.db" : string.Format("licenseservice-{0}.db", UrlCache.GetBUDDIRegionCode()));
+                                    UrlCache.GetBUDDIRegionCode() == 1 ? "LicenseService.db" : string.Format("LicenseService-{0}.db", UrlCache.GetBUDDIRegionCode()));
             }
         }
 
         private string GetSqliteConnectionString()
         {
-            return string.Format("Data Source={0};", DatabaseFile);
+            // Enlist=False: under Mono a WCF channel leaves an ambient transaction on the calling
+            // thread, and a connection that joined it would keep the database locked.
+            return string.Format("Data Source={0};Enlist=False;", DatabaseFile);
         }
 
         public virtual bool IsCFSActive()
@@ -1671,7 +1671,7 @@ namespace Bentley.FENLERIO.Licensing.Client
         {
             // This throws if the token is not a JWT or has no "sub" claim (new Guid(null)).
             // CacheOIDCToken catches that.
-            return new Guid(((m_cachedDecryptedToken as JwtSecurityToken).Claims.FirstOrDefault(_ => _.Type == "sub") as Claim)?.Value);
+            return new Guid(((m_cachedDecryptedToken as OidcSecurityToken).Claims.FirstOrDefault(_ => _.Type == "sub") as Claim)?.Value);
         }
 
         private DateTime GetOIDCTokenExpiration()
@@ -1843,7 +1843,7 @@ namespace Bentley.FENLERIO.Licensing.Client
             {
                 try
                 {
-                    decryptedToken = new JwtSecurityTokenHandler().ReadToken(token);
+                    decryptedToken = new OidcSecurityToken(token);
                     JwtOIDCToken = true;
                 }
                 catch { }

@@ -38,6 +38,13 @@ namespace Bentley.Licensing.CloudServices.Interfaces
         Guid GetClientUserId();
 
         /// <summary>
+        /// Profile of the signed-in user, and the profile an OIDC or SAML token carries.
+        /// </summary>
+        Bentley.Cloud.ThickClient.IMS.IMSUserInfo GetUserInfo();
+        Bentley.Cloud.ThickClient.IMS.IMSUserInfo GetOIDCUserInfo(string token);
+        Bentley.Cloud.ThickClient.IMS.IMSUserInfo GetSAMLUserInfo(string token);
+
+        /// <summary>
         /// Gets the passive url for the given relying party and url.
         /// </summary>
         /// <param name="relyingParty">One of the supported relying party names.</param>

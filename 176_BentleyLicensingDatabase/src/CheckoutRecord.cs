@@ -20,5 +20,7 @@ namespace Bentley.Licensing.Database
         public DateTime ExpirationDate { get; set; }
         public byte[] Cert { get; set; }
         public DateTime? LastUpdateTime { get; set; }
+        public bool CappedPractitioner { get; set; }
+        public Guid PractitionerId { get; set; }
     }
 }

@@ -24,6 +24,7 @@ using System.Collections;
 using Bentley.Discovery.Buddi.Client;
 using Newtonsoft.Json;
 using Common.Logging;
+using Dapper;
 
 namespace Bentley.Licensing.Database
 {
@@ -51,6 +52,8 @@ namespace Bentley.Licensing.Database
         private const string SettingKeyAlertingHistoryDeleted = "AlertingHistoryDeleted";
         private const string SettingKeyLastOfflineUsageUpload = "LastOfflineUsageUpload";
         private const string SettingKeyLastCcUsagePost = "LastCcUsagePost";
+        private const string SettingKeyAnonymizeUsage = "AnonymizeUsage";
+        private const string SettingKeyAdditionalUlasInfo = "AdditionalUlasInfo";
 
         private static readonly ILog TraceLogger = LogManager.GetLogger("DbManager");
         private static readonly object dbLock = new();
@@ -657,7 +660,8 @@ namespace Bentley.Licensing.Database
                 ProcessId = usage.ProcessId,
                 EntitlementProjectId = string.IsNullOrEmpty(usage.EntitlementProjectId)?Guid.Empty.ToString(): usage.EntitlementProjectId,
                 UseNamedAccessKey = usage.UseNamedAccessKey,
-                UsageType = usage.UsageType
+                UsageType = usage.UsageType,
+                ProductType = usage.ProductType
             };
             return returnVal;
         }
@@ -2192,8 +2196,8 @@ namespace Bentley.Licensing.Database
         /// A checkout is identified by product, feature string and the exact checkout file. Saving
         /// a new file for the same product adds a row rather than replacing the old one.
         /// </summary>
-        public void AddOrUpdateCheckout(Guid imsId, int productId, string featureString, string version, DateTime utcExpirationDate,
-            byte[] checkoutFile, X509Certificate2 tokenCertificate)
+        public void AddOrUpdateCheckout(Guid imsId, int productId, string featureString, string version, bool cappedPractitioner, Guid practitionerId,
+            DateTime utcExpirationDate, byte[] checkoutFile, X509Certificate2 tokenCertificate)
         {
             // sanity check
             utcExpirationDate = SanitizeDateTime(utcExpirationDate);
@@ -2215,6 +2219,8 @@ namespace Bentley.Licensing.Database
                 dbCheckout.CheckoutFile = checkoutFile;
                 dbCheckout.LastUpdateTime = DateTime.UtcNow;
                 dbCheckout.TokenCertificate = tokenCertificate?.RawData;
+                dbCheckout.CappedPractitioner = cappedPractitioner;
+                dbCheckout.PractitionerId = practitionerId.ToByteArray();
                 db.SaveChanges();
 
                 TraceLogger.Info($"Checkout details: ImsId:=[{(new Guid(dbCheckout.ImsId))}] productId=[{dbCheckout.ProductId}] featureString=[{dbCheckout.FeatureString}] version=[{dbCheckout.Version}] utcExpirationDate=[{dbCheckout.ExpirationDate}]");
@@ -2331,6 +2337,8 @@ namespace Bentley.Licensing.Database
                         Version = record.Version,
                         ExpirationDate = record.ExpirationDate,
                         LastUpdateTime = record.LastUpdateTime,
+                        CappedPractitioner = record.CappedPractitioner,
+                        PractitionerId = record.PractitionerId.ConvertToGuid(),
                     });
                 }
                 return result;
@@ -3354,6 +3362,112 @@ namespace Bentley.Licensing.Database
                 return input.ToUniversalTime();
             }
             return input;
+        }
+
+        /// <summary>
+        /// The usage id alone identifies a usage; these forms look up its product and call the
+        /// product-checked forms above. An unknown usage id matches nothing.
+        /// </summary>
+        private int UsageProductId(Guid usageId) => GetUsage(usageId)?.ProductId ?? -1;
+        public void DeleteUsage(Guid usageId) => DeleteUsage(usageId, UsageProductId(usageId));
+        public bool SetUsageReportPathType(Guid usageId, int reportPathType) => SetUsageReportPathType(usageId, UsageProductId(usageId), reportPathType);
+        public bool SetUsageDeletionFlag(Guid usageId, bool markForDelete) => SetUsageDeletionFlag(usageId, UsageProductId(usageId), markForDelete);
+        public bool SetUsageEndTime(Guid usageId, DateTime endTime) => SetUsageEndTime(UsageProductId(usageId), usageId, endTime);
+        public bool SetUsageEndTime(Guid usageId, TimeSpan timeToAdd) => SetUsageEndTime(UsageProductId(usageId), usageId, timeToAdd);
+        public bool SetUsageStartTime(Guid usageId, DateTime startTime) => SetUsageStartTime(UsageProductId(usageId), usageId, startTime);
+        public bool SetUsageType(Guid usageId, string usageType) => SetUsageType(UsageProductId(usageId), usageId, usageType);
+
+        public List<UsageInfo> GetActiveUsages() => GetActiveUsages(DateTime.UtcNow);
+
+        public List<UsageInfo> GetLiveActiveUsages(int productId, string featureString) =>
+            GetLiveActiveUsages().Where(u => u.ProductId == productId && string.Equals(u.FeatureString ?? string.Empty, featureString ?? string.Empty, StringComparison.OrdinalIgnoreCase)).ToList();
+
+        /// <summary>
+        /// Live (online call) usages whose end time has passed are removed with their client attributes.
+        /// </summary>
+        public void DeleteExpiredLiveUsages()
+        {
+            foreach (var usage in GetAllEndedUsages(DateTime.UtcNow).Where(u => u.ReportPathType == (int)UsageReportPathType.OnlineCall))
+            {
+                DeleteUsage(usage.UsageId, usage.ProductId);
+            }
+        }
+
+        public void UpdateLastUsageSentTime(IEnumerable<(int productId, string featureString, Guid imsId)> usages)
+        {
+            foreach (var (productId, featureString, imsId) in usages)
+            {
+                UpdateLastUsageSentTime(productId, featureString, imsId);
+            }
+        }
+
+        public Guid? GetRunningUsageId(int productId, string version, string featureString, string userSID, Guid imsId, string machineName, string machineSID,
+            Guid projectId, int productType, string entitlementProjectId, string accessKeyName) =>
+            GetRunningUsageId(productId, version, featureString, null, null, userSID, imsId, machineName, machineSID, 0, projectId, productType, entitlementProjectId, accessKeyName);
+
+        /// <summary>
+        /// Ends the offline grace period of the product version for this user: the start time is removed.
+        /// </summary>
+        public void ClearPolicyOfflineTime(int productId, string featureString, Cloud.ThickClient.Version version, Guid imsId)
+        {
+            var versionId = version?.VersionID ?? 0;
+            var imsIdAsByteArray = imsId.ToByteArray();
+            MakeDbCall(db =>
+            {
+                var dbProduct = db.Product.FirstOrDefault(s => s.Id == productId && s.FeatureString.Equals(featureString ?? string.Empty, StringComparison.OrdinalIgnoreCase) && s.VersionId == versionId && s.ImsId == imsIdAsByteArray);
+                if (dbProduct != null)
+                {
+                    dbProduct.OfflineGracePeriodStartTime = null;
+                    db.SaveChanges();
+                }
+                return 0;
+            });
+        }
+
+        public bool HasOfflineGracePeriodStarted(int productId, string featureString, Cloud.ThickClient.Version version, Guid imsId) =>
+            GetOfflineGracePeriodStartTime(productId, featureString, version?.GetVersionString(), imsId) != DateTime.MinValue;
+
+        public void DeleteAllDefaultFeatureStringsForProducts(IEnumerable<int> productIds)
+        {
+            foreach (var productId in productIds)
+            {
+                ClearDefaultFeatureString(productId);
+                DeleteSetting($"{DefaultFeatureStringResetSetting}_{productId}");
+            }
+        }
+
+        public bool AnonymizeUsage() => Convert.ToBoolean(QuerySetting(SettingKeyAnonymizeUsage, "false"));
+
+        public void SetAnonymizeUsage(bool anonymize) => SaveSetting(SettingKeyAnonymizeUsage, anonymize.ToString());
+
+        /// <summary>
+        /// Product-level entries for usage posts, kept as one JSON object in the settings.
+        /// </summary>
+        public Dictionary<string, string> GetAdditionalUlasInfo() =>
+            JsonConvert.DeserializeObject<Dictionary<string, string>>(QuerySetting(SettingKeyAdditionalUlasInfo, null) ?? "{}");
+
+        public void AddCloudToken(CloudToken cloudToken)
+        {
+            lock (dbLock)
+            {
+                SqlConnection.Execute("INSERT INTO CloudToken (Token, Certificate, Hash, ProductIDs, Expiration) VALUES (@Token, @Certificate, @Hash, @ProductIDs, @Expiration)", cloudToken);
+            }
+        }
+
+        public List<CloudToken> GetCloudTokens()
+        {
+            lock (dbLock)
+            {
+                return SqlConnection.Query<CloudToken>("SELECT Id, Token, Certificate, Hash, ProductIDs, Expiration FROM CloudToken").ToList();
+            }
+        }
+
+        public void DeleteCloudToken(int id)
+        {
+            lock (dbLock)
+            {
+                SqlConnection.Execute("DELETE FROM CloudToken WHERE Id = @id", new { id });
+            }
         }
 
         private delegate T DbCallDelegate<T>(ClientDbContext dbContext);

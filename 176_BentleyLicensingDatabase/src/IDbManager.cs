@@ -421,7 +421,7 @@ namespace Bentley.Licensing.Database
 
         void DeletePolicyFile(Guid policyId);
 
-        void AddOrUpdateCheckout(Guid imsId, int productId, string featureString, string version, DateTime utcExpirationDate, byte[] checkoutFile, X509Certificate2 tokenCertificate);
+        void AddOrUpdateCheckout(Guid imsId, int productId, string featureString, string version, bool cappedPractitioner, Guid practitionerId, DateTime utcExpirationDate, byte[] checkoutFile, X509Certificate2 tokenCertificate);
 
         /// <summary>
         /// A null checkoutFile deletes every checkout of the product and feature; a non-null one
@@ -517,7 +517,7 @@ namespace Bentley.Licensing.Database
 
         void ClearHiddenEntitlements();
 
-        (FlsResetMode, int) GetFeatureLevelSelectorResetMode();
+        (FlsResetMode mode, int value) GetFeatureLevelSelectorResetMode();
 
         void SetFeatureLevelSelectorResetMode(FlsResetMode flsResetMode, int value);
 
@@ -533,7 +533,7 @@ namespace Bentley.Licensing.Database
 
         bool GetFeatureLevelSelectorResetModeLockedStatus();
 
-        (FlsResetMode, object) GetDefaultFeatureStringResetSetting(int productId);
+        (FlsResetMode mode, object data) GetDefaultFeatureStringResetSetting(int productId);
 
         void DeleteExpiredFlsResetModeDurationSettings();
 
@@ -592,5 +592,27 @@ namespace Bentley.Licensing.Database
 
         DateTime? GetLastCFSCleanUpAttempt();
 
+        void DeleteUsage(Guid usageId);
+        bool SetUsageReportPathType(Guid usageId, int reportPathType);
+        bool SetUsageDeletionFlag(Guid usageId, bool markForDelete);
+        bool SetUsageEndTime(Guid usageId, DateTime endTime);
+        bool SetUsageEndTime(Guid usageId, TimeSpan timeToAdd);
+        bool SetUsageStartTime(Guid usageId, DateTime startTime);
+        bool SetUsageType(Guid usageId, string usageType);
+        List<UsageInfo> GetActiveUsages();
+        List<UsageInfo> GetLiveActiveUsages(int productId, string featureString);
+        void DeleteExpiredLiveUsages();
+        void UpdateLastUsageSentTime(IEnumerable<(int productId, string featureString, Guid imsId)> usages);
+        Guid? GetRunningUsageId(int productId, string version, string featureString, string userSID, Guid imsId, string machineName, string machineSID,
+                                Guid projectId, int productType, string entitlementProjectId, string accessKeyName);
+        void ClearPolicyOfflineTime(int productId, string featureString, Version version, Guid imsId);
+        bool HasOfflineGracePeriodStarted(int productId, string featureString, Version version, Guid imsId);
+        void DeleteAllDefaultFeatureStringsForProducts(IEnumerable<int> productIds);
+        bool AnonymizeUsage();
+        void SetAnonymizeUsage(bool anonymize);
+        Dictionary<string, string> GetAdditionalUlasInfo();
+        void AddCloudToken(Model.CloudToken cloudToken);
+        List<Model.CloudToken> GetCloudTokens();
+        void DeleteCloudToken(int id);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Version = Bentley.Cloud.ThickClient.Version;
 
 namespace Bentley.Licensing.Database
@@ -81,5 +82,23 @@ namespace Bentley.Licensing.Database
         public string UseNamedAccessKey { get; set; }
 
         public string UsageType { get; set; }
+
+        public int ProductType { get; set; }
+
+        public string UserSID { get => UserSid; set => UserSid = value; }
+
+        public string MachineSID { get => HostSid; set => HostSid = value; }
+
+        /// <summary>
+        /// Filled from the stored policy when the usage is posted; not kept in the database.
+        /// </summary>
+        public long UltimateId { get; set; }
+        public int MasterId { get; set; }
+        public int RetryAttempts { get; set; }
+        public string CountryIso { get; set; }
+        public Guid SecurableId { get; set; }
+        public Guid PrincipalId { get; set; }
+        public Guid PolicyId { get; set; }
+        public Dictionary<string, string> AdditionalUlasInfo { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IdentityModel.Tokens;
+using System.IdentityModel.Tokens.Jwt;
 using System.Globalization;
 using System.Linq;
 using System.Net;
@@ -12,6 +13,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Bentley.Cloud.ThickClient.IMS;
 using Bentley.Cloud.ThickClient.Util;
+using Bentley.FENLERIO.Licensing.Client;
 using Bentley.Discovery.Buddi.Client;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.Database;
@@ -101,6 +103,15 @@ namespace Bentley.Licensing.CloudServices.Authentication.Client
             _userContext = null;
         }
 
+        /// <summary>
+        /// Drops the credentials set through SetCredentials, on a login as on a logout.
+        /// </summary>
+        public void ClearCachedTokens(bool isLogin = false)
+        {
+            ClearUserContext();
+            originalToken = null;
+        }
+
         public void SetCredentials(string tokenXml, IDbManager dbManager, Func<string, string> GetUserSID)
         {
             try {
@@ -142,7 +153,7 @@ namespace Bentley.Licensing.CloudServices.Authentication.Client
             }
         }
 
-        private SecurityToken DecryptToken(string token){
+        public SecurityToken DecryptToken(string token){
             SecurityToken securityToken = null;
 
             try{
@@ -155,8 +166,7 @@ namespace Bentley.Licensing.CloudServices.Authentication.Client
 
             if (securityToken == null){
                 try {
-                    var handler = new JwtSecurityTokenHandler();
-                    securityToken = handler.ReadToken(token);
+                    securityToken = new OidcSecurityToken(token);
                     JwtOIDCToken = true;
                 }
                 catch{
@@ -282,7 +292,7 @@ namespace Bentley.Licensing.CloudServices.Authentication.Client
             if (JwtOIDCToken){
                 var _userInfo = new IMSUserInfo();
                 //host uses new User object from the ims token the following get default to "" if they don't exist in the token
-                var claims = (_bootstrapToken as JwtSecurityToken).Claims;
+                var claims = (_bootstrapToken as OidcSecurityToken).Claims;
                 _userInfo.UserId = claims.FirstOrDefault(claim => claim.Type.Equals(OIDCUserDefaults.UserId, StringComparison.InvariantCultureIgnoreCase))?.Value ?? claims.FirstOrDefault(claim => claim.Type.Equals(OIDCUserDefaults.UserIdFallback, StringComparison.InvariantCultureIgnoreCase))?.Value ?? String.Empty;
                 _userInfo.Email = claims.FirstOrDefault(claim => claim.Type.Equals(OIDCUserDefaults.Email, StringComparison.InvariantCultureIgnoreCase))?.Value ?? String.Empty;
                 _userInfo.FirstName = claims.FirstOrDefault(claim => claim.Type.Equals(OIDCUserDefaults.FirstName, StringComparison.InvariantCultureIgnoreCase))?.Value ?? String.Empty;

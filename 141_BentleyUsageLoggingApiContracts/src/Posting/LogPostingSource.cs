@@ -18,6 +18,9 @@ namespace Bentley.UsageLogging.ApiContracts.Posting
         /// <summary>
         /// Indicates the log is from a checkout normal use case (i.e. SES)
         /// </summary>
-        Checkout
+        Checkout,
+        // Posted by the licensing client itself, and its check that a posting is its own.
+        Client,
+        ClientAntiHijack
     }
 }

@@ -78,5 +78,11 @@ namespace Bentley.UsageLogging.ApiContracts.Posting
         /// Indicates production style checkout usage has occured due to a failure in the service.
         /// </summary>
         ServerFailSafe,
+        // Usage states the licensing service records for its own usages.
+        QuickUsage,
+        Continuing,
+        NOT_AUTHORIZED,
+        Migrated,
+        CFS,
     }
 }

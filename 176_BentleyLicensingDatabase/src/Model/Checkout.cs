@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Bentley.Licensing.Database.Model.Conversion;
 
 namespace Bentley.Licensing.Database.Model
 {
@@ -45,6 +44,10 @@ namespace Bentley.Licensing.Database.Model
         public DateTime? LastUpdateTime { get; set; }
 
         public byte[] TokenCertificate { get; set; }
+
+        public bool CappedPractitioner { get; set; }
+
+        public byte[] PractitionerId { get; set; }
 
         internal Checkout()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using Bentley.Licensing.Database.Model.Conversion;
 
 namespace Bentley.Licensing.Database.Model
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Bentley.Licensing.Database.Model.Conversion;
 
 namespace Bentley.Licensing.Database.Model
 {

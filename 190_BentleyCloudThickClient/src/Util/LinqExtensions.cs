@@ -21,6 +21,11 @@ namespace Bentley.Cloud.ThickClient.Util
             return sb.ToString();
         }
 
+        public static bool IsNullOrWhiteSpace(this string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
+        }
+
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> act)
         {
             foreach (T item in source)

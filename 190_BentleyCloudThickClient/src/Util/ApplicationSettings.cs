@@ -1,0 +1,31 @@
+using System;
+using System.Configuration;
+
+namespace Bentley.Cloud.ThickClient.Util
+{
+    /// <summary>
+    /// Typed access to the settings in the program's configuration file (appSettings).
+    /// </summary>
+    public static class ApplicationSettings
+    {
+        /// <summary>
+        /// Returns the setting's text, or null when it is missing or empty.
+        /// </summary>
+        public static string GetSetting(string setting)
+        {
+            if (String.IsNullOrEmpty(setting))
+                return null;
+            string val = ConfigurationManager.AppSettings[setting];
+            return String.IsNullOrEmpty(val) ? null : val;
+        }
+
+        /// <summary>
+        /// Only "true" or "false", in any case, are read; anything else gives false.
+        /// </summary>
+        public static bool GetBoolSetting(string setting)
+        {
+            bool value;
+            return bool.TryParse(GetSetting(setting), out value) && value;
+        }
+    }
+}
