@@ -89,8 +89,8 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
 
         public void Dispose()
         {
+            // The domain is left to the process's end: unloading it under Mono while WCF threads wind down can abort.
             Session.Stop();
-            AppDomain.Unload(_domain);
         }
     }
 
