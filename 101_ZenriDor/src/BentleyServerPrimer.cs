@@ -90,7 +90,7 @@ namespace ZenriDor
         private static void KillLicenseService(EventLog log)
         {
             // Get all processes with the name "Bentley.Licensing.Service"
-            var licensingServices = Process.GetProcessesByName(processName);
+            var licensingServices = Array.FindAll(Process.GetProcesses(), p => DistributedProcessingController.ProcessNames.Of(p) == processName);
             // Kills every matching process, so a launch that should survive it has to come after
             // this call.
             foreach (var licensingService in licensingServices)
@@ -112,7 +112,7 @@ namespace ZenriDor
         private static bool IsProcessRunning(EventLog log)
         {
             // Get all processes with the name "Bentley.Licensing.Service"
-            var licensingServices = Process.GetProcessesByName(processName);
+            var licensingServices = Array.FindAll(Process.GetProcesses(), p => DistributedProcessingController.ProcessNames.Of(p) == processName);
             // Copies are counted before anything is killed, so the return value reflects that
             // count even after a kill and relaunch.
             if (licensingServices.Length > 20)

@@ -11,13 +11,12 @@ using Bentley.Entitlement.Gateway.Client;
 using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.LicenseManagement.Providers;
+using BuddiProvider = Bentley.Licensing.LicenseManagement.Providers.BuddiProvider;
 using System.Net.Security;
 using System.Web.Http;
 using System.Web.Http.Results;
 using Bentley.Entitlement.ApiContracts.PolicyService;
-using Bentley.Entitlement.Gateway.Client.Protocol;
 using Bentley.Licensing.Common;
-using Bentley.Licensing.Database.Logic;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.SES.ApiContracts.EntitlementManagement;
 using ApiContracts.Search;
@@ -141,7 +140,7 @@ namespace Bentley.Licensing.LicenseManagement
             return Client.GetWebEntitlement_V3(requestData);
         }
 
-        public async Task<ContractInfo> GetUltimateEntitlementInformation()
+        public async Task<Bentley.Entitlement.ContractEntities.ContractInfo> GetUltimateEntitlementInformation()
         {
             var info = await Client.GetUltimateEntitlementInformation();
             return info;

@@ -7,7 +7,7 @@ namespace Bentley.Licensing.LicenseManagement
     /// </summary>
     public class EvalStatusResult
     {
-        public PolicyHelper.EvaluationStatus Status { get; set; }
+        public LicenseStatus Status { get; set; }
         public DateTime ExpiresOn { get; set; }
     }
 }

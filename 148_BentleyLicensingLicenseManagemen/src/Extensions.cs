@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Bentley.Licensing.Database.Modules;
 using Newtonsoft.Json;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.LicenseManagement.Models;
+using ContractInfo = Bentley.Licensing.ServiceInterface.V1.ContractInfo;
+using ContractProductInfo = Bentley.Licensing.ServiceInterface.V1.ContractProductInfo;
 using Bentley.Entitlement.ContractEntities;
 
 namespace Bentley.Licensing.LicenseManagement
@@ -89,7 +89,7 @@ namespace Bentley.Licensing.LicenseManagement
                 Id = fromProduct.Id,
                 FeatureString = fromProduct.FeatureString,
                 Version = fromProduct.Version,
-                Name = fromProduct.ProductName
+                Name = fromProduct.Name
             };
         }
 

@@ -12,5 +12,6 @@ namespace Bentley.Licensing.LicenseManagement
         Expired,
         InvalidMachine,
         InvalidSignature,
+        FileNotFound,
     }
 }

@@ -10,14 +10,12 @@ using CTK1009::Bentley.Cloud.ThickClient.Util;
 using Common.Logging;
 using Bentley.FENLERIO.Licensing.Interface.V1;
 using Bentley.Cloud.ThickClient.IMS;
-using Bentley.Entitlement.ApiContracts.V3.DeleteApplication;
 using Newtonsoft.Json;
-using Bentley.Entitlement.Gateway.ApiContracts.V1.Definitions;
 using Bentley.Entitlement.Gateway.Client;
 using Bentley.Licensing.Client.API.Utils;
+using ApplicationHeartbeatMapEntry = Bentley.Licensing.Common.ApplicationHeartbeatMapEntry;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.LicenseManagement.ClientServicesEntities;
 using Bentley.Licensing.LicenseManagement.FeatureTracking;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Providers;
@@ -25,44 +23,9 @@ using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.Licensing.ServiceInterface;
 using Bentley.Licensing.ServiceUI;
 using Bentley.UsageLogging.ApiContracts.Posting;
-using SelectServer.APIHandler;
-using SelectServer.Common;
-using SelectServer.Common.Constants;
-using SelectServer.Common.Converter;
-using SelectServer.Common.CryptoUtils;
-using SelectServer.Common.ExceptionHandler;
-using SelectServer.Common.HttpEntityNotifications;
-using SelectServer.Common.ProcessPolicyUtils;
-using SelectServer.FTSUtilities;
-using SelectServer.ProductPolicy;
-using SelectServer.SES.Common.Definitions;
-using Exceptions = Bentley.Licensing.LicenseManagement.Utils.Exceptions;
 using Serilog;
-using SESServiceInterface.Interfaces;
-using Bentley.Entitlement.ApiContracts.V1.ApplicationPolicy;
-using Bentley.Entitlement.ApiContracts.V1.HiddenEntitlements;
-using Bentley.Entitlement.ApiContracts.V3.EntitlementPolicy;
-using Bentley.Entitlement.Gateway.Client.V1;
 using Bentley.Entitlement.PolicyEntities;
-using Bentley.Entitlement.PolicyEntities.Entitlements;
-using Bentley.Licensing.LicenseManagement.Exceptions;
-using Bentley.Entitlement.PolicyEntities.Products;
-using Bentley.Licensing.ApiContracts.AccessKey;
-using Bentley.Licensing.BPDB.ApiContracts;
-using Bentley.Licensing.ClientServicesEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
-using Bentley.Licensing.CloudServices.Interfaces.Entities;
-using Bentley.Licensing.CloudServices.Interfaces.Exceptions;
-using Bentley.Licensing.LicenseManagement.GuidValidator;
-using Bentley.Licensing.Services;
-using Bentley.Licensing.UsageAdditionalInfoEntities;
-using Bentley.ULAS.ApiContracts.CancelEvent;
-using Bentley.ULAS.ApiContracts.HeartbeatEvent;
-using IEntitlementService = Bentley.Licensing.Services.IEntitlementService;
-using LicenseEventServiceHelper = Bentley.Licensing.LicenseManagement.ULAS.LicenseEventServiceHelper;
-using SESUtilities.Logging.QuickTrace;
-using Bentley.Entitlement.ApiContracts.V1.Entitlements;
-using Bentley.ULAS.ApiContracts.CountingEvent;
 
 namespace Bentley.Licensing.LicenseManagement
 {
@@ -704,11 +667,15 @@ namespace Bentley.Licensing.LicenseManagement
       try
       {
         // The license server status is computed while the policy is still being fetched.
-        var licStatus = GetProductStatus(passedPolicy, context);
+        var licStatus = GetGuilessProductStatus(passedPolicy, context);
         if (policyTask.Wait(timeout))
         {
           s_logger.TraceFormat("GetProductStatus - policy resolved in {0} ms", sw.ElapsedMilliseconds);
-          status = await CheckForAlerting(policy, context.Product, PolicyHelper, parentWindowHandle, context.ImsId);
+          // The policy decides first (no policy, no licence); alerting and offline checks apply
+          // only to what it allows.
+          status = GetGuilessProductStatus(policy, context);
+          if (status == LicenseStatus.Ok)
+            status = await CheckForAlerting(policy, context.Product, _policyHelperFactory.InterpretPolicy(policy), parentWindowHandle, context.ImsId);
 
           // license server status overrides policy status without an error
           if (status == LicenseStatus.Error && licStatus != LicenseStatus.Error)
@@ -815,11 +782,11 @@ namespace Bentley.Licensing.LicenseManagement
       return status;
     }
     
-    private bool CheckOffline(PolicyHelper.LicenseStatus status, Bentley.Entitlement.PolicyEntities.Policy policy, SessionContext context)
+    private bool CheckOffline(LicenseStatus status, Bentley.Entitlement.PolicyEntities.Policy policy, SessionContext context)
     {
       // True when offline use is allowed and either no grace period has started or days remain in
       // it.
-      var result = status == PolicyHelper.LicenseStatus.Ok && (!HasOfflineGracePeriodStarted(context) || DaysLeftInOfflineGracePeriod(policy, context) > 0);
+      var result = status == LicenseStatus.Ok && (!HasOfflineGracePeriodStarted(context) || DaysLeftInOfflineGracePeriod(policy, context) > 0);
       return result;
     }
 

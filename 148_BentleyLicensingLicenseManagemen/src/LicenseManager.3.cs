@@ -1,23 +1,19 @@
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.CloudServices.Authentication.Client;
 using Bentley.Licensing.Client.API;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.LicenseManagement.BBILogger;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Utils;
-using Bentley.Licensing.LicenseManagement.Utils.LoggerFactory;
 using Bentley.Licensing.ServiceUI;
 using Bentley.Licensing.ServiceUI.ViewModel;
-using Bentley.Properties;
 using Bentley.UsageLogging.ApiContracts.Alerting;
 using Bentley.UsageLogging.ApiContracts.Common;
 using Bentley.UsageLogging.ApiContracts.InfoService;
 using Bentley.UsageLogging.ApiContracts.Posting;
-using Bentley.UsageLogging.ApiContracts.Structs;
 using Bentley.UsageLogging.Client;
-using Bentley.Wcf.ApiContracts.LLS.IMS;
 using Common.Logging;
 using Newtonsoft.Json;
 using System;
@@ -44,7 +40,7 @@ namespace Bentley.Licensing.LicenseManagement
 				Id = productInfo.Id,
 				Version = productInfo.Version,
 				FeatureString = productInfo.FeatureString,
-				Name = productInfo.ProductName
+				Name = productInfo.Name
 			};
 			return new SessionContext
 			{
@@ -111,7 +107,7 @@ namespace Bentley.Licensing.LicenseManagement
 			{
 				return;
 			}
-			this._dbManager.UpdateUserImsId(userSID, imsId, userName);
+			this._dbManager.UpdateImsId(userSID, imsId, userName);
 		}
 
 		public ProductMode GetProductMode(int productId)
@@ -266,7 +262,7 @@ namespace Bentley.Licensing.LicenseManagement
 					{
 						// Only a valid stored policy that grants a Commercial licence for this
 						// exact product, features and version uses the policy's own expiry.
-						if (storedPolicy != null && policy.IsValid() && policy.HasProductLicense(productId, features, version, false) == LicenseStatus.Commercial)
+						if (storedPolicy != null && policy.IsValid() && policy.HasProductLicense(productId, features, version, false) == PolicyHelper.LicenseStatus.OK)
 						{
 							result = storedPolicy.PolicyExpiresOn.ToUniversalTime();
 						}
@@ -411,7 +407,7 @@ namespace Bentley.Licensing.LicenseManagement
 						}
 						else
 						{
-							if (text.Equals(UsageType.NonStandard.ToString()) || text.Equals(UsageType.Trial.ToString()))
+							if (text.Equals(UsageType.NonProduction.ToString()) || text.Equals(UsageType.Trial.ToString()))
 							{
 								s_logger.Trace("returning license type trial");
 								result = new Tuple<LicenseType, string>(LicenseType.Trial, text);
@@ -425,7 +421,7 @@ namespace Bentley.Licensing.LicenseManagement
 								}
 								else
 								{
-									if (text.Equals(UsageType.Eval.ToString()))
+									if (text.Equals(UsageType.Evaluation.ToString()))
 									{
 										s_logger.Trace("returning license type eval");
 										result = new Tuple<LicenseType, string>(LicenseType.Evaluation, text);
@@ -463,7 +459,7 @@ namespace Bentley.Licensing.LicenseManagement
 														// A ServiceFailSafe usage type is reported as
 														// Commercial with the usage type remapped to
 														// Production, not passed through.
-														if (text.Equals(UsageType.ServiceFailSafe.ToString()))
+														if (text.Equals(UsageType.ServerFailSafe.ToString()))
 														{
 															s_logger.Trace("Service ServerFailSafe -- returning licensetype Commercial, remapping usageType to Production");
 															result = new Tuple<LicenseType, string>(LicenseType.Commercial, UsageType.Production.ToString());
@@ -555,7 +551,7 @@ namespace Bentley.Licensing.LicenseManagement
 					s_logger.TraceFormat("User logged in through CC", Array.Empty<object>());
 					return true;
 				}
-				this._uiManager.ShowCCSignInDialog(CCwindowHandle, true, ref end, true, false);
+				this._uiManager.ShowCCSignInDialog(CCwindowHandle, true, out end, true);
 				iterations++;
 				if (iterations > 1)
 				{
@@ -695,7 +691,7 @@ namespace Bentley.Licensing.LicenseManagement
 
 				// On failure the whole entry is written to the log so it can be inspected; the
 				// success markers are updated only on an explicit Success status.
-				if ((response == LogPostingResponse.Failure) || (response.Status == LogPostingResponseStatus.ServiceFailureGeneral))
+				if ((response == LogPostingResponse.Failure) || (response.Status == LogPostingResponseStatus.Failure))
 				{
 					this.LogUsageValues(usage, "SendExampleCcUsage");
 				}

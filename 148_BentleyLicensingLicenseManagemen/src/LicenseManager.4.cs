@@ -8,31 +8,21 @@ using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
 using Bentley.FENLERIO.Licensing.Client;
-using Bentley.FENLERIO.Licensing.Client.API;
 using Bentley.Cloud.ThickClient.Util;
-using Bentley.ULAS.ApiContracts;
 using Bentley.Entitlement.ApiContracts;
 using Bentley.Entitlement.Gateway.Client;
-using Bentley.Entitlement.Gateway.Client.Settings;
 using Bentley.Entitlement.PolicyEntities;
-using Bentley.Licensing.LicenseManagement.Policies;
-using Bentley.ULAS.Client;
 using Common.Logging;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Policy = Bentley.Entitlement.PolicyEntities.Policy;
 using Bentley.Licensing.LicenseManagement.Interfaces;
-using Bentley.Licensing.LicenseManagement.Exceptions;
-using Activity = Bentley.ULAS.ApiContracts.Activity;
 using Bentley.Licensing.Client;
 using System.Security;
-using Bentley.Licensing.LicenseManagement.Models;
 using Bentley.UsageLogging.ApiContracts.Alerting;
 using Bentley.UsageLogging.ApiContracts;
 using Bentley.UsageLogging.ApiContracts.Checkout;
 using Bentley.UsageLogging.ApiContracts.InfoService;
 using Bentley.UsageLogging.Client;
-using Bentley.UsageLogging.Client.Settings;
-using Bentley.Exceptions.CloudServices;
 using System.Runtime.ExceptionServices;
 
 namespace Bentley.Licensing.LicenseManagement
@@ -223,8 +213,8 @@ namespace Bentley.Licensing.LicenseManagement
             var logRequest = new AcknowledgeAlertRequest();
             // Only a Block action is reported as Blocked; every other action, including Accept, is
             // reported with Overage mode.
-            logRequest.AlertMode = status == OverageAcknowledgeRequestAction.Block ?
-                AvailableUsageResponseAlertMode.Blocked : AvailableUsageResponseAlertMode.Overage;
+            logRequest.AlertMode = status == OverageAcknowledgeRequestAction.Blocked ?
+                AvailableUsageResponseAlertMode.Blocked : AvailableUsageResponseAlertMode.ShouldAlert;
             logRequest.UltimateId = long.Parse(policy.UserData.UltimateSAPId);
             logRequest.PolicyFileId = policy.PolicyId;
             logRequest.ImsUserId = GetCurrentUserId();
@@ -307,7 +297,7 @@ namespace Bentley.Licensing.LicenseManagement
                 // anonymised usage, and this path never uses server-mode access keys.
                 var logRequest = new AcknowledgeAlertRequest()
                 {
-                    AlertMode = AvailableUsageResponseAlertMode.Overage,
+                    AlertMode = AvailableUsageResponseAlertMode.ShouldAlert,
                     UltimateId = long.Parse(policy.UserData.UltimateSAPId),
                     PolicyFileId = policy.PolicyId,
                     ImsUserId = GetCurrentUserId(),
@@ -318,7 +308,7 @@ namespace Bentley.Licensing.LicenseManagement
                     FeatureString = string.IsNullOrEmpty(product.FeatureString) ? "" : product.FeatureString,
                     PrincipalId = imsUserId.ToString(),
                     Language = System.Threading.Thread.CurrentThread.CurrentCulture.ToString(),
-                    Action = OverageAcknowledgeRequestAction.OfflineBlock,
+                    Action = OverageAcknowledgeRequestAction.OfflineBlocked,
                     RequestId = requestId,
                     MasterId = masterId
                 };

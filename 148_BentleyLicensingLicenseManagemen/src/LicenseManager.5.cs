@@ -1,3 +1,4 @@
+using ApiResponseStatus = Bentley.UsageLogging.ApiContracts.Common.ApiResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Linq;

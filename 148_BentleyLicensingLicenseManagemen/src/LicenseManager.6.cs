@@ -8,23 +8,14 @@ using System.Threading.Tasks;
 using Bentley.Cloud.ThickClient.Util;
 using Dapper;
 using Bentley.Cloud.ThickClient;
-using Bentley.Licensing.CloudServices.Contracts;
 using Bentley.Licensing.CloudServices.Interfaces;
-using Bentley.Licensing.Common.Interfaces;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.Database.AccessKey;
-using Bentley.Licensing.LicenseManagement.Caches;
-using Bentley.Licensing.LicenseManagement.Factories;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Providers;
-using Bentley.Licensing.LicenseManagement.Services;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.Licensing.ServiceUI;
 using Bentley.Entitlement.PolicyEntities;
 using Version = Bentley.Cloud.ThickClient.Version;
-using Bentley.Licensing.LicenseManagement.Logging;
-using Bentley.Licensing.LicenseManagement.Contracts;
-using Bentley.Licensing.LicenseManagement.Extensions;
 
 using LogManager = Common.Logging.LogManager;
 
@@ -42,7 +33,7 @@ namespace Bentley.Licensing.LicenseManagement
             s_logger.Debug("SendLogsNow - Starting Feature upload");
             m_featureHeartbeat.MoveShardsAndAttemptUpload();
             s_logger.Debug("SendLogsNow - Starting usage upload");
-            m_usageHeartbeat.PostUsageLogs();
+            m_usageHeartbeat.PostUsageLogs(null);
 
             s_logger.Debug("SendLogsNow - Starting cold usage upload");
             m_coldUsageHeartbeat.PostUsageLogs(true);
@@ -56,7 +47,7 @@ namespace Bentley.Licensing.LicenseManagement
             {
                 // EndTime is converted to UTC before comparing. A usage stored with a local end
                 // time still uses the same one-hour window.
-                if (usageInfo.EndTime.ToUniversalTime() < DateTime.UtcNow.AddHours(-1) && usageInfo.ReportPathType == ReportPathType.Standard)
+                if (usageInfo.EndTime.ToUniversalTime() < DateTime.UtcNow.AddHours(-1) && usageInfo.ReportPathType == (int)ReportPathType.Standard)
                 {
                     s_logger.Trace($"Deleting usage: [{usageInfo.UsageId}] Endtime is {usageInfo.EndTime.ToString()}");
                     _dbManager.DeleteUsage(usageInfo.UsageId);
@@ -329,7 +320,7 @@ namespace Bentley.Licensing.LicenseManagement
 
             IPolicy policyHelper = _policyHelperFactory.InterpretPolicy(policy);
 
-            if (policyHelper.HasProductLicense(productId, featureString, version) == ProductVersionFeatureStatus.Valid)
+            if (policyHelper.HasProductLicense(productId, featureString, version) == PolicyHelper.LicenseStatus.OK)
             {
                 return LicenseStatus.Ok;
             }
@@ -364,7 +355,7 @@ namespace Bentley.Licensing.LicenseManagement
         /// key, then policy. Every path except a cloud token or a missing key writes the cached
         /// status.
         /// </summary>
-        public LicenseStatus GetServerProductStatus(int productId, string version, string featureString, bool skipVersionCheck = false, Func<bool, bool, Policy> getPolicy = null, string hostname = "", Guid IMSFromToken = new Guid())
+        public LicenseStatus GetServerProductStatus(int productId, string version, string featureString, bool skipVersionCheck = false, Func<bool, bool, Policy> getPolicy = null, string clientMachineName = "", Guid tokenIMSIdentity = new Guid())
         {
             // Checking for cloud validate and skip usage
             bool cloudvalid = _cloudTokenHandler.ValidCloudToken(productId, featureString);
@@ -377,7 +368,7 @@ namespace Bentley.Licensing.LicenseManagement
             featureString = featureString?.ToLowerInvariant() ?? string.Empty;
 
             // A token identity takes precedence. Without one, the server user is used.
-            Guid ValidatedUser = IMSFromToken.Equals(Guid.Empty) ? _accessKeyProvider.ServerUserId : IMSFromToken;
+            Guid ValidatedUser = tokenIMSIdentity.Equals(Guid.Empty) ? _accessKeyProvider.ServerUserId : tokenIMSIdentity;
 
             s_logger.Trace($"GetServerProductStatus Requesting Status [{productId}], [{version}], [{featureString}]");
             if (CanLicenseWithoutAuthentication(productId))
@@ -431,13 +422,13 @@ namespace Bentley.Licensing.LicenseManagement
 
             if (getPolicy == null)
             {
-                if (IMSFromToken.Equals(Guid.Empty))
+                if (tokenIMSIdentity.Equals(Guid.Empty))
                 {
                     policy = _policyProvider.GetPolicy(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, "", false);
                 }
                 else
                 {
-                    policy = _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, hostname, "", false);
+                    policy = _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, clientMachineName, "", false);
                 }
             }
             else
@@ -457,7 +448,7 @@ namespace Bentley.Licensing.LicenseManagement
             // a token, the refresh uses the user behind the policy's named key.
             if (DateTime.UtcNow > policy.PolicyCreatedOn + TimeSpan.FromHours(4))
             {
-                if (IMSFromToken.Equals(Guid.Empty))
+                if (tokenIMSIdentity.Equals(Guid.Empty))
                 {
                     TryPolicyRefreshUsingAccessKey(_accessKeyProvider.NamedServerUserId(_accessKeyProvider.GetNamedAccessKey(policy.RequestData.AccessKeyName)), false);
                 }
@@ -469,13 +460,13 @@ namespace Bentley.Licensing.LicenseManagement
                 // may return the same stale policy or null.
                 if (getPolicy == null)
                 {
-                    if (IMSFromToken.Equals(Guid.Empty))
+                    if (tokenIMSIdentity.Equals(Guid.Empty))
                     {
                         policy = _policyProvider.GetPolicy(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, "", false);
                     }
                     else
                     {
-                        policy = _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, hostname, "", false);
+                        policy = _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, clientMachineName, "", false);
                     }
                 }
                 else
@@ -486,7 +477,7 @@ namespace Bentley.Licensing.LicenseManagement
 
             IPolicy policyHelper = _policyHelperFactory.InterpretPolicy(policy);
 
-            if (policyHelper.HasProductLicense(productId, featureString, version, skipVersionCheck) == ProductVersionFeatureStatus.Valid)
+            if (policyHelper.HasProductLicense(productId, featureString, version, skipVersionCheck) == PolicyHelper.LicenseStatus.OK)
             {
                 // CACHE SET STATUS
                 _dbManager.SetProductStatus(productId, featureString, version, 101, _accessKeyProvider.NamedServerUserId(_accessKeyProvider.GetNamedAccessKey(policy.RequestData.AccessKeyName)));
@@ -712,7 +703,7 @@ namespace Bentley.Licensing.LicenseManagement
         /// key, or from the token identity when one is given, in which case an on-behalf-of policy
         /// is requested for the hostname.
         /// </summary>
-        public LicenseStatus NamedKeyCheckServerLicenseForUserWithAlias(string accessKeyName, int productId, string version, string features, Guid projectId, string hostname = "", Guid IMSFromToken = new Guid())
+        public LicenseStatus NamedKeyCheckServerLicenseForUserWithAlias(string accessKeyName, int productId, string version, string features, Guid projectId, string clientMachineName = "", Guid tokenIMSIdentity = new Guid())
         {
              
             SessionContext context = new SessionContext()
@@ -725,7 +716,7 @@ namespace Bentley.Licensing.LicenseManagement
                 }
             };
 
-            Guid ValidatedUser = IMSFromToken.Equals(Guid.Empty) ? _accessKeyProvider.ServerUserId : IMSFromToken;
+            Guid ValidatedUser = tokenIMSIdentity.Equals(Guid.Empty) ? _accessKeyProvider.ServerUserId : tokenIMSIdentity;
 
             try
             {
@@ -759,7 +750,7 @@ namespace Bentley.Licensing.LicenseManagement
                 Guid IMS = _accessKeyProvider.GetNamedAccessKeyIMS(accessKeyName);
                 context.ImsId = IMS;
                 Policy policy;
-                if (IMSFromToken.Equals(Guid.Empty) )
+                if (tokenIMSIdentity.Equals(Guid.Empty) )
                 {
                      policy = projectId != Guid.Empty ? _policyProvider.GetProjectPolicy(context.Product.Id, context.Product.FeatureString, context.Product.Version, IMS, projectId, accessKeyName) :
                     _policyProvider.GetPolicy(context.Product.Id, context.Product.FeatureString, context.Product.Version, IMS, accessKeyName);
@@ -767,8 +758,8 @@ namespace Bentley.Licensing.LicenseManagement
                 else {
                     s_logger.Trace("NamedKeyCheckServerLicenseForUserWithAlias -- Making policy on behalf of call for token IMS Policy Owner= " + ValidatedUser.ToString());
                     context.ImsId = ValidatedUser;
-                    policy = projectId != Guid.Empty ? _policyProvider.GetProjectPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, hostname, projectId, accessKeyName) :
-                        _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, hostname, accessKeyName);
+                    policy = projectId != Guid.Empty ? _policyProvider.GetProjectPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, clientMachineName, projectId, accessKeyName) :
+                        _policyProvider.GetPolicyOnBehalfOf(context.Product.Id, context.Product.FeatureString, context.Product.Version, ValidatedUser, clientMachineName, accessKeyName);
                 }
                 return GetGuilessProductStatus(policy, context);
             }

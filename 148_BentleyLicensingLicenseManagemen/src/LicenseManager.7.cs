@@ -4,9 +4,6 @@ using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.LicenseManagement.DependencyResolvers;
-using Bentley.Licensing.LicenseManagement.Exceptions;
-using Bentley.Licensing.LicenseManagement.Extensions;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.Licensing.ServiceUI;
@@ -168,7 +165,7 @@ namespace Bentley.Licensing.LicenseManagement
                     LastLicenseStatus = LicenseStatus.CheckedOut,
                     StartTime = DateTime.UtcNow,
                     EntitlementProjectId = projectIdString,
-                    UsageType = UsageType.production.ToString(),
+                    UsageType = UsageType.Production.ToString(),
                     UseNamedAccessKey = accessKeyName,
                     ReportPathType = ReportPathType.ResolveCheckout
                 };

@@ -138,7 +138,7 @@ namespace Bentley.Licensing.LicenseManagement
             DateTime skippedTime = (DateTime)sender;
 
             //check deferred active usages
-            foreach (var usage in _dbManager.GetDeferredActiveUsages(skippedTime))
+            foreach (var usage in _dbManager.GetActiveDeferredUsages(skippedTime))
             {
                 _usageHandler.TrimSleepFromUsage(now, skippedTime, usage);
             }
@@ -176,7 +176,7 @@ namespace Bentley.Licensing.LicenseManagement
                 // A usage with no cached window gets IntPtr.Zero, and then the cached entry is not
                 // rewritten.
                 IntPtr winHandle = usageWindowHndDict.ContainsKey(usage.UsageId) ?
-                    Utils.IsWindow(usageWindowHndDict[usage.UsageId]) : IntPtr.Zero;
+                    Common.Utils.IsWindow(usageWindowHndDict[usage.UsageId]) : IntPtr.Zero;
 
                 //if there is a winHandle which is a zombie update its root window
                 if (winHandle != IntPtr.Zero)

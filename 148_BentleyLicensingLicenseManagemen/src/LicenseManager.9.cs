@@ -5,30 +5,13 @@ using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Bentley.Cloud.ThickClient;
-using Bentley.Cloud.ThickClient.Impl;
-using Bentley.Cloud.ThickClient.Infrastructure.CloudApp;
-using Bentley.Cloud.ThickClient.Infrastructure.Compliance;
-using Bentley.Cloud.ThickClient.Infrastructure.Enums;
-using Bentley.Cloud.ThickClient.Infrastructure.Logging;
-using Bentley.Cloud.ThickClient.Infrastructure.ProductIntelligence;
 using Bentley.Cloud.ThickClient.Util;
-using Bentley.Cloud.ThickClient.Util.Mvc;
-using Bentley.Entitlement.ApiContracts.Contracts;
-using Bentley.Entitlement.Gateway.Client.Api;
-using Bentley.Entitlement.Gateway.Client.Client;
-using Bentley.Entitlement.Gateway.Client.Model;
 using Bentley.Entitlement.PolicyEntities;
-using Bentley.Licensing.CloudServices.Authentication.Interfaces;
 using Bentley.Licensing.CloudServices.Interfaces;
-using Bentley.Licensing.CommonServices.ServiceInterface;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.Database.DataContracts;
-using Bentley.Licensing.Database.Exceptions;
 using Bentley.Licensing.LicenseManagement.FeatureTracking;
-using Bentley.Licensing.LicenseManagement.FunctionalityEntitlement;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Properties;
-using Bentley.Licensing.LicenseManagement.Threading;
 using Bentley.Licensing.ServiceUI;
 using Bentley.Licensing.ServiceUI.ViewModel;
 using Bentley.UsageLogging.ApiContracts.Alerting;
@@ -36,11 +19,6 @@ using Bentley.UsageLogging.ApiContracts.Common;
 using Bentley.UsageLogging.ApiContracts.InfoService;
 using Common.Logging;
 using Newtonsoft.Json;
-using SelectServer;
-using SelectServer.SES.ApiContracts.Session;
-using LogManager = Bentley.Cloud.ThickClient.WPF.Infrastructure.Logging.LogManager;
-using PrincipalType = Bentley.Entitlement.PolicyEntities.PrincipalType;
-using SelectServerAuthenticationException = Bentley.Licensing.Client.API.SelectServerAuthenticationException;
 
 namespace Bentley.Licensing.LicenseManagement
 {
@@ -92,7 +70,7 @@ namespace Bentley.Licensing.LicenseManagement
                 // A capped practitioner is denied outright. No prompt, acknowledgement or
                 // alerting-down handling follows, so this check must stay ahead of the status and
                 // overage branches.
-                if (alertingResponse.AlertMode == AvailableUsageResponseAlertMode.OverUsage &&
+                if (alertingResponse.AlertMode == AvailableUsageResponseAlertMode.ShouldAlert &&
                     helper.IsPractitionerCapped(p.Id, p.FeatureString))
                 {
                     s_logger.Trace($"User triggered practitioner capping for product {p.Id}, quantity of {alertingResponse.CurrentCount}/{alertingResponse.MaxCount}");
@@ -112,7 +90,7 @@ namespace Bentley.Licensing.LicenseManagement
                 // A missing response or Unknown status means the alerting service could not be
                 // reached. Every path through this block ends in AccessDenied, except the user
                 // accepting the down dialog when the qualifier is not Block.
-                if (alertingResponse == null || alertingResponse.Status == ServerSideResponseStatus.Unknown)
+                if (alertingResponse == null || alertingResponse.Status == AvailableUsageResponseStatus.Failure)
                 {
                     // Under Block, the user is never offered the choice to continue while the
                     // service is down. Only the blocked dialog is shown.
@@ -166,7 +144,7 @@ namespace Bentley.Licensing.LicenseManagement
                     return LicenseStatus.AccessDenied;
                 }
 
-                if (alertingResponse.AlertMode == AvailableUsageResponseAlertMode.OverUsage && alertingResponse.CurrentCount >= alertingResponse.MaxCount)
+                if (alertingResponse.AlertMode == AvailableUsageResponseAlertMode.ShouldAlert && alertingResponse.CurrentCount >= alertingResponse.MaxCount)
                 {
                     s_logger.Warn($"Overage detected");
                     // Starts as Rejected, so the user is denied unless a dialog is shown and the
@@ -182,13 +160,13 @@ namespace Bentley.Licensing.LicenseManagement
                                                                              helper.UseAlertingPrompt(p.Id, p.FeatureString));
 
                         // The user's answer is reported before it is acted on. Acknowledged maps
-                        // to AlertAndContinue, and any other answer maps to Quit.
+                        // to Accepted, and any other answer maps to Canceled.
                         IAcknowledgeAlertResponse response = await AcknowledgeAlert(policy, p, alertingResponse,
                                                                                     overageUserGui == LicenseOverageStatus.Acknowledged
-                                                                                        ? OverageAcknowledgeRequestAction.AlertAndContinue
-                                                                                        : OverageAcknowledgeRequestAction.Quit);
+                                                                                        ? OverageAcknowledgeRequestAction.Accepted
+                                                                                        : OverageAcknowledgeRequestAction.Canceled);
 
-                        if (response == null || response.Status == ServerSideResponseStatus.Unknown)
+                        if (response == null || response.Status == AcknowledgeAlertResponseStatus.Failure)
                         {
                             finalDebugInfo = "Error reaching Alerting service";
                             s_logger.Error("Error reaching Alerting service");
@@ -228,7 +206,7 @@ namespace Bentley.Licensing.LicenseManagement
                             finalDebugInfo = "Overage blocked";
                             // The result of the BlockUser acknowledgement is not checked. Denial
                             // does not depend on the service accepting it.
-                            await AcknowledgeAlert(policy, p, alertingResponse, OverageAcknowledgeRequestAction.BlockUser).ConfigureAwait(false);
+                            await AcknowledgeAlert(policy, p, alertingResponse, OverageAcknowledgeRequestAction.Blocked).ConfigureAwait(false);
                             if (shouldShowGui)
                             {
                                 var productName = string.IsNullOrEmpty(p.Name) ? await GetProductNameById(p.Id).ConfigureAwait(false) : p.Name;

@@ -13,7 +13,6 @@ namespace Bentley.Licensing.LicenseManagement
     //For ULAS posting
     using Bentley.UsageLogging.Client;
     using Bentley.UsageLogging.ApiContracts.InfoService;
-    using Bentley.UsageLogging.ApiContracts.ProductDataList;
     using System.Threading.Tasks;
     using System.Text;
     using System.IO;
@@ -23,20 +22,24 @@ namespace Bentley.Licensing.LicenseManagement
     using Bentley.Cloud.ThickClient;
     using Bentley.Cloud.ThickClient.Util;
     using System.Threading;
-    using Common.Logging;
+    using global::Common.Logging;
     using Bentley.Licensing.Database;
     using Bentley.Licensing.CloudServices.Interfaces;
+    using Bentley.Entitlement.Gateway.Client;
     using Bentley.Licensing.LicenseManagement.Interfaces;
+    using Bentley.Licensing.LicenseManagement.Providers;
     using Bentley.Licensing.ServiceUI;
+    using Bentley.Licensing.ServiceUI.ViewModel;
 
     using static Bentley.Licensing.Common.QuickLogger;
     using Bentley.Licensing.Common;
-    using Bentley.Licensing.LicenseManagement.Enums;
     using Bentley.Licensing.LicenseManagement.Utils;
     using Newtonsoft.Json.Linq;
     using System.Diagnostics;
     using System.Runtime.Remoting.Contexts;
     using Bentley.Licensing.Client.API.Utils;
+    using ApplicationHeartbeatMapEntry = Bentley.Licensing.Common.ApplicationHeartbeatMapEntry;
+    using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
     using System.Reflection;
 
     //the main class

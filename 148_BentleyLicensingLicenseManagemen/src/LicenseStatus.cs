@@ -18,6 +18,18 @@ namespace Bentley.Licensing.LicenseManagement
         DisabledByLogSend = 107,
         DisabledByPolicy = 108,
         Trial = 109,
-        NotEntitled = 110
+        NotEntitled = 110,
+        // Entitled is the service's name for Ok; the others are states the service folds or hides.
+        Entitled = Ok,
+        UpgradeMajor = 111,
+        UpgradeMinor = 112,
+        Retry = 113,
+        FreeOfCharge = 114,
+        ProductUsageLimitExceeded = 115,
+        ProductUsageLimitReached = 116,
+        UnknownError = 117,
+        UpgradeRequired = 118,
+        ClientUpgradeRequired = 119,
+        NotCompatible2 = 120
     }
 }

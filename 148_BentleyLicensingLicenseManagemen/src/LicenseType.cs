@@ -19,6 +19,16 @@ namespace Bentley.Licensing.LicenseManagement
         Student = 9,
         NonProduction = 10,
         CFSPolicy = 11,
-        CFSNoPolicy = 12
+        CFSNoPolicy = 12,
+        None = Unknown,
+        // Newer types, and the older ones that a client without a version is given instead.
+        NamedUserTimeLicense = 13,
+        NamedUserConnectorLicense = 14,
+        CheckoutLicense = 15,
+        CheckinReturnedLicense = 16,
+        StandAlone = 17,
+        NetworkNamedUser = 18,
+        DesktopNamedUser = 19,
+        CloudConcurrent = 20
     }
 }

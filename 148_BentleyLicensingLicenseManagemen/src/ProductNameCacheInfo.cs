@@ -1,5 +1,3 @@
-using Bentley.Licensing.LicenseManagement.DataAccess;
-using Bentley.Licensing.LicenseManagement.Models;
 using System.Data.SqlClient;
 
 namespace Bentley.Licensing.LicenseManagement

@@ -7,6 +7,10 @@ namespace Bentley.Licensing.LicenseManagement
     {
         Desktop = 0,
         Client = 1,
-        Server = 2
+        Server = 2,
+        // The service's names for the same kinds; None marks a kind it does not map.
+        None = -1,
+        LocalConnect = Desktop,
+        ConnectExtension = Client
     }
 }

@@ -1,3 +1,4 @@
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -995,7 +996,7 @@ namespace Bentley.Licensing.LicenseManagement
             return Client.GetUserProductsAvailableForCheckout(ultimateId, machineName, true);
         }
 
-        public Task<GetMaxCheckoutDateForProductResponse> GetMaxCheckoutDateForProduct(List<Product> products)
+        public Task<GetMaxCheckoutDateForProductResponse> GetMaxCheckoutDateForProduct(List<Bentley.UsageLogging.ApiContracts.Checkout.Product> products)
         {
             return Client.GetMaxCheckoutDateForProduct(products);
         }

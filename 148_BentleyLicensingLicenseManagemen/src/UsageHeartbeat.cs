@@ -1,3 +1,4 @@
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 using Bentley.Licensing.Database;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Common.Logging;

@@ -8,6 +8,7 @@ namespace Bentley.Licensing.LicenseManagement
         Disabled = 0,
         Alert = 1,
         Block = 2,
-        Unknown = 3
+        Unknown = 3,
+        NotApplicable = 4
     }
 }

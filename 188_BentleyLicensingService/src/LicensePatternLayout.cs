@@ -7,6 +7,7 @@ using log4net.Layout;
 
 namespace Bentley.Licensing.Service
 {
+    using ProcessHelper = Bentley.Cloud.ThickClient.Util.ProcessHelper;
     internal class LicensePatternLayout : PatternLayout
     {
         private readonly LoggerToString _headerLogger;

@@ -1,7 +1,6 @@
 using Autofac;
 using Bentley.Cloud.ThickClient.Util;
-using Bentley.Discovery.Buddi.Client.Model;
-using Bentley.Entitlement.Gateway.Client.Exceptions;
+using Bentley.Entitlement.Gateway.Client;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
@@ -13,11 +12,13 @@ using Bentley.Licensing.LicenseManagement.Providers;
 using Bentley.Licensing.LicenseManagement.ServerHeartbeat;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.Licensing.ServiceUI;
+using Bentley.Licensing.ServiceUI.ViewModel;
 using Bentley.UsageLogging.Client;
 using Common.Logging;
 using System;
 using System.Diagnostics;
 using System.Reflection;
+using Module = Autofac.Module;
 
 namespace Bentley.Licensing.Service
 {
@@ -48,7 +49,7 @@ namespace Bentley.Licensing.Service
             builder.RegisterType<AccessKeyPolicyService>();
 
             //policy service decided on server mode instnace or connect
-            builder.Register(ctx =>
+            builder.Register<IPolicyService>(ctx =>
                 {
                     var machineConfigResolver = ctx.Resolve<IMachineConfigResolver>();
                     if (machineConfigResolver.ServerModeEnabled)
@@ -100,7 +101,7 @@ namespace Bentley.Licensing.Service
                 // One UlasWrapper registration serves both interfaces, so both resolve to the same
                 // class.
                 builder.RegisterType<UlasWrapper>().As<IUlasClient>().As<IPostingServiceClientExtra>();
-                builder.RegisterType<EntitlementWrapper>().As<IEntitlementClient>().As<IGatewayClient>();
+                builder.RegisterType<EntitlementWrapper>().As<IGatewayClient>();
                 Func<string, string> getusersid = (username) => HostInfo.GetUserSID(username);
                 // Registered as a ready instance, so every IAuthentication consumer shares this
                 // object; the final argument is passed as true.
@@ -108,7 +109,7 @@ namespace Bentley.Licensing.Service
                 s_logger.Info("Registered Real Services into AutoFac");
             }
 
-            builder.RegisterType<BuddiProvider>().As<IBuddiProvider>().SingleInstance();
+            builder.RegisterType<LicenseManagement.Providers.BuddiProvider>().As<IBuddiProvider>().SingleInstance();
 
             s_logger.InfoFormat("Session {0}", Process.GetCurrentProcess().SessionId);
             // ATP mode takes precedence over GUI detection; without it, sessions with no GUI

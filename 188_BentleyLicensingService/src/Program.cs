@@ -21,6 +21,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using ConfigurationManager = System.Configuration.ConfigurationManager;
+using YACLAP = Bentley.Cloud.ThickClient.Util.YACLAP;
 
 namespace Bentley.Licensing.Service
 {
@@ -263,7 +264,7 @@ namespace Bentley.Licensing.Service
                 m_ex = ex;
             }
         }
-        private static Common.Logging.ILog s_logger;
+        private static global::Common.Logging.ILog s_logger;
         /// <summary>
         /// Options may start with '-' or '/', and ':' separates an option name from its value.
         /// </summary>
@@ -617,6 +618,13 @@ namespace Bentley.Licensing.Service
         /// startup.
         /// </summary>
         public static bool SetProcessThrottling()
+        {
+            // Off Windows (under Mono) kernel32 has no such calls: that is a failure too.
+            try { return SetProcessThrottlingNative(); }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException) { return false; }
+        }
+
+        private static bool SetProcessThrottlingNative()
         {
             var handle = NativeCode.GetCurrentProcess();
             var state = new NativeCode.PROCESS_POWER_THROTTLING_STATE

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 namespace Bentley.Licensing.Client.API.Utils
 {
-    using Common.Logging;
+    using global::Common.Logging;
     /// <summary>
     /// Static helpers that rerun a call after a fixed pause between attempts.
     /// </summary>

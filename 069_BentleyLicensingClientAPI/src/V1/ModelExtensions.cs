@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Bentley.Licensing.Client.API.V1.Interface;
-using Bentley.Licensing.Client.API.V2;
 using Bentley.Licensing.Client.API.Utils;
 using LicensingModels = Bentley.Licensing.ServiceInterface.V1;
 
@@ -27,7 +26,7 @@ namespace Bentley.Licensing.Client.API.V1
         /// </summary>
         public static LicensingModels.ServiceLogLevel ConvertLogLevel(this ServiceLogLevel fromLogLevel)
         {
-            return fromLogLevel;
+            return (LicensingModels.ServiceLogLevel)fromLogLevel;
         }
 
         public static LicensingModels.ClientAttribute ConvertClientAttribute(this IClientAttribute fromClientAttribute)
@@ -292,7 +291,7 @@ namespace Bentley.Licensing.Client.API.V1
         {
             if (fromProduct == null)
                 return null;
-            Tuple<LicenseType, string> licenseType = new Tuple<LicenseType, string>(fromProduct.LicenseType.Item1, fromProduct.LicenseType.Item2);
+            Tuple<LicenseType, string> licenseType = new Tuple<LicenseType, string>(fromProduct.LicenseType.Item1.ConvertType(), fromProduct.LicenseType.Item2);
 
             return new ProductInfo
             {
@@ -309,7 +308,7 @@ namespace Bentley.Licensing.Client.API.V1
                 Username = fromProduct.Username,
                 Reserved = fromProduct.Reserved,
                 AlertingStatus = fromProduct.AlertingStatus,
-                LastLicenseStatus = new LicenseStatus { Code = fromProduct.LastLicenseStatus, Message = "" },
+                LastLicenseStatus = new LicenseStatus { Code = fromProduct.LastLicenseStatus.ConvertStatus(), Message = "" },
                 OfflineRemaining = fromProduct.OfflineRemaining
             };
         }

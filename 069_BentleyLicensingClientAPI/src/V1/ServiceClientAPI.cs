@@ -24,10 +24,16 @@ using Bentley.Licensing.Client.API.V1.Interface;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.ServiceInterface;
 using Bentley.Licensing.ServiceInterface.V1;
+using ApplicationHeartbeatMap = Bentley.Licensing.Client.API.Utils.ApplicationHeartbeatMap;
+using FlsResetMode = Bentley.Licensing.ServiceInterface.V1.FlsResetMode;
+using ApplicationHeartbeatMapEntry = Bentley.Licensing.Client.API.Utils.ApplicationHeartbeatMapEntry;
+using LicenseServiceInfo = Bentley.Licensing.Client.API.Utils.LicenseServiceInfo;
+using OSInfo = Bentley.Select.Shareable.OSInfo;
 
 
 namespace Bentley.Licensing.Client.API.V1
 {
+    using Retry = Bentley.Licensing.Client.API.Utils.Retry;
     /// <summary>
     /// COM-visible client for the local licensing service. Each public call opens its own WCF
     /// channel, runs one service operation and closes the channel. The heartbeat map, the reference
@@ -316,10 +322,9 @@ namespace Bentley.Licensing.Client.API.V1
 
         private bool IsSystemContext()
         {
-            WindowsIdentity identity = WindowsIdentity.GetCurrent();
-            SecurityIdentifier systemSid = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
-            // True only when the current process identity is LocalSystem.
-            return identity.User.Equals(systemSid);
+            // True only when the current process identity is LocalSystem (IsSystem compares the
+            // LocalSystem SID; Mono lacks SIDs and answers for root).
+            return WindowsIdentity.GetCurrent().IsSystem;
         }
 
         public void Abort()
@@ -361,7 +366,12 @@ namespace Bentley.Licensing.Client.API.V1
                 s_logger.Info("GetApiServiceClient_Base: Endpoint = " + endpointAddress.Uri.AbsoluteUri);
 
                 // Create duplexChannelFactory
-                var factory = new DuplexChannelFactory<ILicenseService>(context, binding, endpointAddress);
+                // A client endpoint for the contract in the program's config (under Mono, which
+                // has no named-pipe WCF client, net.tcp on this machine) takes the named pipe's place.
+                var configured = (System.Configuration.ConfigurationManager.GetSection("system.serviceModel/client") as System.ServiceModel.Configuration.ClientSection)?.Endpoints
+                    .Cast<System.ServiceModel.Configuration.ChannelEndpointElement>().FirstOrDefault(e => e.Contract == typeof(ILicenseService).FullName);
+                var factory = configured == null ? new DuplexChannelFactory<ILicenseService>(context, binding, endpointAddress)
+                    : new DuplexChannelFactory<ILicenseService>(context, configured.Name, new EndpointAddress(configured.Address, ClientAddressHeaders));
                 cachedFactory = factory;
 
                 // Create service channel
@@ -522,7 +532,10 @@ namespace Bentley.Licensing.Client.API.V1
                 // CommunicationObjectFaultedException. Each attempt still has the inner 12 × 5 s
                 // endpoint retry. The call passes castException false, so original exception types
                 // reach the catch below.
-                StartLicenseResponse response = Retry.Do2(s_logger, () => MakeAPIServiceCall(VerifyConnection, c => c.StartLicense(parentWindowHandle, product.ConvertProduct(), cAttrs.ConvertClientAttributes(), projectGuid, GetProcessInformation(), ProductType.License), false),
+                // The process record's own service calls run before the start's channel opens (Mono
+                // opens a duplex channel at once, and its service accepts no other until it is used).
+                ProcessRecord processInformation = GetProcessInformation();
+                StartLicenseResponse response = Retry.Do2(s_logger, () => MakeAPIServiceCall(VerifyConnection, c => c.StartLicense(parentWindowHandle, product.ConvertProduct(), cAttrs.ConvertClientAttributes(), projectGuid, processInformation, ProductType.License), false),
                     TimeSpan.FromSeconds(0), 1, new List<Type>() { typeof(CommunicationException), typeof(CommunicationObjectFaultedException) });
 
                 var resultCode = response.ToStartLicenseStatus().Code;
@@ -1637,7 +1650,7 @@ namespace Bentley.Licensing.Client.API.V1
                 {
                     try
                     {
-                        ((IClientChannel)APIService).Close();
+                        ((IClientChannel)APIService).Close(cachedFactory.Endpoint.Binding.CloseTimeout);
                         ((IClientChannel)APIService).Dispose();
                         APIService = null;
                     }
@@ -2632,7 +2645,7 @@ namespace Bentley.Licensing.Client.API.V1
                         {
                             try
                             {
-                                ((IClientChannel)client).Close();
+                                ((IClientChannel)client).Close(cachedFactory.Endpoint.Binding.CloseTimeout);
                                 ((IClientChannel)client).Dispose();
                                 client = null;
                             }

@@ -10,12 +10,13 @@ using System.Timers;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
+using Bentley.Entitlement.Gateway.Client;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
 using Bentley.Licensing.LicenseManagement.Interfaces;
+using Bentley.Licensing.LicenseManagement.Utils;
 using Common.Logging;
 using Newtonsoft.Json;
-using IPolicyProvider = Bentley.Entitlement.PolicyEntities.IPolicyProvider;
 
 namespace Bentley.Licensing.LicenseManagement.Handlers
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Bentley.Licensing.CloudServices.Interfaces;
+using Bentley.Entitlement.Gateway.Client;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.Entitlement.PolicyEntities;
@@ -143,7 +144,7 @@ namespace Bentley.Licensing.LicenseManagement.Handlers
                         }
 
                         // Check for existing usage record
-                        if (_checkoutResolver.GetCheckoutStatus(peekInfo.ProductId, peekInfo.Features) == CheckoutStatus.CheckedOut)
+                        if (_checkoutResolver.GetCheckoutStatus(peekInfo.ProductId, peekInfo.Features) == PolicyFileStatus.Valid)
                         {
                             Logger.Trace($"PeekEntitlement - checkout exists for {productLog}, returning Commercial");
                             peekInfo.LicenseType = LicenseType.Commercial;
@@ -294,7 +295,7 @@ namespace Bentley.Licensing.LicenseManagement.Handlers
                         }
 
                         // Check for existing usage record
-                        if (_checkoutResolver.GetCheckoutStatus(peekInfo.ProductId, peekInfo.Features) == CheckoutStatus.CheckedOut)
+                        if (_checkoutResolver.GetCheckoutStatus(peekInfo.ProductId, peekInfo.Features) == PolicyFileStatus.Valid)
                         {
                             Logger.Trace($"PeekEntitlementServer - checkout exists for product [{peekInfo.ProductId}] with featurestring [{peekInfo.Features}], returning Commercial");
                             peekInfo.LicenseType = LicenseType.Commercial;

@@ -446,9 +446,9 @@ namespace Bentley.Licensing.LicenseManagement.Handlers
 				// array and the returned list hold the same objects.
 				product.LicenseStatus = (int)status;
 				product.usageId = id;
-				// The licence type is read again after the start, with isOverdraft false and no
+				// The licence type is read again after the start, with internalUse false and no
 				// access key name, and only Item1 of the result is kept.
-				product.LicenseType = (int)manager.GetLicenseType(product.ProductId, product.Version, product.Features, processRecord.ImsId, isOverdraft: false, projectId, "").Item1;
+				product.LicenseType = (int)manager.GetLicenseType(product.ProductId, product.Version, product.Features, processRecord.ImsId, internalUse: false, projectId, "").Item1;
 				resultList.Add(product);
 			}
 			// Feature tracking runs as fire-and-forget so the batch response does not wait on it.

@@ -1,5 +1,3 @@
-using Bentley.Cloud.ThickClient.Model;
-using Bentley.Cloud.ThickClient.Service.UserInfo;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

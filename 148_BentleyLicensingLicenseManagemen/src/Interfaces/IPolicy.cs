@@ -43,6 +43,8 @@ namespace Bentley.Licensing.LicenseManagement.Interfaces
 
         UseAlertingStatus UseAlerting(Int32? productId, String featureString);
 
+        bool IsAlert(int? productId, string featureString, int severity);
+
         /// <summary>
         /// Numeric policy settings; units are whatever the policy defines.
         /// </summary>

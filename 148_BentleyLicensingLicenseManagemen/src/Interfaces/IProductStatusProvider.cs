@@ -1,7 +1,5 @@
 using System;
-using Bentley.Cloud.ThickClient.Diagnostics;
 using Bentley.Entitlement.PolicyEntities;
-using Bentley.UsageLogging.ApiContracts.Search;
 
 namespace Bentley.Licensing.LicenseManagement.Interfaces
 {

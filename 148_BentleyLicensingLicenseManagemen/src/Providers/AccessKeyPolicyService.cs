@@ -15,11 +15,11 @@ namespace Bentley.Licensing.LicenseManagement.Providers
         private static readonly ILog Logger = LogManager.GetLogger<AccessKeyPolicyService>();
 
         private readonly IAccessKeyProvider _accessKeyProvider;
-        private readonly IEntitlementClient _entitlementClient;
+        private readonly Bentley.Entitlement.Gateway.Client.IGatewayClient _entitlementClient;
         private readonly IBuddiProvider _buddiProvider;
 
         public AccessKeyPolicyService(IAccessKeyProvider accessKeyProvider,
-            IEntitlementClient entitlementClient,
+            Bentley.Entitlement.Gateway.Client.IGatewayClient entitlementClient,
             IBuddiProvider buddiProvider)
         {
             _accessKeyProvider = accessKeyProvider;

@@ -10,6 +10,7 @@ using Bentley.Licensing.Database;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.UsageLogging.ApiContracts.AccessKey;
+using ApiContracts.AccessKey;
 using Common.Logging;
 using Bentley.UsageLogging.Client;
 using Bentley.UsageLogging.ApiContracts.Common;
@@ -289,7 +290,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
         private void SetImsIdForAccessKey(string accessKey, Guid imsId)
         {
             _dbManager.SetAccessKeyImsId(accessKey, imsId.ToString());
-            _dbManager.UpdateUserImsId(ServerUserSid, imsId, ServerUserName);
+            _dbManager.UpdateImsId(ServerUserSid, imsId, ServerUserName);
         }
 
         private static string MaskAccessKey(string accessKey)
@@ -350,7 +351,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
                 switch (response.Result.Status)
                 {
-                    case AccessKeyStatus.Success:
+                    case AccessKeyStatus.Valid:
                         Logger.Info("ValidateAccessKeyAsync - result was valid, now parsing the imsId");
                         result.Valid = true;
                         // Recording the time here feeds both IsValidationCached and the offline
@@ -372,22 +373,22 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                         result.Expiration = response?.Result?.ExpirationZ ?? DateTime.MaxValue;
                         return result;
 
-                    case AccessKeyStatus.KeyDisabled:
+                    case AccessKeyStatus.Disabled:
                         Logger.Warn("ValidateAccessKeyAsync - access key " + maskedKey + " disabled");
                         QuickLogger.Warn("Access key " + maskedKey + " disabled");
                         return result;
 
-                    case AccessKeyStatus.KeyNotFound:
+                    case AccessKeyStatus.NotFound:
                         Logger.Warn("ValidateAccessKeyAsync - access key " + maskedKey + " not found");
                         QuickLogger.Warn("Access key " + maskedKey + " not found");
                         return result;
 
-                    case AccessKeyStatus.KeyExpired:
+                    case AccessKeyStatus.Expired:
                         Logger.Warn("ValidateAccessKeyAsync - access key " + maskedKey + " expired");
                         QuickLogger.Warn("Access key " + maskedKey + " expired");
                         return result;
 
-                    case AccessKeyStatus.ULTInvalid:
+                    case AccessKeyStatus.NotInUltimate:
                         Logger.Warn("ValidateAccessKeyAsync - access key " + maskedKey + " not in ultimate");
                         QuickLogger.Warn("Access key " + maskedKey + " invalid");
                         return result;

@@ -99,7 +99,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 // Blocking on Result turns this into a synchronous call; any fault it raises is
                 // caught below and leads to the direct HTTP attempt.
                 var settingResponse = _ulasClient.GetClientSetting("LC.CFS").Result;
-                if (settingResponse.Status == UsageLogging.ApiContracts.Common.ApiResponseStatus.Ok)
+                if (settingResponse.Status == UsageLogging.ApiContracts.Common.ApiResponseStatus.Success)
                 {
                     result = settingResponse.ClientSetting.SettingValue;
                 }

@@ -1,3 +1,4 @@
+using TokenAuthScheme = Bentley.Entitlement.Gateway.Client.TokenAuthScheme;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.FENLERIO.Licensing.Client;
 using Bentley.Discovery.Buddi.Client;
@@ -14,7 +15,6 @@ using Common.Logging;
 using System.Diagnostics;
 using System.Linq;
 using Bentley.Entitlement.PolicyEntities;
-using Version = Bentley.Licensing.Common.Version;
 
 namespace Bentley.Licensing.LicenseManagement.Providers
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Bentley.Cloud.ThickClient.Models;
 using Bentley.Entitlement.PolicyEntities;
 
 namespace Bentley.Licensing.LicenseManagement.Providers

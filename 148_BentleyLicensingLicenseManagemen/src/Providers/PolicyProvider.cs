@@ -1,14 +1,11 @@
 using System.Diagnostics;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.Common;
-using Bentley.Licensing.Common.Types;
 using Bentley.Licensing.Database;
-using Bentley.Licensing.Job.PolicyFiles;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Common.Logging;
 using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.ServiceUI;
-using Bentley.Entitlement.Gateway.Client.ApiContracts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,19 +15,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using Autofac;
-using Bentley.Cloud.ServiceUI;
 using Bentley.Discovery.Buddi.Client;
-using Bentley.Cloud.ThickClient.Enums;
-using Bentley.Entitlement.PolicyEntities.Enums;
-using Bentley.Licensing.LicenseManagement.Constants;
 using Bentley.Licensing.LicenseManagement.Utils;
+using Bentley.Cloud.ThickClient.Util;
 using Bentley.Licensing.ServiceInterface.V1;
-using Bentley.Licensing.LicenseManagement.Managers;
 using Bentley.Entitlement.Gateway.Client;
-using Bentley.Cloud.ThickClient.ApiClient;
-using Bentley.SELicenseServer.SES.ApiContracts;
 using Bentley.Cloud.ThickClient;
-using Bentley.Security.Token;
 using Version = Bentley.Cloud.ThickClient.Version;
 using UsageType = Bentley.UsageLogging.ApiContracts.Posting.UsageType;
 
@@ -121,7 +111,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 {
                     // Checkout saves skip the policy file row and write only checkout rows.
                     // Non-project policies are stored with Guid.Empty as their project.
-                    _dbManager.AddOrUpdatePolicyFile(policy.AppliesToUserId, policy.PolicyId, products, policyExpiration.ToUniversalTime(), policyToken.ConvertToByteArray(), cert, policy.RequestData?.ProjectId ?? Guid.Empty, accessKeyName);
+                    _dbManager.AddOrUpdatePolicyFile(policy.AppliesToUserId, policy.PolicyId, products.ToArray(), policyExpiration.ToUniversalTime(), policyToken.ConvertToByteArray(), cert, policy.RequestData?.ProjectId ?? Guid.Empty, accessKeyName);
 
                     Logger.Info($"StorePolicy - Stored policy with policyToken = '{policyToken}', Id = {policy.PolicyId}");
                 }
@@ -791,7 +781,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
                 // cleanup the policy refresh list
                 _dbManager.DeletePoliciesById(policyIdsToDeleteList);
-                _dbManager.DeleteExpiredPolicies();
+                _dbManager.DeleteAllExpiredPolicies();
             }
             catch (Exception ex)
             {
@@ -911,7 +901,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
                 // cleanup the policy refresh list
                 _dbManager.DeletePoliciesById(policyIdsToDeleteList);
-                _dbManager.DeleteExpiredPolicies();
+                _dbManager.DeleteAllExpiredPolicies();
 
                 return true;
             }
@@ -1132,7 +1122,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
         private List<Policy> GetAllPolicies()
         {
-            var allPolicies = _dbManager.GetEveryPolicyFile();
+            var allPolicies = _dbManager.GetAllPolicyFiles();
             var allPolicyTokens = CreatePolicyListResult(allPolicies);
             return allPolicyTokens;
         }
@@ -1256,7 +1246,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
             foreach (var checkout in checkoutsJwt.Where(x => x.ProductId == denied.ProductId &&
                                                              x.FeatureString == denied.FeatureString).ToList())
             {
-                if (LicenseManager.GetManager().GetCheckoutStatus(checkout.ProductId, checkout.FeatureString, checkout.PolicyJwt) == ValidationCode.Ok)
+                if (LicenseManager.GetManager().GetCheckoutStatus(checkout.ProductId, checkout.FeatureString, checkout.PolicyJwt) == PolicyFileStatus.Valid)
                 {
                     Logger.Trace("Valid checkout found, will not throw shutdown event.");
                     // noValidCheckouts becomes true once a checkout returns ValidationCode.Ok. The
@@ -2146,7 +2136,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                                 case LicenseStatus.AccessDenied:
                                     // if prev status was error, offline, expired or access denied
                                     // update to Ok when the current policy grants usage
-                                    if (polOp == AccessKind.Usage)
+                                    if (polOp == AccessKind.Allowed)
                                     {
                                         Logger.Info($"UpdatePolicyLicenseStatus - updating status to Ok for product: {product.ProductId} '{product.FeatureString}' and imsId {imsId}");
                                         // Any of these earlier failure statuses becomes Ok once an
@@ -2169,7 +2159,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                                     string grant = policyHelper.GetUsageType(product.ProductId, product.FeatureString);
 
                                     // in grace period
-                                    if (polOp == AccessKind.Expired)
+                                    if (polOp == AccessKind.TrialExpired)
                                     {
                                         Logger.Info($"UpdatePolicyLicenseStatus - updating status to Expired for product: {product.ProductId} '{product.FeatureString}' and imsId {imsId}");
                                         _dbManager.SetProductStatus(product.ProductId, product.FeatureString, versionString, 105, imsId);

@@ -6,11 +6,12 @@ using Bentley.Licensing.Common;
 using Bentley.Licensing.CloudServices.Interfaces;
 using Bentley.Licensing.Database;
 using Bentley.Licensing.LicenseManagement.Interfaces;
+using Bentley.Licensing.LicenseManagement.Utils;
 using Bentley.UsageLogging.ApiContracts.Location;
 using Bentley.UsageLogging.Client;
 using Common.Logging;
 using Bentley.Entitlement.PolicyEntities;
-using PolicyHelper = Bentley.Licensing.LicenseManagement.Interfaces.PolicyHelper;
+using PolicyHelper = Bentley.Licensing.LicenseManagement.PolicyHelper;
 
 namespace Bentley.Licensing.LicenseManagement.Providers
 {
@@ -75,14 +76,14 @@ namespace Bentley.Licensing.LicenseManagement.Providers
             var policyHelper = new PolicyHelper(policy);
             // Check for an OK result from GetEvalStatus
             var evalStatus = policyHelper.GetEvalStatus(context.Product.Id, context.Product.FeatureString, context.Product.Version.ToString(), out _, false);
-            if (evalStatus.Status == PolicyHelper.LicenseStatus.OK)
+            if (evalStatus.Status == LicenseStatus.Evaluation)
             {
                 Logger.Trace("No GUI -- returning evaluation");
                 return LicenseStatus.Evaluation;
             }
             // Check for an OK result from HasProductLicense
             PolicyFileStatus policyStatus = GetPolicyFileStatus(policy, useAccessKey ? context.ImsId : GetCurrentUserId());
-            if (policyStatus != PolicyFileStatus.Ok)
+            if (policyStatus != PolicyFileStatus.Valid)
             {
                 Logger.TraceFormat("No GUI -- policy not valid");
                 return LicenseStatus.DisabledByPolicy;
@@ -280,7 +281,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 }
 
                 // Try to upload the file, return Ok/DisabledByLogSend as appropriate
-                if (LogTrackingCommon.TryUploadUncommittedLog(_dbManager, UsageLogType.Realtime, csvFile))
+                if (LogTrackingCommon.TryUploadUncommittedLog(_dbManager, UsageLogType.UsageLog, csvFile))
                 {
                     Logger.Trace("File uploaded successfully");
                 }

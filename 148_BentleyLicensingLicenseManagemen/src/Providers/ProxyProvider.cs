@@ -5,8 +5,8 @@ using Bentley.Discovery.Buddi.Client;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.Licensing.LicenseManagement.Properties;
+using Bentley.Licensing.LicenseManagement.Utils;
 using Common.Logging;
-using Hardcodet.NetDrives.Platform;
 
 namespace Bentley.Licensing.LicenseManagement.Providers
 {
@@ -219,7 +219,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                         {
                             // Prompt User
                             NetworkCredential credentials;
-                            Utils.PromptForNetworkCredentials(Resources.ProxyCredentialsTitle, Resources.ProxyCredentialsMessage, out credentials);
+                            Utils.NetworkCredentialPrompt.PromptForNetworkCredentials(Resources.ProxyCredentialsTitle, Resources.ProxyCredentialsMessage, out credentials);
                             if (credentials != null)
                             {
                                 Logger.DebugFormat("GetSystemProxy: Credentials supplied via prompt.");

@@ -21,10 +21,10 @@ namespace Bentley.Licensing.LicenseManagement.Providers
         /// name.
         /// </summary>
         private static readonly ILog Logger = LogManager.GetLogger<PolicyProvider>();
-        private readonly IEntitlementClient _entitlementClient;
+        private readonly Bentley.Entitlement.Gateway.Client.IGatewayClient _entitlementClient;
         private readonly IBuddiProvider _buddiProvider;
 
-        public TokenPolicyService(IEntitlementClient entitlementClient, IBuddiProvider buddiProvider)
+        public TokenPolicyService(Bentley.Entitlement.Gateway.Client.IGatewayClient entitlementClient, IBuddiProvider buddiProvider)
         {
             _entitlementClient = entitlementClient;
             _buddiProvider = buddiProvider;

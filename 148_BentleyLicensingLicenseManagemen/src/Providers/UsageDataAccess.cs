@@ -1,7 +1,6 @@
 using Dapper;
 using Bentley.Licensing.Database;
 using Bentley.Licensing.Common;
-using Bentley.Licensing.Logging;
 using Common.Logging;
 using System;
 using System.Collections.Generic;

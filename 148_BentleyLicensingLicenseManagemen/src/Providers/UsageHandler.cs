@@ -1,3 +1,4 @@
+using ApiResponseStatus = Bentley.UsageLogging.ApiContracts.Common.ApiResponseStatus;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +11,6 @@ using System.Threading.Tasks;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Entitlement.PolicyEntities;
 using Bentley.Licensing.CloudServices.Interfaces;
-using Bentley.Licensing.Client.API.IMSAPIClient;
 using Bentley.Licensing.Common;
 using Bentley.Licensing.Database;
 using Bentley.Licensing.LicenseManagement.Interfaces;
@@ -21,7 +21,6 @@ using Bentley.UsageLogging.ApiContracts.Posting;
 using Bentley.UsageLogging.Client;
 using Common.Logging;
 using Cloud = Bentley.Cloud.ThickClient;
-using CommonLog = Bentley.Licensing.Common.Logging.Interfaces;
 
 namespace Bentley.Licensing.LicenseManagement.Providers
 {
@@ -708,7 +707,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 // and must not be counted again.
                 if (defferUsage)
                 {
-                    CheckFailedPostRetryThreshold(usage.UsageId, usage.ProductId, usage.FeatureString, new Cloud.Version(usage.Version));
+                    CheckFailedPostRetryThreshold(usage.UsageId, usage.ProductId, usage.FeatureString, new Cloud.ThickClient.Version((int)(usage.Version >> 48 & 0xFFFF), (int)(usage.Version >> 32 & 0xFFFF), (int)(usage.Version >> 16 & 0xFFFF), (int)(usage.Version & 0xFFFF)));
                 }
             }
         }
@@ -760,7 +759,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
         #region Retry Handling
 
-        private bool CheckFailedPostRetryThreshold(Guid usageId, int productId, string featureString, Cloud.Version productVersion)
+        private bool CheckFailedPostRetryThreshold(Guid usageId, int productId, string featureString, Cloud.ThickClient.Version productVersion)
         {
             try
             {
@@ -1241,7 +1240,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
             CFSCleanup();
 
             // CFS cleanup runs before reading deferred usages so usages it ends are not posted.
-            var deferredActiveUsages = _dbManager.GetDeferredActiveUsages();
+            var deferredActiveUsages = _dbManager.GetActiveDeferredUsages();
             if (deferredActiveUsages.Count == 0)  // no usage to post
             {
                 return;
@@ -1546,7 +1545,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
                 byte[] csvBytes = System.Text.Encoding.UTF8.GetBytes(virtualCSV.ToString());
 
-                _azureManager.UploadFromByteArray(uri, sas, csvBytes);
+                _azureManager.UploadFromByteArray(uri, sas, csvBytes, 3);
 
                 bool first = false;
                 // The first line is the header; every later line updates the last sent time for

@@ -1,6 +1,5 @@
 using Bentley.Cloud.ThickClient;
 using Bentley.Licensing.ServiceInterface.V1;
-using Bentley.UsageLogging.ApiContracts.ULAS;
 using System;
 using System.Collections.Generic;
 
@@ -218,7 +217,7 @@ namespace Bentley.Licensing.Service.License
             };
         }
 
-        public static PeekEntitlementInfo ConvertPeekEntitlementInfo(this LicenseManagement.PeekEntitlementInfo fromPeekInfo)
+        public static PeekEntitlementInfo ConvertPeekEntitlementInfo(this LicenseManagement.Utils.PeekEntitlementInfo fromPeekInfo)
         {
             if (fromPeekInfo == null)
                 return null;
@@ -232,12 +231,12 @@ namespace Bentley.Licensing.Service.License
             };
         }
 
-        public static LicenseManagement.PeekEntitlementInfo ConvertPeekEntitlementInfo(this PeekEntitlementInfo fromPeekInfo)
+        public static LicenseManagement.Utils.PeekEntitlementInfo ConvertPeekEntitlementInfo(this PeekEntitlementInfo fromPeekInfo)
         {
             if (fromPeekInfo == null)
                 return null;
 
-            return new LicenseManagement.PeekEntitlementInfo
+            return new LicenseManagement.Utils.PeekEntitlementInfo
             {
                 ProductId = fromPeekInfo.ProductId,
                 Features = fromPeekInfo.Features,

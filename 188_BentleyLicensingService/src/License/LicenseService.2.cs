@@ -23,6 +23,7 @@ using System.Threading.Tasks;
 
 using LicenseStatus = Bentley.Licensing.ServiceInterface.V1.LicenseStatus;
 using Product = Bentley.Licensing.ServiceInterface.V1.Product;
+using ProductType = Bentley.Licensing.ServiceInterface.V1.ProductType;
 
 namespace Bentley.Licensing.Service.License
 {

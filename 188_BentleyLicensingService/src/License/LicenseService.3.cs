@@ -13,12 +13,14 @@ namespace Bentley.Licensing.Service.License
     using Bentley.Licensing.CloudServices.Interfaces;
     using Bentley.Licensing.ServiceInterface.V1;
 
-    using Common.Logging;
+    using global::Common.Logging;
     using Bentley.Entitlement.PolicyEntities;
     using Bentley.Licensing.Common;
     using Bentley.Licensing.LicenseManagement;
     using MetadataMap = System.Collections.Concurrent.ConcurrentDictionary<string, System.Tuple<string, string>>;
     using System.Reflection;
+    using LicenseStatus = Bentley.Licensing.ServiceInterface.V1.LicenseStatus;
+    using Product = Bentley.Licensing.ServiceInterface.V1.Product;
     using Newtonsoft.Json;
 
     #endregion
@@ -67,7 +69,7 @@ namespace Bentley.Licensing.Service.License
             // With no access key name, the plain product status is checked. A named key checks
             // against that key and the project id instead. Both are called with the feature string
             // already normalised to non-null.
-            LicenseStatus productStatus = string.IsNullOrEmpty(accessKeyName) ?
+            LicenseManagement.LicenseStatus productStatus = string.IsNullOrEmpty(accessKeyName) ?
                                 LicenseManager.GetManager().GetServerProductStatus(product.Id, product.Version, product.FeatureString, false) :
                                 LicenseManager.GetManager().NamedKeyCheckServerLicenseForUserWithAlias(accessKeyName, product.Id, product.Version, product.FeatureString, projectId) ;
 
@@ -94,10 +96,10 @@ namespace Bentley.Licensing.Service.License
                     product.Id, product.Version, product.FeatureString, username, accessKeyName, projectId.ToString(), usageGuid.ToString()));
 
             // Hide blacklisted statuses from client
-            if ((productStatus == LicenseStatus.ProductUsageLimitExceeded) ||
-                (productStatus == LicenseStatus.ProductUsageLimitReached))
+            if ((productStatus == LicenseManagement.LicenseStatus.ProductUsageLimitExceeded) ||
+                (productStatus == LicenseManagement.LicenseStatus.ProductUsageLimitReached))
             {
-                productStatus = LicenseStatus.UnknownError;
+                productStatus = LicenseManagement.LicenseStatus.UnknownError;
             }
 
             // An empty usage guid means the checkout produced no usage record. The caller gets -1
@@ -230,7 +232,7 @@ namespace Bentley.Licensing.Service.License
             // Same choice as the name-based path, but the machine name and the resolved token
             // identity are passed through. The identity may be Guid.Empty when a local checkout
             // made resolving it unnecessary.
-            LicenseStatus productStatus = string.IsNullOrEmpty(accessKeyName) ?
+            LicenseManagement.LicenseStatus productStatus = string.IsNullOrEmpty(accessKeyName) ?
                                  LicenseManager.GetManager().GetServerProductStatus(product.Id, product.Version, product.FeatureString, false, clientMachineName: clientMachineName, tokenIMSIdentity: tokenIMSIdentity) :
                                  LicenseManager.GetManager().NamedKeyCheckServerLicenseForUserWithAlias(accessKeyName, product.Id, product.Version, product.FeatureString, projectId, clientMachineName: clientMachineName, tokenIMSIdentity: tokenIMSIdentity) ;
                                   
@@ -255,10 +257,10 @@ namespace Bentley.Licensing.Service.License
             DoubleLog(LogLevel.Debug, String.Format("LogServerUsageForUserWithToken after log. type=[{0}], pID=[{1}], ", tokenType, product.Id) + String.Format("ver=[{0}], fs=[{1}], productStatus=[{2}], accessKeyName=[{3}], ", product.Version, product.FeatureString, productStatus, accessKeyName) + String.Format("projectId=[{0}], usageGuid=[{1}], username=[{2}], machinename=[{3}]", projectId, usageGuid, username, clientMachineName));
 
             // Hide blacklisted statuses from client
-            if ((productStatus == LicenseStatus.ProductUsageLimitExceeded) ||
-                (productStatus == LicenseStatus.ProductUsageLimitReached))
+            if ((productStatus == LicenseManagement.LicenseStatus.ProductUsageLimitExceeded) ||
+                (productStatus == LicenseManagement.LicenseStatus.ProductUsageLimitReached))
             {
-                productStatus = LicenseStatus.UnknownError;
+                productStatus = LicenseManagement.LicenseStatus.UnknownError;
             }
 
             // A successful status is returned only together with a real usage id. Otherwise the
@@ -307,9 +309,9 @@ namespace Bentley.Licensing.Service.License
                 s_logger.Trace(String.Format("CheckServerLicenseForUser (productId={0}, imsId={1}, version={2}, features={3}) => status={4}", productId, imsId, version, features, status));
 
                 // Hide blacklisted statuses from client
-                if (status == LicenseStatus.ProductUsageLimitExceeded)
+                if (status == LicenseManagement.LicenseStatus.ProductUsageLimitExceeded)
                 {
-                    status = LicenseStatus.UnknownError;
+                    status = LicenseManagement.LicenseStatus.UnknownError;
                 }
                 return status.ConvertStatus();
             }, true);
@@ -328,9 +330,9 @@ namespace Bentley.Licensing.Service.License
                 s_logger.Trace(String.Format("NamedKeyCheckServerLicenseForUser (productId={0}, imsId={1}, version={2}, features={3}) => status={4}", productId, imsId, version, features, status));
 
                 //// Hide blacklisted statuses from client
-                if (status == LicenseStatus.ProductUsageLimitExceeded)
+                if (status == LicenseManagement.LicenseStatus.ProductUsageLimitExceeded)
                 {
-                    status = LicenseStatus.UnknownError;
+                    status = LicenseManagement.LicenseStatus.UnknownError;
                 }
                 return status.ConvertStatus();
             }, true);

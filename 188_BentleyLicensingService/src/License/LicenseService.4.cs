@@ -175,9 +175,8 @@ namespace Bentley.Licensing.Service.License
 
 		private bool IsSystemContext()
 		{
-			WindowsIdentity windowsIdentity = WindowsIdentity.GetCurrent();
-			SecurityIdentifier systemIdentifier = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
-			return windowsIdentity.User.Equals(systemIdentifier);
+			// IsSystem compares the user with the LocalSystem SID (Mono lacks SIDs, and answers for root).
+			return WindowsIdentity.GetCurrent().IsSystem;
 		}
 
 		private void DoWork()
@@ -328,8 +327,10 @@ namespace Bentley.Licensing.Service.License
 			{
 				try
 				{
-					// Connect to the pipe or wait until the pipe is available.
-					pipeClient.Connect();
+					// Connect to the pipe, waiting up to 5 s for it (the pipe thread may have given
+					// up on its pipe, or, under Mono, never had one: an endless wait kept the
+					// process alive).
+					pipeClient.Connect(5000);
 				}
 				catch
 				{

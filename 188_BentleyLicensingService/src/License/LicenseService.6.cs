@@ -471,7 +471,7 @@ namespace Bentley.Licensing.Service.License
         /// been read, and the delegate writes it through the captured local. If that assignment is
         /// never reached, callers receive the starting value.
         /// </summary>
-        public (FlsResetMode mode, int value) GetFeatureLevelSelectorResetMode()
+        public (FlsResetMode, int) GetFeatureLevelSelectorResetMode()
         {
             (FlsResetMode, int) retVal = (FlsResetMode.NotConfigured, 0);
 
@@ -511,7 +511,7 @@ namespace Bentley.Licensing.Service.License
         /// Same pattern as the reset-mode getter. The starting value is (NotConfigured, 0), and
         /// that 0 is a boxed int, because the value slot is typed object.
         /// </summary>
-        public (FlsResetMode mode, object value) GetDefaultFeatureStringResetSetting(int productId)
+        public (FlsResetMode, object) GetDefaultFeatureStringResetSetting(int productId)
         {
             (FlsResetMode, object) retVal = (FlsResetMode.NotConfigured, 0);
 

@@ -4,7 +4,6 @@ using Bentley.Licensing.Common;
 using Bentley.Licensing.LicenseManagement;
 using Bentley.Licensing.LicenseManagement.Handlers;
 using Bentley.Licensing.LicenseManagement.Interfaces;
-using Bentley.Licensing.Service.License.Ipc;
 using Bentley.Licensing.ServiceInterface;
 using Bentley.Licensing.ServiceInterface.V1;
 using System;
@@ -643,7 +642,7 @@ namespace Bentley.Licensing.Service.License
                 return CallHandler(ctx =>
                 {
                     ImportCheckoutHandler handler = ctx.Resolve<ImportCheckoutHandler>();
-                    List<ImportPolicyStatus> results = handler.ImportPolicyFromFolder(folder);
+                    List<ImportPolicyStatus> results = handler.ImportPolicyFromFolder(folder, false);
                     return results.Cast<int>().ToList();
                 });
             }
@@ -724,7 +723,7 @@ namespace Bentley.Licensing.Service.License
 
                     var transformRes = new ProjectResponse()
                     {
-                        Status = new LicenseServiceStatus() { Code = (int)LicenseService.LicenseStatus.ClovisSuccessful },
+                        Status = new LicenseServiceStatus() { Code = (int)ServiceInterface.V1.LicenseStatus.Ok },
                         UsageId = result.Item1,
                         Product = result.Item2.ConvertProduct()
                     };
@@ -767,7 +766,7 @@ namespace Bentley.Licensing.Service.License
 
                     var transformRes = new ProjectResponse()
                     {
-                        Status = new LicenseServiceStatus() { Code = (int)LicenseService.LicenseStatus.ClovisSuccessful },
+                        Status = new LicenseServiceStatus() { Code = (int)ServiceInterface.V1.LicenseStatus.Ok },
                         UsageId = result.Item1,
                         Product = result.Item2.ConvertProduct()
                     };
