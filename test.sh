@@ -6,18 +6,18 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build All.sln -nologo -v q -clp:ErrorsOnly || { echo "build failed"; echo "0 passed, 1 failed"; exit 1; }
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')
-export runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+runner="$pkgs/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 dlls=()
 for name in $(grep -oE '"tests\\[^\\"]+\\' All.sln | cut -d'\' -f2 | sort -u); do
   f=$(find "tests/$name/bin" -name "$name.dll" -path '*net48*' 2>/dev/null | head -n 1)
   [ -n "$f" ] && dlls+=("$f")
 done
 out=$(mktemp)
-# An assembly whose process ends without its summary line (a crash) counts as one failure.
-xvfb-run -a bash -c 'for f in "$@"; do
-  mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?; cat "$f.log"
+# Each assembly gets its own X server; one whose process ends without its summary line (a crash) counts as one failure.
+for f in "${dlls[@]}"; do
+  xvfb-run -a mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?; cat "$f.log"
   grep -q "Total:" "$f.log" || echo "$(basename "$f" .dll)  Total: 0, Errors: 1, Failed: 0, Skipped: 0, Time: crashed (exit $rc)"
-done' runner "${dlls[@]}" 2>&1 | tee "$out"
+done 2>&1 | tee "$out"
 # one summary line an assembly: "Name  Total: N, Errors: N, Failed: N, Skipped: N, Time: ..."
 read -r t e f sk < <(sed -nE 's/.*Total: *([0-9]+), Errors: *([0-9]+), Failed: *([0-9]+), Skipped: *([0-9]+).*/\1 \2 \3 \4/p' "$out" |
   awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print t+0, e+0, f+0, s+0}')
