@@ -7,6 +7,20 @@ namespace Bentley.Structural.PropertyCatalog.UI
     // SXRepositoryItemRadioGroup, each tells its own subscribers first and then the owning list, and
     // skips whichever is absent, so an item built without a list still raises its own event.
 
+    internal static class ValueChangeArgs
+    {
+        /// <summary>The list's event arguments for a value change of the row's editor.</summary>
+        internal static PropertyListEventArgs Of(string rowName, object sender, EventArgs e)
+        {
+            PropertyListEventArgs p = new PropertyListEventArgs(e);
+            p.Key = rowName;
+            p.CurrentRow = rowName;
+            p.Value = ((BaseEdit)sender).EditValue;
+            p.OldValue = ((BaseEdit)sender).OldEditValue;
+            return p;
+        }
+    }
+
     public partial class SXRepositoryItemButtonEdit
     {
         /// <summary>
@@ -23,11 +37,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
         private void SXRepositoryItemButtonEdit_EditValueChanged(object sender, EventArgs e)
         {
-            PropertyListEventArgs p = new PropertyListEventArgs(e);
-            p.Key = this.Name;
-            p.CurrentRow = this.Name;
-            p.Value = ((BaseEdit)sender).EditValue;
-            p.OldValue = ((BaseEdit)sender).OldEditValue;
+            PropertyListEventArgs p = ValueChangeArgs.Of(this.Name, sender, e);
             parentContainer.RowItemValueChanged(sender, p);
         }
     }
@@ -36,11 +46,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
     {
         private void repositoryItemSpinCtrl_ValueChanged(object sender, EventArgs e)
         {
-            PropertyListEventArgs p = new PropertyListEventArgs(e);
-            p.Key = this.Name;
-            p.CurrentRow = this.Name;
-            p.Value = ((BaseEdit)sender).EditValue;
-            p.OldValue = ((BaseEdit)sender).OldEditValue;
+            PropertyListEventArgs p = ValueChangeArgs.Of(this.Name, sender, e);
             if (SpinCtrlValueChanged != null)
             {
                 SpinCtrlValueChanged(sender, p);
@@ -56,11 +62,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
     {
         private void repositoryItemDateEdit_ValueChanged(object sender, EventArgs e)
         {
-            PropertyListEventArgs p = new PropertyListEventArgs(e);
-            p.Key = this.Name;
-            p.CurrentRow = this.Name;
-            p.Value = ((BaseEdit)sender).EditValue;
-            p.OldValue = ((BaseEdit)sender).OldEditValue;
+            PropertyListEventArgs p = ValueChangeArgs.Of(this.Name, sender, e);
             if (DateItemValueChanged != null)
             {
                 DateItemValueChanged(sender, p);
@@ -76,11 +78,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
     {
         private void repositoryItemColorEdit_EditValueChanged(object sender, EventArgs e)
         {
-            PropertyListEventArgs p = new PropertyListEventArgs(e);
-            p.Key = this.Name;
-            p.CurrentRow = this.Name;
-            p.Value = ((BaseEdit)sender).EditValue;
-            p.OldValue = ((BaseEdit)sender).OldEditValue;
+            PropertyListEventArgs p = ValueChangeArgs.Of(this.Name, sender, e);
             if (ColorItemValueChanged != null)
             {
                 ColorItemValueChanged(sender, p);
