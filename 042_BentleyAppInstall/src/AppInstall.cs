@@ -45,7 +45,11 @@ namespace Bentley.AppInstall
             /// <summary>
             /// Windows Update Flag is set
             /// </summary>
-            WINDOWS_UPDATE_FLAGSET = 5
+            WINDOWS_UPDATE_FLAGSET = 5,
+            /// <summary>
+            /// The name the update client gives NONE.
+            /// </summary>
+            None = NONE
         }
 
     /// <summary>

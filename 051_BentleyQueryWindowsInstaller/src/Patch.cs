@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using MSIINSTALLCONTEXT = Bentley.QueryWindowsInstaller.PatchInstallContext;
 
 namespace Bentley.QueryWindowsInstaller
     {

@@ -33,12 +33,26 @@ namespace Bentley.QueryWindowsInstaller
         {
         TARGETTYPE_NONE,
         TARGETTYPE_MSI,
-        TARGETTYPE_BUNDLE
+        TARGETTYPE_BUNDLE,
+        // The names the update client gives the same kinds.
+        NONE = TARGETTYPE_NONE,
+        None = TARGETTYPE_NONE,
+        NA = TARGETTYPE_NONE,
+        MSI = TARGETTYPE_MSI,
+        MsiProduct = TARGETTYPE_MSI,
+        Product = TARGETTYPE_MSI,
+        BUNDLE = TARGETTYPE_BUNDLE,
+        BundleProduct = TARGETTYPE_BUNDLE,
+        Patch = TARGETTYPE_BUNDLE,
+        Undefined = TARGETTYPE_NONE
         }
 
     public enum ProductPropertyEx
         {
-        PRODUCT_ICON
+        PRODUCT_ICON,
+        // The names the update client gives the icon.
+        IconUri = PRODUCT_ICON,
+        MsiExecIcon = PRODUCT_ICON
         }
 
     public enum Classfication
@@ -50,6 +64,10 @@ namespace Bentley.QueryWindowsInstaller
         ServicePack,  //Identifier - Service Pack, Value - 5
         Update,  //Identifier - Update, Value - 6
         UpdateRollup,  //Identifier - Update Rollup, Value - 7
+        // The names the update client gives them.
+        CLASSIFICATION_CRITICALUPDATE = CriticalUpdate,
+        CLASSIFICATION_SECURITY_UPDATE = SecurityUpdate,
+        CLASSIFICATION_UPDATE = Update,
         }
 
     /// <summary>
@@ -211,7 +229,10 @@ namespace Bentley.QueryWindowsInstaller
                 // Sized for a braced product code of 38 characters plus its terminator.
                 StringBuilder productCode = new StringBuilder (40);
 
-                UInt32 clientRet = MsiInterop.MsiEnumClients (componentGuid, i, productCode);
+                UInt32 clientRet;
+                // Off Windows there is no msi.dll, so no product is installed.
+                try { clientRet = MsiInterop.MsiEnumClients (componentGuid, i, productCode); }
+                catch (DllNotFoundException) { clientRet = (UInt32)ERROR_NOMORE_ITEMS; }
 
                 if (clientRet == 0)
                     {
@@ -401,7 +422,10 @@ namespace Bentley.QueryWindowsInstaller
 
             for(uint i = 0; ; i++)
                 {
-                UInt32 relatedProductRet = MsiInterop.MsiEnumRelatedProducts (upgradeCode, 0, i, productCode);
+                UInt32 relatedProductRet;
+                // Off Windows there is no msi.dll, so no product is installed.
+                try { relatedProductRet = MsiInterop.MsiEnumRelatedProducts (upgradeCode, 0, i, productCode); }
+                catch (DllNotFoundException) { relatedProductRet = (UInt32)ERROR_NOMORE_ITEMS; }
 
                 // Lazy iterator: nothing is queried until enumerated, and any error other than "no
                 // more items" throws during enumeration.

@@ -6,6 +6,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Bentley.Select.Shareable;
 
 namespace Bentley.Update.Data
 {
@@ -326,7 +327,9 @@ namespace Bentley.Update.Data
             finally
             {
                 // The connection is closed on every path, even when RunScript opened it, and also
-                // when it was already open before the call.
+                // when it was already open before the call. A database already up to date leaves
+                // the transaction open, which disposing rolls back (else its lock outlived the close).
+                Trans.Dispose();
                 m_connection.Close();
                 reader.Close();
             }

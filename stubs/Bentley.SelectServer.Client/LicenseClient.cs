@@ -27,6 +27,29 @@ namespace Bentley.SelectServer.Client
             return LicenseStatus.Error;
         }
 
+        /// <summary>The machine's architecture (machine information, no licence).</summary>
+        public static Architecture GetComputerArchitecture()
+        {
+            return System.Environment.Is64BitOperatingSystem ? Architecture.X64 : Architecture.X86;
+        }
+
+        public static string GetOSVersion()
+        {
+            return System.Environment.OSVersion.VersionString;
+        }
+
+        public static string GetComputerName()
+        {
+            return System.Environment.MachineName;
+        }
+
+        /// <summary>The machine's identifier: its /etc/machine-id off Windows, else empty.</summary>
+        public static string GetComputerSID(string computerName)
+        {
+            try { return System.IO.File.ReadAllText("/etc/machine-id").Trim(); }
+            catch (System.Exception) { return string.Empty; }
+        }
+
         /// <summary>Checks out a desktop licence for the product: always refused.</summary>
         public static LicenseStatus StartDesktopLicense(int productId, string version, int duration, string featureString)
         {

@@ -91,6 +91,7 @@ namespace Bentley.Update.Client
             FileName = fileName;
             IsCancelled = false;
             IsNewDownload = false;
+            IsNew = isNew;
             IsEnabled = true;
             FileHash = fileHash;
             HelpPage = helpPage;
@@ -164,6 +165,11 @@ namespace Bentley.Update.Client
         /// Identifies if the package was newly downloaded
         /// </summary>
         internal Boolean IsNewDownload { get; set; }
+
+        /// <summary>
+        /// Whether the update service reported the package as new.
+        /// </summary>
+        public Boolean IsNew { get; private set; }
 
         /// <summary>
         /// Agent Requested State
@@ -1011,10 +1017,10 @@ namespace Bentley.Update.Client
                     State = State.INSTALLING;
 
                     //Add the installation event listeners
-                    Bentley.AppInstall.AppInstall.Session.InstallBegin += new EventHandler<InstallBeginArgs>(Session_InstallBegin);
+                    Bentley.AppInstall.AppInstall.Session.InstallBegin += new EventHandler<Bentley.AppInstall.InstallBeginArgs>(Session_InstallBegin);
                     Bentley.AppInstall.AppInstall.Session.InstallProgress += new EventHandler<InstallProgressArgs>(Session_InstallProgress);
                     Bentley.AppInstall.AppInstall.Session.InstallMessage += new EventHandler<InstallMessageArgs>(Session_InstallMessage);
-                    Bentley.AppInstall.AppInstall.Session.InstallComplete += new EventHandler<InstallCompleteArgs>(Session_InstallComplete);
+                    Bentley.AppInstall.AppInstall.Session.InstallComplete += new EventHandler<Bentley.AppInstall.InstallCompleteArgs>(Session_InstallComplete);
 
                     // Only used for logging here. The Install call below receives only the package
                     // id.
@@ -1025,10 +1031,10 @@ namespace Bentley.Update.Client
                     Bentley.AppInstall.AppInstall.Session.Install(PackageId);
 
                     //Remove the event listeners
-                    Bentley.AppInstall.AppInstall.Session.InstallBegin -= new EventHandler<InstallBeginArgs>(Session_InstallBegin);
+                    Bentley.AppInstall.AppInstall.Session.InstallBegin -= new EventHandler<Bentley.AppInstall.InstallBeginArgs>(Session_InstallBegin);
                     Bentley.AppInstall.AppInstall.Session.InstallProgress -= new EventHandler<InstallProgressArgs>(Session_InstallProgress);
                     Bentley.AppInstall.AppInstall.Session.InstallMessage -= new EventHandler<InstallMessageArgs>(Session_InstallMessage);
-                    Bentley.AppInstall.AppInstall.Session.InstallComplete -= new EventHandler<InstallCompleteArgs>(Session_InstallComplete);
+                    Bentley.AppInstall.AppInstall.Session.InstallComplete -= new EventHandler<Bentley.AppInstall.InstallCompleteArgs>(Session_InstallComplete);
 
 
                     // If the session returns without raising InstallComplete, the state is still
@@ -1071,7 +1077,7 @@ namespace Bentley.Update.Client
         /// </summary>
         /// <param name="sender">AppInstall.Exe</param>
         /// <param name="e">Installation Info</param>
-        private void Session_InstallBegin(object sender, InstallBeginArgs e)
+        private void Session_InstallBegin(object sender, Bentley.AppInstall.InstallBeginArgs e)
         {
             Boolean lockTaken = false;
             try
@@ -1094,7 +1100,7 @@ namespace Bentley.Update.Client
         /// </summary>
         /// <param name="sender">AppInstall.Exe</param>
         /// <param name="e">Installation Info</param>
-        private void Session_InstallComplete(object sender, InstallCompleteArgs e)
+        private void Session_InstallComplete(object sender, Bentley.AppInstall.InstallCompleteArgs e)
         {
             Boolean lockTaken = false;
             try

@@ -24,10 +24,12 @@ using System.Xml;
 
 namespace Bentley.Update.Client
 {
+    // Inside this namespace the name alone finds the namespace Bentley.AppInstall.
+    using AppInstall = Bentley.AppInstall.AppInstall;
     /// <summary>
     /// Commands to send to the update client to control the installation process
     /// </summary>
-    public class UpdateClientModel
+    public partial class UpdateClientModel
     {
         #region Private members
         private static UpdateClientModel sUpdateClientModel = null;
@@ -58,6 +60,7 @@ namespace Bentley.Update.Client
             // The test-region handler is registered first, so it runs before any handler the UI
             // adds to CheckUpdateBegin.
             CheckUpdateBegin += new EventHandler<CheckBeginArgs>(ConfiguationData_CheckUpdateBegin);
+            TrackStages();
         }
 
         /// <summary>
@@ -276,6 +279,7 @@ namespace Bentley.Update.Client
         /// <param name="waitToComplete">Pass true to make it synchronous</param>
         public void CloseSession(bool forceClose = false, bool waitToComplete = false)
         {
+            Task closeSessionTask;
             lock (this)
             {
                 // Only one close runs at a time. Later calls return until CloseSessionSync clears
@@ -287,15 +291,16 @@ namespace Bentley.Update.Client
                 }
 
                 ForceCloseSession = forceClose;
-                m_closeSessionTask = new Task(CloseSessionSync);
+                closeSessionTask = m_closeSessionTask = new Task(CloseSessionSync);
                 m_closeSessionTask.Start();
             }
 
             if (waitToComplete)
             {
                 // Waits on the task that was just started, outside the lock. Waiting inside would
-                // deadlock, because CloseSessionSync needs the same lock.
-                m_closeSessionTask.Wait();
+                // deadlock, because CloseSessionSync needs the same lock. The task clears the field
+                // when it ends, so the local copy is waited on.
+                closeSessionTask.Wait();
             }
         }
 

@@ -24,6 +24,8 @@ using System.Xml;
 
 namespace Bentley.Update.Client
 {
+    // Inside this namespace the name alone finds the namespace Bentley.QueryWindowsInstaller.
+    using QueryWindowsInstaller = Bentley.QueryWindowsInstaller.QueryWindowsInstaller;
     internal static class UpdateServiceClient
     {
 

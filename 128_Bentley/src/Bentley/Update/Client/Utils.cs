@@ -19,6 +19,8 @@ using System.Security.Principal;
 
 namespace Bentley.Update.Client
     {
+    // Inside this namespace the name alone finds the namespace Bentley.QueryWindowsInstaller.
+    using QueryWindowsInstaller = Bentley.QueryWindowsInstaller.QueryWindowsInstaller;
     /// <summary>
     /// Contains various utility methods for manipulating UpdateData objects.
     /// </summary>

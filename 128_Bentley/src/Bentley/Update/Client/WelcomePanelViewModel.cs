@@ -191,7 +191,7 @@ namespace Bentley.Update.Client
                                 // the check runs inside a session.
                                 if (!UpdateClientModel.Model.IsSessionStarted)
                                 {
-                                    UpdateClientModel.Model.StartSession(CallingAgent.USER_ACTION, 1805);
+                                    UpdateClientModel.Model.StartSession(Database.INSTANCE.Settings);
                                 }
 
                                 UpdateClientModel.Model.CheckUpdates();

@@ -1,0 +1,193 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
+namespace Bentley.AppInstall.Helper.V1
+    {
+    /// <summary>
+    /// The install program's service: one session per client, which receives the progress of its
+    /// installs on the IProgress callback.
+    /// </summary>
+    [ServiceContract (SessionMode = SessionMode.Required, CallbackContract = typeof (IProgress))]
+    public interface IInstallSvc
+        {
+        [OperationContract]
+        int Settings (AppInstallSettings settings);
+
+        [OperationContract]
+        int Install (string packageId);
+
+        [OperationContract]
+        bool Stop ();
+        }
+
+    /// <summary>
+    /// Progress of an install, called back on the client.
+    /// </summary>
+    public interface IProgress
+        {
+        [OperationContract (IsOneWay = true)]
+        void OnInitialize (InitializeArgs initializeArgs);
+
+        [OperationContract (IsOneWay = true)]
+        void OnBegin (BeginArgs beginArgs);
+
+        [OperationContract (IsOneWay = true)]
+        void OnProgress (ProgressArgs progressArgs);
+
+        [OperationContract (IsOneWay = true)]
+        void OnMessage (MessageArgs messageArgs);
+
+        [OperationContract (IsOneWay = true)]
+        void OnComplete (CompleteArgs completeArgs);
+
+        [OperationContract (IsOneWay = true)]
+        void OnError (ErrorArgs errorArgs);
+        }
+
+    /// <summary>
+    /// The client of the install service.
+    /// </summary>
+    public class InstallSvcProxy : DuplexClientBase<IInstallSvc>
+        {
+        public InstallSvcProxy (InstanceContext callbackInstance, string address, Binding binding)
+            : base (callbackInstance, binding, new EndpointAddress (address))
+            {
+            }
+
+        public int AppInstallSettings (AppInstallSettings settings)
+            {
+            return Channel.Settings (settings);
+            }
+
+        public int ExecuteInstall (string packageId)
+            {
+            return Channel.Install (packageId);
+            }
+
+        public bool Stop ()
+            {
+            return Channel.Stop ();
+            }
+        }
+
+    [DataContract]
+    public class AppInstallSettings
+        {
+        [DataMember]
+        public int RegionCode { get; set; }
+        [DataMember]
+        public bool IsInternal { get; set; }
+        [DataMember]
+        public bool? Expect100Continue { get; set; }
+        }
+
+    public enum ErrorCode
+        {
+        Success = 0,
+        PackageNotFound,
+        InvalidInputArg,
+        FileNotFound,
+        CopyInstallPackageFailed,
+        FailedToAccessSecureFile,
+        FileHashValidationFailed,
+        AppHostShutDown
+        }
+
+    public enum InitializeAction
+        {
+        PrereqsBegin,
+        PrereqsComplete,
+        ValidateBegin
+        }
+
+    public enum MessageLevel
+        {
+        Info,
+        Error
+        }
+
+    [DataContract]
+    public class InitializeArgs
+        {
+        public InitializeArgs (string packageId, InitializeAction action, int errorCode, string text)
+            {
+            PackageId = packageId;
+            InitializeAction = action;
+            ErrorCode = errorCode;
+            Text = text;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public InitializeAction InitializeAction { get; set; }
+        [DataMember] public int ErrorCode { get; set; }
+        [DataMember] public string Text { get; set; }
+        }
+
+    [DataContract]
+    public class BeginArgs
+        {
+        public BeginArgs (string packageId, string filePath, string commandParams)
+            {
+            PackageId = packageId;
+            FilePath = filePath;
+            CommandParams = commandParams;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public string FilePath { get; set; }
+        [DataMember] public string CommandParams { get; set; }
+        }
+
+    [DataContract]
+    public class ProgressArgs
+        {
+        public ProgressArgs (string packageId, uint progress, uint totalTicks)
+            {
+            PackageId = packageId;
+            Progress = progress;
+            TotalTicks = totalTicks;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public uint Progress { get; set; }
+        [DataMember] public uint TotalTicks { get; set; }
+        }
+
+    [DataContract]
+    public class MessageArgs
+        {
+        public MessageArgs (string packageId, MessageLevel level, int errorCode, string text)
+            {
+            PackageId = packageId;
+            Level = level;
+            ErrorCode = errorCode;
+            Text = text;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public MessageLevel Level { get; set; }
+        [DataMember] public int ErrorCode { get; set; }
+        [DataMember] public string Text { get; set; }
+        }
+
+    [DataContract]
+    public class CompleteArgs
+        {
+        public CompleteArgs (string packageId, int errorCode)
+            {
+            PackageId = packageId;
+            ErrorCode = errorCode;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public int ErrorCode { get; set; }
+        }
+
+    [DataContract]
+    public class ErrorArgs
+        {
+        public ErrorArgs (string packageId, int errorCode)
+            {
+            PackageId = packageId;
+            ErrorCode = errorCode;
+            }
+        [DataMember] public string PackageId { get; set; }
+        [DataMember] public int ErrorCode { get; set; }
+        }
+    }
