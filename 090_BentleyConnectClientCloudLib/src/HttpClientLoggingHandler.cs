@@ -1,3 +1,4 @@
+using Bentley.Select.Shareable;
 using Bentley.Select.Shareable.Logging.V1;
 using System;
 using System.Net;

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using Bentley.Select.Shareable;
 using System.Net.Http;
 using System.Threading;
 

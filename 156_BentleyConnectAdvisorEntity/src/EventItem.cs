@@ -9,7 +9,7 @@ namespace Bentley.Connect.Advisor.Entity
     /// all its properties
     /// </summary>
     [Serializable]
-    public class EventItem : CommonItem
+    public class EventItem : CommonItem, Bentley.Connect.Cloud.Interface.IEventItem
     {
         #region member variables
 

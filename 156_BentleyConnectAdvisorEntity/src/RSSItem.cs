@@ -21,7 +21,7 @@ namespace Bentley.Connect.Advisor.Entity
     /// parameterless constructor; the other constructor maps a CommunitiesRawItem.
     /// </summary>
     [Serializable]
-    public class RSSItem : CommonItem
+    public class RSSItem : CommonItem, Bentley.Connect.Cloud.Interface.ICommunitiesItem
     {
         /// <summary>
         /// Creator and Author fall back on each other when empty, so a value in either field fills

@@ -1,11 +1,9 @@
 using Bentley.Connect.Client.CloudLib.Model;
-using Bentley.iModel.Connect.Client;
 using Bentley.Select.Shareable;
 using Common.Logging;
 using System;
 using System.Globalization;
 using System.Linq;
-using WSG30BaseTypes;
 
 namespace Bentley.Connect.Client.CloudLib.Cloud {
     /// <summary>
@@ -13,7 +11,7 @@ namespace Bentley.Connect.Client.CloudLib.Cloud {
     /// model.
     /// </summary>
     public static class ProjectExtensions {
-        internal static WSGProjectInfo ProjectToWSG(this Bentley.iModel.Connect.Client.ProjectContext proj) {
+        internal static WSGProjectInfo ProjectToWSG(this ProjectContext proj) {
             // Convert industry and asset from GUID to name
             var industriesAndAssets = ProjectHelper.GetIndustriesAndAssets();
             string industryName = "";

@@ -1,5 +1,4 @@
 using Bentley.Connect.Client.CloudLib.Model;
-using Bentley.iModel.Connect.Client;
 using System;
 using System.Collections.Generic;
 using System.IO;

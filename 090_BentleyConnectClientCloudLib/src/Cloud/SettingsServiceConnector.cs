@@ -13,7 +13,6 @@ using Common.Logging;
 using Bentley.Discovery.Buddi.Client;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Bentley.Cloud.ThickClient.Model;
 using System.IdentityModel.Tokens;
 using System.Security.Cryptography;
 using Bentley.Connect.Cloud.Interface;

@@ -8,7 +8,6 @@ using Common.Logging;
 using Bentley.Discovery.Buddi.Client;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Bentley.Cloud.ThickClient.Model;
 
 #endregion Using directives
 

@@ -1,6 +1,4 @@
 using Microsoft.AspNet.SignalR.Client;
-using Microsoft.AspNetCore.Http.Connections;
-using Microsoft.AspNetCore.SignalR.Client;
 using System.Threading.Tasks;
 
 namespace SignalRClientLibrary

@@ -1,6 +1,5 @@
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
-using HtmlSanitizationLibrary.Sanitizer;
 using System;
 using System.Text.RegularExpressions;
 

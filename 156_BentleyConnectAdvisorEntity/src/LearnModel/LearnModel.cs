@@ -12,7 +12,7 @@ namespace Bentley.Connect.Advisor.Entity.LearnModel
     /// sanitized as they are set.
     /// </summary>
     [Serializable]
-    public class LearnItem : CommonItem
+    public class LearnItem : CommonItem, Bentley.Connect.Cloud.Interface.ILearnItem
     {
         public string m_parentCourseID;        
         public string m_courseURL;

@@ -17,7 +17,7 @@ namespace Bentley.Connect.Advisor.Entity.YouTubeModel
     /// are never written out.
     /// </summary>
     [Serializable]
-    public class YouTubeItem : CommonItem
+    public class YouTubeItem : CommonItem, Bentley.Connect.Cloud.Interface.IYouTubeItem
     {
         [JsonIgnore]
         public override ContentType Type

@@ -23,6 +23,11 @@ namespace Bentley.Cloud.ThickClient.Database
             m_connectionString = connectionString;
         }
 
+        /// <param name="databaseType">the engine the script is written for</param>
+        public DatabaseUpgrade(string connectionString, DatabaseType databaseType) : this(connectionString)
+        {
+        }
+
         /// <param name="parameters">a SetupParameters</param>
         public void RunScript(object parameters)
         {

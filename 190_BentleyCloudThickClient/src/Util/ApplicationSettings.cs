@@ -27,5 +27,14 @@ namespace Bentley.Cloud.ThickClient.Util
             bool value;
             return bool.TryParse(GetSetting(setting), out value) && value;
         }
+
+        /// <summary>
+        /// The setting as a whole number, or defaultValue when it is missing or not a number.
+        /// </summary>
+        public static int GetIntSetting(string setting, int defaultValue = 0)
+        {
+            int value;
+            return int.TryParse(GetSetting(setting), out value) ? value : defaultValue;
+        }
     }
 }

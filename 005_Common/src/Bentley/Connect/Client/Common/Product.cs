@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 
+using Bentley.Select.Shareable;
 using Bentley.Select.Shareable.Logging.V1;
 
 namespace Bentley.Connect.Client.Common

@@ -128,7 +128,7 @@ namespace Bentley.Connect.Client.Common
         /// <returns>A human readable string of the form "10.0.12.34"</returns>
         public string GetVersionString(int pad)
         {
-            return GetVersionString(1, 4);
+            return GetVersionString(pad, 4);
         }
 
         /// <summary>

@@ -1,0 +1,46 @@
+using System.Linq;
+using Bentley.Connect.Client.Common;
+using Xunit;
+
+namespace Bentley.Connect.Client.Common.Tests
+{
+    public class VersionTests
+    {
+        [Fact]
+        public void A_version_is_read_compared_and_written_back_padded()
+        {
+            var installed = new Version("10.0.12.34");
+            var offered = new Version("10.01.00.00");
+
+            Assert.True(offered > installed);
+            Assert.True(installed < offered);
+            Assert.Equal("10.00.12.34", installed.GetVersionString(2));
+            Assert.Equal("10.1.0", offered.GetVersionString(1, 3));
+        }
+
+        [Fact]
+        public void Reading_stops_at_the_first_part_that_is_not_a_number()
+        {
+            var version = new Version("10.x.3.4");
+
+            Assert.Equal((10, 0, 0, 0), (version.ReleaseVersion, version.MajorVersion, version.MinorVersion, version.BuildVersion));
+            Assert.Equal(7, new Version("7").ReleaseVersion);
+            Assert.Equal("0.0.0.0", new Version((string)null).GetVersionString());
+        }
+
+        [Fact]
+        public void Products_are_the_same_by_id_features_and_version()
+        {
+            var products = new[]
+            {
+                new Product("1000", "A", "10.0"),
+                new Product("1000", "A", "10.0"),
+                new Product("1000", "B", "10.0"),
+                new Product("1000", "A", "10.1"),
+            };
+
+            Assert.Equal(3, products.Distinct(new ProductFeatureVersionComparer()).Count());
+            Assert.False(new ProductFeatureVersionComparer().Equals(products[0], null));
+        }
+    }
+}
