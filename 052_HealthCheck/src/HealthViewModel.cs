@@ -31,14 +31,18 @@ using Bentley.Licensing.Common;
 using Bentley.Licensing.Helpers;
 using Bentley.Licensing.LicenseManagement;
 using Bentley.Licensing.LicenseManagement.Providers;
-using IConfigurationProvider = Bentley.Licensing.LicenseManagement.Interfaces.IConfigurationProvider;
 using Bentley.Licensing.LicenseManagement.Interfaces;
 using Bentley.UsageLogging.ApiContracts.Alerting;
 using Bentley.UsageLogging.ApiContracts.Posting;
 using Bentley.UsageLogging.Client;
 using Bentley.Entitlement.PolicyEntities;
 using Newtonsoft.Json;
-using Hardcodet.NetDrives.Platform;
+using Bentley.Licensing.ActivationWizard.ViewModels;
+using Bentley.Licensing.LicenseManagement.Utils;
+using BuddiProvider = Bentley.Licensing.LicenseManagement.Providers.BuddiProvider;
+using JwtSecurityTokenHandler = System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler;
+using TokenValidationParameters = Microsoft.IdentityModel.Tokens.TokenValidationParameters;
+using SecurityTokenSignatureKeyNotFoundException = Microsoft.IdentityModel.Tokens.SecurityTokenSignatureKeyNotFoundException;
 
 namespace HealthCheck
 {
@@ -1308,14 +1312,14 @@ namespace HealthCheck
                 {
                     // Only the OIDC client gets the HttpClient that carries the User-Agent header.
                     var ulasClientOptions = new UlasClientOptions(_buddiProvider) { Client = httpClient };
-                    ulas = new UlasClient(accessToken, Bentley.UsageLogging.Client.TokenAuthScheme.OIDC, ulasClientOptions);
+                    ulas = new UlasClient(accessToken, Bentley.UsageLogging.Client.TokenAuthScheme.Bearer, ulasClientOptions);
                 }
                 else
                 {
                     // SAML tokens are sent as base64 of their UTF-8 text, while OIDC tokens are
                     // sent as they are. A null token encodes as an empty string.
                     accessToken = Convert.ToBase64String(Encoding.UTF8.GetBytes(accessToken ?? ""));
-                    ulas = new UlasClient(accessToken, Bentley.UsageLogging.Client.TokenAuthScheme.SAML2, new UlasClientOptions(_buddiProvider));
+                    ulas = new UlasClient(accessToken, Bentley.UsageLogging.Client.TokenAuthScheme.SAML, new UlasClientOptions(_buddiProvider));
                 }
 
                 var t = Task.Run(async () =>
@@ -1394,12 +1398,12 @@ namespace HealthCheck
             var parameters = new TokenValidationParameters()
             {
                 ValidateAudience = false,
-                IssuerSigningToken = securityToken,
+                IssuerSigningKey = new Microsoft.IdentityModel.Tokens.X509SecurityKey(securityToken.Certificate),
                 ValidIssuer = tokenIssuerName
             };
             try
             {
-                SecurityToken securitytoken;
+                Microsoft.IdentityModel.Tokens.SecurityToken securitytoken;
                 var principal = handler.ValidateToken(token, parameters, out securitytoken);
                 return principal;
             }
@@ -1452,7 +1456,7 @@ namespace HealthCheck
                 GatewayClient<BuddiProvider> gatewayApi;
                 if (_ISOIDC)
                 {
-                    gatewayApi = new GatewayClient<BuddiProvider>(accessToken, Bentley.Entitlement.Gateway.Client.TokenAuthScheme.OIDC, httpClient: httpClient);
+                    gatewayApi = new GatewayClient<BuddiProvider>(accessToken, Bentley.Entitlement.Gateway.Client.TokenAuthScheme.Bearer, httpClient: httpClient);
                 }
                 else
                 {

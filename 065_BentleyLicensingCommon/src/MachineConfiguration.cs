@@ -368,6 +368,22 @@ namespace Bentley.Licensing.Common
             }
         }
 
+        /// <summary>
+        /// Server mode's licensing API port and connection client API port: the XUserSession ports that the licensing
+        /// service interface and the connection client's licensing client read (DWORDs under HKLM); null deletes them.
+        /// </summary>
+        public static int? ServerModeLicensingPort
+        {
+            get => GetRegistryValue("HKLM", RegKeyLicenseService, "XUserSessionPort") as int?;
+            set => SetRegistryValue("HKLM", RegKeyLicenseService, "XUserSessionPort", value, RegistryValueKind.DWord);
+        }
+
+        public static int? ServerModeCCPort
+        {
+            get => GetRegistryValue("HKLM", @"Software\Bentley\BentleyDesktopClient", "XUserSessionPort") as int?;
+            set => SetRegistryValue("HKLM", @"Software\Bentley\BentleyDesktopClient", "XUserSessionPort", value, RegistryValueKind.DWord);
+        }
+
         public static bool WCFCacheDisabled
         {
             get

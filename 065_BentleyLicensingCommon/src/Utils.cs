@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Runtime.InteropServices;
 using Bentley.Cloud.ThickClient.Util;
 using Common.Logging;
@@ -65,6 +67,36 @@ namespace Bentley.Licensing.Common
             {
                 return 0;
             }
+        }
+
+        /// <summary>
+        /// Stops the licensing service and the connection client, deletes the given files and folders (a missing
+        /// or empty one is skipped), then starts the licensing service again from its install location; the
+        /// connection client starts again when a licensing program asks for it.
+        /// </summary>
+        public static void RestartServices(List<string> pathsToClear)
+        {
+            foreach (Process process in Process.GetProcesses())
+            {
+                string name = DistributedProcessingController.ProcessNames.Of(process);
+                if (name == "Bentley.Licensing.Service" || name == "Bentley.Connect.Client")
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+            }
+
+            foreach (string path in pathsToClear ?? new List<string>())
+            {
+                if (Directory.Exists(path ?? ""))
+                    Directory.Delete(path, true);
+                else if (File.Exists(path ?? ""))
+                    File.Delete(path);
+            }
+
+            string location = LicenseServiceInfo.GetInstallLocation();
+            if (location != null)
+                Process.Start(new ProcessStartInfo(Path.Combine(location, "Bentley.Licensing.Service.exe")) { CreateNoWindow = true, UseShellExecute = false });
         }
 
         private const uint GA_ROOT = 2;

@@ -1,7 +1,8 @@
 // Stand-in for the DocoptNet NuGet package, which the registry does not serve here: parses a command
 // line against the options of a docopt usage text (options listed under "Options:", required when the
 // usage pattern names them outside [ ]). On help, version or an input error it prints the message and
-// raises PrintExit (or exits when no handler is set), returning null.
+// raises PrintExit (or exits when no handler is set), returning null. Words that are not options fill the
+// usage's <positional> arguments in order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,8 @@ namespace DocoptNet
         public ValueObject(object value) { Value = value; }
 
         public object Value { get; private set; }
+
+        public bool IsTrue => Value is bool b && b;
 
         public override string ToString() => Value?.ToString() ?? "";
     }
@@ -39,11 +42,11 @@ namespace DocoptNet
 
         class Option { public string Short, Long; public bool HasArg; public string Key => Long ?? Short; }
 
-        public IDictionary<string, ValueObject> Apply(string doc, string[] argv, bool help = true, object version = null, bool optionsFirst = false, bool exit = false)
+        public IDictionary<string, ValueObject> Apply(string doc, ICollection<string> argv, bool help = true, object version = null, bool optionsFirst = false, bool exit = false)
         {
             try
             {
-                return Parse(doc, argv ?? new string[0], help, version);
+                return Parse(doc, argv?.ToArray() ?? new string[0], help, version);
             }
             catch (DocoptExitException e)
             {
@@ -73,7 +76,9 @@ namespace DocoptNet
                 options.Add(opt);
             }
 
+            var positionals = Regex.Matches(usage, @"<[^>]+>").Cast<Match>().Select(m => m.Value).Distinct().ToList();
             var values = new Dictionary<string, object>();
+            int positional = 0;
             for (int i = 0; i < argv.Length; i++)
             {
                 string arg = argv[i], inline = null;
@@ -91,7 +96,9 @@ namespace DocoptNet
                 }
                 else
                 {
-                    opt = null;
+                    if (positional >= positionals.Count) throw new DocoptExitException(usage, 1);
+                    values[positionals[positional++]] = arg;
+                    continue;
                 }
                 if (opt == null && arg == "--version" && version != null) throw new DocoptExitException(version.ToString(), 0);
                 if (opt == null) throw new DocoptExitException(usage, 1);
@@ -102,6 +109,8 @@ namespace DocoptNet
                 }
                 else
                 {
+                    // A flag takes no value ("--clear=x", "-c5101").
+                    if (inline != null) throw new DocoptExitException(usage, 1);
                     values[opt.Key] = true;
                 }
             }
@@ -118,7 +127,10 @@ namespace DocoptNet
                 if (opt != null && !values.ContainsKey(opt.Key)) throw new DocoptExitException(usage, 1);
             }
 
-            return options.ToDictionary(o => o.Key, o => new ValueObject(values.TryGetValue(o.Key, out object v) ? v : (o.HasArg ? null : (object)false)));
+            var result = options.ToDictionary(o => o.Key, o => new ValueObject(values.TryGetValue(o.Key, out object v) ? v : (o.HasArg ? null : (object)false)));
+            foreach (string name in positionals)
+                result[name] = new ValueObject(values.TryGetValue(name, out object v) ? v : null);
+            return result;
         }
     }
 }

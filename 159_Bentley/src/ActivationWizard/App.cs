@@ -648,7 +648,7 @@ namespace ActivationWizard
                     apiClient.GetProductLicenseStatus(new Product() { FeatureString = availableProduct.FeatureString, Id = availableProduct.Id });
                 }
 
-                List<ProductInfo> entitlements = apiClient.GetEntitlements(0);
+                List<ProductInfo> entitlements = apiClient.GetEntitlements(0).ToList();
 
                 foreach (ProductInfo productInfo in entitlements)
                 {
@@ -767,7 +767,7 @@ namespace ActivationWizard
         /// </remarks>
         private static void PrepareArgsToForward(ref string[] args, ref string forwardedArgs)
         {
-            args = args.Skip(1).ToArray();
+            args = args.Skip(1).Where(a => !Regex.IsMatch(a, @"^[-/](h|headless)$", RegexOptions.IgnoreCase)).ToArray();
             foreach (string str in args)
             {
                 if (!(str.StartsWith("/") || str.StartsWith("-")))
@@ -1143,7 +1143,7 @@ namespace ActivationWizard
             try
             {
                 string multingualIniPath =
-                Path.Combine(Path.GetDirectoryName(LicenseServiceInfo.GetCCInstallLocation()), "MultiLingualSupport.ini");
+                Path.Combine(Path.GetDirectoryName(Bentley.Licensing.Client.API.Utils.LicenseServiceInfo.GetCCInstallLocation()), "MultiLingualSupport.ini");
 
                 if (File.Exists(multingualIniPath))
                 {

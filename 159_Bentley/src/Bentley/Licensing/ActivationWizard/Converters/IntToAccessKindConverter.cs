@@ -32,7 +32,7 @@ namespace Bentley.Licensing.ActivationWizard.Converters
                 {
                     return Resources.AccessKind_Maybe;
                 }
-                else if (accessKind == AccessKind.TrialClientInUse)
+                else if (accessKind == AccessKind.AvailableForTrial)
                 {
                     return Resources.AccessKind_AvailableForTrial;
                 }
@@ -68,7 +68,7 @@ namespace Bentley.Licensing.ActivationWizard.Converters
             }
             else if (value2 == Resources.AccessKind_AvailableForTrial)
             {
-                return (int)AccessKind.TrialClientInUse;
+                return (int)AccessKind.AvailableForTrial;
             }
             else if (value2 == Resources.AccessKind_TrialExpired)
             {

@@ -59,7 +59,7 @@ namespace Bentley.Licensing.ActivationWizard.Converters
                 {
                     return Resources.LicenseType_Evaluation;
                 }
-                else if (licenseType == LicenseType.CommWithEval)
+                else if (licenseType == LicenseType.EvalAndComm)
                 {
                     return Resources.LicenseType_CommWithEval;
                 }
@@ -128,7 +128,7 @@ namespace Bentley.Licensing.ActivationWizard.Converters
                 }
                 else if (type == Resources.LicenseType_CommWithEval)
                 {
-                    return LicenseType.CommWithEval;
+                    return LicenseType.EvalAndComm;
                 }
                 else if (type == Resources.LicenseType_Practitioner)
                 {

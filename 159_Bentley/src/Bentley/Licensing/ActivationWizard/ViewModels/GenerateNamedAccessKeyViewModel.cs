@@ -20,7 +20,7 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
 		/// Parsed once per process from the command line, accepting both '-' and '/' as option
 		/// prefixes.
 		/// </summary>
-		private static ArgParser argParser = new ArgParser(Environment.GetCommandLineArgs(), modifierPrefixSet: new[] { '-', '/', });
+		private static ArgParser argParser = new ArgParser(Environment.GetCommandLineArgs(), new[] { '-', '/', }, ':');
 		private static ILog s_logger = LogManager.GetLogger<GenerateNamedAccessKeyViewModel>();
 		private readonly List<CountryIsoInfo> m_countryIsoCodes = new List<CountryIsoInfo>();
 
