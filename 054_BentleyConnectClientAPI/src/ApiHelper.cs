@@ -1,6 +1,7 @@
 using Bentley.Connect.Client.Service;
 using System;
 using System.Threading;
+using System.Linq;
 
 namespace Bentley.Connect.Client.API
 {
@@ -20,6 +21,45 @@ namespace Bentley.Connect.Client.API
         /// opened. Any exception, including access denial, counts as not up. The handle is closed
         /// at once so this check never keeps the event alive.
         /// </summary>
+        /// <summary>
+        /// The duplex channel factory for an API service contract. A client endpoint for the contract in the program's
+        /// config (under Mono, which has no named-pipe WCF client, net.tcp on this machine) takes the place of the
+        /// given binding and address; the address headers are kept.
+        /// </summary>
+        internal static System.ServiceModel.DuplexChannelFactory<T> CreateChannelFactory<T>(System.ServiceModel.InstanceContext context,
+            System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress address)
+        {
+            var configured = (System.Configuration.ConfigurationManager.GetSection("system.serviceModel/client") as System.ServiceModel.Configuration.ClientSection)?.Endpoints
+                .Cast<System.ServiceModel.Configuration.ChannelEndpointElement>().FirstOrDefault(e => e.Contract == typeof(T).FullName);
+            return configured == null ? new System.ServiceModel.DuplexChannelFactory<T>(context, binding, address)
+                : new System.ServiceModel.DuplexChannelFactory<T>(context, configured.Name, new System.ServiceModel.EndpointAddress(configured.Address, address.Headers.ToArray()));
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, object> s_closeTimeouts = new System.Runtime.CompilerServices.ConditionalWeakTable<object, object>();
+
+        /// <summary>
+        /// A new channel of the factory; closing it closes the factory. Its binding's close timeout is kept for
+        /// CloseChannel.
+        /// </summary>
+        internal static T CreateChannel<T>(System.ServiceModel.DuplexChannelFactory<T> factory)
+        {
+            T channel = factory.CreateChannel();
+            TimeSpan closeTimeout = factory.Endpoint.Binding.CloseTimeout;
+            s_closeTimeouts.Add(channel, closeTimeout);
+            ((System.ServiceModel.IClientChannel)channel).Closed += (s, e) => { factory.Close(closeTimeout); };
+            return channel;
+        }
+
+        /// <summary>
+        /// Closes a channel within its binding's close timeout (Mono's Close() waits for the default minute on a
+        /// duplex channel).
+        /// </summary>
+        internal static void CloseChannel(object channel)
+        {
+            object timeout;
+            ((System.ServiceModel.IClientChannel)channel).Close(s_closeTimeouts.TryGetValue(channel, out timeout) ? (TimeSpan)timeout : TimeSpan.FromMinutes(1));
+        }
+
         public bool IsStartupWaitHandleUp()
         {
             try

@@ -12,6 +12,11 @@ using Bentley.Connect.Client.Service;
 using Bentley.Connect.Client.API.V1.Interface;
 using Bentley.Connect.Client.API.V2.Interface;
 using Bentley.Connect.Client.API.V1;
+// Both interface namespaces declare these names; this class and its members are the V2 ones.
+using IConnectClientAPI = Bentley.Connect.Client.API.V2.Interface.IConnectClientAPI;
+using IConnectClientEvents = Bentley.Connect.Client.API.V2.Interface.IConnectClientEvents;
+using IFolderInfo = Bentley.Connect.Client.API.V2.Interface.IFolderInfo;
+using IFileInfo = Bentley.Connect.Client.API.V2.Interface.IFileInfo;
 
 namespace Bentley.Connect.Client.API.V2
 {
@@ -374,9 +379,8 @@ namespace Bentley.Connect.Client.API.V2
         {
             try
             {
-                DuplexChannelFactory<T> factory = new DuplexChannelFactory<T>(new InstanceContext(this), GetServiceBinding(), GetServiceEndpointAddress());
-                T channel = factory.CreateChannel();
-                ((IClientChannel)channel).Closed += (object s, EventArgs e) => { factory.Close(); };
+                DuplexChannelFactory<T> factory = ApiHelper.CreateChannelFactory<T>(new InstanceContext(this), GetServiceBinding(), GetServiceEndpointAddress());
+                T channel = ApiHelper.CreateChannel(factory);
                 return channel;
             }
             catch (Exception ex)
@@ -403,7 +407,7 @@ namespace Bentley.Connect.Client.API.V2
                 {
                     try
                     {
-                        ((IClientChannel)m_callbackClient).Close();
+                        ApiHelper.CloseChannel(m_callbackClient);
                         ((IDisposable)m_callbackClient).Dispose();
                     }
                     catch (Exception) { }
@@ -2089,7 +2093,7 @@ namespace Bentley.Connect.Client.API.V2
                         {
                             try
                             {
-                                ((IClientChannel)client).Close();
+                                ApiHelper.CloseChannel(client);
                                 ((IDisposable)client).Dispose();
                                 client = null;
                             }
@@ -2149,7 +2153,7 @@ namespace Bentley.Connect.Client.API.V2
                         {
                             try
                             {
-                                ((IClientChannel)m_callbackClient).Close();
+                                ApiHelper.CloseChannel(m_callbackClient);
                                 ((IDisposable)m_callbackClient).Dispose();
                             }
                             catch (Exception) { }

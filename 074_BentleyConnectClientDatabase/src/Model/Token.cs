@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -21,5 +22,8 @@ namespace Bentley.Connect.Client.Database.Model
         [Required]
         [StringLength(200)]
         public string UserID { get; set; }
+
+        [Required]
+        public DateTime ValidTo { get; set; }
     }
 }

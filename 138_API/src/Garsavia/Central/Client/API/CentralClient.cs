@@ -751,8 +751,8 @@ namespace Garsavia.Central.Client.API
                     {
                         client.BaseAddress = request.BaseAddress;
                         client.DefaultRequestHeaders.Authorization = request.DefaultRequestHeaders.Authorization;
-                        // If no User-Agent was configured, this adds an empty value.
-                        client.DefaultRequestHeaders.Add("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
+                        // If no User-Agent was configured, this adds an empty value (without validation: Mono refuses an empty one).
+                        client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
                         client.Timeout = TimeSpan.FromHours(6);
                         client.DefaultRequestHeaders.Add("Accept", BinaryMimeType);
 
@@ -1213,7 +1213,7 @@ namespace Garsavia.Central.Client.API
                 using (HttpClient client = HttpClientFactory.Create(handler))
                 {
                     client.BaseAddress = request.BaseAddress;
-                    client.DefaultRequestHeaders.Add("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
+                    client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
                     client.DefaultRequestHeaders.Authorization = request.DefaultRequestHeaders.Authorization;
                     client.DefaultRequestHeaders.Add("Accept", BinaryMimeType);
                     return await client.GetAsync(url).ConfigureAwait(false);
@@ -1256,7 +1256,7 @@ namespace Garsavia.Central.Client.API
                 {
                     client.BaseAddress = request.BaseAddress;
                     client.DefaultRequestHeaders.Authorization = request.DefaultRequestHeaders.Authorization;
-                    client.DefaultRequestHeaders.Add("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
+                    client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", request.DefaultRequestHeaders.UserAgent.ToString());
                     client.Timeout = TimeSpan.FromHours(6);
 
                     // progress is reported after the "progress percentage" (not bytes) has changed

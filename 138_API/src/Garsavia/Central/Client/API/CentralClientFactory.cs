@@ -9,7 +9,7 @@ namespace Garsavia.Central.Client.API
         /// <param name="token">authorisation token</param>
         public static ICentralClient CreateClient(string uri, string base_path, string token, string userAgent = "")
         {
-            return new CentralClient(uri, base_path, token, "");
+            return new CentralClient(uri, base_path, token, userAgent);
         }
 
         /// <param name="token">authorisation token</param>
