@@ -103,8 +103,8 @@ namespace SetupPagesLib
             List<string> descriptions = new List<string>();
 
             //if IsCompanionFeature=yes OR IsCompanionProduct=yes then don't display feature description
-            if (LayoutUtil.StrValueInterpreter.YesNoToBool(selectedFeature.FeatureNodeFromLayout.IsCompanionFeature) ||
-                        LayoutUtil.StrValueInterpreter.YesNoToBool(selectedFeature.FeatureNodeFromLayout.IsCompanionProduct))
+            if (global::WixInstallBA.LayoutUtil.StrValueInterpreter.YesNoToBool(selectedFeature.FeatureNodeFromLayout.IsCompanionFeature) ||
+                        global::WixInstallBA.LayoutUtil.StrValueInterpreter.YesNoToBool(selectedFeature.FeatureNodeFromLayout.IsCompanionProduct))
                 return;
 
             if (selectedFeature.Description != "0" && !String.IsNullOrEmpty(selectedFeature.Description))

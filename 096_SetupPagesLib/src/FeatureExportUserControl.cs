@@ -1,4 +1,3 @@
-using BootstrapperCore;
 using System.Management;
 using System.Windows.Threading;
 using WixInstallBA;

@@ -17,7 +17,7 @@ namespace SetupPagesLib
             LaunchAction.Repair,
             LaunchAction.Uninstall,
             LaunchAction.Cache,
-            LaunchAction.Change,
+            LaunchAction.Modify,
             LaunchAction.UpdateReplace
         };
 

@@ -2,6 +2,8 @@ namespace SetupPagesLib
 {
     using System.Threading;
     using WixInstallBA;
+    // The resolver of download sources under the name the pages give it.
+    using ResolveExternalPayload = WixInstallBA.ResolveSource_PreReqService;
 
     internal class ProxyAuthenticationNeeded : SetupNotifyPropertyChanged
     {

@@ -8,6 +8,8 @@ namespace SetupPagesLib
     using System.Windows.Controls;
     using System.Windows.Data;
     using WixInstallBA;
+    // The resolver of download sources under the name the pages give it.
+    using ResolveExternalPayload = WixInstallBA.ResolveSource_PreReqService;
 
     /// <summary>
     /// Interaction logic for ProxySettingsUserControl.xaml.

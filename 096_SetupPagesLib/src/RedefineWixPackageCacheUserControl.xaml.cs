@@ -97,7 +97,7 @@ namespace SetupPagesLib {
 				return false;
 			}
 
-			RegistryKeyX keyBurn = reg.OpenSubKey(string.Format("Software\\Policies\\WiX\\Burn"), Regoptions.Read);
+			RegistryKeyX keyBurn = reg.OpenSubKey(string.Format("Software\\Policies\\WiX\\Burn"), REGOPTIONS.Read);
 
 			if (keyBurn == null) {
 				return false;

@@ -56,6 +56,12 @@ namespace SetupPagesLib {
 
 	}
 
+	/// <summary>How the running-applications page ended: the user went on, or cancelled.</summary>
+	public enum RunningAppResult {
+		Completed,
+		Cancelled
+	}
+
 	public class RunningApp {
 		public string Name { get; set; }
 		public int ProcessId { get; set; }

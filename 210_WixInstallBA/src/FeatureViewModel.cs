@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using WixInstallBA.LayoutUtil;
 using WixInstallBA.Properties;
+using WixInstallBA.Proxy;
 
 namespace WixInstallBA
 {
@@ -15,8 +16,11 @@ namespace WixInstallBA
     /// View model for one node of the installer's feature tree, bound to a feature or package entry
     /// in the bootstrapper application data and to a node in the layout file.
     /// </summary>
-    public class FeatureViewModel : INotifyPropertyChanged
+    public partial class FeatureViewModel : INotifyPropertyChanged
     {
+        // The setup's model and view model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
+        static SetupViewModel SetupViewModel => WixInstallBA.SetupViewModel;
         private readonly FeatureViewModel _parentFeature;
         private readonly SetupViewModel _parentSetupViewModel;
         private readonly bool _isThisAddedPackage;

@@ -9,7 +9,7 @@ namespace WixInstallBA
     /// </summary>
     [XmlRoot("LayoutSettings")]
     [Serializable]
-    public class LayoutSettings : LayouSettingsBase
+    public partial class LayoutSettings : LayouSettingsBase
     {
         [XmlAttribute("Display")]
         public string Display { get; set; }
@@ -91,7 +91,7 @@ namespace WixInstallBA
     /// <summary>
     /// Features defined in the layout XSD file that is embedded in the exe.
     /// </summary>
-    public class FeatureNodeLayout : LayouSettingsBase
+    public partial class FeatureNodeLayout : LayouSettingsBase
     {
         [XmlAttribute("Id")]
         public string Id { get; set; }

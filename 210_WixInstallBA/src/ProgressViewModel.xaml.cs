@@ -8,6 +8,7 @@ namespace WixInstallBA
     using System.Timers;
     using System.Windows;
     using System.Windows.Controls;
+    using global::WixInstallBA.Proxy;
 
     /// <summary>
     /// Shows cache and execute progress for the bundle and reacts to Burn's cache and execute
@@ -16,6 +17,9 @@ namespace WixInstallBA
     /// </summary>
     public class ProgressViewModel : SetupNotifyPropertyChanged
     {
+        // The setup's model and view model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
+        static SetupViewModel SetupViewModel => WixInstallBA.SetupViewModel;
         SetupViewModel _setupViewModel;
         /// <summary>
         /// Upper bound on download retries per package. The counter starts at 0 on the first

@@ -12,8 +12,10 @@ namespace WixInstallBA
     /// Collects prerequisite ids, asks the prerequisite web service for their download URLs, and
     /// sets them on the bundle engine as package download sources.
     /// </summary>
-    public class ResolveSource_PreReqService
+    public partial class ResolveSource_PreReqService
     {
+        // The setup's model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
         /// <summary>
         /// Map to store the Prereq id with its associate package ids
         /// Key: Prereq ids

@@ -7,8 +7,10 @@ namespace WixInstallBA
     /// Used to create a process wide Mutex, named after the bundle provider key, so that
     /// only one instance of setup runs a layout or an install action at a time.
     /// </summary>
-    internal class SessionMutex : IDisposable
+    public class SessionMutex : IDisposable
     {
+        // The setup's model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
         private static SessionMutex sSessionMutex;
         private bool m_isDisposed;
         /// <summary>
@@ -96,7 +98,7 @@ namespace WixInstallBA
             ReleaseMutex();
         }
 
-        internal void ReleaseMutex()
+        public void ReleaseMutex()
         {
             try
             {

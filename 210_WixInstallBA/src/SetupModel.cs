@@ -13,14 +13,16 @@ using System.Text.RegularExpressions;
 using WixInstallBA.LayoutUtil;
 using System.Threading;
 using System.Xml;
-using Shell32;
 using WixInstallBA.Properties;
+using SetupPagesLib;
 using System.Text;
 
 namespace WixInstallBA
 {
-    public class SetupModel
+    public partial class SetupModel
     {
+        // The setup's view model, which the bootstrapper application holds.
+        static SetupViewModel SetupViewModel => WixInstallBA.SetupViewModel;
         private static readonly Object _plannedActionMutex = new Object();
 
         private const string wixInstallDirectoryVariable = "InstallDirectory";

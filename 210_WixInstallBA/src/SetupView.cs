@@ -19,6 +19,9 @@ namespace WixInstallBA
     /// </summary>
     public partial class SetupView : Window
     {
+        // The setup's model and view model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
+        static SetupViewModel SetupViewModel => WixInstallBA.SetupViewModel;
         private const int ERROR_INVALID_PARAMETER = 87;
 
         Stack<Grid> _uiSequencForward = new Stack<Grid>();

@@ -8,12 +8,13 @@ using System.Windows;
 using EasyUpdateAddOn;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using WixInstallBA.Proxy;
-using Xml2CSharp;
 
 namespace WixInstallBA
 {
-    public class SetupViewModel:SetupNotifyPropertyChanged
+    public partial class SetupViewModel:SetupNotifyPropertyChanged
     {
+        // The setup's model, which the bootstrapper application holds.
+        static SetupModel SetupModel => WixInstallBA.SetupModel;
         #region Private Variable initializations
         Dictionary<string, int> _downloadRetries = new Dictionary<string, int>();
         const int MAX_DOWNLOAD_RETRIES = 4;
@@ -1518,7 +1519,7 @@ namespace WixInstallBA
                 }
 
                 // A refused elevation is treated as a user cancel.
-                if (e.ErrorType == ErrorType.Elevation)
+                if (e.ErrorType == ErrorType.Elevate)
                 {
                     SetupModel.IsInstallationCacelled = true;
                     InstallState = InstallState.Failed;
@@ -1710,7 +1711,8 @@ namespace WixInstallBA
             //But being cautious that as we are Provisioning this to a 
             //Non Windows 7 Machines as well; this validation/ Default value is required
             // source http://stackoverflow.com/questions/22307236/how-do-i-determine-current-windows-drive-when-not-using-environment-get-folderpa
-            string systemPath = Path.GetPathRoot(Environment.SystemDirectory);
+            // Off Windows there is no system directory: the root of the file system holding the temp folder.
+            string systemPath = Path.GetPathRoot(string.IsNullOrEmpty(Environment.SystemDirectory) ? Path.GetTempPath() : Environment.SystemDirectory);
             // A system root that is not rooted, or is UNC, falls back to "C:\".
             if (!IsPathRooted(systemPath) || IsUNCPath(systemPath))
             {

@@ -48,13 +48,14 @@ namespace Bentley.AppInstall.App
             {
                 return true;
             }
-            string currentProcessName = System.IO.Path.GetFileNameWithoutExtension(currentFileName);
+            // Under Mono the main module is the runtime: the name is that of the program's .exe.
+            string currentProcessName = DistributedProcessingController.ProcessNames.Of(System.Diagnostics.Process.GetCurrentProcess());
 
             if (string.IsNullOrEmpty(currentProcessName))
             {
                 return true;
             }
-            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(currentProcessName);
+            System.Diagnostics.Process[] processes = Array.FindAll(System.Diagnostics.Process.GetProcesses(), p => DistributedProcessingController.ProcessNames.Of(p) == currentProcessName);
 
             if (processes == null)
             {
@@ -107,7 +108,8 @@ namespace Bentley.AppInstall.App
             }
 
             string serviceName = args[0];
-            string manifestFilePath = args[1];
+            // The session passes the manifest's name in the temp folder (a full path stays as it is).
+            string manifestFilePath = Path.Combine(Path.GetTempPath(), args[1]);
             string manifestHash = args[2];
 
             // A missing manifest returns without setting an exit code, so the process ends with 0.

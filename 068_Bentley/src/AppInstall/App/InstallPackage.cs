@@ -47,11 +47,9 @@ namespace Bentley.AppInstall.App
         #endregion
 
         #region MSI Installation API
-        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
-        internal static extern UInt32 MsiInstallProduct(string packagePath, string commandLine);
+        internal static UInt32 MsiInstallProduct(string packagePath, string commandLine) => WindowsInstaller.MsiInstallProduct(packagePath, commandLine);
 
-        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
-        internal static extern UInt32 MsiApplyPatch(string szPatchPackage, string szInstallPackage, int eInstallType, string szCommandLine);
+        internal static UInt32 MsiApplyPatch(string szPatchPackage, string szInstallPackage, int eInstallType, string szCommandLine) => WindowsInstaller.MsiApplyPatch(szPatchPackage, szInstallPackage, eInstallType, szCommandLine);
         #endregion
 
         #region Message Events
@@ -227,7 +225,7 @@ namespace Bentley.AppInstall.App
             uint languageCode = 0;
             string productVersion = null;
 
-            using (var msiDb = new MsiDatabase(filePath, MsiDatbaseMode.ReadOnly))
+            using (var msiDb = new MsiDatabase(filePath, MsiDatbaseMode.MSIDBOPENREADONLY))
             {
                 productCode = msiDb.GetProductCode();
                 upgradeCode = msiDb.GetUpgradeCode();
@@ -634,7 +632,7 @@ namespace Bentley.AppInstall.App
 
                 if (prod.IsInstalled)
                 {
-                    Version installedVersion = new Version(prod.Version);
+                    prod.GetVersion(out Version installedVersion);
 
                     if (installedVersion > version)
                     {
@@ -667,11 +665,11 @@ namespace Bentley.AppInstall.App
 
                 foreach (MsiProduct prod in relatedProducts)
                 {
-                    if (prod.IsInstalled && prod.Language == language)
+                    if (prod.IsInstalled && prod.GetLanguage() == language)
                     {
                         try
                         {
-                            Version installedVersion = new Version(prod.Version);
+                            prod.GetVersion(out Version installedVersion);
 
                             if (installedVersion > version)
                             {

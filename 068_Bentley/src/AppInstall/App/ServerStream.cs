@@ -15,6 +15,11 @@ namespace Bentley.AppInstall.App
         [DllImport("kernel32.dll", SetLastError = true)]
         static extern bool GetNamedPipeClientProcessId(IntPtr pipe, out uint clientProcessId);
 
+        const int SolSocket = 1, SoPeerCred = 17;
+
+        [DllImport("libc", SetLastError = true)]
+        static extern int getsockopt(int socket, int level, int optionName, int[] optionValue, ref int optionLength);
+
         static ServerStream s_serverStream;
 
         /// <summary>
@@ -55,6 +60,14 @@ namespace Bentley.AppInstall.App
 
         static uint GetNamedPipeClientProcID(NamedPipeServerStream pipeServer)
         {
+            // Off Windows the pipe is a Unix socket: its peer's credentials (pid, uid, gid) name the client.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                var credentials = new int[3];
+                int length = sizeof(int) * 3;
+                return getsockopt(pipeServer.SafePipeHandle.DangerousGetHandle().ToInt32(), SolSocket, SoPeerCred, credentials, ref length) == 0 ? (uint)credentials[0] : 0;
+            }
+
             if (GetNamedPipeClientProcessId(pipeServer.SafePipeHandle.DangerousGetHandle(), out var pid))
                 return pid;
 

@@ -101,15 +101,13 @@ namespace Bentley.AppInstall.App
         /// hwnd - handle of window
         /// </summary>
         /// <returns> returns the previous UILevel setting. or INSTALLUILEVEL_NOCHANGE if DLL not initialized properly</returns>
-        [DllImport("msi.dll", CharSet = CharSet.Unicode, ExactSpelling = true)]
-        public static extern Int32 MsiSetInternalUI(Int32 uiLevel, ref IntPtr hwnd);
+        public static Int32 MsiSetInternalUI(Int32 uiLevel, ref IntPtr hwnd) => WindowsInstaller.MsiSetInternalUI(uiLevel, ref hwnd);
 
         /// <summary>
         /// MsiEnableLog sets the log mode, log path and log attributes for the following installer
         /// calls in this process.
         /// </summary>
-        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
-        public static extern UInt32 MsiEnableLog(UInt32 dwLogMode, string szLogFile, UInt32 dwLogAttributes);
+        public static UInt32 MsiEnableLog(UInt32 dwLogMode, string szLogFile, UInt32 dwLogAttributes) => WindowsInstaller.MsiEnableLog(dwLogMode, szLogFile, dwLogAttributes);
         #endregion
 
         private IntPtr _previousUIPtr = IntPtr.Zero;

@@ -1,6 +1,9 @@
+using System.Configuration;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Configuration;
 
 namespace Bentley.AppInstall.Helper.V1
     {
@@ -50,10 +53,18 @@ namespace Bentley.AppInstall.Helper.V1
     /// </summary>
     public class InstallSvcProxy : DuplexClientBase<IInstallSvc>
         {
+        /// <summary>
+        /// A client endpoint for the contract in the program's config (under Mono, which has no
+        /// named-pipe WCF client, net.tcp on this machine) takes the given address's place.
+        /// </summary>
         public InstallSvcProxy (InstanceContext callbackInstance, string address, Binding binding)
-            : base (callbackInstance, binding, new EndpointAddress (address))
+            : base (callbackInstance, Configured == null ? binding : new ChannelFactory<IInstallSvc> (Configured.Name).Endpoint.Binding,
+                   new EndpointAddress (Configured == null ? address : Configured.Address.AbsoluteUri))
             {
             }
+
+        static ChannelEndpointElement Configured => (ConfigurationManager.GetSection ("system.serviceModel/client") as ClientSection)?.Endpoints
+            .Cast<ChannelEndpointElement> ().FirstOrDefault (e => e.Contract == typeof (IInstallSvc).FullName);
 
         public int AppInstallSettings (AppInstallSettings settings)
             {
@@ -67,7 +78,22 @@ namespace Bentley.AppInstall.Helper.V1
 
         public bool Stop ()
             {
-            return Channel.Stop ();
+            return m_stopped = Channel.Stop ();
+            }
+
+        bool m_stopped;
+
+        /// <summary>
+        /// The install program closes its service as soon as it has answered Stop (under Mono
+        /// without waiting for this session's close, which then never gets its answer), so a
+        /// stopped session is aborted rather than closed.
+        /// </summary>
+        public new void Close ()
+            {
+            if (m_stopped)
+                Abort ();
+            else
+                base.Close ();
             }
         }
 

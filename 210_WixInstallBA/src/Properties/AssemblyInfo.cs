@@ -1,0 +1,4 @@
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+
+// The bootstrapper core creates the application named here.
+[assembly: BootstrapperApplication(typeof(WixInstallBA.WixInstallBA))]
