@@ -35,4 +35,11 @@ public class RegistryHelper
         return regvalue;
     }
 
+    /// <summary>The value under HKCU or HKLM (by short name) keyPath, or null when the key or value is missing.</summary>
+    public static object GetRegistryValue(string keyRoot, string keyPath, string valueName)
+    {
+        using (RegistryKey key = (keyRoot == "HKCU" ? Registry.CurrentUser : Registry.LocalMachine).OpenSubKey(keyPath))
+            return key?.GetValue(valueName);
+    }
+
 }

@@ -130,6 +130,24 @@ public enum LicenseStatus
     /// No licence has been checked out yet: the product's licensing is not configured.
     /// </summary>
     LICENSE_UNCONFIGURED,
+
+    /// <summary>
+    /// Names of the other licence client API: the call succeeded (0), the statuses above under their LicStatus_ names,
+    /// a failed call (FAIL, LS_FAIL), and the statuses a caller starts from before its call.
+    /// </summary>
+    SUCCESS = 0,
+    LicStatus_Error = Error,
+    LicStatus_Ok = Ok,
+    LicStatus_Offline = Offline,
+    LicStatus_Crippled = Crippled,
+    LicStatus_Trial = Trial,
+    LicStatus_Expired = Expired,
+    FAIL = Error,
+    LS_FAIL = Error,
+    NOT_LOGGED_IN = -2,
+    SOCKET_FAIL = -3,
+    LS_SERVER_GENERIC_FAILURE = -4,
+    LS_SERVER_VIRTUAL_MACHINE_DETECTED = -5,
     }
 
 /// <summary>

@@ -26,7 +26,11 @@ namespace SharpBits.Base
     [Flags]
     public enum NotificationFlags { JobTransferred = 1, JobErrorOccured = 2, NotificationDisabled = 4, JobModified = 8 }
 
-    public enum ProxyUsage { Preconfig, NoProxy, Override, AutoDetect }
+    public enum ProxyUsage { Preconfig, NoProxy, Override, AutoDetect, OverrideList = Override }
+
+    public enum AuthenticationScheme { Basic = 1, Digest, Ntlm, Negotiate, Passport }
+
+    public enum AuthenticationTarget { Server = 1, Proxy }
 
     internal enum BG_JOB_PROXY_USAGE { BG_JOB_PROXY_USAGE_PRECONFIG, BG_JOB_PROXY_USAGE_NO_PROXY, BG_JOB_PROXY_USAGE_OVERRIDE, BG_JOB_PROXY_USAGE_AUTODETECT }
 
@@ -79,8 +83,8 @@ namespace SharpBits.Base
     {
         public string UserName { get; set; }
         public string Password { get; set; }
-        public string AuthenticationScheme { get; set; }
-        public string AuthenticationTarget { get; set; }
+        public AuthenticationScheme AuthenticationScheme { get; set; }
+        public AuthenticationTarget AuthenticationTarget { get; set; }
     }
 
     public class BitsFile

@@ -2,8 +2,9 @@ namespace Bentley.Connect.Client.Framework
 {
     using Bentley.Connect.Client.Database;
     using System;
-    using Common.Logging;
+    using global::Common.Logging;
     using Bentley.Select.Shareable;
+    using Bentley.Cloud.ThickClient.Util;
 
     /// <summary>
     /// Client Context holding evironment specifics and others required for successful operation.

@@ -11,6 +11,7 @@ using Bentley.Select.Shareable;
 using Bentley.Select.Shareable.Logging.V1;
 using Bentley.Connect.Client.Common;
 using Version = Bentley.Connect.Client.Common.Version;
+using SetupParameters = Bentley.Cloud.ThickClient.Database.SetupParameters;
 
 namespace Bentley.Connect.Client.Framework
 {
@@ -646,6 +647,7 @@ namespace Bentley.Connect.Client.Framework
                 LoggerManager.GetLogger().Error(@"Error reading db for schema table", ExceptionHelper.PrintAllExceptions(e));
             }
 
+            dataReader?.Close();
             CloseConnection(conn);
             return retVal;
         }
@@ -780,9 +782,9 @@ namespace Bentley.Connect.Client.Framework
             // A resource name is looked up in the executing assembly's manifest. Otherwise the
             // path is opened as a file. Each call returns a new stream that the caller must close.
             if (sparams.ScriptIsResource)
-                return System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(sparams.ScriptFile);
+                return System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(sparams.ScriptFileName);
             else
-                return new FileStream(sparams.ScriptFile, FileMode.Open);
+                return new FileStream(sparams.ScriptFileName, FileMode.Open, FileAccess.Read);
         }
 
         // compare string versions

@@ -21,7 +21,6 @@ using Microsoft.Win32;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Cloud.ThickClient.IMS;
 using Bentley.OIDC.Login;
-using Bentley.Connect.Client.Project;
 using Bentley.Connect.Client.Extensibility;
 using Bentley.Connect.Cloud.Interface;
 using Bentley.Connect.Client.Extensibility.Contracts;
@@ -34,11 +33,13 @@ using Bentley.Discovery.Buddi.Client;
 using Bentley.Update.Client;
 using Bentley.Update.Data;
 
-using YACLAP;
+using Bentley.Cloud.ThickClient.Util.YACLAP;
 using System.IdentityModel.Selectors;
 using System.Xml.Serialization;
 using System.Linq;
 using Common.Logging;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
+using NetworkHelper = Bentley.Cloud.ThickClient.Util.NetworkHelper;
 
 namespace Bentley.Connect.Client.Framework
 {
@@ -750,7 +751,7 @@ private string GetTokenFromRegistry()
             return PostLoginSetup(startUserServicesAfterLogin);
         }
 
-        public int Logon(Bentley.OIDC.Login.OidcTokenSet tokenSet, ClaimsPrincipal principal, bool startUserServicesAfterLogin = true)
+        public int Logon(OidcTokenSet tokenSet, ClaimsPrincipal principal, bool startUserServicesAfterLogin = true)
         {
             if (tokenSet == null)
             {

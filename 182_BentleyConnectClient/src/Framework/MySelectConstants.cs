@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Reflection;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 
 namespace Bentley.Connect.Client.Framework
 {

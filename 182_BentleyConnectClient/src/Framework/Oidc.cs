@@ -20,6 +20,7 @@ using Bentley.Select.Shareable;
 
 using IdentityModel;
 using IdentityModel.Client;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 
 namespace Bentley.Connect.Client.Framework
 {

@@ -18,6 +18,7 @@ using System.Text;
 using System.Linq;
 using Bentley.Connect.Client.Database;
 using System.Threading.Tasks;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 
 namespace Bentley.Connect.Client.Framework
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Runtime.Remoting.Contexts;
-using Bentley.Connect.Client.Commands;
-using Bentley.Connect.Client.Framework.Cache;
-using Bentley.Connect.Client.Framework.UpdateMgmt;
 using Bentley.Update.Client;
 using Bentley.Update.Data;
 using Bentley.Update.Data.DatabaseSchema;

@@ -21,7 +21,6 @@ using Bentley.Connect.Client.CloudLib;
 using Bentley.Discovery.Buddi.Client;
 using System.Globalization;
 using Common.Logging;
-using Hardcodet.NetDrives.Platform;
 using Microsoft.Win32;
 using Bentley.Connect.Client.CloudLib.Cloud;
 using Newtonsoft.Json;
@@ -29,13 +28,13 @@ using Bentley.Connect.Cloud.Interface;
 using Bentley.Connect.Client.Database.Model;
 using Bentley.Connect.Client.Framework.Model;
 using Bentley.Select.Shareable;
-using Bentley.Connect.Client.Database.Service;
-using Bentley.Connect.Client.Service.Interface;
 using Bentley.Update.Data;
 using Bentley.Update.Client;
 using Bentley.Connect.Client.CloudLib.Model;
 using System.Configuration;
 using Bentley.Connect.Client.Oidc;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
+using NetworkHelper = Bentley.Cloud.ThickClient.Util.NetworkHelper;
 
 namespace Bentley.Connect.Client.Framework
 {
@@ -574,7 +573,7 @@ namespace Bentley.Connect.Client.Framework
             catch (Exception e)
             {
                 s_logger.ErrorFormat("An error has occured attempting to retrieve claim values - {0}", e.Message);
-                s_logger.DebugFormat(Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(e));
+                s_logger.DebugFormat(Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(e));
                 return null;
             }
 
@@ -689,7 +688,7 @@ namespace Bentley.Connect.Client.Framework
                 return dto.accepted;
             } catch (System.Exception ex) {
                 s_logger.ErrorFormat("AcceptedEULA encountered an error parsing response: {0}", ex.Message);
-                s_logger.DebugFormat(Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(ex));
+                s_logger.DebugFormat(Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(ex));
             }
             return false;
         }
@@ -765,7 +764,7 @@ namespace Bentley.Connect.Client.Framework
                     return dto.text;
                 } catch (System.Exception ex) {
                     s_logger.ErrorFormat("EULAText encountered an error parsing response: {0}", ex.Message);
-                    s_logger.DebugFormat(Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(ex));
+                    s_logger.DebugFormat(Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(ex));
                 }
                 return null;
             }
@@ -2046,7 +2045,7 @@ namespace Bentley.Connect.Client.Framework
             }
             catch (Exception ex)
             {
-                s_logger.DebugFormat("Error attempting login - {0}", Bentley.Select.Shareable.Utils.PrintAllExceptions(ex));
+                s_logger.DebugFormat("Error attempting login - {0}", Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(ex));
                 token = null;
             }
 
@@ -2587,7 +2586,7 @@ namespace Bentley.Connect.Client.Framework
                 return tokenRefreshEndTimeInMinutes;
             }
 
-            Random varTime = Bentley.Select.Shareable.RandomProvider.GetThreadRandom();
+            Random varTime = global::RandomProvider.GetThreadRandom();
 
             // Next(1, 10) returns 1 to 9, so the deduction shrinks by 60 to 540 minutes. With a
             // deduction under 540 minutes the result can be negative, which moves the fire time
@@ -2642,7 +2641,7 @@ namespace Bentley.Connect.Client.Framework
             catch (Exception ex)
             {
 
-                s_logger.ErrorFormat("RefreshToken() encountered an error - {0}", Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(ex));
+                s_logger.ErrorFormat("RefreshToken() encountered an error - {0}", Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(ex));
             }
 
             return retVal;
@@ -2674,7 +2673,7 @@ namespace Bentley.Connect.Client.Framework
             }
             catch (Exception ex)
             {
-                s_logger.ErrorFormat("EnsureTokenIsValid() encountered an error - {0}", Bentley.Select.Shareable.Utils.PrintAllExceptions(ex));
+                s_logger.ErrorFormat("EnsureTokenIsValid() encountered an error - {0}", Bentley.Connect.Client.ExceptionHelper.PrintAllExceptions(ex));
             }
         }
 

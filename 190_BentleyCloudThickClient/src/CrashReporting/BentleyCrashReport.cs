@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -15,8 +17,29 @@ namespace Bentley.Cloud.ThickClient.CrashReporting
         public virtual string Details => string.Empty;
     }
 
-    public static class BentleyCrashReport
+    /// <summary>
+    /// A report that gathers named data (text, tables, lists) into its details; a program's report derives from it.
+    /// </summary>
+    public class BentleyCrashReport : CrashReport
     {
+        private readonly StringBuilder m_additionalData = new StringBuilder();
+
+        public override string ApplicationName => AppDomain.CurrentDomain.FriendlyName;
+
+        public override string Details => m_additionalData.ToString();
+
+        protected void AddAdditionalData(string name, object data)
+        {
+            m_additionalData.AppendLine(name + ":");
+            if (data is DataSet dataSet)
+                m_additionalData.AppendLine(dataSet.GetXml());
+            else if (data is IEnumerable items && !(data is string))
+                foreach (var item in items)
+                    m_additionalData.AppendLine(Convert.ToString(item));
+            else
+                m_additionalData.AppendLine(Convert.ToString(data));
+        }
+
         /// <summary>
         /// Writes the program's report and the unhandled exception object to reportPath and
         /// returns the path written.

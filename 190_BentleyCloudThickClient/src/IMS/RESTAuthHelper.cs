@@ -67,6 +67,8 @@ namespace Bentley.Cloud.ThickClient.IMS
         // <summary>
         // Constructor
         //</summary>
+        public RESTAuthHelper() { }
+
         public RESTAuthHelper(string clientRelyingParty)
         {
             m_clientRelyingParty = clientRelyingParty;

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using Common;
 using Common.Logging;
+using Bentley.Select.Shareable;
 
 namespace Bentley.Connect.Client.Framework.Licensing
 {

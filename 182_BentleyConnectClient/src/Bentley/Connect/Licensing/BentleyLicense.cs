@@ -3,9 +3,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Bentley.Select.Shareable;
 using Bentley.Select.Shareable.Logging.V1;
 using Bentley.SelectServer.Client;
-using Bentley.Connect.Client.ClientSettings;
 
 namespace Bentley.Connect.Licensing
 {
