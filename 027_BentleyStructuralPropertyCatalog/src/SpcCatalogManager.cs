@@ -93,7 +93,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 if (loadCatalog)
                     LoadCatalog(engineeringConventionID);
             }
-            catch (Exception e) when (e is CommunicationException || e is TimeoutException)
+            catch (Exception e) when (e is CommunicationException || e is TimeoutException || e is System.Net.Sockets.SocketException)
             {
                 _clientInfo.ErrorStack.AddClientError("ServerConnectionFailed");
                 _state = SpcCatalogManagerState.Faulted;
@@ -562,6 +562,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
         /// <summary>
         /// Rows of the given fields ("*" for all) of the sections of the given types that meet the condition.
+        /// A field of one type's template that the catalogue table lacks (e.g. A) is the client's computed value.
         /// </summary>
         public DataTable FindSectionDataTable(string strSectionTypeIDs, string strFields, string strCondition, string strSortOrder, bool bDistributed)
         {
@@ -570,6 +571,19 @@ namespace Bentley.Structural.PropertyCatalog.Client
             {
                 ReadServerErrors();
                 return null;
+            }
+            SpcSectionType type;
+            if (result.Table != null && _sectionTypes.TryGetValue(strSectionTypeIDs.Trim(), out type))
+            {
+                string[] computed = strFields.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                    .Where(f => type.Template.Properties.ContainsKey(f) && !result.Table.Columns.Contains(f)).ToArray();
+                List<SpcSection> sections = computed.Length > 0 ? GetSections(type.ID, strCondition, strSortOrder) : null;
+                foreach (string field in computed)
+                {
+                    result.Table.Columns.Add(field, typeof(double));
+                    for (int i = 0; i < result.Table.Rows.Count && i < sections.Count; i++)
+                        result.Table.Rows[i][field] = (object)sections[i][field].DNativeData ?? DBNull.Value;
+                }
             }
             return result.Table;
         }

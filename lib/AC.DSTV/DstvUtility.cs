@@ -131,11 +131,11 @@ namespace AC.DSTV
             }
         }
 
-        // DSTV face -> cam face, as the DSTV-XML levels name them: h web, o top flange,
-        // v bottom flange, u profile.
+        // DSTV face -> cam face, as the DSTV NC format names them: v front (web), h rear (web's
+        // rear), o top flange, u bottom flange.
         private static readonly Face[,] DstvPieceFaces =
         {
-            { Face.Top, Face.Web }, { Face.Left, Face.TopFlange }, { Face.Bottom, Face.BottomFlange }, { Face.Right, Face.Profile }
+            { Face.Bottom, Face.Web }, { Face.Top, Face.RearWeb }, { Face.Left, Face.TopFlange }, { Face.Right, Face.BottomFlange }
         };
 
         /// <summary>

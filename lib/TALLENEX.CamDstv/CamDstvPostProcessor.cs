@@ -124,7 +124,7 @@ namespace TALLENEX.CamDstv
                 contours.ProcessContourCompositeCurve(contourParameters, profile, DimensionReference.None, profile.Face, contour);
                 lines.Add(contour.TypeOfContour == DstvContour.ContourType.External ? "AK" : "IK");
                 foreach (DstvContourPoint p in contour.ContourPoints)
-                    lines.Add(string.Format("  {0} {1,10}{2} {3,10} {4,10}", Letter(contour.Face == Face.RearWeb ? DstvUtility.DstvFace(Face.Web) : contour.Face), n(p.X), ReferenceLetter(p.DimensionReference), n(p.Y), n(p.Radius)));
+                    lines.Add(string.Format("  {0} {1,10}{2} {3,10} {4,10}", Letter(contour.Face), n(p.X), ReferenceLetter(p.DimensionReference), n(p.Y), n(p.Radius)));
             }
 
             foreach (Fitting fitting in piece.Fittings)
@@ -161,12 +161,11 @@ namespace TALLENEX.CamDstv
         }
 
         /// <summary>
-        /// The DSTV face of a piece face; the rear of the web has no DSTV face of its own and is
-        /// written on the web's.
+        /// The DSTV face of a piece face.
         /// </summary>
         private static Face PieceFaceToDstv(Face face)
         {
-            return DstvUtility.DstvFace(face == Face.RearWeb ? Face.Web : face);
+            return DstvUtility.DstvFace(face);
         }
 
         private static string Field(string value)

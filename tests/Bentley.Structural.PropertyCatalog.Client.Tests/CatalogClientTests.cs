@@ -21,13 +21,17 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
         private ServiceBase _service;
         private SpcCatalogManager _manager;
 
-        public void StartServer()
+        private static void SetServerDir()
         {
             // The client's assembly resolver wants an SPC server installation folder.
             string serverDir = Path.Combine(Path.GetTempPath(), "spc-client-tests");
             Directory.CreateDirectory(Path.Combine(serverDir, "Implementation\\5.0\\Winx64\\"));
             Environment.SetEnvironmentVariable("SPC_SERVER_DIR", serverDir);
+        }
 
+        public void StartServer()
+        {
+            SetServerDir();
             _service = new SCService();
             typeof(ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_service, new object[] { new string[0] });
         }
@@ -69,9 +73,24 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
             return new[] { "d", "bf", "tf", "tw", "A", "IX", "IY" }.Select(id => section[id].DValue ?? double.NaN).ToArray();
         }
 
+        /// <summary>
+        /// Connects where no server listens: null when Connect gives no connection, else the error codes on the
+        /// client's error stack.
+        /// </summary>
+        public string[] ConnectWithNoServer()
+        {
+            SetServerDir();
+            string id = SpcConnection.RegisterClient("ClientTests", "en-US");
+            return SpcConnection.Connect(id, "1.0") != null ? null : ErrorCodes(SpcConnection.GetClientInfo(id));
+        }
+
         public string[] ErrorCodes()
         {
-            SpcClientInfo info = _manager.ClientInfo;
+            return ErrorCodes(_manager.ClientInfo);
+        }
+
+        private static string[] ErrorCodes(SpcClientInfo info)
+        {
             object stack = typeof(SpcClientInfo).GetProperty("ErrorStack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info);
             IEnumerable<SpcError> errors = (IEnumerable<SpcError>)stack.GetType().GetProperty("ErrorsAndWarnings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stack);
             return errors.Select(e => e.ErrorCode).ToArray();
@@ -134,6 +153,20 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
         public void Connect_UnregisteredClient_GivesNoConnection()
         {
             Assert.True(_session.ConnectWithUnknownClientID());
+        }
+
+        [Fact]
+        public void Connect_ServerDown_GivesNullAndTheError()
+        {
+            // This domain's client endpoints point at ports where no server listens.
+            Assembly tests = typeof(CatalogSession).Assembly;
+            string config = Path.Combine(Path.GetTempPath(), "spc-client-tests-noserver.config");
+            File.WriteAllText(config, File.ReadAllText(tests.Location + ".config").Replace("1852", "1853"));
+            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(tests.Location), ConfigurationFile = config };
+            AppDomain domain = AppDomain.CreateDomain("noserver", null, setup);
+            CatalogSession session = (CatalogSession)domain.CreateInstanceAndUnwrap(tests.FullName, typeof(CatalogSession).FullName);
+
+            Assert.Contains("ServerConnectionFailed", session.ConnectWithNoServer());
         }
 
         [Fact]

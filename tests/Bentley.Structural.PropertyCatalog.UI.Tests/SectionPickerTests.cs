@@ -69,6 +69,21 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
                 added.Select(s => s.Name).ToArray(),
             };
         }
+
+        /// <summary>
+        /// Presses Search for the first profile type; gives the grid's column headers, then each row's cells as
+        /// shown.
+        /// </summary>
+        public string[][] SearchGrid()
+        {
+            SpcSectionAndMaterialPicker picker = new SpcSectionAndMaterialPicker();
+            picker.SetDbManager(_manager);
+            Control section = picker.SectionPicker;
+            ((Button)section.Controls.Find("SearchButton", true)[0]).PerformClick();
+            DataGridView rows = (DataGridView)section.Controls.Find("profileGrid", true)[0].Controls[0];
+            return new[] { rows.Columns.Cast<DataGridViewColumn>().Select(c => System.Text.RegularExpressions.Regex.Replace(c.HeaderText, @"\s+", " ").Trim()).ToArray() }
+                .Concat(rows.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray())).ToArray();
+        }
     }
 
     public sealed class PickerServerFixture : IDisposable
@@ -111,6 +126,17 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
             Assert.Equal(new[] { "W shapes" }, result[0]);
             Assert.Equal(new[] { "W10X49", "W12X26", "W14X22" }, result[1]);
             Assert.Equal(new[] { "W12X26" }, result[2]);
+        }
+
+        [Fact]
+        public void Search_ShowsEachSectionsAreaAndWeight()
+        {
+            string[][] grid = _session.SearchGrid();
+
+            Assert.Equal(new[] { "Designation", "A (in2)", "W (lbf/ft)" }, grid[0]);
+            Assert.Equal(4, grid.Length);
+            Assert.Equal(14.21, double.Parse(grid[1][1], System.Globalization.CultureInfo.InvariantCulture), 2);
+            Assert.All(grid.Skip(1), row => Assert.True(double.Parse(row[2], System.Globalization.CultureInfo.InvariantCulture) > 0));
         }
     }
 }

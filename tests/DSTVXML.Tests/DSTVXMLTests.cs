@@ -71,7 +71,8 @@ EN
             XmlNode plate = xml.SelectSingleNode("/NC-DATA/workpiece/plate");
             Assert.Equal("PL10*300", plate.Attributes["name"].Value);
             Assert.Equal("500", plate.Attributes["length"].Value);
-            Assert.Equal(new[] { "100", "400" }, xml.SelectNodes("//hl[@level='v']/hljob[@diameter='22']/vertex/@x").Cast<XmlNode>().Select(n => n.Value));
+            // The front face v is the web, whose hole level in DSTV-XML is h.
+            Assert.Equal(new[] { "100", "400" }, xml.SelectNodes("//hl[@level='h']/hljob[@diameter='22']/vertex/@x").Cast<XmlNode>().Select(n => n.Value));
             Assert.Equal(5, xml.SelectNodes("//ol[@level='v']/cojob[@location='outer']/vertex").Count);
             Assert.Equal("P1-1", xml.SelectSingleNode("//si/sijob/@text").Value);
 

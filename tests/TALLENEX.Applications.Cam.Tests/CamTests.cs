@@ -34,7 +34,7 @@ namespace TALLENEX.Applications.Cam.Tests
             {
                 "ST", "  ORDER1", "  DRW1", "  1", "  P1", "  S275", "  1", "  PL10*200", "  B", "  500.00", "  200.00", "  10.00", "  10.00", "  10.00",
                 "  0.00", "  7.85", "  0.10", "  0.00", "  0.00", "  0.00", "  0.00",
-                "BO", "  h    100.00s    100.00     22.00", "  h    400.00s    100.00     22.00", "EN"
+                "BO", "  v    100.00s    100.00     22.00", "  v    400.00s    100.00     22.00", "EN"
             });
             return file;
         }
@@ -59,6 +59,17 @@ namespace TALLENEX.Applications.Cam.Tests
             List<string> contour = ContourLines(output);
             Assert.True(contour.Count > 5);
             Assert.Contains(contour, l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[3] != "0.00");
+        }
+
+        [Fact]
+        public void DstvPlate_HolesOnFaceVAreOnTheWebFrontAndWrittenBackOnV()
+        {
+            PieceView pieceView = PieceView.LoadCamFile(WritePlate(), false, false);
+            string output = Path.Combine(mFolder, "saved.nc1");
+            pieceView.SavePieceAsDstv(output, ParDstv.NotchVersion.Cs6);
+
+            Assert.All(pieceView.Holes, h => Assert.Equal(FaceType.WebFront, h.Face));
+            Assert.Equal(2, File.ReadAllLines(output).SkipWhile(l => l != "BO").Skip(1).TakeWhile(l => l.StartsWith("  ")).Count(l => l.StartsWith("  v ")));
         }
 
         [Fact]
