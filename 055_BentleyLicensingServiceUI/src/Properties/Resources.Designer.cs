@@ -24,5 +24,10 @@ namespace Bentley.Licensing.ServiceUI.Properties {
                 return ResourceManager.GetString("NoVersionAvailable", Culture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to OK (the prompts' OK button, as the licence tool labels it).
+        /// </summary>
+        public static string ServiceUI_OK => ResourceManager.GetString("ServiceUI_OK", Culture);
     }
 }

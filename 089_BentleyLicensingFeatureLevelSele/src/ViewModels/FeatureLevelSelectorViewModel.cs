@@ -24,6 +24,9 @@ using Bentley.Licensing.Common;
 using Bentley.Licensing.FeatureLevelSelector.Properties;
 using Bentley.Licensing.FeatureLevelSelector.Utils.Converters;
 using Product = Bentley.Licensing.Client.API.V1.Product;
+using FlsResetMode = Bentley.Licensing.ServiceInterface.V1.FlsResetMode;
+using AvailableLicenseItem = Bentley.Licensing.ServiceInterface.V1.AvailableLicenseItem;
+using ContractProductInfo = Bentley.Licensing.Client.API.V1.ContractProductInfo;
 
 namespace Bentley.Licensing.FeatureLevelSelector.ViewModels
 {
@@ -175,7 +178,7 @@ namespace Bentley.Licensing.FeatureLevelSelector.ViewModels
 
 							// Returning here skips saving the default; the finally block still
 							// stops the test license.
-							if (response.Code == LicenseStatusCode.EvaluationExpired)// probably due to Evaluation
+							if (response.Code == LicenseStatusCode.Expired)// probably due to Evaluation
 								return; // No default feature level since license status not valid
 						}
 						catch (Exception ex)

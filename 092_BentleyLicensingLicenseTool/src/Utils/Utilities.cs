@@ -39,7 +39,7 @@ namespace Bentley.Licensing.LicenseTool.Utils
         /// not an int makes the cast throw. If several constants share a value, the first one found
         /// wins.
         /// </summary>
-        public static string GetLicenseEventName(int eventId)
+        public static string GetLicenseEventName(this int eventId)
         {
             var eventName = (from fi in typeof(Client.API.V1.Interface.LicensingEvent).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy)
                              where fi.IsLiteral && !fi.IsInitOnly

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Bentley.Discovery.Buddi.Client;
 using Bentley.Licensing.Client.API.V1;
 using Bentley.Licensing.LicenseTool.Messages;
-using Bentley.Licensing.LicenseTool.Models;
 using Bentley.Licensing.LicenseTool.Properties;
 using Bentley.Licensing.LicenseTool.Utils;
 using Common.Logging;

@@ -76,7 +76,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                     Resources.Yes, Resources.No,
                     Resources.Administrators, URLManager.GetUrl("ConnectPortalAdminList", "https://admin-portal.example/?showAdmin=true", UrlCache.GetBUDDIRegionCode()));
 
-                if (res == DialogSelection.Focus1)
+                if (res == DialogSelection.Ok)
                 {
                     SetDefault(SelectedProduct, true);
                 }
@@ -387,7 +387,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                 Version = "1.2.3.4"
             };
 
-            if (client.IsCheckedOutLicense(p))
+            if (client.IsCheckedOutLicense(p, ""))
                 return true;
 
             return false;
@@ -427,7 +427,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
         {
             try
             {
-                var featureString = client.GetFeatureLevelString((int)productId);
+                var featureString = client.GetFeatureLevelString((int)productId, false);
                 s_logger.Debug("GetFeatureLevelString({0}) = '{1}'", productId, featureString);
                 return (0 == string.Compare(featureString, "empty", true)) ? string.Empty : featureString;
             }

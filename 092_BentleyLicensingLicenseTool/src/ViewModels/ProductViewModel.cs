@@ -44,5 +44,15 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
             set { m_isSelectedDefault = value; RaisePropertyChanged(() => IsSelectedDefault); }
         }
 
+        /// <summary>The feature string as the selection dialog names it.</summary>
+        public string DisplayFeatureString
+        {
+            get { return FeatureString; }
+        }
+
+        public bool IsCheckedOut { get; set; }
+
+        public string Type { get; set; }
+
     }
 }

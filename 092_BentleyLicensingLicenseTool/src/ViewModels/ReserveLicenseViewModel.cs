@@ -425,7 +425,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                             var checkInResult = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, Resources.Main_Title, Resources.Error, Resources.LocalCheckIn, TimeSpan.FromMinutes(10), Bentley.Licensing.ServiceUI.Properties.Resources.ServiceUI_OK, Resources.Options_Cancel, Resources.Administrators, URLManager.GetUrl("ConnectPortalAdminList", "https://connect.example/?showAdmin=true", UrlCache.GetBUDDIRegionCode()), false);
                             // Option_1 is the OK button. Any other answer keeps the reservation
                             // and skips the reload below.
-                            if (checkInResult != DialogSelection.Option_1)
+                            if (checkInResult != DialogSelection.Ok)
                             {
                                 s_logger.Info("User refused local check in after check in failure (NotFound)");
                                 return;
@@ -441,7 +441,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                         {
                             s_logger.Error("Check in of " + SelectedReserved.Id + " failed. Could not connect to Webportal.");
                             var checkInResult = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, Resources.Main_Title, Resources.Error, Resources.LocalCheckIn_Offline, TimeSpan.FromMinutes(10), Bentley.Licensing.ServiceUI.Properties.Resources.ServiceUI_OK, Resources.Options_Cancel, Resources.Administrators, URLManager.GetUrl("ConnectPortalAdminList", "https://connect.example/?showAdmin=true", UrlCache.GetBUDDIRegionCode()), false);
-                            if (checkInResult != DialogSelection.Option_1)
+                            if (checkInResult != DialogSelection.Ok)
                             {
                                 s_logger.Info("User refused local check in after check in failure (Internet Issues)");
                                 return;
@@ -498,7 +498,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
             msg = string.Format(msg, Environment.NewLine);
 
             var result = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, Resources.Main_Title, Resources.License_CheckIn, Resources.Message_MultiCheckIn + msg, TimeSpan.FromMinutes(10), Bentley.Licensing.ServiceUI.Properties.Resources.ServiceUI_OK, Resources.Options_Cancel, null, null, false);
-            if (result != DialogSelection.Option_1)
+            if (result != DialogSelection.Ok)
             {
                 s_logger.Info("MultiCheckin was canceled by user");
                 return;
@@ -549,7 +549,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                     {
                         s_logger.Error($"Check in of {reserved.Id} for machine {reserved.CheckoutMachine} failed. Checkout not found, likely an organization change between check out/in");
                         var checkInResult = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, Resources.Main_Title, Resources.Error, Resources.LocalCheckIn, TimeSpan.FromMinutes(10), Bentley.Licensing.ServiceUI.Properties.Resources.ServiceUI_OK, Resources.Options_Cancel, null, null, false);
-                        if (checkInResult != DialogSelection.Option_1)
+                        if (checkInResult != DialogSelection.Ok)
                         {
                             s_logger.Info("User refused local check in after check in failure (NotFound)");
                             // Refusing here returns before the reload at the end of the method.
@@ -573,7 +573,7 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
                     {
                         s_logger.Error("Check in of " + reserved.Id + " failed. Could not connect to Webportal.");
                         var checkInResult = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, Resources.Main_Title, Resources.Error, Resources.LocalCheckIn_Offline, TimeSpan.FromMinutes(10), Bentley.Licensing.ServiceUI.Properties.Resources.ServiceUI_OK, Resources.Options_Cancel, Resources.Administrators, URLManager.GetUrl("ConnectPortalAdminList", "https://connect.example/?showAdmin=true", UrlCache.GetBUDDIRegionCode()), false);
-                        if (checkInResult != DialogSelection.Option_1)
+                        if (checkInResult != DialogSelection.Ok)
                         {
                             s_logger.Info("User refused local check in after check in failure (Internet Issues)");
                             return;

@@ -8,6 +8,8 @@ using Bentley.Licensing.LicenseTool.Utils.Model;
 
 namespace Bentley.Licensing.LicenseTool.Utils.ModelLoaders
 {
+    using Entitlement = Bentley.Licensing.LicenseTool.Utils.Model.Entitlement;
+
     /// <summary>
     /// Loads the entitlements for the current process and expands them into display rows.
     /// </summary>
@@ -46,7 +48,7 @@ namespace Bentley.Licensing.LicenseTool.Utils.ModelLoaders
                             ExpirationDate = item.ExpirationDate,
                             FeatureString = item.FeatureString,
                             LastUpdateTime = item.LastUpdateTime,
-                            LicenseType = new Tuple<LicenseType, string>(LicenseType.Production, "Production"),
+                            LicenseType = new Tuple<LicenseType, string>(LicenseType.Commercial, "Production"),
                             ProductId = item.ProductId,
                             ProductName = item.ProductName,
                             ProductVersion = item.ProductVersion,
@@ -56,12 +58,12 @@ namespace Bentley.Licensing.LicenseTool.Utils.ModelLoaders
                         data.Add(new Entitlement
                         {
                             ImsId = item.ImsId,
-                            Access = AccessKind.Included,
+                            Access = AccessKind.Allowed,
                             AllowedOffline = item.AllowedOffline,
                             ExpirationDate = item.ExpirationDate,
                             FeatureString = item.FeatureString,
                             LastUpdateTime = item.LastUpdateTime,
-                            LicenseType = new Tuple<LicenseType, string>(LicenseType.Eval, "Evaluation"),
+                            LicenseType = new Tuple<LicenseType, string>(LicenseType.Evaluation, "Evaluation"),
                             ProductId = item.ProductId,
                             ProductName = item.ProductName,
                             ProductVersion = item.ProductVersion,
@@ -74,7 +76,7 @@ namespace Bentley.Licensing.LicenseTool.Utils.ModelLoaders
                         data.Add(new Entitlement
                         {
                             ImsId = item.ImsId,
-                            Access = item.LicenseType.Item1 == LicenseType.Eval ? AccessKind.Included : (AccessKind)item.Access,
+                            Access = item.LicenseType.Item1 == LicenseType.Evaluation ? AccessKind.Allowed : (AccessKind)item.Access,
                             AllowedOffline = item.AllowedOffline,
                             ExpirationDate = item.ExpirationDate,
                             FeatureString = item.FeatureString,

@@ -1,0 +1,10 @@
+namespace Bentley.Licensing.LicenseTool.Views
+{
+    public partial class DefaultFeaturesView
+    {
+        public DefaultFeaturesView()
+        {
+            InitializeComponent();
+        }
+    }
+}
