@@ -84,7 +84,7 @@ namespace AutoPipeVesselPlugin
         public bool IsUpToDate(string projectId = null)
         {
             // status should be explicitly UpToDate
-            return ProductStatus.UpToDate.Equals(m_syncAPI.GetStatus(m_productId, m_productVersion, projectId));
+            return ProductStatus.UPTODATE.Equals(m_syncAPI.GetStatus(m_productId, m_productVersion, projectId));
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace AutoPipeVesselPlugin
                 }
 
                 // upload blob onto server (and update LastModified of folder)
-                DateTimeOffset? CSOverrideTime = m_syncAPI.UploadBlob(fileInfo.FullName, "/", fileInfo.Name, pref.PrefId, m_productId, m_productVersion, projectId);
+                DateTimeOffset? CSOverrideTime = m_syncAPI.UploadBlob(fileInfo.FullName, "/", fileInfo.Name, pref.PrefId, m_productId, m_productVersion, projectId)?.Item1;
                 if (!CSOverrideTime.HasValue)
                 {
                     throw new Exception("syncAPI.UploadBlob returned null");

@@ -16,9 +16,15 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         /// <returns>Generic plugin object</returns>
         public IRoamingProfilePlugin GetPlugin(SyncAPI syncAPI, string productId, string productVersion)
         {
-            // The same plug-in type is returned for every product and version; a new instance is
-            // created on each call.
-            return new GenericPlugin(syncAPI, productId, productVersion);
+            // A product's own plug-in, loaded by PluginManager from the add-in folder, comes first;
+            // otherwise the generic plug-in type, a new instance on each call.
+            PluginManager pluginManager = new PluginManager();
+            pluginManager.LoadPlugins(syncAPI, null);
+            IRoamingProfilePlugin plugin = null;
+            foreach (var app in pluginManager.Plugins ?? new System.Collections.Generic.List<PrefSyncPlugin.Interface.V1_0.IRoamingProfileApp>())
+                if (plugin == null && app.GetAvailablePlugins().TryGetValue(System.Tuple.Create(productId, productVersion), out var found))
+                    plugin = found;
+            return plugin ?? new GenericPlugin(syncAPI, productId, productVersion);
         }
     }
 }

@@ -100,9 +100,9 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             else
             {
                 //a custom plugin directory that does not exist cannot be loaded; log and return.
+                filePath = directory;
                 if (!Directory.Exists(directory))
                 {
-                    filePath = directory;
                     LoggerManager.GetLogger().Debug("Custom Specified Plugin directory[{0}] does not exist. Cannot load Plugins", directory);
                     return;
                 }

@@ -238,7 +238,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         /// is marked internal.
         /// </summary>
         /// <returns>A JobQueueMessage of the given information.</returns>
-        public JobQueueMessage CreateJobQueueMessage(string userGuid, string productId, string productVersion, string projectId, SyncJobAction action, List<string> filePaths)
+        public JobQueueMessage CreateJobQueueMessage(string userGuid, string productId, string productVersion, string projectId, SyncJobAction action, List<string> filePaths = null)
         {
             // default to the user Project if not specified
             if (String.IsNullOrEmpty(projectId)) projectId = PROJECTID_USER;
@@ -527,7 +527,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             // The leading project segment is then dropped, which leaves the path stored in the
             // file table, for example "cfg\a.xml". dstFile must contain projectId followed by a
             // backslash, or Substring throws.
-            extractedRelFilePath = extractedRelFilePath.Substring(extractedRelFilePath.IndexOf('\\')).TrimStart('\\'); // The remaining path with file name.
+            extractedRelFilePath = extractedRelFilePath.Substring(extractedRelFilePath.IndexOf(Path.DirectorySeparatorChar)).TrimStart(Path.DirectorySeparatorChar); // The remaining path with file name.
 
             // The stored ETag is handed to the download so the client can compare it with the
             // server copy. A null value means the file has never been downloaded.
@@ -587,7 +587,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         private void TransferChangedEventCallback(Object sender, ProgressChangedEventArgs e)
         {
             // BytesRead is gain since beginning of upload/download.
-            PrefAppDBEntity dbApp = GetPrefApp(e.ProductId, e.ProductVersion, null);
+            PrefAppDBEntity dbApp = GetPrefApp(e.ProductId, e.ProductVersion, e.ProjectId);
             int progressInPercent = dbApp.StatusInt;
             // Progress is BytesRead * 100 / TotalBytes in integer math, so 512 of 2048 bytes gives
             // 25. The status read on the line above is overwritten here, so that read only matters

@@ -5,6 +5,7 @@ using System.Threading;
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Connect.Client.Framework;
 using Bentley.Connect.Client.PrefSyncAPI.Interface;
+using ApplicationSettings = Bentley.Licensing.Client.API.Utils.ApplicationSettings;
 
 namespace Bentley.Connect.Client.PrefSyncAPI
 {

@@ -317,7 +317,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 CloudBlockBlob blockBlob = blobContainer.GetBlockBlobReference(dst);
 
                 // Create or overwrite the blob with contents from a local file.
-                blockBlob.UploadFromFile(src, FileMode.Create);
+                blockBlob.UploadFromFile(src);
 
                 return true;
             }

@@ -317,7 +317,7 @@ namespace Bentley.Connect.Client.ProjectShareSync
 
                     LogInfoDebug("ProjectShare Sync running");
 
-                    bool useDownloadFileThrottler = Cloud.ThickClient.Util.ApplicationSettings.GetBoolSetting("EnableDFT");
+                    bool useDownloadFileThrottler = global::Bentley.Cloud.ThickClient.Util.ApplicationSettings.GetBoolSetting("EnableDFT");
 
                     string path = GetPathOfShareFolder();
                     string localDbPath = UserConfiguration.GetLocalDbPath();
@@ -444,7 +444,7 @@ namespace Bentley.Connect.Client.ProjectShareSync
         public static string GetLocalDbPath()
         {
             // One SQLite file per synced folder is kept under this directory.
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Bentley\\ProjectShareSync");
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Bentley", "ProjectShareSync");
         }
     }
 }

@@ -18,6 +18,9 @@ namespace Bentley.Connect.Client.Service
         protected NORLANIAVersion(SerializationInfo info, StreamingContext context)
             : base(info.GetInt32("Release"), info.GetInt32("Major"), info.GetInt32("Minor"), info.GetInt32("Build")) { }
 
+        /// <summary>The version as one number: release, then major, minor and build at four digits each (10.3.0.45 → 10000300000045).</summary>
+        public long VersionID => long.Parse(GetReleaseString(1) + GetMajorString(4) + GetMinorString(4) + GetBuildString(4));
+
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("Release", ReleaseVersion);

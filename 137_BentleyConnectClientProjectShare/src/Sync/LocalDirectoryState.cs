@@ -70,7 +70,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
                     // The +1 removes the separator after BasePath. For example, with BasePath
                     // "C:\s", "C:\s\P a\x.txt" becomes "P a\x.txt" before it is unwrapped.
                     if (!_invalistExtensionsSet.Contains(fi.Extension))
-                        Files.Add(UnWrapFromProjectName(projectId, fi.FullName.Substring(BasePath.Length + 1)));
+                        Files.Add(UnWrapFromProjectName(projectId, fi.FullName.Substring(BasePath.Length + 1).Replace(Path.DirectorySeparatorChar, '\\')));
                     else
                         _logAction.Invoke("File " + fi.FullName + " ignored because of security.");
                 }
@@ -83,7 +83,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
 
             foreach (DirectoryInfo dp in dir.GetDirectories())
             {
-                Folders.Add(UnWrapFromProjectName(projectId,dp.FullName.Substring(BasePath.Length + 1)));
+                Folders.Add(UnWrapFromProjectName(projectId,dp.FullName.Substring(BasePath.Length + 1).Replace(Path.DirectorySeparatorChar, '\\')));
                 RecursiveGetAllLocalFilesAndFolders(dp, projectId);
             }
         }

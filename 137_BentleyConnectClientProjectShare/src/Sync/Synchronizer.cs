@@ -1041,5 +1041,33 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
             public string ModifiedTimestamp { get; set; }
             public string InstanceId { get; set; }
         }
+
+        /// <summary>
+        /// The service's and the local database's paths are relative paths joined with '\\' on every system, as
+        /// Windows' Path joins and splits them; the system's own Path (with '/' elsewhere) would split them differently.
+        /// </summary>
+        private static class Path
+        {
+            public static string Combine(string folder, string name)
+            {
+                return string.IsNullOrEmpty(folder) ? name : string.IsNullOrEmpty(name) ? folder : folder.TrimEnd('\\') + "\\" + name;
+            }
+
+            public static string GetDirectoryName(string path)
+            {
+                int last = path.LastIndexOf('\\');
+                return last < 0 ? "" : path.Substring(0, last);
+            }
+
+            public static string GetFileName(string path)
+            {
+                return path.Substring(path.LastIndexOf('\\') + 1);
+            }
+
+            public static string GetExtension(string path)
+            {
+                return System.IO.Path.GetExtension(GetFileName(path));
+            }
+        }
     }
 }
