@@ -305,8 +305,8 @@ namespace Bentley.Connect.Advisor.Business
                  
                     // Seeds the default feed settings, so the first reads after a rebuild find
                     // values.
-                    AddEntry(Bentley.Connect.Advisor.Entity.Enums.m_Keys.Notify.ToString(), RSSFeedSettings.DefaultShowPopup.ToString());
-                    AddEntry(Bentley.Connect.Advisor.Entity.Enums.m_Keys.RefreshRate.ToString(), RSSFeedSettings.DefaultRefreshRateInMinutes.ToString());
+                    AddEntry(Bentley.Connect.Advisor.Entity.Enums.m_Keys.ShowPopup.ToString(), RSSFeedSettings.DefaultShowPopup.ToString());
+                    AddEntry(Bentley.Connect.Advisor.Entity.Enums.m_Keys.IntervalTime.ToString(), RSSFeedSettings.DefaultRefreshRateInMinutes.ToString());
                     // Formatted with a fixed en-US culture, so the stored text does not depend on
                     // the user's regional settings. Readers must parse it with the same format and
                     // culture.

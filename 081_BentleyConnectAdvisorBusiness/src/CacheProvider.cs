@@ -3,7 +3,6 @@ using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.Entity.APIResponse;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Common.Logging;

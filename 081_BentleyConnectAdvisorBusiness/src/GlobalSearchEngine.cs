@@ -1,4 +1,6 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity;
+using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Microsoft.Security.Application;
 using PluginContract;
@@ -18,7 +20,6 @@ using Common.Logging;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using Bentley.Connect.Advisor.Business.DataProviders;
-using Bentley.Connect.Advisor.Business.SmartAdvisor;
 using Bentley.Connect.Advisor.Business.Security;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Business.Globals;
@@ -537,7 +538,7 @@ namespace Bentley.Connect.Advisor.Business
                     // Search data from Cloud Services/proxy
                     SearchItemSetting filterData = CASessionInformation.SearchDropdownSetting[contentType];
                     var cAAdvisorDataProvider = new CommonDataProvider();
-                    List<CommonItem> commonItems = cAAdvisorDataProvider.SearchData(contentType, GetCCAdvisorToken, criteria, installedProductIds, m_cts);
+                    List<CommonItem> commonItems = cAAdvisorDataProvider.SearchData(contentType, Manager.GetManager().UserManager.CreateTokenRequestDelegate(Utilities.searchProxyServiceRelyingPartyUrl), criteria, installedProductIds, m_cts);
                     return commonItems;
                 }
                 catch (Exception ex)

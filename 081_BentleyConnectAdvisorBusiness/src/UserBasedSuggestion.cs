@@ -1,5 +1,6 @@
 namespace Bentley.Connect.Advisor.Business
 {
+    using Bentley.Connect.Advisor.Entity.Enums;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -732,7 +733,7 @@ namespace Bentley.Connect.Advisor.Business
                 if (!string.IsNullOrEmpty(result))
                     liveCourses = JsonConvert.DeserializeObject<LiveCourses>(result);
 
-                courses = liveCourses.value.ToList();
+                courses = liveCourses.value.ToList<CommonItem>();
                 Logger.Debug("FetchRegisteredCourses Completed");
             }
             catch (Exception ex)

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 
 namespace Bentley.Connect.Advisor.Business.CHM
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// Unpacks every CHM help file found under the documentation folder into a per-release cache
     /// folder, and publishes the list of the files that opened to the session.

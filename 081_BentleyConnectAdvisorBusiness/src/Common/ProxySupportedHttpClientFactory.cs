@@ -1,4 +1,5 @@
 using Google.Apis.Http;
+using HttpClientFactory = Google.Apis.Http.HttpClientFactory;
 using System.Net;
 using System.Net.Http;
 

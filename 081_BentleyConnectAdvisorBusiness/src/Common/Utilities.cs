@@ -11,7 +11,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using static Bentley.Connect.SmartAdvisor.UI.Properties.Constants;
-using Globals = Bentley.Connect.Advisor.Entity.Globals;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.IO;
@@ -28,6 +27,7 @@ using Common.Logging;
 
 namespace Bentley.Connect.Advisor.Business.Common
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// Class Utilities.
     /// </summary>
@@ -313,6 +313,19 @@ namespace Bentley.Connect.Advisor.Business.Common
         /// Determines whether network is available.
         /// </summary>
         /// <returns><c>true</c> if available <c>false</c> .</returns>
+        public static bool IsNetworkAvailable(bool writeInEventViewer, bool force = false) => IsNetworkAvailable(force);
+
+        /// <summary>
+        /// One of the YouTube Data API keys of the configuration (appSettings "YouTubeApiKeys", comma separated),
+        /// picked at random so that the calls spread over the keys' quotas; empty when none is configured.
+        /// </summary>
+        public static string GetRandomYoutubeKey()
+        {
+            string[] keys = (System.Configuration.ConfigurationManager.AppSettings["YouTubeApiKeys"] ?? string.Empty)
+                .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            return keys.Length == 0 ? string.Empty : keys[new Random().Next(keys.Length)].Trim();
+        }
+
         public static bool IsNetworkAvailable(bool force = false)
         {
            

@@ -1,12 +1,10 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Common;
-using Bentley.Connect.Advisor.Business.Consumers;
 using Bentley.Connect.Advisor.Business.Database;
-using Bentley.Connect.Advisor.Business.Managers;
 using Bentley.Connect.Advisor.Business.Security;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.LearnModel;
-using Bentley.Connect.Configuration;
 using Common.Logging;
 using mshtml;
 using System;
@@ -22,8 +20,6 @@ using System.IO;
 using System.Timers;
 using Bentley.Connect.Cloud.Interface;
 using Newtonsoft.Json;
-using Bentley.Connect.Advisor.Business.Database.CacheDBSchema;
-using Bentley.Connect.Advisor.Business.Database.CacheDB;
 using Bentley.Connect.Advisor.Business.Globals;
 
 namespace Bentley.Connect.Advisor.Business.ContextualAdvisor

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Client.Framework;
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ using Bentley.Connect.Cloud.Interface;
 
 namespace Bentley.Connect.Advisor.Business.DataManagers
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// Turns stored favourite records into display items, keeping only the content types whose
     /// channel is both enabled for the session and shown.

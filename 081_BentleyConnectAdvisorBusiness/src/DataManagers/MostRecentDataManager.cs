@@ -1,5 +1,4 @@
 using Bentley.Connect.Advisor.Business.DataProviders;
-using Bentley.Connect.Advisor.Business.Diagnostics;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Business.Globals;
 using Bentley.Connect.Advisor.Entity;

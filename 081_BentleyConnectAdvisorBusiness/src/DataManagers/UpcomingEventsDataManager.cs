@@ -1,4 +1,4 @@
-using Bentley.Connect.Advisor.Business.Cache;
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.DataProviders;
 using Bentley.Connect.Advisor.Business.Security;
@@ -50,7 +50,7 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                     {
                         string eventurl = Common.Utilities.rssProxyServiceUrl + "getevents?request.productid=" + Entity.Globals.CASessionInformation.ProductId.ToString();
                         string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Common.Utilities.rssProxyServiceRelyingPartyUrl);
-                        commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Cloud.Interface.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                        commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Advisor.Entity.Enums.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
 
                         // This cache write is started and never awaited, so the method returns
                         // without waiting for it. Every element is cast to EventItem, and any
@@ -195,7 +195,7 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                     string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Common.Utilities.rssProxyServiceRelyingPartyUrl);
                     Logger.Info("In Get Live Webinars method got SAML Token");
 
-                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Cloud.Interface.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Advisor.Entity.Enums.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
 
                     Task.Run(() =>
                     {
@@ -247,7 +247,7 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                     // relying party used elsewhere.
                     string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(learnUrlWithVersion);
                     Logger.Info("In SearchWebinars method got SAML Token");
-                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Cloud.Interface.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Advisor.Entity.Enums.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 }
             }
             catch (Exception ex)
@@ -282,7 +282,7 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                     string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Common.Utilities.rssProxyServiceRelyingPartyUrl);
                     Logger.Info("In Get OnDemand Webinars method got SAML Token");
 
-                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Cloud.Interface.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                    commonListItems = Retry.Run(() => { return CARssProxyService.DeserializeFromUrl(eventurl, securityToken, ((Bentley.Connect.Advisor.Entity.Enums.ContentType)(ContentMask.Event)).ToString()); }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
 
 
                     Task.Run(() =>

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Entity.YouTubeModel;
@@ -10,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Bentley.Connect.Advisor.Business.DataManagers
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// Builds the What's New list from tagged global search results, mixing local-language and
     /// English results when the culture is not English.

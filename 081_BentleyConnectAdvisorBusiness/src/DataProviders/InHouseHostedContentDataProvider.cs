@@ -4,7 +4,6 @@ using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.Entity.InHouseHostedContent;
-using Bentley.Connect.Advisor.Business.Common.APIManager;
 
 namespace Bentley.Connect.Advisor.Business.DataProviders
 {

@@ -1,9 +1,8 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.Plugin;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Cloud.Common;
-using Bentley.Connect.Cloud.Framework;
 using Bentley.Connect.Cloud.Interface;
 using Common.Logging;
 using Newtonsoft.Json;

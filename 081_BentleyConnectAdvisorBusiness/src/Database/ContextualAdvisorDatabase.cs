@@ -9,7 +9,7 @@ namespace Bentley.Connect.Advisor.Business.Database
     using System.Data;
     using System.Reflection;
     using Bentley.Connect.SmartAdvisor.UI.Properties;
-    using Common.Logging;
+    using global::Common.Logging;
     using Bentley.Connect.Advisor.Business.ContextualAdvisor;
     #endregion
 

@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     using Entity;
     using Entity.InHouseHostedContent;
     using Logging;

@@ -11,7 +11,6 @@ using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Business.DataProviders;
 using Bentley.Connect.Advisor.Business.Plugin;
-using Bentley.Connect.Advisor.Business.Section;
 using Bentley.Connect.Advisor.Business.Security;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
@@ -1242,7 +1241,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                 string eventurl = Utilities.rssProxyServiceUrl + "getevents" + "?request.productid=" + Globals.CASessionInformation.ProductId.ToString();
                 // Retry.Run tries up to MaxRetries times. Null or empty results below keep the
                 // existing cache.
-                List<CommonItem> GetEvents = Retry.Run(() => CARssProxyService.DeserializeFromUrl(eventurl, securityToken, Bentley.Connect.Cloud.Interface.ContentType.EVENTS.ToString()), Bentley.Connect.Advisor.Business.Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                List<CommonItem> GetEvents = Retry.Run(() => CARssProxyService.DeserializeFromUrl(eventurl, securityToken, Bentley.Connect.Advisor.Entity.Enums.ContentType.EVENTS.ToString()), Bentley.Connect.Advisor.Business.Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 if (GetEvents != null && GetEvents.Count > 0)
                 {
                     List<EventItem> eventItems = new List<EventItem>();

@@ -12,6 +12,7 @@ using Common.Logging;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
 	/// <summary>
 	/// Represents a local environment Favortie database stored in an sqlite database.
 	/// </summary>

@@ -11,6 +11,7 @@ using Bentley.Connect.Advisor.Entity.LearnModel;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// This is a static, process-wide store of saved offline videos. A single SQLite connection is
     /// shared by every caller and guarded by s_dbLock. Each member logs its exceptions and hands
@@ -22,7 +23,7 @@ namespace Bentley.Connect.Advisor.Business.Database
         private static string s_offlineViewingDbPath;
         private static object s_dbLock = new object();
         private static SQLiteConnection s_sqliteConnection = null;
-        private static Common.Logging.ILog Logger = Common.Logging.LogManager.GetLogger(typeof(OfflineViewingDatabase));
+        private static global::Common.Logging.ILog Logger = global::Common.Logging.LogManager.GetLogger(typeof(OfflineViewingDatabase));
 
         /// <summary>
         /// The hh and tt parts give a 12-hour clock with an AM/PM marker. Every date column is
@@ -455,7 +456,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                     offlineVideoItem.UserId = Globals.CASessionInformation.UserGuid;
                     offlineVideoItem.ProductId = Globals.CASessionInformation.ProductId.ToString();
                     offlineVideoItem.ItemJsonString = Newtonsoft.Json.JsonConvert.SerializeObject(learnItem);
-                    offlineVideoItem.ItemType = Cloud.Interface.ContentType.Learn.ToString();
+                    offlineVideoItem.ItemType = Entity.Enums.ContentType.Learn.ToString();
                     offlineVideoItem.SchemaVersion = c_currentOfflineViewingDatabaseVersion;
                     offlineVideoItem.Status = Constants.OfflineStatus_Pending;
                     offlineVideoItem.CreatedDate = DateTime.UtcNow;
@@ -470,7 +471,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                 result = SetOfflineVideo(offlineVideoItem);
                 if (learnItem.Meta == null)
                 {
-                    learnItem.SubType = Cloud.Interface.ContentSubType.Offline;
+                    learnItem.SubType = Entity.Enums.ContentSubType.Offline;
                     // Meta is read back from the store, so its Status has already been through the
                     // pending and file checks.
                     learnItem.Meta = GetOfflineVideo(learnItem.CourseID);
@@ -651,12 +652,12 @@ namespace Bentley.Connect.Advisor.Business.Database
                     // Only Learn rows are turned into LearnItems, and any other type is skipped.
                     // Each LearnItem carries its row as Meta, so a later SetLearnOfflineVideo call
                     // updates that row instead of creating a new one.
-                    if (item.ItemType.Equals(Cloud.Interface.ContentType.Learn.ToString()))
+                    if (item.ItemType.Equals(Entity.Enums.ContentType.Learn.ToString()))
                     {
                         // If one row's JSON fails to parse, the exception ends the loop, and only
                         // the items gathered before it are returned.
                         LearnItem learnItem = Newtonsoft.Json.JsonConvert.DeserializeObject<LearnItem>(item.ItemJsonString);
-                        learnItem.SubType = Cloud.Interface.ContentSubType.Offline;
+                        learnItem.SubType = Entity.Enums.ContentSubType.Offline;
                         learnItem.Meta = item;
 
                         learnItemsList.Add(learnItem);

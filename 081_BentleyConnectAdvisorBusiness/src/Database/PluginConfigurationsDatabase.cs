@@ -8,7 +8,7 @@ namespace Bentley.Connect.Advisor.Business.Database
     using System.Linq;
     using System.Data;
     using Bentley.Connect.SmartAdvisor.UI.Properties;
-    using Common.Logging;
+    using global::Common.Logging;
     #endregion
 
     /// <summary>

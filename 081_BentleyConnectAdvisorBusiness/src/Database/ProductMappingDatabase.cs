@@ -1,7 +1,7 @@
 namespace Bentley.Connect.Advisor.Business.Database
 {
     using Bentley.Connect.SmartAdvisor.UI.Properties;
-    using Common.Logging;
+    using global::Common.Logging;
     using PluginContract;
     using System;
     using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Helpers;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.LearnModel;
@@ -11,6 +12,7 @@ using System.Linq;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     public class RecommendToOthersDatabase
     {
         static ILog Logger = LogManager.GetLogger(typeof(RecommendToOthersDatabase));

@@ -15,6 +15,7 @@ using Common.Logging;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
 	/// <summary>
 	/// Represents a local environment Search Recently used string database stored in an sqlite database.
 	/// </summary>

@@ -9,6 +9,7 @@ using Bentley.Connect.SmartAdvisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     public class SharepointCourseStatusDatabase
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(SharepointCourseStatusDatabase));

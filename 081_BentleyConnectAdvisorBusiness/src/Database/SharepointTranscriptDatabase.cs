@@ -10,6 +10,7 @@ using Common.Logging;
 
 namespace Bentley.Connect.Advisor.Business.Database
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// The transcript database keeps the user's progress on the library's training items.
     /// </summary>

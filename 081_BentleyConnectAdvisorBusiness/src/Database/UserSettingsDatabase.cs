@@ -1,6 +1,6 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity.Session;
-using Bentley.Connect.Client.Framework.Extensions;
 using Bentley.Connect.Cloud.Interface;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Common.Logging;

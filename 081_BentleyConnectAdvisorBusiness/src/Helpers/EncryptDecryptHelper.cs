@@ -87,7 +87,7 @@ namespace Bentley.Connect.Advisor.Business.Helpers
             {
                 if (string.IsNullOrEmpty(Key) || string.IsNullOrEmpty(IV))
                 {
-                    string key = Business.Services.SELRABEXImplementation.GetDatafromPSService(Cloud.Interface.SettingType.KeyAndIV.ToString(), Entity.Globals.CASessionInformation.KeyAndIVSettingVersion);
+                    string key = Business.Services.SELRABEXImplementation.GetDatafromPSService(Entity.Enums.SettingType.KeyAndIV.ToString(), Entity.Globals.CASessionInformation.KeyAndIVSettingVersion);
                     if (!string.IsNullOrEmpty(key))
                     {
                         PSServiceResponse pSResponse = JsonConvert.DeserializeObject<PSServiceResponse>(key);

@@ -12,7 +12,7 @@ using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
-using static Bentley.Connect.Advisor.Entity.RecommendToOthersModel;
+using Bentley.Connect.Advisor.Entity.RecommendToOthersModel;
 
 namespace Bentley.Connect.Advisor.Business.Helpers
 {

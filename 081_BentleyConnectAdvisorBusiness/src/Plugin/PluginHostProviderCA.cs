@@ -1,7 +1,6 @@
 using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.Entity.Common;
 using Bentley.Connect.Client.Framework;
 using Common.Logging;
 using Microsoft.CSharp.RuntimeBinder;
@@ -20,6 +19,7 @@ using Bentley.Connect.SmartAdvisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.Business.Plugin
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// Static facade over the loaded private-content plugins. Nearly every call goes to the first
     /// host in PluginHost, so at least one plugin must load. With none, indexing [0] throws

@@ -10,6 +10,7 @@ using Bentley.Connect.Advisor.Entity;
 
 namespace Bentley.Connect.Advisor.Business.RelevanceCalculation
 {
+    using Globals = Bentley.Connect.Advisor.Entity.Globals;
     /// <summary>
     /// This class provides functionalities to maintain a SQLite database file in the local file system.
     /// Please see the inline documentation (of each method) for detailed information about its functionality.

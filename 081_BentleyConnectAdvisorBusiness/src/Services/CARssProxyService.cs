@@ -1,8 +1,11 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using Bentley.Connect.Advisor.Entity;
+using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
+using YouTubeModel = Bentley.Connect.Advisor.Entity.YouTubeModel;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Security;

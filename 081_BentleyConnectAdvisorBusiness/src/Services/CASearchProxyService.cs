@@ -1,7 +1,10 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Globals;
 using Bentley.Connect.Advisor.Business.Security;
 using Bentley.Connect.Advisor.Entity;
+using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
+using YouTubeModel = Bentley.Connect.Advisor.Entity.YouTubeModel;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Client.Framework;
 using Bentley.Connect.Cloud.Interface;

@@ -1,8 +1,6 @@
 namespace Bentley.Connect.Advisor.Business.Services
 {
-    using Bentley.Connect.Advisor.Business.ApplicationLogic;
     using Bentley.Connect.Advisor.Business.Common;
-    using Bentley.Connect.Advisor.Business.FeaturedChannel;
     using Bentley.Connect.Advisor.Business.Globals;
     using Bentley.Connect.Advisor.Entity;
     using Bentley.Connect.Advisor.Entity.FeaturedChannels;

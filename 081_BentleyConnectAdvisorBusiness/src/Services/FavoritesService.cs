@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Globals;
 using Bentley.Connect.Advisor.Business.Security;

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Globals;
 using Bentley.Connect.Advisor.Business.Security;
@@ -126,6 +127,52 @@ namespace Bentley.Connect.Advisor.Business.Services
         throw;
       }
       return knowledgeMapItemList;
+    }
+      /// <summary>
+    /// The knowledge map being recorded (not yet published): the knowledge map settings of the recorder's
+    /// temporary setting type, read as FetchKnowledgeMap reads the published one.
+    /// </summary>
+    public static List<KnowledgeMapItem> FetchKnowledgeMapFromQA()
+    {
+      ApiSettingsByParametersRequest parametersRequest = new ApiSettingsByParametersRequest()
+      {
+        Parameters = new Dictionary<string, object>()
+        {
+          { "UserId", Constants.dummyUserId },
+          { "ProductId", Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.ProductId.ToString() },
+          { "SettingType", SettingType.KnowledgeMapBentleyTemp.ToString() }
+        },
+        PageSize = 1000
+      };
+      string str = AdvisorServiceClient.Post(Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters", Utilities.productSettingServiceRelyingPartyUrl, parametersRequest);
+      List<KnowledgeMapItem> knowledgeMapItemList = string.IsNullOrEmpty(str) ? new List<KnowledgeMapItem>() : JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(str);
+      foreach (KnowledgeMapItem knowledgeMapItem in knowledgeMapItemList ?? new List<KnowledgeMapItem>())
+      {
+        ContentType parsed;
+        Enum.TryParse<ContentType>(knowledgeMapItem.CourseLevel, out parsed);
+        knowledgeMapItem.Type = parsed;
+      }
+      return knowledgeMapItemList;
+    }
+
+    /// <summary>The access list of a recorded knowledge map entry (the service's JSON).</summary>
+    public static string GetAccessList(string guid)
+    {
+      return AdvisorServiceClient.Get(Utilities.productSettingsServiceUrl + "settings/get?id=" + Uri.EscapeDataString(guid), Utilities.productSettingServiceRelyingPartyUrl);
+    }
+
+    /// <summary>Marks recorded entries deleted (the request's JSON as the recorder builds it).</summary>
+    public static void UpdateDeleteStatusFromQA(string json) => PostJson("settings/update", json);
+
+    /// <summary>Stores new recorded entries.</summary>
+    public static void UploadKMapToQA(string json) => PostJson("settings/create", json);
+
+    /// <summary>Replaces recorded entries.</summary>
+    public static void UpdateKMapToQA(string json) => PostJson("settings/update", json);
+
+    private static void PostJson(string route, string json)
+    {
+      AdvisorServiceClient.Post(Utilities.productSettingsServiceUrl + route, Utilities.productSettingServiceRelyingPartyUrl, Newtonsoft.Json.Linq.JToken.Parse(json));
     }
   }
 }

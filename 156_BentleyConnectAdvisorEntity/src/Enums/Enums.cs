@@ -75,7 +75,8 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         KnowledgeMapBentleyTemp,
         WhatsNewTag,
         CAKeyAndIV,
-        RecommendedByothersV2
+        RecommendedByothersV2,
+        KeyAndIV, KnowledgeMap, Recommendation_Enc, Recommendation_Raw, Relevance, UserPreference
     }
 
     /// <summary>
@@ -120,7 +121,9 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         LearningPath,
         LiveCourses,
         Project,
-        Asset
+        Asset,
+        BY, BY_GROUP, COMMUNITY, EVENT, FAVORITE, STATE, TEAMS_CONVERSATION, TEAMS_MEETING, Training, YAMMER_FEED, YAMMER_GROUP, Learn, EVENTS,
+        Assets, BentleyDevelopment, Blog, BlogPost, Community, Documents, eLearning, Event, learn, Projects, QuickStart, RSS, SharePoint, Sharepoint, SharepointFiles, SsitesDiscourse, Video, Yammer, YammerTrends, Youtube
     }
 
     public enum TabName
@@ -130,7 +133,8 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         LearnPersonal,
         Contextual,
         ExpertAdvisor,
-        OfflineViewing
+        OfflineViewing,
+        ADVICE, FAVORITES, OFFLINE_VIEWING, RECENT, SUGGESTIONS
     }
 
     /// <summary>
@@ -158,7 +162,9 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         OfflineViewing,
         RegisteredCourses,
         LiveWebinars,
-        OnDemandWebinars
+        OnDemandWebinars,
+        CMCOLLECTION, COURSE, LESSON, TUTORIAL, Offline,
+        Favorite, FavoriteModules, HPCarousel, LiveWebinar, OnDemandWebinar, PersonalModules
     }
 
     /// <summary>
@@ -168,7 +174,8 @@ namespace Bentley.Connect.Advisor.Entity.Enums
     {
         InProgress,
         Completed,
-        NotStarted
+        NotStarted,
+        COMPLETED, INPROGRESS, NOTSTARTED
     }
 
     /// <summary>
@@ -188,6 +195,7 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         BySortOrderDescending,
         ByCourseLevelAscending,
         ByCourseLevelDescending,
+        ALPHABETICAL, EARLIEST_FIRST, MY_SELECTIONS, OLDEST, RECENTLY_ADDED
     }
 
     /// <summary>
@@ -196,6 +204,18 @@ namespace Bentley.Connect.Advisor.Entity.Enums
     public enum DataSource
     {
         CacheOrWeb,
-        Web
+        Web,
+        Cache, Server, All,
+        SystemAggregation
+    }
+
+    /// <summary>
+    /// Keys of the feed settings in the cache database.
+    /// </summary>
+    public enum m_Keys
+    {
+        LastUpdateTime,
+        IntervalTime,
+        ShowPopup
     }
 }

@@ -174,6 +174,8 @@ namespace Bentley.Connect.Advisor.Entity.Globals
 
         public static string YoutubeChannelName { get; set; }
         public static string YoutubeChannelId { get; set; }
+        public static Dictionary<string, SearchItemSetting> SearchDropdownSetting { get; set; }
+        public static bool IsInHouseHostedContent { get; set; }
 
         public static string SearchKeyword { get { return searchKeyword; } set { searchKeyword = value; } }
 
