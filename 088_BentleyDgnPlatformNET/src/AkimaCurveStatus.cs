@@ -1,7 +1,6 @@
 using Bentley.Geometry;
 using Bentley.GeometryNET;
 using Bentley.DgnPlatformNET.Elements;
-using Bentley.DgnPlatformNET.Extensions;
 
 namespace Bentley.DgnPlatformNET
     {

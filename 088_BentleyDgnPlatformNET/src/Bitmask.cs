@@ -8,10 +8,10 @@ namespace Bentley.DgnPlatformNET
     public unsafe class Bitmask
 	{
 
-		private unsafe BitMask* m_native;
+		private unsafe Bentley.DgnPlatform.BitMask* m_native;
 
 
-		internal static unsafe BitMask* GetNativeBitmaskP (Bitmask managed, bool allowNull)
+		internal static unsafe Bentley.DgnPlatform.BitMask* GetNativeBitmaskP (Bitmask managed, bool allowNull)
 		{
 			if (null == managed && allowNull)
 			{
@@ -28,7 +28,7 @@ namespace Bentley.DgnPlatformNET
 		/// 
 		/// <returns>None</returns>
 		/// 
-		internal unsafe Bitmask(BitMask* peer)
+		internal unsafe Bitmask(Bentley.DgnPlatform.BitMask* peer)
 		{
 			m_native = peer;
 		}
@@ -91,7 +91,7 @@ namespace Bentley.DgnPlatformNET
 		public static unsafe Bitmask Create(bool defaultBitValue)
 		{
 			// Creates a new native mask and wraps it. Call Free when it is no longer needed.
-			return WrapperHelper.ConvertBitmaskToManaged(BitMask.Create(defaultBitValue));
+			return WrapperHelper.ConvertBitmaskToManaged(Bentley.DgnPlatform.BitMask.Create(defaultBitValue));
 		}
 
         /// <summary> 
@@ -103,7 +103,7 @@ namespace Bentley.DgnPlatformNET
         ///
         public static unsafe Bitmask Clone(Bitmask source)
 		{
-			BitMask* destination = BitMask.Clone(source.m_native);
+			Bentley.DgnPlatform.BitMask* destination = Bentley.DgnPlatform.BitMask.Clone(source.m_native);
 			// Keeps the source alive until the native clone has finished reading it.
 			GC.KeepAlive(source);
 			return WrapperHelper.ConvertBitmaskToManaged(destination);
@@ -148,7 +148,7 @@ namespace Bentley.DgnPlatformNET
         {
 			bool result;
 			// Copies the pointer first and then dereferences it; a null testMask throws here.
-			BitMask* testNative = testMask.m_native;
+			Bentley.DgnPlatform.BitMask* testNative = testMask.m_native;
 			result = m_native->Test (*testNative);
 			GC.KeepAlive(testMask);
 			return result;
@@ -328,7 +328,7 @@ namespace Bentley.DgnPlatformNET
         {
 			StatusInt status;
 			int result;
-			BitMask* sourceNative = source.m_native;
+			Bentley.DgnPlatform.BitMask* sourceNative = source.m_native;
             result = m_native->SetFromBitmask (*sourceNative);
 			GC.KeepAlive(source);
 			status.m_status = result;
@@ -346,7 +346,7 @@ namespace Bentley.DgnPlatformNET
         [return: MarshalAs (UnmanagedType.U1)]
         public unsafe bool IsEqual (Bitmask other)
         {
-			BitMask* otherNative;
+			Bentley.DgnPlatform.BitMask* otherNative;
 			// Only this comparison accepts a null argument; it passes a null native pointer for
 			// the native side to handle.
 			if( null == other)

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 
 namespace Bentley.DgnPlatformNET
 {
@@ -22,7 +20,7 @@ namespace Bentley.DgnPlatformNET
     //! the return status.  Carets have no way to reach an invalid state, so the returns should
     //! never produce ERROR when the caret's state indicates SUCCESS.
     //=======================================================================================
-    public class Caret : IDisposable
+    public partial class Caret : IDisposable
     {
         /// <summary>
         /// The native caret lives in memory owned by unmanaged code, so this wrapper must never

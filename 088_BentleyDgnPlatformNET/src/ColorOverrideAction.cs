@@ -3,7 +3,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Display rule action that wraps a native colour override action.
     /// </summary>
-    public class ColorOverrideAction : IDisplayRuleAction
+    public partial class ColorOverrideAction : IDisplayRuleAction
     {
         /// <summary>
         /// Raw native pointer; the managed class holds no managed copy.

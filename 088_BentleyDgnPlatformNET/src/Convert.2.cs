@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System;
 using System.Runtime.InteropServices;
 using Bentley;

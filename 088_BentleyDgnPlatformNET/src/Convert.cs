@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using Bentley.Exceptions;
 using Bentley.GeometryNET;
 using Bentley.GeometryNET.Common;
@@ -1042,7 +1043,7 @@ namespace Bentley.DgnPlatformNET
         public unsafe void PushClipPlanes(ClipPlaneSet clipPlanes)
         {
         // Rejects a null clip plane set before its native pointer is taken.
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (clipPlanes, "clipPlanes");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (clipPlanes, "clipPlanes");
         /* ---- Marshal managed param 'clipPlanes' ---------------*/
         Bentley.ClipPlaneSet* clipPlanesNat;
         clipPlanesNat = clipPlanes.GetNativeP();
@@ -1215,7 +1216,7 @@ namespace Bentley.DgnPlatformNET
         {
         // The argument name passed to the check is always "elementMatSymbology", even for override
         // overloads. Error messages show that name.
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'ovrMatSymb' ---------------*/
         Bentley.DgnPlatform.OvrMatSymb* ovrMatSymbNat;
         ovrMatSymbNat = ovrMatSymb.GetNativeP();
@@ -1227,7 +1228,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedLineColor(ElementMatSymbology elemMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'elemMatSymb' ---------------*/
         Bentley.DgnPlatform.ElemMatSymb* elemMatSymbNat;
         elemMatSymbNat = elemMatSymb.GetNativeP();
@@ -1239,7 +1240,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedFillColor(OverrideMatSymbology ovrMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'ovrMatSymb' ---------------*/
         Bentley.DgnPlatform.OvrMatSymb* ovrMatSymbNat;
         ovrMatSymbNat = ovrMatSymb.GetNativeP();
@@ -1251,7 +1252,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedFillColor(ElementMatSymbology elemMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'elemMatSymb' ---------------*/
         Bentley.DgnPlatform.ElemMatSymb* elemMatSymbNat;
         elemMatSymbNat = elemMatSymb.GetNativeP();
@@ -1263,7 +1264,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedLineWidth(OverrideMatSymbology ovrMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'ovrMatSymb' ---------------*/
         Bentley.DgnPlatform.OvrMatSymb* ovrMatSymbNat;
         ovrMatSymbNat = ovrMatSymb.GetNativeP();
@@ -1275,7 +1276,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedLineWidth(ElementMatSymbology elemMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'elemMatSymb' ---------------*/
         Bentley.DgnPlatform.ElemMatSymb* elemMatSymbNat;
         elemMatSymbNat = elemMatSymb.GetNativeP();
@@ -1287,7 +1288,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedLinePattern(OverrideMatSymbology ovrMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (ovrMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'ovrMatSymb' ---------------*/
         Bentley.DgnPlatform.OvrMatSymb* ovrMatSymbNat;
         ovrMatSymbNat = ovrMatSymb.GetNativeP();
@@ -1299,7 +1300,7 @@ namespace Bentley.DgnPlatformNET
 
         public unsafe void SetIndexedLinePattern(ElementMatSymbology elemMatSymb, int index)
         {
-        Bentley.GeometryNET.Common.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
+        Bentley.GeometryNET.StatusHandler.VerifyNotNull (elemMatSymb, "elementMatSymbology");
         /* ---- Marshal managed param 'elemMatSymb' ---------------*/
         Bentley.DgnPlatform.ElemMatSymb* elemMatSymbNat;
         elemMatSymbNat = elemMatSymb.GetNativeP();

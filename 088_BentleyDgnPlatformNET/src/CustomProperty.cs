@@ -23,7 +23,7 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// The name of the item 
         /// </summary>
-        public override unsafe string Name {get {return new string (GetNative()->_GetName());}}
+        public override unsafe string Name {get {return new string (GetNative()->_GetName());} set {fixed (char* n = value) GetNative()->_SetName (n);}}
         /// <summary>
         /// Returns or sets the data type of the property. 
         /// </summary>
@@ -132,7 +132,7 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// The name of the container.
         /// </summary>
-        public override unsafe string Name {get {return new string (NativeContainer->_GetName());}}
+        public override unsafe string Name {get {return new string (NativeContainer->_GetName());} set {fixed (char* n = value) NativeContainer->_SetName (n);}}
         /// <summary>
         /// The name of the container preceded by the namespace. 
         /// </summary>
@@ -172,7 +172,7 @@ namespace Bentley.DgnPlatformNET
     //! A custom data type container that can be associated with a CustomItem, or a CustomProperty within an ItemType.
     //! @ingroup CISIGroup
     //=======================================================================================
-    public class CustomPropertyType : CustomPropertyContainer
+    public partial class CustomPropertyType : CustomPropertyContainer
         {
         //! @private
         internal unsafe Bentley.DgnPlatform.CustomPropertyType* GetNative() { return (Bentley.DgnPlatform.CustomPropertyType*)NativeContainer; }
@@ -196,7 +196,7 @@ namespace Bentley.DgnPlatformNET
     //! 
     //! @ingroup CISIGroup
     //=======================================================================================
-    public class ItemType : CustomPropertyContainer
+    public partial class ItemType : CustomPropertyContainer
         {
         /// <summary>
         /// This cast is only valid because an ItemType's id always resolves to a native ItemType

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Bentley.DgnPlatformNET
     {
-    public class DgnDocumentManager
+    public partial class DgnDocumentManager
         {
         /// <summary>
         /// Protected so that only subclasses can create instances; DeleteDocument is static.

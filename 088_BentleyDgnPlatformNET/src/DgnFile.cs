@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
@@ -48,7 +49,7 @@ namespace Bentley.DgnPlatformNET
             m_objectIsValid = true;
             m_native = nDgnFile;
             m_isOwner = isOwner;
-            m_appData = DgnFileMapAppData_Ensure(nDgnFile, this);
+            m_appData = DgnFileMapAppData_Ensure(nDgnFile, GCHandle.ToIntPtr(GCHandle.Alloc(this, GCHandleType.Weak)));
         }
 
         /// <summary>
@@ -73,7 +74,7 @@ namespace Bentley.DgnPlatformNET
         internal DgnPlatform.DgnFile* GetDgnFileP()
             {
             if (!m_objectIsValid)
-                throw ThrowingPolicy.Apply(new DgnPlatformNETException("Invalid DgnFile"));
+                throw ThrowingPolicy.Apply(new DgnPlatformNetException("Invalid DgnFile"));
 
             return m_native;
             }
@@ -210,7 +211,7 @@ namespace Bentley.DgnPlatformNET
         /// again from the file pointer.
         /// </summary>
         [DllImport("DgnPlatformNET", SetLastError = true)]
-        internal static extern DgnFileMapAppData* DgnFileMapAppData_Ensure(DgnPlatform.DgnFile* dgnFile, DgnFile ManagedDgnFile);
+        internal static extern DgnFileMapAppData* DgnFileMapAppData_Ensure(DgnPlatform.DgnFile* dgnFile, IntPtr ManagedDgnFile);
 
         [DllImport("DgnPlatformNET", SetLastError = true)]
         internal static extern int DgnFile_AddRef(DgnPlatform.DgnFile* dgnFile);
@@ -755,7 +756,7 @@ namespace Bentley.DgnPlatformNET
             // The native view groups are returned by value and then wrapped together with this
             // file.
             nativeObj = DgnFile_GetViewGroups(GetDgnFileP());
-            return Convert.ViewGroupCollectionToManaged(nativeObj, this);
+            return Convert.ViewGroupCollectionToManaged((Bentley.DgnPlatform.ViewGroupCollection*)&nativeObj, this);
             }
         [DllImport("DgnPlatformNET", SetLastError = true)]
         internal extern static Bentley.DgnPlatform.ViewGroups DgnFile_GetViewGroups(DgnPlatform.DgnFile* dgnfile);
@@ -782,7 +783,7 @@ namespace Bentley.DgnPlatformNET
             {
             Bentley.DgnPlatform.NamedViewCollection nativeObj;
             nativeObj = DgnFile_GetNamedViews(GetDgnFileP());
-            return Convert.NamedViewCollectionToManaged(nativeObj, this);
+            return Convert.NamedViewCollectionToManaged(&nativeObj, this);
             }
         [DllImport("DgnPlatformNET")]
         internal extern static Bentley.DgnPlatform.NamedViewCollection DgnFile_GetNamedViews(DgnPlatform.DgnFile* dgnfile);

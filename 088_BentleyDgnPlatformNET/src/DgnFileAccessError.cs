@@ -1,7 +1,6 @@
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
-using Bentley.DgnPlatformNET.Extensions;
 
 namespace Bentley.DgnPlatformNET
     {

@@ -132,7 +132,7 @@ public unsafe partial class BitMask : IDisposable
         // defaultBitValue decides what bits beyond the capacity read as.
         m_native = Bmk_ctor (defaultBitValue);
         // Sets up the marshaller used later when the native mask is released.
-        m_marshaller = ReleaseMarshaller.Initialize();
+        m_marshaller = ReleaseMarshaller.GetStatic();
         }
 
     /// <summary>
@@ -142,7 +142,7 @@ public unsafe partial class BitMask : IDisposable
     internal unsafe BitMask (Bentley.BitMask* peer)
         {
         m_native = peer;
-        m_marshaller = ReleaseMarshaller.Initialize();
+        m_marshaller = ReleaseMarshaller.GetStatic();
         }
 
     /// <summary>
@@ -477,7 +477,7 @@ public partial class ScanCriteria : IDisposable
         {
         // Creates a new native criteria object that this wrapper owns.
         m_native = ScanCriteriaApiFuncs.Scr_ctor();
-        m_marshaller = ReleaseMarshaller.Initialize();
+        m_marshaller = ReleaseMarshaller.GetStatic();
         }
 
     /// <summary>
@@ -486,7 +486,7 @@ public partial class ScanCriteria : IDisposable
     internal unsafe ScanCriteria(Bentley.DgnPlatform.ScanCriteria* peer)
         {
         this.m_native = peer;
-        m_marshaller = ReleaseMarshaller.Initialize();
+        m_marshaller = ReleaseMarshaller.GetStatic();
         }
 
     /// <summary>

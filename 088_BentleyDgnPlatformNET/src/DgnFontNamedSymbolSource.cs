@@ -1,6 +1,5 @@
 using System;
 using Bentley.Collections;
-using Bentley.ExtensionMethods;
 using Bentley.Geometry;
 using Bentley.GeometryNET;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bentley.DgnPlatform;
-using Bentley.DgnPlatformNET.Internal;
 
 namespace Bentley.DgnPlatformNET
 { 
@@ -10,7 +9,7 @@ namespace Bentley.DgnPlatformNET
 /// Wraps a native word-heading link; the native pointer is owned by the DgnLink base, which this
 /// class only reinterprets.
 /// </summary>
-internal sealed class WordHeadingLink : DgnPlatformNET.DgnLink
+internal sealed partial class WordHeadingLink : DgnPlatformNET.DgnLink
     {
     /// <summary>
     /// With allowNull set, a null wrapper maps to a null pointer; without it, a null wrapper throws
@@ -120,7 +119,7 @@ internal sealed class WordHeadingLink : DgnPlatformNET.DgnLink
 /// <summary>
 /// Wraps a native word-bookmark link; the layout and disposal rules match WordHeadingLink.
 /// </summary>
-internal sealed class WordBookmarkLink : DgnPlatformNET.DgnLink
+internal sealed partial class WordBookmarkLink : DgnPlatformNET.DgnLink
     {
     internal static unsafe Bentley.DgnPlatform.WordBookmarkLink* GetNativeWordBookmarkLinkP(WordBookmarkLink managed, bool allowNull)
         {
@@ -443,7 +442,7 @@ public class DgnLinkTreeNode : System.IDisposable
 /// A leaf holds one DgnLink. Each accessor returns a neutral value (null, false, or -1) when there
 /// is no native node.
 /// </summary>
-internal sealed class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
+internal sealed partial class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
     {
     internal override sealed unsafe Bentley.DgnPlatform.DgnLinkTreeNode* GetNativeDgnLinkTreeNodeP()
         {
@@ -557,7 +556,7 @@ internal sealed class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
 /// <summary>
 /// A branch holds ordered children. Its accessors have no null-node guards, unlike DgnLinkTreeLeaf.
 /// </summary>
-internal sealed class DgnLinkTreeBranch : DgnPlatformNET.DgnLinkTreeNode
+internal sealed partial class DgnLinkTreeBranch : DgnPlatformNET.DgnLinkTreeNode
     {
     internal override sealed unsafe Bentley.DgnPlatform.DgnLinkTreeNode* GetNativeDgnLinkTreeNodeP()
         {
@@ -1153,7 +1152,7 @@ internal sealed class DgnLinkNodeChangeEvent : System.IDisposable
 /// Static pass-throughs to the native link manager. Each argument is unwrapped with allowNull
 /// false, so a null argument throws NullReferenceException before the native call.
 /// </summary>
-internal class DgnLinkManager
+internal partial class DgnLinkManager
     {
     public static unsafe StatusInt WriteLinkTree (DgnLinkTree linkTree )
         {

@@ -1,10 +1,9 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Bentley.GeometryNET;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 
 namespace Bentley.DgnPlatformNET
     {

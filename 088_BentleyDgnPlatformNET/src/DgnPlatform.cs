@@ -1,7 +1,7 @@
-using Native = Bentley.DgnPlatform;
-
 namespace Bentley.DgnPlatformNET
 {
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
+using Native = Bentley.DgnPlatform;
 
 /// <summary>
 /// A symbol that is drawn on the element at each display element.

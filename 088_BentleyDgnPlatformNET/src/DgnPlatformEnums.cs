@@ -240,7 +240,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Holds the native parameter block by value, so each instance owns its own copy.
     /// </summary>
-    public class LineStyleParameters
+    public partial class LineStyleParameters
     {
         DgnPlatform.LineStyleParams m_native;
     }
@@ -487,7 +487,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Wraps a raw native pointer; using it needs unsafe code.
     /// </summary>
-    public class LsResourceFileMap : LsMap
+    public partial class LsResourceFileMap : LsMap
     {
         unsafe DgnPlatform.LsResourceFileMap* m_peer;
     }

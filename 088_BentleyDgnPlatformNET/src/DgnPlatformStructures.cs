@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Direction together with a scale factor along it.
     /// </summary>
-    public struct JointDefinition
+    public partial struct JointDefinition
     {
         public DPoint3d direction;
         public double scale;

@@ -238,7 +238,7 @@ namespace Bentley.DgnPlatformNET
             Bentley.DgnPlatform.GPArray* nativeGpa = bentleyManagedWrappers.DgnPlatform_Utilities.ClipDescr_GetGPA(m_native, onlyIfNonLinear);
             // This wrapper is passed as the owner of the array, presumably so the array's source
             // stays reachable.
-            return WrapperHelper.ConvertGPArrayToManaged(nativeGpa, this);
+            return WrapperHelper.ConvertGPArrayToManaged((Bentley.GPArray*)nativeGpa, this);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ namespace Bentley.DgnPlatformNET
     using System;
     using System.Runtime.InteropServices;
     using System.Runtime.CompilerServices;
-    using Bentley.Internal.MarshallingHelpers;
 
 /// <summary>
     /// This class represents the <b>Db module::DgnProjectInfo class</b><p>

@@ -182,7 +182,7 @@ namespace Bentley.DgnPlatformNET
 
                 if (value == null)
                 {
-                    throw Bentley.Exceptions.ThrowingPolicy.Apply(new DgnPlatformNETException("value cannot be null"));
+                    throw Bentley.Exceptions.ThrowingPolicy.Apply(new DgnPlatformNetException("value cannot be null"));
                 }
 
                 // The check uses the exact runtime type, so boxed values of other numeric types,
@@ -194,7 +194,7 @@ namespace Bentley.DgnPlatformNET
                     type != typeof(string) &&
                     !(value is byte[]))
                 {
-                    throw Bentley.Exceptions.ThrowingPolicy.Apply(new DgnPlatformNETException(string.Format("type is {0}, expected double, short, string, or byte[].", type.ToString())));
+                    throw Bentley.Exceptions.ThrowingPolicy.Apply(new DgnPlatformNetException(string.Format("type is {0}, expected double, short, string, or byte[].", type.ToString())));
                 }
 
                 // Stored only after both checks pass.

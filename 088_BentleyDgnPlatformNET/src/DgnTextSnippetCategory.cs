@@ -1,6 +1,5 @@
 using System;
 
-using Bentley.Internal.MarshalingNative;
 
 namespace Bentley.DgnPlatformNET
     {

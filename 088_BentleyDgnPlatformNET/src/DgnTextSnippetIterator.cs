@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Bentley.Internal;
-using Bentley.Internal.MarshalingNative;
 using Bentley.DgnPlatformNET;
     using Bentley.GeometryNET;
     using System.Runtime.InteropServices;

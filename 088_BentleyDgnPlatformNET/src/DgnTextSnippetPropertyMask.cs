@@ -1,6 +1,4 @@
 using System;
-using Bentley.Internal;
-using Bentley.Internal.MarshalingNative;
 using Bentley.DgnPlatformNET;
 using Bentley.GeometryNET;
 using System.Runtime.InteropServices;

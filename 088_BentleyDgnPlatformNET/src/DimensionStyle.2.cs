@@ -1419,7 +1419,7 @@ namespace Bentley.DgnPlatformNET
     /// <ingroup GROUP_DisplayStyle>
     //=======================================================================================    
     //! @ingroup GROUP_DisplayStyle
-    public class ElementDisplayAction : IDisplayRuleAction
+    public partial class ElementDisplayAction : IDisplayRuleAction
         {
         /// <summary>
         /// The instance holds a raw native pointer, so its lifetime is tied to a native object the
@@ -1551,7 +1551,7 @@ namespace Bentley.DgnPlatformNET
     /// </summary>
     /// <ingroup GROUP_DisplayStyle>
     //=======================================================================================    
-    public class ElementPriorityAction : IDisplayRuleAction
+    public partial class ElementPriorityAction : IDisplayRuleAction
         {
         /// <summary>
         /// The instance holds a raw native pointer whose lifetime the managed garbage collector
@@ -1655,7 +1655,7 @@ namespace Bentley.DgnPlatformNET
     /// <ingroup GROUP_DisplayStyle>
     //=======================================================================================    
     //! @ingroup GROUP_DisplayStyle
-    public class DisplayStyleOverrideAction : IDisplayRuleAction
+    public partial class DisplayStyleOverrideAction : IDisplayRuleAction
         {
         /// <summary>
         /// The instance holds a raw native pointer whose lifetime the managed garbage collector

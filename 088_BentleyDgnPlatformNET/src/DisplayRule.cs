@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Bentley.ECObjects.Schema;
 
-using Bentley.ECObjects.Schema.ClassElement;
-using Bentley.ECObjects.Schema.PropertyValueElement;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.DgnPlatformNET
@@ -79,7 +77,7 @@ namespace Bentley.DgnPlatformNET
             }
         }
 
-    public class DisplayRulesManager
+    public partial class DisplayRulesManager
         {
         /// <summary>
         /// This field is public, so it can be invoked or replaced directly as well as through the

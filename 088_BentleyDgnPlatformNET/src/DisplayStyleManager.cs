@@ -53,11 +53,11 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         public static unsafe BentleyStatus ApplyDisplayStyleToView (DisplayStyle displayStyle, ViewInformation viewInfo)
             {
-            Bentley.DgnPlatformNET.StatusHandler.VerifyNotNull(displayStyle, "displayStyle");
-            Bentley.DgnPlatformNET.StatusHandler.VerifyNotNull(viewInfo, "viewInfo");
+            Bentley.GeometryNET.StatusHandler.VerifyNotNull(displayStyle, "displayStyle");
+            Bentley.GeometryNET.StatusHandler.VerifyNotNull(viewInfo, "viewInfo");
             Bentley.DgnPlatform.DisplayStyle* p_displayStyle = displayStyle.GetNativeP();
             Bentley.DgnPlatform.ViewInfo* p_viewInfo = viewInfo.GetNativeP();
-            Bentley.BentleyStatus nativeretVal = Bentley.DgnPlatform.DisplayStyleHandlerManager.dgnPlatformNET_applyDisplayStyleToView (p_displayStyle, p_viewInfo);
+            Bentley.DgnPlatformNET.BentleyStatus nativeretVal = (Bentley.DgnPlatformNET.BentleyStatus)Bentley.DgnPlatform.DisplayStyleHandlerManager.dgnPlatformNET_applyDisplayStyleToView (p_displayStyle, p_viewInfo);
             GC.KeepAlive((object)displayStyle);
             GC.KeepAlive((object)viewInfo);
             // Native and managed BentleyStatus are cast to each other, so their numeric values

@@ -1,7 +1,7 @@
 using System;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 
 
 namespace Bentley.DgnPlatformNET

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.XDataTree;
 
-internal class ECReportNodeEventRouter
+internal partial class ECReportNodeEventRouter
 {
     IList<ECReportNodeEventHandler> m_handlers;
     unsafe Bentley.DgnPlatform.ECReportNodeEventListener* m_native;

@@ -3,7 +3,7 @@ namespace Bentley.DgnPlatformNET
   //=======================================================================================        
   //! Provides custom serialization logic for ECStructs containing color information.
   //=======================================================================================
-  public class ElementColorStructSerializer : Bentley.ECObjects.XML.ICustomECStructSerializer
+  public partial class ElementColorStructSerializer : Bentley.ECObjects.XML.ICustomECStructSerializer
     {
     //---------------------------------------------------------------------------------------
     //! Given a Colorstruct, sets the contained property values.

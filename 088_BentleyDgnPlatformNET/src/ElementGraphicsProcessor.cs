@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using Bentley.GeometryNET;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 
 namespace Bentley.DgnPlatformNET
     {

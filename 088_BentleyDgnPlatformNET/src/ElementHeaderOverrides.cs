@@ -48,10 +48,10 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         /// <param name="levelId">See LevelId.</param>
         /// <param name="modelRefence">See DgnModelRef.</param>
-        public unsafe System.Int32 AdjustLevel (Bentley.DgnPlatformNET.LevelId levelId, Bentley.DgnPlatformNET.FileIO.DgnModelRef modelRefence)
+        public unsafe System.Int32 AdjustLevel (Bentley.DgnPlatformNET.LevelId levelId, Bentley.DgnPlatformNET.DgnModelRef modelRefence)
             {
             // modelRefence may be null and is then passed to the native side as null.
-            Bentley.DgnPlatform.DgnModelRef* args0 = Bentley.DgnPlatformNET.FileIO.DgnModelRef.GetNativeDgnModelRefP (modelRefence, true);
+            Bentley.DgnPlatform.DgnModelRef* args0 = Bentley.DgnPlatformNET.DgnModelRef.GetNativeDgnModelRefP (modelRefence, true);
             LevelId levelId1 = levelId;
             // The unsigned level id is cast to Int32. Ids above Int32.MaxValue wrap to negative
             // values, for example 4294967295 becomes -1.

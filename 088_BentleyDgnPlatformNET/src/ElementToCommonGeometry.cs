@@ -6,6 +6,9 @@ using Bentley.GeometryNET.Common;
 
 namespace Bentley.DgnPlatformNET
     {
+        using DPoint3d = Bentley.GeometryNET.DPoint3d;
+        using DPoint2d = Bentley.GeometryNET.DPoint2d;
+        using SingleLineText = Bentley.GeometryNET.Common.SingleLineText;
     /// <summary>
     /// Collects each piece of element graphics as shared geometry in m_result. m_result, m_copier
     /// and m_bgToCg must be set before processing starts, because the process methods use them
@@ -63,7 +66,7 @@ namespace Bentley.DgnPlatformNET
                 g.AddMember (geometry);
             return g;
             }
-        public override BentleyStatus ProcessCurveVector (CurveVector curves, bool isFilled)
+        public override BentleyStatus ProcessCurveVector (Bentley.GeometryNET.CurveVector curves, bool isFilled)
             {
             // A failed conversion returns Error and adds nothing, so m_result only ever holds
             // converted geometry.
@@ -95,7 +98,7 @@ namespace Bentley.DgnPlatformNET
             }
 
 
-        public override BentleyStatus ProcessSurface (MSBsplineSurface source)
+        public override BentleyStatus ProcessSurface (Bentley.GeometryNET.MSBsplineSurface source)
             {
 
             IGeometry g = m_bgToCg.MSBsplineSurfaceToIGeometry (source);
@@ -105,7 +108,7 @@ namespace Bentley.DgnPlatformNET
             return BentleyStatus.Success;
             }
 
-        public override BentleyStatus ProcessFacets (PolyfaceHeader source, bool filled)
+        public override BentleyStatus ProcessFacets (Bentley.GeometryNET.PolyfaceHeader source, bool filled)
             {
 
             IGeometry g = m_bgToCg.PolyfaceToIGeometry (source);

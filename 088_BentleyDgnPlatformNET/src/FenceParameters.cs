@@ -3,8 +3,6 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
@@ -19,7 +17,7 @@ namespace Bentley.DgnPlatformNET
         unsafe ReleaseMarshaller* m_marshaller;
 
         //  Exposes the underlying C++ object.
-        internal static unsafe Bentley.DgnPlatform.FenceParams* GetNativeFenceParamsP(FenceParameters managed, [MarshalAs(UnmanagedType.U1)] bool allowNull) { if (null == managed) { if (allowNull) return null; throw ThrowingPolicy.Apply(new DgnPlatformNETException("FenceParameters")); } return managed.m_native; }
+        internal static unsafe Bentley.DgnPlatform.FenceParams* GetNativeFenceParamsP(FenceParameters managed, [MarshalAs(UnmanagedType.U1)] bool allowNull) { if (null == managed) { if (allowNull) return null; throw ThrowingPolicy.Apply(new DgnPlatformNetException("FenceParameters")); } return managed.m_native; }
         internal unsafe Bentley.DgnPlatform.FenceParams* GetNativeP() { return m_native; }
 
         //  Wraps an existing peer object.

@@ -22,7 +22,7 @@ namespace Bentley.DgnPlatformNET
         /// Constructs a FileSignatureCollection from current file
         /// </summary>
         /// <param name="f">DgnFile to collect from</param>
-        public FileSignatureCollection (Bentley.DgnPlatformNET.FileIO.DgnFile f)
+        public FileSignatureCollection (Bentley.DgnPlatformNET.DgnFile f)
             {
             }
 

@@ -3,7 +3,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Holds a raw pointer to the native action this class wraps.
     /// </summary>
-    public class FillColorOverrideAction : IDisplayRuleAction
+    public partial class FillColorOverrideAction : IDisplayRuleAction
     {
         unsafe DgnPlatform.FillColorOverrideAction* m_action;
     }

@@ -5,7 +5,7 @@ using Bentley.DgnPlatformNET.Elements;
 /// <summary>
 /// Scope that searches for instances within a model.
 /// </summary>
-internal class ModelFindInstancesScope : FindInstancesScope
+internal partial class ModelFindInstancesScope : FindInstancesScope
     {
     /// <summary>
     /// The model reference is kept as given and File reads through it on each access.
@@ -26,7 +26,7 @@ internal class ModelFindInstancesScope : FindInstancesScope
 /// <summary>
 /// Scope that searches for instances on a single element.
 /// </summary>
-internal class ElementFindInstancesScope : FindInstancesScope
+internal partial class ElementFindInstancesScope : FindInstancesScope
     {
     internal Element m_element;
 
@@ -44,7 +44,7 @@ internal class ElementFindInstancesScope : FindInstancesScope
 /// <summary>
 /// Scope that searches for instances visible in a viewport.
 /// </summary>
-internal class ViewportFindInstancesScope : FindInstancesScope
+internal partial class ViewportFindInstancesScope : FindInstancesScope
     {
     internal Viewport m_viewport;
 
@@ -62,7 +62,7 @@ internal class ViewportFindInstancesScope : FindInstancesScope
 /// <summary>
 /// Scope that searches for instances in the files found on a path.
 /// </summary>
-internal class PathBasedFindInstancesScope : FindInstancesScope
+internal partial class PathBasedFindInstancesScope : FindInstancesScope
     {
     internal string m_path;
     internal DgnFile m_hostFile;
@@ -84,7 +84,7 @@ internal class PathBasedFindInstancesScope : FindInstancesScope
 /// <summary>
 /// Scope that searches for instances of a specific model in a file.
 /// </summary>
-internal class ModelSpecificFileFindInstancesScope : FindInstancesScope
+internal partial class ModelSpecificFileFindInstancesScope : FindInstancesScope
     {
     internal DgnFile m_dgnfile;
     internal DgnModelRef m_model;
@@ -104,7 +104,7 @@ internal class ModelSpecificFileFindInstancesScope : FindInstancesScope
 /// <summary>
 /// Scope that searches for instances in all attachments reachable from a root model.
 /// </summary>
-internal class ReachableAttachmentsScope : FindInstancesScope
+internal partial class ReachableAttachmentsScope : FindInstancesScope
     {
     internal ReachableModelRefOptions m_options;
     /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 
 namespace Bentley.DgnPlatformNET
 {
@@ -155,7 +153,7 @@ namespace Bentley.DgnPlatformNET
             // The false argument disallows null, so a null curve vector is refused during
             // unwrapping rather than passed to native code.
             Bentley.CurveVector* _curves = Convert.UnWrapCurveVector(curves, false);
-            Bentley.BentleyStatus _result = Module1.hmv(m_native, _curves, false);
+            Bentley.DgnPlatformNET.BentleyStatus _result = Module1.hmv(m_native, _curves, false);
             GC.KeepAlive(curves);
             return (BentleyStatus)_result;
         }

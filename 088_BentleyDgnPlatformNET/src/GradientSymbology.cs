@@ -7,7 +7,7 @@ namespace Bentley.DgnPlatformNET
 {   /// <summary>
 /// Managed wrapper for the native GradientSymbStruct structure content.
 /// </summary>
-public class GradientSymbology
+public partial class GradientSymbology
     {
     private byte [] m_native;
     /// <summary> Constructor </summary>

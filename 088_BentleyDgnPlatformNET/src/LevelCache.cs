@@ -9,7 +9,7 @@ namespace Bentley.DgnPlatformNET
     //=======================================================================================
     //! Container for LevelHandle instances.
     //=======================================================================================
-    public class LevelCache : IDisposable
+    public partial class LevelCache : IDisposable
     {
         /// <summary>
         /// The owning object is held only as a managed reference so the native cache it owns is not

@@ -5,6 +5,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
     {
+        using RgbFactor = Bentley.GeometryNET.RgbFactor;
     /// <summary>
     /// A renderer light.
     /// </summary>

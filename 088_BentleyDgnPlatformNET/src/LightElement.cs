@@ -341,7 +341,7 @@ public void Dispose ()
 /// <summary >
 /// Class that wraps native LightSetupEntryCollection.
 /// </summary>
-public class LightSetupEntryCollection : IEnumerable<LightSetupEntry> {
+public partial class LightSetupEntryCollection : IEnumerable<LightSetupEntry> {
 private unsafe Bentley.DgnPlatform.LightSetupEntryCollection* m_native;
 /// <summary>
 /// Holding the setup keeps the native setup that owns this entry collection reachable.

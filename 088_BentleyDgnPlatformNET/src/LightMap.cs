@@ -4,6 +4,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
     {
+        using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// LightingMaps map light model to effects.
     /// </summary>

@@ -58,7 +58,7 @@ namespace Bentley.DgnPlatformNET
         /// This function is called during DgnFile semantic loading. It alerts the application that the specified file has either been loaded for the first time or refreshed. This gives the application an opportunity to persist information from this file so it can do things like automatically apply the correct rsc file if the lineStyle data is missing from the DgnFile. 
         /// </summary>
         /// <remarks>
-        /// The implementor is expected to call <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.GetLineStyleNameMap"/> to idenitify usage of any physical styles on the file.
+        /// The implementor is expected to call <see cref="Bentley.DgnPlatformNET.DgnFile.GetLineStyleNameMap"/> to idenitify usage of any physical styles on the file.
         /// </remarks>
         public virtual void LoadedNameMap (DgnFile dgnfile)
             {
@@ -67,7 +67,7 @@ namespace Bentley.DgnPlatformNET
             }
 
         /// <summary>
-        /// This function is called after a change linestyle name map entry is added by <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.SetLineStyleUnitModeUOR(System.Int32,System.Int32,System.Int32,System.Int32)"/>.
+        /// This function is called after a change linestyle name map entry is added by <see cref="Bentley.DgnPlatformNET.DgnFile.SetLineStyleUnitModeUOR(System.Int32,System.Int32,System.Int32,System.Int32)"/>.
         /// </summary>
         /// <param name="dgnfile">The file that owns this id</param>
         /// <param name="lineStyleId">The LineStyle Id in question</param>
@@ -78,7 +78,7 @@ namespace Bentley.DgnPlatformNET
             }
 
         /// <summary>
-        /// This function is called before a change linestyle name map entry is removed by <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.RemoveLineStyleNameMapEntry"/>.
+        /// This function is called before a change linestyle name map entry is removed by <see cref="Bentley.DgnPlatformNET.DgnFile.RemoveLineStyleNameMapEntry"/>.
         /// </summary>
         /// <param name="dgnfile">The file that owns this id</param>
         /// <param name="lineStyleId">The LineStyle Id in question</param>
@@ -89,7 +89,7 @@ namespace Bentley.DgnPlatformNET
             }
 
         /// <summary>
-        /// This function is called after a change linestyle name map entry is changed by <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.RemoveLineStyleNameMapEntry"/> or <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.SetLineStyleUnitModeUOR(System.Int32,System.Int32,System.Int32,System.Int32)"/>.
+        /// This function is called after a change linestyle name map entry is changed by <see cref="Bentley.DgnPlatformNET.DgnFile.RemoveLineStyleNameMapEntry"/> or <see cref="Bentley.DgnPlatformNET.DgnFile.SetLineStyleUnitModeUOR(System.Int32,System.Int32,System.Int32,System.Int32)"/>.
         /// </summary>
         /// <param name="dgnfile">The file that owns this id</param>
         /// <param name="lineStyleId">The LineStyle Id in question</param>
@@ -104,7 +104,7 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         /// <remarks>
         /// This is an operations type error that needs to be reported to the user and handled in the most appropriate way for this appliation. This might mean contacting a server to obtain the correct map, or warning the user of data corruption without a reliable map recovery strategy.
-        /// The clients of <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile.IsFromServer"/> may have a good idea, since they had to have been given an opporunity to override as well.
+        /// The clients of <see cref="Bentley.DgnPlatformNET.DgnFile.IsFromServer"/> may have a good idea, since they had to have been given an opporunity to override as well.
         /// </remarks>
         /// <param name="filename">The filename which contained the corrupt map.</param>
         public virtual void ReportCorruptedNameMap (System.String filename)

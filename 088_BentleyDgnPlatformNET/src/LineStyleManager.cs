@@ -19,7 +19,7 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         public unsafe static BentleyStatus Reinitialize ()
             {
-            Bentley.BentleyStatus nativeretVal = Bentley.DgnPlatform.DisplayStyleHandlerManager.dgnPlatformNETLSSReinitialize ();
+            Bentley.DgnPlatformNET.BentleyStatus nativeretVal = (Bentley.DgnPlatformNET.BentleyStatus)Bentley.DgnPlatform.DisplayStyleHandlerManager.dgnPlatformNETLSSReinitialize ();
             return (Bentley.DgnPlatformNET.BentleyStatus) nativeretVal;
             }
 

@@ -219,7 +219,7 @@ unsafe private ReleaseMarshaller* m_marshaller;
 		    }
 				}   // LsSymbolGraphicsCreator
 
-public class LsSymbolComponent : LsComponent
+public partial class LsSymbolComponent : LsComponent
 	{
 private unsafe Bentley.DgnPlatform.LsSymbolComponent* m_peer;
 
@@ -457,7 +457,7 @@ public unsafe void SetSymbolComponent (LsSymbolComponent symbolComponent)
 				}
 								}   // LsSymbolReference
 
-public class LsCompoundComponent : LsComponent
+public partial class LsCompoundComponent : LsComponent
 	{
 private unsafe Bentley.DgnPlatform.LsCompoundComponent* m_peer;
 

@@ -4,7 +4,7 @@ namespace Bentley.DgnPlatformNET
     // to its container like wrapper
     #pragma warning disable 0169
 
-    public class LsDgnFileMap : LsMap
+    public partial class LsDgnFileMap : LsMap
         {
         /// <summary>
         /// Holds the owning file so the file stays alive while this map is in use.

@@ -3,7 +3,6 @@
 namespace Bentley.DgnPlatformNET
 {
    using System;
-   using Bentley.Internal.MarshallingHelpers;
 
    //=======================================================================================
    // @bsiclass
@@ -128,7 +127,7 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// This is protected so subclasses can reach the native component directly.
         /// </summary>
-        protected unsafe Bentley.DgnPlatform.LsCacheComponent* m_native;
+        protected internal unsafe Bentley.DgnPlatform.LsCacheComponent* m_native;
         internal unsafe Bentley.DgnPlatform.LsCacheComponent* GetNativeP() { return m_native; }
 
     #region Public Members

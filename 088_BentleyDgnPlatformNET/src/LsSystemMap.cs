@@ -1,6 +1,6 @@
 namespace Bentley.DgnPlatformNET
     {
-    public class LsSystemMap : LsMap
+    public partial class LsSystemMap : LsMap
         {
         /// <summary>
         /// The string argument is passed to the LsMap constructor as the second value, presumably

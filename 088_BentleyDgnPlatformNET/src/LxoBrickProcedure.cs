@@ -6,8 +6,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -15,7 +13,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Procedural texture element description.
     /// </summary>
-    public class LxoBrickProcedure : LxoProcedure
+    public partial class LxoBrickProcedure : LxoProcedure
         {
         internal unsafe Bentley.DgnPlatform.LxoBrickProcedure* GetNativeLxoBrickProcedureP ()
             {

@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing cellular noise procedure for a linestyle.
     /// </summary>
-    public class LxoCellularProcedure : LxoProcedure
+    public partial class LxoCellularProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native cellular procedure. The cast is unchecked, so it is

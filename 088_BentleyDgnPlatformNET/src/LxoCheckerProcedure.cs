@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing checker procedure for linestyle.
     /// </summary>
-    public class LxoCheckerProcedure : LxoProcedure
+    public partial class LxoCheckerProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native checker procedure. The cast is not checked, so it

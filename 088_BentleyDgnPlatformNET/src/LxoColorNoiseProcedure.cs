@@ -3,8 +3,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -12,7 +10,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Procedural texture element description.
     /// </summary>
-    public class LxoColorNoiseProcedure : LxoProcedure
+    public partial class LxoColorNoiseProcedure : LxoProcedure
         {
         internal unsafe Bentley.DgnPlatform.LxoColorNoiseProcedure* GetNativeLxoColorNoiseProcedureP ()
             {

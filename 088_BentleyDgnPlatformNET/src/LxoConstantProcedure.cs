@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing constant procedure for a linestyle.
     /// </summary>
-    public class LxoConstantProcedure : LxoProcedure
+    public partial class LxoConstantProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native constant procedure, without checking the type. Value

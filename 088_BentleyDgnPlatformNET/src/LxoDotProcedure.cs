@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing dot procedure for a LineStyle.
     /// </summary>
-    public class LxoDotProcedure : LxoProcedure
+    public partial class LxoDotProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native dot procedure. The cast is unchecked and is only

@@ -6,8 +6,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -15,7 +13,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Describes the tangent out for an envelope at a key.
     /// </summary>
-    public class LxoEnvelopeTangentOut
+    public partial class LxoEnvelopeTangentOut
         {
         /// <summary>
         /// Points into native memory owned by the containing component; it is never freed here.

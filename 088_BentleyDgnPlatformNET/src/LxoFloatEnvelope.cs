@@ -6,8 +6,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -15,7 +13,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Parametric procedural float envelope.
     /// </summary>
-    public class LxoFloatEnvelope
+    public partial class LxoFloatEnvelope
         {
         /// <summary>
         /// Envelope stored inside the gradient procedure's native data; it is never freed here.

@@ -6,8 +6,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -15,7 +13,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// A key and its 2 tangents.
     /// </summary>
-    public class LxoFloatEnvelopeComponent
+    public partial class LxoFloatEnvelopeComponent
         {
         /// <summary>
         /// Points to an element stored inside a native component collection. Adding to or resetting

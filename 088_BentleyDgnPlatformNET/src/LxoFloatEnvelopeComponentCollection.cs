@@ -7,8 +7,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -16,7 +14,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Collection of key components.
     /// </summary>
-    public class LxoFloatEnvelopeComponentCollection : System.Collections.Generic.IEnumerable<LxoFloatEnvelopeComponent>
+    public partial class LxoFloatEnvelopeComponentCollection : System.Collections.Generic.IEnumerable<LxoFloatEnvelopeComponent>
         {
         /// <summary>
         /// Native collection embedded in the envelope; the wrapper does not own or free it.

@@ -6,8 +6,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -15,7 +13,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// The float value at a specified Envelope time.
     /// </summary>
-    public class LxoFloatEnvelopeKey
+    public partial class LxoFloatEnvelopeKey
         {
         /// <summary>
         /// Raw pointer into native memory owned elsewhere; this wrapper never frees it, so it is

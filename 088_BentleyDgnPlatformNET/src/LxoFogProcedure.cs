@@ -5,8 +5,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -14,7 +12,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Procedural texture element description.
     /// </summary>
-    public class LxoFogProcedure : LxoProcedure
+    public partial class LxoFogProcedure : LxoProcedure
         {
         internal unsafe Bentley.DgnPlatform.LxoFogProcedure* GetNativeLxoFogProcedureP ()
             {

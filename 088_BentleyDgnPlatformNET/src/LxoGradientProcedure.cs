@@ -3,8 +3,6 @@ using Bentley.GeometryNET.Common;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.Designer;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.DgnPlatformNET
@@ -12,7 +10,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Procedural texture element description.
     /// </summary>
-    public class LxoGradientProcedure : LxoProcedure
+    public partial class LxoGradientProcedure : LxoProcedure
         {
         /// <summary>
         /// The native pointer held in LxoProcedure is reinterpreted as gradient data without a

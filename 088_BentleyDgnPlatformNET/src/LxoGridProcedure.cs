@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing grid procedure for a LineStyle.
     /// </summary>
-    public class LxoGridProcedure : LxoProcedure
+    public partial class LxoGridProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native grid procedure. Nothing verifies the type, so this

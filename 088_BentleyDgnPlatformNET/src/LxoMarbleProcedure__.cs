@@ -3,6 +3,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
     {
+        using RgbFactor = Bentley.GeometryNET.RgbFactor;
     public partial class LxoMarbleProcedure : LxoProcedure
         {
         /// <summary>

@@ -6,7 +6,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing noise procedure for a LineStyle.
     /// </summary>
-    public class LxoNoiseProcedure : LxoProcedure
+    public partial class LxoNoiseProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns the shared native pointer typed as the native noise procedure. The cast is

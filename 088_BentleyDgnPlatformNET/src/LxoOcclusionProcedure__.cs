@@ -4,6 +4,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
     {
+        using RgbFactor = Bentley.GeometryNET.RgbFactor;
     public partial class LxoOcclusionProcedure : LxoProcedure
         {
         /// <summary>

@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Runtime.InteropServices;
 
@@ -11,7 +12,7 @@ namespace Bentley.DgnPlatformNET
     /// each derived class is responsible for storing the procedure-specific
     /// portion of its definition (such as code and parameter definition).
     /// </summary>
-    public class LxoProcedure
+    public partial class LxoProcedure
         {
         /// <summary>
         /// container is stored alongside the native peer. It is kept only as a reference, and

@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing ripple procedure for a linestyle.
     /// </summary>
-    public class LxoRipplesProcedure : LxoProcedure
+    public partial class LxoRipplesProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native ripples procedure, without checking the type. The

@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing weave procedure for a linestyle.
     /// </summary>
-    public class LxoWeaveProcedure : LxoProcedure
+    public partial class LxoWeaveProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native weave procedure. The cast is unchecked and only

@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Class for accessing wood procedure for a linestyle.
     /// </summary>
-    public class LxoWoodProcedure : LxoProcedure
+    public partial class LxoWoodProcedure : LxoProcedure
         {
         /// <summary>
         /// Returns m_native cast to the native wood procedure. Nothing checks the type, so the

@@ -6,6 +6,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
 {
+    using RgbFactor = Bentley.GeometryNET.RgbFactor;
     /// <summary>
     /// Represents the rendering settings for a Material.
     /// </summary>
@@ -1090,7 +1091,7 @@ namespace Bentley.DgnPlatformNET
     /// When a name is given, getting the material from its name is what takes resource. This first lookup that is being done filters the materials from the name.
     /// After this first filter has been done, the code compares ID of each filtered material with the ID of the one that we want to find. This is very fast.
     /// </remarks>
-    unsafe public sealed class MaterialId
+    unsafe public sealed partial class MaterialId
     {
         Bentley.DgnPlatform.ElementId m_elementId;      // id of the material element
         string m_name;
@@ -1320,7 +1321,7 @@ namespace Bentley.DgnPlatformNET
             {
             // DgnFile.GetNativeDgnFileP is called with false, and its result goes straight to the
             // native call. KeepAlive keeps dgnFile alive until the call returns.
-            BentleyStatus status = PInvoke.AddColor ((Bentley.DgnPlatform.MaterialColorMask *)m_native, rawColor, DgnFile.GetNativeDgnFileP(dgnFile, false));
+            BentleyStatus status = (BentleyStatus) PInvoke.AddColor ((Bentley.DgnPlatform.MaterialColorMask *)m_native, rawColor, DgnFile.GetNativeDgnFileP(dgnFile, false));
 			GC.KeepAlive(dgnFile);
 			// The value is already a BentleyStatus, so this cast does not change it.
 			return (BentleyStatus)status;

@@ -1,5 +1,5 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
-using Bentley.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
 using System.Runtime.CompilerServices;
 using Bentley.DgnPlatformNET.Elements;
@@ -334,7 +334,7 @@ public class MaterialManager
         Bentley.DgnPlatform.DgnFile *_sourceDgn  = DgnFile.GetNativeDgnFileP (sourceDgn,false);
         // Every static method here fetches the single native manager per call instead of caching
         // it.
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_DeleteTableById (NativeMethods.MaterialManager_GetManager (), _sourceDgn, id);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_DeleteTableById (NativeMethods.MaterialManager_GetManager (), _sourceDgn, id);
                 GC.KeepAlive (sourceDgn);
         return  (BentleyStatus)_lv;
         }
@@ -354,7 +354,7 @@ public class MaterialManager
         StatusHandler.VerifyNotNull (table, "table");
         
         Bentley.DgnPlatform.MaterialTable *_table  = table.GetNativeP();
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_SaveTable (NativeMethods.MaterialManager_GetManager (), _table);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_SaveTable (NativeMethods.MaterialManager_GetManager (), _table);
                 GC.KeepAlive (table);
         return  (BentleyStatus)_lv;
         }
@@ -376,7 +376,7 @@ public class MaterialManager
         Bentley.DgnPlatform.MaterialTable *_table  = table.GetNativeP();
         // allowNull is false here, so a null model is left to GetNativeDgnModelP to handle.
         _model  = DgnModel.GetNativeDgnModelP (model,false);
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_SetActiveTable (NativeMethods.MaterialManager_GetManager (), _table, _model);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_SetActiveTable (NativeMethods.MaterialManager_GetManager (), _table, _model);
                 GC.KeepAlive (table);
                 GC.KeepAlive (model);
         return  (BentleyStatus)_lv;
@@ -395,7 +395,7 @@ public class MaterialManager
         // Only this call passes allowNull true, so a null moniker reaches the native layer as a
         // null pointer.
         Bentley.DgnPlatform.DgnDocumentMoniker *_moniker  = DgnDocumentMoniker.GetNativeDgnDocumentMonikerP (moniker,true);
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_CreateEmptyPaletteFile (NativeMethods.MaterialManager_GetManager (), _moniker);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_CreateEmptyPaletteFile (NativeMethods.MaterialManager_GetManager (), _moniker);
                 GC.KeepAlive (moniker);
         return  (BentleyStatus)_lv;
         }
@@ -418,7 +418,7 @@ public class MaterialManager
         _model  = DgnModel.GetNativeDgnModelP (model,false);
         // The managed option is cast to the native enum, so the two enums must keep matching
         // values.
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_UnloadPalette (NativeMethods.MaterialManager_GetManager (), _palette, (Bentley.DgnPlatform.PaletteUnloadOption)option, _model);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_UnloadPalette (NativeMethods.MaterialManager_GetManager (), _palette, (Bentley.DgnPlatform.PaletteUnloadOption)option, _model);
                 GC.KeepAlive (palette);
                 GC.KeepAlive (model);
         return  (BentleyStatus)_lv;
@@ -465,7 +465,7 @@ public class MaterialManager
         _renderModelRef  = DgnModelRef.GetNativeDgnModelRefP (renderModelRef,false);
         // The FlushPalette summary recommends invalidating the scene afterwards so the changes
         // become visible.
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_FlushPalette (NativeMethods.MaterialManager_GetManager (), _palette, _renderModelRef);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_FlushPalette (NativeMethods.MaterialManager_GetManager (), _palette, _renderModelRef);
                 GC.KeepAlive (palette);
                 GC.KeepAlive (renderModelRef);
         return  (BentleyStatus)_lv;
@@ -487,7 +487,7 @@ public class MaterialManager
         // Neither model ref is checked for null; both are converted with allowNull false.
         _destModelRef  = DgnModelRef.GetNativeDgnModelRefP (destModelRef,false);
         _sourceModelRef  = DgnModelRef.GetNativeDgnModelRefP (sourceModelRef,false);
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialManager_CopyGeometryMapSharedCellDefs (NativeMethods.MaterialManager_GetManager (), _destModelRef, _sourceModelRef);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialManager_CopyGeometryMapSharedCellDefs (NativeMethods.MaterialManager_GetManager (), _destModelRef, _sourceModelRef);
                 GC.KeepAlive (sourceModelRef);
                 GC.KeepAlive (destModelRef);
         return  (BentleyStatus)_lv;

@@ -6,6 +6,8 @@ using DPLib = Bentley.DgnPlatform;
 
 namespace Bentley.DgnPlatformNET
     {
+    using RgbFactor = Bentley.GeometryNET.RgbFactor;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// MaterialMapLayer provides the controls of a single layer of a material map.
     /// </summary>
@@ -485,7 +487,7 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// Adds the lxo procedure.
         /// </summary>
-        public unsafe  LxoProcedure AddLxoProcedure(LxoProcedure.ProcedureType type)
+        public unsafe  LxoProcedure AddLxoProcedure(ProcedureType type)
         {
             // The managed procedure type is cast to the native one, so their values must match.
             return LxoProcedure.Create(PInvoke.MaterialMapLayerAddLxoProcedure(m_native, (DPLib.LxoProcedure.ProcedureType)type), this);

@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -49,10 +50,10 @@ public partial class MaterialStore : IDisposable
         /// <summary> Forces a reload of this file from disk.</summary>
     public unsafe BentleyStatus ReloadFile() 
         {
-        Bentley.BentleyStatus _lv = NativeMethods.MaterialStore_ReloadFile (m_native);
+        Bentley.DgnPlatformNET.BentleyStatus _lv = NativeMethods.MaterialStore_ReloadFile (m_native);
         // Unlike most calls in these wrappers, a failed status goes through
         // StatusHandler.HandleStatus before it is returned.
-        StatusHandler.HandleStatus (_lv);
+        StatusHandler.HandleStatus ((int)_lv);
         return  (BentleyStatus)_lv;
         }
 

@@ -3,6 +3,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET
     {
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     public partial class ModelDistantLight : Light
         {
         #region Private Members

@@ -6,8 +6,11 @@ using System.Runtime.ExceptionServices;
 using Bentley.DgnPlatform;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.GeometryNET;
+using DPoint3d = Bentley.GeometryNET.DPoint3d;
 namespace Bentley.DgnPlatformNET
     {
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DPoint2d = Bentley.GeometryNET.DPoint2d;
     /// <summary>
     /// A managed class that wraps the native ModelInfo for a model.
     /// </summary>

@@ -22,7 +22,7 @@ namespace Bentley.DgnPlatformNET
         /// Constructs a ModelSignatureCollection from current model
         /// </summary>
         /// <param name="c">DgnModel to collect from</param>
-        public ModelSignatureCollection (Bentley.DgnPlatformNET.FileIO.DgnModel c)
+        public ModelSignatureCollection (Bentley.DgnPlatformNET.DgnModel c)
             {
             }
 

@@ -324,7 +324,7 @@ internal unsafe partial class Module1 {
         // A geometry value marked IsNull is treated like a missing value and falls through to the
         // lightweight check.
         if ((null != geometryValue && geometryValue.IsNull == false)) {
-            return geometryValue.GeometryValue;
+            return geometryValue.GeometryValue as GeometryNET.Common.IGeometry;
         }
         ECObjects.Lightweight.LightweightValue lightweightValue;
         lightweightValue = (propValue as ECObjects.Lightweight.LightweightValue);
@@ -431,24 +431,24 @@ internal unsafe partial class Module1 {
         // A null or empty name takes the else branch, which has no non-negative check and always
         // calls LoadRootModelById.
         if ((false == string.IsNullOrEmpty(modelName))) {
-            int modelScheduleId;
+            long modelScheduleId;
             // The DefaultModel and LastActiveModel names are matched ordinally, so a name
             // differing only in case is looked up with FindModelIdByName as an ordinary model
             // name.
             if ((0 == string.Compare(modelName, DgnPlatformNET.DgnEC.DgnECConnectionOptions.DefaultModel, System.StringComparison.Ordinal))) {
-                modelScheduleId = dgnFile.DefaultModelId.m_modelId;
+                modelScheduleId = (long)dgnFile.DefaultModelId.m_modelId;
             }
             else if ((0 == string.Compare(modelName, DgnPlatformNET.DgnEC.DgnECConnectionOptions.LastActiveModel, System.StringComparison.Ordinal))) {
-                modelScheduleId = dgnFile.LastActiveModelId.m_modelId;
+                modelScheduleId = (long)dgnFile.LastActiveModelId.m_modelId;
             }
             else {
-                modelScheduleId = dgnFile.FindModelIdByName(modelName).m_modelId;
+                modelScheduleId = (long)dgnFile.FindModelIdByName(modelName).m_modelId;
             }
             // Only non-negative ids are loaded, so an unknown name or a negative default or
             // last-active id returns null without calling LoadRootModelById.
             if ((0 <= modelScheduleId)) {
                 DgnPlatformNET.ModelId foundModelId = default(DgnPlatformNET.ModelId);
-                foundModelId.m_modelId = modelScheduleId;
+                foundModelId.m_modelId = (ulong)modelScheduleId;
                 DgnPlatformNET.StatusInt fetchStatus = default(DgnPlatformNET.StatusInt);
                 // fetchStatus is discarded, so callers can only detect failure through a null
                 // return.
@@ -456,16 +456,16 @@ internal unsafe partial class Module1 {
             }
         }
         else {
-            int modelScheduleId;
-            modelScheduleId = dgnFile.LastActiveModelId.m_modelId;
+            long modelScheduleId;
+            modelScheduleId = (long)dgnFile.LastActiveModelId.m_modelId;
             // When no model name is given, a last-active id of -2 falls back to the default model
             // id; any other value, negative ones included, is passed to LoadRootModelById
             // unchanged.
             if ((-2 == modelScheduleId)) {
-                modelScheduleId = dgnFile.DefaultModelId.m_modelId;
+                modelScheduleId = (long)dgnFile.DefaultModelId.m_modelId;
             }
             DgnPlatformNET.ModelId foundModelId = default(DgnPlatformNET.ModelId);
-            foundModelId.m_modelId = modelScheduleId;
+            foundModelId.m_modelId = (ulong)modelScheduleId;
             DgnPlatformNET.StatusInt fetchStatus;
             fetchStatus = default(DgnPlatformNET.StatusInt);
             newRootModelId = dgnFile.LoadRootModelById(out fetchStatus, foundModelId, false, false, false);

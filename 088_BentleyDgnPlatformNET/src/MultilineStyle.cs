@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -285,7 +286,7 @@ namespace Bentley.DgnPlatformNET
     /// Define the parameters of a multiline profile line
     /// </summary>
     /// <ingroup MultiLineGroup</ingroup>
-    public class MultilineProfile : MultilineSymbology
+    public partial class MultilineProfile : MultilineSymbology
         {
 
         /// <summary>
@@ -441,7 +442,7 @@ namespace Bentley.DgnPlatformNET
             // NullReferenceException here and not an ArgumentNullException.
             Bentley.DgnPlatform.DgnFile* fileP = file.GetDgnFileP ();
 
-            Bentley.BentleyStatus retVal = NativeMethods.MultilineStyle_ReplaceSettings (settingsP, fileP);
+            Bentley.DgnPlatformNET.BentleyStatus retVal = NativeMethods.MultilineStyle_ReplaceSettings (settingsP, fileP);
             // Both wrappers stay alive until the native call returns, so neither native pointer
             // can be freed during the call.
             GC.KeepAlive (settings);
@@ -459,7 +460,7 @@ namespace Bentley.DgnPlatformNET
             // decides how to handle that.
             Bentley.DgnPlatform.DgnFile* fileP = DgnFile.GetNativeDgnFileP (file, true);
 
-            Bentley.BentleyStatus retVal = NativeMethods.MultilineStyle_Add (m_native, fileP);
+            Bentley.DgnPlatformNET.BentleyStatus retVal = NativeMethods.MultilineStyle_Add (m_native, fileP);
             GC.KeepAlive (file);
 
             return (BentleyStatus) retVal;
@@ -498,7 +499,7 @@ namespace Bentley.DgnPlatformNET
             StatusHandler.VerifyNotNull (profile, "profile");
             Bentley.DgnPlatform.MultilineProfile* profileP = (Bentley.DgnPlatform.MultilineProfile*) profile.m_native;
 
-            Bentley.BentleyStatus retVal = NativeMethods.MultilineStyle_ReplaceProfile (m_native, profileP, profileNum);
+            Bentley.DgnPlatformNET.BentleyStatus retVal = NativeMethods.MultilineStyle_ReplaceProfile (m_native, profileP, profileNum);
             GC.KeepAlive (profile);
 
             return (BentleyStatus) retVal;
@@ -513,7 +514,7 @@ namespace Bentley.DgnPlatformNET
             StatusHandler.VerifyNotNull (profile, "profile");
             Bentley.DgnPlatform.MultilineProfile* profileP = (Bentley.DgnPlatform.MultilineProfile*) profile.m_native;
 
-            Bentley.BentleyStatus retVal = NativeMethods.MultilineStyle_InsertProfile (m_native, profileP, profileNum);
+            Bentley.DgnPlatformNET.BentleyStatus retVal = NativeMethods.MultilineStyle_InsertProfile (m_native, profileP, profileNum);
             GC.KeepAlive (profile);
 
             return (BentleyStatus) retVal;
@@ -1127,7 +1128,7 @@ public partial class DgnModel : DgnModelRef
         {
         if (false == m_objectIsValid)
             {
-            throw Bentley.Exceptions.ThrowingPolicy.Apply (new DgnPlatformNETException ("Invalid DgnModel"));
+            throw Bentley.Exceptions.ThrowingPolicy.Apply (new DgnPlatformNetException ("Invalid DgnModel"));
             }
 
         return m_native;

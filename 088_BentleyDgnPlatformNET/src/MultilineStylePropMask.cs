@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 
 namespace Bentley.DgnPlatformNET

@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET
 ///  Flags associated with a NamedGroup.
 /// </summary>
 /// <product>v8.11 SS3 (4.13.1.377)</product>
-public class NamedGroupFlags
+public partial class NamedGroupFlags
     {
     /// <summary>
     /// Fixed four-byte buffer copied to and from the native flags.

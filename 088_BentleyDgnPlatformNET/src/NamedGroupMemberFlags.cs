@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET
 /// Flags associated with a NamedGroupMember.
 /// </summary>
 /// <product>v8.11 SS3 (4.13.1.377)</product>
-public class NamedGroupMemberFlags
+public partial class NamedGroupMemberFlags
     {
     /// <summary>
     /// Always four bytes, filled by the converter from native member flags.

@@ -1,5 +1,4 @@
 using System;
-using Bentley.Internal.MarshalingNative;
 using Bentley.DgnPlatform.Elements;
 
 namespace Bentley.DgnPlatformNET

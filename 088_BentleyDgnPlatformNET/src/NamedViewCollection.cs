@@ -226,7 +226,7 @@ namespace Bentley.DgnPlatformNET
         //! @param [in] destination The DgnFile that this view will be written to.
         //! @return SUCCESS or ERROR
         //+---------------+---------------+---------------+---------------+---------------+------
-         public Bentley.StatusInt ConvertToFile (DgnFile destination) { Bentley.StatusInt returnValue;  int nativereturnValue; Bentley.DgnPlatform.DgnFile* nativedestinationPtr=DgnFile.GetNativeDgnFileP (destination, false);nativereturnValue = Methods.NamedView_ConvertToFile (m_native, nativedestinationPtr); GC.KeepAlive (destination); returnValue.m_status = nativereturnValue; return returnValue; }
+         public Bentley.DgnPlatformNET.StatusInt ConvertToFile (DgnFile destination) { Bentley.DgnPlatformNET.StatusInt returnValue;  int nativereturnValue; Bentley.DgnPlatform.DgnFile* nativedestinationPtr=DgnFile.GetNativeDgnFileP (destination, false);nativereturnValue = Methods.NamedView_ConvertToFile (m_native, nativedestinationPtr); GC.KeepAlive (destination); returnValue.m_status = nativereturnValue; return returnValue; }
         //--------------------------------------------------------------------------------------
         //! Write this named view to its file.
         //! @return The status of the write.

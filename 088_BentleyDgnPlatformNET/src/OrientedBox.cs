@@ -10,7 +10,7 @@ namespace Bentley.DgnPlatformNET
 /// <summary>
 /// Defines an oriented box which identifies the point cloud clip region.
 /// </summary>
-public class OrientedBox
+public partial class OrientedBox
     {
     #region Unmanaged methods
 #pragma warning disable 1591

@@ -57,7 +57,7 @@ public partial class ParagraphIterator : IEnumerator<Paragraph>
     public virtual void Reset ()
         {
         // Reset always throws; to start over, create a new iterator.
-        throw ThrowingPolicy.Apply (new DgnPlatformNETException ("Reset not implemented"));
+        throw ThrowingPolicy.Apply (new DgnPlatformNetException ("Reset not implemented"));
         }
 
     /// <summary>

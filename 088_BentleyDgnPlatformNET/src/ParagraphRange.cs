@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;

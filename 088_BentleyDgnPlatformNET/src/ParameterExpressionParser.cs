@@ -785,7 +785,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			}
 		}
 
-	internal class ElementInstanceLocator : DgnECNativeInstanceLocator
+	internal partial class ElementInstanceLocator : DgnECNativeInstanceLocator
 		{
 		Elements.Element m_element;
 		uint m_localId;
@@ -891,7 +891,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			}
 		}
 
-	internal class DgnECDTransformation : IDgnECDTransformation
+	internal partial class DgnECDTransformation : IDgnECDTransformation
 		{
 		ECObjects.Instance.PrimitiveType m_type;
 		ECObjects.Instance.PrimitiveType Type
@@ -907,7 +907,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			}
 		}
 
-	internal class AddArrayElementsTransformation : IDgnECDTransformation
+	internal partial class AddArrayElementsTransformation : IDgnECDTransformation
 		{
 		uint m_count;
 		internal uint Count
@@ -917,7 +917,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			}
 		}
 
-	internal class RemoveArrayElementTransformation : IDgnECDTransformation
+	internal partial class RemoveArrayElementTransformation : IDgnECDTransformation
 		{
 		uint m_arrayIndex;
 		internal uint ArrayIndex
@@ -927,7 +927,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			}
 		}
 
-	internal class InsertArrayElementTransformation : IDgnECDTransformation
+	internal partial class InsertArrayElementTransformation : IDgnECDTransformation
 		{
 		uint m_arrayIndex;
 		internal uint ArrayIndex

@@ -62,7 +62,7 @@ public partial class PointCloudClipProperties: System.IDisposable
 
         // HandleStatus turns a failing native status into managed handling; unlike the edit
         // methods, no status is returned.
-        StatusHandler.HandleStatus (Pc_setClipBoundary (m_native, props.GetNativeP(), pClipBox));
+        StatusHandler.HandleStatus ((int)Pc_setClipBoundary (m_native, props.GetNativeP(), pClipBox));
         }
 
     /// <summary>
@@ -72,7 +72,7 @@ public partial class PointCloudClipProperties: System.IDisposable
     public unsafe void ClearClipBoundaryOrientedBox()
         {
         // Removing the last clip type sets the clip type back to None, as the summary describes.
-        StatusHandler.HandleStatus (Pc_clearClipBoundaryOrientedBox (m_native));
+        StatusHandler.HandleStatus ((int)Pc_clearClipBoundaryOrientedBox (m_native));
         }
 
     /// <summary>
@@ -81,7 +81,7 @@ public partial class PointCloudClipProperties: System.IDisposable
     /// </summary>
     public unsafe void ClearClipBoundaryPolygon()
         {
-        StatusHandler.HandleStatus (Pc_clearClipBoundaryPolygon (m_native));
+        StatusHandler.HandleStatus ((int)Pc_clearClipBoundaryPolygon (m_native));
         }
 
     /// <summary>
@@ -90,7 +90,7 @@ public partial class PointCloudClipProperties: System.IDisposable
     /// </summary>
     public unsafe void ClearClipMaskOrientedBox()
         {
-        StatusHandler.HandleStatus (Pc_clearClipMaskOrientedBox (m_native));
+        StatusHandler.HandleStatus ((int)Pc_clearClipMaskOrientedBox (m_native));
         }
 
     /// <summary>
@@ -99,7 +99,7 @@ public partial class PointCloudClipProperties: System.IDisposable
     /// </summary>
     public unsafe void ClearClipMaskPolygon()
         {
-        StatusHandler.HandleStatus (Pc_clearClipMaskPolygon (m_native));
+        StatusHandler.HandleStatus ((int)Pc_clearClipMaskPolygon (m_native));
         }
 
     /// <summary>
@@ -108,7 +108,7 @@ public partial class PointCloudClipProperties: System.IDisposable
     public unsafe void ClearAllClip()
         {
         // This removes every clip boundary and mask in one native call.
-        StatusHandler.HandleStatus (Pc_clearAllClip (m_native));
+        StatusHandler.HandleStatus ((int)Pc_clearAllClip (m_native));
         }
 
     /// <summary>

@@ -860,10 +860,10 @@ namespace Bentley.DgnPlatformNET
 		}
 
 		/// <summary>Gets the line style component associated with this line style definition.</summary>
-		public LsComponent GetComponent (Bentley.DgnPlatformNET.FileIO.DgnModelRef modelRef)
+		public LsComponent GetComponent (Bentley.DgnPlatformNET.DgnModelRef modelRef)
 		{
 			// allowNull is true, so a null modelRef becomes a null native pointer.
-			Bentley.DgnPlatform.DgnModelRef* modelRef_nat = Bentley.DgnPlatformNET.FileIO.DgnModelRef.GetNativeDgnModelRefP (modelRef, true);
+			Bentley.DgnPlatform.DgnModelRef* modelRef_nat = Bentley.DgnPlatformNET.DgnModelRef.GetNativeDgnModelRefP (modelRef, true);
 			// This definition is passed as the container, so the returned component keeps the
 			// definition reachable.
 			return WrapperHelper.ConvertLsComponentToManaged (LsDefinition_getComponent (m_native, modelRef_nat), this);
@@ -886,7 +886,7 @@ namespace Bentley.DgnPlatformNET
 			GC.KeepAlive (component);
 			// A failing LineStyleStatus is turned into a managed error here instead of being
 			// returned.
-			StatusHandler.HandleStatus (___lsStatus__);
+			StatusHandler.HandleStatus ((int)___lsStatus__);
 		}
 	}
 	/// <summary>Indictates which properties of a stored view to ignore (NoProp).</summary>
@@ -1011,7 +1011,7 @@ namespace Bentley.DgnPlatformNET
 		///   <para>recreate a camera view. This method creates the element data from a view
 		///   specified element.</para>
 		/// </remarks>
-		public static NamedViewDisplayable CreateElement (out Bentley.DgnPlatformNET.Elements.Element displayElement, Bentley.DgnPlatformNET.Elements.Element namedViewElement, Bentley.DgnPlatformNET.FileIO.DgnModel model)
+		public static NamedViewDisplayable CreateElement (out Bentley.DgnPlatformNET.Elements.Element displayElement, Bentley.DgnPlatformNET.Elements.Element namedViewElement, Bentley.DgnPlatformNET.DgnModel model)
 		{
 			displayElement = null;
 			return null;
@@ -1309,20 +1309,20 @@ namespace Bentley.DgnPlatformNET
 		}
 
 		/// <summary>Gets view's root DgnModel.</summary>
-		public Bentley.DgnPlatformNET.FileIO.DgnModel GetRootModel([MarshalAs(UnmanagedType.U1)] bool createIfNecessary)
+		public Bentley.DgnPlatformNET.DgnModel GetRootModel([MarshalAs(UnmanagedType.U1)] bool createIfNecessary)
 		{
 			return WrapperHelper.ConvertDgnModelToManaged (ViewInfo_getRootModel (m_native, createIfNecessary));
 		}
 
 		/// <summary>Gets DgnFile owning ViewInfo's root model.</summary>
 		/// <remarks>A view in MicroStation may display one or many DgnModels</remarks>
-		public Bentley.DgnPlatformNET.FileIO.DgnFile GetRootDgnFile()
+		public Bentley.DgnPlatformNET.DgnFile GetRootDgnFile()
 		{
 			return WrapperHelper.ConvertDgnFileToManaged (ViewInfo_getRootDgnFile (m_native));
 		}
 
 		/// <summary>Gets the root model ref of the targeted view.</summary>
-		public Bentley.DgnPlatformNET.FileIO.DgnModelRef GetTargetModelRef()
+		public Bentley.DgnPlatformNET.DgnModelRef GetTargetModelRef()
 		{
 			return WrapperHelper.ConvertDgnModelRefToManaged (ViewInfo_getTargetModelRef (m_native));
 		}
@@ -1426,12 +1426,12 @@ namespace Bentley.DgnPlatformNET
 			///   <para />
 			/// </param>
 		///   <para /></overloads>
-		public StatusInt SetRootModel (ModelId rootModelID, Bentley.DgnPlatformNET.FileIO.DgnFile dgnFile)
+		public StatusInt SetRootModel (ModelId rootModelID, Bentley.DgnPlatformNET.DgnFile dgnFile)
 		{
 			StatusInt ___retVal__;
 			int SetRootModelIdANDnativeDgnFile_res; // return status of native call
 			// allowNull is true, so a null dgnFile is passed to the native call as a null pointer.
-			Bentley.DgnPlatform.DgnFile* dgnFile_nat = Bentley.DgnPlatformNET.FileIO.DgnFile.GetNativeDgnFileP (dgnFile, true);
+			Bentley.DgnPlatform.DgnFile* dgnFile_nat = Bentley.DgnPlatformNET.DgnFile.GetNativeDgnFileP (dgnFile, true);
 			// Copies the model id into a local before its m_modelId field is read for the call.
 			ModelId _rootModelID = rootModelID;
 			SetRootModelIdANDnativeDgnFile_res = ViewInfo_setRootModelIDAndDgnFile (m_native, _rootModelID.m_modelId, dgnFile_nat);
@@ -1450,12 +1450,12 @@ namespace Bentley.DgnPlatformNET
 			///   <para />
 			/// </param>
 		///   <para /></overloads>
-		public StatusInt SetRootModel (Bentley.DgnPlatformNET.FileIO.DgnModel rootModel)
+		public StatusInt SetRootModel (Bentley.DgnPlatformNET.DgnModel rootModel)
 		{
 			StatusInt ___retVal__;
 			int SetRootModelIdANDnativeDgnModel_res; // return status of native call
 			// allowNull is true, so a null rootModel reaches the native call as a null pointer.
-			Bentley.DgnPlatform.DgnModel* rootModel_nat = Bentley.DgnPlatformNET.FileIO.DgnModel.GetNativeDgnModelP (rootModel, true);
+			Bentley.DgnPlatform.DgnModel* rootModel_nat = Bentley.DgnPlatformNET.DgnModel.GetNativeDgnModelP (rootModel, true);
 			SetRootModelIdANDnativeDgnModel_res = ViewInfo_setRootModel (m_native, rootModel_nat);
 			// Keeps rootModel alive until the native call has returned.
 			GC.KeepAlive (rootModel);
@@ -1469,12 +1469,12 @@ namespace Bentley.DgnPlatformNET
 		/// <permission cref="Bentley.DgnPlatformNET.NamedViewPermission.Modify">Bentley.DgnPlatformNET.NamedViewPermission.Modify</permission>
 		/// <remarks>Use this method to target either a root model or a reference attachment
 		///  of the root model.</remarks>
-		public StatusInt SetTargetModelRef (Bentley.DgnPlatformNET.FileIO.DgnModelRef target)
+		public StatusInt SetTargetModelRef (Bentley.DgnPlatformNET.DgnModelRef target)
 		{
 			StatusInt ___retVal__;
 			int SetTargetModelRef_res; // return status of native call
 			// allowNull is true, so a null target reaches the native call as a null pointer.
-			Bentley.DgnPlatform.DgnModelRef* target_nat = Bentley.DgnPlatformNET.FileIO.DgnModelRef.GetNativeDgnModelRefP (target, true);
+			Bentley.DgnPlatform.DgnModelRef* target_nat = Bentley.DgnPlatformNET.DgnModelRef.GetNativeDgnModelRefP (target, true);
 			SetTargetModelRef_res = ViewInfo_setTargetModelRef (m_native, target_nat);
 			// Keeps target alive until the native call has returned.
 			GC.KeepAlive (target);

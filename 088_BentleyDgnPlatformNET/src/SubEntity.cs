@@ -1,6 +1,5 @@
 using System;
 
-using Bentley.Internal.MarshalingNative;
 using Bentley.DgnPlatform.Elements;
 using Bentley.Geometry;
 

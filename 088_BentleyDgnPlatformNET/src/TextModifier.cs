@@ -3,8 +3,6 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Bentley.Exceptions;
-using Bentley.Internal.MarshalingNative;
-using Bentley.Internal.MarshalingNative.DgnPlatformNETNative;
 using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET

@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// Wraps a pointer to the native action.
     /// </summary>
-    public class TransparencyOverrideAction : IDisplayRuleAction
+    public partial class TransparencyOverrideAction : IDisplayRuleAction
     {
         unsafe Bentley.DgnPlatform.TransparencyOverrideAction* m_action;
 

@@ -30,7 +30,7 @@ namespace Bentley.DgnPlatformNET
     /// The IViewOutput interface extends IViewDraw with the draw geometry methods and view output methods.
     /// </summary>
     /// <see cref="IViewDraw"/>
-    public interface IViewOutput : IDisposable, IViewDraw
+    public interface IViewOutput : IDisposable
         {
         /// <summary>
         /// The getter's U1 return marshalling must match the native one-byte bool, as on every bool

@@ -6,6 +6,7 @@ using Bentley.Exceptions;
 
 namespace Bentley.DgnPlatformNET
 {
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// These are options to provide when you call ApplyViewInformation.
     /// </summary>
@@ -41,7 +42,7 @@ namespace Bentley.DgnPlatformNET
                 if (allowNull)
                     return null;
 
-                throw ThrowingPolicy.Apply(new Bentley.DgnPlatformNET.DgnPlatformNETException ("Viewport"));
+                throw ThrowingPolicy.Apply(new Bentley.DgnPlatformNET.DgnPlatformNetException ("Viewport"));
                 }
 
             return managed.m_native;

@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Runtime.InteropServices;
 using Bentley.DgnPlatformNET.Elements;
@@ -604,15 +605,15 @@ namespace Bentley.DgnPlatformNET
 	        return native==null ? null : new DgnGlyph(native);
 	        }
         //==========================================
-        internal static unsafe Bentley.DgnPlatformNET.Elements.ModelElementsCollection ConvertPersistentElementRefListToManaged(Bentley.DgnPlatformNET.FileIO.DgnModel dgnModel, Bentley.DgnPlatform.PersistentElementRefList* nativeControl, Bentley.DgnPlatform.PersistentElementRefList* nativeGraphic)
+        internal static unsafe Bentley.DgnPlatformNET.ModelElementsCollection ConvertPersistentElementRefListToManaged(Bentley.DgnPlatformNET.DgnModel dgnModel, Bentley.DgnPlatform.PersistentElementRefList* nativeControl, Bentley.DgnPlatform.PersistentElementRefList* nativeGraphic)
         	{
 	        // Control and graphic lists are passed separately. The single-list overload passes
 	        // null for the graphic list.
-	        return new Bentley.DgnPlatformNET.Elements.ModelElementsCollection(dgnModel, nativeControl, nativeGraphic);
+	        return new Bentley.DgnPlatformNET.ModelElementsCollection(dgnModel, nativeControl, nativeGraphic);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.Elements.ModelElementsCollection ConvertPersistentElementRefListToManaged(Bentley.DgnPlatformNET.FileIO.DgnModel dgnModel, Bentley.DgnPlatform.PersistentElementRefList* native)
+        internal static unsafe Bentley.DgnPlatformNET.ModelElementsCollection ConvertPersistentElementRefListToManaged(Bentley.DgnPlatformNET.DgnModel dgnModel, Bentley.DgnPlatform.PersistentElementRefList* native)
         	{
-	        return new Bentley.DgnPlatformNET.Elements.ModelElementsCollection(dgnModel, native, null);
+	        return new Bentley.DgnPlatformNET.ModelElementsCollection(dgnModel, native, null);
 	        }
         internal static unsafe Bentley.DgnPlatformNET.Elements.Element[] ConvertElementRefVectorToManaged(Bentley.bentley_containers.ElementRefVector* refs)
         	{
@@ -645,46 +646,46 @@ namespace Bentley.DgnPlatformNET
                 }
 	        return WrapEditElementHandle(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnAttachment ConvertDgnAttachmentToManaged(Bentley.DgnPlatform.DgnAttachment* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnAttachment ConvertDgnAttachmentToManaged(Bentley.DgnPlatform.DgnAttachment* native)
         	{
 	        if(native == null)
 		        {
 		        return null;
 		        }
-	        return Bentley.DgnPlatformNET.FileIO.DgnAttachment.GetManagedDgnAttachment(native);
+	        return Bentley.DgnPlatformNET.DgnAttachment.GetManagedDgnAttachment(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnAttachment ConvertDgnAttachmentToManagedMaybeNull(Bentley.DgnPlatform.DgnAttachment* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnAttachment ConvertDgnAttachmentToManagedMaybeNull(Bentley.DgnPlatform.DgnAttachment* native)
         	{
 	        // The null check is left to GetManagedDgnAttachment, which receives the pointer as is.
-	        return Bentley.DgnPlatformNET.FileIO.DgnAttachment.GetManagedDgnAttachment(native);
+	        return Bentley.DgnPlatformNET.DgnAttachment.GetManagedDgnAttachment(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnFile ConvertDgnFileToManaged(Bentley.DgnPlatform.DgnFile* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnFile ConvertDgnFileToManaged(Bentley.DgnPlatform.DgnFile* native)
         	{
 	        // Unlike the MaybeNull variant, a null pointer goes straight to GetManagedDgnFile.
-	        return Bentley.DgnPlatformNET.FileIO.DgnFile.GetManagedDgnFile(native);
+	        return Bentley.DgnPlatformNET.DgnFile.GetManagedDgnFile(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnFile ConvertDgnFileToManagedMaybeNull(Bentley.DgnPlatform.DgnFile* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnFile ConvertDgnFileToManagedMaybeNull(Bentley.DgnPlatform.DgnFile* native)
         	{
 	        if(native == null)
 		        {
 		        return null;
 		        }
-	        return Bentley.DgnPlatformNET.FileIO.DgnFile.GetManagedDgnFile(native);
+	        return Bentley.DgnPlatformNET.DgnFile.GetManagedDgnFile(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnModel ConvertDgnModelToManaged(Bentley.DgnPlatform.DgnModel* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnModel ConvertDgnModelToManaged(Bentley.DgnPlatform.DgnModel* native)
         	{
 	        // Unlike the MaybeNull variant, a null pointer goes straight to GetManagedDgnModel.
-	        return Bentley.DgnPlatformNET.FileIO.DgnModel.GetManagedDgnModel(native);
+	        return Bentley.DgnPlatformNET.DgnModel.GetManagedDgnModel(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnModel ConvertDgnModelToManagedMaybeNull(Bentley.DgnPlatform.DgnModel* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnModel ConvertDgnModelToManagedMaybeNull(Bentley.DgnPlatform.DgnModel* native)
         	{
 	        if(native == null)
 		        {
 		        return null;
 		        }
-	        return Bentley.DgnPlatformNET.FileIO.DgnModel.GetManagedDgnModel(native);
+	        return Bentley.DgnPlatformNET.DgnModel.GetManagedDgnModel(native);
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnModelRef ConvertDgnModelRefToManaged(Bentley.DgnPlatform.DgnModelRef* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnModelRef ConvertDgnModelRefToManaged(Bentley.DgnPlatform.DgnModelRef* native)
         	{
 	        if(native == null)
 		        {
@@ -693,15 +694,15 @@ namespace Bentley.DgnPlatformNET
 	        // A model ref is either a model or an attachment. When it is not a model, it is
 	        // resolved as an attachment.
 	        Bentley.DgnPlatform.DgnModel* pm = NativeInterop.AsDgnModelP(native);
-	        Bentley.DgnPlatformNET.FileIO.DgnModelRef result = pm==null ? (Bentley.DgnPlatformNET.FileIO.DgnModelRef)Bentley.DgnPlatformNET.FileIO.DgnAttachment.GetManagedDgnAttachment(NativeInterop.AsDgnAttachmentP(native)) : Bentley.DgnPlatformNET.FileIO.DgnModel.GetManagedDgnModel(pm);
+	        Bentley.DgnPlatformNET.DgnModelRef result = pm==null ? (Bentley.DgnPlatformNET.DgnModelRef)Bentley.DgnPlatformNET.DgnAttachment.GetManagedDgnAttachment(NativeInterop.AsDgnAttachmentP(native)) : Bentley.DgnPlatformNET.DgnModel.GetManagedDgnModel(pm);
 	        return result;
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.FileIO.DgnModelRef ConvertDgnModelRefToManagedMaybeNull(Bentley.DgnPlatform.DgnModelRef* native)
+        internal static unsafe Bentley.DgnPlatformNET.DgnModelRef ConvertDgnModelRefToManagedMaybeNull(Bentley.DgnPlatform.DgnModelRef* native)
         	{
 	        // Unlike ConvertDgnModelRefToManaged, a null pointer is passed straight to the native
 	        // casts. What that yields is decided by those casts and by GetManagedDgnAttachment.
 	        Bentley.DgnPlatform.DgnModel* pm = NativeInterop.AsDgnModelP(native);
-	        Bentley.DgnPlatformNET.FileIO.DgnModelRef result = pm==null ? (Bentley.DgnPlatformNET.FileIO.DgnModelRef)Bentley.DgnPlatformNET.FileIO.DgnAttachment.GetManagedDgnAttachment(NativeInterop.AsDgnAttachmentP(native)) : Bentley.DgnPlatformNET.FileIO.DgnModel.GetManagedDgnModel(pm);
+	        Bentley.DgnPlatformNET.DgnModelRef result = pm==null ? (Bentley.DgnPlatformNET.DgnModelRef)Bentley.DgnPlatformNET.DgnAttachment.GetManagedDgnAttachment(NativeInterop.AsDgnAttachmentP(native)) : Bentley.DgnPlatformNET.DgnModel.GetManagedDgnModel(pm);
 	        return result;
 	        }
         //==========================================
@@ -734,7 +735,7 @@ namespace Bentley.DgnPlatformNET
             {
 	        return new Bentley.DgnPlatformNET.LevelDefinitionHandle(native, levelCache);
             }
-        internal static unsafe Bentley.DgnPlatformNET.LsDgnFileMap ConvertLsDgnFileMapToManaged(Bentley.DgnPlatform.LsDgnFileMap* native, Bentley.DgnPlatformNET.FileIO.DgnFile container)
+        internal static unsafe Bentley.DgnPlatformNET.LsDgnFileMap ConvertLsDgnFileMapToManaged(Bentley.DgnPlatform.LsDgnFileMap* native, Bentley.DgnPlatformNET.DgnFile container)
             {
 	        return new Bentley.DgnPlatformNET.LsDgnFileMap(native, container);
             }
@@ -834,7 +835,7 @@ namespace Bentley.DgnPlatformNET
             {
 	        return native==null ? null : new Bentley.DgnPlatformNET.LsSymbolReference(native, container);
             }
-        internal static unsafe Bentley.DgnPlatformNET.NamedViewCollection ConvertNamedViewCollectionToManaged(Bentley.DgnPlatform.NamedViewCollection* native, Bentley.DgnPlatformNET.FileIO.DgnFile dgnFile)
+        internal static unsafe Bentley.DgnPlatformNET.NamedViewCollection ConvertNamedViewCollectionToManaged(Bentley.DgnPlatform.NamedViewCollection* native, Bentley.DgnPlatformNET.DgnFile dgnFile)
             {
 	        return new Bentley.DgnPlatformNET.NamedViewCollection(native, dgnFile);
             }
@@ -917,7 +918,7 @@ namespace Bentley.DgnPlatformNET
 	        ptr.SetNativeViewFlags(native);
 	        return ptr;
 	        }
-        internal static unsafe Bentley.DgnPlatformNET.ViewGroupCollection ConvertViewGroupCollectionToManaged(Bentley.DgnPlatform.ViewGroupCollection* native, Bentley.DgnPlatformNET.FileIO.DgnFile dgnFile)
+        internal static unsafe Bentley.DgnPlatformNET.ViewGroupCollection ConvertViewGroupCollectionToManaged(Bentley.DgnPlatform.ViewGroupCollection* native, Bentley.DgnPlatformNET.DgnFile dgnFile)
             {
 	        return new Bentley.DgnPlatformNET.ViewGroupCollection(native, dgnFile);
             }
@@ -1011,7 +1012,7 @@ namespace Bentley.DgnPlatformNET
             return managedReturnTime.AddMilliseconds( nativeMilliseconds );
             }
 
-        internal static Bentley.DgnPlatformNET.FileIO.ModelIndexCollection ConvertModelIndexCollectionToManaged(Bentley.DgnPlatformNET.FileIO.DgnFile fileBase)
+        internal static Bentley.DgnPlatformNET.FileIO.ModelIndexCollection ConvertModelIndexCollectionToManaged(Bentley.DgnPlatformNET.DgnFile fileBase)
             {
             return new Bentley.DgnPlatformNET.FileIO.ModelIndexCollection(fileBase);
             }
@@ -1076,7 +1077,7 @@ namespace Bentley.DgnPlatformNET
 	        // The element is added first, and only then is its section cache filled. A failing
 	        // status from the fill goes to HandleStatus.
 	        NativeInterop.AddToModel(eeh, (Bentley.DgnPlatform.DgnModelRef*)model);
-	        Bentley.DgnPlatformNET.StatusHandler.HandleStatus (NativeInterop.FillSectionCache(eeh));
+	        Bentley.GeometryNET.StatusHandler.HandleStatus (NativeInterop.FillSectionCache(eeh));
             }
 
         #region --- Display Managed 2

@@ -14,7 +14,7 @@ namespace Bentley
         }
 
     /// <summary>Defers the release of native objects; here the release happens at once.</summary>
-    public struct ReleaseMarshaller
+    public partial struct ReleaseMarshaller
         {
         internal int unused;
         static unsafe ReleaseMarshaller* s_marshaller;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Properties;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Extensibility;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.Logging;
 using System.Runtime.InteropServices; // for UnmanagedType

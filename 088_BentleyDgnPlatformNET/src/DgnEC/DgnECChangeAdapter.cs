@@ -5,12 +5,9 @@ using System.Linq;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.ECObjects;
 using Bentley.EC.Persistence.Operations;
 
 
-using DgnPlatformNET.ECObjects;
-using Bentley.Internal.MarshalingNative;
 
 using Bentley.EC.Persistence.Query;
 using Bentley.DgnPlatform.Elements;
@@ -22,7 +19,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// Bridges native EC change notifications to managed listeners kept in priority order; the
     /// plugin listener outlives this adapter's disposal.
     /// </summary>
-    public class DgnECChangeAdapter : IDisposable
+    public partial class DgnECChangeAdapter : IDisposable
         {
         unsafe NativeECChangeListener* m_monitor;
         UInt64 m_numInstancesToProcess;

@@ -50,7 +50,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                     return s_formatInfo;
 
                 s_formatInfo = new ConnectionFormatInfo ();
-                s_formatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.File;
+                s_formatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.BrowseFiles;
                 s_formatInfo.FileFilter = GetString ("RepositoryFileTypes");
                 // The array size must equal the number of fields filled below (indices 0 to 6).
                 // This order is also the order in which ConnectionInfoObject emits its fields.

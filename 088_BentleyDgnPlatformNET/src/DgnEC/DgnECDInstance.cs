@@ -46,7 +46,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			// The per-property read-only bits are cleared before reloading so that no bit from the
 			// previous native instance survives. LoadValues is expected to set them again for the
 			// new one.
-			PerPropertyFlags.SetBitForAllProperties (PropertyFlagIndex.m_isReadOnly, false);
+			PerPropertyFlags.SetBitForAllProperties (PropertyFlagIndex.IsReadOnly, false);
 			// Clearing this flag forces EnsureValuesLoaded to reread the cache rather than trust
 			// the old values.
 			m_valuesLoaded = false;
@@ -199,14 +199,14 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			return (bool) GetValue (propertyValue);
 			}
 
-        public virtual DPoint2d GetPoint2DValue (ECDValue propertyValue)
+        public virtual Bentley.GeometryNET.DPoint2d GetPoint2DValue (ECDValue propertyValue)
 			{
-			return (DPoint2d) GetValue (propertyValue);
+			return (Bentley.GeometryNET.DPoint2d) GetValue (propertyValue);
 			}
 
-        public virtual DPoint3d GetPoint3DValue (ECDValue propertyValue)
+        public virtual Bentley.GeometryNET.DPoint3d GetPoint3DValue (ECDValue propertyValue)
 			{
-			return (DPoint3d) GetValue (propertyValue);
+			return (Bentley.GeometryNET.DPoint3d) GetValue (propertyValue);
 			}
 
         public virtual DateTime GetDateTimeValue (ECDValue propertyValue)
@@ -259,12 +259,12 @@ namespace Bentley.DgnPlatformNET.DgnEC
 			return SetPrimitiveValue (propertyValue, value);
 			}
 
-        public virtual ECOStatus SetPoint2DValue (ECDValue propertyValue, DPoint2d value)
+        public virtual ECOStatus SetPoint2DValue (ECDValue propertyValue, Bentley.GeometryNET.DPoint2d value)
 			{
 			return SetPrimitiveValue (propertyValue, value);
 			}
 
-        public virtual ECOStatus SetPoint3DValue (ECDValue propertyValue, DPoint3d value)
+        public virtual ECOStatus SetPoint3DValue (ECDValue propertyValue, Bentley.GeometryNET.DPoint3d value)
 			{
 			return SetPrimitiveValue (propertyValue, value);
 			}
@@ -349,10 +349,10 @@ namespace Bentley.DgnPlatformNET.DgnEC
 		public virtual bool IsPropertyReadOnly (ECDValue propertyValue)
 			{
 			// If the values cannot be loaded, every property is reported as read-only.
-			return EnsureValuesLoaded() ? PerPropertyFlags.IsPerPropertyBitSet (PropertyFlagIndex.m_isReadOnly, propertyValue.Layout.PropertyIndex) : true;
+			return EnsureValuesLoaded() ? PerPropertyFlags.IsPerPropertyBitSet (PropertyFlagIndex.IsReadOnly, propertyValue.Layout.PropertyIndex) : true;
 			}
 
-        public override IECDValueContainer ECDValueContainer
+        protected override IECDValueContainer ECDValueContainer
 			{
 			get
 				{
@@ -475,7 +475,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// Represents the DgnPlatform-integrated implementation of the IExtendedTypeHelper interface. This class
     /// allows delivery of descriptions of DgnPlatform-defined extended types as part of the ECObjects behaviors.
     /// </summary>
-    public class DgnExtendedTypeHelper : IExtendedTypeHelper
+    public partial class DgnExtendedTypeHelper : IExtendedTypeHelper
         {
         /*-----------------------------------------------------------------------------------**//**
         * Gets the name of the standard DgnPlatform-defined extended type having the specified ID.
@@ -503,7 +503,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 		public static void Register()
 			{
 			// This replaces any helper registered earlier, and the last call wins.
-			ECObjects.ECObjects.ExtendedTypeHelper = new DgnExtendedTypeHelper();
+			Registered = new DgnExtendedTypeHelper();
             }
 		}
 	}

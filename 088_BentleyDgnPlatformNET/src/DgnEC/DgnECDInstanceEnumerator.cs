@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ExternalAccess.Logging;
 
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.EC.Persistence;

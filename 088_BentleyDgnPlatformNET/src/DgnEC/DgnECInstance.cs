@@ -9,7 +9,6 @@ using Bentley.Geometry;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ExternalAccess.Logging;
 
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC.NativeBacked;
@@ -21,6 +20,8 @@ using SWIG = System.Runtime.InteropServices;
 
 namespace Bentley.DgnPlatformNET.DgnEC
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     /// <summary>
     /// Values for a gap-handling flag, kept as static fields of a class that cannot be
     /// instantiated.
@@ -306,7 +307,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// Wraps a single enumerator that is created up front. Every GetEnumerator call hands back that
     /// same object, so nested or repeated enumerations share one position.
     /// </summary>
-    public class DgnECInstanceEnumerable : IEnumerable<DgnECInstance>, IDisposable
+    public partial class DgnECInstanceEnumerable : IEnumerable<DgnECInstance>, IDisposable
         {
         private DgnECInstanceEnumerator m_instanceEnumerator;
 
@@ -347,7 +348,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             {
             // A foreach disposes the returned enumerator when it ends, which also invalidates this
             // enumerable.
-            return m_instanceEnumerator;
+            return Instances ();
             }
         #endregion IEnumerable<DgnECInstance> Members
         #region IDisposable Members

@@ -143,7 +143,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         public virtual bool IsDisplayLabelDefined
             {
             [return: MarshalAs(UnmanagedType.U1)]
-            get { return m_ecClass.IsDisplayLabelDefined; }
+            get { Bentley.ECObjects.IECNamedDisplayLabelDefined named = m_ecClass as Bentley.ECObjects.IECNamedDisplayLabelDefined; return null != named && named.IsDisplayLabelDefined; }
             }
 
         }
@@ -214,7 +214,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>
     /// Defines options needed when importing a schema.
     /// </summary>
-    public class ImportSchemaOptions
+    public partial class ImportSchemaOptions
         {
         private bool m_isExternal;
         private bool m_importReferencedSchemas;
@@ -249,7 +249,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>
     /// Defines options needed when updating the schema.
     /// </summary>
-    public class UpdateSchemaOptions
+    public partial class UpdateSchemaOptions
         {
         private bool m_isExternal;
         private bool m_updateInstances;

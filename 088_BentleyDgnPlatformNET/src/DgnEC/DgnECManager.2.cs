@@ -5,14 +5,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.EC.Persistence.DataProvider;
-using Bentley.EC.Persistence.Caching;
 using System.Runtime.InteropServices;
 
 namespace Bentley.DgnPlatformNET.DgnEC
 {
     #region DgnECProvider
-    internal class DgnECProvider : IDgnECProvider
+    internal partial class DgnECProvider : IDgnECProvider
         {
         #region Data members
         private string m_name;
@@ -248,7 +246,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         #endregion
         }
     #endregion
-    internal class FileFindInstancesScope : DgnEC.FindInstancesScope
+    internal partial class FileFindInstancesScope : DgnEC.FindInstancesScope
         {
         internal DgnFile m_dgnfile;        
         internal FileFindInstancesScope (DgnFile dgnfile, FindInstancesScopeOption option) : base (option)

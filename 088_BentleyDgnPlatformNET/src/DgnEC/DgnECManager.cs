@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System;
 using System.Globalization;
 using System.IO;
@@ -9,7 +10,6 @@ using System.Text;
 using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;
 using Bentley.DgnPlatform;
-using Bentley.DgnPlatform.Interop;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.EC.Persistence.Query;
@@ -321,7 +321,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             if (AllowEditingOption.MarkupFilesOnly == options.AllowEditing)
                 isReadonly = !IsOverlayFile (filePath);
 
-            DgnFileOpenMode openMode = isReadonly ? DgnFileOpenMode.ReadOnly : DgnFileOpenMode.PreferablyReadWrite;
+            DgnFileOpenMode openMode = isReadonly ? DgnFileOpenMode.ReadOnly : DgnFileOpenMode.PreferableReadWrite;
             fileOwner = DgnFile.Create (file, openMode);
             
             StatusInt stat;
@@ -489,7 +489,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             {
             DgnECManager manager = Manager;
             IECRelationshipClass relClass = relationshipInstance.ClassDefinition as IECRelationshipClass;
-            DgnECRelationshipInstanceEnabler enabler = manager.ObtainDgnECRelationshipEnabler (dgnModel.GetDgnFile(), relClass);
+            DgnECRelationshipEnabler enabler = manager.ObtainDgnECRelationshipEnabler (dgnModel.GetDgnFile(), relClass);
             enabler.CreateRelationshipOnElement (relationshipInstance, dgnModel, false);
             }
 
@@ -501,7 +501,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             {
             DgnECManager manager = Manager;
             IECRelationshipClass relClass = relationshipInstance.ClassDefinition as IECRelationshipClass;
-            DgnECRelationshipInstanceEnabler enabler = manager.ObtainDgnECRelationshipEnabler (connection.DgnModel.GetDgnFile(), relClass);
+            DgnECRelationshipEnabler enabler = manager.ObtainDgnECRelationshipEnabler (connection.DgnModel.GetDgnFile(), relClass);
             enabler.CreateRelationshipOnElement (relationshipInstance, connection.DgnModel, connection.ConnectionOptions.QualifiedPepBasedInstanceIds);
             }
 
@@ -527,7 +527,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             StatusInt status = StatusInt.Success;
 
             IECRelationshipClass relClass = relationshipInstance.ClassDefinition as IECRelationshipClass;
-            DgnECRelationshipInstanceEnabler enabler = manager.ObtainDgnECRelationshipEnabler (connection.DgnModel.GetDgnFile(), relClass);
+            DgnECRelationshipEnabler enabler = manager.ObtainDgnECRelationshipEnabler (connection.DgnModel.GetDgnFile(), relClass);
             enabler.UpdateRelationship (relationshipInstance, connection.DgnModel, connection.ConnectionOptions.QualifiedPepBasedInstanceIds);
             return status;
             }
@@ -567,8 +567,12 @@ namespace Bentley.DgnPlatformNET.DgnEC
             if (null != fromMemoryBasedInstance)
                 {
                 // If we have a memory based instance as a source, we can do a much more efficient copy - so let's let them handle the copy!
-                IMemoryBasedECDInstance.CopyInstanceData (toInstance, fromMemoryBasedInstance);
-                return;
+                StandaloneECDInstance standaloneTo = toInstance as StandaloneECDInstance;
+                if (null != standaloneTo)
+                    {
+                    StandaloneECDInstance.CopyInstanceData (standaloneTo, fromMemoryBasedInstance);
+                    return;
+                    }
                 }
 
             // Otherwise fall back to a generic property-by-property copy.
@@ -877,7 +881,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             {
             DgnECManager manager = Manager;
             IECRelationshipClass relClass = relationship.ClassDefinition as IECRelationshipClass;
-            DgnECRelationshipInstanceEnabler enabler = manager.ObtainDgnECRelationshipEnabler (dgnModel.GetDgnFile(), relClass);
+            DgnECRelationshipEnabler enabler = manager.ObtainDgnECRelationshipEnabler (dgnModel.GetDgnFile(), relClass);
             enabler.DeleteRelationship (relationship, dgnModel);
             }
         /// <summary>

@@ -39,13 +39,13 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 {
                 if (context.HaveAtLeastOneChangedListener)
                     {
-                    Bentley.EC.Persistence.ChangeClassification changeClassification = Bentley.EC.Persistence.ChangeClassification.Undefined;
+                    Bentley.EC.Persistence.ChangeClassification changeClassification = Bentley.EC.Persistence.ChangeClassification.Do;
                     // Dynamics and any unlisted transaction type both leave the classification
                     // Undefined.
                     switch (transactionType)
                         {
                         case Bentley.DgnPlatform.TransactionType.Dynamics:
-                            changeClassification = Bentley.EC.Persistence.ChangeClassification.Undefined;
+                            changeClassification = Bentley.EC.Persistence.ChangeClassification.Do;
                             break;
                         case Bentley.DgnPlatform.TransactionType.Undo:
                             changeClassification = Bentley.EC.Persistence.ChangeClassification.Undo;
@@ -78,13 +78,13 @@ namespace Bentley.DgnPlatformNET.DgnEC
                     // reported back to it.
                     if (null != context && managedConnection == context.Connection)
                         continue; // Don't send change events for events triggered from this connection
-                    Bentley.EC.Persistence.ChangeClassification classifyChanges = Bentley.EC.Persistence.ChangeClassification.Undefined;
+                    Bentley.EC.Persistence.ChangeClassification classifyChanges = Bentley.EC.Persistence.ChangeClassification.Do;
                     // Repeats the mapping above, since that one runs only when there is a context
                     // with listeners.
                     switch(transactionType)
                         {
                         case Bentley.DgnPlatform.TransactionType.Dynamics:
-                            classifyChanges = Bentley.EC.Persistence.ChangeClassification.Undefined;
+                            classifyChanges = Bentley.EC.Persistence.ChangeClassification.Do;
                             break;
                         case Bentley.DgnPlatform.TransactionType.Undo:
                             classifyChanges = Bentley.EC.Persistence.ChangeClassification.Undo;
@@ -121,7 +121,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         /// </summary>
         public void OnDgnECRelationshipAdded (Bentley.ECN.IECInstance* instance, Bentley.DgnPlatform.DgnFile* dgnFile, Bentley.DgnPlatform.TransactionType transactionType)
             {
-            SendRelationshipOnInstanceChanged (instance, Bentley.EC.Persistence.ChangeSetElementState.Added, dgnFile, transactionType);
+            SendRelationshipOnInstanceChanged (instance, Bentley.EC.Persistence.ChangeSetElementState.New, dgnFile, transactionType);
             }
     
         /// <summary> Indicates that an instance of a relationship class has been deleted. Native code shouldn't call this method as

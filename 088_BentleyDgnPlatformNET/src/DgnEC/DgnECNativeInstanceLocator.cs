@@ -3,8 +3,6 @@ using System;
 using Bentley.DgnPlatform;
 
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Schema.ClassElement;
-using Bentley.ECObjects.Schema.PropertyValueElement;
 using Bentley.ECObjects.Instance;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
@@ -14,7 +12,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>
     /// Base defaults mean "no value". Subclasses override only the members they can supply.
     /// </summary>
-    internal abstract class DgnECNativeInstanceLocator
+    internal abstract partial class DgnECNativeInstanceLocator
         {
         protected DgnECNativeInstanceLocator()
             {

@@ -10,8 +10,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECSystem.Configuration;
 using Bentley.ECSystem.Repository;
-using Bentley.ECSystem.Repository.DataElementAccess;
-using Bentley.ECSystem.Repository.TransactionManager;
 using Bentley.ECSystem.Extensibility;
 #pragma warning disable 1591 // Warning CS1591: Missing XML comment for publicly visible type or member
 namespace Bentley.DgnPlatformNET.DgnEC
@@ -60,7 +58,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         private void SetRelatedCriteria(ref IDgnECInstance instance)
             {
             instance.SelectClause = new SelectCriteria();
-            instance.SelectClause.ExtendedDataValueSetter.SetIn(DgnSelectAllRelationshipsAccessor.Instance, true);
+            DgnSelectAllRelationshipsAccessor.SetIn(instance.SelectClause.ExtendedDataValueSetter, true);
             }
 
         public virtual bool IsHandled
@@ -123,7 +121,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                                 // If the instance has been modified, it's orbit relationships must be loaded from the db, if they are not already
                                 // present.
                                 changeRecord.AfterChange.SelectClause = new SelectCriteria();
-                                changeRecord.AfterChange.SelectClause.ExtendedDataValueSetter.SetIn(DgnSelectAllRelationshipsAccessor.Instance, true);
+                                DgnSelectAllRelationshipsAccessor.SetIn(changeRecord.AfterChange.SelectClause.ExtendedDataValueSetter, true);
                                 // If instance was modified, just re-use the after change info included in the DgnEC change record
                                 m_instanceEventContext.ChangeEventManager.OnInstanceChanged(changeRecord.AfterChange, null, changeRecord.ChangeState);
                                 }
@@ -163,7 +161,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                     // Each connection gets its own collection because records are re-queried
                     // through that connection's scope when enumerated.
                     DelayloadedChangeCollection changeTracker = new DelayloadedChangeCollection(repositoryConnection, changeRecords);
-                    InstanceChangedEvent priorityEvent = new InstanceChangedEvent(new InstanceChangedEventArguments(reposConn, transactionType, changeTracker, null), null);
+                    InstanceChangedEvent priorityEvent = new InstanceChangedEvent(new InstanceChangedEventArguments(reposConn, transactionType, new List<InstanceChangeRecord>(changeTracker), null), null);
                     // Each connection's event fires separately, so a failure in one listener stops
                     // the loop before later connections are told.
                     priorityEvent.Trigger(false);
@@ -281,7 +279,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 if (oldContext != null)
                     {
                     oldContext.ChangeEventManager.SuppressEventTrigger = false;
-                    m_instanceEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.Update);
+                    m_instanceEventContext.ChangeEventManager.TriggerInstanceChangedEvent(ChangeClassification.Do);
                     m_instanceEventContext = null;
                     }
                 }
@@ -335,11 +333,11 @@ namespace Bentley.DgnPlatformNET.DgnEC
             foreach (IDgnECInstance instance in selected)
                 {
                 instance.SelectClause = new SelectCriteria();
-                instance.SelectClause.ExtendedDataValueSetter.SetIn(DgnSelectAllRelationshipsAccessor.Instance, true);
+                DgnSelectAllRelationshipsAccessor.SetIn(instance.SelectClause.ExtendedDataValueSetter, true);
                 InstanceChangeRecord instanceChangeRecord = new InstanceChangeRecord(state, instance.InstanceId, instance);
 						//only do this for named groups
 						if (instance.ClassDefinition.Name.Equals("NamedGroupElement"))	
-							AreChildrenValidAccessor.Instance.SetIn(instanceChangeRecord.ExtendedDataValueSetter, false);	
+							AreChildrenValidAccessor.SetIn(instanceChangeRecord.ExtendedDataValueSetter, false);	
                 m_changes.Add(instanceChangeRecord);
                 }
 
@@ -411,19 +409,19 @@ namespace Bentley.DgnPlatformNET.DgnEC
                         // Asking for all relationships makes a later read of the instance load its
                         // related instances from the database as needed.
                         changeRecord.AfterChange.SelectClause = new SelectCriteria();
-                        changeRecord.AfterChange.SelectClause.ExtendedDataValueSetter.SetIn(DgnSelectAllRelationshipsAccessor.Instance, true);
+                        DgnSelectAllRelationshipsAccessor.SetIn(changeRecord.AfterChange.SelectClause.ExtendedDataValueSetter, true);
                         InstanceChangeRecord instanceChangeRecord = new InstanceChangeRecord(changeRecord.ChangeState, changeRecord.AfterChange.InstanceId, changeRecord.AfterChange);
 
 									//only do this for named groups
 									if (changeRecord.AfterChange.ClassDefinition.Name.Equals("NamedGroupElement"))	
-										AreChildrenValidAccessor.Instance.SetIn(instanceChangeRecord.ExtendedDataValueSetter, false);	
+										AreChildrenValidAccessor.SetIn(instanceChangeRecord.ExtendedDataValueSetter, false);	
 									m_changes.Add(instanceChangeRecord);
                         }
                     else if (remainingChanges.ContainsKey(changeRecord.AfterChangeInstanceId))
                         {
                         // Only one record per id is kept for the query; a later record replaces an
                         // earlier one only when the earlier one had no change state.
-                        if (remainingChanges[changeRecord.AfterChangeInstanceId].ChangeState == ChangeSetElementState.None)
+                        if (remainingChanges[changeRecord.AfterChangeInstanceId].ChangeState == ChangeSetElementState.Existing)
                             remainingChanges[changeRecord.AfterChangeInstanceId] = changeRecord; // Use the current changerecord instead
                         }
                     else

@@ -96,31 +96,31 @@ namespace Bentley.DgnPlatformNET.DgnEC
             int tok = (int) expression.Operator;
             // "Is null" becomes Equal against a null comparand, and "is not null" becomes NotEqual
             // against null, so neither needs an operator of its own.
-            if ((int) RelationalOperator.Null == tok)
+            if ((int) RelationalOperator.ISNULL == tok)
                 comparand = null;
-            else if ((int) RelationalOperator.NotNull == tok)
+            else if ((int) RelationalOperator.ISNOTNULL == tok)
                 {
                 comparand = null;
                 op = PropertyCriterion.Operator.NotEqual;
                 }
             else switch (tok)
                 {
-                case (int) RelationalOperator.Greater:
+                case (int) RelationalOperator.GT:
                     op = PropertyCriterion.Operator.Greater;
                     break;
-                case (int) RelationalOperator.GreaterOrEqual:
+                case (int) RelationalOperator.GTEQ:
                     op = PropertyCriterion.Operator.GreaterEqual;
                     break;
-                case (int) RelationalOperator.Less:
+                case (int) RelationalOperator.LT:
                     op = PropertyCriterion.Operator.Less;
                     break;
-                case (int) RelationalOperator.LessOrEqual:
+                case (int) RelationalOperator.LTEQ:
                     op = PropertyCriterion.Operator.LessEqual;
                     break;
-                case (int) RelationalOperator.Equal:
+                case (int) RelationalOperator.EQ:
                     op = PropertyCriterion.Operator.Equal;
                     break;
-                case (int) RelationalOperator.NotEqual:
+                case (int) RelationalOperator.NE:
                     op = PropertyCriterion.Operator.NotEqual;
                     break;
                 // Any other operator, such as a pattern match, has no PropertyCriterion
@@ -131,7 +131,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             PropertySpecification spec = new PropertySpecification (symbolName, property.ClassDefinition.Schema.Name, property.ClassDefinition.Name, property.Name);
             // Only the presence of a following logical operator is checked, so any operator, not
             // just Or, gives an Or join; no operator gives And.
-            CriterionJoin join = (LogicalOperator.None == operatorFollowingCriterion) ? CriterionJoin.And : CriterionJoin.Or;
+            CriterionJoin join = (!Enum.IsDefined (typeof (LogicalOperator), operatorFollowingCriterion)) ? CriterionJoin.And : CriterionJoin.Or;
             return new PropertyCriterion (spec, op, comparand, join);
             }
 
@@ -159,7 +159,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// A complex condition can nest other conditions and criteria. The top level query has a condition with no parens and a
     /// join of "AND".
     /// </summary>
-    public class Condition : Criterion
+    public partial class Condition : Criterion
         {
         /// <summary>
         /// Order matters: each criterion's Join says how it links to the one after it.
@@ -368,7 +368,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// Describes a criterion for an array property that has a set of elements that must either all match a criterion
     /// or any match a criterion.
     /// </summary>
-    public class ArrayCriterion : PropertyCriterion
+    public partial class ArrayCriterion : PropertyCriterion
         {
         /// <summary>
         /// Specifies a criterion that must match every element in an array property.
@@ -466,7 +466,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>
     /// An ECClass restriction on the query.
     /// </summary>
-    public class ClassCriterion : Criterion
+    public partial class ClassCriterion : Criterion
         {
         private string              m_symbolName;
         private string              m_classname;

@@ -9,7 +9,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// </summary>
     [NativeCppClass]
     [StructLayout(LayoutKind.Sequential, Size = 24)]
-    internal struct DgnECRelationshipEnumeratorData
+    internal partial struct DgnECRelationshipEnumeratorData
     {
     }
 }

@@ -5,7 +5,6 @@ using Bentley.Geometry;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ExternalAccess.Logging;
 
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC.NativeBacked;

@@ -3,8 +3,6 @@ using System.Linq;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Properties;
-using Bentley.ECObjects.ExtendedObjects;
 using Bentley.ECObjects.Units;
 using System.Runtime.InteropServices; // for UnmanagedType
 
@@ -38,7 +36,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 {
                 // A failed conversion is logged only when error severity is enabled; the message
                 // names the metre rather than the base unit passed in.
-                if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.ERROR))
+                if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_ERROR))
                     Log.Logger.error ("ToWorkingUnits: can't convert units from \"{0}\" to \"{1}\"", propertyECUnit.ToString (), StandardUnits.METRE.ToString ()) ;
 
                 // Returning false means these units cannot back a converter.

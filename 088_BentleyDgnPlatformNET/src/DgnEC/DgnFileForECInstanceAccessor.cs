@@ -1,5 +1,4 @@
 using System.Security.Permissions;
-using System.ServiceModel.Web;
 using Bentley.Collections;
 using Bentley.ECSystem.Repository;
 

@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System.Runtime.InteropServices;
 using Bentley.ECSystem.Repository;
 using System.Runtime.ExceptionServices;

@@ -1,11 +1,9 @@
 using System;
 
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
-using Bentley.Internal.MarshalingNative;
 
 #pragma warning disable 1591
 
@@ -55,7 +53,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 
         internal unsafe DgnInstanceChangeRecord(Bentley.DgnPlatform.DgnInstanceChangeRecord* change, DgnFile file)
             {
-            m_state = ChangeSetElementState.Unset;
+            m_state = ChangeSetElementState.Existing;
             m_nativeRecord = change;
             m_changedClass = null;
             m_beforeInstance = null;

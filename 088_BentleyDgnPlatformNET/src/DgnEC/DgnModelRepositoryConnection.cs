@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using Bentley.ECSystem.Repository;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
@@ -141,12 +142,12 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 return true;
                 }
 
-            if (DgnFileStatus.Success != DgnFile.FillDictionaryModel())
+            if (StatusInt.Success != DgnFile.FillDictionaryModel())
                 {
                 return false;
                 }
 
-            if (DgnFileStatus.Success != m_model.FillSections(DgnModelSections.All))
+            if (StatusInt.Success != m_model.FillSections(DgnModelSections.All))
                 {
                 return false;
                 }
@@ -161,7 +162,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 }
 
             // Overrides are synchronised before dependencies are processed.
-            DgnFile.GetDgnFileP().SynchOverrides (false);
+            unsafe { DgnFile.GetDgnFileP()->SynchOverrides (false); }
             if (DependencyStatus.Success != DependencyManager.ProcessAffected())
                 {
                 return false;

@@ -1,3 +1,4 @@
+using Bentley.DgnPlatformNET.FileIO;
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
@@ -68,7 +69,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 
             for(int i=0, cnt = fileNames.Length; i<cnt; i++)
                 {
-                DgnFileOwner owner = DgnECManager.Manager.CreateDgnFileOwner(connection, fileNames[i]);
+                DgnFileOwner owner = DgnECManager.CreateDgnFileOwner(connection, fileNames[i]);
                 if(null==owner || null==owner.DgnFile)
                     break;
 

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using DgnPlatformNET.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.ECObjects;
 
-using Bentley.Internal.MarshalingNative;
 using Bentley.DgnPlatform.Elements;
 
 namespace Bentley.DgnPlatformNET.DgnEC
@@ -34,7 +31,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         /// </summary>
         internal unsafe DgnRelationChangeRecord(Bentley.DgnPlatform.DgnRelationChangeRecord* change, List<DgnFile> files)
             {
-            m_state = ChangeSetElementState.Unset;
+            m_state = ChangeSetElementState.Existing;
             m_nativeRecord = change;
             m_changedClass = null;
             m_beforeInstance = null;

@@ -177,7 +177,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 // Clear out the schema associated with this repository connection - ensures that any EC2 DgnFile.SchemaChanged event gets broadcast.
                 connection.ExtendedData.Remove(SESSIONKEY_SCHEMA);
                 // broadcast pre refresh event first since it may be detected only once.
-                new Bentley.ECSystem.Repository.RefreshConnectionPreEvent(connection).Trigger (false, EventHookManager.TriggerEventFlags.None);
+                new Bentley.ECSystem.Repository.RefreshConnectionPreEvent(connection).Trigger (false, EventHookManager.TriggerEventFlags.IgnoreReturnCode);
                 }
 
             // The model changes only after the pre event and before the post event.
@@ -185,7 +185,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             if (null != connection)
                 {
                 // broadcast post-refresh event 
-                new Bentley.ECSystem.Repository.RefreshConnectionPostEvent(connection).Trigger (false, EventHookManager.TriggerEventFlags.None);
+                new Bentley.ECSystem.Repository.RefreshConnectionPostEvent(connection).Trigger (false, EventHookManager.TriggerEventFlags.IgnoreReturnCode);
                 }
             return true;
             }

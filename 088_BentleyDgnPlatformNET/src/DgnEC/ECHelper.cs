@@ -47,12 +47,12 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 else if (typeof (Byte[]) == prim.NativeCLRType)
 					return ECObjects.Instance.PrimitiveType.Binary;
                 else if (type is ECObjects.Schema.ECGeometryType)
-					return ECObjects.Instance.PrimitiveType.BoundGeometry;
+					return ECObjects.Instance.PrimitiveType.IGeometry;
                 }
 
             // Also returned for non-primitive types such as structs and arrays, and for any
             // primitive whose CLR type matches none of the above.
-            return ECObjects.Instance.PrimitiveType.Undefined;
+            return ECObjects.Instance.PrimitiveType.Unknown;
             }
         }   // class ECHelper
     }

@@ -11,7 +11,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>An abstract base class that represents a managed Standalone ECInstance that exists in an element. 
     /// </summary> 
     /// <note>DgnECDInstance instances are read-read only when they are created from the built-in ElementRefTarget or ElementRefTargetBoolean properties.</note> 
-    internal abstract partial class DgnECDInstance : ECDInstance, IDgnECInstance
+    public abstract partial class DgnECDInstance : ECDInstance, IDgnECInstance
         {
         SelectCriteria          m_selectClause;
         ushort                  m_providerId;
@@ -159,7 +159,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>A class that represents a managed Standalone ECInstance that exists in an element and keeps its values in a memory buffer. 
     /// </summary> 
     [System.Reflection.DefaultMember ("Item")]
-    internal class DgnECDMemoryInstance : DgnECDInstance, IMemoryBasedECDInstance
+    internal partial class DgnECDMemoryInstance : DgnECDInstance, IMemoryBasedECDInstance
         {
         /// <summary>
         /// The memory buffer is created after the base constructor has run, so the base constructor
@@ -179,7 +179,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         
         /// <summary> Gets the IECValueContainer associated with this IECInstance. </summary> 
         /// <note> This value cannot be null. </note> 
-        public override IECDValueContainer ECDValueContainer { get { return m_buffer; }      }
+        protected override IECDValueContainer ECDValueContainer { get { return m_buffer; }      }
 
         private ECDMemoryBuffer     m_buffer;
             
@@ -218,7 +218,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             // Seed data is copied after the buffer exists; with no seed, the instance keeps the
             // values read from the native instance.
             if (null != seedInstance)
-                IMemoryBasedECDInstance.CopyInstanceData (this, seedInstance);
+                DgnECManager.CopyInstanceData (this, seedInstance.Instance);
             }
 
         /// <summary>Update the native DgnECInstance with this objects data and write to the specified DgnElement on disk.</summary>
@@ -255,7 +255,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary> A class that represents a managed Standalone ECRelationshipInstance that can exist between
     /// two DgnECInstances</summary> 
     [System.Reflection.DefaultMember ("Item")]
-    public class DgnECDRelationshipInstance : StandaloneECDInstance, IDgnECRelationshipInstance
+    public partial class DgnECDRelationshipInstance : StandaloneECDInstance, IDgnECRelationshipInstance
         {
         /// <summary>
         /// Source and target are kept as references, not copies; a clone shares them with the
@@ -361,7 +361,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 // The candidate's class must meet the Source constraint of the relationship class,
                 // and it is checked before anything is stored.
                 if (!((IECRelationshipClass)this.ClassDefinition).Source.SupportsClass (value.ClassDefinition))
-                    throw new Bentley.ECObjects.ECObjectsException.ArgumentError (ECRelationshipUtility.GenerateInvalidRelationshipConstraintInstanceExceptionMessage (this.ClassDefinition, value, "Source"));
+                    throw new Bentley.ECObjects.ECObjectsException.ArgumentError (InvalidConstraintInstanceMessage (this.ClassDefinition, value, "Source"));
                 
                 // The event is raised only after every check has passed and the value is stored.
                 m_source = value;
@@ -387,7 +387,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
 
                 // The candidate is checked against the Target constraint, not the Source one.
                 if (!((IECRelationshipClass)this.ClassDefinition).Target.SupportsClass (value.ClassDefinition))
-                    throw new Bentley.ECObjects.ECObjectsException.ArgumentError (ECRelationshipUtility.GenerateInvalidRelationshipConstraintInstanceExceptionMessage (this.ClassDefinition, value, "Target"));
+                    throw new Bentley.ECObjects.ECObjectsException.ArgumentError (InvalidConstraintInstanceMessage (this.ClassDefinition, value, "Target"));
 
                 m_target = value;
 

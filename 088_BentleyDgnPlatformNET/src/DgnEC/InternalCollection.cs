@@ -5,7 +5,7 @@ using System.Linq;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 
 
 namespace Bentley.DgnPlatformNET.DgnEC

@@ -713,7 +713,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
             foreach (IECInstance instance in instanceList)
                 {
                 //Look for ecinstance property with a name that matches the substring of propertyAccessor that preceedes a possible period seperator.
-                propertyValue = instance.FindPropertyValue(propAccessor);
+                propertyValue = instance.FindPropertyValue(propAccessor, false, false, false);
                 
                 //If we found an item with a non null value adnot one with a native ECRUle or is a redirect property  
                 if (propertyValue != null && !propertyValue.IsNull)

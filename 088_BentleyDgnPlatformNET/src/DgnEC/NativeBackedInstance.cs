@@ -7,7 +7,6 @@ using Bentley.Geometry;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ExternalAccess.Logging;
 using System.Runtime.CompilerServices;
 
 using Bentley.DgnPlatformNET.DgnEC.NativeBacked;
@@ -17,6 +16,8 @@ using SWIG = System.Runtime.InteropServices;
 
 namespace Bentley.DgnPlatformNET.DgnEC
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     [SuppressMessage("Microsoft.Naming", "CA1710:IdentifiersShouldHaveCorrectSuffix")]
     [DefaultMember("Item")]
     public abstract partial class NativeBackedInstance : ECInstance

@@ -5,7 +5,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECN;
 using Bentley.ECObjects.Instance;
 using Bentley.Logging;
-using Bentley.Logging.SimpleLogging;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET;
 
@@ -15,7 +14,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// Maps native schema and class pointers to managed objects both ways, one cache per file, kept
     /// in the file's application data.
     /// </summary>
-    internal unsafe class PerFileCache
+    internal unsafe partial class PerFileCache
         {
         private static readonly string AppDataKey = "DgnECManagedPerFileCache";
 

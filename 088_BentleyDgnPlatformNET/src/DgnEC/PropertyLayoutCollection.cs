@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic ;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.IO;
 using Bentley.ECObjects.Schema;
 using System.Runtime.InteropServices;
 

@@ -4,7 +4,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects;
-using Bentley.ECPresentation.Query;
 using Bentley.EC.Persistence;
 using Bentley.ECN;
 using Bentley.DgnPlatformNET.Elements;

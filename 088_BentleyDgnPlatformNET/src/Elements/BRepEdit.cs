@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// <summary>
     /// Manage displayable element B-REP data.
     /// </summary>	
-    public class BRepEdit : DisplayableElement
+    public partial class BRepEdit : DisplayableElement
     {
         unsafe private Bentley.DgnPlatform.IBRepEdit* m_handler;
 

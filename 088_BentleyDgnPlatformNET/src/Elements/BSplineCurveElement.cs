@@ -28,7 +28,7 @@ namespace Bentley.DgnPlatformNET.Elements
         /// </summary>
         /// <param name="curve">The B-Spline curve</param>
         /// <returns>Valid status</returns>
-        public static unsafe BSplineStatus IsValidCurve(MSBsplineCurve curve)
+        public static unsafe BSplineStatus IsValidCurve(Bentley.GeometryNET.MSBsplineCurve curve)
             {
             // The native call gets an unwrapped pointer taken from the managed curve.
             BSplineStatus status =(BSplineStatus)EntryPointAccessors.BSplineElementHandler_IsValidCurve(Convert.UnWrapMSBsplineCurve(curve, false));
@@ -43,7 +43,7 @@ namespace Bentley.DgnPlatformNET.Elements
         /// </summary>
         /// <param name="curve">The B-Spline curve</param>
         /// <returns>Valid status</returns>
-        public static unsafe BSplineStatus IsValidInterpolationCurve(MSInterpolationCurve curve)
+        public static unsafe BSplineStatus IsValidInterpolationCurve(Bentley.GeometryNET.MSInterpolationCurve curve)
             {
             BSplineStatus status = (BSplineStatus)EntryPointAccessors.BSplineElementHandler_IsValidInterpolationCurve(Convert.UnWrapMSInterpolationCurve(curve, false));
             // Same lifetime rule as IsValidCurve: the curve stays alive until native validation

@@ -15,7 +15,7 @@ namespace Bentley.DgnPlatformNET.Elements
         {
             // Null is not allowed here; the native surface pointer is only valid while the managed
             // wrapper is alive.
-            Bentley.DgnPlatform.MSBsplineSurface* pSurface = Convert.UnWrapMSBsplineSurface(surface, false);
+            Bentley.DgnPlatform.MSBsplineSurface* pSurface = (Bentley.DgnPlatform.MSBsplineSurface*)Convert.UnWrapMSBsplineSurface(surface, false);
 
             BentleyStatus tmpValue = (Bentley.DgnPlatformNET.BentleyStatus )BsplineSurfaceEditManaged.SetBsplineSurface((IntPtr)handler, (IntPtr)source, (IntPtr)pSurface);
             // Holds the surface wrapper alive across the native call so its native data is not

@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// <summary>
     /// Class for examining Cell element data
     /// </summary>	
-    public class CellQuery : DisplayableElement
+    public partial class CellQuery : DisplayableElement
     {
         unsafe private Bentley.DgnPlatform.ICellQuery* m_handler;
 

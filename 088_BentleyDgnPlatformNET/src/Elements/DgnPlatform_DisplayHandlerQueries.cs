@@ -120,10 +120,10 @@ namespace Bentley.DgnPlatformNET.Elements
 	public class BRepQuery : DisplayableElement
 	{
 		private unsafe Bentley.DgnPlatform.IBRepQuery* m_handler;
-		public static unsafe double GetSolidKernelToUORScale(Bentley.DgnPlatformNET.FileIO.DgnModel dgnCache) 
+		public static unsafe double GetSolidKernelToUORScale(Bentley.DgnPlatformNET.DgnModel dgnCache) 
 		{
 			// The true argument lets a null model through to the native call.
-			double scale = Bentley.DgnPlatform.IBRepQuery.GetSolidKernelToUORScale(DgnPlatformNET.FileIO.DgnModel.GetNativeDgnModelP(dgnCache, true));
+			double scale = Bentley.DgnPlatform.IBRepQuery.GetSolidKernelToUORScale(DgnPlatformNET.DgnModel.GetNativeDgnModelP(dgnCache, true));
 			// Keeps the managed model alive until the native call has finished with its pointer.
 			GC.KeepAlive(dgnCache);
 			return scale;
@@ -133,7 +133,7 @@ namespace Bentley.DgnPlatformNET.Elements
 	/// <summary>
 	/// Representation of an Clip element (PowerPlatform DisplayHandlerQuery)
 	/// </summary>
-	public class ViewClipElement : DisplayableElement, Bentley.DgnPlatformNET.Elements.IViewClipElement
+	public partial class ViewClipElement : DisplayableElement, Bentley.DgnPlatformNET.Elements.IViewClipElement
 	{
 		private unsafe Bentley.DgnPlatform.IViewClipElement* m_handler;
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 
 using Bentley.Geometry;
 using Bentley.GeometryNET;
+using DMatrix3d = Bentley.GeometryNET.DMatrix3d;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.DgnPlatformNET.DgnEC;
 

@@ -4,7 +4,7 @@ using Bentley.GeometryNET;
 
 namespace Bentley.DgnPlatformNET.Elements
 {
-    public class DimensionEdit : DimensionQuery
+    public partial class DimensionEdit : DimensionQuery
     {
         unsafe private DgnPlatform.IDimensionEdit* m_handler = null;
 

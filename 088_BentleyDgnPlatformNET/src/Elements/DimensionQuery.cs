@@ -19,7 +19,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /*=================================================================================**//**
     * Represents a dimension
     +===============+===============+===============+===============+===============+======*/
-    public class DimensionQuery : DisplayableElement
+    public partial class DimensionQuery : DisplayableElement
         {
         private unsafe Bentley.DgnPlatform.IDimensionQuery* m_handler;
 

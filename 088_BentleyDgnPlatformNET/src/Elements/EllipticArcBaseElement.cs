@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// </summary>
     /// <seealso cref="ArcElement"/>
     /// <seealso cref="EllipseElement"/>
-    public class EllipticArcBaseElement : DisplayableElement
+    public partial class EllipticArcBaseElement : DisplayableElement
         {
         /// <summary>
         /// Create a CurvePathEdit from the element

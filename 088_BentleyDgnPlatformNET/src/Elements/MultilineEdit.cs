@@ -6,7 +6,7 @@ namespace Bentley.DgnPlatformNET.Elements
 /// <summary>
 /// </summary>
 /// <product>v10.09.00.10</product>
-public class MultilineEdit : MultilineQuery
+public partial class MultilineEdit : MultilineQuery
     {
     /// <summary>
     /// Native edit interface, separate from the query handler in the base class.

@@ -6,7 +6,7 @@ namespace Bentley.DgnPlatformNET.Elements
 /// <summary>
 /// </summary>
 /// <product>v10.09.00.10</product>
-public class MultilineQuery : DisplayableElement
+public partial class MultilineQuery : DisplayableElement
     {
     /// <summary>
     /// Native query interface; the static helpers take the handler and element handle explicitly.

@@ -1,3 +1,4 @@
+using StatusHandler = Bentley.GeometryNET.StatusHandler;
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
@@ -10,7 +11,7 @@ namespace Bentley.DgnPlatformNET.Elements
 /// <summary>
 /// Manipulation of raster attachment element which is a specialization of a query raster attachment element.
 /// </summary>
-public class RasterAttachmentEdit : RasterAttachmentQuery
+public partial class RasterAttachmentEdit : RasterAttachmentQuery
 {
 
 #pragma warning disable 1591

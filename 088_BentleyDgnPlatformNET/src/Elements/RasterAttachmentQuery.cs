@@ -10,7 +10,7 @@ namespace Bentley.DgnPlatformNET.Elements
 /// <summary>
 /// Query access to a raster attachment element
 /// </summary>
-public class RasterAttachmentQuery : DisplayableElement
+public partial class RasterAttachmentQuery : DisplayableElement
 {
 
 #pragma warning disable 1591

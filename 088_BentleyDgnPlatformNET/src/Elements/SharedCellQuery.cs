@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// <summary>
     /// Class for examining SharedCell element data
     /// </summary>	
-    public class SharedCellQuery : DisplayableElement
+    public partial class SharedCellQuery : DisplayableElement
     {
         unsafe private Bentley.DgnPlatform.ISharedCellQuery* m_handler;
 

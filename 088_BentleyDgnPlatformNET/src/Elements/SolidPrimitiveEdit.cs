@@ -9,7 +9,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// <summary>
     /// Allows examination and editing of solid primitive elements in the Bentley DgnPlatform.
     /// </summary>	
-    public class SolidPrimitiveEdit : SolidPrimitiveQuery
+    public partial class SolidPrimitiveEdit : SolidPrimitiveQuery
     {
         unsafe private Bentley.DgnPlatform.ISolidPrimitiveEdit* m_handler;
 
@@ -18,7 +18,7 @@ namespace Bentley.DgnPlatformNET.Elements
         {
             // Unlike the curve and surface setters, this passes true, so a null primitive is sent
             // to the native call as a null pointer.
-            Bentley.DgnPlatform.ISolidPrimitive* pSolidPrimitive = Convert.UnWrapSolidPrimitive (solidPrimitive, true);
+            Bentley.DgnPlatform.ISolidPrimitive* pSolidPrimitive = (Bentley.DgnPlatform.ISolidPrimitive*)Convert.UnWrapSolidPrimitive (solidPrimitive, true);
 
             BentleyStatus tmpValue = (Bentley.DgnPlatformNET.BentleyStatus )SolidPrimitiveEditManaged.SetSolidPrimitive ((IntPtr)handler, (IntPtr)eeh, (IntPtr)pSolidPrimitive);
             // Keeps the primitive wrapper reachable until the native call has used its pointer.

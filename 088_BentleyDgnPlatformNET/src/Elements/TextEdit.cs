@@ -7,7 +7,7 @@ namespace Bentley.DgnPlatformNET.Elements
     /// <summary>
     /// Class for editing text element data
     /// </summary>	
-    public class TextEdit : TextQuery
+    public partial class TextEdit : TextQuery
     {
         unsafe private Bentley.DgnPlatform.ITextEdit* m_handler;
 
@@ -18,7 +18,7 @@ namespace Bentley.DgnPlatformNET.Elements
             Bentley.DgnPlatform.ITextPartId* pPartId = TextPartId.GetNativeITextPartIdP(partId,false);
             pTextBlock = TextBlock.GetNativeTextBlockP (textBlock,false);
 
-            TextReplaceStatus tmpValue = (Bentley.DgnPlatformNET.TextReplaceStatus )TextEditManaged.ReplaceTextPart ((IntPtr)handler, (IntPtr)eeh, (IntPtr)pPartId, (IntPtr)pTextBlock);
+            TextReplaceStatus tmpValue = (TextReplaceStatus )TextEditManaged.ReplaceTextPart ((IntPtr)handler, (IntPtr)eeh, (IntPtr)pPartId, (IntPtr)pTextBlock);
 
             // Both wrappers are kept alive until the native replace has finished with their
             // pointers.

@@ -61,7 +61,7 @@ using System.Runtime.ConstrainedExecution;
 using Bentley.Exceptions;
 
 
-public class RegionParams
+public partial class RegionParams
 {
      private byte[]
 m_native;
@@ -176,7 +176,7 @@ Bentley.DgnPlatformNET.DgnModelRef
         // any property access throws instead of touching a native pointer.
         if (false == m_objectIsValid)
             {
-            throw ThrowingPolicy.Apply (new DgnPlatformNETException ("Invalid DgnAttachment"));
+            throw ThrowingPolicy.Apply (new DgnPlatformNetException ("Invalid DgnAttachment"));
             }
         
         return m_native;

@@ -3,7 +3,7 @@ namespace Bentley.DgnPlatformNET.FileIO
     /// <summary>
     /// A reference to a file. A DgnAttachment is an attached reference file. It implements the DgnModelRef abstract base class and may used anywhere a DgnModelRef is called for. In fact, a DgnAttachment "is a" DgnModelRef that is a child of some parent DgnModelRef, which itself may be a DgnModel or another DgnAttachment.
     /// </summary>
-    /// <see cref="Bentley.DgnPlatformNET.FileIO.DgnModelRef"/>
+    /// <see cref="Bentley.DgnPlatformNET.DgnModelRef"/>
 	public partial class DgnAttachment : DgnModelRef
 		{
 		#region Enums, declarations, and static methods for interoperation		
@@ -30,8 +30,8 @@ namespace Bentley.DgnPlatformNET.FileIO
         /// Get the name of the underlying DgnModel that is attached via this reference file.
         /// <para>Note: this method does NOT actually load the file.</para>
         /// </summary>
-        /// <see cref="Bentley.DgnPlatformNET.FileIO.DgnFile"/>
-        /// <see cref="Bentley.DgnPlatformNET.FileIO.DgnModel"/>
+        /// <see cref="Bentley.DgnPlatformNET.DgnFile"/>
+        /// <see cref="Bentley.DgnPlatformNET.DgnModel"/>
 		public unsafe string AttachModelName
             {
             get 

@@ -3,7 +3,7 @@ namespace Bentley.DgnPlatformNET.FileIO
 	/// <summary>
 	/// Carries the load options as a raw byte buffer that is handed to internal callers unchanged.
 	/// </summary>
-	public class DgnAttachmentLoadOptions
+	public partial class DgnAttachmentLoadOptions
 	{
 		private byte[] m_native;
 

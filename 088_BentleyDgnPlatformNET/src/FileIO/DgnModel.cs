@@ -141,7 +141,7 @@ namespace Bentley.DgnPlatformNET.FileIO {
         /// this method will no-op if it is called to load that same section again.
         /// To force a section to be reloaded, call Empty with the section(s) you wish to empty first.
         /// <param name="sectionsToFill">sections to load from the DgnFile</param>
-        /// <returns>Bentley.BentleyStatus.Success if the file is filled normally</returns>
+        /// <returns>Bentley.DgnPlatformNET.BentleyStatus.Success if the file is filled normally</returns>
         public unsafe StatusInt FillSections(DgnModelSections sectionsToFill)
             {
             StatusInt status;
@@ -308,7 +308,7 @@ namespace Bentley.DgnPlatformNET.FileIO {
         /// <summary>
         /// Mark the per-file settings for a model as dirty, so that they will be saved.
         /// </summary>
-        /// <returns>Bentley.BentleyStatus.Success on success, Bentley.BentleyStatus.Error if settings cannot be saved (e.g. file is read-only)</returns>
+        /// <returns>Bentley.DgnPlatformNET.BentleyStatus.Success on success, Bentley.DgnPlatformNET.BentleyStatus.Error if settings cannot be saved (e.g. file is read-only)</returns>
         public unsafe  StatusInt SaveModelSettings()
             {
             StatusInt status = new StatusInt();

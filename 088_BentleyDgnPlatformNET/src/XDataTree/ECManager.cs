@@ -121,7 +121,7 @@ partial class ECStandardTypeConverter : Bentley.ECObjects.UI.ECCustomFormatTypeC
         if (evalOptions.EnforceGlobalRepresentation)
             ecn |= Bentley.ECN.EvaluationOptions.EnforceGlobalRepresentation;
 
-        return NativeMethods.TypeAdapterRequiresExpressionTypeConversion((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter, ecn);
+        return Bentley.DgnPlatformNET.NativeMethods.TypeAdapterRequiresExpressionTypeConversion((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter, ecn);
         }
 
     /// <summary>
@@ -137,7 +137,7 @@ partial class ECStandardTypeConverter : Bentley.ECObjects.UI.ECCustomFormatTypeC
         Bentley.ECObjects.Instance.IECPropertyValue propValue = Bentley.ECObjects.UI.ECMultiInstancePropertyAdapter.GetPropertyValueFromContext(context);
         if (null != (object) propValue && InitFromContext(propValue))
             {
-            return NativeMethods.TypeAdapterSupportsStandardValues((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter);
+            return Bentley.DgnPlatformNET.NativeMethods.TypeAdapterSupportsStandardValues((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter);
             }
         return false;
         }
@@ -188,7 +188,7 @@ partial class ECStandardTypeConverter : Bentley.ECObjects.UI.ECCustomFormatTypeC
         {
         // The && stops the native call when initialization fails, so an uninitialized adapter is
         // never asked about child properties.
-        return InitFromContext(propVal) && NativeMethods.TypeAdapterHasChildProperties((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter);
+        return InitFromContext(propVal) && Bentley.DgnPlatformNET.NativeMethods.TypeAdapterHasChildProperties((Bentley.ECN.IECTypeAdapter*)m_nativeAdapter);
         }
 
 
@@ -249,7 +249,7 @@ class ECStandardArrayMemberTypeConverter : ECStandardTypeConverter
 /// Keeps only the native adapter pointer it is given; that pointer is not owned or freed by this
 /// object.
 /// </summary>
-internal class PropertyValueFormatOptionsSupplier : Bentley.ECObjects.UI.IPropertyValueFormatOptionsSupplier
+internal partial class PropertyValueFormatOptionsSupplier : Bentley.ECObjects.UI.IPropertyValueFormatOptionsSupplier
     {
     private unsafe Bentley.DgnPlatform.IDgnECTypeAdapter* m_native;
 

@@ -420,7 +420,7 @@ namespace Bentley.DgnPlatformNET.XDataTree
     /// <summary>
     /// base class for ElementTemplateProviders
     /// </summary>
-    public class ElementTemplateManager
+    public partial class ElementTemplateManager
     {
         static Bentley.ECObjects.Schema.IECSchema s_schema = null;
         static string s_BaseClassName = null;

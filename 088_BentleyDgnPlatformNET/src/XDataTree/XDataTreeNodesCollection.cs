@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET.XDataTree
     /// Wraps a platform child list. It deletes the list on Dispose only when m_deleteChildNodes is
     /// set.
     /// </summary>
-    public class DisposableXDataTreeNodesCollection : IEnumerable<XDataTreeNode>, IDisposable
+    public partial class DisposableXDataTreeNodesCollection : IEnumerable<XDataTreeNode>, IDisposable
         {
 
         #region Fields

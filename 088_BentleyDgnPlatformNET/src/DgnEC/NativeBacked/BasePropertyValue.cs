@@ -7,11 +7,13 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
-using Bentley.ECObjects.ECObjectsException;
+using static Bentley.ECObjects.ECObjectsException;
 using Bentley.Exceptions;
 
 namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     public abstract partial class BasePropertyValue : IECPropertyValue, IECGeometryPropertyValueProvider
         { 
         private NativeBackedInstance m_instance;

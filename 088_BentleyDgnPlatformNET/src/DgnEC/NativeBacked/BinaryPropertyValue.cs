@@ -3,7 +3,6 @@ using System.IO;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.Exceptions;
-using Bentley.ExternalAccess.Logging;
 using Bentley.ECObjects.Instance;
 
 using Bentley.DgnPlatformNET;

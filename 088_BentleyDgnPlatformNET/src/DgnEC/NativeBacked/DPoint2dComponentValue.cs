@@ -9,6 +9,8 @@ using Bentley.Geometry.Common;
 
 namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     /// <summary>
     /// Presents one coordinate of a 2D point property as a double. Reads and writes always go
     /// through the owning DPoint2dPropertyValue.

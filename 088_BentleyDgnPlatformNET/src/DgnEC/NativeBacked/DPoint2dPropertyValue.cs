@@ -9,6 +9,8 @@ using Bentley.Geometry.Common;
 
 namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     // A structure containing two double components for point
     internal class DPoint2dPropertyValue : PrimitivePropertyValue
         {
@@ -77,7 +79,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
             set
                 {
                 DPoint2d point = new DPoint2d();
-                Bentley.ECObjects.ECObjects.StringToDPoint2d (ref point, value);
+                Bentley.ECObjects.ECObjects.StringToDPoint2d (out point, value);
                 DPoint2dValue = point;
                 }
             }

@@ -9,6 +9,8 @@ using Bentley.Geometry.Common;
 
 namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     /// <summary>
     /// Presents one coordinate of a 3D point property as a standalone double value. It holds no
     /// value of its own: every read goes through the owning point, and every write goes back to it.

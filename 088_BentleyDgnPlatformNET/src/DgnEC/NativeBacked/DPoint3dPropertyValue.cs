@@ -9,6 +9,8 @@ using Bentley.Geometry.Common;
 
 namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
     {
+    using DPoint3d = Bentley.Geometry.DPoint3d;
+    using DPoint2d = Bentley.Geometry.DPoint2d;
     // A structure containing three double components for point
     internal class DPoint3dPropertyValue : PrimitivePropertyValue, IECPrimitiveStructValue
         {

@@ -88,7 +88,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
                 // Parsing starts from DateTime's zero value and StringToDateTime fills it in
                 // through ref.
                 DateTime dateTimeValue = new DateTime();
-                Bentley.ECObjects.ECObjects.StringToDateTime (ref dateTimeValue, value);
+                Bentley.ECObjects.ECObjects.StringToDateTime (out dateTimeValue, value);
                 this.DateTimeValue = dateTimeValue;
             }
         }

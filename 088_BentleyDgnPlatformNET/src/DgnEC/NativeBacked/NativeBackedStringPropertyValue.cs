@@ -60,7 +60,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
                 // Any object is turned into text with invariant culture, so 1.5 is stored as "1.5"
                 // in every locale; a null object is passed to Convert.ToString and stored as
                 // whatever it returns.
-                this.InternalValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                this.InternalValue = System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
         /// Starts as Dirty, so the first StringValue read runs the calculation even when the
         /// specification is default-value-only.
         /// </summary>
-        private CalculatedPropertyState m_state = CalculatedPropertyState.Dirty;
+        private CalculatedPropertyState m_state = CalculatedPropertyState.NotCalculatedYet;
 
         /// <summary>
         /// Copies each named capture group of the regex into the instance property of the same
@@ -272,7 +272,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
         {
             // The state becomes CalculateSucceeded even when the value is unchanged, so a
             // default-value-only property will not recalculate again.
-            this.m_state = CalculatedPropertyState.CalculateSucceeded;
+            this.m_state = CalculatedPropertyState.Calculated;
 
             // Change notification fires only on a real change, so writing the same string twice
             // raises one event at most.
@@ -299,7 +299,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
                 // Recalculates on every read unless the state is DoNotCalculate; a
                 // default-value-only specification is calculated only while Dirty, e.g. on the
                 // first read.
-                if (this.m_state != CalculatedPropertyState.DoNotCalculate && (!evaluator.Specification.IsDefaultValueOnly || this.m_state == CalculatedPropertyState.Dirty))
+                if (this.m_state != CalculatedPropertyState.DoNotCalculate && (!evaluator.Specification.IsDefaultValueOnly || this.m_state == CalculatedPropertyState.NotCalculatedYet))
                     this.Calculate (evaluator);
 
                 string nonNullValue = this.InternalValue;
@@ -362,7 +362,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
             {
                 // Unlike the StringValue setter this writes storage directly, with no validation,
                 // read-only check, parsing, state change or notification.
-                this.InternalValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                this.InternalValue = System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
@@ -405,7 +405,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
             string calculatedValue = null;
             // TryCalculateExpressionStringValue fills calculatedValue through ref; the starting
             // null is what it sees as the input.
-            if (evaluator.TryCalculateExpressionStringValue (this.Instance, ref calculatedValue))
+            if (evaluator.TryCalculateExpressionStringValue (this.Instance, out calculatedValue))
             {
                 this.SetInternalStringValue(calculatedValue);
                 return true;
@@ -420,7 +420,7 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
             this.SetInternalStringValue(evaluator.Specification.FailureValue);
             // Set after SetInternalStringValue, which would otherwise leave the state as
             // CalculateSucceeded.
-            this.m_state = CalculatedPropertyState.CalculateFailed;
+            this.m_state = CalculatedPropertyState.FailedToCalculate;
             return false;
         }
 

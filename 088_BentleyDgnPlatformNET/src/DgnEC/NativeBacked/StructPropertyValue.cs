@@ -9,15 +9,11 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
 	using Bentley.ECObjects.Expressions;
 	using Bentley.ECObjects.Units;
 	using Bentley.Collections;
-	using Bentley.Formatting;
-	using Bentley.ECObjects.Persistence;
 	using Bentley.ECObjects.XML;
 	
-    using ECUtilities=Bentley.ECObjects.Utility;
 
     using Bentley.DgnPlatformNET;
     using Bentley.DgnPlatformNET.Elements;
-    using Bentley.ECObjects.ECInstance;
     using System.Runtime.InteropServices;
     using Bentley.Exceptions;
     using Bentley.ECObjects;
