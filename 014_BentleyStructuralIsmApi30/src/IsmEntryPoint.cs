@@ -5,7 +5,14 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 // Access: {MAJOR_VER}_{MINOR_VER}
+// The 4.0 and 5.0 interface assemblies build this same file with API_4_0 or API_5_0 defined.
+#if API_5_0
+namespace Bentley.Structural.Ism.Api_5_0
+#elif API_4_0
+namespace Bentley.Structural.Ism.Api_4_0
+#else
 namespace Bentley.Structural.Ism.Api_3_0
+#endif
 {
     #region IsmEntryPoint
     /// <summary>
@@ -15,6 +22,13 @@ namespace Bentley.Structural.Ism.Api_3_0
     {
         //=====================================================================================
         #region Private
+#if API_5_0
+        private const int MajorVer = 5;
+#elif API_4_0
+        private const int MajorVer = 4;
+#else
+        private const int MajorVer = 3;
+#endif
 
         private enum ProcessArchitecture : short
         {
@@ -98,7 +112,7 @@ namespace Bentley.Structural.Ism.Api_3_0
                     // set.
                     if (entryPointAssemblyPath == null)
                     {
-                        throw new Exception("\"ISM_ENTRYPOINT_PATH_3_0\" environment variable needs to be set in ISM configuration file");
+                        throw new Exception("\"ISM_ENTRYPOINT_PATH_" + MajorVer + "_0\" environment variable needs to be set in ISM configuration file");
                     }
 
                     //---------------------------------------------------------------------------
@@ -155,7 +169,7 @@ namespace Bentley.Structural.Ism.Api_3_0
         private static string GetEntryPointAssemblyPath(ProcessArchitecture pa)
         {
             // Get path from environment variable - this will usually be set within ISM's Sandbox environment
-            string entryPointPath = System.Environment.GetEnvironmentVariable("ISM_ENTRYPOINT_PATH_3_0");
+            string entryPointPath = System.Environment.GetEnvironmentVariable("ISM_ENTRYPOINT_PATH_" + MajorVer + "_0");
             // A set environment variable takes precedence over the registry and is returned
             // unchecked, even when empty. A bad value only fails later, in Assembly.LoadFile.
             if (entryPointPath != null)
@@ -164,13 +178,13 @@ namespace Bentley.Structural.Ism.Api_3_0
             }
 
             // We will get the path from the registry here (don't want people messing with the environment variable of their OS)
-            entryPointPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Bentley\ISM", "IsmEntryPointPath_3_0", null) as string;
+            entryPointPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Bentley\ISM", "IsmEntryPointPath_" + MajorVer + "_0", null) as string;
             // A 64-bit process reads the 64-bit registry view first. A value written by a 32-bit
             // installer lives under Wow6432Node, so that key is the fallback. A 32-bit process is
             // redirected there by Windows automatically.
             if (entryPointPath == null && ProcessArchitecture.x64 == pa)
             {
-                entryPointPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Bentley\ISM", "IsmEntryPointPath_3_0", null) as string;
+                entryPointPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Bentley\ISM", "IsmEntryPointPath_" + MajorVer + "_0", null) as string;
             }
             // Null here is what IsIsmInstalled reports as not installed.
             return entryPointPath;
@@ -249,7 +263,7 @@ namespace Bentley.Structural.Ism.Api_3_0
         #region Public stuff
         /// <summary>The version of the API (form MAJOR_VER.MINOR_VER. So if the version is 3.0 this means that this file is named Api_3_0.dll. See the "EnvRegistry.xml"
         /// file in the environment "ISM_APIS_LOCAL_ENVS" variable</summary>
-        public static int ApiMajorVersion { get { return 3; } }
+        public static int ApiMajorVersion { get { return MajorVer; } }
         /// <summary>See ApiMajorVersion</summary>
         public static int ApiMinorVersion { get { return 0; } }
         

@@ -2,7 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
+#if API_5_0
+namespace Bentley.Structural.Ism.Api_5_0
+#elif API_4_0
+namespace Bentley.Structural.Ism.Api_4_0
+#else
 namespace Bentley.Structural.Ism.Api_3_0
+#endif
 {
     /// <summary>
     /// Each constant's value equals its field name. GetAllPropertyNames returns field names, so

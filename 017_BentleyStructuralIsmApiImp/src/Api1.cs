@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Convert;
 using Bentley.ECObjects;
-using Bentley.ECObjects.PropertyValue;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.Client.Tasks;
-using Bentley.Structural.Ism.Util;
 using Bentley.Units;
 using Bentley.Structural.Ism.Api_5_0;
 

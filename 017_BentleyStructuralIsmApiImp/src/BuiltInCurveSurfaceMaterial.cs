@@ -6,7 +6,7 @@ namespace Bentley.Structural.Ism.ApiImp
 	/// <summary>
 	/// Base IIsmMaterial.IIsmPropertyHolder implementation class for Curve, Surface, and Feature Built-in Materials.
 	/// </summary>
-	public abstract class IsmMaterialImp : IsmMaterial, IsmCurveMemberMaterial, IsmSurfaceMemberMaterial, IsmFeatureMaterial
+	public abstract class IsmMaterialImp : IsmMaterial, IsmCurveMemberMaterial, IsmSurfaceMemberMaterial, IsmFeatureMaterial, Bentley.Structural.Ism.Api_3_0.IIsmCurveMemberMaterial, Bentley.Structural.Ism.Api_3_0.IIsmFeatureMaterial, Bentley.Structural.Ism.Api_3_0.IIsmSurfaceMemberMaterial, Bentley.Structural.Ism.Api_4_0.IIsmCurveMemberMaterial, Bentley.Structural.Ism.Api_4_0.IIsmFeatureMaterial, Bentley.Structural.Ism.Api_4_0.IIsmSurfaceMemberMaterial, Bentley.Structural.Ism.Api_5_0.IIsmCurveMemberMaterial, Bentley.Structural.Ism.Api_5_0.IIsmFeatureMaterial, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberMaterial
 	{
 		#region Initialization
 		static IsmMaterialImp()

@@ -1,4 +1,5 @@
 using System;
+using Bentley.Structural.Ism.Api_5_0;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

@@ -1,8 +1,6 @@
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.FileSystemResource;
 using Bentley.ECObjects.Schema;
-using Bentley.Structural.Ism.Api;
-using Bentley.Structural.Ism.Api.v3_0;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -5,7 +5,6 @@ namespace Bentley.Structural.Ism.ApiImp
     using Api3 = Bentley.Structural.Ism.Api_3_0;
     using Api4 = Bentley.Structural.Ism.Api_4_0;
     using Api5 = Bentley.Structural.Ism.Api_5_0;
-    using SC = Bentley.Structural.Ism.ApiImp.SubClassingTools;
 
     public class IsmBuiltUpSection : IsmConstantSection, Api3.IIsmBuiltUpSection, Api4.IIsmBuiltUpSection, Api5.IIsmBuiltUpSection
     {

@@ -4,7 +4,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;
 using Bentley.Structural.Ism.Api_5_0;
-using IsmApiIsmDataStore;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -4,8 +4,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.Exceptions;
 using Bentley.Geometry;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.IpcContract;
-using IsmApiIsmDataStore;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Structural.Common.Mathematics;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

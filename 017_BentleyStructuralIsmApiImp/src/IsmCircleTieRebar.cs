@@ -1,11 +1,8 @@
 using System;
-using Api = Bentley.Structural.Ism.Api;
 using Api_3_0 = Bentley.Structural.Ism.Api_3_0;
 using Api_4_0 = Bentley.Structural.Ism.Api_4_0;
 using Api_5_0 = Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.Api;
 using Bentley.Geometry;
-using Bentley.Geometry.Units;
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.Ism.Api_5_0;
 

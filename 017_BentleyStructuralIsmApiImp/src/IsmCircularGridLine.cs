@@ -6,7 +6,6 @@ namespace Bentley.Structural.Ism.ApiImp
     using Api_4_0 = Bentley.Structural.Ism.Api_4_0;
     using Api_5_0 = Bentley.Structural.Ism.Api_5_0;
     using Bentley.ECObjects.Instance;
-    using Bentley.Structural.Ism.IpcContract;
     using Bentley.Structural.PropertyCatalog.Client;
 
     /// <summary>

@@ -7,14 +7,12 @@ namespace Bentley.Structural.Ism.ApiImp
     using Api_5_0 = Bentley.Structural.Ism.Api_5_0;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.Instance;
-    using Bentley.Structural.Ism.IpcContract;
     using Bentley.Structural.PropertyCatalog.Client;
-    using Bentley.Structural.Ism.ApiImp.Texts;
 
     /// <summary>
     /// Ism Deck composite. Describes the use of steel deck with concrete
     /// </summary>
-    public class IsmCompositeDeck : IsmMaterial, Api_5_0.IIsmCompositeDeck, Api_4_0.IIsmCompositeDeck, Api_3_0.IIsmCompositeDeck, IsmSurfaceMemberMaterial
+    public class IsmCompositeDeck : IsmMaterial, Api_5_0.IIsmCompositeDeck, Api_4_0.IIsmCompositeDeck, Api_3_0.IIsmCompositeDeck, IsmSurfaceMemberMaterial, Api_3_0.IIsmSurfaceMemberMaterial, Api_4_0.IIsmSurfaceMemberMaterial, Api_5_0.IIsmSurfaceMemberMaterial
     {
         /// <summary>
         /// Property metadata shared by every instance; it is filled once, by the static

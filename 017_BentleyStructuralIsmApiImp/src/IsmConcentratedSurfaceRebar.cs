@@ -1,4 +1,5 @@
 using System;
+using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp {
     using Bentley.Structural.Ism.Api;

@@ -2,8 +2,6 @@ using System;
 using Bentley.Structural.Ism.Api_3_0;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Utils;
-using Bentley.PropCat.Client;
 using Api4 = Bentley.Structural.Ism.Api_4_0;
 using Api5 = Bentley.Structural.Ism.Api_5_0;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SC = Bentley.Structural.Ism.ApiImp.IsmSizeConversionFunctions;
 
 using Bentley.ECObjects.Instance;
 

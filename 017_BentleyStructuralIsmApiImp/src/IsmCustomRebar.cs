@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Linq;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.Api_5_0.ECSchema;
-using Bentley.Structural.Ism.Api_5_0.ECSchema.Model;
-using Bentley.Structural.Ism.IpcContract_5_0;
-using Bentley.Structural.PropertyCatalog.Client_5_0.ECOMProperty;
-using Access = Bentley.Structural.Ism.Api_5_0.Access;
 using IECInstance = Bentley.ECObjects.Instance.IECInstance;
 
 

@@ -18,7 +18,7 @@ namespace Bentley.Structural.Ism.ApiImp
     ///<seealso cref="IIsmGeometric3D"/>
     ///<seealso cref="IIsmSurface3D"/>
     ///<seealso cref="IIsmCylinder3D"/>
-    public class IsmCylinder3D : IsmSurface3D, Api.IIsmCylinder3D, Api5.IIsmCylinder3D
+    public class IsmCylinder3D : IsmSurface3D, Api_4_0.IIsmCylinder3D, Api5.IIsmCylinder3D, Api5.IIsmSurface3D
         {
         private IsmCoordinateSystem3D m_coordinateSystem;
         private double m_radius;
@@ -459,7 +459,7 @@ namespace Bentley.Structural.Ism.ApiImp
         // NOTE: Parameter/index validation is performed by internal objects.
         //--------------------------------------------------------------------------------------
 
-        Api.IsmSurface3DType Api.IIsmSurface3D.SurfaceType
+        Api_4_0.IsmSurface3DType Api_4_0.IIsmSurface3D.SurfaceType
             {
             get { return SC.Cast4(SurfaceType); }
             }
@@ -468,12 +468,12 @@ namespace Bentley.Structural.Ism.ApiImp
         // Explicit Api_4_0.IIsmCylinder3D methods.
         //--------------------------------------------------------------------------------------
 
-        Api.IIsmCoordinateSystem3D Api.IIsmCylinder3D.CoordinateSystem
+        Api_4_0.IIsmCoordinateSystem3D Api_4_0.IIsmCylinder3D.CoordinateSystem
             {
             get { return CoordinateSystem; }
             }
 
-        double Api.IIsmCylinder3D.Radius
+        double Api_4_0.IIsmCylinder3D.Radius
             {
             get { return Radius; }
             }
@@ -483,37 +483,37 @@ namespace Bentley.Structural.Ism.ApiImp
         // NOTE: Parameter/index validation is performed by internal objects.
         //--------------------------------------------------------------------------------------
 
-        Api.IIsmPoint3D Api.IIsmSurface3D.ClosestPoint(Api.IIsmPoint3D point)
+        Api_4_0.IIsmPoint3D Api_4_0.IIsmSurface3D.ClosestPoint(Api_4_0.IIsmPoint3D point)
             {
             return ClosestPoint(SC.Cast(point));
             }
 
-        Api.IIsmPoint3D Api.IIsmSurface3D.NormalVectorAt(Api.IIsmPoint3D point)
+        Api_4_0.IIsmPoint3D Api_4_0.IIsmSurface3D.NormalVectorAt(Api_4_0.IIsmPoint3D point)
             {
             return NormalVectorAt(SC.Cast(point));
             }
 
-        Api.IIsmSurface3D Api.IIsmSurface3D.InGlobalCoordinates(Api.IIsmCoordinateSystem3D coordinateSystem)
+        Api_4_0.IIsmSurface3D Api_4_0.IIsmSurface3D.InGlobalCoordinates(Api_4_0.IIsmCoordinateSystem3D coordinateSystem)
             {
             return SC.Cast4(InGlobalCoordinates(SC.Cast(coordinateSystem)));
             }
 
-        Api.IIsmSurface3D Api.IIsmSurface3D.InLocalCoordinates(Api.IIsmCoordinateSystem3D coordinateSystem)
+        Api_4_0.IIsmSurface3D Api_4_0.IIsmSurface3D.InLocalCoordinates(Api_4_0.IIsmCoordinateSystem3D coordinateSystem)
             {
             return SC.Cast4(InLocalCoordinates(SC.Cast(coordinateSystem)));
             }
 
-        bool Api.IIsmSurface3D.IsCurveOnSurface(Api.IIsmCurve3D curve, double tolerance)
+        bool Api_4_0.IIsmSurface3D.IsCurveOnSurface(Api_4_0.IIsmCurve3D curve, double tolerance)
             {
             return IsCurveOnSurface(SC.Cast(curve), tolerance);
             }
 
-        bool Api.IIsmSurface3D.IsPointOnSurface(Api.IIsmPoint3D point, double tolerance)
+        bool Api_4_0.IIsmSurface3D.IsPointOnSurface(Api_4_0.IIsmPoint3D point, double tolerance)
             {
             return IsPointOnSurface(SC.Cast(point), tolerance);
             }
 
-        Api.IIsmSurface3D Api.IIsmSurface3D.Offset(Api.IIsmPoint3D distance)
+        Api_4_0.IIsmSurface3D Api_4_0.IIsmSurface3D.Offset(Api_4_0.IIsmPoint3D distance)
             {
             return SC.Cast4(Offset(SC.Cast(distance)));
             }

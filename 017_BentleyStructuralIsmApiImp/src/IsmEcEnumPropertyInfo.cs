@@ -1,5 +1,4 @@
 using Bentley.Structural.PropertyCatalog;
-using Bentley.Structural.PropertyCatalog.Units;
 
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -7,7 +6,6 @@ using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Geometry.Tagged;
 
 
 namespace Bentley.Structural.Ism.ApiImp {

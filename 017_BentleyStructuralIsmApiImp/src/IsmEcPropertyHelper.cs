@@ -1,5 +1,4 @@
 using Bentley.ECObjects.Instance;
-using Bentley.ECSystem.Collections;
 using System;
 using System.Collections.Generic;
 using ECNET = Bentley.ECObjects.Instance;

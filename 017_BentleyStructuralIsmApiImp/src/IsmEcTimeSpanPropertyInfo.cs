@@ -3,10 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Geometry.Common;
-using Bentley.Geometry.Tagged;
 using Bentley.GeometryNET;
 using Bentley.Structural.PropertyCatalog;
-using Bentley.Structural.PropertyCatalog.Units;
 
 namespace Bentley.Structural.Ism.ApiImp {
     

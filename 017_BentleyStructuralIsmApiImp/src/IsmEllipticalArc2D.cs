@@ -6,7 +6,6 @@ using System.Xml;
 using System.Globalization;
 using Bentley.Structural.Ism.GeometryServices;
 using Bentley.Structural.Ism.Api_4_0;
-using SC = Bentley.Structural.Ism.ApiImp.IsmStaticCast;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp

@@ -13,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// IsmEllipticalCylinder3D.
     /// <para>IsmEllipticalCylinder3D is a three dimensional elliptical cylinder. The elliptical cylinder axis is the z axis.</para>
     /// </summary>
-    public class IsmEllipticalCylinder3D : IsmSurface3D, Api_4_0.IIsmEllipticalCylinder3D, IIsmEllipticalCylinder3D
+    public class IsmEllipticalCylinder3D : IsmSurface3D, Api_4_0.IIsmEllipticalCylinder3D, IIsmEllipticalCylinder3D, Api_4_0.IIsmSurface3D, IIsmSurface3D
     {
         //-------------------------------------------------------------------------------------------
         // Class Members

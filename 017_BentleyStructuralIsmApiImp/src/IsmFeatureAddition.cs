@@ -9,7 +9,6 @@ using Api4N = Bentley.Structural.Ism.Api_4_0;
 using Api5N = Bentley.Structural.Ism.Api_5_0;
 
 using Bentley.ECObjects.Instance;
-using Bentley.Structural.Ism.IpcContract;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using SC = Bentley.Structural.Ism.ApiImp.IsmSizeConversionFunctions;
 
 using Bentley.ECObjects.Instance;
 

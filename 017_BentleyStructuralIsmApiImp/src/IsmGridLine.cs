@@ -3,11 +3,8 @@ namespace Bentley.Structural.Ism.ApiImp {
   using System.Collections.Generic;
   using System.Xml.XPath;
   using Bentley.Structural.Ism.Api_3_0;
-  using Access = Bentley.Structural.Ism.Api.Protocol;
-  using Api = Bentley.Structural.Ism.Api.Protocol;
-  using SC = Bentley.Structural.Ism.Api.Source;
   
-  public abstract class IsmGridLine: IsmSubObject, IIsmGridLine {
+  public abstract class IsmGridLine: IsmSubObject, IIsmGridLine, Bentley.Structural.Ism.Api_4_0.IIsmGridLine, Bentley.Structural.Ism.Api_5_0.IIsmGridLine {
 
     #region Property Holder Info
 

@@ -1,6 +1,5 @@
 using System;
 
-using Bentley.ECN;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Bentley.ECN;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

@@ -3,16 +3,9 @@ using System.Collections.Generic;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
-using Bentley.ECObjects.Queries;
 using Bentley.ECObjects.Schema;
 using Bentley.Logging;
-using Bentley.Structural.GeneratedIpcContract;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.ApiImp.Services;
-using Bentley.Structural.Ism.ApiImp.Tools;
-using Bentley.Structural.Ism.Commands;
-using Bentley.Structural.Ism.IpcContract;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

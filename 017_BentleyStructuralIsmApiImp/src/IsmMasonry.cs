@@ -1,4 +1,3 @@
-using Bentley.ECN;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

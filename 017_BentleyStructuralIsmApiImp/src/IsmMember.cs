@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.PropCat.Client;
 using Bentley.Structural.Ism.Api_3_0;
 using Api4 = Bentley.Structural.Ism.Api_4_0;
 using Api5 = Bentley.Structural.Ism.Api_5_0;

@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Bentley.ECObjects.Schema;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.Impl;
-using Bentley.Structural.Ism.Ipc.DTO;
 using Bentley.Structural.PropertyCatalog.Client;
-using IsmProductSchemaManager = Bentley.Structural.PropertyCatalog.Client.ProductSchemaManager;
 
 namespace Bentley.Structural.Ism.ApiImp
 {   

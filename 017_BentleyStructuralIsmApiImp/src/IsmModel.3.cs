@@ -6,7 +6,7 @@ using Bentley.Structural.Ism.Api_5_0;
 using Api = Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp {
-  public partial class IsmModel : MarshalByRefObject, Bentley.Structural.Ism.Api_3_0.IIsmModel, Bentley.Structural.Ism.Api_4_0.IIsmModel, Api.IIsmModel {
+  public partial class IsmModel : MarshalByRefObject, Bentley.Structural.Ism.Api_3_0.IIsmModel, Bentley.Structural.Ism.Api_4_0.IIsmModel, Api_5_0.IIsmModel {
 
     private IsmTableSteelDeck FindShadowTableSteelDeck(string profile, double thickness) {
       // Without a reference model nothing can match. This null flows back through

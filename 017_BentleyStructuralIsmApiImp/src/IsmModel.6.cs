@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 
-using Bentley.Structural.Ism.IpcContract;
 
 using Bentley.GeometryNET;
 

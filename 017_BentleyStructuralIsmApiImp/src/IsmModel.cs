@@ -8,8 +8,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using System.Runtime.InteropServices;
-using Bentley.Structural.Ism.Api_3_0;
-using Bentley.Structural.Ism.Api_4_0;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp

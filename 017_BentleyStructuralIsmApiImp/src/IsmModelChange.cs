@@ -39,7 +39,7 @@ namespace Bentley.Structural.Ism.ApiImp
         private int m_changeIndex = -1;
         private string m_objectId = null;
         private Type m_valueListItemType;
-        private Api.IsmObjectType m_objectType = 0;
+        private Api_5_0.IsmObjectType m_objectType = 0;
 
         /// <summary>
         /// What these hold depends on the kind. For PropertyChanged they hold the values exactly as
@@ -78,7 +78,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public string ObjectId { get { return m_objectId; } }
 
-        public Api.IsmObjectType ObjectType { get { return m_objectType; } }
+        public Api_5_0.IsmObjectType ObjectType { get { return m_objectType; } }
 
         public Type ValueListItemType
         {

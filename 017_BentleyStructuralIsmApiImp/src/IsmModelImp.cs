@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SC = Bentley.Structural.Ism.ApiImp.StaticCaster;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

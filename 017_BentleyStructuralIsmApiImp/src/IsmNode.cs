@@ -5,14 +5,10 @@ using Bentley.Geometry;
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.Ism.Api_5_0;
 using Api = Bentley.Structural.Ism.Api_5_0;
-using SC = Bentley.Structural.Ism.Api_5_0.StructuralConversions_5_0;
-using Bentley.Structural.Ism.IpcContract;
-using Bentley.Structural.PropertyCatalog.Client.V5;
-using Request = Bentley.Structural.Ism.IpcContract.Request;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
-	public class IsmNode : IsmObject, IIsmNode
+	public class IsmNode : IsmObject, IIsmNode, Api_3_0.IIsmNode, Api_4_0.IIsmNode
 	{
 		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.Node, "IsmNode");
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using BG3D = Bentley.Geometry.Common._3d;
 using BGC = Bentley.Geometry.Common;
 using System.Xml;
 using Bentley.Structural.Ism.Api_5_0;

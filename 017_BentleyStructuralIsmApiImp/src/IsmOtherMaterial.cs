@@ -1,7 +1,6 @@
 using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
-using Logger = Bentley.logging.Logger;
 
 using Bentley.Structural.Common.ComponentValidation;
 

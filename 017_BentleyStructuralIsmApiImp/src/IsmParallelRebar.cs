@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Bentley.Structural.Ism.Api_3_0;
 using Bentley.Structural.Ism.Api_4_0;
 using Bentley.Structural.Ism.Api_5_0;
-using IsmCommon;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

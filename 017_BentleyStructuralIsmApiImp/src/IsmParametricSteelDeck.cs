@@ -1,9 +1,7 @@
 using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
-using Logger = Bentley.logging.Logger;
 
-using Bentley.Structural.Common.ComponentValidation;
 using Bentley.Structural.PropertyCatalog.Client;
 
 namespace Bentley.Structural.Ism.ApiImp

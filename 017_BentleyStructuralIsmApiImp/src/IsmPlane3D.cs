@@ -11,7 +11,7 @@ using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp
     {
-    public class IsmPlane3D : IsmSurface3D, Api_4_0.IIsmPlane3D, Api_5_0.IIsmPlane3D
+    public class IsmPlane3D : IsmSurface3D, Api_4_0.IIsmPlane3D, Api_5_0.IIsmPlane3D, Api_4_0.IIsmSurface3D, Api_5_0.IIsmSurface3D
         {
         DPlane3d m_dPlane3d;
 

@@ -1,16 +1,16 @@
 using System.Collections.Generic;
+using Bentley.Structural.Ism.Api_5_0;
 
 using Bentley.Structural.Ism.Api;
 using System.Linq;
 using Bentley.ECObjects.Class;
-using SC = Bentley.StructuralModeling.Schema.SchemaCasting;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
     /// <summary>
     /// The specification of a nodal reaction (i.e., a reaction at a specific point in space).
     /// </summary>
-    public class IsmPointReaction : IsmReaction, IIsmPointReaction
+    public class IsmPointReaction : IsmReaction, Bentley.Structural.Ism.Api_3_0.IIsmPointReaction, Bentley.Structural.Ism.Api_4_0.IIsmPointReaction, Bentley.Structural.Ism.Api_5_0.IIsmPointReaction
     {
         /// <summary>
         /// One holder shared by every IsmPointReaction. The static constructor fills it once, and

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Bentley.Structural.Ism.Api_5_0;
 
 
-using SC = Bentley.Structural.Ism.Api.SafeCast;
-using Bentley.Structural.Ism.Api;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -1,7 +1,6 @@
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.Client.V1_2;
 using System;
 using System.Collections.Generic;
 

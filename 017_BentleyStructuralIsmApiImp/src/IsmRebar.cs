@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem;
 using Bentley.Geometry;
-using BSimpleType = Bentley.ECObjects.Schema.PrimitiveType;
-using BStructType = Bentley.ECObjects.Schema.StructType;
-using Bentley.Platform;
 using System;
 using SC = Bentley.Structural.Ism.Api_5_0.SafeCast; //required for (inherited) implementations of ...Api_3_0.IInterface & ...Api_4_0.IInterface
 

@@ -2,11 +2,8 @@ using Bentley.Structural.Ism.Api_5_0;
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.PropertyCatalog.Client;
-using Bentley.Structural.PropertyCatalog.Client.V1_2;
 using Bentley.Geometry;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.IO;
-using Bentley.ECObjects.Persistence.JSONSerializer;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

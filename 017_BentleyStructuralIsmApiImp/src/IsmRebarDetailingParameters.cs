@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Bentley.Structural.Ism.Api_0;
-using Bentley.Structural.Ism.Api_3_0;
-using Bentley.Structural.Ism.Api_4_0;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.Ec;
-using Bentley.Structural.Ism.IsmPrivate;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.Structural.Ism.ApiImp

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
 
 
 namespace Bentley.Structural.Ism.ApiImp

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Structural.PropertyCatalog;
-using Bentley.Structural.PropertyCatalog.Units;
 
 namespace Bentley.Structural.Ism.ApiImp {
     /// <summary>

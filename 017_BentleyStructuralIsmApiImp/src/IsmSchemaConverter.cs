@@ -4,7 +4,6 @@ using System.Text;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.logging;
 
 ////////////////////////////////////////////////////////////////////////////////
 //

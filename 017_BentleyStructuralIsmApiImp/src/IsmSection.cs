@@ -7,7 +7,6 @@ using Bentley.ECObjects.Instance;
 #pragma warning disable 1591
 namespace Bentley.Structural.Ism.ApiImp
     {
-    using Api = Api_5_0;
 
     public abstract class IsmSection :
         IsmObject,
@@ -16,7 +15,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         Api_4_0.IIsmSection,
 
-        Api.IIsmSection
+        Api_5_0.IIsmSection
         {
         /// <inheritdoc/>
         protected new static void InitializePropertyHolderInfo(IsmPropertyHolderInfo info)
@@ -50,9 +49,9 @@ namespace Bentley.Structural.Ism.ApiImp
         /// This utility method mirrors the placement points to other side of end1-rotated-by-rA 
         /// to end1-rotated-by-rA-length axis.
         /// </summary>
-        public static Api.IsmSectionPlacementPoint MirroredPlacementPoint
+        public static Api_5_0.IsmSectionPlacementPoint MirroredPlacementPoint
                     (
-                    Api.IsmSectionPlacementPoint placementPoint
+                    Api_5_0.IsmSectionPlacementPoint placementPoint
                     )
             {
             // Each case maps a point to its partner, so applying this twice always gives back the
@@ -61,50 +60,50 @@ namespace Bentley.Structural.Ism.ApiImp
             switch (placementPoint)
                 {
                     // The ones that stay the same.
-                    case Api.IsmSectionPlacementPoint.CentroidAllZero:
-                    case Api.IsmSectionPlacementPoint.MiddleMiddle:
-                    case Api.IsmSectionPlacementPoint.CentroidAll:
-                    case Api.IsmSectionPlacementPoint.ShearCentre:
-                    case Api.IsmSectionPlacementPoint.OutsideAreaCentroid:
-                    case Api.IsmSectionPlacementPoint.AssemblyBottom:
-                    case Api.IsmSectionPlacementPoint.AssemblyTop:
+                    case Api_5_0.IsmSectionPlacementPoint.CentroidAllZero:
+                    case Api_5_0.IsmSectionPlacementPoint.MiddleMiddle:
+                    case Api_5_0.IsmSectionPlacementPoint.CentroidAll:
+                    case Api_5_0.IsmSectionPlacementPoint.ShearCentre:
+                    case Api_5_0.IsmSectionPlacementPoint.OutsideAreaCentroid:
+                    case Api_5_0.IsmSectionPlacementPoint.AssemblyBottom:
+                    case Api_5_0.IsmSectionPlacementPoint.AssemblyTop:
                     // Corner5 and Corner9 are listed as unchanged, while Corner3 and Corner4 swap.
-                    case Api.IsmSectionPlacementPoint.Corner5:
-                    case Api.IsmSectionPlacementPoint.Corner9:
+                    case Api_5_0.IsmSectionPlacementPoint.Corner5:
+                    case Api_5_0.IsmSectionPlacementPoint.Corner9:
                         return placementPoint;
 
                     // The ones that just swap.
-                    case Api.IsmSectionPlacementPoint.BottomOutside:
-                        return Api.IsmSectionPlacementPoint.BottomInside;
+                    case Api_5_0.IsmSectionPlacementPoint.BottomOutside:
+                        return Api_5_0.IsmSectionPlacementPoint.BottomInside;
 
-                    case Api.IsmSectionPlacementPoint.BottomInside:
-                        return Api.IsmSectionPlacementPoint.BottomOutside;
+                    case Api_5_0.IsmSectionPlacementPoint.BottomInside:
+                        return Api_5_0.IsmSectionPlacementPoint.BottomOutside;
 
-                    case Api.IsmSectionPlacementPoint.TopOutside:
-                        return Api.IsmSectionPlacementPoint.TopInside;
+                    case Api_5_0.IsmSectionPlacementPoint.TopOutside:
+                        return Api_5_0.IsmSectionPlacementPoint.TopInside;
 
-                    case Api.IsmSectionPlacementPoint.TopInside:
-                        return Api.IsmSectionPlacementPoint.TopOutside;
+                    case Api_5_0.IsmSectionPlacementPoint.TopInside:
+                        return Api_5_0.IsmSectionPlacementPoint.TopOutside;
 
                     // Mirroring swaps left with right and keeps inside or outside. For top and
                     // bottom it keeps the side and swaps inside with outside.
-                    case Api.IsmSectionPlacementPoint.LeftOutside:
-                        return Api.IsmSectionPlacementPoint.RightOutside;
+                    case Api_5_0.IsmSectionPlacementPoint.LeftOutside:
+                        return Api_5_0.IsmSectionPlacementPoint.RightOutside;
 
-                    case Api.IsmSectionPlacementPoint.RightOutside:
-                        return Api.IsmSectionPlacementPoint.LeftOutside;
+                    case Api_5_0.IsmSectionPlacementPoint.RightOutside:
+                        return Api_5_0.IsmSectionPlacementPoint.LeftOutside;
 
-                    case Api.IsmSectionPlacementPoint.LeftInside:
-                        return Api.IsmSectionPlacementPoint.RightInside;
+                    case Api_5_0.IsmSectionPlacementPoint.LeftInside:
+                        return Api_5_0.IsmSectionPlacementPoint.RightInside;
 
-                    case Api.IsmSectionPlacementPoint.RightInside:
-                        return Api.IsmSectionPlacementPoint.LeftInside;
+                    case Api_5_0.IsmSectionPlacementPoint.RightInside:
+                        return Api_5_0.IsmSectionPlacementPoint.LeftInside;
 
-                    case Api.IsmSectionPlacementPoint.Corner3:
-                        return Api.IsmSectionPlacementPoint.Corner4;
+                    case Api_5_0.IsmSectionPlacementPoint.Corner3:
+                        return Api_5_0.IsmSectionPlacementPoint.Corner4;
 
-                    case Api.IsmSectionPlacementPoint.Corner4:
-                        return Api.IsmSectionPlacementPoint.Corner3;
+                    case Api_5_0.IsmSectionPlacementPoint.Corner4:
+                        return Api_5_0.IsmSectionPlacementPoint.Corner3;
 
                     // Any value not listed is returned unchanged, including values added to the
                     // enum later. A new asymmetric point needs its own pair of cases here, or it
@@ -186,7 +185,7 @@ namespace Bentley.Structural.Ism.ApiImp
         #endregion
 
         #region API 5.0
-        IList<Api.IIsmCurveMember> Api.IIsmSection.UsedByCurveMembers
+        IList<Api_5_0.IIsmCurveMember> Api_5_0.IIsmSection.UsedByCurveMembers
             {
             get
                 {

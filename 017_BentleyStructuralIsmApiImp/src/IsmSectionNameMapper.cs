@@ -1,7 +1,6 @@
 using System;
 
 using Bentley.Structural.Ism.Api_3_0;
-using Bentley.Structural.Ism.IpcContract;
 using Bentley.Exceptions;
 
 using Bentley.Structural.PropertyCatalog.Client;

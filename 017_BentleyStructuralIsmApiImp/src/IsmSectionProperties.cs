@@ -2,10 +2,8 @@ using System;
 
 using PropertyCatalog_ClientApi = Bentley.Structural.PropertyCatalog.Client;
 using Bentley.Structural.Ism.Api_5_0;
-using Bentley.Structural.Ism.IpcContract;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
-using Bentley.Structural.Ism.IpcContract.ExternalApplications;
 using System.Xml.Serialization;
 
 namespace Bentley.Structural.Ism.ApiImp

@@ -10,7 +10,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// on a region that is built from the surfaces on first use and then cached on the instance.
     /// </summary>
     public abstract class IsmShape2D : IsmGeometric2D,
-        Api.IIsmShape2D, Bentley.Structural.Ism.Api_3_0.IIsmShape2D, Bentley.Structural.Ism.Api_4_0.IIsmShape2D
+        Api_5_0.IIsmShape2D, Bentley.Structural.Ism.Api_3_0.IIsmShape2D, Bentley.Structural.Ism.Api_4_0.IIsmShape2D
     {
         /// <summary>
         /// Orders points by a single coordinate, X or Y, and treats values within the tolerance as
@@ -71,7 +71,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         private static object m_regionCacheLock = new object();
         private IIsmRegion m_cachedRegion = null;
-        public abstract Api.IsmShape2DType ShapeType { get; }
+        public abstract Api_5_0.IsmShape2DType ShapeType { get; }
 
         public abstract IsmSurface2D Surface(int index);
         public abstract int SurfaceCount { get; }
@@ -737,62 +737,62 @@ namespace Bentley.Structural.Ism.ApiImp
         }
 
         //---5.0
-        bool Api.IIsmShape2D.Equals(Api.IIsmShape2D other, double proportionalTolerance, double absoluteTolerance)
+        bool Api_5_0.IIsmShape2D.Equals(Api_5_0.IIsmShape2D other, double proportionalTolerance, double absoluteTolerance)
         {
             return Equals(SC.Cast(other), proportionalTolerance, absoluteTolerance);
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.MirroredAboutYAxis()
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.MirroredAboutYAxis()
         {
             return MirroredAboutYAxis();
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.Offset(Api.IIsmPoint2D distance)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.Offset(Api_5_0.IIsmPoint2D distance)
         {
             return Offset(SC.Cast(distance));
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.Rotated(double angle)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.Rotated(double angle)
         {
             return Rotated(angle);
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.RotatedAbout(Api.IIsmPoint2D center, double angle)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.RotatedAbout(Api_5_0.IIsmPoint2D center, double angle)
         {
             return RotatedAbout(SC.Cast(center), angle);
         }
 
-        Api.IsmShape2DType Api.IIsmShape2D.ShapeType
+        Api_5_0.IsmShape2DType Api_5_0.IIsmShape2D.ShapeType
         {
             get { return SC.Cast5(ShapeType); }
         }
 
-        Api.IIsmSurface2D Api.IIsmShape2D.Surface(int index)
+        Api_5_0.IIsmSurface2D Api_5_0.IIsmShape2D.Surface(int index)
         {
             return Surface(index);
         }
 
-        int Api.IIsmShape2D.SurfaceCount
+        int Api_5_0.IIsmShape2D.SurfaceCount
         {
             get { return SurfaceCount; }
         }
 
-        double Api.IIsmShape2D.Area
+        double Api_5_0.IIsmShape2D.Area
         {
             get { return Area(); }
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.Union(Api.IIsmShape2D otherShape)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.Union(Api_5_0.IIsmShape2D otherShape)
         {
             return Union(SC.Cast(otherShape));
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.Intersection(Api.IIsmShape2D otherShape)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.Intersection(Api_5_0.IIsmShape2D otherShape)
         {
             return Intersection(SC.Cast(otherShape));
         }
 
-        Api.IIsmShape2D Api.IIsmShape2D.Subtract(Api.IIsmShape2D otherShape)
+        Api_5_0.IIsmShape2D Api_5_0.IIsmShape2D.Subtract(Api_5_0.IIsmShape2D otherShape)
         {
             return Subtract(SC.Cast(otherShape));
         }

@@ -1,19 +1,13 @@
 using System;
 
 using Api_5_0 = Bentley.Structural.Ism.Api_5_0;
-using Block_5_0 = Bentley.Structural.Ism.Generic_5_0;
 using Api_4_0 = Bentley.Structural.Ism.Api_4_0;
-using Block = Bentley.Structural.Ism.Generic_4_0;
 using Api_3_0 = Bentley.Structural.Ism.Api_3_0;
-using Block_3_0 = Bentley.Structural.Ism.Generic_3_0;
 
 using ECObjects = Bentley.ECObjects;
 using Instance = Bentley.ECObjects.Instance;
 using Schema = Bentley.ECObjects.Schema;
-using DynamicSchema = Bentley.ECObjects.DynamicSchema;
 using Persistence = Bentley.EC.Persistence;
-using PersistencePortable = Bentley.EC.Persistence.Portable;
-using ECContext = Bentley.EC.Persistence.ECContext;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Geometry;
-using Bentley.Structural.ModelingApi;
-using Bentley.Structural.ShadowModeling;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp

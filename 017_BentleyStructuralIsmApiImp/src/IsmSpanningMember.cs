@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SC = Bentley.Structural.Ism.Api.StaticCasts;
 
 namespace Bentley.Structural.Ism.ApiImp
     {

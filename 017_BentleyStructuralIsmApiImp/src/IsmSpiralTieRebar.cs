@@ -1,8 +1,6 @@
 using grx = Bentley.GeometryNET;
 using System;
 using Bentley.Structural.Ism.Api_5_0;
-using SIpc = Bentley.Structural.Ism.IpcContract;
-using Bentley.Structural.Ism.Api_4_0.Model;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

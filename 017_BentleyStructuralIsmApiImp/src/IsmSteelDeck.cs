@@ -10,7 +10,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// The IsmSteelDeck class combines geometry, manufacturing, and analysis properties,
     /// along with references to the surface members that use it.
     /// </summary>
-    public abstract class IsmSteelDeck : IsmMaterial, IsmSurfaceMemberMaterial, V3.IIsmSteelDeck, V4.IIsmSteelDeck, V5.IIsmSteelDeck
+    public abstract class IsmSteelDeck : IsmMaterial, IsmSurfaceMemberMaterial, V3.IIsmSteelDeck, V4.IIsmSteelDeck, V5.IIsmSteelDeck, V3.IIsmSurfaceMemberMaterial, V4.IIsmSurfaceMemberMaterial, V5.IIsmSurfaceMemberMaterial
     {
         /// <summary>
         /// Gets the kind of steel deck.

@@ -6,7 +6,6 @@ using System.Linq;
 using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
-using Logger = Bentley.logging.Logger;
 
 using Bentley.Structural.Common.ComponentValidation;
 using Bentley.Structural.PropertyCatalog.Client;

@@ -5,7 +5,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// <summary>
     /// A story of the structural model.
     /// </summary>
-    public class IsmStory : IsmObject, IIsmStory
+    public class IsmStory : IsmObject, Api_3_0.IIsmStory, Api_4_0.IIsmStory, Api_5_0.IIsmStory
     {
         protected static IsmPropertyHolderInfo s_propertyHolderInfo;
 

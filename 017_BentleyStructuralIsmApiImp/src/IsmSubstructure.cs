@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bentley.Structural.Ism.Api_5_0;
-using SC = Bentley.Structural.Ism.ApiImp.Static;
 
 namespace Bentley.Structural.Ism.ApiImp {
     /// <summary>

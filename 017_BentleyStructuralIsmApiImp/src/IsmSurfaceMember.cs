@@ -8,7 +8,6 @@ using Bentley.GeometryNET;
 using Bentley.Structural.Ism.Api_5_0;
 using Api3 = Bentley.Structural.Ism.Api_3_0;
 using Api4 = Bentley.Structural.Ism.Api_4_0;
-using SC = Bentley.Structural.Ism.ApiImp.SurfaceMemberConversionTools;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -11,7 +11,7 @@ namespace Bentley.Structural.Ism.ApiImp
    public class IsmSurfaceMemberModifier : IsmSubObject, IsmSurfaceMemberRegion,        // 3,4,5
       Bentley.Structural.Ism.Api_3_0.IIsmSurfaceMemberModifier,
       Bentley.Structural.Ism.Api_4_0.IIsmSurfaceMemberModifier,
-      Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier
+      Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier, Bentley.Structural.Ism.Api_3_0.IIsmSurfaceMemberRegion, Bentley.Structural.Ism.Api_4_0.IIsmSurfaceMemberRegion, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion
       {
       protected static IsmPropertyHolderInfo s_propertyHolderInfo;
       /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 
 // Local namespace usings
-using SC = Bentley.Structural.Ism.Api_5_0.StaticCasts;
 using Api_3_0 = Bentley.Structural.Ism.Api_3_0;
 using Api_4_0 = Bentley.Structural.Ism.Api_4_0;
 using Api_5_0 = Bentley.Structural.Ism.Api_5_0;

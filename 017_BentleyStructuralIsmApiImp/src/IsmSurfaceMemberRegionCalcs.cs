@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bentley.Structural.Ism.IpcContract;
-using Bentley.Structural.Ism.Api_3_0;
-using Bentley.Structural.Ism.Api_4_0;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp {

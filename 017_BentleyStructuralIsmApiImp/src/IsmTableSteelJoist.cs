@@ -2,7 +2,6 @@ namespace Bentley.Structural.Ism.ApiImp
 {
 	using Bentley.Structural.PropertyCatalog.Client;
 	using System;
-	using Api = Bentley.Structural.Ism.Api_5_0;
 
 
 	/// <summary>
@@ -10,7 +9,7 @@ namespace Bentley.Structural.Ism.ApiImp
 	/// does not support that combination it stays in proxy mode and no catalog joist is ever looked
 	/// up for it.
 	/// </summary>
-	public class IsmTableSteelJoist: IsmParametricSteelJoist, Api.IIsmTableSteelJoist, Bentley.Structural.Ism.Api_3_0.IIsmTableSteelJoist, Bentley.Structural.Ism.Api_4_0.IIsmTableSteelJoist
+	public class IsmTableSteelJoist: IsmParametricSteelJoist, Api_5_0.IIsmTableSteelJoist, Bentley.Structural.Ism.Api_3_0.IIsmTableSteelJoist, Bentley.Structural.Ism.Api_4_0.IIsmTableSteelJoist
 	{
 		/// <summary>
 		/// One lock shared by every instance, so all catalog joist lookups and queries are
@@ -27,7 +26,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		private CMSJoist m_cachedSpcJoist;
 
 		#region Class Hierarchy fields and Methods - GENERATED
-		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api.IsmObjectType.IsmTableSteelJoist, "IsmTableSteelJoist");
+		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmTableSteelJoist, "IsmTableSteelJoist");
 
 		static IsmTableSteelJoist()
 		{
@@ -47,7 +46,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			info.AddEcStringProperty(Api.Properties.Organization, Api.V2, Api.V5, PropertyEditability.Readable);
 			info.AddEcStringProperty(Api.Properties.Revision, Api.V2, Api.V5, PropertyEditability.Readable);
 			info.AddEcStringProperty(Api.Properties.JoistName, Api.V2, Api.V5, PropertyEditability.Readable);
-			info.AddEcEnumProperty(Api.Properties.Bearing, Api.V2, Api.V5, typeof(Api.IsmSteelJoistBearing), PropertyEditability.Readable);
+			info.AddEcEnumProperty(Api.Properties.Bearing, Api.V2, Api.V5, typeof(Api_5_0.IsmSteelJoistBearing), PropertyEditability.Readable);
 		}
 		#endregion
 
@@ -60,7 +59,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			String organization = Organization;
 			String revision = Revision;
 			String joistName = JoistName;
-			Api.IsmSteelJoistBearing? bearing = Bearing;
+			Api_5_0.IsmSteelJoistBearing? bearing = Bearing;
 
 			// A joist with no organization is never treated as a proxy.
 			if (organization != null)
@@ -73,7 +72,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			}
 		}
 
-		private void InitializeSupportedJoist(String organization, String revision, string joistName, Api.IsmSteelJoistBearing bearing)
+		private void InitializeSupportedJoist(String organization, String revision, string joistName, Api_5_0.IsmSteelJoistBearing bearing)
 		{
 			ForceSetProperty(Api.Properties.Organization, organization);
 			ForceSetProperty(Api.Properties.Revision, revision);
@@ -91,7 +90,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			String organization = mapping.Organization;
 			String revision = mapping.Revision;
 			String joistName = mapping.JoistName;
-			Api.IsmSteelJoistBearing bearing = mapping.Bearing;
+			Api_5_0.IsmSteelJoistBearing bearing = mapping.Bearing;
 
 			if (IsmSpcJoists.IsTableJoistSupported(organization, revision, joistName))
 			{
@@ -122,7 +121,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		#endregion
 
 
-		protected override Api.IsmSteelJoistKind? GetJoistKind()
+		protected override Api_5_0.IsmSteelJoistKind? GetJoistKind()
 		{
 			// The lock is re-entrant, so GetSpcJoist taking the same lock inside does not
 			// deadlock.
@@ -161,7 +160,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		/// Throws unless the catalog joist exists and is a parallel chord; bearing comes from the
 		/// property, so Bearing must have a value here.
 		/// </summary>
-		public override bool GetParallelChord(out double depth, out Api.IsmSteelJoistBearing bearing)
+		public override bool GetParallelChord(out double depth, out Api_5_0.IsmSteelJoistBearing bearing)
 		{
 			lock(SpcJoistLock)
 			{
@@ -172,9 +171,9 @@ namespace Bentley.Structural.Ism.ApiImp
 					IsmExceptionHelper.ThrowInvalidOperation("This operation may only be called on a parallel chord joist");
 				}
 
-				Api.IsmSteelJoistKind kind = IsmSpcJoists.GetJoistKind(spcJoist); 
+				Api_5_0.IsmSteelJoistKind kind = IsmSpcJoists.GetJoistKind(spcJoist); 
 
-				if (kind != Api.IsmSteelJoistKind.SJ_PARALLEL_CHORD)
+				if (kind != Api_5_0.IsmSteelJoistKind.SJ_PARALLEL_CHORD)
 				{
 					IsmExceptionHelper.ThrowInvalidOperation("This operation may only be called on a parallel chord joist");
 				}
@@ -189,14 +188,14 @@ namespace Bentley.Structural.Ism.ApiImp
 		/// A table joist is never an SJI girder, so this always throws; the out values only satisfy
 		/// the compiler.
 		/// </summary>
-		public override bool GetSjiGirderParallelChord(out double depth, out int spaces, out double pointLoad, out Api.IsmLimitState loadKind, out Api.IsmSteelJoistBearing bearing)
+		public override bool GetSjiGirderParallelChord(out double depth, out int spaces, out double pointLoad, out Api_5_0.IsmLimitState loadKind, out Api_5_0.IsmSteelJoistBearing bearing)
 		{
 			IsmExceptionHelper.ThrowInvalidOperation("This operation may only be called on an SJU parallel chord joist girder");
 			depth = 0.0;
 			spaces = 0;
 			pointLoad = 0.0;
-			loadKind = default(Api.IsmLimitState);
-			bearing = default(Api.IsmSteelJoistBearing);
+			loadKind = default(Api_5_0.IsmLimitState);
+			bearing = default(Api_5_0.IsmSteelJoistBearing);
 			return false;
 		}
 
@@ -223,7 +222,7 @@ namespace Bentley.Structural.Ism.ApiImp
 				String organization = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Organization);
 				String revision = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Revision);
 				String joistName = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.JoistName);
-				Api.IsmSteelJoistBearing bearing = (Api.IsmSteelJoistBearing)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Bearing);
+				Api_5_0.IsmSteelJoistBearing bearing = (Api_5_0.IsmSteelJoistBearing)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Bearing);
 
 				return IsmSpcJoists.GetTableJoist(organization, revision, joistName, bearing);
 			}

@@ -2,7 +2,6 @@ namespace Bentley.Structural.Ism.ApiImp
 {
 	using System;
 
-	using Api = Bentley.Structural.Ism.Api_5_0;
 
 	/// <summary>
 	/// Immutable description of which table joist to create, passed to
@@ -14,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		private String  m_joistName;
 		private String  m_organization;
 		private String  m_revision;
-		private Api.IsmSteelJoistBearing m_bearing;
+		private Api_5_0.IsmSteelJoistBearing m_bearing;
 		private IsmTableSteelJoist m_shadowTableJoist;
 		#endregion
 
@@ -24,11 +23,11 @@ namespace Bentley.Structural.Ism.ApiImp
 		public String Organization { get { return m_organization; } }
 		public String Revision { get { return m_revision; } }
 		public String JoistName { get { return m_joistName; } }
-		public Api.IsmSteelJoistBearing Bearing { get { return m_bearing; } }
+		public Api_5_0.IsmSteelJoistBearing Bearing { get { return m_bearing; } }
 
 		public IsmTableSteelJoist ShadowTableJoist { get { return m_shadowTableJoist; } }
 
-		public IsmTableSteelJoistMapping(String organization, String revision, string joistName, Api.IsmSteelJoistBearing bearing)
+		public IsmTableSteelJoistMapping(String organization, String revision, string joistName, Api_5_0.IsmSteelJoistBearing bearing)
 		{
 			m_organization = organization;
 			m_revision = revision;
@@ -45,7 +44,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			m_organization = shadowTableJoist.Organization;
 			m_revision = shadowTableJoist.Revision;
 			m_joistName = shadowTableJoist.JoistName;
-			m_bearing = shadowTableJoist.Bearing ?? Api.IsmSteelJoistBearing.UNKNOWN;
+			m_bearing = shadowTableJoist.Bearing ?? Api_5_0.IsmSteelJoistBearing.UNKNOWN;
 			m_shadowTableJoist = shadowTableJoist;
 		}
 		#endregion

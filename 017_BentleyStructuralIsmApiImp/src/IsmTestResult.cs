@@ -13,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// children. Each node keeps a link to its parent so Path can be built and Remove can detach
     /// it. The same members are exposed through three interface versions by thin explicit forwards.
     /// </summary>
-    public abstract class IsmTestResult : Api_3_0.IIsmTestResult, Api_4_0.IIsmTestResult, Api.IIsmTestResult        
+    public abstract class IsmTestResult : Api_3_0.IIsmTestResult, Api_4_0.IIsmTestResult, Api_5_0.IIsmTestResult        
     {
         string m_name;
         IsmTestResult m_parent;
@@ -232,107 +232,107 @@ namespace Bentley.Structural.Ism.ApiImp
         }
 
 
-        string Api.IIsmTestResult.Actual
+        string Api_5_0.IIsmTestResult.Actual
         {
             get { return Actual; }
         }
 
-        System.Collections.Generic.IList<Api.IIsmTestResult> Api.IIsmTestResult.Children
+        System.Collections.Generic.IList<Api_5_0.IIsmTestResult> Api_5_0.IIsmTestResult.Children
         {
-            get { return IsmUtilities.CastList<IsmTestResult, Api.IIsmTestResult>(Children); }
+            get { return IsmUtilities.CastList<IsmTestResult, Api_5_0.IIsmTestResult>(Children); }
         }
 
-        string Api.IIsmTestResult.Comparison
+        string Api_5_0.IIsmTestResult.Comparison
         {
             get { return Comparison; }
         }
 
-        string Api.IIsmTestResult.Expected
+        string Api_5_0.IIsmTestResult.Expected
         {
             get { return Expected; }
         }
 
-        bool Api.IIsmTestResult.Failed
+        bool Api_5_0.IIsmTestResult.Failed
         {
             get { return Failed; }
         }
 
-        int Api.IIsmTestResult.FailedTestCount
+        int Api_5_0.IIsmTestResult.FailedTestCount
         {
             get { return FailedTestCount; }
         }
 
-        string Api.IIsmTestResult.GenerateXmlReport(string testName)
+        string Api_5_0.IIsmTestResult.GenerateXmlReport(string testName)
         {
             return GenerateXmlReport(testName);
         }
 
-        bool Api.IIsmTestResult.IsBranch
+        bool Api_5_0.IIsmTestResult.IsBranch
         {
             get { return IsBranch; }
         }
 
-        bool Api.IIsmTestResult.IsLeaf
+        bool Api_5_0.IIsmTestResult.IsLeaf
         {
             get { return IsLeaf; }
         }
 
-        string Api.IIsmTestResult.Name
+        string Api_5_0.IIsmTestResult.Name
         {
             get { return Name; }
         }
 
-        Bentley.Structural.Ism.Api_5_0.IIsmTestResult Api.IIsmTestResult.Parent
+        Bentley.Structural.Ism.Api_5_0.IIsmTestResult Api_5_0.IIsmTestResult.Parent
         {
             get { return Parent; }
         }
 
-        bool Api.IIsmTestResult.Passed
+        bool Api_5_0.IIsmTestResult.Passed
         {
             get { return Passed; }
         }
 
-        int Api.IIsmTestResult.PassedTestCount
+        int Api_5_0.IIsmTestResult.PassedTestCount
         {
             get { return PassedTestCount; }
         }
 
-        void Api.IIsmTestResult.RemovePassedTests()
+        void Api_5_0.IIsmTestResult.RemovePassedTests()
         {
             RemovePassedTests();
         }
 
-        void Api.IIsmTestResult.Remove()
+        void Api_5_0.IIsmTestResult.Remove()
         {
             Remove();
         }
 
-        void Api.IIsmTestResult.RemoveTestsViaWildCard(string pathExpression)
+        void Api_5_0.IIsmTestResult.RemoveTestsViaWildCard(string pathExpression)
         {
             RemoveTestsViaWildCard(pathExpression);
         }
 
-        void Api.IIsmTestResult.RemoveTestsViaWildCard(string pathExpression, string comparisonExpression, string expectedExpression, string actualExpression)
+        void Api_5_0.IIsmTestResult.RemoveTestsViaWildCard(string pathExpression, string comparisonExpression, string expectedExpression, string actualExpression)
         {
             RemoveTestsViaWildCard(pathExpression, comparisonExpression, expectedExpression, actualExpression);
         }
 
-        void Api.IIsmTestResult.RemoveTestsViaRegex(string pathExpression)
+        void Api_5_0.IIsmTestResult.RemoveTestsViaRegex(string pathExpression)
         {
             RemoveTestsViaRegex(pathExpression);
         }
 
-        void Api.IIsmTestResult.RemoveTestsViaRegex(string pathExpression, string comparisonExpression, string expectedExpression, string actualExpression)
+        void Api_5_0.IIsmTestResult.RemoveTestsViaRegex(string pathExpression, string comparisonExpression, string expectedExpression, string actualExpression)
         {
             RemoveTestsViaRegex(pathExpression, comparisonExpression, expectedExpression, actualExpression);
         }
 
-        string Api.IIsmTestResult.SummaryText
+        string Api_5_0.IIsmTestResult.SummaryText
         {
             get { return SummaryText; }
         }
 
-        string Api.IIsmTestResult.Tolerance
+        string Api_5_0.IIsmTestResult.Tolerance
         {
             get { return Tolerance; }
         }

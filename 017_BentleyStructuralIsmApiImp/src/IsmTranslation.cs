@@ -3,7 +3,6 @@ namespace Bentley.Structural.Ism.ApiImp
 	using System;
 	using System.Text;
 
-	using Api = Bentley.Structural.Ism.Api_5_0;
 
 	public static class IsmTranslation
 	{
@@ -19,7 +18,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			return usEnglishString;
 		}
 
-		public static String ToUserTypeName(Api.IsmObjectType ismType)
+		public static String ToUserTypeName(Api_5_0.IsmObjectType ismType)
 		{
 			String ismTypeName = ismType.ToString();
 			return ToUserTypeName(ismTypeName);

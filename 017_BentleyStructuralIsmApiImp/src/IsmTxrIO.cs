@@ -11,7 +11,6 @@ namespace Bentley.Structural.Ism.ApiImp
     using System.Linq;
     using System.Text;
     using System.Xml;
-    using Api = Bentley.Structural.Ism.Api;
 
     /// <summary>
     /// Methods useful for parsing, validating, or manipulating TXR (result) files.

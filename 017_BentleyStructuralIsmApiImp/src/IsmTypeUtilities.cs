@@ -4,23 +4,22 @@ namespace Bentley.Structural.Ism.ApiImp
 	using System.Collections;
 	using System.Collections.Generic;
 
-	using Api = Bentley.Structural.Ism.Api_5_0;
 
 	public static class IsmTypeUtilities
 	{
 		#region Methods For Accessing Type Specific Information
-		public static Api.IsmObjectType TypeNameToType(String ismTypeName)
+		public static Api_5_0.IsmObjectType TypeNameToType(String ismTypeName)
 		{
 			// Throws if the name is not a member of the 5.0 enum; matching is case-sensitive.
-			return (Api.IsmObjectType)Enum.Parse(typeof(Api.IsmObjectType), ismTypeName);
+			return (Api_5_0.IsmObjectType)Enum.Parse(typeof(Api_5_0.IsmObjectType), ismTypeName);
 		}
 
-		public static String TypeToTypeName(Api.IsmObjectType ismType)
+		public static String TypeToTypeName(Api_5_0.IsmObjectType ismType)
 		{
 			return ismType.ToString();
 		}
 
-		public static String TypeToFullClassName(Api.IsmObjectType ismType)
+		public static String TypeToFullClassName(Api_5_0.IsmObjectType ismType)
 		{
 			return TypeNameToFullClassName(TypeToTypeName(ismType));
 		}
@@ -32,13 +31,13 @@ namespace Bentley.Structural.Ism.ApiImp
 			return "Bentley.Structural.Ism.ApiImp.Ism" + ismTypeName;
 		}
 
-		public static IList<String> TypesToTypeNames(IList<Api.IsmObjectType> typeList)
+		public static IList<String> TypesToTypeNames(IList<Api_5_0.IsmObjectType> typeList)
 		{
 			// A null list gives null rather than an empty list.
 			if (typeList == null) return null;
 			List<String> nameList = new List<String>();
 
-			foreach (Api.IsmObjectType type in typeList)
+			foreach (Api_5_0.IsmObjectType type in typeList)
 			{
 				nameList.Add(TypeToTypeName(type));
 			}

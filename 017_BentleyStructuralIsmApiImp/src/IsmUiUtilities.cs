@@ -7,7 +7,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
-using Bentley.Structural.Ism.Api_3_0;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp

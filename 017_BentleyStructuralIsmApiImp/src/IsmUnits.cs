@@ -1,4 +1,3 @@
-using Bentley.Structural.PropertyCatalog.Client_5_0;
 using Bentley.Units.Core;
 using Bentley.ECObjects.Schema;
 using System;

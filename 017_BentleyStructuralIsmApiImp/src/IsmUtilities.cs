@@ -1,6 +1,5 @@
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem;
-using Bentley.ECSystem.Class;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;

@@ -8,7 +8,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// <summary>
     /// Static utility class for pointer switching casts between ISM API versions.
     /// </summary>
-    internal static class SC
+    internal static partial class SC
     {
         #region Pointer Switching Casts From 5 to 5 for legacy Generated and Internal code
         

@@ -1,5 +1,3 @@
-using Bentley.Structural.Ism.IpcContract;
-using Bentley.Structural.Ism.Api;
 using Bentley.Logging;
 
 namespace Bentley.Structural.Ism.ApiImp
