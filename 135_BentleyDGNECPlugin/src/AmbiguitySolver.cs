@@ -8,7 +8,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
-using Bentley.ECUISupport;
 using Bentley.Collections;
 
 using UI = Bentley.UI;

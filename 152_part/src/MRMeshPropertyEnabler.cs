@@ -88,10 +88,10 @@ internal partial class MRMeshPropertyEnabler : BaseElementPropertyEnabler
         // The source field at offset 12 holds either a file path or a web address, so only one of
         // FileName and URL shows a value; the other reports null and is hidden.
         if (propertySelector_t == MRMeshPropertySelector.FileName && Module1.IsUrl((BeFileName*)((nint)propertyData_t.Data + 12)))
-        { return LWIsNullReturnValue.Null; }
+        { return LWIsNullReturnValue.IsNullCantSet; }
         if (propertySelector_t == MRMeshPropertySelector.URL && !Module1.IsUrl((BeFileName*)((nint)propertyData_t.Data + 12)))
-        { return LWIsNullReturnValue.Null; }
-        return LWIsNullReturnValue.False;
+        { return LWIsNullReturnValue.IsNullCantSet; }
+        return LWIsNullReturnValue.NotNull;
     }
 
     unsafe String GetStringDelegate(object instanceDataIn, object propertyDataIn, int arrayIndexIn, IECPropertyValue propValIn)

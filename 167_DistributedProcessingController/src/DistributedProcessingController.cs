@@ -672,13 +672,13 @@ namespace DistributedProcessingController
                                 //resolve version
                                 Version[] versions = Util.ResolveVersion(strProductToRun);
 
-                                //change default to controller product
-                                strProductToRun = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "ustation.exe");
+                                //change default to controller product (beside this program's own file: under Mono the main module is the runtime)
+                                strProductToRun = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ustation.exe");
                                 if (!File.Exists(strProductToRun))
                                     throw new DistributedProcessingException("Cannot find a DR processor product.");
 
                                 //extract assembly version of exespace product
-                                FileVersionInfo info = FileVersionInfo.GetVersionInfo(Process.GetCurrentProcess().MainModule.FileName);
+                                FileVersionInfo info = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
                                 Version strCurrentProdVersion = new Version(info.FileMajorPart, info.FileMinorPart, info.FileBuildPart, info.FilePrivatePart);
                                 if (strCurrentProdVersion < versions[0] || strCurrentProdVersion > versions[1])
                                 {
@@ -927,7 +927,7 @@ namespace DistributedProcessingController
 
             try
             {
-                String dotnetlocaleset = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "config\\system\\dotnetlocaleset.cfg");
+                String dotnetlocaleset = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config\\system\\dotnetlocaleset.cfg");
                 sr = new StreamReader(dotnetlocaleset);
 
                 string line;

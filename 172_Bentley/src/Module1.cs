@@ -231,23 +231,6 @@ internal partial class Module1
 		return result;
 	}
 
-	/// <summary>
-	/// Returns null when no boundary is given or no descriptor can be built from it.
-	/// </summary>
-	internal static unsafe Bentley.Internal.MicroStation.Elements.Element CreateSpaceBoundaryElement(Bentley.IfcInstance pRelSpaceBoundary, Bentley.Ustn.DgnModelRef* pModelRef)
-	{
-		Bentley.Internal.MicroStation.Elements.Element result = null;
-		if (pRelSpaceBoundary != null)
-		{
-			msElementDescr* ptr = CreateSpaceBoundaryDescr(pRelSpaceBoundary, pModelRef);
-			if (ptr != null)
-			{
-				result = CreateElementFromDescr(pRelSpaceBoundary.GetSdaiInstance(), pModelRef, ptr);
-			}
-		}
-		return result;
-	}
-
 	internal static unsafe std.StringBuffer* ClearStringBuffer(std.StringBuffer* s)
 	{
 		ClearTree((std.TreeBase*)s);
@@ -955,24 +938,6 @@ internal partial class Module1
 	internal static unsafe void RoseDesign_setDoNotExit()
 	{
 		*(int*)((nint)rose_ec() + 16) = 4;
-	}
-
-	/// <summary>
-	/// Returns 0 when the instance has no underlying structure, so 0 means no step id.
-	/// </summary>
-	internal static unsafe int SdaiInstance_getStepId(Sdai_Id* instance)
-	{
-		RoseStructure* ptr = _sdaiGetRoseStructure(instance);
-		int result;
-		if (ptr != null)
-		{
-			result = *(int*)((nint)ptr + 24);
-		}
-		else
-		{
-			result = 0;
-		}
-		return result;
 	}
 
 	internal static unsafe Bentley.WString* ClearWString(Bentley.WString* s)

@@ -582,7 +582,7 @@ namespace Bentley.DgnPlatform
     }
     public unsafe partial struct RunPropertiesBase {
     }
-    public enum TextElementJustification {  }
+    public enum TextElementJustification { CenterBaseline }
     public unsafe partial struct DgnECUnit {
     }
     public unsafe partial struct DgnECUnitsPreferences {

@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Bentley.DgnPlatform.Store;
 using Bentley.DistributedProcessing;
 using Bentley.Logging;
 using Bentley.Logging.Provider;
@@ -95,6 +100,58 @@ public class ControllerTests
             {
                 first.Kill();
             }
+        }
+    }
+
+    [Fact]
+    public void KeyinJobRunsThroughTheProcessingApplicationAndShowsComplete()
+    {
+        // a design file whose two Pump instances share one id
+        string design = Path.Combine(Path.GetTempPath(), "dpc-job-" + Guid.NewGuid().ToString("N") + ".dgn");
+        DesignFileData file = DesignFileData.Create(design);
+        file.Entry("ECSchema", "Plant.01.00")["Xml"] = "<ECSchema schemaName=\"Plant\" nameSpacePrefix=\"p\" version=\"01.00\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">"
+            + "<ECClass typeName=\"Pump\" isDomainClass=\"True\"><ECProperty propertyName=\"Tag\" typeName=\"string\" /></ECClass></ECSchema>";
+        file.Models[0].AddElement(new ElementData()).EcInstances.Add("<Pump instanceID=\"a\" xmlns=\"Plant.01.00\"><Tag>P-1</Tag></Pump>");
+        file.Models[0].AddElement(new ElementData()).EcInstances.Add("<Pump instanceID=\"a\" xmlns=\"Plant.01.00\"><Tag>P-1 copy</Tag></Pump>");
+        file.Save();
+        file.Close();
+
+        // the job as a submitter puts it in the shared folder
+        string shared = Path.Combine(Path.GetTempPath(), "dpc-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(shared);
+        Settings.Instance.SharedDirectory = shared;
+        Job job = Job.CreateNewJob("MicroStationKeyin", "Solve ambiguous items", Constants.AllGroup, null, 1);
+        JobData data = job.Data;
+        data["Product"] = new[] { "ustation" };
+        data["DesignFile"] = new[] { design };
+        data["Model"] = new[] { "Default" };
+        data["RequiredApps"] = new[] { Path.Combine(Path.GetDirectoryName(typeof(Controller).Assembly.Location), "Bentley.DGNECPlugin.dll") };
+        data["Keyins"] = new[] { "AMBIGUITYSOLVER SOLVE SilentMode" };
+        job.Data = data;
+
+        Controller controller = new Controller();
+        controller.ProcessorsState = ProcessorState.ManuallyStarted;
+        try
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(120); DateTime.Now < end && JobStatus.Complete != job.Status; Thread.Sleep(500))
+            {
+            }
+        }
+        finally
+        {
+            controller.ProcessorsState = ProcessorState.ManuallyStopped;
+        }
+
+        Assert.Equal(JobStatus.Complete, job.Status);
+        Assert.Equal(WorkerStatus.Processed, job.Workers.Single().Status);
+        string[] ids = XDocument.Load(design).Descendants("EcInstance").Select(x => (string)XElement.Parse(x.Value).Attribute("instanceID")).ToArray();
+        Assert.Equal("a", ids[0]);
+        Assert.NotEqual("a", ids[1]);
+        using (JobMonitor monitor = new JobMonitor())
+        {
+            ListViewItem row = ((ListView)monitor.Controls.Find("jobListView", true).Single()).Items.Cast<ListViewItem>().Single(item => ((Job)item.Tag).Id == job.Id);
+            Assert.Equal("Complete", row.SubItems[2].Text);
+            Assert.Equal("100%", row.SubItems[3].Text);
         }
     }
 

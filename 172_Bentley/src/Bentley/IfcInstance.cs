@@ -286,7 +286,7 @@ namespace Bentley
 						// num is the distance from the source buffer to the destination, so
 						// writing at local + num copies each byte across, including the
 						// terminating zero.
-						int num = (int) ((byte*) (pString - ptr));
+						long num = pString - ptr;
 						sbyte num2;
 						do
 						{
@@ -320,7 +320,7 @@ namespace Bentley
 						char* local = ptr;
 						// Subtracting two char pointers gives a count of elements, not bytes, so
 						// local + num lands at the matching destination character.
-						int num = (int) ((byte*) (pUNIString - ptr));
+						long num = pUNIString - ptr;
 						short num2;
 						do
 						{

@@ -10,7 +10,7 @@ using Bentley.Ustn;
 namespace Bentley
 {
 	//an object that represents an instance of SDAI file and all the data of IFC. An instance of IfcModel represents an IFC file opened
-	public sealed class IfcModel : IDisposable
+	public sealed partial class IfcModel : IDisposable
     {
 		private String m_pSetPrefix;
 		unsafe private Sdai_Id* m_ownerHist;

@@ -2,7 +2,7 @@ using Bentley.Exceptions;
 
 namespace Bentley
 {
-    public sealed class IfcSession
+    public sealed partial class IfcSession
     {
         /*---------------------------------------------------------------------------------*//**
         * Logical Pointer on a open session

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Bentley.Exceptions;
-using Bentley.ECObjects.Persistence.Operations;
-using Bentley.MicroStation.IO.ECAutoReporting;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Ustn;

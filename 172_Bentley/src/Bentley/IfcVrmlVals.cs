@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using Bentley.DGNECPlugin;
-using Bentley.MicroStation.IO.ECAutoReporting;
-using Bentley.ECObjects.Persistence.Formatting;
-using Bentley.ECObjects.Persistence.Operations;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
-using Bentley.EC.Persistence.DGNStore;
 using Bentley.EC.Persistence.Operations;
-using Bentley.ECObjects.Persistence.Query;
 
 namespace Bentley
 {

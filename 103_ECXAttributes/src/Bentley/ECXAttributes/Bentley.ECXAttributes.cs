@@ -7,7 +7,6 @@ using Bentley.Exceptions;
 using Bentley.Logging;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
-using Microsoft.VisualC;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;

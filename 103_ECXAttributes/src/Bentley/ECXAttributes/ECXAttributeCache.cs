@@ -11,13 +11,11 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
 using Bentley.Collections;
-using Bentley.Platform;
 using Bentley.Exceptions;
 using Bentley.Logging;
 
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
-using Bentley.MicroStation.Interfaces;
 using Bentley.Internal.MicroStation;
 
 namespace Bentley.ECXAttributes
@@ -34,7 +32,7 @@ namespace Bentley.ECXAttributes
     /// bytes read against that schema. The path is allocated with AllocHGlobal and must be released
     /// through FreeNativeResources, Dispose or the finalizer.
     /// </summary>
-    internal class ECXASchemaStoredAccessor : IDisposable
+    internal partial class ECXASchemaStoredAccessor : IDisposable
         {
         //=======================================================================================
         // Attribute functions
@@ -763,7 +761,7 @@ namespace Bentley.ECXAttributes
     /// Refers to a schema outside the file by name and version only, and holds the instance bytes
     /// to read against it.
     /// </summary>
-    internal class ECXASchemaExternalAccessor
+    internal partial class ECXASchemaExternalAccessor
         {
         string      m_schemaName;
         int         m_versionMajor;      

@@ -7,9 +7,6 @@ namespace Bentley.ECXAttributes
     using Bentley.ECObjects.XML;
     using Bentley.Logging;
     using Bentley.Ustn.Element;
-    using Bentley.Ustn.EmbeddedFile;
-    using Bentley.Ustn.ExceptionHandling;
-    using Bentley.Ustn.Reference;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -382,8 +379,8 @@ namespace Bentley.ECXAttributes
 
         unsafe static public void UpdateInstanceByXAttributeId(IElementRef* elRef, IECInstance ecInstance, uint xAttribId, bool appendIfNew, bool storeSchemaIfAppended)
         {
-            int properyValueCount = Module1.GetPropertyValuesCount(ecInstance);
-            int propertyCountFromClass = ecInstance.ClassDefinition.CountECProperties();
+            int properyValueCount = GetPropertyValuesCount(ecInstance);
+            int propertyCountFromClass = ECClassHelper.CountECProperties(ecInstance.ClassDefinition);
 
             // The instance is replaced outright only when it supplies a value for every property
             // of its class. Otherwise its values are merged into the stored instance, without
@@ -1055,14 +1052,14 @@ namespace Bentley.ECXAttributes
             int minor;
             if (getSchemaFullNameFromSchemaXmlFragment)
             {
-                if (!Module1.ExtractSchemaNameAndVersionFromECSchemaXmlFragment(schemaElementRef, out name, out major, out minor))
+                if (!ExtractSchemaNameAndVersionFromECSchemaXmlFragment(schemaElementRef, out name, out major, out minor))
                 {
                     throw ThrowingPolicy.Apply(new EnvironmentalException("Unable to get schema name and version from the expected schema elementRef."));
                 }
             }
             else
             {
-                if (!Module1.TryGetSchemaNameAndVersion(schemaElementRef, out name, out major, out minor))
+                if (!TryGetSchemaNameAndVersion(schemaElementRef, out name, out major, out minor))
                 {
                     throw ThrowingPolicy.Apply(new EnvironmentalException("Unable to get schema name and version from the expected schema elementRef."));
                 }
@@ -1208,7 +1205,7 @@ namespace Bentley.ECXAttributes
                         majorRead = -1;
                         minorRead = -1;
 
-                        if (Module1.TryGetSchemaNameAndVersion(elRef, out schemaName, out majorRead, out minorRead))
+                        if (TryGetSchemaNameAndVersion(elRef, out schemaName, out majorRead, out minorRead))
                         {
                             // A true result from the delegate stops the walk, and the method then
                             // returns true. A walk that runs to the end returns false.
@@ -1275,7 +1272,7 @@ namespace Bentley.ECXAttributes
 
             outWarnings = new List<string>();
 
-            List<StoredSchemaInfo> storedSchemaInfoList  = Module1.CollectStoredSchemaInfos(rootModel, modelIterationMask, modelIterationDepth);
+            List<StoredSchemaInfo> storedSchemaInfoList  = CollectStoredSchemaInfos(rootModel, modelIterationMask, modelIterationDepth);
 
             foreach (StoredSchemaInfo curSchemaInfo in storedSchemaInfoList)
             {
@@ -1383,15 +1380,15 @@ namespace Bentley.ECXAttributes
                     }
                     if (targetSchemaInfo.MajorVersion != loadedSchemaInfo.MajorVersion)
                     {
-                        Module1.WarningMajorVersionsDiffer(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
+                        WarningMajorVersionsDiffer(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
                     }
                     else if (targetSchemaInfo.MinorVersion != loadedSchemaInfo.MinorVersion)
                     {
-                        Module1.WarningMinorVersionsDiffer(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
+                        WarningMinorVersionsDiffer(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
                     }
                     else if (null != targetSchemaInfo.Schema && null != loadedSchemaInfo.Schema && (targetSchemaInfo.Schema != loadedSchemaInfo.Schema))
                     {
-                        Module1.WarningMultipleCopiesOfTheSameSchema(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
+                        WarningMultipleCopiesOfTheSameSchema(ref outWarnings, targetSchemaInfo, loadedSchemaInfo);
                     }
                 }
             }
@@ -1400,7 +1397,7 @@ namespace Bentley.ECXAttributes
             // them any more, because the rewritten entries now share a minor version.
             if (previousMinorVersions.Count > 0)
             {
-                Module1.WarningMinorVersionsDiffer(ref outWarnings, previousMinorVersions);
+                WarningMinorVersionsDiffer(ref outWarnings, previousMinorVersions);
             }
 
             s_log.debug("--- End DiscoverStoredSchemas having discovered " + sampleList.Count + " of them.");
@@ -1414,7 +1411,7 @@ namespace Bentley.ECXAttributes
 
             IList<IECSchema> listOfSchemaInstances = null;
 
-            List<StoredSchemaInfo> storedSchemaInfoList = Module1.CollectStoredSchemaInfos(rootModel, modelIterationMask, modelIterationDepth);
+            List<StoredSchemaInfo> storedSchemaInfoList = CollectStoredSchemaInfos(rootModel, modelIterationMask, modelIterationDepth);
             foreach (StoredSchemaInfo schemaInfo in storedSchemaInfoList)
             {
                 // The caches are cleared before each file, so every file's copy loads fresh and
@@ -1509,7 +1506,7 @@ namespace Bentley.ECXAttributes
             {
                 supplementalSchemaArray = suppList.ToArray();
             }
-            return Module1.CreateSchemaCacheKey(fullSchemaName, supplementalSchemaArray);
+            return FormatSchemasForMessage(fullSchemaName, supplementalSchemaArray);
         }
 
         internal static string GetSchemaCacheKey(IECSchema schema)
@@ -1521,7 +1518,7 @@ namespace Bentley.ECXAttributes
             {
                 supplementalSchemaArray = (string[])schema.SupplementalInformation.SupplementalSchemaNames.Clone();
             }
-            return Module1.CreateSchemaCacheKey(schema.FullName, supplementalSchemaArray);
+            return FormatSchemasForMessage(schema.FullName, supplementalSchemaArray);
         }
 
         internal static void AddLocationToSchema(string location, IECSchema schema)

@@ -20,6 +20,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Xml;
+using static Bentley.Ustn.UstnNativeModule;
 namespace Bentley.ECXAttributes
     {
     #region ECXAttributes instance

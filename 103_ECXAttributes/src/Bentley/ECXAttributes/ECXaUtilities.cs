@@ -800,7 +800,7 @@ namespace Bentley.ECXAttributes
             }
         public unsafe void ClearPerFileCache (DgnFile* dgnFile)
             {
-            if (ECXAttributes.Log.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+            if (ECXAttributes.Log.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                 ECXAttributes.Log.trace ("ClearPerFileCache called for " + ECXAttributes.GetFileName (dgnFile));
 
             IntPtr key = new IntPtr (dgnFile);
@@ -812,7 +812,7 @@ namespace Bentley.ECXAttributes
                 // are released even if others still reference it.
                 dgnFileSchemaCache.Clear ();
                 m_fileToCache.Remove (key);
-                if (ECXAttributes.Log.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+                if (ECXAttributes.Log.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                     ECXAttributes.Log.trace("ClearPerFileCache cleared ECXADgnFileSchemaCache for " + ECXAttributes.GetFileName(dgnFile));
                 }
             }

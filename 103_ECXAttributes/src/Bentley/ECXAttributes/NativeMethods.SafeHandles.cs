@@ -2,12 +2,9 @@ using System.Runtime.ConstrainedExecution;
 using System.Security;
 using System.Security.Permissions;
 using Microsoft.Win32.SafeHandles;
-using Bentley.ECN;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.XML.Persistance;
 using Bentley.ECObjects.XML;
-using MicroStation.Interfaces;
 using Bentley.Interop.MicroStationDGN;
 
 namespace Bentley.ECXAttributes

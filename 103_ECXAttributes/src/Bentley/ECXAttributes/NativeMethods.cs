@@ -1,11 +1,8 @@
 using System;
 using B264 = System.Int64;
-using Bentley.ECN;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.XML.Persistance;
 using Bentley.ECObjects.XML;
-using MicroStation.Interfaces;
 using Bentley.Interop.MicroStationDGN;
 
 namespace Bentley.ECXAttributes

@@ -1,6 +1,4 @@
-using Bentley.MicroStation.Interfaces;
 using Bentley.Exceptions;
-using Bentley.MstnPlatformNET;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.ECXAttributes

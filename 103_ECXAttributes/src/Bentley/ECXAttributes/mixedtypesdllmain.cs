@@ -1,11 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
-using Bentley.ECN;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.XML.Persistance;
 using Bentley.ECObjects.XML;
-using MicroStation.Interfaces;
 using Bentley.Interop.MicroStationDGN;
 
 namespace Bentley.ECXAttributes

@@ -4,6 +4,9 @@ using Bentley.GeometryNET;
 
 namespace Bentley.ModelingFramework.MicrostationTools
 {
+    // Bentley.DPoint3d, the native core's point, would hide the geometry point inside namespace Bentley.
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+
     public abstract class BaseManipulator : IDisposable
     {
         public enum ControlsSelectState

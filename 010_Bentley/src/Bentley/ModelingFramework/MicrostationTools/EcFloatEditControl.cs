@@ -8,7 +8,7 @@ using Bentley.ECObjects.Instance;
 using System.Globalization;
 
 using ECNet2 = Bentley.ECObjects;
-using UnitsNet2 = Bentley.ECObjects.Units;
+using UnitsNet2 = Bentley.Units.Core;
 using ECInstanceNet2 = Bentley.ECObjects.Instance;
 
 using System.Runtime.InteropServices;
@@ -340,7 +340,7 @@ namespace Bentley.ModelingFramework.MicrostationTools
                 ECInstanceNet2.IECPropertyValue propVal = this.m_instance.GetPropertyValue(this.m_propertyName);
                 if (null != propVal && propVal.Type == Bentley.ECObjects.ECObjects.DoubleType)
                 {
-                    ECNet2.Units.UnitSpecification unitSpec = Bentley.ECObjects.Units.ECSchemaUnitsManager.GetManagerForSchema(m_instance.ClassDefinition.Schema).GetUnitSpecification(propVal);
+                    UnitsNet2.UnitSpecification unitSpec = Bentley.ECObjects.Units.ECSchemaUnitsManager.GetManagerForSchema(m_instance.ClassDefinition.Schema).GetUnitSpecification(propVal);
                     // When the property has no unit the value is written unchanged.
                     if (null == unitSpec || null == unitSpec.Unit)
                     {
@@ -350,7 +350,7 @@ namespace Bentley.ModelingFramework.MicrostationTools
                     // The raw value is written first because the display specification below is
                     // looked up from propVal.
                     propVal.DoubleValue = dValue;
-                    ECNet2.Units.DisplayUnitSpecification displayUnitSpec = Bentley.ECObjects.Units.UnitDisplayPreferences.Current.GetDisplayUnitSpecification(propVal, unitSpec, CultureInfo.CurrentCulture);
+                    UnitsNet2.DisplayUnitSpecification displayUnitSpec = Bentley.ECObjects.Units.UnitDisplayPreferences.Current.GetDisplayUnitSpecification(propVal, unitSpec, CultureInfo.CurrentCulture);
                     if (null != displayUnitSpec && null != displayUnitSpec.DisplayUnit)
                     {
                         // When no display unit exists, m_value is not updated here, so the last

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Globalization;
 
 using ECNet2 = Bentley.ECObjects;
-using UnitsNet2 = Bentley.ECObjects.Units;
+using UnitsNet2 = Bentley.Units.Core;
 using ECInstanceNet2 = Bentley.ECObjects.Instance;
 
 using Bentley.DgnPlatformNET;
@@ -553,9 +553,9 @@ namespace Bentley.ModelingFramework.MicrostationTools
             {
                 // Returns false and leaves m_value unchanged when the stored unit cannot convert
                 // to millimetres, for example an angle or a ratio.
-                if (this.m_unitSpec.Unit.CanConvertBetween(Bentley.ECObjects.Units.StandardUnits.MILLIMETRE))
+                if (this.m_unitSpec.Unit.CanConvertBetween(UnitsNet2.StandardUnits.MILLIMETRE))
                 {
-                    this.m_value = this.m_unitSpec.Unit.ConvertFrom(mmValue, Bentley.ECObjects.Units.StandardUnits.MILLIMETRE);
+                    this.m_value = this.m_unitSpec.Unit.ConvertFrom(mmValue, UnitsNet2.StandardUnits.MILLIMETRE);
                     return true;
                 }
                 else
@@ -573,9 +573,9 @@ namespace Bentley.ModelingFramework.MicrostationTools
         {
             if (null != this.m_unitSpec && null != this.m_unitSpec.Unit)
             {
-                if (this.m_unitSpec.Unit.CanConvertBetween(Bentley.ECObjects.Units.StandardUnits.MILLIMETRE))
+                if (this.m_unitSpec.Unit.CanConvertBetween(UnitsNet2.StandardUnits.MILLIMETRE))
                 {
-                    return Bentley.ECObjects.Units.StandardUnits.MILLIMETRE.ConvertFrom(this.m_value, this.m_unitSpec.Unit);
+                    return UnitsNet2.StandardUnits.MILLIMETRE.ConvertFrom(this.m_value, this.m_unitSpec.Unit);
                 }
                 else
                     return 0.0;
@@ -592,9 +592,9 @@ namespace Bentley.ModelingFramework.MicrostationTools
         {
             if (null != this.m_unitSpec && null != this.m_unitSpec.Unit)
             {
-                if (this.m_unitSpec.Unit.CanConvertBetween(Bentley.ECObjects.Units.StandardUnits.MILLIMETRE))
+                if (this.m_unitSpec.Unit.CanConvertBetween(UnitsNet2.StandardUnits.MILLIMETRE))
                 {
-                    double valueInMM = Bentley.ECObjects.Units.StandardUnits.MILLIMETRE.ConvertFrom(this.m_value, this.m_unitSpec.Unit);
+                    double valueInMM = UnitsNet2.StandardUnits.MILLIMETRE.ConvertFrom(this.m_value, this.m_unitSpec.Unit);
                     return DgnECInstance.GetUORFromMM(valueInMM);
                 }
                 else

@@ -1,5 +1,4 @@
 using System;
-using Bentley.DRMManagedApps;
 
 namespace Bentley.ModelingFramework.MicrostationTools
 {
