@@ -308,6 +308,7 @@ namespace Bentley.Structural.Ism.ApiImp
         Clearable = 8,
         
         ReadOnly = 2,
+        DisplayOnly = 2,
         ReadClearOnly = 10,
         Editable = 14
     }

@@ -218,7 +218,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		/// </summary>
 		static IsmAluminum()
 		{
-			s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmAluminum, "IsmAluminum");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.Aluminum, "IsmAluminum");
 			InitializePropertyHolderInfo(s_propertyHolderInfo);
 		}
 

@@ -6,7 +6,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.PropertyCatalog;
-using Bentley.Structural.PropertyCatalog.Units;
 
 using Bentley.ECExchange;
 

@@ -2431,8 +2431,8 @@ namespace Bentley.Structural.Ism.ApiImp
             bool isSecondarySegmentAPoint = (0.0 == secondarySegment.Length);
             if (isSecondarySegmentAPoint)
                 {
-                IsmPoint3D secondaryPoint = secondarySegment.StartPoint;
-                return BestPointNodeLocation(primaryPolygon, secondaryPoint, out separationDistance);
+                IsmPoint3D segmentPoint = secondarySegment.StartPoint;
+                return BestPointNodeLocation(primaryPolygon, segmentPoint, out separationDistance);
                 }
 
             // When the segment runs parallel to the plane it has no single crossing point, so the
@@ -2489,8 +2489,8 @@ namespace Bentley.Structural.Ism.ApiImp
             bool isPrimarySegmentAPoint = (0.0 == primarySegment.Length);
             if (isPrimarySegmentAPoint)
                 {
-                IsmPoint3D primaryPoint = primarySegment.StartPoint;
-                return BestPointNodeLocation(secondaryPolygon, primaryPoint, out separationDistance);
+                IsmPoint3D segmentPoint = primarySegment.StartPoint;
+                return BestPointNodeLocation(secondaryPolygon, segmentPoint, out separationDistance);
                 }
 
             if (secondaryPolygon.Plane().NearlyParallel(primarySegment, IsmTolerances.VectorTolerance))

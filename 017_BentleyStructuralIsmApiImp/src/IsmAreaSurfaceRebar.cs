@@ -22,7 +22,7 @@ protected static IsmPropertyHolderInfo s_propertyHolderInfo;
 static
 IsmAreaSurfaceRebar()
 {
-    s_propertyHolderInfo = new IsmPropertyHolderInfo( Bentley.Structural.Ism.Api_5_0.IsmObjectType.IsmAreaSurfaceRebar, "IsmAreaSurfaceRebar" );
+    s_propertyHolderInfo = new IsmPropertyHolderInfo( Bentley.Structural.Ism.Api_5_0.IsmObjectType.AreaSurfaceRebar, "IsmAreaSurfaceRebar" );
     InitializePropertyHolderInfo( s_propertyHolderInfo );
     }
 

@@ -28,7 +28,7 @@ namespace Bentley.Structural.Ism.ApiImp
     {
       // Registers this type's property metadata once per process, tying the class to the
       // "IsmBuiltUpSectionComponent" schema class and its object type.
-      s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.ismBuiltUpSectionComponent, "IsmBuiltUpSectionComponent");
+      s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.BuiltUpSectionComponent, "IsmBuiltUpSectionComponent");
       InitializePropertyHolderInfo(s_propertyHolderInfo);
     }
 

@@ -28,7 +28,7 @@ namespace Bentley.Structural.Ism.ApiImp
     {
       // Registers metadata for this grid type once per process. It adds no properties of its own
       // beyond those IsmGrid defines.
-      s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.ismCartesianGrid, "IsmCartesianGrid");
+      s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.CartesianGrid, "IsmCartesianGrid");
       InitializePropertyHolderInfo(s_propertyHolderInfo);
     }
 
@@ -107,7 +107,7 @@ namespace Bentley.Structural.Ism.ApiImp
       // decides whether the new line is an R or an S line.
       var values = new object[] {id, this, IsmGridLineKind.RGridLine};
       // The cast relies on AddSubObject returning an IsmCartesianGridLine for this object type.
-      IsmCartesianGridLine ismGridLine = (IsmCartesianGridLine)Model.AddSubObject(IsmObjectType.ismCartesianGridLine, values);
+      IsmCartesianGridLine ismGridLine = (IsmCartesianGridLine)Model.AddSubObject(IsmObjectType.CartesianGridLine, values);
 
       return ismGridLine;
     }
@@ -122,7 +122,7 @@ namespace Bentley.Structural.Ism.ApiImp
       id = id ?? IsmIdGenerator.GenerateRegularId();
 
       var values = new object[] {id, this, IsmGridLineKind.SGridLine};
-      IsmCartesianGridLine ismGridLine = (IsmCartesianGridLine) Model.AddSubObject(IsmObjectType.ismCartesianGridLine, values);
+      IsmCartesianGridLine ismGridLine = (IsmCartesianGridLine) Model.AddSubObject(IsmObjectType.CartesianGridLine, values);
 
       return ismGridLine;
     }

@@ -16,7 +16,7 @@ public class IsmCartesianGridLine : IsmGridLine, Api_3_0.IIsmCartesianGridLine, 
     /// <summary>
     /// Shared by every instance and filled once by the static constructor.
     /// </summary>
-    protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (Api_5_0.IsmObjectType.IsmCartesianGridLine, "IsmCartesianGridLine");
+    protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (Api_5_0.IsmObjectType.CartesianGridLine, "IsmCartesianGridLine");
 
     static IsmCartesianGridLine ()
         {

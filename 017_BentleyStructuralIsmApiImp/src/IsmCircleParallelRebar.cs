@@ -36,8 +36,8 @@ namespace Bentley.Structural.Ism.ApiImp
         IsmParallelRebar.InitializePropertyHolderInfo (info);
 
         // Both properties are exposed from API V2 through V5 and can be edited.
-        info.AddEcIntProperty    ("BarCount", IsmObject.Api.V2, IsmObject.Api.V5, PropertyEditability.Editable);
-        info.AddEcDoubleProperty ("Diameter", IsmObject.Api.V2, IsmObject.Api.V5, PropertyEditability.Editable, "L");
+        info.AddEcIntProperty    ("BarCount", Api.V2, Api.V5, PropertyEditability.Editable);
+        info.AddEcDoubleProperty ("Diameter", Api.V2, Api.V5, PropertyEditability.Editable, "L");
 
         }
         /// <summary>

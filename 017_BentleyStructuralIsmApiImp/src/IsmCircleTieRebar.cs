@@ -20,7 +20,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
 		static IsmCircleTieRebar()
 		{
-			s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.CIRCLE_TIE_REBAR, "IsmCircleTieRebar");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.CircleTieRebar, "IsmCircleTieRebar");
 			InitializePropertyHolderInfo(s_propertyHolderInfo);
 		}
 

@@ -256,7 +256,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         public override Api_5_0.IsmCurve3DType CurveType
         {
-            get { return Api_5_0.IsmCurve3DType.CircularArc3D; }
+            get { return Api_5_0.IsmCurve3DType.CircularArc; }
         }
 
         #endregion

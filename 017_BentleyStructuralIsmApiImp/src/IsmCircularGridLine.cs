@@ -24,7 +24,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmCircularGridLine()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmCircularGridLine, "IsmCircularGridLine");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.CircularGridLine, "IsmCircularGridLine");
 
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }

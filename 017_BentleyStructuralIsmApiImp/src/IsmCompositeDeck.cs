@@ -22,7 +22,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmCompositeDeck()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmCompositeDeck, "IsmCompositeDeck");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.CompositeDeck, "IsmCompositeDeck");
 
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }

@@ -2,7 +2,6 @@ using System;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp {
-    using Bentley.Structural.Ism.Api;
 
     public class IsmConcentratedSurfaceRebar : IsmSurfaceRebar,
         Api_3_0.IIsmConcentratedSurfaceRebar,

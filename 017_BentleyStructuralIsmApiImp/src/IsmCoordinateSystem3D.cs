@@ -382,17 +382,17 @@ namespace Bentley.Structural.Ism.ApiImp
             // through to the internal-error call.
             switch (globalValue.CurveType)
             {
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CircularArc3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CircularArc:
                     return ToLocalCoordinates((IsmCircularArc3D)globalValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.EllipticalArc3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.EllipticalArc:
                     return ToLocalCoordinates((IsmEllipticalArc3D)globalValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CurveChain3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CurveChain:
                     return ToLocalCoordinates((IsmCurveChain3D)globalValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.LineSegment3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.LineSegment:
                     return ToLocalCoordinates((IsmLineSegment3D)globalValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.Polyline3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.Polyline:
                     return ToLocalCoordinates((IsmPolyline3D)globalValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.BsplineCurve3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.BsplineCurve:
                     return ToLocalCoordinates((IsmBsplineCurve3D)globalValue);
             }
             IsmExceptionHelper.ThrowInternalError("Unknown curve type in IsmCoordinateSystemTransform.ToLocalCoordinates");
@@ -576,17 +576,17 @@ namespace Bentley.Structural.Ism.ApiImp
             // through to the internal-error call.
             switch (localValue.CurveType)
             {
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CircularArc3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CircularArc:
                     return ToGlobalCoordinates((IsmCircularArc3D)localValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.EllipticalArc3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.EllipticalArc:
                     return ToGlobalCoordinates((IsmEllipticalArc3D)localValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CurveChain3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.CurveChain:
                     return ToGlobalCoordinates((IsmCurveChain3D)localValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.LineSegment3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.LineSegment:
                     return ToGlobalCoordinates((IsmLineSegment3D)localValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.Polyline3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.Polyline:
                     return ToGlobalCoordinates((IsmPolyline3D)localValue);
-                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.BsplineCurve3D:
+                case Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.BsplineCurve:
                     return ToGlobalCoordinates((IsmBsplineCurve3D)localValue);
             }
             IsmExceptionHelper.ThrowInternalError("Unknown curve type in IsmCoordinateSystemTransform.ToGlobalCoordinates");

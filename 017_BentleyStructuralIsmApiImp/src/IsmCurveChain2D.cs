@@ -321,7 +321,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// </summary>
         public override Api_5_0.IsmCurve2DType CurveType
         {
-            get { return Api_5_0.IsmCurve2DType.CurveChain2D; }
+            get { return Api_5_0.IsmCurve2DType.CurveChain; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ public class IsmCurveForceMemberLoad : IsmForceMemberLoad, IIsmCurveForceMemberL
     {
         // The property layout is built once per type and shared by all instances; the API 5 object
         // type tags it for every interface version.
-        s_propertyHolderInfo = new IsmPropertyHolderInfo(Api5.IsmObjectType.CURVE_FORCE_MEMBER_LOAD, "IsmCurveForceMemberLoad");
+        s_propertyHolderInfo = new IsmPropertyHolderInfo(Api5.IsmObjectType.CurveForceMemberLoad, "IsmCurveForceMemberLoad");
         // This resolves to this class's own hiding method, which chains up through the load
         // hierarchy before adding the curve properties.
         InitializePropertyHolderInfo(s_propertyHolderInfo);

@@ -25,7 +25,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// IsmCustomGrid.
         /// </summary>
         static IsmCustomGrid() {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmCustomGrid, "IsmCustomGrid");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.CustomGrid, "IsmCustomGrid");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 
@@ -79,7 +79,7 @@ namespace Bentley.Structural.Ism.ApiImp {
             // The id and this grid are passed as the references of the new subobject.
             string usedId = id != null ? id : IsmIdGenerator.GenerateRegularId();     // must specify ID to allow rebuilding of shadow
             object[] references = new object[] { usedId, this };
-            IsmCustomGridLine customGridLine = (IsmCustomGridLine)Model.AddSubObject(IsmObjectType.IsmCustomGridLine, references);
+            IsmCustomGridLine customGridLine = (IsmCustomGridLine)Model.AddSubObject(IsmObjectType.CustomGridLine, references);
             return customGridLine;
         }
 

@@ -22,7 +22,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmCustomParallelRebar()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmCustomParallelRebar, "IsmCustomParallelRebar");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.CustomParallelRebar, "IsmCustomParallelRebar");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 
@@ -244,7 +244,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmCustomPerpendicularRebar()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmCustomPerpendicularRebar, "IsmCustomPerpendicularRebar");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.CustomPerpendicularRebar, "IsmCustomPerpendicularRebar");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

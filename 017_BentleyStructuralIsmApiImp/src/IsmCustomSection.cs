@@ -19,7 +19,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
 		static IsmCustomSection ()
 		{
-			s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.IsmCustomSection, "IsmCustomSection");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.CustomSection, "IsmCustomSection");
 			// The static constructor runs once per type, so this setup finishes before any
 			// instance reads s_propertyHolderInfo.
 			InitializePropertyHolderInfo (s_propertyHolderInfo);

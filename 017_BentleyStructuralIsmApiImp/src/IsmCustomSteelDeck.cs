@@ -25,7 +25,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         static IsmCustomSteelDeck()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(V5.IsmObjectType.IsmCustomSteelDeck, "IsmCustomSteelDeck");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(V5.IsmObjectType.CustomSteelDeck, "IsmCustomSteelDeck");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

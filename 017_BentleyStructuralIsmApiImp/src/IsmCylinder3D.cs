@@ -18,7 +18,7 @@ namespace Bentley.Structural.Ism.ApiImp
     ///<seealso cref="IIsmGeometric3D"/>
     ///<seealso cref="IIsmSurface3D"/>
     ///<seealso cref="IIsmCylinder3D"/>
-    public class IsmCylinder3D : IsmSurface3D, Api_4_0.IIsmCylinder3D, Api5.IIsmCylinder3D, Api5.IIsmSurface3D
+    public class IsmCylinder3D : IsmSurface3D, Api_4_0.IIsmCylinder3D, Api_4_0.IIsmSurface3D, Api5.IIsmCylinder3D, Api5.IIsmSurface3D
         {
         private IsmCoordinateSystem3D m_coordinateSystem;
         private double m_radius;
@@ -124,7 +124,7 @@ namespace Bentley.Structural.Ism.ApiImp
         ///</summary>
         public override Api5.IsmSurface3DType SurfaceType
             {
-            get { return Api5.IsmSurface3DType.Cylinder3D; }
+            get { return Api5.IsmSurface3DType.Cylinder; }
             }
 
         ///<summary>

@@ -11,7 +11,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		protected static IsmPropertyHolderInfo s_propertyHolderInfo;
 		static IsmDiamondTieRebar ()
 			{
-			s_propertyHolderInfo = new IsmPropertyHolderInfo (Api_5_0.IsmObjectType.IsmDiamondTieRebar, "IsmDiamondTieRebar");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo (Api_5_0.IsmObjectType.DiamondTieRebar, "IsmDiamondTieRebar");
 			InitializePropertyHolderInfo (s_propertyHolderInfo);
 			}
 		/// <summary>

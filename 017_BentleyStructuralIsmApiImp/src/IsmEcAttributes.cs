@@ -5,6 +5,7 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.Structural.Ism.ApiImp
     {
+#if ISM_ATTRIBUTE_INTERFACES_HERE // built once, in Api1.cs
     /// <summary>
     /// Interface for the custom attributes that can be applied to classes in the ISM.
     /// </summary>
@@ -111,6 +112,7 @@ namespace Bentley.Structural.Ism.ApiImp
             get;
             }
         }
+#endif
 
     /// <summary>
     /// Caches attribute wrappers keyed by schema full name plus class name, and property name for

@@ -4,11 +4,8 @@ using System.Xml;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Structural.PropertyCatalog;
-using Bentley.Structural.PropertyCatalog.Units;
 using Bentley.Geometry.Common;
-using Bentley.Geometry.Tagged;
 using Bentley.GeometryNET;
-using Bentley.Geometry.Structs;
 
 namespace Bentley.Structural.Ism.ApiImp {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Xml;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
-using Bentley.Structural.Ism.Api;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

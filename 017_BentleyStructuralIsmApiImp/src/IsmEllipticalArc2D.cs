@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Globalization;
-using Bentley.Structural.Ism.GeometryServices;
 using Bentley.Structural.Ism.Api_4_0;
 using Bentley.Structural.Ism.Api_5_0;
 
@@ -338,7 +337,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public override Api_5_0.IsmCurve2DType CurveType
         {
-            get { return Api_5_0.IsmCurve2DType.EllipticalArc2D; }
+            get { return Api_5_0.IsmCurve2DType.EllipticalArc; }
         }
 
         #endregion Properties

@@ -240,7 +240,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         public override Bentley.Structural.Ism.Api_5_0.IsmCurve3DType CurveType
         {
-            get { return Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.IsmEllipticalArc3D; }
+            get { return Bentley.Structural.Ism.Api_5_0.IsmCurve3DType.EllipticalArc; }
         }
 
         public override double Length

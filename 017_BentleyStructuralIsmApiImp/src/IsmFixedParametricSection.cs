@@ -227,7 +227,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double flangeThickness, double flangeWidth, double webThickness)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.CShape);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.C);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("FlangeThickness", flangeThickness);
             ForceSetProperty("FlangeWidth", flangeWidth);
@@ -237,7 +237,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetCShapeDimensions(
             out double depth, out double flangeThickness, out double flangeWidth, out double webThickness)
         {
-            VerifyShapeKind(IsmParametricShapeKind.CShape);
+            VerifyShapeKind(IsmParametricShapeKind.C);
             depth = (double)GetProperty("Depth");
             flangeThickness = (double)GetProperty("FlangeThickness");
             flangeWidth = (double)GetProperty("FlangeWidth");
@@ -367,7 +367,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double width, double thickness, double cornerRadius)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedCLip);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedC);
             ForceSetProperty("Depth", depth);
             // The rounded C stores its width under "FlangeWidth", while the rounded hollow
             // rectangle uses "Width". The getter must read the same key the setter wrote.
@@ -379,7 +379,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetRoundedCDimensions(
             out double depth, out double width, out double thickness, out double cornerRadius)
         {
-            VerifyShapeKind(IsmParametricShapeKind.RoundedCLip);
+            VerifyShapeKind(IsmParametricShapeKind.RoundedC);
             depth = (double)GetProperty("Depth");
             width = (double)GetProperty("FlangeWidth");
             thickness = (double)GetProperty("Thickness");
@@ -527,7 +527,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double width, double lipLength, double thickness, double cornerRadius)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedLippedCLip);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedLippedC);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("FlangeWidth", width);
             ForceSetProperty("LipLength", lipLength);
@@ -538,7 +538,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetRoundedLippedCDimensions(
             out double depth, out double width, out double lipLength, out double thickness, out double cornerRadius)
         {
-            VerifyShapeKind(IsmParametricShapeKind.RoundedLippedCLip);
+            VerifyShapeKind(IsmParametricShapeKind.RoundedLippedC);
             depth = (double)GetProperty("Depth");
             width = (double)GetProperty("FlangeWidth");
             lipLength = (double)GetProperty("LipLength");
@@ -609,7 +609,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double flangeWidth, double lipLength, double thickness, double cornerRadius)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedLippedZLip);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.RoundedLippedZ);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("FlangeWidth", flangeWidth);
             ForceSetProperty("LipLength", lipLength);
@@ -620,7 +620,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetRoundedLippedZDimensions(
             out double depth, out double flangeWidth, out double lipLength, out double thickness, out double cornerRadius)
         {
-            VerifyShapeKind(IsmParametricShapeKind.RoundedLippedZLip);
+            VerifyShapeKind(IsmParametricShapeKind.RoundedLippedZ);
             depth = (double)GetProperty("Depth");
             flangeWidth = (double)GetProperty("FlangeWidth");
             lipLength = (double)GetProperty("LipLength");
@@ -773,7 +773,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double flangeThickness, double flangeWidth, double webThickness)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.IShape);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.I);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("FlangeThickness", flangeThickness);
             ForceSetProperty("FlangeWidth", flangeWidth);
@@ -783,7 +783,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetIShapeDimensions(
             out double depth, out double flangeThickness, out double flangeWidth, out double webThickness)
         {
-            VerifyShapeKind(IsmParametricShapeKind.IShape);
+            VerifyShapeKind(IsmParametricShapeKind.I);
             depth = (double)GetProperty("Depth");
             flangeThickness = (double)GetProperty("FlangeThickness");
             flangeWidth = (double)GetProperty("FlangeWidth");
@@ -826,7 +826,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double width, double thickness)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.LShape);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.L);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("Width", width);
             ForceSetProperty("Thickness", thickness);
@@ -835,7 +835,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetLShapeDimensions(
             out double depth, out double width, out double thickness)
         {
-            VerifyShapeKind(IsmParametricShapeKind.LShape);
+            VerifyShapeKind(IsmParametricShapeKind.L);
             depth = (double)GetProperty("Depth");
             width = (double)GetProperty("Width");
             thickness = (double)GetProperty("Thickness");
@@ -877,14 +877,14 @@ namespace Bentley.Structural.Ism.ApiImp
         protected void InternalSetSchifflerizedLDimensions(double legLength, double thickness)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.Schifflerized);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.SchifflerizedL);
             ForceSetProperty("Length", legLength);
             ForceSetProperty("Thickness", thickness);
         }
 
         public void GetSchifflerizedLDimensions(out double legLength, out double thickness)
         {
-            VerifyShapeKind(IsmParametricShapeKind.Schifflerized);
+            VerifyShapeKind(IsmParametricShapeKind.SchifflerizedL);
             legLength = (double)GetProperty("Length");
             thickness = (double)GetProperty("Thickness");
         }
@@ -1142,7 +1142,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double depth, double flangeThickness, double flangeWidth, double webThicknessTop, double webThicknessBottom)
         {
             ClearParametricProperties();
-            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.TShape);
+            ForceSetProperty("ParametricShapeKind", IsmParametricShapeKind.T);
             ForceSetProperty("Depth", depth);
             ForceSetProperty("FlangeThickness", flangeThickness);
             ForceSetProperty("FlangeWidth", flangeWidth);
@@ -1156,7 +1156,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public void GetTShapeDimensions(
             out double depth, out double flangeThickness, out double flangeWidth, out double webThickness)
         {
-            VerifyShapeKind(IsmParametricShapeKind.TShape);
+            VerifyShapeKind(IsmParametricShapeKind.T);
             depth = (double)GetProperty("Depth");
             flangeThickness = (double)GetProperty("FlangeThickness");
             flangeWidth = (double)GetProperty("FlangeWidth");
@@ -1171,7 +1171,7 @@ namespace Bentley.Structural.Ism.ApiImp
             out double depth, out double flangeThickness, out double flangeWidth,
             out double webThicknessTop, out double webThicknessBottom)
         {
-            VerifyShapeKind(IsmParametricShapeKind.TShape);
+            VerifyShapeKind(IsmParametricShapeKind.T);
             depth = (double)GetProperty("Depth");
             flangeThickness = (double)GetProperty("FlangeThickness");
             flangeWidth = (double)GetProperty("FlangeWidth");
@@ -1319,17 +1319,17 @@ namespace Bentley.Structural.Ism.ApiImp
             switch (what.Value)
             {
                 case IsmParametricShapeKind.BentPlate: return GenerateSpcSectionForBentPlate();
-                case IsmParametricShapeKind.CShape: return GenerateSpcSectionForC();
-                case IsmParametricShapeKind.RoundedCLip: return GenerateSpcSectionForRoundedC();
-                case IsmParametricShapeKind.RoundedLippedCLip: return GenerateSpcSectionForRoundedLippedC();
-                case IsmParametricShapeKind.RoundedLippedZLip: return GenerateSpcSectionForRoundedLippedZ();
+                case IsmParametricShapeKind.C: return GenerateSpcSectionForC();
+                case IsmParametricShapeKind.RoundedC: return GenerateSpcSectionForRoundedC();
+                case IsmParametricShapeKind.RoundedLippedC: return GenerateSpcSectionForRoundedLippedC();
+                case IsmParametricShapeKind.RoundedLippedZ: return GenerateSpcSectionForRoundedLippedZ();
                 case IsmParametricShapeKind.RoundedHollowRectangle: return GenerateSpcSectionForRoundedHollowRectangle();
                 case IsmParametricShapeKind.RoundedZ: return GenerateSpcSectionForRoundedZ();
-                case IsmParametricShapeKind.IShape: return GenerateSpcSectionForI();
-                case IsmParametricShapeKind.LShape: return GenerateSpcSectionForL();
+                case IsmParametricShapeKind.I: return GenerateSpcSectionForI();
+                case IsmParametricShapeKind.L: return GenerateSpcSectionForL();
                 case IsmParametricShapeKind.DoubleL: return GenerateSpcSectionForDoubleL();
-                case IsmParametricShapeKind.Schifflerized: return GenerateSpcSectionForSchifflerizedL();
-                case IsmParametricShapeKind.TShape: return GenerateSpcSectionForT();
+                case IsmParametricShapeKind.SchifflerizedL: return GenerateSpcSectionForSchifflerizedL();
+                case IsmParametricShapeKind.T: return GenerateSpcSectionForT();
                 case IsmParametricShapeKind.DoubleT: return GenerateSpcSectionForDoubleT();
                 case IsmParametricShapeKind.SolidCircle: return GenerateSpcSectionForSolidCircle();
                 case IsmParametricShapeKind.HollowCircle: return GenerateSpcSectionForHollowCircle();
@@ -1366,18 +1366,18 @@ namespace Bentley.Structural.Ism.ApiImp
             switch (what.Value)
             {
                 case IsmParametricShapeKind.BentPlate: return BentPlateShape();
-                case IsmParametricShapeKind.CShape: return CShapeShape();
-                case IsmParametricShapeKind.RoundedCLip: return RoundedCShape();
-                case IsmParametricShapeKind.RoundedLippedCLip: return RoundedLippedCShape();
-                case IsmParametricShapeKind.RoundedLippedZLip: return RoundedLippedZShape();
+                case IsmParametricShapeKind.C: return CShapeShape();
+                case IsmParametricShapeKind.RoundedC: return RoundedCShape();
+                case IsmParametricShapeKind.RoundedLippedC: return RoundedLippedCShape();
+                case IsmParametricShapeKind.RoundedLippedZ: return RoundedLippedZShape();
                 case IsmParametricShapeKind.RoundedHollowRectangle: return RoundedHollowRectangleShape();
                 case IsmParametricShapeKind.RoundedZ: return RoundedZShape();
-                case IsmParametricShapeKind.IShape: return IShapeShape();
-                case IsmParametricShapeKind.LShape: return LShapeShape();
+                case IsmParametricShapeKind.I: return IShapeShape();
+                case IsmParametricShapeKind.L: return LShapeShape();
                 case IsmParametricShapeKind.DoubleL: return DoubleLShapeShape();
-                case IsmParametricShapeKind.TShape: return TShapeShape();
+                case IsmParametricShapeKind.T: return TShapeShape();
                 case IsmParametricShapeKind.DoubleT: return DoubleTShapeShape();
-                case IsmParametricShapeKind.Schifflerized: return SchifflerizedLShape();
+                case IsmParametricShapeKind.SchifflerizedL: return SchifflerizedLShape();
                 case IsmParametricShapeKind.SolidCircle: return SolidCircleShape();
                 case IsmParametricShapeKind.HollowCircle: return HollowCircleShape();
                 case IsmParametricShapeKind.SolidRectangle: return SolidRectangleShape();

@@ -13,7 +13,6 @@ using System.Xml.Serialization;
 
 using Bentley.Structural.Ism.Api_5_0;
 
-using Bentley.Structural.Ism.IpcContract;
 
 
 
@@ -27,19 +26,14 @@ using Bentley.Structural.PropertyCatalog.Client;
 
 using Bentley.ECObjects.Instance;
 
-using Bentley.Structural.Ism.IpcContract.ExternalApplications;
 
-using Bentley.Exceptions.DotNet;
 
 using System.Diagnostics;
 
-using Bentley.Platform;
 
-using Bentley.GeometryStructsNET1;
 
 using Bentley.EC.Persistence.Query;
 
-using Bentley.ECSystem.SchemaTranslation;
 
 using ECNamespaces = Bentley.ECObjects.Schema;
 
@@ -138,7 +132,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // The conversion may give null for geometry that is not a 2D shape, and that null is
             // passed on.
             IsmShape2D section = (IsmShape2D)(IsmGeometryHelper.ToIsmGeometry
-                (geometry, PropertyCatalog.Client.PropertyGeometryType.Shape2D));
+                (geometry, PropertyGeometryType.Shape2D));
 
             if (section == null)
                 return null;

@@ -13,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// </summary>
     public class IsmGridParallelRebar : IsmParallelRebar, Api_3_0.IIsmGridParallelRebar, Api_4_0.IIsmGridParallelRebar, Api_5_0.IIsmGridParallelRebar
     {
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmGridParallelRebar, "IsmGridParallelRebar");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.GridParallelRebar, "IsmGridParallelRebar");
 
         /// <summary>
         /// Runs once, before first use of the type, so the shared property list is filled before

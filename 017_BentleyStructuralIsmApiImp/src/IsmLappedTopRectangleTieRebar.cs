@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     public class IsmLappedTopRectangleTieRebar : IsmPerpendicularRebar, Api_3_0.IIsmLappedTopRectangleTieRebar, Api_4_0.IIsmLappedTopRectangleTieRebar, Api_5_0.IIsmLappedTopRectangleTieRebar
     {
         #region Fields & constructors
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmLappedTopRectangleTieRebar, "IsmLappedTopRectangleTieRebar");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.LappedTopRectangleTieRebar, "IsmLappedTopRectangleTieRebar");
 
         /// <summary>
         /// Runs once, so the property list is complete before any instance uses it.

@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// </summary>
     public class IsmLayerParallelRebar : IsmParallelRebar, Api_3_0.IIsmLayerParallelRebar, Api_4_0.IIsmLayerParallelRebar, Api_5_0.IIsmLayerParallelRebar
     {
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmLayerParallelRebar, "IsmLayerParallelRebar");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.LayerParallelRebar, "IsmLayerParallelRebar");
 
         /// <summary>
         /// Runs once, so the property list is filled before any instance uses it.

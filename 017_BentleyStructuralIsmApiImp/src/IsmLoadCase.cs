@@ -15,7 +15,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         static IsmLoadCase()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmLoadCase, nameof(IsmLoadCase));
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.LoadCase, nameof(IsmLoadCase));
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
         /// <summary>
@@ -97,7 +97,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // These values are passed in this order to create the sub-object: id, owning load
             // case, member.
             var objectConstructorParameters = new object[] { id, this, member };
-            var ismPointReaction = (IsmPointReaction)(Model.AddSubObject(IsmObjectType.IsmPointReaction, objectConstructorParameters));
+            var ismPointReaction = (IsmPointReaction)(Model.AddSubObject(IsmObjectType.PointReaction, objectConstructorParameters));
             
             return ismPointReaction;
         }
@@ -107,7 +107,7 @@ namespace Bentley.Structural.Ism.ApiImp
             id = id ?? IsmIdGenerator.GenerateRegularId();
             
             var objectConstructorParameters = new object[] { id, this, member };
-            var ismPointForceMemberLoad = (IsmPointForceMemberLoad)(Model.AddSubObject(IsmObjectType.IsmPointForceMemberLoad, objectConstructorParameters));
+            var ismPointForceMemberLoad = (IsmPointForceMemberLoad)(Model.AddSubObject(IsmObjectType.PointForceMemberLoad, objectConstructorParameters));
             
             return ismPointForceMemberLoad;
         }
@@ -117,7 +117,7 @@ namespace Bentley.Structural.Ism.ApiImp
             id = id ?? IsmIdGenerator.GenerateRegularId();
             
             var objectConstructorParameters = new object[] { id, this, member };
-            var ismCurveForceMemberLoad = (IsmCurveForceMemberLoad)(Model.AddSubObject(IsmObjectType.IsmCurveForceMemberLoad, objectConstructorParameters));
+            var ismCurveForceMemberLoad = (IsmCurveForceMemberLoad)(Model.AddSubObject(IsmObjectType.CurveForceMemberLoad, objectConstructorParameters));
             
             return ismCurveForceMemberLoad;
         }
@@ -127,7 +127,7 @@ namespace Bentley.Structural.Ism.ApiImp
             id = id ?? IsmIdGenerator.GenerateRegularId();
             
             var objectConstructorParameters = new object[] { id, this, member };
-            var ismSurfaceForceMemberLoad = (IsmSurfaceForceMemberLoad)(Model.AddSubObject(IsmObjectType.IsmSurfaceForceMemberLoad, objectConstructorParameters));
+            var ismSurfaceForceMemberLoad = (IsmSurfaceForceMemberLoad)(Model.AddSubObject(IsmObjectType.SurfaceForceMemberLoad, objectConstructorParameters));
             
             return ismSurfaceForceMemberLoad;
         }

@@ -148,6 +148,16 @@ namespace Bentley.Structural.Ism.ApiImp
             return s_ismLogger.error(msg);
             }
 
+        public static void error (Exception e)
+            {
+            error (e, null, new StackTrace (1, true));
+            }
+
+        public static void error (Exception exception, string label)
+            {
+            error (exception, label, new StackTrace (1, true));
+            }
+
         public static void error (Exception e, StackTrace stackTrace)
             {
             error (e, null, stackTrace);

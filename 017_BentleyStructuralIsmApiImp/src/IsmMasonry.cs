@@ -10,7 +10,7 @@ namespace Bentley.Structural.Ism.ApiImp
     public class IsmMasonry : IsmMaterialImp, Api_3_0.IIsmMasonry, Api_4_0.IIsmMasonry, Api_5_0.IIsmMasonry
     {
         #region Fields & constructors
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmMasonry, "IsmMasonry");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.Masonry, "IsmMasonry");
 
         /// <summary>
         /// Runs once, to register the inherited material properties under this type.

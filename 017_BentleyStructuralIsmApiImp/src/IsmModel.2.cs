@@ -922,17 +922,5 @@ namespace Bentley.Structural.Ism.ApiImp
             return mapping != null;
         }
 
-        /// <summary>
-        /// Returns null when the shadow model has no deck with this profile and thickness.
-        /// </summary>
-        private IsmTableSteelDeckMapping MapShadowTableSteelDeck(String profile, Double thickness)
-        {
-            var deck = FindShadowTableSteelDeck(profile, thickness);
-            if (deck == null)
-            {
-                return null;
-            }
-            return new IsmTableSteelDeckMapping(deck);
-        }              
     }
 }

@@ -4,7 +4,6 @@ using System.Xml;
 using System;
 using System.Text;
 using Bentley.Geometry;
-using Bentley.Geometry.Serialization;
 using Bentley.Geometry.Common;
 
 namespace Bentley.Structural.Ism.ApiImp

@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     public class IsmOpenUTieRebar : IsmPerpendicularRebar, Api_3_0.IIsmOpenUTieRebar, Api_4_0.IIsmOpenUTieRebar, Api_5_0.IIsmOpenUTieRebar
     {
         #region Fields & constructors
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmOpenUTieRebar, "IsmOpenUTieRebar");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.OpenUTieRebar, "IsmOpenUTieRebar");
 
         /// <summary>
         /// Runs once, so the property list is filled before any instance uses it.

@@ -165,7 +165,7 @@ namespace Bentley.Structural.Ism.ApiImp
         {
             get
             {
-                return IsmSpace3DType.SpaceDifference3D;
+                return IsmSpace3DType.SpaceDifference;
             }
         }
 
@@ -520,7 +520,7 @@ namespace Bentley.Structural.Ism.ApiImp
         {
             get
             {
-                return IsmSpace3DType.SpaceUnion3D;
+                return IsmSpace3DType.SpaceUnion;
             }
         }
 

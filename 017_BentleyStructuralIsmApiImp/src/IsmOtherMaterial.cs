@@ -2,7 +2,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
 
-using Bentley.Structural.Common.ComponentValidation;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

@@ -327,7 +327,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public override Bentley.Structural.Ism.Api_5_0.IsmSurface2DType SurfaceType
         {
-            get { return Bentley.Structural.Ism.Api_5_0.IsmSurface2DType.IsmPerimeterSurface2D; }
+            get { return Bentley.Structural.Ism.Api_5_0.IsmSurface2DType.PerimeterSurface; }
         }
 
         /// <summary>

@@ -422,18 +422,18 @@ namespace Bentley.Structural.Ism.ApiImp
                 Api_5_0.IsmRebarHook endHook = this.m_detailingParameters.EffectiveEndHook;
                 
                 // Create the typical bar shape - no hooks at either end
-                this.m_detailingParameters.StartHook = Api_5_0.IsmRebarHook.NoHook;
-                this.m_detailingParameters.EndHook = Api_5_0.IsmRebarHook.NoHook;
+                this.m_detailingParameters.StartHook = Api_5_0.IsmRebarHook.None;
+                this.m_detailingParameters.EndHook = Api_5_0.IsmRebarHook.None;
                 this.m_typicalBarShape = IsmRebarGeometryBuilder.DetailBar(plainBarShape, this.m_detailingParameters);
                 
                 // Create the first bar shape if it is different from the typical shape
-                if (startHook != Api_5_0.IsmRebarHook.NoHook)
+                if (startHook != Api_5_0.IsmRebarHook.None)
                 {
                     // The firstBarShape is different from the typicalBarShape
                     this.m_detailingParameters.StartHook = startHook;
                     this.m_firstBarShape = IsmRebarGeometryBuilder.DetailBar(plainBarShape, this.m_detailingParameters);
                     // Clears the start hook again so the last-bar shape gets only the end hook.
-                    this.m_detailingParameters.StartHook = Api_5_0.IsmRebarHook.NoHook; // reset for next use
+                    this.m_detailingParameters.StartHook = Api_5_0.IsmRebarHook.None; // reset for next use
                     this.m_hasSpecialFirstBar = true;
                 }
                 else
@@ -444,7 +444,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 }
                 
                 // Create the last bar shape if it is different from the typical shape
-                if (endHook != Api_5_0.IsmRebarHook.NoHook)
+                if (endHook != Api_5_0.IsmRebarHook.None)
                 {
                     // The lastBarShape is different from the typicalBarShape
                     this.m_detailingParameters.EndHook = endHook;

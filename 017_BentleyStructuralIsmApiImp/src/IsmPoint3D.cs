@@ -283,25 +283,28 @@ namespace Bentley.Structural.Ism.ApiImp
             return X >= 0;
         }
 
-        public IsmPoint3D FlattenedToXYPlane() { return new IsmPoint3D(X, Y, 0); }
-        public IsmPoint3D FlattenedToYZPlane() { return new IsmPoint3D(0, Y, Z); }
-        public IsmPoint3D FlattenedToZXPlane() { return new IsmPoint3D(X, 0, Z); }
+        /// <summary>The point's coordinates in the XY plane: (X, Y).</summary>
+        public IsmPoint2D FlattenedToXYPlane() { return new IsmPoint2D(X, Y); }
+        /// <summary>The point's coordinates in the YZ plane, whose normal is +X: (Y, Z).</summary>
+        public IsmPoint2D FlattenedToYZPlane() { return new IsmPoint2D(Y, Z); }
+        /// <summary>The point's coordinates in the ZX plane, whose normal is +Y: (Z, X).</summary>
+        public IsmPoint2D FlattenedToZXPlane() { return new IsmPoint2D(Z, X); }
         public IsmPoint3D MirroredAboutXYPlane() { return new IsmPoint3D(X, Y, -Z); }
         public IsmPoint3D MirroredAboutYZPlane() { return new IsmPoint3D(-X, Y, Z); }
         public IsmPoint3D MirroredAboutZXPlane() { return new IsmPoint3D(X, -Y, Z); }
 
-        /// <summary>The point projected onto the plane along its normal.</summary>
-        public IsmPoint3D FlattenedToPlane(IsmPlane3D plane)
+        /// <summary>The point projected onto the plane, in the coordinates of the plane's coordinate system (R, S).</summary>
+        public IsmPoint2D FlattenedToPlane(IsmPlane3D plane)
         {
-            IsmPoint3D normal = plane.Normal.UnitVector();
-            return Minus(normal.Times(Minus(plane.Origin).DotProduct(normal)));
+            IsmPoint3D local = plane.CoordinateSystem.ToLocalCoordinates(this);
+            return new IsmPoint2D(local.X, local.Y);
         }
 
-        /// <summary>The vector with its component along the plane's normal removed.</summary>
-        public IsmPoint3D FlattenedToPlaneVector(IsmPlane3D plane)
+        /// <summary>The vector's components along the plane's R and S axes (its normal component dropped).</summary>
+        public IsmPoint2D FlattenedToPlaneVector(IsmPlane3D plane)
         {
-            IsmPoint3D normal = plane.Normal.UnitVector();
-            return Minus(normal.Times(DotProduct(normal)));
+            IsmCoordinateSystem3D cs = plane.CoordinateSystem;
+            return new IsmPoint2D(DotProduct(cs.RAxis), DotProduct(cs.SAxis));
         }
 
         public IsmPoint3D InLocalCoordinates(IsmCoordinateSystem3D coordinateSystem)

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Bentley.Structural.Ism.Api_5_0;
 
-using Bentley.Structural.Ism.Api;
 using System.Linq;
-using Bentley.ECObjects.Class;
 
 namespace Bentley.Structural.Ism.ApiImp
 {

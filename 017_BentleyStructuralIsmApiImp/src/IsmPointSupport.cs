@@ -21,7 +21,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
 		static IsmPointSupport ()
 		{
-			s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.POINT_SUPPORT, "IsmPointSupport");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.PointSupport, "IsmPointSupport");
 			InitializePropertyHolderInfo (s_propertyHolderInfo);
 		}
 

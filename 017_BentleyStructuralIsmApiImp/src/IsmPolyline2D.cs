@@ -313,7 +313,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public override Api_5_0.IsmCurve2DType CurveType
             {
-            get { return Api_5_0.IsmCurve2DType.Polyline2d; }
+            get { return Api_5_0.IsmCurve2DType.Polyline; }
             }
 
         /// <summary>

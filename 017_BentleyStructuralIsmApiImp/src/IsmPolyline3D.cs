@@ -226,7 +226,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             get
                 {
-                return Api_5_0.IsmCurve3DType.Polyline3D;
+                return Api_5_0.IsmCurve3DType.Polyline;
                 }
             }
 

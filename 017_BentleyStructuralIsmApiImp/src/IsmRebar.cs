@@ -3,7 +3,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECSystem;
 using Bentley.Geometry;
 using System;
-using SC = Bentley.Structural.Ism.Api_5_0.SafeCast; //required for (inherited) implementations of ...Api_3_0.IInterface & ...Api_4_0.IInterface
 
 #pragma warning disable IDE0079 // Remove unnecessary suppression
 #pragma warning disable CA1724 // Type names should not match namespaces

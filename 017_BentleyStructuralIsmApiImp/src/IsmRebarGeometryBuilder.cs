@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.Ism.Api_5_0;
-using Units = Bentley.Structural.Ism.Api_5_0.IsmUnits;
+using Units = Bentley.Structural.Ism.ApiImp.IsmUnits;
 
 namespace Bentley.Structural.Ism.ApiImp
   {

@@ -3,6 +3,7 @@ using Bentley.ECObjects.Instance;
 
 namespace Bentley.Structural.Ism.ApiImp
 	{
+#if ISM_ATTRIBUTE_INTERFACES_HERE // built once, in Api1.cs (which adds IsAttributesDefined)
 	/// <summary>
 	/// Custom attributes that can be applied to ISM relationship classes.
 	/// </summary>
@@ -40,6 +41,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			get;
 			}
 		}
+#endif
 
 	/// <summary>
 	/// All four names come from the IsmRelationshipAttributes custom attribute. Each is null when

@@ -25,17 +25,17 @@ namespace Bentley.Structural.Ism.ApiImp
                 return;
             }
 
-            IList<IsmObject> regularTableSections = model.GetObjects(IsmObjectType.TABLE_SECTION);
+            IList<IsmObject> regularTableSections = model.GetObjects(IsmObjectType.TableSection);
             IList<IsmObject> regularFixedParametricSections = model.GetObjects(IsmObjectType.FIXED_PARAMETRIC_SECTION);
-            IList<IsmObject> regularCustomSections = model.GetObjects(IsmObjectType.CUSTOM_SECTION);
-            IList<IsmObject> regularBuiltUpSections = model.GetObjects(IsmObjectType.BUILT_UP_SECTION);
-            IList<IsmObject> regularVaryingSections = model.GetObjects(IsmObjectType.VARYING_SECTION);
+            IList<IsmObject> regularCustomSections = model.GetObjects(IsmObjectType.CustomSection);
+            IList<IsmObject> regularBuiltUpSections = model.GetObjects(IsmObjectType.BuiltUpSection);
+            IList<IsmObject> regularVaryingSections = model.GetObjects(IsmObjectType.VaryingSection);
 
-            IList<IsmObject> shadowTableSections = shadowModel.GetObjects(IsmObjectType.TABLE_SECTION);
+            IList<IsmObject> shadowTableSections = shadowModel.GetObjects(IsmObjectType.TableSection);
             IList<IsmObject> shadowFixedParametricSections = shadowModel.GetObjects(IsmObjectType.FIXED_PARAMETRIC_SECTION);
-            IList<IsmObject> shadowCustomSections = shadowModel.GetObjects(IsmObjectType.CUSTOM_SECTION);
-            IList<IsmObject> shadowBuiltUpSections = shadowModel.GetObjects(IsmObjectType.BUILT_UP_SECTION);
-            IList<IsmObject> shadowVaryingSections = shadowModel.GetObjects(IsmObjectType.VARYING_SECTION);
+            IList<IsmObject> shadowCustomSections = shadowModel.GetObjects(IsmObjectType.CustomSection);
+            IList<IsmObject> shadowBuiltUpSections = shadowModel.GetObjects(IsmObjectType.BuiltUpSection);
+            IList<IsmObject> shadowVaryingSections = shadowModel.GetObjects(IsmObjectType.VaryingSection);
 
             // Table sections go first and are matched only by identity and catalog fields. Any
             // that remain unmatched then go through the tolerance-based passes below.
@@ -1106,7 +1106,7 @@ namespace Bentley.Structural.Ism.ApiImp
              */
             switch(kind.Value)
             {
-                case IsmParametricShapeKind.BENT_PLATE:
+                case IsmParametricShapeKind.BentPlate:
                 {
                     double leg1;
                     double leg2;
@@ -1123,7 +1123,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.C_SHAPE:
+                case IsmParametricShapeKind.C:
                 {
                     double totalDepth;
                     double webThickness;
@@ -1137,7 +1137,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.ROUNDED_C:
+                case IsmParametricShapeKind.RoundedC:
                 {
                     double outerRadius;
                     double innerRadius;
@@ -1151,7 +1151,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.ROUNDED_HOLLOW_RECTANGLE:
+                case IsmParametricShapeKind.RoundedHollowRectangle:
                 {
                     double height;
                     double width;
@@ -1167,7 +1167,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.ROUNDED_LIPPED_C:
+                case IsmParametricShapeKind.RoundedLippedC:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1182,7 +1182,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.ROUNDED_LIPPED_Z:
+                case IsmParametricShapeKind.RoundedLippedZ:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1197,7 +1197,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.ROUNDED_Z:
+                case IsmParametricShapeKind.RoundedZ:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1211,7 +1211,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.DOUBLE_L_SHAPE:
+                case IsmParametricShapeKind.DoubleL:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1226,7 +1226,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.HOLLOW_CIRCLE:
+                case IsmParametricShapeKind.HollowCircle:
                 {
                     double outerRadius;
                     double thickness;
@@ -1238,7 +1238,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.HOLLOW_RECTANGLE:
+                case IsmParametricShapeKind.HollowRectangle:
                 {
                     double height;
                     double width;
@@ -1251,7 +1251,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.I_SHAPE:
+                case IsmParametricShapeKind.I:
                 {
                     double totalDepth;
                     double webThickness;
@@ -1265,7 +1265,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.L_SHAPE:
+                case IsmParametricShapeKind.L:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1278,7 +1278,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.SCHIFFLERIZED_L:
+                case IsmParametricShapeKind.SchifflerizedL:
                 {
                     double totalDepth;
                     double thickness;
@@ -1290,7 +1290,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.SOLID_CIRCLE:
+                case IsmParametricShapeKind.SolidCircle:
                 {
                     double outerRadius;
 
@@ -1300,7 +1300,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.SOLID_RECTANGLE:
+                case IsmParametricShapeKind.SolidRectangle:
                 {
                     double height;
                     double width;
@@ -1311,7 +1311,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.T_SHAPE:
+                case IsmParametricShapeKind.T:
                 {
                     double totalDepth;
                     double webThickness;
@@ -1326,7 +1326,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     return true;
                 }
-                case IsmParametricShapeKind.DOUBLE_T_SHAPE:
+                case IsmParametricShapeKind.DoubleT:
                 {
                     double totalDepth;
                     double flangeWidth;
@@ -1345,7 +1345,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 /* DoubleZShapes are not handled: the accessor for their dimensions is only
                  * available in 06.08.XX, and this code needs to compile on 06.07.XX.
                  */
-                case IsmParametricShapeKind.DOUBLE_Z_SHAPE:
+                case IsmParametricShapeKind.Unknown:
                     // Returning false makes both comparison and creation treat this kind as
                     // unsupported.
                     return false;
@@ -1368,35 +1368,35 @@ namespace Bentley.Structural.Ism.ApiImp
         {
             switch(shapeKind)
             {
-                case IsmParametricShapeKind.BENT_PLATE:
+                case IsmParametricShapeKind.BentPlate:
                     section.SetBentPlateDimensions(
                         distances[0],
                         thicknesses[0],
                         angles[0],
                         distances[1]);
                     break;
-                case IsmParametricShapeKind.C_SHAPE:
+                case IsmParametricShapeKind.C:
                     section.SetCShapeDimensions(
                         distances[0],
                         thicknesses[0],
                         distances[1],
                         thicknesses[1]);
                     break;
-                case IsmParametricShapeKind.ROUNDED_C:
+                case IsmParametricShapeKind.RoundedC:
                     section.SetRoundedCDimensions(
                         distances[0],
                         distances[1], 
                         distances[2],
                         distances[3]);
                     break;
-                case IsmParametricShapeKind.ROUNDED_HOLLOW_RECTANGLE:
+                case IsmParametricShapeKind.RoundedHollowRectangle:
                     section.SetRoundedHollowRectangleDimensions(
                         distances[0],
                         distances[1],
                         thicknesses[0],
                         distances[2]);
                     break;
-                case IsmParametricShapeKind.ROUNDED_LIPPED_C:
+                case IsmParametricShapeKind.RoundedLippedC:
                     section.SetRoundedLippedCDimensions(
                         distances[0],
                         distances[1],
@@ -1404,7 +1404,7 @@ namespace Bentley.Structural.Ism.ApiImp
                         thicknesses[0],
                         distances[3]);
                     break;
-                case IsmParametricShapeKind.ROUNDED_LIPPED_Z:
+                case IsmParametricShapeKind.RoundedLippedZ:
                     section.SetRoundedLippedZDimensions(
                         distances[0],
                         distances[1],
@@ -1412,59 +1412,59 @@ namespace Bentley.Structural.Ism.ApiImp
                         thicknesses[0],
                         distances[3]);
                     break;
-                case IsmParametricShapeKind.ROUNDED_Z:
+                case IsmParametricShapeKind.RoundedZ:
                     section.SetRoundedZDimensions(
                         distances[0],
                         distances[1],
                         thicknesses[0],
                         distances[2]);
                     break;
-                case IsmParametricShapeKind.DOUBLE_L_SHAPE:
+                case IsmParametricShapeKind.DoubleL:
                     section.SetDoubleLShapeDimensions(
                         distances[0],
                         distances[1],
                         thicknesses[0],
                         distances[2]);
                     break;
-                case IsmParametricShapeKind.HOLLOW_CIRCLE:
+                case IsmParametricShapeKind.HollowCircle:
                     section.SetHollowCircleDimensions(
                         distances[0],
                         thicknesses[0]);
                     break;
-                case IsmParametricShapeKind.HOLLOW_RECTANGLE:
+                case IsmParametricShapeKind.HollowRectangle:
                     section.SetHollowRectangleDimensions(
                         distances[0],
                         distances[1],
                         thicknesses[0]);
                     break;
-                case IsmParametricShapeKind.I_SHAPE:
+                case IsmParametricShapeKind.I:
                     section.SetIShapeDimensions(
                         distances[0],
                         thicknesses[0],
                         distances[1],
                         thicknesses[1]);
                     break;
-                case IsmParametricShapeKind.L_SHAPE:
+                case IsmParametricShapeKind.L:
                     section.SetLShapeDimensions(
                         distances[0],
                         distances[1],
                         thicknesses[0]);
                     break;
-                case IsmParametricShapeKind.SCHIFFLERIZED_L:
+                case IsmParametricShapeKind.SchifflerizedL:
                     section.SetSchifflerizedLDimensions(
                         distances[0],
                         thicknesses[0]);
                     break;
-                case IsmParametricShapeKind.SOLID_CIRCLE:
+                case IsmParametricShapeKind.SolidCircle:
                     section.SetSolidCircleDimensions(
                         distances[0]);
                     break;
-                case IsmParametricShapeKind.SOLID_RECTANGLE:
+                case IsmParametricShapeKind.SolidRectangle:
                     section.SetSolidRectangleDimensions(
                         distances[0],
                         distances[1]);
                     break;
-                case IsmParametricShapeKind.T_SHAPE:
+                case IsmParametricShapeKind.T:
                     section.SetTShapeDimensions(
                         distances[0],
                         thicknesses[0],
@@ -1472,7 +1472,7 @@ namespace Bentley.Structural.Ism.ApiImp
                         thicknesses[1],
                         thicknesses[2]);
                     break;
-                case IsmParametricShapeKind.DOUBLE_T_SHAPE:
+                case IsmParametricShapeKind.DoubleT:
                     section.SetDoubleTShapeDimensions(
                         distances[0],
                         thicknesses[0],

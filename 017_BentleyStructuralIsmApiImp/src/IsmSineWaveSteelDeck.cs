@@ -29,7 +29,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmSineWaveSteelDeck()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmSineWaveSteelDeck, "IsmSineWaveSteelDeck");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.SineWaveSteelDeck, "IsmSineWaveSteelDeck");
             // Base properties are registered first, then Depth and WaveLength.
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
@@ -248,11 +248,9 @@ namespace Bentley.Structural.Ism.ApiImp
 
         #region IIsmParametricSteelDeck_3_0 Members
 
-        bool Api_3_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(ref double topWidth_D, ref double bottomWidth_D, ref double thickness_D, ref double flangeHeight_D)
+        bool Api_3_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(out double topWidth_D, out double bottomWidth_D, out double thickness_D, out double flangeHeight_D)
         {
             bool retVal = false;
-            // The caller's ref values are ignored, because the out call always overwrites all
-            // four.
             retVal = this.GetStandardDeckDimensions(out topWidth_D, out bottomWidth_D, out thickness_D, out flangeHeight_D);
             return retVal;
         }
@@ -276,7 +274,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         #region IIsmParametricSteelDeck_4_0 Members
 
-        bool Api_4_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(ref double topWidth_D, ref double bottomWidth_D, ref double thickness_D, ref double flangeHeight_D)
+        bool Api_4_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(out double topWidth_D, out double bottomWidth_D, out double thickness_D, out double flangeHeight_D)
         {
             return this.GetStandardDeckDimensions(out topWidth_D, out bottomWidth_D, out thickness_D, out flangeHeight_D);
         }
@@ -296,7 +294,7 @@ namespace Bentley.Structural.Ism.ApiImp
         
         #region IIsmParametricSteelDeck_5_0 Members
 
-        bool Api_5_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(ref double topWidth_D, ref double bottomWidth_D, ref double thickness_D, ref double flangeHeight_D)
+        bool Api_5_0.IIsmParametricSteelDeck.GetStandardDeckDimensions(out double topWidth_D, out double bottomWidth_D, out double thickness_D, out double flangeHeight_D)
         {
             return this.GetStandardDeckDimensions(out topWidth_D, out bottomWidth_D, out thickness_D, out flangeHeight_D);
         } 

@@ -25,7 +25,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmSingleRebar()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmSingleRebar, "IsmSingleRebar");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.SingleRebar, "IsmSingleRebar");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

@@ -16,7 +16,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmSjiParallelChordJoistGirder()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmSjiParallelChordJoistGirder, "IsmSjiParallelChordJoistGirder"); 
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.SjiParallelChordJoistGirder, "IsmSjiParallelChordJoistGirder"); 
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 
@@ -482,11 +482,7 @@ namespace Bentley.Structural.Ism.ApiImp
             }
         }
 
-        /// <summary>
-        /// The caller's ref arguments are passed as out, so they are always overwritten, even when
-        /// the result is false.
-        /// </summary>
-        bool IIsmParametricSteelJoist.GetParallelChord(ref double depth, ref IsmSteelJoistBearing bearing)
+        bool IIsmParametricSteelJoist.GetParallelChord(out double depth, out IsmSteelJoistBearing bearing)
         {
             return GetParallelChord(out  depth, out  bearing);
         }

@@ -203,7 +203,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         public override IsmSpace3DType SpaceType
         {
-            get { return IsmSpace3DType.IsmSolidExtrusion3D; }
+            get { return IsmSpace3DType.SolidExtrusion; }
         }
 
         /// <summary>

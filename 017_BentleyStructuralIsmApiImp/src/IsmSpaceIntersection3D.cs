@@ -112,7 +112,7 @@ namespace Bentley.Structural.Ism.ApiImp {
 		}
 
 		public override Api_5_0.IsmSpace3DType SpaceType {
-			get { return Api_5_0.IsmSpace3DType.SpaceIntersection3D; }
+			get { return Api_5_0.IsmSpace3DType.SpaceIntersection; }
 		}
 
 		/// <summary>

@@ -115,7 +115,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // The object type passed to AddSubObject must match the class it is cast to. If they
             // differ, the cast throws InvalidCastException after the object has already been added
             // to the model.
-            IsmAreaSurfaceRebar result = (IsmAreaSurfaceRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmAreaSurfaceRebar, arguments);
+            IsmAreaSurfaceRebar result = (IsmAreaSurfaceRebar)Model.AddSubObject(Api_5_0.IsmObjectType.AreaSurfaceRebar, arguments);
             return result;
             }
 
@@ -127,7 +127,7 @@ namespace Bentley.Structural.Ism.ApiImp
             object[] arguments = new object[] { id1, this };
             // The object type and the cast must name the same rebar class, as in every other Add
             // method.
-            IsmConcentratedSurfaceRebar result = (IsmConcentratedSurfaceRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmConcentratedSurfaceRebar, arguments);
+            IsmConcentratedSurfaceRebar result = (IsmConcentratedSurfaceRebar)Model.AddSubObject(Api_5_0.IsmObjectType.ConcentratedSurfaceRebar, arguments);
             return result;
             }
 
@@ -137,7 +137,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmCustomPerpendicularRebar result = (IsmCustomPerpendicularRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmCustomPerpendicularRebar, arguments);
+            IsmCustomPerpendicularRebar result = (IsmCustomPerpendicularRebar)Model.AddSubObject(Api_5_0.IsmObjectType.CustomPerpendicularRebar, arguments);
             return result;
             }
 
@@ -147,7 +147,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmCircleTieRebar result = (IsmCircleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmCircleTieRebar, arguments);
+            IsmCircleTieRebar result = (IsmCircleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.CircleTieRebar, arguments);
             return result;
             }
 
@@ -157,7 +157,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmSpiralTieRebar result = (IsmSpiralTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmSpiralTieRebar, arguments);
+            IsmSpiralTieRebar result = (IsmSpiralTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.SpiralTieRebar, arguments);
             return result;
             }
 
@@ -167,7 +167,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmRectangleTieRebar result = (IsmRectangleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmRectangleTieRebar, arguments);
+            IsmRectangleTieRebar result = (IsmRectangleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.RectangleTieRebar, arguments);
             return result;
             }
 
@@ -177,7 +177,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmLappedTopRectangleTieRebar result = (IsmLappedTopRectangleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmLappedTopRectangleTieRebar, arguments);
+            IsmLappedTopRectangleTieRebar result = (IsmLappedTopRectangleTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.LappedTopRectangleTieRebar, arguments);
             return result;
             }
 
@@ -187,7 +187,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmDiamondTieRebar result = (IsmDiamondTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmDiamondTieRebar, arguments);
+            IsmDiamondTieRebar result = (IsmDiamondTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.DiamondTieRebar, arguments);
             return result;
             }
 
@@ -197,7 +197,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmOpenUTieRebar result = (IsmOpenUTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmOpenUTieRebar, arguments);
+            IsmOpenUTieRebar result = (IsmOpenUTieRebar)Model.AddSubObject(Api_5_0.IsmObjectType.OpenUTieRebar, arguments);
             return result;
             }
 
@@ -207,7 +207,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmStraightPerpendicularRebar result = (IsmStraightPerpendicularRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmStraightPerpendicularRebar, arguments);
+            IsmStraightPerpendicularRebar result = (IsmStraightPerpendicularRebar)Model.AddSubObject(Api_5_0.IsmObjectType.StraightPerpendicularRebar, arguments);
             return result;
             }
 
@@ -217,7 +217,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmCustomParallelRebar result = (IsmCustomParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmCustomParallelRebar, arguments);
+            IsmCustomParallelRebar result = (IsmCustomParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.CustomParallelRebar, arguments);
             return result;
             }
 
@@ -227,7 +227,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmCircleParallelRebar result = (IsmCircleParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmCircleParallelRebar, arguments);
+            IsmCircleParallelRebar result = (IsmCircleParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.CircleParallelRebar, arguments);
             return result;
             }
 
@@ -237,7 +237,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmGridParallelRebar result = (IsmGridParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmGridParallelRebar, arguments);
+            IsmGridParallelRebar result = (IsmGridParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.GridParallelRebar, arguments);
             return result;
             }
 
@@ -247,7 +247,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmLayerParallelRebar result = (IsmLayerParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmLayerParallelRebar, arguments);
+            IsmLayerParallelRebar result = (IsmLayerParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.LayerParallelRebar, arguments);
             return result;
             }
 
@@ -257,7 +257,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmRectangleParallelRebar result = (IsmRectangleParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmRectangleParallelRebar, arguments);
+            IsmRectangleParallelRebar result = (IsmRectangleParallelRebar)Model.AddSubObject(Api_5_0.IsmObjectType.RectangleParallelRebar, arguments);
             return result;
             }
 
@@ -267,7 +267,7 @@ namespace Bentley.Structural.Ism.ApiImp
             string id1 = id ?? IsmIdGenerator.GenerateRegularId();
 
             object[] arguments = new object[] { id1, this };
-            IsmSingleRebar result = (IsmSingleRebar)Model.AddSubObject(Api_5_0.IsmObjectType.IsmSingleRebar, arguments);
+            IsmSingleRebar result = (IsmSingleRebar)Model.AddSubObject(Api_5_0.IsmObjectType.SingleRebar, arguments);
             return result;
             }
 
@@ -300,7 +300,7 @@ namespace Bentley.Structural.Ism.ApiImp
             object[] arguments = new object[] { id1, this };
             // Features follow the same factory pattern as the rebars, and the new feature is owned
             // by this member.
-            IsmFeatureAddition result = (IsmFeatureAddition)Model.AddSubObject(Api_5_0.IsmObjectType.IsmFeatureAddition, arguments);
+            IsmFeatureAddition result = (IsmFeatureAddition)Model.AddSubObject(Api_5_0.IsmObjectType.FeatureAddition, arguments);
             return result;
             }
 
@@ -311,7 +311,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
             object[] arguments = new object[] { id1, this };
             // The object type and the cast must name the same feature class.
-            IsmFeatureSubtraction result = (IsmFeatureSubtraction)Model.AddSubObject(Api_5_0.IsmObjectType.IsmFeatureSubtraction, arguments);
+            IsmFeatureSubtraction result = (IsmFeatureSubtraction)Model.AddSubObject(Api_5_0.IsmObjectType.FeatureSubtraction, arguments);
             return result;
             }
 

@@ -611,7 +611,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RoundedCSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.RoundedC);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -672,7 +672,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RoundedLippedCSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.RoundedLippedC);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -722,7 +722,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RoundedLippedZSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.RoundedLippedZ);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -777,7 +777,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RoundedRectangularHollowSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.RoundedHollowRectangle);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -825,7 +825,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RoundedZSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.RoundedZ);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -867,7 +867,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.CircularHollowSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.HollowCircle);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -905,7 +905,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.CircularSolidSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.SolidCircle);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -936,7 +936,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RectangularSolidSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.SolidRectangle);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -972,7 +972,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.ISection);
+            VerifyShapeKind (section, IsmParametricShapeKind.I);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1023,7 +1023,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.CSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.C);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1067,7 +1067,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.DoubleLSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.DoubleL);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1110,7 +1110,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.RectangularHollowSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.HollowRectangle);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1153,7 +1153,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.LSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.L);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1192,7 +1192,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.SchifflerizedLSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.SchifflerizedL);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
 
@@ -1243,7 +1243,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             EnsureInitialized ();
 
-            VerifyShapeKind (section, IsmParametricShapeKind.TSection);
+            VerifyShapeKind (section, IsmParametricShapeKind.T);
 
             var meterToApiConversion = IsmUnits.OneMeterInApiUnits ();
             depth = (double)(section["D"].DValue ?? 0.0) * meterToApiConversion;
@@ -1279,7 +1279,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         /// <summary>
         /// Converts the catalog shape ID into a parametric kind. IDs not listed here, and the
-        /// listed cold-formed and polygon shapes, become GenericSection, so they have no dimension
+        /// listed cold-formed and polygon shapes, become Unknown, so they have no dimension
         /// reader.
         /// </summary>
         static public IsmParametricShapeKind GetShapeKind (SpcSection section)
@@ -1292,42 +1292,42 @@ namespace Bentley.Structural.Ism.ApiImp
                 case "I-W":
                 case "PFI":
                 case "TFI":
-                    return IsmParametricShapeKind.ISection;
+                    return IsmParametricShapeKind.I;
                 case "C":
-                    return IsmParametricShapeKind.CSection;
+                    return IsmParametricShapeKind.C;
                 case "L":
-                    return IsmParametricShapeKind.LSection;
+                    return IsmParametricShapeKind.L;
                 case "2L":
-                    return IsmParametricShapeKind.DoubleLSection;
+                    return IsmParametricShapeKind.DoubleL;
                 // HSSRECT is reported as the rounded kind. GetHollowRectangleDimensions checks for
                 // RectangularHollowSection, a kind that no ID here produces.
                 case "HSSRECT":
-                    return IsmParametricShapeKind.RoundedRectangularHollowSection;
+                    return IsmParametricShapeKind.RoundedHollowRectangle;
                 case "PIPE":
                 case "HSSROUND":
                 case "HSSROUND-CF":
                 case "PIPE-CF":
-                    return IsmParametricShapeKind.CircularHollowSection;
+                    return IsmParametricShapeKind.HollowCircle;
                 case "T":
                 case "PFT":
                 case "TFT":
-                    return IsmParametricShapeKind.TSection;
+                    return IsmParametricShapeKind.T;
                 case "RECT":
-                    return IsmParametricShapeKind.RectangularSolidSection;
+                    return IsmParametricShapeKind.SolidRectangle;
                 case "Circle":
-                    return IsmParametricShapeKind.CircularSolidSection;
+                    return IsmParametricShapeKind.SolidCircle;
                 case "SFL":
-                    return IsmParametricShapeKind.SchifflerizedLSection;
+                    return IsmParametricShapeKind.SchifflerizedL;
 
 // New SPC 3.0 sections
                 case "C-CF":
-                    return IsmParametricShapeKind.RoundedCSection;
+                    return IsmParametricShapeKind.RoundedC;
                 case "LipsC-CF":
-                    return IsmParametricShapeKind.RoundedLippedCSection;
+                    return IsmParametricShapeKind.RoundedLippedC;
                 case "Z-CF":
-                    return IsmParametricShapeKind.RoundedZSection;
+                    return IsmParametricShapeKind.RoundedZ;
                 case "LipsZ-CF":
-                    return IsmParametricShapeKind.RoundedLippedZSection;
+                    return IsmParametricShapeKind.RoundedLippedZ;
 
 // Using generic section for the following shapes until they are defined and implemented
                 case "Trapez":
@@ -1339,10 +1339,10 @@ namespace Bentley.Structural.Ism.ApiImp
                 case "HSSRECT-CF":
                 case "BentPlate60-CF":
                 case "T-CF":
-                    return IsmParametricShapeKind.GenericSection;
+                    return IsmParametricShapeKind.Unknown;
 
                 default:
-                    return IsmParametricShapeKind.GenericSection;
+                    return IsmParametricShapeKind.Unknown;
                 }
             }
 

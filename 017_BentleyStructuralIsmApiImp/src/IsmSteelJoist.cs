@@ -7,7 +7,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
 
-using Bentley.Structural.Common.ComponentValidation;
 using Bentley.Structural.PropertyCatalog.Client;
 
 namespace Bentley.Structural.Ism.ApiImp
@@ -366,7 +365,7 @@ namespace Bentley.Structural.Ism.ApiImp
     }
 
     /// <seealso cref="Bentley.Structural.Ism.ApiImp.IsmParametricSteelJoistImp" />
-    [Bentley.Structural.Ism.Api.ClassIdAttribute((int)Api_5_0.IsmObjectType.ParallelChordJoist, "IsmParallelChordSteelJoist", typeof(Bentley.Structural.Ism.Api_5_0.IIsmParallelChordSteelJoist))]
+    [Bentley.Structural.Ism.Api.ClassIdAttribute((int)Api_5_0.IsmObjectType.ParallelChordSteelJoist, "IsmParallelChordSteelJoist", typeof(Bentley.Structural.Ism.Api_5_0.IIsmParallelChordSteelJoist))]
     public class IsmParallelChordSteelJoist : IsmParametricSteelJoistImp, Bentley.Structural.Ism.Api_3_0.IIsmParallelChordSteelJoist, Bentley.Structural.Ism.Api_4_0.IIsmParallelChordSteelJoist, Bentley.Structural.Ism.Api_5_0.IIsmParallelChordSteelJoist
     {
         /// <summary>
@@ -375,7 +374,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         static IsmParallelChordSteelJoist()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.ParallelChordJoist, "IsmParallelChordSteelJoist");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.ParallelChordSteelJoist, "IsmParallelChordSteelJoist");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

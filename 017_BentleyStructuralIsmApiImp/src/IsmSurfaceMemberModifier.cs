@@ -21,7 +21,7 @@ namespace Bentley.Structural.Ism.ApiImp
       /// </summary>
       static IsmSurfaceMemberModifier ()
          {
-         s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.IsmSurfaceMemberModifier, "IsmSurfaceMemberModifier");
+         s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.SurfaceMemberModifier, "IsmSurfaceMemberModifier");
          InitializePropertyHolderInfo (s_propertyHolderInfo);
          }
 

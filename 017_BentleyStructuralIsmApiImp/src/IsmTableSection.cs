@@ -207,7 +207,7 @@ namespace Bentley.Structural.Ism.ApiImp
         switch(shapeKind)
         {
 
-          case IsmParametricShapeKind.CShape:
+          case IsmParametricShapeKind.C:
             {
               Double depth, flangeWidth, flangeThickness, webThickness;
 
@@ -219,7 +219,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.DoubleLShape:
+          case IsmParametricShapeKind.DoubleL:
             {
               Double depth, flangeWidth, flangeThickness, clipDistance;
 
@@ -250,7 +250,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.IShape:
+          case IsmParametricShapeKind.I:
             {
               Double depth, flangeWidth, flangeThickness, webThickness;
 
@@ -262,7 +262,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.LShape:
+          case IsmParametricShapeKind.L:
             {
               Double height, width, thickness;
 
@@ -272,7 +272,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.RoundedCShape:
+          case IsmParametricShapeKind.RoundedC:
             {
               Double depth, width, thickness, outsideRadius;
               IsmSpcSections.GetRoundedCDimensions(section, out depth, out width, out thickness,
@@ -294,7 +294,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.RoundedLippedCShape:
+          case IsmParametricShapeKind.RoundedLippedC:
             {
               Double depth, flangeWidth, lipDepth, thickness, outsideRadius;
               IsmSpcSections.GetRoundedLippedCDimensions(section, out depth, out flangeWidth,
@@ -307,7 +307,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.RoundedLippedZShape:
+          case IsmParametricShapeKind.RoundedLippedZ:
             {
               Double depth, width, lipDepth, thickness, outsideRadius;
               IsmSpcSections.GetRoundedLippedZDimensions(section, out depth, out width,
@@ -319,7 +319,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.RoundedZShape:
+          case IsmParametricShapeKind.RoundedZ:
             {
               Double depth, width, thickness, outsideRadius;
               IsmSpcSections.GetRoundedZDimensions(section, out depth, out width,
@@ -330,7 +330,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.SchifflerizedLShape:
+          case IsmParametricShapeKind.SchifflerizedL:
             {
               Double height, thickness;
 
@@ -360,7 +360,7 @@ namespace Bentley.Structural.Ism.ApiImp
               break;
             }
 
-          case IsmParametricShapeKind.TShape:
+          case IsmParametricShapeKind.T:
             {
               Double depth, flangeWidth, flangeThickness, webThickness;
 
@@ -377,14 +377,14 @@ namespace Bentley.Structural.Ism.ApiImp
 
           // Double T shapes should be converted before they reach this point, so meeting one here
           // raises an internal error.
-          case IsmParametricShapeKind.DoubleTShape:
+          case IsmParametricShapeKind.DoubleT:
             {
               IsmExceptionHelper.ThrowInternalError("Unexpected DoubleT shape " +
                 "type. Conversion missing?");
               break;
             }
 
-          case IsmParametricShapeKind.Unsupported:
+          case IsmParametricShapeKind.Unknown:
             {
               // Sections whose shape has no parametric representation here;
               // there are no parametric dimensions to initialize.

@@ -26,7 +26,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		private CMSJoist m_cachedSpcJoist;
 
 		#region Class Hierarchy fields and Methods - GENERATED
-		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.IsmTableSteelJoist, "IsmTableSteelJoist");
+		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(Api_5_0.IsmObjectType.TableSteelJoist, "IsmTableSteelJoist");
 
 		static IsmTableSteelJoist()
 		{
@@ -43,10 +43,10 @@ namespace Bentley.Structural.Ism.ApiImp
 			IsmParametricSteelJoist.InitializePropertyHolderInfo(info);
 
 			// Initialize each local property and the method info's.
-			info.AddEcStringProperty(Api.Properties.Organization, Api.V2, Api.V5, PropertyEditability.Readable);
-			info.AddEcStringProperty(Api.Properties.Revision, Api.V2, Api.V5, PropertyEditability.Readable);
-			info.AddEcStringProperty(Api.Properties.JoistName, Api.V2, Api.V5, PropertyEditability.Readable);
-			info.AddEcEnumProperty(Api.Properties.Bearing, Api.V2, Api.V5, typeof(Api_5_0.IsmSteelJoistBearing), PropertyEditability.Readable);
+			info.AddEcStringProperty("Organization", Api.V2, Api.V5, PropertyEditability.Readable);
+			info.AddEcStringProperty("Revision", Api.V2, Api.V5, PropertyEditability.Readable);
+			info.AddEcStringProperty("JoistName", Api.V2, Api.V5, PropertyEditability.Readable);
+			info.AddEcEnumProperty("Bearing", Api.V2, Api.V5, typeof(Api_5_0.IsmSteelJoistBearing), PropertyEditability.Readable);
 		}
 		#endregion
 
@@ -74,11 +74,11 @@ namespace Bentley.Structural.Ism.ApiImp
 
 		private void InitializeSupportedJoist(String organization, String revision, string joistName, Api_5_0.IsmSteelJoistBearing bearing)
 		{
-			ForceSetProperty(Api.Properties.Organization, organization);
-			ForceSetProperty(Api.Properties.Revision, revision);
-			ForceSetProperty(Api.Properties.JoistName, joistName);
-			ForceSetProperty(Api.Properties.Bearing, bearing);
-			ForceSetProperty(Api.Properties.Name, joistName);
+			ForceSetProperty("Organization", organization);
+			ForceSetProperty("Revision", revision);
+			ForceSetProperty("JoistName", joistName);
+			ForceSetProperty("Bearing", bearing);
+			ForceSetProperty("Name", joistName);
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			IsmTableSteelJoist shadowTableJoist = mapping.ShadowTableJoist;
 
 			m_inProxyMode = true;
-			ForceSetProperty(Api.Properties.Name, shadowTableJoist.Name);
+			ForceSetProperty("Name", shadowTableJoist.Name);
 		}
 
 		protected override IsmPropertyHolderInfo PropertyHolderInfo()
@@ -219,10 +219,10 @@ namespace Bentley.Structural.Ism.ApiImp
 		{
 			try
 			{
-				String organization = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Organization);
-				String revision = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Revision);
-				String joistName = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.JoistName);
-				Api_5_0.IsmSteelJoistBearing bearing = (Api_5_0.IsmSteelJoistBearing)s_propertyHolderInfo.GetPropertyValue(tableJoist, Api.Properties.Bearing);
+				String organization = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, "Organization");
+				String revision = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, "Revision");
+				String joistName = (String)s_propertyHolderInfo.GetPropertyValue(tableJoist, "JoistName");
+				Api_5_0.IsmSteelJoistBearing bearing = (Api_5_0.IsmSteelJoistBearing)s_propertyHolderInfo.GetPropertyValue(tableJoist, "Bearing");
 
 				return IsmSpcJoists.GetTableJoist(organization, revision, joistName, bearing);
 			}
@@ -236,9 +236,9 @@ namespace Bentley.Structural.Ism.ApiImp
 
 		public Boolean IsProxyJoist { get { return m_inProxyMode; } }
 
-		public String JoistName { get { return (String)GetProperty(Api.Properties.JoistName); } }
-		public String Organization { get { return (String)GetProperty(Api.Properties.Organization); } }
-		public String Revision { get { return (String)GetProperty(Api.Properties.Revision); } }
+		public String JoistName { get { return (String)GetProperty("JoistName"); } }
+		public String Organization { get { return (String)GetProperty("Organization"); } }
+		public String Revision { get { return (String)GetProperty("Revision"); } }
 
 		/// <summary>
 		/// Null for proxy joists or when the catalog lookup fails.

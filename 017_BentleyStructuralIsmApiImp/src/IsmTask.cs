@@ -225,7 +225,7 @@ namespace Bentley.Structural.Ism.ApiImp
                     }
                     catch (Exception e)
                     {
-                        IsmLogger.error(e, null);
+                        IsmLogger.error(e, null, null);
                         // The first recorded exception wins. Later ones are only logged.
                         if (this.m_taskException == null)
                         {
@@ -337,7 +337,7 @@ namespace Bentley.Structural.Ism.ApiImp
             }
             catch (Exception e)
             {
-                IsmLogger.error(e, null);
+                IsmLogger.error(e, null, null);
                 task.m_taskException = e;
             }
 
@@ -350,7 +350,7 @@ namespace Bentley.Structural.Ism.ApiImp
             }
             catch (Exception e)
             {
-                IsmLogger.error(e, null);
+                IsmLogger.error(e, null, null);
                 if (task.m_taskException == null)
                 {
                     task.m_taskException = e;

@@ -57,7 +57,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			{
 				Api_3_0.IsmObjectType type = (Api_3_0.IsmObjectType)o;
 
-				if (type != Api_3_0.IsmObjectType.UNDEFINED)
+				if (type != Api_3_0.IsmObjectType.Unset)
 				{
 					results.Add(type);
 				}
@@ -75,7 +75,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			{
 				Api_4_0.IsmObjectType type = (Api_4_0.IsmObjectType)o;
 
-				if (type != Api_4_0.IsmObjectType.UNDEFINED)
+				if (type != Api_4_0.IsmObjectType.Unset)
 				{
 					results.Add(type);
 				}
@@ -93,7 +93,7 @@ namespace Bentley.Structural.Ism.ApiImp
 			{
 				Api_5_0.IsmObjectType type = (Api_5_0.IsmObjectType)o;
 
-				if (type != Api_5_0.IsmObjectType.UNDEFINED)
+				if (type != Api_5_0.IsmObjectType.Unset)
 				{
 					results.Add(type);
 				}

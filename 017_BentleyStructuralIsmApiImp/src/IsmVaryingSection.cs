@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// </summary>
     public class IsmVaryingSection : IsmSection, Structural.Ism.Api_3_0.IIsmVaryingSection, Structural.Ism.Api_4_0.IIsmVaryingSection, IIsmVaryingSection
         {
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.IsmVaryingSection, "IsmVaryingSection");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.VaryingSection, "IsmVaryingSection");
 
         static IsmVaryingSection ()
             {
@@ -98,7 +98,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 }
             int index = maxIndex + 1;
 
-            return (IsmVaryingSectionSegment)Model.AddSubObject (IsmObjectType.IsmVaryingSectionSegment, this, index);
+            return (IsmVaryingSectionSegment)Model.AddSubObject (IsmObjectType.VaryingSectionSegment, this, index);
             }
 
 #pragma warning restore 1591

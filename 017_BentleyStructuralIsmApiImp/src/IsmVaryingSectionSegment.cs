@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// </summary>
     public class IsmVaryingSectionSegment : IsmSubObject, Bentley.Structural.Ism.Api_3_0.IIsmVaryingSectionSegment, Bentley.Structural.Ism.Api_4_0.IIsmVaryingSectionSegment, IIsmVaryingSectionSegment
         {
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.IsmVaryingSectionSegment, "IsmVaryingSectionSegment");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo (IsmObjectType.VaryingSectionSegment, "IsmVaryingSectionSegment");
 
         static IsmVaryingSectionSegment ()
             {

@@ -184,7 +184,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 {
                 // The space type lets callers tell a difference apart from an intersection without
                 // a type test.
-                return Api_5_0.IsmSpace3DType.Difference;
+                return Api_5_0.IsmSpace3DType.VolumeDifference;
                 }
             }
 

@@ -4,7 +4,6 @@ using System.Text;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 
-using IsmDescribedClasses;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
@@ -229,7 +228,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		{
 			get
 			{
-				return Api_5_0.IsmSpace3DType.IsmVolumeExtrusion3DType;
+				return Api_5_0.IsmSpace3DType.VolumeExtrusion;
 			}
 		}
 

@@ -194,7 +194,7 @@ namespace Bentley.Structural.Ism.ApiImp
             get 
                 {
                 // The space type lets callers tell the operation kind apart without a type test.
-                return Api_5_0.IsmSpace3DType.Intersection;
+                return Api_5_0.IsmSpace3DType.VolumeIntersection;
                 }
             }
 

@@ -4,7 +4,6 @@ using System.Text;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 
-using IsmDescribedClasses;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
@@ -151,7 +150,7 @@ namespace Bentley.Structural.Ism.ApiImp
 		{
 			get
 			{
-				return Api_5_0.IsmSpace3DType.IsmVolumeUnion3DType;
+				return Api_5_0.IsmSpace3DType.VolumeUnion;
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// generic arguments are always in source, target order, matching the parameter and the return
     /// type. Swapping them breaks that match.
     /// </summary>
-    public static Nullable<Api_3_0.IsmSteelDeckKind> Cast3 (Nullable<IsmSteelDeckKind> value)
+    public static Nullable<Api_3_0.IsmSteelDeckKind> Cast3 (this Nullable<IsmSteelDeckKind> value)
       {
       return CastNullableEnum<IsmSteelDeckKind, Api_3_0.IsmSteelDeckKind> (value);
       }
@@ -27,7 +27,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// overload that takes Api_3_0.IsmSteelJoistBearing. Surface member bending behaviour, modifier
     /// use, system kind, use and transition form the same kind of pair.
     /// </summary>
-    public static Nullable<Api_3_0.IsmSteelJoistBearing> Cast3 (Nullable<IsmSteelJoistBearing> value)
+    public static Nullable<Api_3_0.IsmSteelJoistBearing> Cast3 (this Nullable<IsmSteelJoistBearing> value)
       {
       return CastNullableEnum<IsmSteelJoistBearing, Api_3_0.IsmSteelJoistBearing> (value);
       }
@@ -36,7 +36,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// Steel joist kind and steel deck kind have only a Cast3 overload here. A value of these kinds
     /// coming from Api_3_0 has no Cast overload in this class to map it back.
     /// </summary>
-    public static Nullable<Api_3_0.IsmSteelJoistKind> Cast3 (Nullable<IsmSteelJoistKind> value)
+    public static Nullable<Api_3_0.IsmSteelJoistKind> Cast3 (this Nullable<IsmSteelJoistKind> value)
       {
       return CastNullableEnum<IsmSteelJoistKind, Api_3_0.IsmSteelJoistKind> (value);
       }
@@ -90,17 +90,17 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastNullableEnum<Api_3_0.IsmConcretePropertyCalc, IsmConcretePropertyCalc> (value);
       }
 
-    public static Nullable<IsmCurveMemberAxialBehavior> Cast (Nullable<Api_3_0.IsmCurveMemberAxialBehavior> value)
+    public static Nullable<IsmCurveMemberAxialBehavior> Cast (this Nullable<Api_3_0.IsmCurveMemberAxialBehavior> value)
       {
       return CastNullableEnum<Api_3_0.IsmCurveMemberAxialBehavior, IsmCurveMemberAxialBehavior> (value);
       }
 
-    public static Nullable<IsmCurveMemberSystemKind> Cast (Nullable<Api_3_0.IsmCurveMemberSystemKind> value)
+    public static Nullable<IsmCurveMemberSystemKind> Cast (this Nullable<Api_3_0.IsmCurveMemberSystemKind> value)
       {
       return CastNullableEnum<Api_3_0.IsmCurveMemberSystemKind, IsmCurveMemberSystemKind> (value);
       }
 
-    public static Nullable<IsmCurveMemberUse> Cast (Nullable<Api_3_0.IsmCurveMemberUse> value)
+    public static Nullable<IsmCurveMemberUse> Cast (this Nullable<Api_3_0.IsmCurveMemberUse> value)
       {
       return CastNullableEnum<Api_3_0.IsmCurveMemberUse, IsmCurveMemberUse> (value);
       }
@@ -120,7 +120,7 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastNullableEnum<Api_3_0.IsmFixityDirection, IsmFixityDirection> (value);
       }
 
-    public static Nullable<IsmLimitState> Cast (Nullable<Api_3_0.IsmLimitState> value)
+    public static Nullable<IsmLimitState> Cast (this Nullable<Api_3_0.IsmLimitState> value)
       {
       return CastNullableEnum<Api_3_0.IsmLimitState, IsmLimitState> (value);
       }
@@ -179,7 +179,7 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastNullableEnum<Api_3_0.IsmRebarUse, IsmRebarUse> (value);
       }
 
-    public static Nullable<IsmSectionPlacementPoint> Cast (Nullable<Api_3_0.IsmSectionPlacementPoint> value)
+    public static Nullable<IsmSectionPlacementPoint> Cast (this Nullable<Api_3_0.IsmSectionPlacementPoint> value)
       {
       return CastNullableEnum<Api_3_0.IsmSectionPlacementPoint, IsmSectionPlacementPoint> (value);
       }
@@ -188,7 +188,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// This Cast overload is the counterpart of the Cast3 overload for steel joist bearing. Keep
     /// the two in step when either enumeration gains members.
     /// </summary>
-    public static Nullable<IsmSteelJoistBearing> Cast (Nullable<Api_3_0.IsmSteelJoistBearing> value)
+    public static Nullable<IsmSteelJoistBearing> Cast (this Nullable<Api_3_0.IsmSteelJoistBearing> value)
       {
       return CastNullableEnum<Api_3_0.IsmSteelJoistBearing, IsmSteelJoistBearing> (value);
       }
@@ -283,7 +283,7 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastList<IsmCircularGridLine, Api_3_0.IIsmCircularGridLine> (list);
       }
 
-    public static List<Api_3_0.IIsmCompositeDeck> Cast3 (System.Collections.Generic.List<IsmCompositeDeck> list)
+    public static List<Api_3_0.IIsmCompositeDeck> Cast3 (this System.Collections.Generic.List<IsmCompositeDeck> list)
       {
       return CastList<IsmCompositeDeck, Api_3_0.IIsmCompositeDeck> (list);
       }
@@ -397,7 +397,7 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastList<IsmLayerParallelRebar, Api_3_0.IIsmLayerParallelRebar> (list);
       }
 
-    public static List<Api_3_0.IIsmLineSegment2D> Cast3 (System.Collections.Generic.List<IsmLineSegment2D> list)
+    public static List<Api_3_0.IIsmLineSegment2D> Cast3 (this System.Collections.Generic.List<IsmLineSegment2D> list)
       {
       return CastList<IsmLineSegment2D, Api_3_0.IIsmLineSegment2D> (list);
       }
@@ -435,7 +435,7 @@ namespace Bentley.Structural.Ism.ApiImp
       return CastList<IsmMemberLoad, Api_3_0.IIsmMemberLoad> (list);
       }
 
-    public static List<Api_3_0.IIsmNode> Cast3 (System.Collections.Generic.List<IsmNode> list)
+    public static List<Api_3_0.IIsmNode> Cast3 (this System.Collections.Generic.List<IsmNode> list)
       {
       return CastList<IsmNode, Api_3_0.IIsmNode> (list);
       }

@@ -32,7 +32,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// Only the 5.0 to 4.0 direction exists here for 3D surfaces. Passing a 4.0 value to Cast
         /// has no matching overload and fails at compile time.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_4_0.IsmSurface3DType Cast4(Bentley.Structural.Ism.Api_5_0.IsmSurface3DType value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmSurface3DType Cast4(this Bentley.Structural.Ism.Api_5_0.IsmSurface3DType value)
         { return SC.CastEnum<Bentley.Structural.Ism.Api_5_0.IsmSurface3DType, Bentley.Structural.Ism.Api_4_0.IsmSurface3DType>(value); }
         
         /// <summary>
@@ -111,7 +111,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// Section placement points downward exist only in nullable form, so Cast4 on a plain value
         /// returns a nullable one.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint Cast(Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint Cast(this Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint value)
         { return SC.CastEnum<Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint, Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint>(value); }
         
         /// <summary>
@@ -158,13 +158,13 @@ namespace Bentley.Structural.Ism.ApiImp {
         public static Bentley.Structural.Ism.Api_4_0.IsmConcretePropertyCalc? Cast4(Bentley.Structural.Ism.Api_5_0.IsmConcretePropertyCalc? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmConcretePropertyCalc, Bentley.Structural.Ism.Api_4_0.IsmConcretePropertyCalc>(value); }
         
-        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior? Cast4(Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior, Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior>(value); }
         
-        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind? Cast4(Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind, Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind>(value); }
         
-        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse? Cast4(Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse, Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse>(value); }
         
         public static Bentley.Structural.Ism.Api_4_0.IsmFeatureAdditionUse? Cast4(Bentley.Structural.Ism.Api_5_0.IsmFeatureAdditionUse? value)
@@ -180,7 +180,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// A plain 5.0 limit state passed to Cast4 lands here through the implicit conversion to
         /// nullable, so the result is nullable even when a value was given.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_4_0.IsmLimitState? Cast4(Bentley.Structural.Ism.Api_5_0.IsmLimitState? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmLimitState? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmLimitState? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmLimitState, Bentley.Structural.Ism.Api_4_0.IsmLimitState>(value); }
         
         public static Bentley.Structural.Ism.Api_4_0.IsmLoadCause? Cast4(Bentley.Structural.Ism.Api_5_0.IsmLoadCause? value)
@@ -220,19 +220,19 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// <summary>
         /// This is also the only Cast4 path for plain 5.0 section placement points.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint? Cast4(Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint, Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint>(value); }
         
-        public static Bentley.Structural.Ism.Api_4_0.IsmSteelDeckKind? Cast4(Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmSteelDeckKind? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind, Bentley.Structural.Ism.Api_4_0.IsmSteelDeckKind>(value); }
         
         /// <summary>
         /// This is also the only Cast4 path for plain 5.0 joist bearings.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing? Cast4(Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing, Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing>(value); }
         
-        public static Bentley.Structural.Ism.Api_4_0.IsmSteelJoistKind? Cast4(Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind? value)
+        public static Bentley.Structural.Ism.Api_4_0.IsmSteelJoistKind? Cast4(this Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind, Bentley.Structural.Ism.Api_4_0.IsmSteelJoistKind>(value); }
         
         public static Bentley.Structural.Ism.Api_4_0.IsmSurfaceMemberBendingBehavior? Cast4(Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberBendingBehavior? value)
@@ -264,13 +264,13 @@ namespace Bentley.Structural.Ism.ApiImp {
         public static Bentley.Structural.Ism.Api_5_0.IsmConcretePropertyCalc? Cast(Bentley.Structural.Ism.Api_4_0.IsmConcretePropertyCalc? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmConcretePropertyCalc, Bentley.Structural.Ism.Api_5_0.IsmConcretePropertyCalc>(value); }
         
-        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior? Cast(Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior? Cast(this Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmCurveMemberAxialBehavior, Bentley.Structural.Ism.Api_5_0.IsmCurveMemberAxialBehavior>(value); }
         
-        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind? Cast(Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind? Cast(this Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmCurveMemberSystemKind, Bentley.Structural.Ism.Api_5_0.IsmCurveMemberSystemKind>(value); }
         
-        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse? Cast(Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse? Cast(this Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmCurveMemberUse, Bentley.Structural.Ism.Api_5_0.IsmCurveMemberUse>(value); }
         
         public static Bentley.Structural.Ism.Api_5_0.IsmFeatureAdditionUse? Cast(Bentley.Structural.Ism.Api_4_0.IsmFeatureAdditionUse? value)
@@ -286,7 +286,7 @@ namespace Bentley.Structural.Ism.ApiImp {
         /// This is reached only with a nullable argument. A plain 4.0 limit state binds to the
         /// non-nullable overload.
         /// </summary>
-        public static Bentley.Structural.Ism.Api_5_0.IsmLimitState? Cast(Bentley.Structural.Ism.Api_4_0.IsmLimitState? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmLimitState? Cast(this Bentley.Structural.Ism.Api_4_0.IsmLimitState? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmLimitState, Bentley.Structural.Ism.Api_5_0.IsmLimitState>(value); }
         
         public static Bentley.Structural.Ism.Api_5_0.IsmLoadCause? Cast(Bentley.Structural.Ism.Api_4_0.IsmLoadCause? value)
@@ -323,10 +323,10 @@ namespace Bentley.Structural.Ism.ApiImp {
         public static Bentley.Structural.Ism.Api_5_0.IsmRebarUse? Cast(Bentley.Structural.Ism.Api_4_0.IsmRebarUse? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmRebarUse, Bentley.Structural.Ism.Api_5_0.IsmRebarUse>(value); }
         
-        public static Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint? Cast(Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint? Cast(this Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmSectionPlacementPoint, Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint>(value); }
         
-        public static Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing? Cast(Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing? value)
+        public static Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing? Cast(this Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing? value)
         { return SC.CastNullableEnum<Bentley.Structural.Ism.Api_4_0.IsmSteelJoistBearing, Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing>(value); }
         
         public static Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberBendingBehavior? Cast(Bentley.Structural.Ism.Api_4_0.IsmSurfaceMemberBendingBehavior? value)

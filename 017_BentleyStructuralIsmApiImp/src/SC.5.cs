@@ -71,7 +71,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmConcrete)(object)(value);
         }
 
-        public static IsmCoordinateSystem3D Cast(Api5.IIsmCoordinateSystem3D value)
+        public static IsmCoordinateSystem3D Cast(this Api5.IIsmCoordinateSystem3D value)
         {
             return (IsmCoordinateSystem3D)(object)(value);
         }
@@ -81,12 +81,12 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmConstantSection)(object)(value);
         }
 
-        public static IsmCurve2D Cast(Api5.IIsmCurve2D value)
+        public static IsmCurve2D Cast(this Api5.IIsmCurve2D value)
         {
             return (IsmCurve2D)(object)(value);
         }
 
-        public static IsmCurve3D Cast(Api5.IIsmCurve3D value)
+        public static IsmCurve3D Cast(this Api5.IIsmCurve3D value)
         {
             return (IsmCurve3D)(object)(value);
         }
@@ -96,7 +96,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmCurveChain3D)(object)(value);
         }
 
-        public static IsmCurveMemberMaterial Cast(Api5.IIsmCurveMemberMaterial value)
+        public static IsmCurveMemberMaterial Cast(this Api5.IIsmCurveMemberMaterial value)
         {
             return (IsmCurveMemberMaterial)(object)(value);
         }
@@ -180,7 +180,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmMultiSurface2D)(object)(value);
         }
 
-        public static IsmNode Cast(Api5.IIsmNode value)
+        public static IsmNode Cast(this Api5.IIsmNode value)
         {
             return (IsmNode)(object)(value);
         }
@@ -204,7 +204,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmPoint2D)(object)(value);
         }
 
-        public static IsmPoint3D Cast(Api5.IIsmPoint3D value)
+        public static IsmPoint3D Cast(this Api5.IIsmPoint3D value)
         {
             return (IsmPoint3D)(object)(value);
         }
@@ -244,7 +244,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return (IsmRebarMaterial)(object)(value);
         }
 
-        public static IsmSection Cast(Api5.IIsmSection value)
+        public static IsmSection Cast(this Api5.IIsmSection value)
         {
             return (IsmSection)(object)(value);
         }
@@ -354,7 +354,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// interface. The same instance or null comes back. A class that does not implement the
         /// interface throws InvalidCastException.
         /// </summary>
-        public static Api5.IIsmCurveMemberMaterial Cast5(IsmCurveMemberMaterial value)
+        public static Api5.IIsmCurveMemberMaterial Cast5(this IsmCurveMemberMaterial value)
         {
             return (Api5.IIsmCurveMemberMaterial)(object)(value);
         }
@@ -378,7 +378,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// The implementation-to-interface direction is only offered for the few types listed here.
         /// Any other type has no Cast5 overload in this file.
         /// </summary>
-        public static Api5.IIsmSurface3D Cast5(IsmSurface3D value)
+        public static Api5.IIsmSurface3D Cast5(this IsmSurface3D value)
         {
             return (Api5.IIsmSurface3D)(object)(value);
         }
@@ -449,12 +449,12 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastEnum<Api5.IsmSpace3DType, Api5.IsmSpace3DType>(value);
         }
 
-        public static Api5.IsmSteelJoistBearing Cast5(Api5.IsmSteelJoistBearing value)
+        public static Api5.IsmSteelJoistBearing Cast5(this Api5.IsmSteelJoistBearing value)
         {
             return CastEnum<Api5.IsmSteelJoistBearing, Api5.IsmSteelJoistBearing>(value);
         }
 
-        public static Api5.IsmLimitState Cast5(Api5.IsmLimitState value)
+        public static Api5.IsmLimitState Cast5(this Api5.IsmLimitState value)
         {
             return CastEnum<Api5.IsmLimitState, Api5.IsmLimitState>(value);
         }
@@ -545,7 +545,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastEnum<Api5.IsmPlacementSurface, Api5.IsmPlacementSurface>(value);
         }
 
-        public static Api5.IsmSectionPlacementPoint Cast(Api5.IsmSectionPlacementPoint value)
+        public static Api5.IsmSectionPlacementPoint Cast(this Api5.IsmSectionPlacementPoint value)
         {
             return CastEnum<Api5.IsmSectionPlacementPoint, Api5.IsmSectionPlacementPoint>(value);
         }
@@ -555,7 +555,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastEnum<Api5.IsmShape2DType, Api5.IsmShape2DType>(value);
         }
 
-        public static Api5.IsmSteelJoistBearing Cast(Api5.IsmSteelJoistBearing value)
+        public static Api5.IsmSteelJoistBearing Cast(this Api5.IsmSteelJoistBearing value)
         {
             return CastEnum<Api5.IsmSteelJoistBearing, Api5.IsmSteelJoistBearing>(value);
         }
@@ -598,17 +598,17 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastNullableEnum<Api5.IsmConcretePropertyCalc, Api5.IsmConcretePropertyCalc>(value);
         }
 
-        public static Api5.IsmCurveMemberAxialBehavior? Cast5(Api5.IsmCurveMemberAxialBehavior? value)
+        public static Api5.IsmCurveMemberAxialBehavior? Cast5(this Api5.IsmCurveMemberAxialBehavior? value)
         {
             return CastNullableEnum<Api5.IsmCurveMemberAxialBehavior, Api5.IsmCurveMemberAxialBehavior>(value);
         }
 
-        public static Api5.IsmCurveMemberSystemKind? Cast5(Api5.IsmCurveMemberSystemKind? value)
+        public static Api5.IsmCurveMemberSystemKind? Cast5(this Api5.IsmCurveMemberSystemKind? value)
         {
             return CastNullableEnum<Api5.IsmCurveMemberSystemKind, Api5.IsmCurveMemberSystemKind>(value);
         }
 
-        public static Api5.IsmCurveMemberUse? Cast5(Api5.IsmCurveMemberUse? value)
+        public static Api5.IsmCurveMemberUse? Cast5(this Api5.IsmCurveMemberUse? value)
         {
             return CastNullableEnum<Api5.IsmCurveMemberUse, Api5.IsmCurveMemberUse>(value);
         }
@@ -632,7 +632,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// IsmLimitState has both a non-nullable and a nullable Cast5 overload. The argument's
         /// static type, IsmLimitState or IsmLimitState?, decides which runs.
         /// </summary>
-        public static Api5.IsmLimitState? Cast5(Api5.IsmLimitState? value)
+        public static Api5.IsmLimitState? Cast5(this Api5.IsmLimitState? value)
         {
             return CastNullableEnum<Api5.IsmLimitState, Api5.IsmLimitState>(value);
         }

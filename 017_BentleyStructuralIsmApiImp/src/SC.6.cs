@@ -16,12 +16,12 @@ namespace Bentley.Structural.Ism.ApiImp
         /// Each Cast5 overload converts a list of implementation objects into the list type exposed
         /// by the version 5 interface, delegating all element handling to CastList.
         /// </summary>
-        public static List<IIsmPointReaction> Cast5(List<IsmPointReaction> list)
+        public static List<IIsmPointReaction> Cast5(this List<IsmPointReaction> list)
         {
             return CastList<IsmPointReaction,IIsmPointReaction>(list);
         }
         
-        public static List<IIsmPointSupport> Cast5(List<IsmPointSupport> list)
+        public static List<IIsmPointSupport> Cast5(this List<IsmPointSupport> list)
         {
             return CastList<IsmPointSupport,IIsmPointSupport>(list);
         }
@@ -31,17 +31,17 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmPropertyInfo,IIsmPropertyInfo>(list);
         }
         
-        public static List<IIsmProxy> Cast5(List<IsmProxy> list)
+        public static List<IIsmProxy> Cast5(this List<IsmProxy> list)
         {
             return CastList<IsmProxy,IIsmProxy>(list);
         }
         
-        public static List<IIsmRadialGrid> Cast5(List<IsmRadialGrid> list)
+        public static List<IIsmRadialGrid> Cast5(this List<IsmRadialGrid> list)
         {
             return CastList<IsmRadialGrid,IIsmRadialGrid>(list);
         }
         
-        public static List<IIsmRadialGridLine> Cast5(List<IsmRadialGridLine> list)
+        public static List<IIsmRadialGridLine> Cast5(this List<IsmRadialGridLine> list)
         {
             return CastList<IsmRadialGridLine,IIsmRadialGridLine>(list);
         }
@@ -56,42 +56,42 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmRebar,IIsmRebar>(list);
         }
         
-        public static List<IIsmRebarCage> Cast5(List<IsmRebarCage> list)
+        public static List<IIsmRebarCage> Cast5(this List<IsmRebarCage> list)
         {
             return CastList<IsmRebarCage,IIsmRebarCage>(list);
         }
         
-        public static List<IIsmRebarMaterial> Cast5(List<IsmRebarMaterial> list)
+        public static List<IIsmRebarMaterial> Cast5(this List<IsmRebarMaterial> list)
         {
             return CastList<IsmRebarMaterial,IIsmRebarMaterial>(list);
         }
         
-        public static List<IIsmRectangleParallelRebar> Cast5(List<IsmRectangleParallelRebar> list)
+        public static List<IIsmRectangleParallelRebar> Cast5(this List<IsmRectangleParallelRebar> list)
         {
             return CastList<IsmRectangleParallelRebar,IIsmRectangleParallelRebar>(list);
         }
         
-        public static List<IIsmRectangleTieRebar> Cast5(List<IsmRectangleTieRebar> list)
+        public static List<IIsmRectangleTieRebar> Cast5(this List<IsmRectangleTieRebar> list)
         {
             return CastList<IsmRectangleTieRebar,IIsmRectangleTieRebar>(list);
         }
         
-        public static List<IIsmShearStudZone> Cast5(List<IsmShearStudZone> list)
+        public static List<IIsmShearStudZone> Cast5(this List<IsmShearStudZone> list)
         {
             return CastList<IsmShearStudZone,IIsmShearStudZone>(list);
         }
         
-        public static List<IIsmSineWaveSteelDeck> Cast5(List<IsmSineWaveSteelDeck> list)
+        public static List<IIsmSineWaveSteelDeck> Cast5(this List<IsmSineWaveSteelDeck> list)
         {
             return CastList<IsmSineWaveSteelDeck,IIsmSineWaveSteelDeck>(list);
         }
         
-        public static List<IIsmSingleRebar> Cast5(List<IsmSingleRebar> list)
+        public static List<IIsmSingleRebar> Cast5(this List<IsmSingleRebar> list)
         {
             return CastList<IsmSingleRebar,IIsmSingleRebar>(list);
         }
         
-        public static List<IIsmSjiParallelChordJoistGirder> Cast5(List<IsmSjiParallelChordJoistGirder> list)
+        public static List<IIsmSjiParallelChordJoistGirder> Cast5(this List<IsmSjiParallelChordJoistGirder> list)
         {
             return CastList<IsmSjiParallelChordJoistGirder,IIsmSjiParallelChordJoistGirder>(list);
         }
@@ -101,7 +101,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmSpanningMember,IIsmSpanningMember>(list);
         }
         
-        public static List<IIsmSpiralTieRebar> Cast5(List<IsmSpiralTieRebar> list)
+        public static List<IIsmSpiralTieRebar> Cast5(this List<IsmSpiralTieRebar> list)
         {
             return CastList<IsmSpiralTieRebar,IIsmSpiralTieRebar>(list);
         }
@@ -111,22 +111,22 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmStandardsError,IIsmStandardsError>(list);
         }
         
-        public static List<IIsmStandardSteelDeck> Cast5(List<IsmStandardSteelDeck> list)
+        public static List<IIsmStandardSteelDeck> Cast5(this List<IsmStandardSteelDeck> list)
         {
             return CastList<IsmStandardSteelDeck,IIsmStandardSteelDeck>(list);
         }
         
-        public static List<IIsmStraightPerpendicularRebar> Cast5(List<IsmStraightPerpendicularRebar> list)
+        public static List<IIsmStraightPerpendicularRebar> Cast5(this List<IsmStraightPerpendicularRebar> list)
         {
             return CastList<IsmStraightPerpendicularRebar,IIsmStraightPerpendicularRebar>(list);
         }
         
-        public static List<IIsmSteel> Cast5(List<IsmSteel> list)
+        public static List<IIsmSteel> Cast5(this List<IsmSteel> list)
         {
             return CastList<IsmSteel,IIsmSteel>(list);
         }
         
-        public static List<IIsmStory> Cast5(List<IsmStory> list)
+        public static List<IIsmStory> Cast5(this List<IsmStory> list)
         {
             return CastList<IsmStory,IIsmStory>(list);
         }
@@ -141,17 +141,17 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmSupportMember,IIsmSupportMember>(list);
         }
         
-        public static List<IIsmSurfaceForceMemberLoad> Cast5(List<IsmSurfaceForceMemberLoad> list)
+        public static List<IIsmSurfaceForceMemberLoad> Cast5(this List<IsmSurfaceForceMemberLoad> list)
         {
             return CastList<IsmSurfaceForceMemberLoad,IIsmSurfaceForceMemberLoad>(list);
         }
         
-        public static List<IIsmSurfaceMember> Cast5(List<IsmSurfaceMember> list)
+        public static List<IIsmSurfaceMember> Cast5(this List<IsmSurfaceMember> list)
         {
             return CastList<IsmSurfaceMember,IIsmSurfaceMember>(list);
         }
         
-        public static List<IIsmSurfaceMemberModifier> Cast5(List<IsmSurfaceMemberModifier> list)
+        public static List<IIsmSurfaceMemberModifier> Cast5(this List<IsmSurfaceMemberModifier> list)
         {
             return CastList<IsmSurfaceMemberModifier,IIsmSurfaceMemberModifier>(list);
         }
@@ -161,37 +161,37 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IsmSurfaceMemberRegion,IIsmSurfaceMemberRegion>(list);
         }
 
-        public static List<IIsmSurfaceMemberOpening> Cast5(List<IsmSurfaceMemberOpening> list)
+        public static List<IIsmSurfaceMemberOpening> Cast5(this List<IsmSurfaceMemberOpening> list)
         {
             return CastList<IsmSurfaceMemberOpening, IIsmSurfaceMemberOpening>(list);
         }
 
-        public static List<IIsmTableSection> Cast5(List<IsmTableSection> list)
+        public static List<IIsmTableSection> Cast5(this List<IsmTableSection> list)
         {
             return CastList<IsmTableSection,IIsmTableSection>(list);
         }
         
-        public static List<IIsmTableSteelDeck> Cast5(List<IsmTableSteelDeck> list)
+        public static List<IIsmTableSteelDeck> Cast5(this List<IsmTableSteelDeck> list)
         {
             return CastList<IsmTableSteelDeck,IIsmTableSteelDeck>(list);
         }
         
-        public static List<IIsmTableSteelJoist> Cast5(List<IsmTableSteelJoist> list)
+        public static List<IIsmTableSteelJoist> Cast5(this List<IsmTableSteelJoist> list)
         {
             return CastList<IsmTableSteelJoist,IIsmTableSteelJoist>(list);
         }
         
-        public static List<IIsmTimber> Cast5(List<IsmTimber> list)
+        public static List<IIsmTimber> Cast5(this List<IsmTimber> list)
         {
             return CastList<IsmTimber,IIsmTimber>(list);
         }
         
-        public static List<IIsmVaryingSection> Cast5(List<IsmVaryingSection> list)
+        public static List<IIsmVaryingSection> Cast5(this List<IsmVaryingSection> list)
         {
             return CastList<IsmVaryingSection,IIsmVaryingSection>(list);
         }
         
-        public static List<IIsmVaryingSectionSegment> Cast5(List<IsmVaryingSectionSegment> list)
+        public static List<IIsmVaryingSectionSegment> Cast5(this List<IsmVaryingSectionSegment> list)
         {
             return CastList<IsmVaryingSectionSegment,IIsmVaryingSectionSegment>(list);
         }
@@ -219,7 +219,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<IIsmMember, IsmMember>(list);
         }
 
-        public static List<IsmNode> Cast(IList<IIsmNode> list)
+        public static List<IsmNode> Cast(this IList<IIsmNode> list)
         {
             return CastList<IIsmNode, IsmNode>(list);
         }
@@ -369,7 +369,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return CastList<double, double>(list);
         }
 
-        public static List<string> Cast(IList<string> list)
+        public static List<string> Cast(this IList<string> list)
         {
             return CastList<string, string>(list);
         }

@@ -33,10 +33,10 @@ namespace Bentley.Structural.Ism.ApiImp
         /// the derived interface.
         /// </summary>
         public static IsmConstantSection Cast(api3.IIsmConstantSection     value) { return (IsmConstantSection)value; }
-        public static IsmCurve2D        Cast(api3.IIsmCurve2D              value) { return (IsmCurve2D)value; }
-        public static IsmCurve3D        Cast(api3.IIsmCurve3D              value) { return (IsmCurve3D)value; }
+        public static IsmCurve2D        Cast(this api3.IIsmCurve2D              value) { return (IsmCurve2D)value; }
+        public static IsmCurve3D        Cast(this api3.IIsmCurve3D              value) { return (IsmCurve3D)value; }
         public static IsmCurveChain3D   Cast(api3.IIsmCurveChain3D         value) { return (IsmCurveChain3D)value; }
-        public static IsmCurveMemberMaterial Cast(api3.IIsmCurveMemberMaterial value) { return (IsmCurveMemberMaterial)value; }
+        public static IsmCurveMemberMaterial Cast(this api3.IIsmCurveMemberMaterial value) { return (IsmCurveMemberMaterial)value; }
         public static IsmCustomData     Cast(api3.IIsmCustomData           value) { return (IsmCustomData)value; }
         public static IsmDesignHistoryRevision Cast(api3.IIsmDesignHistoryRevision value) { return (IsmDesignHistoryRevision)value; }
         public static IsmFeatureMaterial    Cast(api3.IIsmFeatureMaterial          value) { return (IsmFeatureMaterial)value; }
@@ -57,7 +57,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public static IsmMember         Cast(api3.IIsmMember               value) { return (IsmMember)value; }
         public static IsmModel          Cast(api3.IIsmModel                value) { return (IsmModel)value; }
         public static IsmMultiSurface2D Cast(api3.IIsmMultiSurface2D       value) { return (IsmMultiSurface2D)value; }
-        public static IsmNode           Cast(api3.IIsmNode                 value) { return (IsmNode)value; }
+        public static IsmNode           Cast(this api3.IIsmNode                 value) { return (IsmNode)value; }
         /// <summary>
         /// This is the most general overload and accepts any version 3 object. The cast still fails
         /// for an IIsmObject that was not built as an IsmObject by this layer.
@@ -65,7 +65,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public static IsmObject         Cast(api3.IIsmObject               value) { return (IsmObject)value; }
         public static IsmOtherMaterial  Cast(api3.IIsmOtherMaterial        value) { return (IsmOtherMaterial)value; }
         public static IsmPoint2D        Cast(api3.IIsmPoint2D              value) { return (IsmPoint2D)value; }
-        public static IsmPoint3D        Cast(api3.IIsmPoint3D              value) { return (IsmPoint3D)value; }
+        public static IsmPoint3D        Cast(this api3.IIsmPoint3D              value) { return (IsmPoint3D)value; }
         public static IsmPolyline2D     Cast(api3.IIsmPolyline2D           value) { return (IsmPolyline2D)value; }
         public static IsmPolyline3D     Cast(api3.IIsmPolyline3D           value) { return (IsmPolyline3D)value; }
         public static IsmRadialGrid     Cast(api3.IIsmRadialGrid           value) { return (IsmRadialGrid)value; }
@@ -73,7 +73,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public static IsmRebar          Cast(api3.IIsmRebar                value) { return (IsmRebar)value; }
         public static IsmRebarCage      Cast(api3.IIsmRebarCage            value) { return (IsmRebarCage)value; }
         public static IsmRebarMaterial  Cast(api3.IIsmRebarMaterial        value) { return (IsmRebarMaterial)value; }
-        public static IsmSection        Cast(api3.IIsmSection              value) { return (IsmSection)value; }
+        public static IsmSection        Cast(this api3.IIsmSection              value) { return (IsmSection)value; }
         public static IsmShape2D        Cast(api3.IIsmShape2D              value) { return (IsmShape2D)value; }
         public static IsmSpace3D        Cast(api3.IIsmSpace3D              value) { return (IsmSpace3D)value; }
         /// <summary>
@@ -95,7 +95,7 @@ namespace Bentley.Structural.Ism.ApiImp
         public static IsmVolume3D       Cast(api3.IIsmVolume3D             value) { return (IsmVolume3D)value; }
 
         // v5 -> v3
-        public static api3.IIsmCurveMemberMaterial Cast3(IsmCurveMemberMaterial value) { return (api3.IIsmCurveMemberMaterial)value; }
+        public static api3.IIsmCurveMemberMaterial Cast3(this IsmCurveMemberMaterial value) { return (api3.IIsmCurveMemberMaterial)value; }
         /// <summary>
         /// In this direction the argument is a version 5 class cast to a version 3 interface. It
         /// succeeds only if that class implements the version 3 interface, and null passes through
@@ -134,8 +134,8 @@ namespace Bentley.Structural.Ism.ApiImp
         public static api3.IsmObjectType                Cast3(api5.IsmObjectType                value) { return CastEnum<api5.IsmObjectType,                api3.IsmObjectType>(value); }
         public static api3.IsmSectionPlacementPoint     Cast3(api5.IsmSectionPlacementPoint     value) { return CastEnum<api5.IsmSectionPlacementPoint,     api3.IsmSectionPlacementPoint>(value); }
         public static api3.IsmSpace3DType               Cast3(api5.IsmSpace3DType               value) { return CastEnum<api5.IsmSpace3DType,               api3.IsmSpace3DType>(value); }
-        public static api3.IsmSteelJoistBearing         Cast3(api5.IsmSteelJoistBearing         value) { return CastEnum<api5.IsmSteelJoistBearing,         api3.IsmSteelJoistBearing>(value); }
-        public static api3.IsmLimitState                Cast3(api5.IsmLimitState                value) { return CastEnum<api5.IsmLimitState,                api3.IsmLimitState>(value); }
+        public static api3.IsmSteelJoistBearing         Cast3(this api5.IsmSteelJoistBearing         value) { return CastEnum<api5.IsmSteelJoistBearing,         api3.IsmSteelJoistBearing>(value); }
+        public static api3.IsmLimitState                Cast3(this api5.IsmLimitState                value) { return CastEnum<api5.IsmLimitState,                api3.IsmLimitState>(value); }
         public static api3.IsmShape2DType               Cast3(api5.IsmShape2DType               value) { return CastEnum<api5.IsmShape2DType,               api3.IsmShape2DType>(value); }
         public static api3.IsmSurface2DType             Cast3(api5.IsmSurface2DType             value) { return CastEnum<api5.IsmSurface2DType,             api3.IsmSurface2DType>(value); }
         public static api3.IsmTemperatureUnit           Cast3(api5.IsmTemperatureUnit           value) { return CastEnum<api5.IsmTemperatureUnit,           api3.IsmTemperatureUnit>(value); }
@@ -165,7 +165,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public static api5.IsmParametricShapeKind       Cast(api3.IsmParametricShapeKind        value) { return CastEnum<api3.IsmParametricShapeKind,       api5.IsmParametricShapeKind>(value); }
         public static api5.IsmPlacementSurface          Cast(api3.IsmPlacementSurface           value) { return CastEnum<api3.IsmPlacementSurface,          api5.IsmPlacementSurface>(value); }
-        public static api5.IsmSectionPlacementPoint     Cast(api3.IsmSectionPlacementPoint      value) { return CastEnum<api3.IsmSectionPlacementPoint,     api5.IsmSectionPlacementPoint>(value); }
+        public static api5.IsmSectionPlacementPoint     Cast(this api3.IsmSectionPlacementPoint      value) { return CastEnum<api3.IsmSectionPlacementPoint,     api5.IsmSectionPlacementPoint>(value); }
         public static api5.IsmShape2DType               Cast(api3.IsmShape2DType                value) { return CastEnum<api3.IsmShape2DType,               api5.IsmShape2DType>(value); }
         public static api5.IsmSteelJoistBearing         Cast(api3.IsmSteelJoistBearing          value) { return CastEnum<api3.IsmSteelJoistBearing,         api5.IsmSteelJoistBearing>(value); }
         public static api5.IsmSurface2DType             Cast(api3.IsmSurface2DType              value) { return CastEnum<api3.IsmSurface2DType,             api5.IsmSurface2DType>(value); }
@@ -185,9 +185,9 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public static api3.IsmConcreteCompressiveStrengthTest? Cast3(api5.IsmConcreteCompressiveStrengthTest? value) { return CastNullableEnum<api5.IsmConcreteCompressiveStrengthTest, api3.IsmConcreteCompressiveStrengthTest>(value); }        
         public static api3.IsmConcretePropertyCalc?      Cast3(api5.IsmConcretePropertyCalc?    value) { return CastNullableEnum<api5.IsmConcretePropertyCalc,      api3.IsmConcretePropertyCalc>(value); }
-        public static api3.IsmCurveMemberAxialBehavior?  Cast3(api5.IsmCurveMemberAxialBehavior?value) { return CastNullableEnum<api5.IsmCurveMemberAxialBehavior,  api3.IsmCurveMemberAxialBehavior>(value); }
-        public static api3.IsmCurveMemberSystemKind?     Cast3(api5.IsmCurveMemberSystemKind?   value) { return CastNullableEnum<api5.IsmCurveMemberSystemKind,     api3.IsmCurveMemberSystemKind>(value); }
-        public static api3.IsmCurveMemberUse?            Cast3(api5.IsmCurveMemberUse?          value) { return CastNullableEnum<api5.IsmCurveMemberUse,            api3.IsmCurveMemberUse>(value); }
+        public static api3.IsmCurveMemberAxialBehavior?  Cast3(this api5.IsmCurveMemberAxialBehavior?value) { return CastNullableEnum<api5.IsmCurveMemberAxialBehavior,  api3.IsmCurveMemberAxialBehavior>(value); }
+        public static api3.IsmCurveMemberSystemKind?     Cast3(this api5.IsmCurveMemberSystemKind?   value) { return CastNullableEnum<api5.IsmCurveMemberSystemKind,     api3.IsmCurveMemberSystemKind>(value); }
+        public static api3.IsmCurveMemberUse?            Cast3(this api5.IsmCurveMemberUse?          value) { return CastNullableEnum<api5.IsmCurveMemberUse,            api3.IsmCurveMemberUse>(value); }
         public static api3.IsmFeatureAdditionUse?        Cast3(api5.IsmFeatureAdditionUse?      value) { return CastNullableEnum<api5.IsmFeatureAdditionUse,        api3.IsmFeatureAdditionUse>(value); }
         public static api3.IsmFeatureSubtractionUse?     Cast3(api5.IsmFeatureSubtractionUse?   value) { return CastNullableEnum<api5.IsmFeatureSubtractionUse,     api3.IsmFeatureSubtractionUse>(value); }
         /// <summary>
@@ -196,7 +196,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// match beats the implicit conversion to a nullable type.
         /// </summary>
         public static api3.IsmFixityDirection?           Cast3(api5.IsmFixityDirection?         value) { return CastNullableEnum<api5.IsmFixityDirection,           api3.IsmFixityDirection>(value); }
-        public static api3.IsmLimitState?                Cast3(api5.IsmLimitState?              value) { return CastNullableEnum<api5.IsmLimitState,                api3.IsmLimitState>(value); }
+        public static api3.IsmLimitState?                Cast3(this api5.IsmLimitState?              value) { return CastNullableEnum<api5.IsmLimitState,                api3.IsmLimitState>(value); }
         /// <summary>
         /// The load, rebar and feature-use enums in this group have only the nullable reverse
         /// conversion. A non-nullable version 5 value of these types converts implicitly to
@@ -211,6 +211,6 @@ namespace Bentley.Structural.Ism.ApiImp
         public static api3.IsmRebarHook?                 Cast3(api5.IsmRebarHook?               value) { return CastNullableEnum<api5.IsmRebarHook,                 api3.IsmRebarHook>(value); }
         public static api3.IsmRebarSurface?              Cast3(api5.IsmRebarSurface?            value) { return CastNullableEnum<api5.IsmRebarSurface,              api3.IsmRebarSurface>(value); }
         public static api3.IsmRebarUse?                  Cast3(api5.IsmRebarUse?                value) { return CastNullableEnum<api5.IsmRebarUse,                  api3.IsmRebarUse>(value); }
-        public static api3.IsmSectionPlacementPoint?     Cast3(api5.IsmSectionPlacementPoint?   value) { return CastNullableEnum<api5.IsmSectionPlacementPoint,     api3.IsmSectionPlacementPoint>(value); }
+        public static api3.IsmSectionPlacementPoint?     Cast3(this api5.IsmSectionPlacementPoint?   value) { return CastNullableEnum<api5.IsmSectionPlacementPoint,     api3.IsmSectionPlacementPoint>(value); }
     }
 }

@@ -12,7 +12,7 @@ internal static partial class SC
     public static List<Api_3_0.IIsmRebarMaterial> Cast3(List<IsmRebarMaterial> list) { return CastList <IsmRebarMaterial, Api_3_0.IIsmRebarMaterial>          (list); }
     public static List<Api_3_0.IIsmRectangleParallelRebar> Cast3(List<IsmRectangleParallelRebar> list) { return CastList <IsmRectangleParallelRebar, Api_3_0.IIsmRectangleParallelRebar>          (list); }
     public static List<Api_3_0.IIsmRectangleTieRebar> Cast3(List<IsmRectangleTieRebar> list) { return CastList <IsmRectangleTieRebar, Api_3_0.IIsmRectangleTieRebar>          (list); }
-    public static List<Api_3_0.IIsmShearStudZone> Cast3(List<IsmShearStudZone> list) { return CastList <IsmShearStudZone, Api_3_0.IIsmShearStudZone>          (list); }
+    public static List<Api_3_0.IIsmShearStudZone> Cast3(this List<IsmShearStudZone> list) { return CastList <IsmShearStudZone, Api_3_0.IIsmShearStudZone>          (list); }
     public static List<Api_3_0.IIsmSineWaveSteelDeck> Cast3(List<IsmSineWaveSteelDeck> list) { return CastList <IsmSineWaveSteelDeck, Api_3_0.IIsmSineWaveSteelDeck>          (list); }
     public static List<Api_3_0.IIsmSingleRebar> Cast3(List<IsmSingleRebar> list) { return CastList <IsmSingleRebar, Api_3_0.IIsmSingleRebar>          (list); }
     public static List<Api_3_0.IIsmSjiParallelChordJoistGirder> Cast3(List<IsmSjiParallelChordJoistGirder> list) { return CastList <IsmSjiParallelChordJoistGirder, Api_3_0.IIsmSjiParallelChordJoistGirder>          (list); }
@@ -25,8 +25,8 @@ internal static partial class SC
     public static List<Api_3_0.IIsmStory> Cast3(List<IsmStory> list) { return CastList <IsmStory, Api_3_0.IIsmStory>          (list); }
     public static List<Api_3_0.IIsmSupportMember> Cast3(List<IsmSupportMember> list) { return CastList <IsmSupportMember, Api_3_0.IIsmSupportMember>          (list); }
     public static List<Api_3_0.IIsmSurfaceForceMemberLoad> Cast3(List<IsmSurfaceForceMemberLoad> list) { return CastList <IsmSurfaceForceMemberLoad, Api_3_0.IIsmSurfaceForceMemberLoad>          (list); }
-    public static List<Api_3_0.IIsmSurfaceMember> Cast3(List<IsmSurfaceMember> list) { return CastList <IsmSurfaceMember, Api_3_0.IIsmSurfaceMember>          (list); }
-    public static List<Api_3_0.IIsmSurfaceMemberModifier> Cast3(List<IsmSurfaceMemberModifier> list) { return CastList <IsmSurfaceMemberModifier, Api_3_0.IIsmSurfaceMemberModifier>          (list); }
+    public static List<Api_3_0.IIsmSurfaceMember> Cast3(this List<IsmSurfaceMember> list) { return CastList <IsmSurfaceMember, Api_3_0.IIsmSurfaceMember>          (list); }
+    public static List<Api_3_0.IIsmSurfaceMemberModifier> Cast3(this List<IsmSurfaceMemberModifier> list) { return CastList <IsmSurfaceMemberModifier, Api_3_0.IIsmSurfaceMemberModifier>          (list); }
     public static List<Api_3_0.IIsmSurfaceMemberRegion> Cast3(List<IsmSurfaceMemberRegion> list) { return CastList <IsmSurfaceMemberRegion, Api_3_0.IIsmSurfaceMemberRegion>          (list); }
     public static List<Api_3_0.IIsmSurfaceMemberOpening> Cast3(List<IsmSurfaceMemberOpening> list) { return CastList <IsmSurfaceMemberOpening, Api_3_0.IIsmSurfaceMemberOpening>          (list); }
     public static List<Api_3_0.IIsmTableSection> Cast3(List<IsmTableSection> list) { return CastList <IsmTableSection, Api_3_0.IIsmTableSection>          (list); }
@@ -107,7 +107,7 @@ internal static partial class SC
         return (IsmConcrete) value;
         }
 
-    public static IsmCoordinateSystem3D Cast(Api_4_0.IIsmCoordinateSystem3D value)
+    public static IsmCoordinateSystem3D Cast(this Api_4_0.IIsmCoordinateSystem3D value)
         {
         return (IsmCoordinateSystem3D) value;
         }
@@ -117,11 +117,11 @@ internal static partial class SC
         return (IsmConstantSection) value;
         }
 
-    public static IsmCurve2D Cast(Api_4_0.IIsmCurve2D value)
+    public static IsmCurve2D Cast(this Api_4_0.IIsmCurve2D value)
         {
         return (IsmCurve2D) value;
         }
-    public static IsmCurve3D Cast(Api_4_0.IIsmCurve3D value)
+    public static IsmCurve3D Cast(this Api_4_0.IIsmCurve3D value)
         {
         return (IsmCurve3D) value;
         }
@@ -129,7 +129,7 @@ internal static partial class SC
         {
         return (IsmCurveChain3D) value;
         }
-    public static IsmCurveMemberMaterial Cast(Api_4_0.IIsmCurveMemberMaterial value)
+    public static IsmCurveMemberMaterial Cast(this Api_4_0.IIsmCurveMemberMaterial value)
         {
         return (IsmCurveMemberMaterial) value;
         }
@@ -193,7 +193,7 @@ internal static partial class SC
         {
         return (IsmMultiSurface2D) value;
         }
-    public static IsmNode Cast(Api_4_0.IIsmNode value)
+    public static IsmNode Cast(this Api_4_0.IIsmNode value)
         {
         return (IsmNode) value;
         }
@@ -209,7 +209,7 @@ internal static partial class SC
         {
         return (IsmPoint2D) value;
         }
-    public static IsmPoint3D Cast(Api_4_0.IIsmPoint3D value)
+    public static IsmPoint3D Cast(this Api_4_0.IIsmPoint3D value)
         {
         return (IsmPoint3D) value;
         }
@@ -241,7 +241,7 @@ internal static partial class SC
         {
         return (IsmRebarMaterial) value;
         }
-    public static IsmSection Cast(Api_4_0.IIsmSection value)
+    public static IsmSection Cast(this Api_4_0.IIsmSection value)
         {
         return (IsmSection) value;
         }
@@ -326,7 +326,7 @@ internal static partial class SC
         return (IsmTrimmedSurface3D) value;
         }
 
-    public static Api_4_0.IIsmCurveMemberMaterial Cast4(IsmCurveMemberMaterial value)
+    public static Api_4_0.IIsmCurveMemberMaterial Cast4(this IsmCurveMemberMaterial value)
         {
         return (Api_4_0.IIsmCurveMemberMaterial) value;
         }
@@ -342,7 +342,7 @@ internal static partial class SC
         {
         return (Api_4_0.IIsmSurfaceMemberRegion) value;
         }
-    public static Api_4_0.IIsmSurface3D Cast4(IsmSurface3D value)
+    public static Api_4_0.IIsmSurface3D Cast4(this IsmSurface3D value)
         {
         return (Api_4_0.IIsmSurface3D) value;
         }
@@ -394,11 +394,11 @@ internal static partial class SC
         {
         return CastEnum <Api_5_0.IsmSpace3DType , Api_4_0.IsmSpace3DType > (value);
         }
-    public static Api_4_0.IsmSteelJoistBearing Cast4(Api_5_0.IsmSteelJoistBearing value)
+    public static Api_4_0.IsmSteelJoistBearing Cast4(this Api_5_0.IsmSteelJoistBearing value)
         {
         return CastEnum <Api_5_0.IsmSteelJoistBearing , Api_4_0.IsmSteelJoistBearing > (value);
         }
-    public static Api_4_0.IsmLimitState Cast4(Api_5_0.IsmLimitState value)
+    public static Api_4_0.IsmLimitState Cast4(this Api_5_0.IsmLimitState value)
         {
         return CastEnum <Api_5_0.IsmLimitState , Api_4_0.IsmLimitState > (value);
         }

@@ -133,7 +133,7 @@ namespace Bentley.DgnECPlugin
                     return s_formatInfo;
 
                 s_formatInfo = new ConnectionFormatInfo();
-                s_formatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.File;
+                s_formatInfo.LocationBrowsing = ConnectionFormatInfo.LocationBrowsingType.BrowseFiles;
                 s_formatInfo.FileFilter = I18N.GetString("RepositoryFileTypes");
 
                 // The size must equal the number of fields filled below. A new option needs a slot

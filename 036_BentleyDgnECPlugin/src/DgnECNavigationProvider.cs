@@ -1,4 +1,3 @@
-using Bentley.ECSystem.ObjectModel;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using System;

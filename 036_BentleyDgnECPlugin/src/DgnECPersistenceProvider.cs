@@ -90,10 +90,10 @@ namespace Bentley.DgnECPlugin
                 List<string> schemaKeyList = null;
                 DgnECConnectionOptions options = new DgnECConnectionOptions (connection.ConnectionInfo);
                 // Referenced files are searched for either scope that includes references.
-                bool searchReferenceFiles = (ReferencedModelScopeOption.NestedBreadthFirst == options.ReferenceModelScope || options.ReferenceModelScope == ReferencedModelScopeOption.DirectOnly);
+                bool searchReferenceFiles = (ReferencedModelScopeOption.All == options.ReferenceModelScope || options.ReferenceModelScope == ReferencedModelScopeOption.DirectOnly);
                 // Components are scanned for under either discovery option that looks at component
                 // usage.
-                bool scanForComponentsUsedInTheFile = (DiscoverComponentTypesOption.ScanAllSchemasInRegistryAndReferencedFiles == options.DiscoverComponentTypes || options.DiscoverComponentTypes == DiscoverComponentTypesOption.ScanForComponentsUsedInTheFile);
+                bool scanForComponentsUsedInTheFile = (DiscoverComponentTypesOption.All == options.DiscoverComponentTypes || options.DiscoverComponentTypes == DiscoverComponentTypesOption.ScanForComponentsUsedInTheFile);
                 schemaKeyList = new List<string>(manager.DiscoverSchemas (dgnConnection.DgnModel, searchReferenceFiles, scanForComponentsUsedInTheFile));
                 return schemaKeyList.ToArray();
                 }
@@ -371,7 +371,7 @@ namespace Bentley.DgnECPlugin
                         ChangeSetElementState changeSetElementState = changeSet.GetState (instance);
                         switch (changeSetElementState)
                             {
-                            case ChangeSetElementState.Unmodified:
+                            case ChangeSetElementState.Existing:
                                 break;
                             case ChangeSetElementState.New:
                                 instancesInserted.Add (instance);
@@ -420,7 +420,7 @@ namespace Bentley.DgnECPlugin
                                 batchExecutionController.ThrowIfCanceled();
 
                                 ChangeSetElementState changeSetElementState = changeSet.GetState (relationshipInstance);
-                                if (changeSetElementState != ChangeSetElementState.Unmodified)
+                                if (changeSetElementState != ChangeSetElementState.Existing)
                                     {
                                     // Validate that both the source and target instance are persisted.
                                     if (!(DgnECManager.IsECInstanceCommitted (dgnConnection.DgnModel, relationshipInstance.Source.InstanceId) &&
@@ -638,15 +638,15 @@ namespace Bentley.DgnECPlugin
                     {
                     // A schema already in the file is reported as an existing schema rather than
                     // being imported again.
-                    case SchemaImportStatus.SchemaContainedInFile:
+                    case SchemaImportStatus.SchemaAlreadyStoredInFile:
                         throw ThrowingPolicy.Apply (new SchemaAlreadyExistsException ("Importing... ECSchema '" + schema.FullName + "' already exists in connection " + connection.DisplayLabel));
-                    case SchemaImportStatus.CannotWriteSchemaECSchemaXml:
-                    case SchemaImportStatus.CannotReadSchemaECSchemaXml:
-                    case SchemaImportStatus.CannotGetSchemaXml:
+                    case SchemaImportStatus.FailedToSerializeAsXml:
+                    case SchemaImportStatus.NotValidECSchemaXml:
+                    case SchemaImportStatus.FailedToDeserializeXmlFile:
                         throw ThrowingPolicy.Apply (new EnvironmentalException ("Importing ECSchema '" + schema.FullName + "' ECSChemaXML readable. In connection " + connection.DisplayLabel));
-                    case SchemaImportStatus.FailedToWriteSchemaToFile:
+                    case SchemaImportStatus.FailedToWriteElement:
                         throw ThrowingPolicy.Apply (new EnvironmentalException ("Importing ECSchema '" + schema.FullName + "' failed to write element. In connection " + connection.DisplayLabel));
-                    case SchemaImportStatus.ProviderDoesNotSupportImportOperation:
+                    case SchemaImportStatus.ProviderDoesNotSupportImport:
                         throw ThrowingPolicy.Apply (new EnvironmentalException ("Importing ECSchema '" + schema.FullName + "' provider does not support import. In connection " + connection.DisplayLabel));
                     case SchemaImportStatus.ProviderNotFound:
                         throw ThrowingPolicy.Apply (new EnvironmentalException ("Importing ECSchema '" + schema.FullName + "' provider not found. In connection " + connection.DisplayLabel));
@@ -705,15 +705,15 @@ namespace Bentley.DgnECPlugin
                         {
                         case SchemaUpdateStatus.SchemaNotFound:
                             throw ThrowingPolicy.Apply (new Bentley.ECObjects.ECObjectsException.SchemaNotFound ("Updating... ECSchema '" + schema.FullName + "' does not exist in connection " + connection.DisplayLabel));
-                        case SchemaUpdateStatus.CannotWriteSchemaECSchemaXml:
-                        case SchemaUpdateStatus.CannotReadSchemaECSchemaXml:
-                        case SchemaUpdateStatus.CannotGetSchemaXml:
+                        case SchemaUpdateStatus.FailedToSerializeAsXml:
+                        case SchemaUpdateStatus.NotValidECSchemaXml:
+                        case SchemaUpdateStatus.FailedToDeserializeXmlFile:
                             throw ThrowingPolicy.Apply (new EnvironmentalException ("Updating ECSchema '" + schema.FullName + "' ECSChemaXML is unreadable. In connection " + connection.DisplayLabel));
-                        case SchemaUpdateStatus.FailedToWriteSchemaToFile:
+                        case SchemaUpdateStatus.FailedToWriteElement:
                             throw ThrowingPolicy.Apply (new EnvironmentalException ("Updating ECSchema '" + schema.FullName + "' failed to write element. In connection " + connection.DisplayLabel));
                         case SchemaUpdateStatus.ProviderNotFound:
                             throw ThrowingPolicy.Apply (new EnvironmentalException ("Updating ECSchema '" + schema.FullName + "' provider not found. In connection " + connection.DisplayLabel));
-                        case SchemaUpdateStatus.MajorVersionMismatch:
+                        case SchemaUpdateStatus.SchemaVersionMismatch:
                             throw ThrowingPolicy.Apply (new Bentley.ECObjects.ECObjectsException.UnsupportedOperation ("Updating ECSchema '" + schema.FullName + "' has a version mismatch with existing schema in connection " + connection.DisplayLabel));
                         default:
                             throw ThrowingPolicy.Apply (new EnvironmentalException ("Updating ECSchema '" + schema.FullName + "' encountered unknown error. In connection " + connection.DisplayLabel));
@@ -826,7 +826,7 @@ namespace Bentley.DgnECPlugin
             // whatever was requested.
             if ((StandardClassesHelper.InstanceCountClass == ecClass) || (StandardClassesHelper.AnyClass == ecClass))
                 {
-                policy.Selectable = new PolicyAssertion (true);
+                policy.Selectable = new SelectablePolicyAssertion (true);
                 return;
                 }
 
@@ -930,50 +930,49 @@ namespace Bentley.DgnECPlugin
             bool isInsertable
             )
             {
-            PolicyAssertion trueAssertion = new PolicyAssertion (true);
-
+            
             // Only the assertions the caller asked for are set, and only ever to true. Unrequested
             // or unknown names leave the policy unchanged.
             foreach (string policyAssertion in policyAssertions)
                 {
                 if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.AssignsIDsOnInsert)
                     {
-                    policy.AssignsIDsOnInsert = trueAssertion;
+                    policy.AssignsIDsOnInsert = new AssignsIdOnInsertPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.Deleteable &&
                     !isReadOnly)
                     {
-                    policy.Deleteable = trueAssertion;
+                    policy.Deleteable = new DeleteablePolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.Insertable &&
                     !isReadOnly && isInsertable != false)
                     {
-                    policy.Insertable = trueAssertion;
+                    policy.Insertable = new InsertablePolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.RequiresOwnSchemas)
                     {
-                    policy.RequiresOwnSchemas = trueAssertion;
+                    policy.RequiresOwnSchemas = new RequiresOwnSchemasPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SchemaImport &&
                     !isReadOnly)
                     {
-                    policy.SchemaImport = trueAssertion;
+                    policy.SchemaImport = new SchemaImportPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.Selectable)
                     {
-                    policy.Selectable = trueAssertion;
+                    policy.Selectable = new SelectablePolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SelectablePolymorphically)
                     {
-                    policy.SelectablePolymorphically = trueAssertion;
+                    policy.SelectablePolymorphically = new SelectablePolymorphicallyPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SubstringPreFilterQueries)
                     {
-                    policy.SubstringPreFilterQueries = trueAssertion;
+                    policy.SubstringPreFilterQueries = new SubstringPreFilterQueriesPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SupportsFilterExpressions)
                     {
-                    policy.SupportsFilterExpressions = trueAssertion;
+                    policy.SupportsFilterExpressions = new SupportsFilterExpressionsPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SupportsInstanceChangeEvents)
                     {
@@ -986,7 +985,7 @@ namespace Bentley.DgnECPlugin
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SupportsMultipleSearchClasses)
                     {
-                    policy.SupportsMultipleSearchClasses = trueAssertion;
+                    policy.SupportsMultipleSearchClasses = new SupportsMultipleSearchClassesPolicyAssertion (true);
                     }
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.SupportsSupplementedSchemas)
                     {
@@ -1002,7 +1001,7 @@ namespace Bentley.DgnECPlugin
                 else if (policyAssertion == PersistenceServicePolicy.PolicyAssertionNames.Updateable &&
                     !isReadOnly)
                     {
-                    policy.Updateable = trueAssertion;
+                    policy.Updateable = new UpdateablePolicyAssertion (true);
                     }
                 }
             }
@@ -1168,7 +1167,7 @@ namespace Bentley.DgnECPlugin
             bool processRelationships
             )
             {
-            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                 {
                 Log.Logger.trace ("InsertInstance: " + instance);
                 }
@@ -1183,11 +1182,11 @@ namespace Bentley.DgnECPlugin
 
             // Resource-backed instances are refused when the write modifiers say the file or
             // folder resource must not be saved.
-            if (NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn (instance) && (writeModifiers & WriteModifiers.DoNotSaveResource) == WriteModifiers.DoNotSaveResource)
+            if (NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn (instance) && (writeModifiers & WriteModifiers.IncludeBackingFiles) != WriteModifiers.IncludeBackingFiles)
                 {
                 throw ThrowingPolicy.Apply (new ResourceNotSupportedException());
                 }
-            if (NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn (instance) && (writeModifiers & WriteModifiers.DoNotSaveFolderResource) == WriteModifiers.DoNotSaveFolderResource)
+            if (NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn (instance) && (writeModifiers & WriteModifiers.IncludeBackingFolders) != WriteModifiers.IncludeBackingFolders)
                 {
                 throw ThrowingPolicy.Apply (new ResourceNotSupportedException());
                 }
@@ -1268,7 +1267,7 @@ namespace Bentley.DgnECPlugin
                     // insert path again.
                     if (DgnECManager.IsECInstanceCommitted (dgnConnection.DgnModel, relatedInstance.InstanceId) && null != insertOperation)
                         {
-                        if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+                        if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                             {
                             Log.Logger.trace ("InsertOrUpdateRelationships: Skipping insert for related ECInstance " + relatedInstance + " because it was already inserted.");
                             }
@@ -1276,7 +1275,7 @@ namespace Bentley.DgnECPlugin
                         }
                     else
                         {
-                        if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+                        if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                             {
                             Log.Logger.trace ("InsertOrUpdateRelationships: processing related ECInstance" + relatedInstance + ".");
                             }
@@ -1304,7 +1303,7 @@ namespace Bentley.DgnECPlugin
             bool shouldThrowException
             )
             {
-            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                 {
                 Log.Logger.trace ("UpdateInstance: " + instance);
                 }
@@ -1395,7 +1394,7 @@ namespace Bentley.DgnECPlugin
             bool processRelationships
             )
             {
-            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                 {
                 Log.Logger.trace ("InsertOrUpdateInstance: " + instance);
                 }
@@ -1425,7 +1424,7 @@ namespace Bentley.DgnECPlugin
             IECInstance instance
             )
             {
-            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.TRACE))
+            if (Log.Logger.isSeverityEnabled (Bentley.Logging.SEVERITY.LOG_TRACE))
                 {
                 Log.Logger.trace ("DeleteInstance: " + instance);
                 }

@@ -4,11 +4,9 @@ using System.Linq;
 
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.Configuration;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.FileIO;
-using Bentley.EC.Logging;
 using Bentley.EC.Persistence;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
@@ -244,7 +242,7 @@ namespace Bentley.DgnECPlugin
                 
                 // The status output is not inspected. A null model is the only failure signal used
                 // below.
-                newModel = dgnRepositoryConnection.DgnFile.LoadRootModelById(out status, (ModelId)modelId, true, true, true);
+                newModel = dgnRepositoryConnection.DgnFile.LoadRootModelById(out status, new ModelId(modelId), true, true, true);
                 }
 
             if (null == newModel)

@@ -70,8 +70,9 @@ namespace Bentley.DgnECPlugin
             return m_ecpluginIdentifier;
         }
 
-        public override void GetView(RepositoryConnection connection, ECView ecView, NavNode navNode, string[] requiredFields, IExtendedParameters extendedParameters)
+        public override void GetView(RepositoryConnection connection, ECView ecView, AUI.IAUISelectionControl selectionControl, string[] requiredFields, string preferredDisplayType, IExtendedParameters extendedParameters)
         {
+            NavNode navNode = AUI.AUISelectionControlAdapter.GetFirstSelectedDisplayItem(selectionControl) as NavNode;
             if (null == connection)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
 
@@ -82,7 +83,8 @@ namespace Bentley.DgnECPlugin
             string displayType = null;
             // Only the exact value "CustomForm" gets the viewport. A missing key or any other
             // value falls through to the base view.
-            if (extendedParameters.TryGetValueAs<string>("DisplayType", out displayType) && displayType == "CustomForm")
+            // The built view service passes the display type as its own argument; older callers put it in the parameters.
+            if (preferredDisplayType == "CustomForm" || (extendedParameters.TryGetValueAs<string>("DisplayType", out displayType) && displayType == "CustomForm"))
             {
                 ecView.Label = "Displays DGN graphics";
                 ecView.Description = "Displays DGN graphics";
@@ -120,7 +122,7 @@ namespace Bentley.DgnECPlugin
                 return;
             }
 
-            base.GetView(connection, ecView, navNode, requiredFields, extendedParameters);
+            base.GetView(connection, ecView, selectionControl, requiredFields, preferredDisplayType, extendedParameters);
 
             if(ecView != null && ecView.ContentGroups != null)
             {

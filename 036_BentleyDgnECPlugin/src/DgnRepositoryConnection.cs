@@ -1,7 +1,6 @@
 using System;
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.Configuration;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.EC.Persistence;
@@ -159,13 +158,13 @@ namespace Bentley.DgnECPlugin
             RefreshConnectionPreEvent refreshPreEvent = new RefreshConnectionPreEvent (m_repositoryConnection);
             // Listeners of the pre event still see the old model. The post event fires only after
             // the swap.
-            refreshPreEvent.Trigger ();
+            refreshPreEvent.Trigger (false);
 
             m_model = model;
 
             // post event
             RefreshConnectionPostEvent refreshPostEvent = new RefreshConnectionPostEvent (m_repositoryConnection);
-            refreshPostEvent.Trigger ();
+            refreshPostEvent.Trigger (false);
             return true;
             }
         }    

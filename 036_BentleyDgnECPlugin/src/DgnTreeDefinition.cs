@@ -33,15 +33,13 @@ namespace Bentley.DgnECPlugin
 
         #region constructors
         public DgnTreeDefinition(ECSession session, RepositoryConnection connection, bool isDefaultTreeDefinition, IExtendedParameters extendedParameters)
-            : base(session, string.Empty, connection, true, true, extendedParameters)
+            : base(string.Empty, connection, true, extendedParameters)
         {
              // With no connection the tree is named "DGN". Otherwise it takes the connection's
              // display label.
              TreeName = null == connection ? "DGN" : this.Connection.DisplayLabel;
              m_isDefaultTreeDefinition = isDefaultTreeDefinition;
-             this.DetailsPaneListViewStyle = View.Details;
-             this.SupportsAdHocQueries = true;
-             this.ShowHeader = false;
+             // The built tree definition has no details-pane list style, ad-hoc query or header switch to set.
              this.AllowDrag = false;
              // Disposing the tree leaves the connection open. GetDefaultTrees builds these trees
              // from connections that are already open.
@@ -61,12 +59,12 @@ namespace Bentley.DgnECPlugin
         /// <summary>
         /// These trees have no options UI and give no instance to save.
         /// </summary>
-        public override Control GetOptionsControl(Control applyButton)
+        public Control GetOptionsControl(Control applyButton)
         {
             return null;
         }
 
-        public override void AcceptOptions()
+        public void AcceptOptions()
         {
         }
 
@@ -75,8 +73,9 @@ namespace Bentley.DgnECPlugin
             return null;
         }
 
-        public override void Activate(ECSession session)
+        public override void Activate()
         {
+            ECSession session = this.Session;
             if (null == session)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("session"));
 
@@ -136,9 +135,9 @@ namespace Bentley.DgnECPlugin
 
             if (application == RepositoryEvent.APPLICATION)
             {
-                switch ((RepositoryHook)hookCode)
+                switch (hookCode)
                 {
-                    case RepositoryHook.RefreshConnectionPostEvent:
+                    case RefreshConnectionPostEvent.EVENTCODE:
                         {
                             RepositoryConnection connection = ((RefreshConnectionPostEvent)args).RepositoryConnection;
                             // Refresh events for other connections are ignored.

@@ -38,7 +38,7 @@ namespace Bentley.DgnECPlugin
         }
         #endregion properties
 
-        public override TreeDefinition[] GetDefaultTrees(ECSession session)
+        public override TreeDefinition[] GetDefaultTrees(ECSession session, IExtendedParameters extendedParameters)
         {
             if (null == session)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("session"));
@@ -66,12 +66,17 @@ namespace Bentley.DgnECPlugin
         /// <summary>
         /// Neither creating nor loading a tree definition is supported; both return null.
         /// </summary>
-        public override TreeDefinition CreateTreeDefinition(ECSession session)
+        public override TreeDefinition CreateTreeDefinition(ECSession session, IExtendedParameters extendedParameters)
         {
             return null;
         }
 
-        public override TreeDefinition LoadTreeDefinition(ECSession session, IECInstance instance)
+        public override TreeDefinition LoadTreeDefinition(ECSession session, IECInstance instance, IExtendedParameters extendedParameters)
+        {
+            return null;
+        }
+
+        public override TreeDefinition LoadTree(ECSession session, string treeType, string treeName, string treeId, bool isDefault, ConnectionInfo connectionInfo, RepositoryIdentifier repositoryIdentifier, Dictionary<string, string> treeParameters, IExtendedParameters extendedParameters)
         {
             return null;
         }
@@ -79,12 +84,12 @@ namespace Bentley.DgnECPlugin
         /// <summary>
         /// Returns true for every connection.
         /// </summary>
-        public override bool MayHaveData(RepositoryConnection connection)
+        public override bool MayHaveData(RepositoryConnection connection, IExtendedParameters extendedParameters)
         {
             return true;
         }
 
-        public override void SetQuery(RepositoryConnection connection, ECQuery query)
+        public override void SetQuery(RepositoryConnection connection, ECQuery query, IExtendedParameters extendedParameters)
         {
             if (null == connection)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("connection"));
@@ -112,11 +117,11 @@ namespace Bentley.DgnECPlugin
             extendedParam.Add(DgnTreeIdentifier, null);
 
             var viewOptions = new ConfigurableECPluginViewOptions();
-            viewOptions.SchemaNodeDetailsType = ConfigurableECPluginDetailsType.Details;
-            viewOptions.ClassNodeDetailsType = ConfigurableECPluginDetailsType.Contents;
-            viewOptions.RelationshipClassNodeDetailsType = ConfigurableECPluginDetailsType.Details;
-            viewOptions.InstanceNodeDetailsType = ConfigurableECPluginDetailsType.Details;
-            viewOptions.SearchNodeDetailsType = ConfigurableECPluginDetailsType.Contents;
+            viewOptions.SchemaNodeDetailsType = ConfigurableECPluginDetailsType.PropertyPane;
+            viewOptions.ClassNodeDetailsType = ConfigurableECPluginDetailsType.ECGrid;
+            viewOptions.RelationshipClassNodeDetailsType = ConfigurableECPluginDetailsType.PropertyPane;
+            viewOptions.InstanceNodeDetailsType = ConfigurableECPluginDetailsType.PropertyPane;
+            viewOptions.SearchNodeDetailsType = ConfigurableECPluginDetailsType.ECGrid;
 
             NamedValueAccessor<ConfigurableECPluginViewOptions, ConfigurableECPluginViewOptions>.SetIn(extendedParam, viewOptions);
 

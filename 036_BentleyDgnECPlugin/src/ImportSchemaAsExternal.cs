@@ -1,6 +1,5 @@
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
-using Bentley.ECSystem.Session.SchemaMerge;
 
 using Bentley.Collections;
 

@@ -84,7 +84,7 @@ namespace Bentley.IModel.ViewImporter
                 {
                     LogMessage(String.Format(CultureInfo.CurrentCulture, Resources.ProcessingTable, tableName));
                     TableMetaData tableMetaData = null;
-                    DataTable table = s_sourceIModelView.GetTable(tableName, ref tableMetaData);
+                    DataTable table = s_sourceIModelView.GetTable(tableName, out tableMetaData);
                     List<IECInstance> tableItems = null;
                     IECClass ecClass = null;
                     string className = tableName;
@@ -330,7 +330,7 @@ namespace Bentley.IModel.ViewImporter
                     {
                         // Without an explicit graphics root the first class of the denormalization
                         // tree is used, which requires the tree to have at least one root.
-                        rootClass = config.DenormalizationTree.root[0].denormClass.ClassName;
+                        rootClass = config.DenormalizationTree.root.ClassData.ClassName;
                     }
                     break;
                 }

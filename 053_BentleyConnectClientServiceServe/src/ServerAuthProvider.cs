@@ -3,6 +3,7 @@ using System.ServiceModel.Description;
 using System.Net.Security;
 using Bentley.Select.Shareable;
 using System.IdentityModel.Tokens;
+using Bentley.Connect.Client.Framework;
 
 namespace Bentley.Connect.Client.Service.Server
 {

@@ -23,7 +23,7 @@ namespace Bentley.Connect.Client.Service.Server
 
         static readonly ILog s_logger = LogManager.GetLogger(typeof(Services));
 
-        private static IAPIService m_apiService = null;
+        private static APIServiceV2 m_apiService = null;
         private static ILicenseAuthService m_licServiceV1 = null;
         private const string ShareGuid = "{02c636e0-bb36-44c4-a0d0-86137c4bfadc}";
         private static SyncManager m_syncPoller = null;

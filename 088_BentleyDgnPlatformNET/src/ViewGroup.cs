@@ -621,7 +621,7 @@ public partial class ViewGroup : System.IDisposable
 namespace Bentley.DgnPlatformNET
 {
 /// <summary> Defines fixed values for level color </summary>
-public class LevelDefinitionColor
+public partial class LevelDefinitionColor
 {
 
     private byte[] m_native;

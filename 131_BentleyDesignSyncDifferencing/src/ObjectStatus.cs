@@ -69,7 +69,7 @@ namespace Bentley.DesignSync.Differencing
                 // ItemAcceptedStateChanged.
                 m_acceptedState = value;
                 // PartialProperty and Undefined cannot be set for all properties
-                if (value != AcceptState.PartialProperty && value != AcceptState.Undefined)
+                if (value != AcceptState.Partial && value != AcceptState.None)
                     {
                     // The per-property update passes false so each property does not recompute the
                     // object state while this setter runs.
@@ -103,8 +103,8 @@ namespace Bentley.DesignSync.Differencing
                 {
                 // AcceptedAlways counts as a rejection here, in line with UpdateItemAcceptedState,
                 // which adds it to anyRejectedCount; an unknown name returns false.
-                if (propertyStatus.AcceptedState == AcceptState.Reject ||
-                    propertyStatus.AcceptedState == AcceptState.AcceptedAlways)
+                if (propertyStatus.AcceptedState == AcceptState.Rejected ||
+                    propertyStatus.AcceptedState == AcceptState.AlwaysRejected)
                     return true;
                 }
 
@@ -122,8 +122,8 @@ namespace Bentley.DesignSync.Differencing
             int count = 0;
             foreach (PropertyStatus propertyStatus in m_acceptedStatePropertyList.Values)
                 {
-                if (propertyStatus.AcceptedState == AcceptState.Reject ||
-                    propertyStatus.AcceptedState == AcceptState.AcceptedAlways)
+                if (propertyStatus.AcceptedState == AcceptState.Rejected ||
+                    propertyStatus.AcceptedState == AcceptState.AlwaysRejected)
                     count++;
                 }
 
@@ -219,7 +219,7 @@ namespace Bentley.DesignSync.Differencing
 
             foreach (KeyValuePair<string, PropertyStatus> ps in m_acceptedStatePropertyList)
                 {
-                if (ps.Value.AcceptedState == AcceptState.AcceptedAlways)
+                if (ps.Value.AcceptedState == AcceptState.AlwaysRejected)
                     names.Add (ps.Key);
                 }
 
@@ -247,17 +247,17 @@ namespace Bentley.DesignSync.Differencing
                     {
                     switch (propertyStatus.AcceptedState)
                         {
-                        case AcceptState.AcceptedAlways:
+                        case AcceptState.AlwaysRejected:
                             alwaysRejectedCount++;
                             anyRejectedCount++;
                             break;
-                        case AcceptState.AcceptedNormal:
+                        case AcceptState.Accepted:
                             acceptedCount++;
                             break;
-                        case AcceptState.ReadOnly:
+                        case AcceptState.None:
                             readOnlyCount++;
                             break;
-                        case AcceptState.Reject:
+                        case AcceptState.Rejected:
                             rejectedCount++;
                             anyRejectedCount++;
                             break;
@@ -267,7 +267,7 @@ namespace Bentley.DesignSync.Differencing
                 }
 
             {
-            AcceptState currentObjectAcceptedState = AcceptState.Undefined;
+            AcceptState currentObjectAcceptedState = AcceptState.None;
 
             // The checks run in this order, and with zero counted properties every count equals
             // totalCount, so an object with none (or with all read-only) becomes ReadOnly.
@@ -275,19 +275,19 @@ namespace Bentley.DesignSync.Differencing
             // state Reject; 2 AcceptedNormal and 1 Reject give PartialProperty.
             if (readOnlyCount == totalCount)
                 {
-                currentObjectAcceptedState = AcceptState.ReadOnly;
+                currentObjectAcceptedState = AcceptState.None;
                 }
             else if (acceptedCount == totalCount)
                 {
-                currentObjectAcceptedState = AcceptState.AcceptedNormal;
+                currentObjectAcceptedState = AcceptState.Accepted;
                 }
             else if (anyRejectedCount == totalCount)
                 {
-                currentObjectAcceptedState = AcceptState.Reject;
+                currentObjectAcceptedState = AcceptState.Rejected;
                 }
             else
                 {
-                currentObjectAcceptedState = AcceptState.PartialProperty;
+                currentObjectAcceptedState = AcceptState.Partial;
                 }
 
             //Only fire event if value was changed

@@ -50,7 +50,7 @@ namespace Bentley.DesignSync.Differencing
             {
             // PartialProperty is only derived for an object as a whole, never set on a single
             // property.
-            if (acceptState == AcceptState.PartialProperty)
+            if (acceptState == AcceptState.Partial)
                 {
                 string message = "Property Accepted State cannot be set to 'Partial'";
                 m_logger.error (message);

@@ -8,7 +8,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECExchange;
 using Bentley.ECExchange.Differencing;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.Validation;
 using Bentley.EC.Persistence.Operations;
 
 using Bentley.DesignSync.Interfaces;
@@ -110,7 +109,7 @@ namespace Bentley.DesignSync.Differencing
             // Rejected comes from a Removed state and Unchanged from any state not mapped below,
             // so these callers get the baseline copy rather than the tracked instance. New and
             // Modified instances are returned as tracked.
-            if (diffStatus == DiffStatus.Rejected || diffStatus == DiffStatus.Unchanged)
+            if (diffStatus == DiffStatus.Deleted || diffStatus == DiffStatus.Equal)
                 {
                 targetInstance = m_changeSet.GetBaseline(targetInstance);
                 }
@@ -146,7 +145,7 @@ namespace Bentley.DesignSync.Differencing
             // entry is never mistaken for an untouched one.
             if (instance == null)
                 {
-                return DiffStatus.Unresolved; // We do not want to accept the same instance first from target
+                return DiffStatus.NonExisting; // We do not want to accept the same instance first from target
                                                 // and secondly from source
                 }
             ChangeSetElementState state = (ChangeSetElementState)m_changeSet.GetState (instance);
@@ -167,7 +166,7 @@ namespace Bentley.DesignSync.Differencing
                 }
             // Current reads the tracked instance. Any other version needs baselines, and it
             // returns null when baselines are disabled or no baseline exists.
-            if (propValueVersion == PropertyValueVersion.Current)
+            if (propValueVersion == PropertyValueVersion.Source)
                 {
                 // Get modified value from changeset or the unmodified value from the baseline
                 propValue = Utilities.GetECPropertyValue (instance, propertyName, false);
@@ -200,13 +199,13 @@ namespace Bentley.DesignSync.Differencing
             // other status returns false.
             switch (state)
                 {
-                case DiffStatus.Accepted:
+                case DiffStatus.New:
                     retVal = true;
                     break;
-                case DiffStatus.Rejected:
+                case DiffStatus.Deleted:
                     retVal = true;
                     break;
-                case DiffStatus.Conflicted:
+                case DiffStatus.Modified:
                     // For a Conflicted status GetInstance returns the tracked instance, not the
                     // baseline, so the change set can enumerate its changed properties.
                     IECInstance instance = this.GetInstance(ecKey);
@@ -310,7 +309,7 @@ namespace Bentley.DesignSync.Differencing
                 ObjectStatus diffItem = entry as ObjectStatus;
                 // Only Accepted and RejectedAlways items are written to the output; every other
                 // accept state is skipped.
-                if ( diffItem.AcceptedState == AcceptState.Accepted || diffItem.AcceptedState == AcceptState.RejectedAlways )
+                if ( diffItem.AcceptedState == AcceptState.Accepted || diffItem.AcceptedState == AcceptState.AlwaysRejected )
                     {
                     if (baselineEnabled)
                         {
@@ -519,17 +518,17 @@ namespace Bentley.DesignSync.Differencing
             {
             // Mapping: New becomes Accepted, Removed becomes Rejected and Modified becomes
             // Conflicted. Every other state falls through to Unchanged.
-            DiffStatus returnValue = DiffStatus.Unchanged;
+            DiffStatus returnValue = DiffStatus.Equal;
             switch (changeState)
                 {
                 case ChangeSetElementState.New:
-                    returnValue = DiffStatus.Accepted;
+                    returnValue = DiffStatus.New;
                     break;
-                case ChangeSetElementState.Removed:
-                    returnValue = DiffStatus.Rejected;
+                case ChangeSetElementState.Deleted:
+                    returnValue = DiffStatus.Deleted;
                     break;
                 case ChangeSetElementState.Modified:
-                    returnValue = DiffStatus.Conflicted;
+                    returnValue = DiffStatus.Modified;
                 break;
 				}
             return returnValue;
@@ -548,20 +547,20 @@ namespace Bentley.DesignSync.Differencing
             // enumerate everything.
             switch (diffStatus)
                 {
-                case DiffStatus.Accepted:
-                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.InsertedOnly);
+                case DiffStatus.New:
+                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements);
                     break;
-                case DiffStatus.Conflicted:
-                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ModifiedOnly);
+                case DiffStatus.Modified:
+                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements);
                     break;
-                case DiffStatus.Rejected:
-                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.DeletedOnly);
+                case DiffStatus.Deleted:
+                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNonDeletedElements);
                     break;
-                case DiffStatus.Unchanged:
-                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.NotModifiedOnly);
+                case DiffStatus.Equal:
+                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements);
                     break;
                 default:
-                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.All);
+                    enumerableChangeSet = m_changeSet.GetEnumerable(ChangeSetEnumeratorFlags.None);
                     break;
                 }
             return enumerableChangeSet;

@@ -134,13 +134,13 @@ namespace Bentley.DesignSync.Differencing
         private IECInstance CreateAlwaysRejectedStatusItem( ObjectStatus diffItem )
         {
             IList<string> alwaysRejPropNames = diffItem.GetAlwaysRejectedPropertyNames();
-            if ( diffItem.AcceptedState != AcceptState.AlwaysRejectedButApproved && alwaysRejPropNames.Count == 0)
+            if ( diffItem.AcceptedState != AcceptState.AlwaysRejected && alwaysRejPropNames.Count == 0)
             {
                 return null;
             }
 
             bool alwaysRejected = false;
-            if ( diffItem.AcceptedState == AcceptState.AlwaysRejectedButApproved )
+            if ( diffItem.AcceptedState == AcceptState.AlwaysRejected )
             {
                 alwaysRejected = true;
             }
@@ -221,17 +221,17 @@ namespace Bentley.DesignSync.Differencing
                 ComparedPair pair = comparer.GetPair(itemKey);
                 DiffStatus diffStatus = pair.Status;
                 IECInstance compareInstance;
-                // A record that is only in the current decisions, or that changed, is written from
-                // the target side of the pair. A record that is only stored is written from the
-                // source side and marked Deleted, so a decision the user has withdrawn is removed
-                // from the repository.
-                if ((DiffStatus.ExistsInSource == diffStatus) || (DiffStatus.Modified == diffStatus))
-                {
-                    compareInstance = pair.Target.Instance;
-                }
-                else if (DiffStatus.ExistsInTarget == diffStatus)
+                // A record that is only in the current decisions (the source side) is written as
+                // New. A changed record is written from the stored (target) side, keeping its id.
+                // A record that is only stored is marked Deleted, so a decision the user has
+                // withdrawn is removed from the repository.
+                if (DiffStatus.New == diffStatus)
                 {
                     compareInstance = pair.Source.Instance;
+                }
+                else if ((DiffStatus.Modified == diffStatus) || (DiffStatus.Deleted == diffStatus))
+                {
+                    compareInstance = pair.Target.Instance;
                 }
                 else
                 {
@@ -244,7 +244,7 @@ namespace Bentley.DesignSync.Differencing
                 if (diffStatus == DiffStatus.Modified)
                 {
                     string currentId = compareInstance.InstanceId;
-                    IList<string> allAccessors = new List<string>(ECInstanceDifferences.GetInstanceDifferences(pair.Source.Instance, compareInstance, false).DifferenceAccessStrings);
+                    IList<string> allAccessors = new List<string>(ECInstanceDifferences.GetInstanceDifferences(pair.Source.Instance, compareInstance).DifferenceAccessStrings);
                     ECInstanceHelper.CopyInstanceData(pair.Source.Instance, compareInstance, allAccessors);
                     compareInstance.InstanceId = currentId;
                 }
@@ -255,13 +255,13 @@ namespace Bentley.DesignSync.Differencing
 
         protected internal static ChangeSetElementState GetChangeSetStateFromDiffStatus(DiffStatus diffStatus)
         {
-            ChangeSetElementState state = ChangeSetElementState.NoChanges;
+            ChangeSetElementState state = ChangeSetElementState.Existing;
 
-            if (DiffStatus.ExistsInSource == diffStatus)
+            if (DiffStatus.New == diffStatus)
             {
                 state = ChangeSetElementState.New;
             }
-            else if (DiffStatus.ExistsInTarget == diffStatus)
+            else if (DiffStatus.Deleted == diffStatus)
             {
                 state = ChangeSetElementState.Deleted;
             }
@@ -310,7 +310,7 @@ namespace Bentley.DesignSync.Differencing
                 DiffedRelationship diffedRel = m_relationshipCache[syncKey];
                 if (diffedRel != null)
                 {
-                    if (diffedRel.Status == DiffStatus.ExistsInTarget || diffedRel.Status == DiffStatus.ExistsInSource)
+                    if (diffedRel.Status == DiffStatus.Deleted || diffedRel.Status == DiffStatus.New)
                     {
                         IECRelationshipInstance relInst = GetSourceInstance( diffedRel.RelationshipKey) as IECRelationshipInstance;
 
@@ -387,7 +387,7 @@ namespace Bentley.DesignSync.Differencing
                 {
                     return false;
                 }
-                if ( propertyStatus.AcceptedState == AcceptState.Rejected || propertyStatus.AcceptedState == AcceptState.AlwaysRejectedButApproved)
+                if ( propertyStatus.AcceptedState == AcceptState.Rejected || propertyStatus.AcceptedState == AcceptState.AlwaysRejected)
                 {
                     return true;
                 }
@@ -429,8 +429,8 @@ namespace Bentley.DesignSync.Differencing
         internal List<ECKey> GetAllChangedNonRelationshipKeys()
         {
             List<ECKey> allChanged = new List<ECKey>();
-            allChanged.AddRange(GetInstanceKeysWithStatus(DiffStatus.ExistsInTarget));
-            allChanged.AddRange(GetInstanceKeysWithStatus(DiffStatus.ExistsInSource));
+            allChanged.AddRange(GetInstanceKeysWithStatus(DiffStatus.Deleted));
+            allChanged.AddRange(GetInstanceKeysWithStatus(DiffStatus.New));
             allChanged.AddRange(GetInstanceKeysWithStatus(DiffStatus.Modified));
             return allChanged;
         }
@@ -439,8 +439,8 @@ namespace Bentley.DesignSync.Differencing
         {
             List<ECKey> diffedRels = new List<ECKey>();
             diffedRels.AddRange(GetRelationshipKeysWithStatus(DiffStatus.Modified));
-            diffedRels.AddRange(GetRelationshipKeysWithStatus(DiffStatus.ExistsInTarget));
-            diffedRels.AddRange(GetRelationshipKeysWithStatus(DiffStatus.ExistsInSource));
+            diffedRels.AddRange(GetRelationshipKeysWithStatus(DiffStatus.Deleted));
+            diffedRels.AddRange(GetRelationshipKeysWithStatus(DiffStatus.New));
             return diffedRels;
         }
 
@@ -494,7 +494,7 @@ namespace Bentley.DesignSync.Differencing
 
                 if (globalAlwaysRejected)
                 {
-                    initialAcceptKeyValue = AcceptState.AlwaysRejectedButApproved;
+                    initialAcceptKeyValue = AcceptState.AlwaysRejected;
                 }
                 else if (rejPropAccessorsArray != null && rejPropAccessorsArray.Count > 0)
                 {
@@ -510,11 +510,11 @@ namespace Bentley.DesignSync.Differencing
                         // only matters when the same accessor appears twice in the stored array.
                         if (!instStatus.Contains(propVal.StringValue))
                         {
-                            instStatus.Add(propVal.StringValue, false, AcceptState.AlwaysRejectedButApproved, false);
+                            instStatus.Add(propVal.StringValue, false, AcceptState.AlwaysRejected, false);
                         }
                         else
                         {
-                            instStatus[propVal.StringValue].SetAcceptedState(AcceptState.AlwaysRejectedButApproved, false);
+                            instStatus[propVal.StringValue].SetAcceptedState(AcceptState.AlwaysRejected, false);
                         }
                     }
                 }

@@ -109,7 +109,7 @@ namespace Bentley.DesignSync.Differencing
             ECKey key = (ECKey) ecKey;
             // Deleted items exist only in the target set and unchanged ones are read from the
             // target too; all other states are read from the source set.
-            if (status == DiffStatus.Deleted || status == DiffStatus.None)
+            if (status == DiffStatus.Deleted || status == DiffStatus.NonExisting)
                 {
                 instance = m_objectSetComparer.TargetSet.GetInstance(key);
                 }
@@ -161,7 +161,7 @@ namespace Bentley.DesignSync.Differencing
             ECKey key = (ECKey)ecKey;
             DiffStatus status = GetStatus(key);
             // An added item has no target instance, so null is returned for it.
-            if (status != DiffStatus.Added)
+            if (status != DiffStatus.New)
                 {
                 instance = m_objectSetComparer.TargetSet.GetInstance(key);                
                 }
@@ -299,7 +299,7 @@ namespace Bentley.DesignSync.Differencing
                 if (instance != null)
                     {
                     ObjectStatus diffItem = (ObjectStatus)CreateObjectStatusInstance(ecKey);
-                    diffItem.AcceptedState = AcceptState.MarkForUpdate;
+                    diffItem.AcceptedState = AcceptState.Accepted;
 
                     ProcessInstanceForChangeSet(diffItem, ecKey, changeset);
                     }
@@ -315,7 +315,7 @@ namespace Bentley.DesignSync.Differencing
                 if (instance != null)
                     {
                     IObjectStatus diffItem = CreateObjectStatusInstance(ecKey);
-                    diffItem.AcceptedState = AcceptState.MarkForUpdate;
+                    diffItem.AcceptedState = AcceptState.Accepted;
                     // Relationships are passed with no status item, so nothing is excluded when
                     // the copy is made.
                     ProcessInstanceForChangeSet(null, ecKey, changeset);
@@ -336,7 +336,7 @@ namespace Bentley.DesignSync.Differencing
             // state is left out of the change set.
             foreach (IObjectStatus diffItem in diffItemList)
                 {
-                if (diffItem.AcceptedState == AcceptState.MarkForUpdate || diffItem.AcceptedState == AcceptState.ResolveAndUpdate)
+                if (diffItem.AcceptedState == AcceptState.Accepted || diffItem.AcceptedState == AcceptState.Partial)
                     {
                     IECInstance instance = GetInstance(diffItem.ECKey);
                     if (!(instance is IECRelationshipInstance))
@@ -441,7 +441,7 @@ namespace Bentley.DesignSync.Differencing
                 // rather than Modified.
                 if (changedPropertyNames.Count == 0)
                     {
-                    modifiedState = ChangeSetElementState.Unchanged;
+                    modifiedState = ChangeSetElementState.Existing;
                     }
                 AddToChangeSet(changeSet, sourceECInstance, copiedInstance, ecKey, modifiedState);
 
@@ -730,7 +730,7 @@ namespace Bentley.DesignSync.Differencing
                     {
                     return null;
                     }
-                 if (endPoint == ECRelationshipEnd.ECRelationshipEnd_Source) 
+                 if (endPoint == ECRelationshipEnd.Source) 
                     {
                     instance = relationshipInstance.Source;
                     }
@@ -747,7 +747,7 @@ namespace Bentley.DesignSync.Differencing
                     {
                     return null;
                     }
-                if (endPoint == ECRelationshipEnd.ECRelationshipEnd_Source)
+                if (endPoint == ECRelationshipEnd.Source)
                     {
                     instance = relationshipInstance.Source;
                     }

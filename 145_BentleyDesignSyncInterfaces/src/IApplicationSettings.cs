@@ -8,7 +8,7 @@ namespace Bentley.DesignSync.Interfaces
    /// <summary>
    /// Interface for sharing application settings such that hosted applications can retrieve settings, and components can raise events when settings are changed
    /// </summary>
-   public interface IApplicationSettings<TKey, TValue>
+   public interface IApplicationSettings<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
       {
       #region IDictionary methods
 

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Utils;
-using Bentley.ECObjects.Schema.Descriptor;
-using Bentley.ECObjects.Helpers;
-using Bentley.ECObjects.Values;
 
 namespace Bentley.DesignSync.Interfaces
 {

@@ -62,7 +62,7 @@ namespace Bentley.DesignSync.Interfaces
          {
          var invalidRelationships = new List<IECRelationshipInstance>();
 
-         var list = m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Added);
+         var list = m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.New);
          foreach (ECKey key in list)
             {
             // Only added relationships that are accepted or partial are checked, since only those
@@ -190,7 +190,7 @@ namespace Bentley.DesignSync.Interfaces
             return false;
             }
          //Added Object exists in target if it is already added
-         if (status == DiffStatus.Added && !includeInSet)
+         if (status == DiffStatus.New && !includeInSet)
             {
             return false;
             }

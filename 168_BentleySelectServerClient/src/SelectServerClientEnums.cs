@@ -148,6 +148,10 @@ public enum LicenseStatus
     SOCKET_FAIL = -3,
     LS_SERVER_GENERIC_FAILURE = -4,
     LS_SERVER_VIRTUAL_MACHINE_DETECTED = -5,
+    /// <summary>Names of another licence client version (the recommendation service's usage tracking).</summary>
+    LicenseOk = Ok,
+    GracePeriod = Offline,
+    DemoMode = Trial,
     }
 
 /// <summary>

@@ -7,10 +7,8 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.EC.Persistence.Base;
 using Bentley.ECObjects;
 using Bentley.Collections;
-using Bentley.ECObjects.Instance.Value;
 
 namespace Bentley.IModel.Core
 {

@@ -24,6 +24,7 @@ using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET.Elements;
+using Bentley.DgnPlatformNET.FileIO;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence;
 
@@ -46,6 +47,8 @@ using Bentley.IModel.Core.IMSLogin;
 
 using Bentley.GeometryNET.Common;
 using Bentley.GeometryNET;
+using Coordinate = Bentley.GeometryNET.Common.Coordinate;
+using ModelElementsCollection = Bentley.DgnPlatformNET.ModelElementsCollection;
 using System.Collections.ObjectModel;
 
 
@@ -309,7 +312,7 @@ namespace Bentley.IModel.Core
         /// </summary>
         static void DoLogin()
         {
-            WSFed_SSO.WebLogin("");
+            WSFed_SSO.WebLogin(null, "");
         }
 
         static Form ProvideBrowserHost(out WebBrowser browser, out bool autoFormClose)
@@ -980,7 +983,7 @@ namespace Bentley.IModel.Core
                     foreach (LevelHandle level in levels.GetHandles())
                     {
                         if (level.IsValid)
-                            yield return level.DisplayName;
+                            yield return level.Name;
                     }
 
                     foreach (DgnAttachment attachment in model.GetDgnAttachments())
@@ -988,7 +991,7 @@ namespace Bentley.IModel.Core
                         LevelCache attachedLevels = attachment.GetDgnModel().GetFileLevelCache();
                         foreach (LevelHandle level in attachedLevels.GetHandles())
                         {
-                            yield return level.DisplayName;
+                            yield return level.Name;
                         }
                     }
                 }
@@ -1196,7 +1199,7 @@ namespace Bentley.IModel.Core
         internal void CreateRelationshipInstance(IDgnECInstance sourceinstance, IDgnECInstance targetinstance, IECRelationshipClass rel)
         {
 
-            IDgnECRelationshipEnabler enabler = DgnECManager.Manager.ObtainDgnECRelationshipEnabler(this.DgnConnection.DgnFile, rel);
+            DgnECRelationshipEnabler enabler = DgnECManager.Manager.ObtainDgnECRelationshipEnabler(this.DgnConnection.DgnFile, rel);
             enabler.CreateRelationshipOnElement(sourceinstance, targetinstance);
 
         }
@@ -1318,7 +1321,7 @@ namespace Bentley.IModel.Core
             {
                 throw new ReadOnlyDGNException("Cannot add element to an i-model opened for read-only");
             }
-            Coordinate origin = new Coordinate(new DPoint3d(0.0, 0.0, 0.0));
+            Coordinate origin = new Coordinate(new Bentley.GeometryNET.DPoint3d(0.0, 0.0, 0.0));
 
             return CreateElement(origin);
         }

@@ -226,7 +226,7 @@ namespace Bentley.IModel.Core
                 var levelHandle = fileLevelCache.GetLevel(levelId);
 
                 if (levelHandle.IsValid)
-                    return levelHandle.DisplayName;
+                    return levelHandle.Name;
                 else
                     return "";
                 }

@@ -55,7 +55,7 @@ namespace Bentley.IModel.Core
                 if (m_results.ContainsKey(tabelName))
                     return m_results[tabelName].GetTable();
 
-                Model m = new Model(imodel.Connection);
+                Model m = new Model(imodel.Connection, false);
 
                 Configuration conf = m_transformation.GetConfiguration(tabelName);
                 // An unknown table name returns null and nothing is cached, so a later call with
@@ -86,7 +86,7 @@ namespace Bentley.IModel.Core
                 }
             else
                 {
-                Model m = new Model(imodel.Connection);
+                Model m = new Model(imodel.Connection, false);
 
                 Configuration conf = m_transformation.GetConfiguration(tableName);
                 if (null == conf)

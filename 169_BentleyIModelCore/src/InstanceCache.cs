@@ -47,7 +47,7 @@ namespace Bentley.IModel.Core
                 {
                 // Only the first supported target class is checked; a key present under a later
                 // supported class is not found.
-                if (ECClassHelper.Supports (rc, pair.Key, RelationshipEndpoint.Target))
+                if (ECClassHelper.IsClassSupported (pair.Key, rc, RelationshipEndpoint.Target))
                     {
                     return pair.Value.ContainsKey(key);
                     }
@@ -65,7 +65,7 @@ namespace Bentley.IModel.Core
 
             foreach (var key in TargetInstances.Keys)
                 {
-                if (ECClassHelper.Supports (rc, key, RelationshipEndpoint.Target))
+                if (ECClassHelper.IsClassSupported (key, rc, RelationshipEndpoint.Target))
                     {
                     returned.Add (TargetInstances[key]);
                     }

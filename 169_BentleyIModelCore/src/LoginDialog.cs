@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Bentley.DGNDev;
 using System.Security.Authentication;
 using Bentley.IModel.Core.IMSLogin;
 

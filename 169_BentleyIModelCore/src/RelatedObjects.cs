@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC;
 
-using Bentley.ECObjects.Xml;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 

@@ -74,7 +74,24 @@ namespace Bentley.IModel.Core
 
             // Inherited rules are included, and identities are resolved to account names so they
             // can be matched against the user's roles.
-            AuthorizationRuleCollection rules = System.IO.File.GetAccessControl(filePathName).GetAccessRules(true, true, typeof(NTAccount));
+            AuthorizationRuleCollection rules;
+            try
+                {
+                rules = System.IO.File.GetAccessControl(filePathName).GetAccessRules(true, true, typeof(NTAccount));
+                }
+            catch (PlatformNotSupportedException)
+                {
+                // No access control lists on this platform (Mono on Unix): the access is tried instead.
+                rules = new AuthorizationRuleCollection();
+                try
+                    {
+                    using (new FileStream(filePathName, FileMode.Open, FileOpenOption.READONLY == openOption ? FileAccess.Read : FileAccess.ReadWrite, FileShare.ReadWrite))
+                        success = true;
+                    }
+                catch (UnauthorizedAccessException)
+                    {
+                    }
+                }
             WindowsPrincipal user = new WindowsPrincipal(WindowsIdentity.GetCurrent());
 
             foreach (FileSystemAccessRule fileRule in rules)

@@ -21,7 +21,7 @@ namespace Bentley.ECSystem
     /// this and throws a ProgrammerException if they differ.
     /// </summary>
     [DataContractAttribute]
-    public abstract class ECPolicy : IECDump, IExtendable
+    public abstract partial class ECPolicy : IECDump, IExtendable
         {
         /// <summary>
         /// Once true, SetAssertionValue and RemoveAssertionValue throw NotSupportedException;

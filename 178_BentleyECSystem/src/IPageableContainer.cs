@@ -49,7 +49,12 @@ namespace Bentley.ECSystem
         /// <summary>
         /// Only policies that a user has opted into are checked.
         /// </summary>
-        OptInOnly       // Only verify user opt-ins.
+        OptInOnly,      // Only verify user opt-ins.
+
+        /// <summary>
+        /// Every policy is checked (the DesignSync policies, 008, use it).
+        /// </summary>
+        Strict
         }
 
     /// <summary>

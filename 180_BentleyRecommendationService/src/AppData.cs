@@ -654,7 +654,7 @@ namespace Bentley.Recommendation.Service
         }
 
 
-    public static class Startup
+    public static partial class Startup
         {
         static System.ServiceModel.ServiceHost s_Contract1ServiceHost = null;
         static System.ServiceModel.ServiceHost s_Contract1BServiceHost = null;

@@ -376,7 +376,8 @@ namespace Bentley.Recommendation.Service
                 {
                     // Opening a path that does not exist creates an empty database without the
                     // table, so later queries fail and are logged.
-                    string connectionString = string.Format("Data Source={0};Version=3;", m_cacheDbPath);
+                    // Not enlisted: Mono's WCF leaves an ambient transaction on the thread that opened the hosts.
+                    string connectionString = string.Format("Data Source={0};Version=3;Enlist=False;", m_cacheDbPath);
                     m_sqliteConnection = new SQLiteConnection(connectionString);
                     m_sqliteConnection.Open();
                 }

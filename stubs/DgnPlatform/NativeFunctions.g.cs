@@ -106,9 +106,9 @@ public unsafe partial class DgnPlatformNativeModule
     public static void dnb (global::Bentley.StandardCpp.StdBlock8Part01* a0, global::Bentley.StandardCpp.StdBlock8Part01* a1) { }
     public static double dom (global::Bentley.ECN.ECValue* a0) { return default; }
     public static long don (global::Bentley.ECN.ECValue* a0) { return default; }
-    public static global::Bentley.DgnPlatform.DgnModel* dpz (global::Bentley.DgnPlatform.DgnModelRef* a0) { return default; }
+    public static global::Bentley.DgnPlatform.DgnModel* dpz (global::Bentley.DgnPlatform.DgnModelRef* a0) { return (global::Bentley.DgnPlatform.DgnModel*)a0; }
     public static void dqu (global::Bentley.NativeCollectionBase* a0) { }
-    public static global::Bentley.DgnPlatform.DgnFile* dsr (global::Bentley.DgnPlatform.DgnModelRef* a0) { return default; }
+    public static global::Bentley.DgnPlatform.DgnFile* dsr (global::Bentley.DgnPlatform.DgnModelRef* a0) { return DgnModel_GetDgnFile ((global::Bentley.DgnPlatform.DgnModel*)a0); }
     public static void dsu (global::Bentley.DgnPlatform.EditElementHandle* a0) { }
     public static void dup (global::Bentley.ECN.SchemaKey* a0) { }
     public static void dxl (global::Bentley.StandardCpp.StdBlock24Part24* a0) { }

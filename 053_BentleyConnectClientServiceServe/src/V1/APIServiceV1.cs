@@ -9,7 +9,6 @@ using Bentley.Connect.Client.Service.V1.Model;
 using Bentley.Cloud.ThickClient.Util;
 using System.Reflection;
 using Bentley.Connect.Client.Framework;
-using Hardcodet.NetDrives.Platform;
 using Bentley.Cloud.ThickClient.IMS;
 using Common.Logging;
 using Bentley.Select.Shareable;
@@ -29,6 +28,7 @@ using Bentley.Connect.Cloud.Interface;
 using Model = Bentley.Connect.Client.Service.V1.Model;
 using UserInfo = Bentley.Connect.Client.Service.V1.Model.UserInfo;
 using FileInfo = Bentley.Connect.Client.Service.V1.Model.FileInfo;
+using ProjectInfo = Bentley.Connect.Client.Service.V1.Model.ProjectInfo;
 
 namespace Bentley.Connect.Client.Service.Server.V1
 {
@@ -488,7 +488,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
                     if (Utils.IsUserAdministrator())
                     {
                         s_logger.DebugFormat($"{nameof(Utils.IsUserAdministrator)} = true. Disabling SeCreateGlobalPrivilege before opening pipe...");
-                        using (var privDisabler = new PrivilegeModifier(Process.GetCurrentProcess(), ProcessPrivileges.Privilege.CreateGlobalPrivilege, false))
+                        using (var privDisabler = new PrivilegeModifier(Process.GetCurrentProcess(), Bentley.Select.Shareable.ProcessPrivileges.Privilege.CreateGlobalPrivilege, false))
                         {
                             serviceHost.Open();
                         }
@@ -685,7 +685,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
                 if (IsUserSessionActive())
                     throw new FaultException<ConnectClientFault>(new ConnectClientFault(ConnectClientFaultCodes.USER_ALREADY_LOGGED_IN, "A user is already logged into the client"));
 
-                bool ret = Manager.GetManager().Logon(username, password.DecryptSecure(), true) == (int)Manager.LogonResult.SUCCESS;
+                bool ret = Manager.GetManager().Logon(username, password.DecryptSecure(), true) == (int)LOGON_ERROR.SUCCESS;
                 if (ret)
                 {
                     Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_SignIn_FromAPI);
@@ -702,7 +702,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
                 if (!IsUserSessionActive())
                     throw new FaultException<ConnectClientFault>(new ConnectClientFault(ConnectClientFaultCodes.USER_NOT_LOGGED_IN, "A user is not logged into the client"));
 
-                bool ret = Manager.GetManager().Logoff() == (int)Manager.LogonResult.SUCCESS;
+                bool ret = Manager.GetManager().Logoff() == (int)LOGOFF_ERROR.SUCCESS;
                 if (ret)
                 {
                     Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_SignOut_FromAPI);

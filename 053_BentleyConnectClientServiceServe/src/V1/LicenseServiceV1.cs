@@ -230,7 +230,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
                     if (Utils.IsUserAdministrator())
                     {
                         s_logger.DebugFormat("IsUserAdministrator = true. Disabling SeCreateGlobalPrivilege before opening pipe...");
-                        using (PrivilegeModifier pm = new PrivilegeModifier(Process.GetCurrentProcess(), ProcessPrivileges.Privilege.SeCreateGlobalPrivilege, false))
+                        using (PrivilegeModifier pm = new PrivilegeModifier(Process.GetCurrentProcess(), Bentley.Select.Shareable.ProcessPrivileges.Privilege.SeCreateGlobalPrivilege, false))
                         {
                             serviceHost.Open();
                         }

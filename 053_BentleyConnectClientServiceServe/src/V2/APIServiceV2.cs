@@ -29,6 +29,8 @@ using FileInfo = Bentley.Connect.Client.Service.V2.Model.FileInfo;
 using FolderInfo = Bentley.Connect.Client.Service.V2.Model.FolderInfo;
 using CustomProperty = Bentley.Connect.Client.Service.V2.Model.CustomProperty;
 using ProjectInfo = Bentley.Connect.Client.Service.V1.Model.ProjectInfo;
+using UserInfo = Bentley.Connect.Client.Service.V1.Model.UserInfo;
+using ProjectProperty = Bentley.Connect.Client.Service.V1.Model.ProjectProperty;
 
 namespace Bentley.Connect.Client.Service.Server.V2
 {
@@ -1511,7 +1513,7 @@ namespace Bentley.Connect.Client.Service.Server.V2
         // This is used only for automated integration tests
         public void SyncNow()
         {
-             Services.Services.TestSyncNow();
+             Services.TestSyncNow();
         }
 
         public bool UpdateShareFolder(string instanceId, string folderName, string folderDesc)
@@ -1912,7 +1914,7 @@ namespace Bentley.Connect.Client.Service.Server.V2
         {
             MakeAPIServiceCall(() =>
             {
-                Client.Service.Server.Services.Services.NavigateToCCPage(pageName, productID, generation, releaseLabel);
+                Client.Service.Server.Services.NavigateToCCPage(pageName, productID, generation, releaseLabel);
             });
         }
 
@@ -1920,7 +1922,7 @@ namespace Bentley.Connect.Client.Service.Server.V2
         {
             return MakeAPIServiceCall(() =>
             {
-                return Client.Service.Server.Services.Services.GetAccountContentName();
+                return Client.Service.Server.Services.GetAccountContentName();
             });
         }
 

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using Bentley.EC.Persistence.Operation;
 
 namespace Bentley.IModel.Core.BusinessData
 {

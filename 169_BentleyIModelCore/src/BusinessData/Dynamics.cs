@@ -12,6 +12,7 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.XML;
 using Bentley.GeometryNET;
 using Bentley.GeometryNET.Common;
+using Unit = Bentley.Units.Core.Unit;
 using System.Collections;
 using Bentley.IModel.Core.MetaData;
 using Bentley.EC.Persistence.Query;

@@ -159,7 +159,7 @@ namespace Bentley.IModel.Core.CustomAttribute
         {
             // Unit names are resolved once, when the attribute is constructed, against whatever
             // units library is current at that moment.
-            m_MemoryUnit = Bentley.ECObjects.Units.UnitsLibrary.Current.GetUnit(MemoryUnitName);
+            m_MemoryUnit = Bentley.Units.Core.LibraryUnits.Current.GetUnit(MemoryUnitName);
             // The single-name form stores in the same unit it holds in memory, so both properties
             // return the same Unit object and no conversion is implied between them.
             m_PersistentUnit = MemoryUnit;
@@ -171,14 +171,14 @@ namespace Bentley.IModel.Core.CustomAttribute
         /// </summary>
         public IModelUnitAttribute(string MemoryUnitName, string PersistentUnitName)
         {
-            m_MemoryUnit = Bentley.ECObjects.Units.UnitsLibrary.Current.GetUnit(MemoryUnitName);
-            m_PersistentUnit = Bentley.ECObjects.Units.UnitsLibrary.Current.GetUnit(PersistentUnitName);
+            m_MemoryUnit = Bentley.Units.Core.LibraryUnits.Current.GetUnit(MemoryUnitName);
+            m_PersistentUnit = Bentley.Units.Core.LibraryUnits.Current.GetUnit(PersistentUnitName);
         }
 
         /// <summary>
         /// Read-only, so units can only be chosen through the constructors.
         /// </summary>
-        public Bentley.ECObjects.Units.Unit MemoryUnit
+        public Bentley.Units.Core.Unit MemoryUnit
         {
             get
             {
@@ -186,7 +186,7 @@ namespace Bentley.IModel.Core.CustomAttribute
             }
         }
 
-        public Bentley.ECObjects.Units.Unit PersistentUnit
+        public Bentley.Units.Core.Unit PersistentUnit
         {
             get
             {
@@ -194,7 +194,7 @@ namespace Bentley.IModel.Core.CustomAttribute
             }
         }
 
-        private Bentley.ECObjects.Units.Unit m_MemoryUnit;
-        private Bentley.ECObjects.Units.Unit m_PersistentUnit;
+        private Bentley.Units.Core.Unit m_MemoryUnit;
+        private Bentley.Units.Core.Unit m_PersistentUnit;
     }
 }

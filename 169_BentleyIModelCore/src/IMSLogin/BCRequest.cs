@@ -3,7 +3,6 @@ using System.Net;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
-using Bentley.DGNDev;
 using System.Web;
 
 namespace Bentley.IModel.Core.IMSLogin

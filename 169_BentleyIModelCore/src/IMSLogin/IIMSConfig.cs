@@ -1,6 +1,5 @@
 namespace Bentley.IModel.Core.IMSLogin
 {
-    using Bentley.Platform;
 
     /// <summary>
     /// A convenient place to store configurable data

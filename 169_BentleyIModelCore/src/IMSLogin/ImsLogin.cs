@@ -7,7 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel.Security;
 using System.Threading.Tasks;
 using System.Web;
-using Bentley.DGNDev;
 using System.Xml;
 
 using System.Windows.Forms;
@@ -43,7 +42,7 @@ namespace Bentley.IModel.Core.IMSLogin
 
         internal async Task <bool> DoLogin ()
 			{
-            Bentley.STS.Client. WSFed_SSO.WebLogin("");
+            Bentley.STS.Client. WSFed_SSO.WebLogin(null, "");
 
             await LoginResult ();
 

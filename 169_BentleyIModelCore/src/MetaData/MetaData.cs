@@ -634,11 +634,11 @@ namespace Bentley.IModel.Core.MetaData
         /// </summary>
         private static void HandlePropertyUnit(Bentley.ECObjects.Schema.IECSchema schema, Type type, string name, Bentley.ECObjects.Schema.IECProperty p)
             {
-            Bentley.ECObjects.Units.Unit memoryUnit = null;
-            Bentley.ECObjects.Units.Unit unit = GetPropertyUnit(type, name, ref memoryUnit);
+            Bentley.Units.Core.Unit memoryUnit = null;
+            Bentley.Units.Core.Unit unit = GetPropertyUnit(type, name, ref memoryUnit);
             if (unit != null)
                 {
-                Bentley.ECObjects.Units.UnitSpecification spec = new Bentley.ECObjects.Units.UnitSpecification
+                Bentley.Units.Core.UnitSpecification spec = new Bentley.Units.Core.UnitSpecification
                     {
                     ClassName    = p.ClassDefinition.Name,
                     PropertyName = p.Name,
@@ -649,7 +649,7 @@ namespace Bentley.IModel.Core.MetaData
                 }
             }
 
-        internal static Bentley.ECObjects.Units.Unit GetPropertyUnit(Type type, string name, ref Bentley.ECObjects.Units.Unit MemoryUnit)
+        internal static Bentley.Units.Core.Unit GetPropertyUnit(Type type, string name, ref Bentley.Units.Core.Unit MemoryUnit)
             {
             // A field with this name takes precedence; its property is only checked when no public
             // field exists.
@@ -930,9 +930,9 @@ namespace Bentley.IModel.Core.MetaData
                 }
             }
 
-        private Bentley.ECObjects.Units.Unit getPropertyUnit(Bentley.ECObjects.Schema.IECProperty p, Bentley.ECObjects.Units.ECSchemaUnitsManager manager)
+        private Bentley.Units.Core.Unit getPropertyUnit(Bentley.ECObjects.Schema.IECProperty p, Bentley.ECObjects.Units.ECSchemaUnitsManager manager)
             {
-            Bentley.ECObjects.Units.Unit unit = null;
+            Bentley.Units.Core.Unit unit = null;
             if (manager != null)
                 {
                 // Any failure while reading the unit specification is treated as having no unit.
@@ -994,7 +994,7 @@ namespace Bentley.IModel.Core.MetaData
         /// <summary>
         /// The Unit of the property for formatting this object
         /// </summary>
-        public Bentley.ECObjects.Units.Unit Unit;
+        public Bentley.Units.Core.Unit Unit;
         /// <summary>
         /// Initializes a Property
         /// </summary>

@@ -1322,7 +1322,7 @@ private string GetTokenFromRegistry()
             }
             catch (Exception ex)
             {
-                s_logger.ErrorFormat(Utils.PrintAllExceptions(ex));
+                s_logger.ErrorFormat(Bentley.Update.Client.Utils.PrintAllExceptions(ex));
                 return false;
             }
         }

@@ -36,5 +36,15 @@ namespace Bentley.Cloud.ThickClient.Util
             int value;
             return int.TryParse(GetSetting(setting), out value) ? value : defaultValue;
         }
+
+        /// <summary>Stores the setting in the running program's configuration file (its appSettings).</summary>
+        public static void SetBoolSetting(string setting, bool value)
+        {
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove(setting);
+            config.AppSettings.Settings.Add(setting, value.ToString());
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+        }
     }
 }

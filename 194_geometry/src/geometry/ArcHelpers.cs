@@ -4,7 +4,6 @@ using System;
 using Bentley.Geometry.Common;
 using Bentley.Geometry;
 
-using Bentley.GeometryNET;
 using System.Runtime.InteropServices;
 
 /// <summary>

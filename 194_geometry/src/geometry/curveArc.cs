@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
-using Bentley.GeometryNET;
 
 
 /// <summary>

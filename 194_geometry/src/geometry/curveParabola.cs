@@ -3,7 +3,6 @@ namespace geometry;
 
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
-using Bentley.GeometryNET;
 
 
 /// <summary>

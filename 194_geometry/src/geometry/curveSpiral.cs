@@ -3,7 +3,6 @@ namespace geometry;
 
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
-using Bentley.GeometryNET;
 
 /// <summary>
 /// Transition spiral kept in working units with its placement frame, bearings, radii and active

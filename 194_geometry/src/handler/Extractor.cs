@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using belleno.ie;
 
-using Bentley.GeometryNET.Syntax;
-using Bentley.Geometry.SymbologyStructs;
 using Bentley.Geometry.Common; 
 
 using Bentley.DgnPlatformNET;

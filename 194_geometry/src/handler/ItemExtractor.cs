@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using boost; 
 using belleno.ie;
 
-using Bentley.GeometryNET.Syntax;
-using Bentley.Geometry.SymbologyStructs;
 using Bentley.Geometry.Common; 
 
 using Bentley.DgnPlatformNET;

@@ -4,8 +4,6 @@ using boost;
 using belleno;
 using belleno.ie;
 
-using Bentley.GeometryNET.Syntax;
-using Bentley.Geometry.SymbologyStructs;
 using Bentley.Geometry.Common; 
 
 using Bentley.DgnPlatformNET;

@@ -5,9 +5,8 @@ using boost;
 using geometry.ieexport;
 using belleno;
 using belleno.ie;
+using tps.ie;
 
-using Bentley.GeometryNET.Syntax;
-using Bentley.Geometry.SymbologyStructs;
 using Bentley.Geometry.Common; 
 
 using Bentley.DgnPlatformNET;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Query;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence.Operations;

@@ -151,7 +151,7 @@ namespace icm
             {
                 // The repository instance goes into the change set first, ahead of every item
                 // instance.
-                changeSet1.Add(geometry.Repository.EcInstance, ChangeSetElementState.Add);
+                changeSet1.Add(geometry.Repository.EcInstance, ChangeSetElementState.New);
                 foreach (geometry.ieexport.IExportItem item in list)
                 {
                    
@@ -165,7 +165,7 @@ namespace icm
                     foreach(IECInstance i in items)
                     {
                         if(i != null)
-                            changeSet1.Add(i, ChangeSetElementState.Add);
+                            changeSet1.Add(i, ChangeSetElementState.New);
                     }
                 }
                 // All items are committed together in a single repository update.

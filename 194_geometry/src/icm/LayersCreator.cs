@@ -3,7 +3,6 @@ using System;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Query;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence.Operations;

@@ -7,7 +7,7 @@ namespace relation
 	/// <summary>
 	/// Provide relation-ships between profile and alignment elements.
 	/// </summary>
-	public sealed class Relations
+	public sealed partial class Relations
 	{
 		private const string profile = "PROFILE";
 		private const string align = "ALIGNMENT";

@@ -8,7 +8,7 @@ using Bentley.Collections;
 /// The class which stores symbology and style for area and its
 /// boundaries.
 /// </summary>
-public sealed class AreaSymb : BaseSymb {
+public sealed partial class AreaSymb : BaseSymb {
   /// <summary>
   /// The area style.
   /// </summary>

@@ -8,7 +8,7 @@ using Bentley.DgnECPlugin;
 /// <summary>
 ///  Polyline symbology.
 /// </summary>
-public sealed class PolyLineSymb : BaseSymb {
+public sealed partial class PolyLineSymb : BaseSymb {
   /// <summary>
   /// Return the style of Level as LevelDefinitionLineStyle class.
   /// </summary>

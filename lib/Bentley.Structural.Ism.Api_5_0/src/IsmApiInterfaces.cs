@@ -1205,7 +1205,7 @@ namespace Bentley.Structural.Ism.Api_5_0
 
     public interface IIsmParametricSteelJoist : IIsmSteelJoist
     {
-        bool GetParallelChord(ref double depth, ref IsmSteelJoistBearing bearing);
+        bool GetParallelChord(out double depth, out IsmSteelJoistBearing bearing);
         bool GetSjiGirderParallelChord(out double depth, out int spaces, out double pointLoad, out IsmLimitState loadKind, out IsmSteelJoistBearing bearing);
     }
 

@@ -146,7 +146,7 @@ namespace msclr.interop
 
 namespace info
 {
-	internal struct Program
+	internal partial struct Program
 	{
 		static Program()
 		{
