@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC;
@@ -16,7 +17,7 @@ namespace Bentley.DgnECPlugin
     /// Value accessor to an opaque class used to hold mapping meta information about a connection.  This object will
     /// expire as soon as, or at least very shortly after, Close() is called on the RepositoryConnection object.
     /// </summary>
-    public class DgnRepositoryConnection : IDisposable
+    public class DgnRepositoryConnection : Bentley.DgnPlatformNET.DgnEC.DgnRepositoryConnection
         {
         /// <summary>
         /// This is the key under which the connection's ExtendedData caches schemas.
@@ -28,7 +29,11 @@ namespace Bentley.DgnECPlugin
         private DgnModel m_model;
         private RepositoryConnection m_repositoryConnection;
 
-        private DgnHost m_dgnHost;
+        // The base constructor reads DgnFile and DgnModel (rights check, schema discovery) before this
+        // constructor's body sets the fields: until then they are read from the constructing thread.
+        private bool m_constructing = true;
+        [ThreadStatic] private static DgnFileOwner s_constructingFileOwner;
+        [ThreadStatic] private static DgnModel s_constructingModel;
 
         /// <summary>
         /// Internal to this assembly
@@ -37,42 +42,54 @@ namespace Bentley.DgnECPlugin
         /// <param name="file">DgnFileOwner object</param>
         /// <param name="model">DgnModel object</param>
         internal DgnRepositoryConnection (RepositoryConnection connection, DgnFileOwner file, DgnModel model)
+            : base (Constructing (connection, file, model))
             {
             // No argument is checked. DgnFile copes with a null file owner, but
             // ChangeRepositoryModel dereferences the model.
             m_fileOwner = file;
             m_model = model;
             m_repositoryConnection = connection;
+            m_constructing = false;
+            s_constructingFileOwner = null;
+            s_constructingModel = null;
+            }
+
+        static RepositoryConnection Constructing (RepositoryConnection connection, DgnFileOwner file, DgnModel model)
+            {
+            s_constructingFileOwner = file;
+            s_constructingModel = model;
+            return connection;
             }
 
         /// <summary>
         /// Internal use only.  Once set once, it should not be changed.
         /// </summary>
-        internal DgnHost DgnHost
+        internal new DgnHost DgnHost
             {
             get
                 {
-                return m_dgnHost;
+                return base.DgnHost;
                 }
             set
                 {
-                m_dgnHost = value;
+                base.DgnHost = value;
                 }
             }
 
         /// <summary>
         /// Returns the DgnFile object for the connection
         /// </summary>
-        public DgnFile DgnFile
+        public override DgnFile DgnFile
             {
             get
                 {
+                DgnFileOwner fileOwner = m_constructing ? s_constructingFileOwner : m_fileOwner;
                 // The owned file takes precedence. Without one, the model's file is used, and null
                 // is returned when neither is set.
-                if (null != m_fileOwner)
-                    return m_fileOwner.DgnFile;
-                else if (null != m_model)
-                    return m_model.GetDgnFile ();
+                if (null != fileOwner)
+                    return fileOwner.DgnFile;
+                else if (null != DgnModel)
+                    return DgnModel.GetDgnFile ();
 
                 return null;
                 }
@@ -81,18 +98,18 @@ namespace Bentley.DgnECPlugin
         /// <summary>
         /// Returns the DgnModel object for the connection
         /// </summary>
-        public DgnModel DgnModel
+        public override DgnModel DgnModel
             {
             get
                 {
-                return m_model;
+                return m_constructing ? s_constructingModel : m_model;
                 }
             }
 
         /// <summary>
         /// Returns the underlying ECSystem RepositoryConnection object
         /// </summary>
-        public RepositoryConnection Connection
+        public override RepositoryConnection Connection
             {
             get
                 {
@@ -111,7 +128,7 @@ namespace Bentley.DgnECPlugin
         /// <summary>
         /// Disposes unmanaged resources held by this object
         /// </summary>
-        public void Dispose ()
+        public new void Dispose ()
             {
             Dispose (true);
             GC.SuppressFinalize (this);
@@ -121,7 +138,7 @@ namespace Bentley.DgnECPlugin
         /// Disposes unmanaged objects
         /// </summary>
         /// <param name="disposing">Whether or not to dispose unmanaged objects</param>
-        protected virtual void Dispose (bool disposing)
+        protected override void Dispose (bool disposing)
             {
             // Only the file owner is released here, and only on an explicit Dispose; the finalizer
             // path releases nothing. Nulling the field makes a second Dispose a no-op.
@@ -133,6 +150,32 @@ namespace Bentley.DgnECPlugin
                     m_fileOwner = null;
                     }
                 }
+            }
+
+        /// <summary>
+        /// Fills the file's dictionary model; Open has loaded the connection's model with its sections.
+        /// </summary>
+        public override bool LoadModels ()
+            {
+            return ModelLoadOption.Explicit == ConnectionOptions.LoadModels || null == DgnFile || StatusInt.Success == DgnFile.FillDictionaryModel ();
+            }
+
+        /// <summary>
+        /// The scope of the connection's model within its file; Unknown searches every host type.
+        /// </summary>
+        public override FindInstancesScope GetScope (DgnECHostType hostType)
+            {
+            FindInstancesScopeOption option = SetupFindInstancesScopeOption (DgnECHostType.Unknown == hostType ? DgnECHostType.All : hostType);
+            option.HasQualifiedPepBasedId = ConnectionOptions.QualifiedPepBasedInstanceIds;
+            return FindInstancesScope.CreateModelSpecificFileScope (DgnModel, DgnFile, option);
+            }
+
+        /// <summary>
+        /// The schemas of the connection's model, and of its attachments as the connection options say.
+        /// </summary>
+        public override IEnumerable<string> DiscoverSchemas ()
+            {
+            return DgnECManager.Manager.DiscoverSchemasForModel (DgnModel, ConnectionOptions.ReferenceModelScope, SearchExternalSchemas);
             }
 
         /// <summary>
