@@ -16,7 +16,7 @@ namespace Bentley.DGNECPlugin
     /// is carried by more than one EC instance of the model: a lookup by that id can't tell them apart. Solving
     /// keeps the id on its first instance and gives every other instance a new id.
     /// Instances are kept on the design file's elements as instance XML; their schemas are kept in the file's
-    /// "ECSchema" table, an entry per schema full name (Name.MM.mm) holding the schema XML as "Xml".
+    /// "ECSchema" table, an entry per schema full name (Name.MM.mm), or per name as 088 stores it, holding the schema XML as "Xml".
     /// </summary>
     internal class Module1
     {
@@ -114,7 +114,7 @@ namespace Bentley.DGNECPlugin
             Dictionary<string, Dictionary<string, string>> schemas;
             Dictionary<string, string> entry;
             string schemaXml;
-            if (!file.Tables.TryGetValue(SchemaTable, out schemas) || !schemas.TryGetValue(schemaName, out entry) || !entry.TryGetValue("Xml", out schemaXml))
+            if (!file.Tables.TryGetValue(SchemaTable, out schemas) || !(schemas.TryGetValue(schemaName, out entry) || schemas.TryGetValue(schemaName.Split('.')[0], out entry)) || !entry.TryGetValue("Xml", out schemaXml))
                 throw new InvalidOperationException("Schema " + schemaName + " is not in the design file.");
             IECSchema schema = new ECSchemaXmlStringReader(schemaXml).Deserialize();
             return new ECInstanceXmlStringReader(schema, xml).Deserialize();
