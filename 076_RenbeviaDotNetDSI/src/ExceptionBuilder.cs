@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Renbevia.DotNetDSI.Diagnostics;
 
 using Renbevia.DotNetDSI;
 

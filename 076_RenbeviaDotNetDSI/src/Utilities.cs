@@ -18,7 +18,7 @@ namespace Renbevia.DotNetDSI
         {
             if (null == value)
             {
-                KeyValuePair<int, string> codeMessagePair = ExceptionBuilder.ExtractMessage(Properties.INVALID_NULL_ARGUMENT);
+                KeyValuePair<int, string> codeMessagePair = ExceptionBuilder.ExtractMessage(Properties.Resources.INVALID_NULL_ARGUMENT);
                 string sErrMsg = codeMessagePair.Value;
 
                 StackTrace st = new StackTrace();
@@ -35,7 +35,7 @@ namespace Renbevia.DotNetDSI
         {
             if (null == value)
             {
-                KeyValuePair<int, string> codeMessagePair = ExceptionBuilder.ExtractMessage(Properties.INVALID_NULL_ARGUMENT);
+                KeyValuePair<int, string> codeMessagePair = ExceptionBuilder.ExtractMessage(Properties.Resources.INVALID_NULL_ARGUMENT);
                 string sErrMsg = codeMessagePair.Value;
 
                 StackTrace st = new StackTrace();
@@ -130,8 +130,8 @@ namespace Renbevia.DotNetDSI
         /// Starts with the resource default until SetConfigurationBranding changes it. The value is
         /// static and shared by every caller in the process.
         /// </summary>
-        private static string s_brandedRegistryKey = Properties.REGISTRY_RENBEVIA_KEY;
-        private static string s_brandedRegistryKey32 = Properties.REGISTRY_RENBEVIA_KEY32;
+        private static string s_brandedRegistryKey = Properties.Resources.REGISTRY_RENBEVIA_KEY;
+        private static string s_brandedRegistryKey32 = Properties.Resources.REGISTRY_RENBEVIA_KEY32;
 
         #endregion // Members
     }

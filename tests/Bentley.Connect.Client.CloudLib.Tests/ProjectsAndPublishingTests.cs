@@ -74,9 +74,9 @@ namespace Bentley.Connect.Client.CloudLib.Tests
                     {
                         connector.CloudNotificationEvent += (s, e) => { title = e.Title; told.Set(); };
                         connector.PublishFileAsync("sheet.pdf", file, "first issue", CreateFileFlags.OverwriteIfExists, project);
+                        Assert.True(told.Wait(TimeSpan.FromSeconds(30)));
                     }
 
-                    Assert.True(told.Wait(TimeSpan.FromSeconds(30)));
                     Assert.Equal("File published", title);
                     Assert.Equal(new[] { "POST /api/v1/PublishedFiles/FileAccess", "PUT /account/published/b1", "POST /api/v1/PublishedFiles?overwrite=true" },
                         server.Requests.Select(r => r.Method + " " + r.Path.Split('?')[0] + (r.Path.Contains("overwrite") ? "?overwrite=true" : "")));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Renbevia.DotNetDSI;
 using Renbevia.DotNetDSI.DataEngine;
-using Renbevia.DotNetDSI.Diagnostics;
 using Renbevia.DotNetDSI.DataEngine.Filters;
 
 namespace Renbevia.DotNetDSI.DataEngine

@@ -154,9 +154,8 @@ namespace Bentley.Connect.Client.CloudLib.Cloud
             var transfer = new BlobTransfer();
             transfer.TransferProgressChanged += new EventHandler<BlobTransfer.BlobTransferProgressChangedEventArgs>(transfer_TransferProgressChanged);
             transfer.TransferCompleted += new AsyncCompletedEventHandler(transfer_TransferCompleted);
-            transfer.UploadBlobAsync(blob, this.FullFilePath);
-
             this.Transferring = true;
+            transfer.UploadBlobAsync(blob, this.FullFilePath);
         }
         #endregion
 
