@@ -163,5 +163,8 @@ namespace Renbevia.DotNetDSI
         /// The trailing comma is legal C#. A new key added after this one continues the numbering.
         /// </summary>
         DSI_CONN_USER_NAME,
+
+        // The translation library the ADO.NET provider (Renbevia.Net) hands to metadata results.
+        TranslationDLL,
     }
 }

@@ -56,6 +56,12 @@ namespace Renbevia.DotNetDSI
         /// <summary>
         /// The last member. New keys belong after it so that existing numeric values are kept.
         /// </summary>
-        DSI_DRIVER_KEEP_NUMSTRING_LEADING_ZERO
+        DSI_DRIVER_KEEP_NUMSTRING_LEADING_ZERO,
+
+        // Keys the ADO.NET provider (Renbevia.Net) reads: rewrite into native SQL (1) or not, the driver's type name,
+        // and the folder of the data source's error messages.
+        OutputNativeString,
+        DSITypeName,
+        PathToErrorMessages
     }
 }

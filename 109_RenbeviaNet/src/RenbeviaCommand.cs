@@ -162,7 +162,7 @@ namespace Renbevia.Net
                 // created later receives it in CheckConnection.
                 if(null != m_DSIStatement)
                 {
-                    this.m_DSIStatement.SetProperty(Renbevia.DotNetDSI.StatementPropertyKey.QueryTimeout, value);
+                    this.m_DSIStatement.SetProperty(Renbevia.DotNetDSI.StatementPropertyKey.DSI_STMT_QUERY_TIMEOUT, value);
                 }
             }
         }
@@ -574,7 +574,7 @@ namespace Renbevia.Net
                     m_DSIStatement = this.Connection.DSIConnection.CreateStatement();
                     m_DSIStatement.WarningListener = this.Connection.DSIConnection.WarningListener;
                     m_DSIStatement.NotifyCursorNameChange(GetNewCursorName());
-                    m_DSIStatement.SetProperty(Renbevia.DotNetDSI.StatementPropertyKey.QueryTimeout, this.m_CommandTimeout);
+                    m_DSIStatement.SetProperty(Renbevia.DotNetDSI.StatementPropertyKey.DSI_STMT_QUERY_TIMEOUT, this.m_CommandTimeout);
                 }
                 catch (Exception e)
                 {

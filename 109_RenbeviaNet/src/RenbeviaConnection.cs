@@ -109,7 +109,7 @@ namespace Renbevia.Net
                 try
                 {
                     return m_DSIConnection.GetProperty(
-                        ConnectionPropertyKey.CurrentCatalog) as String;
+                        ConnectionPropertyKey.DSI_CONN_CURRENT_CATALOG) as String;
                 }
                 catch (DSIException e)
                 {
@@ -143,7 +143,7 @@ namespace Renbevia.Net
                 try
                 {
                     return m_DSIConnection.GetProperty(
-                        ConnectionPropertyKey.ActualUser) as String;
+                        ConnectionPropertyKey.DSI_CONN_USER_NAME) as String;
                 }
                 catch (DSIException e)
                 {
@@ -173,7 +173,7 @@ namespace Renbevia.Net
                     // Read from the shared static driver, so every open connection reports the
                     // same value.
                     return m_DSIDriver.GetProperty(
-                        DriverPropertyKey.DriverODBCVer) as String;
+                        DriverPropertyKey.DSI_DRIVER_ODBC_VER) as String;
                 }
                 catch (DSIException e)
                 {
@@ -260,7 +260,7 @@ namespace Renbevia.Net
             try
             {
                 m_DSIConnection.SetProperty(
-                    ConnectionPropertyKey.CurrentCatalog, databaseName);
+                    ConnectionPropertyKey.DSI_CONN_CURRENT_CATALOG, databaseName);
             }
             catch (DSIException e)
             {

@@ -961,7 +961,7 @@ namespace Renbevia.Net
             ++CurrentRow;
             try
             {
-                return this.m_CurrentResultSet.Move(MoveDirection.Forward, 1);
+                return this.m_CurrentResultSet.Move(MoveDirection.Next, 1);
             }
             catch (Renbevia.DotNetDSI.DSIException ex)
             {

@@ -92,7 +92,7 @@ namespace Renbevia.Net
             {
                 function = method.DeclaringType.Name;
             }
-            Log.LogFunctionEntrance(method.DeclaringType.Namespace, method.DeclaringType.Name, function + "()", LogLevel.ALL);
+            Log.LogFunctionEntrance(method.DeclaringType.Namespace, method.DeclaringType.Name, function + "()", LogLevel.Trace);
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace Renbevia.Net
                 }
             }
             function += ")";
-            Log.LogFunctionEntrance(method.DeclaringType.Namespace, method.DeclaringType.Name, function, LogLevel.ALL);
+            Log.LogFunctionEntrance(method.DeclaringType.Namespace, method.DeclaringType.Name, function, LogLevel.Trace);
         }
 
         /// <summary>
@@ -279,7 +279,7 @@ namespace Renbevia.Net
                 // All levels are turned on and both enable flags are set, so everything passes the
                 // IsEnabled check from this point on.
                 Log = new DSILogger("RenbeviaDotNet.log");
-                Log.Level = LogLevel.ALL;
+                Log.Level = LogLevel.Trace;
                 Log.IsEnabled = true;
                 IsEnabled = true;
             }

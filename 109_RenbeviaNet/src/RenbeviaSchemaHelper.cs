@@ -394,7 +394,7 @@ namespace Renbevia.Net
                 filters.Add(filter);
             }
 
-            FillMetadata(connection, dataTable, MetadataSourceID.Catalogs, filters);
+            FillMetadata(connection, dataTable, MetadataSourceID.CatalogOnly, filters);
 
             return dataTable;
         }
@@ -507,22 +507,22 @@ namespace Renbevia.Net
             dataTable.Columns.Add(DbMetaDataColumnNames.SupportedJoinOperators, typeof(SupportedJoinOperators));
 
             object[] rowValues = new object[17];
-            rowValues[0] = connection.GetProperty(ConnectionPropertyKey.CatalogSeparator);
+            rowValues[0] = connection.GetProperty(ConnectionPropertyKey.DSI_CONN_CATALOG_NAME_SEPARATOR);
             if (rowValues[0] != null)
             {
                 // The separator goes into a regex pattern column, so it is escaped. For example
                 // "." becomes "\." and matches only a literal dot.
                 rowValues[0] = Regex.Escape(rowValues[0].ToString());
             }
-            rowValues[1] = RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.DriverName);
-            rowValues[2] = RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.DriverVersion);
+            rowValues[1] = RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.DSI_DRIVER_DRIVER_NAME);
+            rowValues[2] = RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.DSI_DRIVER_VER);
             // The normalized version is the driver version unchanged; no reformatting is applied.
             rowValues[3] = rowValues[2];
 
             // The property is unboxed with a UInt16 cast, so it must be boxed as ushort. Any other
             // boxed type throws InvalidCastException. Values outside the four known cases map to
             // Unknown.
-            switch ((UInt16)connection.GetProperty(ConnectionPropertyKey.GroupByBehavior))
+            switch ((UInt16)connection.GetProperty(ConnectionPropertyKey.DSI_CONN_GROUP_BY))
             {
                 case (UInt16)DataSourceGroupByBehavior.NotSupported:
                     rowValues[4] = GroupByBehavior.NotSupported;
@@ -546,7 +546,7 @@ namespace Renbevia.Net
             // letters.
             rowValues[5] = "(^\\[\\p{Lo}\\p{Lu}\\p{Ll}_][\\p{Lo}\\p{Lu}\\p{Ll}\\p{Nd}_]*$)|(^\\\"[^\\\"\\0]|\\\"\\\"+\\\"$)";
 
-            switch ((UInt16)connection.GetProperty(ConnectionPropertyKey.UnquotedIdentifierCase))
+            switch ((UInt16)connection.GetProperty(ConnectionPropertyKey.DSI_CONN_IDENTIFIER_CASE))
             {
                 case (UInt16)UnquotedIdentifier.Sensitive:
                     rowValues[6] = IdentifierCase.Sensitive;
@@ -565,7 +565,7 @@ namespace Renbevia.Net
 
             // The property is cast to String, so a non-string value throws. Only an exact "Y"
             // means ORDER BY columns must appear in the select list.
-            rowValues[7] = "Y" == (String)connection.GetProperty(ConnectionPropertyKey.OrderBySupport);
+            rowValues[7] = "Y" == (String)connection.GetProperty(ConnectionPropertyKey.DSI_CONN_ORDER_BY_COLUMNS_IN_SELECT);
             // Parameters are positional "?" markers. The matching pattern on the next line escapes
             // the "?" because it is a regex metacharacter.
             rowValues[8] = "?";
@@ -578,7 +578,7 @@ namespace Renbevia.Net
             // For example, a""b is read as a"b.
             rowValues[12] = "(([^\"]|\"\")*)";
 
-            switch ((ushort)connection.GetProperty(ConnectionPropertyKey.QuotedIdentifierCase))
+            switch ((ushort)connection.GetProperty(ConnectionPropertyKey.DSI_CONN_QUOTED_IDENTIFIER_CASE))
             {
                 case (ushort)QuotedIdentifier.Sensitive:
                     rowValues[13] = IdentifierCase.Sensitive;
@@ -602,7 +602,7 @@ namespace Renbevia.Net
             // This is unboxed as uint and then tested flag by flag. For example, a capability word
             // holding only the Inner and LeftOuter bits yields Inner | LeftOuter. A value with
             // none of the four bits stays None.
-            uint supportedJoins = (uint)RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.JoinCapabilities);
+            uint supportedJoins = (uint)RenbeviaConnection.DSIDriver.GetProperty(DriverPropertyKey.DSI_DRIVER_SQL92_RELATIONAL_JOIN_OPERATORS);
             if ((uint)JoinCapabilities.FullOuter == (supportedJoins & (uint)JoinCapabilities.FullOuter))
             {
                 rowValues[16] = (SupportedJoinOperators)rowValues[16] | SupportedJoinOperators.FullOuter;
@@ -666,7 +666,7 @@ namespace Renbevia.Net
             // The DataTypes source is given one null filter, meaning all types. It does not go
             // through the restriction array, which must be empty.
             filters.Add(null);
-            IResultSet metadataResult = GetDataResultSet(connection, MetadataSourceID.DataTypes, filters);
+            IResultSet metadataResult = GetDataResultSet(connection, MetadataSourceID.TypeInfo, filters);
 
             while (metadataResult.Move(MoveDirection.Next, 1))
             {
@@ -1244,7 +1244,7 @@ namespace Renbevia.Net
                 filters.Add(filter);
             }
 
-            FillMetadata(connection, dataTable, MetadataSourceID.Schemas, filters);
+            FillMetadata(connection, dataTable, MetadataSourceID.SchemaOnly, filters);
 
             return dataTable;
         }
@@ -1413,7 +1413,7 @@ namespace Renbevia.Net
                 filters.Add(filter);
             }
 
-            FillMetadata(connection, dataTable, MetadataSourceID.TableTypes, filters);
+            FillMetadata(connection, dataTable, MetadataSourceID.TableTypeOnly, filters);
 
             return dataTable;
         }
@@ -1510,9 +1510,9 @@ namespace Renbevia.Net
                 // These three sources are reduced to a single column: catalog from index 0, schema
                 // from index 1, table type from index 3. This matches the one-column tables built
                 // for CatalogsOnly, SchemasOnly and TableTypesOnly.
-                case MetadataSourceID.Catalogs: columns.Add(0); break;
-                case MetadataSourceID.Schemas: columns.Add(1); break;
-                case MetadataSourceID.TableTypes: columns.Add(3); break;
+                case MetadataSourceID.CatalogOnly: columns.Add(0); break;
+                case MetadataSourceID.SchemaOnly: columns.Add(1); break;
+                case MetadataSourceID.TableTypeOnly: columns.Add(3); break;
                 default:
                     {
                         // All other sources copy every source column in order (0..count-1). Their

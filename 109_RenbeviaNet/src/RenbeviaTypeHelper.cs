@@ -57,30 +57,30 @@ namespace Renbevia.Net
                     return RenbeviaType.Double;
                 case SqlType.Real:
                     return RenbeviaType.Real;
-                case SqlType.Date:
+                case SqlType.Type_Date:
                     return RenbeviaType.Date;
-                case SqlType.Time:
+                case SqlType.Type_Time:
                     return RenbeviaType.Time;
-                case SqlType.TimeStamp:
+                case SqlType.Type_Timestamp:
                     return RenbeviaType.DateTime;
                 case SqlType.VarChar:
                     return RenbeviaType.VarChar;
                 // GUID and interval types have no Renbevia equivalent and fall through to the
                 // exception with the unknown types.
-                case SqlType.GUID:
-                case SqlType.IntervalDay:
-                case SqlType.IntervalDayToHour:
-                case SqlType.IntervalDayToMinute:
-                case SqlType.IntervalDayToSecond:
-                case SqlType.IntervalHour:
-                case SqlType.IntervalHourToMinute:
-                case SqlType.IntervalHourToSecond:
-                case SqlType.IntervalMinute:
-                case SqlType.IntervalMinuteToSecond:
-                case SqlType.IntervalMonth:
-                case SqlType.IntervalSecond:
-                case SqlType.IntervalYear:
-                case SqlType.IntervalYearToMonth:
+                case SqlType.Guid:
+                case SqlType.Interval_Day:
+                case SqlType.Interval_Day_To_Hour:
+                case SqlType.Interval_Day_To_Minute:
+                case SqlType.Interval_Day_To_Second:
+                case SqlType.Interval_Hour:
+                case SqlType.Interval_Hour_To_Minute:
+                case SqlType.Interval_Hour_To_Second:
+                case SqlType.Interval_Minute:
+                case SqlType.Interval_Minute_To_Second:
+                case SqlType.Interval_Month:
+                case SqlType.Interval_Second:
+                case SqlType.Interval_Year:
+                case SqlType.Interval_Year_To_Month:
                 default:
                     throw new ArgumentOutOfRangeException(Resources.UNSUPPORTED_SQL_TYPE + sqlType);
             }
@@ -319,9 +319,9 @@ namespace Renbevia.Net
                 case DbType.Boolean:
                     return SqlType.Bit;
                 case DbType.Date:
-                    return SqlType.Date;
+                    return SqlType.Type_Date;
                 case DbType.DateTime:
-                    return SqlType.TimeStamp;
+                    return SqlType.Type_Timestamp;
                 case DbType.Decimal:
                     isSigned = true;
                     return SqlType.Decimal;
@@ -349,7 +349,7 @@ namespace Renbevia.Net
                 case DbType.String:
                     return SqlType.WVarChar;
                 case DbType.Time:
-                    return SqlType.Time;
+                    return SqlType.Type_Time;
                 case DbType.VarNumeric:
                     isSigned = true;
                     return SqlType.Numeric;
