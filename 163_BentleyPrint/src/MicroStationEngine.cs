@@ -3,8 +3,6 @@ using System.Security;
 using System.ServiceModel;
 using System.Diagnostics;
 using System.Resources;
-using Bentley.Exceptions.DgnPlatform;
-using Bentley.Logging.LogAppender;
 using System.Security.Cryptography;
 
 

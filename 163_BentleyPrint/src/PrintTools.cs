@@ -8,8 +8,6 @@ using System.Diagnostics;
 using System.Resources;
 using System.Collections.Generic;
 using Bentley.Logging;
-using Bentley.Logging.LogAppender;
-using Microsoft.VisualC;
 using Bentley.Exceptions;
 using Microsoft.Win32;
 using System.Threading;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Runtime.Serialization;
 using System.Xml;
 using Bentley.Exceptions;
-using Bentley.Exceptions.DataProvider;
 namespace Bentley.Print
 {
 	/// <summary>
