@@ -78,12 +78,13 @@ namespace Bentley.MicroStation
                     continue;
                 string taskId = (string)attribute.GetType ().GetProperty ("MdlTaskID").GetValue (attribute, null);
                 string keyinTree = (string)attribute.GetType ().GetProperty ("KeyinTree").GetValue (attribute, null);
-                object addIn = Activator.CreateInstance (type, new object[] { new IntPtr (m_nextDescriptor++) });
-                LoadedAddIn loaded = new LoadedAddIn { AddIn = addIn, TaskId = taskId ?? type.Name,
+                LoadedAddIn loaded = new LoadedAddIn { TaskId = taskId ?? type.Name,
                     Keyins = string.IsNullOrEmpty (keyinTree) ? null : KeyinTable.FromResource (assembly, keyinTree) };
                 m_addIns.Add (loaded);
                 string[] commandLine = new[] { loaded.TaskId }.Concat (arguments).ToArray ();
-                int status = (int)type.GetMethod ("Run", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof (string[]) }, null).Invoke (addIn, new object[] { commandLine });
+                // Through the add-in's native entry Main(argc, argv) where it has one (StartAddIn.cs), else created and run here.
+                int status = StartAddIn (type, loaded, commandLine);
+                object addIn = loaded.AddIn;
                 if (0 != status)
                     {
                     Unload (loaded);

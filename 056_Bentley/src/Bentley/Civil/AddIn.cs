@@ -52,6 +52,14 @@ namespace Bentley.Civil
         #endregion
 
         /// <summary>
+        /// Called by the host once it has built the add-in; 0 keeps the add-in loaded.
+        /// </summary>
+        public override int Run(string[] commandLine)
+        {
+            return 0;
+        }
+
+        /// <summary>
         /// Retrieves the string from resources
         /// </summary>
         /// <param name="key">The name of the string to retrieve.</param>
