@@ -6,9 +6,9 @@ using Bentley.MicroStation;
 using Bentley.MicroStation.WinForms;
 using Bentley.Internal.MicroStation.Elements;
 using Bentley.Internal.MicroStation;
-using Bentley.MicroStation.General;
 using Bentley.RSS;
 using Bentley.RSS.Common;
+using Session = Bentley.MicroStation.Session;
 
 namespace Bentley.RSS
 {
@@ -82,7 +82,7 @@ namespace Bentley.RSS
         /// Run method of a BentleyRSSApp class
         /// </summary>
         /// <param name="commandLine">command line arguments</param>
-        protected override int Run(string[] commandLine)
+        public override int Run(string[] commandLine)
         {
             // do nothing if in DWG sharing mode
             if (mdlSystem_fbOnly() != 0)

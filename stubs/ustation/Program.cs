@@ -7,6 +7,7 @@
 // standard input, and run through the host's own commands (MDL LOAD app, RD=file[,model], EXIT) or the key-in
 // tables of the loaded add-ins; any other key-in is refused with "Unknown command: <text>" and the run goes on.
 // The rest of the host's command line (-I job id, -wr/-wu/-wp workspace) stays for the add-ins to read.
+// While a window of an add-in is open, the host pumps its messages between key-ins.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +34,7 @@ static class Program
                 addIns.Add(arg);
         }
 
+        Bentley.General.Switchboard.RecordProcessSingletonMapInCurrentAppDomain(new ProcessSingletonMap());
         Session session = Session.Instance;
         try
         {
@@ -51,7 +53,7 @@ static class Program
         using (input)
         {
             string line;
-            while (!session.ExitRequested && null != (line = input.ReadLine()))
+            while (!session.ExitRequested && null != (line = ReadLine (input)))
             {
                 try
                 {
@@ -66,5 +68,16 @@ static class Program
         }
         session.UnloadAll();
         return 0;
+    }
+
+    /// <summary>The next key-in; while an add-in's window is open, the host's message loop runs until it comes.</summary>
+    static string ReadLine(TextReader input)
+    {
+        if (0 == System.Windows.Forms.Application.OpenForms.Count)
+            return input.ReadLine();
+        System.Threading.Tasks.Task<string> read = System.Threading.Tasks.Task.Run(() => input.ReadLine());
+        while (!read.Wait(20))
+            System.Windows.Forms.Application.DoEvents();
+        return read.Result;
     }
 }
