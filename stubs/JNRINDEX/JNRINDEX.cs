@@ -101,7 +101,7 @@ public static unsafe partial class JNRINDEX
         }
     }
 
-    private static bool Indexed(Watcher w, string path) => w.Extensions.Contains(Path.GetExtension(path).TrimStart('.').ToLowerInvariant());
+    private static bool Indexed(Watcher w, string path) => w.Extensions.Any(e => path.EndsWith("." + e, StringComparison.OrdinalIgnoreCase));
 
     private static void Scan(Watcher w, string directory, bool recursive)
     {

@@ -81,7 +81,8 @@ namespace Bentley.DgnIndexer.Tests
                 var factory = new ChannelFactory<IDgnIndexHarvestQueryService>(new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:4986/DgnIndexingService");
                 IDgnIndexHarvestQueryService client = factory.CreateChannel();
                 DgnIndexerConfig config = client.GetConfig();
-                Assert.Equal(index, config.Location);
+                Assert.Equal(index, config.ConnectionString);
+                Assert.Equal(Path.Combine(m_folder, "config.xml"), config.Location);
                 Assert.Equal(Path.Combine(m_folder, "designs"), Assert.Single(config.DirectoryMap).LocalDirectory);
                 Assert.True(config.DirectoryMap[0].IsRecursive);
                 Assert.Equal(0, client.GetStatus().QueueLength);

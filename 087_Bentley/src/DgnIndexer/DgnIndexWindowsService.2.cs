@@ -7,8 +7,9 @@ using Bentley.ECSystem.Extensibility;
 namespace Bentley.DgnIndexer
 {
     // The service's start, not shipped with the part: written from what OnStop stops (the WCF host, the directory
-    // watcher, the extension directory). Each Directory node of the config gives LocalDirectory, UncName and
-    // IsRecursive as child elements.
+    // watcher, the extension directory). The shared configuration names the index database (ConnectionString) and
+    // the config file (Location); each Directory node of the config gives LocalDirectory, UncName and IsRecursive as
+    // child elements.
     public partial class DgnIndexWindowsService
     {
         private static DgnIndexWindowsService s_running;
@@ -21,7 +22,7 @@ namespace Bentley.DgnIndexer
             if (!GetShareConfig(ref config))
                 throw new InvalidOperationException("The indexer configuration can't be read: " + GetConfigLocation());
 
-            m_dirWatcher = JNRINDEX.CreateDirectoryWatcher(config.Location, config.ExtensionList);
+            m_dirWatcher = JNRINDEX.CreateDirectoryWatcher(config.ConnectionString, config.ExtensionList);
             foreach (DirectoryMapEntry entry in config.DirectoryMap)
                 JNRINDEX.AddDirectory(m_dirWatcher, entry.LocalDirectory, entry.IsRecursive);
             JNRINDEX.StartWatchingDirectories(m_dirWatcher);
@@ -47,7 +48,7 @@ namespace Bentley.DgnIndexer
                     UncName = node["UncName"]?.InnerText,
                     IsRecursive = "true" == node["IsRecursive"]?.InnerText
                 });
-            config = new DgnIndexerConfig { Location = dbNode.InnerText, DirectoryMap = map.ToArray(), ExtensionList = GetExtensionList().ToArray(), Version = 1 };
+            config = new DgnIndexerConfig { ConnectionString = dbNode.InnerText, Location = GetConfigLocation(), DirectoryMap = map.ToArray(), ExtensionList = GetExtensionList().ToArray(), Version = 1 };
             return true;
         }
 
