@@ -8,15 +8,24 @@ namespace Bentley.DesignSync.Support
     /// Property value helpers and the DesignSync schema, whose class RejectAlwaysChangeStatus records the changes a user
     /// always rejects (per application and sync key, the whole instance or some of its properties).
     /// </summary>
-    public static class Utility
+    public static partial class Utility
         {
         private const string DesignSyncSchemaXml =
-            "<ECSchema schemaName=\"DesignSync\" nameSpacePrefix=\"ds\" version=\"01.00\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">" +
+            "<ECSchema schemaName=\"DesignSync\" nameSpacePrefix=\"ds\" version=\"01.01\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">" +
             "<ECClass typeName=\"RejectAlwaysChangeStatus\" isDomainClass=\"True\">" +
             "<ECProperty propertyName=\"ApplicationName\" typeName=\"string\" />" +
             "<ECProperty propertyName=\"SyncKey\" typeName=\"string\" />" +
             "<ECProperty propertyName=\"AlwaysRejected\" typeName=\"boolean\" />" +
             "<ECArrayProperty propertyName=\"AlwaysRejectedPropertyAccessors\" typeName=\"string\" minOccurs=\"0\" maxOccurs=\"unbounded\" />" +
+            "</ECClass>" +
+            "<ECClass typeName=\"TransactionLog\" isDomainClass=\"True\">" +
+            "<ECProperty propertyName=\"RevisionNumber\" typeName=\"string\" />" +
+            "<ECProperty propertyName=\"InternalRevisionNumber\" typeName=\"int\" />" +
+            "<ECProperty propertyName=\"UserName\" typeName=\"string\" />" +
+            "<ECProperty propertyName=\"DateTime\" typeName=\"dateTime\" />" +
+            "<ECProperty propertyName=\"Activity\" typeName=\"string\" />" +
+            "<ECProperty propertyName=\"Description\" typeName=\"string\" />" +
+            "<ECProperty propertyName=\"ChangeSet\" typeName=\"string\" />" +
             "</ECClass>" +
             "</ECSchema>";
 

@@ -10,7 +10,7 @@ namespace Bentley.DgnPlatformNET
     /// <remarks>
     /// This object is disposable.
     /// </remarks>
-    public class RevisionNumber : IDisposable
+    public partial class RevisionNumber : IDisposable
         {
         private unsafe Bentley.DgnPlatform.DgnHistory.RevisionNumber* m_native;
 
@@ -203,7 +203,7 @@ namespace Bentley.DgnPlatformNET
     /// <summary>
     /// A description of a particular revision.
     /// </summary>
-    public class RevisionInformation : IDisposable
+    public partial class RevisionInformation : IDisposable
         {
         private unsafe Bentley.DgnPlatform.DgnHistory.RevisionInfo* m_native;
 

@@ -81,7 +81,7 @@ namespace Bentley.DesignSync
                 DesignSyncHelper.InjectReferenceTypeCustomAttribute(instance as IECRelationshipInstance);
             }
 
-            return Utility.GetSyncKey(instance, addSchemaNamespace: true, includeRelatedInstanceKeys: true).ToString();
+            return Bentley.ECExchange.Differencing.Utility.GetSyncKey(instance, true, true).ToString();
         }
 
         /// <summary>

@@ -343,7 +343,7 @@ namespace Bentley.DesignSync
                 // Both NotFound (no target counterpart) and NotEqual send the instance to the
                 // source results; because NotEqual is caught here, the else branch below is never
                 // reached.
-                if (CompareCache.CompareStatus.NotFound == status || CompareCache.CompareStatus.NotEqual == status)
+                if (CompareCache.CompareStatus.NonExisting == status || CompareCache.CompareStatus.NotEqual == status)
                 {
                     m_sourceResults.Add(cacheInstance.Instance);
                 }

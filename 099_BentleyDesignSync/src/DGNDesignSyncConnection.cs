@@ -21,6 +21,10 @@ using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;
 using Bentley.DesignSync.Support;
 using Bentley.Exceptions;
+using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
+using DgnRepositoryConnectionAccessor = Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor;
+using DgnECInstance = Bentley.DgnPlatformNET.DgnEC.DgnECInstance;
+using Utility = Bentley.DesignSync.Support.Utility;
 
 namespace Bentley.DesignSync
 {
@@ -338,7 +342,7 @@ namespace Bentley.DesignSync
         /// <returns></returns>
         public override DesignSyncPolicy GetPolicy()
         {
-            DesignSyncPolicy policy = new DesignSyncPolicy(ECPolicyEnforcement.Modified);
+            DesignSyncPolicy policy = new DesignSyncPolicy(ECPolicyEnforcement.OptInOnly);
 
             policy.SupportsTransactionLog = new PolicyAssertion(true);
             policy.SupportsAlwaysRejectedOption = new PolicyAssertion(true);
@@ -956,7 +960,7 @@ namespace Bentley.DesignSync
             // different path, so File.Copy, which does not overwrite, finds no existing file.
             string Path = System.IO.Path.GetTempFileName() + ".dgn";
             System.IO.File.Copy(originalPath, Path);
-            RepositoryConnection connection = DesignSyncHelper.Open(m_ecConsensusRepositoryConnection.Session, "Bentley.DgnECPlugin3", Path, new ConnectionInfo(ConnectionMode.ReadOnly), true);
+            RepositoryConnection connection = DesignSyncHelper.Open(m_ecConsensusRepositoryConnection.Session, "Bentley.DgnECPlugin3", Path, new ConnectionInfo(), true);
 
             DesignSyncConnection outConnection = DesignSyncConnectionServiceFactory.CreateInstance(m_hostManager, connection);
             if (outConnection == null)

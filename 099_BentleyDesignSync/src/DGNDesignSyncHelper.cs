@@ -10,11 +10,8 @@ using EC = Bentley.ECObjects;
 using ECS = Bentley.ECSystem;
 using ECO = Bentley.ECObjects.Instance;
 using ECS_ARGS = Bentley.EC.Persistence.Query;
-using EcStorage = Bentley.EC.Persistence.Storage;
 using ECP = Bentley.EC.Persistence;
-using ECPCO = Bentley.EC.Persistence.CodingOption;
 using ECRepo = Bentley.ECSystem.Repository;
-using Policy = Bentley.EC.Persistence.Policy;
 using Bentley.DgnECPlugin;
 using Bentley.EC.Persistence.Operations;
 
@@ -32,9 +29,7 @@ using From = Microsoft.Win32;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
-using Bentley.ECObjects.Persistence;
 using Bentley.DesignSync.Interfaces;
-using Bentley.ECObjects.Persistence.Operations;
 using Bentley.DesignSync.DgnAPIHelper;
 
 #endregion
@@ -86,8 +81,8 @@ namespace Bentley.DesignSync
 
             // The returned status is not checked. A document that fails to resolve only shows up
             // later, through the file owner or the open call.
-            document = DgnDocument.CreateFromFileName(out status, location, null, -101, DgnDocument.FetchMode.LocalFetch, DgnDocument.FetchOption.Normal);
-            fileOwner = DgnPlatformNET.FileIO.DgnFile.Create(document, DgnFileOpenMode.ReadWrite);
+            document = DgnDocument.CreateFromFileName(out status, location, null, -101, DgnDocument.FetchMode.Read, DgnDocument.FetchOptions.Default);
+            fileOwner = DgnFile.Create(document, DgnFileOpenMode.ReadWrite);
             try
             {
                 RepositoryConnection connection = null;

@@ -49,7 +49,7 @@ namespace Bentley.DesignSync
         /// </summary>
         /// <param name="revision"></param>
         /// <returns></returns>
-        public abstract DesignSyncConnection GetRevision(string revision);
+        public virtual DesignSyncConnection GetRevision(string revision) { throw new NotSupportedException(); }
 
         /// <summary>
         /// Recovers the given revision.
@@ -58,7 +58,7 @@ namespace Bentley.DesignSync
         /// <param name="commitMessage"></param>
         /// <param name="isMajorRevision"></param>
         /// <returns></returns>
-        public abstract bool RecoverRevision(string revision, string commitMessage, bool isMajorRevision);
+        public virtual bool RecoverRevision(string revision, string commitMessage, bool isMajorRevision) { throw new NotSupportedException(); }
 
         /// <summary>
         /// Merges two revisions.
@@ -67,7 +67,7 @@ namespace Bentley.DesignSync
         /// <param name="secondRevision"></param>
         /// <param name="commitMessage"></param>
         /// <returns></returns>
-        public abstract bool MergeRevisions(string firstRevision, string secondRevision, string commitMessage);
+        public virtual bool MergeRevisions(string firstRevision, string secondRevision, string commitMessage) { throw new NotSupportedException(); }
 
         /// <summary>
         /// HostManager object.
@@ -169,7 +169,7 @@ namespace Bentley.DesignSync
                 throw ThrowingPolicy.Apply(new ArgumentNullException("query"));
             }
 
-            if (Bentley.EC.Persistence.FileState.Operation != DesignSyncHelper.GetConnectionState(this.Connection, extendedParameters))
+            if (ConnectionState.Open != DesignSyncHelper.GetConnectionState(this.Connection, extendedParameters))
             {
                 Logger.error("Unable to get connection state in QueryRepository function");
                 throw new LocationNotFoundException("Repository Couldnot be accessed");
@@ -271,7 +271,7 @@ namespace Bentley.DesignSync
             }
 
             // Validate the state of the repository
-            if (Bentley.EC.Persistence.FileState.Operation != DesignSyncHelper.GetConnectionState(this.Connection, extendedParameters))
+            if (ConnectionState.Open != DesignSyncHelper.GetConnectionState(this.Connection, extendedParameters))
             {
                 Logger.error("Repository could not be accessed");
                 throw new LocationNotFoundException("Repository could not be accessed");
@@ -726,7 +726,7 @@ namespace Bentley.DesignSync
 
             using (var changeSetForTransactionLog = new Bentley.EC.Persistence.ChangeSet())
             {
-                changeSetForTransactionLog.Add(transactionLogEntry, ChangeSetElementState.Created);
+                changeSetForTransactionLog.Add(transactionLogEntry, ChangeSetElementState.New);
                 // The log entry is committed separately from the data change set, so the data can
                 // be committed while its log entry is not written.
                 PersistenceServiceFactory.GetService().CommitChangeSet(Connection, changeSetForTransactionLog, null, WriteModifiers.None, null, null, batchExecutionController, null);
@@ -1178,7 +1178,7 @@ namespace Bentley.DesignSync
             changeSet.ReadXml(xmlTextReader, parms);
             if (changeSet != null && changeSet.BaselinesEnabled)
             {
-                foreach (IECInstance ins in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.BeforeChangeInstances | ChangeSetEnumeratorFlags.Changed))
+                foreach (IECInstance ins in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeExistingElements))
                 {
                     IECInstance baseLineInstance = changeSet.GetBaseline(ins);
                     if (baseLineInstance != null)
@@ -1188,7 +1188,7 @@ namespace Bentley.DesignSync
                         // instance, its data is copied from the baseline. Only the label property
                         // is passed in that list, and the change events are cleared first so the
                         // copy does not itself register as a change.
-                        if (ins.GetPropertyValue(label) == null)
+                        if (null == label || ins.GetPropertyValue(label) == null)
                         {
                             List<string> lst = new List<string>();
                             if (null != label)

@@ -10,23 +10,15 @@ using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Access;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Schema;
 using System.Collections;
 using Bentley.ECObjects.Standards;
 using Bentley.EC.Persistence.Operations;
-using Bentley.EC.Persistence.Validation;
 using Bentley.Exceptions;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Validation;
-using Bentley.EC.Persistence.CustomExceptions;
 using Bentley.Logging;
 using Bentley.Collections;
-using Bentley.ECObjects.Utils;
-using Bentley.ECObjects.Schema.Validation;
-using Bentley.ECSystem.Internal;
 
 namespace Bentley.DesignSync
     {
@@ -334,7 +326,7 @@ namespace Bentley.DesignSync
             // A connection that is null or anything but Valid stops here with
             // LocationNotFoundException, before the change set is transformed or sent to the
             // persistence service.
-            if (ConnectionState.Valid != GetConnectionState(connection, extendedParameters))
+            if (ConnectionState.Open != GetConnectionState(connection, extendedParameters))
                 {
                 s_logger.error("Repository could not be accessed");
                 throw new LocationNotFoundException("Repository could not be accessed");
@@ -397,7 +389,7 @@ namespace Bentley.DesignSync
                 {
                 // Asking for every related instance in the forward direction and then removing
                 // those entries leaves only the other-direction selections in the query.
-                QueryHelper.SelectAllRelatedInstances(query, true, RelatedInstanceDirection.Forward);
+                QueryHelper.SelectAllRelatedInstances(query, true, (int) RelatedInstanceDirection.Forward);
 
                 int xx = query.SelectClause.SelectedRelatedInstances.Count;
                 // The walk runs from the last index to the first so that RemoveAt does not shift
@@ -502,7 +494,7 @@ namespace Bentley.DesignSync
                 throw ThrowingPolicy.Apply(new ArgumentNullException("query"));
                 }
 
-            if (ConnectionState.Valid != GetConnectionState(connection, extendedParameters))
+            if (ConnectionState.Open != GetConnectionState(connection, extendedParameters))
                 {
                 s_logger.error("Unable to get connection state in QueryRepository function");
                 throw new LocationNotFoundException("Repository Couldnot be accessed");
@@ -510,7 +502,7 @@ namespace Bentley.DesignSync
 
             // With this flag set, the caller's query object is changed in place before it runs.
             if (queryAllRelationships)
-                QueryHelper.SelectAllRelatedInstances(query, true, RelatedInstanceDirection.Forward);
+                QueryHelper.SelectAllRelatedInstances(query, true, (int) RelatedInstanceDirection.Forward);
 
             QueryResults results = PersistenceServiceFactory.GetService().ExecuteQuery(connection, query, pageSize, loadModifiers, extendedParameters);
 
@@ -628,7 +620,7 @@ namespace Bentley.DesignSync
                     {
                     var query = new ECQuery(schema.GetClasses());
                     query.SelectClause.SelectAllProperties = true;
-                    QueryHelper.SelectAllRelatedInstances(query, true, RelatedInstanceDirection.Forward);
+                    QueryHelper.SelectAllRelatedInstances(query, true, (int) RelatedInstanceDirection.Forward);
 
                     if (queryExplicitRelationships)
                         {
@@ -781,10 +773,10 @@ namespace Bentley.DesignSync
                 state = changeSet.GetState(originalInstance);
                 switch (state)
                     {
-                    case ChangeSetElementState.Added:
+                    case ChangeSetElementState.Existing:
                         // Every state takes the baseline instance, not the current one. Added
                         // stays Added, while New and Deleted swap with each other.
-                        invertedChangeSet.Add(baseline, ChangeSetElementState.Added, false);
+                        invertedChangeSet.Add(baseline, ChangeSetElementState.Existing, false);
                         break;
                     case ChangeSetElementState.Deleted:
                         invertedChangeSet.Add(baseline, ChangeSetElementState.New, false);

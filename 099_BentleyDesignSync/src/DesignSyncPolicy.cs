@@ -20,7 +20,7 @@ namespace Bentley.DesignSync
             DesignSyncPolicy policy = new DesignSyncPolicy();
             // Enforcement is Never, so these assertions describe supported features rather than
             // being enforced.
-            policy.PolicyEnforcement = ECPolicyEnforcement.Never;
+            policy.PolicyEnforcement = ECPolicyEnforcement.None;
             // Only the transaction log and the Always Rejected option are enabled; every revision
             // operation is off by default.
             policy.SupportsTransactionLog = new PolicyAssertion(true);

@@ -40,7 +40,7 @@ namespace Bentley.DesignSync
         public override DesignSyncPolicy GetPolicy()
         {
             // The policy is sealed read-only, so callers cannot change these capabilities.
-            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.EnforceAsNoOp);
+            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.None);
             policy.SupportsTransactionLog = new PolicyAssertion(true);
             policy.SupportsAlwaysRejectedOption = new PolicyAssertion(true);
             policy.SupportsRevisionDifferencing = new PolicyAssertion(true);

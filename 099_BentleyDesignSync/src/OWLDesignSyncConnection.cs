@@ -32,7 +32,7 @@ namespace Bentley.DesignSync
         /// </summary>
         public override DesignSyncPolicy GetPolicy()
         {
-            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.EnforceAsNoOp);
+            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.None);
             policy.SupportsTransactionLog = new PolicyAssertion(false);
             policy.SupportsAlwaysRejectedOption = new PolicyAssertion(false);
             policy.SupportsRevisionDifferencing = new PolicyAssertion(false);

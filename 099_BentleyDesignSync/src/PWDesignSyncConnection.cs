@@ -34,7 +34,7 @@ namespace Bentley.DesignSync
 
         public override DesignSyncPolicy GetPolicy()
         {
-            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.EnforceAsNoOp);
+            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.None);
             policy.SupportsTransactionLog = new PolicyAssertion(false);
             policy.SupportsAlwaysRejectedOption = new PolicyAssertion(false);
             policy.SupportsRevisionDifferencing = new PolicyAssertion(false);
@@ -76,7 +76,7 @@ namespace Bentley.DesignSync
 
             // Writing only goes ahead when the repository reports PossiblyAvailable. Any other
             // state is treated as unreachable.
-            if (DesignSyncHelper.GetConnectionState(Connection, extendedParameters) != (ECP.ECPersistenceConnectionState)ECS.Repository.RepositoryConnectionState.PossiblyAvailable)
+            if (DesignSyncHelper.GetConnectionState(Connection, extendedParameters) != ECS.Repository.ConnectionState.Open)
             {
                 throw new Bentley.ECSystem.Repository.LocationNotFoundException("Repository could not be accessed");
             }
@@ -121,7 +121,7 @@ namespace Bentley.DesignSync
                     ECP.ChangeSetElementState state = changeSet.GetState(instance);
                     switch (state)
                     {
-                        case ECP.ChangeSetElementState.Inserted:
+                        case ECP.ChangeSetElementState.New:
                             insertInstances.Add(instance);
                             break;
                         case ECP.ChangeSetElementState.Modified:

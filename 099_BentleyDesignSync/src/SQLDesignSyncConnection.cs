@@ -32,7 +32,7 @@ namespace Bentley.DesignSync
 
         public override DesignSyncPolicy GetPolicy()
         {
-            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.EnforceAsNoOp);
+            DesignSyncPolicy policy = new DesignSyncPolicy(ECS.ECPolicyEnforcement.None);
             // Unlike the other back ends, the SQL support flags depend on which classes the
             // repository's schemas actually contain.
             bool supportsTransactionLog = TransactionLogClassExists();

@@ -152,7 +152,7 @@ namespace Bentley.DesignSync.Utilities
                         int sourceBytes;
                         while ((sourceBytes = fs.Read(buffer, 0, buffer.Length)) != 0)
                         {
-                            MethodInfo methInfoWrite = typeZipOutputStream.GetMethod("Write");
+                            MethodInfo methInfoWrite = typeZipOutputStream.GetMethod("Write", new[] { typeof(byte[]), typeof(int), typeof(int) });
                             param = new object[] { buffer, 0, sourceBytes };
                             methInfoWrite.Invoke(oZipOutputStream, param);
                         }
@@ -244,7 +244,7 @@ namespace Bentley.DesignSync.Utilities
                             byte[] data = new byte[2048];
                             while (true)
                             {
-                                MethodInfo methInfoRead = typeZipInputStream.GetMethod("Read");
+                                MethodInfo methInfoRead = typeZipInputStream.GetMethod("Read", new[] { typeof(byte[]), typeof(int), typeof(int) });
                                 param = new object[] { data, 0, data.Length };
                                 // Read returns 0 at the end of the current entry, which ends this
                                 // file's copy loop.
