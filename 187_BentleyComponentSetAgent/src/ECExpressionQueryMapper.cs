@@ -57,9 +57,9 @@ namespace Bentley.ComponentSetAgent
             {
             switch (tokenCategory)
                 {
-                    case TokenCategory.AND:
+                    case TokenCategory.And:
                     return LogicalOperator.AND;
-                    case TokenCategory.OR:
+                    case TokenCategory.Or:
                     return LogicalOperator.OR;
                     default:
                         string msg = tokenCategory.ToString();
@@ -71,19 +71,19 @@ namespace Bentley.ComponentSetAgent
             {
             switch (tokenCategory)
                 {
-                case TokenCategory.GT:
+                case TokenCategory.Greater:
                 return RelationalOperator.GT;
-                case TokenCategory.LT:
+                case TokenCategory.Less:
                 return RelationalOperator.LT;
-                case TokenCategory.GE:
-                return RelationalOperator.GE;
-                case TokenCategory.LE:
-                return RelationalOperator.LE;
-                case TokenCategory.EQ:
+                case TokenCategory.GreaterEqual:
+                return RelationalOperator.GTEQ;
+                case TokenCategory.LessEqual:
+                return RelationalOperator.LTEQ;
+                case TokenCategory.Equal:
                 return RelationalOperator.EQ;
-                case TokenCategory.NE:
+                case TokenCategory.NotEqual:
                 return RelationalOperator.NE;
-                case TokenCategory.LIKE:
+                case TokenCategory.Like:
                 return RelationalOperator.LIKE;
                 default:
                 string msg = tokenCategory.ToString();
@@ -538,13 +538,13 @@ namespace Bentley.ComponentSetAgent
                         case RelationalOperator.GT:
                         subExpr.Append("> ");
                         break;
-                        case RelationalOperator.GE:
+                        case RelationalOperator.GTEQ:
                         subExpr.Append(">= ");
                         break;
                         case RelationalOperator.LT:
                         subExpr.Append("< ");
                         break;
-                        case RelationalOperator.LE:
+                        case RelationalOperator.LTEQ:
                         subExpr.Append("<= ");
                         break;
                         // An unknown operator writes no operator symbol, so the output text would
