@@ -39,7 +39,7 @@ namespace Bentley.DesignSync.Controls
                 string retVal = "";
                 // Only values ordered below Original are converted to an AcceptState. Original and
                 // anything after it, apart from the special cases above, show as an empty string.
-                if (AcceptedStateDisplay < PropertyGridDataItem.AcceptStateDisplay.Original)
+                if (AcceptedStateDisplay < PropertyGridDataItem.AcceptStateDisplay.NotEditable)
                     {
                     AcceptState convertedAcceptState = PropertyGridDataItem.ConvertToAcceptState(AcceptedStateDisplay);
                     retVal = Utilities.GetChangeTextForAcceptedState(convertedAcceptState);

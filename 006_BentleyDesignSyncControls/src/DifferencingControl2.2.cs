@@ -9,18 +9,14 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.Data;
 using Bentley.DesignSync.Interfaces;
-using Bentley.DesignSync.Interfaces.Settings;
 using Bentley.DesignSync.Support;
 using Bentley.ECExchange;
 using Bentley.ECExchange.Differencing;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
-using Bentley.EC.Controls;
 using Bentley.Logging;
 using Bentley.DesignSync.Controls.Differencing;
 using Bentley.Exceptions;
-using Bentley.DesignSync.Schema;
-using Bentley.EC.Persistence.Element;
 using Bentley.ECObjects.Units;
 using Bentley.ECObjects.Schema;
 using System.Xml.Linq;
@@ -57,8 +53,8 @@ namespace Bentley.DesignSync.Controls
             // change column's choices. The read-only modes hide that column, so a mismatch is
             // allowed there.
             if (hostApp.AlwaysRejectOptionEnabled() != sourceObjectSet.AlwaysRejectOptionEnabled &&
-                displayMode != DifferencingControlDisplayMode.ReadOnly &&
-                displayMode != DifferencingControlDisplayMode.DocumentExplorer)
+                displayMode != DifferencingControlDisplayMode.Review &&
+                displayMode != DifferencingControlDisplayMode.RevisionData)
             {
                 string msg = "The 'AlwaysRejected' option has an invalid configuration.";
                 s_logger.error(msg);
@@ -108,7 +104,7 @@ namespace Bentley.DesignSync.Controls
                     m_componentViewHandler.InstancesSelected += new EventHandler<InstancesSelectedEventArgs>(ViewHandler_InstancesSelected);
                     m_componentViewHandler.DisplayStatusColorsChanging += new OldToNewValueEventHandler<bool>(ViewHandler_DisplayStatusColorsChanging);
                     viewHandlerPolicy = m_componentViewHandler.GetPolicy();
-                    if (displayMode == DifferencingControlDisplayMode.ReadOnly &&
+                    if (displayMode == DifferencingControlDisplayMode.Review &&
                         viewHandlerPolicy.SupportsDisplayOfModelVersions.Supported)
                         this.DisplayModelButton.Visible = true;
                 }
@@ -154,14 +150,14 @@ namespace Bentley.DesignSync.Controls
 
             //Change Column Specific
             BindingList<DataSourceAcceptedState> dataSourceAcceptedStates = new BindingList<DataSourceAcceptedState>();
-            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AcceptAdd));
-            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AcceptDelete));
+            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.Accepted));
+            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.None));
             if (m_hostApplication.UndecideOptionEnabled())
-                dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AcceptUndecided));
+                dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.Undecided));
             if (m_hostApplication.AlwaysRejectOptionEnabled())
-                dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AlwaysReject));
-            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.Reject));
-            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AcceptMixedRelationships));
+                dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.AlwaysRejected));
+            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.Rejected));
+            dataSourceAcceptedStates.Add(new DataSourceAcceptedState(AcceptState.Partial));
 
             // This assumes the designer defined the change column as a GridViewComboBoxColumn;
             // with any other column type the cast gives null and the next line throws.
@@ -197,7 +193,7 @@ namespace Bentley.DesignSync.Controls
                 FillInstancesWithModifiedRelationshipsHashSet();
             }
 
-            if (m_displayMode == DifferencingControlDisplayMode.RegularMode)
+            if (m_displayMode == DifferencingControlDisplayMode.Default)
             {
                 this.UpdateButton.Visible = true;
                 this.RejectButton.Text = DiffResources.CANCEL_STRING;
@@ -214,8 +210,8 @@ namespace Bentley.DesignSync.Controls
 
                 this.toolStripSeparatorStatusChange.Visible = true;
             }
-            else if (m_displayMode == DifferencingControlDisplayMode.ReadOnly ||
-                     m_displayMode == DifferencingControlDisplayMode.DocumentExplorer)
+            else if (m_displayMode == DifferencingControlDisplayMode.Review ||
+                     m_displayMode == DifferencingControlDisplayMode.RevisionData)
             {
                 this.UpdateButton.Visible = false;
                 this.RejectButton.Text = DiffResources.CLOSE_STRING;
@@ -233,8 +229,8 @@ namespace Bentley.DesignSync.Controls
             // In the read-only modes the selection column and the whole accept strip stay visible
             // only when property grouping on multiple selection is on. Otherwise this hides them
             // again after the regular-mode branch above.
-            if (m_displayMode == DifferencingControlDisplayMode.ReadOnly ||
-                m_displayMode == DifferencingControlDisplayMode.DocumentExplorer)
+            if (m_displayMode == DifferencingControlDisplayMode.Review ||
+                m_displayMode == DifferencingControlDisplayMode.RevisionData)
             {
                 if (!this.PropertyGroupOnMultipleSelection)
                 {
@@ -247,7 +243,7 @@ namespace Bentley.DesignSync.Controls
             }
 
             //only visible in document explorer mode
-            if (m_displayMode == DifferencingControlDisplayMode.DocumentExplorer)
+            if (m_displayMode == DifferencingControlDisplayMode.RevisionData)
             {
                 // Document explorer shows every object as unchanged, so equal items are always
                 // loaded and the filter buttons and count labels are hidden.
@@ -272,8 +268,8 @@ namespace Bentley.DesignSync.Controls
             // the editable modes every changed key is then accepted up front, unless the host
             // supplied its own collection with its own states.
             if (!m_hostApplication.AllowObjectsSelection() &&
-                m_displayMode != DifferencingControlDisplayMode.ReadOnly &&
-                m_displayMode != DifferencingControlDisplayMode.DocumentExplorer)
+                m_displayMode != DifferencingControlDisplayMode.Review &&
+                m_displayMode != DifferencingControlDisplayMode.RevisionData)
             {
                 //mark all rows as accepted
                 if (!objectStatusCollectionInitialized)
@@ -281,7 +277,7 @@ namespace Bentley.DesignSync.Controls
                     //only mark if not defined by host
                     List<ECKey> changedKeys = GetAllChangedKeys();
                     foreach (ECKey key in changedKeys)
-                        SetObjectAcceptedState(key, AcceptState.AcceptAdd, false);
+                        SetObjectAcceptedState(key, AcceptState.Accepted, false);
                 }
 
                 (ObjectsRadGrid.Columns[ACCEPTED_STATE_COLUMNNAME]).IsVisible = false;
@@ -350,7 +346,7 @@ namespace Bentley.DesignSync.Controls
                 return;
 
             //refresh filter if user has decided
-            if (ObjectsRadGrid.Columns[ACCEPTED_STATE_COLUMNNAME].FilterDescriptor != null && newState != AcceptState.Reject)
+            if (ObjectsRadGrid.Columns[ACCEPTED_STATE_COLUMNNAME].FilterDescriptor != null && newState != AcceptState.Rejected)
             {
                 ObjectsRadGrid.MasterTemplate.Refresh();
                 UpdatePluginsAndCounts(true);
@@ -448,7 +444,7 @@ namespace Bentley.DesignSync.Controls
             // The cast assumes the key is an ECKey.
             if (m_equalInstancesWithModifiedRels.Contains((ECKey)key))
             {
-                return DiffStatus.Modify;
+                return DiffStatus.Modified;
             }
             return m_sourceObjectSet.GetStatus(key);
         }
@@ -1037,10 +1033,10 @@ namespace Bentley.DesignSync.Controls
             if (null == m_sourceObjectSet)
                 return;
 
-            int modifiedCount = m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Modify);
-            int addedCount = m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Add);
-            int deletedCount = m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Delete);
-            int unchangedCount = m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Unchanged);
+            int modifiedCount = m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.Modified).Count;
+            int addedCount = m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.New).Count;
+            int deletedCount = m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.Deleted).Count;
+            int unchangedCount = m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.Equal).Count;
 
             // When relationships are shown as properties, equal instances with modified
             // relationships count as modified. For example, 5 modified and 20 unchanged with 3
@@ -1053,10 +1049,10 @@ namespace Bentley.DesignSync.Controls
             }
             else
             {
-                modifiedCount += m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Modify);
-                addedCount += m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Add);
-                deletedCount += m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Delete);
-                unchangedCount += m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Unchanged);
+                modifiedCount += m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Modified).Count;
+                addedCount += m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.New).Count;
+                deletedCount += m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Deleted).Count;
+                unchangedCount += m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Equal).Count;
             }
 
             // Each count is clamped at zero, so an unchanged count that drops below zero after the
@@ -1066,10 +1062,10 @@ namespace Bentley.DesignSync.Controls
             deletedCount = deletedCount < 0 ? 0 : deletedCount;
             unchangedCount = unchangedCount < 0 ? 0 : unchangedCount;
 
-            StatusLabelModifiedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Modify) + " " + modifiedCount.ToString();
-            StatusLabelAddedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Add) + " " + addedCount.ToString();
-            StatusLabelDeletedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Delete) + " " + deletedCount.ToString();
-            StatusLabelUnchangedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Unchanged) + " " + unchangedCount.ToString();
+            StatusLabelModifiedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Modified) + " " + modifiedCount.ToString();
+            StatusLabelAddedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.New) + " " + addedCount.ToString();
+            StatusLabelDeletedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Deleted) + " " + deletedCount.ToString();
+            StatusLabelUnchangedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Equal) + " " + unchangedCount.ToString();
         }
 
         internal override void SelectGridRow(IECKey key)

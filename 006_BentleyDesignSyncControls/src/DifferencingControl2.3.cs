@@ -439,7 +439,7 @@ namespace Bentley.DesignSync.Controls
             if (null == m_hostApplication)
                 return;
 
-            if (null != m_hostApplication.GetComponentViewHandler() && DifferencingControlDisplayMode.ObjectsInDiffOperationObjectSet == m_displayMode && m_showPreviewButton)
+            if (null != m_hostApplication.GetComponentViewHandler() && DifferencingControlDisplayMode.Default == m_displayMode && m_showPreviewButton)
                 {
                 PreviewButton.Visible = true;
                 }
@@ -640,41 +640,41 @@ namespace Bentley.DesignSync.Controls
             try
                 {
                 // Populate from four sections using key filter
-                if (ShowDiffStatus(DiffStatus.Added))
+                if (ShowDiffStatus(DiffStatus.New))
                     {
-                    AddInstanceKeysWithStatus(DiffStatus.Added);
+                    AddInstanceKeysWithStatus(DiffStatus.New);
                     }
-                if (ShowDiffStatus(DiffStatus.Matched))
+                if (ShowDiffStatus(DiffStatus.Equal))
                     {
-                    AddInstanceKeysWithStatus(DiffStatus.Matched);
+                    AddInstanceKeysWithStatus(DiffStatus.Equal);
                     }
                 if (ShowDiffStatus(DiffStatus.Deleted))
                     {
                     AddInstanceKeysWithStatus(DiffStatus.Deleted);
                     }
-                if (ShowDiffStatus(DiffStatus.Missing))
+                if (ShowDiffStatus(DiffStatus.Modified))
                     {
-                    AddInstanceKeysWithStatus(DiffStatus.Missing);
+                    AddInstanceKeysWithStatus(DiffStatus.Modified);
                     }
 
                 // Populate relationships into grid only when not displayed as properties
                 if (!DisplayRelationshipsAsProperties)
                     {
-                    if (ShowDiffStatus(DiffStatus.Added))
+                    if (ShowDiffStatus(DiffStatus.New))
                         {
-                        AddRelationshipKeysWithStatus(DiffStatus.Added);
+                        AddRelationshipKeysWithStatus(DiffStatus.New);
                         }
-                    if (ShowDiffStatus(DiffStatus.Matched))
+                    if (ShowDiffStatus(DiffStatus.Equal))
                         {
-                        AddRelationshipKeysWithStatus(DiffStatus.Matched);
+                        AddRelationshipKeysWithStatus(DiffStatus.Equal);
                         }
                     if (ShowDiffStatus(DiffStatus.Deleted))
                         {
                         AddRelationshipKeysWithStatus(DiffStatus.Deleted);
                         }
-                    if (ShowDiffStatus(DiffStatus.Missing))
+                    if (ShowDiffStatus(DiffStatus.Modified))
                         {
-                        AddRelationshipKeysWithStatus(DiffStatus.Missing);
+                        AddRelationshipKeysWithStatus(DiffStatus.Modified);
                         }
                     }
                 }

@@ -251,7 +251,7 @@ namespace Bentley.DesignSync.Controls
             IList<ECKey> instanceList = m_sourceObjectSet.GetInstanceKeysWithStatus(diffStatus);
             // The extra keys are appended to the list returned by the object set, which mutates
             // it. This runs before the null check below, so a null list here would throw.
-            if (DisplayRelationshipsAsProperties && diffStatus == DiffStatus.Identical)
+            if (DisplayRelationshipsAsProperties && diffStatus == DiffStatus.Modified)
                 foreach (var key in m_equalInstancesWithModifiedRels)
                     instanceList.Add(key);
 
@@ -260,9 +260,9 @@ namespace Bentley.DesignSync.Controls
 
             foreach (ECKey key in instanceList)
             {
-                // Equal instances with modified relationships are shown as Identical in this mode,
-                // so they are skipped under DoesNotExist to avoid listing them twice.
-                if (DisplayRelationshipsAsProperties && diffStatus == DiffStatus.DoesNotExist && m_equalInstancesWithModifiedRels.Contains(key))
+                // Equal instances with modified relationships are shown as Modified in this mode,
+                // so they are skipped under Equal to avoid listing them twice.
+                if (DisplayRelationshipsAsProperties && diffStatus == DiffStatus.Equal && m_equalInstancesWithModifiedRels.Contains(key))
                     continue;
 
                 try
@@ -311,10 +311,10 @@ namespace Bentley.DesignSync.Controls
             IEnumerable<ECKey> instanceList = m_sourceObjectSet.GetInstanceKeysWithStatus(diffStatus);
 
             // This mirrors AddInstanceKeysWithStatus for coloring. Equal instances with modified
-            // relationships are added under Identical and removed under DoesNotExist.
-            if (diffStatus == DiffStatus.Identical || diffStatus == DiffStatus.DoesNotExist)
+            // relationships are added under Modified and removed under Equal.
+            if (diffStatus == DiffStatus.Modified || diffStatus == DiffStatus.Equal)
                 if (DisplayRelationshipsAsProperties && m_equalInstancesWithModifiedRels != null)
-                    instanceList = diffStatus == DiffStatus.Identical
+                    instanceList = diffStatus == DiffStatus.Modified
                         ? (instanceList != null ? instanceList.Concat(m_equalInstancesWithModifiedRels) : m_equalInstancesWithModifiedRels)
                         : (instanceList != null ? instanceList.Except(m_equalInstancesWithModifiedRels) : instanceList);
 
@@ -327,7 +327,7 @@ namespace Bentley.DesignSync.Controls
 
                 // Added instances have no target instance, so they come from the new-instance map.
                 // Keys missing from that map give no entry at all.
-                if (diffStatus != DiffStatus.Added)
+                if (diffStatus != DiffStatus.New)
                 {
                     ecInstance = m_sourceObjectSet.GetTargetInstance(key);
                 }
@@ -339,7 +339,7 @@ namespace Bentley.DesignSync.Controls
                     }
                 }
 
-                AcceptState acceptState = (AcceptStatesForColoringCache != null && AcceptStatesForColoringCache.ContainsKey(key)) ? AcceptStatesForColoringCache[key] : AcceptState.Undefined;
+                AcceptState acceptState = (AcceptStatesForColoringCache != null && AcceptStatesForColoringCache.ContainsKey(key)) ? AcceptStatesForColoringCache[key] : AcceptState.None;
 
                 //Add to the active object grid list and create a ObjectGridElement row.
                 if (ecInstance != null)
@@ -382,7 +382,7 @@ namespace Bentley.DesignSync.Controls
                 if (syncList.Count == 0)
                     SetAllRowsCheckboxState(false);
                 else
-                    PopulateObjectsGridView(syncList, ObjectGridListSource.SyncList);
+                    PopulateObjectsGridView(syncList, ObjectGridListSource.ComponentViewSelection);
             }
             else
             {

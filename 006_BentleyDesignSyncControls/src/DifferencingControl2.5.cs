@@ -126,7 +126,7 @@ namespace Bentley.DesignSync.Controls
             // None and LockedUndecided are never offered in the accepted state combo box; only the
             // other AcceptState values can be chosen by the user.
             AcceptState state = (AcceptState)item.Value;
-            if (state == AcceptState.None || state == AcceptState.LockedUndecided)
+            if (state == AcceptState.None || state == AcceptState.Partial)
             {
                 return false;
             }
@@ -466,12 +466,12 @@ namespace Bentley.DesignSync.Controls
             // rolled back if the host cancels.
             m_pluginManager.AcceptChanges();
             CancelEventArgs cancelEventArgs = new CancelEventArgs(false);
-            if (null != this.f)
+            if (null != this.AcceptButtonClicked)
             {
                 // The new instance list is filled just before the host handler runs so the handler
                 // can see it; on cancel it is cleared again.
                 this.FillNewInstanceDictionary(changeSet);
-                this.f(changeSet, cancelEventArgs);
+                this.AcceptButtonClicked(changeSet, cancelEventArgs);
             }
             if (!cancelEventArgs.Cancel)
             {
@@ -494,7 +494,7 @@ namespace Bentley.DesignSync.Controls
         {
             // Without a preview handler there is nothing to preview, so validation and building
             // the change set are skipped.
-            if (null == this.d)
+            if (null == this.PreviewButtonClicked)
             {
                 return;
             }
@@ -524,7 +524,7 @@ namespace Bentley.DesignSync.Controls
                 displayStatus = m_componentViewHandler.DisplayStatusColors;
             }
             this.FillNewInstanceDictionary(changeSet);
-            this.d(changeSet);
+            this.PreviewButtonClicked(changeSet);
             if (null != m_componentViewHandler)
             {
                 this.CaptureAndUpdatedCachedAcceptStatesForColoring();
@@ -544,14 +544,14 @@ namespace Bentley.DesignSync.Controls
             // Relationship instances are skipped; only plain instances, including computed ones,
             // go into the list. Keys whose string form is empty are left out.
             IEnumerator enumerator =
-                changeSet.GetEnumerator(ChangeSetEnumeratorFlags.All | ChangeSetEnumeratorFlags.IncludeComputedInstances);
+                changeSet.GetEnumerator(ChangeSetEnumeratorFlags.None);
             while (enumerator.MoveNext())
             {
                 IECRelationshipInstance relInstance = enumerator.Current as IECRelationshipInstance;
                 if (null == relInstance)
                 {
                     IECInstance instance = enumerator.Current as IECInstance;
-                    ECKey ecKey = Utility.GetSyncKey(instance, true, true);
+                    ECKey ecKey = Bentley.ECExchange.Differencing.Utility.GetSyncKey(instance, true, true);
                     if (ecKey.ToString().Length > 0)
                     {
                         this.m_newEcInstanceList.Add(ecKey, instance);
@@ -622,9 +622,9 @@ namespace Bentley.DesignSync.Controls
             // Rejects everything in the plugin manager and then notifies the host handler if one
             // is attached.
             m_pluginManager.RejectChanges();
-            if (null != this.h)
+            if (null != this.RejectButtonClicked)
             {
-                this.h();
+                this.RejectButtonClicked();
             }
         }
         #endregion
@@ -907,12 +907,12 @@ namespace Bentley.DesignSync.Controls
         /// <param name="objStatus">The IObjectStatus instance for the item.</param>
         private bool OnObjectAcceptedStateValidating(IECKey ecKey, AcceptState newAcceptState, IObjectStatus objStatus)
         {
-            if (null != this.j)
+            if (null != this.ObjectAcceptStateValidating)
             {
                 ObjectAcceptedStateValidatingEventArgs args =
                     new ObjectAcceptedStateValidatingEventArgs(ecKey, newAcceptState, objStatus.AcceptedState);
 
-                this.j(this, args);
+                this.ObjectAcceptStateValidating(this, args);
                 // Any listener that sets Cancel vetoes the change; with no listeners the change is
                 // always allowed.
                 if (args.Cancel)
@@ -928,11 +928,11 @@ namespace Bentley.DesignSync.Controls
         /// </summary>
         private void OnObjectAcceptedStateChanged(IECKey ecKey, AcceptState newAcceptState)
         {
-            if (null != this.k)
+            if (null != this.ObjectAcceptStateChanged)
             {
                 ObjectAcceptedStateChangedEventArgs args = new ObjectAcceptedStateChangedEventArgs(ecKey, newAcceptState);
 
-                this.k(this, args);
+                this.ObjectAcceptStateChanged(this, args);
             }
         }
         #endregion

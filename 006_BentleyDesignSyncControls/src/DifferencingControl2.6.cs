@@ -281,32 +281,32 @@ namespace Bentley.DesignSync.Controls
 
             // Any new, deleted or modified relationship or instance enables the button. The order
             // of the checks only affects which one returns first.
-            if (m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.New) > 0)
+            if (m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.New).Count > 0)
                 {
                 return true;
                 }
 
-            if (m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Deleted) > 0)
+            if (m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Deleted).Count > 0)
                                     {
                 return true;
                                 }
 
-            if (m_sourceObjectSet.GetRelationshipKeysCount(DiffStatus.Modified) > 0)
+            if (m_sourceObjectSet.GetRelationshipKeysWithStatus(DiffStatus.Modified).Count > 0)
                 {
                 return true;
                 }
 
-            if (m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Deleted) > 0)
+            if (m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.Deleted).Count > 0)
                                     {
                 return true;
                                 }
 
-            if (m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.Modified) > 0)
+            if (m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.Modified).Count > 0)
                 {
                 return true;
                 }
 
-            if (m_sourceObjectSet.GetInstancesKeysCount(DiffStatus.New) > 0)
+            if (m_sourceObjectSet.GetInstanceKeysWithStatus(DiffStatus.New).Count > 0)
                 {
                 return true;
                 }
@@ -635,12 +635,12 @@ namespace Bentley.DesignSync.Controls
 
         private void toolStripAccept_Click(object sender, EventArgs e)
                         {
-            SetSelectedRowsAcceptState(AcceptState.Accept);
+            SetSelectedRowsAcceptState(AcceptState.Accepted);
                         }
 
         private void toolStripReject_Click(object sender, EventArgs e)
                     {
-            SetSelectedRowsAcceptState(AcceptState.NeverAccept);
+            SetSelectedRowsAcceptState(AcceptState.Rejected);
                     }
 
         private void toolStripUndecide_Click(object sender, EventArgs e)
@@ -717,7 +717,7 @@ namespace Bentley.DesignSync.Controls
                 // is repopulated, and it is expected to be pushed again when shown.
                 m_objectsGridListHistory.Pop();
                 IList<IECKey> previousList = m_objectsGridListHistory.Pop();
-                PopulateObjectsGridView(previousList, ObjectGridListSource.Back);
+                PopulateObjectsGridView(previousList, ObjectGridListSource.BackButtonClick);
             }
         }
 
@@ -738,10 +738,10 @@ namespace Bentley.DesignSync.Controls
             toolStripHierarchy.Checked = !toolStripHierarchy.Checked;
 
             // Fire event to the host.
-            if (null != OnButtonClickedEvent)
+            if (null != HierarchyButtonClicked)
                 {
                 ToolStripButtonClickedEventArgs args = new ToolStripButtonClickedEventArgs(toolStripHierarchy.Checked);
-                OnButtonClickedEvent(this, args);
+                HierarchyButtonClicked(this, args);
                 // If the host cancels, the check state is reverted and the columns and rows are
                 // left unchanged.
                 if (args.Cancel)
@@ -819,7 +819,7 @@ namespace Bentley.DesignSync.Controls
                     }
                 }
 
-            PopulateObjectsGridView(hashECKeys.ToList(), ObjectGridListSource.Hint);
+            PopulateObjectsGridView(hashECKeys.ToList(), ObjectGridListSource.InvalidInstanceDisplay);
             }
 
         private static void AddECKeyToHashSet(HashSet<IECKey> hashECKeys, IECKey key)
@@ -877,7 +877,7 @@ namespace Bentley.DesignSync.Controls
 
         private void btnDisplayModel_Click(object sender, EventArgs e)
         {
-            if (null != DisplayModelClicked)
+            if (null != DisplayModelButtonClicked)
                 {
                 // The colour display state is captured before the model switch, which may change
                 // it, and restored after the colours are recomputed.
@@ -889,7 +889,7 @@ namespace Bentley.DesignSync.Controls
 
                 // The handler receives the value before it is toggled. The button text then names
                 // the model that the next click will show.
-                DisplayModelClicked(m_displayNewModel);
+                DisplayModelButtonClicked(m_displayNewModel);
                 m_displayNewModel = !m_displayNewModel;
                 if (m_displayNewModel)
                 {
@@ -930,7 +930,7 @@ namespace Bentley.DesignSync.Controls
                 bool groupOnSelection = false;
                 // This is a bit flag test, so other display options set at the same time do not
                 // affect the result.
-                if ((m_hostApplication.GetDisplayOptions() & DisplayOptions.PropertyGroupOnMultipleSelection) == DisplayOptions.PropertyGroupOnMultipleSelection)
+                if ((m_hostApplication.GetDisplayOptions() & DifferencingControlDisplayOptions.PropertyGroupOnMultipleSelection) == DifferencingControlDisplayOptions.PropertyGroupOnMultipleSelection)
                     {
                     groupOnSelection = true;
                     }
@@ -1112,7 +1112,7 @@ namespace Bentley.DesignSync.Controls
             if (!m_hostApplication.UndecideOptionEnabled() && m_sourceObjectSet.DefaultAcceptedState == AcceptState.Undecided)
             {
                 // Apply filtering so Undecided AcceptState is not allowed.
-                                objectStatus.AcceptedState = AcceptState.Accept;
+                                objectStatus.AcceptedState = AcceptState.Accepted;
                     }
                     else
                     {

@@ -7,13 +7,8 @@ using System.Windows.Forms;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem.Logging;
 using Bentley.DesignSync.Interfaces;
-using Bentley.DesignSync.Interfaces.ViewControl;
-using Bentley.DesignSyncSupport;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Source;
 using Bentley.Geometry;
-using Bentley.DesignSync.Model;
-using Bentley.DesignSync.IModel;
 
 namespace Bentley.DesignSync.Controls
     {

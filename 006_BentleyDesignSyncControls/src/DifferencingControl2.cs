@@ -12,18 +12,13 @@ using Bentley.DesignSync;
 using Bentley.DesignSync.Interfaces;
 using Bentley.DesignSync.Support;
 using Bentley.ECExchange.Differencing;
-using Bentley.ECObjects.Schema.PropertyValue;
 using Bentley.Exceptions;
 using Bentley.DesignSync.Controls.Differencing;
 using Bentley.ECObjects;
-using Bentley.ECObjects.Instance.IDataReader;
-using Bentley.DesignSync.Controls.Ascent;
 using Telerik.WinControls.Data;
 using Telerik.WinControls;
 using Telerik.WinControls.Enumerations;
-using Bentley.UI.Forms;
 using Bentley.ECSystem.Configuration;
-using Telerik.WinControls.Primitives;
 
 namespace Bentley.DesignSync.Controls
 {
@@ -389,7 +384,7 @@ namespace Bentley.DesignSync.Controls
 				toolStripButtonLoadDeleted.Checked = true;
 				toolStripButtonLoadEqual.Checked = false;
 				//To change the Status Bar text.
-				StatusLabelAddedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.Added);
+				StatusLabelAddedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.New);
 				StatusLabelAddedCount.BorderStyle = Border3DStyle.Etched;
 				StatusLabelAddedCount.BorderSides = ToolStripStatusLabelBorderSides.Right;
 				StatusLabelDeletedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.Deleted);
@@ -398,15 +393,15 @@ namespace Bentley.DesignSync.Controls
 				StatusLabelModifiedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.Modified);
 				StatusLabelModifiedCount.BorderStyle = Border3DStyle.Etched;
 				StatusLabelModifiedCount.BorderSides = ToolStripStatusLabelBorderSides.Right;
-				StatusLabelUnchangedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.Unchanged);
+				StatusLabelUnchangedCount.ForeColor = Utilities.GetTextColorForDiffStatus(DiffStatus.Equal);
 				StatusLabelUnchangedCount.BorderStyle = Border3DStyle.Etched;
 				StatusLabelUnchangedCount.BorderSides = ToolStripStatusLabelBorderSides.Right;
 				// Each count label starts at zero, with its status text followed by a space and
 				// the count.
 				StatusLabelModifiedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Modified) + " " + "0";
-				StatusLabelAddedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Added) + " " + "0";
+				StatusLabelAddedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.New) + " " + "0";
 				StatusLabelDeletedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Deleted) + " " + "0";
-				StatusLabelUnchangedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Unchanged) + " " + "0";
+				StatusLabelUnchangedCount.Text = Utilities.GetChangeTextForDiffStatus(DiffStatus.Equal) + " " + "0";
 				// m_statusBarText starts as an empty string, so the host text label is blank until
 				// a caller sets it.
 				StatusLabelHostText.Text = m_statusBarText;

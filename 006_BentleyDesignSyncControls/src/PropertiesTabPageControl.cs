@@ -113,7 +113,7 @@ namespace Bentley.DesignSync.Controls
                         
 
             //Hide part of control if it is not a differencing display
-            if (plugin.DisplayMode == DifferencingControlDisplayMode.Properties || plugin.DisplayMode == DifferencingControlDisplayMode.RelationshipDisplay)
+            if (plugin.DisplayMode == DifferencingControlDisplayMode.Review || plugin.DisplayMode == DifferencingControlDisplayMode.RevisionData)
                 {
                 this.AcceptedStateToolStrip.Visible = false;
                 this.PropertyAccepted.Visible = false;
@@ -128,7 +128,7 @@ namespace Bentley.DesignSync.Controls
 
             // The relationship view has no filter strip, so showing equal rows is switched on
             // here; otherwise unchanged values could never appear.
-            if (plugin.DisplayMode == DifferencingControlDisplayMode.RelationshipDisplay)
+            if (plugin.DisplayMode == DifferencingControlDisplayMode.RevisionData)
                 {
                 ShowEqualToolStripButton.Checked = true;
                 FiltersToolStrip.Visible = false;
@@ -349,7 +349,7 @@ namespace Bentley.DesignSync.Controls
                 }
 
             //Click on the link cell of property value, populate the grid with all relationship instances.
-            m_Plugin.differencingControl.PopulateObjectsGridView(keys, ObjectGridListSource.CellLink);
+            m_Plugin.differencingControl.PopulateObjectsGridView(keys, ObjectGridListSource.RelatedItemDisplay);
             }
 
         void PropertiesGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -361,7 +361,7 @@ namespace Bentley.DesignSync.Controls
                 // instances, then any explicit text in the hidden accepted-text column, which
                 // overrides both.
                 e.Value = DiffResources.NOT_EDITABLE_STRING;
-                if (string.Compare(Utilities.GetChangeTextForDiffStatus(DiffStatus.InstancesEqual), PropertiesGridView[PROPERTY_CHANGETYPE_COLUMNNAME, e.RowIndex].Value.ToString()) == 0)
+                if (string.Compare(Utilities.GetChangeTextForDiffStatus(DiffStatus.Equal), PropertiesGridView[PROPERTY_CHANGETYPE_COLUMNNAME, e.RowIndex].Value.ToString()) == 0)
                     {
                     e.Value = DiffResources.UNCHANGEDI_STRING;
                     }
@@ -516,12 +516,12 @@ namespace Bentley.DesignSync.Controls
 
         void AcceptStateMenuButton_Click(object sender, EventArgs e)
             {
-            SetSelectedRowAcceptState(AcceptState.Accept);
+            SetSelectedRowAcceptState(AcceptState.Accepted);
             }
 
         void RejectMenuButton_Click(object sender, EventArgs e)
             {
-            SetSelectedRowAcceptState(AcceptState.Reject);
+            SetSelectedRowAcceptState(AcceptState.Rejected);
             }
 
         void UndecideMenuButton_Click(object sender, EventArgs e)
@@ -531,7 +531,7 @@ namespace Bentley.DesignSync.Controls
 
         void AlwayRejectMenuButton_Click(object sender, EventArgs e)
             {
-            SetSelectedRowAcceptState(AcceptState.AlwaysReject);
+            SetSelectedRowAcceptState(AcceptState.AlwaysRejected);
             }
 
         //Set the accept state of the selected property row, if any row is selected.
@@ -608,12 +608,12 @@ namespace Bentley.DesignSync.Controls
 
         void toolStripButtonAcceptPropert_Click(object sender, EventArgs e)
             {
-            SetAllRowsAcceptState(AcceptState.Accept);
+            SetAllRowsAcceptState(AcceptState.Accepted);
             }
 
         void toolStripButtonRejectProperty_Click(object sender, EventArgs e)
             {
-            SetAllRowsAcceptState(AcceptState.Reject);
+            SetAllRowsAcceptState(AcceptState.Rejected);
             }
 
         private void toolStripButtonUndecideProperty_Click(object sender, EventArgs e)

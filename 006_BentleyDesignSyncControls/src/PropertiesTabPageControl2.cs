@@ -188,8 +188,8 @@ namespace Bentley.DesignSync.Controls
             #endregion
 
             // In these modes the accept and select UI is hidden, since only values are shown.
-            if (m_displayMode == DifferencingControlDisplayMode.AttributesOnly ||
-                m_displayMode == DifferencingControlDisplayMode.PropertiesOnly)
+            if (m_displayMode == DifferencingControlDisplayMode.Review ||
+                m_displayMode == DifferencingControlDisplayMode.RevisionData)
                 {
                 AcceptedStateToolStrip.Visible = false;
                 PropertiesRadGrid.MasterTemplate.Columns[PROPERTY_ACCEPTEDSTATE_COLUMNNAME].IsVisible = false;
@@ -198,7 +198,7 @@ namespace Bentley.DesignSync.Controls
                 toolStripLabelPropertiesCount.Visible = false;
                 }
 
-            if (m_displayMode == DifferencingControlDisplayMode.PropertiesOnly)
+            if (m_displayMode == DifferencingControlDisplayMode.RevisionData)
                 {
                 // The filter strip is hidden in this mode, so unchanged properties are turned on
                 // here and cannot be turned off.
@@ -1415,7 +1415,7 @@ namespace Bentley.DesignSync.Controls
                 return;
                 }
 
-            m_plugin.differencingControl.PopulateObjectsGridView(keys, ObjectGridListSource.ExcludedBaseObjects);
+            m_plugin.differencingControl.PopulateObjectsGridView(keys, ObjectGridListSource.RelatedItemDisplay);
             }
 
         /// <summary>
@@ -1467,17 +1467,17 @@ namespace Bentley.DesignSync.Controls
 
         private void toolStripButtonAcceptPropert_Click(object sender, EventArgs e)
             {
-            SetAllRowsAcceptState(AcceptState.Accept);
+            SetAllRowsAcceptState(AcceptState.Accepted);
             }
 
         private void toolStripButtonRejectProperty_Click(object sender, EventArgs e)
             {
-            SetAllRowsAcceptState(AcceptState.Reject);
+            SetAllRowsAcceptState(AcceptState.Rejected);
             }
 
         private void toolStripButtonUndecideProperty_Click(object sender, EventArgs e)
             {
-            SetAllRowsAcceptState(AcceptState.Undecide);
+            SetAllRowsAcceptState(AcceptState.Undecided);
             }
 
         private void toolStripButtonSelectAllProperties_Click(object sender, EventArgs e)

@@ -126,7 +126,7 @@ namespace Bentley.DesignSync.Controls
         // m_diffItems contains all the selected rows in List view)
 
         // Current display mode of the control
-        private DifferencingControlDisplayMode m_displayMode = DifferencingControlDisplayMode.Both;
+        private DifferencingControlDisplayMode m_displayMode = DifferencingControlDisplayMode.Default;
         private IDifferencingControlBase m_differencingControl = null;
 
         // Initial color of Row Highlighting. Set default color to LightSkyBlue.
@@ -431,10 +431,10 @@ namespace Bentley.DesignSync.Controls
 
                 // The always rejected option is available to hostapps only exposing the always reject option and when the
                 // differencing control is not read only
-                if ((m_displayMode != DifferencingControlDisplayMode.NewOnly) && (m_displayMode != DifferencingControlDisplayMode.DeletedOnly) &&
+                if ((m_displayMode != DifferencingControlDisplayMode.Review) && (m_displayMode != DifferencingControlDisplayMode.RevisionData) &&
                     (m_hostApplication.AlwaysRejectOptionEnabled()))
                 {
-                    cmbColAccepted.Items.Add(Utilities.GetChangeTextForAcceptedState(AcceptState.AlwaysReject));
+                    cmbColAccepted.Items.Add(Utilities.GetChangeTextForAcceptedState(AcceptState.AlwaysRejected));
                     m_propertyTabPageControl.ShowAlwaysRejectedToolStripButton.Visible = true;
                 }
 
@@ -795,7 +795,7 @@ namespace Bentley.DesignSync.Controls
                     // to save lookups on large selections.
                     if ((varies & WhatVaries.NewValue) != WhatVaries.NewValue)
                     {
-                        DisplayValue displayValue = GetPropertyDisplayValue(key, ecProperty.Name, PropertyValueVersion.Current, curPropertyDiffStatus);
+                        DisplayValue displayValue = GetPropertyDisplayValue(key, ecProperty.Name, PropertyValueVersion.Source, curPropertyDiffStatus);
                         string sNewValue = displayValue.Value;
                         isNewValueNull = displayValue.IsNull;
 
@@ -824,7 +824,7 @@ namespace Bentley.DesignSync.Controls
 
                     if ((varies & WhatVaries.OldValue) != WhatVaries.OldValue)
                     {
-                        DisplayValue displayValue = GetPropertyDisplayValue(key, ecProperty.Name, PropertyValueVersion.Original, curPropertyDiffStatus);
+                        DisplayValue displayValue = GetPropertyDisplayValue(key, ecProperty.Name, PropertyValueVersion.Target, curPropertyDiffStatus);
                         string sOldValue = displayValue.Value;
                         isOldValueNull = displayValue.IsNull;
 
@@ -943,22 +943,22 @@ namespace Bentley.DesignSync.Controls
 
                     if ((varies & WhatVaries.OldValue) == WhatVaries.OldValue)
                     {
-                        HandleValueColForECProps(currRow, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Original, hostAppDef);
+                        HandleValueColForECProps(currRow, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Target, hostAppDef);
                     }
                     else
                     {
                         // When the values do not vary, the first object's key is passed so the
                         // cell can carry its property value and get array or unit formatting.
-                        HandleValueColForECProps(currRow, diffItems[0].ECKey, oldValueString, ecProperty.Name, PropertyValueVersion.Original, hostAppDef);
+                        HandleValueColForECProps(currRow, diffItems[0].ECKey, oldValueString, ecProperty.Name, PropertyValueVersion.Target, hostAppDef);
                     }
 
                     if ((varies & WhatVaries.NewValue) == WhatVaries.NewValue)
                     {
-                        HandleValueColForECProps(currRow, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Current, hostAppDef);
+                        HandleValueColForECProps(currRow, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Source, hostAppDef);
                     }
                     else
                     {
-                        HandleValueColForECProps(currRow, diffItems[0].ECKey, newValueString, ecProperty.Name, PropertyValueVersion.Current, hostAppDef);
+                        HandleValueColForECProps(currRow, diffItems[0].ECKey, newValueString, ecProperty.Name, PropertyValueVersion.Source, hostAppDef);
                     }
 
                     if ((varies & WhatVaries.Status) == WhatVaries.Status)
@@ -1146,7 +1146,7 @@ namespace Bentley.DesignSync.Controls
                     // A modified relationship may point at different objects in the two versions,
                     // so both versions of the end are fetched. Where both exist, the original
                     // end's status is written last and wins for color and change text.
-                    IECInstance newRelSource = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Source, PropertyValueVersion.Current);
+                    IECInstance newRelSource = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Source, PropertyValueVersion.Source);
                     currRow.Cells[PROPERTY_NEWVALUE_COLUMNNAME].Value = newRelSource == null ? "" : m_hostApplication.GetObjectLabel(newRelSource);
                     if (newRelSource != null)
                     {
@@ -1157,7 +1157,7 @@ namespace Bentley.DesignSync.Controls
                         AddECKeyToPropertyCell(currRow.Cells[PROPERTY_NEWVALUE_COLUMNNAME], targetInstKey);
                     }
 
-                    IECInstance oldRelSource = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Source, PropertyValueVersion.Original);
+                    IECInstance oldRelSource = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Source, PropertyValueVersion.Target);
                     currRow.Cells[PROPERTY_OLDVALUE_COLUMNNAME].Value = oldRelSource == null ? "" : m_hostApplication.GetObjectLabel(oldRelSource);
                     if (oldRelSource != null)
                     {
@@ -1210,7 +1210,7 @@ namespace Bentley.DesignSync.Controls
                     currRow.Cells[PROPERTY_OLDVALUE_COLUMNNAME].Style.BackColor = System.Drawing.SystemColors.ControlLight;
                     break;
                 case DiffStatus.Modified:
-                    IECInstance newRelTarget = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Target, PropertyValueVersion.Current);
+                    IECInstance newRelTarget = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Target, PropertyValueVersion.Source);
                     currRow.Cells[PROPERTY_NEWVALUE_COLUMNNAME].Value = newRelTarget == null ? "" : m_hostApplication.GetObjectLabel(newRelTarget);
                     if (newRelTarget != null)
                     {
@@ -1221,7 +1221,7 @@ namespace Bentley.DesignSync.Controls
                         AddECKeyToPropertyCell(currRow.Cells[PROPERTY_NEWVALUE_COLUMNNAME], targetInstKey);
                     }
 
-                    IECInstance oldRelTarget = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Target, PropertyValueVersion.Original);
+                    IECInstance oldRelTarget = m_sourceObjectSet.GetRelationshipEndPoint(ecKey, ECRelationshipEnd.Target, PropertyValueVersion.Target);
                     currRow.Cells[PROPERTY_OLDVALUE_COLUMNNAME].Value = oldRelTarget == null ? "" : m_hostApplication.GetObjectLabel(oldRelTarget);
                     if (oldRelTarget != null)
                     {
@@ -1403,7 +1403,7 @@ namespace Bentley.DesignSync.Controls
             }
 
             string colName = PROPERTY_NEWVALUE_COLUMNNAME;
-            if (valueVersion == PropertyValueVersion.Original)
+            if (valueVersion == PropertyValueVersion.Target)
             {
                 colName = PROPERTY_OLDVALUE_COLUMNNAME;
             }
@@ -1468,7 +1468,7 @@ namespace Bentley.DesignSync.Controls
 
 
             AcceptState propertyAcceptedState = currentSelection.AcceptedState;
-            if (currentSelection.AcceptedState == AcceptState.Varies)
+            if (currentSelection.AcceptedState == AcceptState.Partial)
             {
                 propertyAcceptedState = AcceptState.Undecided;
             }
@@ -1495,7 +1495,7 @@ namespace Bentley.DesignSync.Controls
                 return false;
             }
 
-            IECPropertyValue ecPropValue = m_sourceObjectSet.GetECPropertyValue(ecKeyObj, propertyName, PropertyValueVersion.Current);
+            IECPropertyValue ecPropValue = m_sourceObjectSet.GetECPropertyValue(ecKeyObj, propertyName, PropertyValueVersion.Source);
 
             if (ecPropValue == null || ecPropValue.IsNull)
             {
@@ -1577,7 +1577,7 @@ namespace Bentley.DesignSync.Controls
                     propertyDiffStatus = DiffStatus.Modified;
 
                     // Set the property diff status to New if the previous property value is null.
-                    IECPropertyValue previousValue = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Original);
+                    IECPropertyValue previousValue = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Target);
                     if (previousValue == null || previousValue.IsNull)
                     {
                         propertyDiffStatus = DiffStatus.New;
@@ -1585,7 +1585,7 @@ namespace Bentley.DesignSync.Controls
                     else
                     {
                         // Set the property diff status to Deleted if the current property value is null
-                        IECPropertyValue currentValue = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Current);
+                        IECPropertyValue currentValue = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Source);
                         if (currentValue == null || currentValue.IsNull)
                         {
                             propertyDiffStatus = DiffStatus.Deleted;
@@ -1747,7 +1747,7 @@ namespace Bentley.DesignSync.Controls
 
                 //
                 // 4. Get New/Original Related Item Keys
-                HashSet<IECKey> newRelatedECKeys = GetRelatedECKeys(entry.ECKey, relInstances, PropertyValueVersion.Current, curRelDiffStatus);
+                HashSet<IECKey> newRelatedECKeys = GetRelatedECKeys(entry.ECKey, relInstances, PropertyValueVersion.Source, curRelDiffStatus);
                 // The sets are merged whether or not they differ, so the row's hyperlink tag
                 // covers every related item of every selected object.
                 if (!newValECKeys.SetEquals(newRelatedECKeys))
@@ -1764,7 +1764,7 @@ namespace Bentley.DesignSync.Controls
                     }
                 }
 
-                HashSet<IECKey> origRelatedECKeys = GetRelatedECKeys(entry.ECKey, relInstances, PropertyValueVersion.Original, curRelDiffStatus);
+                HashSet<IECKey> origRelatedECKeys = GetRelatedECKeys(entry.ECKey, relInstances, PropertyValueVersion.Target, curRelDiffStatus);
                 if (!origValECKeys.SetEquals(origRelatedECKeys))
                 {
                     if (selectionCount != 0)
@@ -2138,22 +2138,22 @@ namespace Bentley.DesignSync.Controls
 
             if ((varies & WhatVaries.NewValue) == WhatVaries.NewValue)
             {
-                HandleValueColumnForRelatedInstances(currRow, newRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Current);
+                HandleValueColumnForRelatedInstances(currRow, newRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Source);
             }
             else
             {
                 string newLabel = GetLabelForRelatedInstances(newRelatedECKeys);
-                HandleValueColumnForRelatedInstances(currRow, newRelatedECKeys, newLabel, PropertyValueVersion.Current);
+                HandleValueColumnForRelatedInstances(currRow, newRelatedECKeys, newLabel, PropertyValueVersion.Source);
             }
 
             if ((varies & WhatVaries.OldValue) == WhatVaries.OldValue)
             {
-                HandleValueColumnForRelatedInstances(currRow, oldRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Original);
+                HandleValueColumnForRelatedInstances(currRow, oldRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Target);
             }
             else
             {
                 string oldLabel = GetLabelForRelatedInstances(oldRelatedECKeys);
-                HandleValueColumnForRelatedInstances(currRow, oldRelatedECKeys, oldLabel, PropertyValueVersion.Original);
+                HandleValueColumnForRelatedInstances(currRow, oldRelatedECKeys, oldLabel, PropertyValueVersion.Target);
             }
 
             if ((varies & WhatVaries.Status) == WhatVaries.Status)
@@ -2286,7 +2286,7 @@ namespace Bentley.DesignSync.Controls
             }
 
             ICollection<IECKey> relationshipKeys = null;
-            relationshipKeys = m_sourceObjectSet.GetRelationshipKeys(ecKey);
+            relationshipKeys = m_sourceObjectSet.TryGetCachedMapForInstanceKey(ecKey).ConvertAll<IECKey>(k => k);
             if (relationshipKeys == null)
             {
                 return instCollection;
@@ -2459,16 +2459,16 @@ namespace Bentley.DesignSync.Controls
 
             //
             // No related item ECKey should exist because related item no longer exist.
-            if (((propVersion == PropertyValueVersion.Current) && (relationshipDiffStatus == DiffStatus.Deleted)) ||
-                ((propVersion == PropertyValueVersion.Original) && (relationshipDiffStatus == DiffStatus.New)))
+            if (((propVersion == PropertyValueVersion.Source) && (relationshipDiffStatus == DiffStatus.Deleted)) ||
+                ((propVersion == PropertyValueVersion.Target) && (relationshipDiffStatus == DiffStatus.New)))
             {
                 return relatedECKeys;
             }
 
             //
             // No items in the current selection, but one exists in the original, therefore return Original Related Items
-            if (((propVersion == PropertyValueVersion.Current) && (relationshipDiffStatus == DiffStatus.New)) ||
-               ((propVersion == PropertyValueVersion.Original) && (relationshipDiffStatus == DiffStatus.Deleted)) ||
+            if (((propVersion == PropertyValueVersion.Source) && (relationshipDiffStatus == DiffStatus.New)) ||
+               ((propVersion == PropertyValueVersion.Target) && (relationshipDiffStatus == DiffStatus.Deleted)) ||
                 (relationshipDiffStatus == DiffStatus.Equal))
             {
                 return GetRelatedInstanceKeys(relCollection, ecKey);
@@ -2502,11 +2502,11 @@ namespace Bentley.DesignSync.Controls
                 }
 
                 relatedECKeys.UnionWith(GetRelatedInstanceKeys(other, ecKey));
-                if (propVersion == PropertyValueVersion.Current)
+                if (propVersion == PropertyValueVersion.Source)
                 {
                     relatedECKeys.UnionWith(GetRelatedInstanceKeys(added, ecKey));
                 }
-                else if (propVersion == PropertyValueVersion.Original)
+                else if (propVersion == PropertyValueVersion.Target)
                 {
                     relatedECKeys.UnionWith(GetRelatedInstanceKeys(deleted, ecKey));
                 }
@@ -2944,7 +2944,7 @@ namespace Bentley.DesignSync.Controls
             // 1. On AcceptState Filter
             if ((AcceptState.Accepted == propertyAcceptedState && m_propertyTabPageControl.ShowAcceptedToolStripButton.Checked) ||
                 (AcceptState.Rejected == propertyAcceptedState && m_propertyTabPageControl.ShowRejectedToolStripButton.Checked) ||
-                (AcceptState.AlwaysReject == propertyAcceptedState && m_propertyTabPageControl.ShowAlwaysRejectedToolStripButton.Checked) ||
+                (AcceptState.AlwaysRejected == propertyAcceptedState && m_propertyTabPageControl.ShowAlwaysRejectedToolStripButton.Checked) ||
                 (AcceptState.Undecided == propertyAcceptedState && m_propertyTabPageControl.ShowUndecidedToolStripButton.Checked))
             {
                 retVal = false;
@@ -2993,8 +2993,8 @@ namespace Bentley.DesignSync.Controls
             retVal.Value = string.Empty;
             retVal.IsNull = false;
 
-            if (((propVersion == PropertyValueVersion.Current) && (propertyDiffStatus == DiffStatus.Deleted)) ||
-                ((propVersion == PropertyValueVersion.Original) && (propertyDiffStatus == DiffStatus.New)))
+            if (((propVersion == PropertyValueVersion.Source) && (propertyDiffStatus == DiffStatus.Deleted)) ||
+                ((propVersion == PropertyValueVersion.Target) && (propertyDiffStatus == DiffStatus.New)))
             {
                 retVal.IsNull = true;
                 return retVal;

@@ -809,7 +809,7 @@ namespace Bentley.DesignSync.Controls
 
                     if (WhatVaries.NewValue != (varies & WhatVaries.NewValue))
                         {
-                        DisplayValue newDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.New, tempDiffStatus);
+                        DisplayValue newDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Source, tempDiffStatus);
                         newValueIsNull = newDisplayValue.IsNull;
                         if (newDisplayValue.HostAppOverride)
                             hostAppOverride = true;
@@ -822,7 +822,7 @@ namespace Bentley.DesignSync.Controls
 
                     if (WhatVaries.OldValue != (varies & WhatVaries.OldValue))
                         {
-                        DisplayValue oldDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Old, tempDiffStatus);
+                        DisplayValue oldDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Target, tempDiffStatus);
                         oldValueIsNull = oldDisplayValue.IsNull;
                         if (oldDisplayValue.HostAppOverride)
                             hostAppOverride = true;
@@ -900,8 +900,8 @@ namespace Bentley.DesignSync.Controls
                     // them because it is removed once its user rows exist.
                     if (!noValueVaries)
                         {
-                        HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, oldDisplayString, ecProperty.Name, PropertyValueVersion.Old, hostAppOverride);
-                        HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, newDisplayString, ecProperty.Name, PropertyValueVersion.New, hostAppOverride);
+                        HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, oldDisplayString, ecProperty.Name, PropertyValueVersion.Target, hostAppOverride);
+                        HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, newDisplayString, ecProperty.Name, PropertyValueVersion.Source, hostAppOverride);
                         }
 
                     if (WhatVaries.Status == (varies & WhatVaries.Status))
@@ -1168,7 +1168,7 @@ namespace Bentley.DesignSync.Controls
                     // match them. hostAppOverride likewise comes only from values that were read.
                     if (WhatVaries.NewValue != (varies & WhatVaries.NewValue))
                         {
-                        DisplayValue newDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.New, tempDiffStatus);
+                        DisplayValue newDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Source, tempDiffStatus);
                         newValueIsNull = newDisplayValue.IsNull;
                         if (newDisplayValue.HostAppOverride)
                             hostAppOverride = true;
@@ -1181,7 +1181,7 @@ namespace Bentley.DesignSync.Controls
 
                     if (WhatVaries.OldValue != (varies & WhatVaries.OldValue))
                         {
-                        DisplayValue oldDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Old, tempDiffStatus);
+                        DisplayValue oldDisplayValue = GetPropertyDisplayValue(ecKeyObj, ecProperty.Name, PropertyValueVersion.Target, tempDiffStatus);
                         oldValueIsNull = oldDisplayValue.IsNull;
                         if (oldDisplayValue.HostAppOverride)
                             hostAppOverride = true;
@@ -1278,14 +1278,14 @@ namespace Bentley.DesignSync.Controls
                 // or unit formatting. Otherwise the value object comes from the first item, whose
                 // display text matches every item that was read.
                 if (WhatVaries.OldValue == (varies & WhatVaries.OldValue))
-                    HandleValueColForECProps(propertyGridDataItem, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Old, hostAppOverride);
+                    HandleValueColForECProps(propertyGridDataItem, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Target, hostAppOverride);
                 else
-                    HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, oldValue, ecProperty.Name, PropertyValueVersion.Old, hostAppOverride);
+                    HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, oldValue, ecProperty.Name, PropertyValueVersion.Target, hostAppOverride);
 
                 if (WhatVaries.NewValue == (varies & WhatVaries.NewValue))
-                    HandleValueColForECProps(propertyGridDataItem, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.New, hostAppOverride);
+                    HandleValueColForECProps(propertyGridDataItem, null, DiffResources.VARIES_STRING, ecProperty.Name, PropertyValueVersion.Source, hostAppOverride);
                 else
-                    HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, newValue, ecProperty.Name, PropertyValueVersion.New, hostAppOverride);
+                    HandleValueColForECProps(propertyGridDataItem, diffItems[0].ECKey, newValue, ecProperty.Name, PropertyValueVersion.Source, hostAppOverride);
 
                 if (WhatVaries.Status == (varies & WhatVaries.Status))
                     propertyGridDataItem.DiffStatusConflict = true;
@@ -1431,7 +1431,7 @@ namespace Bentley.DesignSync.Controls
                     AddReleatedECKey(dataItem.NewPropertyValue, newECKey);
                     break;
                 case PropertyDiffStatus.Modified:
-                    IECInstance sourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.New);
+                    IECInstance sourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.Source);
                     dataItem.NewPropertyValue.DisplayValue = sourceEndpoint == null ? "" : m_hostApplication.GetObjectLabel(sourceEndpoint);
                     if (null != sourceEndpoint)
                         {
@@ -1439,7 +1439,7 @@ namespace Bentley.DesignSync.Controls
                         AddReleatedECKey(dataItem.NewPropertyValue, newKey);
                         }
 
-                    IECInstance oldSourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.Old);
+                    IECInstance oldSourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.Target);
                     dataItem.OldPropertyValue.DisplayValue = oldSourceEndpoint == null ? "" : m_hostApplication.GetObjectLabel(oldSourceEndpoint);
                     if (null != oldSourceEndpoint)
                         {
@@ -1597,7 +1597,7 @@ namespace Bentley.DesignSync.Controls
                 return null;
 
             PropertyValue gridValue = propertyGridDataItem.NewPropertyValue;
-            if (valueVersion == PropertyValueVersion.Old)
+            if (valueVersion == PropertyValueVersion.Target)
                 gridValue = propertyGridDataItem.OldPropertyValue;
             return gridValue;
             }
@@ -1673,7 +1673,7 @@ namespace Bentley.DesignSync.Controls
             // Get the accepted state.
             AcceptState acceptedState = currentSelection.AcceptedState;
             // An object state of Inherited starts its properties as Undecided.
-            if (currentSelection.AcceptedState == AcceptState.Inherited)
+            if (currentSelection.AcceptedState == AcceptState.Partial)
                 {
                 // this plugin doesn't understand Inherit state for properties so change it to undecided.
                 acceptedState = AcceptState.Undecided;
@@ -1704,7 +1704,7 @@ namespace Bentley.DesignSync.Controls
                 return false;
                 }
             // Default checks here.
-            IECPropertyValue instancePropVal = m_sourceObjectSet.GetECPropertyValue(ecKeyObj, propertyName, PropertyValueVersion.New);
+            IECPropertyValue instancePropVal = m_sourceObjectSet.GetECPropertyValue(ecKeyObj, propertyName, PropertyValueVersion.Source);
             // Only the new value is tested, and a missing value counts as null.
             if (instancePropVal == null 
                 || instancePropVal.IsNull)
@@ -1800,7 +1800,7 @@ namespace Bentley.DesignSync.Controls
             PropertyDiffStatus diffStatus = PropertyDiffStatus.Modified;
 
             // Test for null from old values
-            IECPropertyValue oldPropVal = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Old);
+            IECPropertyValue oldPropVal = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Target);
             // With null-as-added display on, an old null gives New, otherwise a new null gives
             // Deleted, otherwise Modified. For example, old null and new "5" give New.
             if (oldPropVal == null || oldPropVal.IsNull)
@@ -1810,7 +1810,7 @@ namespace Bentley.DesignSync.Controls
             else
                 {
                 // Test for null from new values
-                IECPropertyValue newInstPropVal = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.New);
+                IECPropertyValue newInstPropVal = m_sourceObjectSet.GetECPropertyValue(ecKey, propertyName, PropertyValueVersion.Source);
                 if (newInstPropVal == null || newInstPropVal.IsNull)
                     {
                     diffStatus = PropertyDiffStatus.Deleted;
@@ -1982,7 +1982,7 @@ namespace Bentley.DesignSync.Controls
                     allRowEqualTest = false;
                     }
 
-                HashSet<IECKey> newECKeys = GetRelatedECKeys(ecKeyEntry.ECKey, relCollection, PropertyValueVersion.New, tempDiffStatus);
+                HashSet<IECKey> newECKeys = GetRelatedECKeys(ecKeyEntry.ECKey, relCollection, PropertyValueVersion.Source, tempDiffStatus);
                 // Related keys are merged even when they differ, so a "Varies" cell still carries
                 // every related key. For example, {A} on the first item and {B} on the second give
                 // {A, B}.
@@ -2001,7 +2001,7 @@ namespace Bentley.DesignSync.Controls
                         }
                     }
 
-                HashSet<IECKey> oldECKeys = GetRelatedECKeys(ecKeyEntry.ECKey, relCollection, PropertyValueVersion.Old, tempDiffStatus);
+                HashSet<IECKey> oldECKeys = GetRelatedECKeys(ecKeyEntry.ECKey, relCollection, PropertyValueVersion.Target, tempDiffStatus);
                 if (!oldRelatedECKeys.SetEquals(oldECKeys))
                     {
                     if (0 != whatVariesCounter)
@@ -2407,23 +2407,23 @@ namespace Bentley.DesignSync.Controls
             // NewValue and set it as a single value or a "Varies" value
             if (WhatVaries.NewValue == (varies & WhatVaries.NewValue))
                 {
-                HandleValueColumnForRelatedInstances(propertyGridDataItem, newRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.New);
+                HandleValueColumnForRelatedInstances(propertyGridDataItem, newRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Source);
                 }
             else
                 {
                 string lbl = GetLabelForRelatedInstances(newRelatedECKeys);
-                HandleValueColumnForRelatedInstances(propertyGridDataItem, newRelatedECKeys, lbl, PropertyValueVersion.New);
+                HandleValueColumnForRelatedInstances(propertyGridDataItem, newRelatedECKeys, lbl, PropertyValueVersion.Source);
                 }
 
             // OldValue and set it as a single value or a "Varies" value
             if (WhatVaries.OldValue == (varies & WhatVaries.OldValue))
                 {
-                HandleValueColumnForRelatedInstances(propertyGridDataItem, oldRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Old);
+                HandleValueColumnForRelatedInstances(propertyGridDataItem, oldRelatedECKeys, DiffResources.VARIES_STRING, PropertyValueVersion.Target);
                 }
             else
                 {
                 string lbl = GetLabelForRelatedInstances(oldRelatedECKeys);
-                HandleValueColumnForRelatedInstances(propertyGridDataItem, oldRelatedECKeys, lbl, PropertyValueVersion.Old);
+                HandleValueColumnForRelatedInstances(propertyGridDataItem, oldRelatedECKeys, lbl, PropertyValueVersion.Target);
                 }
 
             // Set and display the whats varies template in the DiffStatusIconTemplateColumn.
@@ -2585,7 +2585,7 @@ namespace Bentley.DesignSync.Controls
 
             ICollection<IECKey> relationshipKeys = null;
                 
-            relationshipKeys = m_sourceObjectSet.GetRelationshipKeys(ecKey);
+            relationshipKeys = m_sourceObjectSet.TryGetCachedMapForInstanceKey(ecKey).ConvertAll<IECKey>(k => k);
             if (null == relationshipKeys)
             {
                 return relResult;
@@ -2779,12 +2779,12 @@ namespace Bentley.DesignSync.Controls
             HashSet<IECKey> ecKeys = new HashSet<IECKey>();
 
             // if relationship diff status Deleted/New & property version new/old then skip
-            if (propVersion == PropertyValueVersion.New && relationshipDiffStatus == PropertyDiffStatus.Deleted)
+            if (propVersion == PropertyValueVersion.Source && relationshipDiffStatus == PropertyDiffStatus.Deleted)
                 {
                 return ecKeys;
                 }
 
-            if (propVersion == PropertyValueVersion.Old && relationshipDiffStatus == PropertyDiffStatus.New)
+            if (propVersion == PropertyValueVersion.Target && relationshipDiffStatus == PropertyDiffStatus.New)
                 {
                 return ecKeys;
                 }
@@ -2793,8 +2793,8 @@ namespace Bentley.DesignSync.Controls
             // or
             // if property version is new/old when relationship is New/Deleted
             // return all the related properties matching the passed in value version ...
-            if ((propVersion == PropertyValueVersion.New && relationshipDiffStatus == PropertyDiffStatus.New ||
-                propVersion == PropertyValueVersion.Old && relationshipDiffStatus == PropertyDiffStatus.Deleted) ||
+            if ((propVersion == PropertyValueVersion.Source && relationshipDiffStatus == PropertyDiffStatus.New ||
+                propVersion == PropertyValueVersion.Target && relationshipDiffStatus == PropertyDiffStatus.Deleted) ||
                 relationshipDiffStatus == PropertyDiffStatus.Equal)
                 {
                 return GetRelatedInstanceKeys(relCollection, ecKey);
@@ -2826,11 +2826,11 @@ namespace Bentley.DesignSync.Controls
                     }
 
                 ecKeys.UnionWith(GetRelatedInstanceKeys(skipList, ecKey));
-                if (PropertyValueVersion.New == propVersion)
+                if (PropertyValueVersion.Source == propVersion)
                     {
                     ecKeys.UnionWith (GetRelatedInstanceKeys(insertList, ecKey));
                     }
-                else if (PropertyValueVersion.Old == propVersion)
+                else if (PropertyValueVersion.Target == propVersion)
                     {
                     ecKeys.UnionWith(GetRelatedInstanceKeys(deleteList, ecKey));
                     }
@@ -3316,8 +3316,8 @@ namespace Bentley.DesignSync.Controls
             IECPropertyValue instancePropVal;
             // The side that cannot exist for the status is null with empty text, not the default
             // null string, and the host is not asked about it.
-            if (propVersion == PropertyValueVersion.New && propertyDiffStatus == PropertyDiffStatus.Deleted ||
-                propVersion == PropertyValueVersion.Old && propertyDiffStatus == PropertyDiffStatus.New)
+            if (propVersion == PropertyValueVersion.Source && propertyDiffStatus == PropertyDiffStatus.Deleted ||
+                propVersion == PropertyValueVersion.Target && propertyDiffStatus == PropertyDiffStatus.New)
                 {
                 result.IsNull = true;
                 return result;

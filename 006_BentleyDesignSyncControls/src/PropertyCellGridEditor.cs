@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 using Telerik.WinControls;
 using Telerik.WinControls.Data;
-using Telerik.WinControls.Design;
 using Telerik.WinControls.Enumerations;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +76,7 @@ namespace Bentley.DesignSync.Controls
             if (oldDocument == null)
                 oldDocument = CreateDocument(oldPropertyValue);
 
-            if (displayMode == DifferencingControlDisplayMode.SideBySide)
+            if (displayMode == DifferencingControlDisplayMode.RevisionData)
                 {
                 // In SideBySide mode, only one column is shown with a header of 'Value'
                 gridView.MasterTemplate.Columns[PROPERTY_NEWVALUE_COLUMNNAME].HeaderText = DiffResources.VALUE_STRING;
@@ -455,7 +454,7 @@ namespace Bentley.DesignSync.Controls
             // Index unique, and it is what ParentIndex values point at for the self-reference
             // relation.
             PropertyValueSet newPropValueSet = new PropertyValueSet(this.m_propertyValueSetList.Count);
-            newPropValueSet.DifferencingStatus = DiffStatus.Unchanged;
+            newPropValueSet.DifferencingStatus = DiffStatus.Equal;
             newPropValueSet.Name = GetNodeDisplayLabel(xmlElement);
 
             // set the parent index of this property value set if we were given a parent

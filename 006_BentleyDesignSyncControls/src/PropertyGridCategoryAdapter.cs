@@ -12,7 +12,7 @@ using PropertyCategory = Bentley.ECObjects.UI.ECPropertyPane.PropertyCategory;
 namespace Bentley.DesignSync.Controls
     {
     //! Adapter class for property grid category default behavior
-    internal class PropertyGridCategoryAdapter : Support.IReadOnlyDictionary<string, CategoryTypeAdapter>
+    internal class PropertyGridCategoryAdapter : Support.IReadOnlyDictionary<string, CategoryTypeAdapter>, IEnumerable<KeyValuePair<string, CategoryTypeAdapter>>
         {
         // Property Pane take this value from the XML
         internal const string PROPERTY_PRIORITY_CLASSNAME = "PropertyPriority";    // PropertyPriority
@@ -200,7 +200,7 @@ namespace Bentley.DesignSync.Controls
                     displayLabel = ecClass.DisplayLabel;
                     // Example: 400000 + 1000 = 401000, which is above the General priority and
                     // every other hard-coded value.
-                    priority = GetCategoryPriority(PropertyCategory.Standard) + 1000;
+                    priority = GetCategoryPriority(PropertyCategory.General) + 1000;
                     expand = true;
                     }
                 else
@@ -252,19 +252,19 @@ namespace Bentley.DesignSync.Controls
             {
             switch (category)
                 {
-                case PropertyCategory.Standard:
+                case PropertyCategory.General:
                     return "General";
-                case PropertyCategory.Uncategorized:
+                case PropertyCategory.Extended:
                     return "Extended";
                 case PropertyCategory.RawData:
                     return "RawData";
-                case PropertyCategory.Data:
+                case PropertyCategory.Geometry:
                     return "Geometry";
-                case PropertyCategory.Group:
+                case PropertyCategory.Groups:
                     return "Groups";
                 case PropertyCategory.Material:
                     return "Material";
-                case PropertyCategory.Relationship:
+                case PropertyCategory.Relationships:
                     return "Relationships";
                 default:
                     return "Miscellaneous";
@@ -276,7 +276,7 @@ namespace Bentley.DesignSync.Controls
             {
             switch (category)
                 {
-                case PropertyCategory.Standard:
+                case PropertyCategory.General:
                     return true;
                 default:
                     return false;
@@ -288,19 +288,19 @@ namespace Bentley.DesignSync.Controls
             {
             switch (category)
                 {
-                case PropertyCategory.Standard:
+                case PropertyCategory.General:
                     return DiffResources.GENERAL_STRING;
-                case PropertyCategory.Uncategorized:
+                case PropertyCategory.Extended:
                     return DiffResources.EXTENDED_STRING;
                 case PropertyCategory.RawData:
                     return DiffResources.RAWDATA_STRING;
-                case PropertyCategory.Data:
+                case PropertyCategory.Geometry:
                     return DiffResources.GEOMETRY_STRING;
-                case PropertyCategory.Group:
+                case PropertyCategory.Groups:
                     return DiffResources.GROUPS_STRING;
                 case PropertyCategory.Material:
                     return DiffResources.MATERIAL_STRING;
-                case PropertyCategory.Relationship:
+                case PropertyCategory.Relationships:
                     return DiffResources.RELATIONSHIPS_STRING;
                 default:
                     return DiffResources.MISCELLANEOUS_STRING;
@@ -312,20 +312,20 @@ namespace Bentley.DesignSync.Controls
             {
             switch (category)
                 {
-                case PropertyCategory.Standard:
+                case PropertyCategory.General:
                     // Higher numbers mean higher priority; General is 400000 and RawData is 0.
                     return 400000;
-                case PropertyCategory.Uncategorized:
+                case PropertyCategory.Extended:
                     return 200000;
                 case PropertyCategory.RawData:
                     return 0;
-                case PropertyCategory.Data:
+                case PropertyCategory.Geometry:
                     return 300000;
-                case PropertyCategory.Group:
+                case PropertyCategory.Groups:
                     return 202000;
                 case PropertyCategory.Material:
                     return 201000;
-                case PropertyCategory.Relationship:
+                case PropertyCategory.Relationships:
                     return 199000;
                 default:
                     // Used for any PropertyCategory value not listed above.

@@ -71,7 +71,7 @@ namespace Bentley.DesignSync.Controls
         /// <remarks>
         ///     Note that if <see cref="IsReadOnly"/>, this will always display as <see cref="AcceptStateDisplay.Conficting"/> if
         ///     <see cref="AcceptStateConflict"/> is true. Otherwise, if the <see cref="DifferencingStatus"/> is not 
-        ///     <see cref="DiffStatus.Identical"/>, this will always display as <see cref="AcceptStateDisplay.NotEditable"/>.
+        ///     <see cref="DiffStatus.Equal"/>, this will always display as <see cref="AcceptStateDisplay.NotEditable"/>.
         /// </remarks>
         public AcceptStateDisplay AcceptedStateDisplay
             {
@@ -87,7 +87,7 @@ namespace Bentley.DesignSync.Controls
                     {
                     if (AcceptStateConflict)
                         acceptedState = AcceptStateDisplay.Conficting;
-                    else if (DifferencingStatus != DiffStatus.Identical)
+                    else if (DifferencingStatus != DiffStatus.Equal)
                         acceptedState = AcceptStateDisplay.NotEditable;
                     }
                 return acceptedState;

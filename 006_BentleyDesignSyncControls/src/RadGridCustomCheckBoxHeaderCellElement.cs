@@ -6,8 +6,6 @@ namespace Bentley.DesignSync.Controls
   using System.Windows.Forms;
 
   using Telerik.WinControls;
-  using Telerik.WinControls.Layouts;
-  using Telerik.WinControls.UI.Data;
 
   #endregion
 

@@ -41,7 +41,7 @@ namespace Bentley.DesignSync.Controls
       RelationshipStatus.HeaderText = Bentley.DesignSync.Controls.Differencing.DiffResources.STATUS_STRING;
 
       // Merge mode hides the status column.
-      if (m_Plugin.DisplayMode == DifferencingControlDisplayMode.Merge)
+      if (m_Plugin.DisplayMode == DifferencingControlDisplayMode.RevisionData)
         {
         RelationshipStatus.Visible = false;
         }

@@ -276,42 +276,42 @@ namespace Bentley.DesignSync.Controls
 
         // Add any relationships which have deleted status and share the same sync ID
         List<IECRelationshipInstance> deletedRelInstances = GetRelationshipsWithStatusInvolvingObject(
-          DiffStatus.DeletedFromTarget,
+          DiffStatus.Deleted,
           ecKey);
 
         if(deletedRelInstances != null)
           {
-            AddGridRowForRelationship(relationshipsGridView,deletedRelInstances,DiffStatus.DeletedFromTarget);
+            AddGridRowForRelationship(relationshipsGridView,deletedRelInstances,DiffStatus.Deleted);
           }
 
         // Add any relationships which have inserted status and share the same sync ID
         List<IECRelationshipInstance> insertedRelInstances = GetRelationshipsWithStatusInvolvingObject(
-            DiffStatus.InsertedIntoTarget,
+            DiffStatus.New,
             ecKey);
 
         if(insertedRelInstances != null)
           {
-          AddGridRowForRelationship(relationshipsGridView, insertedRelInstances, DiffStatus.InsertedIntoTarget);
+          AddGridRowForRelationship(relationshipsGridView, insertedRelInstances, DiffStatus.New);
           }
 
         // Add any relationships which have updated status and share the same sync ID
         List<IECRelationshipInstance> updatedRelInstances = GetRelationshipsWithStatusInvolvingObject(
-            DiffStatus.Updated,
+            DiffStatus.Modified,
             ecKey);
 
         if(updatedRelInstances != null)
           {
-          AddGridRowForRelationship(relationshipsGridView,updatedRelInstances,DiffStatus.Updated);
+          AddGridRowForRelationship(relationshipsGridView,updatedRelInstances,DiffStatus.Modified);
           }
 
         // Add any relationships which are unchanged and share the same sync ID
         List<IECRelationshipInstance> unchangedRelInstances = GetRelationshipsWithStatusInvolvingObject(
-          DiffStatus.Unchanged,
+          DiffStatus.Equal,
           ecKey);
 
         if(unchangedRelInstances != null)
           {
-          AddGridRowForRelationship(relationshipsGridView, unchangedRelInstances, DiffStatus.Unchanged);
+          AddGridRowForRelationship(relationshipsGridView, unchangedRelInstances, DiffStatus.Equal);
           }
         }
       catch (Exception ex)
@@ -342,7 +342,7 @@ namespace Bentley.DesignSync.Controls
 
       // Relationships are found through the object's sync key, not its own key. The same
       // GetSyncKey arguments are used everywhere, so the keys compare consistently.
-      relInstKeys = m_IDiffObjectSet.GetRelationshipKeys(Bentley.ECExchange.Differencing.Utility.GetSyncKey(inst, true, true));
+      relInstKeys = m_IDiffObjectSet.TryGetCachedMapForInstanceKey(Bentley.ECExchange.Differencing.Utility.GetSyncKey(inst, true, true)).ConvertAll<IECKey>(k => k);
 
       if(relInstKeys == null)
         {

@@ -39,11 +39,11 @@ namespace Bentley.DesignSync.Controls
             // Only Added, Changed and Deleted have text colors; every other status, including
             // Unchanged, uses the default text color.
             Color displayColor = Utilities.ColorCache[DiffResources.TEXTDEFAULT_COLOR_RGB];
-            if (diffStatus == DiffStatus.Added)
+            if (diffStatus == DiffStatus.New)
             {
                 displayColor = Utilities.ColorCache[DiffResources.TEXTNEW_COLOR_RGB];
             }
-            else if (diffStatus == DiffStatus.Changed)
+            else if (diffStatus == DiffStatus.Modified)
             {
                 displayColor = Utilities.ColorCache[DiffResources.TEXTMODIFIED_COLOR_RGB];
             }
@@ -290,7 +290,7 @@ namespace Bentley.DesignSync.Controls
             ICollection<IECKey> relationShipECKeys = null;
             // The instance is fetched first so that its sync key, not the caller's key, is used to
             // look up relationships; the two may differ.
-            relationShipECKeys = sourceObjectSet.GetRelationshipKeys(Bentley.ECExchange.Differencing.Utility.GetSyncKey(instance, true, true));
+            relationShipECKeys = sourceObjectSet.TryGetCachedMapForInstanceKey(Bentley.ECExchange.Differencing.Utility.GetSyncKey(instance, true, true)).ConvertAll<IECKey>(k => k);
 
             if (relationShipECKeys == null)
                 return returnList;
@@ -397,11 +397,11 @@ namespace Bentley.DesignSync.Controls
             // Any status not matched below, including values added to the enum later, keeps the
             // default view color; for view colors only Unchanged has its own color.
             Color displayColor = Utilities.ColorCache[DiffResources.VIEWDEFAULT_COLOR_RGB];
-            if (diffStatus == DiffStatus.Added)
+            if (diffStatus == DiffStatus.New)
             {
                 displayColor = useDarkColor ? ColorCache[DiffResources.VIEWNEW_DARKCOLOR_RGB] : ColorCache[DiffResources.VIEWNEW_COLOR_RGB];
             }
-            else if (diffStatus == DiffStatus.Changed)
+            else if (diffStatus == DiffStatus.Modified)
             {
                 // Partial counts as accepted for coloring, so any changed object with some
                 // accepted change gets the accepted color.
@@ -418,7 +418,7 @@ namespace Bentley.DesignSync.Controls
             {
                 displayColor = useDarkColor ? ColorCache[DiffResources.VIEWDELETED_DARKCOLOR_RGB] : ColorCache[DiffResources.VIEWDELETED_COLOR_RGB];
             }
-            else if (diffStatus == DiffStatus.Unchanged)
+            else if (diffStatus == DiffStatus.Equal)
             {
                 displayColor = useDarkColor ? ColorCache[DiffResources.VIEWEQUAL_DARKCOLOR_RGB] : ColorCache[DiffResources.VIEWEQUAL_COLOR_RGB];
             }
@@ -434,11 +434,11 @@ namespace Bentley.DesignSync.Controls
         {
             // Unknown statuses return an empty string, not null.
             string returnString = string.Empty;
-            if (diffStatus == DiffStatus.Added)
+            if (diffStatus == DiffStatus.New)
             {
                 returnString = DiffResources.NEW_STRING;
             }
-            else if (diffStatus == DiffStatus.Changed)
+            else if (diffStatus == DiffStatus.Modified)
             {
                 returnString = DiffResources.MODIFIED_STRING;
             }
@@ -446,7 +446,7 @@ namespace Bentley.DesignSync.Controls
             {
                 returnString = DiffResources.DELETED_STRING;
             }
-            else if (diffStatus == DiffStatus.Unchanged)
+            else if (diffStatus == DiffStatus.Equal)
             {
                 returnString = DiffResources.UNCHANGED_STRING;
             }
@@ -546,11 +546,11 @@ namespace Bentley.DesignSync.Controls
         {
             // Unchanged and any other status give null, so callers must handle having no icon.
             System.Drawing.Bitmap returnImage = null;
-            if (diffStatus == DiffStatus.Added)
+            if (diffStatus == DiffStatus.New)
             {
                 returnImage = Icons.New;
             }
-            else if (diffStatus == DiffStatus.Changed)
+            else if (diffStatus == DiffStatus.Modified)
             {
                 returnImage = Icons.Modified;
             }
@@ -602,7 +602,7 @@ namespace Bentley.DesignSync.Controls
             if (hostApp == null)
                 return false;
             else
-                return (hostApp.GetDisplayOptions() & HostAppDifferencingDisplayOptions.DisplayRelationshipsAsProperties) == HostAppDifferencingDisplayOptions.DisplayRelationshipsAsProperties;
+                return (hostApp.GetDisplayOptions() & DifferencingControlDisplayOptions.DisplayRelationshipsAsProperties) == DifferencingControlDisplayOptions.DisplayRelationshipsAsProperties;
         }
 
         public static bool GetDisplayNullPropertiesAsAddedDeleted(IHostAppDifferencingControl hostApp)
@@ -610,7 +610,7 @@ namespace Bentley.DesignSync.Controls
             if (hostApp == null)
                 return false;
             else
-                return (hostApp.GetDisplayOptions() & HostAppDifferencingDisplayOptions.DisplayNullPropertiesAsAddedDeleted) == HostAppDifferencingDisplayOptions.DisplayNullPropertiesAsAddedDeleted;
+                return (hostApp.GetDisplayOptions() & DifferencingControlDisplayOptions.DisplayNullPropertiesAsAddedDeleted) == DifferencingControlDisplayOptions.DisplayNullPropertiesAsAddedDeleted;
         }
 
         public static bool GetHideNullEqualProperties(IHostAppDifferencingControl hostApp)
@@ -618,7 +618,7 @@ namespace Bentley.DesignSync.Controls
             if (hostApp == null)
                 return false;
             else
-                return (hostApp.GetDisplayOptions() & HostAppDifferencingDisplayOptions.HideNullEqualProperties) == HostAppDifferencingDisplayOptions.HideNullEqualProperties;
+                return (hostApp.GetDisplayOptions() & DifferencingControlDisplayOptions.HideNullEqualProperties) == DifferencingControlDisplayOptions.HideNullEqualProperties;
         }
 
         #endregion
@@ -846,7 +846,7 @@ namespace Bentley.DesignSync.Controls
             if (hostApp == null)
                 return false;
             else
-                return (hostApp.GetDisplayOptions() & HostAppDifferencingDisplayOptions.SortByECCategory) == HostAppDifferencingDisplayOptions.SortByECCategory;
+                return (hostApp.GetDisplayOptions() & DifferencingControlDisplayOptions.SortByECCategory) == DifferencingControlDisplayOptions.SortByECCategory;
         }
 
         #endregion

@@ -599,7 +599,7 @@ namespace Bentley.DesignSync.Controls
 
             newValue.Name = "newValueColumn";
             string columnText = "NewValueColumnText";
-            if (m_displaymode == DifferencingControlDisplayMode.DisplayFullObject)
+            if (m_displaymode == DifferencingControlDisplayMode.RevisionData)
             {
                 columnText = "ValueColumnText";
             }
@@ -611,7 +611,7 @@ namespace Bentley.DesignSync.Controls
             oldValue.SortMode = DataGridViewColumnSortMode.NotSortable;
 
             // In full object mode only one value column is shown, headed as a plain value.
-            if (m_displaymode == DifferencingControlDisplayMode.DisplayFullObject)
+            if (m_displaymode == DifferencingControlDisplayMode.RevisionData)
             {
                 oldValue.Visible = false;
             }

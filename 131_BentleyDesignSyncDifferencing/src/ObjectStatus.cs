@@ -11,7 +11,7 @@ namespace Bentley.DesignSync.Differencing
     /// <summary>
     /// This class maintains a list of PropertyStatus objects.  It stores an ECInstance's accepted state.
     /// </summary>
-    internal class ObjectStatus : IObjectStatus, IEnumerable<IPropertyStatus>, IEnumerable
+    internal partial class ObjectStatus : IObjectStatus, IEnumerable<IPropertyStatus>, IEnumerable
         {
         private AcceptState m_acceptedState;
 

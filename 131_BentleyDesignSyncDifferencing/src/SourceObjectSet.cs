@@ -18,7 +18,7 @@ using Bentley.Logging;
 namespace Bentley.DesignSync.Differencing
 {
     // Instance of this class manages a set of ECInstances.
-    internal abstract class SourceObjectSet : ISourceObjectSet
+    internal abstract partial class SourceObjectSet : ISourceObjectSet
     {
         protected internal Bentley.Logging.ILogger m_logger = Bentley.ECSystem.Logging.LoggerManager.CreateLogger("DesignSync.Differencing");
 

@@ -31,6 +31,11 @@ namespace Bentley.DesignSync.Interfaces
       /// <summary>
       /// Hides properties that are null in both revisions
       /// </summary>
-      HideNullEqualProperties = 8
+      HideNullEqualProperties = 8,
+
+      /// <summary>
+      /// Groups the properties by their ECCategory
+      /// </summary>
+      SortByECCategory = 16
       }
    }

@@ -13,7 +13,7 @@ namespace Bentley.DesignSync.Interfaces
    /// <summary>
    /// Defines the interface for setting application-specific behavior for the differencing control.
    /// </summary>
-   abstract public class IHostAppDifferencingControl
+   abstract public partial class IHostAppDifferencingControl
       {
       #region IHostAppDifferencingControl members
 

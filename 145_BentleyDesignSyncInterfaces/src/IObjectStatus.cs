@@ -9,7 +9,7 @@ namespace Bentley.DesignSync.Interfaces
     /// Interface for managing the accept/reject status of Object with in differencing and synchronization
     /// Also allows controlling of the object to be readonly
     /// </summary>
-    public interface IObjectStatus : IEnumerable<IPropertyStatus>
+    public partial interface IObjectStatus : IEnumerable<IPropertyStatus>
     {
         /// <summary>
         /// Event to track ItemAccept State changes

@@ -9,7 +9,7 @@ namespace Bentley.DesignSync.Interfaces
     /// <summary>
     /// Interface that maintains a collection of ECInstances representing a source, and/or target, and/or differenced based on context.
     /// </summary>
-    public interface ISourceObjectSet
+    public partial interface ISourceObjectSet
     {
         /// <summary>
         /// Gets or sets the pre-processing callback for the change sets spawed by this source

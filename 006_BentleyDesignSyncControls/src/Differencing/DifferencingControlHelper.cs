@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Bentley.DesignSync.Interfaces;
-using ECObjects = Bentley.ECObjects.Instance;
 
 namespace Bentley.DesignSync.Controls.Differencing
 {
+   using ECObjects = Bentley.ECObjects.Instance;
    /// <summary>
    /// Helper class to get relationships from a list of connected objects
    /// </summary>

@@ -1,0 +1,111 @@
+namespace Bentley.DesignSync.Controls.Differencing
+    {
+    /// <summary>
+    /// The differencing controls' texts and status colours ("R,G,B"). The resource file is not shipped: each text
+    /// is the plain wording of its name.
+    /// </summary>
+    internal static class DiffResources
+        {
+        internal const string ACCEPTED_STRING = "Accepted";
+        internal const string ACCEPT_STRING = "Accept";
+        internal const string ADDED_STRING = "Added";
+        internal const string ALWAYSREJECTED_STRING = "Always Rejected";
+        internal const string BACK_STRING = "Back";
+        internal const string CANCEL_STRING = "Cancel";
+        internal const string CHANGE_STRING = "Change";
+        internal const string CLEARALL_STRING = "Clear All";
+        internal const string CLOSE_STRING = "Close";
+        internal const string COLLAPSE_ALL_STRING = "Collapse All";
+        internal const string CONFLICTING_STRING = "Conflicting";
+        internal const string DELETED_STRING = "Deleted";
+        internal const string DISPLAYNEWMODEL_STRING = "Display New Model";
+        internal const string DISPLAYOLDMODEL_STRING = "Display Old Model";
+        internal const string DISPLAY_STATUS_COLORS_STRING = "Display Status Colors";
+        internal const string EXPAND_ALL_STRING = "Expand All";
+        internal const string EXTENDED_STRING = "Extended";
+        internal const string GENERAL_STRING = "General";
+        internal const string GEOMETRY_STRING = "Geometry";
+        internal const string GROUPS_STRING = "Groups";
+        internal const string GROUP_BY_CATEGORY_STRING = "Group by Category";
+        internal const string HIGHLIGHT_STRING = "Highlight";
+        internal const string HOME_STRING = "Home";
+        internal const string ISOLATE_STRING = "Isolate";
+        internal const string ITEM_STRING = "Item";
+        internal const string LABEL_STRING = "Label";
+        internal const string LOAD_ADDED = "Show added objects";
+        internal const string LOAD_DELETED = "Show deleted objects";
+        internal const string LOAD_MODIFIED = "Show modified objects";
+        internal const string LOAD_UNCHANGED = "Show unchanged objects";
+        internal const string LOCKEDI_STRING = "Locked";
+        internal const string MATERIAL_STRING = "Material";
+        internal const string MISCELLANEOUS_STRING = "Miscellaneous";
+        internal const string MODIFIED_STRING = "Modified";
+        internal const string NAME_STRING = "Name";
+        internal const string NEWVALUE_STRING = "New Value";
+        internal const string NEW_STRING = "Added";
+        internal const string NONE_STRING = "None";
+        internal const string NOT_EDITABLE_STRING = "Not Editable";
+        internal const string NULL_VALUE_STRING = "(null)";
+        internal const string OBJECTS_STRING = "Objects";
+        internal const string OK_STRING = "Ok";
+        internal const string OLDVALUE_STRING = "Old Value";
+        internal const string PARTIAL_STRING = "Partial";
+        internal const string PREVIEW_STRING = "Preview";
+        internal const string PROPERTIES_STRING = "Properties";
+        internal const string PROPERTY_SELECTED_STRING = "Selected";
+        internal const string PROPERTY_STRING = "Property";
+        internal const string RAWDATA_STRING = "Raw Data";
+        internal const string REJECTED_STRING = "Rejected";
+        internal const string REJECT_STRING = "Reject";
+        internal const string RELATIONSHIPS_STRING = "Relationships";
+        internal const string RELATIONSHIP_STRING = "Relationship";
+        internal const string REMAINING_UNDECIDED_SINGLE_STRING = "1 change is still undecided.";
+        internal const string REMAINING_UNDECIDED_STRING = "{0} changes are still undecided.";
+        internal const string SELECTALLI_STRING = "Select All";
+        internal const string SELECTALL_STRING = "Select All";
+        internal const string SELECTED = "selected";
+        internal const string SELECT_STRING = "Select";
+        internal const string SETTINGS_STRING = "Settings";
+        internal const string SHOWRELATIONSHIPS_STRING = "Show Relationships";
+        internal const string SHOW_ACCEPTED_STRING = "Show Accepted";
+        internal const string SHOW_ADDED_STRING = "Show Added";
+        internal const string SHOW_ALWAYS_REJECTED_STRING = "Show Always Rejected";
+        internal const string SHOW_DELETED_STRING = "Show Deleted";
+        internal const string SHOW_GROUPBY = "Show group-by panel";
+        internal const string SHOW_HIERACHAL_VIEW = "Show hierarchical view";
+        internal const string SHOW_ITEMS_STRING = "Show Items";
+        internal const string SHOW_MODIFIED_STRING = "Show Modified";
+        internal const string SHOW_REJECTED_STRING = "Show Rejected";
+        internal const string SHOW_SEARCH = "Show search row";
+        internal const string SHOW_UNCHANGED_STRING = "Show Unchanged";
+        internal const string SHOW_UNDECIDED_STRING = "Show Undecided";
+        internal const string SOURCE_STRING = "Source";
+        internal const string STATUS_STRING = "Status";
+        internal const string TARGET_STRING = "Target";
+        internal const string TEXTDEFAULT_COLOR_RGB = "0,0,0";
+        internal const string TEXTDELETED_COLOR_RGB = "192,0,0";
+        internal const string TEXTMODIFIED_COLOR_RGB = "0,0,255";
+        internal const string TEXTNEW_COLOR_RGB = "0,128,0";
+        internal const string TYPE_STRING = "Type";
+        internal const string UNCHANGEDI_STRING = "Unchanged";
+        internal const string UNCHANGED_STRING = "Unchanged";
+        internal const string UNDECIDED_STRING = "Undecided";
+        internal const string UNDECIDE_STRING = "Undecide";
+        internal const string UPDATE_REPOSITORY_STRING = "Update";
+        internal const string VALUE_STRING = "Value";
+        internal const string VARIES_STRING = "Varies";
+        internal const string VIEWDEFAULT_COLOR_RGB = "128,128,128";
+        internal const string VIEWDELETED_COLOR_RGB = "255,0,0";
+        internal const string VIEWDELETED_DARKCOLOR_RGB = "128,0,0";
+        internal const string VIEWEQUAL_COLOR_RGB = "192,192,192";
+        internal const string VIEWEQUAL_DARKCOLOR_RGB = "96,96,96";
+        internal const string VIEWMODIFIEDACCEPTED_COLOR_RGB = "0,0,255";
+        internal const string VIEWMODIFIEDACCEPTED_DARKCOLOR_RGB = "0,0,128";
+        internal const string VIEWMODIFIEDUNACCEPTED_COLOR_RGB = "255,255,0";
+        internal const string VIEWMODIFIEDUNACCEPTED_DARKCOLOR_RGB = "128,128,0";
+        internal const string VIEWNEW_COLOR_RGB = "0,255,0";
+        internal const string VIEWNEW_DARKCOLOR_RGB = "0,128,0";
+        internal const string WARNING_STRING = "Warning";
+        internal const string ZOOM_STRING = "Zoom";
+        }
+    }
