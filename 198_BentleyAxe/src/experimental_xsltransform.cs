@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using System.IO;
-using XmlHelper;
 using System.Collections;
 
 namespace Bentley.Axe

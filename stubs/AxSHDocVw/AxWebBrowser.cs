@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace AxSHDocVw
 {
-    public class AxWebBrowser : WebBrowser, ISupportInitialize
+    public partial class AxWebBrowser : WebBrowser, ISupportInitialize
     {
         /// <summary>The control that contains the ActiveX control (kept for the callers; the framework control needs none).</summary>
         public ContainerControl ContainingControl { get; set; }
