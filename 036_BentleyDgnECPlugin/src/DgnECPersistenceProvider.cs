@@ -224,12 +224,10 @@ namespace Bentley.DgnECPlugin
                     {
                     // handle non instance count queries
 
-                    bool loadResultsIntoMemory;
-                    // When the parameter is absent, results default to being loaded into memory.
-                    if (!NamedValueAccessor<ReturnNoCountQueryResultAccessor, bool>.TryGetFrom (extendedParameters, out loadResultsIntoMemory))
-                        {
-                        loadResultsIntoMemory = true;
-                        }
+                    bool returnNoCount;
+                    // When the parameter is absent, results default to being loaded into memory; true asks for a result
+                    // with no count (streamed).
+                    bool loadResultsIntoMemory = !(NamedValueAccessor<ReturnNoCountQueryResultAccessor, bool>.TryGetFrom (extendedParameters, out returnNoCount) && returnNoCount);
 
                     if (!loadResultsIntoMemory)
                         {

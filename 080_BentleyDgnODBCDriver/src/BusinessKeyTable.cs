@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using Renbevia.ErrorMessages;
 using Renbevia.DotNetDSI;
 using Renbevia.DotNetDSIExt;
-using Renbevia.DotNetDSI.Reader;
 using Renbevia.DotNetDSI.DataEngine;
-using Renbevia.DotNetDSI.NameUtilities;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
@@ -174,7 +172,7 @@ namespace Bentley.DgnODBCDriver
             {
                 // Instance count query with meta info included, so each result carries the schema
                 // and class names read below.
-                ECQuery query = InstanceCountHelper.CreateInstanceCountQuery(ECQueryMetaInfoHandling.Include);
+                ECQuery query = InstanceCountHelper.CreateInstanceCountQuery();
                 // Results are fetched in pages of 200 and walked across all pages.
                 QueryResults queryResult = PersistenceServiceFactory.GetService().ExecuteQuery(connection, query, 200);
 

@@ -62,9 +62,9 @@ namespace Bentley.DgnODBCDriver
                         service.Close(c, null);
                     Connections.Clear();
 
-                    // Opened through the DGN plugin with the full path, while the cache key is
-                    // only the file name.
-                    connection = service.Open(Session, "Bentley.DGNECPlugin", name, null, null);
+                    // Opened through the DGN plugin (the one of the host extension loaded below,
+                    // Bentley.DgnECPlugin3) with the full path, while the cache key is only the file name.
+                    connection = service.Open(Session, "Bentley.DgnECPlugin3", name, null, null);
                     Connections[id] = connection;
                 }
                 catch(Exception e)
@@ -185,7 +185,7 @@ namespace Bentley.DgnODBCDriver
             
 
             // Catalog name is specified in the connection string
-            this.SetProperty(ConnectionPropertyKey.CatalogName, QSMetaData.Normalize(Path.GetFileName(this.m_driverSettings.imodel)));
+            this.SetProperty(ConnectionPropertyKey.DSI_CONN_CATALOG_NAME, QSMetaData.Normalize(Path.GetFileName(this.m_driverSettings.imodel)));
 
             object value;
             if (GetOptionalSetting("DEFAULTMAXCOLUMNSIZE", m_connectionSettings, out value))
@@ -257,7 +257,7 @@ namespace Bentley.DgnODBCDriver
                 if(selectedIModel != "")
                 {
                     // IModel, was not provided, but we can get one using open window dialog.
-                    connectionSetting = new ConnectionSetting(ConnectionSettingStatus.RetrievedValueFromDataSource);
+                    connectionSetting = new ConnectionSetting(ConnectionSettingStatus.Processed);
                     connectionSetting.RegisterWarningListener(WarningListener);
                     connectionSetting.Label = "imodel";
                     List<Object> listValue = new List<Object>();
@@ -267,7 +267,7 @@ namespace Bentley.DgnODBCDriver
                 else
                 {
                     // IModel, was not provided and we cannot get one.
-                    connectionSetting = new ConnectionSetting(ConnectionSettingStatus.NotRetrieved);
+                    connectionSetting = new ConnectionSetting(ConnectionSettingStatus.Required);
                     connectionSetting.RegisterWarningListener(WarningListener);
                     connectionSetting.Label = "imodel";
                     List<Object> listValue = new List<Object>();

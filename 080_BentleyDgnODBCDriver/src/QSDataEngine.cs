@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 
 using Renbevia;
-using Renbevia.TypeManager;
-using Renbevia.Configuration;
 using Renbevia.SqlParser;
 using Renbevia.DotNetDSI;
 using Renbevia.DotNetDSIExt;
-using Renbevia.DotNetDSI.Algorithm;
 using Renbevia.DotNetDSI.DataEngine;
 
-using Bentley.DgnODBCDriver.SQLParser;
 
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;

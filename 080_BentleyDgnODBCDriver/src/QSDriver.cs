@@ -1,5 +1,4 @@
 using Renbevia.DotNetDSI;
-using Renbevia.DotNetDSI.DSIInterfaceDefinition;
 
 namespace Bentley.DgnODBCDriver
 {
@@ -45,8 +44,8 @@ namespace Bentley.DgnODBCDriver
         private void SetDriverPropertyValues()
         {
             // Name reported to the driver manager; version is a fixed string.
-            SetProperty(DriverPropertyKey.DriverManagerName, "DgnODBCDriver");
-            SetProperty(DriverPropertyKey.DriverVersion, "00.00.0000");
+            SetProperty(DriverPropertyKey.DSI_DRIVER_DRIVER_NAME, "DgnODBCDriver");
+            SetProperty(DriverPropertyKey.DSI_DRIVER_VER, "00.00.0000");
         }
         #endregion
     }

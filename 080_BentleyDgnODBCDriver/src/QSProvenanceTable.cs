@@ -180,7 +180,7 @@ namespace Bentley.DgnODBCDriver
             this.m_columns.Add(col1);
 
             // No Size is set on the time column, leaving its length to the type metadata.
-            col1 = new DSIColumn(TypeMetadata.CreateTypeMetadata(SqlType.TypeTime), DgnODBC.GetMessage("ProvenaceEventTimeStampColName"), this.TableName, this.schema, this.catalog);
+            col1 = new DSIColumn(TypeMetadata.CreateTypeMetadata(SqlType.Type_Time), DgnODBC.GetMessage("ProvenaceEventTimeStampColName"), this.TableName, this.schema, this.catalog);
             this.m_columns.Add(col1);
         }
     }

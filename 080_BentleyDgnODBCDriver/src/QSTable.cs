@@ -19,6 +19,9 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects;
 using System.Xml;
 using System.Text.RegularExpressions;
+// The design-file EC plug-in (036) keeps its own connection under its own accessor.
+using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
+using DgnRepositoryConnectionAccessor = Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor;
 
 namespace Bentley.DgnODBCDriver
 {
@@ -53,13 +56,13 @@ namespace Bentley.DgnODBCDriver
         static QSTable()
         {
             typeMap = new Dictionary<Type, SqlType>();
-            typeMap[typeof(Int16)] = SqlType.Short;
+            typeMap[typeof(Int16)] = SqlType.SmallInt;
             typeMap[typeof(Int32)] = SqlType.Integer;
             typeMap[typeof(Int64)] = SqlType.BigInt;
             typeMap[typeof(byte)] = SqlType.TinyInt;
             typeMap[typeof(float)] = SqlType.Real;
             typeMap[typeof(double)] = SqlType.Double;
-            typeMap[typeof(DateTime)] = SqlType.Time;
+            typeMap[typeof(DateTime)] = SqlType.Type_Time;
         }
 
         public QSTable(string catalog, string schema, string name, Settings settings, ILogger logger) : base(logger)
@@ -197,7 +200,7 @@ namespace Bentley.DgnODBCDriver
                     if (relatedIDAccessor.Values.Contains(m_colAccessors[column]))
                     {
                         IECInstance ecinst;
-                        ecpropvalue = ecinstance.GetRelatedPropertyValue(m_colAccessors[column], schemaContext, false, out ecinst);
+                        ecpropvalue = ECRelationshipUtility.GetRelatedPropertyValue(ecinstance, m_colAccessors[column], schemaContext, false, out ecinst);
                         if (ecinst != null)
                             relatedInstanceID[m_colAccessors[column]] = ecinst.InstanceId;
                     }
@@ -241,7 +244,7 @@ namespace Bentley.DgnODBCDriver
                         if (!relatedInstanceID.Keys.Contains(relatedECIDAccessor))
                         {
                             IECInstance ecinst;
-                            IECPropertyValue ecpropvalue = ecinstance.GetRelatedPropertyValue(relatedECIDAccessor, schemaContext, false, out ecinst);
+                            IECPropertyValue ecpropvalue = ECRelationshipUtility.GetRelatedPropertyValue(ecinstance, relatedECIDAccessor, schemaContext, false, out ecinst);
                             if (ecinst != null)
                             {
                                 relatedInstanceID[relatedECIDAccessor] = ecinst.InstanceId;
@@ -269,7 +272,7 @@ namespace Bentley.DgnODBCDriver
             // value, so the value returned always matches the metadata.
             switch (m_columns[column].TypeMetadata.Type)
             {
-                case SqlType.WVarchar:
+                case SqlType.WVarChar:
                     {
                         if (nativeValue != null && nativeValue is string)
                         {
@@ -285,7 +288,7 @@ namespace Bentley.DgnODBCDriver
                                 val = nativeValue.ToString();
                     }
                     break;
-                case SqlType.Time:
+                case SqlType.Type_Time:
                     {
                         if (nativeValue != null)
                         {
@@ -595,7 +598,7 @@ namespace Bentley.DgnODBCDriver
 
         private SqlType createColums(IECPrimitiveType t, out long size)
         {
-            SqlType type = SqlType.WVarchar;
+            SqlType type = SqlType.WVarChar;
             size = 255;
             // Types not in typeMap, or unknown types, fall back to WVarchar of 255 characters.
             if (debugpass != 0 && t != null && typeMap.ContainsKey(t.NativeCLRType))
@@ -621,7 +624,7 @@ namespace Bentley.DgnODBCDriver
                 ecquery = QueryHelper.CreateQuery(iecSchema, isBase(), m_ecclass.Name);
                 foreach (IECProperty prop in m_ecclass)
                 {
-                    ecquery.SelectProperties(prop.Name);
+                    QueryHelper.SelectProperties(ecquery, prop.Name);
                 }
             }
             else

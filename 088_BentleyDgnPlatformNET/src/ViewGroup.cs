@@ -633,7 +633,7 @@ public partial class LevelDefinitionColor
 
 }
 
-public class LevelDefinitionLineStyle
+public partial class LevelDefinitionLineStyle
 {
 
     private byte[] m_native;

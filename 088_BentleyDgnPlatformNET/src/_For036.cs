@@ -3,6 +3,7 @@
 // same store as the rest of DgnECManager (instances as XML on the elements, schemas in the file's "ECSchema" table).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.EC.Persistence.Query;
@@ -115,6 +116,11 @@ namespace Bentley.DgnPlatformNET.DgnEC
             List<DgnECDInstance> instances = ModelInstances (dgnModel);
             foreach (InstanceCountClassSpecifier specifier in requestedClasses)
                 counts[specifier] = instances.FindAll (i => i.ClassDefinition.Name == specifier.ClassName && i.ClassDefinition.Schema.Name == specifier.SchemaName).Count;
+            // None requested (a count query not constrained to classes): every class the model's instances have, by
+            // its schema's full name, as the count query's ECSchemaName gives it.
+            if (0 == requestedClasses.Count)
+                foreach (var group in instances.GroupBy (i => i.ClassDefinition.Schema.FullName + "|" + i.ClassDefinition.Name))
+                    counts[new InstanceCountClassSpecifier (group.First ().ClassDefinition.Schema.FullName, group.First ().ClassDefinition.Name)] = group.Count ();
             return counts;
             }
 

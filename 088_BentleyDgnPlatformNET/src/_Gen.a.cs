@@ -652,9 +652,7 @@ namespace Bentley.DgnPlatformNET
         {
         internal static string GetLocalTemporaryDirectory (string a0) { return default; }
         internal static string GetNameForTemporaryFile (string a0, string a1) { return default; }
-        internal static bool IsVariableDefined (string a0) { return default; }
         internal static bool IsVariableDefinedAndFalse (string a0) { return default; }
-        internal static bool IsVariableDefinedAndTrue (string a0) { return default; }
         }
     }
 namespace Bentley.DgnPlatformNET

@@ -949,6 +949,7 @@ namespace Bentley.EC.Persistence {
                             }
                             return desc.FullName;
                         case (SchemaMatchType.LatestCompatible):
+                        case (SchemaMatchType.LatestReadCompatible):
                             // LatestCompatible accepts the same major version with a minor version
                             // equal to or above the requested one. The first such schema in the
                             // provider's list is returned, not necessarily the highest.

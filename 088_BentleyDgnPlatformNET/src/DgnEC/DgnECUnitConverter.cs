@@ -11,7 +11,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     /// <summary>
     /// Unit Converter that can convert a value from property unit to the expected working unit.
     /// </summary>
-    public sealed class DgnECUnitConverter
+    public sealed partial class DgnECUnitConverter
         {
         // m_conversion converts from number in PropertyECUnit to WorkingUnit
         private double m_conversionFactor = 0.0;

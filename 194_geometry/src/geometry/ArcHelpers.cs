@@ -5,6 +5,7 @@ using Bentley.Geometry.Common;
 using Bentley.Geometry;
 
 using System.Runtime.InteropServices;
+using CircularArc = geometry.dgn.CircularArc;
 
 /// <summary>
 /// Shared conversion steps for reading design-model circular arcs into CurveArc and CircularArc;

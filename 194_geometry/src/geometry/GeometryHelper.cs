@@ -3,13 +3,15 @@ using Bentley.Geometry.Common;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using geometry.ieimport;
+using CircularArc = geometry.dgn.CircularArc;
+using LineString = geometry.dgn.LineString;
 
 namespace geometry
 {
 	/// <summary>
 	/// TEMP
 	/// </summary>
-	struct GeometryHelper
+	partial struct GeometryHelper
 	{
 		/// <summary>
 		/// bool value for the answer for is it terrain?created for test and debug

@@ -19,7 +19,7 @@ namespace icm
 {
     using System = global::System;
     
-    internal sealed unsafe class Controller : global::System.IDisposable
+    internal sealed unsafe partial class Controller : global::System.IDisposable
     {
         private const int default_level=64;
         /// <summary>

@@ -16,7 +16,7 @@ using symb;
 /// <summary>
 /// The class which create Dgn levels.
 /// </summary>
-sealed class LayersCreator : BaseLayers {
+sealed partial class LayersCreator : BaseLayers {
   /// <summary>
   /// The default Level name.
   /// </summary>
