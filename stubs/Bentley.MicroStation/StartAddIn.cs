@@ -45,7 +45,8 @@ namespace Bentley.MicroStation
             CurrentMdlDescriptor = mdlDesc;
             try
                 {
-                return (int)main.Invoke (null, new object[] { commandLine.Length, Pointer.Box (argv, typeof (sbyte**)) });
+                // Mono takes a pointer argument of reflection as an IntPtr (it refuses a boxed Pointer).
+                return (int)main.Invoke (null, new object[] { commandLine.Length, (IntPtr)argv });
                 }
             catch (TargetInvocationException e)
                 {

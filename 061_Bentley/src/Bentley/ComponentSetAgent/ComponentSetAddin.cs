@@ -22,7 +22,7 @@ namespace Bentley.ComponentSetAgent
     /// and provides event handling and other features for the application.</para>
     /// </summary>
     [AddIn(KeyinTree="componentset.keyins", MdlTaskID="COMPONENTSET" , Password="ADDIN-PASSWORD-PLACEHOLDER")]
-    public class ComponentSetAddin : AddIn, IEventHookHandler
+    public partial class ComponentSetAddin : AddIn, IEventHookHandler
         {
 
         /// <summary>Used to keep track of the number of arguments on the command line in Program.Main</summary>

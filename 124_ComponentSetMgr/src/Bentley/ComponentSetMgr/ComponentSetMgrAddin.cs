@@ -35,7 +35,7 @@ namespace Bentley.ComponentSetMgr
         //----------------------------
         // function Run
         //----------------------------
-        protected override sealed unsafe int Run (string[] commandLine)
+        public override sealed unsafe int Run (string[] commandLine)
             {
             // The following call uses the arguments from Main (see the static
             // variables above) instead of using the array of arguments passed
