@@ -233,7 +233,9 @@ namespace Bentley.DgnECPlugin
             {
             if (null == connection)
                 throw ThrowingPolicy.Apply (new ArgumentNullException ("connection"));
-            GetManager (connection.Session).ConnectionList.Remove (connection);
+            // A session that has ended has let go of its connections already.
+            if (connection.Session.IsValid)
+                GetManager (connection.Session).ConnectionList.Remove (connection);
             DgnRepositoryConnection dgnConnection;
             if (DgnRepositoryConnectionAccessor.TryGetFrom (connection, out dgnConnection))
                 {

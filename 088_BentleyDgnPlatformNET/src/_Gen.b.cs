@@ -922,7 +922,7 @@ namespace Bentley.DgnPlatformNET
     {
     unsafe partial class DesignHistory
         {
-        internal global::Bentley.DgnPlatformNET.RevisionNumber ParseRevisionNumber (string a0, string a1) { return default; }
+        internal global::Bentley.DgnPlatformNET.RevisionNumber ParseRevisionNumber (string a0, string a1) { return new global::Bentley.DgnPlatformNET.RevisionNumber (a0); }
         }
     }
 namespace Bentley.DgnPlatformNET

@@ -1609,8 +1609,8 @@ namespace Bentley.DgnPlatform.DgnHistory
     {
     public unsafe partial struct DgnHistory
         {
-        public static bool ContainsHistory (global::Bentley.DgnPlatform.DgnFile* a0) { return default; }
-        public static int RemoveHistory (global::Bentley.DgnPlatform.DgnFile* a0) { return default; }
+        public static bool ContainsHistory (global::Bentley.DgnPlatform.DgnFile* a0) { return DesignHistoryStore.Contains (a0); }
+        public static int RemoveHistory (global::Bentley.DgnPlatform.DgnFile* a0) { return DesignHistoryStore.Remove (a0) ? 0 : 1; }
         }
     }
 namespace Bentley.DgnPlatform.DgnHistory

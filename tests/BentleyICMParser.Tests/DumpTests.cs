@@ -72,9 +72,7 @@ namespace BentleyICMParserTests
             return path;
         }
 
-        // DesignSync's design-file connection starts the file's design history before it reads; the CAD stand-in's
-        // DesignHistory refuses to start one (088 _For099.cs), so the dump stops there.
-        [Fact(Skip = "the CAD stand-in keeps no design history, which DesignSync's design-file connection starts")]
+        [Fact]
         public void Dump_WritesTheFilesCivilInstancesAsXml()
         {
             string dgn = MakeDesignFile("road.dgn", "Main Street", "Ring Road");
