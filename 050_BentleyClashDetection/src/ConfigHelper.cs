@@ -4,8 +4,6 @@ using System.Diagnostics;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.MicroStation.ECPlugin;
-using Bentley.Globalization.Localization;
 
 namespace Bentley.ClashDetection
 {

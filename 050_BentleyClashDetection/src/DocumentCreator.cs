@@ -1,13 +1,10 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Bentley.MDL;
 using Bentley.Ustn;
 using Bentley.UI.Attributes;
 using Bentley.UI.Controls;
-using Bentley.PresentationManagerNET;
 using Bentley.Logging;
-using Bentley.Configuration;
 
 namespace Bentley.ClashDetection {
   /// <summary>

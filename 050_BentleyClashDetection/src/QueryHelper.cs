@@ -6,7 +6,6 @@ using Bentley.ECSystem.Session;
 using Bentley.ECSystem;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.Engineering;
 using Bentley.DGNECPlugin;
 using Bentley.Logging;
 using Bentley.ECObjects.Schema;
@@ -323,7 +322,7 @@ namespace Bentley.ClashDetection
                     // before it with OR, so an instance matches if it relates to any of the target
                     // classes. The first criterion has no operator before it. For example, three
                     // targets give c0 OR c1 OR c2.
-                    query.WhereClause.SetLogicalOperatorBefore (i, LogicalOperator.Or);
+                    query.WhereClause.SetLogicalOperatorBefore (i, LogicalOperator.OR);
                     }
                 i++;
                 
@@ -369,9 +368,9 @@ namespace Bentley.ClashDetection
             RepositoryConnection connection = null;
 
             // Only the active model is searched; reference models are left out of this connection.
-            options.ReferenceModelScope = ReferenceModelScopeOptions.ActiveModelOnly;                  // MicroStation Selection takes care of reference.. we don't care about it
+            options.ReferenceModelScope = ReferenceModelScopeOptions.None;                  // MicroStation Selection takes care of reference.. we don't care about it
 
-            options.DiscoverComponentTypes = DiscoverComponentTypesOptions.DoNotDiscover;              // This is probably doing more than needed. We should tailor make our discovery if it impacts performance
+            options.DiscoverComponentTypes = DiscoverComponentTypesOptions.None;              // This is probably doing more than needed. We should tailor make our discovery if it impacts performance
             options.AllowEditing = true;                                                               // Support Editing
             options.ChangeNotifications = false;                                                       // PropertyManager takes care of notifying others of changes.
 
@@ -380,7 +379,7 @@ namespace Bentley.ClashDetection
             ConnectionInfo connectionInfo = options.ConnectionInfoObject;
 
             //modelRef will come as a parameter.. this should not be stored as ExtendedParameters as this gets prepended with a "**" and is not passed on to Delegate
-            ExtendedParameters extendedParameters = ExtendedParameters.Create();
+            IExtendedParameters extendedParameters = ExtendedParameters.Create();
             IntPtr              modelRefIntPtr = new IntPtr(modelRef);
             // The model ref pointer is passed as an extended parameter and is also the connection
             // location, so the connection is bound to this one model.

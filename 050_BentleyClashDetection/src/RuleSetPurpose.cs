@@ -5,6 +5,7 @@ namespace Bentley.ClashDetection {
   public enum RuleSetPurpose {
     Unknown  = 0x00,
     Template = 0x01,
-    Instance = 0x02
+    Instance = 0x02,
+    All = Template | Instance
   }
 }

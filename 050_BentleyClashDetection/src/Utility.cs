@@ -9,10 +9,8 @@ using System.Text;
 using System.Diagnostics;
 
 using Bentley.General;
-using Bentley.General.Switchboard;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Logging;
-using Bentley.MicroStation.WinForms.ECPropertyPane;
 using Bentley.MicroStation.WinForms.Controls;
 using Bentley.MicroStation;
 using Bentley.ECObjects.Schema;

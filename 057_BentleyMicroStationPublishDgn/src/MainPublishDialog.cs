@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Bentley.EC.Persistence.Operations;
-using Bentley.MicroStation.InteropServices;
 using Bentley.MicroStation.WinForms;
 using Bentley.Windowing;
 using Bentley.Exceptions;

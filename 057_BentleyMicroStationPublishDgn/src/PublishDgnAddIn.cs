@@ -6,7 +6,6 @@ using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using PublishDgn.Library.Utilities;
 using Bentley.MicroStation.PublishDgn;
 using PublishDgn.Interfaces.Transformation;
 
@@ -308,7 +307,7 @@ namespace Bentley.MicroStation.PublishDgn
     [AddIn( KeyinTree = "publishdgn.commands.xml", MdlTaskID = "PUBLISHDGN",
             Password = "YOUR_ADDIN_PASSWORD" )]
 
-    public class PublishDgnAddIn : Bentley.MicroStation.AddIn
+    public partial class PublishDgnAddIn : Bentley.MicroStation.AddIn
     {
         public delegate void PublishFileSetStartedDelegate( object sender, PublishFileSetStartedEventArgs e );
 

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using Bentley.ECObjects.Schema;
-using Bentley.ECSystem.Persistence;
 using Bentley.MicroStation.PublishDgn.TransformationControls;
 using Bentley.MicroStation.Application;
 
@@ -60,7 +59,7 @@ namespace Bentley.MicroStation.PublishDgn
                         case (int)PublishContent.AllContent:
                             PublishAllContent = true;
                             break;
-                        case (int)PublishContent.DisplayAttachmentsOnly:
+                        case (int)PublishContent.DisplayedAttachmentsOnly:
                             PublishDisplayAttachmentsOnly = true;
                             break;
                         case (int)PublishContent.ActiveView:

@@ -1,4 +1,3 @@
-using Bentley.ClashDetection.Utility;
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;

@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 
 using Bentley.Rules;
-using Bentley.ClashDetection.Utility;
 
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
 using Bentley.ECObjects.Schema;
 
 namespace Bentley.ClashDetection
 {
-    public class InstanceHelper
+    public partial class InstanceHelper
     {
         internal const string InsulationThicknessPropertyName = "INSULATION_THICKNESS";
 

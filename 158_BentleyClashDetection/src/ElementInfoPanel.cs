@@ -8,11 +8,9 @@ namespace Bentley.ClashDetection
     using Bentley.ECObjects.Instance;
 
     using Bentley.MicroStation.InteropServices;
-    using Bentley.MicroStation.Internal;
 
     using Bentley.Properties;
     using Bentley.UI.Controls.WinForms;
-    using Bentley.UI.Configuration;
     using Bentley.UI.Controls.WinForms.GroupPanel;
     using Bentley.ECObjects.UI;
 

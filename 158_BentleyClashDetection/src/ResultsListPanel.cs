@@ -5,7 +5,6 @@ namespace Bentley.ClashDetection
     using System.Drawing;
     using System.Windows.Forms;
 
-    using Bentley.ECSystem.Persistence;
     using Bentley.ECSystem.Repository;
     using Bentley.ECSystem.Session;
     using Bentley.ECObjects.Instance;

@@ -4,8 +4,6 @@ using System.CodeDom;
 using System.Windows.Forms;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.MicroStation;
-using Bentley.MicroStation.WinForms.Core;
-using Bentley.MicroStation.WinForms.Presentation;
 using Bentley.MicroStation.InteropServices;
 
 using DTransform = System.Drawing.Drawing2D.Matrix;

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Bentley.MstnPlatformNET;
-using ustation;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
-using MicroStation.Native;
-using MicroStation;
-using Bentley.ClashDetection.DetectionEngine;
 
 namespace Bentley.ClashDetection
 {

@@ -4,20 +4,11 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.UI;
-using Bentley.ECObjects.Instance.UI;
-using Bentley.ECObjects.Schema.PropertyCategory;
 using System.Globalization;
-using Bentley.ClashDetection.DetectionEngine;
-using Bentley.UI.Controls.Propeller;
 using Bentley.UI.Controls;
-using Bentley.UI.Controls.Propeller.AttributeProvider;
-using System.Windows.Controls;
-using Bentley.UI.Controls.Propeller.EC.AttributeProvider;
-using Bentley.Navigation.Management;
 
 namespace Bentley.ClashDetection
 {
-    using View = Bentley.ClashDetection.Views.ClashDetectionView;
 
     #region ClashStatusTypeConverter
 

@@ -8,7 +8,7 @@ namespace Bentley.ClashDetection
     //! \details A strategy that populates child report groups according to common elements
     //! from parent report group.
     //----------------------------------------------------------------------------+
-    public class CommonElementGroupProvider : GroupProviderBase
+    public partial class CommonElementGroupProvider : GroupProviderBase
     {
         //----------------------------------------------------------------------------+
         //! \brief Produces a group for the interference passed in by checking common elements.
@@ -17,7 +17,7 @@ namespace Bentley.ClashDetection
         //! \param parentGroup The parent group that is about to receive the newly created group.
         //! \returns True if a child group was created, false if not.
         //----------------------------------------------------------------------------+
-        public override bool GroupResult(out InterferenceResultGroup childGroup, InterferenceResultGroup parentGroup, InterferenceResult result)
+        public override bool GroupResult(ref InterferenceResultGroup childGroup, InterferenceResultGroup parentGroup, InterferenceResult result)
         {
             // Collects every sibling that shares an element with result, including result itself,
             // so a result found in the parent always yields at least one match.

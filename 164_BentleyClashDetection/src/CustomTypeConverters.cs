@@ -9,12 +9,10 @@ using Bentley.ECObjects;
 using System.ComponentModel;
 using System.Collections;
 using System.Globalization;
-using Bentley.ClashDetection.MarkupReader;
 using System.Text;
 
 namespace Bentley.ClashDetection
 {
-    using View = Bentley.ClashDetection.Views.ClashDetectionView;
 
     #region ClashLocationTypeConverter
 

@@ -5,7 +5,6 @@ using System.Diagnostics;
 
 using Bentley.MstnPlatformNET;
 using Bentley.ECObjects.Instance;
-using Bentley.ECPresentation.Rules;
 
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
@@ -13,7 +12,6 @@ using Bentley.Ustn.Element;
 using Bentley.Logging;
 
 using Bentley.ClashDetection.Utilities;
-using Bentley.ClashDetection.IModels;
 using Bentley.ClashDetection.Internal;
 
 namespace Bentley.ClashDetection
@@ -129,9 +127,9 @@ public sealed partial class DetectionEngine
 	        m_ruleValidationSuccessful = ruleSetHandle.Validate();
 	
 	        // These rules are enforced before any clash detection logic.
-	        m_ruleSetSuppressBeforeDetection = ruleSetHandle.FilterByPurpose(RulePurpose.SuppressDetection);
+	        m_ruleSetSuppressBeforeDetection = ruleSetHandle.FilterByPurpose(RulePurpose.SuppressBeforeDetection);
 	        m_ruleSetSuppressAfterDetection = ruleSetHandle.FilterByPurpose(RulePurpose.SuppressAfterDetection);
-            m_ruleSetSetupFiltersBeforeDetection = ruleSetHandle.FilterByPurpose(RulePurpose.SetupFilter);
+            m_ruleSetSetupFiltersBeforeDetection = ruleSetHandle.FilterByPurpose(RulePurpose.SetupFiltersBeforeDetection);
         }
 
         //----------------------------------------------------------------------------+

@@ -750,7 +750,7 @@ namespace Bentley.ClashDetection
             // When sync id mapping is on, the schema gets minor version 1 instead of 0. This makes
             // the schema version depend on configuration at the time of the first call.
             int ecSchemaMinorVersion = (ConfigHelper.UseSyncIdMapping ? IModelSyncECSchemaMinorVersion : ECSchemaMinorVersion);
-            s_ecSchema = new ECSchema (ECSchemaName, ECSchemaMajorVersion, ecSchemaMinorVersion, "intmgr");
+            s_ecSchema = new Bentley.ECObjects.Schema.ECSchema (ECSchemaName, ECSchemaMajorVersion, ecSchemaMinorVersion, "intmgr");
             InterferenceJob.CreateECClass (s_ecSchema);
             // The base result class must be created before the result and group classes, because
             // both derive from it.

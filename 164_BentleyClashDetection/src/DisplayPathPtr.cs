@@ -10,10 +10,10 @@ namespace Bentley.ClashDetection
     /// </summary>
     public class DisplayPathPtr : DisposableObject
     {
-        private unsafe global::DisplayPath*     m_path;     // The DisplayPath
+        private unsafe DisplayPath*     m_path;     // The DisplayPath
         private bool                            m_refAdded; // True if DisplayPath is ref counted and we've added a ref.
 
-        private unsafe void SetPath (global::DisplayPath* path, bool addRef)
+        private unsafe void SetPath (DisplayPath* path, bool addRef)
         {
             // The old path is released only when this object added the reference. A borrowed
             // pointer must not be released.
@@ -47,7 +47,7 @@ namespace Bentley.ClashDetection
         /// </summary>
         /// <param name="path">DisplayPath to use</param>
         /// <param name="addRef">True if we should addRef the path (if it is refcounted).</param>
-        public unsafe DisplayPathPtr (global::DisplayPath* path, bool addRef)
+        public unsafe DisplayPathPtr (DisplayPath* path, bool addRef)
         {
             // m_path must be null before SetPath, otherwise SetPath would try to release an
             // uninitialised pointer.
@@ -103,7 +103,7 @@ namespace Bentley.ClashDetection
         /// Conversion operator for converting this object to the underlying DisplayPath
         /// </summary>
         /// <param name="path">DisplayPathPtr to convert.</param>
-        public unsafe static implicit operator global::DisplayPath*(DisplayPathPtr path)
+        public unsafe static implicit operator DisplayPath*(DisplayPathPtr path)
         {
             return path.m_path;
         }
@@ -112,7 +112,7 @@ namespace Bentley.ClashDetection
         /// Returns the DisplayPath. Be careful to make sure that you dont use this object
         /// after this object has been disposed of.
         /// </summary>
-        public unsafe global::DisplayPath* DisplayPath
+        public unsafe DisplayPath* DisplayPath
         {
             get { return m_path; }
         }

@@ -77,6 +77,8 @@ namespace Bentley.ClashDetection
         /// The clash has been manually identified as a clash that must be corrected in one of the models.
         /// </summary>
         FollowUp = 7,
+        /// <summary>The name another version gives Assigned.</summary>
+        Approved = Assigned,
     };
 
 #endregion
@@ -110,6 +112,8 @@ namespace Bentley.ClashDetection
         /// The interferences are grouped by interference set A or B.
         /// </summary>
         ByElementAB = ByElementA | ByElementB,
+        /// <summary>The names other versions give ByElementA and ByElementB.</summary>
+        BySourceElement = ByElementA, ByInterferingElement = ByElementB, GroupA = ByElementA, GroupB = ByElementB,
     }
 
 #endregion

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Bentley.MicroStation.InteropServices;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
@@ -309,7 +308,7 @@ namespace Bentley.ClashDetection
         /// <returns> An IECClass. </returns>
         public static IECClass GetECClass()
             {
-            ECSchema ecSchema = InterferenceSchemaHelper.GetECSchema();
+            IECSchema ecSchema = InterferenceSchemaHelper.GetECSchema();
             return ecSchema[ECClassName];
             }
             

@@ -9,7 +9,6 @@ using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
-using Bentley.ClashDetection.ElementSetCreator;
 
 namespace Bentley.ClashDetection
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using Bentley.MicroStation.InteropServices;
 
 using Bentley.Collections;
 using Bentley.ECObjects.Instance;
@@ -10,7 +9,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.Exceptions;
-using Bentley.ClashDetection.IModelElementSync;
 
 namespace Bentley.ClashDetection
 {

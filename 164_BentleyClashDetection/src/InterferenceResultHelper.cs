@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using Bentley.ClashDetection.Utilities;
 using Bentley.Interop.MicroStationDGN;
-using Bentley.Internal.MicroStationDGN;
 using Bentley.Internal.MicroStation.Elements;
 using Bentley.MicroStation;
+using Bentley.Ustn;
 
 namespace Bentley.ClashDetection
 {
@@ -178,7 +178,7 @@ namespace Bentley.ClashDetection
         internal static unsafe void TryGetClashLevels([In, Out] ref StringCollection clashALevels, [In, Out] ref StringCollection clashBLevels, InterferenceResult result)
         {
             string level = string.Empty;
-            global::DisplayPath* displayPath;
+            DisplayPath* displayPath;
 
             DisplayPathPtr displayPathPtrA = null;
             result.GetDisplayPathA(ref displayPathPtrA);
@@ -190,7 +190,7 @@ namespace Bentley.ClashDetection
             }
             // Only non-empty levels are added, and each only once, so repeated calls across many
             // results build a distinct set per side.
-            if (displayPath != null && displayPath != (global::DisplayPath*)0)
+            if (displayPath != null && displayPath != (DisplayPath*)0)
             {
                 level = ElementLevelFromDisplayPath(displayPath);
                 if (!string.IsNullOrEmpty(level) && !clashALevels.Contains(level))
@@ -205,7 +205,7 @@ namespace Bentley.ClashDetection
             {
                 displayPath = displayPathPtrB.DisplayPath;
             }
-            if (displayPath != null && displayPath != (global::DisplayPath*)0)
+            if (displayPath != null && displayPath != (DisplayPath*)0)
             {
                 level = ElementLevelFromDisplayPath(displayPath);
                 if (!string.IsNullOrEmpty(level) && !clashBLevels.Contains(level))
@@ -222,7 +222,7 @@ namespace Bentley.ClashDetection
         internal static unsafe void TryGetClashReferences([In, Out] ref StringCollection clashAReferences, [In, Out] ref StringCollection clashBReferences, InterferenceResult result)
         {
             string reference = string.Empty;
-            global::DisplayPath* displayPath;
+            DisplayPath* displayPath;
 
             DisplayPathPtr displayPathPtrA = null;
             result.GetDisplayPathA(ref displayPathPtrA);
@@ -232,7 +232,7 @@ namespace Bentley.ClashDetection
             }
             // Elements in the active model yield an empty reference and are skipped. Only elements
             // reached through a reference attachment add a name.
-            if (displayPath != null && displayPath != (global::DisplayPath*)0)
+            if (displayPath != null && displayPath != (DisplayPath*)0)
             {
                 reference = ClashReferenceFromDisplayPath(displayPath);
                 if (!string.IsNullOrEmpty(reference) && !clashAReferences.Contains(reference))
@@ -247,7 +247,7 @@ namespace Bentley.ClashDetection
             {
                 displayPath = displayPathPtrB.DisplayPath;
             }
-            if (displayPath != null && displayPath != (global::DisplayPath*)0)
+            if (displayPath != null && displayPath != (DisplayPath*)0)
             {
                 reference = ClashReferenceFromDisplayPath(displayPath);
                 if (!string.IsNullOrEmpty(reference) && !clashBReferences.Contains(reference))
@@ -257,7 +257,7 @@ namespace Bentley.ClashDetection
             }
         }
 
-        internal static unsafe string ClashReferenceFromDisplayPath(global::DisplayPath* path)
+        internal static unsafe string ClashReferenceFromDisplayPath(DisplayPath* path)
         {
             string reference = string.Empty;
 
@@ -303,7 +303,7 @@ namespace Bentley.ClashDetection
             {
                 if (!displayPathHoldingPtr.IsValid) return null;
 
-                return GetElementFromDisplayPath(displayPathHoldingPtr.op_Implicit());
+                return GetElementFromDisplayPath((DisplayPath*)displayPathHoldingPtr);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Bentley.ClashDetection
             {
                 if (!displayPathHoldingPtr.IsValid) return null;
 
-                return GetElementFromDisplayPath(displayPathHoldingPtr.op_Implicit());
+                return GetElementFromDisplayPath((DisplayPath*)displayPathHoldingPtr);
             }
         }
 
@@ -387,7 +387,7 @@ namespace Bentley.ClashDetection
             return true;
         }
 
-        private static unsafe int GetFirstLevelFromNamedGroupCallback(global::DisplayPath* path, global::NamedGroup* groupP, int index, void* args)
+        private static unsafe int GetFirstLevelFromNamedGroupCallback(DisplayPath* path, NamedGroup* groupP, int index, void* args)
         {
             if (path == null) return 0;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using MicroStationDGN;
 using Bentley.Exceptions;
 using Bentley.ECObjects.Instance;
 using Bentley.UI.Controls;
@@ -418,7 +417,7 @@ namespace Bentley.ClashDetection
         {
             Color retval = new Color();
             int iColor = GetColorIntA(type);
-            ColorUtility.ConvertColor(ref retval, iColor);
+            ColorUtility.ConvertColor(out retval, iColor);
             return retval;
         }
 
@@ -429,7 +428,7 @@ namespace Bentley.ClashDetection
         {
             Color retval = new Color();
             int iColor = GetColorIntB(type);
-            ColorUtility.ConvertColor(ref retval, iColor);
+            ColorUtility.ConvertColor(out retval, iColor);
             return retval;
         }
 
@@ -457,7 +456,7 @@ namespace Bentley.ClashDetection
         public unsafe void SetColorA(InterferenceType type, System.Drawing.Color color)
         {
             int iColor = 0;
-            ColorUtility.ConvertColor(ref iColor, color);
+            ColorUtility.ConvertColor(out iColor, color);
             if (InterferenceType.Clearance == type)
                 m_clearanceHiliteSettingsA->SetRgbColor(iColor);
             else
@@ -467,7 +466,7 @@ namespace Bentley.ClashDetection
         public unsafe void SetColorB(InterferenceType type, System.Drawing.Color color)
         {
             int iColor = 0;
-            ColorUtility.ConvertColor(ref iColor, color);
+            ColorUtility.ConvertColor(out iColor, color);
             if (InterferenceType.Clearance == type)
                 m_clearanceHiliteSettingsB->SetRgbColor(iColor);
             else
@@ -497,7 +496,7 @@ namespace Bentley.ClashDetection
         public unsafe void SetPointCloudNoClashColor(Color color)
         {
             int iColor = 0;
-            ColorUtility.ConvertColor(ref iColor, color);
+            ColorUtility.ConvertColor(out iColor, color);
             m_pointcloudColorSettings->HNoClashColor = iColor;
         }
 
@@ -505,7 +504,7 @@ namespace Bentley.ClashDetection
         {
             int iColor = m_pointcloudColorSettings->HNoClashColor;
             Color retval = new Color();
-            ColorUtility.ConvertColor(ref retval, iColor);
+            ColorUtility.ConvertColor(out retval, iColor);
             return retval;
         }
 

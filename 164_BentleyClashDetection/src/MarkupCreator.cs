@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Text;
 
-using Bentley.ECObjects.Class;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
 using Bentley.MstnPlatformNET;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
-using Bentley.Ustn.Markup;
 using Bentley.ClashDetection;
 using Bentley.ClashDetection.Internal;
 
@@ -253,7 +250,7 @@ namespace Bentley.ClashDetection
             clashBLevels = new StringCollection();
 
             for (int i = 0; i < results.Length; i++)
-                InterferenceResultHelper.TryGetClashLevels(out clashALevels, out clashBLevels, results[i]);
+                InterferenceResultHelper.TryGetClashLevels(ref clashALevels, ref clashBLevels, results[i]);
 
             StringBuilder levelStr = new StringBuilder();
             for(int j = 0; j < clashALevels.Count; j++)
@@ -290,7 +287,7 @@ namespace Bentley.ClashDetection
             clashBReferences = new StringCollection();
 
             for (int i = 0; i < results.Length; i++)
-                InterferenceResultHelper.TryGetClashReferences(out clashAReferences, out clashBReferences, results[i]);
+                InterferenceResultHelper.TryGetClashReferences(ref clashAReferences, ref clashBReferences, results[i]);
 
             StringBuilder refStr = new StringBuilder();
             for (int j = 0; j < clashAReferences.Count; j++)

@@ -1,4 +1,4 @@
-// Stands in for the CAD host's model refs as the clash-detection assembly (164) calls them.
+// Stands in for the CAD host's model refs, display paths and display handlers as the clash-detection assembly (164) calls them.
 namespace Bentley.Ustn
     {
     public unsafe partial struct DgnModelRef

@@ -20,6 +20,9 @@ namespace Bentley.ECObjects.UI
         /// <summary>The text shown for this choice.</summary>
         public string DisplayString { get { return m_displayString; } }
 
+        /// <summary>The name the clash detection's status converter (164) gives the display string.</summary>
+        public string Name { get { return m_displayString; } }
+
         /// <summary>The value stored in the property when this choice is picked.</summary>
         public object Value { get { return m_value; } }
 

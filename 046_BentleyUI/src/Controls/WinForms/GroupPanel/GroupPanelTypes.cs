@@ -9,7 +9,9 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
     {
         Open,
         Closed,
-        OpenNoHeader
+        OpenNoHeader,
+        Expanded = Open,
+        Collapsed = Closed
     }
 
     /// <summary>Why a GroupPanel's display state changes.</summary>
@@ -27,6 +29,7 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
     public enum GroupAutoOpenOptions
     {
         None,
+        Off = None,
         Always,
         OpenOnMouseClick = Always,
         OpenIndicatorOnly,

@@ -12,7 +12,7 @@ namespace Bentley.Ustn.Element
     [Microsoft.VisualC.DebugInfoInPDB()]
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size=8)]
     [System.Runtime.CompilerServices.NativeCppClass()]
-    public struct InterferenceJobElementHandler
+    public partial struct InterferenceJobElementHandler
     {
         /// <summary>
         /// Reserved minor id values.
