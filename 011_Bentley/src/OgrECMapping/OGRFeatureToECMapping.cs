@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Bentley.OgrCommon;
 
 
 namespace Bentley.OgrECMapping

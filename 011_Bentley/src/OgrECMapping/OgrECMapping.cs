@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Bentley.OgrUtility;
-using Bentley.OgrCommon;
-using Bentley.SDMX.Common;
 
 using B = Bentley.ECObjects;
 using Ec = Bentley.EC.Persistence.Query;

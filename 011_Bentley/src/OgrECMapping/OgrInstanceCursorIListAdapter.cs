@@ -1,5 +1,4 @@
 using System;
-using Bentley.OgrCommon;
 using Bentley.ECObjects.Instance;
 using System.Collections.Generic;
 
