@@ -17,7 +17,6 @@ using Bentley.DesignSync.Interfaces;
 using Bentley.DesignSync.Controls;
 
 using Bentley.DesignSync;
-using Bentley.DesignSync.Support.Internal;
 
 
 
@@ -201,7 +200,7 @@ namespace Bentley.DesignSync.DesignViewer
 
         private void ViewDifferences(string newrevision, string oldrevision)
         {
-            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.CompareChanges;
+            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.Review;
 
             DesignSyncConnection newConnection = m_designSyncConnection.GetRevision(newrevision);
             DesignSyncConnection oldConnection = m_designSyncConnection.GetRevision(oldrevision);
@@ -222,7 +221,7 @@ namespace Bentley.DesignSync.DesignViewer
 
         private void ViewTransaction(string tag)
         {
-            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.ViewTransaction;
+            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.Review;
 
 
             // Both a tag and a selection are required; otherwise the user gets the no-selection
@@ -407,7 +406,7 @@ namespace Bentley.DesignSync.DesignViewer
                 return;
 
             string tag = csList.SelectedItems[0].Tag as string;
-            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.UpdateWithChanges;
+            DifferencingControlDisplayMode displayMode = DifferencingControlDisplayMode.Default;
             WaitForm.ShowForm("Please Wait...", AVStrings.EXTRACT_TRANSACTION_DATA_STRING);
             // The selected revision is compared against "HEAD", the current state of the
             // repository.

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Bentley.DesignSync.DesignViewer.Support;
 using Bentley.DesignSync.Controls;
 using Bentley.DgnNavigator;
-using Bentley.Exceptions.DotNetFramework;
 
 namespace Bentley.DesignSync.DesignViewer
 {

@@ -1,8 +1,6 @@
 namespace Bentley.DesignSync.DesignViewer
 {
     using Bentley.DesignSync.Differencing;
-    using Bentley.DesignSync.Differencing.Results;
-    using Bentley.DesignSync.Differencing.Results.ResultSource;
     using Bentley.DesignSync.Interfaces;
     using Bentley.DesignSync.Support;
     using System;

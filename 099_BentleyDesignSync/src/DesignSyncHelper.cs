@@ -786,6 +786,8 @@ namespace Bentley.DesignSync
                         break;
                     case ChangeSetElementState.Modified:
                         invertedChangeSet.Add(baseline, ChangeSetElementState.Modified, false);
+                        // The baseline was added unchanged: all its values are to be written back.
+                        invertedChangeSet.MarkModified(baseline, true);
                         break;
                     }
                 }

@@ -97,19 +97,20 @@ namespace Bentley.DesignSync.Tests
         static string[] Ids(IEnumerable<ECKey> keys) => keys.Select(k => k.InstanceId).OrderBy(i => i).ToArray();
 
         [Fact]
-        public void TwoRevisionsAreLoggedAndGiveTheirAddedAndDeletedInstances()
+        public void TwoRevisionsAreLoggedAndGiveTheirChangedAddedAndDeletedInstances()
         {
             DesignSyncConnection ds = TwoVersions();
 
             Assert.Equal(new[] { "1.1", "1.2", "1.3" }, ds.GetAllTransactionLogInstances().Select(l => l["RevisionNumber"].StringValue).OrderBy(r => r).ToArray());
             DesignSyncConnection past = ds.GetRevision("1.2");
-            Assert.Equal(new[] { "a", "b", "c", "d" }, Flows(past).Keys.OrderBy(k => k).ToArray());
+            Assert.Equal(new Dictionary<string, double> { { "a", 1 }, { "b", 2 }, { "c", 3 }, { "d", 4 } }, Flows(past));
             Assert.Equal(new[] { "a", "b", "c", "e" }, Flows(ds).Keys.OrderBy(k => k).ToArray());
 
             ISourceObjectSet set = Differencing.DifferencingSourceServiceFactory.CreateInstance(
                 ds.CompareModels(ds.QueryAll(new[] { "Plant" }, null), past.QueryAll(new[] { "Plant" }, null)), null);
             Assert.Equal(new[] { "e" }, Ids(set.GetInstanceKeysWithStatus(DiffStatus.New)));
             Assert.Equal(new[] { "d" }, Ids(set.GetInstanceKeysWithStatus(DiffStatus.Deleted)));
+            Assert.Equal(new[] { "a", "b" }, Ids(set.GetInstanceKeysWithStatus(DiffStatus.Modified)));
         }
 
         [Fact]

@@ -25,14 +25,14 @@ namespace Bentley.DesignSync.DesignViewer.Support
             // DifferencingControl.
             if (result == null)
             {
-                result = new DifferencingControl(autoInitialize);
+                result = new DifferencingControl2(autoInitialize);
             }
 
             return result;
         } 
         #endregion
 
-        private static Type m_differencingControlType = typeof(DifferencingControl);
+        private static Type m_differencingControlType = typeof(DifferencingControl2);
 
         /// <summary>
         /// Connector applications can use this entry point to configure the type of differencing control that will be created.

@@ -9,13 +9,9 @@ using Bentley.DgnNavigator;
 using Bentley.DgnPlatformNET;
 
 using Bentley.DesignSync.Differencing;
-using Bentley.DesignSync.Differencing.Controls;
-using Bentley.DesignSync.Differencing.Data;
 using Bentley.DesignSync.Controls;
-using Bentley.DesignSync.ViewInterfaces;
 using Bentley.DesignSync.Interfaces;
 using Bentley.DesignSync.Support;
-using Bentley.DesignSync.Commands;
 using Bentley.DesignSync.Interfaces.DifferencingControlInterfaces;
 
 #pragma warning disable CS1591
