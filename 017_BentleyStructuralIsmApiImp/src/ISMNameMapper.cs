@@ -73,7 +73,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// Adds a name as its own true name. For a duplicate key the earlier entry is kept, unless
         /// the handling mode throws.
         /// </summary>
-        public void AddName (string name, DuplicatesHandling duplicatesHandling)
+        public void AddName (string name, DuplicatesHandling duplicatesHandling = DuplicatesHandling.Throw)
         {
             string keyName = GenerateKeyName (name);
             if (m_keyNameToTrueName.ContainsKey (keyName))

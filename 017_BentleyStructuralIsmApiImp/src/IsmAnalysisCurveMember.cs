@@ -652,15 +652,11 @@ namespace Bentley.Structural.Ism.ApiImp
                 case IsmSectionPlacementPoint.TopLeft:
                 case IsmSectionPlacementPoint.TopMiddle:
                 case IsmSectionPlacementPoint.TopRight:
-                case IsmSectionPlacementPoint.LeftTop:
-                case IsmSectionPlacementPoint.RightTop:
                     locatorPointOffset = new IsmPoint2D(0.0, depthInApiUnits/2.0);
                     break;
                 case IsmSectionPlacementPoint.BottomLeft:
                 case IsmSectionPlacementPoint.BottomMiddle:
                 case IsmSectionPlacementPoint.BottomRight:
-                case IsmSectionPlacementPoint.LeftBottom:
-                case IsmSectionPlacementPoint.RightBottom:
                     locatorPointOffset = new IsmPoint2D(0.0, -depthInApiUnits / 2.0);
                     break;
                 case IsmSectionPlacementPoint.Centroid:

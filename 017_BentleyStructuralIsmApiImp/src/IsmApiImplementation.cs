@@ -277,10 +277,10 @@ namespace Bentley.Structural.Ism.ApiImp
                     {
                         // The empty change set is committed at once, so the using block disposes
                         // it only after the commit.
-                        repository.CommitChangeSet(changeSet);
+                        repository.CommitChangeSet(changeSet, false);
                     }
 
-                    repository.Read();
+                    repository.Read(null, true);
                 }
             }
             catch (Exception e)
@@ -391,7 +391,7 @@ namespace Bentley.Structural.Ism.ApiImp
         [Conditional("DEBUG")]
         private static void Debug_OneTimeChecks()
         {
-            List<string> propertyNames = Api_5_0.IsmPropName.GetAllPropertyNames();
+            IList<string> propertyNames = Api_5_0.IsmPropName.GetAllPropertyNames();
         }
     }
 }

@@ -688,7 +688,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
                 // When the arc is not parallel to the plane, any exception falls back to a
                 // flattened default polyline. The projection of such an arc is an ellipse.
-                IsmPolyline2D flatPoly = ToDefaultPolyline().FlattenedToPlane(plane);
+                IsmCurve2D flatPoly = ToDefaultPolyline().FlattenedToPlane(plane);
                 return flatPoly;
             }
         }

@@ -20,7 +20,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmConcrete ()
             {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.StructuralModelConcrete, "IsmConcrete");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.Concrete, "IsmConcrete");
             InitializePropertyHolderInfo (s_propertyHolderInfo);
             }
 

@@ -1117,7 +1117,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 }
                 // Only a constant section has a single area: volume = length × area. Example:
                 // length 6 and area 0.01 give 0.06. Varying sections and steel joists give null.
-                double area = shape.Area();
+                double area = shape.Area;
                 double volume = (double)length * area;
                 return volume;
             }
@@ -1141,7 +1141,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
                 return null;
             }
-            Api_5_0.IIsmCurveMemberMaterial material = Material;
+            Api_5_0.IIsmCurveMemberMaterial material = Material.Cast5();
             if (material == null)
             {
                 return null;

@@ -47,13 +47,13 @@ namespace Bentley.Structural.Ism.ApiImp
             // derived from them.
             info.AddEcGeometryProperty("Profile", Api.V2, Api.V5,
                 typeof (IsmCurve2D), PropertyGeometryType.Curve2D, PropertyCoordinateSystem.None,
-                PropertyEditability.Editable, unitSystem:"L");
+                PropertyEditability.Editable, dimensionString: "L");
 
             info.AddEcDoubleProperty("Thickness", Api.V2, Api.V5,
-                 PropertyEditability.Editable, unitSystem: "L");
+                 PropertyEditability.Editable, dimensionString: "L");
 
             info.AddEcDoubleProperty("OverlapWidth", Api.V2, Api.V5,
-                 PropertyEditability.Editable, unitSystem: "L");
+                 PropertyEditability.Editable, dimensionString: "L");
         }
 
         /// <summary>

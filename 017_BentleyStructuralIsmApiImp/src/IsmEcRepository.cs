@@ -49,14 +49,14 @@ namespace Bentley.Structural.Ism.ApiImp
             {
                 foreach (IECInstance instance in instances)
                 {
-                    result.Add(instance, ChangeSetElementState.Added, false);
+                    result.Add(instance, ChangeSetElementState.New, false);
 
                     if (!relationshipsIncluded)
                     {
                         IECRelationshipInstanceCollection relationships = instance.GetRelationshipInstances();
                         foreach (var rel in relationships)
                             if (rel.Source == instance) 
-                                result.Add(rel, ChangeSetElementState.Added, false);
+                                result.Add(rel, ChangeSetElementState.New, false);
                     }
                 }
 
@@ -77,7 +77,7 @@ namespace Bentley.Structural.Ism.ApiImp
             var writeVersion = 0;
 
             var schemaContext = PersistenceServiceFactory.GetService().GetSchemaContext(connection);
-            IECSchema ecSchema = ECObjects.ECObjects.LocateSchema(schemaName, readVersion, writeVersion, SchemaMatchType.Compatible, null, schemaContext);
+            IECSchema ecSchema = ECObjects.ECObjects.LocateSchema(schemaName, readVersion, writeVersion, SchemaMatchType.LatestReadCompatible, null, schemaContext);
             if (ecSchema == null)
             {
                 string msg = string.Format("ISM EC schema not found in '{0}'", connection.DisplayLabel);

@@ -503,7 +503,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// <returns>a chain holding this elliptical arc</returns>
         public override IsmCurveChain2D ToPrimitiveChain()
         {
-            return new IsmCurveChain2D(this);
+            return new IsmCurveChain2D(new IsmCurve2D[] { this });
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// </summary>
     public class IsmEllipticalCylinder3D : IsmSurface3D, Api_4_0.IIsmEllipticalCylinder3D, IIsmEllipticalCylinder3D, Api_4_0.IIsmSurface3D, IIsmSurface3D
     {
+        static DPoint3d s_origin = DPoint3d.Zero; // passed by reference to the geometry calls, never changed
         //-------------------------------------------------------------------------------------------
         // Class Members
         //-------------------------------------------------------------------------------------------
@@ -143,7 +144,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // with radius R along x and radius S along y.
             DVector3d vectorR = new DVector3d(m_rAxisRadius, 0, 0);
             DVector3d vectorS = new DVector3d(0, m_sAxisRadius, 0);
-            DEllipse3d ellipse = new DEllipse3d(DPoint3d.Zero, vectorR, vectorS);
+            DEllipse3d ellipse = new DEllipse3d(ref s_origin, ref vectorR, ref vectorS);
 
             DPoint3d locPoint = m_coordinateSystem.ToLocalCoordinates(point).ToDPoint3d();
 
@@ -152,7 +153,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // The search runs in xy only, so the height along the axis is ignored and then
             // restored on the next line. This projects the point straight onto the surface at its
             // own height.
-            ellipse.ClosestFractionAndPointXY(locPoint, false, out ep, out closestPt);
+            ellipse.ClosestFractionAndPointXY(ref locPoint, false, out ep, out closestPt);
             closestPt.Z = locPoint.Z;
 
             IsmPoint3D projectPt = m_coordinateSystem.ToGlobalCoordinates(new IsmPoint3D(closestPt));
@@ -170,17 +171,17 @@ namespace Bentley.Structural.Ism.ApiImp
         {
             DVector3d vectorR = new DVector3d(m_rAxisRadius, 0, 0);
             DVector3d vectorS = new DVector3d(0, m_sAxisRadius, 0);
-            DEllipse3d ellipse = new DEllipse3d(DPoint3d.Zero, vectorR, vectorS);
+            DEllipse3d ellipse = new DEllipse3d(ref s_origin, ref vectorR, ref vectorS);
 
             DPoint3d locPoint = m_coordinateSystem.ToLocalCoordinates(point).ToDPoint3d();
 
             // If the radial distance is less than the tolerance, the normal is unknown to return null.
-            if (locPoint.DistanceXY(DPoint3d.Zero) < IsmTolerances.LengthTolerance)
+            if (locPoint.DistanceXY(ref s_origin) < IsmTolerances.LengthTolerance)
                 return null;
 
             double ep;
             DPoint3d closestPt;
-            ellipse.ClosestFractionAndPointXY(locPoint, false, out ep, out closestPt);
+            ellipse.ClosestFractionAndPointXY(ref locPoint, false, out ep, out closestPt);
 
             DVector3d pointOnEllipse;
             // A point on the ellipse at the fraction found; its components build the in-plane

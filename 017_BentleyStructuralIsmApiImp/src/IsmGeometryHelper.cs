@@ -210,7 +210,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         /// <param name="ecGeometry">An IGeometry with Ism extended data</param>
         /// <returns>An IsmGeometric</returns>
-        public static IsmGeometric ToIsmGeometry(IGeometry ecGeometry)
+        public static IsmGeometric ToIsmGeometry(this IGeometry ecGeometry)
         {
             // A null geometry gives null back instead of an error.
             if (null == ecGeometry)

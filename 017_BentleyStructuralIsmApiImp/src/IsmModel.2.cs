@@ -65,7 +65,7 @@ namespace Bentley.Structural.Ism.ApiImp
             return newObj;
         }
 
-        internal IsmSubObject AddSubObject(IsmObjectType ismType, object[] references)
+        internal IsmSubObject AddSubObject(IsmObjectType ismType, params object[] references)
         {
             // Each reference that is an IsmObject must belong to this model. References of other
             // types are passed on without a check.

@@ -20,9 +20,9 @@ namespace Bentley.Structural.Ism.ApiImp
 		static IsmPointForceMemberLoad ()
 		{
 			// The static constructor runs once, before the type is first used. Every instance then
-			// shares this info, built for object type IsmPointForceLoad under the class name
+			// shares this info, built for object type PointForceMemberLoad under the class name
 			// "IsmPointForceMemberLoad".
-			s_propertyHolderInfo = new IsmPropertyHolderInfo (ApiXp_5_0.IsmObjectType.IsmPointForceLoad, "IsmPointForceMemberLoad");
+			s_propertyHolderInfo = new IsmPropertyHolderInfo (ApiXp_5_0.IsmObjectType.PointForceMemberLoad, "IsmPointForceMemberLoad");
 			InitializePropertyHolderInfo (s_propertyHolderInfo);
 		}
 

@@ -14,7 +14,7 @@ namespace Bentley.Structural.Ism.ApiImp
         /// One holder shared by every IsmPointReaction. The static constructor fills it once, and
         /// PropertyHolderInfo returns it for all instances.
         /// </summary>
-        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmPointReactionObject, "IsmPointReaction");
+        protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.PointReaction, "IsmPointReaction");
 
         /// <summary>
         /// This runs before the first use of the type, so an empty call to InitializeClass is

@@ -194,7 +194,7 @@ namespace Bentley.Structural.Ism.ApiImp
         }
 
         public void AddEcGeometryProperty(string propertyName, Api firstApiSupported, Api lastApiSupported, Type valueType, PropertyGeometryType geometryType, 
-            PropertyCoordinateSystem coordinateSystem, PropertyEditability editability, string dimensionString)
+            PropertyCoordinateSystem coordinateSystem, PropertyEditability editability, string dimensionString = null)
         {
             IsmPropertyInfo info = new IsmEcGeometryPropertyInfo(propertyName, firstApiSupported, lastApiSupported, this.ECClass, valueType, editability, geometryType, coordinateSystem, dimensionString);
             AddProperty(propertyName, info);

@@ -847,7 +847,7 @@ namespace Bentley.Structural.Ism.ApiImp
       for (int i = 0; i < numBends; ++i)
         {
         // l -- rotation angle of line segment i. NOTE: Angle is supplementary.
-        double curAngle = angles[i] / Units.OneRadianInApiUnits ();
+        double curAngle = angles[i] / IsmUnits.OneRadianInApiUnits ();
         // current bend
         totalAngle += curAngle;
         // l -- length of line segment i

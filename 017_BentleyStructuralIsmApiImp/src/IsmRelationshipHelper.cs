@@ -185,7 +185,7 @@ namespace Bentley.Structural.Ism.ApiImp
             IECRelationshipInstanceCollection relatedInstances = instance.GetRelationshipInstances();
             IECClass relatedClass = null;
             // A null related class means no filter on the class at the other end.
-            IList<IECRelationshipInstance> list = relatedInstances.GetRelationshipInstances(relationshipClass, direction, relatedClass);
+            IEnumerable<IECRelationshipInstance> list = relatedInstances.GetRelationshipInstances(relationshipClass, direction, relatedClass);
 
             // Copies into a new list so callers can change relationship collections while
             // iterating the result.

@@ -44,7 +44,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 ECObjects.ECObjects.RemoveSchemaLocater(this);
         }
 
-        public IECSchema LocateSchema(string schemaName, int versionMajor, int versionMinor, SchemaMatchType matchType, IECSchema parentSchema, object context)
+        public IECSchema LocateSchema(string schemaName, int versionMajor, int versionMinor, SchemaMatchType matchType, IECSchema parentSchema = null, object context = null)
         {
             IECSchema schema = m_schemaLocater.LocateSchema(schemaName, versionMajor, versionMinor, matchType, parentSchema, context);
             return schema;

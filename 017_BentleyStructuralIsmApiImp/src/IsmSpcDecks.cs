@@ -796,7 +796,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
             IsmCurve2D profile = null;
 
-            if (spcGeometry.EntityType == CMSGeomEntityType.eCMSGeomEntityType_Polyline)
+            if (spcGeometry.EntityType == CMSGeomEntityType.cmsPolyLine)
                 {
                 var poly = (CMSPolyLine) spcGeometry;
                 var spcPointList = poly.PointList;
@@ -818,7 +818,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
                 profile = new IsmPolyline2D (points, IsmPolylineCreationFlags.None);
                 }
-            else if (spcGeometry.EntityType == CMSGeomEntityType.eCMSGeomEntityType_SinCurve)
+            else if (spcGeometry.EntityType == CMSGeomEntityType.cmsSinCurve)
                 {
                 var sinCurve = (CMSSinCurve) spcGeometry;
 

@@ -1802,7 +1802,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
             // Create general profile from scratch.
             // First part value is default profile and other information's can be changed after the profile template is retriieved.
-            SpcFreeformSection section = new SpcFreeformSection (SpcManager, "Custom Section", SpcManager.ActiveConvention, SpcSectionCategory.Custom);
+            SpcFreeformSection section = new SpcFreeformSection (SpcManager, "Custom Section", SpcManager.ActiveConvention, SpcSectionCategory.Other);
 
             SpcModel model = null;
             // The model has to be taken from the section before StartInput, and all parts must be

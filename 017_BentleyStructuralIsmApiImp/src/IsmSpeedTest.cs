@@ -117,8 +117,8 @@ namespace Bentley.Structural.Ism.ApiImp
          {
             IsmApi api = IsmApiImplementation.GetApi();
             IsmModel model = api.ReadRepository(repositoryPath, null, null, null);
-            // Used objects are included so the TXR round trip covers the full set.
-            List<IECInstance> instances = model.CreateEcInstanceList(includeUsed: true);
+            // Relationships are included so the TXR round trip covers the full set.
+            List<IECInstance> instances = model.CreateEcInstanceList(includeRelationships: true);
 
 
             long startMemory;

@@ -15,7 +15,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmStraightPerpendicularRebar()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmStraightPerpendicularRebarType, "IsmStraightPerpendicularRebar");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.StraightPerpendicularRebar, "IsmStraightPerpendicularRebar");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

@@ -550,11 +550,11 @@ namespace Bentley.Structural.Ism.ApiImp
 
             if (null != boundary)
             {
-                AddRegionInfo(region, bottomElevation, topElevation, priority, boundary);
+                AddRegionInfo(region.RealIsmObject, bottomElevation, topElevation, priority, boundary);
             }
             else
             {
-                AddRegionInfo(region, bottomElevation, topElevation, priority, boundaries);
+                AddRegionInfo(region.RealIsmObject, bottomElevation, topElevation, priority, boundaries);
             }
 
             return true;

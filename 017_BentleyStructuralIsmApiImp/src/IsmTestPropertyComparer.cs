@@ -213,7 +213,7 @@ namespace Bentley.Structural.Ism.ApiImp {
                 return;
             }
 
-            if(args.DiffStatus == DiffStatus.Different) {
+            if(args.DiffStatus == DiffStatus.Modified) {
                 string ismId = args.Instance["Id"].StringValue;
 
                 List<string> regularAccessStrings;

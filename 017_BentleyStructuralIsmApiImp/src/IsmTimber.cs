@@ -10,7 +10,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
         static IsmTimber()
         {
-            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.IsmTimberType, "IsmTimber");
+            s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.Timber, "IsmTimber");
             InitializePropertyHolderInfo(s_propertyHolderInfo);
         }
 

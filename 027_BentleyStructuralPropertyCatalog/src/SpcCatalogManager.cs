@@ -531,8 +531,13 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// </summary>
         public SpcSection GetSection(string strStandardsOrganization, string strRevision, string strManufacturer, string strSectionName)
         {
-            string typeIDs = FindSectionTypeIDs(string.Format("SectionSpec = {0} and SectionSpecVersion = {1} and Manufacturer = {2}",
-                                                              strStandardsOrganization, strRevision, strManufacturer));
+            // An empty revision or manufacturer matches any, as the callers' own type queries leave it out.
+            string condition = "SectionSpec = " + strStandardsOrganization;
+            if (!string.IsNullOrEmpty(strRevision))
+                condition += " and SectionSpecVersion = " + strRevision;
+            if (!string.IsNullOrEmpty(strManufacturer))
+                condition += " and Manufacturer = " + strManufacturer;
+            string typeIDs = FindSectionTypeIDs(condition);
             foreach (string typeID in typeIDs.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 SpcSection section = GetSection(typeID, strSectionName);

@@ -13,6 +13,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         private SpcCatalogManager _catalogManager;
 
         public SpcPropertyDictionary(SpcCatalogManager catalogManager)
+            : base(StringComparer.OrdinalIgnoreCase) // IDs are the catalogue's column names, which its callers spell in either case ("D", "d")
         {
             _catalogManager = catalogManager;
         }

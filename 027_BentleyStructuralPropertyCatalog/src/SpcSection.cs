@@ -485,7 +485,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
             {
                SpcKindOfQuantity k;
                CatalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue(p2.KindOfQuantity, out k);
-               string fixedMultiLevelUnit = k.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
+               // A property of no kind of quantity (a designation, a code) keeps its native unit.
+               string fixedMultiLevelUnit = k == null ? null : k.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
                if (string.IsNullOrEmpty(fixedMultiLevelUnit))
                {
                   fixedMultiLevelUnit = p.NativeUnit;

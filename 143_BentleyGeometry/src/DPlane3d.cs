@@ -9,7 +9,7 @@ namespace Bentley.Geometry
     /// evaluations scale with its length (signed distances for a unit normal).
     /// </summary>
     [Serializable]
-    public struct DPlane3d
+    public partial struct DPlane3d
     {
         public DPoint3d mOrigin;
         public DVector3d mNormal;

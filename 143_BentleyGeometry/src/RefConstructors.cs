@@ -36,13 +36,13 @@ namespace Bentley.Geometry
 
     public partial struct DRay3d
     {
-        private DRay3d(ref DPoint3d origin, ref DVector3d direction)
+        public DRay3d(ref DPoint3d origin, ref DVector3d direction)
         {
             this.mOrigin = origin;
             this.mDirection = direction;
         }
 
-        private DRay3d(ref DPoint3d origin, ref DPoint3d target)
+        public DRay3d(ref DPoint3d origin, ref DPoint3d target)
         {
             this.mOrigin = origin;
             this.mDirection = new DVector3d(target.x - origin.x, target.y - origin.y, target.z - origin.z);

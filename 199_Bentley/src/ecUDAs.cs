@@ -4,12 +4,10 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.ECObjects.Expressions;
 
 using Bentley.RCM.UI;
 using Bentley.RCM.UI.Common;
-using Bentley.RCM.UI.ObjectTreeProperties;
 
 
 /// <summary>

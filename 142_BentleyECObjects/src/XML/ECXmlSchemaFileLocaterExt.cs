@@ -314,7 +314,7 @@ namespace Bentley.ECObjects.XML
                             break;
                             }
                         }
-                    else if (SchemaMatchType.LatestCompatible == matchType)
+                    else if (SchemaMatchType.LatestCompatible == matchType || SchemaMatchType.LatestReadCompatible == matchType || SchemaMatchType.LatestWriteCompatible == matchType)
                         {
                         if (versionMajor == item.VersionMajor)
                             {
@@ -876,9 +876,9 @@ namespace Bentley.ECObjects.XML
                 // Exact gives the full schema name with version, e.g. "Foo.02.01.ecschema.xml".
                 fileNameTemplate = string.Format(CultureInfo.InvariantCulture, "{0}.ecschema.xml", ECObjects.FormatFullSchemaName(schemaName, versionMajor, versionMinor));
                 }
-            else if (SchemaMatchType.LatestCompatible == matchType)
+            else if (SchemaMatchType.LatestCompatible == matchType || SchemaMatchType.LatestReadCompatible == matchType || SchemaMatchType.LatestWriteCompatible == matchType)
                 {
-                // Versions are written with two digits, so major 2 gives "Foo.02.*.ecschema.xml".
+                // Versions are written with two digits, so major 2 gives "Foo.02.*.ecschema.xml"; the read- and write-compatible matches take the same template.
                 fileNameTemplate = string.Format(CultureInfo.InvariantCulture, "{0}.{1:00}.*.ecschema.xml", schemaName, versionMajor);
                 }
             else if (SchemaMatchType.Latest == matchType)

@@ -12,7 +12,6 @@ using System.Security.Principal;
 using System.Threading;
 using Bentley.RCM.UI;
 using Bentley.RCM.UI.Common;
-using Bentley.RCM.UI.ObjectTreeProperties;
 using Microsoft.CSharp;
 
 namespace ATL

@@ -1,7 +1,6 @@
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.MicroStation;
 using Bentley.RCM.UI.Common;
 using Bentley.RCM.UI;

@@ -3,12 +3,10 @@ using System.Runtime;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.ECObjects.Expressions;
 
 using Bentley.RCM.UI;
 using Bentley.RCM.UI.Common;
-using Bentley.RCM.UI.ObjectTreeProperties;
 
 
 namespace Bentley.RCM.TDS

@@ -3,7 +3,6 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Bentley.RCM.UI;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.MicroStation;
 using Telerik.WinControls.UI;
 using Bentley.Exceptions;
@@ -14,17 +13,12 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECXAttributes;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
-using Bentley.Exceptions.DgnPlatform;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence;
-using Bentley.ECObjects.Tools;
-using Bentley.MicroStation.Elements;
-using Bentley.MicroStation.Interfaces;
 using Bentley.GeometryNET;
 using Bentley.ECObjects.Expressions;
-using Bentley.RCM.UI.ObjectTreeProperties;
 
 namespace Bentley.RCM.TDS
 {

@@ -13,14 +13,14 @@ namespace Bentley.RCM.TDS
         private List<Bentley.RCM.UI.CableInfoInSchema> _lstCableChangeSet;
         private List<Bentley.RCM.UI.EquipmentMapInShcema> _lstEquipmentMapChangeSet;
 
-        unsafe Native.CableMap* _mapCables;
+        unsafe global::Native.CableMap* _mapCables;
 
         #region public member functions
 
         /// <summary>
         /// iType is cast straight to ImportIModelType, so it must be a value defined by that enum.
         /// </summary>
-        public unsafe ecManagedDifferencingImportOpenPlantWrapper(Native.CableMap* pi_mCables,int iType)
+        public unsafe ecManagedDifferencingImportOpenPlantWrapper(global::Native.CableMap* pi_mCables,int iType)
         {
             _oDesignSyncImport = new Bentley.RCM.UI.DesignSyncImportForOpenPlant((Bentley.RCM.UI.ImportIModelType)iType);
             _oDesignSyncImport.CallbackAdjustTransformForReferenceFile += new Bentley.RCM.UI.DesignSyncImportForOpenPlant.AdjustTransformForReferenceFile(_AdjustTransformForReferenceFile);

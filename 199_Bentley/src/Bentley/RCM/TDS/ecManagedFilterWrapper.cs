@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.RCM.UI;
 using Bentley.RCM.UI.Common;
-using Bentley.RCM.UI.ObjectTreeProperties;
 using System.Diagnostics;
 
 namespace Bentley.RCM.TDS

@@ -3,7 +3,6 @@ using System.Runtime;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
-using Bentley.Expressions;
 using Bentley.MicroStation;
 using Bentley.RCM.UI.Common;
 using Bentley.RCM.UI;

@@ -7,14 +7,12 @@ using Bentley.DgnPlatformNET;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
 using Bentley.EC.Persistence;
-using Bentley.ECObjects.Tools;
 using Bentley.RCM.UI;
 using Bentley.RCM.UI.Common;
-using Bentley.RCM.UI.ObjectTreeProperties;
 
 namespace Bentley.RCM.TDS
 {
-    public class ecTDSManaged
+    public partial class ecTDSManaged
     {
         public ecTDSManaged()
         {

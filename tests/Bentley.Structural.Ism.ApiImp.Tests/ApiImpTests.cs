@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceProcess;
+using Bentley.Structural.PropertyCatalog.Server;
+using Bentley.Structural.PropertyCatalog.ServerData;
+using Xunit;
+using Api3 = Bentley.Structural.Ism.Api_3_0;
+using Api5 = Bentley.Structural.Ism.Api_5_0;
+
+namespace Bentley.Structural.Ism.ApiImp.Tests
+{
+    /// <summary>
+    /// A program's session with the ISM API: in an application domain whose configuration is this assembly's
+    /// App.config (the catalogue server's and client's net.tcp endpoints), the catalogue server (028's service)
+    /// runs, and the 5.0 API comes through the 5.0 entry point, which loads 021, which loads 017.
+    /// </summary>
+    public class IsmSession : MarshalByRefObject
+    {
+        private ServiceBase _catalog;
+        private Api5.IIsmApi _api;
+
+        public void Start()
+        {
+            string serverDir = Path.Combine(Path.GetTempPath(), "ism-apiimp-tests");
+            Directory.CreateDirectory(Path.Combine(serverDir, "Implementation\\5.0\\Winx64\\"));
+            Environment.SetEnvironmentVariable("SPC_SERVER_DIR", serverDir);
+            // 017 asks the catalogue for version 3.*: the shipped catalogue's data, configured as version 3.0.
+            string bin = Path.GetDirectoryName(typeof(IsmSession).Assembly.Location);
+            string catalog = Path.Combine(serverDir, "CatalogData");
+            CopyFolder(Path.Combine(bin, "CatalogData", "1.0"), Path.Combine(catalog, "3.0"));
+            File.WriteAllText(Path.Combine(catalog, "CatalogConfig.xml"),
+                File.ReadAllText(Path.Combine(bin, "CatalogData", "CatalogConfig.xml")).Replace("SCORECONFIG version=\"1.0\"", "SCORECONFIG version=\"3.0\""));
+            SCDBManagerSingleton.Instance.SetConfigFile(Path.Combine(catalog, "CatalogConfig.xml"));
+            _catalog = new SCService();
+            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_catalog, new object[] { new string[0] });
+
+            Environment.SetEnvironmentVariable("ISM_ENTRYPOINT_PATH_5_0", Path.Combine(bin, "Bentley.Structural.Ism.EntryPoint_1_0.dll"));
+            _api = Api5.IsmEntryPoint.GetIsmApi();
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
+            foreach (string dir in Directory.GetDirectories(from))
+                CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        public void Stop()
+        {
+            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_catalog, null);
+        }
+
+        /// <summary>Two nodes, a member between them with a catalogue section and a steel, built through 5.0.</summary>
+        private Api5.IIsmModel BuildFrame()
+        {
+            Api5.IIsmModel model = _api.CreateModel();
+            var geometry = _api.GeometryApi;
+            Api5.IIsmNode n1 = model.AddNode("N1");
+            n1.Location = geometry.NewPoint3D(0, 0, 0);
+            Api5.IIsmNode n2 = model.AddNode("N2");
+            n2.Location = geometry.NewPoint3D(6, 0, 0);
+            Api5.IIsmCurveMember member = model.AddCurveMember("M1");
+            member.Location = geometry.NewLineSegment3D(n1.Location, n2.Location);
+            member.Section = model.AddTableSection("AISC", "W10X49");
+            member.Material = model.AddSteel("A992");
+            return model;
+        }
+
+        /// <summary>The frame read back through the 3.0 interfaces: member length, second node's x, section name and depth, material id, node count.</summary>
+        public string[] FrameReadThrough30()
+        {
+            var model = (Api3.IIsmModel)BuildFrame();
+            var member = (Api3.IIsmCurveMember)model.FindObject("M1");
+            var section = (Api3.IIsmTableSection)member.Section;
+            double depth, flangeThickness, flangeWidth, webThickness;
+            section.GetIShapeDimensions(out depth, out flangeThickness, out flangeWidth, out webThickness);
+            return new[] { member.Location.Length.ToString("0.###"), ((Api3.IIsmNode)model.FindObject("N2")).Location.X.ToString("0.###"),
+                section.SectionName, depth.ToString("0.######"),
+                ((Api3.IIsmObject)member.Material).Id, model.GetObjects(Api3.IsmObjectType.Node).Count.ToString() };
+        }
+
+        /// <summary>The frame after a filter that keeps nodes and members with their location only: the objects left, and whether the member still has a material.</summary>
+        public string[] FilteredFrame()
+        {
+            var model = (Api3.IIsmModel)BuildFrame();
+            var filter = new LocationFilter();
+            filter.FilterModel((Api3.IIsmApi)_api, model);
+            var member = (Api3.IIsmCurveMember)model.FindObject("M1");
+            return model.GetObjects().Select(o => o.Id).OrderBy(i => i).Concat(new[] { (member.Material == null).ToString(), member.Location.Length.ToString("0.###") }).ToArray();
+        }
+
+        /// <summary>The message of adding a section that the catalogue does not have.</summary>
+        public string MissingSection()
+        {
+            try { _api.CreateModel().AddTableSection("AISC", "W99X999"); return null; }
+            catch (Exception e) { return e.Message; }
+        }
+
+        /// <summary>The message of asking the entry point for an API version it does not serve.</summary>
+        public string UnknownVersion()
+        {
+            try { Bentley.Structural.Ism.EntryPoint_1_0.IsmEntryPoint.GetInterface("IIsmApi", 7, 0); return null; }
+            catch (Exception e) { return e.Message + " / " + e.InnerException.Message; }
+        }
+
+        public string[] ApiVersions()
+        {
+            return new[] { _api.ImplementationVersion(), (_api is Api3.IIsmApi).ToString(), (_api is Bentley.Structural.Ism.Api_4_0.IIsmApi).ToString() };
+        }
+    }
+
+    /// <summary>Keeps the nodes and the members' locations; everything else goes.</summary>
+    public class LocationFilter : Api3.IsmModelFilterByMap
+    {
+        public LocationFilter()
+        {
+            AddKeeperObjectType(Api3.IsmObjectType.Node);
+            AddKeeperObjectType(Api3.IsmObjectType.CurveMember);
+            AddKeeperProperty(Api3.IsmObjectType.CurveMember, "Location");
+        }
+    }
+
+    public sealed class IsmSessionFixture : IDisposable
+    {
+        public IsmSession Session { get; private set; }
+
+        public IsmSessionFixture()
+        {
+            Assembly tests = typeof(IsmSession).Assembly;
+            var setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(tests.Location), ConfigurationFile = tests.Location + ".config" };
+            AppDomain domain = AppDomain.CreateDomain("ism", null, setup);
+            Session = (IsmSession)domain.CreateInstanceAndUnwrap(tests.FullName, typeof(IsmSession).FullName);
+            Session.Start();
+        }
+
+        public void Dispose()
+        {
+            // The domain is left to the process's end: unloading it under Mono while WCF threads wind down can abort.
+            Session.Stop();
+        }
+    }
+
+    public class ApiImpTests : IClassFixture<IsmSessionFixture>
+    {
+        private readonly IsmSession _session;
+
+        public ApiImpTests(IsmSessionFixture fixture)
+        {
+            _session = fixture.Session;
+        }
+
+        [Fact]
+        public void EntryPoint_HandsOutTheImplementationForEveryApiVersion()
+        {
+            Assert.Equal(new[] { "True", "True" }, _session.ApiVersions().Skip(1).ToArray());
+            Assert.False(string.IsNullOrEmpty(_session.ApiVersions()[0]));
+        }
+
+        [Fact]
+        public void ModelBuiltThrough50_ReadsBackThrough30()
+        {
+            string[] frame = _session.FrameReadThrough30();
+
+            Assert.Equal(new[] { "6", "6", "W10X49" }, frame.Take(3).ToArray());
+            Assert.Equal(9.98 * 0.0254, double.Parse(frame[3]), 6); // the catalogue's W10X49 depth, 9.98 in, in metres
+            Assert.Equal(new[] { "A992", "2" }, frame.Skip(4).ToArray());
+        }
+
+        [Fact]
+        public void PropertyFilter_KeepsOnlyTheListedTypesAndProperties()
+        {
+            Assert.Equal(new[] { "M1", "N1", "N2", "True", "6" }, _session.FilteredFrame());
+        }
+
+        [Fact]
+        public void MissingSection_IsRefused()
+        {
+            Assert.Contains("W99X999\" do not specify a supported section", _session.MissingSection());
+        }
+
+        [Fact]
+        public void UnknownApiVersion_IsRefused()
+        {
+            string message = _session.UnknownVersion();
+            Assert.Contains("Could not create ISM interface 7.0", message);
+            Assert.Contains("version 7.0 is not supported", message);
+        }
+    }
+}
