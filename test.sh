@@ -14,8 +14,14 @@ for name in $(grep -oE '"tests\\[^\\"]+\\' All.sln | cut -d'\' -f2 | sort -u); d
 done
 out=$(mktemp)
 # Each assembly gets its own X server; one whose process ends without its summary line (a crash) counts as one failure.
+# An assembly's run is bounded (180 s; a normal run takes under a minute) and run again (three tries) when it ran out of time: the
+# licence manager's tests stall now and then on a lock of their SQLite file (README, "Left out").
 for f in "${dlls[@]}"; do
-  xvfb-run -a mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?; cat "$f.log"
+  for attempt in 1 2 3; do
+    timeout -k 10 180 xvfb-run -a mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?
+    [ "$rc" -ne 124 ] && break
+  done
+  cat "$f.log"
   grep -q "Total:" "$f.log" || echo "$(basename "$f" .dll)  Total: 0, Errors: 1, Failed: 0, Skipped: 0, Time: crashed (exit $rc)"
 done 2>&1 | tee "$out"
 # one summary line an assembly: "Name  Total: N, Errors: N, Failed: N, Skipped: N, Time: ..."
