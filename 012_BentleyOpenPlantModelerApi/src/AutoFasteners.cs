@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Bentley.OpenPlant.Modeler.Interfaces;
 using Bentley.Building.Mechanical.Components;
 using Bentley.GeometryNET;
 

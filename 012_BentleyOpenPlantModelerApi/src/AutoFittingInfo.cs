@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Bentley.OpenPlant.Modeler.Interfaces;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.GeometryNET;

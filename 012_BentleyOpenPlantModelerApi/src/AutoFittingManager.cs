@@ -11,7 +11,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ApplicationFramework.Interfaces;
 using Bentley.Building.Mechanical.Components;
-using Bentley.Building.Mechanical.Validation;
 using Bentley.DgnPlatformNET;
 using Bentley.Plant.Utilities;
 using Bentley.Plant.CommonTools;

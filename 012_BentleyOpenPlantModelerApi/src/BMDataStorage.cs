@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 using Bentley.DgnPlatform;
-using Bentley.Platform;
 using Bentley.Building.Mechanical.Components;
 using Bentley.Plant.CommonTools;
 using Bentley.DgnPlatform.Elements;

@@ -15,21 +15,14 @@ using Bentley.DgnPlatform;
 using Bentley.Plant.CommonTools;
 using Bentley.Plant.Utilities;
 
-using Bentley.Plant.IMoleculesBase;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
 using Bentley.EC.Persistence;
-using Bentley.Plant.RasterWhizBang;
 
 using Bentley.ApplicationFramework.Interfaces;
-using Bentley.ApplicationFramework.PropertyContainerManager;
-using Bentley.Plant.Notifier;
-using Bentley.ECSystem.Persistence;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {
@@ -1305,7 +1298,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
                             // All found instances are marked for deletion in a single change set
                             // and committed together.
-                            changeSet.Add(foundInstance, ChangeSetElementState.Delete);
+                            changeSet.Add(foundInstance, ChangeSetElementState.Deleted);
                         }
                         while (instanceListEnumerator.MoveNext());
                     }

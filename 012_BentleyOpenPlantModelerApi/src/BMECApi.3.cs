@@ -7,10 +7,9 @@ using BD = Bentley.DgnPlatform;
 using BECL = Bentley.ECObjects;
 using BECLI = Bentley.ECObjects.Instance;
 
-using Bentley.OpenPlant.Modeler.Rules;
 using BMEP = Bentley.EC.Persistence;
 
-using BMStructs = Bentley.GeometryNET.Structs;
+using BMStructs = Bentley.GeometryNET;
 using Bentley.GeometryNET.Structs;
 using Bentley.Building.Mechanical.Components;
 using Bentley.OpenPlant.Modeler.Api;
@@ -20,7 +19,6 @@ using Bentley.OpenPlant.Modeler.Api;
 using System.Resources;
 using System.Windows;
 
-using Bentley.OpenPlant.Modeler.UI.Dialogs; 
 
 namespace Bentley.OpenPlant.Modeler.Api
 {
@@ -83,8 +81,8 @@ namespace Bentley.OpenPlant.Modeler.Api
                 // The pipeline goes in as Modified because the new system-to-segment relationship
                 // hangs off it.
                 changeSet.Add(pipeLine, BMEP.ChangeSetElementState.Modified);
-                changeSet.Add(newSegment, BMEP.ChangeSetElementState.Added);
-                changeSet.Add(sysToSegmentRel, BMEP.ChangeSetElementState.Added);
+                changeSet.Add(newSegment, BMEP.ChangeSetElementState.New);
+                changeSet.Add(sysToSegmentRel, BMEP.ChangeSetElementState.New);
                 
 
                 // All segment-to-component links are gathered into the same change set as the
@@ -123,7 +121,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     newSegmentToCompRel.Source = newSegment;
                     newSegmentToCompRel.Target = compInstance;
 
-                    changeSet.Add(newSegmentToCompRel, BMEP.ChangeSetElementState.Added);
+                    changeSet.Add(newSegmentToCompRel, BMEP.ChangeSetElementState.New);
                 }
                 // A failure here leaves the back relationships deleted above already committed,
                 // while the segment and its links are not written.
@@ -483,7 +481,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                         rel.Source = isoSheet;
                         rel.Target = component;
 
-                        changeSet.Add(rel, BMEP.ChangeSetElementState.Added);
+                        changeSet.Add(rel, BMEP.ChangeSetElementState.New);
 
                         Persistence.CommitChangeSet(changeSet);
 
@@ -651,7 +649,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                                 relISO.Source = dupCheckSheet;
                                 relISO.Target = relJoint.Target;
 
-                                changeSetAdd.Add(relISO, BMEP.ChangeSetElementState.Added);
+                                changeSetAdd.Add(relISO, BMEP.ChangeSetElementState.New);
                             }
                         }
 
@@ -735,7 +733,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     BMECInstanceManager.Instance.CreateECInstance("DEVICE_HAS_SUPPORT");
                 rel1.Source = pipeTo.Instance;
                 rel1.Target = support;
-                changeSet.Add(rel1, BMEP.ChangeSetElementState.Added);
+                changeSet.Add(rel1, BMEP.ChangeSetElementState.New);
 
                 // This commit goes through the persistence service with this connection, unlike
                 // the delete above.
@@ -788,7 +786,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     BMECInstanceManager.Instance.CreateECInstance("PIPING_COMPONENT_HAS_NOTE");
                 rel1.Source = pipeTo.Instance;
                 rel1.Target = note;
-                changeSet.Add(rel1, BMEP.ChangeSetElementState.Added);
+                changeSet.Add(rel1, BMEP.ChangeSetElementState.New);
 
                 Persistence.CommitChangeSet(changeSet);
 

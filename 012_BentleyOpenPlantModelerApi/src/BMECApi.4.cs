@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using Bentley.DgnECManager;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
@@ -18,10 +17,7 @@ using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.ECObjects.XML;
 using Bentley.EC.Persistence;
-using Bentley.EC.Persistence.Management;
 using Bentley.EC.Persistence.Query;
-using Bentley.EC.Persistence.Relationships;
-using Bentley.ECSystem.Search;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.DgnPlatform;
@@ -29,17 +25,11 @@ using Bentley.DgnPlatform.Elements;
 using Bentley.GeometryNET;
 using Bentley.Geometry;
 
-using Bentley.Plant.CommonTools.Internal;
-using Bentley.Plant.CommonTools.Events;
-using Menu = Bentley.Plant.CommonTools.Menu;
-using Bentley.Plant.CommonTools.Collections;
-using Bentley.Plant.CommonTools.Internal.MicroStation;
-using Bentley.Plant.Modeler.Api.Settings;
 using Bentley.Internal.MstnPlatformNET;
 using Bentley.Plant.Utilities;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.Building.Mechanical.Components;
-using Bentley.Plant.MicroStation.ISOGeneration;
+using OPMCommon;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {

@@ -8,11 +8,8 @@ using System.Runtime.InteropServices;
 using Bentley.Building.Mechanical.Components;
 using Bentley.Collections;
 using Bentley.DgnPlatform;
-using Bentley.DgnPlatform.Formatting;
-using Bentley.DgnPlatform.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlugin.Tools;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using Bentley.EC.Persistence.Query;
@@ -23,10 +20,8 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.GeometryNET;
 using Bentley.Interop.MicroStationDGN;
-using Bentley.MicroStation.InteropServices;
 using Bentley.Plant.CommonTools;
 using Bentley.PlantBIMECPlugin;
-using Application = Bentley.Interop.MicroStationDGN.Application;
 
 namespace Bentley.OpenPlant.Modeler.Api;
 

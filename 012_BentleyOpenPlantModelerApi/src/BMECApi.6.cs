@@ -9,7 +9,6 @@ using System.Text;
 using System.Linq;
 
 using Bentley.ApplicationFramework.Interfaces;
-using Bentley.ApplicationFramework.PropertyContainerManager;
 using Bentley.DgnPlatform;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
@@ -17,10 +16,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
-using Bentley.ECObjects.Schema.StandardCustomAttributes;
-using Bentley.ApplicationFramework.Core;
 using Bentley.Building.Mechanical;
-using Bentley.Building.Mechanical.WrapperModels.Components;
 using Bentley.GeometryNET;
 using System.Windows.Forms;
 

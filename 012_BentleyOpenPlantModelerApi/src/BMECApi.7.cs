@@ -17,12 +17,10 @@ namespace Bentley.OpenPlant.Modeler.Api
     using Bentley.DgnPlatformNET.DgnEC;
     using Bentley.MstnPlatformNET;
     using Bentley.GeometryNET;
-    using Bentley.ApplicationFramework.PropertyContainerManager;
     using Bentley.ApplicationFramework.Interfaces;
     using Bentley.ResourceManagement;
     using Bentley.Collections;
     using Bentley.SelectServer.ManagedClient;
-    using Bentley.Plant.CommonTools.Services;
     using System.Security.Permissions;
     using System.IO;
 
@@ -277,7 +275,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     DeleteJoints(@object);
                 }
                 ChangeSet changeSet = new ChangeSet();
-                changeSet.Add(@object.Instance, ChangeSetElementState.Delete);
+                changeSet.Add(@object.Instance, ChangeSetElementState.Deleted);
 
                 // Exceptions from the commit propagate to the caller.
                 Persistence.CommitChangeSet(changeSet);

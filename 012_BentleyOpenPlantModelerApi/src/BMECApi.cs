@@ -11,7 +11,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.OpenPlant.Modeler.Api;
 using Bentley.Building.Mechanical.Components;
-using Bentley.Platform;
 
 using Bentley.GeometryNET;
 using Bentley.Collections;
@@ -604,7 +603,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     IECRelationshipInstance newRelationship = (IECRelationshipInstance)relClass.CreateInstance();
                     newRelationship.Source = objTo.Instance;
                     newRelationship.Target = targetList[i];
-                    changeSet.Add(newRelationship, ChangeSetElementState.Added);
+                    changeSet.Add(newRelationship, ChangeSetElementState.New);
                 }
 
                 if (changeSet.Count > 0)

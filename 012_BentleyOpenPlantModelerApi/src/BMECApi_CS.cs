@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Windows;
-using constantsNET;
 using Bentley.MstnPlatformNET;
 using Bentley.Plant.Utilities;
 using Bentley.ECObjects.Instance;
@@ -16,35 +15,15 @@ using Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence;
 using Bentley.GeometryNET;
 using Bentley.Building.Mechanical.Components;
-using Bentley.MicroStation.Internal.ECXAttributes;
-using Bentley.OpenPlant.Modeler.Api.DGNStoreBuilder;
-using Bentley.Plant.Modeler.MachineTools;
-using Bentley.Plant.Modeler.NotificationOperations;
-using Bentley.Plant.Modeler.ModelerAdmin;
-using Bentley.Plant.Modeler.Collections;
+using OPMCommon;
 using Bentley.Collections;
-using Bentley.Plant.Modeler.ConstraintContainers;
 using Bentley.ApplicationFramework.Interfaces;
-using Bentley.Plant.Modeler.StructuralModeler;
-using Bentley.Plant.Modeler.StructuralModeler.ChangeTracker;
-using Bentley.Plant.Modeler.MaterialTakeOff;
-using Bentley.Plant.Modeler.MaterialTakeOff.SqlToSqlMt;
-using Bentley.OpenPlant.Modeler.Api.DGNStoreBuilder.FastenerPlacement;
 using System.Security.Cryptography;
 using Bentley.SelectServer.ManagedClient;
 using System.Security.Principal;
 using System.Runtime.InteropServices;
 using std;
 using Bentley.ECXAttributes;
-using Bentley.OpenPlant.Modeler.Api.EECustomMethod;
-using Bentley.PlantBIM;
-using Bentley.PlantBIM.MtTables;
-using Bentley.MSTN;
-using Bentley.OpenPlant.Modeler.Api.PIDLaunch.ViewModel;
-using Bentley.Plant.Modeler.AreaInterferenceSystem.DataTypes;
-using Bentley.Plant.Modeler.AreaInterferenceSystem.Managers;
-using Bentley.Plant.Modeler.AreaInterferenceSystem;
-using OPMCommon.Equipment;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {
@@ -843,7 +822,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     rel.Target = nozzle;
                     // The relationship goes into the change set before the nozzle itself is
                     // created, so it is committed below even if Create fails.
-                    changeSet.Add(rel, ChangeSetElementState.Created);
+                    changeSet.Add(rel, ChangeSetElementState.New);
                     
                     // A return value of zero from Create means success. Connections are only
                     // discovered for nozzles that were created.

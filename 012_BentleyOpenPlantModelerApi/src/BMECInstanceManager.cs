@@ -11,18 +11,13 @@ using System.Runtime.InteropServices;
 using Bentley.DgnPlatform;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Persistence.Parser;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.UI;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.XML;
-using Bentley.ECObjects.Persistence.Operations;
-using Bentley.ApplicationFramework.Core.PersistenceLayer;
-using Bentley.ApplicationFramework.ProjectData.SqlMapLayer;
-using Bentley.Plant.OPPropertyEnabler;
 using Bentley.Plant.TypeConverters;
-using Bentley.Plant.CommonTools.BIMAdapter;
+using Bentley.Plant.OPPropertyEnabler;
 using Bentley.PlantBIMECPlugin;
 
 namespace Bentley.OpenPlant.Modeler.Api
@@ -1654,7 +1649,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 			changeSet = new ChangeSet();
 
 			// Add the new instance
-			changeSet.Add(instance, ChangeSetElementState.AddNew);
+			changeSet.Add(instance, ChangeSetElementState.New);
 
 			try
 			{

@@ -6,13 +6,12 @@ using System.Reflection;
 using System.Windows.Controls;
 using Bentley.DgnPlatform;
 using Bentley.DgnPlatform.Elements;
-using Bentley.DgnPlatform.ECObjects;
-using Bentley.DgnPlatform.Dependencies;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Schemas = Bentley.ECObjects.Schema;
 using Bentley.EC.Persistence;
 using Bentley.Building.Mechanical.Components;
+using OPMCommon;
 using Bentley.ECObjects;
 using Bentley.ApplicationFramework.Interfaces;
 using CE = Bentley.Building.Mechanical.Components.ComponentException;
@@ -221,7 +220,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 			// whose source is this component. That relationship is also added to the instance's
 			// relationship collection so navigation sees it straight away.
 			foreach( PortChangesEntry pce in _portChanges) {
-				if( ChangeSetElementState.Added == pce.State) {
+				if( ChangeSetElementState.New == pce.State) {
 					pce.Instance.ExtendedDataValueSetter["PARENT_INSTANCE"]	= _instance;
 					cs.Add( pce.Instance, pce.State );
 
@@ -235,7 +234,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 
 					rels.Add( rel );
 
-					cs.Add( rel, ChangeSetElementState.Added );
+					cs.Add( rel, ChangeSetElementState.New );
 					api.Persistence.CommitChangeSet( cs );
 					cs.Clear();
 
@@ -290,12 +289,12 @@ namespace Bentley.OpenPlant.Modeler.Api {
 						else {
 							IECRelationshipInstance rel	= BMECInstanceManager.Instance.CreateECInstance( _networkSystemInfo.ComponentToPortRelation ) as IECRelationshipInstance;
 							port.Instance.InstanceId		= "new port";
-							_changeSet.Add( port.Instance, ChangeSetElementState.Added );
+							_changeSet.Add( port.Instance, ChangeSetElementState.New );
 
 							rel.Source						= _instance;
 							rel.Target						= port.Instance;
 
-							_changeSet.Add( rel, ChangeSetElementState.Added );
+							_changeSet.Add( rel, ChangeSetElementState.New );
 
 							port.Instance.ExtendedDataValueSetter["PARENT_INSTANCE"]	= _instance;
 							// Set on the component whenever a new port is attached to an existing
@@ -315,12 +314,12 @@ namespace Bentley.OpenPlant.Modeler.Api {
 					else {
 						IECRelationshipInstance rel	= BMECInstanceManager.Instance.CreateECInstance( _networkSystemInfo.ComponentToPortRelation ) as IECRelationshipInstance;
 						port.Instance.InstanceId		= "port";
-						_changeSet.Add( port.Instance, ChangeSetElementState.Added );
+						_changeSet.Add( port.Instance, ChangeSetElementState.New );
 
 						rel.Source						= _instance;
 						rel.Target						= port.Instance;
 
-						_changeSet.Add( rel, ChangeSetElementState.Added );
+						_changeSet.Add( rel, ChangeSetElementState.New );
 					}
 				}
 			}
@@ -330,7 +329,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 
 				// the component itself should be fine in the change set once marked as persistence updated
 				// persistence modified was causing some problems with missing relationships
-				_changeSet.Add( _instance, ChangeSetElementState.Added, false );
+				_changeSet.Add( _instance, ChangeSetElementState.New, false );
 
 				// remove relative relationships that are not yet persistent instances
 				if( filterRelationships ) {
@@ -344,11 +343,11 @@ namespace Bentley.OpenPlant.Modeler.Api {
 								_changeSet.Add( rel.Target, ChangeSetElementState.Modified);
 							}
 							else if( !_changeSet.InChangeSet( rel.Target ) && !BMECApi.Instance.IsPersistentId( rel.Target.InstanceId ) ) {
-								_changeSet.Add( rel.Target, ChangeSetElementState.Added);
+								_changeSet.Add( rel.Target, ChangeSetElementState.New);
 							}
 
 							if( !_changeSet.InChangeSet( rel ) ) {
-								_changeSet.Add( rel, ChangeSetElementState.Added );
+								_changeSet.Add( rel, ChangeSetElementState.New );
 							}
 						}
 					}
@@ -368,12 +367,12 @@ namespace Bentley.OpenPlant.Modeler.Api {
 						IECRelationshipInstance rel	= BMECInstanceManager.Instance.CreateECInstance( _networkSystemInfo.ComponentToPortRelation ) as IECRelationshipInstance;
 						port.Instance				= (port.Instance as ICloneable).Clone() as IECInstance;
 						port.Instance.InstanceId	= "port";
-						_changeSet.Add( port.Instance, ChangeSetElementState.Added );
+						_changeSet.Add( port.Instance, ChangeSetElementState.New );
 
 						rel.Source					= _instance;
 						rel.Target					= port.Instance;
 
-						_changeSet.Add( rel, ChangeSetElementState.Added );
+						_changeSet.Add( rel, ChangeSetElementState.New );
 					}
 				}
 			}
@@ -624,7 +623,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 			// On a persistent component the addition is queued for CommitPortChanges. The matching
 			// deletion is queued by RemovePort.
 			if( BMECApi.Instance.IsPersistentId( _instance.InstanceId) ) {
-				PortChangesEntry pce	= new PortChangesEntry( newPort, ChangeSetElementState.Added );
+				PortChangesEntry pce	= new PortChangesEntry( newPort, ChangeSetElementState.New );
 
 				if( null == _portChanges) {
 					_portChanges		= new List<PortChangesEntry>();
@@ -705,7 +704,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 		}
 		public virtual void Add_Port( Port port) {
 			if( BMECApi.Instance.IsPersistentId( _instance.InstanceId) ) {
-				PortChangesEntry pce	= new PortChangesEntry( port, ChangeSetElementState.Added );
+				PortChangesEntry pce	= new PortChangesEntry( port, ChangeSetElementState.New );
 
 				if( null == _portChanges) {
 					_portChanges		= new List<PortChangesEntry>();
@@ -847,7 +846,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 
 									ChangeSet cs		= new ChangeSet();
 
-									cs.Add( rl, ChangeSetElementState.Added );
+									cs.Add( rl, ChangeSetElementState.New );
 
                                     if ( null != cs ) {
                                         using ( cs ) {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Bentley.GeometryNET;
 using Bentley.Building.Mechanical.Components;
-using Bentley.OpenPlant.Modeler.Interfaces;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.OpenPlant.Modeler.Api

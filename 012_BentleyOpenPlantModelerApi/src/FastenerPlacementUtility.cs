@@ -5,10 +5,8 @@ using Bentley.Building.Mechanical.Components;
 using Bentley.ECObjects.Instance;
 using Bentley.GeometryNET;
 using Bentley.PlantBIMECPlugin;
-using Bentley.OpenPlant.Modeler.Api.TmpInterop;
 using Bentley.Plant.CommonTools;
 /*--cmanual ownbegin pj:namespace_usings--*/
-using Bentley.GeometryNET.Interop;
 using Bentley.Plant.Utilities;
 /*--cmanual ownend--*/
 

@@ -27,7 +27,6 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using OPMCommon;
 
-using Bentley.ECObjects.Types;
 using Bentley.Plant.Utilities;
 using Bentley.ECObjects;
 using System.Linq.Expressions;

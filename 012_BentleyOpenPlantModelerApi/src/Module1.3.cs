@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Bentley;
+using DPoint3d = Bentley.DPoint3d;
 using Bentley.DgnPlatform;
 using Bentley.Building.Mechanical.Components;
 using Bentley.ECObjects.Instance;

@@ -3,22 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Bentley.Building.Mechanical;
 using Bentley.Building.Mechanical.Components;
-using Bentley.Building.Mechanical.PartialCalls;
-using Bentley.Building.Mechanical.DgnManager;
-using Bentley.DgnPlatform.Settings;
-using Bentley.DgnPlatform.ComponentModel;
-using Bentley.DgnPlatform.Streams;
-using Bentley.DgnPlatform.ComponentModel.DotNetValueAdapters;
-using Bentley.DgnPlatform.Configuration;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
-using Bentley.ECObjects.MixedMode;
-using Bentley.ECObjects.XMLSerialization;
 
-using Bentley.MicroStation.InteropServices;
 using Bentley.GeometryNET.Structs;
-using Bentley.GeometryNET.Graphics;
 using Bentley.Plant.CommonTools;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -71,7 +60,7 @@ namespace Bentley.OpenPlant.Modeler.Api
         [SuppressUnmanagedCodeSecurity]
         extern internal static double pow(double p0, int p1);
 
-        [DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+        [DllImport("ustation.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
         [MethodImpl(MethodImplOptions.Unmanaged)]
         [SuppressUnmanagedCodeSecurity]
         extern internal unsafe static void dlmSystem_mdlFree(void* p0);

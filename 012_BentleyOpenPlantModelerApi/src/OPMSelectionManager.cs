@@ -3,7 +3,6 @@ using Bentley.Plant.CommonTools;
 using System;
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
-using OpenPlantECCommon;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {

@@ -7,7 +7,6 @@ namespace Bentley.OpenPlant.Modeler.Api
     using System.Xml;
     using Bentley.ECObjects.Expressions;
     using Bentley.ECObjects.Instance;
-    using Bentley.Expressions;
     using Bentley.OpenPlant.Modeler.Api;
 
     /// <summary>

@@ -9,10 +9,10 @@ using Bentley.ECObjects;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECSystem.Diagnostics;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Operations;
 using Bentley.DgnECPlugin;
+using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
 using Bentley.Collections;
 using ecom::Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatform;
@@ -20,8 +20,6 @@ using Bentley.ECSystem.Operations;
 using Bentley.Building.Mechanical;
 using Bentley.Building.Mechanical.Components;
 
-using Bentley.DgnPlantECPlugin;
-using Bentley.PlantECPlugin;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {
@@ -178,7 +176,7 @@ namespace Bentley.OpenPlant.Modeler.Api
         public void CommitChangeSet(ChangeSet cs)
         {
             // A change set with no entries is not sent to the persistence service.
-            if (cs.GetEnumerator(ChangeSetEnumeratorFlags.Any).MoveNext() == true)
+            if (cs.GetEnumerator(ChangeSetEnumeratorFlags.None).MoveNext() == true)
             {
                 IExtendedParameters extendedParams = ExtendedParameters.Create();
                 List<string> applicationShemas  = new List<string>();
@@ -301,7 +299,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             dgnRepoConn = null;
             NamedValueAccessor<DgnRepositoryConnectionAccessor, DgnRepositoryConnection>.TryGetFrom(m_dgnConn, out dgnRepoConn);
 
-            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.Creates | ChangeSetEnumeratorFlags.AnyInstance))
+            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements))
             {
                 // build actions list to update wait condition
                 String ecInstanceKey = ecInst.ToString();
@@ -315,13 +313,13 @@ namespace Bentley.OpenPlant.Modeler.Api
 
             // The change set is enumerated again here, so timestamps set in the loop above are
             // already on the instances the write pre-processing sees.
-            PreProcessWriteOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.Creates | ChangeSetEnumeratorFlags.AnyInstance), null);
+            PreProcessWriteOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements), null);
 
             //=================== pre-processing for all modified instances  ============
 
             commitList.Clear();
 
-            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.Updates | ChangeSetEnumeratorFlags.AnyInstance))
+            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements))
             {
                 // build actions list to update wait condition
                 String ecInstanceKey = ecInst.ToString();
@@ -331,13 +329,13 @@ namespace Bentley.OpenPlant.Modeler.Api
                 SetModifiedTimeStamps(ecInst);
             }
 
-            PreProcessUpdateOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.Updates | ChangeSetEnumeratorFlags.AnyInstance), null);
+            PreProcessUpdateOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements), null);
 
             //=================== pre-processing for all deleted instances  ==========
 
             commitList.Clear();
 
-            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.Deletes | ChangeSetEnumeratorFlags.AnyInstance))
+            foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNonDeletedElements))
             {
                 // build actions list to update wait condition
                 String ecInstanceKey = ecInst.ToString();
@@ -345,7 +343,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     commitList.Add(ecInstanceKey, ecInst);
             }
 
-            PreProcessDeleteOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.Deletes | ChangeSetEnumeratorFlags.AnyInstance), null);
+            PreProcessDeleteOperations(dgnRepoConn, cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeNonDeletedElements), null);
 
             // commitList is left empty but not null until PostProcessOperations drops it.
             commitList.Clear();

@@ -18,7 +18,7 @@ namespace Bentley.RibbonView
 	/// A class that implements IRibbonViewProvider and contains built-in picker implementations.
 	/// </para>
 	/// </summary>
-	[AddInAttribute(MdlTaskID="RibbonView")]
+	[AddInAttribute(MdlTaskID="RibbonView", KeyinTree="RibbonView.commands.xml")]
 	[ThemeStyle("Bentley.RibbonView", "Themes/Common.xaml")]
 	[ThemeStyle("Bentley.RibbonView", "Themes/BackstageStyle.xaml")]
 	public class RibbonViewApp : WpfAddIn, IRibbonViewProvider

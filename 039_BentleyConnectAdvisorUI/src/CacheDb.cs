@@ -6,7 +6,6 @@ using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Globalization;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Client.API.Rcore.RO.Response.Common;
 
 namespace Bentley.Connect.Advisor.UI
 {

@@ -12,7 +12,6 @@ using Bentley.Connect.Advisor.UI.CHM;
 using System.IO;
 using System.Runtime.InteropServices;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.VideoStreamData;
 namespace Bentley.Connect.Advisor.UI
 {
     /// <summary>

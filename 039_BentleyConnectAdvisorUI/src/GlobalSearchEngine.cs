@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.PDFWrapper;
 using Bentley.Connect.Advisor.UI.CHM;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.Model;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Bentley.Connect.Advisor.HtmlHelp;
 using Bentley.Connect.Advisor.UI.Controls;
 using Bentley.Connect.Advisor.UI.Enums;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.Model.YouTubeModel;
-using Bentley.Connect.Advisor.UI.Telemetry;
 using Bentley.Connect.Client.API;
 
 namespace Bentley.Connect.Advisor.UI

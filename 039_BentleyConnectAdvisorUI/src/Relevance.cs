@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.Model.YouTubeModel;
 
 namespace Bentley.Connect.Advisor.UI
 {

@@ -1,9 +1,8 @@
+using Bentley.Connect.Advisor.Entity.YouTubeModel;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.DataProviders;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.Model.SearchModel;
-using Bentley.Connect.Advisor.UI.Model.YouTubeModel;
 using Bentley.Connect.Advisor.UI.Properties;
 using Google.Apis.Services;
 using Google.Apis.YouTube.v3;
@@ -20,7 +19,6 @@ using System.Windows;
 using System.Web.Script.Serialization;
 using System.IO.Compression;
 using System.Diagnostics;
-using Bentley.Connect.Advisor.UI.OLPHttpAPI;
 using Telerik.Windows.Controls;
 
 namespace Bentley.Connect.Advisor.UI

@@ -1,7 +1,4 @@
-using Bentley.Connect.Advisor.Extensions;
-using Bentley.Connect.Advisor.GoogleApi;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.UI.Setting;
 using static Bentley.Connect.Advisor.UI.SessionDataController;
 
 using System;

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.Model.YouTubeModel;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using MessageBox = System.Windows.MessageBox;
 

@@ -1,10 +1,8 @@
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.PDFWrapper;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Properties;
 using Bentley.Connect.Client;
-using Bentley.Connect.ClientPlatform.NORLANIA;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -16,17 +14,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Docking;
-using Telerik.Windows.Controls.TreeMap;
 using Telerik.Windows.Controls.TreeView;
 using Telerik.Windows.Data;
 using DataTable = System.Data.DataTable;
-using Bentley.Connect.Advisor.UI.HtmlHelp;
 using System.Web;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using YoutubeDataAPIWrapper;
-using YouTube;
 using Newtonsoft.Json;
 using Bentley.Connect.Advisor.UI;
 
@@ -34,21 +27,6 @@ namespace Bentley.Connect.Advisor.UI
 {
     public partial class RssReader : UserControl
     {
-        /// <summary>
-        /// Each sort key comes in an ascending and a descending variant.
-        /// </summary>
-        public enum SortType
-        {
-            ByAuthorAscending,
-            ByAuthorDescending,
-            ByDateAscending,
-            ByDateDescending,
-            ByRelevanceAscending,
-            ByRelevanceDescending,
-            ByTitleAscending,
-            ByTitleDescending
-        }
-
         /// <summary>
         /// This is fire-and-forget. The work runs on the thread pool, and each UI change is
         /// marshalled with a blocking Invoke. If GUIDS or HelpTopic is null, only the spinner is

@@ -1,10 +1,6 @@
-using Bentley.Connect.Advisor.HtmlHelp.CodeExecutors;
-using Bentley.Connect.Advisor.HtmlHelp.ScriptExecutors;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.Shared;
 using Bentley.Connect.Advisor.UI.Controls;
 using Bentley.Connect.Advisor.UI.Helpers;
-using Bentley.Connect.Advisor.UI.HtmlHelpWrapper;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Properties;
 using Bentley.Connect.Client.API.V1;

@@ -1,4 +1,3 @@
-using Bentley.Connect.Advisor.Common;
 using Bentley.Connect.Advisor.Logging;
 using System;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using Bentley.Connect.Advisor.DataAccess;
 using Bentley.Connect.Advisor.Logging;
 using System;
 using System.ComponentModel;

@@ -3,10 +3,6 @@ using System.Globalization;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Properties;
 using Bentley.Connect.Client.API;
-using Bentley.Connect.Client.DataContracts;
-using Bentley.Connect.DataConnector.DataContracts;
-using Bentley.KnowledgeServices.Connect.DataConnector.OnlineContent.DataPipeline.Interfaces.OoC;
-using Bentley.KnowledgeServices.Connect.DataConnector.OnlineContent.DataPipeline.Types;
 
 namespace Bentley.Connect.Advisor.UI
 {

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using System.Windows.Documents;
 using Bentley.Connect.Advisor.Logging;
 using System.Threading.Tasks;
-using Bentley.Connect.Advisor.FeedsAggregator;
 using Bentley.Connect.Advisor.UI;
 
 namespace Bentley.Connect.Advisor.UI

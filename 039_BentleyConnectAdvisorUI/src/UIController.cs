@@ -511,7 +511,7 @@ namespace Bentley.Connect.Advisor.UI
             try
             {
                 Logger.Debug("Inside CheckCATimeValidity ");
-                 Logger.Debug("Current version is for  CheckCATimeValidity :" + Utilities.CCVersion);
+                 Logger.Debug("Current version is for  CheckCATimeValidity :" + Business.Common.Utilities.CCVersion);
                 if (string.IsNullOrEmpty(CADeprecationJsonString))
                 {
                     CADeprecationJsonString = SELRABEXImplementation.GetDatafromPSService("Deprecation", null);
@@ -525,7 +525,7 @@ namespace Bentley.Connect.Advisor.UI
                         foreach (VersionDetails item in cADeprecationCld.VersionList)
                         {
                             Logger.Debug("Checking for :" + item.VersionNo);
-                            if (item.VersionNo.Equals(Utilities.CCVersion))
+                            if (item.VersionNo.Equals(Business.Common.Utilities.CCVersion))
                             {
 
                                 // Dates come from the service as month plus two-digit year, e.g.
@@ -564,7 +564,7 @@ namespace Bentley.Connect.Advisor.UI
             return validity;
         }
 
-        private static void SetConfigValues()
+        public static void SetConfigValues()
         {
             // Reads the config belonging to this assembly, not the host executable's config. A
             // missing or malformed value for one key stops the remaining keys, since everything

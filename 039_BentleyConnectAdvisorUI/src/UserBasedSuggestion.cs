@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.PersonalLearn;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;

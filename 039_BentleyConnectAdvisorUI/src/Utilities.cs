@@ -1,8 +1,9 @@
+using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
+using Bentley.Connect.Advisor.Entity.PersonalLearn;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Model;
 using Bentley.Connect.Advisor.UI.Properties;
 using Bentley.Connect.Client.API.V1;
-using Bentley.Connect.Client.ConnectUIAPI;
 using Bentley.Discovery;
 using Google.Apis.YouTube.v3.Data;
 using Newtonsoft.Json;

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.Entity.YouTubeModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,13 +8,11 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using Bentley.Connect.Advisor.DAL;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.DataProviders;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using Bentley.Connect.Advisor.UI.Model.LearnModel;
-using Bentley.Connect.Advisor.UI.Model.YouTubeModel;
 using Bentley.Connect.Advisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.UI

@@ -7,6 +7,8 @@ namespace Bentley.Connect.Advisor.UI
         /// </summary>
         None = 0,
         Resize = 1,
-        Dock = 2
+        Dock = 2,
+        // UIController's default style.
+        Floating = 3
     }
 }

@@ -16,6 +16,7 @@ namespace Bentley.ClashDetection {
     ErrorCreatingDocument  = 0x0008,
     ErrorCreatingLocalFile = 0x0004,
     UserAborted  = 0x0002,
+    Canceled     = UserAborted, Cancelled = UserAborted,
     Success      = 0x0000
   }
 
@@ -33,7 +34,7 @@ namespace Bentley.ClashDetection {
     public string DisplayExtension         { get; set; }
   }
 
-  public class DocumentCreator {
+  public partial class DocumentCreator {
     /// <summary>
     /// Returns false with all outputs null when the path has no '\' or '/' separator. The folder
     /// excludes the last separator, so "a\b\c.dgn" gives "a\b", "c.dgn", ".dgn".

@@ -17,7 +17,7 @@ namespace Bentley.Connect.SmartAdvisor.UI.Properties {
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Constants() {
+        protected internal Constants() {
         }
         
         /// <summary>

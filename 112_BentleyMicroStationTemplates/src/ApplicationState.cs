@@ -4,7 +4,6 @@ using System.Xml;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.XML;
-using Bentley.General.Switchboard;
 
 namespace Bentley.MicroStation.Templates
 {

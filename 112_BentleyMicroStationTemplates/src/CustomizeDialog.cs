@@ -12,7 +12,6 @@ using System.Xml.Xsl;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.XML;
-using Bentley.Internal.MicroStation.Colors.Models;
 using Bentley.MicroStation;
 using Bentley.MicroStation.Templates;
 using Bentley.MicroStation.Templates.Support;
@@ -21,13 +20,9 @@ using Bentley.ResourceManagement;
 using Bentley.UI;
 using Bentley.UI.Attributes;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Forms;
-using Bentley.UI.Mdi;
 using Bentley.UI.Threading;
-using Bentley.UI.Util;
 using Bentley.Internal.MicroStation;
 using Bentley.Internal.MicroStation.Interop;
-using Bentley.Internal.MicroStation.UI.Tasks;
 using MSWinForms = Bentley.MicroStation.WinForms;
 namespace Bentley.MicroStation.Templates
     {

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Bentley.MicroStation;
 using Bentley.Internal.MicroStation;
 using Bentley.ECObjects;
-using Bentley.InteropServices;
-using Bentley.MicroStation.General;
 
 using Bentley.MicroStation.Templates.Support;
 

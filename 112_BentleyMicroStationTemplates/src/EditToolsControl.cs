@@ -6,7 +6,6 @@ using Bentley.UI.Controls.WinForms;
 using Bentley.UI;
 using Bentley.Internal;
 using Bentley.UI.Attributes;
-using Bentley.UI.Controls.WinForms.PropertyGrid;
 using Bentley.UI.Controls.WinForms.GroupPanel;
 using Bentley.MicroStation.Templates.Support;
 using Task = Bentley.MicroStation.Templates.Support.Task;

@@ -17,7 +17,6 @@ using Bentley.MicroStation;
 using Bentley.MicroStation.Templates.Support;
 using Bentley.UI;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Util;
 
 namespace Bentley.MicroStation.Templates
 {

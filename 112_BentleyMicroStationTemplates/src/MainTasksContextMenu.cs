@@ -6,7 +6,6 @@ namespace Bentley.MicroStation.Templates
 
     using Bentley.MicroStation;
     using Bentley.MicroStation.WinForms;
-    using Bentley.Internal.MicroStation.Templates;
     using Bentley.ECObjects.Instance;
     using Bentley.MicroStation.Templates.Support;
     using Bentley.UI.Controls.WinForms;

@@ -4,7 +4,6 @@ namespace Bentley.MicroStation.Templates
     using System.Windows.Forms;
 
     using Bentley.MicroStation;
-    using Bentley.Internal.MicroStation.Templates;
     using Bentley.MicroStation.Templates.Support;
     using Bentley.UI.Controls.WinForms;
 

@@ -11,7 +11,6 @@ using Bentley.UI;
 using Bentley.UI.Controls;
 using Bentley.UI.Controls.WinForms;
 using Bentley.UI.Drawing;
-using Bentley.UI.Util;
 
 namespace Bentley.MicroStation.Templates
     {

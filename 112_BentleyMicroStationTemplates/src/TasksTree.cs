@@ -11,7 +11,6 @@ using Bentley.ECObjects.XML;
 using Bentley.ECObjects.Schema;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Internal.MicroStation;
-using Bentley.Internal.MicroStation.Runtime;
 using ustation = Bentley.Interop.MicroStationDGN;
 namespace Bentley.MicroStation.Templates
 {

@@ -10,12 +10,7 @@ namespace Bentley.MicroStation.Templates
     using Bentley.MicroStation.Templates.Support;
 
     using Bentley.Internal.MicroStation;
-    using Bentley.Internal.MicroStation.Collections;
     using Bentley.Internal.MicroStation.Elements;
-    using Bentley.Internal.MicroStation.Interfaces;
-    using Bentley.Internal.MicroStation.Settings;
-    using Bentley.Mdl;
-    using Bentley.UI.Mdl;
 
     public sealed class TemplateManager : Bentley.General.LongLivedMarshalByRefObject, IDialogManagerToTemplateManager
         {

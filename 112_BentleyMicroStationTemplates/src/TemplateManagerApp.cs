@@ -80,12 +80,12 @@ namespace Bentley.MicroStation.Templates
             }
         #endregion
 
-        #region protected override int Run()
+        #region public override int Run()
         /// <summary>
         /// Runs the AddIn class.
         /// </summary>
         /// <param name="commandLine">The command line that is passed by Microstation when the AddIn is run.</param>
-        protected override int Run(String[] commandLine)
+        public override int Run(String[] commandLine)
             {
             // Handlers are attached before TemplateManager initializes so no event after start-up
             // is missed.

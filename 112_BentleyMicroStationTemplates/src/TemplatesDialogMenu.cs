@@ -6,8 +6,6 @@ namespace Bentley.MicroStation.Templates
     using Bentley.MicroStation;
     using Bentley.Internal.MicroStation;
     using Bentley.Internal.MicroStation.Elements;
-    using Bentley.Internal.MicroStation.ElementHandler;
-    using Bentley.Internal.MicroStation.WinForms;
     using Bentley.MicroStation.Templates.Support;
     using Bentley.ECObjects.Instance;
     using Bentley.ECObjects.Schema;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 
 using System.Windows.Forms;
 
-using Bentley.MicroStation.Templates.Support.PresentationTemplates;
 using Bentley.MicroStation.Templates.Support;
 
 using Bentley.UI.Controls.WinForms;
 using Bentley.MicroStation.WinForms;
 
 using Bentley.Internal.MicroStation;
-using Bentley.Internal.MicroStation.Collaboration;
-using Bentley.Internal.MicroStation.WinForms.Collaboration;
 using Bentley.UI.Drawing;
 
 namespace Bentley.MicroStation.Templates

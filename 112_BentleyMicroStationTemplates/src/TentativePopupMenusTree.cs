@@ -9,13 +9,8 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Bentley.Interop.MicroStationDgn;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.ElementSchema;
-using Bentley.Internal.MicroStation.Mstn;
-using Bentley.Internal.MicroStation.Preferences;
 using Bentley.MicroStation;
-using Bentley.MicroStation.InteropServices;
 using Bentley.UI.Controls;
 using Bentley.UI.Controls.WinForms;
 using Bentley.ECObjects.Instance;

@@ -6,12 +6,9 @@ using System.Runtime.InteropServices;
 using Bentley.UI.Controls;
 using Bentley.UI.Attributes;
 using Bentley.UI.Converters;
-using Bentley.UI.Editors;
 using Bentley.MstnPlatformNET;
 
 using Bentley.UI;
-using Bentley.UI.Model;
-using Bentley.UI.CustomElements;
 
 using Bentley.MicroStation.Templates.Support;
 

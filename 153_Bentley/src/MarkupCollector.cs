@@ -1,7 +1,5 @@
 using Bentley.ECObjects.Standards;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.SchemaLocater;
-using Bentley.Common;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.ECObjects.Schema;
 using Bentley.Markup;

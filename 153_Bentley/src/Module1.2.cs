@@ -133,7 +133,7 @@ internal partial class Module1
         delete((void*)(*(int*)holder));
     }
 
-    internal static unsafe std.NativeWideString* AppendStringSubstring(std.NativeWideString* self, std.NativeWideString* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.WideString* AppendStringSubstring(std.WideString* self, std.WideString* _Right, uint _Roff, uint _Count)
     {
         if (*(uint*)((byte*)_Right + 20) < _Roff)
         {
@@ -169,12 +169,12 @@ internal partial class Module1
         return self;
     }
 
-    internal static unsafe std.NativeWideString* AppendCString(std.NativeWideString* self, char* _Ptr)
+    internal static unsafe std.WideString* AppendCString(std.WideString* self, char* _Ptr)
     {
         return AppendChars(self, _Ptr, WideStringLength(_Ptr));
     }
 
-    internal static unsafe std.NativeWideString* AssignStringSubstring(std.NativeWideString* self, std.NativeWideString* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.WideString* AssignStringSubstring(std.WideString* self, std.WideString* _Right, uint _Roff, uint _Count)
     {
         if (*(uint*)((byte*)_Right + 20) < _Roff)
         {
@@ -204,7 +204,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool ReserveString(std.NativeWideString* self, uint _Newsize, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Trim)
+    internal static unsafe bool ReserveString(std.WideString* self, uint _Newsize, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Trim)
     {
         // 2147483646 is the largest size whose byte count (2 bytes per character) still fits in a
         // uint: 2147483646 * 2 = 4294967292.
@@ -231,7 +231,7 @@ internal partial class Module1
         return _Newsize > 0u;
     }
 
-    internal static unsafe void ShrinkStringStorage(std.NativeWideString* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Built, uint _Newsize)
+    internal static unsafe void ShrinkStringStorage(std.WideString* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Built, uint _Newsize)
     {
         if (_Built && *(uint*)((byte*)self + 24) >= 8u)
         {
@@ -239,7 +239,7 @@ internal partial class Module1
             // The inline buffer and the heap pointer share the word at offset 4, so the heap
             // pointer must be read before any characters are copied over it. Reversing these steps
             // would lose the heap block.
-            std.NativeWideString* buffer = (std.NativeWideString*)((byte*)self + 4);
+            std.WideString* buffer = (std.WideString*)((byte*)self + 4);
             heapData = (char*)(*(int*)buffer);
             if (_Newsize > 0u)
             {
@@ -253,7 +253,7 @@ internal partial class Module1
         SetStringLength(self, _Newsize);
     }
 
-    internal static unsafe char* GetStringData(std.NativeWideString* self)
+    internal static unsafe char* GetStringData(std.WideString* self)
     {
         // The layout is: data at offset 4, length at offset 20, capacity at offset 24. A capacity
         // of 8 or more means offset 4 holds a heap pointer. Otherwise the characters sit inline in
@@ -261,7 +261,7 @@ internal partial class Module1
         return (*(uint*)((byte*)self + 24) >= 8u) ? ((char*)(*(int*)((byte*)self + 4))) : ((char*)((byte*)self + 4));
     }
 
-    internal static unsafe char* GetStringDataConst(std.NativeWideString* self)
+    internal static unsafe char* GetStringDataConst(std.WideString* self)
     {
         return (*(uint*)((byte*)self + 24) >= 8u) ? ((char*)(*(int*)((byte*)self + 4))) : ((char*)((byte*)self + 4));
     }
@@ -544,7 +544,7 @@ internal partial class Module1
         return position;
     }
 
-    internal static unsafe std.NativeWideString* EraseStringRange(std.NativeWideString* self, uint _Off, uint _Count)
+    internal static unsafe std.WideString* EraseStringRange(std.WideString* self, uint _Off, uint _Count)
     {
         if (*(uint*)((byte*)self + 20) < _Off)
         {
@@ -568,7 +568,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool IsPointerInStringBuffer(std.NativeWideString* self, char* _Ptr)
+    internal static unsafe bool IsPointerInStringBuffer(std.WideString* self, char* _Ptr)
     {
         // Uses a half-open range, so a pointer equal to data + length counts as outside.
         if (_Ptr >= GetStringData(self) && (char*)((byte*)GetStringData(self) + *(uint*)((byte*)self + 20) * 2u) > _Ptr)
@@ -800,7 +800,7 @@ internal partial class Module1
     {
         // Offset 0 holds a wide string and offset 28 holds a WString, so each field is 28 bytes.
         // Offset 56 holds a single byte, which gives the 60-byte element stride used throughout.
-        AssignStringSubstring((std.NativeWideString*)target, (std.NativeWideString*)source, 0u, uint.MaxValue);
+        AssignStringSubstring((std.WideString*)target, (std.WideString*)source, 0u, uint.MaxValue);
         CopyWString((Bentley.WString*)((byte*)target + 28), (Bentley.WString*)((byte*)source + 28));
         *((byte*)target + 56) = *((byte*)source + 56);
         return target;

@@ -150,7 +150,7 @@ namespace Bentley.ClashDetection
             Color c = new Color();
             // Only R, G and B were loaded into the picker, so any alpha in the original stored
             // color is not kept on a round trip.
-            ColorUtility.ConvertColor(ref c, m_cppA.SelectedValue);
+            ColorUtility.ConvertColor(out c, m_cppA.SelectedValue);
 
             if (m_interferenceType == InterferenceType.Clearance) m_viewerState.ClearanceColorA.SetValue(c);
             else                                                  m_viewerState.HardColorA.SetValue(c);
@@ -162,7 +162,7 @@ namespace Bentley.ClashDetection
         private void ColorPickerB_SelectedValueChanged(object sender, EventArgs e)
             {
             Color c = new Color();
-            ColorUtility.ConvertColor(ref c, m_cppB.SelectedValue);
+            ColorUtility.ConvertColor(out c, m_cppB.SelectedValue);
 
             if (m_interferenceType == InterferenceType.Clearance) m_viewerState.ClearanceColorB.SetValue(c);
             else                                                  m_viewerState.HardColorB.SetValue(c);
@@ -197,8 +197,8 @@ namespace Bentley.ClashDetection
 	        {
             // The backups were captured right after the pickers were loaded, so these are the
             // values shown when the control was built.
-            Color c = new Color(); ColorUtility.ConvertColor(ref c, m_backupColorA);
-            Color d = new Color(); ColorUtility.ConvertColor(ref d, m_backupColorB);
+            Color c = new Color(); ColorUtility.ConvertColor(out c, m_backupColorA);
+            Color d = new Color(); ColorUtility.ConvertColor(out d, m_backupColorB);
 
             // Only the set matching the interference type is restored; the other set was never
             // edited by this control.

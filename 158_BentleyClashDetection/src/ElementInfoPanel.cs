@@ -7,14 +7,12 @@ namespace Bentley.ClashDetection
 
     using Bentley.ECObjects.Instance;
 
-    using Bentley.MicroStation.InteropServices;
 
     using Bentley.Properties;
     using Bentley.UI.Controls.WinForms;
     using Bentley.UI.Controls.WinForms.GroupPanel;
     using Bentley.ECObjects.UI;
 
-    using Bentley.ECObjects.Controls.CommonUI;
 
     /// <summary>
     /// The Element Info panel for the Clash Detection Viewer window.

@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Bentley.ClashDetection.Properties;
 using Bentley.ECObjects.Instance;
 using Bentley.ECSystem.Repository;
 using Bentley.General.Excel;

@@ -2,7 +2,6 @@ using System;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Presentation.View;
 using System.IO;
-using Bentley.ClashDetection.Properties;
 
 namespace Bentley.ClashDetection
 {

@@ -75,7 +75,7 @@ namespace Bentley.ClashDetection
                     // example, "clashes" becomes that directory plus "\clashes".
                     if (null == directory || 0 == directory.Length)
                     {
-                        DocumentCreator.ParsePath(ref directory, ref filename, ref extension, ConfigHelper.DefaultGpxOutputPathname);
+                        DocumentCreator.ParsePath(out directory, out filename, out extension, ConfigHelper.DefaultGpxOutputPathname);
 
                         filename = Path.GetFileName(defaultPathname);
                         defaultPathname = directory + @"\" + filename;

@@ -140,7 +140,7 @@ namespace Bentley.ClashDetection
             System.Drawing.Color col = new Color();
             // The colour is passed through ColorUtility both here and in CancelChanges, so
             // restoring a colour takes the same route as picking one.
-            ColorUtility.ConvertColor(ref col, m_cpp.SelectedValue);
+            ColorUtility.ConvertColor(out col, m_cpp.SelectedValue);
             m_viewerState.PointCloudNoClashColor.SetValue(col);
             }
 
@@ -160,7 +160,7 @@ namespace Bentley.ClashDetection
         public void CancelChanges()
             {
             System.Drawing.Color col = new Color();
-            ColorUtility.ConvertColor(ref col, m_backupNoColor);
+            ColorUtility.ConvertColor(out col, m_backupNoColor);
             m_viewerState.PointCloudNoClashColor.SetValue(col);
             // Unlike DisplaySettingsControl, this restore is not batched itself; it relies on the
             // caller's BeginMultipleSettingsUpdate.

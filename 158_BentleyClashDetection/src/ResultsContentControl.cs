@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Bentley.Geometry;
 using Bentley.EC.Presentation;
 using Bentley.ResourceManagement;
-using Bentley.MicroStation.InteropServices;
 using System.Collections.Generic;
 using System.Drawing;
 

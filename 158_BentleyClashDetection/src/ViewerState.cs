@@ -4,7 +4,6 @@ using System.CodeDom;
 using System.Windows.Forms;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.MicroStation;
-using Bentley.MicroStation.InteropServices;
 
 using DTransform = System.Drawing.Drawing2D.Matrix;
 
@@ -1632,7 +1631,7 @@ namespace Bentley.ClashDetection
                 InterferenceResultGroup group = null;
                 InterferenceResult result = State.m_selectionSet.Clashes[0];
                 // Only a successful grouping adds a group to args.
-                bool success = groupProvider.GroupResult(out group, State.m_activeGroup, result);
+                bool success = groupProvider.GroupResult(ref group, State.m_activeGroup, result);
                 if (success)
                     args.NewGroups.Add(group);
                 return success;

@@ -114,6 +114,7 @@ namespace Bentley.ClashDetection
         ByElementAB = ByElementA | ByElementB,
         /// <summary>The names other versions give ByElementA and ByElementB.</summary>
         BySourceElement = ByElementA, ByInterferingElement = ByElementB, GroupA = ByElementA, GroupB = ByElementB,
+        ElementA = ByElementA, ElementB = ByElementB, ElementBoth = ByElementAB,
     }
 
 #endregion
@@ -138,6 +139,7 @@ namespace Bentley.ClashDetection
 		    /// The interfering objects come within the perscribed tolerance limit.
 		    /// </summary>
 		    Clearance = 3,
+		    HardClash = Hard,
 	    };
 
 #endregion

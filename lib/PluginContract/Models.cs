@@ -7,7 +7,7 @@ namespace PluginContract
     /// A SharePoint library item (folder, course, module, file) or a Yammer post, as a plug-in reports it. Dates are
     /// the plug-in's text (callers parse them).
     /// </summary>
-    public class CAProperties
+    public partial class CAProperties
     {
         public string UniqueId { get; set; }
         public string Title { get; set; }

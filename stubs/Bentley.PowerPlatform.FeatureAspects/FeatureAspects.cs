@@ -19,6 +19,8 @@ namespace Bentley.PowerPlatform
         RibbonView_Tasks,
         MARKUP_MANAGER_BROWSING,
         SmartAdvisor,
+        ClashDetection,
+        LevelFilters,
         }
 
     public static partial class FeatureAspects

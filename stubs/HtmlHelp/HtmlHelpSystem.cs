@@ -34,7 +34,9 @@ namespace HtmlHelp.ChmDecoding
         None,
         Minimum,
         Normal,
-        Maximum
+        Maximum,
+        // The advisor UI (039) dumps as a zip.
+        ZIP
     }
 
     [Flags]
@@ -49,7 +51,14 @@ namespace HtmlHelp.ChmDecoding
         DumpUrlTbl = 64,
         DumpTopics = 128,
         DumpFullText = 256,
-        DumpAll = 511
+        DumpAll = 511,
+        // Further parts that the advisor UI (039) asks to dump.
+        Database = 512,
+        FullTextIndex = 1024,
+        RawFile = 2048,
+        SystemFileContent = 4096,
+        CommandLogging = 8192,
+        Timestamp = 16384
     }
 
     public class DumpingInfo

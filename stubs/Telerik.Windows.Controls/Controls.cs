@@ -284,7 +284,7 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>A context menu attached to an element, which tells the element it was opened over.</summary>
-    public class RadContextMenu : ContextMenu
+    public partial class RadContextMenu : ContextMenu
     {
         public static readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu),
             new PropertyMetadata(null, (d, e) => { FrameworkElement fe = d as FrameworkElement; if (fe != null) fe.ContextMenu = (ContextMenu)e.NewValue; }));
@@ -317,7 +317,7 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>A button with a drop-down part that raises DropDownOpening before it opens.</summary>
-    public class RadSplitButton : Button
+    public partial class RadSplitButton : Button
     {
         public static readonly RoutedEvent DropDownOpeningEvent = EventManager.RegisterRoutedEvent("DropDownOpening", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RadSplitButton));
         public event RoutedEventHandler DropDownOpening { add { AddHandler(DropDownOpeningEvent, value); } remove { RemoveHandler(DropDownOpeningEvent, value); } }

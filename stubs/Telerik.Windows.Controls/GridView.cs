@@ -13,11 +13,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Telerik.Windows.Controls.GridView;
-using GridViewColumn = Telerik.Windows.Controls.GridView.GridViewColumn;
 
 namespace Telerik.Windows.Controls
 {
-    public class RadGridView : ListBox
+    public partial class RadGridView : ListBox
     {
         public ObservableCollection<GridViewColumn> Columns { get; } = new ObservableCollection<GridViewColumn>();
 
@@ -44,7 +43,7 @@ namespace Telerik.Windows.Controls
                 {
                     foreach (PropertyInfo p in itemType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                         .Where(p => p.GetCustomAttribute<DisplayAttribute>()?.GetAutoGenerateField() != false))
-                        Columns.Add(new GridViewColumn { UniqueName = p.Name, Header = p.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? p.Name });
+                        AddGeneratedColumn(p, p.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? p.Name);
                 }
             }
             ApplySort();
@@ -81,14 +80,17 @@ namespace Telerik.Windows.Controls
     }
 }
 
-namespace Telerik.Windows.Controls.GridView
+namespace Telerik.Windows.Controls
 {
-    public class GridViewColumn
+    public partial class GridViewColumn
     {
         public string UniqueName { get; set; }
         public object Header { get; set; }
     }
+}
 
+namespace Telerik.Windows.Controls.GridView
+{
     public class ColumnSortDescriptor
     {
         public GridViewColumn Column { get; set; }

@@ -12,7 +12,6 @@ using Bentley.MstnPlatformNET;
 using System.Windows;
 using System.Text.RegularExpressions;
 using Bentley.ECObjects.Schema;
-using Bentley.MstnPlatformNET.Ribbon.DataControls;
 using Bentley.UI.Threading;
 using Bentley.UI.WpfComponents;
 using Bentley.DgnPlatformNET;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Bentley.MstnPlatformNET.Ribbon.Models;
 using Bentley.UI.Threading;
 using Telerik.Windows.Controls;
-using WPFMessageBox = Bentley.UI.Controls.MessageBox.MessageBox;
 
 namespace Bentley.RibbonView.RibbonCustomize
     {

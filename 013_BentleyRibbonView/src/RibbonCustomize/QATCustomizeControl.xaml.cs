@@ -1,7 +1,5 @@
 using Bentley.MstnPlatformNET.Ribbon;
-using Bentley.MstnPlatformNET.Ribbon.Commands;
 using Bentley.MstnPlatformNET.Ribbon.Models;
-using Bentley.RibbonViewExtension.Util;
 using Bentley.UI.WpfComponents;
 using System.Collections.Generic;
 using System.Linq;

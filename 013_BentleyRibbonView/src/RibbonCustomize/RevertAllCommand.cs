@@ -4,8 +4,6 @@ using System.Windows.Input;
 using Bentley.DgnPlatformNET;
 using Bentley.MstnPlatformNET.Ribbon.Models;
 using Bentley.MstnPlatformNET;
-using Bentley.MstnPlatformNET.FormatStringProviders;
-using Bentley.UI.Controls.MessageBox;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;
 

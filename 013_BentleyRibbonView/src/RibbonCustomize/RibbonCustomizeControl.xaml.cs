@@ -1,14 +1,11 @@
 namespace Bentley.RibbonView.RibbonCustomize
 {
     using Bentley.MstnPlatformNET;
-    using Bentley.MstnPlatformNET.InteropServices;
     using Bentley.MstnPlatformNET.Ribbon;
     using Bentley.MstnPlatformNET.Ribbon.Models;
-    using Bentley.RibbonView.Helper;
     using Bentley.UI;
     using Telerik.Windows;
     using Telerik.Windows.Controls;
-    using Telerik.Windows.Data;
     using Telerik.Windows.Controls.TreeView;
     using Telerik.Windows.DragDrop;
     using System;
@@ -18,9 +15,8 @@ namespace Bentley.RibbonView.RibbonCustomize
     using System.Windows.Controls;
     using System.Windows.Input;
     using Bentley.UI.WpfComponents;
-    using Bentley.UIProviderWpf;
-    using Bentley.RibbonView.Providers;
-    using MessageBox = Telerik.Windows.Controls.RadMessageBox;
+using MessageBox = Telerik.Windows.Controls.RadMessageBox;
+    using DragEventArgs = Telerik.Windows.DragDrop.DragEventArgs;
 
     /// <summary>
     /// Interaction logic for RibbonCustomizeControl.xaml

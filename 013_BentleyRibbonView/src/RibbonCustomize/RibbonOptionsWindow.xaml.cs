@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Bentley.DgnPlatformNET;
-using Bentley.MstnPlatformNET.Templates.Support;
 using Bentley.MstnPlatformNET.WPF;
 using Bentley.PowerPlatform;
 using Bentley.UI.Attributes;
@@ -44,57 +43,6 @@ namespace Bentley.RibbonView.RibbonCustomize
     #endregion
 
 
-    /// <summary>
-    /// Interface for the options dialog pages that need to access common functionality.
-    /// The intention here is that the ViewModel will not need to know the specifics of the view that
-    /// implement this method: the view will implement it using whatever UI it wants.
-    /// </summary>
-    internal interface IOptionsDialog
-        {
-        /// <summary>
-        /// Show a warning to the user and ask them if they want to proceed
-        /// </summary>
-        /// <param name="message">The warning message</param>
-        /// <returns>True if user wants to proceed, false otherwise</returns>
-        bool ConfirmWarning(string message);
-
-        /// <summary>
-        /// Show an error to the user
-        /// </summary>
-        /// <param name="message">The message to show to the user</param>
-        void ShowError(string message);
-
-        /// <summary>
-        /// Save all changes to the dialog's contents.
-        /// </summary>
-        void SaveChanges();
-
-        /// <summary>
-        /// Reset the page to it's initial state.
-        /// </summary>
-        /// <remarks>
-        /// Don't implement for pages loaded from files (like Options pages). This should only be
-        /// implemented in the controls that modify the opened ribbon file so that the user can
-        /// quickly reset everything and re-open the file.
-        /// </remarks>
-        void Reset();
-
-        /// <summary>
-        /// Method to focus the search box
-        /// </summary>
-        void FocusSearchBox();
-
-        /// <summary>
-        /// The name of a ribbon item to expand
-        /// </summary>
-        string NameOfRibbonItemToExpand { set; }
-
-        /// <summary>
-        /// Select a ribbon item in the UI.
-        /// </summary>
-        /// <param name="ribbonItemName">The name of the ribbon item to select</param>
-        void SelectRibbonItem(string ribbonItemName);
-        }
 
     /// <summary>
     /// Interaction logic for RibbonOptionsWindow.xaml

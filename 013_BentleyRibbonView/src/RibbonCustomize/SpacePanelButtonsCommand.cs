@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.MstnPlatformNET.Ribbon.Models;
-using Bentley.UI.Controls.MessageBox;
 
 namespace Bentley.RibbonView.RibbonCustomize
     {

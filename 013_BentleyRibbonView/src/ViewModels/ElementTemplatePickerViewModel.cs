@@ -6,7 +6,6 @@ using System.Linq;
 using Bentley.UI.Mvvm;
 using Bentley.MstnPlatformNET;
 using Bentley.UI.WpfComponents.Data;
-using Bentley.ECObjects.XDataTree;
 using Bentley.ECObjects;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
@@ -21,8 +20,6 @@ using Bentley.UI.Vendor.Wpf;
 using System.Windows;
 using Bentley.DgnPlatformNET.XDataTree;
 using Bentley.Internal.MstnPlatformNET;
-using Bentley.MstnPlatformNET.Internal;
-using MicroStation.Templates.Support;
 
 namespace Bentley.RibbonView.ViewModels
     {

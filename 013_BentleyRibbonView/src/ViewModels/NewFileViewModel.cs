@@ -4,7 +4,6 @@ using Bentley.Internal.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.MstnPlatformNET.Ribbon.ViewModels;
-using Bentley.MstnPlatformNET.Internal;
 
 using System.IO;
 using System.Windows.Input;

@@ -10,7 +10,6 @@ using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using Bentley.RibbonView.Properties;
 using Bentley.UI.Mvvm;
 using MstnInternal = Bentley.Internal.MstnPlatformNET;
-using PowerPlatformResx = Bentley.PowerPlatform.Resx;
 using StartScreenCore = Bentley.Internal.MstnPlatformNET.StartScreenCore;
 
 namespace Bentley.RibbonView.ViewModels

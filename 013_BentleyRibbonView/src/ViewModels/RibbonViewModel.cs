@@ -19,7 +19,6 @@ using System.Linq.Expressions;
 using Bentley.RibbonView.Properties;
 using Bentley.RibbonView.Views;
 using Bentley.PowerPlatform;
-using Bentley.MstnPlatformNET.LocatableInfo;
 using Bentley.DgnPlatformNET;
 
 namespace Bentley.RibbonView.ViewModels

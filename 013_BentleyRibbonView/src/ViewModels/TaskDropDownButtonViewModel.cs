@@ -12,7 +12,7 @@ namespace Bentley.RibbonView.ViewModels
     using Bentley.MstnPlatformNET.Ribbon.Models;
     using Bentley.MstnPlatformNET.Ribbon.ViewModels;
     using Bentley.MstnPlatformNET.WPF;
-    using Bentley.MstnPlatformNET.XDataTree;
+using Bentley.MstnPlatformNET.XDataTree;
 
     /// <summary>
     /// TaskDropDownButtonViewModel class.

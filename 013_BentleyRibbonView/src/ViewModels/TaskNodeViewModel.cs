@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using Bentley.DgnPlatformNET.GeoCoordinates.Rendering;
 using Bentley.DgnPlatformNET.XDataTree;
 using Bentley.ECObjects.Instance;
 using Bentley.MstnPlatformNET.GUI;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.MstnPlatformNET.Ribbon.Models;
 using Bentley.MstnPlatformNET.Ribbon.ViewModels;
-using Bentley.MstnPlatformNET.WPFInterop;
 using Bentley.MstnPlatformNET.XDataTree;
 using DgnlibUserInterfaceManager = Bentley.DgnPlatformNET.XDataTree.DgnlibUserInterfaceManager;
 

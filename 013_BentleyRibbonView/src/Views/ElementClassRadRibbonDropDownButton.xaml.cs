@@ -2,16 +2,12 @@ using System;
 using System.Linq;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.RibbonView;
-using Bentley.MicroStation.WPF.Core;
 using Bentley.RibbonView.ViewModels;
 using Bentley.MstnPlatformNET.Ribbon;
-using Telerik.Windows.Controls.Primitives;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
-using Bentley.MicroStation.WPF;
 using Bentley.MstnPlatformNET;
-using Bentley.MicroStation.InteropServices;
 
 namespace Bentley.RibbonView.Views
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Bentley.MstnPlatformNET;
-using Bentley.UI.AttributeEditing.WPF.Models;
 using Bentley.UI.Vendor.Wpf;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.RibbonView.ViewModels;

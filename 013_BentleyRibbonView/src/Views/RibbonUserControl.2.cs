@@ -18,12 +18,10 @@ namespace Bentley.RibbonView.Views
     using Bentley.DgnPlatformNET;
     using Bentley.MstnPlatformNET;
     using Bentley.MstnPlatformNET.Ribbon;
-    using Bentley.MstnPlatformNET.Ribbon.KeyTips;
+using Bentley.MstnPlatformNET.Ribbon.KeyTips;
     using Bentley.MstnPlatformNET.Ribbon.ViewModels;
-    using Bentley.MstnPlatformNET.Ribbon.ViewModels.Controls;
-    using Bentley.MstnPlatformNET.Ribbon.Views;
-    using Bentley.MstnPlatformNET.Telemetry;
-    using Bentley.MstnPlatformNET.XDataTree;
+using Bentley.MstnPlatformNET.Ribbon.Views;
+using Bentley.MstnPlatformNET.XDataTree;
     using Bentley.MstnPlatformNET.WPF;
     using Bentley.UI.Vendor.Wpf;
     using Bentley.UI.WpfComponents;
@@ -802,7 +800,7 @@ namespace Bentley.RibbonView.Views
         }
 
         #region IUISyncEventMonitor
-        void IUISyncEventMonitor.Dispatch(Action action)
+        void Dispatch(Action action)
         {
             // Actions are queued at ApplicationIdle priority so that UI sync runs after pending
             // input and layout work, not in the middle of it.

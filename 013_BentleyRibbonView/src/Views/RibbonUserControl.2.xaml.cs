@@ -13,7 +13,6 @@ using Bentley.UI.Mvvm;
 using Bentley.RibbonView.ViewModels;
 using Bentley.MstnPlatformNET;
 using Bentley.MstnPlatformNET.Ribbon;
-using Bentley.MstnPlatformNET.Ribbon.Actions;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.RibbonView;
 using DGN = Bentley.DgnPlatformNET;

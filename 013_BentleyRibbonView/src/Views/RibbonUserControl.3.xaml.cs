@@ -18,20 +18,16 @@ namespace Bentley.RibbonView.Views
     using Bentley.MstnPlatformNET.Ribbon;
     using Bentley.MstnPlatformNET.Ribbon.Models;
     using Bentley.MstnPlatformNET.Ribbon.ViewModels;
-    using Bentley.MstnPlatformNET.Ribbon.Xml.Attributes;
     using Bentley.MstnPlatformNET.WPF;        
-    using Bentley.MstnPlatformNET.XDataTree;
+using Bentley.MstnPlatformNET.XDataTree;
     using Bentley.RibbonView.Properties;
     using Bentley.RibbonView.ViewModels;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Controls.RibbonView;
-    using Telerik.Windows.Controls.Navigation;
     using Bentley.UI.Controls.Wpf;
     using Bentley.UI.Vendor.Wpf;
     using WinForms = System.Windows.Forms;
     using Bentley.DgnPlatformNET.XDataTree;
-    using Bentley.MstnPlatformNET.Ribbon.Xml.Handlers;
-    using Bentley.MstnPlatformNET.WPF.Controls;
 
     #endregion
 

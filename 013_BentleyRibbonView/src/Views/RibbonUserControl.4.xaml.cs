@@ -14,7 +14,6 @@ using System.Windows.Threading;
 using System.Windows.Markup;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Navigation;
 using Telerik.Windows.Controls.RibbonView;
 
 using Bentley.RibbonView.ViewModels;
@@ -23,18 +22,14 @@ using Bentley.MstnPlatformNET;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using Bentley.MstnPlatformNET.Ribbon.Views;
-using Bentley.MicroStation.Ribbon;
 using Bentley.MstnPlatformNET.WPF;
-using MsdcHtml;
 using Bentley.DgnPlatformNET;
 using Bentley.MstnPlatformNET.GUI;
 using Bentley.MstnPlatformNET.Commands;
-using Bentley.MstnPlatformNET.Internal;
 using Bentley.Windowing;
 using Bentley.UI;
 using Bentley.UI.Mvvm;
 using Bentley.UI.Vendor.Wpf;
-using Bentley.ECObjects.Xml;
 using Bentley.RibbonView.RibbonCustomize;
 
 namespace Bentley.RibbonView.Views
@@ -194,7 +189,6 @@ namespace Bentley.RibbonView.Views
             catch { }
             RibbonManager.Manager.LoadingRibbon = savedVal;
         }
-        private RadRibbonTab LastSelectedTab { get; set; }
 
         public static void OpenRibbonCustomize(OptionsCategory category, string ribbonItemNameToNavigateTo = null)
         {

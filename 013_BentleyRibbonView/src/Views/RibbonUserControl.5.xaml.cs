@@ -12,10 +12,8 @@ using System.Windows.Controls.Primitives;
 using Bentley.MstnPlatformNET;
 using Bentley.RibbonView.ViewModels;
 using Bentley.MstnPlatformNET.Ribbon;
-using Bentley.MstnPlatformNET.Ribbon.Commands;
 using Bentley.MstnPlatformNET.Ribbon.KeyTips;
 using Bentley.MstnPlatformNET.Ribbon.Models;
-using Bentley.MstnPlatformNET.Ribbon.RowNotification;
 using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using Bentley.MstnPlatformNET.Ribbon.Views;
 using Bentley.MstnPlatformNET.XDataTree;
@@ -23,8 +21,6 @@ using Bentley.RibbonView.Properties;
 using Bentley.UI.Vendor.Wpf;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.XDataTree;
-using Bentley.MicroStation;
-using Bentley.MicroStation.Templates;
 using Bentley.UI;
 
 namespace Bentley.RibbonView.Views

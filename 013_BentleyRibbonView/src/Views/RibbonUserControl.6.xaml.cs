@@ -2,8 +2,6 @@ namespace Bentley.RibbonView.Views
 {
     using Bentley.MstnPlatformNET;
     using Bentley.MstnPlatformNET.Commands;
-    using Bentley.MstnPlatformNET.General;
-    using Bentley.MstnPlatformNET.InteropServices;
     using Bentley.MstnPlatformNET.Ribbon;
     using Bentley.MstnPlatformNET.Ribbon.Models;
     using Bentley.MstnPlatformNET.Ribbon.ViewModels;

@@ -19,16 +19,12 @@ using Bentley.UI.WpfComponents;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.RibbonView;
-using Telerik.Windows.Controls.RibbonView.KeyTips;
-using Telerik.Windows.Controls.RibbonView.Shell;
-using Telerik.Windows.Controls.TreeListView;
 
 using Bentley.RibbonView.ViewModels;
 using Bentley.RibbonView.Properties;
 
 using BMI = Bentley.Internal.MstnPlatformNET;
 using BMSN = Bentley.MstnPlatformNET;
-using BMSNCP = Bentley.MstnPlatformNET.Ribbon.CommandProcessing;
 using BMSNGUI = Bentley.MstnPlatformNET.GUI;
 using BMSNKT = Bentley.MstnPlatformNET.Ribbon.KeyTips;
 using BMSNRV = Bentley.MstnPlatformNET.Ribbon.Views;
@@ -70,7 +66,6 @@ namespace Bentley.RibbonView.Views
         private IList<BMSNVM.IRibbonItemViewModel> m_contextualTabViewModels = new List<BMSNVM.IRibbonItemViewModel>();
         private Dictionary<string, RadRibbonTab> m_cachedRibbonTabs = new Dictionary<string, RadRibbonTab>();
 
-        public BMI.RibbonSize RibbonSize { get; set; }
 
         private RadRibbonTab m_previousTab;
         private RadRibbonTab m_currentContextualTab;

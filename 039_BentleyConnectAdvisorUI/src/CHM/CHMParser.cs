@@ -1,8 +1,5 @@
-using Bentley.Connect.Client.API.Rcore.RO.Supplemental;
-using Bentley.ECN;
 using HtmlHelp;
 using HtmlHelp.ChmDecoding;
-using HtmlHelp.TreePicProviders;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI;
 using Bentley.Connect.Advisor.UI.Helpers;

@@ -1,11 +1,8 @@
 using Bentley.Connect.Advisor.Business;
-using Bentley.Connect.Advisor.Business.Cache;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.LearnModel;
-using Bentley.Connect.Advisor.Entity.Serialization;
 using Bentley.Connect.Advisor.Entity.YouTubeModel;
-using Bentley.Connect.SmartAdvisor.UI.Helpers;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Common.Logging;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using Bentley.Connect.Advisor.UI.EventArguments;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Bentley.Connect.Advisor.UI.ViewModels;
 using Bentley.Connect.Advisor.UI.Views;
-using Bentley.Connect.SmartAdvisor.Common;
 using Common.Logging;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Services;
-using Bentley.Connect.Advisor.Business.ThirdPartyModel;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.KnowledgeMap;
 using Bentley.Connect.Advisor.Entity.LearnModel;

@@ -627,7 +627,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                     return;
                 }
 
-                string projectURL = Utilities.ProjectIndexUrl + projectID;
+                string projectURL = Business.Common.Utilities.ProjectIndexUrl + projectID;
 
                 if (!Validations.ValidateUrl(projectURL))
                 {
@@ -672,7 +672,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                 string assetURL = Business.Services.CASearchProxyService.DeserializeAssetURL(assetID);
                 if (string.IsNullOrEmpty(assetURL))
                 {
-                    assetURL = Utilities.AssetIndexUrl;
+                    assetURL = Business.Common.Utilities.AssetIndexUrl;
                 }
 
                 FeatureTrackingAPIWrapper.MarkFeature(Constants.AssetItemClicked, assetURL, FeatureTrackingAPIWrapper.AssetItemClicked);

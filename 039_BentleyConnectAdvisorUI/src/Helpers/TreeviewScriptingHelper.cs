@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Bentley.Connect.Advisor.UI.ViewModels;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.Business.ThirdPartyModel;
 using Bentley.Connect.Advisor.UI.Views;
 using System.Windows;
 using Bentley.Connect.Advisor.Business;

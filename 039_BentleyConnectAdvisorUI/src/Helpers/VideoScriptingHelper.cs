@@ -85,7 +85,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                 FeatureTrackingAPIWrapper.MarkFeature(Constants.YammerLike, messageId, FeatureTrackingAPIWrapper.YammerLikeClicked);
                 // Tracking is recorded before the like is attempted, so a like that fails is still
                 // counted as clicked.
-                Result = Retry.Run(()  => PluginHostProviderCA.LikeYammerPost(messageId), Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                Result = Retry.Run(()  => PluginHostProviderCA.LikeYammerPost(messageId), Business.Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
             }
             catch (Exception e)
             {
@@ -101,7 +101,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
             {
                 Logger.Info("[CA-PC]: in UnlikeYammerPost method");
                 FeatureTrackingAPIWrapper.MarkFeature(Constants.YammerUnlike, messageId, FeatureTrackingAPIWrapper.YammerUnlikeClicked);
-                Result = Retry.Run(() => PluginHostProviderCA.UnlikeYammerPost(messageId), Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                Result = Retry.Run(() => PluginHostProviderCA.UnlikeYammerPost(messageId), Business.Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
             }
             catch (Exception e)
             {

@@ -1,5 +1,4 @@
 using System;
-using Bentley.Connect.Advisor.DataProvider;
 using System.Windows;
 using System.Web;
 using System.Linq;

@@ -9,7 +9,6 @@ using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.Entity.InHouseHostedContent;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.SmartAdvisor.UI.Panels;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Bentley.UI;
 namespace Bentley.Connect.Advisor.UI.HtmlProviders

@@ -1,6 +1,5 @@
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Globals;
-using Bentley.Connect.Advisor.Entity.Helpers;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using System.Net;
 using Newtonsoft.Json;

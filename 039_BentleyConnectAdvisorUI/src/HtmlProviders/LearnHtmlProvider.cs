@@ -1,4 +1,3 @@
-using Bentley.Connect.Advisor.Business.Utilities;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.Entity.LearnModel;
@@ -15,7 +14,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
 
     public class LearnHtmlProvider
     {
-        private static readonly Common.Logging.ILog Logger = Common.Logging.LogManager.GetLogger(typeof(LearnHtmlProvider));
+        private static readonly global::Common.Logging.ILog Logger = global::Common.Logging.LogManager.GetLogger(typeof(LearnHtmlProvider));
 
         #region Singleton
 

@@ -7,7 +7,6 @@ using Bentley.Connect.Advisor.Entity.LearningPathKMap;
 using Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
-using Bentley.Connect.Visualization.Business_Rule_Providers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

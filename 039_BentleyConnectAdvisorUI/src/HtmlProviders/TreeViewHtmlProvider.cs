@@ -1,9 +1,6 @@
-using Bentley.Connect.Advisor.BusinessIntf;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.KnowledgeMap;
 using Bentley.Connect.Advisor.Entity.LearnModel;
-using Bentley.Connect.Advisor.StaticVariables;
-using Bentley.Connect.SmartAdvisor.UI.StaticVariables;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// <summary>
         /// Logger
         /// </summary>
-        private static readonly Common.Logging.ILog Logger = Common.Logging.LogManager.GetLogger(typeof(YammerHtmlProvider));
+        private static readonly global::Common.Logging.ILog Logger = global::Common.Logging.LogManager.GetLogger(typeof(YammerHtmlProvider));
 
         /// <summary>
         /// padlock object

@@ -3,6 +3,7 @@ using System.Threading;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.DataProviders;
+using Bentley.Connect.Advisor.UI.DataProviders;
 using Bentley.Connect.Advisor.Business.Plugin;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Common.Logging;
@@ -100,7 +101,7 @@ namespace Bentley.Connect.Advisor.UI.Initializers
                         }
                         System.Threading.Tasks.Task.Run(() =>
                         {
-                            var val = Utilities.GetLearnCourseBaseUrlByRegionCode(CASessionInformation.Regioncode);
+                            var val = Business.Common.Utilities.GetLearnCourseBaseUrlByRegionCode(CASessionInformation.Regioncode);
                             LearnDataProvider.Instance.GetReachSessionCookie();
                         });
                     }

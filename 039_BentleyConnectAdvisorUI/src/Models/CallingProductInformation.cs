@@ -1,7 +1,7 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.UI.Common;
 
 
 namespace Bentley.Connect.Advisor.UI.Models

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
@@ -7,7 +8,6 @@ using Common.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bentley.Connect.Advisor.UI.Common;
 
 namespace Bentley.Connect.Advisor.UI.Productivity
 {

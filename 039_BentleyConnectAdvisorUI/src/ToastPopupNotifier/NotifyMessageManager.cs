@@ -10,7 +10,7 @@ using System.Windows.Threading;
 
 namespace Bentley.Connect.Advisor.UI.ToastPopupNotifier
 {
-    using Common.Logging;
+    using global::Common.Logging;
     /// <summary>
     /// Display Notification message.
     /// </summary>

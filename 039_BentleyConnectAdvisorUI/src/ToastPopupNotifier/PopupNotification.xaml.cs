@@ -7,7 +7,7 @@ using System.Windows.Threading;
 
 namespace Bentley.Connect.Advisor.UI.ToastPopupNotifier
 {
-    using Common.Logging;
+    using global::Common.Logging;
     /// <summary>
     /// Represents the CAUpdateNotifier window.
     /// </summary>

@@ -1,7 +1,7 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.Models;

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +13,6 @@ using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Globals;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using Bentley.Connect.Advisor.UI.Spinner;

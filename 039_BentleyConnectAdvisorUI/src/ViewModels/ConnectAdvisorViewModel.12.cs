@@ -1,10 +1,10 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.Entity.Session;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Common.Logging;
 using System;

@@ -1,13 +1,9 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business;
-using Bentley.Connect.Advisor.Business.DataRequest;
-using Bentley.Connect.Advisor.Business.DataRetrieval;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Session;
-using Bentley.Connect.Advisor.Entity.V2;
-using Bentley.Connect.Advisor.Entity.V2.Request;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using System;

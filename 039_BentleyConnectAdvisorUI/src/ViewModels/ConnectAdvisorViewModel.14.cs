@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,11 +10,11 @@ using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.Entity.Session;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.Controls;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
 using Bentley.Connect.Advisor.UI.EventArguments;
 using Bentley.Connect.Advisor.UI.Models;
+using FilterItem = Bentley.Connect.Advisor.UI.Models.FilterItem;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.UI.ViewModels

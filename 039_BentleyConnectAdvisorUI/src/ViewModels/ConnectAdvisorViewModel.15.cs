@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +6,6 @@ using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Globals;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Advisor.UI.Views;
 using Bentley.Connect.SmartAdvisor.UI.Properties;

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Database;
@@ -5,18 +6,10 @@ using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Entity.YouTubeModel;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
-using Bentley.Connect.Advisor.UI.ConnectAdvisorServiceReference;
 using Bentley.Connect.Advisor.UI.EventArguments;
-using Bentley.Connect.Advisor.UI.Interfaces;
 using Bentley.Connect.Advisor.UI.Models;
-using Bentley.Connect.Advisor.UI.UserControls;
 using Bentley.Connect.Advisor.UI.Views;
-using Bentley.Connect.ClientFramework.Feed.Controls;
-using Bentley.Connect.ClientFramework.Feed.Format;
-using Bentley.Connect.Client.Framework.Events;
-using Bentley.Connect.Client.Framework.UserControls;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using Common.Logging;
 using Microsoft.Win32;
@@ -35,7 +28,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
-using Bentley.Connect.SmartAdvisor.UI.UserControls;
 namespace Bentley.Connect.Advisor.UI.ViewModels
 {
     /// <summary>

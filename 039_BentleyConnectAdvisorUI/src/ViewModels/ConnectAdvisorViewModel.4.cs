@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,7 +10,6 @@ using System.Windows.Input;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.Enums;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.EventArguments;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.SmartAdvisor.UI.Properties;

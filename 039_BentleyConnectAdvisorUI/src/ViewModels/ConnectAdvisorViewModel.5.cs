@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
@@ -7,7 +8,6 @@ using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Session;
 using Bentley.Connect.Advisor.UI;
 using Bentley.Connect.Advisor.UI.Cache;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
 using Bentley.Connect.Advisor.UI.Models;
@@ -34,7 +34,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
     {
         #region Properties/Fields
 
-        private string m_learnPersonalTextToRender;
 
         /// <summary>
         /// Gets or sets the property to set html text in learn personal tab
@@ -55,7 +54,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private string m_FavoritesTextToRender;
 
         /// <summary>
         /// Gets or sets the property to set html text in favorites tab
@@ -76,7 +74,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private object m_scriptingObject;
 
         /// <summary>
         /// Gets or sets the property to set scriptingObject from Js
@@ -97,7 +94,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private object m_learnPersonalScriptingObject;
 
         /// <summary>
         /// Gets or sets the property for learn personal scripting object
@@ -118,7 +114,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private object m_FavoritesScriptingObject;
 
         /// <summary>
         /// Gets or sets the property for favorites scripting object
@@ -139,7 +134,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private System.Windows.Visibility m_visibility;
         /// <summary>
         /// Gets or sets the visibility property for loading bar
         /// </summary>
@@ -158,7 +152,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private System.Windows.Visibility text_visibility;
 
         /// <summary>
         /// Gets or sets the visibility property for text block
@@ -178,7 +171,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private string m_spinnerText;
         /// <summary>
         /// Gets or sets the Spinner Text property
         /// </summary>
@@ -197,7 +189,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private System.Collections.ObjectModel.ObservableCollection<string> m_autoCompleteList;
 
         public System.Collections.ObjectModel.ObservableCollection<string> AutoCompleteList
         {
@@ -215,7 +206,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private bool _mIsEnabledTabItem;
         public bool IsEnabledTabItem
         {
             get
@@ -236,7 +226,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private bool _mIsEnabledContextualTabItem;
         public bool IsEnabledContextualTabItem
         {
             get
@@ -288,7 +277,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private Feature m_learnPersonalSelectedFeature;
 
         public Feature LearnPersonalSelectedFeature
         {
@@ -338,7 +326,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private Feature m_generalSelectedFeature;
 
         public Feature GeneralSelectedFeature
         {
@@ -392,7 +379,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private Dictionary<string, List<CommonItem>> recommendationList;
         public Dictionary<string, List<CommonItem>> RecommendationList
         {
             get
@@ -405,7 +391,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private int updatedCount;
         public int UpdatedCount
         {
             get
@@ -418,7 +403,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private string unReadCount;
         public string UnReadCount
         {
             get
@@ -432,7 +416,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        private Visibility redDotEnable;
         public Visibility RedDotEnable
         {
             get
@@ -446,7 +429,6 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             }
         }
 
-        TabItem m_selectedTabItem;
         public TabItem SelectedTabItem
         {
             get

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,7 +14,6 @@ using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.Globals;
 using Bentley.Connect.Advisor.Entity.Globals;
 using Bentley.Connect.Advisor.UI.Cache;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Advisor.UI.Views;
 using Bentley.Connect.SmartAdvisor.UI.Properties;

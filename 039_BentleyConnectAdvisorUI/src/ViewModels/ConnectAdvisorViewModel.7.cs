@@ -1,23 +1,14 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.Globals;
-using Bentley.Connect.Advisor.Entity.ManageData;
 using Bentley.Connect.Advisor.Entity.Session;
-using Bentley.Connect.Advisor.Entity.Settings;
-using Bentley.Connect.Advisor.Entity.SignIn;
-using Bentley.Connect.Advisor.UI.Common;
-using Bentley.Connect.Advisor.UI.Extensions;
 using Bentley.Connect.Advisor.UI.Helpers;
-using Bentley.Connect.Advisor.UI.Managers;
 using Bentley.Connect.Advisor.UI.Models;
-using Bentley.Connect.Advisor.UI.Utils;
 using Bentley.Connect.Advisor.UI.Views;
-using Bentley.Connect.SmartAdvisor.UI.Managers;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
-using Bentley.Connect.SmartAdvisor.UI.Views;
 using Bentley.Connect.Client;
 using Bentley.Connect.Client.Framework;
-using Bentley.Connect.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PluginContract;
@@ -30,7 +21,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using UsageTracking = Bentley.Connect.Advisor.Business.UsageTracking;
 
 namespace Bentley.Connect.Advisor.UI.ViewModels
 {

@@ -1,10 +1,11 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Business.DataProviders;
+using Bentley.Connect.Advisor.UI.DataProviders;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.Entity.KnowledgeMap;
 using Bentley.Connect.Advisor.Entity.LearnModel;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.EventArguments;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
@@ -18,7 +19,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Bentley.Connect.Advisor.Entity.AdminModels;
 using Newtonsoft.Json.Linq;
 using System.Data;
 

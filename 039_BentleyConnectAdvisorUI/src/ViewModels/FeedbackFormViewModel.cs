@@ -1,7 +1,7 @@
+using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.DataManagers;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using System;
 using System.Diagnostics;
@@ -265,9 +265,9 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             {
                 // Three outcomes: a bad URL is only logged, no network shows a message box,
                 // otherwise the default browser opens the page.
-                if (!Validations.ValidateUrl(Utilities.TermsOfUseUrl))
+                if (!Validations.ValidateUrl(Business.Common.Utilities.TermsOfUseUrl))
                 {
-                    Logger.Debug("Incorrect url: " + Utilities.TermsOfUseUrl);
+                    Logger.Debug("Incorrect url: " + Business.Common.Utilities.TermsOfUseUrl);
                     return;
                 }
                 else if (!Utilities.IsNetworkAvailable(true))
@@ -275,8 +275,8 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                     MessageBox.Show(Resources.NoConnectInfoMessage, Resources.BentleyConnectAdvisorWindowTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
                 }
-                Logger.Debug("Opening url: " + Utilities.TermsOfUseUrl);
-                ProcessStartInfo startInfo = new ProcessStartInfo(Utilities.TermsOfUseUrl);
+                Logger.Debug("Opening url: " + Business.Common.Utilities.TermsOfUseUrl);
+                ProcessStartInfo startInfo = new ProcessStartInfo(Business.Common.Utilities.TermsOfUseUrl);
                 startInfo.WindowStyle = ProcessWindowStyle.Maximized;
                 Process.Start(startInfo);
             }
@@ -295,9 +295,9 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         {
             try
             {
-                if (!Validations.ValidateUrl(Utilities.PrivacyPolicyUrl))
+                if (!Validations.ValidateUrl(Business.Common.Utilities.PrivacyPolicyUrl))
                 {
-                    Logger.Debug("Incorrect url: " + Utilities.PrivacyPolicyUrl);
+                    Logger.Debug("Incorrect url: " + Business.Common.Utilities.PrivacyPolicyUrl);
                     return;
                 }
                 else if (!Utilities.IsNetworkAvailable(true))
@@ -305,8 +305,8 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                     MessageBox.Show(Resources.NoConnectInfoMessage, Resources.BentleyConnectAdvisorWindowTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
                 }
-                Logger.Debug("Opening url: " + Utilities.PrivacyPolicyUrl);
-                ProcessStartInfo startInfo = new ProcessStartInfo(Utilities.PrivacyPolicyUrl);
+                Logger.Debug("Opening url: " + Business.Common.Utilities.PrivacyPolicyUrl);
+                ProcessStartInfo startInfo = new ProcessStartInfo(Business.Common.Utilities.PrivacyPolicyUrl);
                 startInfo.WindowStyle = ProcessWindowStyle.Maximized;
                 Process.Start(startInfo);
             }

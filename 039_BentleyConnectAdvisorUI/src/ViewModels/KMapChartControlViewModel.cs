@@ -1,5 +1,5 @@
-using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.UI.Common;
+using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.UI.EventArguments;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.Views;

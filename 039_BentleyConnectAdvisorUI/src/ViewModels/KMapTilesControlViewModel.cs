@@ -1,5 +1,5 @@
-using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.UI.Common;
+using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 using System;

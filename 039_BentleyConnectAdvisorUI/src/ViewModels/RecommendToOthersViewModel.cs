@@ -2,7 +2,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
 {
     using Bentley.Connect.Advisor.UI.Common;
     using System;
-    using Common.Logging;
+    using global::Common.Logging;
     using Bentley.Connect.Advisor.Entity.LearnModel;
     using Bentley.Connect.Advisor.Entity.YouTubeModel;
     using Bentley.Connect.Advisor.Entity.RecommendToOthersModel;

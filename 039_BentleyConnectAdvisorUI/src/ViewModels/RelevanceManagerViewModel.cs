@@ -1,10 +1,10 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 using Bentley.Connect.Advisor.Business.RelevanceCalculation;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.UI.ViewModels

@@ -1,14 +1,7 @@
-using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.Entity.Logging;
-using Bentley.Connect.Advisor.Entity.Session;
 using Bentley.Connect.Advisor.UI.Common;
-using Bentley.Connect.SmartAdvisor.UI.Commands.WhatsNew;
-using Bentley.Connect.SmartAdvisor.UI.Controls.ConnectEmbeddedView;
-using Bentley.Connect.SmartAdvisor.UI.Controls.UICommand;
-using Bentley.Connect.SmartAdvisor.UI.Helper;
-using Bentley.Connect.SmartAdvisor.UI.Common.Helper;
+using Bentley.Connect.Advisor.Entity;
+using Bentley.Connect.Advisor.Entity.Session;
 using Bentley.Connect.SmartAdvisor.UI.Properties;
-using Bentley.Connect.SmartAdvisor.UI.Views;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -16,15 +9,12 @@ using System.Resources;
 using System.Windows.Controls;
 using Common.Logging;
 using System.Windows.Threading;
-using Bentley.Connect.SmartAdvisor.UI.Commands;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Business.Globals;
 using SA = Bentley.Connect.SmartAdvisor.UI.Properties;
 using System.Windows.Forms;
-using Bentley.Connect.SmartAdvisor.UI.ProjectWise;
-using Bentley.Connect.Advisor.Entity.DataTransfer;
 
 namespace Bentley.Connect.Advisor.UI.ViewModels
 {

@@ -1,3 +1,4 @@
+using Bentley.Connect.Advisor.UI.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,6 +15,7 @@ using System.Windows.Input;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.DataProviders;
+using Bentley.Connect.Advisor.UI.DataProviders;
 using Bentley.Connect.Advisor.Business.Database;
 using Bentley.Connect.Advisor.Business.FeatureTracking;
 using Bentley.Connect.Advisor.Business.Globals;
@@ -25,7 +27,6 @@ using Bentley.Connect.Advisor.Entity.Enums;
 using Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Entity.PersonalLearn;
 using Bentley.Connect.Advisor.Entity.YouTubeModel;
-using Bentley.Connect.Advisor.UI.Common;
 using Bentley.Connect.Advisor.UI.Controls;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.HtmlProviders;
@@ -1151,10 +1152,10 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             List<LearnItem> courseModules = new List<LearnItem>();
             try
             {
-                string url = Utilities.rssProxyServiceUrl + "getcoursemodules?request.courseid=" + learnItem.CourseID;
+                string url = Business.Common.Utilities.rssProxyServiceUrl + "getcoursemodules?request.courseid=" + learnItem.CourseID;
                 // The token is sent as a SAML authorization value, and it is fetched for the proxy
                 // relying party on every call.
-                string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.rssProxyServiceRelyingPartyUrl);
+                string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Business.Common.Utilities.rssProxyServiceRelyingPartyUrl);
                 List<CommonItem> xmlDeserializedModel = Retry.Run(() => (CARssProxyService.DeserializeFromUrl(url, securityToken, ContentType.Lecture.ToString())), ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 if (xmlDeserializedModel != null && xmlDeserializedModel.Count > 0)
                 {

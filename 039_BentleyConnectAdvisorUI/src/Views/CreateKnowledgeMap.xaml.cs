@@ -6,15 +6,10 @@ using System.Windows.Media.Imaging;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.TreeView;
 using Bentley.Connect.Advisor.Entity;
-using Bentley.Connect.Advisor.ClientAPI.Proxies.Contracts.ResponseContracts;
-using Bentley.Connect.Advisor.Business.Proxies;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.ViewModels;
-using Bentley.Connect.Advisor.Business.FluentAPI;
 using System.Windows.Controls.Primitives;
-using Bentley.Connect.Advisor.UI.Resources;
-using Bentley.Connect.Advisor.Entity.ClientAPI.Responses;
 using Bentley.Connect.Advisor.UI.Controls;
 
 namespace Bentley.Connect.Advisor.UI.Views

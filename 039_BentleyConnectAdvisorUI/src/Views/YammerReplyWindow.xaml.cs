@@ -68,7 +68,7 @@ namespace Bentley.Connect.Advisor.UI.Views
                 string updateStatus = Retry.Run<string>(() =>
                 {
                     return PluginHostProviderCA.ReplyYammerPost(messageId, this.textBoxYammer.Text);
-                }, Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
+                }, Business.Globals.ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 // The window closes before the thread is refreshed, so a slow or failing refresh
                 // never keeps the reply box open.
                 this.Close();

@@ -76,7 +76,9 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         WhatsNewTag,
         CAKeyAndIV,
         RecommendedByothersV2,
-        KeyAndIV, KnowledgeMap, Recommendation_Enc, Recommendation_Raw, Relevance, UserPreference
+        KeyAndIV, KnowledgeMap, Recommendation_Enc, Recommendation_Raw, Relevance, UserPreference,
+        // Named by the advisor UI (039).
+        Visible
     }
 
     /// <summary>
@@ -123,7 +125,84 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         Project,
         Asset,
         BY, BY_GROUP, COMMUNITY, EVENT, FAVORITE, STATE, TEAMS_CONVERSATION, TEAMS_MEETING, Training, YAMMER_FEED, YAMMER_GROUP, Learn, EVENTS,
-        Assets, BentleyDevelopment, Blog, BlogPost, Community, Documents, eLearning, Event, learn, Projects, QuickStart, RSS, SharePoint, Sharepoint, SharepointFiles, SsitesDiscourse, Video, Yammer, YammerTrends, Youtube
+        Assets, BentleyDevelopment, Blog, BlogPost, Community, Documents, eLearning, Event, learn, Projects, QuickStart, RSS, SharePoint, Sharepoint, SharepointFiles, SsitesDiscourse, Video, Yammer, YammerTrends, Youtube,
+        // Further members that the advisor UI (039) names.
+        AccessCard,
+        All,
+        Article,
+        AssetAdvisorFeed,
+        AssetItem,
+        BentleyLearnVideo,
+        CHM,
+        CalendarContent,
+        CommunitiesRapidFeeds,
+        CommunityFeed,
+        Configurator,
+        Connect,
+        ConnectAdvisorEvents,
+        ConnectedAsset,
+        ConnectedCourse,
+        ConnectedProject,
+        Connected_Asset,
+        Connected_Project,
+        Content,
+        ContentFeed,
+        Courses,
+        CuratedFeed,
+        EventFeed,
+        EventItem,
+        Experts,
+        Feed,
+        Forums,
+        Global,
+        Groups,
+        IModeler,
+        KnowledgeMap,
+        LearnFeed,
+        LearnItem,
+        LearningPaths,
+        LifeSciencesNews,
+        MASQUERADEKITS,
+        MediaLibrary,
+        MigrationHelper,
+        More,
+        NewsAndAnnouncement,
+        NewsAndAnnouncements,
+        NewsHeadLines,
+        NewsHeadLines_STG,
+        PRODUCTINFORMATIONLIBRARY,
+        ProductKnowledge,
+        ProductUpdateAdvice,
+        ProjectAdvisorFeed,
+        ProjectPlanner,
+        ProjectWeb,
+        ProjectWise,
+        ProjectWiseConnection,
+        ProprietaryWebLink,
+        RELEASENOTES,
+        Roadmaps,
+        Shairpoint,
+        SharepointContent,
+        SharepointFeed,
+        SharepointFile,
+        SolutionCenter,
+        TechNotes,
+        Technical__Documentation,
+        Tutorial,
+        Videos,
+        WebLinks,
+        YammerConversation,
+        YammerFeed,
+        YammerPersonalContent,
+        YammerPost,
+        YouTubeVideo,
+        YoutubeContent,
+        communities,
+        events,
+        oribis,
+        productinfo,
+        yammer,
+        youtube
     }
 
     public enum TabName
@@ -134,7 +213,9 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         Contextual,
         ExpertAdvisor,
         OfflineViewing,
-        ADVICE, FAVORITES, OFFLINE_VIEWING, RECENT, SUGGESTIONS
+        ADVICE, FAVORITES, OFFLINE_VIEWING, RECENT, SUGGESTIONS,
+        // Named by the advisor UI (039).
+        GeneralTab
     }
 
     /// <summary>
@@ -164,7 +245,26 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         LiveWebinars,
         OnDemandWebinars,
         CMCOLLECTION, COURSE, LESSON, TUTORIAL, Offline,
-        Favorite, FavoriteModules, HPCarousel, LiveWebinar, OnDemandWebinar, PersonalModules
+        Favorite, FavoriteModules, HPCarousel, LiveWebinar, OnDemandWebinar, PersonalModules,
+        // Further members that the advisor UI (039) names.
+        Blog,
+        Browse,
+        CollaborationCourses,
+        Favorites,
+        Feature_Favorite,
+        Feature_OngoingTraining,
+        Feature_RecommendedByOthers,
+        Feature_Suggestions,
+        MyOngoingTrainings,
+        My_Suggestions,
+        NCourseStudents,
+        OnDemand,
+        Questions,
+        RecommendedToOthers,
+        Roles,
+        UpcomingCourses,
+        VisualizationCourses,
+        guided
     }
 
     /// <summary>
@@ -175,7 +275,9 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         InProgress,
         Completed,
         NotStarted,
-        COMPLETED, INPROGRESS, NOTSTARTED
+        COMPLETED, INPROGRESS, NOTSTARTED,
+        // Further members that the advisor UI (039) names.
+        Started
     }
 
     /// <summary>
@@ -195,7 +297,43 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         BySortOrderDescending,
         ByCourseLevelAscending,
         ByCourseLevelDescending,
-        ALPHABETICAL, EARLIEST_FIRST, MY_SELECTIONS, OLDEST, RECENTLY_ADDED
+        ALPHABETICAL, EARLIEST_FIRST, MY_SELECTIONS, OLDEST, RECENTLY_ADDED,
+        // Further members that the advisor UI (039) names.
+        BottomToTopAuthor,
+        BottomToTopCourseLevel,
+        BottomToTopDate,
+        BottomToTopRelevance,
+        BottomToTopSortOrder,
+        BottomToTopTitle,
+        CourseLevel_Ascending,
+        CourseLevel_Descending,
+        Date,
+        DateAsc,
+        DateDesc,
+        Date_Ascending,
+        Date_Descending,
+        LastModifiedBy_Ascending,
+        LastModifiedBy_Descending,
+        LevelHighToLow,
+        LevelLowToHigh,
+        MostRecent,
+        Name_Ascending,
+        Name_Descending,
+        Order_Ascending,
+        Order_Descending,
+        Relevance_Ascending,
+        Relevance_Descending,
+        SortByCustomExpr,
+        SortOrderAsc,
+        SortOrderDesc,
+        TitleAsc,
+        TitleDesc,
+        TopToBottomAuthor,
+        TopToBottomCourseLevel,
+        TopToBottomDate,
+        TopToBottomRelevance,
+        TopToBottomSortOrder,
+        TopToBottomTitle
     }
 
     /// <summary>
@@ -206,7 +344,11 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         CacheOrWeb,
         Web,
         Cache, Server, All,
-        SystemAggregation
+        SystemAggregation,
+        // Further members that the advisor UI (039) names.
+        CAPI,
+        DataProvider,
+        PaaS
     }
 
     /// <summary>

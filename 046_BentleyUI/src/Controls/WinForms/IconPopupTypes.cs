@@ -21,7 +21,8 @@ namespace Bentley.UI.Controls.WinForms
     public enum PresentationMode
         {
         IconPopup,
-        DropDown
+        DropDown,
+        ColorTransTab
         }
 
     /// <summary>

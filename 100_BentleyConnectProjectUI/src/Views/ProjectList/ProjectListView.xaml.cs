@@ -12,6 +12,7 @@ using System.Collections.ObjectModel;
 using Microsoft.Practices.Prism.PubSubEvents;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace Bentley.Connect.Project.UI.Views.ProjectList
 {

@@ -16,6 +16,7 @@ namespace Bentley.General.Excel {
         Excel2003Workbook = 56,
         
         CSV = 6,
+        xlWorkbookDefault = ExcelWorkbook, xlExcel8 = Excel2003Workbook, xlExcel12 = ExcelBinaryWorkbook, xlWorkbookMacroEnabled = ExcelMacroEnabledWorkbook,
     }
     
     public enum HorizontalAlignment {

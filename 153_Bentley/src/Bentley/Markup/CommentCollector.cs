@@ -15,6 +15,11 @@ namespace Bentley.Markup
         /// </summary>
         ECInstanceList       m_comments = new ECInstanceList ();
         CommentType          m_typeToCollect;
+
+        public CommentCollector (CommentType typeToCollect)
+            {
+            m_typeToCollect = typeToCollect;
+            }
     
         /// <summary>
         /// Keeps each instance that matches an enabled comment type. Audit is tested first, so an

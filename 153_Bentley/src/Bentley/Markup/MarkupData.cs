@@ -5,7 +5,6 @@ using InstStore = Bentley.ECObjects.Instance;
 using ECSchema = Bentley.ECObjects.Schema;
 using ECObjectsXML = Bentley.ECObjects.XML;
 using AecUnits = Bentley.Units;
-using MS = Bentley.MicroStation.Interop;
 using System.Windows.Forms;
 
 namespace Bentley.Markup

@@ -1,9 +1,7 @@
 using System;
-using MicroStationDGN;
 using System.Runtime.InteropServices;
 
 using AecUnits = Bentley.Units;
-using Bentley.MicroStation.Interop;
 
 
 namespace Bentley.Markup

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Text;
-using Bentley.MicroStation.Interop;
 using System.Windows.Forms;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Interop;
 namespace Bentley.Markup
 	{
 	/// <summary>

@@ -12,22 +12,15 @@ namespace Bentley.Markup
     using Bentley.Interop.MicroStationDGN;
     using Bentley.Logging;
     using Bentley.MicroStation;
-    using Bentley.MicroStation.ElementHandler;
-    using Bentley.MicroStation.InteropServices;
-    using Bentley.MicroStation.MessageCenter;
     using Bentley.Ustn;
-    using Bentley.Internal.MicroStation.ElementHandler;
     using Bentley.ECObjects.Schema;
     using Bentley.ECObjects.Instance;
     using Bentley.Geometry;
     using Bentley.General;
-    using Bentley.General.Switchboard;
-    using Bentley.Internal.MicroStation.AddIn;
+    using static Bentley.General.Switchboard;
     using System.Collections.Generic;
     using Bentley.Internal.MicroStation.Elements;
     using System.Collections.Specialized;
-    using Bentley.MicroStation.Elements;
-    using Bentley.MicroStation.Collaboration;
     using Bentley.MicroStation.Configuration;
     using Bentley.ECXAttributes;
 
@@ -582,7 +575,7 @@ namespace Bentley.Markup
                     return new ECInstanceList();
 
                 // When audit comments are hidden, only user comments are collected.
-                CommentType type = Module1.ShouldHideAuditComments() ? CommentType.User : CommentType.All;
+                CommentType type = Module1.ShouldHideAuditComments() ? CommentType.User : CommentType.Both;
                 CommentCollector collector = new CommentCollector(type);
                 collector.CollectFromModelHeader(model.ModelRef);
                 Module1.SetUniqueMarkupInstance(collector.Comments);

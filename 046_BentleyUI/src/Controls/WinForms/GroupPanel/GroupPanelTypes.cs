@@ -11,7 +11,8 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         Closed,
         OpenNoHeader,
         Expanded = Open,
-        Collapsed = Closed
+        Collapsed = Closed,
+        AnimatedMaximized = Open
     }
 
     /// <summary>Why a GroupPanel's display state changes.</summary>
@@ -47,7 +48,8 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         StrictLeftRight,
         LeftRightWrap,
         StrictTopDownFitted,
-        TopDownWrap
+        TopDownWrap,
+        SingleSection = SingleColumn, HorizontalPopout = StrictLeftRight, ThreeEqualPanels = StrictTopDownFitted
     }
 
     /// <summary>Which part of a GroupHeader a click hit.</summary>

@@ -716,6 +716,13 @@ namespace Bentley.Markup
 		private string m_file;
 		private Dictionary<string, string> m_dictionary;
 
+		// The settings of the file named (nothing in the add-in writes the file, so they start empty each session).
+		public PersistentSettings(string file)
+		{
+			m_file = file;
+			m_dictionary = new Dictionary<string, string>();
+		}
+
 		/// <summary>sets the string value to dictionary.</summary>
 		/// <param name="key">The key</param>
 		/// <param name="strValue">The string value</param>
