@@ -14,13 +14,9 @@ for name in $(grep -oE '"tests\\[^\\"]+\\' All.sln | cut -d'\' -f2 | sort -u); d
 done
 out=$(mktemp)
 # Each assembly gets its own X server; one whose process ends without its summary line (a crash) counts as one failure.
-# An assembly's run is bounded (180 s; a normal run takes under a minute) and run again (three tries) when it ran out of time: the
-# licence manager's tests stall now and then on a lock of their SQLite file (README, "Left out").
+# An assembly's run is bounded (180 s; a normal run takes under a minute), so a stalled run fails instead of holding CI up.
 for f in "${dlls[@]}"; do
-  for attempt in 1 2 3; do
-    timeout -k 10 180 xvfb-run -a mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?
-    [ "$rc" -ne 124 ] && break
-  done
+  timeout -k 10 180 xvfb-run -a mono "$runner" "$f" -noappdomain -parallel none > "$f.log" 2>&1; rc=$?
   cat "$f.log"
   grep -q "Total:" "$f.log" || echo "$(basename "$f" .dll)  Total: 0, Errors: 1, Failed: 0, Skipped: 0, Time: crashed (exit $rc)"
 done 2>&1 | tee "$out"

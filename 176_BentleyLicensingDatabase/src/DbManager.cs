@@ -3638,7 +3638,9 @@ namespace Bentley.Licensing.Database
             {
                 TraceLogger.Debug($"Verifying database [{DatabaseFile}].");
 
-                //must close the exsiting connection before creating a new connection
+                //must close the exsiting connection before creating a new connection; under dbLock, so that a call
+                //running on it in another thread (MakeDbCall) is not left with a closed connection mid-transaction
+                lock (dbLock)
                 lock (s_connectionLock)
                 {
                     if (s_sqlConnection != null)
