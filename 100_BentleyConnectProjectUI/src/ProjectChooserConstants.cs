@@ -1,5 +1,9 @@
 namespace Bentley.Connect.Project.UI
 {
+    /// <summary>
+    /// Other yields no collection in GetFilteredProjectList, so choosing it leaves the grid's
+    /// current rows in place.
+    /// </summary>
     public enum ViewFilterType
     {
         Favorites,

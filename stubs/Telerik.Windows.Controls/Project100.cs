@@ -99,7 +99,10 @@ namespace Telerik.Windows.Controls
 
     public class GridViewBoundColumnBase : GridViewColumn
     {
-        public Binding DataMemberBinding { get; set; }
+        // Held as an object, so a column loads where WPF's assemblies don't (Mono) and the chooser's search runs there.
+        private object m_dataMemberBinding;
+
+        public Binding DataMemberBinding { get => (Binding)m_dataMemberBinding; set => m_dataMemberBinding = value; }
         public Type DataType { get; set; }
     }
 
@@ -234,8 +237,6 @@ namespace Telerik.Windows.Data
         public FilterCompositionLogicalOperator LogicalOperator { get; set; }
 
         public Collection<IFilterDescriptor> FilterDescriptors { get; } = new Collection<IFilterDescriptor>();
-
-        public new Expression CreateFilterExpression(Expression instance) => CreateFilterExpression((ParameterExpression)instance);
 
         protected override Expression CreateFilterExpression(ParameterExpression parameterExpression)
         {

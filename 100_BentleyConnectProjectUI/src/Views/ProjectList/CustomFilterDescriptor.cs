@@ -129,16 +129,4 @@ namespace Bentley.Connect.Project.UI.Views.ProjectList
 
         #endregion
     }
-
-    /// <summary>
-    /// Other yields no collection in GetFilteredProjectList, so choosing it leaves the grid's
-    /// current rows in place.
-    /// </summary>
-    public enum ViewFilterType
-    {
-        Favorites,
-        Recent,
-        All,
-        Other
-    } 
 }
