@@ -5,8 +5,10 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 // Access: {MAJOR_VER}_{MINOR_VER}
-// The 4.0 and 5.0 interface assemblies build this same file with API_4_0 or API_5_0 defined.
-#if API_5_0
+// The 4.0, 5.0 and 7.0 interface assemblies build this same file with API_4_0, API_5_0 or API_7_0 defined.
+#if API_7_0
+namespace Bentley.Structural.Ism.Api_7_0
+#elif API_5_0
 namespace Bentley.Structural.Ism.Api_5_0
 #elif API_4_0
 namespace Bentley.Structural.Ism.Api_4_0
@@ -22,7 +24,9 @@ namespace Bentley.Structural.Ism.Api_3_0
     {
         //=====================================================================================
         #region Private
-#if API_5_0
+#if API_7_0
+        private const int MajorVer = 7;
+#elif API_5_0
         private const int MajorVer = 5;
 #elif API_4_0
         private const int MajorVer = 4;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-#if API_5_0
+#if API_7_0
+namespace Bentley.Structural.Ism.Api_7_0
+#elif API_5_0
 namespace Bentley.Structural.Ism.Api_5_0
 #elif API_4_0
 namespace Bentley.Structural.Ism.Api_4_0

@@ -19,7 +19,7 @@ namespace ZensaTia
 		/// the end. Reordering or removing a member moves the slots that compiled clients call by
 		/// position.
 		/// </summary>
-		Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid this[Int32 Index] { get; set; }
+		IIsmRadialGrid this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
@@ -27,17 +27,17 @@ namespace ZensaTia
 		/// Items are passed as interface references, so whether two references count as equal for
 		/// lookup and removal is decided by the class behind the interface.
 		/// </summary>
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Item);
+		Int32 IndexOf(IIsmRadialGrid Item);
+		void Insert(Int32 Index, IIsmRadialGrid Item);
 		void RemoveAt(Int32 Index);
 		/// <summary>
 		/// Index is Int32 because it must stay a COM-compatible type. A wider or unsigned type
 		/// would change the signature that scripting clients see.
 		/// </summary>
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Item);
+		void Add(IIsmRadialGrid Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Item);
+		Boolean Contains(IIsmRadialGrid Item);
+		Boolean Remove(IIsmRadialGrid Item);
 		/// <summary>
 		/// Generic interfaces cannot be exposed through COM, so this member is hidden from COM
 		/// clients. Only .NET callers can reach the typed list this way.
@@ -58,17 +58,17 @@ namespace ZensaTia
 	[Guid("76C64C30-7B6B-4551-B182-BE44C120DA8E")]
 	public interface IList_IIsmReaction_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmReaction this[Int32 Index] { get; set; }
+		IIsmReaction this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmReaction Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmReaction Item);
+		Int32 IndexOf(IIsmReaction Item);
+		void Insert(Int32 Index, IIsmReaction Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmReaction Item);
+		void Add(IIsmReaction Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmReaction Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmReaction Item);
+		Boolean Contains(IIsmReaction Item);
+		Boolean Remove(IIsmReaction Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmReaction> GetInterface();
 	}
@@ -85,17 +85,17 @@ namespace ZensaTia
 	[Guid("E2FE24FC-C477-4B52-830E-F69FDF10896C")]
 	public interface IList_IIsmRebarCage_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmRebarCage this[Int32 Index] { get; set; }
+		IIsmRebarCage this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRebarCage Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRebarCage Item);
+		Int32 IndexOf(IIsmRebarCage Item);
+		void Insert(Int32 Index, IIsmRebarCage Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRebarCage Item);
+		void Add(IIsmRebarCage Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRebarCage Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRebarCage Item);
+		Boolean Contains(IIsmRebarCage Item);
+		Boolean Remove(IIsmRebarCage Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmRebarCage> GetInterface();
 	}
@@ -112,17 +112,17 @@ namespace ZensaTia
 	[Guid("5FDE1BD0-A886-4C0E-8C16-B6F777CA0E0F")]
 	public interface IList_IIsmRebarMaterial_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial this[Int32 Index] { get; set; }
+		IIsmRebarMaterial this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial Item);
+		Int32 IndexOf(IIsmRebarMaterial Item);
+		void Insert(Int32 Index, IIsmRebarMaterial Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial Item);
+		void Add(IIsmRebarMaterial Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial Item);
+		Boolean Contains(IIsmRebarMaterial Item);
+		Boolean Remove(IIsmRebarMaterial Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmRebarMaterial> GetInterface();
 	}
@@ -139,17 +139,17 @@ namespace ZensaTia
 	[Guid("E11430AB-DDBA-4AA1-B401-969835A792AA")]
 	public interface IList_IIsmRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmRebar this[Int32 Index] { get; set; }
+		IIsmRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRebar Item);
+		Int32 IndexOf(IIsmRebar Item);
+		void Insert(Int32 Index, IIsmRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRebar Item);
+		void Add(IIsmRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRebar Item);
+		Boolean Contains(IIsmRebar Item);
+		Boolean Remove(IIsmRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmRebar> GetInterface();
 	}
@@ -165,17 +165,17 @@ namespace ZensaTia
 	[Guid("B3E52387-B976-4A32-8B39-8DB4ADAA1ADF")]
 	public interface IList_IIsmRectangleParallelRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar this[Int32 Index] { get; set; }
+		IIsmRectangleParallelRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar Item);
+		Int32 IndexOf(IIsmRectangleParallelRebar Item);
+		void Insert(Int32 Index, IIsmRectangleParallelRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar Item);
+		void Add(IIsmRectangleParallelRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar Item);
+		Boolean Contains(IIsmRectangleParallelRebar Item);
+		Boolean Remove(IIsmRectangleParallelRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmRectangleParallelRebar> GetInterface();
 	}
@@ -192,17 +192,17 @@ namespace ZensaTia
 	[Guid("49B24FD4-4DA4-4BA9-B28E-AE48EFD80226")]
 	public interface IList_IIsmRectangleTieRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar this[Int32 Index] { get; set; }
+		IIsmRectangleTieRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar Item);
+		Int32 IndexOf(IIsmRectangleTieRebar Item);
+		void Insert(Int32 Index, IIsmRectangleTieRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar Item);
+		void Add(IIsmRectangleTieRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar Item);
+		Boolean Contains(IIsmRectangleTieRebar Item);
+		Boolean Remove(IIsmRectangleTieRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmRectangleTieRebar> GetInterface();
 	}
@@ -217,17 +217,17 @@ namespace ZensaTia
 	[Guid("ECB544D6-54D5-4601-A753-8D2DE50CD128")]
 	public interface IList_IIsmShearStudZone_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone this[Int32 Index] { get; set; }
+		IIsmShearStudZone this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone Item);
+		Int32 IndexOf(IIsmShearStudZone Item);
+		void Insert(Int32 Index, IIsmShearStudZone Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone Item);
+		void Add(IIsmShearStudZone Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone Item);
+		Boolean Contains(IIsmShearStudZone Item);
+		Boolean Remove(IIsmShearStudZone Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmShearStudZone> GetInterface();
 	}
@@ -242,17 +242,17 @@ namespace ZensaTia
 	[Guid("1236D2F2-3A6B-44A6-8068-3629FA0A9918")]
 	public interface IList_IIsmSineWaveSteelDeck_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck this[Int32 Index] { get; set; }
+		IIsmSineWaveSteelDeck this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck Item);
+		Int32 IndexOf(IIsmSineWaveSteelDeck Item);
+		void Insert(Int32 Index, IIsmSineWaveSteelDeck Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck Item);
+		void Add(IIsmSineWaveSteelDeck Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck Item);
+		Boolean Contains(IIsmSineWaveSteelDeck Item);
+		Boolean Remove(IIsmSineWaveSteelDeck Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSineWaveSteelDeck> GetInterface();
 	}
@@ -268,17 +268,17 @@ namespace ZensaTia
 	[Guid("54489496-F512-4982-B102-47DAFE4D35CF")]
 	public interface IList_IIsmSingleRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar this[Int32 Index] { get; set; }
+		IIsmSingleRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Item);
+		Int32 IndexOf(IIsmSingleRebar Item);
+		void Insert(Int32 Index, IIsmSingleRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Item);
+		void Add(IIsmSingleRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Item);
+		Boolean Contains(IIsmSingleRebar Item);
+		Boolean Remove(IIsmSingleRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar> GetInterface();
 	}
@@ -293,17 +293,17 @@ namespace ZensaTia
 	[Guid("95CD73B1-CAEF-4CBF-838B-7D320311DEB6")]
 	public interface IList_IIsmSjiParallelChordJoistGirder_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder this[Int32 Index] { get; set; }
+		IIsmSjiParallelChordJoistGirder this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Item);
+		Int32 IndexOf(IIsmSjiParallelChordJoistGirder Item);
+		void Insert(Int32 Index, IIsmSjiParallelChordJoistGirder Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Item);
+		void Add(IIsmSjiParallelChordJoistGirder Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Item);
+		Boolean Contains(IIsmSjiParallelChordJoistGirder Item);
+		Boolean Remove(IIsmSjiParallelChordJoistGirder Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder> GetInterface();
 	}
@@ -319,17 +319,17 @@ namespace ZensaTia
 	[Guid("D040638C-0FEF-4F04-AA50-0277C3C85F8D")]
 	public interface IList_IIsmSpanningMember_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember this[Int32 Index] { get; set; }
+		IIsmSpanningMember this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Item);
+		Int32 IndexOf(IIsmSpanningMember Item);
+		void Insert(Int32 Index, IIsmSpanningMember Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Item);
+		void Add(IIsmSpanningMember Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Item);
+		Boolean Contains(IIsmSpanningMember Item);
+		Boolean Remove(IIsmSpanningMember Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember> GetInterface();
 	}
@@ -344,17 +344,17 @@ namespace ZensaTia
 	[Guid("27C4AC12-35F2-4CB0-9EB6-0657B97DA91F")]
 	public interface IList_IIsmSpiralTieRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar this[Int32 Index] { get; set; }
+		IIsmSpiralTieRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Item);
+		Int32 IndexOf(IIsmSpiralTieRebar Item);
+		void Insert(Int32 Index, IIsmSpiralTieRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Item);
+		void Add(IIsmSpiralTieRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Item);
+		Boolean Contains(IIsmSpiralTieRebar Item);
+		Boolean Remove(IIsmSpiralTieRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar> GetInterface();
 	}
@@ -369,17 +369,17 @@ namespace ZensaTia
 	[Guid("136A228E-E6DC-42CE-AC80-155445024CAB")]
 	public interface IList_IIsmStandardSteelDeck_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck this[Int32 Index] { get; set; }
+		IIsmStandardSteelDeck this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Item);
+		Int32 IndexOf(IIsmStandardSteelDeck Item);
+		void Insert(Int32 Index, IIsmStandardSteelDeck Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Item);
+		void Add(IIsmStandardSteelDeck Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Item);
+		Boolean Contains(IIsmStandardSteelDeck Item);
+		Boolean Remove(IIsmStandardSteelDeck Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck> GetInterface();
 	}
@@ -396,17 +396,17 @@ namespace ZensaTia
 	[Guid("6379F42B-A5AE-4276-A73C-6F32BF106335")]
 	public interface IList_IIsmStandardsError_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmStandardsError this[Int32 Index] { get; set; }
+		IIsmStandardsError this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmStandardsError Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmStandardsError Item);
+		Int32 IndexOf(IIsmStandardsError Item);
+		void Insert(Int32 Index, IIsmStandardsError Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmStandardsError Item);
+		void Add(IIsmStandardsError Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmStandardsError Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmStandardsError Item);
+		Boolean Contains(IIsmStandardsError Item);
+		Boolean Remove(IIsmStandardsError Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmStandardsError> GetInterface();
 	}
@@ -422,17 +422,17 @@ namespace ZensaTia
 	[Guid("45C2E88A-1076-4308-BEC0-0638D91F887A")]
 	public interface IList_IIsmSteel_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSteel this[Int32 Index] { get; set; }
+		IIsmSteel this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSteel Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSteel Item);
+		Int32 IndexOf(IIsmSteel Item);
+		void Insert(Int32 Index, IIsmSteel Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSteel Item);
+		void Add(IIsmSteel Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSteel Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSteel Item);
+		Boolean Contains(IIsmSteel Item);
+		Boolean Remove(IIsmSteel Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSteel> GetInterface();
 	}
@@ -448,17 +448,17 @@ namespace ZensaTia
 	[Guid("1649B06F-10EC-4270-A137-B1AAEE0CE604")]
 	public interface IList_IIsmStory_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmStory this[Int32 Index] { get; set; }
+		IIsmStory this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmStory Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmStory Item);
+		Int32 IndexOf(IIsmStory Item);
+		void Insert(Int32 Index, IIsmStory Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmStory Item);
+		void Add(IIsmStory Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmStory Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmStory Item);
+		Boolean Contains(IIsmStory Item);
+		Boolean Remove(IIsmStory Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmStory> GetInterface();
 	}
@@ -473,17 +473,17 @@ namespace ZensaTia
 	[Guid("BF6B537D-F7E5-4BD0-8B46-C861AEB22D67")]
 	public interface IList_IIsmStraightPerpendicularRebar_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar this[Int32 Index] { get; set; }
+		IIsmStraightPerpendicularRebar this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar Item);
+		Int32 IndexOf(IIsmStraightPerpendicularRebar Item);
+		void Insert(Int32 Index, IIsmStraightPerpendicularRebar Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar Item);
+		void Add(IIsmStraightPerpendicularRebar Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar Item);
+		Boolean Contains(IIsmStraightPerpendicularRebar Item);
+		Boolean Remove(IIsmStraightPerpendicularRebar Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmStraightPerpendicularRebar> GetInterface();
 	}
@@ -499,17 +499,17 @@ namespace ZensaTia
 	[Guid("D6FDCFDB-5C0A-46FC-BF42-3D167379A041")]
 	public interface IList_IIsmSubStructure_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSubStructure this[Int32 Index] { get; set; }
+		IIsmSubStructure this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSubStructure Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSubStructure Item);
+		Int32 IndexOf(IIsmSubStructure Item);
+		void Insert(Int32 Index, IIsmSubStructure Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSubStructure Item);
+		void Add(IIsmSubStructure Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSubStructure Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSubStructure Item);
+		Boolean Contains(IIsmSubStructure Item);
+		Boolean Remove(IIsmSubStructure Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSubStructure> GetInterface();
 	}
@@ -524,17 +524,17 @@ namespace ZensaTia
 	[Guid("AF6AAC8D-344A-45B8-9C1E-8EEE609DA11B")]
 	public interface IList_IIsmSupportMember_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSupportMember this[Int32 Index] { get; set; }
+		IIsmSupportMember this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSupportMember Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSupportMember Item);
+		Int32 IndexOf(IIsmSupportMember Item);
+		void Insert(Int32 Index, IIsmSupportMember Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSupportMember Item);
+		void Add(IIsmSupportMember Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSupportMember Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSupportMember Item);
+		Boolean Contains(IIsmSupportMember Item);
+		Boolean Remove(IIsmSupportMember Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSupportMember> GetInterface();
 	}
@@ -550,17 +550,17 @@ namespace ZensaTia
 	[Guid("AA2D0C69-5CD9-428D-AF0C-98D1B483001E")]
 	public interface IList_IIsmSurfaceForceMemberLoad_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad this[Int32 Index] { get; set; }
+		IIsmSurfaceForceMemberLoad this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad Item);
+		Int32 IndexOf(IIsmSurfaceForceMemberLoad Item);
+		void Insert(Int32 Index, IIsmSurfaceForceMemberLoad Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad Item);
+		void Add(IIsmSurfaceForceMemberLoad Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad Item);
+		Boolean Contains(IIsmSurfaceForceMemberLoad Item);
+		Boolean Remove(IIsmSurfaceForceMemberLoad Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSurfaceForceMemberLoad> GetInterface();
 	}
@@ -576,17 +576,17 @@ namespace ZensaTia
 	[Guid("728B9F35-557C-43CB-8DBC-489E0A531B6A")]
 	public interface IList_IIsmSurfaceMemberModifier_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier this[Int32 Index] { get; set; }
+		IIsmSurfaceMemberModifier this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier Item);
+		Int32 IndexOf(IIsmSurfaceMemberModifier Item);
+		void Insert(Int32 Index, IIsmSurfaceMemberModifier Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier Item);
+		void Add(IIsmSurfaceMemberModifier Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier Item);
+		Boolean Contains(IIsmSurfaceMemberModifier Item);
+		Boolean Remove(IIsmSurfaceMemberModifier Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier> GetInterface();
 	}
@@ -602,17 +602,17 @@ namespace ZensaTia
 	[Guid("14DE4493-3BA0-4A53-B286-6557EC8D2234")]
 	public interface IList_IIsmSurfaceMemberOpening_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening this[Int32 Index] { get; set; }
+		IIsmSurfaceMemberOpening this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening Item);
+		Int32 IndexOf(IIsmSurfaceMemberOpening Item);
+		void Insert(Int32 Index, IIsmSurfaceMemberOpening Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening Item);
+		void Add(IIsmSurfaceMemberOpening Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening Item);
+		Boolean Contains(IIsmSurfaceMemberOpening Item);
+		Boolean Remove(IIsmSurfaceMemberOpening Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberOpening> GetInterface();
 	}
@@ -628,17 +628,17 @@ namespace ZensaTia
 	[Guid("7C514CF0-B70B-4DE5-BDB9-9E0C80061ACC")]
 	public interface IList_IIsmSurfaceMemberRegion_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion this[Int32 Index] { get; set; }
+		IIsmSurfaceMemberRegion this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion Item);
+		Int32 IndexOf(IIsmSurfaceMemberRegion Item);
+		void Insert(Int32 Index, IIsmSurfaceMemberRegion Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion Item);
+		void Add(IIsmSurfaceMemberRegion Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion Item);
+		Boolean Contains(IIsmSurfaceMemberRegion Item);
+		Boolean Remove(IIsmSurfaceMemberRegion Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberRegion> GetInterface();
 	}
@@ -654,17 +654,17 @@ namespace ZensaTia
 	[Guid("31D0AB35-350A-4FAA-9308-BF3C75C71295")]
 	public interface IList_IIsmSurfaceMember_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember this[Int32 Index] { get; set; }
+		IIsmSurfaceMember this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember Item);
+		Int32 IndexOf(IIsmSurfaceMember Item);
+		void Insert(Int32 Index, IIsmSurfaceMember Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember Item);
+		void Add(IIsmSurfaceMember Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember Item);
+		Boolean Contains(IIsmSurfaceMember Item);
+		Boolean Remove(IIsmSurfaceMember Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMember> GetInterface();
 	}
@@ -680,17 +680,17 @@ namespace ZensaTia
 	[Guid("646AC4A9-8E72-48D6-BD89-860439EC1171")]
 	public interface IList_IIsmTableSection_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmTableSection this[Int32 Index] { get; set; }
+		IIsmTableSection this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmTableSection Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmTableSection Item);
+		Int32 IndexOf(IIsmTableSection Item);
+		void Insert(Int32 Index, IIsmTableSection Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmTableSection Item);
+		void Add(IIsmTableSection Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmTableSection Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmTableSection Item);
+		Boolean Contains(IIsmTableSection Item);
+		Boolean Remove(IIsmTableSection Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmTableSection> GetInterface();
 	}
@@ -705,17 +705,17 @@ namespace ZensaTia
 	[Guid("A1ADABEA-90C1-4236-BEE3-F3EA14AD0FD9")]
 	public interface IList_IIsmTableSteelDeck_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck this[Int32 Index] { get; set; }
+		IIsmTableSteelDeck this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck Item);
+		Int32 IndexOf(IIsmTableSteelDeck Item);
+		void Insert(Int32 Index, IIsmTableSteelDeck Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck Item);
+		void Add(IIsmTableSteelDeck Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck Item);
+		Boolean Contains(IIsmTableSteelDeck Item);
+		Boolean Remove(IIsmTableSteelDeck Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmTableSteelDeck> GetInterface();
 	}
@@ -730,17 +730,17 @@ namespace ZensaTia
 	[Guid("8E6DBC55-1D2D-4F87-B2CF-F808FA6D26E8")]
 	public interface IList_IIsmTableSteelJoist_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist this[Int32 Index] { get; set; }
+		IIsmTableSteelJoist this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist Item);
+		Int32 IndexOf(IIsmTableSteelJoist Item);
+		void Insert(Int32 Index, IIsmTableSteelJoist Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist Item);
+		void Add(IIsmTableSteelJoist Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist Item);
+		Boolean Contains(IIsmTableSteelJoist Item);
+		Boolean Remove(IIsmTableSteelJoist Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmTableSteelJoist> GetInterface();
 	}
@@ -756,17 +756,17 @@ namespace ZensaTia
 	[Guid("838D5A49-F21A-40A7-A2C7-EC0D140D7BD6")]
 	public interface IList_IIsmTestResult_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmTestResult this[Int32 Index] { get; set; }
+		IIsmTestResult this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmTestResult Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmTestResult Item);
+		Int32 IndexOf(IIsmTestResult Item);
+		void Insert(Int32 Index, IIsmTestResult Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmTestResult Item);
+		void Add(IIsmTestResult Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmTestResult Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmTestResult Item);
+		Boolean Contains(IIsmTestResult Item);
+		Boolean Remove(IIsmTestResult Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmTestResult> GetInterface();
 	}
@@ -781,17 +781,17 @@ namespace ZensaTia
 	[Guid("5A3FB951-F3D7-448F-8DE4-DF0893F5A622")]
 	public interface IList_IIsmTimber_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmTimber this[Int32 Index] { get; set; }
+		IIsmTimber this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmTimber Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmTimber Item);
+		Int32 IndexOf(IIsmTimber Item);
+		void Insert(Int32 Index, IIsmTimber Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmTimber Item);
+		void Add(IIsmTimber Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmTimber Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmTimber Item);
+		Boolean Contains(IIsmTimber Item);
+		Boolean Remove(IIsmTimber Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmTimber> GetInterface();
 	}
@@ -807,17 +807,17 @@ namespace ZensaTia
 	[Guid("DD6F4F74-3679-4CB0-A785-FC0D739A0726")]
 	public interface IList_IIsmVaryingSectionSegment_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment this[Int32 Index] { get; set; }
+		IIsmVaryingSectionSegment this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment Item);
+		Int32 IndexOf(IIsmVaryingSectionSegment Item);
+		void Insert(Int32 Index, IIsmVaryingSectionSegment Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment Item);
+		void Add(IIsmVaryingSectionSegment Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment Item);
+		Boolean Contains(IIsmVaryingSectionSegment Item);
+		Boolean Remove(IIsmVaryingSectionSegment Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmVaryingSectionSegment> GetInterface();
 	}
@@ -832,17 +832,17 @@ namespace ZensaTia
 	[Guid("40273417-E11E-49A6-AB64-11E9CA1B54E9")]
 	public interface IList_IIsmVaryingSection_
 	{
-		Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection this[Int32 Index] { get; set; }
+		IIsmVaryingSection this[Int32 Index] { get; set; }
 		Int32 Count { get; }
 		Boolean IsReadOnly { get; }
 
-		Int32 IndexOf(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection Item);
-		void Insert(Int32 Index, Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection Item);
+		Int32 IndexOf(IIsmVaryingSection Item);
+		void Insert(Int32 Index, IIsmVaryingSection Item);
 		void RemoveAt(Int32 Index);
-		void Add(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection Item);
+		void Add(IIsmVaryingSection Item);
 		void Clear();
-		Boolean Contains(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection Item);
-		Boolean Remove(Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection Item);
+		Boolean Contains(IIsmVaryingSection Item);
+		Boolean Remove(IIsmVaryingSection Item);
 		[ComVisible(false)]
 		IList<Bentley.Structural.Ism.Api_5_0.IIsmVaryingSection> GetInterface();
 	}

@@ -255,7 +255,7 @@ public class CIIsmDiamondTieRebar : ZensaTia.ITypeCast, ZensaTia.IIsmDiamondTieR
         get { return (mIIsmDiamondTieRebar.Model == null) ? null : new CIIsmModel(mIIsmDiamondTieRebar.Model); }
     }
 
-    ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType 
+    global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType 
     {
         get { return mIIsmDiamondTieRebar.IsmType; }
     }

@@ -1,13 +1,11 @@
 using Bentley.Structural.Ism.Api_5_0;
 using r = Bentley.Structural.Ism.Api_5_0;
 using WellaNor;
-using WellaNor.Exceptions;
 
 namespace ZensaTia
 {
     using Bentley.Structural.Ism.Api_5_0;
     using WellaNor;
-    using WellaNor.Exceptions;
 
     /// <summary>
     /// Load applied to a member at a particular order in a particular load case
@@ -28,7 +26,7 @@ namespace ZensaTia
             mIIsmLoad = IIsmLoad;
         }
 
-        IIsmLoadCase WellaNor.IIsmLoad.LoadCase 
+        IIsmLoadCase ZensaTia.IIsmLoad.LoadCase 
         { 
             get
             {
@@ -58,7 +56,7 @@ namespace ZensaTia
         public bool IsValid { get { return mIIsmLoad.IsValid; } }
 
 
-        WellaNor.IIsmModel WellaNor.IIsmObject.Model 
+        ZensaTia.IIsmModel ZensaTia.IIsmObject.Model 
         { 
             get
             {
@@ -74,7 +72,7 @@ namespace ZensaTia
         }
             
 
-        WellaNor.IsmObjectType WellaNor.IIsmObject.IsmType { get { return mIIsmLoad.IsmType; } }
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType { get { return mIIsmLoad.IsmType; } }
 
 
         public string Name { get { return mIIsmLoad.Name; } set { mIIsmLoad.Name = value; } }
@@ -83,7 +81,7 @@ namespace ZensaTia
         public bool IsSubObject { get { return mIIsmLoad.IsSubObject; } }
 
 
-        WellaNor.IIsmObject WellaNor.IIsmObject.ShadowObject 
+        ZensaTia.IIsmObject ZensaTia.IIsmObject.ShadowObject 
         { 
             get
             {
@@ -99,7 +97,7 @@ namespace ZensaTia
         }
             
 
-        WellaNor.IList_IIsmSubStructure_ WellaNor.IIsmObject.AssignedToSubStructures 
+        ZensaTia.IList_IIsmSubStructure_ ZensaTia.IIsmObject.AssignedToSubStructures 
         { 
             get
             {
@@ -109,7 +107,7 @@ namespace ZensaTia
                 }
                 else
                 {
-                    return new WellaNor.CIList_IIsmSubStructure_(mIIsmLoad.AssignedToSubStructures);
+                    return new ZensaTia.CIList_IIsmSubStructure_(mIIsmLoad.AssignedToSubStructures);
                 }
             }
         }
@@ -124,43 +122,43 @@ namespace ZensaTia
         }
 
         // IIsmLoad
-        bool WellaNor.IIsmLoad.IsStaticLoad()
+        bool ZensaTia.IIsmLoad.IsStaticLoad()
         {
             return mIIsmLoad.IsStaticLoad();
 
         }
 
-        void WellaNor.IIsmObject.RemoveFromModel()
+        void ZensaTia.IIsmObject.RemoveFromModel()
         {
             mIIsmLoad.RemoveFromModel();
 
         }
 
-        string WellaNor.IIsmObject.ErrorReportingTag(bool longTag)
+        string ZensaTia.IIsmObject.ErrorReportingTag(bool longTag)
         {
             return mIIsmLoad.ErrorReportingTag(longTag);
 
         }
 
-        bool WellaNor.IIsmObject.CopyShadowProperty(string propertyName)
+        bool ZensaTia.IIsmObject.CopyShadowProperty(string propertyName)
         {
             return mIIsmLoad.CopyShadowProperty(propertyName);
 
         }
 
-        bool WellaNor.IIsmObject.CopyAllShadowProperties()
+        bool ZensaTia.IIsmObject.CopyAllShadowProperties()
         {
             return mIIsmLoad.CopyAllShadowProperties();
 
         }
 
-        bool WellaNor.IIsmObject.SupportsCommand(string command)
+        bool ZensaTia.IIsmObject.SupportsCommand(string command)
         {
             return mIIsmLoad.SupportsCommand(command);
 
         }
 
-        object WellaNor.IIsmObject.Command(string command, WellaNor.Object_Array parameters)
+        object ZensaTia.IIsmObject.Command(string command, WellaNor.Object_Array parameters)
         {
             // GetInterface is called on the argument without a null test, so a null parameter
             // array throws here before the model is reached.
@@ -168,7 +166,7 @@ namespace ZensaTia
 
         }
 
-        bool WellaNor.IIsmObject.EquivalentTo(WellaNor.IIsmObject otherObject)
+        bool ZensaTia.IIsmObject.EquivalentTo(ZensaTia.IIsmObject otherObject)
         {
             // The other object is unwrapped to its model interface before comparing, so it must be
             // one of these wrapper types rather than any object implementing the outward
@@ -177,21 +175,21 @@ namespace ZensaTia
 
         }
 
-        string WellaNor.IIsmObject.DifferencesFrom(WellaNor.IIsmObject otherObject)
+        string ZensaTia.IIsmObject.DifferencesFrom(ZensaTia.IIsmObject otherObject)
         {
             return mIIsmLoad.DifferencesFrom(otherObject.GetInterface());
 
         }
 
-        WellaNor.IList_IIsmStandardsError_ WellaNor.IIsmObject.StandardsCheck(WellaNor.IEnumerable_string_ skipChecks)
+        ZensaTia.IList_IIsmStandardsError_ ZensaTia.IIsmObject.StandardsCheck(WellaNor.IEnumerable_string_ skipChecks)
         {
             // The result is wrapped without a null test, unlike GetPropertyInfo, so a null list
             // from the model still yields a wrapper around null.
-            return new WellaNor.CIList_IIsmStandardsError_(mIIsmLoad.StandardsCheck(skipChecks.GetInterface()));
+            return new ZensaTia.CIList_IIsmStandardsError_(mIIsmLoad.StandardsCheck(skipChecks.GetInterface()));
 
         }
 
-        void WellaNor.IIsmObject.AssignToSubStructure(WellaNor.IIsmSubStructure subStructure)
+        void ZensaTia.IIsmObject.AssignToSubStructure(ZensaTia.IIsmSubStructure subStructure)
         {
             // The substructure is unwrapped with no null test, so passing null throws in this
             // wrapper rather than in the model.
@@ -199,112 +197,112 @@ namespace ZensaTia
 
         }
 
-        void WellaNor.IIsmObject.RemoveFromSubStructure(WellaNor.IIsmSubStructure subStructure)
+        void ZensaTia.IIsmObject.RemoveFromSubStructure(ZensaTia.IIsmSubStructure subStructure)
         {
             mIIsmLoad.RemoveFromSubStructure(subStructure.GetInterface());
 
         }
 
-        object WellaNor.IIsmPropertyHolder.GetProperty(string propertyName)
+        object ZensaTia.IIsmPropertyHolder.GetProperty(string propertyName)
         {
             return mIIsmLoad.GetProperty(propertyName);
 
         }
 
-        object WellaNor.IIsmPropertyHolder.GetPropertyOrDefault(string propertyName, object defaultValue)
+        object ZensaTia.IIsmPropertyHolder.GetPropertyOrDefault(string propertyName, object defaultValue)
         {
             return mIIsmLoad.GetPropertyOrDefault(propertyName, defaultValue);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetProperty(string propertyName, object value)
+        void ZensaTia.IIsmPropertyHolder.SetProperty(string propertyName, object value)
         {
             mIIsmLoad.SetProperty(propertyName, value);
 
         }
 
-        bool WellaNor.IIsmPropertyHolder.IsPropertySupported(string propertyName)
+        bool ZensaTia.IIsmPropertyHolder.IsPropertySupported(string propertyName)
         {
             return mIIsmLoad.IsPropertySupported(propertyName);
 
         }
 
-        bool WellaNor.IIsmPropertyHolder.IsPropertyDefined(string propertyName)
+        bool ZensaTia.IIsmPropertyHolder.IsPropertyDefined(string propertyName)
         {
             return mIIsmLoad.IsPropertyDefined(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearProperty(string propertyName)
+        void ZensaTia.IIsmPropertyHolder.ClearProperty(string propertyName)
         {
             mIIsmLoad.ClearProperty(propertyName);
 
         }
 
-        WellaNor.IIsmPropertyInfo WellaNor.IIsmPropertyHolder.GetPropertyInfo(string propertyName)
+        ZensaTia.IIsmPropertyInfo ZensaTia.IIsmPropertyHolder.GetPropertyInfo(string propertyName)
         {
             var returnValue = mIIsmLoad.GetPropertyInfo(propertyName);
             // Null from the model is returned as null rather than wrapped, so callers can test the
             // result directly for a missing property.
-            return returnValue == null ? null : new WellaNor.CIIsmPropertyInfo(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmPropertyInfo(returnValue);
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.SupportedProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.SupportedProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoad.SupportedProperties());
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.DefinedProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.DefinedProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoad.DefinedProperties());
 
         }
 
-        string WellaNor.IIsmPropertyHolder.GetUserValueString(string propertyName)
+        string ZensaTia.IIsmPropertyHolder.GetUserValueString(string propertyName)
         {
             return mIIsmLoad.GetUserValueString(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetUserValueString(string propertyName, string userValue)
+        void ZensaTia.IIsmPropertyHolder.SetUserValueString(string propertyName, string userValue)
         {
             mIIsmLoad.SetUserValueString(propertyName, userValue);
 
         }
 
-        string WellaNor.IIsmPropertyHolder.GetCustomProperty(string propertyName)
+        string ZensaTia.IIsmPropertyHolder.GetCustomProperty(string propertyName)
         {
             return mIIsmLoad.GetCustomProperty(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetCustomProperty(string propertyName, string value)
+        void ZensaTia.IIsmPropertyHolder.SetCustomProperty(string propertyName, string value)
         {
             mIIsmLoad.SetCustomProperty(propertyName, value);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearCustomProperty(string propertyName)
+        void ZensaTia.IIsmPropertyHolder.ClearCustomProperty(string propertyName)
         {
             mIIsmLoad.ClearCustomProperty(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearAllCustomProperties()
+        void ZensaTia.IIsmPropertyHolder.ClearAllCustomProperties()
         {
             mIIsmLoad.ClearAllCustomProperties();
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.DefinedCustomProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.DefinedCustomProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoad.DefinedCustomProperties());
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearCustomPropertiesExcept(WellaNor.IList_string_ propertiesToKeep)
+        void ZensaTia.IIsmPropertyHolder.ClearCustomPropertiesExcept(WellaNor.IList_string_ propertiesToKeep)
         {
             mIIsmLoad.ClearCustomPropertiesExcept(propertiesToKeep.GetInterface());
 
@@ -315,17 +313,17 @@ namespace ZensaTia
         /// the caller asked for.
         /// </summary>
         [System.Runtime.InteropServices.ComVisible(false)]
-        r.IIsmSubObject WellaNor.IIsmSubObject.GetInterface()
+        r.IIsmSubObject ZensaTia.IIsmSubObject.GetInterface()
         {
             return mIIsmLoad;
         }
         [System.Runtime.InteropServices.ComVisible(false)]
-        r.IIsmObject WellaNor.IIsmObject.GetInterface()
+        r.IIsmObject ZensaTia.IIsmObject.GetInterface()
         {
             return mIIsmLoad;
         }
         [System.Runtime.InteropServices.ComVisible(false)]
-        r.IIsmPropertyHolder WellaNor.IIsmPropertyHolder.GetInterface()
+        r.IIsmPropertyHolder ZensaTia.IIsmPropertyHolder.GetInterface()
         {
             return mIIsmLoad;
         }
@@ -447,7 +445,7 @@ namespace ZensaTia
         }
 
 
-        IList_IIsmLoad_ WellaNor.IIsmLoadCase.Loads 
+        IList_IIsmLoad_ ZensaTia.IIsmLoadCase.Loads 
         { 
             get
             {
@@ -459,13 +457,13 @@ namespace ZensaTia
                 }
                 else
                 {
-                    return new WellaNor.CIList_IIsmLoad_(mIIsmLoadCase.Loads);
+                    return new ZensaTia.CIList_IIsmLoad_(mIIsmLoadCase.Loads);
                 }
             }
         }
             
 
-        IList_IIsmReaction_ WellaNor.IIsmLoadCase.Reactions 
+        IList_IIsmReaction_ ZensaTia.IIsmLoadCase.Reactions 
         { 
             get
             {
@@ -477,13 +475,13 @@ namespace ZensaTia
                 }
                 else
                 {
-                    return new WellaNor.CIList_IIsmReaction_(mIIsmLoadCase.Reactions);
+                    return new ZensaTia.CIList_IIsmReaction_(mIIsmLoadCase.Reactions);
                 }
             }
         }
 
 
-        IList_IIsmPointReaction_ WellaNor.IIsmLoadCase.PointReactions 
+        IList_IIsmPointReaction_ ZensaTia.IIsmLoadCase.PointReactions 
         { 
             get
             {
@@ -493,7 +491,7 @@ namespace ZensaTia
                 }
                 else
                 {
-                    return new WellaNor.CIList_IIsmPointReaction_(mIIsmLoadCase.PointReactions);
+                    return new ZensaTia.CIList_IIsmPointReaction_(mIIsmLoadCase.PointReactions);
                 }
             }
         }
@@ -508,7 +506,7 @@ namespace ZensaTia
         public bool IsValid { get { return mIIsmLoadCase.IsValid; } }
 
 
-        WellaNor.IIsmModel WellaNor.IIsmObject.Model 
+        ZensaTia.IIsmModel ZensaTia.IIsmObject.Model 
         { 
             get
             {
@@ -524,7 +522,7 @@ namespace ZensaTia
         }
             
 
-        WellaNor.IsmObjectType WellaNor.IIsmObject.IsmType { get { return mIIsmLoadCase.IsmType; } }
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType { get { return mIIsmLoadCase.IsmType; } }
 
 
         public string Name { get { return mIIsmLoadCase.Name; } set { mIIsmLoadCase.Name = value; } }
@@ -533,7 +531,7 @@ namespace ZensaTia
         public bool IsSubObject { get { return mIIsmLoadCase.IsSubObject; } }
 
 
-        WellaNor.IIsmObject WellaNor.IIsmObject.ShadowObject 
+        ZensaTia.IIsmObject ZensaTia.IIsmObject.ShadowObject 
         { 
             get
             {
@@ -549,7 +547,7 @@ namespace ZensaTia
         }
             
 
-        WellaNor.IList_IIsmSubStructure_ WellaNor.IIsmObject.AssignedToSubStructures 
+        ZensaTia.IList_IIsmSubStructure_ ZensaTia.IIsmObject.AssignedToSubStructures 
         { 
             get
             {
@@ -559,7 +557,7 @@ namespace ZensaTia
                 }
                 else
                 {
-                    return new WellaNor.CIList_IIsmSubStructure_(mIIsmLoadCase.AssignedToSubStructures);
+                    return new ZensaTia.CIList_IIsmSubStructure_(mIIsmLoadCase.AssignedToSubStructures);
                 }
             }
         }
@@ -572,7 +570,7 @@ namespace ZensaTia
         public global::Bentley.Structural.Ism.Api_5_0.IIsmLoadCase GetInterface() { return mIIsmLoadCase; }
 
         // IIsmLoadCase
-        void WellaNor.IIsmLoadCase.AssignToSubStructure(WellaNor.IIsmSubStructure ismSubStructure, bool includeLoads, bool includeReactions)
+        void ZensaTia.IIsmLoadCase.AssignToSubStructure(ZensaTia.IIsmSubStructure ismSubStructure, bool includeLoads, bool includeReactions)
         {
             // The two flags choose whether the loads and reactions of this case are assigned to
             // the substructure along with the case itself; they go to the model unchanged.
@@ -580,40 +578,40 @@ namespace ZensaTia
 
         }
 
-        WellaNor.IIsmPointForceMemberLoad WellaNor.IIsmLoadCase.AddPointForce(WellaNor.IIsmSpanningMember member, string id)
+        ZensaTia.IIsmPointForceMemberLoad ZensaTia.IIsmLoadCase.AddPointForce(ZensaTia.IIsmSpanningMember member, string id)
         {
             // The id is passed to the model unchanged; a null result from the model comes back as
             // null, so callers must test it before use.
             var returnValue = mIIsmLoadCase.AddPointForce(member.GetInterface(), id);
-            return returnValue == null ? null : new WellaNor.CIIsmPointForceMemberLoad(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmPointForceMemberLoad(returnValue);
 
         }
 
-        WellaNor.IIsmCurveForceMemberLoad WellaNor.IIsmLoadCase.AddCurveForce(WellaNor.IIsmSpanningMember member, string id)
+        ZensaTia.IIsmCurveForceMemberLoad ZensaTia.IIsmLoadCase.AddCurveForce(ZensaTia.IIsmSpanningMember member, string id)
         {
             var returnValue = mIIsmLoadCase.AddCurveForce(member.GetInterface(), id);
-            return returnValue == null ? null : new WellaNor.CIIsmCurveForceMemberLoad(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmCurveForceMemberLoad(returnValue);
 
         }
 
-        WellaNor.IIsmSurfaceForceMemberLoad WellaNor.IIsmLoadCase.AddSurfaceForce(WellaNor.IIsmSurfaceMember member, string id)
+        ZensaTia.IIsmSurfaceForceMemberLoad ZensaTia.IIsmLoadCase.AddSurfaceForce(ZensaTia.IIsmSurfaceMember member, string id)
         {
             // Surface loads take a surface member, while point and curve forces take a spanning
             // member; the member is unwrapped before the call, so a null member throws here.
             var returnValue = mIIsmLoadCase.AddSurfaceForce(member.GetInterface(), id);
-            return returnValue == null ? null : new WellaNor.CIIsmSurfaceForceMemberLoad(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmSurfaceForceMemberLoad(returnValue);
 
         }
 
-        WellaNor.IIsmPointReaction WellaNor.IIsmLoadCase.AddPointReaction(WellaNor.IIsmMember member, string id)
+        ZensaTia.IIsmPointReaction ZensaTia.IIsmLoadCase.AddPointReaction(ZensaTia.IIsmMember member, string id)
         {
             // Point reactions accept any member, not only spanning or surface ones.
             var returnValue = mIIsmLoadCase.AddPointReaction(member.GetInterface(), id);
-            return returnValue == null ? null : new WellaNor.CIIsmPointReaction(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmPointReaction(returnValue);
 
         }
 
-        bool WellaNor.IIsmLoadCase.CopyCompatibleShadowLoadCause()
+        bool ZensaTia.IIsmLoadCase.CopyCompatibleShadowLoadCause()
         {
             // The result of copying the cause from the shadow object is returned unchanged, so a
             // false return is left for the caller to handle.
@@ -621,172 +619,172 @@ namespace ZensaTia
 
         }
 
-        void WellaNor.IIsmObject.RemoveFromModel()
+        void ZensaTia.IIsmObject.RemoveFromModel()
         {
             mIIsmLoadCase.RemoveFromModel();
 
         }
 
-        string WellaNor.IIsmObject.ErrorReportingTag(bool longTag)
+        string ZensaTia.IIsmObject.ErrorReportingTag(bool longTag)
         {
             return mIIsmLoadCase.ErrorReportingTag(longTag);
 
         }
 
-        bool WellaNor.IIsmObject.CopyShadowProperty(string propertyName)
+        bool ZensaTia.IIsmObject.CopyShadowProperty(string propertyName)
         {
             return mIIsmLoadCase.CopyShadowProperty(propertyName);
 
         }
 
-        bool WellaNor.IIsmObject.CopyAllShadowProperties()
+        bool ZensaTia.IIsmObject.CopyAllShadowProperties()
         {
             return mIIsmLoadCase.CopyAllShadowProperties();
 
         }
 
-        bool WellaNor.IIsmObject.SupportsCommand(string command)
+        bool ZensaTia.IIsmObject.SupportsCommand(string command)
         {
             return mIIsmLoadCase.SupportsCommand(command);
 
         }
 
-        object WellaNor.IIsmObject.Command(string command, WellaNor.Object_Array parameters)
+        object ZensaTia.IIsmObject.Command(string command, WellaNor.Object_Array parameters)
         {
             return mIIsmLoadCase.Command(command, parameters.GetInterface());
 
         }
 
-        bool WellaNor.IIsmObject.EquivalentTo(WellaNor.IIsmObject otherObject)
+        bool ZensaTia.IIsmObject.EquivalentTo(ZensaTia.IIsmObject otherObject)
         {
             return mIIsmLoadCase.EquivalentTo(otherObject.GetInterface());
 
         }
 
-        string WellaNor.IIsmObject.DifferencesFrom(WellaNor.IIsmObject otherObject)
+        string ZensaTia.IIsmObject.DifferencesFrom(ZensaTia.IIsmObject otherObject)
         {
             return mIIsmLoadCase.DifferencesFrom(otherObject.GetInterface());
 
         }
 
-        WellaNor.IList_IIsmStandardsError_ WellaNor.IIsmObject.StandardsCheck(WellaNor.IEnumerable_string_ skipChecks)
+        ZensaTia.IList_IIsmStandardsError_ ZensaTia.IIsmObject.StandardsCheck(WellaNor.IEnumerable_string_ skipChecks)
         {
             // The list of checks to skip is unwrapped without a null test, so it must be given
             // even when it is empty.
-            return new WellaNor.CIList_IIsmStandardsError_(mIIsmLoadCase.StandardsCheck(skipChecks.GetInterface()));
+            return new ZensaTia.CIList_IIsmStandardsError_(mIIsmLoadCase.StandardsCheck(skipChecks.GetInterface()));
 
         }
 
-        void WellaNor.IIsmObject.AssignToSubStructure(WellaNor.IIsmSubStructure subStructure)
+        void ZensaTia.IIsmObject.AssignToSubStructure(ZensaTia.IIsmSubStructure subStructure)
         {
             mIIsmLoadCase.AssignToSubStructure(subStructure.GetInterface());
 
         }
 
-        void WellaNor.IIsmObject.RemoveFromSubStructure(WellaNor.IIsmSubStructure subStructure)
+        void ZensaTia.IIsmObject.RemoveFromSubStructure(ZensaTia.IIsmSubStructure subStructure)
         {
             mIIsmLoadCase.RemoveFromSubStructure(subStructure.GetInterface());
 
         }
 
-        object WellaNor.IIsmPropertyHolder.GetProperty(string propertyName)
+        object ZensaTia.IIsmPropertyHolder.GetProperty(string propertyName)
         {
             return mIIsmLoadCase.GetProperty(propertyName);
 
         }
 
-        object WellaNor.IIsmPropertyHolder.GetPropertyOrDefault(string propertyName, object defaultValue)
+        object ZensaTia.IIsmPropertyHolder.GetPropertyOrDefault(string propertyName, object defaultValue)
         {
             return mIIsmLoadCase.GetPropertyOrDefault(propertyName, defaultValue);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetProperty(string propertyName, object value)
+        void ZensaTia.IIsmPropertyHolder.SetProperty(string propertyName, object value)
         {
             mIIsmLoadCase.SetProperty(propertyName, value);
 
         }
 
-        bool WellaNor.IIsmPropertyHolder.IsPropertySupported(string propertyName)
+        bool ZensaTia.IIsmPropertyHolder.IsPropertySupported(string propertyName)
         {
             return mIIsmLoadCase.IsPropertySupported(propertyName);
 
         }
 
-        bool WellaNor.IIsmPropertyHolder.IsPropertyDefined(string propertyName)
+        bool ZensaTia.IIsmPropertyHolder.IsPropertyDefined(string propertyName)
         {
             return mIIsmLoadCase.IsPropertyDefined(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearProperty(string propertyName)
+        void ZensaTia.IIsmPropertyHolder.ClearProperty(string propertyName)
         {
             mIIsmLoadCase.ClearProperty(propertyName);
 
         }
 
-        WellaNor.IIsmPropertyInfo WellaNor.IIsmPropertyHolder.GetPropertyInfo(string propertyName)
+        ZensaTia.IIsmPropertyInfo ZensaTia.IIsmPropertyHolder.GetPropertyInfo(string propertyName)
         {
             var returnValue = mIIsmLoadCase.GetPropertyInfo(propertyName);
-            return returnValue == null ? null : new WellaNor.CIIsmPropertyInfo(returnValue);
+            return returnValue == null ? null : new ZensaTia.CIIsmPropertyInfo(returnValue);
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.SupportedProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.SupportedProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoadCase.SupportedProperties());
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.DefinedProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.DefinedProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoadCase.DefinedProperties());
 
         }
 
-        string WellaNor.IIsmPropertyHolder.GetUserValueString(string propertyName)
+        string ZensaTia.IIsmPropertyHolder.GetUserValueString(string propertyName)
         {
             return mIIsmLoadCase.GetUserValueString(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetUserValueString(string propertyName, string userValue)
+        void ZensaTia.IIsmPropertyHolder.SetUserValueString(string propertyName, string userValue)
         {
             mIIsmLoadCase.SetUserValueString(propertyName, userValue);
 
         }
 
-        string WellaNor.IIsmPropertyHolder.GetCustomProperty(string propertyName)
+        string ZensaTia.IIsmPropertyHolder.GetCustomProperty(string propertyName)
         {
             return mIIsmLoadCase.GetCustomProperty(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.SetCustomProperty(string propertyName, string value)
+        void ZensaTia.IIsmPropertyHolder.SetCustomProperty(string propertyName, string value)
         {
             mIIsmLoadCase.SetCustomProperty(propertyName, value);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearCustomProperty(string propertyName)
+        void ZensaTia.IIsmPropertyHolder.ClearCustomProperty(string propertyName)
         {
             mIIsmLoadCase.ClearCustomProperty(propertyName);
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearAllCustomProperties()
+        void ZensaTia.IIsmPropertyHolder.ClearAllCustomProperties()
         {
             mIIsmLoadCase.ClearAllCustomProperties();
 
         }
 
-        WellaNor.IList_string_ WellaNor.IIsmPropertyHolder.DefinedCustomProperties()
+        WellaNor.IList_string_ ZensaTia.IIsmPropertyHolder.DefinedCustomProperties()
         {
             return new WellaNor.CIList_string_(mIIsmLoadCase.DefinedCustomProperties());
 
         }
 
-        void WellaNor.IIsmPropertyHolder.ClearCustomPropertiesExcept(WellaNor.IList_string_ propertiesToKeep)
+        void ZensaTia.IIsmPropertyHolder.ClearCustomPropertiesExcept(WellaNor.IList_string_ propertiesToKeep)
         {
             // The keep list is unwrapped before the call, so it must not be null; an empty list is
             // passed through as is.
@@ -799,12 +797,12 @@ namespace ZensaTia
         /// caller asked for.
         /// </summary>
         [System.Runtime.InteropServices.ComVisible(false)]
-        r.IIsmObject WellaNor.IIsmObject.GetInterface()
+        r.IIsmObject ZensaTia.IIsmObject.GetInterface()
         {
             return mIIsmLoadCase;
         }
         [System.Runtime.InteropServices.ComVisible(false)]
-        r.IIsmPropertyHolder WellaNor.IIsmPropertyHolder.GetInterface()
+        r.IIsmPropertyHolder ZensaTia.IIsmPropertyHolder.GetInterface()
         {
             return mIIsmLoadCase;
         }

@@ -18,12 +18,12 @@ namespace ZensaTia
         /// The wrapped object is the only store; two wrappers around the same load always see each
         /// other's changes.
         /// </summary>
-        private IIsmPointForceMemberLoad mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointForceMemberLoad mOriginal;
         /// <summary>
         /// The argument is not checked; a null load only surfaces later as a NullReferenceException
         /// on first access.
         /// </summary>
-        public CIIsmPointForceMemberLoad_UseProjectedScale (IIsmPointForceMemberLoad Original) {
+        public CIIsmPointForceMemberLoad_UseProjectedScale (Bentley.Structural.Ism.Api_5_0.IIsmPointForceMemberLoad Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -66,8 +66,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisRotationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisRotationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisRotationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -100,8 +100,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisRotationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisRotationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisRotationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -130,8 +130,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisRotationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisRotationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisRotationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -164,8 +164,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisTranslationDirection : INullableIsmFixityDirection
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisTranslationDirection (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisTranslationDirection (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public IsmFixityDirection Value{
@@ -198,8 +198,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisTranslationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisTranslationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisTranslationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -229,8 +229,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisTranslationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisTranslationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisTranslationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -260,8 +260,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_RAxisTranslationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_RAxisTranslationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_RAxisTranslationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -290,8 +290,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisRotationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisRotationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisRotationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -320,8 +320,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisRotationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisRotationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisRotationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -350,8 +350,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisRotationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisRotationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisRotationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -380,8 +380,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisTranslationDirection : INullableIsmFixityDirection
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisTranslationDirection (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisTranslationDirection (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public IsmFixityDirection Value{
@@ -410,8 +410,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisTranslationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisTranslationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisTranslationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -440,8 +440,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisTranslationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisTranslationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisTranslationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -470,8 +470,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_SAxisTranslationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_SAxisTranslationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_SAxisTranslationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -501,8 +501,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisRotationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisRotationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisRotationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -531,8 +531,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisRotationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisRotationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisRotationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -561,8 +561,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisRotationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisRotationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisRotationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -591,8 +591,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisTranslationDirection : INullableIsmFixityDirection
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisTranslationDirection (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisTranslationDirection (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public IsmFixityDirection Value{
@@ -621,8 +621,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisTranslationFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisTranslationFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisTranslationFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -651,8 +651,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisTranslationFullyFixed : INullableBool
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisTranslationFullyFixed (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisTranslationFullyFixed (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -681,8 +681,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmPointSupportNandP.cs")] 
     internal class CIIsmPointSupport_TAxisTranslationStiffness : INullableDouble
     {
-        private IIsmPointSupport mOriginal;
-        public CIIsmPointSupport_TAxisTranslationStiffness (IIsmPointSupport Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmPointSupport mOriginal;
+        public CIIsmPointSupport_TAxisTranslationStiffness (Bentley.Structural.Ism.Api_5_0.IIsmPointSupport Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -712,8 +712,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridNandP.cs")] 
     internal class CIIsmRadialGrid_MaximumAngle : INullableDouble
     {
-        private IIsmRadialGrid mOriginal;
-        public CIIsmRadialGrid_MaximumAngle (IIsmRadialGrid Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid mOriginal;
+        public CIIsmRadialGrid_MaximumAngle (Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -747,8 +747,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridNandP.cs")] 
     internal class CIIsmRadialGrid_MaximumRadius : INullableDouble
     {
-        private IIsmRadialGrid mOriginal;
-        public CIIsmRadialGrid_MaximumRadius (IIsmRadialGrid Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid mOriginal;
+        public CIIsmRadialGrid_MaximumRadius (Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -777,8 +777,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridNandP.cs")] 
     internal class CIIsmRadialGrid_MinimumAngle : INullableDouble
     {
-        private IIsmRadialGrid mOriginal;
-        public CIIsmRadialGrid_MinimumAngle (IIsmRadialGrid Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid mOriginal;
+        public CIIsmRadialGrid_MinimumAngle (Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -807,8 +807,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridNandP.cs")] 
     internal class CIIsmRadialGrid_MinimumRadius : INullableDouble
     {
-        private IIsmRadialGrid mOriginal;
-        public CIIsmRadialGrid_MinimumRadius (IIsmRadialGrid Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid mOriginal;
+        public CIIsmRadialGrid_MinimumRadius (Bentley.Structural.Ism.Api_5_0.IIsmRadialGrid Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -838,8 +838,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridLineNandP.cs")] 
     internal class CIIsmRadialGridLine_Angle : INullableDouble
     {
-        private IIsmRadialGridLine mOriginal;
-        public CIIsmRadialGridLine_Angle (IIsmRadialGridLine Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine mOriginal;
+        public CIIsmRadialGridLine_Angle (Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -870,8 +870,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridLineNandP.cs")] 
     internal class CIIsmRadialGridLine_EffectiveMaximumRadius : INullableDouble
     {
-        private IIsmRadialGridLine mOriginal;
-        public CIIsmRadialGridLine_EffectiveMaximumRadius (IIsmRadialGridLine Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine mOriginal;
+        public CIIsmRadialGridLine_EffectiveMaximumRadius (Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -901,8 +901,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridLineNandP.cs")] 
     internal class CIIsmRadialGridLine_EffectiveMinimumRadius : INullableDouble
     {
-        private IIsmRadialGridLine mOriginal;
-        public CIIsmRadialGridLine_EffectiveMinimumRadius (IIsmRadialGridLine Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine mOriginal;
+        public CIIsmRadialGridLine_EffectiveMinimumRadius (Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine Original) {
             mOriginal = Original;
         }
         public double Value{
@@ -931,8 +931,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridLineNandP.cs")] 
     internal class CIIsmRadialGridLine_EndBubble : INullableBool
     {
-        private IIsmRadialGridLine mOriginal;
-        public CIIsmRadialGridLine_EndBubble (IIsmRadialGridLine Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine mOriginal;
+        public CIIsmRadialGridLine_EndBubble (Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine Original) {
             mOriginal = Original;
         }
         public bool Value{
@@ -962,8 +962,8 @@ namespace ZensaTia
     [SourceFile(@"Generate\NativeCom\IsmRadialGridLineNandP.cs")] 
     internal class CIIsmRadialGridLine_EndBubbleOffset : INullableDouble
     {
-        private IIsmRadialGridLine mOriginal;
-        public CIIsmRadialGridLine_EndBubbleOffset (IIsmRadialGridLine Original) {
+        private Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine mOriginal;
+        public CIIsmRadialGridLine_EndBubbleOffset (Bentley.Structural.Ism.Api_5_0.IIsmRadialGridLine Original) {
             mOriginal = Original;
         }
         public double Value{

@@ -13,12 +13,12 @@ namespace ZensaTia {
         /// Held by reference, so every read sees the current state of the wrapped object rather
         /// than a copy taken at construction.
         /// </summary>
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
         /// <summary>
         /// No null check here; a null argument only fails later, on the first member access.
         /// </summary>
-        public CIIsmAreaSurfaceRebar_AutoBarCount(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_AutoBarCount(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -63,9 +63,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_AutoGroupBarWeight : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_AutoGroupBarWeight(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_AutoGroupBarWeight(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -102,9 +102,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_BarSpacing : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_BarSpacing(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_BarSpacing(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -112,20 +112,20 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.HasValue) {
-                    return ((IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmSurfaceRebar)(this.mOriginal)).BarSpacing = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).BarSpacing = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).BarSpacing.HasValue;
             }
         }
         
@@ -134,7 +134,7 @@ namespace ZensaTia {
         /// spacing is told apart from a spacing of zero.
         /// </summary>
         public  void Clear() {
-            ((IIsmSurfaceRebar)(this.mOriginal)).BarSpacing = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).BarSpacing = null;
         }
     }
 
@@ -143,9 +143,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_ConsiderMemberOpenings : INullableBool {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_ConsiderMemberOpenings(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_ConsiderMemberOpenings(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -181,9 +181,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_CustomEndHookExtension : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_CustomEndHookExtension(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -191,33 +191,33 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).CustomEndHookExtension.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).CustomEndHookExtension.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookExtension.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookExtension.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).CustomEndHookExtension = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookExtension = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).CustomEndHookExtension.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookExtension.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).CustomEndHookExtension = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookExtension = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_CustomEndHookRadius : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_CustomEndHookRadius(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_CustomEndHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -225,33 +225,33 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).CustomEndHookRadius.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).CustomEndHookRadius.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookRadius.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookRadius.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).CustomEndHookRadius = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookRadius = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).CustomEndHookRadius.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookRadius.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).CustomEndHookRadius = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomEndHookRadius = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_CustomStartHookExtension : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_CustomStartHookExtension(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_CustomStartHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -259,33 +259,33 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).CustomStartHookExtension.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).CustomStartHookExtension.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookExtension.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookExtension.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).CustomStartHookExtension = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookExtension = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).CustomStartHookExtension.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookExtension.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).CustomStartHookExtension = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookExtension = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_CustomStartHookRadius : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_CustomStartHookRadius(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_CustomStartHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -293,33 +293,33 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).CustomStartHookRadius.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).CustomStartHookRadius.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookRadius.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookRadius.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).CustomStartHookRadius = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookRadius = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).CustomStartHookRadius.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookRadius.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).CustomStartHookRadius = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).CustomStartHookRadius = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_EndAndSideCover : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_EndAndSideCover(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_EndAndSideCover(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -354,9 +354,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_EndHook : INullableIsmRebarHook {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_EndHook(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -364,25 +364,25 @@ namespace ZensaTia {
         
         public  IsmRebarHook Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).EndHook.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).EndHook.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).EndHook.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).EndHook.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).EndHook = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).EndHook = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).EndHook.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).EndHook.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).EndHook = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).EndHook = null;
         }
     }
 
@@ -392,9 +392,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_EndHookDirection : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_EndHookDirection(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_EndHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -402,33 +402,33 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.HasValue) {
-                    return ((IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).EndHookDirection = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_StartHook : INullableIsmRebarHook {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_StartHook(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_StartHook(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -436,33 +436,33 @@ namespace ZensaTia {
         
         public  IsmRebarHook Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).StartHook.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).StartHook.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).StartHook.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).StartHook.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).StartHook = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).StartHook = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).StartHook.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).StartHook.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).StartHook = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).StartHook = null;
         }
     }
 
     internal class CIIsmAreaSurfaceRebar_StartHookDirection : INullableDouble {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_StartHookDirection(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_StartHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -470,25 +470,25 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.HasValue) {
-                    return ((IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)(this.mOriginal)).StartHookDirection = null;
         }
     }
 
@@ -498,9 +498,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmAreaSurfaceRebar_Use : INullableIsmRebarUse {
     
-        private IIsmAreaSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar mOriginal;
         
-        public CIIsmAreaSurfaceRebar_Use(IIsmAreaSurfaceRebar Original) {
+        public CIIsmAreaSurfaceRebar_Use(Bentley.Structural.Ism.Api_5_0.IIsmAreaSurfaceRebar Original) {
         
             this.mOriginal = Original;
             
@@ -508,25 +508,25 @@ namespace ZensaTia {
         
         public  IsmRebarUse Value {
             get {
-                if (((IIsmRebar)(this.mOriginal)).Use.HasValue) {
-                    return ((IIsmRebar)(this.mOriginal)).Use.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).Use.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).Use.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmRebar)(this.mOriginal)).Use = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).Use = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmRebar)(this.mOriginal)).Use.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).Use.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmRebar)(this.mOriginal)).Use = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(this.mOriginal)).Use = null;
         }
     }
 }

@@ -9,9 +9,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmBuiltUpSectionComponent_MirrorShapeAboutYAxis : INullableBool {
     
-        private IIsmBuiltUpSectionComponent mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent mOriginal;
         
-        public CIIsmBuiltUpSectionComponent_MirrorShapeAboutYAxis(IIsmBuiltUpSectionComponent Original) {
+        public CIIsmBuiltUpSectionComponent_MirrorShapeAboutYAxis(Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent Original) {
         
             this.mOriginal = Original;
             
@@ -46,9 +46,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmBuiltUpSectionComponent_PlacementPoint : INullableIsmSectionPlacementPoint {
     
-        private IIsmBuiltUpSectionComponent mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent mOriginal;
         
-        public CIIsmBuiltUpSectionComponent_PlacementPoint(IIsmBuiltUpSectionComponent Original) {
+        public CIIsmBuiltUpSectionComponent_PlacementPoint(Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent Original) {
         
             this.mOriginal = Original;
             
@@ -83,9 +83,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmBuiltUpSectionComponent_Rotation : INullableDouble {
     
-        private IIsmBuiltUpSectionComponent mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent mOriginal;
         
-        public CIIsmBuiltUpSectionComponent_Rotation(IIsmBuiltUpSectionComponent Original) {
+        public CIIsmBuiltUpSectionComponent_Rotation(Bentley.Structural.Ism.Api_5_0.IIsmBuiltUpSectionComponent Original) {
         
             this.mOriginal = Original;
             

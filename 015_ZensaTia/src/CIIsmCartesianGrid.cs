@@ -74,7 +74,7 @@ namespace ZensaTia {
         /// The engine type value is cast straight to EnumsIsmObjectType. The two enums must keep
         /// matching numeric values, because a value with no matching member still casts silently.
         /// </summary>
-        global::ZensaTia.IIsmModel global::ZensaTia.IIsmObject.Model { get { if (mIIsmCartesianGrid.Model == null) { return null;} return new global::ZensaTia.CIIsmModel(mIIsmCartesianGrid.Model); } } global::ZensaTia.EnumsIsmObjectType global::ZensaTia.IIsmObject.IsmType { get { return ((global::ZensaTia.EnumsIsmObjectType)(mIIsmCartesianGrid.IsmType)); } }   void global::ZensaTia.IIsmObject.RemoveFromModel() {mIIsmCartesianGrid.RemoveFromModel(); } global::System.String global::ZensaTia.IIsmObject.ErrorReportingTag(bool longTag) {return mIIsmCartesianGrid.ErrorReportingTag(longTag); }
+        global::ZensaTia.IIsmModel global::ZensaTia.IIsmObject.Model { get { if (mIIsmCartesianGrid.Model == null) { return null;} return new global::ZensaTia.CIIsmModel(mIIsmCartesianGrid.Model); } } global::Bentley.Structural.Ism.Api_5_0.IsmObjectType global::ZensaTia.IIsmObject.IsmType { get { return ((global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)(mIIsmCartesianGrid.IsmType)); } }   void global::ZensaTia.IIsmObject.RemoveFromModel() {mIIsmCartesianGrid.RemoveFromModel(); } global::System.String global::ZensaTia.IIsmObject.ErrorReportingTag(bool longTag) {return mIIsmCartesianGrid.ErrorReportingTag(longTag); }
 
         public string Name { get { return mIIsmCartesianGrid.Name; } set { mIIsmCartesianGrid.Name = value; } }
 

@@ -8,9 +8,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmCartesianGridLine_Coordinate : INullableDouble {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_Coordinate(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_Coordinate(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -45,9 +45,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmCartesianGridLine_EffectiveMaximumExtent : INullableDouble {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_EffectiveMaximumExtent(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_EffectiveMaximumExtent(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -79,9 +79,9 @@ namespace ZensaTia {
 
     internal class CIIsmCartesianGridLine_EffectiveMinimumExtent : INullableDouble {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_EffectiveMinimumExtent(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_EffectiveMinimumExtent(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -117,9 +117,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmCartesianGridLine_EndBubble : INullableBool {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_EndBubble(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_EndBubble(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -127,20 +127,20 @@ namespace ZensaTia {
         
         public  bool Value {
             get {
-                if (((IIsmGridLine)(this.mOriginal)).EndBubble.HasValue) {
-                    return ((IIsmGridLine)(this.mOriginal)).EndBubble.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubble.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubble.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmGridLine)(this.mOriginal)).EndBubble = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubble = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmGridLine)(this.mOriginal)).EndBubble.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubble.HasValue;
             }
         }
         
@@ -148,15 +148,15 @@ namespace ZensaTia {
         /// Sets the flag to no value rather than false, so HasValue reports false afterwards.
         /// </summary>
         public  void Clear() {
-            ((IIsmGridLine)(this.mOriginal)).EndBubble = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubble = null;
         }
     }
 
     internal class CIIsmCartesianGridLine_EndBubbleOffset : INullableDouble {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_EndBubbleOffset(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_EndBubbleOffset(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -164,25 +164,25 @@ namespace ZensaTia {
         
         public  double Value {
             get {
-                if (((IIsmGridLine)(this.mOriginal)).EndBubbleOffset.HasValue) {
-                    return ((IIsmGridLine)(this.mOriginal)).EndBubbleOffset.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubbleOffset.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubbleOffset.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmGridLine)(this.mOriginal)).EndBubbleOffset = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubbleOffset = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmGridLine)(this.mOriginal)).EndBubbleOffset.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubbleOffset.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmGridLine)(this.mOriginal)).EndBubbleOffset = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).EndBubbleOffset = null;
         }
     }
 
@@ -192,9 +192,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmCartesianGridLine_IsMajor : INullableBool {
     
-        private IIsmCartesianGridLine mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
         
-        public CIIsmCartesianGridLine_IsMajor(IIsmCartesianGridLine Original) {
+        public CIIsmCartesianGridLine_IsMajor(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original) {
         
             this.mOriginal = Original;
             
@@ -202,25 +202,25 @@ namespace ZensaTia {
         
         public  bool Value {
             get {
-                if (((IIsmGridLine)(this.mOriginal)).IsMajor.HasValue) {
-                    return ((IIsmGridLine)(this.mOriginal)).IsMajor.Value;
+                if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).IsMajor.HasValue) {
+                    return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).IsMajor.Value;
                 }else {
                     throw new Exception("Doesn\'t have value");
                 }
             }
             set {
-                ((IIsmGridLine)(this.mOriginal)).IsMajor = value;
+                ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).IsMajor = value;
             }
         }
         
         public  bool HasValue {
             get {
-                return ((IIsmGridLine)(this.mOriginal)).IsMajor.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).IsMajor.HasValue;
             }
         }
         
         public  void Clear() {
-            ((IIsmGridLine)(this.mOriginal)).IsMajor = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)(this.mOriginal)).IsMajor = null;
         }
     }
 }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCartesianGridLine_MaximumExtent : INullableDouble
     {
-        private IIsmCartesianGridLine mOriginal;
-        public CIIsmCartesianGridLine_MaximumExtent(IIsmCartesianGridLine Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
+        public CIIsmCartesianGridLine_MaximumExtent(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original)
         {
             this.mOriginal = Original;
         }

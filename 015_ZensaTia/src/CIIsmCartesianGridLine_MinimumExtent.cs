@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCartesianGridLine_MinimumExtent : INullableDouble
     {
-        private IIsmCartesianGridLine mOriginal;
-        public CIIsmCartesianGridLine_MinimumExtent(IIsmCartesianGridLine Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
+        public CIIsmCartesianGridLine_MinimumExtent(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCartesianGridLine_StartBubble : INullableBool
     {
-        private IIsmCartesianGridLine mOriginal;
-        public CIIsmCartesianGridLine_StartBubble(IIsmCartesianGridLine Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
+        public CIIsmCartesianGridLine_StartBubble(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCartesianGridLine_StartBubbleOffset : INullableDouble
     {
-        private IIsmCartesianGridLine mOriginal;
-        public CIIsmCartesianGridLine_StartBubbleOffset(IIsmCartesianGridLine Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine mOriginal;
+        public CIIsmCartesianGridLine_StartBubbleOffset(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGridLine Original)
         {
             this.mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ZensaTia {
     /// </summary>
     internal class CIIsmCartesianGrid_MaximumRGridCoordinate : INullableDouble {
     
-        private IIsmCartesianGrid mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid mOriginal;
         
-        public CIIsmCartesianGrid_MaximumRGridCoordinate(IIsmCartesianGrid Original) {
+        public CIIsmCartesianGrid_MaximumRGridCoordinate(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid Original) {
         
             this.mOriginal = Original;
             
@@ -49,9 +49,9 @@ namespace ZensaTia {
 
     internal class CIIsmCartesianGrid_MaximumSGridCoordinate : INullableDouble {
     
-        private IIsmCartesianGrid mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid mOriginal;
         
-        public CIIsmCartesianGrid_MaximumSGridCoordinate(IIsmCartesianGrid Original) {
+        public CIIsmCartesianGrid_MaximumSGridCoordinate(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid Original) {
         
             this.mOriginal = Original;
             
@@ -83,9 +83,9 @@ namespace ZensaTia {
 
     internal class CIIsmCartesianGrid_MinimumRGridCoordinate : INullableDouble {
     
-        private IIsmCartesianGrid mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid mOriginal;
         
-        public CIIsmCartesianGrid_MinimumRGridCoordinate(IIsmCartesianGrid Original) {
+        public CIIsmCartesianGrid_MinimumRGridCoordinate(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid Original) {
         
             this.mOriginal = Original;
             
@@ -117,9 +117,9 @@ namespace ZensaTia {
 
     internal class CIIsmCartesianGrid_MinimumSGridCoordinate : INullableDouble {
     
-        private IIsmCartesianGrid mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid mOriginal;
         
-        public CIIsmCartesianGrid_MinimumSGridCoordinate(IIsmCartesianGrid Original) {
+        public CIIsmCartesianGrid_MinimumSGridCoordinate(Bentley.Structural.Ism.Api_5_0.IIsmCartesianGrid Original) {
         
             this.mOriginal = Original;
             

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WellaNor;
-using Bentley_Structural_Ism_Api_5_0_Geometry;
 using System.Runtime.InteropServices;
 
 //! Smart rebar used to place rebars around the circumference of a circle.

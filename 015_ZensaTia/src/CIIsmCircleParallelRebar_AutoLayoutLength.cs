@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleParallelRebar_AutoLayoutLength : INullableDouble
     {
-        private IIsmCircleParallelRebar mOriginal;
-        public CIIsmCircleParallelRebar_AutoLayoutLength(IIsmCircleParallelRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_AutoLayoutLength(Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar Original)
         {
             this.mOriginal = Original;
         }

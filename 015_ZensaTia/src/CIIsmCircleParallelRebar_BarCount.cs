@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleParallelRebar_BarCount : INullableInt
     {
-        private IIsmCircleParallelRebar mOriginal;
-        public CIIsmCircleParallelRebar_BarCount(IIsmCircleParallelRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_BarCount(Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleParallelRebar_Diameter : INullableDouble
     {
-        private IIsmCircleParallelRebar mOriginal;
-        public CIIsmCircleParallelRebar_Diameter(IIsmCircleParallelRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_Diameter(Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar Original)
         {
             this.mOriginal = Original;
         }

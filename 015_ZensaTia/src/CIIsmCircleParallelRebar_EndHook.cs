@@ -9,8 +9,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleParallelRebar_EndHook : INullableIsmRebarHook
     {
-        private IIsmCircleParallelRebar mOriginal;
-        public CIIsmCircleParallelRebar_EndHook(IIsmCircleParallelRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar Original)
         {
             this.mOriginal = Original;
         }

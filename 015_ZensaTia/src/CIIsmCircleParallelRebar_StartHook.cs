@@ -9,8 +9,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleParallelRebar_StartHook : INullableIsmRebarHook
     {
-        private IIsmCircleParallelRebar mOriginal;
-        public CIIsmCircleParallelRebar_StartHook(IIsmCircleParallelRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar mOriginal;
+        public CIIsmCircleParallelRebar_StartHook(Bentley.Structural.Ism.Api_5_0.IIsmCircleParallelRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -122,9 +122,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_CustomStartHookRadius : INullableDouble
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_CustomStartHookRadius(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_CustomStartHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -135,9 +135,9 @@ namespace ZensaTia
 			{
 				// HasValue and Value are read separately from the wrapped object, so a change
 				// between the two reads is not guarded against.
-				if (((IIsmRebar)mOriginal).CustomStartHookRadius.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).CustomStartHookRadius.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.Value;
 				}
 				// Absence is reported by throwing a plain Exception rather than returning a
 				// default. Callers should test HasValue first if they need to avoid it.
@@ -145,7 +145,7 @@ namespace ZensaTia
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).CustomStartHookRadius = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius = value;
 			}
 		}
 
@@ -155,7 +155,7 @@ namespace ZensaTia
 			{
 				// This never throws on absence, which makes it the only way to probe the value
 				// without risking an exception.
-				return ((IIsmRebar)mOriginal).CustomStartHookRadius.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.HasValue;
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace ZensaTia
 		/// </summary>
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).CustomStartHookRadius = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius = null;
 		}
 	}
 
@@ -175,9 +175,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_Diameter : INullableDouble
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_Diameter(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_Diameter(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -218,9 +218,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_EndHook : INullableIsmRebarHook
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_EndHook(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -229,15 +229,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmRebar)mOriginal).EndHook.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).EndHook.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).EndHook = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook = value;
 			}
 		}
 
@@ -245,13 +245,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmRebar)mOriginal).EndHook.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).EndHook = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook = null;
 		}
 	}
 
@@ -261,9 +261,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_EndHookDirection : INullableDouble
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_EndHookDirection(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_EndHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -272,15 +272,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue)
 				{
-					return ((IIsmPerpendicularRebar)mOriginal).EndHookDirection.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
 			}
 		}
 
@@ -288,13 +288,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmPerpendicularRebar)mOriginal).EndHookDirection = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection = null;
 		}
 	}
 
@@ -304,9 +304,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_SpaceCount : INullableInt
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_SpaceCount(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_SpaceCount(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -315,9 +315,9 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue)
 				{
-					return ((IIsmPerpendicularRebar)mOriginal).SpaceCount.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
@@ -333,7 +333,7 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue;
 			}
 		}
 
@@ -348,9 +348,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_Spacing : INullableDouble
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_Spacing(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_Spacing(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -359,15 +359,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmPerpendicularRebar)mOriginal).Spacing.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.HasValue)
 				{
-					return ((IIsmPerpendicularRebar)mOriginal).Spacing.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmPerpendicularRebar)mOriginal).Spacing = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing = value;
 			}
 		}
 
@@ -375,21 +375,21 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmPerpendicularRebar)mOriginal).Spacing.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmPerpendicularRebar)mOriginal).Spacing = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing = null;
 		}
 	}
 
 	internal class CIIsmCircleTieRebar_StartHook : INullableIsmRebarHook
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_StartHook(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_StartHook(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -398,15 +398,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmRebar)mOriginal).StartHook.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).StartHook.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).StartHook = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook = value;
 			}
 		}
 
@@ -414,21 +414,21 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmRebar)mOriginal).StartHook.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).StartHook = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook = null;
 		}
 	}
 
 	internal class CIIsmCircleTieRebar_StartHookDirection : INullableDouble
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_StartHookDirection(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_StartHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -437,15 +437,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue)
 				{
-					return ((IIsmPerpendicularRebar)mOriginal).StartHookDirection.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
 			}
 		}
 
@@ -453,13 +453,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmPerpendicularRebar)mOriginal).StartHookDirection = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection = null;
 		}
 	}
 
@@ -469,9 +469,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircleTieRebar_Use : INullableIsmRebarUse
 	{
-		private IIsmCircleTieRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
 
-		public CIIsmCircleTieRebar_Use(IIsmCircleTieRebar Original)
+		public CIIsmCircleTieRebar_Use(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -480,15 +480,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmRebar)mOriginal).Use.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).Use.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).Use = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use = value;
 			}
 		}
 
@@ -496,13 +496,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmRebar)mOriginal).Use.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).Use = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use = null;
 		}
 	}
 }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleTieRebar_AutoBarCount : INullableInt
     {
-        private IIsmCircleTieRebar mOriginal;
-        public CIIsmCircleTieRebar_AutoBarCount(IIsmCircleTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_AutoBarCount(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleTieRebar_AutoDetailedLength : INullableDouble
     {
-        private IIsmCircleTieRebar mOriginal;
-        public CIIsmCircleTieRebar_AutoDetailedLength(IIsmCircleTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_AutoDetailedLength(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
         {
             this.mOriginal = Original;
         }

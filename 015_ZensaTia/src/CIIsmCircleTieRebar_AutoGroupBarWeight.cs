@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleTieRebar_AutoGroupBarWeight : INullableDouble
     {
-        private IIsmCircleTieRebar mOriginal;
-        public CIIsmCircleTieRebar_AutoGroupBarWeight(IIsmCircleTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_AutoGroupBarWeight(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleTieRebar_CustomEndHookExtension : INullableDouble
     {
-        private IIsmCircleTieRebar mOriginal;
-        public CIIsmCircleTieRebar_CustomEndHookExtension(IIsmCircleTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -10,8 +10,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmCircleTieRebar_CustomEndHookRadius : INullableDouble
     {
-        private IIsmCircleTieRebar mOriginal;
-        public CIIsmCircleTieRebar_CustomEndHookRadius(IIsmCircleTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar mOriginal;
+        public CIIsmCircleTieRebar_CustomEndHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmCircleTieRebar Original)
         {
             this.mOriginal = Original;
         }

@@ -129,9 +129,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_EffectiveMaximumAngle : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_EffectiveMaximumAngle(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_EffectiveMaximumAngle(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -175,9 +175,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_EffectiveMinimumAngle : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_EffectiveMinimumAngle(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_EffectiveMinimumAngle(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -218,9 +218,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_EndBubble : INullableBool
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_EndBubble(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_EndBubble(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -229,15 +229,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmGridLine)mOriginal).EndBubble.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubble.HasValue)
 				{
-					return ((IIsmGridLine)mOriginal).EndBubble.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubble.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmGridLine)mOriginal).EndBubble = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubble = value;
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmGridLine)mOriginal).EndBubble.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubble.HasValue;
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace ZensaTia
 		/// </summary>
 		public void Clear()
 		{
-			((IIsmGridLine)mOriginal).EndBubble = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubble = null;
 		}
 	}
 
@@ -264,9 +264,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_EndBubbleOffset : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_EndBubbleOffset(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_EndBubbleOffset(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -275,15 +275,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmGridLine)mOriginal).EndBubbleOffset.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubbleOffset.HasValue)
 				{
-					return ((IIsmGridLine)mOriginal).EndBubbleOffset.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubbleOffset.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmGridLine)mOriginal).EndBubbleOffset = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubbleOffset = value;
 			}
 		}
 
@@ -291,21 +291,21 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmGridLine)mOriginal).EndBubbleOffset.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubbleOffset.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmGridLine)mOriginal).EndBubbleOffset = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).EndBubbleOffset = null;
 		}
 	}
 
 	internal class CIIsmCircularGridLine_IsMajor : INullableBool
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_IsMajor(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_IsMajor(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -314,15 +314,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmGridLine)mOriginal).IsMajor.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).IsMajor.HasValue)
 				{
-					return ((IIsmGridLine)mOriginal).IsMajor.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).IsMajor.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmGridLine)mOriginal).IsMajor = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).IsMajor = value;
 			}
 		}
 
@@ -330,13 +330,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmGridLine)mOriginal).IsMajor.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).IsMajor.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmGridLine)mOriginal).IsMajor = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).IsMajor = null;
 		}
 	}
 
@@ -346,9 +346,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_MaximumAngle : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_MaximumAngle(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_MaximumAngle(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -389,9 +389,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_MinimumAngle : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_MinimumAngle(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_MinimumAngle(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -432,9 +432,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmCircularGridLine_Radius : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_Radius(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_Radius(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -471,9 +471,9 @@ namespace ZensaTia
 
 	internal class CIIsmCircularGridLine_StartBubble : INullableBool
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_StartBubble(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_StartBubble(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -482,15 +482,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmGridLine)mOriginal).StartBubble.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubble.HasValue)
 				{
-					return ((IIsmGridLine)mOriginal).StartBubble.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubble.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmGridLine)mOriginal).StartBubble = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubble = value;
 			}
 		}
 
@@ -498,21 +498,21 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmGridLine)mOriginal).StartBubble.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubble.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmGridLine)mOriginal).StartBubble = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubble = null;
 		}
 	}
 
 	internal class CIIsmCircularGridLine_StartBubbleOffset : INullableDouble
 	{
-		private IIsmCircularGridLine mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine mOriginal;
 
-		public CIIsmCircularGridLine_StartBubbleOffset(IIsmCircularGridLine Original)
+		public CIIsmCircularGridLine_StartBubbleOffset(Bentley.Structural.Ism.Api_5_0.IIsmCircularGridLine Original)
 		{
 			mOriginal = Original;
 		}
@@ -521,15 +521,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmGridLine)mOriginal).StartBubbleOffset.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubbleOffset.HasValue)
 				{
-					return ((IIsmGridLine)mOriginal).StartBubbleOffset.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubbleOffset.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmGridLine)mOriginal).StartBubbleOffset = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubbleOffset = value;
 			}
 		}
 
@@ -537,13 +537,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmGridLine)mOriginal).StartBubbleOffset.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubbleOffset.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmGridLine)mOriginal).StartBubbleOffset = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmGridLine)mOriginal).StartBubbleOffset = null;
 		}
 	}
 }

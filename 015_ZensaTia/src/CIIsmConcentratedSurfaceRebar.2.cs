@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Bentley.Structural.Ism.Api_5_0;
 using WellaNor;
-using Bentley_Structural_Ism_Api_5_0_Enums;
 using System.Runtime.InteropServices;
 
 

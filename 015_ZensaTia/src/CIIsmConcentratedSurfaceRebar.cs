@@ -107,9 +107,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_AutoDetailedLength : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_AutoDetailedLength(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_AutoDetailedLength(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -152,9 +152,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_AutoGroupBarWeight : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_AutoGroupBarWeight(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_AutoGroupBarWeight(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -195,9 +195,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_BarCount : INullableInt
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_BarCount(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_BarCount(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -238,9 +238,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_BarLength : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_BarLength(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_BarLength(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -280,9 +280,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_BarSpacing : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_BarSpacing(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_BarSpacing(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -291,15 +291,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmSurfaceRebar)mOriginal).BarSpacing.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)mOriginal).BarSpacing.HasValue)
 				{
-					return ((IIsmSurfaceRebar)mOriginal).BarSpacing.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)mOriginal).BarSpacing.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmSurfaceRebar)mOriginal).BarSpacing = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)mOriginal).BarSpacing = value;
 			}
 		}
 
@@ -307,13 +307,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmSurfaceRebar)mOriginal).BarSpacing.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)mOriginal).BarSpacing.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmSurfaceRebar)mOriginal).BarSpacing = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmSurfaceRebar)mOriginal).BarSpacing = null;
 		}
 	}
 
@@ -323,9 +323,9 @@ namespace ZensaTia
 	/// </summary>
 	internal class CIIsmConcentratedSurfaceRebar_CustomEndHookExtension : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_CustomEndHookExtension(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -334,15 +334,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmRebar)mOriginal).CustomEndHookExtension.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookExtension.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).CustomEndHookExtension.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookExtension.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).CustomEndHookExtension = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookExtension = value;
 			}
 		}
 
@@ -350,21 +350,21 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmRebar)mOriginal).CustomEndHookExtension.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookExtension.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).CustomEndHookExtension = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookExtension = null;
 		}
 	}
 
 	internal class CIIsmConcentratedSurfaceRebar_CustomEndHookRadius : INullableDouble
 	{
-		private IIsmConcentratedSurfaceRebar mOriginal;
+		private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-		public CIIsmConcentratedSurfaceRebar_CustomEndHookRadius(IIsmConcentratedSurfaceRebar Original)
+		public CIIsmConcentratedSurfaceRebar_CustomEndHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
 		{
 			mOriginal = Original;
 		}
@@ -373,15 +373,15 @@ namespace ZensaTia
 		{
 			get
 			{
-				if (((IIsmRebar)mOriginal).CustomEndHookRadius.HasValue)
+				if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookRadius.HasValue)
 				{
-					return ((IIsmRebar)mOriginal).CustomEndHookRadius.Value;
+					return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookRadius.Value;
 				}
 				throw new Exception("Doesn't have value");
 			}
 			set
 			{
-				((IIsmRebar)mOriginal).CustomEndHookRadius = value;
+				((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookRadius = value;
 			}
 		}
 
@@ -389,13 +389,13 @@ namespace ZensaTia
 		{
 			get
 			{
-				return ((IIsmRebar)mOriginal).CustomEndHookRadius.HasValue;
+				return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookRadius.HasValue;
 			}
 		}
 
 		public void Clear()
 		{
-			((IIsmRebar)mOriginal).CustomEndHookRadius = null;
+			((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomEndHookRadius = null;
 		}
 	}
 }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcentratedSurfaceRebar_EndHook : INullableIsmRebarHook
     {
-        private IIsmConcentratedSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-        public CIIsmConcentratedSurfaceRebar_EndHook(IIsmConcentratedSurfaceRebar Original)
+        public CIIsmConcentratedSurfaceRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
         {
             mOriginal = Original;
         }

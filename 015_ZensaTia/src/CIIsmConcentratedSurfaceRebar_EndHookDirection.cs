@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcentratedSurfaceRebar_EndHookDirection : INullableDouble
     {
-        private IIsmConcentratedSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-        public CIIsmConcentratedSurfaceRebar_EndHookDirection(IIsmConcentratedSurfaceRebar Original)
+        public CIIsmConcentratedSurfaceRebar_EndHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
         {
             mOriginal = Original;
         }

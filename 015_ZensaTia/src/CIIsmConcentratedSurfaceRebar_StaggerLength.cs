@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcentratedSurfaceRebar_StaggerLength : INullableDouble
     {
-        private IIsmConcentratedSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-        public CIIsmConcentratedSurfaceRebar_StaggerLength(IIsmConcentratedSurfaceRebar Original)
+        public CIIsmConcentratedSurfaceRebar_StaggerLength(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcentratedSurfaceRebar_StartHookDirection : INullableDouble
     {
-        private IIsmConcentratedSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-        public CIIsmConcentratedSurfaceRebar_StartHookDirection(IIsmConcentratedSurfaceRebar Original)
+        public CIIsmConcentratedSurfaceRebar_StartHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcentratedSurfaceRebar_Use : INullableIsmRebarUse
     {
-        private IIsmConcentratedSurfaceRebar mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar mOriginal;
 
-        public CIIsmConcentratedSurfaceRebar_Use(IIsmConcentratedSurfaceRebar Original)
+        public CIIsmConcentratedSurfaceRebar_Use(Bentley.Structural.Ism.Api_5_0.IIsmConcentratedSurfaceRebar Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_CompressiveStrengthTest : INullableIsmConcreteCompressiveStrengthTest
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_CompressiveStrengthTest(IIsmConcrete Original)
+        public CIIsmConcrete_CompressiveStrengthTest(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

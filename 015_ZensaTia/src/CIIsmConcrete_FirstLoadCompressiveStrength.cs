@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_FirstLoadCompressiveStrength : INullableDouble
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_FirstLoadCompressiveStrength(IIsmConcrete Original)
+        public CIIsmConcrete_FirstLoadCompressiveStrength(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_FirstLoadSpecifiedElasticModulus : INullableDouble
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_FirstLoadSpecifiedElasticModulus(IIsmConcrete Original)
+        public CIIsmConcrete_FirstLoadSpecifiedElasticModulus(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_FirstLoadSpecifiedTensileStrength : INullableDouble
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_FirstLoadSpecifiedTensileStrength(IIsmConcrete Original)
+        public CIIsmConcrete_FirstLoadSpecifiedTensileStrength(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_PoissonsRatio : INullableDouble
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_PoissonsRatio(IIsmConcrete Original)
+        public CIIsmConcrete_PoissonsRatio(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

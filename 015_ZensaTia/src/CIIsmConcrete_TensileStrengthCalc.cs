@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_TensileStrengthCalc : INullableIsmConcretePropertyCalc
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_TensileStrengthCalc(IIsmConcrete Original)
+        public CIIsmConcrete_TensileStrengthCalc(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmConcrete_UnitMass : INullableDouble
     {
-        private IIsmConcrete mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmConcrete mOriginal;
 
-        public CIIsmConcrete_UnitMass(IIsmConcrete Original)
+        public CIIsmConcrete_UnitMass(Bentley.Structural.Ism.Api_5_0.IIsmConcrete Original)
         {
             mOriginal = Original;
         }

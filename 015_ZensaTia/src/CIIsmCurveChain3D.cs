@@ -32,7 +32,7 @@ namespace ZensaTia
       }
     }
 
-    ZensaTia.IsmCurve3DType ZensaTia.IIsmCurve3D.CurveType
+    global::Bentley.Structural.Ism.Api_5_0.IsmCurve3DType ZensaTia.IIsmCurve3D.CurveType
     {
       get
       {

@@ -177,7 +177,7 @@ namespace ZensaTia
       }
     }
 
-    ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+    global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
     {
       get
       {

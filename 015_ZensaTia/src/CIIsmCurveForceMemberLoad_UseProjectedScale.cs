@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveForceMemberLoad_UseProjectedScale : INullableBool
     {
-        private IIsmCurveForceMemberLoad mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveForceMemberLoad mOriginal;
 
-        public CIIsmCurveForceMemberLoad_UseProjectedScale(IIsmCurveForceMemberLoad Original)
+        public CIIsmCurveForceMemberLoad_UseProjectedScale(Bentley.Structural.Ism.Api_5_0.IIsmCurveForceMemberLoad Original)
         {
             mOriginal = Original;
         }

@@ -742,7 +742,7 @@ namespace ZensaTia
             }
         }
         
-        ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
         {
             get
             {
@@ -943,7 +943,7 @@ namespace ZensaTia
             return this.mIIsmCurveMember.ReverseLocationAndAdjustAll();
         }
         
-        bool ZensaTia.IIsmCurveMember.SetPlacementPointAndAdjustLocation(ZensaTia.IsmSectionPlacementPoint placementPoint)
+        bool ZensaTia.IIsmCurveMember.SetPlacementPointAndAdjustLocation(global::Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint placementPoint)
         {
             // The enum is cast between the COM-facing and native types by its underlying number,
             // with no check. A value of 4 in one arrives as 4 in the other, whatever it is named

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_AutoLength : INullableDouble
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_AutoLength(IIsmCurveMember Original)
+        public CIIsmCurveMember_AutoLength(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

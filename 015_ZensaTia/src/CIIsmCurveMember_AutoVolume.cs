@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_AutoVolume : INullableDouble
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_AutoVolume(IIsmCurveMember Original)
+        public CIIsmCurveMember_AutoVolume(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

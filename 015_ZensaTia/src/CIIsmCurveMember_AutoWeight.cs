@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_AutoWeight : INullableDouble
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_AutoWeight(IIsmCurveMember Original)
+        public CIIsmCurveMember_AutoWeight(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_AxialBehavior : INullableIsmCurveMemberAxialBehavior
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_AxialBehavior(IIsmCurveMember Original)
+        public CIIsmCurveMember_AxialBehavior(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

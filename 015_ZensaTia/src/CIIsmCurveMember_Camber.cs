@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_Camber : INullableDouble
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_Camber(IIsmCurveMember Original)
+        public CIIsmCurveMember_Camber(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

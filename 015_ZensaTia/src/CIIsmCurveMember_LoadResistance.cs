@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmCurveMember_LoadResistance : INullableIsmLoadResistance
     {
-        private IIsmCurveMember mOriginal;
+        private Bentley.Structural.Ism.Api_5_0.IIsmCurveMember mOriginal;
 
-        public CIIsmCurveMember_LoadResistance(IIsmCurveMember Original)
+        public CIIsmCurveMember_LoadResistance(Bentley.Structural.Ism.Api_5_0.IIsmCurveMember Original)
         {
             mOriginal = Original;
         }

@@ -89,7 +89,7 @@ public class CIIsmGeometryApi
       // The x and y arrays go to the library as two separate lists. Any pairing of entries by
       // index, and any length check, is left to the library; nothing here compares the two
       // lengths.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewPolyline2D((Bentley.Structural.Ism.Api_5_0.double_Array)x.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)y.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewPolyline2D(x.GetInterface(), y.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)result);
@@ -98,7 +98,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewPolyline2D(IIsmPoint2D_Array points)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPoint2D_Array)points.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewPolyline2D(points.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)result);
@@ -109,7 +109,7 @@ public class CIIsmGeometryApi
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D result;
       // The closed variant takes the same inputs as NewPolyline2D and returns the same wrapper
       // type. The only difference is which library call is made.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewClosedPolyline2D((Bentley.Structural.Ism.Api_5_0.double_Array)x.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)y.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewClosedPolyline2D(x.GetInterface(), y.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)result);
@@ -118,7 +118,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewClosedPolyline2D(IIsmPoint2D_Array points)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewClosedPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPoint2D_Array)points.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)mIIsmGeometryApi.NewClosedPolyline2D(points.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline2D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline2D)result);
@@ -167,7 +167,7 @@ public class CIIsmGeometryApi
       Bentley.Structural.Ism.Api_5_0.IIsmCurveChain2D result;
       // The curve array is unwrapped as a whole, not element by element. Whatever order the curves
       // have in the array is the order the library receives.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmCurveChain2D)mIIsmGeometryApi.NewCurveChain2D((Bentley.Structural.Ism.Api_5_0.IIsmCurve2D_Array)curves.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmCurveChain2D)mIIsmGeometryApi.NewCurveChain2D(curves.GetInterface());
       if (result == null)
         return null;
       return new CIIsmCurveChain2D((Bentley.Structural.Ism.Api_5_0.IIsmCurveChain2D)result);
@@ -176,7 +176,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewPolygon2D(WellaNor.double_Array x, WellaNor.double_Array y)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmSurface2D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewPolygon2D((Bentley.Structural.Ism.Api_5_0.double_Array)x.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)y.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewPolygon2D(x.GetInterface(), y.GetInterface());
       if (result == null)
         return null;
       return new CIIsmSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)result);
@@ -185,7 +185,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewPolygon2D(IIsmPoint2D_Array points)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmSurface2D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewPolygon2D((Bentley.Structural.Ism.Api_5_0.IIsmPoint2D_Array)points.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewPolygon2D(points.GetInterface());
       if (result == null)
         return null;
       return new CIIsmSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)result);
@@ -224,7 +224,7 @@ public class CIIsmGeometryApi
       // The holes array is unwrapped in the same way as the perimeter, so it must be a non-null
       // wrapper even when there are no holes. Callers with no holes can use the one-argument
       // overload instead.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmCurve2D)outerPerimeter.GetInterface(), (Bentley.Structural.Ism.Api_5_0.IIsmCurve2D_Array)holes.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)mIIsmGeometryApi.NewSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmCurve2D)outerPerimeter.GetInterface(), holes.GetInterface());
       if (result == null)
         return null;
       return new CIIsmSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmSurface2D)result);
@@ -233,7 +233,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewMultiSurface2D(IIsmSurface2D_Array surfaces)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmMultiSurface2D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmMultiSurface2D)mIIsmGeometryApi.NewMultiSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmSurface2D_Array)surfaces.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmMultiSurface2D)mIIsmGeometryApi.NewMultiSurface2D(surfaces.GetInterface());
       if (result == null)
         return null;
       return new CIIsmMultiSurface2D((Bentley.Structural.Ism.Api_5_0.IIsmMultiSurface2D)result);
@@ -269,7 +269,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewPolyline3D(WellaNor.double_Array x, WellaNor.double_Array y, WellaNor.double_Array z)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewPolyline3D((Bentley.Structural.Ism.Api_5_0.double_Array)x.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)y.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)z.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewPolyline3D(x.GetInterface(), y.GetInterface(), z.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)result);
@@ -278,7 +278,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewClosedPolyline3D(WellaNor.double_Array x, WellaNor.double_Array y, WellaNor.double_Array z)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewClosedPolyline3D((Bentley.Structural.Ism.Api_5_0.double_Array)x.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)y.GetInterface(), (Bentley.Structural.Ism.Api_5_0.double_Array)z.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewClosedPolyline3D(x.GetInterface(), y.GetInterface(), z.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)result);
@@ -287,7 +287,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewPolyline3D(IIsmPoint3D_Array points)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPoint3D_Array)points.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewPolyline3D(points.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)result);
@@ -296,7 +296,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewClosedPolyline3D(IIsmPoint3D_Array points)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewClosedPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPoint3D_Array)points.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)mIIsmGeometryApi.NewClosedPolyline3D(points.GetInterface());
       if (result == null)
         return null;
       return new CIIsmPolyline3D((Bentley.Structural.Ism.Api_5_0.IIsmPolyline3D)result);
@@ -329,7 +329,7 @@ public class CIIsmGeometryApi
       // InvalidCastException if the caller passes some other implementation of the list interface,
       // one that is not this program's wrapper. The order and isClosed values are passed through
       // unchanged.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)mIIsmGeometryApi.NewBsplineCurve3D((Bentley.Structural.Ism.Api_5_0.IList_IIsmPoint3D_)((IList_IIsmPoint3D_)controlPoints).GetInterface(), (Bentley.Structural.Ism.Api_5_0.IList_double_)((WellaNor.IList_double_)weights).GetInterface(), (Bentley.Structural.Ism.Api_5_0.IList_double_)((WellaNor.IList_double_)knots).GetInterface(), order, isClosed);
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)mIIsmGeometryApi.NewBsplineCurve3D(((IList_IIsmPoint3D_)controlPoints).GetInterface(), ((WellaNor.IList_double_)weights).GetInterface(), ((WellaNor.IList_double_)knots).GetInterface(), order, isClosed);
       if (result == null)
         return null;
       return new CIIsmBsplineCurve3D((Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)result);
@@ -340,7 +340,7 @@ public class CIIsmGeometryApi
       Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D result;
       // This overload passes only the control points. Any weights, knots or order it ends up with
       // come from the library's own defaults.
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)mIIsmGeometryApi.NewBsplineCurve3D((Bentley.Structural.Ism.Api_5_0.IList_IIsmPoint3D_)((IList_IIsmPoint3D_)controlPoints).GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)mIIsmGeometryApi.NewBsplineCurve3D(((IList_IIsmPoint3D_)controlPoints).GetInterface());
       if (result == null)
         return null;
       return new CIIsmBsplineCurve3D((Bentley.Structural.Ism.Api_5_0.IIsmBsplineCurve3D)result);
@@ -349,7 +349,7 @@ public class CIIsmGeometryApi
   IIsmGeometryApi.NewCurveChain3D(IIsmCurve3D_Array curves)
   {
       Bentley.Structural.Ism.Api_5_0.IIsmCurveChain3D result;
-      result = (Bentley.Structural.Ism.Api_5_0.IIsmCurveChain3D)mIIsmGeometryApi.NewCurveChain3D((Bentley.Structural.Ism.Api_5_0.IIsmCurve3D_Array)curves.GetInterface());
+      result = (Bentley.Structural.Ism.Api_5_0.IIsmCurveChain3D)mIIsmGeometryApi.NewCurveChain3D(curves.GetInterface());
       if (result == null)
         return null;
       return new CIIsmCurveChain3D((Bentley.Structural.Ism.Api_5_0.IIsmCurveChain3D)result);

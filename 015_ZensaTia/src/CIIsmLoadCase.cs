@@ -1,5 +1,4 @@
 using System;
-using Bentley.Structural.Ism.Interop_5_0;
 
 using CI_0 = WellaNor;
 

@@ -108,11 +108,11 @@ namespace ZensaTia
         /// underlying number. An unmatched value passes through as an unnamed enum value, with no
         /// exception.
         /// </summary>
-        ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
         {
             get
             {
-                return (ZensaTia.IsmObjectType)mIIsmMasonry.IsmType;
+                return (global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)mIIsmMasonry.IsmType;
             }
         }
         public string Name

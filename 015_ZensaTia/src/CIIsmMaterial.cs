@@ -85,11 +85,11 @@ namespace ZensaTia
         /// Numeric cast between the two enums. It relies on matching underlying values, and an
         /// unknown value passes through unnamed.
         /// </summary>
-        ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
         {
             get
             {
-                return (ZensaTia.IsmObjectType)mIIsmMaterial.IsmType;
+                return (global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)mIIsmMaterial.IsmType;
             }
         }
         public string Name

@@ -108,7 +108,7 @@ namespace ZensaTia
       get
       {
         if (mIIsmParallelRebar.StartHookDirections!= null)
-           return new ZensaTia.WellaNor.CIList_double_(mIIsmParallelRebar.StartHookDirections);
+           return new WellaNor.CIList_double_(mIIsmParallelRebar.StartHookDirections);
         else
           return null;
       }
@@ -125,7 +125,7 @@ namespace ZensaTia
       get
       {
         if (mIIsmParallelRebar.EndHookDirections!= null)
-           return new ZensaTia.WellaNor.CIList_double_(mIIsmParallelRebar.EndHookDirections);
+           return new WellaNor.CIList_double_(mIIsmParallelRebar.EndHookDirections);
         else
           return null;
       }
@@ -233,7 +233,7 @@ namespace ZensaTia
       get
       {
         if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(mIIsmParallelRebar)).CustomBendRadii!= null)
-           return new ZensaTia.WellaNor.CIList_double_(((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(mIIsmParallelRebar)).CustomBendRadii);
+           return new WellaNor.CIList_double_(((Bentley.Structural.Ism.Api_5_0.IIsmRebar)(mIIsmParallelRebar)).CustomBendRadii);
         else
           return null;
       }
@@ -530,7 +530,7 @@ namespace ZensaTia
       if (!TempOutS_.HasValue)
         return null;
       else
-        return new ZensaTia.WellaNor.CINullableInt(TempOutS_);
+        return new WellaNor.CINullableInt(TempOutS_);
     }
     
     /// <summary>
@@ -544,7 +544,7 @@ namespace ZensaTia
       if (!TempOutS_.HasValue)
         return null;
       else
-        return new ZensaTia.WellaNor.CINullableDouble(TempOutS_);
+        return new WellaNor.CINullableDouble(TempOutS_);
     }
     
     /// <summary>
@@ -557,7 +557,7 @@ namespace ZensaTia
       if (!TempOutS_.HasValue)
         return null;
       else
-        return new ZensaTia.WellaNor.CINullableDouble(TempOutS_);
+        return new WellaNor.CINullableDouble(TempOutS_);
     }
     
     /// <summary>
@@ -571,7 +571,7 @@ namespace ZensaTia
       if (!TempOutS_.HasValue)
         return null;
       else
-        return new ZensaTia.WellaNor.CINullableDouble(TempOutS_);
+        return new WellaNor.CINullableDouble(TempOutS_);
     }
     
     /// <summary>
@@ -728,12 +728,12 @@ namespace ZensaTia
     /// </summary>
     WellaNor.IList_string_ IIsmPropertyHolder.SupportedProperties()
     {
-      return new ZensaTia.WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).SupportedProperties());
+      return new WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).SupportedProperties());
     }
     
     WellaNor.IList_string_ IIsmPropertyHolder.DefinedProperties()
     {
-      return new ZensaTia.WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).DefinedProperties());
+      return new WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).DefinedProperties());
     }
     
     string IIsmPropertyHolder.GetUserValueString(string propertyName)
@@ -768,7 +768,7 @@ namespace ZensaTia
     
     WellaNor.IList_string_ IIsmPropertyHolder.DefinedCustomProperties()
     {
-      return new ZensaTia.WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).DefinedCustomProperties());
+      return new WellaNor.CIList_string_(((Bentley.Structural.Ism.Api_5_0.IIsmPropertyHolder)(mIIsmParallelRebar)).DefinedCustomProperties());
     }
     
     /// <summary>

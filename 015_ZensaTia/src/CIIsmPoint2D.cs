@@ -165,7 +165,7 @@ namespace ZensaTia
     /// backing array with no copying.
     /// </summary>
     [ComVisible(false)]
-    public class CIIsmPoint2D_Array : WellaNor.IIsmPoint2D_Array
+    public class CIIsmPoint2D_Array : ZensaTia.IIsmPoint2D_Array
     {
         private Bentley.Structural.Ism.Api_5_0.IIsmPoint2D[] mArray;
 
@@ -187,7 +187,7 @@ namespace ZensaTia
             mArray = Array;
         }
 
-        public WellaNor.IIsmPoint2D this[int Index]
+        public ZensaTia.IIsmPoint2D this[int Index]
         {
             // Each get allocates a new wrapper, so two reads of one index give distinct objects
             // around the same point. Index checks come from the CLR array and throw
@@ -373,7 +373,7 @@ namespace ZensaTia
     /// each indexed read, the same as the 2D array.
     /// </summary>
     [ComVisible(false)]
-    public class CIIsmPoint3D_Array : WellaNor.IIsmPoint3D_Array
+    public class CIIsmPoint3D_Array : ZensaTia.IIsmPoint3D_Array
     {
         private Bentley.Structural.Ism.Api_5_0.IIsmPoint3D[] mArray;
 
@@ -387,7 +387,7 @@ namespace ZensaTia
             mArray = Array;
         }
 
-        public WellaNor.IIsmPoint3D this[int Index]
+        public ZensaTia.IIsmPoint3D this[int Index]
         {
             get { return new CIIsmPoint3D(mArray[Index]); }
             set { mArray[Index] = (value.GetInterface()); }

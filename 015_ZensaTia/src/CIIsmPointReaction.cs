@@ -151,7 +151,7 @@ namespace ZensaTia
 		{
 			get
 			{			    
-			    Bentley.Structural.Ism.Api_5_0.IList_IIsmSubStructure_ rv_ = mIIsmPointReaction.AssignedToSubStructures;
+			    System.Collections.Generic.IList<Bentley.Structural.Ism.Api_5_0.IIsmSubStructure> rv_ = mIIsmPointReaction.AssignedToSubStructures;
 				return rv_ != null ? new CIList_IIsmSubStructure_(rv_) as IList_IIsmSubStructure_ : null;
 			}
 		}

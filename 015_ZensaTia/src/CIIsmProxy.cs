@@ -113,7 +113,7 @@ namespace ZensaTia
             } 
         }
         //- IsmObjectType IsmType... get only
-        ZensaTia.IsmObjectType IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType IIsmObject.IsmType
         { 
             
             get

@@ -188,11 +188,11 @@ namespace ZensaTia
         /// The native enum is cast to the ZensaTia enum by its underlying value. This relies on the
         /// two enums sharing numbering, and an unmatched value passes through unchecked.
         /// </summary>
-        ZensaTia.IsmGridLineKind ZensaTia.IIsmGridLine.GridLineKind
+        global::Bentley.Structural.Ism.Api_5_0.IsmGridLineKind ZensaTia.IIsmGridLine.GridLineKind
         {
             get
             {
-                return ((ZensaTia.IsmGridLineKind)(mIIsmRadialGridLine.GridLineKind));
+                return ((global::Bentley.Structural.Ism.Api_5_0.IsmGridLineKind)(mIIsmRadialGridLine.GridLineKind));
             }
         }
 
@@ -279,11 +279,11 @@ namespace ZensaTia
         /// <summary>
         /// Cast by underlying value, the same as GridLineKind.
         /// </summary>
-        ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
         {
             get
             {
-                return ((ZensaTia.IsmObjectType)(mIIsmRadialGridLine.IsmType));
+                return ((global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)(mIIsmRadialGridLine.IsmType));
             }
         }
 

@@ -106,11 +106,11 @@ namespace ZensaTia
         /// The native enum is cast to the ZensaTia enum by its underlying value, with no range
         /// check.
         /// </summary>
-        ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+        global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
         {
             get
             {
-                return ((ZensaTia.IsmObjectType)(mIIsmReaction.IsmType));
+                return ((global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)(mIIsmReaction.IsmType));
             }
         }
 

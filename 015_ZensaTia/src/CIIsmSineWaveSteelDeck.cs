@@ -135,10 +135,10 @@ namespace ZensaTia
 			}
 		}
 		/// <summary>
-		/// IsmType is returned without conversion, which needs the ZensaTia.IsmObjectType values to
+		/// IsmType is returned without conversion, which needs the global::Bentley.Structural.Ism.Api_5_0.IsmObjectType values to
 		/// line up with those of the wrapped library's type.
 		/// </summary>
-		ZensaTia.IsmObjectType IIsmObject.IsmType{ get{return mIIsmSineWaveSteelDeck.IsmType;} }
+		global::Bentley.Structural.Ism.Api_5_0.IsmObjectType IIsmObject.IsmType{ get{return mIIsmSineWaveSteelDeck.IsmType;} }
 		public string Name
 		{
 			get

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_AutoLayoutLength : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_AutoLayoutLength(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_AutoLayoutLength(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // The cast assumes the wrapped object is an IIsmParallelRebar; if it is not, the
                 // cast yields null and the access throws.
-                if ((mOriginal as IIsmParallelRebar).AutoLayoutLength != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).AutoLayoutLength != null)
                 {
-                    return (mOriginal as IIsmParallelRebar).AutoLayoutLength.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).AutoLayoutLength.Value;
                 }
                 else
                 {
@@ -39,7 +39,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmParallelRebar).AutoLayoutLength != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).AutoLayoutLength != null;
             }
         }
 

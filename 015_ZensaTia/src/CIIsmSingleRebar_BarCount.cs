@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_BarCount : INullableInt
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_BarCount(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_BarCount(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // Reads through IIsmParallelRebar. A missing count throws, so callers should test
                 // HasValue first.
-                if ((mOriginal as IIsmParallelRebar).BarCount != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).BarCount != null)
                 {
-                    return (mOriginal as IIsmParallelRebar).BarCount.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).BarCount.Value;
                 }
                 else
                 {
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmParallelRebar).BarCount != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmParallelRebar).BarCount != null;
             }
         }
 

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_CustomEndHookExtension : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_CustomEndHookExtension(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // Reads through the IIsmRebar view of the single rebar. An absent extension raises
                 // rather than returning zero.
-                if ((mOriginal as IIsmRebar).CustomEndHookExtension != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomEndHookExtension.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension.Value;
                 }
                 else
                 {
@@ -30,7 +30,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomEndHookExtension = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension = value;
             }
         }
 
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomEndHookExtension != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension != null;
             }
         }
 
@@ -47,7 +47,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomEndHookExtension = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension = null;
         }
     }
 }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_CustomEndHookRadius : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_CustomEndHookRadius(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_CustomEndHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // An unset radius throws on read, so zero is never used as a silent default.
-                if ((mOriginal as IIsmRebar).CustomEndHookRadius != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookRadius != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomEndHookRadius.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookRadius.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomEndHookRadius = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookRadius = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomEndHookRadius != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookRadius != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomEndHookRadius = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookRadius = null;
         }
     }
 }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_CustomStartHookExtension : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_CustomStartHookExtension(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_CustomStartHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // Reading an absent extension throws; callers should check HasValue first.
-                if ((mOriginal as IIsmRebar).CustomStartHookExtension != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomStartHookExtension.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomStartHookExtension = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomStartHookExtension != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomStartHookExtension = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension = null;
         }
     }
 }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_CustomStartHookRadius : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_CustomStartHookRadius(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_CustomStartHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // Throws when no radius is stored; zero is not substituted.
-                if ((mOriginal as IIsmRebar).CustomStartHookRadius != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookRadius != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomStartHookRadius.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookRadius.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomStartHookRadius = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookRadius = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomStartHookRadius != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookRadius != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomStartHookRadius = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookRadius = null;
         }
     }
 }

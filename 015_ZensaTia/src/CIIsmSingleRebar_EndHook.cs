@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_EndHook : INullableIsmRebarHook
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_EndHook(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // A missing hook throws instead of returning a default enum member.
-                if ((mOriginal as IIsmRebar).EndHook != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).EndHook != null)
                 {
-                    return (mOriginal as IIsmRebar).EndHook.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).EndHook.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).EndHook = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).EndHook = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).EndHook != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).EndHook != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).EndHook = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).EndHook = null;
         }
     }
 }

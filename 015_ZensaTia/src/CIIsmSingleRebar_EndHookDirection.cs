@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_EndHookDirection : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_EndHookDirection(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_EndHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }

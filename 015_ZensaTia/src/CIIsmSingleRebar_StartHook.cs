@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_StartHook : INullableIsmRebarHook
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_StartHook(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_StartHook(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // An absent start hook throws, rather than returning the first enum member.
-                if ((mOriginal as IIsmRebar).StartHook != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).StartHook != null)
                 {
-                    return (mOriginal as IIsmRebar).StartHook.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).StartHook.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).StartHook = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).StartHook = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).StartHook != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).StartHook != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).StartHook = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).StartHook = null;
         }
     }
 }

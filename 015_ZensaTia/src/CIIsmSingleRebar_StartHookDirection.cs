@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_StartHookDirection : INullableDouble
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_StartHookDirection(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_StartHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSingleRebar_Use : INullableIsmRebarUse
     {
-        private IIsmSingleRebar mOriginal;
-        public CIIsmSingleRebar_Use(IIsmSingleRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar mOriginal;
+        public CIIsmSingleRebar_Use(Bentley.Structural.Ism.Api_5_0.IIsmSingleRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // A missing use throws rather than falling back to a default enum value.
-                if ((mOriginal as IIsmRebar).Use != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).Use != null)
                 {
-                    return (mOriginal as IIsmRebar).Use.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).Use.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).Use = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).Use = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).Use != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).Use != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).Use = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).Use = null;
         }
     }
 }

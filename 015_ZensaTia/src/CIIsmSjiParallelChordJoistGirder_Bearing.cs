@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSjiParallelChordJoistGirder_Bearing : INullableIsmSteelJoistBearing
     {
-        private IIsmSjiParallelChordJoistGirder mOriginal;
-        public CIIsmSjiParallelChordJoistGirder_Bearing(IIsmSjiParallelChordJoistGirder Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder mOriginal;
+        public CIIsmSjiParallelChordJoistGirder_Bearing(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Original)
         {
             mOriginal = Original;
         }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSjiParallelChordJoistGirder_Depth : INullableDouble
     {
-        private IIsmSjiParallelChordJoistGirder mOriginal;
-        public CIIsmSjiParallelChordJoistGirder_Depth(IIsmSjiParallelChordJoistGirder Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder mOriginal;
+        public CIIsmSjiParallelChordJoistGirder_Depth(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Original)
         {
             mOriginal = Original;
         }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSjiParallelChordJoistGirder_JoistKind : INullableIsmSteelJoistKind
     {
-        private IIsmSjiParallelChordJoistGirder mOriginal;
-        public CIIsmSjiParallelChordJoistGirder_JoistKind(IIsmSjiParallelChordJoistGirder Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder mOriginal;
+        public CIIsmSjiParallelChordJoistGirder_JoistKind(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // The cast assumes the girder also implements IIsmSteelJoist; if it does not, the
                 // access throws.
-                if ((mOriginal as IIsmSteelJoist).JoistKind != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist).JoistKind != null)
                 {
-                    return (mOriginal as IIsmSteelJoist).JoistKind.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist).JoistKind.Value;
                 }
                 else
                 {
@@ -39,7 +39,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmSteelJoist).JoistKind != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist).JoistKind != null;
             }
         }
 

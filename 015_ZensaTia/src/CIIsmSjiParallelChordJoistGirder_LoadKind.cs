@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSjiParallelChordJoistGirder_LoadKind : INullableIsmLimitState
     {
-        private IIsmSjiParallelChordJoistGirder mOriginal;
-        public CIIsmSjiParallelChordJoistGirder_LoadKind(IIsmSjiParallelChordJoistGirder Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder mOriginal;
+        public CIIsmSjiParallelChordJoistGirder_LoadKind(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Original)
         {
             mOriginal = Original;
         }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSjiParallelChordJoistGirder_PointLoad : INullableDouble
     {
-        private IIsmSjiParallelChordJoistGirder mOriginal;
-        public CIIsmSjiParallelChordJoistGirder_PointLoad(IIsmSjiParallelChordJoistGirder Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder mOriginal;
+        public CIIsmSjiParallelChordJoistGirder_PointLoad(Bentley.Structural.Ism.Api_5_0.IIsmSjiParallelChordJoistGirder Original)
         {
             mOriginal = Original;
         }

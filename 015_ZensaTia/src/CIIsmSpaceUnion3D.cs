@@ -41,13 +41,13 @@ namespace ZensaTia
       }
     }
 
-    ZensaTia.IsmSpace3DType ZensaTia.IIsmSpace3D.SpaceType
+    global::Bentley.Structural.Ism.Api_5_0.IsmSpace3DType ZensaTia.IIsmSpace3D.SpaceType
     {
      get
       {
         // The enum cast keeps the numeric value as it is, so the two enums have to keep the same
         // member values or the caller sees the wrong space type.
-        return (ZensaTia.IsmSpace3DType)(((Bentley.Structural.Ism.Api_5_0.IIsmSpace3D)(mIIsmSpaceUnion3D)).SpaceType);
+        return (global::Bentley.Structural.Ism.Api_5_0.IsmSpace3DType)(((Bentley.Structural.Ism.Api_5_0.IIsmSpace3D)(mIIsmSpaceUnion3D)).SpaceType);
       }
     }
 

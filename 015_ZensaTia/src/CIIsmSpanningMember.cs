@@ -178,12 +178,12 @@ namespace ZensaTia
       }
     }
 
-    ZensaTia.IsmObjectType ZensaTia.IIsmObject.IsmType
+    global::Bentley.Structural.Ism.Api_5_0.IsmObjectType ZensaTia.IIsmObject.IsmType
     {
      get
       {
         // Cast by numeric value, so the ZensaTia and model object-type enums have to stay aligned.
-        return (ZensaTia.IsmObjectType)(((Bentley.Structural.Ism.Api_5_0.IIsmObject)(mIIsmSpanningMember)).IsmType);
+        return (global::Bentley.Structural.Ism.Api_5_0.IsmObjectType)(((Bentley.Structural.Ism.Api_5_0.IIsmObject)(mIIsmSpanningMember)).IsmType);
       }
     }
 

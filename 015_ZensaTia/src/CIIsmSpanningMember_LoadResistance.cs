@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpanningMember_LoadResistance : INullableIsmLoadResistance
     {
-        private IIsmSpanningMember mOriginal;
-        public CIIsmSpanningMember_LoadResistance(IIsmSpanningMember Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember mOriginal;
+        public CIIsmSpanningMember_LoadResistance(Bentley.Structural.Ism.Api_5_0.IIsmSpanningMember Original)
         {
             mOriginal = Original;
         }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_ActualSpacing : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_ActualSpacing(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_ActualSpacing(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // The cast assumes the spiral tie also implements IIsmPerpendicularRebar; if it
                 // does not, the access throws.
-                if ((mOriginal as IIsmPerpendicularRebar).ActualSpacing != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).ActualSpacing != null)
                 {
-                    return (mOriginal as IIsmPerpendicularRebar).ActualSpacing.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).ActualSpacing.Value;
                 }
                 else
                 {
@@ -39,7 +39,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmPerpendicularRebar).ActualSpacing != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).ActualSpacing != null;
             }
         }
 

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_AutoBarCount : INullableInt
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_AutoBarCount(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_AutoBarCount(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // A missing count throws; callers should check HasValue before reading.
-                if ((mOriginal as IIsmPerpendicularRebar).AutoBarCount != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoBarCount != null)
                 {
-                    return (mOriginal as IIsmPerpendicularRebar).AutoBarCount.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoBarCount.Value;
                 }
                 else
                 {
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmPerpendicularRebar).AutoBarCount != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoBarCount != null;
             }
         }
 

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_AutoDetailedLength : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_AutoDetailedLength(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_AutoDetailedLength(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // Reading throws when no length is present; zero is not substituted.
-                if ((mOriginal as IIsmPerpendicularRebar).AutoDetailedLength != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoDetailedLength != null)
                 {
-                    return (mOriginal as IIsmPerpendicularRebar).AutoDetailedLength.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoDetailedLength.Value;
                 }
                 else
                 {
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmPerpendicularRebar).AutoDetailedLength != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoDetailedLength != null;
             }
         }
 

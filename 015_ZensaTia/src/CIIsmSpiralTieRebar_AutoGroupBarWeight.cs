@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_AutoGroupBarWeight : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_AutoGroupBarWeight(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_AutoGroupBarWeight(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // An absent weight throws, so callers should test HasValue first.
-                if ((mOriginal as IIsmPerpendicularRebar).AutoGroupBarWeight != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoGroupBarWeight != null)
                 {
-                    return (mOriginal as IIsmPerpendicularRebar).AutoGroupBarWeight.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoGroupBarWeight.Value;
                 }
                 else
                 {
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmPerpendicularRebar).AutoGroupBarWeight != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoGroupBarWeight != null;
             }
         }
 

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_AutoLayoutLength : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_AutoLayoutLength(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_AutoLayoutLength(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // A missing length throws on read instead of returning zero.
-                if ((mOriginal as IIsmPerpendicularRebar).AutoLayoutLength != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoLayoutLength != null)
                 {
-                    return (mOriginal as IIsmPerpendicularRebar).AutoLayoutLength.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoLayoutLength.Value;
                 }
                 else
                 {
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmPerpendicularRebar).AutoLayoutLength != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar).AutoLayoutLength != null;
             }
         }
 

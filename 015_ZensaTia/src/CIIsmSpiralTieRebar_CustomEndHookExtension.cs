@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_CustomEndHookExtension : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_CustomEndHookExtension(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_CustomEndHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -18,9 +18,9 @@ namespace ZensaTia
             get
             {
                 // Reading throws when no extension is stored; check HasValue first.
-                if ((mOriginal as IIsmRebar).CustomEndHookExtension != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomEndHookExtension.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension.Value;
                 }
                 else
                 {
@@ -29,7 +29,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomEndHookExtension = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension = value;
             }
         }
 
@@ -37,7 +37,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomEndHookExtension != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension != null;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomEndHookExtension = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomEndHookExtension = null;
         }
     }
 }

@@ -8,8 +8,8 @@ namespace ZensaTia
     /// </summary>
     internal class CIIsmSpiralTieRebar_CustomStartHookExtension : INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal;
-        public CIIsmSpiralTieRebar_CustomStartHookExtension(IIsmSpiralTieRebar Original)
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal;
+        public CIIsmSpiralTieRebar_CustomStartHookExtension(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original)
         {
             mOriginal = Original;
         }
@@ -19,9 +19,9 @@ namespace ZensaTia
             {
                 // The cast assumes the spiral tie implements IIsmRebar; a missing value throws
                 // rather than returning zero.
-                if ((mOriginal as IIsmRebar).CustomStartHookExtension != null)
+                if ((mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension != null)
                 {
-                    return (mOriginal as IIsmRebar).CustomStartHookExtension.Value;
+                    return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension.Value;
                 }
                 else
                 {
@@ -30,7 +30,7 @@ namespace ZensaTia
             }
             set
             {
-                (mOriginal as IIsmRebar).CustomStartHookExtension = value;
+                (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension = value;
             }
         }
 
@@ -38,7 +38,7 @@ namespace ZensaTia
         {
             get
             {
-                return (mOriginal as IIsmRebar).CustomStartHookExtension != null;
+                return (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension != null;
             }
         }
 
@@ -47,7 +47,7 @@ namespace ZensaTia
         /// </summary>
         public void Clear()
         {
-            (mOriginal as IIsmRebar).CustomStartHookExtension = null;
+            (mOriginal as Bentley.Structural.Ism.Api_5_0.IIsmRebar).CustomStartHookExtension = null;
         }
     }
 }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_CustomStartHookRadius : WellaNor.INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_CustomStartHookRadius(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_CustomStartHookRadius(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
@@ -21,12 +21,12 @@ namespace ZensaTia
 
 // Reading with no value present throws, so callers should check HasValue first.
 get{
-   if (((IIsmRebar)mOriginal).CustomStartHookRadius.HasValue)
-   return ((IIsmRebar)mOriginal).CustomStartHookRadius.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
-set{((IIsmRebar)mOriginal).CustomStartHookRadius = value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius = value;
 }
 }
  
@@ -34,7 +34,7 @@ set{((IIsmRebar)mOriginal).CustomStartHookRadius = value;
         {
             get
             {
-                return ((IIsmRebar)mOriginal).CustomStartHookRadius.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius.HasValue;
             }
         }
 
@@ -43,7 +43,7 @@ set{((IIsmRebar)mOriginal).CustomStartHookRadius = value;
         /// </summary>
         public void Clear()
         {
-            ((IIsmRebar)mOriginal).CustomStartHookRadius = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).CustomStartHookRadius = null;
         }
     }
 }

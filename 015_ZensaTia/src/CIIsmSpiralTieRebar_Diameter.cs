@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_Diameter : WellaNor.INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_Diameter(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_Diameter(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  

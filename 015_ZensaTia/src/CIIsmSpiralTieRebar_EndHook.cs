@@ -10,25 +10,25 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_EndHook : ZensaTia.INullableIsmRebarHook
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_EndHook(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_EndHook(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmRebarHook Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value
         {
 
 // The enum is converted by its underlying number, so both IsmRebarHook enums must keep matching
 // member values.
 get{
-   if (((IIsmRebar)mOriginal).EndHook.HasValue)
-   return (ZensaTia.IsmRebarHook)((IIsmRebar)mOriginal).EndHook.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.HasValue)
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
 // A number with no named member in the model enum still passes through this conversion unchanged.
-set{((IIsmRebar)mOriginal).EndHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarHook)value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarHook)value;
 }
 }
  
@@ -36,13 +36,13 @@ set{((IIsmRebar)mOriginal).EndHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarHoo
         {
             get
             {
-                return ((IIsmRebar)mOriginal).EndHook.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmRebar)mOriginal).EndHook = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook = null;
         }
     }
 }

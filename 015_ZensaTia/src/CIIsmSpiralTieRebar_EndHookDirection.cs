@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_EndHookDirection : WellaNor.INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_EndHookDirection(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_EndHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
@@ -21,12 +21,12 @@ namespace ZensaTia
 
 // Throws when no direction is stored, so callers should test HasValue before reading.
 get{
-   if (((IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue)
-   return ((IIsmPerpendicularRebar)mOriginal).EndHookDirection.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
-set{((IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
 }
 }
  
@@ -34,7 +34,7 @@ set{((IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
         {
             get
             {
-                return ((IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection.HasValue;
             }
         }
 
@@ -43,7 +43,7 @@ set{((IIsmPerpendicularRebar)mOriginal).EndHookDirection = value;
         /// </summary>
         public void Clear()
         {
-            ((IIsmPerpendicularRebar)mOriginal).EndHookDirection = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).EndHookDirection = null;
         }
     }
 }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_SpaceCount : WellaNor.INullableInt
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_SpaceCount(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_SpaceCount(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
@@ -21,8 +21,8 @@ namespace ZensaTia
 
 // Throws when the count is absent. Check HasValue first.
 get{
-   if (((IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue)
-   return ((IIsmPerpendicularRebar)mOriginal).SpaceCount.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
@@ -35,7 +35,7 @@ set{throw new System.Exception("It's readonly");
         {
             get
             {
-                return ((IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).SpaceCount.HasValue;
             }
         }
 

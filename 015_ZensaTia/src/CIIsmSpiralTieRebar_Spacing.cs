@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_Spacing : WellaNor.INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_Spacing(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_Spacing(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
@@ -21,12 +21,12 @@ namespace ZensaTia
 
 // An absent spacing throws here instead of returning zero, so callers should test HasValue first.
 get{
-   if (((IIsmPerpendicularRebar)mOriginal).Spacing.HasValue)
-   return ((IIsmPerpendicularRebar)mOriginal).Spacing.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
-set{((IIsmPerpendicularRebar)mOriginal).Spacing = value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing = value;
 }
 }
  
@@ -34,7 +34,7 @@ set{((IIsmPerpendicularRebar)mOriginal).Spacing = value;
         {
             get
             {
-                return ((IIsmPerpendicularRebar)mOriginal).Spacing.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing.HasValue;
             }
         }
 
@@ -43,7 +43,7 @@ set{((IIsmPerpendicularRebar)mOriginal).Spacing = value;
         /// </summary>
         public void Clear()
         {
-            ((IIsmPerpendicularRebar)mOriginal).Spacing = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).Spacing = null;
         }
     }
 }

@@ -10,25 +10,25 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_StartHook : ZensaTia.INullableIsmRebarHook
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_StartHook(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_StartHook(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmRebarHook Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value
         {
 
 // The enum is converted by its underlying number, so both IsmRebarHook enums must keep matching
 // member values.
 get{
-   if (((IIsmRebar)mOriginal).StartHook.HasValue)
-   return (ZensaTia.IsmRebarHook)((IIsmRebar)mOriginal).StartHook.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.HasValue)
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
 // An unnamed number passes through this conversion unchanged in both directions.
-set{((IIsmRebar)mOriginal).StartHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarHook)value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarHook)value;
 }
 }
  
@@ -36,13 +36,13 @@ set{((IIsmRebar)mOriginal).StartHook = (Bentley.Structural.Ism.Api_5_0.IsmRebarH
         {
             get
             {
-                return ((IIsmRebar)mOriginal).StartHook.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmRebar)mOriginal).StartHook = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook = null;
         }
     }
 }

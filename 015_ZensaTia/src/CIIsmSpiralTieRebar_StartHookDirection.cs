@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_StartHookDirection : WellaNor.INullableDouble
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_StartHookDirection(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_StartHookDirection(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
@@ -21,12 +21,12 @@ namespace ZensaTia
 
 // Throws when no direction is stored, so callers should check HasValue before reading the value.
 get{
-   if (((IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue)
-   return ((IIsmPerpendicularRebar)mOriginal).StartHookDirection.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
-set{((IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
 }
 }
  
@@ -34,7 +34,7 @@ set{((IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
         {
             get
             {
-                return ((IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection.HasValue;
             }
         }
 
@@ -43,7 +43,7 @@ set{((IIsmPerpendicularRebar)mOriginal).StartHookDirection = value;
         /// </summary>
         public void Clear()
         {
-            ((IIsmPerpendicularRebar)mOriginal).StartHookDirection = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmPerpendicularRebar)mOriginal).StartHookDirection = null;
         }
     }
 }

@@ -10,24 +10,24 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSpiralTieRebar_Use : ZensaTia.INullableIsmRebarUse
     {
-        private IIsmSpiralTieRebar mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar mOriginal; 
  
-        public CIIsmSpiralTieRebar_Use(IIsmSpiralTieRebar Original) {
+        public CIIsmSpiralTieRebar_Use(Bentley.Structural.Ism.Api_5_0.IIsmSpiralTieRebar Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmRebarUse Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse Value
         {
 
 // The enum is converted by its underlying number, so both IsmRebarUse enums must keep matching
 // member values.
 get{
-   if (((IIsmRebar)mOriginal).Use.HasValue)
-   return (ZensaTia.IsmRebarUse)((IIsmRebar)mOriginal).Use.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.HasValue)
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
-set{((IIsmRebar)mOriginal).Use = (Bentley.Structural.Ism.Api_5_0.IsmRebarUse)value;
+set{((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use = (Bentley.Structural.Ism.Api_5_0.IsmRebarUse)value;
 }
 }
  
@@ -35,7 +35,7 @@ set{((IIsmRebar)mOriginal).Use = (Bentley.Structural.Ism.Api_5_0.IsmRebarUse)val
         {
             get
             {
-                return ((IIsmRebar)mOriginal).Use.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.HasValue;
             }
         }
 
@@ -44,7 +44,7 @@ set{((IIsmRebar)mOriginal).Use = (Bentley.Structural.Ism.Api_5_0.IsmRebarUse)val
         /// </summary>
         public void Clear()
         {
-            ((IIsmRebar)mOriginal).Use = null;
+            ((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use = null;
         }
     }
 }

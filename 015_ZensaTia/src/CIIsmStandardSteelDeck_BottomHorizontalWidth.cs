@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_BottomHorizontalWidth : WellaNor.INullableDouble
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_BottomHorizontalWidth(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_BottomHorizontalWidth(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  

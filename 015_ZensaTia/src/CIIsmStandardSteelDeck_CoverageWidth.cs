@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_CoverageWidth : WellaNor.INullableDouble
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_CoverageWidth(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_CoverageWidth(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  
@@ -21,8 +21,8 @@ namespace ZensaTia
 
 // Throws when no width is stored, so callers should check HasValue first.
 get{
-   if (((IIsmSteelDeck)mOriginal).CoverageWidth.HasValue)
-   return ((IIsmSteelDeck)mOriginal).CoverageWidth.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).CoverageWidth.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).CoverageWidth.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
@@ -35,7 +35,7 @@ set{throw new System.Exception("It's readonly");
         {
             get
             {
-                return ((IIsmSteelDeck)mOriginal).CoverageWidth.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).CoverageWidth.HasValue;
             }
         }
 

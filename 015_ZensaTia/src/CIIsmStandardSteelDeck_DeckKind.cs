@@ -10,19 +10,19 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_DeckKind : ZensaTia.INullableIsmSteelDeckKind
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_DeckKind(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_DeckKind(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmSteelDeckKind Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind Value
         {
 
 // The enum is converted by its underlying number, so both enums must keep matching member values.
 get{
-   if (((IIsmSteelDeck)mOriginal).DeckKind.HasValue)
-   return (ZensaTia.IsmSteelDeckKind)((IIsmSteelDeck)mOriginal).DeckKind.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).DeckKind.HasValue)
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind)((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).DeckKind.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
@@ -35,7 +35,7 @@ set{throw new System.Exception("It's readonly");
         {
             get
             {
-                return ((IIsmSteelDeck)mOriginal).DeckKind.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).DeckKind.HasValue;
             }
         }
 

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_Depth : WellaNor.INullableDouble
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_Depth(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_Depth(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_SheetWidth : WellaNor.INullableDouble
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_SheetWidth(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_SheetWidth(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  
@@ -21,8 +21,8 @@ namespace ZensaTia
 
 // Throws when the width is absent, so callers should test HasValue first.
 get{
-   if (((IIsmSteelDeck)mOriginal).SheetWidth.HasValue)
-   return ((IIsmSteelDeck)mOriginal).SheetWidth.Value;
+   if (((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).SheetWidth.HasValue)
+   return ((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).SheetWidth.Value;
 else
    throw new System.Exception("Doesn't have value");
 }
@@ -35,7 +35,7 @@ set{throw new System.Exception("It's readonly");
         {
             get
             {
-                return ((IIsmSteelDeck)mOriginal).SheetWidth.HasValue;
+                return ((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).SheetWidth.HasValue;
             }
         }
 

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmStandardSteelDeck_TopHorizontalWidth : WellaNor.INullableDouble
     {
-        private IIsmStandardSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck mOriginal; 
  
-        public CIIsmStandardSteelDeck_TopHorizontalWidth(IIsmStandardSteelDeck Original) {
+        public CIIsmStandardSteelDeck_TopHorizontalWidth(Bentley.Structural.Ism.Api_5_0.IIsmStandardSteelDeck Original) {
             mOriginal = Original;
         }
  

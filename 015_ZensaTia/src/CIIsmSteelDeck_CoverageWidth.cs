@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_CoverageWidth : WellaNor.INullableDouble
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_CoverageWidth(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_CoverageWidth(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  

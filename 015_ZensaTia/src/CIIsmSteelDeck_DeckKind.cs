@@ -9,19 +9,19 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_DeckKind : ZensaTia.INullableIsmSteelDeckKind
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_DeckKind(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_DeckKind(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmSteelDeckKind Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind Value
         {
 
 // The enum is converted by its underlying number, so both enums must keep matching member values.
 get{
    if (mOriginal.DeckKind.HasValue)
-   return (ZensaTia.IsmSteelDeckKind)mOriginal.DeckKind.Value;
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind)mOriginal.DeckKind.Value;
 else
    throw new System.Exception("Doesn't have value");
 }

@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_Depth : WellaNor.INullableDouble
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_Depth(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_Depth(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  

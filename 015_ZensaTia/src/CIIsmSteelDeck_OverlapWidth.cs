@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_OverlapWidth : WellaNor.INullableDouble
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_OverlapWidth(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_OverlapWidth(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  

@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_SheetWidth : WellaNor.INullableDouble
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_SheetWidth(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_SheetWidth(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  

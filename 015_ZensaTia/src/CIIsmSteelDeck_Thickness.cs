@@ -9,9 +9,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelDeck_Thickness : WellaNor.INullableDouble
     {
-        private IIsmSteelDeck mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck mOriginal; 
  
-        public CIIsmSteelDeck_Thickness(IIsmSteelDeck Original) {
+        public CIIsmSteelDeck_Thickness(Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck Original) {
             mOriginal = Original;
         }
  

@@ -9,19 +9,19 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteelJoist_Bearing : ZensaTia.INullableIsmSteelJoistBearing
     {
-        private IIsmSteelJoist mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist mOriginal; 
  
-        public CIIsmSteelJoist_Bearing(IIsmSteelJoist Original) {
+        public CIIsmSteelJoist_Bearing(Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist Original) {
             mOriginal = Original;
         }
  
-        public ZensaTia.IsmSteelJoistBearing Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing Value
         {
 
 // The enum is converted by its underlying number, so both enums must keep matching member values.
 get{
    if (mOriginal.Bearing.HasValue)
-   return (ZensaTia.IsmSteelJoistBearing)mOriginal.Bearing.Value;
+   return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing)mOriginal.Bearing.Value;
 else
    throw new System.Exception("Doesn't have value");
 }

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteel_ElasticModulus : WellaNor.INullableDouble
     {
-        private IIsmSteel mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteel mOriginal; 
  
-        public CIIsmSteel_ElasticModulus(IIsmSteel Original) {
+        public CIIsmSteel_ElasticModulus(Bentley.Structural.Ism.Api_5_0.IIsmSteel Original) {
             mOriginal = Original;
         }
  

@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteel_PoissonsRatio : WellaNor.INullableDouble
     {
-        private IIsmSteel mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteel mOriginal; 
  
-        public CIIsmSteel_PoissonsRatio(IIsmSteel Original) {
+        public CIIsmSteel_PoissonsRatio(Bentley.Structural.Ism.Api_5_0.IIsmSteel Original) {
             mOriginal = Original;
         }
  

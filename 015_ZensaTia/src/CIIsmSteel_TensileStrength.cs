@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteel_TensileStrength : WellaNor.INullableDouble
     {
-        private IIsmSteel mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteel mOriginal; 
  
-        public CIIsmSteel_TensileStrength(IIsmSteel Original) {
+        public CIIsmSteel_TensileStrength(Bentley.Structural.Ism.Api_5_0.IIsmSteel Original) {
             mOriginal = Original;
         }
  

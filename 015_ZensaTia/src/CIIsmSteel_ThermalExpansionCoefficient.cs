@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteel_ThermalExpansionCoefficient : WellaNor.INullableDouble
     {
-        private IIsmSteel mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteel mOriginal; 
  
-        public CIIsmSteel_ThermalExpansionCoefficient(IIsmSteel Original) {
+        public CIIsmSteel_ThermalExpansionCoefficient(Bentley.Structural.Ism.Api_5_0.IIsmSteel Original) {
             mOriginal = Original;
         }
  

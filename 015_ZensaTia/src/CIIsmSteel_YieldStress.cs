@@ -10,9 +10,9 @@ namespace ZensaTia
     /// </summary>
     class CIIsmSteel_YieldStress : WellaNor.INullableDouble
     {
-        private IIsmSteel mOriginal; 
+        private Bentley.Structural.Ism.Api_5_0.IIsmSteel mOriginal; 
  
-        public CIIsmSteel_YieldStress(IIsmSteel Original) {
+        public CIIsmSteel_YieldStress(Bentley.Structural.Ism.Api_5_0.IIsmSteel Original) {
             mOriginal = Original;
         }
  

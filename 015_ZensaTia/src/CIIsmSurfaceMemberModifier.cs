@@ -15,7 +15,7 @@ namespace ZensaTia
  		/// Every wrapper made by this class, and every GetInterface overload, hands out this one
  		/// object, so a change made through any of them reaches the same model object.
  		/// </summary>
- 		IIsmSurfaceMemberModifier mIIsmSurfaceMemberModifier;
+ 		Bentley.Structural.Ism.Api_5_0.IIsmSurfaceMemberModifier mIIsmSurfaceMemberModifier;
 		CIIsmSurfaceMemberModifier_Use mUse;
 		CIIsmSurfaceMemberModifier_ModificationPriority mModificationPriority;
 		CIIsmSurfaceMemberModifier_PlacementSurface mPlacementSurface;

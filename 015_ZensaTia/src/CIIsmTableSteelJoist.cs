@@ -156,7 +156,7 @@ namespace ZensaTia
             // locals start at default.
             Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing bearing_I = default(Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing);
             bool RetVal = (((Bentley.Structural.Ism.Api_5_0.IIsmParametricSteelJoist)mIIsmTableSteelJoist).GetParallelChord(out depth, out bearing_I));
-            bearing = (ZensaTia.IsmSteelJoistBearing)bearing_I;
+            bearing = (global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing)bearing_I;
             return RetVal;
         }
         /// <summary>
@@ -168,8 +168,8 @@ namespace ZensaTia
             Bentley.Structural.Ism.Api_5_0.IsmLimitState loadKind_I = default(Bentley.Structural.Ism.Api_5_0.IsmLimitState);
             Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing bearing_I = default(Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing);
             bool RetVal = (((Bentley.Structural.Ism.Api_5_0.IIsmParametricSteelJoist)mIIsmTableSteelJoist).GetSjiGirderParallelChord(out depth, out spaces, out pointLoad, out loadKind_I, out bearing_I));
-            loadKind = (ZensaTia.IsmLimitState)loadKind_I;
-            bearing = (ZensaTia.IsmSteelJoistBearing)bearing_I;
+            loadKind = (global::Bentley.Structural.Ism.Api_5_0.IsmLimitState)loadKind_I;
+            bearing = (global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing)bearing_I;
             return RetVal;
         }
         /// <summary>

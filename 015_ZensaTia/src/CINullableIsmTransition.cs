@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Bentley.Structural.Ism.Api_5_0.Utilities;
 
 
 namespace ZensaTia

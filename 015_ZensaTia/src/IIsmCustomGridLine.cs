@@ -4,14 +4,12 @@ using System.Runtime.InteropServices;
 using Bentley.Structural.Ism.Api_5_0;
 
 using WellaNor;
-using Bentley_Structural_Ism_Api_5_0_Collections;
-using Bentley_Structural_Ism_Api_5_0_Collections_Generic;
 
 namespace ZensaTia {
     /// <summary>
     /// Grid line with an editable curve. Grid here is typed as the custom grid, not the base grid.
     /// </summary>
-    [Guid("5A6F3FENLERIO-5497-4559-8A98-0BB97423B9C6")] public interface IIsmCustomGridLine: IIsmGridLine {
+    [Guid("5A6F3F00-5497-4559-8A98-0BB97423B9C6")] public interface IIsmCustomGridLine: IIsmGridLine {
         [ComVisible(false)] new Bentley.Structural.Ism.Api_5_0.IIsmCustomGridLine GetInterface();
         IIsmCustomGrid Grid { get; }
         IIsmCurve3D Location { get; set; }

@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using Bentley.Structural.Ism.Api_5_0;
 
 using WellaNor;
-using Bentley_Structural_Ism_Api_5_0_Collections;
-using Bentley_Structural_Ism_Api_5_0_Collections_Generic;
 
 namespace ZensaTia {
     /// <summary>

@@ -4,14 +4,12 @@ using System.Runtime.InteropServices;
 using Bentley.Structural.Ism.Api_5_0;
 
 using WellaNor;
-using Bentley_Structural_Ism_Api_5_0_Collections;
-using Bentley_Structural_Ism_Api_5_0_Collections_Generic;
 
 namespace ZensaTia {
     /// <summary>
     /// 3D elliptical arc in its own R/S/T axis frame. Every transform returns a new arc.
     /// </summary>
-    [Guid("FB2B10E2-5AF5-4AD5-9FENLERIO-6DBC5A8D7268")] public interface IIsmEllipticalArc3D: IIsmCurve3D {
+    [Guid("FB2B10E2-5AF5-4AD5-9F00-6DBC5A8D7268")] public interface IIsmEllipticalArc3D: IIsmCurve3D {
         [ComVisible(false)] new Bentley.Structural.Ism.Api_5_0.IIsmEllipticalArc3D GetInterface();
         IIsmPoint3D Center { get; }
         IIsmPoint3D RAxis { get; }

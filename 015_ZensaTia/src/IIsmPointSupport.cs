@@ -23,9 +23,9 @@ namespace ZensaTia
         ZensaTia.INullableIsmFixityDirection SAxisTranslationDirection { get; }
         ZensaTia.INullableIsmFixityDirection TAxisTranslationDirection { get; }
 
-        ZensaTia.IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
-        ZensaTia.IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
-        ZensaTia.IsmFixityDirection EffectiveTAxisTranslationDirection { get; }
+        global::Bentley.Structural.Ism.Api_5_0.IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
+        global::Bentley.Structural.Ism.Api_5_0.IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
+        global::Bentley.Structural.Ism.Api_5_0.IsmFixityDirection EffectiveTAxisTranslationDirection { get; }
 
         /// <summary>
         /// The stiffness values are nullable, with one translation and one rotation value per local

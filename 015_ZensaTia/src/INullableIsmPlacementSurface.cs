@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmPlacementSurface
     {
         // Properties
-        IsmPlacementSurface Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmPlacementSurface Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a surface; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmRebarCoating
     {
         // Properties
-        IsmRebarCoating Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmRebarCoating Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a coating; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmRebarDetailingCode
     {
         // Properties
-        IsmRebarDetailingCode Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmRebarDetailingCode Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a detailing code; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmRebarHook
     {
         // Properties
-        IsmRebarHook Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a hook; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmRebarSurface
     {
         // Properties
-        IsmRebarSurface Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmRebarSurface Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a rebar surface; Clear resets it to no value.
         /// </summary>

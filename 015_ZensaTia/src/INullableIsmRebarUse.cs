@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmRebarUse
     {
         // Properties
-        IsmRebarUse Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmRebarUse Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a rebar use; Clear resets it to no value.
         /// </summary>

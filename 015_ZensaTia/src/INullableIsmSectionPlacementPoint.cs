@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSectionPlacementPoint
     {
         // Properties
-        IsmSectionPlacementPoint Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSectionPlacementPoint Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a placement point; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSteelDeckKind
     {
         // Properties
-        IsmSteelDeckKind Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a deck kind; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSteelJoistBearing
     {
         // Properties
-        IsmSteelJoistBearing Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a joist bearing; Clear resets it to no value.
         /// </summary>

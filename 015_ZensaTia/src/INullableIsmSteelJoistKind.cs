@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSteelJoistKind
     {
         // Properties
-        IsmSteelJoistKind Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a joist kind; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSurfaceMemberBendingBehavior
     {
         // Properties
-        IsmSurfaceMemberBendingBehavior Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberBendingBehavior Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a bending behaviour; Clear resets it to no value.
         /// </summary>

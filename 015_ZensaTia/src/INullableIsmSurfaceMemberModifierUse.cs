@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSurfaceMemberModifierUse
     {
         // Properties
-        IsmSurfaceMemberModifierUse Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberModifierUse Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a modifier use; Clear resets it to no value.
         /// </summary>

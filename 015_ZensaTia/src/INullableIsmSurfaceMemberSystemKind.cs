@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSurfaceMemberSystemKind
     {
         // Properties
-        IsmSurfaceMemberSystemKind Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberSystemKind Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a system kind; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmSurfaceMemberUse
     {
         // Properties
-        IsmSurfaceMemberUse Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmSurfaceMemberUse Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a member use; Clear resets it to no value.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ZensaTia
     public interface INullableIsmTransition
     {
         // Properties
-        IsmTransition Value { get; set; }
+        Bentley.Structural.Ism.Api_5_0.IsmTransition Value { get; set; }
         /// <summary>
         /// Tells whether Value holds a transition; Clear resets it to no value.
         /// </summary>

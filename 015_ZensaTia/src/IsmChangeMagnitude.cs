@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Zero means no magnitude was given; Major and Minor keep their numeric codes, so never

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Each member takes its value from IsmFixityDirection, so casting between the two enums keeps

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// R and S are kept as named; zero is the unset default.

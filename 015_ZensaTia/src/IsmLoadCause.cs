@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Tens within each hundred refine one cause family, such as DeadStructure 110 under

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Unknown is 10000, apart from the shape kinds, and differs from Unset, which is zero; rounded

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// None at 30 is an explicit no-coating choice, unlike Unset at zero; Other is 1000.

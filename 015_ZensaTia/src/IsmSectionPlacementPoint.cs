@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Values 1 to 9 run left to right, then bottom to top across a 3 by 3 grid. Centroid and

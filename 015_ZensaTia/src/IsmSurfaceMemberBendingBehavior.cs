@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// Values are not in order: TwoWay is 7 and TwoWayTwistFree is 3, so order by name differs from

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace ZensaTia
+namespace ZensaTia.Enums
 {
     /// <summary>
     /// ColumnCapital is the only use beyond Unset.

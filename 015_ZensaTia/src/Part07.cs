@@ -11,7 +11,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmRebarHook Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value
         {
             get
             {
@@ -21,7 +21,7 @@ namespace ZensaTia
                 {
                     // The enum is cast across to the ZensaTia type by its underlying value, so
                     // both enums must keep matching values for every member.
-                    return (ZensaTia.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
                 }
                 // Reading Value while the hook is unset throws, so callers should check HasValue
                 // first.
@@ -55,7 +55,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmRebarUse Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse Value
         {
             get
             {
@@ -63,7 +63,7 @@ namespace ZensaTia
                 {
                     // The cast keeps the numeric value, so the two IsmRebarUse enums must stay in
                     // step.
-                    return (ZensaTia.IsmRebarUse)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }

@@ -55,7 +55,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmSteelDeckKind Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind Value
         {
             get
             {
@@ -63,7 +63,7 @@ namespace ZensaTia
                 {
                     // The enum is cast by its underlying value, so both IsmSteelDeckKind enums
                     // must keep matching members.
-                    return (ZensaTia.IsmSteelDeckKind)((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).DeckKind.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelDeckKind)((Bentley.Structural.Ism.Api_5_0.IIsmSteelDeck)mOriginal).DeckKind.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }

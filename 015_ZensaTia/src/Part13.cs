@@ -10,7 +10,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmSteelJoistBearing Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing Value
         {
             get
             {
@@ -18,7 +18,7 @@ namespace ZensaTia
                 {
                     // The cast keeps the numeric value, so both IsmSteelJoistBearing enums must
                     // stay in step.
-                    return (ZensaTia.IsmSteelJoistBearing)((Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist)mOriginal).Bearing.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistBearing)((Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist)mOriginal).Bearing.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }
@@ -51,7 +51,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmSteelJoistKind Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind Value
         {
             get
             {
@@ -59,7 +59,7 @@ namespace ZensaTia
                 {
                     // The enum is cast by its underlying value, so both IsmSteelJoistKind enums
                     // must keep matching members.
-                    return (ZensaTia.IsmSteelJoistKind)((Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist)mOriginal).JoistKind.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmSteelJoistKind)((Bentley.Structural.Ism.Api_5_0.IIsmSteelJoist)mOriginal).JoistKind.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }

@@ -361,7 +361,7 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmRebarHook Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value
         {
             get
             {
@@ -369,7 +369,7 @@ namespace ZensaTia
                 {
                     // The enum is cast by its underlying value, so both IsmRebarHook enums must
                     // keep matching members.
-                    return (ZensaTia.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).EndHook.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }
@@ -518,13 +518,13 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmRebarHook Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook Value
         {
             get
             {
                 if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook != null)
                 {
-                    return (ZensaTia.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarHook)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).StartHook.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }
@@ -594,13 +594,13 @@ namespace ZensaTia
         {
             mOriginal = Original;
         }
-        public ZensaTia.IsmRebarUse Value
+        public global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse Value
         {
             get
             {
                 if (((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use != null)
                 {
-                    return (ZensaTia.IsmRebarUse)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
+                    return (global::Bentley.Structural.Ism.Api_5_0.IsmRebarUse)((Bentley.Structural.Ism.Api_5_0.IIsmRebar)mOriginal).Use.Value;
                 }
                 throw new System.Exception("Doesn't have value");
             }

@@ -23,9 +23,9 @@ namespace ZensaTia
             // Unwraps first so the check runs against the library object's real type, since the
             // wrapper class would report only the interfaces it was built for.
             System.Type type = (Object as ITypeCast).GetOriginalObject().GetType();
-// GetInterface matches by simple name, so the returned string must equal the library interface
-// name exactly, with no namespace.
-System.Type iface = type.GetInterface(ConvertGuidToWrapperNameInterface(TypeCast));
+// The library object implements the 3.0, 4.0 and 5.0 interfaces of the same simple name, so the
+// 5.0 one is asked for by its full name.
+System.Type iface = type.GetInterface("Bentley.Structural.Ism.Api_5_0." + ConvertGuidToWrapperNameInterface(TypeCast));
 if (iface == null)
 {
     return false;

@@ -26,9 +26,9 @@ public class CIIsmLineSegment2D : ITypeCast, ZensaTia.IIsmLineSegment2D, ZensaTi
   {
     mIIsmLineSegment2D = IIsmLineSegment2D;
   }
-  ZensaTia.IsmCurve2DType ZensaTia.IIsmCurve2D.CurveType
+  global::Bentley.Structural.Ism.Api_5_0.IsmCurve2DType ZensaTia.IIsmCurve2D.CurveType
   {
-    get { return (ZensaTia.IsmCurve2DType)mIIsmLineSegment2D.CurveType; }
+    get { return (global::Bentley.Structural.Ism.Api_5_0.IsmCurve2DType)mIIsmLineSegment2D.CurveType; }
   }
   ZensaTia.IIsmPoint2D ZensaTia.IIsmCurve2D.StartPoint
   {
@@ -277,9 +277,9 @@ public class CIIsmLineSegment3D : ITypeCast, ZensaTia.IIsmLineSegment3D, ZensaTi
   {
     mIIsmLineSegment3D = IIsmLineSegment3D;
   }
-  ZensaTia.IsmCurve3DType ZensaTia.IIsmCurve3D.CurveType
+  global::Bentley.Structural.Ism.Api_5_0.IsmCurve3DType ZensaTia.IIsmCurve3D.CurveType
   {
-    get { return (ZensaTia.IsmCurve3DType)mIIsmLineSegment3D.CurveType; }
+    get { return (global::Bentley.Structural.Ism.Api_5_0.IsmCurve3DType)mIIsmLineSegment3D.CurveType; }
   }
   ZensaTia.IIsmPoint3D ZensaTia.IIsmCurve3D.StartPoint
   {

@@ -14,7 +14,7 @@ public interface IList_IIsmProxy_
     /// below. Every IList_ interface in this file follows the same pattern.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmProxy> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmProxy> GetInterface ();
     /// <summary>
     /// COM clients see this indexer as a default Item property. The Guid above fixes this
     /// interface's identity for registered clients, and COM binds members by their position in the
@@ -65,7 +65,7 @@ public interface IList_IIsmRadialGridLine_
     /// This generic view is hidden from COM for the same reason as in IList_IIsmProxy_.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRadialGridLine> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRadialGridLine> GetInterface ();
     /// <summary>
     /// Member order here matches the other IList_ interfaces; it must not change while clients are
     /// bound to this Guid.
@@ -99,7 +99,7 @@ public interface IList_IIsmRadialGrid_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRadialGrid> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRadialGrid> GetInterface ();
     IIsmRadialGrid this[int Index]
         {
         get;
@@ -129,7 +129,7 @@ public interface IList_IIsmRebarCage_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRebarCage> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRebarCage> GetInterface ();
     IIsmRebarCage this[int Index]
         {
         get;
@@ -159,7 +159,7 @@ public interface IList_IIsmRebarMaterial_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRebarMaterial> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRebarMaterial> GetInterface ();
     IIsmRebarMaterial this[int Index]
         {
         get;
@@ -189,7 +189,7 @@ public interface IList_IIsmRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRebar> GetInterface ();
     IIsmRebar this[int Index]
         {
         get;
@@ -219,7 +219,7 @@ public interface IList_IIsmRectangleParallelRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRectangleParallelRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRectangleParallelRebar> GetInterface ();
     IIsmRectangleParallelRebar this[int Index]
         {
         get;
@@ -249,7 +249,7 @@ public interface IList_IIsmRectangleTieRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmRectangleTieRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmRectangleTieRebar> GetInterface ();
     IIsmRectangleTieRebar this[int Index]
         {
         get;
@@ -279,7 +279,7 @@ public interface IList_IIsmShearStudZone_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmShearStudZone> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmShearStudZone> GetInterface ();
     IIsmShearStudZone this[int Index]
         {
         get;
@@ -309,7 +309,7 @@ public interface IList_IIsmSineWaveSteelDeck_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSineWaveSteelDeck> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSineWaveSteelDeck> GetInterface ();
     IIsmSineWaveSteelDeck this[int Index]
         {
         get;
@@ -339,7 +339,7 @@ public interface IList_IIsmSingleRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSingleRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSingleRebar> GetInterface ();
     IIsmSingleRebar this[int Index]
         {
         get;
@@ -369,7 +369,7 @@ public interface IList_IIsmSjiParallelChordJoistGirder_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSjiParallelChordJoistGirder> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSjiParallelChordJoistGirder> GetInterface ();
     IIsmSjiParallelChordJoistGirder this[int Index]
         {
         get;
@@ -399,7 +399,7 @@ public interface IList_IIsmSpanningMember_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSpanningMember> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSpanningMember> GetInterface ();
     IIsmSpanningMember this[int Index]
         {
         get;
@@ -429,7 +429,7 @@ public interface IList_IIsmSpiralTieRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSpiralTieRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSpiralTieRebar> GetInterface ();
     IIsmSpiralTieRebar this[int Index]
         {
         get;
@@ -459,7 +459,7 @@ public interface IList_IIsmStandardSteelDeck_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmStandardSteelDeck> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmStandardSteelDeck> GetInterface ();
     IIsmStandardSteelDeck this[int Index]
         {
         get;
@@ -489,7 +489,7 @@ public interface IList_IIsmStandardsError_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmStandardsError> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmStandardsError> GetInterface ();
     IIsmStandardsError this[int Index]
         {
         get;
@@ -519,7 +519,7 @@ public interface IList_IIsmSteel_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSteel> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSteel> GetInterface ();
     IIsmSteel this[int Index]
         {
         get;
@@ -549,7 +549,7 @@ public interface IList_IIsmStory_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmStory> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmStory> GetInterface ();
     IIsmStory this[int Index]
         {
         get;
@@ -579,7 +579,7 @@ public interface IList_IIsmStraightPerpendicularRebar_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmStraightPerpendicularRebar> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmStraightPerpendicularRebar> GetInterface ();
     IIsmStraightPerpendicularRebar this[int Index]
         {
         get;
@@ -609,7 +609,7 @@ public interface IList_IIsmSubStructure_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSubStructure> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSubStructure> GetInterface ();
     IIsmSubStructure this[int Index]
         {
         get;
@@ -639,7 +639,7 @@ public interface IList_IIsmSupportMember_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSupportMember> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSupportMember> GetInterface ();
     IIsmSupportMember this[int Index]
         {
         get;
@@ -669,7 +669,7 @@ public interface IList_IIsmSurfaceForceMemberLoad_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSurfaceForceMemberLoad> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSurfaceForceMemberLoad> GetInterface ();
     IIsmSurfaceForceMemberLoad this[int Index]
         {
         get;
@@ -699,7 +699,7 @@ public interface IList_IIsmSurfaceMemberModifier_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSurfaceMemberModifier> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSurfaceMemberModifier> GetInterface ();
     IIsmSurfaceMemberModifier this[int Index]
         {
         get;
@@ -729,7 +729,7 @@ public interface IList_IIsmSurfaceMemberOpening_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSurfaceMemberOpening> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSurfaceMemberOpening> GetInterface ();
     IIsmSurfaceMemberOpening this[int Index]
         {
         get;
@@ -759,7 +759,7 @@ public interface IList_IIsmSurfaceMemberRegion_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSurfaceMemberRegion> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSurfaceMemberRegion> GetInterface ();
     IIsmSurfaceMemberRegion this[int Index]
         {
         get;
@@ -789,7 +789,7 @@ public interface IList_IIsmSurfaceMember_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmSurfaceMember> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmSurfaceMember> GetInterface ();
     IIsmSurfaceMember this[int Index]
         {
         get;
@@ -819,7 +819,7 @@ public interface IList_IIsmTableSection_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmTableSection> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmTableSection> GetInterface ();
     IIsmTableSection this[int Index]
         {
         get;
@@ -849,7 +849,7 @@ public interface IList_IIsmTableSteelDeck_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmTableSteelDeck> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmTableSteelDeck> GetInterface ();
     IIsmTableSteelDeck this[int Index]
         {
         get;
@@ -879,7 +879,7 @@ public interface IList_IIsmTableSteelJoist_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmTableSteelJoist> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmTableSteelJoist> GetInterface ();
     IIsmTableSteelJoist this[int Index]
         {
         get;
@@ -909,7 +909,7 @@ public interface IList_IIsmTestResult_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmTestResult> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmTestResult> GetInterface ();
     IIsmTestResult this[int Index]
         {
         get;
@@ -939,7 +939,7 @@ public interface IList_IIsmTimber_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmTimber> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmTimber> GetInterface ();
     IIsmTimber this[int Index]
         {
         get;
@@ -969,7 +969,7 @@ public interface IList_IIsmVaryingSectionSegment_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmVaryingSectionSegment> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmVaryingSectionSegment> GetInterface ();
     IIsmVaryingSectionSegment this[int Index]
         {
         get;
@@ -999,7 +999,7 @@ public interface IList_IIsmVaryingSection_
     /// This generic view is hidden from COM; COM clients use the members below.
     /// </summary>
     [ComVisible (false)]
-    IList <IIsmVaryingSection> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IIsmVaryingSection> GetInterface ();
     IIsmVaryingSection this[int Index]
         {
         get;
@@ -1030,7 +1030,7 @@ public interface IList_IsmObjectType_
     /// its items are passed by value and cannot be null.
     /// </summary>
     [ComVisible (false)]
-    IList <IsmObjectType> GetInterface ();
+    IList<Bentley.Structural.Ism.Api_7_0.IsmObjectType> GetInterface ();
     IsmObjectType this[int Index]
         {
         get;

@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingBendComponent_Diameter : CalteRio.INullableDouble
   {
-    IIsmPipingBendComponent mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingBendComponent mOriginal;
 
-    public CIIsmPipingBendComponent_Diameter(IIsmPipingBendComponent Original)
+    public CIIsmPipingBendComponent_Diameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingBendComponent Original)
     {
       this.mOriginal = Original;
     }

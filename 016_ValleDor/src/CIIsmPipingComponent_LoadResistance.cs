@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingComponent_LoadResistance : INullableIsmLoadResistance
   {
-    IIsmPipingComponent mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent mOriginal;
 
-    public CIIsmPipingComponent_LoadResistance(IIsmPipingComponent Original)
+    public CIIsmPipingComponent_LoadResistance(Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent Original)
     {
       this.mOriginal = Original;
     }

@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingComponent_NominalDiameter : CalteRio.INullableDouble
   {
-    IIsmPipingComponent mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent mOriginal;
 
-    public CIIsmPipingComponent_NominalDiameter(IIsmPipingComponent Original)
+    public CIIsmPipingComponent_NominalDiameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent Original)
     {
       this.mOriginal = Original;
     }

@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingConstantSupport_MovementDistance : CalteRio.INullableDouble
   {
-    IIsmPipingConstantSupport mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingConstantSupport mOriginal;
 
-    public CIIsmPipingConstantSupport_MovementDistance(IIsmPipingConstantSupport Original)
+    public CIIsmPipingConstantSupport_MovementDistance(Bentley.Structural.Ism.Api_7_0.IIsmPipingConstantSupport Original)
     {
       this.mOriginal = Original;
     }

@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingDamperSupport_ComponentWeight : CalteRio.INullableDouble
   {
-    IIsmPipingDamperSupport mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingDamperSupport mOriginal;
 
-    public CIIsmPipingDamperSupport_ComponentWeight(IIsmPipingDamperSupport Original)
+    public CIIsmPipingDamperSupport_ComponentWeight(Bentley.Structural.Ism.Api_7_0.IIsmPipingDamperSupport Original)
     {
       this.mOriginal = Original;
     }

@@ -514,14 +514,14 @@ public class CIIsmPipingFlangeComponent : ValleDor.ITypeCast, ValleDor.IIsmPipin
 
     /// <summary>Type designation for the Api object.
     /// Read Only.</summary>
-    ValleDor.IsmObjectType ValleDor.IIsmObject.IsmType
+    Bentley.Structural.Ism.Api_7_0.IsmObjectType ValleDor.IIsmObject.IsmType
     {
         get
         {
             // The model's type code is cast directly to this library's enumeration, which relies
             // on the two enumerations sharing the same numeric values; a code with no matching
             // member still casts and yields an unnamed value.
-            return (ValleDor.IsmObjectType)mIIsmPipingFlangeComponent.IsmType;
+            return (Bentley.Structural.Ism.Api_7_0.IsmObjectType)mIIsmPipingFlangeComponent.IsmType;
         }
     }
 

@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.Api_7_0;
-using Bentley.Structural.Ism.Api_7_0.Com.EnumConverter;
 using System;
 
 namespace ValleDor
@@ -10,9 +9,9 @@ namespace ValleDor
   /// </summary>
   class CIIsmPipingFlangeComponent_BoltNutWeight : CalteRio.INullableDouble
   {
-    IIsmPipingFlangeComponent mOriginal;
+    Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-    public CIIsmPipingFlangeComponent_BoltNutWeight(IIsmPipingFlangeComponent Original)
+    public CIIsmPipingFlangeComponent_BoltNutWeight(Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original)
     {
       this.mOriginal = Original;
     }

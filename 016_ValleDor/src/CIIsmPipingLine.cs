@@ -351,11 +351,11 @@ namespace ValleDor
         /// the same number. A value with no named ValleDor member still passes through as a bare
         /// number.
         /// </summary>
-        ValleDor.IsmObjectType ValleDor.IIsmObject.IsmType
+        Bentley.Structural.Ism.Api_7_0.IsmObjectType ValleDor.IIsmObject.IsmType
         {
             get
             {
-                return (ValleDor.IsmObjectType) mIIsmPipingLine.IsmType;
+                return (Bentley.Structural.Ism.Api_7_0.IsmObjectType) mIIsmPipingLine.IsmType;
             }
         }
 

@@ -61,7 +61,7 @@ namespace ValleDor
         /// <summary>
         /// WeldSize
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble WeldSize
+        public CalteRio.INullableDouble WeldSize
         {
             get
             {
@@ -74,7 +74,7 @@ namespace ValleDor
         /// <summary>
         /// OffsetJoint
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble OffsetJoint
+        public CalteRio.INullableDouble OffsetJoint
         {
             get
             {
@@ -85,7 +85,7 @@ namespace ValleDor
         /// <summary>
         /// OffsetAverage
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble OffsetAverage
+        public CalteRio.INullableDouble OffsetAverage
         {
             get
             {
@@ -96,7 +96,7 @@ namespace ValleDor
         /// <summary>
         /// OffsetMaximum
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble OffsetMaximum
+        public CalteRio.INullableDouble OffsetMaximum
         {
             get
             {
@@ -107,7 +107,7 @@ namespace ValleDor
         /// <summary>
         /// StressIntensificationFactor
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble StressIntensificationFactor
+        public CalteRio.INullableDouble StressIntensificationFactor
         {
             get
             {
@@ -118,7 +118,7 @@ namespace ValleDor
         /// <summary>
         /// InPlaneStressIntensificationFactor
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble InPlaneStressIntensificationFactor
+        public CalteRio.INullableDouble InPlaneStressIntensificationFactor
         {
             get
             {
@@ -129,7 +129,7 @@ namespace ValleDor
         /// <summary>
         /// OutPlaneStressIntensificationFactor
         /// </summary>
-        public ValleDor.CalteRio.INullableDouble OutPlaneStressIntensificationFactor
+        public CalteRio.INullableDouble OutPlaneStressIntensificationFactor
         {
             get
             {
@@ -219,13 +219,13 @@ namespace ValleDor
             }
         }
 
-        ValleDor.IsmObjectType IIsmObject.IsmType
+        Bentley.Structural.Ism.Api_7_0.IsmObjectType IIsmObject.IsmType
         {
             get
             {
-                // The cast relies on ValleDor.IsmObjectType sharing numeric values with the
+                // The cast relies on Bentley.Structural.Ism.Api_7_0.IsmObjectType sharing numeric values with the
                 // wrapped enum; a value with no named member still passes through unchanged.
-                return (ValleDor.IsmObjectType) mIIsmPipingNode.IsmType;
+                return (Bentley.Structural.Ism.Api_7_0.IsmObjectType) mIIsmPipingNode.IsmType;
             }
         }
 
@@ -344,7 +344,7 @@ namespace ValleDor
             return mIIsmPipingNode.SupportsCommand(command);
         }
 
-        object IIsmObject.Command(string command, ValleDor.CalteRio.Object_Array parameters)
+        object IIsmObject.Command(string command, CalteRio.Object_Array parameters)
         {
             // The parameters array is unwrapped before the call, and the result is returned as the
             // raw object from the wrapped node without any COM wrapping.
@@ -367,7 +367,7 @@ namespace ValleDor
         /// The skip list is unwrapped before the call, and the returned errors are placed in a new
         /// list wrapper each time.
         /// </summary>
-        ValleDor.IList_IIsmStandardsError_ IIsmObject.StandardsCheck(ValleDor.CalteRio.IEnumerable_string_ skipChecks)
+        ValleDor.IList_IIsmStandardsError_ IIsmObject.StandardsCheck(CalteRio.IEnumerable_string_ skipChecks)
         {
             return new ValleDor.CIList_IIsmStandardsError_(mIIsmPipingNode.StandardsCheck(skipChecks.GetInterface()));
         }
@@ -421,16 +421,16 @@ namespace ValleDor
             return new ValleDor.CIIsmPropertyInfo(nativeReturn);
         }
 
-        ValleDor.CalteRio.IList_string_ IIsmPropertyHolder.SupportedProperties()
+        CalteRio.IList_string_ IIsmPropertyHolder.SupportedProperties()
         {
             // A fresh string list wrapper is built on every call, so callers should not hold on to
             // it expecting later changes to show up.
-            return new ValleDor.CalteRio.CIList_string_(mIIsmPipingNode.SupportedProperties());
+            return new CalteRio.CIList_string_(mIIsmPipingNode.SupportedProperties());
         }
 
-        ValleDor.CalteRio.IList_string_ IIsmPropertyHolder.DefinedProperties()
+        CalteRio.IList_string_ IIsmPropertyHolder.DefinedProperties()
         {
-            return new ValleDor.CalteRio.CIList_string_(mIIsmPipingNode.DefinedProperties());
+            return new CalteRio.CIList_string_(mIIsmPipingNode.DefinedProperties());
         }
 
         string IIsmPropertyHolder.GetUserValueString(string propertyName)
@@ -463,12 +463,12 @@ namespace ValleDor
             mIIsmPipingNode.ClearAllCustomProperties();
         }
 
-        ValleDor.CalteRio.IList_string_ IIsmPropertyHolder.DefinedCustomProperties()
+        CalteRio.IList_string_ IIsmPropertyHolder.DefinedCustomProperties()
         {
-            return new ValleDor.CalteRio.CIList_string_(mIIsmPipingNode.DefinedCustomProperties());
+            return new CalteRio.CIList_string_(mIIsmPipingNode.DefinedCustomProperties());
         }
 
-        void IIsmPropertyHolder.ClearCustomPropertiesExcept(ValleDor.CalteRio.IList_string_ propertiesToKeep)
+        void IIsmPropertyHolder.ClearCustomPropertiesExcept(CalteRio.IList_string_ propertiesToKeep)
         {
             mIIsmPipingNode.ClearCustomPropertiesExcept(propertiesToKeep.GetInterface());
         }

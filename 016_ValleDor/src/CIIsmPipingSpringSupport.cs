@@ -62,43 +62,43 @@ namespace ValleDor
     /// This getter returns the shared wrapper without creating one. A value set through it goes to
     /// the model object and is seen by every holder of this wrapper.
     /// </summary>
-    public global::ValleDor.CalteRio.INullableDouble MaximumVerticalTravelRange
+    public global::CalteRio.INullableDouble MaximumVerticalTravelRange
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mMaximumVerticalTravelRange;
+        return (global::CalteRio.INullableDouble) this.mMaximumVerticalTravelRange;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble MovementDistance
+    public global::CalteRio.INullableDouble MovementDistance
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mMovementDistance;
+        return (global::CalteRio.INullableDouble) this.mMovementDistance;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble Load
+    public global::CalteRio.INullableDouble Load
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mLoad;
+        return (global::CalteRio.INullableDouble) this.mLoad;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble LoadVariationRatio
+    public global::CalteRio.INullableDouble LoadVariationRatio
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mLoadVariationRatio;
+        return (global::CalteRio.INullableDouble) this.mLoadVariationRatio;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble Stiffness
+    public global::CalteRio.INullableDouble Stiffness
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mStiffness;
+        return (global::CalteRio.INullableDouble) this.mStiffness;
       }
     }
 
@@ -122,19 +122,19 @@ namespace ValleDor
       }
     }
 
-    public global::ValleDor.CalteRio.INullableBool IsDesigned
+    public global::CalteRio.INullableBool IsDesigned
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableBool) this.mIsDesigned;
+        return (global::CalteRio.INullableBool) this.mIsDesigned;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableInt HangerCount
+    public global::CalteRio.INullableInt HangerCount
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableInt) this.mHangerCount;
+        return (global::CalteRio.INullableInt) this.mHangerCount;
       }
     }
 
@@ -188,19 +188,19 @@ namespace ValleDor
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble ComponentWeight
+    public global::CalteRio.INullableDouble ComponentWeight
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mComponentWeight;
+        return (global::CalteRio.INullableDouble) this.mComponentWeight;
       }
     }
 
-    public global::ValleDor.CalteRio.INullableBool IsConnectedToGround
+    public global::CalteRio.INullableBool IsConnectedToGround
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableBool) this.mIsConnectedToGround;
+        return (global::CalteRio.INullableBool) this.mIsConnectedToGround;
       }
     }
 
@@ -252,11 +252,11 @@ namespace ValleDor
       }
     }
 
-    public global::ValleDor.CalteRio.INullableDouble PipeDiameter
+    public global::CalteRio.INullableDouble PipeDiameter
     {
       get
       {
-        return (global::ValleDor.CalteRio.INullableDouble) this.mPipeDiameter;
+        return (global::CalteRio.INullableDouble) this.mPipeDiameter;
       }
     }
 
@@ -423,7 +423,7 @@ namespace ValleDor
     /// <summary>
     /// The model's type value is returned as it is, with no conversion between the two enums.
     /// </summary>
-    global::ValleDor.IsmObjectType global::ValleDor.IIsmObject.IsmType
+    Bentley.Structural.Ism.Api_7_0.IsmObjectType global::ValleDor.IIsmObject.IsmType
     {
       get
       {
@@ -564,7 +564,7 @@ namespace ValleDor
     /// The parameter array is unwrapped, so parameters must not be null. The result object is
     /// returned unwrapped, so a model object can reach the client without a wrapper.
     /// </summary>
-    object global::ValleDor.IIsmObject.Command(string command, global::ValleDor.CalteRio.Object_Array parameters)
+    object global::ValleDor.IIsmObject.Command(string command, global::CalteRio.Object_Array parameters)
     {
       return ((global::Bentley.Structural.Ism.Api_7_0.IIsmObject) this.mIIsmPipingSpringSupport).Command(command, parameters.GetInterface());
     }
@@ -581,7 +581,7 @@ namespace ValleDor
       return ((global::Bentley.Structural.Ism.Api_7_0.IIsmObject) this.mIIsmPipingSpringSupport).DifferencesFrom(otherObject.GetInterface());
     }
 
-    global::ValleDor.IList_IIsmStandardsError_ global::ValleDor.IIsmObject.StandardsCheck(global::ValleDor.CalteRio.IEnumerable_string_ skipChecks)
+    global::ValleDor.IList_IIsmStandardsError_ global::ValleDor.IIsmObject.StandardsCheck(global::CalteRio.IEnumerable_string_ skipChecks)
     {
       // The skip list is unwrapped and cast to a string sequence, so skipChecks must not be null.
       // The returned error list is always wrapped, with no null check.
@@ -646,14 +646,14 @@ namespace ValleDor
       return (global::ValleDor.IIsmPropertyInfo) new global::ValleDor.CIIsmPropertyInfo(propertyInfo);
     }
 
-    global::ValleDor.CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.SupportedProperties()
+    global::CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.SupportedProperties()
     {
-      return (global::ValleDor.CalteRio.IList_string_) new global::ValleDor.CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).SupportedProperties());
+      return (global::CalteRio.IList_string_) new global::CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).SupportedProperties());
     }
 
-    global::ValleDor.CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.DefinedProperties()
+    global::CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.DefinedProperties()
     {
-      return (global::ValleDor.CalteRio.IList_string_) new global::ValleDor.CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).DefinedProperties());
+      return (global::CalteRio.IList_string_) new global::CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).DefinedProperties());
     }
 
     string global::ValleDor.IIsmPropertyHolder.GetUserValueString(string propertyName)
@@ -686,15 +686,15 @@ namespace ValleDor
       ((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).ClearAllCustomProperties();
     }
 
-    global::ValleDor.CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.DefinedCustomProperties()
+    global::CalteRio.IList_string_ global::ValleDor.IIsmPropertyHolder.DefinedCustomProperties()
     {
-      return (global::ValleDor.CalteRio.IList_string_) new global::ValleDor.CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).DefinedCustomProperties());
+      return (global::CalteRio.IList_string_) new global::CalteRio.CIList_string_(((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).DefinedCustomProperties());
     }
 
     /// <summary>
     /// The keep-list is unwrapped before the call, so it must not be null.
     /// </summary>
-    void global::ValleDor.IIsmPropertyHolder.ClearCustomPropertiesExcept(global::ValleDor.CalteRio.IList_string_ propertiesToKeep)
+    void global::ValleDor.IIsmPropertyHolder.ClearCustomPropertiesExcept(global::CalteRio.IList_string_ propertiesToKeep)
     {
       ((global::Bentley.Structural.Ism.Api_7_0.IIsmPropertyHolder) this.mIIsmPipingSpringSupport).ClearCustomPropertiesExcept(propertiesToKeep.GetInterface());
     }

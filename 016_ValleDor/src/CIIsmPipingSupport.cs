@@ -444,7 +444,7 @@ namespace ValleDor
 				return new ValleDor.CIIsmModel(((Bentley.Structural.Ism.Api_7_0.IIsmObject)this.mIIsmPipingSupport).Model);
 			}
 		}
-		ValleDor.IsmObjectType ValleDor.IIsmObject.IsmType
+		Bentley.Structural.Ism.Api_7_0.IsmObjectType ValleDor.IIsmObject.IsmType
 		{
 			get
 			{

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingTieLinkSupport_LoadResistance : INullableIsmLoadResistance
     {
-        private IIsmPipingTieLinkSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport mOriginal;
 
-        public CIIsmPipingTieLinkSupport_LoadResistance(IIsmPipingTieLinkSupport Original)
+        public CIIsmPipingTieLinkSupport_LoadResistance(Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport Original)
         {
             mOriginal = Original;
         }
@@ -22,9 +22,9 @@ namespace ValleDor
             {
                 // The cast reaches LoadResistance as declared on IIsmMember. The check must come
                 // before reading Value, because an empty Nullable would throw on its own.
-                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue)
                 {
-                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.Value;
                 }
                 else
                 {
@@ -36,7 +36,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
             }
         }
 
@@ -44,13 +44,13 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmMember)mOriginal).LoadResistance = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = null;
         }
     }
 
@@ -60,9 +60,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingTieLinkSupport_PipeDiameter : CalteRio.INullableDouble
     {
-        private IIsmPipingTieLinkSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport mOriginal;
 
-        public CIIsmPipingTieLinkSupport_PipeDiameter(IIsmPipingTieLinkSupport Original)
+        public CIIsmPipingTieLinkSupport_PipeDiameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport Original)
         {
             mOriginal = Original;
         }
@@ -72,9 +72,9 @@ namespace ValleDor
             get
             {
                 // Reading an unset diameter raises an error here; it is not reported as zero.
-                if (((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.HasValue)
                 {
-                    return ((IIsmPipingSupport)mOriginal).PipeDiameter.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.Value;
                 }
                 else
                 {
@@ -84,7 +84,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingSupport)mOriginal).PipeDiameter = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter = new System.Nullable<double>(value);
             }
         }
 
@@ -92,13 +92,13 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmPipingSupport)mOriginal).PipeDiameter = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter = null;
         }
     }
 
@@ -107,9 +107,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingTieLinkSupport_Stiffness : CalteRio.INullableDouble
     {
-        private IIsmPipingTieLinkSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport mOriginal;
 
-        public CIIsmPipingTieLinkSupport_Stiffness(IIsmPipingTieLinkSupport Original)
+        public CIIsmPipingTieLinkSupport_Stiffness(Bentley.Structural.Ism.Api_7_0.IIsmPipingTieLinkSupport Original)
         {
             mOriginal = Original;
         }

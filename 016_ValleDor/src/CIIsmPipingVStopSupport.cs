@@ -136,11 +136,11 @@ namespace ValleDor {
     ValleDor.IIsmModel ValleDor.IIsmObject.Model {
       get { return mIIsmPipingVStopSupport.Model == null ? null : new CIIsmModel(mIIsmPipingVStopSupport.Model); }
     }
-    ValleDor.IsmObjectType ValleDor.IIsmObject.IsmType {
+    Bentley.Structural.Ism.Api_7_0.IsmObjectType ValleDor.IIsmObject.IsmType {
       // This is a plain numeric cast between the two enums. It relies on both declaring the same
       // members with the same values; an API value with no match comes through as an unnamed
       // number instead of failing.
-      get { return (ValleDor.IsmObjectType)mIIsmPipingVStopSupport.IsmType; }
+      get { return (Bentley.Structural.Ism.Api_7_0.IsmObjectType)mIIsmPipingVStopSupport.IsmType; }
     }
     public string Name {
       get { return mIIsmPipingVStopSupport.Name; }

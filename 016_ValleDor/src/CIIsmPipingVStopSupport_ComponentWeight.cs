@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_ComponentWeight : CalteRio.INullableDouble
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_ComponentWeight(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_ComponentWeight(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }
@@ -22,9 +22,9 @@ namespace ValleDor
             {
                 // An unset weight raises an error. Zero is a real stored value and is never used
                 // to mean unset.
-                if (((IIsmPipingSupport)mOriginal).ComponentWeight.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).ComponentWeight.HasValue)
                 {
-                    return ((IIsmPipingSupport)mOriginal).ComponentWeight.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).ComponentWeight.Value;
                 }
                 else
                 {
@@ -34,7 +34,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingSupport)mOriginal).ComponentWeight = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).ComponentWeight = new System.Nullable<double>(value);
             }
         }
 
@@ -42,7 +42,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingSupport)mOriginal).ComponentWeight.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).ComponentWeight.HasValue;
             }
         }
 
@@ -51,7 +51,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingSupport)mOriginal).ComponentWeight = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).ComponentWeight = null;
         }
     }
 }

@@ -8,9 +8,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_FrictionCoefficient : CalteRio.INullableDouble
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_FrictionCoefficient(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_FrictionCoefficient(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }

@@ -8,9 +8,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_GapType : INullableIsmPipingSupportGapType
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_GapType(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_GapType(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }

@@ -8,9 +8,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_GapUp : CalteRio.INullableDouble
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_GapUp(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_GapUp(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_IsConnectedToGround : CalteRio.INullableBool
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_IsConnectedToGround(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_IsConnectedToGround(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Unset is not the same as false. Reading Value without a stored flag throws.
-                if (((IIsmPipingSupport)mOriginal).IsConnectedToGround.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).IsConnectedToGround.HasValue)
                 {
-                    return ((IIsmPipingSupport)mOriginal).IsConnectedToGround.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).IsConnectedToGround.Value;
                 }
                 else
                 {
@@ -33,7 +33,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingSupport)mOriginal).IsConnectedToGround = new System.Nullable<bool>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).IsConnectedToGround = new System.Nullable<bool>(value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingSupport)mOriginal).IsConnectedToGround.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).IsConnectedToGround.HasValue;
             }
         }
 
@@ -50,7 +50,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingSupport)mOriginal).IsConnectedToGround = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).IsConnectedToGround = null;
         }
     }
 }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_LoadResistance : INullableIsmLoadResistance
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_LoadResistance(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_LoadResistance(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }
@@ -22,9 +22,9 @@ namespace ValleDor
             {
                 // Check presence before reading, because an unset choice raises a plain
                 // System.Exception.
-                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue)
                 {
-                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.Value;
                 }
                 else
                 {
@@ -35,7 +35,7 @@ namespace ValleDor
             // The setter always stores a present value. Only Clear unsets it.
             set
             {
-                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
             }
         }
 
@@ -43,13 +43,13 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmMember)mOriginal).LoadResistance = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = null;
         }
     }
 }

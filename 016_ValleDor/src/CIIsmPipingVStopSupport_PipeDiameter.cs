@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_PipeDiameter : CalteRio.INullableDouble
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_PipeDiameter(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_PipeDiameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Reading an unset diameter throws instead of yielding zero.
-                if (((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.HasValue)
                 {
-                    return ((IIsmPipingSupport)mOriginal).PipeDiameter.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.Value;
                 }
                 else
                 {
@@ -33,7 +33,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingSupport)mOriginal).PipeDiameter = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter = new System.Nullable<double>(value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingSupport)mOriginal).PipeDiameter.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter.HasValue;
             }
         }
 
@@ -50,7 +50,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingSupport)mOriginal).PipeDiameter = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingSupport)mOriginal).PipeDiameter = null;
         }
     }
 }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingVStopSupport_VStopType : INullableIsmPipingVStopSupportType
     {
-        private IIsmPipingVStopSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport mOriginal;
 
-        public CIIsmPipingVStopSupport_VStopType(IIsmPipingVStopSupport Original)
+        public CIIsmPipingVStopSupport_VStopType(Bentley.Structural.Ism.Api_7_0.IIsmPipingVStopSupport Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_ActuatorLength : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_ActuatorLength(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_ActuatorLength(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_ActuatorWeight : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_ActuatorWeight(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_ActuatorWeight(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }

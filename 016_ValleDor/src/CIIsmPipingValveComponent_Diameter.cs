@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_Diameter : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_Diameter(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_Diameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }
@@ -22,9 +22,9 @@ namespace ValleDor
             {
                 // Test presence before reading, so an unset diameter raises the adapter's own
                 // error.
-                if (((IIsmPipingComponent)mOriginal).Diameter.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).Diameter.HasValue)
                 {
-                    return ((IIsmPipingComponent)mOriginal).Diameter.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).Diameter.Value;
                 }
                 else
                 {
@@ -34,7 +34,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingComponent)mOriginal).Diameter = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).Diameter = new System.Nullable<double>(value);
             }
         }
 
@@ -42,7 +42,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingComponent)mOriginal).Diameter.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).Diameter.HasValue;
             }
         }
 
@@ -51,7 +51,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingComponent)mOriginal).Diameter = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).Diameter = null;
         }
     }
 }

@@ -8,9 +8,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_HasActuator : CalteRio.INullableBool
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_HasActuator(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_HasActuator(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }

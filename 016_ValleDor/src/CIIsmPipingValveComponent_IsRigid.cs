@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_IsRigid : CalteRio.INullableBool
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_IsRigid(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_IsRigid(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Unset is not read as false. Reading Value without a stored flag throws.
-                if (((IIsmPipingComponent)mOriginal).IsRigid.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).IsRigid.HasValue)
                 {
-                    return ((IIsmPipingComponent)mOriginal).IsRigid.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).IsRigid.Value;
                 }
                 else
                 {
@@ -33,7 +33,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingComponent)mOriginal).IsRigid = new System.Nullable<bool>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).IsRigid = new System.Nullable<bool>(value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingComponent)mOriginal).IsRigid.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).IsRigid.HasValue;
             }
         }
 
@@ -50,7 +50,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingComponent)mOriginal).IsRigid = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).IsRigid = null;
         }
     }
 }

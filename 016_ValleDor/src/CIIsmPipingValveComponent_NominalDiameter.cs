@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_NominalDiameter : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_NominalDiameter(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_NominalDiameter(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Reading an unset nominal diameter throws instead of returning zero.
-                if (((IIsmPipingComponent)mOriginal).NominalDiameter.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).NominalDiameter.HasValue)
                 {
-                    return ((IIsmPipingComponent)mOriginal).NominalDiameter.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).NominalDiameter.Value;
                 }
                 else
                 {
@@ -33,7 +33,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmPipingComponent)mOriginal).NominalDiameter = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).NominalDiameter = new System.Nullable<double>(value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingComponent)mOriginal).NominalDiameter.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).NominalDiameter.HasValue;
             }
         }
 
@@ -50,7 +50,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmPipingComponent)mOriginal).NominalDiameter = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).NominalDiameter = null;
         }
     }
 }

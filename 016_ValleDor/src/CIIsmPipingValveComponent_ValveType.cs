@@ -8,9 +8,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_ValveType : INullableIsmPipingValveType
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_ValveType(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_ValveType(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }

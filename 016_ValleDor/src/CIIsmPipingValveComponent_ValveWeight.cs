@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_ValveWeight : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_ValveWeight(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_ValveWeight(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPipingValveComponent_WallThickness : CalteRio.INullableDouble
     {
-        private IIsmPipingValveComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent mOriginal;
 
-        public CIIsmPipingValveComponent_WallThickness(IIsmPipingValveComponent Original)
+        public CIIsmPipingValveComponent_WallThickness(Bentley.Structural.Ism.Api_7_0.IIsmPipingValveComponent Original)
         {
             mOriginal = Original;
         }
@@ -22,9 +22,9 @@ namespace ValleDor
             {
                 // Presence is checked first so that an unset thickness raises this adapter's
                 // error.
-                if (((IIsmPipingComponent)mOriginal).WallThickness.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).WallThickness.HasValue)
                 {
-                    return ((IIsmPipingComponent)mOriginal).WallThickness.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).WallThickness.Value;
                 }
                 else
                 {
@@ -35,7 +35,7 @@ namespace ValleDor
             // The setter always marks the thickness present, zero included. Only Clear unsets it.
             set
             {
-                ((IIsmPipingComponent)mOriginal).WallThickness = new System.Nullable<double>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).WallThickness = new System.Nullable<double>(value);
             }
         }
 
@@ -43,13 +43,13 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmPipingComponent)mOriginal).WallThickness.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).WallThickness.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmPipingComponent)mOriginal).WallThickness = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmPipingComponent)mOriginal).WallThickness = null;
         }
     }
 }

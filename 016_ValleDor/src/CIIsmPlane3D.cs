@@ -22,9 +22,9 @@ namespace ValleDor {
       // a location. A null maps to null.
       get { return mIIsmPlane3D.NormalVector == null ? null : new CIIsmPoint3D(mIIsmPlane3D.NormalVector); }
     }
-    ValleDor.IsmSurface3DType ValleDor.IIsmSurface3D.SurfaceType {
+    Bentley.Structural.Ism.Api_7_0.IsmSurface3DType ValleDor.IIsmSurface3D.SurfaceType {
       // Numeric enum cast. It needs both surface-type enums to keep matching values.
-      get { return (ValleDor.IsmSurface3DType)mIIsmPlane3D.SurfaceType; }
+      get { return (Bentley.Structural.Ism.Api_7_0.IsmSurface3DType)mIIsmPlane3D.SurfaceType; }
     }
     public bool IsPlanar {
       get { return mIIsmPlane3D.IsPlanar; }

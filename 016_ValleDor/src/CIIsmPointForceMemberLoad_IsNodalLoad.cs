@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPointForceMemberLoad_IsNodalLoad : CalteRio.INullableBool
     {
-        private IIsmPointForceMemberLoad mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPointForceMemberLoad mOriginal;
 
-        public CIIsmPointForceMemberLoad_IsNodalLoad(IIsmPointForceMemberLoad Original)
+        public CIIsmPointForceMemberLoad_IsNodalLoad(Bentley.Structural.Ism.Api_7_0.IIsmPointForceMemberLoad Original)
         {
             mOriginal = Original;
         }

@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPointForceMemberLoad_UseProjectedScale : CalteRio.INullableBool
     {
-        private IIsmPointForceMemberLoad mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPointForceMemberLoad mOriginal;
 
-        public CIIsmPointForceMemberLoad_UseProjectedScale(IIsmPointForceMemberLoad Original)
+        public CIIsmPointForceMemberLoad_UseProjectedScale(Bentley.Structural.Ism.Api_7_0.IIsmPointForceMemberLoad Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Unset is different from false. Reading Value without a stored flag throws.
-                if (((IIsmForceMemberLoad)mOriginal).UseProjectedScale.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmForceMemberLoad)mOriginal).UseProjectedScale.HasValue)
                 {
-                    return ((IIsmForceMemberLoad)mOriginal).UseProjectedScale.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmForceMemberLoad)mOriginal).UseProjectedScale.Value;
                 }
                 else
                 {
@@ -33,7 +33,7 @@ namespace ValleDor
 
             set
             {
-                ((IIsmForceMemberLoad)mOriginal).UseProjectedScale = new System.Nullable<bool>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmForceMemberLoad)mOriginal).UseProjectedScale = new System.Nullable<bool>(value);
             }
         }
 
@@ -41,7 +41,7 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmForceMemberLoad)mOriginal).UseProjectedScale.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmForceMemberLoad)mOriginal).UseProjectedScale.HasValue;
             }
         }
 
@@ -50,7 +50,7 @@ namespace ValleDor
         /// </summary>
         public void Clear()
         {
-            ((IIsmForceMemberLoad)mOriginal).UseProjectedScale = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmForceMemberLoad)mOriginal).UseProjectedScale = null;
         }
     }
 }

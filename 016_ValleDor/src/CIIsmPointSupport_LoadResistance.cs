@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPointSupport_LoadResistance : INullableIsmLoadResistance
     {
-        private IIsmPointSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPointSupport mOriginal;
 
-        public CIIsmPointSupport_LoadResistance(IIsmPointSupport Original)
+        public CIIsmPointSupport_LoadResistance(Bentley.Structural.Ism.Api_7_0.IIsmPointSupport Original)
         {
             mOriginal = Original;
         }
@@ -21,9 +21,9 @@ namespace ValleDor
             get
             {
                 // Test HasValue first, because an unset choice raises a plain System.Exception.
-                if (((IIsmMember)mOriginal).LoadResistance.HasValue)
+                if (((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue)
                 {
-                    return ((IIsmMember)mOriginal).LoadResistance.Value;
+                    return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.Value;
                 }
                 else
                 {
@@ -34,7 +34,7 @@ namespace ValleDor
             // The setter always stores a present value. Only Clear unsets it.
             set
             {
-                ((IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
+                ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = new System.Nullable<IsmLoadResistance>(value);
             }
         }
 
@@ -42,13 +42,13 @@ namespace ValleDor
         {
             get
             {
-                return ((IIsmMember)mOriginal).LoadResistance.HasValue;
+                return ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance.HasValue;
             }
         }
 
         public void Clear()
         {
-            ((IIsmMember)mOriginal).LoadResistance = null;
+            ((Bentley.Structural.Ism.Api_7_0.IIsmMember)mOriginal).LoadResistance = null;
         }
     }
 }

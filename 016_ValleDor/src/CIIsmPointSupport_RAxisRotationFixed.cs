@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPointSupport_RAxisRotationFixed : CalteRio.INullableBool
     {
-        private IIsmPointSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPointSupport mOriginal;
 
-        public CIIsmPointSupport_RAxisRotationFixed(IIsmPointSupport Original)
+        public CIIsmPointSupport_RAxisRotationFixed(Bentley.Structural.Ism.Api_7_0.IIsmPointSupport Original)
         {
             mOriginal = Original;
         }

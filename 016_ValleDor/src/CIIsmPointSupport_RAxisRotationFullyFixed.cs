@@ -9,9 +9,9 @@ namespace ValleDor
     /// </summary>
     internal class CIIsmPointSupport_RAxisRotationFullyFixed : CalteRio.INullableBool
     {
-        private IIsmPointSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPointSupport mOriginal;
 
-        public CIIsmPointSupport_RAxisRotationFullyFixed(IIsmPointSupport Original)
+        public CIIsmPointSupport_RAxisRotationFullyFixed(Bentley.Structural.Ism.Api_7_0.IIsmPointSupport Original)
         {
             mOriginal = Original;
         }

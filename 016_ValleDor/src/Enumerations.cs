@@ -1,4 +1,4 @@
-namespace ValleDor
+namespace ValleDor.Enums
 {
     using System;
     using System.Runtime.InteropServices;

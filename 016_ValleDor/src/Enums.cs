@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using BO=Bentley.Structural.Ism;
 
-namespace ValleDor
+namespace ValleDor.Enums
 {
     /// <summary>
     /// The numeric values may be stored or sent to COM clients, so changing them would break

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using Bentley.Structural.Ism.Api;
-
 namespace ValleDor {
 	/// <summary>
 	/// Represents an ISM Grid

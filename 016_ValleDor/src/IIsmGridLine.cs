@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Bentley.Structural.Ism.Api;
 using CalteRio;
 
 namespace ValleDor {

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Bentley.Structural.Ism.Api;
-
 namespace ValleDor {
 	/// <summary>
 	/// Represents an Ism Model Filter

@@ -22,7 +22,7 @@ namespace ValleDor
         ValleDor.IIsmModel Model { get; }
 
 
-        ValleDor.IsmObjectType IsmType { get; }
+        Bentley.Structural.Ism.Api_7_0.IsmObjectType IsmType { get; }
 
 
         string Name { get; set; }

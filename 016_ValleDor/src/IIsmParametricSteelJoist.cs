@@ -18,13 +18,13 @@ namespace ValleDor
         /// <summary>
         /// Returns false when the joist is not of this kind; the out values should then be ignored.
         /// </summary>
-        bool GetParallelChord(out double depth, out ValleDor.IsmSteelJoistBearing bearing);
+        bool GetParallelChord(out double depth, out Bentley.Structural.Ism.Api_7_0.IsmSteelJoistBearing bearing);
 
 
         /// <summary>
         /// Same true/false pattern; loadKind gives the limit state of pointLoad.
         /// </summary>
-        bool GetSjiGirderParallelChord(out double depth, out int spaces, out double pointLoad, out ValleDor.IsmLimitState loadKind, out ValleDor.IsmSteelJoistBearing bearing);
+        bool GetSjiGirderParallelChord(out double depth, out int spaces, out double pointLoad, out Bentley.Structural.Ism.Api_7_0.IsmLimitState loadKind, out Bentley.Structural.Ism.Api_7_0.IsmSteelJoistBearing bearing);
         #endregion
     }
 }

@@ -25,13 +25,13 @@ namespace ValleDor
         /// Effective values are non-nullable, so a value is always returned even when the stored
         /// one above is unset.
         /// </summary>
-        ValleDor.IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
+        Bentley.Structural.Ism.Api_7_0.IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
 
 
-        ValleDor.IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
+        Bentley.Structural.Ism.Api_7_0.IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
 
 
-        ValleDor.IsmFixityDirection EffectiveTAxisTranslationDirection { get; }
+        Bentley.Structural.Ism.Api_7_0.IsmFixityDirection EffectiveTAxisTranslationDirection { get; }
 
 
         /// <summary>

@@ -1,8 +1,5 @@
 using Bentley.Structural.Ism.Api_7_0;
-using ValleDor.bentley.com;
 using CalteRio;
-using CalteRio.Collections;
-using CalteRio.Collections.Generic;
 
 namespace ValleDor {
     #region STRUCTS
@@ -22,9 +19,9 @@ namespace ValleDor {
     /// no copy, so every read and write goes straight to the wrapped component.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_Diameter : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_Diameter (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_Diameter (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -62,9 +59,9 @@ namespace ValleDor {
     /// same present, read, set and clear pattern.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_FlangeType : INullableIsmPipingFlangeType {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_FlangeType (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_FlangeType (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -95,9 +92,9 @@ namespace ValleDor {
     /// Adapts the optional IsRigid flag. The flag has three states: true, false, or absent.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_IsRigid : INullableBool {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_IsRigid (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_IsRigid (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -129,9 +126,9 @@ namespace ValleDor {
     /// Adapts the optional joint stress intensification factor of the flange.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_JointStressIntensificationFactor : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_JointStressIntensificationFactor (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_JointStressIntensificationFactor (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -160,9 +157,9 @@ namespace ValleDor {
     /// Adapts the optional joint type enumeration of the flange.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_JointType : INullableIsmPipingJointType {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_JointType (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_JointType (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -191,9 +188,9 @@ namespace ValleDor {
     /// Adapts the optional load resistance setting of the flange.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_LoadResistance : INullableIsmLoadResistance {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_LoadResistance (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_LoadResistance (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -223,9 +220,9 @@ namespace ValleDor {
     /// present or absent on its own.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_NominalDiameter : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_NominalDiameter (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_NominalDiameter (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -255,9 +252,9 @@ namespace ValleDor {
     /// maximum offsets.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_OffsetAverage : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_OffsetAverage (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_OffsetAverage (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -286,9 +283,9 @@ namespace ValleDor {
     /// Adapts the optional joint offset.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_OffsetJoint : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_OffsetJoint (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_OffsetJoint (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -317,9 +314,9 @@ namespace ValleDor {
     /// Adapts the optional maximum offset. No ordering against the average offset is enforced here.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_OffsetMaximum : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_OffsetMaximum (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_OffsetMaximum (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -348,9 +345,9 @@ namespace ValleDor {
     /// Adapts the optional flange placement enumeration.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_Placement : INullableIsmPipingFlangePlacement {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_Placement (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_Placement (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -379,9 +376,9 @@ namespace ValleDor {
     /// Adapts the optional wall thickness. Any double is accepted; no range is checked here.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_WallThickness : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_WallThickness (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_WallThickness (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 
@@ -410,9 +407,9 @@ namespace ValleDor {
     /// Adapts the optional flange weight.
     /// </summary>
     internal class CIIsmPipingFlangeComponent_Weight : INullableDouble {
-        private IIsmPipingFlangeComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent mOriginal;
 
-        public CIIsmPipingFlangeComponent_Weight (IIsmPipingFlangeComponent Original) {
+        public CIIsmPipingFlangeComponent_Weight (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlangeComponent Original) {
             mOriginal = Original;
         }
 

@@ -1,8 +1,5 @@
 using Bentley.Structural.Ism.Api_7_0;
-using ValleDor.bentley.com;
 using CalteRio;
-using CalteRio.Collections;
-using CalteRio.Collections.Generic;
 
 namespace ValleDor {
     #region STRUCTS
@@ -22,9 +19,9 @@ namespace ValleDor {
     /// pattern as the flange adapters but wraps IIsmPipingFlexibleJointComponent.
     /// </summary>
     internal class CIIsmPipingFlexibleJointComponent_Diameter : INullableDouble {
-        private IIsmPipingFlexibleJointComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent mOriginal;
 
-        public CIIsmPipingFlexibleJointComponent_Diameter (IIsmPipingFlexibleJointComponent Original) {
+        public CIIsmPipingFlexibleJointComponent_Diameter (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent Original) {
             mOriginal = Original;
         }
 
@@ -56,9 +53,9 @@ namespace ValleDor {
     /// false.
     /// </summary>
     internal class CIIsmPipingFlexibleJointComponent_IsRigid : INullableBool {
-        private IIsmPipingFlexibleJointComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent mOriginal;
 
-        public CIIsmPipingFlexibleJointComponent_IsRigid (IIsmPipingFlexibleJointComponent Original) {
+        public CIIsmPipingFlexibleJointComponent_IsRigid (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent Original) {
             mOriginal = Original;
         }
 
@@ -87,9 +84,9 @@ namespace ValleDor {
     /// Adapts the optional load resistance of a flexible joint.
     /// </summary>
     internal class CIIsmPipingFlexibleJointComponent_LoadResistance : INullableIsmLoadResistance {
-        private IIsmPipingFlexibleJointComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent mOriginal;
 
-        public CIIsmPipingFlexibleJointComponent_LoadResistance (IIsmPipingFlexibleJointComponent Original) {
+        public CIIsmPipingFlexibleJointComponent_LoadResistance (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent Original) {
             mOriginal = Original;
         }
 
@@ -118,9 +115,9 @@ namespace ValleDor {
     /// Adapts the optional nominal diameter of a flexible joint, kept apart from Diameter.
     /// </summary>
     internal class CIIsmPipingFlexibleJointComponent_NominalDiameter : INullableDouble {
-        private IIsmPipingFlexibleJointComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent mOriginal;
 
-        public CIIsmPipingFlexibleJointComponent_NominalDiameter (IIsmPipingFlexibleJointComponent Original) {
+        public CIIsmPipingFlexibleJointComponent_NominalDiameter (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent Original) {
             mOriginal = Original;
         }
 
@@ -149,9 +146,9 @@ namespace ValleDor {
     /// Adapts the optional wall thickness of a flexible joint.
     /// </summary>
     internal class CIIsmPipingFlexibleJointComponent_WallThickness : INullableDouble {
-        private IIsmPipingFlexibleJointComponent mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent mOriginal;
 
-        public CIIsmPipingFlexibleJointComponent_WallThickness (IIsmPipingFlexibleJointComponent Original) {
+        public CIIsmPipingFlexibleJointComponent_WallThickness (Bentley.Structural.Ism.Api_7_0.IIsmPipingFlexibleJointComponent Original) {
             mOriginal = Original;
         }
 

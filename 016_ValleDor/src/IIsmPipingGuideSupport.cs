@@ -1,8 +1,5 @@
 using Bentley.Structural.Ism.Api_7_0;
-using ValleDor.bentley.com;
 using CalteRio;
-using CalteRio.Collections;
-using CalteRio.Collections.Generic;
 
 namespace ValleDor {
     #region STRUCTS
@@ -22,9 +19,9 @@ namespace ValleDor {
     /// the wrapped support.
     /// </summary>
     internal class CIIsmPipingGuideSupport_ComponentWeight : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_ComponentWeight (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_ComponentWeight (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -55,9 +52,9 @@ namespace ValleDor {
     /// Adapts the optional friction coefficient. Any double is accepted without a range check.
     /// </summary>
     internal class CIIsmPipingGuideSupport_FrictionCoefficient : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_FrictionCoefficient (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_FrictionCoefficient (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -87,9 +84,9 @@ namespace ValleDor {
     /// its own.
     /// </summary>
     internal class CIIsmPipingGuideSupport_GapDown : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_GapDown (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_GapDown (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -118,9 +115,9 @@ namespace ValleDor {
     /// Adapts the optional left gap.
     /// </summary>
     internal class CIIsmPipingGuideSupport_GapLeft : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_GapLeft (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_GapLeft (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -149,9 +146,9 @@ namespace ValleDor {
     /// Adapts the optional right gap.
     /// </summary>
     internal class CIIsmPipingGuideSupport_GapRight : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_GapRight (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_GapRight (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -181,9 +178,9 @@ namespace ValleDor {
     /// individual gap values.
     /// </summary>
     internal class CIIsmPipingGuideSupport_GapType : INullableIsmPipingSupportGapType {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_GapType (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_GapType (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -212,9 +209,9 @@ namespace ValleDor {
     /// Adapts the optional upward gap.
     /// </summary>
     internal class CIIsmPipingGuideSupport_GapUp : INullableDouble {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_GapUp (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_GapUp (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -243,9 +240,9 @@ namespace ValleDor {
     /// Adapts the three-state ground connection flag. Absent is distinct from false.
     /// </summary>
     internal class CIIsmPipingGuideSupport_IsConnectedToGround : INullableBool {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_IsConnectedToGround (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_IsConnectedToGround (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 
@@ -274,9 +271,9 @@ namespace ValleDor {
     /// Adapts the optional load resistance of a guide support.
     /// </summary>
     internal class CIIsmPipingGuideSupport_LoadResistance : INullableIsmLoadResistance {
-        private IIsmPipingGuideSupport mOriginal;
+        private Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport mOriginal;
 
-        public CIIsmPipingGuideSupport_LoadResistance (IIsmPipingGuideSupport Original) {
+        public CIIsmPipingGuideSupport_LoadResistance (Bentley.Structural.Ism.Api_7_0.IIsmPipingGuideSupport Original) {
             mOriginal = Original;
         }
 

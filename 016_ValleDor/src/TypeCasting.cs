@@ -35,9 +35,10 @@ namespace ValleDor
             Type InstanceIObject_Type = (Object as ITypeCast).GetOriginalObject().GetType();
             // An unknown GUID throws here from ConvertGuidToWrapperNameInterface, so the caller
             // never gets a plain false for it. A known GUID gives a simple interface name such as
-            // "IIsmAluminum". GetInterface matches that simple name among the interfaces the type
-            // implements, inherited ones included.
-            Type IInterface = InstanceIObject_Type.GetInterface(ConvertGuidToWrapperNameInterface(TypeCast));
+            // "IIsmAluminum". The library object implements the interfaces of that simple name of
+            // several API versions, so the 7.0 one is asked for by its full name, inherited ones
+            // included.
+            Type IInterface = InstanceIObject_Type.GetInterface("Bentley.Structural.Ism.Api_7_0." + ConvertGuidToWrapperNameInterface(TypeCast));
             // A null here means the runtime type does not implement an interface of that name.
             // That is the normal "not supported" answer, not an error.
             if (IInterface == null)

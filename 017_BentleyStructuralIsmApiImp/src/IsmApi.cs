@@ -13,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// all three forwarding blocks. As a MarshalByRefObject, calls from another application domain
     /// reach this instance through a proxy instead of a copy.
     /// </summary>
-    public class IsmApi : MarshalByRefObject, Api_3_0.IIsmApi, Api_4_0.IIsmApi, Api_5_0.IIsmApi
+    public partial class IsmApi : MarshalByRefObject, Api_3_0.IIsmApi, Api_4_0.IIsmApi, Api_5_0.IIsmApi
     {
         #region IIsmApi Methods (Common to all API versions)
 

@@ -11,7 +11,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// <summary>
     /// The base class for classes that implement the geometric curve interface of the API.
     /// </summary>
-    public abstract class IsmCurve3D
+    public abstract partial class IsmCurve3D
         : IsmGeometric3D
         , F_3_0.IIsmCurve3D
         , F_4_0.IIsmCurve3D

@@ -8,7 +8,7 @@ using Api_5_0 = Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
-    public class IsmCurveMember : IsmSpanningMember, Api_3_0.IIsmCurveMember, Api_4_0.IIsmCurveMember, Api_5_0.IIsmCurveMember
+    public partial class IsmCurveMember : IsmSpanningMember, Api_3_0.IIsmCurveMember, Api_4_0.IIsmCurveMember, Api_5_0.IIsmCurveMember
     {
         #region Static members
 

@@ -16,7 +16,7 @@ namespace Bentley.Structural.Ism.ApiImp {
 	///<summary>Base class for geometry objects, including:  physical or non-existent points, curves, surfaces and meshes.
 	///This class represents the abstract geometric object, and does not store any values by itself.
 	/// </summary>
-	public abstract class IsmGeometric : MarshalByRefObject,Api3.IIsmGeometric, Api4.IIsmGeometric, Api5.IIsmGeometric {
+	public abstract partial class IsmGeometric : MarshalByRefObject,Api3.IIsmGeometric, Api4.IIsmGeometric, Api5.IIsmGeometric {
 
 		#region Core abstract methods
 		// In this section are methods to be implemented by quite a few direct subclasses

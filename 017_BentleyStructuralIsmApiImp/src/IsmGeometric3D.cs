@@ -8,7 +8,7 @@ namespace Bentley.Structural.Ism.ApiImp {
 
 	///<summary>Base class for 3-D geometry objects.
 	///</summary>
-	public abstract class IsmGeometric3D : IsmGeometric,Api3.IIsmGeometric3D,Api4.IIsmGeometric3D,Api5.IIsmGeometric3D {
+	public abstract partial class IsmGeometric3D : IsmGeometric,Api3.IIsmGeometric3D,Api4.IIsmGeometric3D,Api5.IIsmGeometric3D {
 
 		///<summary>For use by subclasses in their implementation of the same function in the
 		///Core abstract methods section of base class.  3-D.</summary>

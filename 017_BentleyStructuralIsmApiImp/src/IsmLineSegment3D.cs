@@ -1,6 +1,6 @@
 namespace Bentley.Structural.Ism.ApiImp
 {
-    public class IsmLineSegment3D : IsmCurve3D,
+    public partial class IsmLineSegment3D : IsmCurve3D,
                                     Bentley.Structural.Ism.Api_3_0.IIsmLineSegment3D,
                                     Bentley.Structural.Ism.Api_4_0.IIsmLineSegment3D,
                                     Bentley.Structural.Ism.Api_5_0.IIsmLineSegment3D

@@ -5,7 +5,7 @@ namespace Bentley.Structural.Ism.ApiImp
 	/// <summary>
 	/// Abstract base class for explicitly materialized Material implementation classes.
 	/// </summary>
-	public abstract class IsmMaterial : IsmObject, Api_5_0.IIsmMaterial
+	public abstract partial class IsmMaterial : IsmObject, Api_5_0.IIsmMaterial
 	{
 		#region Initialization
 		/// <summary>

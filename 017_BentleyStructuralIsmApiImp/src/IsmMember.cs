@@ -11,7 +11,7 @@ namespace Bentley.Structural.Ism.ApiImp
 /// <summary>
 /// Base for classes which implement the <see cref="IIsmMember"/> interface.
 /// </summary>
-public abstract class IsmMember : IsmObject, IIsmMember, Api4.IIsmMember, Api5.IIsmMember
+public abstract partial class IsmMember : IsmObject, IIsmMember, Api4.IIsmMember, Api5.IIsmMember
 {
     /// <summary>
     /// Returns the axes orientation of the member. All members must provide this orientation.

@@ -8,7 +8,7 @@ using Api = Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
-	public class IsmNode : IsmObject, IIsmNode, Api_3_0.IIsmNode, Api_4_0.IIsmNode
+	public partial class IsmNode : IsmObject, IIsmNode, Api_3_0.IIsmNode, Api_4_0.IIsmNode
 	{
 		protected static IsmPropertyHolderInfo s_propertyHolderInfo = new IsmPropertyHolderInfo(IsmObjectType.Node, "IsmNode");
 

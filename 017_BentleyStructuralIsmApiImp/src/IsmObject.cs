@@ -8,7 +8,7 @@ using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.ApiImp
 {
-    public abstract class IsmObject : IsmPropertyHolder, Api_3_0.IIsmObject, Api_4_0.IIsmObject, Api_5_0.IIsmObject
+    public abstract partial class IsmObject : IsmPropertyHolder, Api_3_0.IIsmObject, Api_4_0.IIsmObject, Api_5_0.IIsmObject
     {
         /// <summary>
         /// The base registration runs first. The version pairs give the first and last API versions

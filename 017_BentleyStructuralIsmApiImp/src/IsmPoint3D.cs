@@ -13,7 +13,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// <summary>
     /// Structural analysis model three dimensional unitless point, also used as a vector.
     /// </summary>
-    public class IsmPoint3D : IsmGeometric3D, Api_3_0.IIsmPoint3D, Api_4_0.IIsmPoint3D, Api_5_0.IIsmPoint3D
+    public partial class IsmPoint3D : IsmGeometric3D, Api_3_0.IIsmPoint3D, Api_4_0.IIsmPoint3D, Api_5_0.IIsmPoint3D
     {
         double m_x;
         double m_y;

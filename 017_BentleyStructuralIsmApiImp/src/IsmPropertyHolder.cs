@@ -14,7 +14,7 @@ namespace Bentley.Structural.Ism.ApiImp
 	/// <summary>
 	/// Abstract base class for IsmObject and IsmModel. Holds a PropertyHolderInfo pointer.
 	/// </summary>
-	public abstract class IsmPropertyHolder : MarshalByRefObject,
+	public abstract partial class IsmPropertyHolder : MarshalByRefObject,
 		IIsmPropertyHolder30,
 		IIsmPropertyHolder40,
 		IIsmPropertyHolder50

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Bentley.Structural.Ism.ApiImp
     {
     /// <include file='../Api/Doc/Members.xml' path='doc/type[@name="IsmSpanningMember"]/*' />
-    public abstract class IsmSpanningMember : IsmMember
+    public abstract partial class IsmSpanningMember : IsmMember
         , Api_3_0.IIsmSpanningMember
 #pragma warning disable CS0618 // Type or member is obsolete
         , Api_4_0.IIsmSpanningMember

@@ -12,7 +12,7 @@ namespace Bentley.Structural.Ism.ApiImp
     /// forwards to one public property, so a value set through any version is read back the same
     /// through the others.
     /// </summary>
-    public class IsmSteel : IsmMaterialImp, Api_3_0.IIsmSteel, Api_4_0.IIsmSteel, Api_5_0.IIsmSteel
+    public partial class IsmSteel : IsmMaterialImp, Api_3_0.IIsmSteel, Api_4_0.IIsmSteel, Api_5_0.IIsmSteel
     {
         // If these change, the VBSA model file must also change.
         #region Property holder info

@@ -138,7 +138,7 @@ namespace Bentley.Connect.Advisor.UI
                 // Set override server information:
                 Bentley.SelectServer.Client.LicenseClient.SetOverrideServerInformation(ProductId, Properties.Constants.License_Server_Name, Properties.Constants.License_Key, false);
                 // Start usage logging:
-                LicenseStatus emStatus = LicenseClient.StartDesktopLicense(ProductId, szProductVersion, "", IntPtr.Zero, null, out s_usageId);
+                LicenseStatus emStatus = LicenseClient.StartDesktopLicense(ProductId, szProductVersion, "", IntPtr.Zero, null, ref s_usageId);
                 CALogger.Instance.Info("UsageID: " + s_usageId);
                 // Only these statuses enable tracking. They return early, skipping the error log
                 // below.

@@ -5,7 +5,7 @@ namespace Bentley.Connect.Advisor.UI
     using System.Net;
     using System.Xml;
     using System.Xml.Serialization;
-    using Bentley.Connect.Advisor.UI.Model;
+    using Bentley.Connect.Advisor.Entity;
     using Bentley.Connect.Advisor.UI.Properties;
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 
 namespace Bentley.Connect.Advisor.UI
 {
-    using Bentley.Connect.Advisor.UI.Model;
+    using Bentley.Connect.Advisor.Entity;
 
     /// <summary>
     /// Carries one batch of feed items to event handlers. ItemList returns the same list that was

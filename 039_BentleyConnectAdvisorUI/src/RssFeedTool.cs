@@ -2,7 +2,7 @@ namespace Bentley.Connect.Advisor.UI
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Bentley.Connect.Advisor.UI.Model;
+    using Bentley.Connect.Advisor.Entity;
 
     /// <summary>
     /// Static maps from category and region codes to their resource display names. Each is built on

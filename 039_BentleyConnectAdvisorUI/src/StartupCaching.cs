@@ -53,8 +53,7 @@ namespace Bentley.Connect.Advisor.UI
                         Utilities.TimeoutForWebServicesInSeconds = int.TryParse(_strRequestTimeout, out int _iRequestTimeout) ?
                                                                         _iRequestTimeout : Utilities.DEFAULT_TimeTimeoutForWebServicesInSeconds;
 
-                        string _MaxRetriesForWebServices = _Configuration.AppSettings.Settings["MaxRetriesForWebServices"].Value;
-                        RssItemListManager.MAX_RETRIES = int.TryParse(_MaxRetriesForWebServices, out int _iMaxRetries) ? _iMaxRetries : RssItemListManager.DEFAULT_MAX_Retries;
+                        // MaxRetriesForWebServices is read by the business layer's ConnectAdvisorSettings.MaxRetries.
                     }
                     catch (Exception)
                     {
@@ -76,7 +75,7 @@ namespace Bentley.Connect.Advisor.UI
 
         private static void CacheRSSItemList()
         {
-            RssItemListManager.GetCommonItemsLists(RssItemListManager.DataSource.Web);
+            Business.CacheProvider.GetCommonItemsLists(Entity.Enums.DataSource.Web);
         }
     }
 }

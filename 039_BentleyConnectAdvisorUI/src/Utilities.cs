@@ -1,7 +1,9 @@
 using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Entity.PersonalLearn;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.UI.Model;
+using Bentley.Connect.Advisor.Entity;
+using FeaturedChannels = Bentley.Connect.Advisor.Entity.FeaturedChannels.FeaturedChannels;
+using UserModel = Bentley.Connect.Advisor.UI.Model.UserModel;
 using Bentley.Connect.Advisor.UI.Properties;
 using Bentley.Connect.Client.API.V1;
 using Bentley.Discovery;
@@ -983,6 +985,15 @@ namespace Bentley.Connect.Advisor.UI
         /// Only exact, case-sensitive "PROD", "QA" or "DEV" change anything. Any other code leaves
         /// all five fields as they were.
         /// </summary>
+        /// <summary>
+        /// Written from the knowledge-map recorder's callers: the product settings service's address for the region
+        /// code, from service discovery (empty when discovery has none).
+        /// </summary>
+        public static string GetProductSettingsServiceUrlByRegionCode(string regioncode)
+        {
+            return Business.Common.Utilities.GetBuddiUrl("ProductSettingsService.Url", regioncode) ?? string.Empty;
+        }
+
         public static void GetLearnUrlByRegionCode(string regioncode)
         {
             if (regioncode == @"PROD")
@@ -1011,7 +1022,7 @@ namespace Bentley.Connect.Advisor.UI
             }
         }
 
-        public static void InteropKeyboardFix(Window window)
+        public static void InteropKeyboardFix(this Window window)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Bentley.Connect.Advisor.Business
     /// <summary>
     /// Class AutoCompleteManager
     /// </summary>
-    public class AutoCompleteManager
+    public partial class AutoCompleteManager
     {
         /// <summary>
         /// The logger

@@ -18,7 +18,7 @@ namespace Bentley.Connect.Advisor.Business
     /// <summary>
     /// AutoCompleteManagerForRecommend
     /// </summary>
-    public class AutoCompleteManagerForRecommend
+    public partial class AutoCompleteManagerForRecommend
     {
         /// <summary>
         /// The s_logger

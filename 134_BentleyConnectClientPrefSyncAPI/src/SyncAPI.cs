@@ -16,7 +16,7 @@ using Utils = Bentley.Connect.Client.PrefSyncAPI.Utilities;
 namespace Bentley.Connect.Client.PrefSyncAPI
 {
     /// <summary>Main class that the clients of the API should use.</summary>
-    public class SyncAPI
+    public partial class SyncAPI
     {
         private IDBManager m_dbManager;
         private IAuthentication m_authentication;
@@ -869,6 +869,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
             if (!SetStatus(productID, productVersion, projectId, ProductStatus.REFRESHNEEDED)) return false;
 
+            OnSettingsUpdated(productID, productVersion, projectId);
             return true;
         } // end SetRefreshNeeded
 

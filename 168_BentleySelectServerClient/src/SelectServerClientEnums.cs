@@ -152,6 +152,11 @@ public enum LicenseStatus
     LicenseOk = Ok,
     GracePeriod = Offline,
     DemoMode = Trial,
+    /// <summary>Names of the desktop usage-logging client (the advisor's feature tracking): an activation was found,
+    /// its files were downloaded, or one was created.</summary>
+    Status_ActivationExists = -6,
+    Status_FilesDownloaded = -7,
+    Status_ActivationCreated = -8,
     }
 
 /// <summary>

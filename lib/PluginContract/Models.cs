@@ -54,6 +54,6 @@ namespace PluginContract
         public string ParentLink { get; set; }
         public string LibraryName { get; set; }
         public CAProperties data { get; set; }
-        public List<TreeItem> Children { get; set; } = new List<TreeItem>();
+        public List<TreeItem> children { get; set; } = new List<TreeItem>();
     }
 }

@@ -107,6 +107,20 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
             catch (Exception e) { return e.Message + " / " + e.InnerException.Message; }
         }
 
+        /// <summary>
+        /// Areas that 017 takes from 022's regions: the catalogue's W10X49 section's shape, and the union, intersection and
+        /// difference of two 2 x 2 squares overlapping by 1 x 1; last, whether a square 5 apart meets the first (1 if none).
+        /// </summary>
+        public double[] RegionAreas()
+        {
+            var geometry = _api.GeometryApi;
+            Api5.IIsmShape2D a = geometry.NewPolygon2D(new double[] { 0, 2, 2, 0 }, new double[] { 0, 0, 2, 2 });
+            Api5.IIsmShape2D b = geometry.NewPolygon2D(new double[] { 1, 3, 3, 1 }, new double[] { 1, 1, 3, 3 });
+            Api5.IIsmShape2D apart = geometry.NewPolygon2D(new double[] { 5, 6, 6, 5 }, new double[] { 0, 0, 1, 1 });
+            var section = _api.CreateModel().AddTableSection("AISC", "W10X49");
+            return new[] { section.Shape.Area, a.Union(b).Area, a.Intersection(b).Area, a.Subtract(b).Area, a.Intersection(apart) == null ? 1.0 : 0.0 };
+        }
+
         public string[] ApiVersions()
         {
             return new[] { _api.ImplementationVersion(), (_api is Api3.IIsmApi).ToString(), (_api is Bentley.Structural.Ism.Api_4_0.IIsmApi).ToString() };
@@ -180,6 +194,17 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
         public void MissingSection_IsRefused()
         {
             Assert.Contains("W99X999\" do not specify a supported section", _session.MissingSection());
+        }
+
+        [Fact]
+        public void ShapeAreasAndBooleans_ComeFromTheRegions()
+        {
+            double[] areas = _session.RegionAreas();
+
+            // the I shape of the catalogue's W10X49 (depth 9.98 in, flanges 10 x 0.56 in, web 0.34 in), without fillets, in m2
+            Assert.Equal((2 * 10 * 0.56 + (9.98 - 2 * 0.56) * 0.34) * 0.0254 * 0.0254, areas[0], 9);
+            Assert.Equal(new[] { 7.0, 1.0, 3.0 }, areas.Skip(1).Take(3).Select(v => Math.Round(v, 9)).ToArray());
+            Assert.Equal(1.0, areas[4]); // shapes that don't meet have no intersection
         }
 
         [Fact]

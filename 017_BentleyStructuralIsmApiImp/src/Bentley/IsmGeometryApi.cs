@@ -20,7 +20,7 @@ namespace Bentley
                 /// only reachable through one of the two interfaces and never through the class
                 /// type itself.
                 /// </summary>
-                public class IsmGeometryApi : MarshalByRefObject, Api_4_0.IIsmGeometryApi, Api_5_0.IIsmGeometryApi
+                public partial class IsmGeometryApi : MarshalByRefObject, Api_4_0.IIsmGeometryApi, Api_5_0.IIsmGeometryApi
                 {
                     #region Axes orientation 3d
 

@@ -9,7 +9,14 @@ namespace Bentley.Connect.Advisor.UI.Common
     /// base holds none.</summary>
     public class ViewModelBase : Bentley.UI.Mvvm.ViewModelBase, IDisposable
     {
-        protected global::Common.Logging.ILog Logger => global::Common.Logging.LogManager.GetLogger(GetType());
+        private global::Common.Logging.ILog m_logger;
+
+        /// <summary>The view model's logger: its own type's unless a view model sets another.</summary>
+        protected global::Common.Logging.ILog Logger
+        {
+            get => m_logger ?? (m_logger = global::Common.Logging.LogManager.GetLogger(GetType()));
+            set => m_logger = value;
+        }
 
         public virtual void Dispose() { }
     }
@@ -33,4 +40,9 @@ namespace Bentley.Connect.Advisor.UI
 namespace Bentley.Collaboration.UI.Common
 {
     public class ViewModelBase : Bentley.UI.Mvvm.ViewModelBase { }
+
+    public class RelayCommand<T> : Bentley.UI.Mvvm.RelayCommand<T>
+    {
+        public RelayCommand(Action<T> execute, Predicate<T> canExecute = null) : base(execute, canExecute) { }
+    }
 }

@@ -375,7 +375,7 @@ namespace Bentley.Connect.Advisor.UI.ConnectAdvisorReader
                     // Only codes present in CategoryCodeMap are used. A code is renamed through
                     // Old2NewCategoryMap when it has an entry there, otherwise it keeps its own
                     // name.
-                    if (CategoryCode.Unknown != categoryCode && CAFeedTool.CategoryCodeMap.ContainsKey(categoryCode.ToString()))
+                    if (CategoryCode.Invalid != categoryCode && CAFeedTool.CategoryCodeMap.ContainsKey(categoryCode.ToString()))
                     {
                         //add to new categroy
                         string newCategory = CAFeedTool.Old2NewCategoryMap.ContainsKey(categoryCode.ToString()) ? CAFeedTool.Old2NewCategoryMap[categoryCode.ToString()] : categoryCode.ToString();
@@ -429,7 +429,7 @@ namespace Bentley.Connect.Advisor.UI.ConnectAdvisorReader
 
         private void AddRegionItem(ref Dictionary<string, List<CommonItem>> regionCommonItems, RegionCode rcode, CommonItem item)
         {
-            if (regionCommonItems != null && RegionCode.Unknown != rcode)
+            if (regionCommonItems != null && RegionCode.Invalid != rcode)
             {
                 // The indexer throws if rcode has no entry in RegionCodeMap. There is no catch in
                 // this method, so the exception goes to the caller's handler.

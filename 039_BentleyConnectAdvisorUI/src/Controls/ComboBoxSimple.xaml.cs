@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Bentley.Connect.Advisor.Logging;
-using Bentley.Connect.Advisor.UI.Model;
+using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.UI.Properties;
 
 namespace Bentley.Connect.Advisor.UI.Controls

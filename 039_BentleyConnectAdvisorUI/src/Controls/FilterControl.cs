@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
-using Bentley.Connect.Advisor.UI.Model;
+using Bentley.Connect.Advisor.Entity;
 
 namespace Bentley.Connect.Advisor.UI.Controls
 {

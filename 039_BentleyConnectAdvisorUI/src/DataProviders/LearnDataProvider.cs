@@ -2,7 +2,7 @@ using LearnModel = Bentley.Connect.Advisor.Entity.LearnModel;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI;
 using Bentley.Connect.Advisor.UI.Helpers;
-using Bentley.Connect.Advisor.UI.Model;
+using Bentley.Connect.Advisor.Entity;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace Bentley.Connect.Advisor.UI.DataProviders
             {
                 using (CAScopedLogger logger = new CAScopedLogger("GetReachSessionCookie", true))
                 {
-                    if (!Utilities.IsNetworkAvailable(showLoginSettingsDialog: false))
+                    if (!Utilities.IsNetworkAvailable(false))
                     {
                         CALogger.Instance.Error("Network is not available, unable to ping www.bentley.com");
                         return;
@@ -185,6 +185,19 @@ namespace Bentley.Connect.Advisor.UI.DataProviders
         #endregion
 
         #region Internal Methods
+
+        /// <summary>
+        /// Written from the knowledge-map editor's callers: the learn modules of a product, from the advisor's proxy
+        /// service (the course-modules route, asked by product); an empty list when it answers none.
+        /// </summary>
+        public static List<LearnModel.LearnItem> GetLearnModules(int productId)
+        {
+            string url = Business.Common.Utilities.rssProxyServiceUrl + "getcoursemodules?request.productid=" + productId;
+            string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Business.Common.Utilities.rssProxyServiceRelyingPartyUrl);
+            List<CommonItem> items = Retry.Run(() => Business.Services.CARssProxyService.DeserializeFromUrl(url, securityToken, Entity.Enums.ContentType.Lecture.ToString()),
+                Business.Globals.ConnectAdvisorSettings.MaxRetries, Business.FailureHandling.HandleFailure);
+            return items?.OfType<LearnModel.LearnItem>().ToList() ?? new List<LearnModel.LearnItem>();
+        }
 
         internal string GetHandsOnUrl(LearnModel.LearnItem learnItem)
         {

@@ -273,7 +273,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// function with no parameters. Names are inserted verbatim, so they must be valid
         /// JavaScript identifiers. Double braces are string.Format escapes for literal braces.
         /// </summary>
-        public static string GetJSCallbackMarkup(string functionName, List<string> functionArguments)
+        public static string GetJSCallbackMarkup(string functionName, List<string> functionArguments = null)
         {
             string strArguments = string.Empty;
             int count = 0;
@@ -831,7 +831,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// per distinct content type, in the enforced order. Each panel heading shows its item
         /// count, and the panel matching the expand type starts open.
         /// </summary>
-        public static string GetCollapsableResultDocument(List<CommonItem> itemsList, ContentType? ExpandContentType)
+        public static string GetCollapsableResultDocument(List<CommonItem> itemsList, ContentType? ExpandContentType = null)
         {
             // Get the distinct list of content types
             List<ContentType> contentTypes = itemsList.Select(item => item.Type).Distinct().ToList();

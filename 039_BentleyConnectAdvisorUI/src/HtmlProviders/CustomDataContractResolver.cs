@@ -3,6 +3,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
     using System;
     using System.Reflection;
     using Bentley.Connect.Advisor.Entity;
+    using KnowledgeMap = Bentley.Connect.Advisor.Entity.KnowledgeMap;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Serialization;
 

@@ -167,7 +167,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                 {
                     htmonString = "<div style = \"margin-top:10px;margin-left:20px\">";
                     htmonString += "No Knowledge Map to display";
-                    htmonString += base.EndDiv();
+                    htmonString += EndDiv();
                     return htmonString;
                 }
 

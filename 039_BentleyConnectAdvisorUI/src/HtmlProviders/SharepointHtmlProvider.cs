@@ -298,7 +298,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
             }
 
             sharePointItem = sharePointItem + "<!-- description -->\r\n" +
-                             "                                <div class=\"common-description " + item.Type.ToString().ToLower() + "\"title=\"" + (subDesc.Replace("\"", "&quot;")) + "\">" + (Globals.CASessionInformation.SessionComData.UseCompactUI ? "" : (item.Type == Enums.ContentType.HTML5Content) ? (BaseHtmlProvider.GetSafeString(restrictedDesc)) : BaseHtmlProvider.GetSafeString(item.Description)) + "</div>\r\n" +
+                             "                                <div class=\"common-description " + item.Type.ToString().ToLower() + "\"title=\"" + (subDesc.Replace("\"", "&quot;")) + "\">" + (Globals.CASessionInformation.SessionComData.UseCompactUI ? "" : (item.Type == Entity.Enums.ContentType.HTML5Content) ? (BaseHtmlProvider.GetSafeString(restrictedDesc)) : BaseHtmlProvider.GetSafeString(item.Description)) + "</div>\r\n" +
                              "                                \r\n" +
                              "                                <!-- footer items -->\r\n" +
                              "                                <p class=\"common-info\">\r\n" +

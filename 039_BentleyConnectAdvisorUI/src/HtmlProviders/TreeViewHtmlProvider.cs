@@ -801,7 +801,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// <param name="learnItems">LearnItems</param>
         /// <param name="sharepointItems">SharePointItems</param>
         /// <returns>Html for knowledgeMap</returns>
-        public string GetCreateTreeViewKnowledgeMap(KnowledgeMapItem kMapItem, List<LearnItem> learnItems, List<SharepointItem> sharepointItems)
+        public string GetCreateTreeViewKnowledgeMap(KnowledgeMapItem kMapItem, List<LearnItem> learnItems, List<SharepointItem> sharepointItems = null)
         {
             // The head puts the stylesheets first, then jQuery, then jsTree, so that the tree
             // scripts in the body find both already loaded. GetJSCallbackMarkup adds a
@@ -985,7 +985,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// <param name="learnItems">LearnItems</param>
         /// <param name="sharepointItems">SharePointItems</param>
         /// <returns>Html for knowledgeMap</returns>
-        public string GetCreateTreeViewKnowledgeMap(List<LearnItem> learnItems, List<SharepointItem> sharepointItems)
+        public string GetCreateTreeViewKnowledgeMap(List<LearnItem> learnItems, List<SharepointItem> sharepointItems = null)
         {
             String sHtmlDocument = CSSOpenSansFont + CSSBootstrap + CSSBentleyUILibrary + CSSCustom + CSSTreeViewStyle +
                                    JSJquery + KnowledgeMapTreeJs +

@@ -101,7 +101,7 @@ namespace Bentley.Connect.Advisor.UI.Initializers
                         }
                         System.Threading.Tasks.Task.Run(() =>
                         {
-                            var val = Business.Common.Utilities.GetLearnCourseBaseUrlByRegionCode(CASessionInformation.Regioncode);
+                            Business.Common.Utilities.GetLearnCourseBaseUrlByRegionCode(CASessionInformation.Regioncode);
                             LearnDataProvider.Instance.GetReachSessionCookie();
                         });
                     }

@@ -150,7 +150,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
 
                 // Offline exits here, before SearchKeyword is set and before the feed reader is
                 // replaced. The previous results stay registered.
-                if (!Utilities.IsNetworkAvailable(isOnlineModeEnforced: true))
+                if (!Utilities.IsNetworkAvailable(true))
                 {
                     await Application.Current.Dispatcher.BeginInvoke(
                         new Action(
@@ -507,7 +507,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             // History is saved in the mapped form produced by BooleanSearchProvider, after the UI
             // has been updated.
             var searchProvider = new BooleanSearchProvider(criteria);
-            await SearchStringService.PostSearchString(searchProvider.GetDatabaseSearchHistoryMappedCriteria());
+            await Utilities.PostSearchString(searchProvider.GetDatabaseSearchHistoryMappedCriteria());
 
         }
 

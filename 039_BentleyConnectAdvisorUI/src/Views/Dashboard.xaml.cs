@@ -76,7 +76,7 @@ namespace Bentley.Connect.Advisor.UI.Views
 
                 // Get ProductSettings service url by region code.
                 var productServiceUrl = Utilities.GetProductSettingsServiceUrlByRegionCode("PROD");
-                var learnUrl = Utilities.GetLearnUrlByRegionCode("PROD");
+                Utilities.GetLearnUrlByRegionCode("PROD");
                 Globals.CASessionInformation.IsKMapRecorder = true;
                 string access = "";
                 Guid userId = getUserGuid();

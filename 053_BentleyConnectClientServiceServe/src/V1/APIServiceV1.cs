@@ -1175,7 +1175,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
                 syncAPI.CreatePrefApp(productId.ToString(), productVersion, projectId.ToString());
                 syncAPI.UpdateLocalFolderPath(configPath, productId.ToString(), productVersion, projectId.ToString());
                 GetLatestRoamingProjectCacheFromServer(productId, productVersion, projectId);
-                syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.SyncEnabled);
+                syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.OUTOFSYNC);
             }
             catch (Exception ex)
             {
@@ -1198,7 +1198,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
             IRoamingProfilePlugin plugin = null;
             CheckForValidity(ref syncAPI, productId, productVersion, projectId, ref app, ref plugin, nameof(DisableRoamingProjectSettingsSync), true, false);
 
-            syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.SyncDisabled);
+            syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.DISABLED);
         }
 
         public void GetLatestRoamingProjectCacheFromServer(int productId, string productVersion, Guid projectId)
@@ -1218,7 +1218,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
 
             try
             {
-                var jobMsg = new JobQueueMessage(app.UserId, app.ProductId, app.ProductVersion, app.ProjectId, SyncJobAction.Download, plugin);
+                var jobMsg = new JobQueueMessage(app.UserId, app.ProductId, app.ProductVersion, app.ProjectId, SyncJobAction.PULL, plugin);
                 SyncManager.GetSyncManager().JobEnqueue(jobMsg);
             }
             catch (Exception ex)
@@ -1281,15 +1281,15 @@ namespace Bentley.Connect.Client.Service.Server.V1
             ProductStatus ps = syncAPI.GetStatus(productId.ToString(), productVersion, projectId.ToString());
             switch (ps)
             {
-                case ProductStatus.SyncDisabled:
+                case ProductStatus.DISABLED:
                     return (int)SyncJobStatus.JOB_SYNC_DISABLED;
-                case ProductStatus.WaitingForUserPermission:
+                case ProductStatus.REFRESHNEEDED:
                     return (int)SyncJobStatus.JOB_WAITING_FOR_USER_PERMISSION;
-                case ProductStatus.SyncEnabled:
+                case ProductStatus.OUTOFSYNC:
                     return (int)SyncJobStatus.JOB_WAITING_FOR_USER_SCHEDULE;
-                case ProductStatus.SyncFailed:
+                case ProductStatus.SYNCERROR:
                     return (int)SyncJobStatus.JOB_ERROR_FILE_NOT_FOUND;
-                case ProductStatus.NoneAvailable:
+                case ProductStatus.NONEAVAILABLE:
                     return (int)SyncJobStatus.JOB_NONE_AVAILABLE;
                 default:
                     return (int)SyncJobStatus.JOB_INPROGRESS;
@@ -1315,7 +1315,7 @@ namespace Bentley.Connect.Client.Service.Server.V1
 
             try
             {
-                if (syncAPI.GetPrefFromServer(PrefSyncType.Roaming, productId.ToString(), productVersion, projectId.ToString(), false) != null)
+                if (syncAPI.GetPrefFromServer(PrefSyncType.Project, productId.ToString(), productVersion, projectId.ToString(), false) != null)
                     return true;
                 else
                     return false;
@@ -1351,9 +1351,9 @@ namespace Bentley.Connect.Client.Service.Server.V1
 
             try
             {
-                var jobMsg = new JobQueueMessage(app.UserId, app.ProductId, app.ProductVersion, app.ProjectId, SyncJobAction.Upload, plugin, new List<string>() { zipFilePath });
+                var jobMsg = new JobQueueMessage(app.UserId, app.ProductId, app.ProductVersion, app.ProjectId, SyncJobAction.PUSH, plugin, new List<string>() { zipFilePath });
                 SyncManager.GetSyncManager().JobEnqueue(jobMsg);
-                syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.SyncEnabled);
+                syncAPI.SetStatus(productId.ToString(), productVersion, projectId.ToString(), ProductStatus.OUTOFSYNC);
             }
             catch (Exception ex)
             {

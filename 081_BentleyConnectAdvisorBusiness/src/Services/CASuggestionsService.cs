@@ -11,7 +11,7 @@ namespace Bentley.Connect.Advisor.Business.Services
     /// Client of the advisor's suggestions service (its address comes from the region's service discovery into
     /// Utilities.caSuggestionServiceUrl): suggestion lists, the user's SharePoint course transcripts and feedback.
     /// </summary>
-    public static class CASuggestionsService
+    public static partial class CASuggestionsService
     {
         /// <summary>Returns the body of a GET on the service (an empty string when there is no network).</summary>
         public static string DeserializeFromUrl(string url)

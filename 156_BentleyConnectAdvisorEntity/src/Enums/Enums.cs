@@ -202,7 +202,10 @@ namespace Bentley.Connect.Advisor.Entity.Enums
         oribis,
         productinfo,
         yammer,
-        youtube
+        youtube,
+        // Named by the advisor UI's SharePoint markup and course-module lookup (039).
+        HTML5Content,
+        Lecture
     }
 
     public enum TabName

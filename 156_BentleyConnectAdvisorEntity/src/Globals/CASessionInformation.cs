@@ -13,7 +13,7 @@ namespace Bentley.Connect.Advisor.Entity.Globals
     /// Process-wide static store of session settings and state. Nothing here is synchronized, so
     /// every member is shared by all callers and windows in the process.
     /// </summary>
-    public class CASessionInformation
+    public partial class CASessionInformation
     {
         private static List<string> chmFileList;
         /// <summary>

@@ -210,7 +210,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double? Radius { get; set; }
     }
 
-    public interface IIsmCompositeDeck : IIsmMaterial
+    public partial interface IIsmCompositeDeck : IIsmMaterial
     {
         IIsmConcrete Concrete { get; set; }
         bool CopyShadowId();
@@ -232,7 +232,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double? CalculateGroupBarWeight();
     }
 
-    public interface IIsmConcrete : IIsmCurveMemberMaterial, IIsmFeatureMaterial, IIsmSurfaceMemberMaterial
+    public partial interface IIsmConcrete : IIsmCurveMemberMaterial, IIsmFeatureMaterial, IIsmSurfaceMemberMaterial
     {
         double? CompressiveStrength { get; set; }
         IsmConcreteCompressiveStrengthTest? CompressiveStrengthTest { get; set; }
@@ -447,24 +447,24 @@ namespace Bentley.Structural.Ism.Api_5_0
     {
         IIsmPoint3D TAxis { get; set; }
         IIsmCurve3D Location { get; set; }
-        IsmFixityDirection? RAxisTranslationDirection { get; }
-        IsmFixityDirection? SAxisTranslationDirection { get; }
-        IsmFixityDirection? TAxisTranslationDirection { get; }
+        IsmFixityDirection? RAxisTranslationDirection { get; set; }
+        IsmFixityDirection? SAxisTranslationDirection { get; set; }
+        IsmFixityDirection? TAxisTranslationDirection { get; set; }
         IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
         IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
         IsmFixityDirection EffectiveTAxisTranslationDirection { get; }
-        double? RAxisTranslationStiffness { get; }
-        double? SAxisTranslationStiffness { get; }
-        double? TAxisTranslationStiffness { get; }
-        double? RAxisRotationStiffness { get; }
-        bool? RAxisTranslationFixed { get; }
-        bool? SAxisTranslationFixed { get; }
-        bool? TAxisTranslationFixed { get; }
-        bool? RAxisRotationFixed { get; }
-        bool? RAxisTranslationFullyFixed { get; }
-        bool? SAxisTranslationFullyFixed { get; }
-        bool? TAxisTranslationFullyFixed { get; }
-        bool? RAxisRotationFullyFixed { get; }
+        double? RAxisTranslationStiffness { get; set; }
+        double? SAxisTranslationStiffness { get; set; }
+        double? TAxisTranslationStiffness { get; set; }
+        double? RAxisRotationStiffness { get; set; }
+        bool? RAxisTranslationFixed { get; set; }
+        bool? SAxisTranslationFixed { get; set; }
+        bool? TAxisTranslationFixed { get; set; }
+        bool? RAxisRotationFixed { get; set; }
+        bool? RAxisTranslationFullyFixed { get; set; }
+        bool? SAxisTranslationFullyFixed { get; set; }
+        bool? TAxisTranslationFullyFixed { get; set; }
+        bool? RAxisRotationFullyFixed { get; set; }
         bool CopyShadowId(double tolerance);
     }
 
@@ -517,7 +517,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double? Thickness { get; set; }
     }
 
-    public interface IIsmCylinder3D : IIsmGeometric3D
+    public partial interface IIsmCylinder3D : IIsmGeometric3D
     {
         IIsmCoordinateSystem3D CoordinateSystem { get; }
         double Radius { get; }
@@ -568,7 +568,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double SweepAngle { get; }
     }
 
-    public interface IIsmEllipticalCylinder3D : IIsmGeometric3D
+    public partial interface IIsmEllipticalCylinder3D : IIsmGeometric3D
     {
         IIsmCoordinateSystem3D CoordinateSystem { get; }
         double RAxisRadius { get; }
@@ -808,7 +808,7 @@ namespace Bentley.Structural.Ism.Api_5_0
     {
     }
 
-    public interface IIsmMaterial : IIsmObject
+    public partial interface IIsmMaterial : IIsmObject
     {
         bool CopyShadowIdByName();
         bool IsCurveMemberMaterial { get; }
@@ -1243,7 +1243,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double? CalculateGroupBarWeight();
     }
 
-    public interface IIsmPlane3D : IIsmGeometric3D
+    public partial interface IIsmPlane3D : IIsmGeometric3D
     {
         IIsmPoint3D OriginPoint { get; }
         IIsmPoint3D NormalVector { get; }
@@ -1309,7 +1309,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         bool CopyShadowId(double tolerance);
     }
 
-    public interface IIsmPointSupport : IIsmSupportMember
+    public partial interface IIsmPointSupport : IIsmSupportMember
     {
         IsmFixityDirection EffectiveRAxisTranslationDirection { get; }
         IsmFixityDirection EffectiveSAxisTranslationDirection { get; }
@@ -1400,7 +1400,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         IList<string> SupportedProperties();
     }
 
-    public interface IIsmPropertyInfo
+    public partial interface IIsmPropertyInfo
     {
         bool IsClearable { get; }
         bool IsGeometricListProperty { get; }
@@ -1558,22 +1558,22 @@ namespace Bentley.Structural.Ism.Api_5_0
 
     public interface IIsmRectangleParallelRebar : IIsmParallelRebar
     {
-        double? Depth { get; }
-        double? Width { get; }
-        int? CornerBarCount { get; }
-        int? LeftBarCount { get; }
-        int? RightBarCount { get; }
-        int? TopBarCount { get; }
-        int? BottomBarCount { get; }
+        double? Depth { get; set; }
+        double? Width { get; set; }
+        int? CornerBarCount { get; set; }
+        int? LeftBarCount { get; set; }
+        int? RightBarCount { get; set; }
+        int? TopBarCount { get; set; }
+        int? BottomBarCount { get; set; }
     }
 
     public interface IIsmRectangleTieRebar : IIsmPerpendicularRebar
     {
-        double? Depth { get; }
-        double? Width { get; }
+        double? Depth { get; set; }
+        double? Width { get; set; }
     }
 
-    public interface IIsmSection : IIsmObject
+    public partial interface IIsmSection : IIsmObject
     {
         IList<IIsmCurveMember> UsedByCurveMembers { get; }
     }
@@ -1805,7 +1805,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         double? YieldStress { get; set; }
     }
 
-    public interface IIsmSteelDeck : IIsmMaterial
+    public partial interface IIsmSteelDeck : IIsmMaterial
     {
         double? Thickness { get; }
         double? CoverageWidth { get; }
@@ -1913,7 +1913,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         bool CopyCompatibleShadowReferencePointsAndAdjustAll();
     }
 
-    public interface IIsmSurfaceMember : IIsmSpanningMember
+    public partial interface IIsmSurfaceMember : IIsmSpanningMember
     {
         IIsmSurfaceMemberModifier AddModifier(string id);
         IIsmSurfaceMemberOpening AddOpening(string id);
@@ -1953,7 +1953,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         bool IncludesThickness { get; }
     }
 
-    public interface IIsmSurfaceMemberModifier : IIsmSubObject
+    public partial interface IIsmSurfaceMemberModifier : IIsmSubObject
     {
         bool CopyShadowId(double tolerance);
         bool CopyShadowIdByModificationPriority();
@@ -1976,7 +1976,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         IIsmSurfaceMember SurfaceMember { get; }
     }
 
-    public interface IIsmSurfaceMemberRegion
+    public partial interface IIsmSurfaceMemberRegion
     {
         IsmSurfaceMemberBendingBehavior? BendingBehavior { get; set; }
         IIsmCurve3D GetPlanarBoundary();
@@ -2031,7 +2031,7 @@ namespace Bentley.Structural.Ism.Api_5_0
         string Revision { get; }
     }
 
-    public interface IIsmTestResult
+    public partial interface IIsmTestResult
     {
         string Actual { get; }
         IList<IIsmTestResult> Children { get; }
@@ -3004,9 +3004,9 @@ namespace Bentley.Structural.Ism.Api_5_0
         UserUnits_Metric = Metric,
         UserUnits_SI = SI,
         Si = SI,
-        ISM_SI_UNITS = 312,
-        ISM_SI_SKS_UNITS = 313,
-        ISM_UCS_UNITS = 314,
+        ISM_SI_UNITS = SI,
+        ISM_SI_SKS_UNITS = Metric,
+        ISM_UCS_UNITS = Imperial,
         Unknown = 315,
         user_uEnglish = 316,
         user_uMetric200 = 317,

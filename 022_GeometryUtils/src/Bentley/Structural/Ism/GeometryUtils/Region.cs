@@ -4,6 +4,7 @@ using System.Diagnostics;
 using Bentley.bentley_containers;
 using Bentley.Geometry.Common;
 using Bentley.Structural.Ism.ApiImp;
+using static IsmGraphicsPointArrayNatives;
 
 namespace Bentley.Structural.Ism.GeometryUtils
     {

@@ -1,0 +1,4 @@
+// The wrapper's files were generated inside a namespace below Bentley.Structural.Ism.Api_5_0, where
+// the API's own types (its enums above all) are found by name without a using; under the
+// assembly's namespace ZensaTia they are found through this one.
+global using Bentley.Structural.Ism.Api_5_0;
