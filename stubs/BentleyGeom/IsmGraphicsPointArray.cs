@@ -10,7 +10,7 @@ using Clipper2Lib;
 
 namespace Bentley
     {
-    public struct GraphicsPoint
+    public partial struct GraphicsPoint
         {
         public double x, y, z;
         public int mask;

@@ -2361,22 +2361,6 @@ namespace Bentley
     }
 namespace Bentley
     {
-    public unsafe partial struct GraphicsPoint
-        {
-        public int CheckCurveAndPointType (int a0, int a1) { return default; }
-        public int GetCurveType () { return default; }
-        public int GetOrder () { return default; }
-        public int GetPointType () { return default; }
-        public int IsCurveBreak () { return default; }
-        public int IsLoopBreak () { return default; }
-        public void SetCurveBreak (byte a0) { }
-        public void SetLoopBreak (byte a0) { }
-        public int SetOrder (int a0) { return default; }
-        public void Zero () { }
-        }
-    }
-namespace Bentley
-    {
     public unsafe partial struct NativeBlock002
         {
         public global::Bentley.DgnPlatform.DisplayPath* GetP () { return default; }

@@ -48,8 +48,6 @@ namespace Bentley
     }
     public unsafe partial struct GeoPoint2d {
     }
-    public unsafe partial struct GraphicsPoint {
-    }
     public unsafe partial struct DoubleFormatterBase {
     }
     public unsafe partial struct DoubleFormatter {
