@@ -7,7 +7,6 @@ using System.Security;
 using Bentley;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
-using Bentley.MicroStation.AddIn;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem.Repository;
@@ -15,49 +14,9 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ScheduleLinker;
 
-internal partial class Module1
+internal partial class Module1 : Bentley.MicroStation.ScheduleLinkerNativeModule
   {
   private const int SHARED_CELL_ELM = 35;
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe int mdlSchedule_isValidScheduleTable (msElementDescr* descr);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe msElementUnion* GetElementUnion (IElementRef* elemRef);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe int mdlAnimate_isActorCell (msElementUnion* element);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe DgnModelRef* mdlDisplayPath_getPathRoot (DisplayPath* displayPath);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe IElementRef* mdlDisplayPath_getElem (DisplayPath* displayPath, int index);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe EditElemHandle* InsertAgendaElement (ElementAgenda* agenda, IElementRef* elemRef, DgnModelRef* modelRef, [MarshalAs (UnmanagedType.U1)] bool atHead);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe EditElemHandle* FindAgendaElement (ElementAgenda* agenda, IElementRef* elemRef, DgnModelRef* modelRef, uint startIndex, int endIndex);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe int elementRef_getElemType (IElementRef* elemRef);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe int elementRef_isElementDeleted (IElementRef* elemRef);
-
-  [MethodImpl (MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe DgnModelRef* mdlScanCriteria_getModel (scanCriteria* criteria);
 
   [return: MarshalAs (UnmanagedType.U1)]
   internal static unsafe bool isScheduleCreatedOrDeleted (ChangeTrackKind change, IntPtr newPtr, IntPtr oldPtr)

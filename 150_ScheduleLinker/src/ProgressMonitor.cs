@@ -5,7 +5,7 @@ using Bentley.ScheduleLinker;
 /// <summary>
 /// Reports the progress of processing tasks to a progress bar dialog.
 /// </summary>
-unsafe class ProgressMonitor : IDisposable
+unsafe partial class ProgressMonitor : IDisposable
 {
     // Offset of the flag that the progress dialog sets when the user cancels.
     private const int CanceledFlagOffset = 9;

@@ -9,8 +9,6 @@ using Bentley.Interop.MicroStationDGN;
 using Bentley.DGNECPlugin;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Xml;
-using Bentley.ECUI.DataEntryRules.Configuration;
 using Bentley.EC.Persistence.Query;
 using BU = Bentley.Ustn;
 

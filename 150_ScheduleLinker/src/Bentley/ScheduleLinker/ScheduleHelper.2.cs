@@ -8,8 +8,6 @@ using Bentley.Interop.MicroStationDGN;
 using Bentley.DGNECPlugin;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Xml;
-using Bentley.ECUI.DataEntryRules.Configuration;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence.Query;
 using BU = Bentley.Ustn;
@@ -19,7 +17,7 @@ namespace Bentley.ScheduleLinker
     /// <summary>
     /// Contains common members used for examining schedule tasks.
     /// </summary>
-    internal class TaskRuleSubjectSettings
+    internal partial class TaskRuleSubjectSettings
     {
         RepositoryConnection m_connection = null;
         public RepositoryConnection Connection

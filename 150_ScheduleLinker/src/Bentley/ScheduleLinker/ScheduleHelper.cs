@@ -4,7 +4,7 @@ namespace Bentley.ScheduleLinker
     /// This class provides common functionality when dealing with schedules
     /// of tasks.
     /// </summary>
-    internal sealed unsafe class ScheduleHelper
+    internal sealed unsafe partial class ScheduleHelper
     {
         /// <summary>
         /// Unmanaged pointer this helper does not free; the caller keeps ownership and must keep it

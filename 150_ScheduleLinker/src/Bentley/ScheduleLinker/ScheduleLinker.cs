@@ -10,13 +10,11 @@ using Bentley.ECObjects.Schema;
 using System.Workflow.Activities.Rules;
 using System.Workflow.ComponentModel.Compiler;
 using System.IO;
-using Bentley.ECPlugin.Common;
 using Bentley.Ustn;
+using RuleChainingBehavior = Bentley.Rules.RuleChainingBehavior;
 
 namespace Bentley.ScheduleLinker
 {
-    delegate void UpdateDelegate();
-    
     internal partial class ScheduleLinker
     {
         #region Member Variables

@@ -3,14 +3,10 @@ using System;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Xml;
-using Bentley.ECUI.DataEntryRules.Configuration;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.DGNECPlugin;
 using Bentley.ECSystem.Repository;
 using Bentley.Logging;
-using Bentley.Logging.LogAppender.Native;
-using Bentley.Logging.LogAppender.File;
 using Bentley.MicroStation;
 
 namespace Bentley.ScheduleLinker
@@ -19,7 +15,7 @@ namespace Bentley.ScheduleLinker
     /// Controls loading and unloading of plugin.
     /// </summary>
     [Bentley.MicroStation.AddIn(MdlTaskID = "ScheduleLinker", KeyinTree = "ScheduleLinker.Commands.xml", Password = "YOUR_ADDIN_PASSWORD")]
-    public sealed class ScheduleLinkerAddIn : AddIn
+    public sealed partial class ScheduleLinkerAddIn : AddIn
     {
         static ScheduleLinkerAddIn s_application = null;
         static ILogger s_log;

@@ -28,7 +28,7 @@ namespace Bentley.ScheduleLinker
                 // Built on first use and then cached; later calls return the same instance.
                 if (null == s_schema)
                 {
-                    s_schema = new ECSchema(SCHEMA_NAME, SCHEMA_MAJOR_VERSION, SCHEMA_MINOR_VERSION, "SL");
+                    s_schema = new Bentley.ECObjects.Schema.ECSchema(SCHEMA_NAME, SCHEMA_MAJOR_VERSION, SCHEMA_MINOR_VERSION, "SL");
                     // Example: ScheduleLinker version 1.0 gives the resource name
                     // "ScheduleLinker.01.00.ecschema.xml", so the embedded file must follow this
                     // pattern.

@@ -12,8 +12,6 @@ using Bentley.Interop.MicroStationDGN;
 using Bentley.DGNECPlugin;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.ECObjects.Xml;
-using Bentley.ECUI.DataEntryRules.Configuration;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Persistence.Query;
 using Bentley.Rules;

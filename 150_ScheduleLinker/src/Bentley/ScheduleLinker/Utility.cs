@@ -6,7 +6,6 @@ using Bentley.ECObjects.XML;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Repository;
 using Bentley.DGNECPlugin;
-using Bentley.ECPlugin.Common;
 using Bentley.Rules;
 
 namespace Bentley.ScheduleLinker
@@ -170,7 +169,7 @@ namespace Bentley.ScheduleLinker
             }
             else if (propertyValue.IsArray)
             {
-                for (int i = 0; i < propertyValue.Count; i++)
+                for (int i = 0; i < ((IECArrayValue)propertyValue).Count; i++)
                 {
                     // Builds element paths such as "Rules[2]", reading each element through
                     // fromInstance.
@@ -182,7 +181,7 @@ namespace Bentley.ScheduleLinker
             }
             else if (propertyValue.IsStruct)
             {
-                foreach (IECPropertyValue pv in propertyValue)
+                foreach (IECPropertyValue pv in (IECStructValue)propertyValue)
                 {
                     CopyPropertyValue(pv.AccessString, pv, toInstance, fromInstance);
                 }
