@@ -241,6 +241,9 @@ namespace Bentley.EC.Controls
                 {
                 // Keeps the navigator in step with the grid: row index 4 shows as record 5.
                 // Setting Value raises ValueChanged, which sets CurrentCell back to the same cell.
+                // Mono's grid moves the current cell onto added rows before it raises RowsAdded, so the page
+                // count is brought up to the row count first.
+                this.PagingControl.PageCount = Grid.RowCount;
                 this.PagingControl.Value = Grid.CurrentCell.RowIndex + 1;
                 }
             }

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using Bentley.ClashDetection;
+using Bentley.Ustn;
 
 internal unsafe static class Module1
 {

@@ -12,6 +12,8 @@ namespace Bentley.ClashDetection
     using Bentley.UI.Controls.WinForms;
     using Bentley.UI.Controls.WinForms.GroupPanel;
     using Bentley.ECObjects.UI;
+    using ElementRefP = System.IntPtr;
+    using MdlModelRefP = System.IntPtr;
 
 
     /// <summary>
@@ -159,7 +161,7 @@ namespace Bentley.ClashDetection
             MdlModelRefP model;
 
             path.GetElement(out element, out model);
-            list.AddRange(QueryHelper.GetInstancesOnElement(element, model, false));
+            list.AddRange(QueryHelper.GetInstancesOnElement(element, model, false, 0));
 
             set.Add(list);
         }

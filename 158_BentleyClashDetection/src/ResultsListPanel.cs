@@ -527,7 +527,7 @@ namespace Bentley.ClashDetection
 
             #region Content GridModel setup with filter event handlers
             RepositoryConnection connection = QueryHelper.GetConnection (false);
-            ContentModelAdapter adapter = new InMemoryContentModelAdapter (m_contentGroup, connection, -1, m_allInstances);
+            ContentModelAdapter adapter = new InMemoryContentModelAdapter (m_contentGroup, null != connection ? connection.Session : SessionManager.CreateSession (), m_allInstances.Count, m_allInstances);
             m_resultsObserver = ContentModelObserverGrid.Observe (adapter, m_resultsGrid);
             // KeepSelectionOnSort keeps the selection on the same items when the user sorts.
             m_resultsObserver.ChangeTrackingEnabled = false;

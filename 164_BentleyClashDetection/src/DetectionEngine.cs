@@ -730,7 +730,7 @@ namespace Bentley.ClashDetection
     /// Builds the Interference ECSchema once and caches it, and builds the result grid layout from
     /// the InterferenceResult class.
     /// </summary>
-    public sealed class InterferenceSchemaHelper
+    public sealed partial class InterferenceSchemaHelper
     {
         internal const string ECSchemaName = "Interference"; 
         private const int    ECSchemaMajorVersion = 1;

@@ -32,9 +32,9 @@ namespace Bentley.Properties
     {
     public partial class PropertyManager
         {
-        private readonly List<IECPresentationFilter> m_propertyFilters = new List<IECPresentationFilter> ();
+        private readonly ECFilterList m_propertyFilters = new ECFilterList ();
 
         /// <summary>The presentation filters the property panes ask about each property they show.</summary>
-        public IList<IECPresentationFilter> PropertyFilters { get { return m_propertyFilters; } }
+        public ECFilterList PropertyFilters { get { return m_propertyFilters; } }
         }
     }

@@ -1,6 +1,7 @@
 // Stands in for the CAD host's colour, transparency and line-weight pickers (Bentley.MicroStation.WinForms.Controls) as the
 // clash results viewer (158) uses them: an icon popup holding the picked value, telling when it changes. The stand-in
 // shows no picker palette.
+// Also the property manager's context menu providers of the property panes (the results viewer's element panes add theirs).
 using System;
 using System.Drawing;
 using Bentley.Internal.MicroStation.Elements;
@@ -62,5 +63,16 @@ namespace Bentley.MicroStation.WinForms
         public void AttachAsTopLevelForm (Bentley.ResourceManagement.IMatchLifetime owner, bool savePosition)
             {
             }
+        }
+    }
+
+namespace Bentley.Properties
+    {
+    public partial class PropertyManager
+        {
+        private readonly Bentley.ECObjects.UI.ECMenuProviderList m_menuProviders = new Bentley.ECObjects.UI.ECMenuProviderList ();
+
+        /// <summary>The context menu providers that add-ins registered for the host's property panes.</summary>
+        public Bentley.ECObjects.UI.ECMenuProviderList MenuProviders { get { return m_menuProviders; } }
         }
     }

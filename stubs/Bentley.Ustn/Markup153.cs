@@ -137,7 +137,7 @@ namespace Bentley.Ustn
         public partial struct _dVec2d { public double x, y; }
         public partial struct _dVec3d { public double x, y, z; }
         public partial struct _dRange2d { public _dVec2d low, high; }
-        public enum VIEWGROUP_ChangeType { }
+        public enum VIEWGROUP_ChangeType { BeforeApply, CreateApply }
         public enum Orientation { Portrait, Landscape }
         }
     }

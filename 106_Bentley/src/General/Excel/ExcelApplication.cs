@@ -6,7 +6,7 @@ namespace Bentley.General.Excel
     /// The one Excel instance the wrappers work in, started through its automation ProgID and
     /// reached late-bound. Where Excel is not installed, Start throws.
     /// </summary>
-    public static class ExcelApplication
+    public static partial class ExcelApplication
         {
         internal static object s_application;
 
@@ -36,7 +36,7 @@ namespace Bentley.General.Excel
         }
 
     /// <summary>A workbook of the started Excel, saved under its file name in the given format.</summary>
-    public class ExcelWorkbook : ExcelBase
+    public partial class ExcelWorkbook : ExcelBase
         {
         private readonly string m_fileName;
         private readonly FileFormats m_format;
@@ -84,10 +84,11 @@ namespace Bentley.General.Excel
             return new ExcelWorksheet (sheets.GetType ().InvokeMember ("Item", System.Reflection.BindingFlags.GetProperty, null, sheets, new object[] { index }));
             }
 
-        /// <summary>Saves the workbook to its file in its format and closes it.</summary>
+        /// <summary>Saves the workbook to its file in its format (when it was created with one) and closes it.</summary>
         public void Close ()
             {
-            InvokeMethod ("SaveAs", m_fileName, (int)m_format);
+            if (null != m_fileName)
+                InvokeMethod ("SaveAs", m_fileName, (int)m_format);
             InvokeMethod ("Close", false);
             }
         }

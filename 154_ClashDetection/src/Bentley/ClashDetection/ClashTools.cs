@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using Bentley.Interop.MicroStationDGN;
 
-using Bentley.MicroStation.Search;
 using Bentley.Windowing;
 using Bentley.UI.Controls;
 using Bentley.UI.Controls.WinForms;

@@ -7,7 +7,6 @@ using Bentley.MstnPlatformNET;
 using Bentley.UI.Controls.WinForms;
 using Bentley.MicroStation.WinForms.Controls;
 using Bentley.ECObjects.Schema;
-using Bentley.ClashDetection.ClashDetection;
 
 namespace Bentley.ClashDetection
 {

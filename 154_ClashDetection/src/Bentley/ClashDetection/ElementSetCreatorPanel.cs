@@ -4,10 +4,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Elements;
 using Bentley.MicroStation.WinForms;
-using Bentley.ComponentView;
 
+using Bentley.ComponentView;
 using Bentley.ClashDetection;
 using Bentley.UI.Controls.WinForms.GroupPanel;
 

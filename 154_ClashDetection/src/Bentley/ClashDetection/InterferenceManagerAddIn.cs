@@ -23,6 +23,13 @@ namespace Bentley.ClashDetection
             return s_Application;
         }
 
+        /// <summary>The host starts the task here: the add-in becomes the session's instance.</summary>
+        public override int Run(string[] commandLine)
+        {
+            s_Application = this;
+            return 0;
+        }
+
         protected override void OnUnloaded(AddIn.UnloadedEventArgs eventArgs)
         {
             base.OnUnloaded(eventArgs);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Bentley.MicroStation;
 
-using Bentley.ClashDetection.Utility;
 
 namespace Bentley.ClashDetection
 {

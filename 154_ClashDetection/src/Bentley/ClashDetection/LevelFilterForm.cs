@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Controls.WinForms.IconPopup;
+using static Bentley.UI.Controls.WinForms.IconPopup;
 using Bentley.MicroStation.WinForms.Controls;
 
 namespace Bentley.ClashDetection

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Bentley.MicroStation.WinForms.Controls;
 using Bentley.UI.Controls.WinForms;
-using Bentley.UI.Controls.WinForms.IconPopup;
 
 namespace Bentley.ClashDetection
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Bentley.ClashDetection;
 using Bentley.MicroStation.WinForms.Controls;
 using Bentley.MicroStation.WinForms;
-using Bentley.Internal.MicroStation.ElementSearch;
 
 namespace Bentley.ClashDetection
     {
