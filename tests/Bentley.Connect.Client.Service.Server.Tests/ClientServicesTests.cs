@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Text;
 using System.Threading;
 using Bentley.Connect.Client.API;
-using Bentley.Connect.Client.CloudLib.Tests;
 using Bentley.Connect.Client.Framework;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
@@ -21,14 +22,15 @@ namespace Bentley.Connect.Client.Service.Server.Tests
     {
         const string InstallKey = @"Software\Bentley\BentleyDesktopClient\Install";
         const string UserId = "0b7d8a52-5a3e-4c55-9d2e-3c1f7e2d9a10";
+        const string ProjectGuid = "5d0c2f8e-8a4b-4d7e-9f61-2b3c4d5e6f70";
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "client-services-" + Guid.NewGuid().ToString("N"));
         EventWaitHandle m_startup;
+        readonly HttpListener m_cloud = new HttpListener();
         object m_previousLocation;
 
         public void Start()
         {
             Directory.CreateDirectory(Folder);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(Folder, true); } catch (IOException) { } };
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
             Environment.CurrentDirectory = Folder;
             using (var key = Registry.LocalMachine.CreateSubKey(InstallKey))
@@ -36,10 +38,20 @@ namespace Bentley.Connect.Client.Service.Server.Tests
                 m_previousLocation = key.GetValue("Location");
                 key.SetValue("Location", AppDomain.CurrentDomain.BaseDirectory);
             }
+            m_cloud.Prefixes.Add("http://127.0.0.1:5765/");
+            m_cloud.Start();
+            ServeCloud();
             // The program's start-up signal, by which the client API sees it running.
             m_startup = new EventWaitHandle(false, EventResetMode.ManualReset, Events.Startup);
 
-            Services.StartApplicationBackgroundServices();
+            // Mono's WCF looks up a configured contract name in every loaded assembly, and 156's can't be read
+            // without WPF: the name is found in the assembly that holds it.
+            AppDomain.CurrentDomain.TypeResolve += (s, e) => AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => !a.IsDynamic && a.GetType(e.Name) != null);
+            // On a thread of their own, as Mono's WCF leaves a completed transaction scope on the thread that opens
+            // the hosts, which the database's connections would then refuse.
+            var start = new Thread(Services.StartApplicationBackgroundServices);
+            start.Start();
+            start.Join();
 
             using (var api = new V2Api.ConnectClientAPI())
                 for (int tries = 0; ; tries++)
@@ -57,21 +69,34 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         /// <summary>An unsigned JSON web token of the user, valid until the given time.</summary>
         static string Jwt(DateTime validTo, string id)
         {
-            var payload = new JObject { ["sub"] = UserId, ["email"] = "ann@example.com", ["jti"] = id, ["exp"] = new DateTimeOffset(validTo).ToUnixTimeSeconds() };
+            var payload = new JObject { ["sub"] = UserId, ["email"] = "ann@example.com", ["ultimate_site"] = "1001", ["jti"] = id, ["exp"] = new DateTimeOffset(validTo).ToUnixTimeSeconds() };
             return "eyJhbGciOiJub25lIn0." + Convert.ToBase64String(Encoding.UTF8.GetBytes(payload.ToString())).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".";
         }
 
         /// <summary>Signs in with an access token valid for the given time (the identity service is offline).</summary>
-        public int SignIn(TimeSpan accessValidFor)
+        public int SignIn(TimeSpan accessValidFor) =>
+            Manager.GetManager().Logon(new OidcTokenSet(Jwt(DateTime.UtcNow.AddHours(1), "id-1"), Jwt(DateTime.UtcNow + accessValidFor, "access-1"), "refresh-1"), null, false);
+
+        /// <summary>
+        /// The agreement service (the user has accepted the licence agreement) and the project share service (one
+        /// folder under the root of project ProjectGuid, for a request that carries the user's token).
+        /// </summary>
+        async System.Threading.Tasks.Task ServeCloud()
         {
-            using (var agreement = new LocalServer(r => r.Path == "/rest/Agreements/1/Types/EULA/state" ? (200, "{\"accepted\":true}") : (404, "{}")))
+            while (m_cloud.IsListening)
             {
-                string offline = "http://127.0.0.1:" + LocalServer.FreePort();
-                LocalServer.SetAppSetting("AgreementServiceUrl", agreement.Url);
-                LocalServer.SetAppSetting("IMS.FederatedAuth.Url", offline + "/");
-                LocalServer.SetAppSetting("UsageLoggingServices.ClientSettings.Url", offline + "/v1/ClientSettings");
-                LocalServer.SetAppSetting("IMS.SearchService.URL", offline + "/");
-                return Manager.GetManager().Logon(new OidcTokenSet(Jwt(DateTime.UtcNow.AddHours(1), "id-1"), Jwt(DateTime.UtcNow + accessValidFor, "access-1"), "refresh-1"), null, false);
+                HttpListenerContext c;
+                try { c = await m_cloud.GetContextAsync(); } catch (Exception) { return; }
+                string path = c.Request.Url.AbsolutePath, reply = null;
+                if (path == "/rest/Agreements/1/Types/EULA/state")
+                    reply = "{\"accepted\":true}";
+                else if (path == "/v2.5/Repositories/ProjectShare--" + ProjectGuid + "/ProjectShare/Folder/root/FolderHasContent/Folder" && c.Request.Headers["Authorization"] != null)
+                    reply = "{\"instances\":[{\"instanceId\":\"f-1\",\"properties\":{\"FolderName\":\"Drawings\",\"Path\":\"Drawings\"}}]}";
+                byte[] body = Encoding.UTF8.GetBytes(reply ?? "{}");
+                c.Response.StatusCode = reply != null ? 200 : 404;
+                c.Response.ContentType = "application/json";
+                c.Response.OutputStream.Write(body, 0, body.Length);
+                c.Response.Close();
             }
         }
 
@@ -80,11 +105,13 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         {
             Services.StopApplicationBackgroundProcesses();
             m_startup.Close();
+            m_cloud.Close();
             using (var key = Registry.LocalMachine.CreateSubKey(InstallKey))
             {
                 if (m_previousLocation == null) key.DeleteValue("Location", false);
                 else key.SetValue("Location", m_previousLocation);
             }
+            Directory.Delete(Folder, true);
         }
 
         public void SignOut() => Manager.GetManager().Logoff();
@@ -93,6 +120,13 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         {
             using (var api = new V2Api.ConnectClientAPI())
                 return api.GetUserInformation().UserEmail;
+        }
+
+        /// <summary>The names of the folders under the root of the project's share, as the client API lists them.</summary>
+        public string[] ShareFolderNames()
+        {
+            using (var api = new V2Api.ConnectClientAPI())
+                return api.GetShareFolders("root", ProjectGuid).Select(f => f.FolderName).ToArray();
         }
 
         /// <summary>The code of the ConnectClientAPIException that asking for the user throws (0 when none).</summary>
@@ -110,7 +144,12 @@ namespace Bentley.Connect.Client.Service.Server.Tests
                 }
         }
 
-        public void ClearRecommendationCaches() => Recommendation.API.V1.Service.Test_ClearCaches().Wait();
+        /// <summary>Asks the recommendation service through its API to clear its caches; whether its cache database stands.</summary>
+        public bool ClearRecommendationCaches()
+        {
+            Recommendation.API.V1.Service.Test_ClearCaches().Wait();
+            return File.Exists(Path.Combine(Folder, "RecommendationCache.db"));
+        }
     }
 
     public sealed class ClientFixture : IDisposable
@@ -140,12 +179,13 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         }
 
         [Fact]
-        public void The_signed_in_user_reaches_the_client_api_through_the_api_service()
+        public void The_signed_in_user_and_the_share_folders_reach_the_client_api_through_the_api_service()
         {
             Assert.Equal((int)LOGON_ERROR.SUCCESS, m_session.SignIn(TimeSpan.FromHours(1)));
             try
             {
                 Assert.Equal("ann@example.com", m_session.UserEmail());
+                Assert.Equal(new[] { "Drawings" }, m_session.ShareFolderNames());
             }
             finally
             {
@@ -154,9 +194,10 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         }
 
         [Fact]
-        public void An_expired_token_that_cannot_be_refreshed_leaves_the_api_without_a_user()
+        public void A_token_at_its_end_that_cannot_be_refreshed_leaves_the_api_without_a_user()
         {
-            Assert.NotEqual((int)LOGON_ERROR.SUCCESS, m_session.SignIn(TimeSpan.FromMinutes(-5)));
+            // Under five minutes left: the sign-in refreshes it first, and the identity service is offline.
+            Assert.NotEqual((int)LOGON_ERROR.SUCCESS, m_session.SignIn(TimeSpan.FromMinutes(2)));
 
             Assert.Equal(ConnectClientAPIErrorCode.USER_NOT_LOGGED_IN, m_session.UserInformationErrorCode());
         }
@@ -164,9 +205,7 @@ namespace Bentley.Connect.Client.Service.Server.Tests
         [Fact]
         public void The_recommendation_service_started_with_the_client_answers_the_recommendation_api()
         {
-            m_session.ClearRecommendationCaches();
-
-            Assert.True(File.Exists(Path.Combine(ClientSession.Folder, "RecommendationCache.db")));
+            Assert.True(m_session.ClearRecommendationCaches());
         }
     }
 }
