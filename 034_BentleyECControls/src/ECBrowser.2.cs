@@ -30,7 +30,7 @@ namespace Bentley.EC.Controls
     /// TreeDefinitions can be visible in the grouping folder structure.
     /// The grouping criteria classes can be added into the grouping folder structure of the control.
     /// </summary>
-    public class ECBrowserControl : System.Windows.Forms.UserControl
+    public partial class ECBrowserControl : System.Windows.Forms.UserControl
     {
         /// <summary>
         /// This single executor is shared by every browser instance. Each instance registers it

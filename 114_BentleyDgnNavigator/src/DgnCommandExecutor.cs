@@ -2,14 +2,13 @@ using System;
 using System.Resources;
 
 using Bentley.Collections;
-using Bentley.ECPresentationControls;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.EC.AbstractUI;
 using Bentley.DgnPlatformNET;
 using Bentley.Exceptions;
-using StandardViews = Bentley.DgnPlatform.StandardViews;
+using StandardViews = Bentley.DgnPlatformNET.StandardView;
 
 namespace Bentley.DgnNavigator
     {

@@ -106,10 +106,10 @@ namespace Bentley.DgnNavigator
                     commandArgs: parameters,
                     label: m_resourceManager.GetString ("Menu_Edit"),
                     description: m_resourceManager.GetString ("Menu_Edit"),
-                    imageId: COMMAND_ID_EDIT,
-                    isMenuCommand: false,
-                    isToolBarCommand: true,
-                    simpleButton: true
+                    imageID: COMMAND_ID_EDIT,
+                    isSeparator: false,
+                    enabled: true,
+                    visible: true
                 ));
                 }
             AUICommandItem deleteItem = new AUICommandItem (
@@ -117,10 +117,10 @@ namespace Bentley.DgnNavigator
                 commandArgs: parameters,
                 label: m_resourceManager.GetString ("Menu_Delete"),
                 description: m_resourceManager.GetString ("Menu_Delete"),
-                imageId: COMMAND_ID_DELETE,
-                isMenuCommand: false,
-                isToolBarCommand: true,
-                simpleButton: true
+                imageID: COMMAND_ID_DELETE,
+                isSeparator: false,
+                enabled: true,
+                visible: true
                 );
             // Throws if the "Delete" resource is missing, because the cast result is used without
             // a null check.

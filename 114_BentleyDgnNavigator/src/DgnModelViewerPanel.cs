@@ -12,7 +12,6 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Drawing.Drawing2D;
 
-using Bentley.DgnNavigator.Properties;
 using Bentley.UI;
 using Bentley.UI.Attributes;
 using Bentley.GeometryNET;
@@ -24,10 +23,8 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECSystem.DataEngine;
 using Bentley.EC.Controls;
 using Bentley.EC.Presentation.Navigation;
-using Bentley.EC.Presentation.Layout;
 using Bentley.EC.Presentation.View;
 using Bentley.EC.Persistence.Query;
 using Bentley.DgnECPlugin;
@@ -229,7 +226,7 @@ namespace Bentley.DgnNavigator
                     m_visibleMarkups.Clear();
                     m_modelList.SetViewport(m_viewPanel.DgnViewport);
                 
-                    ModelIndexCollection modelIndeces = WrapperHelper.ConvertModelIndexCollectionToManaged ((WrapperHelper.ConvertDgnFileToManaged(dgnConnection.DgnFile.GetDgnFileP(false)))); // Retrieve the list of models
+                    ModelIndexCollection modelIndeces = dgnConnection.DgnFile.GetModelIndexCollection (); // Retrieve the list of models
                     int numberOfVisibleModels = 0;
                     foreach (ModelIndex index in modelIndeces)
                         {
@@ -355,7 +352,7 @@ namespace Bentley.DgnNavigator
 
 
     [ECExtension]
-    public class DgnNavigatorContentGroupRenderer : IContentGroupRenderer, IContentGroupRefresh, ILoadSharedInstanceOnStartup, ICreateDgnHost
+    public partial class DgnNavigatorContentGroupRenderer : IContentGroupRenderer, IContentGroupRefresh, ILoadSharedInstanceOnStartup, ICreateDgnHost
         {
         private static string[] s_displayTypes = {"DgnViewPortDisplayType"};
 
@@ -365,7 +362,7 @@ namespace Bentley.DgnNavigator
 
         public DgnNavigatorContentGroupRenderer() { }
 
-        public virtual void RefreshContentGroup(ECSession session, NavNode navNode, ContentGroup group, ContentControl mainControl, Panel contentPanel, Collections.IExtendedParameters extendedParameters)
+        public virtual void RefreshContentGroup(ECSession session, Bentley.EC.AbstractUI.IAUISelectionControl selectionControl, ContentGroup group, ContentControl mainControl, Panel contentPanel, Collections.IExtendedParameters extendedParameters)
             {
             // Every viewer panel in the content panel is refreshed. Each call overwrites the
             // stored context, so the last panel wins.
@@ -482,7 +479,7 @@ namespace Bentley.DgnNavigator
                 }
             }
 
-	    public LineWeightPopup(ECSession session)
+	    public LineWeightPopup(ECSession session) : base(new UserControl())
             {
             m_session = session;
             m_colorHighlight1 = Color.FromArgb(0xff, 0xff, 0xff);
@@ -536,7 +533,7 @@ namespace Bentley.DgnNavigator
 
 
             // UserControl
-            UserControl control = new UserControl();
+            UserControl control = (UserControl) Content;
             control.BackColor = SystemColors.Window;
             control.BorderStyle = BorderStyle.FixedSingle;
             // Six rows tall, so every weight shows without scrolling. For example, an ItemHeight
@@ -545,7 +542,7 @@ namespace Bentley.DgnNavigator
             control.Controls.Add(m_listBox);
 
             // Content
-            Content = control;
+            // Content: the control given to the base popup
             }
 
         void ListBox_MouseMove (object sender, MouseEventArgs e)

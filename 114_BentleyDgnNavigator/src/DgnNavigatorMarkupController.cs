@@ -773,7 +773,7 @@ namespace Bentley.DgnNavigator
         public virtual void OnViewGroupAdded(ViewGroupCollection collection, ViewGroup added)
             {
             DgnFile file = m_dgnConnection.DgnFile;
-            int markupModelId = file.FindModelIdByName(added.Name);
+            int markupModelId = (int) file.FindModelIdByName(added.Name);
             // FindModelIdByName signals "no model with that name" with -2; only a real id is
             // loaded, so view groups added without a matching model raise nothing.
             if (-2 != markupModelId)

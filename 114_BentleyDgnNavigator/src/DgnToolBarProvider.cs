@@ -6,9 +6,7 @@ using System.Resources;
 using Bentley.EC.AbstractUI;
 using System.Drawing;
 using Bentley.ECSystem.Repository;
-using Bentley.Navigator.Core.Controls;
 using Bentley.Exceptions;
-using Bentley.EC.Abstract;
 using Bentley.UI.Attributes;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECObjects;
@@ -27,7 +25,7 @@ namespace Bentley.DgnNavigator
     /// 
     /// </summary>
     [ECExtension]
-    public class DgnToolBarProvider : IECToolBarProvider, IECNamed
+    public partial class DgnToolBarProvider : IECToolBarProvider, IECNamed
         {
         #region Constant Declarations
         internal static string IMAGE_ID_ZOOMITEMS = "ZoomItems";
@@ -333,7 +331,7 @@ namespace Bentley.DgnNavigator
                                      false, 
                                      true,
                                      markupVisible);
-            cmdItem.DisplayStyle = StdLib.MKUX.DisplayStyle.ButtonGroup;
+            cmdItem.DisplayStyle = Bentley.EC.Controls.CommandItemDisplayStyle.Both; // a button group in another framework version
             retVal.Add (cmdItem);
 
             // Save / SaveAs Buttons

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Bentley.DgnPlatform;
 using Bentley.DgnPlatform.Elements;
 using Bentley.EC.Controls;
-using CE.Bentley.InteropServices.Marshaling;
 
 
 namespace Bentley.DgnNavigator
@@ -68,7 +67,7 @@ public partial class DgnViewHost : Bentley.DgnPlatformNET.Host, IDisposable
         }
     /// <summary>
     /// Dispose of the unmanaged resources</summary>
-    public sealed override void      Dispose ()
+    public void      Dispose ()
         {
         Dispose (true);
         // Cleanup has already run, so the finalizer is suppressed to keep it from running a second

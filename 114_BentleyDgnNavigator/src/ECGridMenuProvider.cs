@@ -40,10 +40,10 @@ namespace Bentley.DgnNavigator
                 commandArgs: DgnToolBarProvider.GetParametersWithImage (extendedParameters, DgnToolBarProvider.IMAGE_ID_HIGHLIGHTITEMS, m_resourceManager, null, null),
                 label: m_resourceManager.GetString ("Toolbar_Highlight"),
                 description: m_resourceManager.GetString ("ToolTip_Highlight"),
-                imageId: DgnToolBarProvider.IMAGE_ID_HIGHLIGHTITEMS,
-                isMenuCommand: false,
-                isToolBarCommand: true,
-                simpleButton: true
+                imageID: DgnToolBarProvider.IMAGE_ID_HIGHLIGHTITEMS,
+                isSeparator: false,
+                enabled: true,
+                visible: true
                 );
             isolateItem.Checked = DgnCommandExecutor.GetCommandItemCheckedState (session, "DgnECBToolbar", DgnToolBarProvider.COMMAND_ID_HIGHLIGHTITEMS);
 
@@ -54,10 +54,10 @@ namespace Bentley.DgnNavigator
                 commandArgs: DgnToolBarProvider.GetParametersWithImage (extendedParameters, DgnToolBarProvider.IMAGE_ID_ZOOMITEMS, m_resourceManager, null, null),
                 label: m_resourceManager.GetString ("Toolbar_ZoomItems"),
                 description: m_resourceManager.GetString ("ToolTip_ZoomItems"),
-                imageId: DgnToolBarProvider.IMAGE_ID_ZOOMITEMS,
-                isMenuCommand: false,
-                isToolBarCommand: true,
-                simpleButton: true
+                imageID: DgnToolBarProvider.IMAGE_ID_ZOOMITEMS,
+                isSeparator: false,
+                enabled: true,
+                visible: true
                 );
             zoomItem.Checked = DgnCommandExecutor.GetCommandItemCheckedState (session, "DgnECBToolbar", DgnToolBarProvider.COMMAND_ID_ZOOMITEMS);
             itemList.Add (zoomItem);
@@ -67,10 +67,10 @@ namespace Bentley.DgnNavigator
                 commandArgs: DgnToolBarProvider.GetParametersWithImage (extendedParameters, DgnToolBarProvider.IMAGE_ID_ISOLATEITEMS, m_resourceManager, null, null),
                 label: m_resourceManager.GetString ("Toolbar_Isolate"),
                 description: m_resourceManager.GetString ("ToolTip_Isolate"),
-                imageId: DgnToolBarProvider.IMAGE_ID_ISOLATEITEMS,
-                isMenuCommand: false,
-                isToolBarCommand: true,
-                simpleButton: true
+                imageID: DgnToolBarProvider.IMAGE_ID_ISOLATEITEMS,
+                isSeparator: false,
+                enabled: true,
+                visible: true
                 );
             highlightItem.Checked = DgnCommandExecutor.GetCommandItemCheckedState (session, "DgnECBToolbar", DgnToolBarProvider.COMMAND_ID_ISOLATEITEMS);
             itemList.Add (highlightItem);

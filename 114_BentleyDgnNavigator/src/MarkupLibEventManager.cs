@@ -1,6 +1,5 @@
 using Bentley.Markup;
 using System;
-using CE.Bentley.InteropServices.Marshaling;
 using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
 

@@ -14,15 +14,11 @@ using Bentley.EC.AbstractUI;
 using Bentley.Geometry.Common;
 using Bentley.Collections;
 using Bentley.Exceptions;
-using Bentley.EC.Presentation.Rules;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.EC.Presentation;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnECPlugin3;
-using Bentley.EC.Controls.Browsers;
 using Bentley.ECObjects.Schema;
-using Bentley.ECObjects.Persistence;
 using Bentley.ECObjects.XML;
 
 
@@ -130,7 +126,7 @@ namespace Bentley.DgnNavigator
                    IMAGE_ID_COLORPICKER,
                    false, true, true
                    );
-            colorPopup.DisplayType = AUICommandItem.DisplayStyle.Image;
+            colorPopup.DisplayType = Bentley.EC.Controls.CommandItemDisplayStyle.Image;
             // The popup object is attached under "Host" in CommandArgs. The line-weight button
             // uses the same key for its own popup.
             colorPopup.CommandArgs.Add("Host", new ColorPickerPopup(session));
@@ -148,8 +144,8 @@ namespace Bentley.DgnNavigator
                    IMAGE_ID_LINEWEIGHT,
                    false, true, true
                    );
-            linePopup.DisplayType = AUICommandItem.DisplayStyle.Image;
-            linePopup.DisplayStyle = AUICommandItem.CommandDisplayStyle.ImageAndLabel;
+            linePopup.DisplayType = Bentley.EC.Controls.CommandItemDisplayStyle.Image;
+            linePopup.DisplayStyle = Bentley.EC.Controls.CommandItemDisplayStyle.ImageAndText;
 
             //Tooltip must be override here because we have new parameter - line weight
             Assembly dgnAssembly = Assembly.GetAssembly(typeof(DgnToolBarProvider));
@@ -225,7 +221,7 @@ namespace Bentley.DgnNavigator
               string.Empty,
               false, true, true
               );
-            commandSwitchToReview.DisplayStyle = AUICommandItem.CommandDisplayStyle.Label;
+            commandSwitchToReview.DisplayStyle = Bentley.EC.Controls.CommandItemDisplayStyle.Text;
             toolBar.Add(commandSwitchToReview);
 
             return toolBar;

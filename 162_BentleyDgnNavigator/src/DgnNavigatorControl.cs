@@ -23,14 +23,12 @@ namespace Bentley.DgnNavigator
 	using Bentley.DgnPlatformNET.FileIO;
 	using Bentley.DgnPlatformNET.DgnEC;
 	using Bentley.ECObjects;
-	using Bentley.ECObjects.DgnSchema;
 	using Bentley.ECObjects.Instance;
 	using Bentley.EC.Persistence.Query;
 	using Bentley.ECSystem;
 	using Bentley.ECSystem.Configuration;
 	using Bentley.ECSystem.Repository;
 	using Bentley.ECSystem.Session;
-	using Bentley.ECSystem.Synchronization;
 	using Bentley.ECSystem.Extensibility;
 	using Bentley.EC.Presentation.Navigation;
 	using Bentley.EC.Controls;
@@ -40,20 +38,21 @@ namespace Bentley.DgnNavigator
 	using Bentley.FileLocations;
 	using Bentley.General;
 	using Bentley.Markup;
-	using Bentley.Markup.CDK.DataObjects;
-	using Bentley.MarkupLibNet;
-	using Bentley.MarkupSchema;
 	using Bentley.UI;
-	using Bentley.UI.Controls.ListViewExtender;
 	using Bentley.UI.Controls.WinForms;
     using Bentley.UI.Controls.WinForms.PanelFramework;
-	using Bentley.Windowing.Notifications;
 	using Bentley.ConfigurableECPlugin;
 	using Bentley.EC.Presentation;
-	using Bentley.Statistics;
 
 
 	using Markup = Bentley.Markup.MarkupLibNet;
+	using DgnDocument = Bentley.DgnPlatformNET.DgnDocument;
+	using DgnFile = Bentley.DgnPlatformNET.DgnFile;
+	using DgnModel = Bentley.DgnPlatformNET.DgnModel;
+	using DgnSaveReason = Bentley.DgnPlatformNET.DgnSaveReason;
+	using DgnECConnectionOptions = Bentley.DgnECPlugin.DgnECConnectionOptions;
+	using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
+	using DgnRepositoryConnectionAccessor = Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor;
 
     /// <summary>
     /// Windows Forms host that opens one design file at a time through the ECSession, shows it in a
@@ -219,7 +218,7 @@ namespace Bentley.DgnNavigator
             m_contentControl.Dock = System.Windows.Forms.DockStyle.Fill;
             m_contentControl.EventHub = m_eventhub;
             m_contentControl.RetainPreviousViewState = true;
-            m_contentControl.ListenMultiSelectedEvent = true;            
+            // (ListenMultiSelectedEvent = true in another framework version: the built content control always listens to multi-selection events)            
             m_contentControl.SearchBoxVisible = true;
             m_contentControl.ExtendedParameters["DisplayType"] = "CustomForm";
             this.m_contentControl.ControlAdded += new System.Windows.Forms.ControlEventHandler(this.m_contentControl_ControlAdded);
@@ -970,7 +969,7 @@ namespace Bentley.DgnNavigator
                 
                 return true;
                 }
-            else if ((application == MultiSelectedEvent.APPLICATION) && (hookCode == (int) MultiSelectedEvent.HookCode.KeyMultiSelectedEvent))
+            else if ((application == MultiSelectedEvent.APPLICATION) && (hookCode == KeyMultiSelectedEvent.EVENTCODE))
                 {
                 KeyMultiSelectedEvent keySelectedEvent = (KeyMultiSelectedEvent) args;
                 // Only selections from the navigation tree, the viewport panel or the content
@@ -1070,7 +1069,7 @@ namespace Bentley.DgnNavigator
                         return false;
 
                     // Save the dgn file to the new file/location.
-                    dgnConnection.DgnFile.DoSaveAs (newDgnDoc, 2, false, false);
+                    dgnConnection.DgnFile.DoSaveAs (newDgnDoc, (Bentley.DgnPlatformNET.DgnFileFormatType) 2, false, false);
 
                     // Tell markup control about the renamed markup file.
                     if (null != m_markupControl)

@@ -12,7 +12,6 @@ using Bentley.UI.Controls.WinForms;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.EC.Controls;
-using Bentley.EC.Controls.Tree;
 using Bentley.EC.AbstractUI;
 using Bentley.ECSystem.Session;
 using Bentley.ECObjects.Instance;
@@ -47,7 +46,8 @@ namespace Bentley.DgnNavigator
             )
             {
             m_tabControl = tabControl;
-            m_ecbControl = new ECBrowserControl(session, parent, eventHub, null);
+            m_ecbControl = new ECBrowserControl(session, eventHub, (Bentley.Collections.IExtendedParameters) null);
+            m_ecbControl.SetFormForDetails(parent);
             m_ecbControl.Dock = DockStyle.Fill;
             m_ecbControl.IsBuiltInToolStripVisible = false;
             m_ecbControl.ECBrowserCommandManager.ShowDeleteCommand = false;
@@ -118,6 +118,30 @@ namespace Bentley.DgnNavigator
                     }
                 return m_appTypes;
                 }
+            }
+
+        /// <summary>
+        /// A connection opened in the browser's session becomes the one whose items this tab loads (at once when the
+        /// tab is showing); closing it leaves the tab with none.
+        /// </summary>
+        public virtual bool EventCallback (string application, int hookCode, object args, ref int returnCode)
+            {
+            RepositoryConnectionEvent connectionEvent = args as RepositoryConnectionEvent;
+            if (application != RepositoryEvent.APPLICATION || null == connectionEvent || connectionEvent.Session != m_ecbControl.Session)
+                return false;
+
+            if (hookCode == OpenConnectionPostEvent.EVENTCODE)
+                {
+                m_connection = connectionEvent.RepositoryConnection;
+                m_overlayDefinitionsLoaded = false;
+                if (null != m_tabControl.SelectedTab && m_tabControl.SelectedTab.Name == ((ISubPanel)this).Name)
+                    UpdateItemsTree (m_tabControl.SelectedTab);
+                }
+            else if (hookCode == CloseConnectionPostEvent.EVENTCODE && connectionEvent.RepositoryConnection == m_connection)
+                {
+                m_connection = null;
+                }
+            return false;
             }
 
         #endregion

@@ -326,9 +326,9 @@ namespace Bentley.ECSystem.Extensibility
 
                 // delay event hook for RepositoryConnectionEvent is handled per repository connection
                 RepositoryConnectionEvent rce = args as RepositoryConnectionEvent;
-                // Events that are not repository connection events share one key per application
-                // type and code.
-                string connectionId = (rce != null) ? rce.RepositoryConnection.ConnectionID : string.Empty;
+                // Events that are not repository connection events, and a failed open's event (it
+                // has no connection), share one key per application type and code.
+                string connectionId = (rce != null && rce.RepositoryConnection != null) ? rce.RepositoryConnection.ConnectionID : string.Empty;
 
                 m_delayedEvents[appType + eventCode + connectionId] = new EventOptions(appType, eventCode, args, throwException, flags);
                 m_delayedEventHookTimer.Start();
