@@ -1,5 +1,4 @@
 using System;
-using Bentley.MicroStation.Interop;
 
 namespace Bentley.DesignLinks
 {

@@ -71,7 +71,7 @@ namespace Bentley.DesignLinks
 
         public virtual IECInstance ToECInstance()
         {
-            ECSchema schema = DesignLinksSchemaHolder.GetSchema();
+            ECSchema schema = (ECSchema)DesignLinksSchemaHolder.GetSchema();
             IECClass eclass = schema.GetClass("ConfigurationVariableLink");
             IECInstance retVal = eclass.CreateInstance();
 
@@ -259,7 +259,7 @@ namespace Bentley.DesignLinks
         // IConfigurationVariableLink methods
         public virtual ILinkTree LoadBookmarkTree(bool showProgress)
         {
-            ILinkTreeBranch xtree = null;
+            ILinkTree xtree = null;
             ILinkTree tree1 = null;
             ILinkTree tree2 = null;
 

@@ -30,9 +30,9 @@ namespace Bentley.DesignLinks
         /// </summary>
         public static void AddPropertiesToECClass(IECClass ecClass)
         {
-            ecClass.Add(new ECProperty("ConfigurationVariableName", ECObjects.StringType));
-            ecClass.Add(new ECProperty("ConfigurationVariableFilterString", ECObjects.StringType));
-            ecClass.Add(new ECProperty("ConfigurationVariableExpressionFlag", ECObjects.IntegerType));
+            ecClass.Add(new ECProperty("ConfigurationVariableName", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("ConfigurationVariableFilterString", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("ConfigurationVariableExpressionFlag", Bentley.ECObjects.ECObjects.IntegerType));
         }
 
         public virtual bool CanHandleKey(string key)

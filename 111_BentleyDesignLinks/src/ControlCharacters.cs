@@ -6,12 +6,8 @@ using System.Text.RegularExpressions;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.General;
-using Bentley.IO;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Interfaces;
 using Bentley.Internal.MicroStation;
-using Bentley.Internal.MicroStation.ECObjects;
-using Bentley.MicroStation.InteropServices;
 using Bentley.UI.Controls.WinForms;
 
 namespace Bentley.DesignLinks

@@ -9,13 +9,11 @@ using System.Drawing.Imaging;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.ECObjects.Schema;
 using Bentley.MicroStation;
-using Bentley.Platform;
 using Bentley;
-using Bentley.MicroStation.UI;
 
 namespace Bentley.DesignLinks
     {
-    public class DesignLinks
+    public partial class DesignLinks
         {
         public static readonly String LINK_TYPEKEY_File = "FileLink";
         public static readonly String LINK_TYPEKEY_Model = "ModelLink";

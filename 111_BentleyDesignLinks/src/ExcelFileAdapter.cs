@@ -1,9 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Colors;
-using Bentley.MicroStation.Elements;
-using Bentley.MicroStation.ECDataAccess;
 
 namespace Bentley.DesignLinks
 {
@@ -11,7 +8,7 @@ namespace Bentley.DesignLinks
     /// Adapter implementation of link type ExcelFile-Link
     /// </summary>
     [ClassInterface (ClassInterfaceType.None)]
-    internal class ExcelFileAdapter : FileLinkAdapter
+    internal partial class ExcelFileAdapter : FileLinkAdapter
     {
         //---------------------------------------------------------------
         // IFileAdapter methods

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Colors;
-using Bentley.MicroStation.Elements;
-using Bentley.MicroStation.ECDataAccess;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
@@ -16,7 +13,7 @@ namespace Bentley.DesignLinks
     /// sheet name under the ModelName property.
     /// </summary>
     [ClassInterface (ClassInterfaceType.None)]
-    internal class ExcelSheetLink : Bentley.DesignLinks.IExcelSheetLink
+    internal partial class ExcelSheetLink : Bentley.DesignLinks.IExcelSheetLink
     {
         //---------------------------------------------------------------
         // C++ constructors and factory methods
@@ -65,7 +62,7 @@ namespace Bentley.DesignLinks
 
         public virtual IECInstance ToECInstance ()
         {
-            ECSchema schema = DesignLinksSchemaHolder.GetSchema();
+            ECSchema schema = (ECSchema)DesignLinksSchemaHolder.GetSchema();
             IECClass eclass = schema.GetClass ("RegionLink");
             IECInstance retVal = eclass.CreateInstance();
 

@@ -17,7 +17,7 @@ namespace Bentley.DesignLinks
         protected bool m_adapterInitialized = false;
         protected FileLinkAdapter m_adapter = null;
 
-        protected static string NewLine = Environment.NewLine;
+        protected static string NewLine = System.Environment.NewLine;
 
         //  Constructors
         public FileLink(ILinkTreeLeaf treeNode, FileLink src, ILinkTreeSpec dest)

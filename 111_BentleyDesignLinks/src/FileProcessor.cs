@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bentley.MicroStation.Interop;
 
 namespace Bentley.DesignLinks
 {

@@ -7,7 +7,7 @@ namespace Bentley.DesignLinks
 	/// Process-wide link tree cache; a key is only marked invalid, and the tree stays until Discard
 	/// removes both entries.
 	/// </summary>
-	internal class HarvestCache
+	internal partial class HarvestCache
 	{
 		public static HarvestCache s_cache;
 

@@ -18,7 +18,7 @@ namespace Bentley.DesignLinks
     ///
     /// Harvesters can cache their results.
     /// </summary>
-    public abstract class Harvester
+    public abstract partial class Harvester
     {
 		/// <summary>
 		/// Defaults to true, so progress is shown unless a caller turns it off.

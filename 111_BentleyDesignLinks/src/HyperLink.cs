@@ -2,8 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 
 namespace Bentley.DesignLinks
 	{

@@ -2,10 +2,7 @@ using System.Runtime.InteropServices;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.UI.Controls.WinForms;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 
 namespace Bentley.DesignLinks
 	{

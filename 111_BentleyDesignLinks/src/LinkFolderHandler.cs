@@ -5,10 +5,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.UI.Controls.WinForms;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
-using Bentley.MicroStation.Print;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 
 namespace Bentley.DesignLinks
 	{

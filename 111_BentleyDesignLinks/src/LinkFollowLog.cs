@@ -1,4 +1,3 @@
-using Bentley.MicroStation.Extensibility;
 
 namespace Bentley.DesignLinks
 	{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Bentley.Ustn.Element;
-using Bentley.MicroStation.Interop;
 
 namespace Bentley.DesignLinks
 {

@@ -1,7 +1,6 @@
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Internal.MicroStation;
-using Bentley.MicroStation.SmartFeatures;
 using Bentley.UI.Controls.WinForms;
 using System.Collections;
 using System.IO;
@@ -51,7 +50,7 @@ namespace Bentley.DesignLinks
         {
             get
             {
-                ILinkTreeSpec treeSpec = new LinkTreeSpec(LinkTreeKey.Project, m_linkTreeFileLink.GetPath(), null, ulong.MaxValue);
+                LinkTreeSpec treeSpec = new LinkTreeSpec(LinkTreeKey.Project, m_linkTreeFileLink.GetPath(), null, ulong.MaxValue);
                 treeSpec.SetTreeName(m_linkSetName);
                 return treeSpec;
             }

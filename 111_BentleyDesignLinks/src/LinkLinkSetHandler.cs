@@ -34,11 +34,11 @@ namespace Bentley.DesignLinks
         {
             FileLinkHandler.AddPropertiesToECClass(ecClass);
 
-            ecClass.Add(new ECProperty("LinkTreeKey", ECObjects.StringType));
-            ecClass.Add(new ECProperty("LinkSetName", ECObjects.StringType));
-            ecClass.Add(new ECProperty("ModelName", ECObjects.StringType));
-            ecClass.Add(new ECProperty("ElementID", ECObjects.StringType));
-            ecClass.Add(new ECProperty("LinkPath", ECObjects.StringType));
+            ecClass.Add(new ECProperty("LinkTreeKey", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("LinkSetName", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("ModelName", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("ElementID", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("LinkPath", Bentley.ECObjects.ECObjects.StringType));
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
 using Bentley.UI.Controls.WinForms;
-using Bentley.PowerPlatform.FeatureAspects;
 using Bentley.Internal.MicroStation;
 
 namespace Bentley.DesignLinks

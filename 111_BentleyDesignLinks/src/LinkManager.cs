@@ -7,9 +7,7 @@ using Bentley.UI;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
-using Bentley.Internal.MicroStation.Settings;
 using Bentley.Internal.MicroStation;
-using Bentley.MicroStation.Interfaces;
 using Bentley.MicroStation.WinForms;
 
 namespace Bentley.DesignLinks

@@ -8,7 +8,7 @@ namespace Bentley.DesignLinks
     /// A plain list of tree nodes. Indexes are not range-checked here, so an out-of-range index
     /// raises the list's exception.
     /// </summary>
-    internal class LinkNodeArray : ILinkTreeNodeArray
+    internal partial class LinkNodeArray : ILinkTreeNodeArray
         {
         System.Collections.Generic.List<ILinkTreeNode> m_array = new System.Collections.Generic.List<ILinkTreeNode>();
 

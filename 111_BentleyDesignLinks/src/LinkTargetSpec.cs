@@ -1,7 +1,5 @@
 using System;
-using Bentley.MicroStation.Interfaces;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Interfaces;
 
 namespace Bentley.DesignLinks
     {

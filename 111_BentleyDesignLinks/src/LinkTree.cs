@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.InteropServices;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Interfaces;
-using Bentley.MicroStation.Interfaces;
 using System.IO;
-using Bentley.Internal.UstnLinkage;
 
 namespace Bentley.DesignLinks
 	{

@@ -1,10 +1,8 @@
 using System;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.MicroStation.Interfaces;
 using Bentley.Internal.MicroStation;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Interfaces;
 using System.Runtime.InteropServices;
 
 
@@ -20,7 +18,7 @@ namespace Bentley.DesignLinks
         Satus_DuplicateLinkTreeChildName = -2202
         };
 	// LinkTreeBranch ///////////////////////////////////////////////////////////////////////////
-	internal class LinkTreeBranch : LinkTreeNode, ILinkTreeBranch
+	internal partial class LinkTreeBranch : LinkTreeNode, ILinkTreeBranch
 		{
 		// Private data
 		ILinkSet m_linkSet;

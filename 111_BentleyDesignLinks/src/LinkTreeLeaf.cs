@@ -1,14 +1,12 @@
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.MicroStation.Interfaces;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Interfaces;
 using System.Runtime.InteropServices;
 
 namespace Bentley.DesignLinks
     {
 	// LinkTreeLeaf ////////////////////////////////////////////////////////////////////////
-	internal class LinkTreeLeaf : LinkTreeNode, ILinkTreeLeaf
+	internal partial class LinkTreeLeaf : LinkTreeNode, ILinkTreeLeaf
 		{
 		// Private data
 		ILink m_link;

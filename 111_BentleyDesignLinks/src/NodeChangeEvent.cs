@@ -1,8 +1,7 @@
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 namespace Bentley.DesignLinks
 	{
-	class NodeChangeEvent : INodeChangeEvent
+	partial class NodeChangeEvent : INodeChangeEvent
 		{
 		private ChangeType m_changeType;
 		private string m_linkPath;

@@ -4,10 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
-using Bentley.MicroStation.InteropServices;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 
 namespace Bentley.DesignLinks
 	{
@@ -26,7 +22,7 @@ namespace Bentley.DesignLinks
 	// ********************************************************************
 	// ********************************************************************
 	// ********************************************************************
-	class NodeChangeEventCaller : IDisposable
+	partial class NodeChangeEventCaller : IDisposable
 		{
 		private int m_timerHandle;
 		private ActionType m_actionType;

@@ -1,20 +1,16 @@
 using System;
+using Bentley.PDFLibInterface;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Files.Filters;
-using Bentley.Files.UI;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
-using Bentley.UI.Components;
-using Bentley.PDFLibInterface;
 
 namespace Bentley.DesignLinks
 	{
-	class PDFFileAdapter : FileLinkAdapter
+	partial class PDFFileAdapter : FileLinkAdapter
 		{
 		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool HandlesFollow()

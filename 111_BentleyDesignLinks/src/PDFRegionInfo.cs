@@ -4,9 +4,7 @@ using Bentley.Geometry;
 using Bentley.Geometry.Common;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 using Bentley.UI.Controls.WinForms;
-using Bentley.PDFLibInterface;
 namespace Bentley.DesignLinks
 {
     class PDFRegionInfo

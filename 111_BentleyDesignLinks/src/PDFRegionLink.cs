@@ -1,19 +1,12 @@
 using System;
+using Bentley.PDFLibInterface;
 using System.Collections;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Win32;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.Internal.MicroStation;
-using Bentley.Internal.MicroStation.ECObjects;
-using Bentley.MicroStation.Advanced;
-using Bentley.Internal.MicroStation.Collections;
-using Bentley.Internal.MicroStation.Preference;
-using Bentley.MicroStation.InteropServices;
-using Bentley.UI.Mdi;
 using Bentley.UI.Controls.WinForms;
-using Bentley.PDFLibInterface;
 
 namespace Bentley.DesignLinks
 {

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using MsPrint = Bentley.MicroStation.Print;
-using MDE = Bentley.MicroStation.DataConnection;
 using Bentley.UI.Controls.WinForms;
 
 #pragma warning disable 0618
@@ -18,7 +17,7 @@ namespace Bentley.DesignLinks
 	/// Inherits from PlotLink (which wraps a FileLink) to implement
 	/// IPlotFileLink (is a file with a plot).
 	/// </summary>
-	internal class PlotFileLink : PlotLink, IPlotFileLink, IBookmarkProvider
+	internal partial class PlotFileLink : PlotLink, IPlotFileLink, IBookmarkProvider
 	{
         /// <summary>
         /// Create in the same way as a PlotLink.
@@ -214,7 +213,7 @@ namespace Bentley.DesignLinks
 
 	}
 
-	internal class PlotModelLink : PlotFileLink, IPlotModelLink
+	internal partial class PlotModelLink : PlotFileLink, IPlotModelLink
 	{
 		/// <summary>
 		/// Factory method for creating a new modellink that matches the filename

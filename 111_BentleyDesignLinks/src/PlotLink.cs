@@ -2,7 +2,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using Bentley.ECObjects.Instance;
 using MsPrint = Bentley.MicroStation.Print;
-using MDE = Bentley.MicroStation.DataConnection;
 using Bentley.UI.Controls.WinForms;
 #pragma warning disable 0618
 namespace Bentley.DesignLinks

@@ -6,7 +6,6 @@ using Bentley.UI.Controls.WinForms;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using MsPrintUtil = Bentley.MicroStation.Print.PrintUtilities;
-using MSC = Bentley.MicroStation.Collections;
 using Bentley.UI.Controls;
 
 #pragma warning disable 0618

@@ -7,13 +7,8 @@ using Bentley.ECObjects.XML;
 using Bentley.ECObjects.Instance;
 using Bentley.Internal.MicroStation;
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.Internal.MicroStation.Native;
-using Bentley.Internal.MicroStation.ECXMLSupport;
 using Bentley.UI;
 using System.Windows.Forms;
-using Bentley.Internal.MicroStation.DataAccess;
-using PrintTools;
-using Bentley.Internal.MicroStation.Templates;
 
 namespace Bentley.DesignLinks
 {
@@ -54,8 +49,8 @@ namespace Bentley.DesignLinks
         public static IECClass CreateECClass()
         {
             IECClass cadPrintDefClass = new ECClass("CadPrintDefinitionLink");
-            cadPrintDefClass.Add((IECProperty)new ECProperty("PrintDefGuid", (IECType)ECObjects.StringType));
-            cadPrintDefClass.Add((IECProperty)new ECProperty("PrintDefMoniker", (IECType)ECObjects.StringType));
+            cadPrintDefClass.Add((IECProperty)new ECProperty("PrintDefGuid", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            cadPrintDefClass.Add((IECProperty)new ECProperty("PrintDefMoniker", (IECType)Bentley.ECObjects.ECObjects.StringType));
             return cadPrintDefClass;
         }
 
@@ -137,10 +132,10 @@ namespace Bentley.DesignLinks
         public static IECClass CreateECClass()
         {
             IECClass plotLinkClass = new ECClass("PlotLink");
-            plotLinkClass.Add((IECProperty)new ECProperty("Moniker", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("PlotName", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("PlotSetMoniker", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("ModelName", (IECType)ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("Moniker", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("PlotName", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("PlotSetMoniker", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("ModelName", (IECType)Bentley.ECObjects.ECObjects.StringType));
             return plotLinkClass;
         }
     }
@@ -183,10 +178,10 @@ namespace Bentley.DesignLinks
             // Same class name and properties as the plot file link class, so the two handlers
             // define identical schemas.
             IECClass plotLinkClass = new ECClass("PlotLink");
-            plotLinkClass.Add((IECProperty)new ECProperty("Moniker", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("PlotName", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("PlotSetMoniker", (IECType)ECObjects.StringType));
-            plotLinkClass.Add((IECProperty)new ECProperty("ModelName", (IECType)ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("Moniker", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("PlotName", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("PlotSetMoniker", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            plotLinkClass.Add((IECProperty)new ECProperty("ModelName", (IECType)Bentley.ECObjects.ECObjects.StringType));
             return plotLinkClass;
         }
 
@@ -227,7 +222,7 @@ namespace Bentley.DesignLinks
 
         public static void AddPropertiesToECClass(IECClass a)
         {
-            a.Add((IECProperty)new ECProperty("URL", (IECType)ECObjects.StringType));
+            a.Add((IECProperty)new ECProperty("URL", (IECType)Bentley.ECObjects.ECObjects.StringType));
         }
 
         public static IECClass CreateECClass()
@@ -281,9 +276,9 @@ namespace Bentley.DesignLinks
             // own type, name and sequence number.
             IECClass r = new ECClass("PDFRegionInfo");
             r.IsStruct = true;
-            r.Add((IECProperty)new ECProperty("RegionType", (IECType)ECObjects.StringType));
-            r.Add((IECProperty)new ECProperty("RegionName", (IECType)ECObjects.StringType));
-            r.Add((IECProperty)new ECProperty("PDFRegionSequenceNumber", (IECType)ECObjects.IntegerType));
+            r.Add((IECProperty)new ECProperty("RegionType", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            r.Add((IECProperty)new ECProperty("RegionName", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            r.Add((IECProperty)new ECProperty("PDFRegionSequenceNumber", (IECType)Bentley.ECObjects.ECObjects.IntegerType));
             IECArrayType aType = (IECArrayType)new ECArrayType((IECType)r);
             ecClass.Add((IECProperty)new ECProperty("PDFRegionInfoArray", (IECType)aType));
         }
@@ -305,7 +300,7 @@ namespace Bentley.DesignLinks
         private int m_isMarkup;
         private string m_discipline;
         private string m_purpose;
-        private static string NewLine = Environment.NewLine;
+        private static string NewLine = System.Environment.NewLine;
 
         private string BuildSuggestedName(ILinkTreeBranch contextParent, bool fullContext, int sheetNumber, string sheetName)
         {
@@ -868,10 +863,10 @@ namespace Bentley.DesignLinks
             // file link before reading the model fields.
             FileLinkHandler.AddPropertiesToECClass(ecClass);
 
-            ecClass.Add((IECProperty)new ECProperty("ModelName", (IECType)ECObjects.StringType));
-            ecClass.Add((IECProperty)new ECProperty("ModelType", (IECType)ECObjects.StringType));
-            ecClass.Add((IECProperty)new ECProperty("ExtendedModelType", (IECType)ECObjects.StringType));
-            ecClass.Add((IECProperty)new ECProperty("ExtendedModelMarkUpType", (IECType)ECObjects.StringType));
+            ecClass.Add((IECProperty)new ECProperty("ModelName", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add((IECProperty)new ECProperty("ModelType", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add((IECProperty)new ECProperty("ExtendedModelType", (IECType)Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add((IECProperty)new ECProperty("ExtendedModelMarkUpType", (IECType)Bentley.ECObjects.ECObjects.StringType));
         }
 
         public static IECClass CreateECClass()

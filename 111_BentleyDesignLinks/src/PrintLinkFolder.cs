@@ -3,12 +3,8 @@ using Bentley.Interop.MicroStationDGN;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
-using Bentley.MicroStation.InteropServices;
-using Bentley.UI.Controls.WinForms;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 using Bentley.MicroStation.Print;
+using Bentley.UI.Controls.WinForms;
 
 namespace Bentley.DesignLinks
 	{

@@ -1,11 +1,11 @@
 using System;
+using Bentley.MicroStation.Print;
 
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using Bentley.MicroStation;
-using Bentley.MicroStation.Print;
 using Bentley.ECObjects.Instance;
 
 namespace Bentley.DesignLinks

@@ -1,7 +1,7 @@
 using System;
+using Bentley.MicroStation.Print;
 using System.Collections;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Print;
 using Bentley.Print;
 using Bentley.DesignLinks;
 using Bentley.UI.Controls.WinForms;

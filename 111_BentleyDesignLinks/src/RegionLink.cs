@@ -31,7 +31,7 @@ namespace Bentley.DesignLinks
         {
             m_treeNode = leaf;
             m_targetType = copyData.m_targetType;
-            m_modelLink = copyData.m_modelLink.Copy(leaf, dest);
+            m_modelLink = (ModelLink)copyData.m_modelLink.Copy(leaf, dest);
             m_targetName = (string) copyData.m_targetName.Clone();
 
             // Sub type and image name may be null. A null image name is kept, so the icon is still

@@ -47,10 +47,10 @@ namespace Bentley.DesignLinks
         static public void AddPropertiesToECClass(IECClass ecClass)
         {
             ModelLinkHandler.AddPropertiesToECClass(ecClass);
-            ecClass.Add(new ECProperty("RegionType", ECObjects.StringType));
-            ecClass.Add(new ECProperty("RegionName", ECObjects.StringType));
-            ecClass.Add(new ECProperty("RegionSubType", ECObjects.StringType));
-            ecClass.Add(new ECProperty("RegionImage", ECObjects.StringType));
+            ecClass.Add(new ECProperty("RegionType", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("RegionName", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("RegionSubType", Bentley.ECObjects.ECObjects.StringType));
+            ecClass.Add(new ECProperty("RegionImage", Bentley.ECObjects.ECObjects.StringType));
             ecClass.IsDomainClass = true;
         }
 

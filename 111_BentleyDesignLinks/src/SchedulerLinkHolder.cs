@@ -3,7 +3,7 @@ using Bentley.Ustn.Element;
 
 namespace Bentley.DesignLinks
 {
-	internal unsafe class SchedulerLinkHolder : LinkHolder
+	internal unsafe partial class SchedulerLinkHolder : LinkHolder
 	{
 		// members
 		private ElemHandle*		m_elemHandle;

@@ -1,6 +1,4 @@
 using Bentley.Internal.MicroStation.Elements;
-using Bentley.MicroStation.Interfaces;
-using Bentley.Internal.MicroStation.Interfaces;
 using Bentley.ECObjects.Instance;
 using System.Runtime.InteropServices;
 

@@ -1,13 +1,10 @@
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects;
 using Bentley.UI.Controls.WinForms;
 using Bentley.Geometry;
 using Bentley.Interop.MicroStationDGN;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 
 namespace Bentley.DesignLinks
 	{

@@ -1,5 +1,4 @@
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 namespace Bentley.DesignLinks
 	{
 	class TreeChangeEvent : ITreeChangeEvent

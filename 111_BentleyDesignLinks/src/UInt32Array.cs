@@ -76,7 +76,6 @@ namespace Bentley.DesignLinks
 	}
 }
 
-[System.Runtime.CompilerServices.RequiredAttributeAttribute( typeof( __boxed_System_UInt32 ) )]
 internal class __boxed_System_UInt32 {
     /// <summary>
     /// The single field val carries the wrapped uint.

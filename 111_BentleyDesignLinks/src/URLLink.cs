@@ -3,16 +3,13 @@ using System.Collections;
 using Bentley.Interop.MicroStationDGN;
 using Bentley.ECObjects.Instance;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Extensibility;
 using Bentley.ECObjects.Schema;
 using Bentley.UI.Controls.WinForms;
 using NamedImageList = Bentley.UI.Controls.WinForms.NamedImageList;
-using isCheckBox = ustation.isCheckBox;
-using VbDialog = ustation.VbDialog;
 
 namespace Bentley.DesignLinks
 	{
-	class URLLink : IURLLink
+	partial class URLLink : IURLLink
 		{
 		// members
 		protected ILinkTreeLeaf m_treeNode;

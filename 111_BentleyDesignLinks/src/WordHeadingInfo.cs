@@ -1,20 +1,9 @@
-using Bentley.Internal.MicroStation.ECObjects;
 using Bentley.Internal.MicroStation;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Interfaces;
-using Bentley.MicroStation.Win32;
-using Bentley.MicroStation.Advanced;
-using Bentley.Internal.MicroStation.Collections;
-using Bentley.Internal.MicroStation.Preference;
-using Bentley.MicroStation.InteropServices;
-using Bentley.UI.Mdi;
 using Bentley.UI.Controls.WinForms;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
-using Bentley.Windows.Interfaces;
-using Bentley.Windows.Controls;
-using System.Windows.Automation;
 
 namespace Bentley.DesignLinks
 {

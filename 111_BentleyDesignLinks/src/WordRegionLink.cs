@@ -3,9 +3,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Bentley.MicroStation;
-using Bentley.MicroStation.Colors;
-using Bentley.MicroStation.Elements;
-using Bentley.MicroStation.ECDataAccess;
 using Bentley.UI.Controls.WinForms;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
@@ -17,7 +14,7 @@ namespace Bentley.DesignLinks
     /// holding the file data plus RegionType and RegionName.
     /// </summary>
     [ClassInterface (ClassInterfaceType.None)]
-    internal class WordRegionLink : Bentley.DesignLinks.IWordRegionLink
+    internal partial class WordRegionLink : Bentley.DesignLinks.IWordRegionLink
     {
         //---------------------------------------------------------------
         // C++ constructors and factory methods
@@ -72,7 +69,7 @@ namespace Bentley.DesignLinks
 
         public virtual IECInstance ToECInstance ()
         {
-            ECSchema schema   = DesignLinksSchemaHolder.GetSchema();
+            ECSchema schema   = (ECSchema)DesignLinksSchemaHolder.GetSchema();
             IECClass eclass   = schema.GetClass ("RegionLink");
             IECInstance retVal = eclass.CreateInstance();
 

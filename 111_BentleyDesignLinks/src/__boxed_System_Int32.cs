@@ -1,4 +1,3 @@
-[System.Runtime.CompilerServices.RequiredAttributeAttribute( typeof( __boxed_System_Int32 ) )]
 internal class __boxed_System_Int32
   {
   /// <summary>

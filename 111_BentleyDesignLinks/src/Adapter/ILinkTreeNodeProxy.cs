@@ -44,7 +44,7 @@ namespace Bentley.DesignLinks.Adapter
 	}
 	#endregion
 
-	public class LinkTreeLinkTreeBranchAdapter : LinkTreeBranchAdapter
+	public partial class LinkTreeLinkTreeBranchAdapter : LinkTreeBranchAdapter
 	{
 		#region ========== Fields ==========
 		/// <summary>

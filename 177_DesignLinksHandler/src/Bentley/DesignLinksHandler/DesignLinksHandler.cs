@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Security;
 
 using Bentley.DesignLinksHandler;
-using Bentley.DgnHistory;
 using Bentley.Ustn;
 using Bentley.Ustn.Element;
 using Bentley.Memory;
@@ -15,7 +14,7 @@ namespace Bentley.DesignLinksHandler
     /// add-in is addressed.
     /// </summary>
     [Bentley.MicroStation.AddInAttribute(MdlTaskID = "DLinksHandler", Password = "ADDIN_PASSWORD_PLACEHOLDER") ]
-    class DesignLinksHandler : Bentley.MicroStation.AddIn
+    partial class DesignLinksHandler : Bentley.MicroStation.AddIn
     {
         /// <summary>
         /// Does nothing and returns 0. The command line is ignored, so any argument, empty or null,
