@@ -878,7 +878,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
                     // The fitting manager returns 0 on success; any other code is treated as
                     // failure.
-                    int retSuccess = _fittingManager.CreateFitting(componentList, location);
+                    int retSuccess = _fittingManager.CreateFitting(componentList, (Bentley.DPoint3d*)location);
 
                     return retSuccess == 0;
                 }

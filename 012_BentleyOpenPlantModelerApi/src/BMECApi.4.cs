@@ -318,11 +318,11 @@ namespace Bentley.OpenPlant.Modeler.Api
         /// </summary>
         /// <param name="instance">the component instance</param>
         /// <returns>the ports of the instance</returns>
-        public List<Port> GetPorts(IECInstance instance)
+        public unsafe List<Port> GetPorts(IECInstance instance)
         {
             List<Port> ports = new List<Port>();
-            ElementRefBase m_elementRef = null;
-            DgnModelRef m_model = null;
+            ElementRefBase* m_elementRef = null;
+            Bentley.DgnPlatform.DgnModelRef* m_model = null;
             string m_elementId = null;
 
             if (null == instance)
@@ -334,7 +334,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             // element, not from the EC data.
             Instance.GetElementRefInfo(out m_model, out m_elementRef, out m_elementId, instance);
 
-            EditElementHandle editElementHandle = new EditElementHandle(m_elementRef, m_model);
+            EditElementHandle* editElementHandle = MdlInterop.NewEditElementHandle(m_elementRef, m_model);
             BMECObject mdlInstance = new BMECObject(editElementHandle);
             // Ports are returned in index order from 0 to Count - 1. An instance with no ports
             // gives an empty list, and so does a null instance.
@@ -346,7 +346,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
             // The handle is disposed after the loop. The Port objects already collected are
             // returned to the caller.
-            editElementHandle.Dispose();
+            MdlInterop.FreeEditElementHandle(editElementHandle);
             
             return ports;
         }

@@ -205,7 +205,7 @@ public partial class BMECApi : IDisposable
     try
     {
       // Any exception while resolving the element reports the instance as not locked.
-      DgnModelRef* modelRef;
+      Bentley.DgnPlatform.DgnModelRef* modelRef;
       ElementRefBase* elementRef;
       string modelName = null;
       Instance.GetElementRefInfo(out modelRef, out elementRef, out modelName, instance);
@@ -222,7 +222,7 @@ public partial class BMECApi : IDisposable
   {
     try
     {
-      DgnModelRef* modelRef = null;
+      Bentley.DgnPlatform.DgnModelRef* modelRef = null;
       ElementRefBase* elementRef = null;
       string modelName = null;
       Instance.GetElementRefInfo(out modelRef, out elementRef, out modelName, instance);
@@ -332,7 +332,7 @@ public partial class BMECApi : IDisposable
     {
       // A BACKWARD direction means the given instance is queried as the source side of the
       // relationship.
-      bool isSourceInstance = args.Direction == RelatedInstanceDirection.BACKWARD;
+      bool isSourceInstance = args.Direction == RelatedInstanceDirection.Backward;
       return new List<IECInstance>(GetRelatedInstances(args.Instance, args.RelationshipName, args.ClassName, isSourceInstance, true, true));
     }
     catch (Exception ex)
@@ -352,7 +352,7 @@ public partial class BMECApi : IDisposable
       IntPtr nativeElementRef = dgnECInstance.Element.GetNativeElementRef();
       ElementRefBase* elementRef = (ElementRefBase*) nativeElementRef.ToPointer();
       IntPtr nativeDgnModelRef = dgnECInstance.Element.GetNativeDgnModelRef();
-      DgnModelRef* modelRef = (DgnModelRef*) nativeDgnModelRef.ToPointer();
+      Bentley.DgnPlatform.DgnModelRef* modelRef = (Bentley.DgnPlatform.DgnModelRef*) nativeDgnModelRef.ToPointer();
       return Module1.native_IsReferencedOut(elementRef, modelRef);
     }
     return false;
@@ -503,7 +503,7 @@ public partial class BMECApi : IDisposable
     return BMDataStorage.GetInstance().AddKeyValuePair(key, inst.ClassDefinition.Name, false);
   }
 
-  public void ShowInfoMessage(string message, string detailedMessage) => SendToMessageCenter(OutputMessagePriority.Info, message, detailedMessage);
+  public void ShowInfoMessage(string message, string detailedMessage) => SendToMessageCenter(Bentley.DgnPlatform.OutputMessagePriority.Info, message, detailedMessage);
 
   public unsafe BMECObject GetConnectedObjectAtPoint(BMECObject bmEcObject, DPoint3d* pPoint)
   {

@@ -133,7 +133,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
         public unsafe double GetBMechSubUnitsScale(IECInstance instance)
         {
-            DgnModelRef* modelRef;
+            Bentley.DgnPlatform.DgnModelRef* modelRef;
             String attachmentName;
             ElementRefBase* elementRef = null;
             modelRef = null;

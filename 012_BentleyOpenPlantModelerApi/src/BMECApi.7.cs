@@ -68,7 +68,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             RepositoryConnection rc = BMRepositoryConnectionService.Open(session, pluginName, dgnName, connectOptions.ConnectionInfoObject, createParams);
 
             // Create a new DgnModelRepositoryConnection and store it on the repository connection.
-            DgnRepositoryConnection dgnRepositoryConnection = DgnModelRepositoryConnection.CreateConnection(rc, new DgnFileOwner(MstnPlatformNET.Session.Instance.GetActiveDgnFile()),
+            DgnRepositoryConnection dgnRepositoryConnection = DgnModelRepositoryConnection.CreateConnection(rc, new Bentley.DgnPlatformNET.FileIO.DgnFileOwner(MstnPlatformNET.Session.Instance.GetActiveDgnFile()),
                                                                 MstnPlatformNET.Session.Instance.GetActiveDgnModel());
             NamedValueAccessor<DgnRepositoryConnectionAccessor, DgnRepositoryConnection>.SetIn(rc, dgnRepositoryConnection);
 
@@ -666,7 +666,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             // call.
             if (null != _eventManager.SnappingElementEvent)
             {
-                _eventManager.SnappingElementEvent(this, new SnappingElementEventArgs(elmHandle, snapPoint));
+                _eventManager.SnappingElementEvent(this, new SnappingElementEventArgs(elmHandle, new Bentley.DPoint3d { x = snapPoint.X, y = snapPoint.Y, z = snapPoint.Z }));
             }
         }
 

@@ -37,7 +37,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             BMECApi apiMB = BMECApi.Instance;
             List<BMdElementType> eltTypes = new List<BMdElementType>();
             eltTypes.Add(BMdElementType.LINE); eltTypes.Add(BMdElementType.LINE_STRING); eltTypes.Add(BMdElementType.SHAPE); eltTypes.Add(BMdElementType.TEXT);
-            List<BMECObject> foundObjects = apiMB.ScanObjectsAtPoint(0, DgnPlatform.NETInterop.DgnModelRefInterop.GetActive(), pPoint, eltTypes);
+            List<BMECObject> foundObjects = apiMB.ScanObjectsAtPoint(0, Mstn.mdlModelRef_getActive(), pPoint, eltTypes);
             List<BMECObject> otherObjects = new List<BMECObject>();
 
             // look for connected objects.
@@ -632,7 +632,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             List<string> allowedProviders = new List<string>();
             allowedProviders.Add("Bentley.DgnECPlugin3");
             // The provider filter limits the query to the named provider.
-            options.SetIn<ProviderFilter>(new ProviderFilter(true, allowedProviders));
+            Bentley.Collections.NamedValueAccessor<ProviderFilter, ProviderFilter>.SetIn(options, new ProviderFilter(true, allowedProviders));
 
             // The result is disposed straight away, so this method returns nothing to its caller.
             IDisposable c = ExecuteQuery(query, -1, options);
@@ -648,7 +648,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             // then reused.
             if (_schemaAnalyzer == null)
             {
-                _schemaAnalyzer = new ECSchemaAnalyzer(true, true, new[] { BMECInstanceManager.Instance.Schema });
+                _schemaAnalyzer = new ECSchemaAnalyzer(true, new[] { BMECInstanceManager.Instance.Schema });
             }
 
             List<RelatedInstanceSelectCriteria> relatedCriteria = new List<RelatedInstanceSelectCriteria>();

@@ -598,7 +598,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             // delegate would throw.
             if (null != _eventManager.StandardPreferencesLaunchedEvent)
             {
-                _eventManager.StandardPreferencesLaunchedEvent(@object);
+                _eventManager.StandardPreferencesLaunchedEvent(@object, EventArgs.Empty);
             }
         }
         #endregion

@@ -1314,7 +1314,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                             // BuildSupplementalSchemaList excludes nothing as already
                             // supplementing for the OpenPlant schema.
                             collection = BuildSupplementalSchemaList("OP_SUPPLEMENTAL_SCHEMA");
-                            opModelSupBuilder.CompileSchema(opObjSchema, collection, null);
+                            opModelSupBuilder.UpdateSchema(ref opObjSchema, collection, null);
                         }
                     }
 

@@ -169,7 +169,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 				if (null != v) {
 					if (v is IECCalculatedPropertyValue cpv) {
 						if (null != cpv) {
-							cpv.State			= CalculatedPropertyState.Unknown;
+							cpv.State			= CalculatedPropertyState.NotCalculatedYet;
 						}
 					}
 				}

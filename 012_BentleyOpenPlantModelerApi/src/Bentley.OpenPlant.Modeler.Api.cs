@@ -204,7 +204,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             Bentley.DgnECPlugin.DgnECRepositoryConnectionProvider repConnProvider;
             repConnProvider = Bentley.DgnECPlugin.DgnECRepositoryConnectionProvider.Instance;
             if (((null != repConn) 
-                        && (Bentley.ECSystem.Repository.RepositoryConnection.OpenState.Open == repConnProvider.GetState(repConn, null))))
+                        && (Bentley.ECSystem.Repository.ConnectionState.Open == repConnProvider.GetState(repConn, null))))
             {
                 Bentley.ECSystem.Repository.RepositoryConnectionServiceFactory.GetService().Close(repConn, null);
             }
@@ -345,7 +345,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             Bentley.ECObjects.Schema.SupplementedSchemaBuilder builder;
             builder = new Bentley.ECObjects.Schema.SupplementedSchemaBuilder();
             // The builder updates primSchema, so the returned schema is the supplemented one.
-            builder.UpdateSchema(primSchema, supplementalSchemaList, Bentley.EC.Persistence.PersistenceServiceFactory.GetService().GetSchemaContext(repConn));
+            builder.UpdateSchema(ref primSchema, supplementalSchemaList, Bentley.EC.Persistence.PersistenceServiceFactory.GetService().GetSchemaContext(repConn));
             return primSchema;
         }
         
@@ -358,7 +358,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             options = new Bentley.ECObjects.Schema.SchemaGraphCreationOptions();
             // Supplementation is switched off because m_PIDSchema has already been supplemented;
             // supplementing again while building the graph is not wanted.
-            options.SupplementationMode = Bentley.ECObjects.Schema.SchemaGraphFactorySupplementalMode.None;
+            options.SupplementationMode = Bentley.ECObjects.Schema.SchemaGraphFactorySupplementalMode.NeverAddToPrimaryNodes;
             string boltSchemaDirPlaceHolder;
             boltSchemaDirPlaceHolder = "OPM_DIR_SCHEMAS";
             options.SchemaLocaters.Add(new BMECSchemaLocater(boltSchemaDirPlaceHolder, false));
@@ -421,16 +421,16 @@ namespace Bentley.OpenPlant.Modeler.Api
             BMECObject tapConnObj;
             tapConnObj = new BMECObject(tapConnInst);
             this.SetNominalDiameter(tapConnObj, diameter);
-            Bentley.ECObjects.Units.Unit unit;
+            Bentley.Units.Core.Unit unit;
             // The value is treated as a nominal diameter in the property's unit and converted to
             // millimetres, for example 2 in the inch unit gives 50.8.
             unit = Bentley.ECObjects.Units.ECSchemaUnitsManager.GetPropertyValueUnit(tapConnInst.GetPropertyValue("NOMINAL_DIAMETER"));
             double diameterInMm;
             diameterInMm = 0;
             // When the unit cannot convert to millimetres, the outside diameter is left at 0.
-            if (unit.CanConvertBetween(Bentley.ECObjects.Units.StandardUnits.MILLIMETRE))
+            if (unit.CanConvertBetween(Bentley.Units.Core.LibraryUnits.Current.GetUnit("MILLIMETRE")))
             {
-                diameterInMm = Bentley.ECObjects.Units.StandardUnits.MILLIMETRE.ConvertFrom(diameter, unit);
+                diameterInMm = Bentley.Units.Core.LibraryUnits.Current.GetUnit("MILLIMETRE").ConvertFrom(diameter, unit);
             }
             this.SetOutsideDiameter(tapConnObj, diameterInMm);
             return tapConnObj;

@@ -526,7 +526,7 @@ internal partial class Module1 {
             componentsToFit.Add(pObject2);
 
             // Auto-fit is tried first; the closest ports are joined directly only when it fails.
-            bool fit = api.AutoFit (componentsToFit, pPoint);
+            bool fit = api.AutoFit (componentsToFit, (Bentley.GeometryNET.DPoint3d*)pPoint);
             if (!fit) {
                 //Try Manual Fit
                 api.FastenerPlacementUtil.WaferedAdjustment = true;

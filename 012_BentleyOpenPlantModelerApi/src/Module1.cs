@@ -431,7 +431,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                             // Calculated values on the target are marked dirty and cleared so that
                             // they are recomputed against the new relationship. Reading
                             // StringValue afterwards touches the value once.
-                            cpv.State = Bentley.ECObjects.Schema.CalculatedPropertyState.Dirty;
+                            cpv.State = Bentley.ECObjects.Schema.CalculatedPropertyState.NotCalculatedYet;
                             val.SetToNull();
                             if (!val.IsNull)
                             {

@@ -27,7 +27,7 @@ namespace Bentley.OpenPlant.Modeler.Api
     /// <summary>
     /// Singleton class to handle the selection set refresh
     /// </summary>
-    class OPMSelectionManager
+    partial class OPMSelectionManager
     {
         /// <summary>
         /// Hash table mapping selected element ID + modelref ID to element ref and modelref
@@ -58,8 +58,8 @@ namespace Bentley.OpenPlant.Modeler.Api
         {
             // Both IDs are read through the pointers, so null arguments cannot be passed.
             ulong modelRefAttID, eID;
-            eID = elemRef->GetElementId();
-            modelRefAttID = dgnModel->GetAttachmentID();
+            eID = Mstn.Element(elemRef).Id;
+            modelRefAttID = (ulong)Mstn.Model(dgnModel).Id;
             // Key is "attachmentId:::elementId", so the same element ID reached through different
             // attachments gives distinct keys, while one element under one attachment always maps
             // to a single entry.

@@ -183,7 +183,7 @@ namespace Bentley.OpenPlant.Modeler.Api
             if ( null == m_instance )
                 {
                 m_instance = new OpenPlantSymbolProvider ();
-                ExpressionEvaluator.AddSymbolsProvider ( m_instance );
+                Bentley.ECObjects.Expressions.ECSymbolProviderManager.GlobalSymbolProviderManager.AddSymbolsProvider ( m_instance );
                 }
         }
     }

@@ -123,7 +123,7 @@ namespace Bentley.OpenPlant.Modeler.Api
         private void InternalCleanup()
         {
             //stop the event forwarding from dgnec.
-            DgnECManager.Manager.DeactivateDgnECEvents();
+            ecom::Bentley.DgnPlatformNET.DgnEC.DgnECManager.Manager.DeactivateDgnECEvents();
 
             //unregister the event registered with dgnec persistnce service
             EventHookManager.UnregisterEventHook(this);
@@ -217,11 +217,11 @@ namespace Bentley.OpenPlant.Modeler.Api
             // Only DgnECPlugin pre-commit and post-commit change-set hooks are handled. Every
             // other event, including the PreCommitDgnChangeSetInsert hook that is also subscribed,
             // returns false.
-            if (application != InstanceChangedEvent.ApplicationKey || hookCode != (int)Bentley.EC.Persistence.InstanceChangedEvent.HookCode.PreCommitDgnChangeSetInsert)
+            if (application != InstanceChangedEvent.ApplicationKey || hookCode != Bentley.EC.Persistence.InstanceChangedEvent.EventCodeKey)
             {
                 if (application == "Bentley.DgnECPlugin")
                 {
-                    if (hookCode == (int)DgnECCommitEvents.HookCode.PreCommitDgnChangeSet)
+                    if (hookCode == PreCommitDgnChangeSetEvent.EVENTCODE)
                     {
                         PreCommitDgnChangeSetEvent e = (PreCommitDgnChangeSetEvent)args;
                         // Order on pre-commit: start listeners see the change set first, then
@@ -234,7 +234,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                         
                         return true;
                     }
-                    else if (hookCode == (int)DgnECCommitEvents.HookCode.PostCommitDgnChangeSet)
+                    else if (hookCode == PostCommitDgnChangeSetEvent.EVENTCODE)
                     {
                         PostCommitDgnChangeSetEvent e = (PostCommitDgnChangeSetEvent)args;
                         PostProcessOperations(e.DgnChangeSet);
@@ -297,7 +297,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
             //=================== pre-processing for all created instances  ==========
             dgnRepoConn = null;
-            NamedValueAccessor<DgnRepositoryConnectionAccessor, DgnRepositoryConnection>.TryGetFrom(m_dgnConn, out dgnRepoConn);
+            NamedValueAccessor<Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor, DgnRepositoryConnection>.TryGetFrom(m_dgnConn, out dgnRepoConn);
 
             foreach (IECInstance ecInst in cs.GetEnumerable(ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements))
             {

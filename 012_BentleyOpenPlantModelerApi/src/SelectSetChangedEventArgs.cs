@@ -7,12 +7,16 @@ using Bentley.Building.Mechanical.Components;
 
 namespace Bentley.OpenPlant.Modeler.Api
 {
-    /// <summary>
-    /// No member here ever assigns the fields, so every property returns the default value: null
-    /// pointers, a null instance, and a zero action.
-    /// </summary>
     public class SelectSetChangedEventArgs
     {
+        public unsafe SelectSetChangedEventArgs(SelectionSetAction action, ElementRefBase* elementRef, DgnModelRef* modelRef)
+        {
+            _action = action;
+            _elementRef = elementRef;
+            _modelRef = modelRef;
+            _instance = null == elementRef ? null : BMECApi.Instance.FindInstance(elementRef, modelRef);
+        }
+
         private SelectionSetAction _action;
         private unsafe ElementRefBase * _elementRef;
         private unsafe DgnModelRef * _modelRef;

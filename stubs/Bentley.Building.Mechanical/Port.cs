@@ -105,7 +105,8 @@ namespace Bentley.Building.Mechanical.Components
     public partial class BMechEndData
     {
         public BMdEndShape Shape;
-        public BMdDiscipline Discipline;
+        /// <summary>The end's discipline as the host's number (BMechDiscipline).</summary>
+        public ushort Discipline;
         public double WidthInMM, DepthInMM;
         public double WidthInUors { get { return WidthInMM; } set { WidthInMM = value; } }
         public double DepthInUors { get { return DepthInMM; } set { DepthInMM = value; } }

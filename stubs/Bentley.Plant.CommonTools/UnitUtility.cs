@@ -45,6 +45,7 @@ namespace Bentley.Plant.CommonTools
         public static bool SetDoubleValueFromSpecUnits(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value); }
         public static bool SetDoubleValueFromSpecLengthUnits(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value); }
         public static bool SetDoubleValueFromDisplayUnits(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value); }
+        public static bool SetDoubleValueFromDisplayUnits(IECInstance instance, string propName, double value) { return Set(instance, propName, value); }
         public static bool SetDoubleValueFromRadian(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value); }
         public static bool SetDoubleValueFromDegree(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value * Math.PI / 180.0); }
         public static bool SetUnitlessDoubleValue(ref IECInstance instance, string propName, double value) { return Set(instance, propName, value); }

@@ -77,7 +77,7 @@ namespace Bentley.Plant.Utilities
         Port PortA { get; set; }
         Port PortB { get; set; }
         IECInstance Seal { get; set; }
-        double CalculateBoltLengthInSpecLengthUnits(IECInstance fastener);
+        double CalculateBoltLengthInSpecLengthUnits(string fastenerClass);
     }
 
     /// <summary>A user script that sets up the end preparation of a port.</summary>

@@ -11,8 +11,9 @@ namespace OPMCommon
         public NetworkSystemInfo(IECInstance component)
         {
             IECPropertyValue v = null == component ? null : component.FindPropertyValue("DISCIPLINE", false, false, false);
-            Discipline = (null == v || v.IsNull || string.IsNullOrEmpty(v.StringValue)) ? "Piping" : v.StringValue;
-            DisciplineEnum = Discipline == "HVAC" ? BMdDiscipline.HVAC : BMdDiscipline.Piping;
+            string discipline = (null == v || v.IsNull || string.IsNullOrEmpty(v.StringValue)) ? "Piping" : v.StringValue;
+            DisciplineEnum = discipline == "HVAC" ? BMdDiscipline.HVAC : BMdDiscipline.Piping;
+            Discipline = (ushort)DisciplineEnum;
             string prefix = DisciplineEnum == BMdDiscipline.HVAC ? "HVAC" : "PIPING";
             Component = prefix + "_COMPONENT";
             NetworkSystem = prefix + "_NETWORK_SYSTEM";
@@ -22,7 +23,8 @@ namespace OPMCommon
             NetworkSystemToNetworkSegmentRelation = NetworkSystem + "_HAS_" + NetworkSegment;
         }
 
-        public string Discipline { get; private set; }
+        /// <summary>The discipline as the host's number (BMdDiscipline).</summary>
+        public ushort Discipline { get; set; }
         public BMdDiscipline DisciplineEnum { get; private set; }
         public string Component { get; private set; }
         public string NetworkSystem { get; private set; }

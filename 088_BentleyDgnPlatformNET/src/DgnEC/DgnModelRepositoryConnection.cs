@@ -70,7 +70,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
         public override DgnFile DgnFile
             {
             // This throws if the model is null; an invalid model gives a null file.
-            get { return m_model.IsValid() ? m_model.GetDgnFile () : null; }
+            get { return null != m_model && m_model.IsValid() ? m_model.GetDgnFile () : null; }
             }
         public override FindInstancesScope GetScope (DgnECHostType hostType)
             {
