@@ -87,7 +87,7 @@ namespace Bentley.Structural.Ism.Engine
 
                 // Check for software updates
                 var checkForUpdates = new CheckForUpdates();
-                checkForUpdates.Execute(ignoreInformationalFlag: false);
+                checkForUpdates.Execute();
             }
             finally
             {
@@ -139,7 +139,7 @@ namespace Bentley.Structural.Ism.Engine
                     apiVersion = 5;
                 }
 
-                IsmApiImplementation.Initialize(initializeForSynchronizer: false, clientApiVersion: apiVersion);
+                IsmApiImplementation.Initialize(false, apiVersion);
 
                 IsmLicensingManager.Initialize();
 

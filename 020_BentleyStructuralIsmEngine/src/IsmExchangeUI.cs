@@ -14,15 +14,12 @@ using System.Globalization;
 using Bentley.DesignSync.Controls;
 using Bentley.DesignSync.Differencing;
 using Bentley.DesignSync.Interfaces;
-using Bentley.DesignSync.Interfaces.FilterControlInterfaces;
-using Bentley.DesignSync.Interfaces.ComponentViewInterfaces;
 using Bentley.DesignSync.Interfaces.DifferencingControlInterfaces;
 using Bentley.DesignSync.Support;
 
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
 using Bentley.Structural.Ism.DgnRepository;
-using Bentley.Structural.Ism.Engine.Properties;
 using Bentley.Structural.Ism.Engine.Support;
 using Bentley.Structural.Ism.Engine.Tasks;
 using Bentley.Structural.Ism.SynchronizerSupport;
@@ -527,7 +524,7 @@ namespace Bentley.Structural.Ism.Engine
             {
                 // A failure only logs the error, and the dialog opens with its designer layout.
                 IsmLogger.error("Exception loading ExchangeUI application settings (detailsd below)");
-                IsmLogger.error(e, null);
+                IsmLogger.error(e, (string)null);
             }
         }
 
@@ -553,7 +550,7 @@ namespace Bentley.Structural.Ism.Engine
             catch (Exception e)
             {
                 IsmLogger.error("Exception saving ExchangeUI application settings (detailsd below)");
-                IsmLogger.error(e, null);
+                IsmLogger.error(e, (string)null);
             }
         }
 
@@ -1195,7 +1192,7 @@ namespace Bentley.Structural.Ism.Engine
         
         #region IDgnNavigatorControlAdapter
 
-        public object GetDgnNavigatorControl()
+        public DgnNavigatorControl GetDgnNavigatorControl()
         {
             return m_dgnNavigatorControl;
         }

@@ -758,7 +758,7 @@ namespace Bentley.Structural.Ism.Engine
 			catch (Exception ex)
 			{
 				IsmLogger.error("Exception loading LevelDisplayForm application settings (details below)");
-				IsmLogger.error(ex, null);
+				IsmLogger.error(ex, (string)null);
 			}
 		}
 
@@ -798,7 +798,7 @@ namespace Bentley.Structural.Ism.Engine
 			catch (Exception ex)
 			{
 				IsmLogger.error("Exception saving LevelDisplayForm application settings (detailsd below)");
-				IsmLogger.error(ex, null);
+				IsmLogger.error(ex, (string)null);
 			}
 		}
 

@@ -97,7 +97,14 @@ namespace Bentley.Structural.Ism.SynchronizerSupport
             /// <summary>
             /// Synchronizer form.
             /// </summary>
-            SynchronizerForm = 13
+            SynchronizerForm = 13,
+
+            // The engine's forms name these topics by another version's spellings.
+            DesignHistory = DesignHistoryForm,
+            PublishingIModel = PublishIModelForm,
+            EngineIntegrationReadOnly = ExchangeUIReviewRevision,
+            EngineIntegrationChanges = ExchangeUIChangeManagement,
+            LevelManager = LevelDisplayForm
         }
 
         /// <summary>

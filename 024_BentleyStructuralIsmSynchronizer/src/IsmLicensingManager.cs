@@ -319,13 +319,13 @@ namespace Bentley.Structural.Ism.SynchronizerSupport
         {
             switch(lstatus)
             {
-                case LicenseStatus.NoLicense:
+                case LicenseStatus.Error:
                     IsmLogger.error("License status - Error");
                     break;
                 case LicenseStatus.Expired:
                     IsmLogger.error("License status - Expired");
                     break;
-                case LicenseStatus.OK:
+                case LicenseStatus.Ok:
                     IsmLogger.info("License status - OK");
                     break;
                 case LicenseStatus.Trial:

@@ -99,7 +99,7 @@ namespace Bentley.Structural.Ism.SynchronizerSupport
                 // With logging on, the title goes to the log as a header line, then the full
                 // exception follows.
                 IsmLogger.error(title + " (details below)");
-                IsmLogger.error(e, null);
+                IsmLogger.error(e, (string)null);
             }
 
             var sb = new StringBuilder();

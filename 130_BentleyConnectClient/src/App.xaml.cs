@@ -31,7 +31,7 @@ namespace Bentley.Connect.Client
     using Bentley.Connect.Client.Framework;
     using Bentley.Update.Data;
     using Bentley.Connect.Client.Service;
-    using Common.Logging;
+    using global::Common.Logging;
     using Microsoft.Win32;
     using System.Security;
     using System.Security.Principal;

@@ -4,12 +4,9 @@ namespace Bentley.Connect.Client
     using Bentley.Connect.Client.Framework;
     using Bentley.Connect.Client.Menus;
     using Bentley.Connect.Client.Menus.Interface;
-    using Bentley.Connect.Client.Menus.Status;
-    using Bentley.Connect.Client.Service.Server.Json;
+    using static Bentley.Connect.Client.Views.Messaging;
     using Bentley.Connect.Client.Views;
-    using Bentley.Connect.Client.Views.Messaging;
     using Bentley.Update.Client;
-    using Bentley.Update.Client.UpdateClient;
     using Bentley.STS.Client;
     using System;
     using System.Collections.Generic;
@@ -22,11 +19,7 @@ namespace Bentley.Connect.Client
     using System.Windows;
     using System.Windows.Forms;
     using System.Windows.Input;
-    using Bentley.Connect.Client.Entities;
-    using Bentley.UI.StartupAnimation;
     using Bentley.Connect.Client.Properties;
-    using Bentley.UI.StartupAnimation.Wpf.Controls;
-    using Bentley.Connect.Client.ShellContext;
     using System.Net;
     using Microsoft.Win32;
     using System.Security.Principal;

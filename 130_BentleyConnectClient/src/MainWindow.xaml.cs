@@ -6,9 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using Bentley.Connect.Client.ConnectionStatus;
 using Wf = System.Windows.Forms;
 using Bentley.Connect.Client.Helpers;
+using Bentley.Connect.Client.ConnectionClient.Model;
 using Bentley.Connect.Client.Menus;
 using Bentley.Connect.Client.Menus.Interface;
 using Bentley.Connect.Client.ViewModel;
@@ -17,7 +17,6 @@ using Bentley.Connect.Client.Framework;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Bentley.Discovery.Buddi.Client;
-using Bentley.Connect.Client.Datasource;
 using Bentley.Select.Shareable;
 using Bentley.Cloud.ThickClient.Util;
 

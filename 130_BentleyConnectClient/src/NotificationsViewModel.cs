@@ -19,6 +19,7 @@ using Bentley.Update.Client;
 using Common.Logging;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using RelayCommand = GalaSoft.MvvmLight.Command.RelayCommand;
 using Bentley.Select.Shareable;
 
 namespace Bentley.Connect.Client

@@ -11,7 +11,7 @@ namespace Bentley.SelectServer.Client
     /// <summary>
     /// Client of the licence server.
     /// </summary>
-    public static class LicenseClient
+    public static partial class LicenseClient
     {
         /// <summary>Minutes a server licence lasts before it has to be renewed.</summary>
         public const int LICCLIENT_DURATION_Server = 15;

@@ -41,7 +41,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature ()
             {
-            return IsmLicensingManager.IsmFeatures.BasicSynchronizer;
+            return IsmLicensingManager.IsmFeatures.CompareTwoRepositories;
             }
 
         protected override void ValidateParameters()

@@ -460,7 +460,7 @@ internal static class DgnDbImodelUtilities
 
         internal override SynchronizerSupport.IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
-            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.ImportIfc;
+            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.IfcImport;
         }
 
         protected override void ValidateParameters()
@@ -545,7 +545,7 @@ internal static class DgnDbImodelUtilities
 
         internal override SynchronizerSupport.IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
-            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.CreateRepository;
+            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.CreateRepositoryNoUI;
         }
         protected override void ValidateParameters()
         {
@@ -571,7 +571,7 @@ internal static class DgnDbImodelUtilities
 
         internal override SynchronizerSupport.IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
-            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.TxrToDgnWithChangeTracking;
+            return SynchronizerSupport.IsmLicensingManager.IsmFeatures.CreateRepositoryUI;
         }
 
         protected override void ExecuteInternal()

@@ -30,7 +30,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
             // Running this task requires the ImportIfcToRepository licence feature.
-            return IsmLicensingManager.IsmFeatures.ImportIfcToRepository;
+            return IsmLicensingManager.IsmFeatures.IfcImport;
         }
         /// <summary>
         /// No checks here, because the UI call collects or confirms the paths itself.

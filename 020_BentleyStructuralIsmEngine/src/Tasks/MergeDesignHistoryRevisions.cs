@@ -78,7 +78,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature ()
             {
-            return IsmLicensingManager.IsmFeatures.ExpertSynchronizer;
+            return IsmLicensingManager.IsmFeatures.DesignHistoryMerge;
             }
 
         protected override void ValidateParameters()

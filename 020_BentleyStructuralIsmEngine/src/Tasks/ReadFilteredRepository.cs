@@ -50,7 +50,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
             // Running this task requires the AdminImport licence feature.
-            return IsmLicensingManager.IsmFeatures.AdminImport;
+            return IsmLicensingManager.IsmFeatures.ReadRepositoryNoUI;
         }
 
         protected override void ValidateParameters()

@@ -24,7 +24,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
         /// </summary>
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature ()
             {
-            return IsmLicensingManager.IsmFeatures.DesignHistoryRecovery;
+            return IsmLicensingManager.IsmFeatures.DesignHistoryRecover;
             }
 
         protected override void ExecuteInternal()

@@ -45,7 +45,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature ()
             {
-            return IsmLicensingManager.IsmFeatures.TridentSynchronizer;
+            return IsmLicensingManager.IsmFeatures.DesignHistoryRollback;
             }
 
         protected override void ValidateParameters()

@@ -35,7 +35,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 		/// <returns>Feature enumeration value</returns>
 		internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
 			{
-			return IsmLicensingManager.IsmFeatures.ExchangeCore;
+			return IsmLicensingManager.IsmFeatures.UpdateApplicationNoUI;
 			}
 
 		/// <summary>

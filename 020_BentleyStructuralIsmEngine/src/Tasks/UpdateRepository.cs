@@ -45,7 +45,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
         internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
         {
-            return IsmLicensingManager.IsmFeatures.AdminExport;
+            return IsmLicensingManager.IsmFeatures.UpdateRepositoryNoUI;
         }
 
         protected override void ValidateParameters()

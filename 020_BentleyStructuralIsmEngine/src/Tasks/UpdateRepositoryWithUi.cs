@@ -30,7 +30,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 		/// </summary>
 		internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
 			{
-			return IsmLicensingManager.IsmFeatures.ExchangeUi;
+			return IsmLicensingManager.IsmFeatures.UpdateRepositoryUI;
 			}
 
 		#endregion

@@ -33,7 +33,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 		/// <returns>Feature enumeration value</returns>
 		internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
 			{
-			return IsmLicensingManager.IsmFeatures.Imodel;
+			return IsmLicensingManager.IsmFeatures.CreateIModel;
 			}
 
 		/// <summary>

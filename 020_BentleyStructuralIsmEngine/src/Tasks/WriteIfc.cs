@@ -28,7 +28,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 		/// </summary>
 		internal override IsmLicensingManager.IsmFeatures GetTaskFeature()
 			{
-			return IsmLicensingManager.IsmFeatures.ExportIfc;
+			return IsmLicensingManager.IsmFeatures.CreateIfc;
 			}
 
 		/// <summary>

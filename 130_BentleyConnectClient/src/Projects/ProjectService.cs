@@ -1,7 +1,6 @@
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Connect.Cloud.Interface;
 using Bentley.Connect.Client.Framework;
-using Bentley.Connect.Client.Framework.ServiceInterface;
 using Common.Logging;
 using System.Collections.Generic;
 using System.Linq;

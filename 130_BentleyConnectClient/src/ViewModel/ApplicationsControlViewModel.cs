@@ -13,6 +13,7 @@ using Bentley.Discovery.Buddi.Client;
 using Bentley.Update.Client;
 using Common.Logging;
 using GalaSoft.MvvmLight.Command;
+using RelayCommand = GalaSoft.MvvmLight.Command.RelayCommand;
 using Bentley.Select.Shareable;
 
 namespace Bentley.Connect.Client.ViewModel

@@ -1,6 +1,5 @@
 using System.Windows;
 using Bentley.Cloud.ThickClient.Util;
-using Bentley.Connect.Client.Util;
 using Common.Logging;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;

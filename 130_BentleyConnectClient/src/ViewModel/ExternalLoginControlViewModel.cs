@@ -1,4 +1,5 @@
 using Bentley.Connect.Client.Framework;
+using Bentley.Connect.Client.ViewModels;
 using Bentley.Select.Shareable;
 using Bentley.Update.Client;
 using Common.Logging;

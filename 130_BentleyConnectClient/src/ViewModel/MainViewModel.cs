@@ -1,5 +1,3 @@
-using Bentley.Connect.Client.Entity;
-using Bentley.Connect.Client.Data;
 using Bentley.Connect.Client.Helpers;
 using GalaSoft.MvvmLight;
 

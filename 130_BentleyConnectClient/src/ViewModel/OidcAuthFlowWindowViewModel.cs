@@ -5,10 +5,8 @@ using Bentley.Connect.Client.Framework;
 using Bentley.Connect.Client.Properties;
 using Bentley.STS.Client;
 using Common.Logging;
-using Bentley.Cloud.ThickClient.Models.Identity;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Bentley.Cloud.ThickClient.Controls;
 using Bentley.Cloud.ThickClient.Util;
 
 namespace Bentley.Connect.Client.ViewModel

@@ -9,7 +9,6 @@ using Bentley.Connect.Client.Service.Server;
 using Bentley.Connect.Client.Properties;
 using Bentley.Connect.Client.UITools;
 using Bentley.Connect.Client.Framework;
-using Bentley.Cloud.ThickClient.Models.LearningSolutions;
 using Common.Logging;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;

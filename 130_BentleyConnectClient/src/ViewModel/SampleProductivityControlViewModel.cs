@@ -3,8 +3,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
-using Bentley.Connect.Client.ServiceStatus;
-using Bentley.Connect.Client.Services;
 using System.Windows;
 using System.Windows.Media;
 using Bentley.Connect.Client.Properties;

@@ -1,7 +1,6 @@
 using Bentley.Cloud.ThickClient.Util;
 using Bentley.Connect.Client.Properties;
 using Bentley.Connect.Client.Service.Server;
-using Bentley.Connect.Client.Util;
 using Bentley.Discovery.Buddi.Client;
 using Common.Logging;
 using GalaSoft.MvvmLight;

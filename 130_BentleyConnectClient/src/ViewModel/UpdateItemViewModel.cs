@@ -14,6 +14,7 @@ using System.Text;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using RelayCommand = GalaSoft.MvvmLight.Command.RelayCommand;
 
 namespace Bentley.Connect.Client.ViewModel
 {

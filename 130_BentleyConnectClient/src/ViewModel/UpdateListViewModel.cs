@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
+using RelayCommand = GalaSoft.MvvmLight.Command.RelayCommand;
 using Bentley.Update.Client;
 using Bentley.Update.Data;
 using Bentley.Cloud.ThickClient.Util;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Bentley.Connect.Client.Common;
-using Bentley.Connect.Client.Common.UBase;
 using GalaSoft.MvvmLight.Ioc;
 using System.Net.NetworkInformation;
 using Bentley.Connect.Client.Framework;

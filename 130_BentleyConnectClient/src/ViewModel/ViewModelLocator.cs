@@ -8,12 +8,12 @@ using System.Collections.Generic;
 using System.Web.Security;
 using System.Windows.Controls;
 using Bentley.Connect.Client.ViewModel.Productivity;
-using Bentley.Connect.Client.Service.Interface.Events;
 using Bentley.Connect.Client.Projects;
 using Bentley.Connect.Client.ViewModel.Productivity.GettingStarted;
 using Bentley.Connect.Client.UITools;
 using Bentley.Connect.Client.ViewModel.Onboarding;
 using Bentley.Connect.Client.Service.Interface;
+using Bentley.Connect.Client.ViewModels;
 
 namespace Bentley.Connect.Client.ViewModel
 {

@@ -14,7 +14,7 @@ namespace Bentley.Connect.Client.ViewModels
     /// Backs the About window with the version and bitness text, the app icon and, after a
     /// successful login, the signed-in user's details.
     /// </summary>
-    class AboutViewModel : BaseViewModel
+    public class AboutViewModel : BaseViewModel
     {
         #region Commands
         /// <summary>

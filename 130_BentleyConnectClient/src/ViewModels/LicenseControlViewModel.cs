@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using Bentley.Connect.Client.Framework;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Properties;
-using Bentley.Connect.Client.Views.Messaging;
 
 namespace Bentley.Connect.Client.ViewModels
 {

@@ -14,7 +14,6 @@ using Bentley.Connect.Client.Properties;
 using Bentley.STS.Client.WPF;
 using Bentley.Discovery.Buddi.Client;
 using System.Threading.Tasks;
-using Bentley.Connect.Client.Views.Messaging;
 
 namespace Bentley.Connect.Client.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Bentley.Connect.Client.ViewModel.FileShare;
 using Input = System.Windows.Input;
 
 namespace Bentley.Connect.Client.Views

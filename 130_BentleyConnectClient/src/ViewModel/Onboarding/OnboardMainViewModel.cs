@@ -1,9 +1,7 @@
 using Bentley.Connect.Client.Properties;
 using GalaSoft.MvvmLight;
 using System.Windows;
-using Bentley.Connect.Client.Services;
 using Bentley.Connect.Client.Common;
-using Bentley.Connect.Client.Interop;
 
 namespace Bentley.Connect.Client.ViewModel.Onboarding
 {

@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight;
-using Bentley.Connect.Client.Services;
 using Bentley.Connect.Client.Properties;
 using GalaSoft.MvvmLight.Command;
-using Bentley.Connect.Client.Web;
 using System.Windows;
 
 namespace Bentley.Connect.Client.ViewModel.Onboarding

@@ -1,12 +1,8 @@
 using GalaSoft.MvvmLight;
 using System.Net.NetworkInformation;
 using System.Windows;
-using Bentley.Connect.Client.Services;
 using Bentley.Connect.Client.Properties;
-using Bentley.Connect.Client.FtuUI;
 using GalaSoft.MvvmLight.Command;
-using Bentley.Connect.Client.UserInterface;
-using Bentley.Connect.Client.Web;
 
 namespace Bentley.Connect.Client.ViewModel.Onboarding
 {

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bentley.Connect.Client.Service.Server.Services;
 using Bentley.Connect.Client.Service.Interface;
 using GalaSoft.MvvmLight;
 using System.ComponentModel;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Client.Service.Server;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -22,7 +23,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
         /// The logger is registered under the ProductivityControlViewModel type, so this class's
         /// errors appear under that name in the log.
         /// </summary>
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(ProductivityControlViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(ProductivityControlViewModel));
 
         private IAuthenticatedViewNavigation _service;
         private string contentType;

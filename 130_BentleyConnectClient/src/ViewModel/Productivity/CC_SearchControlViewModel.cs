@@ -7,7 +7,6 @@ using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Advisor.UI.ViewModels;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
-using Bentley.Connect.Client.Service.Server.Services;
 using Bentley.Connect.Client.Service.Interface;
 using System.Windows.Controls;
 using System.Windows;
@@ -16,6 +15,8 @@ using System.Configuration;
 using System.Reflection;
 using Bentley.Connect.Advisor.Entity;
 using System.Windows.Markup;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -26,7 +27,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
     {
         #region Private Fields
 
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(CC_SearchControlViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(CC_SearchControlViewModel));
 
         private IAuthenticatedViewNavigation _service;
 

@@ -2,13 +2,13 @@ using Autofac;
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Client.Helpers;
-using Bentley.Connect.Client.Service.Interface.Events;
-using Bentley.Connect.Client.Service.Server.Services;
 using GalaSoft.MvvmLight.Messaging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -21,7 +21,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
     {
         #region private variable declaration
 
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(CommonContentViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(CommonContentViewModel));
         /// <summary>
         /// Authenticated view navigation service.
         /// </summary>

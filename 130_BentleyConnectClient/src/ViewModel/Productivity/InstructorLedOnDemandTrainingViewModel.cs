@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Bentley.Connect.Client.Helpers;
-using Bentley.Connect.Client.Service.Interface.Events;
-using Bentley.Connect.Client.Service.Server.Services;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -16,7 +16,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
     /// </summary>
     public class InstructorLedOnDemandTrainingViewModel : SearchViewModelBase, INotifyPropertyChanged, IDisposable
     {
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(InstructorLedOnDemandTrainingViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(InstructorLedOnDemandTrainingViewModel));
         #region  private variable declaration
 
         /// <summary>

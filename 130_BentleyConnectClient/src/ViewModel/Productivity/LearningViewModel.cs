@@ -2,24 +2,21 @@ using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Service.Interface;
 using Bentley.Connect.Client.Service.Server;
-using Bentley.Connect.Client.Service.Server.Services;
-using Bentley.Connect.Client.Update;
 using Bentley.Discovery.Buddi.Client;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
-using Bentley.Connect.Client.ViewModel.Common;
 using System.ComponentModel;
 using System;
 using GalaSoft.MvvmLight;
 using Bentley.Connect.Client.Framework;
-using Bentley.Connect.Client.Entitlement;
 using System.Diagnostics;
 using Bentley.Connect.Client.Properties;
 using System.Windows.Forms;
 using Bentley.Connect.Client.Trials;
-using Bentley.Connect.Client.DesktopNotifications;
 using System.Threading.Tasks;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -28,7 +25,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
     /// </summary>
     public class LearningViewModel : ViewModelBase, INotifyPropertyChanged
     {
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(LearningViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(LearningViewModel));
 
         private TaskFactory uiFactory;
 

@@ -1,17 +1,16 @@
 using Bentley.Connect.Advisor.UI.Helpers;
 using Bentley.Connect.Advisor.UI.Models;
-using Bentley.Connect.Client.AppModel.Helpers;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Service.Interface;
 using Bentley.Connect.Client.Service.Server;
-using Bentley.Connect.Client.Service.Server.Services;
-using Bentley.Connect.Client.Utilities;
 using Common.Logging;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {

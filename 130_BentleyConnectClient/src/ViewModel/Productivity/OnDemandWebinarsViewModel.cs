@@ -1,15 +1,14 @@
 using Bentley.Connect.Advisor.UI.Models;
-using Bentley.Connect.Client.AppUI.ViewModel;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Service.Interface;
 using Bentley.Connect.Client.Service.Server;
-using Bentley.Connect.Client.Service.Server.Services;
-using Bentley.Connect.Client.Utilities;
 using Common.Logging;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {

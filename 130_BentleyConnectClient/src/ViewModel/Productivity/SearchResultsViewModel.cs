@@ -1,13 +1,12 @@
-using Bentley.Connect.Client.Entitlement;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Service.Interface;
-using Bentley.Connect.Client.Service.Server.Services;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using Bentley.Connect.Client.ViewModel.Common;
 using System;
 using System.ComponentModel;
 using System.Security.Policy;
+
+using static Bentley.Connect.Client.Service.Server.Services;
 
 namespace Bentley.Connect.Client.ViewModel.Productivity
 {
@@ -17,7 +16,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
     public class SearchResultsViewModel : ViewModelBase, INotifyPropertyChanged, IDisposable
     {
         #region Private Fields
-        private static readonly Common.Logging.ILog s_logger = Common.Logging.LogManager.GetLogger(typeof(ProductivityControlViewModel));
+        private static readonly global::Common.Logging.ILog s_logger = global::Common.Logging.LogManager.GetLogger(typeof(ProductivityControlViewModel));
 
         private IAuthenticatedViewNavigation _service;
         string contentType;

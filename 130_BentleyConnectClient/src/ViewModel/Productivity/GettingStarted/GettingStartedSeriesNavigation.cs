@@ -1,4 +1,3 @@
-using Bentley.Connect.Client.UI.Productivity.Pages;
 using GalaSoft.MvvmLight.Views;
 using System;
 using System.Collections.Generic;
@@ -15,7 +14,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity.GettingStarted
     /// Navigation for the getting-started content frame. It maps page keys to URIs, keeps a history
     /// of keys and raises events around each change.
     /// </summary>
-    internal class GettingStartedSeriesNavigation : GettingStarted.IGettingStartedSeriesNavigation, IPropertyChanged
+    internal class GettingStartedSeriesNavigation : GettingStarted.IGettingStartedSeriesNavigation, INotifyPropertyChanged
     {
         private static readonly ILog s_logger = LogManager.GetLogger(typeof(GettingStarted.IGettingStartedSeriesNavigation));
 
