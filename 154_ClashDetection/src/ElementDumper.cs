@@ -1,6 +1,6 @@
 using Bentley.ClashDetection;
 
-internal partial class ElementDumper
+internal unsafe partial class ElementDumper
 {
 	private readonly System.Text.StringBuilder m_strA;
 	private readonly System.Text.StringBuilder m_strB;
@@ -11,7 +11,7 @@ internal partial class ElementDumper
 		m_strB = new System.Text.StringBuilder ();
 		// Both builders must exist before the traversal, because Callback fills them while the
 		// sets are walked.
-		ElementSet.Traverse (new ElementSetTraverseDelegate (Callback), setA, setB, 0);
+		ElementSetTraversal.Traverse (new ElementSetTraverseDelegate (Callback), setA, setB, 0);
 	}
 
 	public string AList { get { return m_strA.ToString (); } }

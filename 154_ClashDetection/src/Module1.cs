@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Bentley.ClashDetection;
 using Bentley.Ustn;
 
-internal unsafe static class Module1
+internal unsafe partial class Module1 : Bentley.Ustn.ClashDetectionNativeModule
 {
     /// <summary>
     /// Maps a criterion kind and validity to an icon index. Level uses 0-2 and Reference uses 3-5,

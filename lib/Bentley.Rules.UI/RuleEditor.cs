@@ -24,7 +24,7 @@ namespace Bentley.Rules.UI
         }
 
     /// <summary>Raised when a rule or a rule set in the editor is changed.</summary>
-    public class RuleOrRuleSetChangedEventArgs : EventArgs
+    public partial class RuleOrRuleSetChangedEventArgs : EventArgs
         {
         public RuleOrRuleSetChangedEventArgs (ECRuleSet ruleSet, ECRule rule)
             {
@@ -127,7 +127,7 @@ namespace Bentley.Rules.UI
     /// Edits the rules of rule sets: a rule a row, its Active check box switching the rule on or off. Rule sets added as
     /// templates are kept for new rules and not shown.
     /// </summary>
-    public class RuleEditorControl : UserControl
+    public partial class RuleEditorControl : UserControl
         {
         readonly ListView m_rules = new ListView { Dock = DockStyle.Fill, View = View.Details, CheckBoxes = true, FullRowSelect = true };
         readonly List<ECRuleSet> m_ruleSets = new List<ECRuleSet> ();

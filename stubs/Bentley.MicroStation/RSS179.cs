@@ -91,6 +91,8 @@ namespace Bentley.MicroStation.WinForms
         {
         SmallResolution = 0,
         LargeResolution = 1,
+        // The built-in icon table the interference manager add-in (154) names.
+        BuiltinIcon2 = 2,
         }
 
     public enum IconStyle
@@ -111,11 +113,15 @@ namespace Bentley.MicroStation.WinForms
         DisabledComog = Disabled | 0x10,
         DisabledFlat = Disabled | 0x20,
         GrayedOut = Disabled | 0x40,
+        // The coloured style the interference manager add-in (154) asks for.
+        Colored = Color,
         }
 
     public enum ColorIndex
         {
         None = 0,
+        // The tint the interference manager add-in (154) asks for.
+        Azure = 1,
         }
 
     /// <summary>An icon of the host's icon resources by name: a blank placeholder of the asked size.</summary>

@@ -60,7 +60,7 @@ namespace Bentley.ClashDetection
                 panel.AutoSize = true;
 
                 // tolerance
-                panel.Controls.Add(Utility.CreateLabel("Label_Tolerance"));
+                panel.Controls.Add(Module1.createLabel("Label_Tolerance"));
                 m_toleranceTextBox = new ToleranceTextBox("Text_Tolerance");
                 m_toleranceTextBox.Anchor = AnchorStyles.Left;
                 m_toleranceTextBox.Validating += new CancelEventHandler(ToleranceValidatingHandler);
@@ -84,7 +84,7 @@ namespace Bentley.ClashDetection
                 // warnings
                 panel.Controls.Add(m_suppressTouching);
                 panel.SetColumnSpan(m_suppressTouching, 2);
-                Control separator = Utility.CreateSeparator();
+                Control separator = Module1.createSeparator();
                 panel.Controls.Add(separator);
                 panel.SetColumnSpan(separator, 2);
 
@@ -93,7 +93,7 @@ namespace Bentley.ClashDetection
                 m_useElementClearance.Text = Utility.GetLocalizedString("Label_UseElementClearance");
                 m_useElementClearance.Click += new EventHandler(UseElementClearanceClickHandler);
 
-                m_clearancePropertyLabel = Utility.CreateLabel("Label_ClearanceProperty");
+                m_clearancePropertyLabel = Module1.createLabel("Label_ClearanceProperty");
                 m_clearanceProperty = new ValidatedTextBox();
                 m_clearanceProperty.Anchor = AnchorStyles.Left;
                 m_clearanceProperty.Validating += new CancelEventHandler(ClearancePropertyValidatingHandler);
@@ -102,7 +102,7 @@ namespace Bentley.ClashDetection
                 m_discoveryLimit = new ValidatedTextBox();
                 m_discoveryLimit.CausesValidation = true;
                 m_discoveryLimit.Validating += new CancelEventHandler(DiscoveryLimitValidatingHandler);
-                panel.Controls.Add(Utility.CreateLabel("Label_DiscoveryLimit"));
+                panel.Controls.Add(Module1.createLabel("Label_DiscoveryLimit"));
                 panel.Controls.Add(m_discoveryLimit);
                 panel.ResumeLayout();
 

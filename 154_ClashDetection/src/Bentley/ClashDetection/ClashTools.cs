@@ -176,7 +176,7 @@ namespace Bentley.ClashDetection
         /// Tells whether items that represent model-specific functionality should be enabled
         /// for the active model
         /// </summary>
-        internal static bool ShouldEnable()
+        internal static unsafe bool ShouldEnable()
         {
             // Model-specific items are disabled for a model the criteria cache excludes. They are
             // also disabled when the job data reports a Newer compatibility, so jobs written by a
@@ -184,7 +184,7 @@ namespace Bentley.ClashDetection
             if (BaseCriteriaCache.ExcludeModel(Module1.fo()))
                 return false;
 
-            if (VersionCompatibility.Newer == InterferenceJobManager.GetCompatibility())
+            if (VersionCompatibility.SoftwareFeaturesMissing == InterferenceJobManager.GetCompatibility())
                 return false;
 
             return true;

@@ -13,7 +13,7 @@ namespace Bentley.ClashDetection
     /// <summary>
     /// ClashTreeView Tree View control with support for drag and drop of result groups
     /// </summary>
-    public partial class ClashTree : MultiSelectTreeView
+    public unsafe partial class ClashTree : MultiSelectTreeView
     {
         // Owner
         private StorageSynchronizer m_StorageSynchronizer = null;
@@ -1100,7 +1100,7 @@ namespace Bentley.ClashDetection
         {
             JobHandle activeHandle = this.GetActiveHandle ();
             if (null != activeHandle)
-                activeHandle.MarkReportPropertyChanged (InterferenceReportProperty.View);
+                activeHandle.MarkReportPropertyChanged (InterferenceReportProperty.ResultViews);
         }
 
         private void LoadJob (ClashTreeNode parentJobNode)
@@ -1326,7 +1326,7 @@ namespace Bentley.ClashDetection
             // renamed or deleted with no node added.
             if (handle.IsLibrary())
             {
-                InterferenceJob libraryJob = InterferenceJobManager.GetJobFromLibrary (handle.GetJob ().Name);
+                InterferenceJob libraryJob = handle.GetLibraryJob ();
                 if (null != libraryJob)
                 {
                     // The library job is disposed just below, right after its handle and node are

@@ -20,9 +20,9 @@ namespace Bentley.ClashDetection
         (
         InterferenceJobProperty     modifiedProperties )
             {
-            // Only a change reported as exactly Aggregate refreshes the text. Combined flags that
-            // contain Aggregate are ignored.
-            if ( InterferenceJobProperty.Aggregate == modifiedProperties )
+            // Only a change reported as exactly All refreshes the text. Combined flags that
+            // contain All are ignored.
+            if ( InterferenceJobProperty.All == modifiedProperties )
                 Text = _GetLabelText ();
             }
 

@@ -10,7 +10,7 @@ namespace Bentley.ClashDetection
     /**************************************************************************//**
         @ingroup GROUP_ElementSet
     ******************************************************************************/
-    internal class CriteriaItem :
+    internal partial class CriteriaItem :
             ImageListBoxItem,
             IEquatable<CriteriaItem>,
             IComparable<CriteriaItem>

@@ -11,7 +11,7 @@ namespace Bentley.ClashDetection
     /**************************************************************************//**
         @ingroup GROUP_ElementSet
     ******************************************************************************/
-    internal abstract class BaseCriteriaCache :
+    internal abstract partial class BaseCriteriaCache :
             IEnumerable<CriteriaItem>,
             IComparer<string>
         {
@@ -176,7 +176,7 @@ namespace Bentley.ClashDetection
     /**************************************************************************//**
         @ingroup GROUP_ElementSet
     ******************************************************************************/
-    internal class LevelCriteriaCache : BaseCriteriaCache
+    internal partial class LevelCriteriaCache : BaseCriteriaCache
         {
         private uint                            m_filterId;
 
@@ -217,7 +217,7 @@ namespace Bentley.ClashDetection
     /**************************************************************************//**
         @ingroup GROUP_ElementSet
     ******************************************************************************/
-    internal class ReferenceCriteriaCache : BaseCriteriaCache
+    internal partial class ReferenceCriteriaCache : BaseCriteriaCache
         {
 
         [return:MarshalAs(UnmanagedType.U1)]

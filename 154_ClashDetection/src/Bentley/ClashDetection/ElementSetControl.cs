@@ -6,7 +6,7 @@ using Bentley.Windowing;
 
 namespace Bentley.ClashDetection
     {
-    internal sealed class ElementSetControl : Panel
+    internal sealed partial class ElementSetControl : Panel
         {
         private SetEnum m_Id;
         private CoordinateTextBox m_Clearance;

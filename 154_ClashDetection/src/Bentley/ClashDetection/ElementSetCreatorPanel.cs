@@ -54,7 +54,7 @@ namespace Bentley.ClashDetection
             // (100, 50, 25).
             Color pen = Color.FromArgb(color.R >> 1, color.G >> 1, color.B >> 1);
             int radius = (size.Height < size.Width) ? size.Height : size.Width;
-            PointF[] points = Utility.GenerateClashPolygon((uint) radius);
+            PointF[] points = Module1.generateClashPolygon((uint) radius);
             graphics.FillPolygon(new SolidBrush(color), points);
             graphics.DrawPolygon(new Pen(pen, 2.0f), points);
             panel.Header.Icon = bitmap;
@@ -101,7 +101,7 @@ namespace Bentley.ClashDetection
             // The traversal runs with extended abort enabled so the user can interrupt a long
             // pass; it is turned off again right after.
             MdlSystem.mdlSystem_extendedAbortEnable(1);
-            ElementSet.Traverse(m_elementSetTraverseDelegate, m_Dialog.GetActiveElementSet(SetEnum.A), m_Dialog.GetActiveElementSet(SetEnum.B), m_VisualizationContext);        
+            ElementSetTraversal.Traverse(m_elementSetTraverseDelegate, m_Dialog.GetActiveElementSet(SetEnum.A), m_Dialog.GetActiveElementSet(SetEnum.B), m_VisualizationContext);        
             MdlSystem.mdlSystem_extendedAbortEnable(0);
             AddToVisualizationContext();
             EnableVisualization(false);
@@ -132,7 +132,7 @@ namespace Bentley.ClashDetection
 
         public bool CanAddToSet(SetEnum id, CriteriaList list)    
             {
-            LogicalElementSet set = m_Dialog.GetActiveElementSet(id);
+            ElementSet set = m_Dialog.GetActiveElementSet(id);
             CriteriaList present = set.Criteria;
             // True as soon as one criterion is not already in the set; an empty list or one fully
             // present gives false.
@@ -152,7 +152,7 @@ namespace Bentley.ClashDetection
             
         public void AddToSet(SetEnum id, CriteriaList list)    
             {
-            LogicalElementSet set = m_Dialog.GetActiveElementSet(id);
+            ElementSet set = m_Dialog.GetActiveElementSet(id);
             CriteriaList present = set.Criteria;
             foreach (Criteria criteria in list)
                 {
@@ -160,7 +160,7 @@ namespace Bentley.ClashDetection
                 if (present.Contains(criteria)) continue;
                 else
                     {
-                    Utility.SendSynchronizedKeyin(String.Format("CLASHDETECTION SET{0} ADD {1} \"{2}\"", id, Utility.GetKeyinName(criteria), criteria.Identifier));
+                    Utility.SendSynchronizedKeyin(String.Format("CLASHDETECTION SET{0} ADD {1} \"{2}\"", id, Module1.getKeyinName(criteria), criteria.Identifier));
                     }
                 }
             }
@@ -172,7 +172,7 @@ namespace Bentley.ClashDetection
                 {
                 // One REMOVE command per criterion, with the identifier quoted so identifiers
                 // containing spaces stay one argument.
-                Utility.SendSynchronizedKeyin(String.Format("CLASHDETECTION SET{0} REMOVE {1} \"{2}\"", id, Utility.GetKeyinName(criteria), criteria.Identifier));
+                Utility.SendSynchronizedKeyin(String.Format("CLASHDETECTION SET{0} REMOVE {1} \"{2}\"", id, Module1.getKeyinName(criteria), criteria.Identifier));
                 }
             }
 

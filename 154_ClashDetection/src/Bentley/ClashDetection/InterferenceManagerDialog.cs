@@ -595,7 +595,7 @@ namespace Bentley.ClashDetection
                 DialogResult result = PromptAndSaveAll((DgnFile*)Module1.fy(), true);
                 if (DialogResult.Cancel == result)
                 {
-                    args.CloseAction = ContentCloseAction.Cancel;
+                    args.Cancel = true;
                 }
             }
         }
@@ -947,7 +947,7 @@ namespace Bentley.ClashDetection
         {
             m_loadedModel = Module1.fw();
             VersionCompatibility compatibility = InterferenceJobManager.GetCompatibility();
-            if (VersionCompatibility.UpgradeRequired == compatibility)
+            if (VersionCompatibility.Incompatible == compatibility)
             {
                 Utility.ShowErrorMessage("Message_UpgradeRequired", "Message_UpgradeRequiredDetails", false);
                 m_clashTree.UnloadAllJobs();
@@ -955,7 +955,7 @@ namespace Bentley.ClashDetection
                 SetupTitle();
                 return;
             }
-            if (VersionCompatibility.DowngradeRequired == compatibility)
+            if (VersionCompatibility.SoftwareFeaturesMissing == compatibility)
             {
                 Utility.ShowWarningMessage("Message_SoftwareFeaturesMissing", "Message_SoftwareFeaturesMissingDetails");
             }
@@ -1273,7 +1273,7 @@ namespace Bentley.ClashDetection
             {
                 try
                 {
-                    activeHandle.NotifyReportECPropertyChanged(InterferenceReportProperty.Comment, args.PropertyValue.Instance);
+                    activeHandle.NotifyReportECPropertyChanged(InterferenceReportProperty.Interferences, args.PropertyValue.Instance);
                 }
                 catch (InsufficientMemoryException)
                 {
@@ -1564,7 +1564,7 @@ namespace Bentley.ClashDetection
                 {
                     activeElementSet.Clear();
                     // Any value other than A is treated as set B.
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1578,7 +1578,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.AddLevel(level);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1592,7 +1592,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.RemoveLevel(level);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1606,7 +1606,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.AddReference(reference);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1620,7 +1620,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.RemoveReference(reference);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1634,7 +1634,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.AddNamedGroup(group);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }
@@ -1648,7 +1648,7 @@ namespace Bentley.ClashDetection
                 if (null != activeElementSet)
                 {
                     activeElementSet.RemoveNamedGroup(group);
-                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.SetB : InterferenceJobProperty.SetA;
+                    InterferenceJobProperty prop = (SetEnum.A != set) ? InterferenceJobProperty.ElementSetB : InterferenceJobProperty.ElementSetA;
                     s_Instance.NotifyActiveJobPropertySet(prop);
                 }
             }

@@ -28,16 +28,16 @@ namespace Bentley.ClashDetection
         /// </summary>
         private static void ShowArgumentError(string useageDetails)
         {
-            string issue = Utility.Utility.GetLocalizedString("Message_KeyinArgumentError");
-            string prefix = Utility.Utility.GetLocalizedString("Message_KeyinUseagePrefix");
+            string issue = Utility.GetLocalizedString("Message_KeyinArgumentError");
+            string prefix = Utility.GetLocalizedString("Message_KeyinUseagePrefix");
             string details = String.Format("{0}: {1}", prefix, useageDetails);
 
-            Utility.Utility.ShowLocalizedErrorMessage(issue, details, false);
+            Utility.ShowLocalizedErrorMessage(issue, details, false);
         }
 
         private static void ShowError(string details)
         {
-            Utility.Utility.ShowLocalizedErrorMessage(Utility.Utility.GetLocalizedString("Message_KeyinProcessingError"), details, false);
+            Utility.ShowLocalizedErrorMessage(Utility.GetLocalizedString("Message_KeyinProcessingError"), details, false);
         }
 
 
@@ -53,7 +53,7 @@ namespace Bentley.ClashDetection
             }
             else
             {
-                Utility.Utility.ShowErrorMessage("Message_InvalidArguments", "Message_ProcessUsage", false);
+                Utility.ShowErrorMessage("Message_InvalidArguments", "Message_ProcessUsage", false);
             }
         }
 
@@ -862,7 +862,7 @@ namespace Bentley.ClashDetection
             // missing.
             if (String.IsNullOrEmpty(unparsed))
             {
-                Utility.Utility.ShowErrorMessage("Message_InvalidArguments", "Message_MissingPropertyDetails", false);
+                Utility.ShowErrorMessage("Message_InvalidArguments", "Message_MissingPropertyDetails", false);
             }
             else
             {

@@ -14,7 +14,7 @@ namespace Bentley.ClashDetection
 
         private void OpenPopup()
         {
-            ToggleState |= PopupToggleState.Checked;
+            ToggleState |= PopupToggleState.Both;
             m_Popup = new LevelFilterForm(this);
             m_Popup.FormClosing += PopupClosing;
             // Opened with the current value selected, and ToggleState marked checked while the
@@ -48,7 +48,7 @@ namespace Bentley.ClashDetection
 
             m_Popup = null;
             // Undoes the Checked flag that OpenPopup set, in every way the popup can close.
-            ToggleState ^= PopupToggleState.Checked;
+            ToggleState ^= PopupToggleState.Both;
         }
 
         protected override void OnClick(EventArgs e)
@@ -74,7 +74,7 @@ namespace Bentley.ClashDetection
 
             try
             {
-                Size iconSize = Utility.Utility.GetPreferredIconSize();
+                Size iconSize = Utility.GetPreferredIconSize();
                 ButtonIcon = MSWinFormUtilities.GetMSIconFromNameAsBitmap("Filter", iconSize);
 
                 // Starts on the none filter so the button text and value are never empty after

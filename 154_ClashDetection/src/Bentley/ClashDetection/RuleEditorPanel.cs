@@ -139,7 +139,7 @@ namespace Bentley.ClashDetection
             // does not duplicate them.
             m_ruleEditorControl.RemoveAllTemplateRuleSets();
 
-            RuleSetHandleList templateRuleSets = RuleHelper.CreateTemplateRuleSets(ConfigHelper.RuleTemplatePaths, typeof(InterferenceRuleSubject));
+            System.Collections.Generic.List<RuleSetHandle> templateRuleSets = RuleHelper.CreateTemplateRuleSets(ConfigHelper.RuleTemplatePaths, typeof(InterferenceRuleSubject));
 
             if (null != templateRuleSets)
             {
@@ -217,7 +217,7 @@ namespace Bentley.ClashDetection
                 {
                     JobHandle handle = parentDialog.GetActiveHandle();
                     if (null != handle)
-                        handle.NotifyJobPropertyChanged(InterferenceJobProperty.RuleSet);
+                        handle.NotifyJobPropertyChanged(InterferenceJobProperty.RuleSets);
                 }
             }
         }

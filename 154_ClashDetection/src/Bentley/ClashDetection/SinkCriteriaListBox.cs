@@ -47,7 +47,7 @@ namespace Bentley.ClashDetection
                 }
             }
 
-        private CriteriaList GetCriteriaData(IDataObject e)
+        private CriteriaList GetCriteriaData(System.Windows.Forms.IDataObject e)
             {
             // Only a CriteriaList payload is accepted; any other data yields null, which callers
             // treat as nothing to drop or paste.

@@ -551,7 +551,7 @@ namespace Bentley.ClashDetection
 
             m_DialogInterferenceModifications = new List<IECInstance>(newReport.Interferences.GetECInstances());
             // Assigned rather than OR-ed, so any earlier permanent flags are dropped.
-            m_PermanentReportModifications = InterferenceReportProperty.Report;
+            m_PermanentReportModifications = InterferenceReportProperty.All;
 
             int i, limit = Math.Min(report.Interferences.Count, newReport.Interferences.Count);
             for (i = 0; i < limit; ++i)
@@ -650,7 +650,7 @@ namespace Bentley.ClashDetection
         /// </summary>
         public int CompareTo(JobHandle other)
         {
-            return Utility.CompareStrings(GetJob().Name, other.GetJob().Name);
+            return string.Compare(GetJob().Name, other.GetJob().Name, StringComparison.CurrentCultureIgnoreCase);
         }
     }
 
