@@ -31,6 +31,7 @@ namespace Bentley.EC.Controls
                 m_contentControl.Session = Session;
                 m_contentControl.EventHub = EventHub;
                 m_contentControl.RetainPreviousViewState = true;
+                m_contentControl.UseEventExtendedParameters = true;
                 m_contentControl.Dock = DockStyle.Fill;
                 m_contentControl.ReadOnly = m_readOnly;
                 m_contentControl.DisableExportFunctionality = m_disableExportFunctionality;

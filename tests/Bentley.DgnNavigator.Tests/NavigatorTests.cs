@@ -118,9 +118,7 @@ namespace Bentley.DgnNavigator.Tests
             List<string> columns = grid.Columns.Cast<DataGridViewColumn> ().Select (c => c.HeaderText).ToList ();
             int tag = columns.IndexOf ("Tag");
             Assert.True (tag >= 0, "columns: " + string.Join (",", columns));
-            // The content of a class node lists each of its instances twice here (the configurable content provider over
-            // the DGN plug-in, not this control), so the instances are compared as a set.
-            Assert.Equal (new[] { "P-101", "P-102" }, grid.Rows.Cast<DataGridViewRow> ().Where (r => !r.IsNewRow).Select (r => Convert.ToString (r.Cells[tag].FormattedValue)).Distinct ().OrderBy (t => t));
+            Assert.Equal (new[] { "P-101", "P-102" }, grid.Rows.Cast<DataGridViewRow> ().Where (r => !r.IsNewRow).Select (r => Convert.ToString (r.Cells[tag].FormattedValue)).OrderBy (t => t));
 
             using (Bitmap image = new Bitmap (m_control.Width, m_control.Height))
                 {
