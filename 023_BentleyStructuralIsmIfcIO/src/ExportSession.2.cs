@@ -9,7 +9,6 @@ using Bentley.Structural.Ism.Api_5_0;
 using GeometryApp = Bentley.Structural.Ism.ApiImp;
 using Bentley.Structural.Ism.ApiImp;
 using System.Xml.Linq;
-using Bentley.Externals.GeometryNative;
 using System.Windows.Forms;
 
 namespace Bentley.Structural.Ism.IfcIO

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 
 
-using Bentley.ECObjects.Classes;
 
 using Bentley.ECObjects.Instance;
 

@@ -4,7 +4,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
-using Workspace = Bentley.Structural.Ism.SynchronizerSupport.Workspace;
 using Bentley.Geometry;
 namespace Bentley.Structural.Ism.IfcIO {
     internal partial class ExportSession : IDisposable {

@@ -6,7 +6,6 @@ using System.Text;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Structural.Ism.ApiImp;
-using Bentley.ECObjects.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.ECObjects.Schema;

@@ -5,7 +5,6 @@ using BD = Bentley.Geometry;
 using BE = Bentley.ECObjects;
 using BI = Bentley.ECObjects.Instance;
 using BU = Bentley.Units;
-using BF = Bentley.UnitFormatting;
 
 namespace Bentley.Structural.Ism.IfcIO
 {

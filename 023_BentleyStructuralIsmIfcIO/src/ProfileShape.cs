@@ -5,7 +5,6 @@ using Bentley.Structural.Ism.ApiImp;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using System.Data.OleDb;
-using Bentley.ECObjects.Xml;
 using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.IfcIO

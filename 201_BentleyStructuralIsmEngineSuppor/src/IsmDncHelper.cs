@@ -210,6 +210,18 @@ namespace Bentley.Structural.Ism.Engine.Support
             }
         }
 
+        ///<summary>Returns true when the detail display overrides (patterns) are applied to the view.</summary>
+        public static bool IsShowingDetail(DgnNavigatorControl dgnNavigatorControl)
+        {
+            DgnNavigatorPanel dgnNavigatorPanel = GetDgnNavigatorPanel(dgnNavigatorControl);
+            if (null == dgnNavigatorPanel)
+            {
+                return false;
+            }
+            var viewFlagOverrides = dgnNavigatorPanel.ViewFlagOverrides as Bentley.DgnNavigator.ViewFlagOverrides;
+            return (null != viewFlagOverrides) && (true == viewFlagOverrides.Patterns);
+        }
+
         ///<summary>Set the snap mode to snap to Nearest. The active keypoint divisor is 2 to put the data point at the nearest line end or line center.</summary>
         public static void SetSnapNearestKeyPoint(DgnNavigatorControl dgnNavigatorControl)
         {

@@ -38,7 +38,7 @@ namespace Bentley.DgnNavigator
         public bool SaveAs { get; private set; }
         }
 
-    public class DgnNavigatorPanel : Control
+    public partial class DgnNavigatorPanel : Control
         {
         private readonly ECSession m_session;
         private readonly object m_eventHub;
