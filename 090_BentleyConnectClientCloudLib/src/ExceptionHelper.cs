@@ -6,7 +6,7 @@ namespace Bentley.Connect.Client
     /// <summary>
     /// Text of an exception and all its inner exceptions, outermost first, for the connection client's logs.
     /// </summary>
-    public static class ExceptionHelper
+    public static partial class ExceptionHelper
     {
         public static string PrintAllExceptions(Exception e)
         {

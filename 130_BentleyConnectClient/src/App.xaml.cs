@@ -72,7 +72,7 @@ namespace Bentley.Connect.Client
             // Exits the process with code 1 when another instance already holds the startup lock,
             // after trying to bring that instance's window forward.
             EnsureOneInstance();
-            ProcessHelper.DumpProcessInfo(s_logger);
+            Bentley.Cloud.ThickClient.Util.ProcessHelper.DumpProcessInfo(s_logger, null);
             // Settings storage must be ready before the proxy check and the setting reads below
             // (MinimizeOnSignIn, DisableNetConListener).
             Manager.InitializeApplicationSettingsStorage();
@@ -642,7 +642,7 @@ namespace Bentley.Connect.Client
             {
                 string CMILUrl = new Uri(URLManager.GetAppUpdateServiceV1Url()).GetLeftPart(UriPartial.Authority);
                 args.UserRequestInfo = new Bentley.Update.Client.UpdateRequestUserInfo(
-                        Manager.GetManager().UserManager.CreateTokenRequestDelegate(CMILUrl).Invoke(), Manager.GetManager().UseSAML ? Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.SAMLv2 : Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.OIDC,
+                        Manager.GetManager().UserManager.CreateTokenRequestDelegate(CMILUrl).Invoke(), Manager.GetManager().UseSAML ? Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.SAML : Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.OIDC,
                         new Dictionary<string, object>
                         {
                             {"UltimateSite", Manager.GetManager()?.UserManager?.UltimateSite },
@@ -664,13 +664,8 @@ namespace Bentley.Connect.Client
             try
             {
                 string CMILUrl = new Uri(URLManager.GetAppUpdateServiceV1Url()).GetLeftPart(UriPartial.Authority);
-                args.UserRequestInfo = new Bentley.Update.Client.UpdateRequestUserInfo(
-                        Manager.GetManager().UserManager.CreateTokenRequestDelegate(CMILUrl).Invoke(), Manager.GetManager().UseSAML ? Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.SAMLv2 : Bentley.Update.Client.UpdateRequestUserInfo.UserTokenType.OIDC,
-                        new Dictionary<string, object>
-                        {
-                            {"UltimateSite", Manager.GetManager()?.UserManager?.UltimateSite },
-                            {"IsMarketingProspect", Manager.GetManager()?.UserManager?.IsMarketingProspect }
-                        });
+                // This update client takes the signed-in user's security token with the check.
+                args.SecurityToken = Manager.GetManager().UserManager.SecurityToken;
 
                 s_logger.DebugFormat("Successfully set User Token for CheckUpdateBegin");
             }
@@ -701,7 +696,7 @@ namespace Bentley.Connect.Client
             try
             {
                 StringBuilder txtBuilder = new StringBuilder();
-                ExceptionHelper.PrintAllExceptions(dueeArgs.Exception, txtBuilder);
+                Common.Utils.PrintAllExceptions(dueeArgs.Exception, txtBuilder);
                 s_logger.ErrorFormat("Unhandled Exception caught: {0}", txtBuilder.ToString());
             }
             catch (Exception)
@@ -743,7 +738,7 @@ namespace Bentley.Connect.Client
                 {
                     Exception unhandledException = (Exception)e.ExceptionObject;
                     System.Text.StringBuilder txtBuilder = new System.Text.StringBuilder();
-                    ExceptionHelper.PrintAllExceptions(unhandledException, txtBuilder);
+                    Common.Utils.PrintAllExceptions(unhandledException, txtBuilder);
                     errMessage = string.Format("CurrentDomain_UnhandledException Unhandled Exception caught: {0}", txtBuilder.ToString());
                 }
                 else

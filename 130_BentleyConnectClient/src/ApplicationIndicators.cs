@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Bentley.Select.Shareable;
 using Common.Logging;
+using Bentley.Licensing.Service;
 
 namespace Bentley.Connect.Client
 {

@@ -1,5 +1,5 @@
 // Written from its callers (Program, App, the sign-in and web views): the program's command line, parsed once
-// ("-name" or "/name", "-name:value").
+// ("-name" or "/name", "-name:value"), and whether it starts minimised.
 using System;
 using System.Linq;
 using Bentley.Cloud.ThickClient.Util.YACLAP;
@@ -13,6 +13,12 @@ namespace Bentley.Connect.Client
         public static ArgParser Arguments
         {
             get { return s_arguments.Value; }
+        }
+
+        /// <summary>Whether the windows stay hidden after sign-in: the MinimizeOnSignIn setting (the preferences' option, or the MinimizeOnSignInTrue argument).</summary>
+        public static bool MinimizeOnStartup
+        {
+            get { return ApplicationSettings.GetBoolSetting("MinimizeOnSignIn"); }
         }
     }
 }

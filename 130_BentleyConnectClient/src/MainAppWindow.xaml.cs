@@ -7,6 +7,7 @@ namespace Bentley.Connect.Client
     using static Bentley.Connect.Client.Views.Messaging;
     using Bentley.Connect.Client.Views;
     using Bentley.Update.Client;
+    using Bentley.QueryWindowsInstaller;
     using Bentley.STS.Client;
     using System;
     using System.Collections.Generic;
@@ -674,7 +675,7 @@ namespace Bentley.Connect.Client
                 return;
 
             // Under Terminal Server or Citrix the window is minimized instead of hidden.
-            if (!app.IsTerminalServerOrCitrixRunning)
+            if (!app.IsCitrixRunning)
             {
                 app.Messaging.Hide();
             }else
@@ -881,7 +882,7 @@ namespace Bentley.Connect.Client
                 // therefore run the token, proxy and package setup more than once per check, and
                 // each run adds the client package again.
                 this.RegisterCheckUpdateBegin();
-                ScheduledJobs.Run();
+                ScheduledJobs.Run(SchedulerSettings.Settings, Bentley.Update.Data.Database.INSTANCE.Settings);
             }
             catch (Exception ex)
             {
@@ -916,13 +917,13 @@ namespace Bentley.Connect.Client
                 }
                 //add Client GUID
                 InstalledPackageParams installedPackageParam = new InstalledPackageParams("{95926386-BC47-4F32-8BAF-BE09EE20CB34}", true);
-                // InstalledPackages may arrive as null, so the list is created before the client's
+                // InstalledIProducts may arrive as null, so the list is created before the client's
                 // own package entry is appended.
-                if (args.InstalledPackages == null)
+                if (args.InstalledIProducts == null)
                 {
-                    args.InstalledPackages = new List<InstalledPackageParams>();
+                    args.InstalledIProducts = new List<IProduct>();
                 }
-                args.InstalledPackages.Add(installedPackageParam);
+                args.InstalledIProducts.Add(installedPackageParam);
             });
         }
 
@@ -1021,8 +1022,8 @@ namespace Bentley.Connect.Client
                 // The sign-out feature is recorded only when a license object exists. The
                 // scheduled update jobs stop before the update window and session close, and
                 // before Logoff runs.
-                if (Manager.GetManager().License != null)
-                    Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_SignOut_FromClient);
+                if (Manager.GetManager() != null)
+                    Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_SignOut_FromClient);
  
                 ScheduledJobs.Stop();
                 if (UpdateClient.Client.IsShowingWindow)

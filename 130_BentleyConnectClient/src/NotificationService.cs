@@ -4,6 +4,7 @@ using Bentley.Connect.Cloud.Interface;
 using Bentley.Select.Shareable;
 using Common.Logging;
 using System;
+using Bentley.Cloud.ThickClient.Util;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

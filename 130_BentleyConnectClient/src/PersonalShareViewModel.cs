@@ -57,8 +57,8 @@ namespace Bentley.Connect.Client
         }
             // Feature use is recorded only when a license object exists and only after a link was
             // obtained.
-            if (null != Manager.GetManager().License)
-                Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_Personal_Share);
+            if (null != Manager.GetManager())
+                Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_Personal_Share);
             Process.Start(wrappedUrl);
         }
 
@@ -120,7 +120,7 @@ namespace Bentley.Connect.Client
             catch (Exception ex)
             {
                 LoggerManager.GetLogger().Error("An error occurred loading data -{0}", ex.Message);
-                LoggerManager.GetLogger().Trace(Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(ex));
+                LoggerManager.GetLogger().Trace(ExceptionHelper.PrintAllExceptions(ex));
             }
         }
 
@@ -133,7 +133,7 @@ namespace Bentley.Connect.Client
             catch (Exception ex)
             {
                 LoggerManager.GetLogger().Error("An error occurred clearing data -{0}", ex.Message);
-                LoggerManager.GetLogger().Trace(Bentley.Select.Shareable.ExceptionHelper.PrintAllExceptions(ex));
+                LoggerManager.GetLogger().Trace(ExceptionHelper.PrintAllExceptions(ex));
             }
         }
 

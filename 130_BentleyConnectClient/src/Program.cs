@@ -64,7 +64,7 @@ namespace Bentley.Connect.Client
                 Serilog.Log.Logger = logger;
 
                 //adding listener for Debug.WriteLine messages
-                System.Diagnostics.Debug.Listeners.Add(new CommonLoggingTraceListener(Common.Logging.LogManager.GetLogger("DebugOutRedirect")));
+                System.Diagnostics.Debug.Listeners.Add(new CommonLoggingTraceListener(global::Common.Logging.LogManager.GetLogger("DebugOutRedirect")));
             }
             catch (Exception)
             {
@@ -82,7 +82,7 @@ namespace Bentley.Connect.Client
             {
                 // Any value that is not "true" or "false", or a registry read failure, falls back
                 // to a single shared log file.
-                string useProcessIdLogging = RegistryHelper.GetRegistryValue(@"Software\Bentley\BentleyDesktopClient\Install", "CCLogByProcessId") as string;
+                string useProcessIdLogging = RegistryHelper.GetRegistryValue("HKLM", @"Software\Bentley\BentleyDesktopClient\Install", "CCLogByProcessId") as string;
                 if (!string.IsNullOrEmpty(useProcessIdLogging))
                 {
                     return bool.Parse(useProcessIdLogging);

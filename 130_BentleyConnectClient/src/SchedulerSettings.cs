@@ -63,14 +63,14 @@ namespace Bentley.Connect.Client
                 CheckUpdateOptions enumResult = CheckUpdateOptions.Minor;
                 try
                 {
-                    var timerValue = Database.INSTANCE.Settings.CheckUpdateOption;
+                    var timerValue = Bentley.Update.Data.Database.INSTANCE.Settings.CheckUpdateOption;
                     enumResult = (CheckUpdateOptions)timerValue;
                 }
                 catch (Exception e)
                 {
                     // This log call reads the stored setting again, so the same failure can throw
                     // from inside the catch block.
-                    s_logger.ErrorFormat("SchedulerSettings::CheckUpdateOption: Failed to set CheckUpdateOption for to enum for value {0}. Error {1}", Database.INSTANCE.Settings.CheckUpdateOption, e.ToString());
+                    s_logger.ErrorFormat("SchedulerSettings::CheckUpdateOption: Failed to set CheckUpdateOption for to enum for value {0}. Error {1}", Bentley.Update.Data.Database.INSTANCE.Settings.CheckUpdateOption, e.ToString());
                 }
                 return enumResult;
             }
@@ -83,7 +83,7 @@ namespace Bentley.Connect.Client
         {
             get
             {
-                return Database.INSTANCE.Settings.IsRecommendedProductAllowed;
+                return Bentley.Update.Data.Database.INSTANCE.Settings.IsRecommendedProductAllowed;
             }
         }
 
@@ -94,7 +94,7 @@ namespace Bentley.Connect.Client
         {
             get
             {
-                return Database.INSTANCE.Settings.IsRecommendedUpdateAllowed;
+                return Bentley.Update.Data.Database.INSTANCE.Settings.IsRecommendedUpdateAllowed;
             }
         }
 
@@ -105,7 +105,7 @@ namespace Bentley.Connect.Client
         {
             get
             {
-                return Database.INSTANCE.Settings.LastCheckUpdateDate;
+                return Bentley.Update.Data.Database.INSTANCE.Settings.LastCheckUpdateDate;
             }
         }
 
@@ -116,7 +116,7 @@ namespace Bentley.Connect.Client
         {
             get
             {
-                return Database.INSTANCE.Settings.TimeOfDay;
+                return Bentley.Update.Data.Database.INSTANCE.Settings.TimeOfDay;
             }
         }
 
@@ -132,7 +132,7 @@ namespace Bentley.Connect.Client
                     // An enum cast does not check range, so an out-of-range stored number comes
                     // back as an undefined Weekday instead of None; None is returned only when the
                     // read itself throws.
-                    return (Weekday)Database.INSTANCE.Settings.CheckUpdateDay;
+                    return (Weekday)Bentley.Update.Data.Database.INSTANCE.Settings.CheckUpdateDay;
                 }
                 catch (Exception e)
                 {

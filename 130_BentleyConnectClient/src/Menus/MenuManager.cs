@@ -15,7 +15,8 @@ namespace Bentley.Connect.Client.Menus
         IEnumerable<System.Lazy<IMenu, IMenuMetadata>> m_menus;
 #pragma warning restore 0649
 
-        internal MenuManager()
+        /// <summary>Composes the menu entries; called once, right after the manager is made.</summary>
+        internal void Load()
         {
             using (var catalog = new AssemblyCatalog(typeof(MenuManager).Assembly))
             using (var container = new CompositionContainer(catalog))

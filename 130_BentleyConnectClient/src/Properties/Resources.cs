@@ -9,7 +9,7 @@ namespace Bentley.Connect.Client.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class Resources {
+    public partial class Resources {
         
         /// <summary>
         /// Holds the single ResourceManager for this class. It stays null until the ResourceManager

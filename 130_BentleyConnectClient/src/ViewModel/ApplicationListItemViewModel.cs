@@ -93,8 +93,8 @@ namespace Bentley.Connect.Client.ViewModel
         /// </summary>
         private void Model_DownloadPackageBegin(object sender, Bentley.Update.Client.DownloadBeginPackageArgs e)
         {
-            bool updateInProgress = IsThisProductUpdating(e.UpdateId);
-            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.UpdateId} Status: {updateInProgress}");
+            bool updateInProgress = IsThisProductUpdating(e.PackageId);
+            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.PackageId} Status: {updateInProgress}");
             uiFactory.StartNew(() =>
             {
                 UpdateInProgress = updateInProgress;
@@ -103,8 +103,8 @@ namespace Bentley.Connect.Client.ViewModel
 
         private void Model_InstallPackageBegin(object sender, Bentley.Update.Client.InstallPackageBeginArgs e)
         {
-            bool updateInProgress = IsThisProductUpdating(e.UpdateId);
-            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.UpdateId} Status: {updateInProgress}");
+            bool updateInProgress = IsThisProductUpdating(e.PackageId);
+            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.PackageId} Status: {updateInProgress}");
             uiFactory.StartNew(() =>
             {
                 UpdateInProgress = updateInProgress;
@@ -113,8 +113,8 @@ namespace Bentley.Connect.Client.ViewModel
 
         private void Model_InstallPackageComplete(object sender, Bentley.Update.Client.InstallPackageCompleteArgs e)
         {
-            bool updateInProgress = IsThisProductUpdating(e.UpdateId);
-            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.UpdateId} Status: {updateInProgress}");
+            bool updateInProgress = IsThisProductUpdating(e.PackageId);
+            s_logger.Debug($"{System.Reflection.MethodBase.GetCurrentMethod().Name} - Install {e.PackageId} Status: {updateInProgress}");
             uiFactory.StartNew(() =>
             {
                 UpdateInProgress = updateInProgress;
@@ -129,7 +129,7 @@ namespace Bentley.Connect.Client.ViewModel
         /// and is DownloadPending, DownloadInProgress or InstallInProgress. Returns false when the
         /// model is null.
         /// </summary>
-        public bool IsThisProductUpdating(long updateId)
+        public bool IsThisProductUpdating(string updateId)
         {
             if (Bentley.Update.Client.UpdateClientModel.Model == null)
                 return false;
@@ -140,11 +140,11 @@ namespace Bentley.Connect.Client.ViewModel
             if (!matches.Any())
                 return false;
 
-            IEnumerable<Bentley.Update.Client.ProductUpdateItem> ulMatches = matches.Where(ulmatch => ulmatch.UpdateId == updateId);
+            IEnumerable<Bentley.Update.Client.ProductUpdateItem> ulMatches = matches.Where(ulmatch => ulmatch.PackageId == updateId);
             if (!ulMatches.Any())
                 return false;
 
-            return ulMatches.Any(pu => (pu.State == Bentley.Update.Client.State.DownloadInProgress) || (pu.State == Bentley.Update.Client.State.DownloadPending) || (pu.State == Bentley.Update.Client.State.InstallInProgress));
+            return ulMatches.Any(pu => (pu.State == Bentley.Update.Client.State.DOWNLOADING) || (pu.State == Bentley.Update.Client.State.INSTALLING));
 
         }
 

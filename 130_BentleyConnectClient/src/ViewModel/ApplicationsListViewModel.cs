@@ -105,7 +105,7 @@ namespace Bentley.Connect.Client.ViewModel
                     ProductUpdateItem matchUpdateItem = (productUpdates.Where(ui => Guid.Parse(ui.UpgradeCode) == ip.UpgradeCode)).FirstOrDefault();
                     ip.UpdateAvailable = (matchUpdateItem != null);
                     ip.UpdateInProgress = (matchUpdateItem != null && 
-                        ((matchUpdateItem.State == State.DownloadInProgress) || (matchUpdateItem.State == State.DownloadPending) || (matchUpdateItem.State == State.InstallInProgress)));
+                        ((matchUpdateItem.State == State.DOWNLOADING) || (matchUpdateItem.State == State.INSTALLING)));
                     // With no matching update, the null converts to false, so installation shows
                     // as not allowed.
                     ip.IsInstallationAllowed = Convert.ToBoolean(matchUpdateItem?.IsEnabled);
@@ -164,7 +164,7 @@ namespace Bentley.Connect.Client.ViewModel
                     .Select(p => new ApplicationListItemViewModel
                 {
                     Name = p.GetName(),
-                    Icon = p.GetProperty(ProductPropertyEx.ProductIcon) as System.Drawing.Icon,
+                    Icon = p.GetProperty(ProductPropertyEx.PRODUCT_ICON) as System.Drawing.Icon,
                     UpgradeCode = Guid.Parse(p.GetUpgradeCode())
                 });
 

@@ -18,7 +18,7 @@ namespace Bentley.Connect.Client.ViewModel
 
 
             p.GetVersion(out System.Version v);
-            p.GetRtmVersion(out System.Version rtm);
+            p.GetRTMVersion(out System.Version rtm);
             p.GetServicePackLevel(out int sp);
             string bit = (p.IsWin64()) ? "64" : "32";
             string s =

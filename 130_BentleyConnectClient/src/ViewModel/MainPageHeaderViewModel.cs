@@ -136,7 +136,7 @@ namespace Bentley.Connect.Client.ViewModel
             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 MainWindow.Instance.RemoveUserContextMenuItems();
-                ServiceLocator.Current.GetInstance<LoginControlViewModel>().UpdateViewCommand.Execute(null);
+                ServiceLocator.Current.GetInstance<ViewModels.LoginControlViewModel>().UpdateViewCommand.Execute(null);
                 _outerNavService.NavigateTo("Login");
             }));
             }

@@ -29,6 +29,7 @@ namespace Bentley.Connect.Client.ViewModel
     public interface IAuthenticatedViewNavigation : INavigationService
     {
         object Parameter { get; }
+        event EventHandler PageChanged;
     }
 
     public interface IMainNavigation : INavigationService

@@ -861,9 +861,8 @@ namespace Bentley.Connect.Client.ViewModel
             Task.Run(async () =>
             {
                 s_logger.Debug("Calling LoadProjects");                
-                // The first argument is passed as false. loadHiddenProps asks the service to
-                // include the hidden properties.
-                await m_projectService.GetProjects(false, loadHiddenProps: true)
+                // The first argument is passed as false, so the cached list is not flushed first.
+                await m_projectService.GetProjects(false)
                 .ContinueWith((task) =>
                 {
                     s_logger.Debug("Project list returned from project service. Converting to collection.");

@@ -248,7 +248,7 @@ namespace Bentley.Connect.Client.ViewModel
                         IProduct iProduct = allPossibleIProducts.Where(bp => Guid.Parse(bp.GetUpgradeCode()) == tup.Upg).FirstOrDefault();
                         if (iProduct != null)
                         {
-                            return iProduct.GetProperty(ProductPropertyEx.Icon) as Icon;
+                            return iProduct.GetProperty(ProductPropertyEx.PRODUCT_ICON) as Icon;
                         }
                     }
                 }

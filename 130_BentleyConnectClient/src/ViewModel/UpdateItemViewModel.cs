@@ -39,7 +39,7 @@ namespace Bentley.Connect.Client.ViewModel
         /// <param name="upgradeCode"></param>
         /// <param name="helpPage"></param>
         /// <param name="isEnabled"></param>
-        public UpdateItemViewModel(long updateId, string updateName, string version, bool isNew,
+        public UpdateItemViewModel(string updateId, string updateName, string version, bool isNew,
             string description,
             string releaseteDate,
             State state,
@@ -61,7 +61,7 @@ namespace Bentley.Connect.Client.ViewModel
             this.UpgradeCode = upgradeCode;
             // Both Install and UpdateOrInstall count as selected; any other requested state leaves
             // the item unchecked and not requested.
-            this.IsChecked = ((requestedState == RequestedState.Install) || (requestedState == RequestedState.UpdateOrInstall));
+            this.IsChecked = ((requestedState == RequestedState.INSTALL) || (requestedState == RequestedState.INSTALL));
             this.IsInstallRequested = this.IsChecked;
             // HelpPage is kept non-null so OnWhatsNewCommand only needs an empty check.
             this.HelpPage = (helpPage == null) ? "" : helpPage;
@@ -104,7 +104,7 @@ namespace Bentley.Connect.Client.ViewModel
         /// <param name="category"></param>
         /// <param name="upgradeCode"></param>
         /// <param name="helpPage"></param>
-        public UpdateItemViewModel(long updateId, string updateName, string version, bool isNew,
+        public UpdateItemViewModel(string updateId, string updateName, string version, bool isNew,
             State state,
             RequestedState requestedState,
             MachineState machineState,
@@ -122,7 +122,7 @@ namespace Bentley.Connect.Client.ViewModel
             this.State = state;
             this.UpgradeCode = upgradeCode;
             this.HelpPage = (helpPage == null) ? "" : helpPage;
-            this.IsChecked = ((requestedState == RequestedState.Install) || (requestedState == RequestedState.UpdateOrInstall));
+            this.IsChecked = ((requestedState == RequestedState.INSTALL) || (requestedState == RequestedState.INSTALL));
             this.IsInstallRequested = this.IsChecked;
             // This constructor subscribes to no model events, so it marks itself disposed to make
             // Dispose a no-op rather than unsubscribe handlers that were never added.
@@ -178,7 +178,7 @@ namespace Bentley.Connect.Client.ViewModel
         }
         #endregion commands
 
-        public long UpdateId { get; private set; }
+        public string UpdateId { get; private set; }
 
         public string Name { get; private set; }
         #region IsInstallRequested
@@ -234,19 +234,19 @@ namespace Bentley.Connect.Client.ViewModel
                 RaisePropertyChanged("MachineState");
                 switch (m_machineState)
                 {
-                    case MachineState.NotInstalled:
-                        StateMessage = GetStateMessage(State.NeverInstalled);
+                    case MachineState.NONE:
+                        StateMessage = GetStateMessage(State.NONE);
                         break;
-                    case MachineState.Downloaded:
-                        StateMessage = GetStateMessage(State.Downloaded);
+                    case MachineState.DOWNLOADED:
+                        StateMessage = GetStateMessage(State.DOWNLOADED);
                         break;
-                    case MachineState.Installed:
-                        StateMessage = GetStateMessage(State.Installed);
+                    case MachineState.INSTALLED:
+                        StateMessage = GetStateMessage(State.INSTALLED);
                         break;
                     // Any machine state other than NotInstalled, Downloaded or Installed shows the
                     // "never installed" text.
                     default:
-                        StateMessage = GetStateMessage(State.NeverInstalled);
+                        StateMessage = GetStateMessage(State.NONE);
                         break;
                 }
             }
@@ -342,7 +342,7 @@ namespace Bentley.Connect.Client.ViewModel
         {
             get
             {
-                return (Category == UpdateCategory.Critical);
+                return (Category == UpdateCategory.CRITICAL_UPDATE);
             }
         }
 
@@ -350,7 +350,7 @@ namespace Bentley.Connect.Client.ViewModel
         {
             get
             {
-                return (Category == UpdateCategory.Recommended);
+                return (Category == UpdateCategory.RECOMMENDED_UPDATE);
             }
         }
 
@@ -457,15 +457,15 @@ namespace Bentley.Connect.Client.ViewModel
         {
             switch (state)
             {
-                case State.NeverInstalled:
+                case State.NONE:
                     return Update.Client.Properties.Resource.State_None;
-                case State.UserCanceled:
+                case State.CANCELLED_DOWNLOAD:
                     return Update.Client.Properties.Resource.State_UserCancelledInstall;
-                case State.Downloading:
+                case State.DOWNLOADING:
                     return Update.Client.Properties.Resource.State_Downloading;
-                case State.Downloaded:
+                case State.DOWNLOADED:
                     return Update.Client.Properties.Resource.State_Downloaded;
-                case State.DownloadFailed:
+                case State.FAILED_DOWNLOAD:
                     {
                         // These two codes get a dedicated BITS service message instead of the
                         // generic download failure text.
@@ -474,15 +474,15 @@ namespace Bentley.Connect.Client.ViewModel
                         else
                             return string.Format(Update.Client.Properties.Resource.State_DowloadFailed, FormatErrorMessage(ErrorCode));
                     }
-                case State.Installing:
+                case State.INSTALLING:
                     return Update.Client.Properties.Resource.State_Installing;
-                case State.Installed:
+                case State.INSTALLED:
                     return Update.Client.Properties.Resource.State_Installed;
-                case State.InstalledCanceled:
+                case State.CANCELLED_INSTALL:
                     return Update.Client.Properties.Resource.State_UserCancelledInstall;
-                case State.InstalledPendingRestart:
+                case State.PENDING_RESTART:
                     return Update.Client.Properties.Resource.State_PendingRestart;
-                case State.InstallFailed:
+                case State.FAILED_INSTALL:
                     return string.Format(Update.Client.Properties.Resource.State_InstallFailed, FormatErrorMessage(ErrorCode));
                 default:
                     return string.Empty;
@@ -525,7 +525,7 @@ namespace Bentley.Connect.Client.ViewModel
             return sb.ToString();
         }
 
-        private bool IsThis(long updateid)
+        private bool IsThis(string updateid)
         {
             return this.UpdateId == updateid;
         }
@@ -534,9 +534,9 @@ namespace Bentley.Connect.Client.ViewModel
         #region UpdateItem ModelChanged handlers
         private void UpdateItem_DownloadProgress(object sender, DownloadPackageProgressArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
-            State = State.Downloading;
+            State = State.DOWNLOADING;
             // Integer arithmetic: 512 of 2048 bytes gives 512*100/2048 = 25. A TotalSize of zero
             // throws DivideByZeroException, and a product that overflows uint wraps.
             Progress = e.Progress * 100 / e.TotalSize;
@@ -544,17 +544,17 @@ namespace Bentley.Connect.Client.ViewModel
 
         private void UpdateItem_DownloadComplete(object sender, DownloadPackageCompleteArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
 
             // Progress is forced to 100 on any completion, including failures.
             Progress = 100;
             IsSelectionEnabled = true;
 
-            if (e.DownloadCompleteState == DownloadCompleteState.Succeeded)
+            if (e.DownloadState == DownloadCompleteState.SUCCESS)
             {
-                State = State.Downloaded;
-                StateMessage = GetStateMessage(State.Downloaded);
+                State = State.DOWNLOADED;
+                StateMessage = GetStateMessage(State.DOWNLOADED);
             }
             else
             {
@@ -570,14 +570,14 @@ namespace Bentley.Connect.Client.ViewModel
         {
             // This first log line runs for every item, before the UpdateId filter.
             s_logger.InfoFormat("UpdateItemViewModel ({0}): PlanBeginPackageArgs.RequestedState={1}", UpdateId, e.RequestedState);
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
             s_logger.InfoFormat("UpdateItemViewModel ({0}): PlanBeginPackageArgs.RequestedState={1}, IsChecked={2}", UpdateId, e.RequestedState, IsChecked);
 
             // The event args are written back so the engine's plan follows the user's check box.
             if (this.IsChecked)
             {
-                e.RequestedState = RequestedState.Install;
+                e.RequestedState = RequestedState.INSTALL;
                 // Only checked items mark an installation as pending; unchecked items leave the
                 // pending flag as it was.
                 InstallationStartPending = true;
@@ -593,17 +593,17 @@ namespace Bentley.Connect.Client.ViewModel
 
         private void UpdateItem_DownloadBegin(object sender, DownloadBeginPackageArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
             IsSelectionEnabled = false;
-            State = State.Downloading;
+            State = State.DOWNLOADING;
             Progress = 0;
-            StateMessage = GetStateMessage(State.Downloading);
+            StateMessage = GetStateMessage(State.DOWNLOADING);
         }
 
         private void UpdateItem_InstallComplete(object sender, InstallPackageCompleteArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
 
             // Selection stays locked after install completion, unlike download completion which
@@ -613,14 +613,14 @@ namespace Bentley.Connect.Client.ViewModel
             State = e.State;
             Progress = 100;
 
-            if (e.State == State.Installed)
+            if (e.State == State.INSTALLED)
             {
                 // A successfully installed item is unchecked so a later session does not select it
                 // again.
                 IsChecked = false;
-                StateMessage = GetStateMessage(State.Installed);
+                StateMessage = GetStateMessage(State.INSTALLED);
             }
-            else if (e.State == State.InstalledCanceled)
+            else if (e.State == State.CANCELLED_INSTALL)
             {
                 // A canceled install stays checked and no longer pending; Model_CancelCompleted
                 // later resets its state.
@@ -671,7 +671,7 @@ namespace Bentley.Connect.Client.ViewModel
                 // If the matching product has no Icon property the cast yields null and the getter
                 // will query again on the next read.
                 if (mslp != null)
-                    return mslp.GetProperty(ProductPropertyEx.Icon) as Icon;
+                    return mslp.GetProperty(ProductPropertyEx.PRODUCT_ICON) as Icon;
             }
             catch (Exception ex)
             {
@@ -690,29 +690,29 @@ namespace Bentley.Connect.Client.ViewModel
 
         private void UpdateItem_InstallProgress(object sender, InstallPackageProgressArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
-            State = State.Installing;
+            State = State.INSTALLING;
         }
 
         private void UpdateItem_InstallBegin(object sender, InstallPackageBeginArgs e)
         {
-            if (!IsThis(e.UpdateId))
+            if (!IsThis(e.PackageId))
                 return;
             IsSelectionEnabled = false;
-            State = State.Installing;
+            State = State.INSTALLING;
             Progress = 0;
             IndeterminateProgress = true;
-            StateMessage = GetStateMessage(State.Installing);
+            StateMessage = GetStateMessage(State.INSTALLING);
         }
         private void Model_CancelCompleted(object sender, EventArgs e)
         {
             // Only items whose install was canceled are reset, back to "never installed" so they
             // can be selected and started again.
-            if (State == State.InstalledCanceled)
+            if (State == State.CANCELLED_INSTALL)
             {
                 InstallationStartPending = false;
-                State = State.NeverInstalled;
+                State = State.NONE;
             }
         }
         #endregion UpdateItem ModelChanged handlers

@@ -228,7 +228,7 @@ namespace Bentley.Connect.Client.ViewModel
                 if (UpdateClientModel.Model.IsSessionStarted)
                     UpdateClientModel.Model.CloseSession(true, true);
 
-                UpdateClientModel.Model.StartSession(Database.INSTANCE.Settings);
+                UpdateClientModel.Model.StartSession(Bentley.Update.Data.Database.INSTANCE.Settings);
                 UpdateClientModel.Model.CheckUpdates();
             }
         }
@@ -469,7 +469,7 @@ namespace Bentley.Connect.Client.ViewModel
         {
             // The logged line has one entry per item, for example "[id | name | state]". The
             // source list is enumerated here and then several more times below.
-            var productlist = list.Select(thing => string.Format("[{0} | {1} | {2}]", thing.UpdateId, thing.Name, thing.State));
+            var productlist = list.Select(thing => string.Format("[{0} | {1} | {2}]", thing.PackageId, thing.Name, thing.State));
             s_logger.DebugFormat("Products in list: {0}", string.Join(",", productlist));
 
             // The getter never returns null, so this branch is never taken.
@@ -569,7 +569,7 @@ namespace Bentley.Connect.Client.ViewModel
         {
             // Every item is created with the fourth argument fixed to true, whatever the product's
             // own state is.
-            UpdateItemViewModel updateItemVM = new UpdateItemViewModel(productUpdateItem.UpdateId,
+            UpdateItemViewModel updateItemVM = new UpdateItemViewModel(productUpdateItem.PackageId,
                 productUpdateItem.Name, productUpdateItem.Version, true, productUpdateItem.Description,
                 productUpdateItem.ReleaseDate, productUpdateItem.State, productUpdateItem.RequestedState,
                 productUpdateItem.MachineState, productUpdateItem.Category, productUpdateItem.UpgradeCode,

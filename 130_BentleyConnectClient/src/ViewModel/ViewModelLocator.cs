@@ -100,6 +100,8 @@ namespace Bentley.Connect.Client.ViewModel
             builder.RegisterType<LoginControlViewModel>().SingleInstance();
             builder.RegisterType<LicenseAgreementViewModel>().SingleInstance();
             builder.RegisterType<ProjectChooserViewModel>().SingleInstance();
+            builder.RegisterType<PersonalShareViewModel>().SingleInstance();
+            builder.RegisterType<PublishedFileListService>().As<IPublishedFileListService>().SingleInstance();
 
             // These lambdas run on first resolve, and the result is kept as a single instance, so
             // every view model taking IAuthenticatedViewNavigation or IMainNavigation gets the
@@ -499,6 +501,17 @@ namespace Bentley.Connect.Client.ViewModel
             get
             {
                 return ServiceLocator.Current.GetInstance<LoginControlViewModel>();
+            }
+        }
+
+        /// <summary>
+        /// Gets the personal share page's view model (the user's published files).
+        /// </summary>
+        public PersonalShareViewModel PersonalShareView
+        {
+            get
+            {
+                return ServiceLocator.Current.GetInstance<PersonalShareViewModel>();
             }
         }
 

@@ -105,31 +105,31 @@ namespace Bentley.Connect.Client.ViewModels
         {        
             // Rows appear in the order they are added. Missing single values become empty strings.
             // The site, role and entitlement lists add one row per item and are skipped when null.
-            this.UserContents.Add(new Pair(Resources.About_Info_UserBPID, Manager.GetManager().UserBPID ?? string.Empty));
-            this.UserContents.Add(new Pair(Resources.About_Info_UserId, Manager.GetManager().UserId ?? string.Empty));   
-            this.UserContents.Add(new Pair(Resources.About_Info_UserName, Manager.GetManager().UserFullName ?? string.Empty));      
-            this.UserContents.Add(new Pair(Resources.About_Info_Email, Manager.GetManager().UserEmail ?? string.Empty));
-            this.UserContents.Add(new Pair(Resources.About_Info_UserName, Manager.GetManager().UserName ?? string.Empty));           
-            this.UserContents.Add(new Pair(Resources.About_Info_Country, Manager.GetManager().UserCountry ?? string.Empty));
-            this.UserContents.Add(new Pair(Resources.About_Info_Language, Manager.GetManager().UserLanguage ?? string.Empty));
-            this.UserContents.Add(new Pair(Resources.About_Info_UltimateSite, Manager.GetManager().UserUltimateSite ?? string.Empty));
-            if (null != Manager.GetManager().UserSites)
+            this.UserContents.Add(new Pair(Resources.About_Info_UserBPID, Manager.GetManager().UserManager.UserInfo?.UserBPID ?? string.Empty));
+            this.UserContents.Add(new Pair(Resources.About_Info_UserId, Manager.GetManager().UserManager.UserId ?? string.Empty));   
+            this.UserContents.Add(new Pair(Resources.About_Info_UserName, Manager.GetManager().UserManager.FullName ?? string.Empty));      
+            this.UserContents.Add(new Pair(Resources.About_Info_Email, Manager.GetManager().UserManager.Email ?? string.Empty));
+            this.UserContents.Add(new Pair(Resources.About_Info_UserName, Manager.GetManager().UserManager.UserName ?? string.Empty));           
+            this.UserContents.Add(new Pair(Resources.About_Info_Country, Manager.GetManager().UserManager.Country ?? string.Empty));
+            this.UserContents.Add(new Pair(Resources.About_Info_Language, Manager.GetManager().UserManager.Language ?? string.Empty));
+            this.UserContents.Add(new Pair(Resources.About_Info_UltimateSite, Manager.GetManager().UserManager.UltimateSite ?? string.Empty));
+            if (null != Manager.GetManager().UserManager.Sites)
             {
-                foreach (string site in Manager.GetManager().UserSites)
+                foreach (string site in Manager.GetManager().UserManager.Sites)
                 {
                     this.UserContents.Add(new Pair(Resources.About_Info_Site, site));
                 }
             }
-            if (null != Manager.GetManager().UserRoles)
+            if (null != Manager.GetManager().UserManager.Roles)
             {
-                foreach (string role in Manager.GetManager().UserRoles)
+                foreach (string role in Manager.GetManager().UserManager.Roles)
                 {
                     this.UserContents.Add(new Pair(Resources.About_Info_Role, role));
                 }
             }
-            if (null != Manager.GetManager().UserEntitlements)
+            if (null != Manager.GetManager().UserManager.Entitlements)
             {
-                foreach (string entitlement in Manager.GetManager().UserEntitlements)
+                foreach (string entitlement in Manager.GetManager().UserManager.Entitlements)
                     this.UserContents.Add(new Pair(Resources.About_Info_Entitlement, entitlement));
             }
         }

@@ -43,7 +43,7 @@ namespace Bentley.Connect.Client.ViewModels
             LoadFileTransferOperations();
             // Each change in the active set rebuilds the whole list rather than applying a delta,
             // so add, remove and reorder all come out the same way.
-            ActiveFileTransferCollection.CollectionChanged += ActiveFileTransferCollectionChanged;
+            ActiveFileTransferCollection.GetCollection().CollectionChanged += ActiveFileTransferCollectionChanged;
         }
         #endregion // constructors
 
@@ -63,10 +63,10 @@ namespace Bentley.Connect.Client.ViewModels
                 else
                     m_fileTransferCollection.Clear();
 
-                LoggerManager.GetLogger().Debug("Active File Transfer Count = {0}", ActiveFileTransferCollection.GetCurrentFileTransferCount());
-                ActiveFileTransferCollection.GetCurrentTransfers().ForEach((t) =>
+                LoggerManager.GetLogger().Debug("Active File Transfer Count = {0}", ActiveFileTransferCollection.GetCollection().GetCurrentFileTransferCount());
+                ActiveFileTransferCollection.GetCollection().GetCurrentTransfers().ForEach((t) =>
                     {
-                        FileTransferCollection.Add(t);
+                        FileTransferCollection.Add((AsyncFileTransfer)t);
                     });
             }
             catch(Exception ex)

@@ -156,7 +156,7 @@ namespace Bentley.Connect.Client.ViewModels
             // The menu is reset, the ViewOnWeb view is loaded into the messaging window and that
             // window is then hidden, in that order, so the next open shows ViewOnWeb.
             MainAppWindow.ResetMenu();
-            MainAppWindow.ShowMessagingWindow(MessageWindowView.ViewOnWeb, true);
+            MainAppWindow.ShowMessagingWindow(Views.Messaging.MessageWindowView.ViewOnWeb, true);
             MainAppWindow.HideMessagingWindow();
         }
 

@@ -12,6 +12,7 @@ using Bentley.Connect.Client.Framework;
 using Bentley.Connect.Client.Helpers;
 using Bentley.Connect.Client.Properties;
 using Bentley.STS.Client.WPF;
+using Bentley.STS.Client.WPF.Views;
 using Bentley.Discovery.Buddi.Client;
 using System.Threading.Tasks;
 
@@ -507,14 +508,14 @@ namespace Bentley.Connect.Client.ViewModels
             }
             else
             {
-                if (Manager.GetManager().License != null)
+                if (Manager.GetManager() != null)
                 {
                     // The external and client sign-in paths are tracked as different features;
                     // which one is used depends on the concrete view model type.
                     if (this is ExternalLoginControlViewModel)
-                        Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_SignIn_FromExternalWindow);
+                        Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_SignIn_FromExternalWindow);
                     else
-                        Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_SignIn_FromClient);
+                        Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_SignIn_FromClient);
                 }
 
                 MainAppWindow.ResetMenu();

@@ -1,4 +1,5 @@
 using System;
+using Bentley.Cloud.ThickClient.Util;
 using System.ComponentModel;
 using System.IO;
 using System.Windows;
@@ -60,16 +61,16 @@ namespace Bentley.Connect.Client.Views
                     PropertyChanged(this, new PropertyChangedEventArgs("RunAtLogon"));
                 }
 
-                // Feature use is recorded only when a licence object exists; the setting itself is
+                // Feature use is recorded only when the manager exists; the setting itself is
                 // stored either way.
-                if (Framework.Manager.GetManager().License != null) Framework.Manager.GetManager().License.MarkFeature(Framework.ClientFeatureTracking.ID_Options_AutoStartClient);
+                if (Framework.Manager.GetManager() != null) Framework.Manager.GetManager().MarkFeature(Framework.ClientFeatureTracking.ID_Options_AutoStartClient);
             }
         }
 
         private void m_bCheckUpdates_Click(object sender, RoutedEventArgs rea)
         {
             LoggerManager.GetLogger().Debug("Checking from updates from Configuration screen...");
-            if (Framework.Manager.GetManager().License != null) Framework.Manager.GetManager().License.MarkFeature(Framework.ClientFeatureTracking.ID_Options_CheckForUpdate);
+            if (Framework.Manager.GetManager() != null) Framework.Manager.GetManager().MarkFeature(Framework.ClientFeatureTracking.ID_Options_CheckForUpdate);
 
             App app = System.Windows.Application.Current as App;
             // The "as" cast yields null when the current Application is not App, and then this

@@ -47,7 +47,7 @@ namespace Bentley.Connect.Client.Views
             {
                 // Each load creates a new sample header model, so demo state starts over when the
                 // control reloads.
-                DataContext = new ViewModel.Onboarding.SampleMainPageHeaderViewModel();
+                DataContext = new ViewModel.SampleMainPageHeaderViewModel();
             }
             else
             {

@@ -1,4 +1,5 @@
 using System;
+using Bentley.Cloud.ThickClient.Util;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Windows;
@@ -35,7 +36,7 @@ namespace Bentley.Connect.Client.Views
             App app = System.Windows.Application.Current as App;
             // Under a terminal server or Citrix the window keeps its taskbar button, since hiding
             // it would leave no way back to it there.
-            ShowInTaskbar = app.IsTerminalServerOrCitrixRunning;
+            ShowInTaskbar = app.IsCitrixRunning;
         }
 
         protected override void OnStateChanged(EventArgs e)
@@ -47,7 +48,7 @@ namespace Bentley.Connect.Client.Views
             if (WindowState == WindowState.Minimized)
             {
                 App app = System.Windows.Application.Current as App;
-                if (!app.IsTerminalServerOrCitrixRunning)
+                if (!app.IsCitrixRunning)
                 {
                     Hide();
                 }
@@ -180,7 +181,7 @@ namespace Bentley.Connect.Client.Views
             LoggerManager.GetLogger().Debug("Moving window to - ({0},{1})", Top, Left);
 
             App app = System.Windows.Application.Current as App;
-            if (app.IsTerminalServerOrCitrixRunning)
+            if (app.IsCitrixRunning)
             {
                 // The jump list entry offers a way to end the process in sessions where it lives
                 // in the taskbar.
@@ -238,7 +239,7 @@ namespace Bentley.Connect.Client.Views
             // hidden or minimised.
             e.Cancel = true;
             App app = System.Windows.Application.Current as App;
-            if (app.IsTerminalServerOrCitrixRunning)
+            if (app.IsCitrixRunning)
             {
                 //in case of terminal server or csitrix setup, always minimize
                 WindowState = WindowState.Minimized;

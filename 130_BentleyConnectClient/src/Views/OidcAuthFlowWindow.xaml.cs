@@ -308,17 +308,17 @@ namespace Bentley.Connect.Client.Views
                             // there are two potential sources for the scheme handler entry - HKCU wins if both defined in order of precedence
 
                             // user-view scheme registration
-                            var commandString = Bentley.Select.Shareable.RegistryHelper.GetRegistryValue(
-                                RegistryHive: "HKCU",
-                                Subkey: @"Software\Classes\" + scheme + @"\shell\open\command",
-                                KeyName: "") as string;
+                            var commandString = global::RegistryHelper.GetRegistryValue(
+                                keyRoot: "HKCU",
+                                keyPath: @"Software\Classes\" + scheme + @"\shell\open\command",
+                                valueName: "") as string;
 
                             // machine-wide scheme registration
                             if (string.IsNullOrEmpty(commandString))
-                                commandString = Bentley.Select.Shareable.RegistryHelper.GetRegistryValue(
-                                RegistryHive: "HKLM",
-                                Subkey: @"Software\Classes\" + scheme + @"\shell\open\command",
-                                KeyName: "") as string;
+                                commandString = global::RegistryHelper.GetRegistryValue(
+                                keyRoot: "HKLM",
+                                keyPath: @"Software\Classes\" + scheme + @"\shell\open\command",
+                                valueName: "") as string;
 
                             // No handler means nothing is launched and the window stays open.
                             if (string.IsNullOrEmpty(commandString))
@@ -449,7 +449,7 @@ namespace Bentley.Connect.Client.Views
         {
             if (demoData)
             {
-                DataContext = new ViewModel.Onboarding.SampleProductivityControlViewModel();
+                DataContext = new ViewModel.SampleProductivityControlViewModel();
             }
             else
             {

@@ -48,7 +48,7 @@ namespace Bentley.Connect.Client.Framework
     /// </summary>
     /// 
     [Serializable]
-    public class Manager : BaseDisposable
+    public partial class Manager : BaseDisposable
     {
         private static readonly ILog s_logger = LogManager.GetLogger(typeof(Manager));
         private static bool m_extensionsLoaded = false;

@@ -38,7 +38,7 @@ using NetworkHelper = Bentley.Cloud.ThickClient.Util.NetworkHelper;
 
 namespace Bentley.Connect.Client.Framework
 {
-    public class UserManager : NotificationObject
+    public partial class UserManager : NotificationObject
     {
 
         private class AgreementDTO {

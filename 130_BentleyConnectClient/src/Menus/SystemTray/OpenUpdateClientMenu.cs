@@ -36,8 +36,8 @@ namespace Bentley.Connect.Client.Menus.SystemTray
         /// </summary>
         private static void LaunchUpdateClient(object sender, EventArgs e)
         {
-            if (Manager.GetManager().License != null)
-                Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_Options_CheckForUpdate);
+            if (Manager.GetManager() != null)
+                Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_Options_CheckForUpdate);
             
             Utils.LaunchUpdateClient(CallingAgent.UpdateClient);
         }             

@@ -38,8 +38,8 @@ namespace Bentley.Connect.Client.Menus.SystemTray
             {
                 // Usage is recorded only when a licence object exists, and the window is shown
                 // either way.
-                if (Manager.GetManager().License != null)
-                    Manager.GetManager().License.MarkFeature(ClientFeatureTracking.ID_ShowTransferWindow);
+                if (Manager.GetManager() != null)
+                    Manager.GetManager().MarkFeature(ClientFeatureTracking.ID_ShowTransferWindow);
 
                 // The transfer window is a shared static instance. Show makes it visible, and
                 // Activate brings it forward if it was already open.

@@ -247,7 +247,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
                 if (ConfigurationManager.AppSettings.Settings["ProprietaryConfiguration"] != null
                     && !string.IsNullOrEmpty(ConfigurationManager.AppSettings.Settings["ProprietaryConfiguration"].Value))
                 {
-                    Globals.CASessionInformation.ProprietaryConfiguration = Convert.ToString(ConfigurationManager.AppSettings.Settings["ProprietaryConfiguration"].Value);
+                    Advisor.Entity.Globals.CASessionInformation.ProprietaryConfiguration = Convert.ToString(ConfigurationManager.AppSettings.Settings["ProprietaryConfiguration"].Value);
                 }
 
             }
