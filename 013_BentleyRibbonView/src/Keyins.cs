@@ -166,7 +166,7 @@ namespace Bentley.RibbonView
             // Checked before any file access, so a bad argument never reaches XmlDocument.Load.
             if ((null == host) || string.IsNullOrWhiteSpace (ecxmlFileName))
                 {
-                return Bentley.DgnPlatformNET.BentleyStatus.ERROR;
+                return Bentley.DgnPlatformNET.BentleyStatus.Error;
                 }
             // Stays false unless some collection reports a positive import count, so a file with
             // the right root but no matching children still yields ERROR.
@@ -180,7 +180,7 @@ namespace Bentley.RibbonView
                 var ecRibbonItemsNode = xdoc.SelectSingleNode ("ECRibbonItems");
                 if (null == ecRibbonItemsNode)
                     {
-                    return Bentley.DgnPlatformNET.BentleyStatus.ERROR;
+                    return Bentley.DgnPlatformNET.BentleyStatus.Error;
                     }
                 XmlNode ecRibbonChildNode = null;
                 foreach (string groupNodePath in groupPaths)
@@ -200,9 +200,9 @@ namespace Bentley.RibbonView
                 // than passed to the caller.
                 string msg = string.Format (Bentley.RibbonView.Properties.Resources.FMT_ErrorImportingECXml, ecxmlFileName);
                 MessageCenter.Instance.ShowErrorMessage (msg, ex.Message, false);
-                return Bentley.DgnPlatformNET.BentleyStatus.ERROR;
+                return Bentley.DgnPlatformNET.BentleyStatus.Error;
                 }
-            return importedSomething ? Bentley.DgnPlatformNET.BentleyStatus.SUCCESS : Bentley.DgnPlatformNET.BentleyStatus.ERROR;
+            return importedSomething ? Bentley.DgnPlatformNET.BentleyStatus.Success : Bentley.DgnPlatformNET.BentleyStatus.Error;
             }
         /// <summary>
         /// Imports an XML ribbon definition file into the active dgnlib, or else into the personal
@@ -305,7 +305,7 @@ namespace Bentley.RibbonView
                 }
             // The ribbon is reloaded only when something was imported, so a failed import leaves
             // the current ribbon shown as it is.
-            if (Bentley.DgnPlatformNET.BentleyStatus.SUCCESS == status)
+            if (Bentley.DgnPlatformNET.BentleyStatus.Success == status)
                 {
                 RibbonManager.Manager.ReloadRibbon (null);
                 }

@@ -101,6 +101,8 @@ namespace Bentley.Structural.Ism.ApiImp
                 // The new instance has neither end set; ResetRelationship then treats oldSource as
                 // null and hooks both ends.
                 relationship = (IECRelationshipInstance)relationshipClass.CreateInstance();
+                // A relationship is identified as every instance of the model is, so it can be written to a TXR.
+                ((IECInstance)relationship).InstanceId = System.Guid.NewGuid().ToString();
             }
 
             // set the relationship

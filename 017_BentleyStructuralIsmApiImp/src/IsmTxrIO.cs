@@ -159,6 +159,12 @@ namespace Bentley.Structural.Ism.ApiImp
                     currentRelationshipInstance.Source = sourceWithReference;
                     currentRelationshipInstance.Target = targetWithReference;
 
+                    // An end read with its own graph carries a copy of this relationship (same id) to a copy of the
+                    // other end; the copy goes, so the end holds this relationship once.
+                    foreach (IECInstance end in new[] { sourceWithReference, targetWithReference })
+                        foreach (IECRelationshipInstance copy in end.GetRelationshipInstances().Where(r => r != currentRelationshipInstance && ((IECInstance)r).InstanceId == ((IECInstance)currentRelationshipInstance).InstanceId).ToList())
+                            ((ICollection<IECRelationshipInstance>)end.GetRelationshipInstances()).Remove(copy);
+
                     sourceWithReference.GetRelationshipInstances().Add(currentRelationshipInstance);
                     targetWithReference.GetRelationshipInstances().Add(currentRelationshipInstance);
 
@@ -378,6 +384,9 @@ namespace Bentley.Structural.Ism.ApiImp
                 IECInstance targetWithReference = m_instanceDictionary[target.InstanceId];
                 relationship.Source = sourceWithReference;
                 relationship.Target = targetWithReference;
+                foreach (IECInstance end in new[] { sourceWithReference, targetWithReference })
+                    foreach (IECRelationshipInstance copy in end.GetRelationshipInstances().Where(r => r != relationship && ((IECInstance)r).InstanceId == ((IECInstance)relationship).InstanceId).ToList())
+                        ((ICollection<IECRelationshipInstance>)end.GetRelationshipInstances()).Remove(copy);
 
                 sourceWithReference.GetRelationshipInstances().Add(relationship);
                 targetWithReference.GetRelationshipInstances().Add(relationship);

@@ -12,6 +12,9 @@ using Bentley.DgnPlatformNET;
 
 namespace Bentley.Structural.Ism.DgnRepository
     {
+    using DPoint2d = Bentley.GeometryNET.DPoint2d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     /// <summary>
     /// Static helpers that fit the model's extent into views and write standard and physical-model
     /// named views into the model's file.
@@ -91,7 +94,7 @@ namespace Bentley.Structural.Ism.DgnRepository
 
             // turn off display of analytical levels in namedView
             FileLevelCache fileLevelCache = dgnModel.GetDgnFile ().GetDictionaryModel ().GetFileLevelCache ();
-            LevelDefinitionHandleCollection levels = fileLevelCache.GetHandles ();
+            LevelDefinitionHandleCollection levels = new LevelDefinitionHandleCollection (fileLevelCache);
 
             // Only analytical levels are added, each mapped to false; levels not in the map keep
             // the visibility cloned from view 0.
@@ -99,7 +102,7 @@ namespace Bentley.Structural.Ism.DgnRepository
             foreach (LevelDefinitionHandle levelDef in levels)
                 {
                 if (IsAnalyticalLevel (levelDef))
-                    levelToIsVisible[levelDef.GetLevelId()] = false;
+                    levelToIsVisible[(UInt32)levelDef.GetLevelId()] = false;
                 }
 
             LevelHelper.SetLevelDisplayForNamedView (dgnModel, namedView.Name, levelToIsVisible);
@@ -140,7 +143,7 @@ namespace Bentley.Structural.Ism.DgnRepository
             ViewInfo viewInfo = ViewInfo.Create(true);
             // Clones from view 0 first so display settings other than rotation and extent carry
             // over to the new view.
-            viewInfo.From(defaultViewInfo, ViewInfo.LevelMaskCloneOption.Visible, true, true);
+            viewInfo.From(defaultViewInfo, ViewInfo.LevelMaskCloneOption.Copy, true, true);
 
             viewInfo.GetGeomInfo().SetRotation(ref rotation);
             
@@ -257,7 +260,7 @@ namespace Bentley.Structural.Ism.DgnRepository
             DPoint3d diff = (DPoint3d)((delta - extents) * 0.5);
             DPoint3d rotOrg = (DPoint3d)(origin - diff);
 
-            DPoint3d viewOrigin = (DPoint3d)invertRotation.Multiply(new DVector3d(rotOrg));
+            DPoint3d viewOrigin = (DPoint3d)DMatrix3d.Multiply(invertRotation, rotOrg.X, rotOrg.Y, rotOrg.Z);
             viewInfo.GetGeomInfo().SetOrigin(ref viewOrigin);
 
             // Set the active z to the center
@@ -296,7 +299,7 @@ namespace Bentley.Structural.Ism.DgnRepository
                     {
                     DPoint3d temp = DPoint3d.FromXYZ(ptsLow[ptNum].X, ptsLow[ptNum].Y, zVal);
 
-                    temp = (DPoint3d)rotation.Multiply(new DVector3d(temp));
+                    temp = (DPoint3d)DMatrix3d.Multiply(rotation, temp.X, temp.Y, temp.Z);
 
                     pts[ptIndex++] = temp;
                     }
@@ -353,7 +356,7 @@ namespace Bentley.Structural.Ism.DgnRepository
                         }
 
                     DSegment3d segment = new DSegment3d(endPt1, endPt2);
-                    LineElement.CreateLineElement(dgnModel, null, segment);
+                    new LineElement(dgnModel, null, segment);
                     }
                 }
             }

@@ -16,9 +16,13 @@ using Bentley.ECSystem.Session;
 using Bentley.Structural.Ism.ApiImp;
 using Bentley.Structural.Ism.DgnRepository.Support;
 using Bentley.EC.Persistence;
+using DgnECConnectionOptions = Bentley.DgnECPlugin.DgnECConnectionOptions;
+using ReferencedModelScopeOption = Bentley.DgnECPlugin.ReferencedModelScopeOption;
+using DiscoverComponentTypesOption = Bentley.DgnECPlugin.DiscoverComponentTypesOption;
 
 namespace Bentley.Structural.Ism.DgnRepository
     {
+    using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 //***********************************************************************
 // IsmDgnRepository
 //***********************************************************************
@@ -329,9 +333,9 @@ public class IsmDgnRepository : IsmEcRepository
         DgnECConnectionOptions options  = new DgnECConnectionOptions();
         // These options let the connection see instances and property enablers in all referenced
         // models, not only the root model.
-        options.ReferenceModelScope             = ReferencedModelScopeOption.RecurseAll;
-        options.DiscoverComponentTypes          = DiscoverComponentTypesOption.Auto;
-        options.PropertyEnablerSearchSupport    = PropertyEnablerSearchSupportOption.AllReferencedModels;
+        options.ReferenceModelScope             = ReferencedModelScopeOption.All;
+        options.DiscoverComponentTypes          = DiscoverComponentTypesOption.ScanForComponentsUsedInTheFile;
+        options.PropertyEnablerSearchSupport    = PropertyEnablerSearchSupportOption.All;
 
         this.RepositoryConnection = DgnECPluginHelper.OpenConnectionToDgnModel(session, this.DgnModel, options.ConnectionInfoObject, null);
 
@@ -393,7 +397,7 @@ public class IsmDgnRepository : IsmEcRepository
                 {
                 // The model is rebuilt from the repository as now committed, so the follow-up
                 // changes are computed against the data just written.
-                IsmModel ismModel = IsmModel.CreateFromRepository(this, null, EcInstanceIdHandling.Ignore);
+                IsmModel ismModel = IsmModel.CreateFromRepository(this, null, EcInstanceIdHandling.LeaveUntouched);
                 using (ChangeSet postCommitUpdates = ismModel.UpdateModelAfterCommit(changeSet))
                     {
                     if (null != postCommitUpdates && postCommitUpdates.HasChanges)

@@ -14,6 +14,7 @@ using Bentley.Structural.Ism.DgnRepository.Support;
 
 namespace Bentley.Structural.Ism.DgnRepository
     {
+    using DgnFile = Bentley.DgnPlatformNET.DgnFile;
     /// <summary>
     /// Upgrades repositories to the current ISM schema. The work is done on a temporary copy of the file,
     /// which replaces the original once the upgrade has finished.

@@ -27,7 +27,7 @@ namespace Bentley.Structural.Ism.DgnRepository
             UserName = Common.IsmApiImplementation.ApplicationName + " " + Environment.UserName;
 
             m_ismInstanceComparer = new InstanceComparer();
-            m_propertyComparer = new Common.IsmPropertyComparer(Common.IsmPropertyComparer.ComparerMode.CompareAll);
+            m_propertyComparer = new Common.IsmPropertyComparer(Common.IsmPropertyComparer.ComparerMode.Standard);
             // All property comparisons by the instance comparer go through the ISM comparer, so
             // changing ComparerMode changes how instances are compared.
             m_ismInstanceComparer.PropertyCompare += m_propertyComparer.HandlePropertyCompare;

@@ -6,7 +6,6 @@ using Common = Bentley.Structural.Ism.ApiImp;
 
 using Bentley.Collections;
 using Bentley.DgnECPlugin;
-using Bentley.DgnECPlugin.ECRules.DataManagement;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET.Elements;
@@ -20,9 +19,15 @@ using Bentley.ECSystem;
 using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
+using DgnECConnectionOptions = Bentley.DgnECPlugin.DgnECConnectionOptions;
+using ReferencedModelScopeOption = Bentley.DgnECPlugin.ReferencedModelScopeOption;
+using DiscoverComponentTypesOption = Bentley.DgnECPlugin.DiscoverComponentTypesOption;
+using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
+using DgnRepositoryConnectionAccessor = Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor;
 
 namespace Bentley.Structural.Ism.DgnRepository
     {
+    using DgnFile = Bentley.DgnPlatformNET.DgnFile;
     /// <summary>
     /// Provide methods to transform an ISM repository into instances of the IModel schema.
     /// </summary>
@@ -92,8 +97,8 @@ namespace Bentley.Structural.Ism.DgnRepository
                 var options = new DgnECConnectionOptions()
                     {
                     ReferenceModelScope = ReferencedModelScopeOption.None,
-                    DiscoverComponentTypes = DiscoverComponentTypesOption.Never,
-                    PropertyEnablerSearchSupport = PropertyEnablerSearchSupportOption.Disabled
+                    DiscoverComponentTypes = DiscoverComponentTypesOption.None,
+                    PropertyEnablerSearchSupport = PropertyEnablerSearchSupportOption.None
                     };
 
                 session = SessionManager.CreateSession();
@@ -295,7 +300,7 @@ namespace Bentley.Structural.Ism.DgnRepository
 
             // Related instances are loaded only one level deep, which is all the relationship copy
             // needs.
-            query.SelectAllRelatedInstances(true, 1);
+            QueryHelper.SelectAllRelatedInstances(query, true, 1);
             // A page size of -1 is passed, and ElementsInAllPages then collects the results from
             // every page.
             PageableContainer<IECInstance> results = PersistenceServiceFactory.GetService().ExecuteQuery(connection, query, -1, LoadModifiers.None, extendedParams);

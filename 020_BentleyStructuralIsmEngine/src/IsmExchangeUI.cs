@@ -293,7 +293,7 @@ namespace Bentley.Structural.Ism.Engine
         /// </summary>
         public IsmExchangeUI()
         {
-            DisplayMode = DifferencingControlDisplayMode.Regular;
+            DisplayMode = DifferencingControlDisplayMode.Review;
             ShowCommitMessage = true;
 
             m_hostDifferencingControl = new IsmHostDifferencingControl();
@@ -316,9 +316,9 @@ namespace Bentley.Structural.Ism.Engine
                 this.AcceptedChangeSet = null;
                 m_fullChangeSet = SourceObjectSet.CreateChangeSet(false);
 
-                // Only Regular mode writes preview changes into the repository. Every other mode
+                // Only Review mode writes preview changes into the repository. Every other mode
                 // opens it without changes.
-                var changesMode = DifferencingControlDisplayMode.Regular == this.DisplayMode;
+                var changesMode = DifferencingControlDisplayMode.Review == this.DisplayMode;
                 this.WorkingRepository.VerifyConnectionOpen(changesMode);
 
                 InitializeForm();
@@ -447,8 +447,8 @@ namespace Bentley.Structural.Ism.Engine
 
         private IsmHelpManager.Topic GetHelpTopic()
         {
-            // Every mode other than Regular uses the read-only help topic.
-            if (this.DisplayMode != DifferencingControlDisplayMode.Regular)
+            // Every mode other than Review uses the read-only help topic.
+            if (this.DisplayMode != DifferencingControlDisplayMode.Review)
             {
                 return IsmHelpManager.Topic.EngineIntegrationReadOnly;
             }
@@ -587,7 +587,7 @@ namespace Bentley.Structural.Ism.Engine
             // --------------------------------
             // The menus only support readonly.
             // --------------------------------
-            if (this.DisplayMode != DifferencingControlDisplayMode.ReadOnly)
+            if (this.DisplayMode != DifferencingControlDisplayMode.RevisionData)
             {
                 m_publishIModelMenuItem.Visible = false;
                 m_exportDropDownMenu.Visible = false;
@@ -1783,7 +1783,7 @@ namespace Bentley.Structural.Ism.Engine
             // alone.
             if (m_firstSynchronizedSettingsRefresh)
             {
-                if (!this.StartAllAccepted && DifferencingControlDisplayMode.Regular == this.DisplayMode)
+                if (!this.StartAllAccepted && DifferencingControlDisplayMode.Review == this.DisplayMode)
                 {
                     // colored status starting state is on.
                     m_differencingControl.ComponentViewToolBar.DisplayStatusColors = true;
@@ -1827,9 +1827,9 @@ namespace Bentley.Structural.Ism.Engine
         {
             IsmUserUnits userUnits = IsmUnits.GetUserUnits();
             IsmDncHelper.SetMeasureUnits(DgnNavigatorControl, userUnits);
-            // The selection is refreshed so the differencing control shows property values in the
-            // new units.
-            m_differencingControl.PluginManager.SelectionRefresh();
+            // The control's views are refreshed so the differencing control shows property values
+            // in the new units.
+            m_differencingControl.RefreshView();
 
             // Exactly one of the three items ends up checked, matching the current units. A units
             // value outside these three leaves the checks as they were.
@@ -1877,10 +1877,10 @@ namespace Bentley.Structural.Ism.Engine
             // per level.
             Bitmask drawingLevelsMask = DgnNavigatorControl.DgnNavigatorPanel.GetDrawingLevelsMask(WorkingRepository.DgnModel);
             FileLevelCache levelCache = this.WorkingRepository.DgnFile.GetLevelCache();
-            LevelDefinitionHandleCollection handles = levelCache.GetHandles();
-            foreach (LevelDefinitionHandle handle in handles)
+            LevelHandleCollection handles = levelCache.GetHandles();
+            foreach (LevelHandle handle in handles)
             {
-                LevelId levelId = handle.GetLevelId();
+                LevelId levelId = handle.LevelId;
                 // Level ids are one-based and mask bits are zero-based, so level 1 tests bit 0 and
                 // level 5 tests bit 4.
                 uint bitNum = (uint)levelId - 1;    //---- LEVEL_ID is one-based, so the bit number needs to be one lower.

@@ -91,7 +91,7 @@ namespace Bentley.Structural.Ism.Engine
                     // Add the new/modified/deleted instance
                     // Note we don't want to treat any instance as being existing - trust the change state passed back from the UI.
                     // Since they are not automatically treated as existing we do not have to do anything with the ModifiedProps
-                    changeSetToCommit.Add(instance, acceptedChangeSet.GetState(instance), isExisting: false);
+                    changeSetToCommit.Add(instance, acceptedChangeSet.GetState(instance), addRelationships: false);
 
                     if (properties.Count > 0)
                     {

@@ -308,18 +308,13 @@ namespace Bentley.Structural.Ism.Engine
 
         /// <summary>
         /// Gets the display options that will be used by the DifferencingControl.
-        /// This implementation of the function will set the AllowOperationSelectionInDetails
-        /// display option to true, as well as AllowGroupedBySelection, AllowIncludeOperationsSelection,
-        /// AllowShowAllObjectsSelection and AllowViewOnlyGroupedByObjects.
+        /// The control's selection options (operation selection in details, grouping, include
+        /// operations, show all objects) are always offered by the built control, so none is set.
         /// </summary>
         /// <returns>the bitmasked list of display options to be used</returns>
         public override DifferencingControlDisplayOptions GetDisplayOptions()
         {
-            return DifferencingControlDisplayOptions.AllowOperationSelectionInDetails |
-                   DifferencingControlDisplayOptions.AllowGroupedBySelection |
-                   DifferencingControlDisplayOptions.AllowIncludeOperationsSelection |
-                   DifferencingControlDisplayOptions.AllowShowAllObjectsSelection |
-                   DifferencingControlDisplayOptions.AllowViewOnlyGroupedByObjects;
+            return DifferencingControlDisplayOptions.None;
         }
 
         public override IApplicationSettings<string, object> Settings

@@ -140,21 +140,21 @@ namespace Bentley.Structural.Ism.Engine
 			m_levelsTreeView.Nodes.Clear();
 
 			FileLevelCache levelCache = m_ismDgnRepository.DgnFile.GetLevelCache();
-			LevelDefinitionHandleCollection levelDefCollection = levelCache.GetHandles();
-			foreach (LevelDefinitionHandle levelDef in levelDefCollection)
+			LevelHandleCollection levelDefCollection = levelCache.GetHandles();
+			foreach (LevelHandle levelDef in levelDefCollection)
 			{
 				// These two names are matched after trimming and held aside so they can be placed
 				// after the other levels have built the top-level folders.
 				if (levelDef.Name.Trim() == "Stick Model")
 				{
 					m_stickModelNode = new TreeNode("Stick Model");
-					m_stickModelNode.Tag = levelDef.GetLevelId();                    
+					m_stickModelNode.Tag = levelDef.LevelId;                    
 				}
 				// Default level is treated differently and must always come first in the display area.
 				else if (levelDef.Name.Trim() == "Default")
 				{
 					m_defaultLevelNode = new TreeNode("Default");
-					m_defaultLevelNode.Tag = levelDef.GetLevelId();                    
+					m_defaultLevelNode.Tag = levelDef.LevelId;                    
 				}
 				else
 				{
@@ -334,9 +334,9 @@ namespace Bentley.Structural.Ism.Engine
 		// - Reactions->{UniqueId}
 		// - Grids
 		//-------------------------------------------------------------------------------------------
-		private void ParseLevelNameAndCreateNodeHierarchy(LevelDefinitionHandle levelDef)
+		private void ParseLevelNameAndCreateNodeHierarchy(LevelHandle levelDef)
 		{
-			LevelId levelId = levelDef.GetLevelId();
+			LevelId levelId = levelDef.LevelId;
 			string levelName = levelDef.Name;
 			if (levelName.StartsWith("Analysis") || 
 				levelName.StartsWith("Feature Outline") ||

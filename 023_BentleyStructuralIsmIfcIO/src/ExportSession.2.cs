@@ -299,17 +299,17 @@ namespace Bentley.Structural.Ism.IfcIO
             double dist = 0.0;
             switch (placement)
             {
-                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.extrusionPlacementTop:
+                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.Top:
                 loc = 0;
                 dist = 1;
                 break;
 
-                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.extrusionPlacementCenter:
+                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.Center:
                 loc = -0.5;
                 dist = 0.5;
                 break;
 
-                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.extrusionPlacementBottom:
+                case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.Bottom:
                 loc = 0;
                 dist = 1;
                 break;

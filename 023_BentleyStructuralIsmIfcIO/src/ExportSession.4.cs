@@ -103,48 +103,48 @@ namespace Bentley.Structural.Ism.IfcIO
                 // outline as an arbitrary profile.
                 switch (parametricShapeKind)
                 {
-                    case IsmParametricShapeKind.IShape:
+                    case IsmParametricShapeKind.I:
                         parametricProfileDef = AddInstance("IfcIShapeProfileDef");
                         parametricProfileDef = SetIshapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);                     
 
                         break;
-                    case IsmParametricShapeKind.LShape:
+                    case IsmParametricShapeKind.L:
                         parametricProfileDef = AddInstance("IfcLShapeProfileDef");
                         parametricProfileDef = SetLShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.RoundHSS:
+                    case IsmParametricShapeKind.HollowCircle:
                         parametricProfileDef = AddInstance("IfcCircleHollowProfileDef");
                         parametricProfileDef = SetCircleHollowDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.CShape:
+                    case IsmParametricShapeKind.C:
                         parametricProfileDef = AddInstance("IfcCShapeProfileDef");
                         parametricProfileDef = SetCShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationCShape(perimeter, parametricProfileDef, curveMemberUse);
                        break;
-                    case IsmParametricShapeKind.Circle:
+                    case IsmParametricShapeKind.SolidCircle:
                         parametricProfileDef = AddInstance("IfcCircleProfileDef");
                         parametricProfileDef = SetCircleShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.RectHSS:
+                    case IsmParametricShapeKind.HollowRectangle:
                         parametricProfileDef = AddInstance("IfcRectangleHollowProfileDef");
                         parametricProfileDef = SetHollowRectangleShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.TShape:
+                    case IsmParametricShapeKind.T:
                         parametricProfileDef = AddInstance("IfcTShapeProfileDef");
                         parametricProfileDef = SetTShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.ZShape:
+                    case IsmParametricShapeKind.RoundedZ:
                         parametricProfileDef = AddInstance("IfcZShapeProfileDef");
                         parametricProfileDef = SetZShapeDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationZShape(perimeter, parametricProfileDef, curveMemberUse);
                         break;
-                    case IsmParametricShapeKind.Rectangle:
+                    case IsmParametricShapeKind.SolidRectangle:
                         parametricProfileDef = AddInstance("IfcRectangleProfileDef");
                         parametricProfileDef = SetRectangleDimensions(section, parametricProfileDef);
                         parametricProfileDef = SetLocationDefaultShape(perimeter, parametricProfileDef, curveMemberUse);
@@ -642,7 +642,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         private void SetMaterialOf(IECInstance ifcElement, IsmCurveMember ismMember) {
 
-            IsmCurveMemberMaterial ismMaterial = ismMember.Material;
+            IsmObject ismMaterial = (IsmObject)ismMember.Material;
             if (ismMaterial == null)
                 return;
 

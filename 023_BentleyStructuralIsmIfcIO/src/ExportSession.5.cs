@@ -229,7 +229,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         private void SetMaterialOf(ECObjects.Instance.IECInstance ifcElement, IsmSurfaceMember ismMember)
             {
-            IsmSurfaceMemberMaterial ismMaterial = ismMember.Material;
+            IsmObject ismMaterial = (IsmObject)ismMember.Material;
             if (ismMaterial == null)
                 return; // no material
 

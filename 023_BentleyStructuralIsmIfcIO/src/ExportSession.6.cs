@@ -267,7 +267,7 @@ namespace Bentley.Structural.Ism.IfcIO {
         }
         
         private void ProcessGrids () {
-            List<IsmGrid> grids = m_model.GetObjects<IsmGrid>();
+            List<IsmGrid> grids = m_model.GetObjects<IsmGrid>((IsmObjectType?)null);
             m_modelWriter.Progress.StartPhase (Resources.Progress_ExpGrids, grids.Count);
             
             foreach (IsmGrid grid in grids) {
@@ -347,17 +347,17 @@ namespace Bentley.Structural.Ism.IfcIO {
             // are logged and placed in W so that the axis is still linked to the grid.
             switch (ismGridLine.GridLineKind) {
 
-            case Api_5_0.IsmGridLineKind.ISM_GRIDLINE_XGRID:
-            case Api_5_0.IsmGridLineKind.ISM_GRIDLINE_RADIAL:
+            case Api_5_0.IsmGridLineKind.R:
+            case Api_5_0.IsmGridLineKind.Radial:
                 gridGroup = "IfcGrid_UAxes";
                 break;
 
-            case Api_5_0.IsmGridLineKind.ISM_GRIDLINE_YGRID:
-            case Api_5_0.IsmGridLineKind.ISM_GRIDLINE_CIRCULAR:
+            case Api_5_0.IsmGridLineKind.S:
+            case Api_5_0.IsmGridLineKind.Circular:
                 gridGroup = "IfcGrid_VAxes";
                 break;
 
-            case Api_5_0.IsmGridLineKind.ISM_GRIDLINE_CUSTOM:
+            case Api_5_0.IsmGridLineKind.Custom:
                 gridGroup = GetCustomGridLineAxes (ismGridLine, axisGroups);
                 break;
             

@@ -382,7 +382,7 @@ namespace Bentley.Structural.Ism.IfcIO {
             // A null element is still logged, with no id.
             if (elem != null)
                 id = elem.ErrorReportingTag
-                    (IsmObject.UiTagLength.Medium);
+                    (IsmObject.UiTagLength.Long);
             Progress.AddLogMessage(id, format, args);
         }
 

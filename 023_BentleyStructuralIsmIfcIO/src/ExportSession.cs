@@ -5,7 +5,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.Geometry;
 using Bentley.Structural.Ism.DgnRepository;
-using Bentley.Structural.Ism.IfcFileIO;
 using Bentley.Structural.Ism.SynchronizerSupport;
 using System;
 using System.Globalization;

@@ -27,7 +27,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
             Icon = SynchronizerUiUtils.GetIsmIcon();
 
-            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportDialogInfo);
+            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportIfcForm);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Bentley.Structural.Ism.IfcIO
             // Handlers run in the order they were added, so this handler sees the templates
             // already written to the session. A null handler adds nothing.
             m_btnApply.Click += applyButtonEventHandler;
-            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.MaterialMappingTemplate);
+            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportIfcMaterialTemplForm);
         }
 
         #endregion // Constructors

@@ -42,7 +42,7 @@ namespace Bentley.Structural.Ism.IfcIO
             m_colIsmMaterialType.Name = m_colNameISMType;
             m_colIsmMaterialType.DataPropertyName = m_colNameISMType;
 
-            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportMaterialsMapping);
+            IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportIfcMaterialMapForm);
         }
 
 

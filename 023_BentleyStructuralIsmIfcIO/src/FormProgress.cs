@@ -28,7 +28,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
 			InitializeComponent();
 			Icon = SynchronizerUiUtils.GetIsmIcon();
-			IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.IfcIO);
+			IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ImportIfcProgressForm);
 		}
 
 		/// <summary>

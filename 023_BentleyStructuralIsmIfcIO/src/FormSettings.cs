@@ -55,7 +55,7 @@ namespace Bentley.Structural.Ism.IfcIO {
             // Set after InitializeComponent, which creates the control and sets its Session to
             // null.
             m_materialMappingTemplatesCtrl.Session = m_session;
-            SynchronizerSupport.IsmHelpManager.RegisterForm(this, SynchronizerSupport.IsmHelpManager.Topic.TranslatorSettings_UI_Command);
+            SynchronizerSupport.IsmHelpManager.RegisterForm(this, SynchronizerSupport.IsmHelpManager.Topic.ImportIfcSettingsForm);
         }
         
         private void LoadOperationSettings() {

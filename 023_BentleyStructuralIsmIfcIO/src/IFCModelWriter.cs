@@ -12,7 +12,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 using Bentley.DgnPlatformNET.FileIO;
 using System.IO;
-using Bentley.Structural.Ism.IFCFileIO;
 
 namespace Bentley.Structural.Ism.IfcIO
 {

@@ -70,7 +70,7 @@ namespace Bentley.Structural.Ism.IfcIO
             RepositoryConnectionService rcs = RepositoryConnectionServiceFactory.GetService();
             ECSession session = SessionManager.CreateSession();
 
-            ICollection<IECClass> collection = rcs.GetCreationProperties(session, "Bentley.DgnECPlugin3");
+            ICollection<IECClass> collection = rcs.GetCreationProperties(session, "Bentley.DgnECPlugin3", null);
             IECClass[] creationClasses = new IECClass[collection.Count];
             collection.CopyTo(creationClasses, 0);
             // Only the first creation class reported for the plugin is used to describe the new
@@ -79,7 +79,7 @@ namespace Bentley.Structural.Ism.IfcIO
             inst["Location"].StringValue = pathname;
             inst["Seed"].StringValue = GetIFCSeedFilePath();
 
-            rcs.Create(session, "Bentley.DgnECPlugin3", inst);
+            rcs.Create(session, "Bentley.DgnECPlugin3", inst, null);
 
             // In case seed file has the ReadOnly bit erroneously set (TFS 33469)
             FileInfo fileEntry = new FileInfo(dgnPath);
@@ -94,9 +94,9 @@ namespace Bentley.Structural.Ism.IfcIO
             connectionStringInfo.Fields[4] = new ConnectionFieldInfo("ChangeNotifications", "No");
 
             // Assign file and schema
-            RepositoryConnection connection = rcs.Open(session, "Bentley.DgnECPlugin3", pathname, connectionStringInfo);
+            RepositoryConnection connection = rcs.Open(session, "Bentley.DgnECPlugin3", pathname, connectionStringInfo, null);
             PersistenceService ps = PersistenceServiceFactory.GetService();
-            ps.ImportSchema(connection, "Bentley.DgnECPlugin3", Schema);
+            ps.ImportSchema(connection, "Bentley.DgnECPlugin3", Schema, null);
             
             // The schema import and open happen before the try, so a failure there leaves the
             // connection and session open; only failures while committing instances are covered by
@@ -117,7 +117,7 @@ namespace Bentley.Structural.Ism.IfcIO
             }
             finally
             {
-                RepositoryConnectionServiceFactory.GetService().Close(connection);
+                RepositoryConnectionServiceFactory.GetService().Close(connection, null);
                 SessionManager.CloseSession(session);
             }
         }
@@ -136,13 +136,13 @@ namespace Bentley.Structural.Ism.IfcIO
         {
             switch (ifcVersion)
             {
-                case IFCVERSION.IFC2x:
+                case IFCVERSION.IFC2x_final:
                     return "2X";
-                case IFCVERSION.IFC2x2:
+                case IFCVERSION.IFC2x2_final:
                     return "2X2";
                 case IFCVERSION.IFC2x3:
                     return "2x3";
-                case IFCVERSION.IFC_SFRAME:
+                case IFCVERSION.structural_frame_schema:
                 // Versions without a folder here resolve to the IFC root folder itself.
                 default:
                     return "";
@@ -155,15 +155,13 @@ namespace Bentley.Structural.Ism.IfcIO
             {
                 case IFCVERSION.IFC1x5:
                     return "IFC1x5";
-                case IFCVERSION.IFC2x:
+                case IFCVERSION.IFC2x_final:
                     return "IFC2x";
-                case IFCVERSION.IFC2x2:
+                case IFCVERSION.IFC2x2_final:
                     return "IFC2x2";
                 case IFCVERSION.IFC2x3:
                     return "IFC2x3";
-                case IFCVERSION.IFC2x4:
-                    return "IFC2x4";
-                case IFCVERSION.IFC_SFRAME:
+                case IFCVERSION.structural_frame_schema:
                     return "structural_frame_schema";
                 case IFCVERSION.IFC4:
                     return "IFC4";
@@ -213,9 +211,9 @@ namespace Bentley.Structural.Ism.IfcIO
             string strSearchPathDir = GetIFCSchemaVersionedFolderPath(ifcVersion);
 
             Bentley.ECObjects.XML.ECXmlSearchPathSchemaFileLocater ecXmlSearchPathSchemaFileLocater = new Bentley.ECObjects.XML.ECXmlSearchPathSchemaFileLocater(strSearchPathDir);
-            // Only version 1.0 with an identical match is accepted; anything else yields null and
+            // Only version 1.0 with an exact match is accepted; anything else yields null and
             // an error naming the schema.
-            IECSchema ifcSchema = ecXmlSearchPathSchemaFileLocater.LocateSchema(schemaName, versionMajor, versionMinor, SchemaMatchType.Identical, null, null);
+            IECSchema ifcSchema = ecXmlSearchPathSchemaFileLocater.LocateSchema(schemaName, versionMajor, versionMinor, SchemaMatchType.Exact, null, null);
 
             if (ifcSchema == null)
             {
@@ -344,7 +342,7 @@ namespace Bentley.Structural.Ism.IfcIO
             try
             {
                 DgnDocument dgnDocument = DgnDocument.CreateForLocalFile(dgnPath);
-                DgnFileOwner dgnFileOwner = DgnFile.Create(dgnDocument, DgnFileOpenMode.PreferablyReadWrite);
+                DgnFileOwner dgnFileOwner = DgnFile.Create(dgnDocument, DgnFileOpenMode.PreferableReadWrite);
                 dgnToMem = dgnFileOwner;
                 DgnFile dgnFile = dgnFileOwner.DgnFile;
 
@@ -410,7 +408,7 @@ namespace Bentley.Structural.Ism.IfcIO
             if (m_repConnection != null)
             {
                 RepositoryConnectionService rcs = RepositoryConnectionServiceFactory.GetService();
-                rcs.Close(m_repConnection);
+                rcs.Close(m_repConnection, null);
             }
 
             m_repConnection = null;

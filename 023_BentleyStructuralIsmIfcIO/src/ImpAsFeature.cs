@@ -118,7 +118,7 @@ namespace Bentley.Structural.Ism.IfcIO
         #region constructor
 
         public ImpAsFeatureAddition(ImportSession session, IECInstance ifcSolid, IsmSpanningMember member,
-                                    IsmFeatureAdditionUse use)
+                                    IsmFeatureAdditionUse use = 0)
             : base(session, ifcSolid, member)
             {
             Use = use;
@@ -160,7 +160,7 @@ namespace Bentley.Structural.Ism.IfcIO
         #region constructor
 
         public ImpAsFeatureSubtraction(ImportSession session, IECInstance ifcSolid, IsmSpanningMember member,
-                                       IsmFeatureSubtractionUse use)
+                                       IsmFeatureSubtractionUse use = 0)
             : base(session, ifcSolid, member)
             {
             Use = use;

@@ -128,7 +128,7 @@ namespace Bentley.Structural.Ism.IfcIO
             for (int i = 0; i < polylineControlPoints.Count; i++)
                 substractOriginedPolylineControlPoints[i] = polylineControlPoints[i].Minus(ismCustomGrid.Origin);
 
-            ismCustomGridLine.Location = new IsmPolyline3D(substractOriginedPolylineControlPoints, IsmPolylineCreationFlags.ISMPOLY_FlatAsPossible);
+            ismCustomGridLine.Location = new IsmPolyline3D(substractOriginedPolylineControlPoints, IsmPolylineCreationFlags.None);
 
             if (polyline.Tag != null)
                 ismCustomGridLine.Name = polyline.Tag;

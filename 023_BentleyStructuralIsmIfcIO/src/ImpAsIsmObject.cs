@@ -35,7 +35,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         #region constructor
 
-        public ImpAsIsmObject(ImportSession session, IECInstance ifcEntity, int use)
+        public ImpAsIsmObject(ImportSession session, IECInstance ifcEntity, int use = 0)
             {
             Session = session;
             IfcEntity = ifcEntity;
@@ -262,20 +262,16 @@ namespace Bentley.Structural.Ism.IfcIO
                 var ismCurve = ismObject as IsmCurveMember;
                 switch (material.IsmType)
                     {
-                    case Api_5_0.IsmObjectType.RcConcreteElement:
-                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.RcBeam;
+                    case Api_5_0.IsmObjectType.Concrete:
+                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.ConcreteUnspecified;
                         break;
 
-                    case Api_5_0.IsmObjectType.SteelElement:
-                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.SteelBeam;
+                    case Api_5_0.IsmObjectType.Steel:
+                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.SteelUnspecified;
                         break;
 
-                    case Api_5_0.IsmObjectType.CompositeElement:
-                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.CfstBeam;
-                        break;
-
-                    case Api_5_0.IsmObjectType.GenericMaterialElement:
-                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.GenericBeam;
+                    case Api_5_0.IsmObjectType.OtherMaterial:
+                        ismCurve.SystemKind = Api_5_0.IsmCurveMemberSystemKind.Unspecified;
                         break;
                     }
                 }
@@ -284,20 +280,16 @@ namespace Bentley.Structural.Ism.IfcIO
                 var ismSurface = ismObject as IsmSurfaceMember;
                 switch (material.IsmType)
                     {
-                    case Api_5_0.IsmObjectType.RcConcreteElement:
-                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.RcWall;
+                    case Api_5_0.IsmObjectType.Concrete:
+                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.ConcreteUnspecified;
                         break;
 
-                    case Api_5_0.IsmObjectType.SteelElement:
-                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.SspSteelWall;
+                    case Api_5_0.IsmObjectType.Steel:
+                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.SteelUnspecified;
                         break;
 
-                    case Api_5_0.IsmObjectType.CompositeElement:
-                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.SspCfstWall;
-                        break;
-
-                    case Api_5_0.IsmObjectType.GenericMaterialElement:
-                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.GenericWall;
+                    case Api_5_0.IsmObjectType.OtherMaterial:
+                        ismSurface.SystemKind = Api_5_0.IsmSurfaceMemberSystemKind.Unset;
                         break;
                     }
                 }

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 
-using Bentley.Structural.Ism.ApiCommon;
 using Bentley.Structural.Ism.ApiImp;
 
 using Bentley.ECObjects.Instance;

@@ -246,7 +246,7 @@ namespace Bentley.Structural.Ism.IfcIO
             return false;
 
             List<IsmPoint3D> cps = perim.MappedToXYPlane().ControlPoints();
-            IsmRange2D range = perim.BoundingBox;
+            IsmBoundingBox2D range = perim.BoundingBox;
             // Each of the three corners between consecutive control points must be near 90
             // degrees: the absolute dot product of adjacent edges must not exceed precision.
             for (int i = 0; i < 3; i++)

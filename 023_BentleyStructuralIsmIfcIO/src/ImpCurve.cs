@@ -393,7 +393,7 @@ namespace Bentley.Structural.Ism.IfcIO
                 i++;
             }
 
-            return new IsmPolyline3D(ptList.ToArray());
+            return new IsmPolyline3D(ptList.ToArray(), IsmPolylineCreationFlags.None);
         }
 
         private bool IsPoly(IsmCurve3D curve)
@@ -426,7 +426,7 @@ namespace Bentley.Structural.Ism.IfcIO
                 ptArray[i] = Session.Units.IsmPoint(item);
                 i++;
             }
-            var ismPt = new IsmPolyline3D(ptArray);
+            var ismPt = new IsmPolyline3D(ptArray, IsmPolylineCreationFlags.None);
             return ismPt;
         }
 

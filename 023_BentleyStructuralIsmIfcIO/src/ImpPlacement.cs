@@ -1,5 +1,4 @@
 using Bentley.Structural.Ism.ApiImp;
-using Bentley.Structural.Ism.IFCFileIO;
 using System.Linq;
 using BD = Bentley.Geometry;
 using BE = Bentley.ECObjects;

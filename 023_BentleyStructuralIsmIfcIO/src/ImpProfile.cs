@@ -3,8 +3,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.Structural.Ism.Api;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
-using Bentley.Structural.Ism.IfcIO.Ifc2x3r2;
-using Bentley.Structural.Ism.IfcModel;
 
 namespace Bentley.Structural.Ism.IfcIO
 {

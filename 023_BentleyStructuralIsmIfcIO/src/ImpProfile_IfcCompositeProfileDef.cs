@@ -4,8 +4,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.Structural.Ism.Api;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
-using Bentley.Structural.Ism.IfcIO.Ifc2x3r2;
-using Bentley.Structural.Ism.IfcModel;
 using System.Linq;
 using Bentley.Geometry;
 using System.Collections.Generic;

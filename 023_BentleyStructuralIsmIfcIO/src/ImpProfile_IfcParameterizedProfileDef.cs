@@ -3,8 +3,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.Structural.Ism.Api;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
-using Bentley.Structural.Ism.IfcIO.Ifc2x3r2;
-using Bentley.Structural.Ism.IfcModel;
 
 namespace Bentley.Structural.Ism.IfcIO
 {
@@ -28,13 +26,13 @@ namespace Bentley.Structural.Ism.IfcIO
             !IfcSchema.isa(profileDef, "IfcAsymmetricIShapeProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.IShape);
+            def.SetParametricSection (null, IsmParametricShapeKind.I);
             def.SetIShapeDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcLShapeProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.LShape);
+            def.SetParametricSection (null, IsmParametricShapeKind.L);
             def.SetLShapeDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcCircleHollowProfileDef", true))
@@ -46,7 +44,7 @@ namespace Bentley.Structural.Ism.IfcIO
           else if (IfcSchema.isa(profileDef, "IfcCShapeProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.ThinRoundedLippedC);
+            def.SetParametricSection (null, IsmParametricShapeKind.RoundedLippedC);
             def.SetRoundedLippedCDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcCircleProfileDef", true))
@@ -58,19 +56,19 @@ namespace Bentley.Structural.Ism.IfcIO
           else if (IfcSchema.isa(profileDef, "IfcRectangleHollowProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.ThinRoundedHollowRectang);
+            def.SetParametricSection (null, IsmParametricShapeKind.RoundedHollowRectangle);
             def.SetRoundedHollowRectangleDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcTShapeProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.TShape);
+            def.SetParametricSection (null, IsmParametricShapeKind.T);
             def.SetTShapeDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcZShapeProfileDef", true))
             {
             def = new IfcShapeProfileDef (profileDef, session, placement, precision);
-            def.SetParametricSection (null, IsmParametricShapeKind.ThinRoundedZ);
+            def.SetParametricSection (null, IsmParametricShapeKind.RoundedZ);
             def.SetRoundedZDimensions ();
             }
           else if (IfcSchema.isa(profileDef, "IfcRectangleProfileDef", true) &&

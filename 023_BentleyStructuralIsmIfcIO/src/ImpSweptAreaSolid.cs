@@ -69,9 +69,9 @@ namespace Bentley.Structural.Ism.IfcIO {
             }
 
             IsmSolidExtrusion3D retval = new IsmSolidExtrusion3D(
-                lcs: Profile.LCS,
-                surface: surf,
-                depth: path.Length,
+                coordinateSystem: Profile.LCS,
+                baseSurface: surf,
+                thickness: path.Length,
                 placement: extrPlacement);
 
             return retval;
@@ -147,7 +147,7 @@ namespace Bentley.Structural.Ism.IfcIO {
 
             // arc
             double angle = Session.Units.Angle(ReprItem["Angle"]);
-            var circle = new IsmCircularArc3D(center: new IsmPoint3D(pp), radius: radius, refDir: normTo, normal: axis2, ccwMinAngle: 0, ccwMaxAngle: angle);
+            var circle = new IsmCircularArc3D(center: new IsmPoint3D(pp), radius: radius, rAxis: normTo, tAxis: axis2, startAngle: 0, sweepAngle: angle);
 
             // The result of this cross product is not used.
             axis2.CrossProduct(normTo);

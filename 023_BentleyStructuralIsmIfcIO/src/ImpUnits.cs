@@ -6,6 +6,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.Geometry;
 
 using Bentley.Structural.Ism.ApiImp;
+using Bentley.Structural.Ism.Api_5_0;
 
 namespace Bentley.Structural.Ism.IfcIO {
     /// <summary>
@@ -37,7 +38,7 @@ namespace Bentley.Structural.Ism.IfcIO {
             // The API works in SI units; the user units are switched later when imperial lengths
             // are found.
             IsmUnits.SetApiUnits(IsmLengthUnit.Meter, IsmForceUnit.Newton, IsmMassUnit.Kilogram, IsmAngleUnit.Radian, IsmTemperatureUnit.Kelvin);
-            IsmUnits.SetUserUnits(IsmUserUnits.MetricNewtons);
+            IsmUnits.SetUserUnits(IsmUserUnits.Metric);
         }
 
         public double Length(IECPropertyValue ifcVal, double def = 0) {
@@ -105,7 +106,7 @@ namespace Bentley.Structural.Ism.IfcIO {
                 case "METRE":
                     SetLengthUnit(prefixScale);
                     // Any SI metre, whatever its prefix, selects metric user units.
-                    IsmUnits.SetUserUnits(IsmUserUnits.MetricNewtons);
+                    IsmUnits.SetUserUnits(IsmUserUnits.Metric);
                     break;
                 case "RADIAN":
                     SetAngleUnit(prefixScale);
@@ -148,19 +149,19 @@ namespace Bentley.Structural.Ism.IfcIO {
             // lengths select US user units.
             if (unitName.Equals("inch", StringComparison.OrdinalIgnoreCase)) {
                 SetLengthUnit(0.0254);
-                IsmUnits.SetUserUnits(IsmUserUnits.US);
+                IsmUnits.SetUserUnits(IsmUserUnits.Imperial);
             }
             else if (unitName.Equals("foot", StringComparison.OrdinalIgnoreCase)) {
                 SetLengthUnit(0.3048);
-                IsmUnits.SetUserUnits(IsmUserUnits.US);
+                IsmUnits.SetUserUnits(IsmUserUnits.Imperial);
             }
             else if (unitName.Equals("yard", StringComparison.OrdinalIgnoreCase)) {
                 SetLengthUnit(0.914);
-                IsmUnits.SetUserUnits(IsmUserUnits.US);
+                IsmUnits.SetUserUnits(IsmUserUnits.Imperial);
             }
             else if (unitName.Equals("mile", StringComparison.OrdinalIgnoreCase)) {
                 SetLengthUnit(1609);
-                IsmUnits.SetUserUnits(IsmUserUnits.US);
+                IsmUnits.SetUserUnits(IsmUserUnits.Imperial);
             }
 
             else if (unitName.Equals("degree", StringComparison.OrdinalIgnoreCase)) {

@@ -78,7 +78,7 @@ namespace Bentley.Structural.Ism.IfcIO
                     exportSession.Progress.StartPhase (Resources.Progress_ExpLoadISMModel, -1);
 
                     // Read the model from TXR source:
-                    var ismModel = IsmModel.CreateFromTxr (txrPath, EcInstanceIdHandling.AlwaysUse_without_assertion_or_mapping);
+                    var ismModel = IsmModel.CreateFromTxr (txrPath, EcInstanceIdHandling.LeaveUntouched);
 
                     IsmIfcExportOptions option = new IsmIfcExportOptions ();
                     option.IfcPath = ifcPath;
@@ -176,7 +176,7 @@ namespace Bentley.Structural.Ism.IfcIO
                     // written.
                     using (var repo = new IsmDgnRepository (dgnPath))
                         {
-                        ismModel = IsmModel.CreateFromRepository (repo, null, EcInstanceIdHandling.AlwaysUse_without_assertion_or_mapping);
+                        ismModel = IsmModel.CreateFromRepository (repo, null, EcInstanceIdHandling.LeaveUntouched);
                         }
 
                     // Write the IFC file:

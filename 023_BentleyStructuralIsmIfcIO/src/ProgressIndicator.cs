@@ -52,7 +52,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ProgressIndicator()
+        public ProgressIndicator() : base(true)
         {
             // -1 means the percentage is unknown.
             CurrPercent = -1;
@@ -137,7 +137,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// </summary>
         /// <param name="phaseName">Text descriping the current phase.</param>
         /// <param name="counter">Number to count up to. Use zero for percent.</param>
-        public void StartPhase(string phaseName, int counter)
+        public void StartPhase(string phaseName, int counter = -1)
         {
             SetPhaseName(phaseName);
             // Clamped to 1 so the division in IncPahseCounter never divides by zero.
@@ -207,7 +207,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// <summary>
         /// Close the progress report.
         /// </summary>
-        public override void Close()
+        public void Close()
         {
             Trace.WriteLine("Progress close");
             CheckCanceled();
@@ -218,7 +218,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// </summary>
         /// <param name="pMessage">Description of the event.</param>
         /// <param name="count">Number.</param>
-        protected override void ReportCountImpl(string pMessage, int count)
+        protected void ReportCountImpl(string pMessage, int count)
         {
             Trace.WriteLine("ReportCountImpl: " + pMessage + " with count" + count);
             CheckCanceled();
@@ -229,7 +229,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// </summary>
         /// <param name="pMessage">Describes the progress.</param>
         /// <param name="percent">Percent value between 0 and 100.</param>
-        protected override void ReportProgressImpl(string pMessage, double percent)
+        protected void ReportProgressImpl(string pMessage, double percent)
         {
             SetPhaseName(pMessage);
             SetProgress((int)(percent + 0.5));
@@ -239,7 +239,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// Report a progress step.
         /// </summary>
         /// <param name="percent">Percent of the current stage.</param>
-        public override void ReportProgressStage(double percent)
+        public new void ReportProgressStage(double percent)
         {
             // Percent is scaled as a fraction of the span. For example, StageStart 20, StageEnd 60
             // and percent 0.5 give 20 + 0.5 × 40 = 40.
@@ -252,7 +252,7 @@ namespace Bentley.Structural.Ism.IfcIO
         /// </summary>
         /// <param name="startPerc">Percentage of the absolute progress when the stage starts.</param>
         /// <param name="sizePerc">Size of this stage in percentage.</param>
-        public override void SetStage(double startPerc, double sizePerc)
+        public new void SetStage(double startPerc, double sizePerc)
         {
             CheckCanceled();
             this.StageStart = startPerc;

@@ -24,7 +24,7 @@ namespace Bentley.Structural.Ism.SynchronizerUI
 
 			// Links this form to its help topic. InitializeComponent turns on the caption help
 			// button.
-			IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.ProductMainTaskDialog);
+			IsmHelpManager.RegisterForm(this, IsmHelpManager.Topic.SynchronizerForm);
 		}
 
 		/// <summary>

@@ -254,6 +254,8 @@ return __retval;
             InfoOnly =0,
             Read =1,
             Write =2,
+            /// <summary>Fetch for reading, keeping a reference to the document (the ribbon add-in's import).</summary>
+            AddRef =3,
             };
         /// <summary>
         /// Options that can be applied during a fetch operation
@@ -350,7 +352,9 @@ return __retval;
             {
             Never =0,
             Always =1,
-            Prompt =2
+            Prompt =2,
+            /// <summary>Overwrite an existing file that the user picked in the save dialog.</summary>
+            EnableOverwrite =3
             };
         public enum Access
             {

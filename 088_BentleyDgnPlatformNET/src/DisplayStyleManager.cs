@@ -5,7 +5,7 @@ namespace Bentley.DgnPlatformNET
     //=======================================================================================
     // Methods for working with DisplayStyles.
     //=======================================================================================
-    public static class DisplayStyleManager
+    public static partial class DisplayStyleManager
         {
 
         /// <summary>

@@ -157,7 +157,7 @@ public class RibbonDataSchemaLocater : ECObjects.Schema.IECSchemaLocater
 /// <summary>
 /// This is a managed class that implements a host class for DGNPlatform RibbonData.
 /// </summary>
-public class RibbonDataHost
+public partial class RibbonDataHost
 	{
 	unsafe DgnPlatform.RibbonDataHost* m_nativeHost;
 

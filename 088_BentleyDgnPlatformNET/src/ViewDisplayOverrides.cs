@@ -6,7 +6,7 @@ namespace Bentley.DgnPlatformNET
     // to its container like wrapper
     #pragma warning disable 0169
 
-    public class ViewDisplayOverrides
+    public partial class ViewDisplayOverrides
         {
         /// <summary>
         /// Raw pointer to the native overrides. This wrapper never frees it, so it is valid only

@@ -667,7 +667,7 @@ public class LevelDefinitionPlotStyle
 namespace Bentley.DgnPlatformNET
 {
 /// <summary> Read-only access to a standard level </summary>
-public class LevelHandle : System.IDisposable
+public partial class LevelHandle : System.IDisposable
 {
 
     /// <summary>

@@ -802,7 +802,7 @@ namespace Bentley.DgnPlatformNET
     {
     unsafe partial struct RgbColorDef
         {
-        internal int ToInt () { return default; }
+        internal int ToInt () { return R | (G << 8) | (B << 16); }
         }
     }
 namespace Bentley.DgnPlatformNET.DgnEC

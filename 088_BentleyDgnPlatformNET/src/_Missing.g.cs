@@ -118,7 +118,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
     public partial interface IDgnECNetChangeListener { }
     public unsafe partial struct NativeECChangeListener { }
     public enum ReferencedModelScopeOption { All, DirectOnly, DoNotSearchReferencedModels, NestedBreadthFirst, None, RecurseAll }
-    public enum DiscoverComponentTypesOption { All, Auto, Never, No, None, ScanAllSchemasInRegistryAndReferencedFiles, ScanForComponentsUsedInTheFile, Yes }
+    public enum DiscoverComponentTypesOption { All, Auto, Never, No, None, ScanAllSchemasInRegistryAndReferencedFiles, ScanForComponentsUsedInTheFile, Yes, ScanForSchemasStoredInTheFile }
     public enum ModelLoadOption { Always, Explicit }
     public enum DgnECHostType { All, AnyHostOption, Element, File, Unknown }
     [System.Flags] public enum ECQueryProcessFlags { None = 0, SearchAllIntrinsic = 1, SearchAllExtrinsic = 2, SearchAllClasses = 3 }

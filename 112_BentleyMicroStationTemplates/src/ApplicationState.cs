@@ -137,7 +137,7 @@ namespace Bentley.MicroStation.Templates
                 FileMode mode = ((true == readOnly) ? FileMode.Open : FileMode.Create);
                 FileAccess access = ((true == readOnly) ? FileAccess.Read : FileAccess.Write);
 
-                string folder = StandardFileLocations.LocalUserApplicationDataPath;
+                string folder = Bentley.General.Switchboard.StandardFileLocations.LocalUserApplicationDataPath;
 
                 // The extension is appended as given, so it must carry its own dot: "Customize"
                 // plus ".xml" becomes "Customize.xml" in the local user application data folder.

@@ -26,6 +26,7 @@ using Bentley.Internal.MicroStation.Interop;
 using MSWinForms = Bentley.MicroStation.WinForms;
 namespace Bentley.MicroStation.Templates
     {
+        using Session = Bentley.Internal.MicroStation.Session;
     /// <summary>
     /// CustomizeDialog.cs: Customize dialog
     /// </summary>

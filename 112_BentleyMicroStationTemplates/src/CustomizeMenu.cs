@@ -9,6 +9,7 @@ using Bentley.MicroStation.Templates.Support;
 
 namespace Bentley.MicroStation.Templates
     {
+        using Session = Bentley.Internal.MicroStation.Session;
     /// <summary>
     /// Menu bar for the customize dialog. Load must run before Synch or LoadDgnLibMenuItems,
     /// because both dereference the menu item fields that Load creates.

@@ -20,6 +20,7 @@ using Bentley.UI.Controls.WinForms;
 
 namespace Bentley.MicroStation.Templates
 {
+    using Session = Bentley.Internal.MicroStation.Session;
     /// <summary>
     /// Class to manage the element templates tree.
     /// Derives from MultiSelectTreeView to take advantage of its MultiSelect Mode.

@@ -270,7 +270,7 @@ namespace Bentley.MicroStation.Templates
             ToolStripMenuItem sendingItem = sender as ToolStripMenuItem;
             if (sendingItem.Tag != null)
             {
-                Menu.MenuItem propGridMenuItem = sendingItem.Tag as Menu.MenuItem;
+                MenuItem propGridMenuItem = sendingItem.Tag as MenuItem;
                 propGridMenuItem.PerformClick();
             }
         }

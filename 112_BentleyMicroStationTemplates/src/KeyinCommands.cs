@@ -1,5 +1,7 @@
 namespace Bentley.MicroStation.Templates
 {
+    using Session = Bentley.Internal.MicroStation.Session;
+    using MSDocumentOpenMode = Bentley.Ustn.MSDocumentOpenMode;
     using System;
     using System.Collections.Generic;
     using System.Drawing;

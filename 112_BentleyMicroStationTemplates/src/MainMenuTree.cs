@@ -657,7 +657,7 @@ namespace Bentley.MicroStation.Templates
 				m_marker.Clear ();
 			bool	refreshTree				= false;
 
-			foreach (IECPropertyValue propValue in args.ChangePropDescr)
+			foreach (IECPropertyValue propValue in args.PropertyDescriptor)
 				{
 				// Any change to placement fields rebuilds the tree; other changes just update
 				// icons and refresh the menu.

@@ -118,7 +118,7 @@ namespace Bentley.MicroStation.Templates
             if (null == selectedNode)
                 return;
 
-            IECInstance instance = selectedNode.DataTreeNode;
+            ECXDataTreeNode instance = selectedNode.DataTreeNode;
 
             // For the tasks that are common to multiple cases
             if (ToolBoxEntryNodeType.Folder == selectedNode.NodeType)

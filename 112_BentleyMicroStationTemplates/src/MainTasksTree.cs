@@ -641,7 +641,7 @@ namespace Bentley.MicroStation.Templates
             bool imageChanged = false;
             // Only a change to an icon-related property requires reloading the images of selected
             // named tool references.
-            foreach (IECPropertyValue pv in args.ChangePropDescr)
+            foreach (IECPropertyValue pv in args.PropertyDescriptor)
             {
                 if (0 == string.Compare(pv.Property.Name, "NamedToolType", true) ||
                     0 == string.Compare(pv.Property.Name, "Icon", true) ||

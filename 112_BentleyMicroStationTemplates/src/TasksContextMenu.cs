@@ -424,7 +424,7 @@ namespace Bentley.MicroStation.Templates
                         CustomizeDialog parentForm = ParentTree.FindForm() as CustomizeDialog;
                         if (null != parentForm)
                             {
-                            ToolBoxEntryNode referenceNode = TemplateExtensionManager.ToolBoxDataTree.FindNodeByPath(namedReferenceKey, null);
+                            ECXDataTreeNode referenceNode = TemplateExtensionManager.ToolBoxDataTree.FindNodeByPath(namedReferenceKey, null);
                             parentForm.EditToolsUserControl.SelectNodeToEdit(referenceNode);
                             }
                         }

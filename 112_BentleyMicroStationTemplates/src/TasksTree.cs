@@ -689,7 +689,7 @@ namespace Bentley.MicroStation.Templates
 			// when verbose task flag or tool container type is changed the picture in the tree needs to be changed
 			bool toolKeyChanged = false;
 			bool verboseKeyChanged = false;
-			foreach (IECPropertyValue propertyValue in args.ChangePropDescr)
+			foreach (IECPropertyValue propertyValue in args.PropertyDescriptor)
 			{
 				// Property names are compared case-insensitively. Changes to the tool type, icon,
 				// bitmap or task path redraw reference and separator images. A VerboseTask change

@@ -11,6 +11,7 @@ namespace Bentley.MicroStation.Templates
 
     using Bentley.Internal.MicroStation;
     using Bentley.Internal.MicroStation.Elements;
+    using Bentley.MicroStation.Application;
 
     public sealed class TemplateManager : Bentley.General.LongLivedMarshalByRefObject, IDialogManagerToTemplateManager
         {
@@ -60,7 +61,7 @@ namespace Bentley.MicroStation.Templates
             AddIn.LoadAssemblyListByConfigVar
                 ("MS_TEMPLATEEXTENDER_APPS",
                  "TEMPLATEMANAGER",
-                 typeof(InstanceOnLoadAttribute));
+                 typeof(Bentley.Properties.InstanceOnLoadAttribute));
             }
 
         /// <summary>
@@ -124,7 +125,7 @@ namespace Bentley.MicroStation.Templates
             String settingsFilePath = String.Empty;
 
             // Imports are refused when the current element-template file is read-only.
-            if (TemplateManager.ExtensionManager.ElementTemplateDataTree.CurrentFile.IsReadOnly)
+            if (TemplateExtensionManager.ElementTemplateDataTree.CurrentFile.IsReadOnly)
                 {
                 return;
                 }

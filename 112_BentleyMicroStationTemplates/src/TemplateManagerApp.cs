@@ -7,6 +7,7 @@ namespace Bentley.MicroStation.Templates
 
     using Bentley.MicroStation;
     using Bentley.Internal.MicroStation;
+    using Session = Bentley.Internal.MicroStation.Session;
     using Bentley.Internal.MicroStation.Elements;
     using Bentley.MicroStation.Templates.Support;
 

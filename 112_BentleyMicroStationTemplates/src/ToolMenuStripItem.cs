@@ -9,6 +9,7 @@ using Bentley.Internal.MicroStation.Elements;
 using Bentley.UI.Drawing;
 namespace Bentley.MicroStation.Templates
 {
+    using Session = Bentley.Internal.MicroStation.Session;
     public sealed class ToolCommandData
     {
         private string m_displayText;

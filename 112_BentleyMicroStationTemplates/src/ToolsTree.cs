@@ -13,6 +13,7 @@ using Bentley.Internal.MicroStation;
 
 namespace Bentley.MicroStation.Templates
 {
+    using Session = Bentley.Internal.MicroStation.Session;
 	//====================================================================================
 	//
 	// ToolsTree Class for MicroStation CustomUI Configurator
@@ -679,7 +680,7 @@ namespace Bentley.MicroStation.Templates
             // Check for updating tree node icons and tool tips.
             bool updateToolBoxLinks = false;
             bool modifyRscIdOrTaskId = false;
-            foreach (Bentley.ECObjects.Instance.IECPropertyValue propertyValue in args.ChangePropDescr)
+            foreach (Bentley.ECObjects.Instance.IECPropertyValue propertyValue in args.PropertyDescriptor)
             {
                 // NamedToolType, Icon and BitMapType change the tree icons. These three plus
                 // ToolDisplay and BalloonText also need the task tools refreshed. Property names

@@ -979,7 +979,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseXAttributeIter(Bentley.Ustn.Element.ElemHandle.XAttributeIter* iterator)
     {
-        Bentley.Ustn.Element.XAttributeIter* handle = (Bentley.Ustn.Element.XAttributeIter*)((byte*)iterator + 12);
+        XAttributeIter* handle = (XAttributeIter*)((byte*)iterator + 12);
         FreeXAttributeHandle((Bentley.Ustn.Element.XAttributeHandle*)handle);
     }
 
@@ -1063,7 +1063,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseElementDescrList(std.ElementDescrList* list)
     {
-        ReleaseItems(list);
+        ReleaseItems((std.UpdateSequenceVector*)list);
     }
 
     internal static unsafe std.ExpressionList* CopyExpressionList(std.ExpressionList* list)

@@ -915,7 +915,7 @@ internal partial class Module1
 					// The data is applied only when the value is accepted. Otherwise the error
 					// names both the property and the rejected value.
 					BentleyStatus bentleyStatus = markupData.SetConfiguredStringProperty(ecPropertyName, stringArgs[1]);
-					bool flag4 = BentleyStatus.SUCCESS == bentleyStatus;
+					bool flag4 = BentleyStatus.Success == bentleyStatus;
 					if (flag4)
 					{
 						MarkupAddin.SetMarkupDataUI(null, stringArgs[0], markupData);
@@ -1053,7 +1053,7 @@ internal partial class Module1
 		return stringFromResourceList;
 	}
 
-	internal static global::Bentley.ECObjects.Instance.ECInstanceList CollectModelComments(string file, string model, global::Bentley.Markup.CommentType commentType)
+	internal unsafe static global::Bentley.ECObjects.Instance.ECInstanceList CollectModelComments(string file, string model, global::Bentley.Markup.CommentType commentType)
 	{
 		global::Bentley.ECObjects.Instance.ECInstanceList result;
 		// The model is opened just for this call and disposed on return. An invalid model gives

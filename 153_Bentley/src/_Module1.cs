@@ -1,7 +1,7 @@
 /// <summary>
-/// Module-level functions of the assembly: the native ones are the CAD host's (stubs/Bentley.Ustn's UstnNativeModule).
+/// Module-level functions of the assembly: the native ones are the CAD host's (stubs/Bentley.MicroStation's MarkupNativeModule).
 /// </summary>
-internal partial class Module1 : Bentley.Ustn.UstnNativeModule
+internal partial class Module1 : Bentley.MicroStation.MarkupNativeModule
 {
 	/// <summary>Set while the add-in activates a model itself, so its model-change handler skips that change.</summary>
 	internal static bool g_isActivatingModel;

@@ -133,7 +133,7 @@ namespace Bentley.MarkupManager
 
             // The configured property with the same name as the column supplies the label. A null
             // or empty label keeps the localized header.
-            string userPropertyLabel = MarkupAddin.Config.get_Property(userName).DisplayLabel;
+            string userPropertyLabel = MarkupAddin.Config[userName].DisplayLabel;
             if (!String.IsNullOrEmpty(userPropertyLabel))
             {
                 column.Name = userPropertyLabel;

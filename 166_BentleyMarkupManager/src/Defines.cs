@@ -113,12 +113,6 @@ namespace Bentley.MarkupManager
         public const string AppListViewColumnPosition = "Column{0}Position";
         }
 
-    public delegate void SubItemEndEditingEventHandler(object sender, SubItemEndEditingEventArgs e);
-
-    public delegate void SubItemEventHandler(object sender, SubItemEventArgs e);
-
-    internal delegate void TemplateEventHandler(object sender, TemplateEventArgs e);
-
     /// <summary>
     /// Selection filter of the markup list.
     /// </summary>

@@ -81,12 +81,12 @@ namespace Bentley.MarkupManager
 
             m_openTimer = new System.Windows.Forms.Timer();
             m_openTimer.Interval = 500;
-            m_openTimer.Tick += new EventHandler(OnMainFormOpen);
+            m_openTimer.Tick += new System.EventHandler(OnMainFormOpen);
             m_openTimer.Enabled = false;
 
             m_refreshTimer = new System.Windows.Forms.Timer();
             m_refreshTimer.Interval = 500;
-            m_refreshTimer.Tick += new EventHandler(OnMainFormRefresh);
+            m_refreshTimer.Tick += new System.EventHandler(OnMainFormRefresh);
             m_refreshTimer.Enabled = false;
 
             m_isMarkupBrowserMode = 
@@ -247,7 +247,7 @@ namespace Bentley.MarkupManager
         }
 
 
-        protected override int Run(string[] commandLineArgs)
+        public override int Run(string[] commandLineArgs)
         {
 			KeyinCommands.Open(String.Empty);
             return 0;
@@ -276,7 +276,7 @@ namespace Bentley.MarkupManager
             s_app.ModelChangedEvent += new ModelChangedEventHandler(s_app.app_ModelChangedCallback);
             s_app.ElementUndoRedoEvent += new ElementUndoRedoEventHandler(s_app.app_OnElementUndoRedo);
 
-            MainForm.Disposed += new EventHandler(s_app.mainForm_Disposed);
+            MainForm.Disposed += new System.EventHandler(s_app.mainForm_Disposed);
         }
 
 
@@ -390,7 +390,7 @@ namespace Bentley.MarkupManager
                     msDocument = docManager.DocumentFromMoniker(
                         moniker, 
                         0, 
-                        Internal.MicroStation.MSDocumentOpenMode.msDocumentOpenMode_Read);
+                        Bentley.Ustn.MSDocumentOpenMode.ReadOnly);
 
                     if (msDocument != null)
                     {
@@ -507,7 +507,7 @@ namespace Bentley.MarkupManager
                     msDocument = docManager.DocumentFromMoniker(
                         moniker, 
                         0, 
-                        Internal.MicroStation.MSDocumentOpenMode.msDocumentOpenMode_Read);
+                        Bentley.Ustn.MSDocumentOpenMode.ReadOnly);
 
                     if (msDocument != null)
                     {
@@ -794,7 +794,7 @@ namespace Bentley.MarkupManager
                                     msDocument = docManager.DocumentFromMoniker(
                                         docMoniker,
                                         0,
-                                        Internal.MicroStation.MSDocumentOpenMode.msDocumentOpenMode_Read);
+                                        Bentley.Ustn.MSDocumentOpenMode.ReadOnly);
                                     
                                     // A partial checkout is fetched so the overlay's markups can
                                     // be read locally.
@@ -1027,12 +1027,12 @@ namespace Bentley.MarkupManager
                 MarkupSettings markupSettings = new MarkupSettings(MarkupAddin.PersistentSettings);
                 PathList useablePathList = new PathList();
 
-                if ((markupSettings.SearchPathSource & SearchPathSource.CfgVar) != 0)
+                if ((markupSettings.SearchPathSource & PathSource.CfgVar) != 0)
                 {
                     useablePathList.Add(markupSettings.CfgVarPaths);
                 }
 
-                if ((markupSettings.SearchPathSource & SearchPathSource.DocumentManager) != 0)
+                if ((markupSettings.SearchPathSource & PathSource.Dialog) != 0)
                 {
                     useablePathList.Add(markupSettings.DialogPaths);
                 }

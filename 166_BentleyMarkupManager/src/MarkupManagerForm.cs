@@ -17,7 +17,6 @@ using Bentley.Windowing.Docking;
 using Bentley.Interop.MicroStationDGN; // For MicroStation COM interfaces
 using BIM = Bentley.Interop.MicroStationDGN;
 using Bentley.Internal.MicroStation.Interop;
-using Bentley.MicroStation.Commands;
 using Bentley.MicroStation.Print;
 using Bentley.MicroStation.PrintAPI;
 using Bentley.Internal.MicroStation;
@@ -2797,9 +2796,9 @@ namespace Bentley.MarkupManager
             string strUser4 = data.User4;
 
             // Make sure that it's not already in the list
-            foreach (ListViewItem item in markupListView.Items)
+            foreach (ListViewItem existing in markupListView.Items)
                 {
-                string tag = item.Tag.ToString();
+                string tag = existing.Tag.ToString();
                 // The existing tag is parsed inline with the same "id;file;..." layout that
                 // GetFileNameFromTag expects.
                 string itemID = tag.Substring(0, tag.IndexOf(';'));
@@ -2807,7 +2806,7 @@ namespace Bentley.MarkupManager
                 fileName = fileName.Substring(0, fileName.IndexOf(';'));
                 // A match needs the same file (compared without case) and the same markup name
                 // (compared with case). Only then is the id compared.
-                if (fileName.Equals(strFilename, StringComparison.CurrentCultureIgnoreCase) && item.Text.Equals (strMarkupName) )
+                if (fileName.Equals(strFilename, StringComparison.CurrentCultureIgnoreCase) && existing.Text.Equals (strMarkupName) )
                     {
                     if (itemID.Equals(strMarkupID, StringComparison.CurrentCultureIgnoreCase))
                         {
@@ -2819,7 +2818,7 @@ namespace Bentley.MarkupManager
                         // Remove duplicate item.  This can happen when someone saves and re-opens the overlay, which doesn't actually delete
                         // the markups, but just marks them as deleted.  The RangeAnalyzer will notice the markup as deleted and put it back
                         // in the list.
-                        markupListView.Items.Remove(item);
+                        markupListView.Items.Remove(existing);
                         // Protect against another process adding the same duplicate while we're refreshing the list.
                         break;
                         }
@@ -3023,7 +3022,7 @@ namespace Bentley.MarkupManager
                     }
                 markupBuilder.Append(columns[i]);
                 }
-            markupBuilder.Append (Environment.NewLine);
+            markupBuilder.Append (System.Environment.NewLine);
 
             foreach (ListViewItem item in markupListView.Items)
                 {
@@ -3055,7 +3054,7 @@ namespace Bentley.MarkupManager
                         markupBuilder.Append("\"" + item.SubItems[i].Text + "\"");
                         }
                     }
-                markupBuilder.Append (Environment.NewLine);
+                markupBuilder.Append (System.Environment.NewLine);
                 }
 
             return markupBuilder;
@@ -3519,7 +3518,7 @@ namespace Bentley.MarkupManager
 
         private int PopulateMarkupConfigPropertyCombo(ComboBox comboBox, string name, string currentValue)
             {
-            MarkupConfigProperty prop = Markup.MarkupAddin.Config.get_Property(name);
+            MarkupConfigProperty prop = Markup.MarkupAddin.Config[name];
 
             // 0 means "no value list". The caller then edits with a plain text box.
             if ( null == prop)

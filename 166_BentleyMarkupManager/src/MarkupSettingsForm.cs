@@ -10,7 +10,6 @@ using Bentley.Markup;
 using Bentley.UI.Controls.WinForms;
 
 using Bentley.Internal.MicroStation;
-using Bentley.MicroStation.General;
 using Bentley.Internal.MicroStation.Interop;
 
 using Bentley.MicroStation.WinForms;
@@ -237,11 +236,11 @@ namespace Bentley.MarkupManager
 
             switch (this.m_settings.SearchPathSource)
             {
-                case PathSource.CFG_VAR:
+                case PathSource.CfgVar:
                     this.searchPathComboBox.SelectedIndex = 0; break;
-                case PathSource.BOTH:
+                case PathSource.CfgVarAndDialog:
                     this.searchPathComboBox.SelectedIndex = 1; break;
-                case PathSource.DIALOG:
+                case PathSource.Dialog:
                     this.searchPathComboBox.SelectedIndex = 2; break;
             }
 
@@ -288,8 +287,8 @@ namespace Bentley.MarkupManager
             toggle.Click += clickHandler;
             toggle.AutoCheck = false;
             toggle.AutoSize = true;
-            toggle.CheckedPresentationMode = CheckedPresentationMode.Default;
-            toggle.BorderDrawOption = BorderDrawOption.AnimateOutLineOnEnterAndLeave;
+            toggle.CheckedPresentationMode = CheckedPresentationMode.Full;
+            toggle.BorderDrawOption = BorderDrawOption.HoverOnly;
             toggle.TabIndex = btn.TabIndex;
 
             var parent = btn.Parent;
@@ -385,7 +384,7 @@ namespace Bentley.MarkupManager
                 opts.SetOpenCreate(FileListAttr.ONLY_DIRECTORIES);
                 opts.SetDialogTitle(MarkupManagerAddIn.GetLocalizedString("LABEL_DialogTitleSelectMarkupsPath"));
                 path = mgr.OpenFolderDialog(opts, FileListAttr.ONLY_DIRECTORIES,
-                                            null, MSDocumentOpenMode.OpenReadOnly);
+                                            null, Bentley.Ustn.MSDocumentOpenMode.ReadOnly);
                 if (path != null)
                 {
                     this.m_settings.DialogPaths.Add(path.GetDisplayName());
@@ -428,7 +427,7 @@ namespace Bentley.MarkupManager
                     FileListAttr dialogOption = FileListAttr.WITH_DGN_EXTENSION | FileListAttr.IGNORE_EXTENSION |
                             FileListAttr.WITH_NON_DGNLIB_EXTENSION | FileListAttr.INCLUDE_OUTSIDE_SPECIFIED_DIRECTORY;
 
-                    MSDocument selectedDoc = mgr.OpenDocumentDialog(options, dialogOption, MSDocumentOpenMode.OpenReadWrite);
+                    MSDocument selectedDoc = mgr.OpenDocumentDialog(options, dialogOption, Bentley.Ustn.MSDocumentOpenMode.ReadWrite);
                     if (selectedDoc == null)
                     {
                         return;
@@ -508,15 +507,15 @@ namespace Bentley.MarkupManager
             switch (index)
             {
                 case 0:
-                    this.m_settings.SearchPathSource = PathSource.CFG_VAR; break;
+                    this.m_settings.SearchPathSource = PathSource.CfgVar; break;
                 case 1:
-                    this.m_settings.SearchPathSource = PathSource.BOTH; break;
+                    this.m_settings.SearchPathSource = PathSource.CfgVarAndDialog; break;
                 case 2:
-                    this.m_settings.SearchPathSource = PathSource.DIALOG; break;
+                    this.m_settings.SearchPathSource = PathSource.Dialog; break;
             }
 
             // Get paths to load
-            if (this.m_settings.SearchPathSource == PathSource.CFG_VAR)
+            if (this.m_settings.SearchPathSource == PathSource.CfgVar)
             {
                 paths = this.m_settings.CfgVarPaths;
                 this.markupsPathBrowseIconToggle.Enabled = false;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Threading;
 using Bentley.MicroStation.Print;
 using Bentley.Print;
-using Bentley.MicroStation.General;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Bentley.MarkupManager
@@ -111,7 +110,7 @@ namespace Bentley.MarkupManager
             // Severities other than Error, Info and Warning show no icon.
             if (message.Severity == UserMessageSeverity.Error)
                 icon = MessageBoxIcon.Error;
-            else if (message.Severity == UserMessageSeverity.Info)
+            else if (message.Severity == UserMessageSeverity.Information)
                 icon = MessageBoxIcon.Information;
             else if (message.Severity == UserMessageSeverity.Warning)
                 icon = MessageBoxIcon.Warning;
@@ -181,7 +180,7 @@ namespace Bentley.MarkupManager
                         break;
 
                     case UserMessageSeverity.Warning:
-                    case UserMessageSeverity.Info:
+                    case UserMessageSeverity.Information:
                         Bentley.MicroStation.Application.MessageCenter.ShowInfoMessage(message.Text, message.Details, false);
                         break;
                     }

@@ -443,19 +443,19 @@ namespace Bentley.MarkupManager
         {
             // Each filter keyin requires the main form to be open; the enum is passed as its
             // integer value.
-            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)MarkupFilterType.FILTER_ACTIVE);
+            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)selectedFilter.Active);
         }
         //===============================================================
 
         public static void FilterRelated(String unparsed)
         {
-            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)MarkupFilterType.FILTER_RELATED);
+            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)selectedFilter.Related);
         }
         //===============================================================
 
         public static void FilterAll(String unparsed)
         {
-            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)MarkupFilterType.FILTER_ALL);
+            MarkupManagerAddIn.MainForm.SetSelectedMarkupFilter((int)selectedFilter.All);
         }
 
         //===============================================================

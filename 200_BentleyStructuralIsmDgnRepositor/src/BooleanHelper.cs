@@ -10,11 +10,11 @@ using Bentley.EC.Persistence.Query;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.DgnEC;
-using Bentley.DgnPlatformNET.ECInterop;
 using Bentley.DgnPlatformNET.FileIO;
-using Bentley.DgnPlatformNET.Profiles;
 using System.Runtime.InteropServices;
 using Bentley.Structural.Ism.GeometryUtils;
+using DTransform3d = Bentley.GeometryNET.DTransform3d;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
   {

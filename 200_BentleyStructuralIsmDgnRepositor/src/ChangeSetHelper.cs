@@ -297,7 +297,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          newRelationshipCount = 0;
          newInstanceCount = 0;
          // Relationship instances in each enumeration are counted apart from plain instances.
-         foreach (IECInstance instance in changeSet.GetEnumerable (ChangeSetEnumeratorFlags.All_StagedNew))
+         foreach (IECInstance instance in changeSet.GetEnumerable (IsmChangeSetFlags.All_StagedNew))
             {
             IECRelationshipInstance instance_ = instance as IECRelationshipInstance;
             if (null != instance_)
@@ -309,7 +309,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          int relationship_Count = 0;
          // Modified relationships have no output parameter and are kept only for the total check
          // below.
-         foreach (IECInstance instance in changeSet.GetEnumerable (ChangeSetEnumeratorFlags.All_StagedModified))
+         foreach (IECInstance instance in changeSet.GetEnumerable (IsmChangeSetFlags.All_StagedModified))
             {
             IECRelationshipInstance instance1 = instance as IECRelationshipInstance;
             if (null != instance1)
@@ -319,7 +319,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
             }
          deletedRelationshipCount = 0;
          deletedInstanceCount = 0;
-         foreach (IECInstance instance in changeSet.GetEnumerable (ChangeSetEnumeratorFlags.All_Deleted))
+         foreach (IECInstance instance in changeSet.GetEnumerable (IsmChangeSetFlags.All_Deleted))
             {
             IECRelationshipInstance instance2 = instance as IECRelationshipInstance;
             if (null != instance2)
@@ -330,7 +330,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          int others_Count = 0;
          // Staged-deleted entries are counted only so that the total below can be compared with
          // changeSet.Count.
-         foreach (IECInstance instance in changeSet.GetEnumerable (ChangeSetEnumeratorFlags.All_StagedDeleted))
+         foreach (IECInstance instance in changeSet.GetEnumerable (IsmChangeSetFlags.All_StagedDeleted))
             {
             others_Count = others_Count + 1;
             }
@@ -391,7 +391,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          // Always returns a list, empty when nothing matches.
          List<string> instanceIds = new List<string>();
          
-         foreach (IECInstance instance in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.All_StagedNew))
+         foreach (IECInstance instance in changeSet.GetEnumerable(IsmChangeSetFlags.All_StagedNew))
             {
             IECRelationshipInstance relationship = instance as IECRelationshipInstance;
             // Relationship instances are skipped, so only plain instances of the listed classes
@@ -465,7 +465,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          {
          List<string> instanceIds = new List<string>();
 
-         foreach (IECInstance instance in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.All_StagedModified))
+         foreach (IECInstance instance in changeSet.GetEnumerable(IsmChangeSetFlags.All_StagedModified))
             {
             IECRelationshipInstance relationship = instance as IECRelationshipInstance;
             // Relationships are skipped here; relationship changes are handled by
@@ -505,10 +505,10 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          switch (relationshipState)
             {
             case ChangeSetElementState.New:
-               changeSetEnumeratorFlags = ChangeSetEnumeratorFlags.All_StagedNew;
+               changeSetEnumeratorFlags = IsmChangeSetFlags.All_StagedNew;
                break;
             case ChangeSetElementState.Deleted:
-               changeSetEnumeratorFlags = ChangeSetEnumeratorFlags.All_Deleted;
+               changeSetEnumeratorFlags = IsmChangeSetFlags.All_Deleted;
                break;
             default:
                // Only New and Deleted map to an enumeration; any other state gives null, which the
@@ -586,7 +586,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                                               IList<string> propertyNames,
                                               IList<string> propertyNamesToIgnore)
          {
-         foreach (IECInstance instance in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.All_StagedModified))
+         foreach (IECInstance instance in changeSet.GetEnumerable(IsmChangeSetFlags.All_StagedModified))
             {
             IECRelationshipInstance relationship = instance as IECRelationshipInstance;
             if (null != relationship)
@@ -678,7 +678,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
          // either the relationship's source or target
          // as said in relationship names to look for.
          if (null != relationshipNames && 0 != relationshipNames.Count)
-            foreach (IECInstance instance in changeSet.GetEnumerable(ChangeSetEnumeratorFlags.All_Added_And_Removed))
+            foreach (IECInstance instance in changeSet.GetEnumerable(IsmChangeSetFlags.All_Added_And_Removed))
                {
                IECRelationshipInstance relationship = instance as IECRelationshipInstance;
                if (null == relationship)

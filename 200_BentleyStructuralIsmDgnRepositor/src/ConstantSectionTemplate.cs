@@ -5,9 +5,13 @@ using Bentley.GeometryNET;
 using Bentley.DgnPlatform;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Structural.Ism.ApiImp;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// This is the class that produces a constant section ism solid
     /// </summary>

@@ -6,6 +6,10 @@ using Bentley.GeometryNET;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     /// <summary>
     /// Computes end placements and orientation vectors along member centre-line curves, plus key
     /// points on arcs; every method is static and reports failure through its return value.

@@ -97,7 +97,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
             return true;
         }
 
-        public CurveMemberParameters(DgnPlatformNET.FileIO.DgnModel dgnModel, ECObjectsValue::IECInstance curveMember)
+        public CurveMemberParameters(DgnPlatformNET.DgnModel dgnModel, ECObjectsValue::IECInstance curveMember)
             : this()
         {
             // m_locationM keeps the stored coordinates. m_location is a clone changed by the

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using Bentley.Geometry.Common;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.DgnPlatformNET;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
   {

@@ -5,6 +5,7 @@ using Bentley.Structural.Ism.GeometryUtils;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// Holds one piece of detail for drawing a force arrow.
     /// </summary>

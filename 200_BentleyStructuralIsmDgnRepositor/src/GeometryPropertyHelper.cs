@@ -6,6 +6,9 @@ using Bentley.Collections;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using MSBsplineCurve = Bentley.GeometryNET.MSBsplineCurve;
 	internal partial class GeometryPropertyHelper
 	{
 		/// <summary>

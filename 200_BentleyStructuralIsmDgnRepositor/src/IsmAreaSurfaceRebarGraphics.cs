@@ -12,9 +12,12 @@ using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.Ism.ApiImp;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// Produces DgnV8 graphical representation of an ISM AreaSurfaceRebar
     /// </summary>

@@ -5,9 +5,11 @@ using Bentley.GeometryNET;
 using Bentley.ECObjects.Instance;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.DgnPlatformNET;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     [Bentley.ECSystem.Extensibility.ECExtension]
     public class IsmCartesianGridLineGraphics : IsmGridLineGraphics
     {

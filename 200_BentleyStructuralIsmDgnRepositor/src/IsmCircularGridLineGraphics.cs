@@ -5,9 +5,11 @@ using Bentley.GeometryNET;
 using Bentley.ECObjects.Instance;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.DgnPlatformNET;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
     [Bentley.ECSystem.Extensibility.ECExtension]
     public class IsmCircularGridLineGraphics : IsmGridLineGraphics
     {

@@ -10,6 +10,7 @@ using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.Ism.ApiImp;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {

@@ -5,12 +5,8 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		using Bentley.DgnPlatformNET.Elements;
 		using Bentley.ECObjects.Instance;
 		using Bentley.Geometry.Common;
-		using Bentley.Geometry.SolidModeling;
 		using Api = Bentley.Structural.Ism.Api_5_0;
-		using CommonUnits = Bentley.Structural.Ism.CommonUnits;
-		using Units = Bentley.Structural.Ism.StructuralUnits;
 		using Geom = Bentley.Geometry;
-		using Measure = Bentley.Structural.Ism.Measurement;
 		using Dgn = Bentley.DgnPlatformNET;
 
 		/// <summary>
@@ -50,7 +46,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 			public virtual void OnInsertInstance
 				(
-				Dgn.FileIO.DgnModel dgnModel,
+				Dgn.DgnModel dgnModel,
 				IECInstance instance
 				)
 				{
@@ -62,7 +58,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 			public virtual void OnUpdateInstance
 				(
-				Dgn.FileIO.DgnModel dgnModel,
+				Dgn.DgnModel dgnModel,
 				IECInstance instance,
 				EC.Persistence.ChangeSet changeSet
 				)
@@ -87,7 +83,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 			public virtual void OnDeleteInstance
 				(
-				Dgn.FileIO.DgnModel dgnModel,
+				Dgn.DgnModel dgnModel,
 				IECInstance instance
 				)
 				{

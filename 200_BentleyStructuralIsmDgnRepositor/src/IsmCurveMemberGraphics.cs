@@ -6,7 +6,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
 using Bentley.DgnPlatform;
-using Bentley.DgnPlatform.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
 
 using Bentley.EC.Persistence.Query;
@@ -18,14 +17,20 @@ using Bentley.ECSystem.Extensibility;
 using Bentley.Structural.Ism.DgnRepository.Support;
 using System.Collections.Generic;
 using System.Linq;
-using Bentley.Geometry.Common.Internal;
-using Bentley.Structural.Ism.ApiImp.Entities.ExdModel;
 
-using DgnModel = Bentley.DgnPlatformNET.FileIO.DgnModel;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 using ChangeSet = Bentley.EC.Persistence.ChangeSet;
+using DVector3d = Bentley.GeometryNET.DVector3d;
+using DTransform3d = Bentley.GeometryNET.DTransform3d;
+using DMatrix3d = Bentley.GeometryNET.DMatrix3d;
+using ElementAgenda = Bentley.DgnPlatform.ElementAgenda;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint2d = Bentley.GeometryNET.DPoint2d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     /// <summary>
     /// The CurveMemberGraphics class contains all of the code that is necessary
     /// to create MicroStation element graphics for curve member instances.

@@ -6,12 +6,12 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 	using Bentley.DgnPlatformNET;
 	using Bentley.ECSystem.Extensibility;
 	using Bentley.Geometry.Common;
-	using Bentley.Geometry.SolidModeling;
 	using Bentley.GeometryNET;
 	using Bentley.Structural.Ism.GeometryUtils;
-	using Ism = Bentley.Structural.Ism.GeometryUtils.IsmSchemaConstants;
+	using Ism = Bentley.Structural.Ism.DgnRepository.Support.IsmSchemaConstants;
 	using Dgn = Bentley.DgnPlatformNET;
 	using Geom = Bentley.GeometryNET;
+	using CurveVector = Bentley.GeometryNET.CurveVector;
 
 	public partial class IsmCurveSupportGraphics
 		{
@@ -23,7 +23,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		private unsafe bool CreateRestraintAlongLineSegment
 			(
 			Bentley.DgnPlatform.EditElementHandle*		eeh,
-			Dgn.FileIO.DgnModel							dgnModel,
+			Dgn.DgnModel							dgnModel,
 			ref Geom.DSegment3d							lineSegment,
 			string										templateName,
 			CurveVector									profile,
@@ -186,7 +186,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// </summary>
 
 		[return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
-		private static unsafe bool CreateRestraintSymbolComponents (Bentley.DgnPlatform.ElementAgenda* components, Dgn.FileIO.DgnModel dgnModel, object userArg)
+		private static unsafe bool CreateRestraintSymbolComponents (Bentley.DgnPlatform.ElementAgenda* components, Dgn.DgnModel dgnModel, object userArg)
 			{
 			// The user argument must be the profile CurveVector; anything else fails the build.
 			CurveVector profile = userArg as CurveVector;

@@ -7,9 +7,12 @@ using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.ECObjects.Instance;
 using Bentley.GeometryNET;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// Provides graphics for custom grid instances
     /// </summary>

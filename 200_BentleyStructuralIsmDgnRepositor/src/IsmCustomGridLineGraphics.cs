@@ -2,6 +2,7 @@ using Bentley.ECObjects.Instance;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.GeometryNET;
 using Bentley.DgnPlatformNET;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {

@@ -15,7 +15,10 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
     using Bentley.DgnECPlugin;
     using Bentley.Structural.Ism;
     using System.Runtime.InteropServices;
-    using Bentley.Structural.Ism.GraphicsLayering;    
+    using DgnRepositoryConnection = Bentley.DgnECPlugin.DgnRepositoryConnection;
+    using DgnModel = Bentley.DgnPlatformNET.DgnModel;
+    using DgnFile = Bentley.DgnPlatformNET.DgnFile;
+    using DgnRepositoryConnectionAccessor = Bentley.DgnECPlugin.DgnRepositoryConnectionAccessor;
     /// <summary>
     /// IsmDgnGraphicsProducer manages the production of graphical DgnElements
     /// representing ISM model instances.

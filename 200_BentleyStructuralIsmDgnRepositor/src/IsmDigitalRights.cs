@@ -5,20 +5,21 @@ using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.FileIO;
 
 using DgnPlatform = Bentley.DgnPlatform;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
   {
   public static partial class IsmDigitalRights
     {
-    [DllImport ("DgnPlatform.dll", CallingConvention=CallingConvention.Cdecl)]
-    [return: MarshalAs (UnmanagedType.U1)]
-    private unsafe extern static bool mdlDgnFileObj_checkDigitalRightPermission (DgnPlatform.DgnFile* dgnFile, DgnPlatform.DgnFile.DigitalRight right);
+    // DgnPlatform.dll's digital-rights entry points, reached through the CAD host stand-in.
+    private unsafe static bool mdlDgnFileObj_checkDigitalRightPermission (DgnPlatform.DgnFile* dgnFile, DgnPlatform.DgnFile.DigitalRight right)
+      { return DgnPlatform.IsmDigitalRightsNatives.mdlDgnFileObj_checkDigitalRightPermission (dgnFile, right); }
 
-    [DllImport ("DgnPlatform.dll", CallingConvention=CallingConvention.Cdecl)]
-    private unsafe extern static int  mdlDrm_makeWriteable (DgnPlatform.DgnFileBase* dgnFile);
+    private unsafe static int  mdlDrm_makeWriteable (DgnPlatform.DgnFileBase* dgnFile)
+      { return DgnPlatform.IsmDigitalRightsNatives.mdlDrm_makeWriteable (dgnFile); }
 
-    [DllImport ("DgnPlatform.dll", CallingConvention=CallingConvention.Cdecl)]
-    private unsafe extern static void mdlDrm_notifyFileRightsAboutToChange (DgnPlatform.DgnFileBase* dgnFile, DgnPlatform.DgnSaveReasons saveReasons, double percentComplete);
+    private unsafe static void mdlDrm_notifyFileRightsAboutToChange (DgnPlatform.DgnFileBase* dgnFile, DgnPlatform.DgnSaveReasons saveReasons, double percentComplete)
+      { DgnPlatform.IsmDigitalRightsNatives.mdlDrm_notifyFileRightsAboutToChange (dgnFile, saveReasons, percentComplete); }
 
     /// <summary>
     /// Makes the file writable: it checks the permission, makes the file writeable, then sends the

@@ -11,7 +11,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.EC.Persistence.Query;
 
-using DgnModel = Bentley.DgnPlatformNET.FileIO.DgnModel;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {

@@ -10,10 +10,11 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.EC.Persistence.Query;
 
-using DgnModel = Bentley.DgnPlatformNET.FileIO.DgnModel;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// Ism graphics producer for FeatureSubtraction instances.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Bentley.Structural.Ism.Api;
-using Bentley.Structural.Ism.Api.Model;
 
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
@@ -11,8 +10,6 @@ using Bentley.ECSystem.Extensibility;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Instance;
 
-using Bentley.DgnEC.Persistence.Query;
-using Bentley.EC.Persistence.ChangeSummary;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 
@@ -22,11 +19,15 @@ using Bentley.DgnPlatformNET.FileIO;
 
 using MSEditElementHandle = Bentley.DgnPlatform.EditElementHandle;
 using MSElementHandle = Bentley.DgnPlatform.ElementHandle;
-using MSElementRefP = Bentley.DgnPlatform.ElementRefP;
 using MSModelRef = Bentley.DgnPlatform.DgnModelRef;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     internal partial class IsmForceMemberLoadGraphics
     {
         // Statics ===========================================================

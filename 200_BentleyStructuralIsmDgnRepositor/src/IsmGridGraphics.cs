@@ -10,10 +10,13 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.GeometryNET;
 
-using DgnModel = Bentley.DgnPlatformNET.FileIO.DgnModel;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     #region IsmGridGraphics
     /// <summary>
     /// Base class for Ism gird graphics producers.

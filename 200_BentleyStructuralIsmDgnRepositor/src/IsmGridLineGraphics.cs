@@ -7,9 +7,13 @@ using Bentley.GeometryNET;
 using Bentley.DgnPlatform;
 using Bentley.ECSystem.Extensibility;
 using Bentley.EC.Persistence;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// A base class for IsmGridLineGraphics types.  Provides graphics creation support appropriate for any GridLine instance.
     /// </summary>

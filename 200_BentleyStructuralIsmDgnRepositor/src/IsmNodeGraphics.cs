@@ -5,8 +5,8 @@ using Bentley.EC.Persistence;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using System.Runtime.InteropServices;
-using Bentley.Structural.Ism.EC;
 using Bentley.ECSystem.Extensibility;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 	{

@@ -10,9 +10,13 @@ using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.Ism.ApiImp;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
     /// <summary>
     /// This is a base class for a set of classes that produce graphical representations. The base class is never complete
     /// because each producer has specific requirement as to what class is being implemented. It also provides static helper functions

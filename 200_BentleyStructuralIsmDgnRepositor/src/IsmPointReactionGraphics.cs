@@ -7,13 +7,14 @@ using Bentley.ECObjects.Schema;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bentley.Structural.Ism.EC;
 using Bentley.GeometryNET;
 using Bentley.DgnPlatform;
 using Bentley.ECSystem.Extensibility;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 	{
+    using CurveVector = Bentley.GeometryNET.CurveVector;
 	/// <summary>
 	/// Produces the "primary" graphics for a PointReaction
 	/// </summary>

@@ -9,10 +9,9 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 	using Bentley.ECObjects.Schema;
 	using Bentley.ECSystem.Extensibility;
 	using Bentley.Geometry.Common;
-	using Bentley.Geometry.SolidModeling;
 	using Bentley.GeometryNET;
 	using Bentley.Structural.Ism.GeometryUtils;
-	using Ism = Bentley.Structural.Ism.GeometryUtils.IsmSchemaConstants;
+	using Ism = Bentley.Structural.Ism.DgnRepository.Support.IsmSchemaConstants;
 	using Dgn = Bentley.DgnPlatformNET;
 	using Geom = Bentley.GeometryNET;
 
@@ -51,7 +50,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		public virtual unsafe bool CreateGraphicRepresentation
 			(
 			Bentley.DgnPlatform.EditElementHandle*	eeh,
-			Dgn.FileIO.DgnModel			dgnModel,
+			Dgn.DgnModel			dgnModel,
 			IECInstance						instance
 			)
 			{
@@ -78,7 +77,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 			(
 			EditElementHandle*			eeh,
 			ElementHandle *				existingEh,
-			Dgn.FileIO.DgnModel			dgnModel,
+			Dgn.DgnModel			dgnModel,
 			IECInstance						instance,
 			EC.Persistence.ChangeSet	changeSet
 			)
@@ -92,7 +91,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// Gets a list of instances in the changeset that need to be graphically updated.
 		/// </summary>
 
-		public virtual IList<string> FindWhatNeedsUpdating (EC.Persistence.ChangeSet changeSet, Dgn.FileIO.DgnModel dgnModel, IECSchema ismSchema)
+		public virtual IList<string> FindWhatNeedsUpdating (EC.Persistence.ChangeSet changeSet, Dgn.DgnModel dgnModel, IECSchema ismSchema)
 			{
 			ChangeSetHelper.InstancesToFind  findInstances = new ChangeSetHelper.InstancesToFind (ChangeSetHelper.InstanceChangeState.NewOrModified);
 

@@ -5,9 +5,9 @@ using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
-using Bentley.Structural.Ism.EC;
 using System.Collections.Generic;
 using Bentley.ECSystem.Extensibility;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 	{

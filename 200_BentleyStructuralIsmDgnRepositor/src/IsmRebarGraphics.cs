@@ -8,14 +8,16 @@ using Bentley.ECObjects.Schema;
 using Bentley.Geometry.Common;
 using Bentley.GeometryNET;
 using Bentley.Structural.Ism.DgnRepository.Support;
-using Bentley.Structural.Ism.EC;
 using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
     {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     internal class IsmRebarGraphics
         {
         #region protected operations

@@ -1,6 +1,7 @@
 using System;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.ECObjects.Instance;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {

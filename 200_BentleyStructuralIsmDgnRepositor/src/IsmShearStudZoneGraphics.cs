@@ -5,7 +5,6 @@ using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
 using Bentley.DgnPlatform;
-using Bentley.DgnPlatform.MstnPlatformNET;
 using Bentley.DgnPlatformNET;
 
 using Bentley.EC.Persistence.Query;
@@ -15,10 +14,9 @@ using Bentley.GeometryNET;
 
 using Bentley.ECSystem.Extensibility;
 
-using Bentley.Structural.Ism.ApiImp.Entities.ExdModel;
 using Bentley.Structural.Ism.DgnRepository.Support;
 
-using DgnModel = Bentley.DgnPlatformNET.FileIO.DgnModel;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 using ChangeSet = Bentley.EC.Persistence.ChangeSet;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support

@@ -8,13 +8,18 @@ using Bentley.EC.Persistence;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.Structural.Ism.DgnECPlugin;
-using Bentley.ECObjects.Schema.PropertyValues;
 using Bentley.GeometryNET;
 using Bentley.Structural.Ism.ApiImp;
 using Bentley.Geometry.Common;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
+    using DSegment3d = Bentley.GeometryNET.DSegment3d;
+    using DMatrix4d = Bentley.GeometryNET.DMatrix4d;
    #region IsmSteelDeckPatternParameters
 
    /// <summary>

@@ -33,7 +33,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 		public virtual void OnInsertInstance
 			(
-			Dgn.FileIO.DgnModel dgnModel,
+			Dgn.DgnModel dgnModel,
 			IECInstance instance
 			)
 			{
@@ -45,7 +45,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 		public virtual void OnUpdateInstance
 			(
-			Dgn.FileIO.DgnModel dgnModel,
+			Dgn.DgnModel dgnModel,
 			IECInstance instance,
 			EC.Persistence.ChangeSet changeSet
 			)
@@ -70,7 +70,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 		public virtual void OnDeleteInstance
 			(
-			Dgn.FileIO.DgnModel dgnModel,
+			Dgn.DgnModel dgnModel,
 			IECInstance instance
 			)
 			{

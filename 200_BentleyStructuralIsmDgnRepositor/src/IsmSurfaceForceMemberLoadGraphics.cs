@@ -8,13 +8,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Bentley.Structural.Ism.EC;
 using Bentley.GeometryNET;
 using Bentley.DgnPlatform;
 using Bentley.ECSystem.Extensibility;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 	{
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
 	/// <summary>
 	/// Produces the "primary" graphics for a SurfaceForceMemberLoad
 	/// </summary>

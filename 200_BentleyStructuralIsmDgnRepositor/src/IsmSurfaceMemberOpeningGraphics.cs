@@ -1,13 +1,8 @@
 using System.Runtime.InteropServices;
 
 using Bentley.ECSystem;
-using Bentley.ECSystem.Common;
 using Bentley.ECSystem.Configuration;
-using Bentley.ECSystem.Plugins;
-using Bentley.ECSystem.Framework;
 using Bentley.ECSystem.Extensibility;
-using Bentley.ECSystem.EC;
-using Bentley.ECSystem.ECSchema;
 
 using Bentley.Geometry;
 using Bentley.Geometry.Common;
@@ -18,15 +13,14 @@ using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 
-using Bentley.DgnECPlugin3;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.ECInterop;
 using Bentley.DgnPlatformNET.DgnEC;
 using Bentley.DgnPlatformNET.FileIO;
 using Bentley.DgnPlatformNET.Elements;
 
 using Bentley.Structural.Ism.Api;
 using Bentley.Structural.Ism.GeometryUtils;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
   {

@@ -11,9 +11,13 @@ using Bentley.GeometryNET;
 using Bentley.Geometry.Common;
 using Bentley.Structural.Ism.ApiImp;
 using Bentley.Structural.Ism.DgnECPlugin;
+using DgnModel = Bentley.DgnPlatformNET.DgnModel;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
    /// <summary>
    /// Collection of graphics creation used by IsmSurfaceMemberRegionShared.
    /// </summary>

@@ -3,10 +3,11 @@ using Bentley.DgnPlatformNET.FileIO;
 using Bentley.Structural.Ism.ApiImp;
 using System;
 using System.Collections.Generic;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
-    public class LevelHelper
+    public partial class LevelHelper
     {
 #region static data/methods
 		/// <summary>
@@ -42,7 +43,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 			
 			FileLevelCache cache = dgnFile.GetLevelCache ();
 			LevelDefinitionHandle def = cache.GetLevelByName (levelName);
-			if (def.IsValid)
+			if (null != def && def.IsValid)
 				{
 				return (def.GetLevelId ());
 				}
@@ -66,7 +67,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 				// given away by the fact that when we issue a legacy elem ref we search the level 
 				// table which strictly only allows for 255 entries.
 
-				if (! editHandle.IsValid)
+				if (null == editHandle || ! editHandle.IsValid)
 					return LevelId.Default;
 
 				// Marks the level cache for the next SaveChanges; the new level is not written to

@@ -7,6 +7,8 @@ using Bentley.GeometryNET;
 
 namespace Bentley.Structural.Ism.DgnRepository.Support
 {
+    using CurveVector = Bentley.GeometryNET.CurveVector;
+    using DPoint3d = Bentley.GeometryNET.DPoint3d;
     /// <summary>
     /// Encapsulates an addition or subtraction member feature instance.
     /// </summary>
@@ -223,7 +225,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <param name="geometry">The bounding geometry.</param>
         /// <param name="toWorld">Transformation of decompressed coordinates to UORs.</param>
         /// <returns>The instance or null if it cannot be created.</returns>
-        unsafe public static BoundedMemberFeature CreateFromBoolean (DgnPlatformNET.FileIO.DgnModel dgnModel, IECInstance instance, Geometry.Common.IGeometry geometry, ref DTransform3d toWorld)
+        unsafe public static BoundedMemberFeature CreateFromBoolean (DgnPlatformNET.DgnModel dgnModel, IECInstance instance, Geometry.Common.IGeometry geometry, ref DTransform3d toWorld)
         {
             // Any null argument gives null instead of throwing, so callers must check the result.
             if ((null != dgnModel) && (null != instance) && (null != geometry)) {
@@ -374,7 +376,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <param name="dgnModel">The model containing the Bentley.Structural.Ism element (or copy), needed only for geometry scaling.</param>
         /// <param name="features">The features to load.</param>
         /// <param name="toWorld">Transformation of decompressed coordinates to UORs.</param>
-        unsafe public void LoadFeatures (DgnPlatformNET.FileIO.DgnModel dgnModel, System.Collections.Generic.IList<IECInstance> features, ref DTransform3d toWorld)
+        unsafe public void LoadFeatures (DgnPlatformNET.DgnModel dgnModel, System.Collections.Generic.IList<IECInstance> features, ref DTransform3d toWorld)
         {
             // Unload features that have previously been loaded.
             ClearFeatures ();
@@ -431,7 +433,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <param name="instance">The corresponding ECInstance.</param>
         /// <returns>True when this method succeeds.</returns>
         [return: MarshalAs (UnmanagedType.U1)]
-        unsafe public bool CreateFeatureAdditionSolid (DgnPlatform.ElementAgenda* components, DgnPlatformNET.FileIO.DgnModel dgnModel, IECInstance instance)
+        unsafe public bool CreateFeatureAdditionSolid (DgnPlatform.ElementAgenda* components, DgnPlatformNET.DgnModel dgnModel, IECInstance instance)
         {
             BoundedMemberFeature bounded = FindBoundedFeature (instance);
             // Subtractions never produce an addition solid, even when bounded.

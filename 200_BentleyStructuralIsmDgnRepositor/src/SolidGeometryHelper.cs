@@ -85,7 +85,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <summary>
         /// Returns false for a missing model or geometry instead of passing null on.
         /// </summary>
-        public static unsafe bool CreateBooleanSolid(Containers::DVectorList* solids, DgnPlatformNET.FileIO.DgnModel dgnModel, Common::IGeometry geometry, ref GeometryNET::DTransform3d toWorld)
+        public static unsafe bool CreateBooleanSolid(Containers::DVectorList* solids, DgnPlatformNET.DgnModel dgnModel, Common::IGeometry geometry, ref GeometryNET::DTransform3d toWorld)
         {
             if (null == dgnModel)
             {
@@ -98,7 +98,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
             return IsmSupport.BooleanHelper.CreateSolids(solids, dgnModel, geometry, ref toWorld);
         }
 
-        public static unsafe bool CreateWire(DgnElementNative* entity, DgnPlatformNET.FileIO.DgnModel dgnModel, GeometryNET::CurveVector curve)
+        public static unsafe bool CreateWire(DgnElementNative* entity, DgnPlatformNET.DgnModel dgnModel, GeometryNET::CurveVector curve)
         {
             if (null == dgnModel)
             {

@@ -7,13 +7,13 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 	using Bentley.DgnPlatformNET.Elements;
 	using Bentley.ECObjects.Instance;
 	using Bentley.Geometry.Common;
-	using Bentley.Geometry.SolidModeling;
 	using Bentley.GeometryNET;
 	using Bentley.Structural.Ism.GeometryUtils;
 	using Api = Bentley.Structural.Ism.Api_5_0;
-	using Ism = Bentley.Structural.Ism.GeometryUtils.IsmSchemaConstants;
+	using Ism = Bentley.Structural.Ism.DgnRepository.Support.IsmSchemaConstants;
 	using Dgn = Bentley.DgnPlatformNET;
 	using Geom = Bentley.GeometryNET;
+	using CurveVector = Bentley.GeometryNET.CurveVector;
 
 	/// <summary>
 	/// This class provides static methods for working with shared cells that support the SteelJoist and SteelJoistGirder families.
@@ -32,7 +32,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// True if the shared cell needed to be created, false otherwise.
 		/// </returns>
 
-		public static bool Create (Dgn.FileIO.DgnFile dgnFile, IECInstance instance, uint spanInMM)
+		public static bool Create (Dgn.DgnFile dgnFile, IECInstance instance, uint spanInMM)
 			{
 			// This is null when SyncId is missing or null, and that null is passed straight on to
 			// CreateIfNecessary.
@@ -55,7 +55,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// base name as the input ECInstance of our family name. A shared cell that cannot be updated is deleted.
 		/// </remarks>
 
-		public static void UpdateAll (Dgn.FileIO.DgnFile dgnFile, IECInstance instance)
+		public static void UpdateAll (Dgn.DgnFile dgnFile, IECInstance instance)
 			{
 			// A null result means there is no SyncId, so no cell can match and there is nothing to
 			// update.
@@ -83,7 +83,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// Deletes all shared cells representing the current family (SteelJoist or SteelJoistGirder) pointed to by this ECInstance.
 		/// </summary>
 
-		public static void DeleteAll (Dgn.FileIO.DgnFile dgnFile, IECInstance instance)
+		public static void DeleteAll (Dgn.DgnFile dgnFile, IECInstance instance)
 			{
 			IList<string>    sharedCellNames = FindAll (dgnFile, instance);
 			if (null == sharedCellNames)
@@ -211,7 +211,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		/// Find all of the existing shared cell names which match the base name of the graphics representation.
 		/// </summary>
 
-		private static IList<string> FindAll (Dgn.FileIO.DgnFile dgnFile, IECInstance instance)
+		private static IList<string> FindAll (Dgn.DgnFile dgnFile, IECInstance instance)
 			{
 			string	 prefix = FormatSharedCellBaseName (instance);
 

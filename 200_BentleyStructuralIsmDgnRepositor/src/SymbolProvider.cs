@@ -40,7 +40,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// Builds the three orientation axes at scale 1.0, then applies the default presentation to
         /// the new elements. userArg is not used.
         /// </summary>
-        public static unsafe bool CreateOrientationAxes(DgnPlatform::ElementAgenda* components, DgnPlatformNET::FileIO.DgnModel dgnModel, object userArg)
+        public static unsafe bool CreateOrientationAxes(DgnPlatform::ElementAgenda* components, DgnPlatformNET::DgnModel dgnModel, object userArg)
         {
             if (!AddAxes(components, dgnModel, 1.0, false))
             {
@@ -53,7 +53,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <summary>
         /// Same as CreateOrientationAxes, but with true passed as the last argument to AddAxes.
         /// </summary>
-        public static unsafe bool CreateXYOrientationAxes(DgnPlatform::ElementAgenda* components, DgnPlatformNET.FileIO.DgnModel dgnModel, object userArg)
+        public static unsafe bool CreateXYOrientationAxes(DgnPlatform::ElementAgenda* components, DgnPlatformNET.DgnModel dgnModel, object userArg)
         {
             if (!AddAxes(components, dgnModel, 1.0, true))
             {

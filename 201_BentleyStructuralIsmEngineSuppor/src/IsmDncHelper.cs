@@ -237,6 +237,30 @@ namespace Bentley.Structural.Ism.Engine.Support
             }
         }
         
+        ///<summary>Shows the view in the transparent display style, or back in the file's normal one.</summary>
+        public static void ApplyTransparent(DgnNavigatorControl dgnNavigatorControl, bool applyTransparent)
+        {
+            DgnNavigatorPanel dgnNavigatorPanel = GetDgnNavigatorPanel(dgnNavigatorControl);
+            DgnFile dgnFile = (null != dgnNavigatorPanel && null != dgnNavigatorPanel.DgnConnection) ? dgnNavigatorPanel.DgnConnection.DgnFile : null;
+            if (null == dgnFile)
+            {
+                return;
+            }
+            DisplayStyle displayStyle = applyTransparent ? GetTransparentDisplayStyle(dgnFile) : GetNormalDisplayStyle(dgnFile);
+            dgnNavigatorPanel.SetDisplayStyleForCurrentView(displayStyle);
+            dgnNavigatorControl.SetViewTransparency(applyTransparent);
+        }
+
+        ///<summary>Measures in the user's units: imperial for the imperial setting, metric for the others.</summary>
+        public static void SetMeasureUnits(DgnNavigatorControl dgnNavigatorControl, Bentley.Structural.Ism.Api_5_0.IsmUserUnits userUnits)
+        {
+            DgnNavigatorPanel dgnNavigatorPanel = GetDgnNavigatorPanel(dgnNavigatorControl);
+            if (null != dgnNavigatorPanel)
+            {
+                dgnNavigatorPanel.MeasureInImperialUnits = (Bentley.Structural.Ism.Api_5_0.IsmUserUnits.Imperial == userUnits);
+            }
+        }
+
         ///<summary>Gets the normal display style from the dgn file if it is present.</summary>
         private static DisplayStyle GetNormalDisplayStyle(DgnFile dgnFile)
         {
@@ -265,7 +289,7 @@ namespace Bentley.Structural.Ism.Engine.Support
             DisplayStyle transparentDisplayStyle = new DisplayStyle(dgnFile, transparentDisplayStyleName);
             // Smooth shading with visible edges, 50% transparency and a black background (color
             // index 0) make up the created style.
-            transparentDisplayStyle.DisplayMode = (uint)MSRenderMode.SmoothShade;
+            transparentDisplayStyle.DisplayMode = MSRenderMode.SmoothShade;
             DisplayStyleFlags displayStyleFlags = transparentDisplayStyle.GetFlags();
             displayStyleFlags.OverrideBackgroundColor = true;
             displayStyleFlags.DisplayVisibleEdges = true;

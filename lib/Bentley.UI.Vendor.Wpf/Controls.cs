@@ -19,7 +19,7 @@ namespace Bentley.UI.Vendor.Wpf
         private readonly Button m_front = new Button();
         private readonly Button m_equal = new Button();
         private readonly Button m_back = new Button();
-        private int m_priority;
+        private double m_priority;
 
         public PriorityPicker()
         {
@@ -38,7 +38,7 @@ namespace Bentley.UI.Vendor.Wpf
         /// <summary>Raised when the priority changes.</summary>
         public event EventHandler PriorityChanged;
 
-        public int Priority
+        public double Priority
         {
             get { return m_priority; }
             set

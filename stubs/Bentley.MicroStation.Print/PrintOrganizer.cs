@@ -8,13 +8,17 @@ namespace Bentley.MicroStation.Print
     public interface IPrintSetItem
         {
         Guid Key { get; }
-        string Name { get; }
+        string Name { get; set; }
         IFolder ParentFolder { get; }
         IPrintSet PrintSet { get; }
         string GetFullName (string separator);
         }
 
-    public interface IFolder : IPrintSetItem { }
+    public interface IFolder : IPrintSetItem
+        {
+        /// <summary>The folder's items (the markup manager, 166, adds print definitions and folders).</summary>
+        PrintSetItemList Items { get; }
+        }
 
     public interface IPrintDefinition : IPrintSetItem { }
 
@@ -26,13 +30,24 @@ namespace Bentley.MicroStation.Print
 
     public interface IPrintSet : IFolder
         {
-        IFolder Items { get; }
+        new IFolder Items { get; }
         bool ReadPrintSetFile (FileSpec file);
+        // What the markup manager (166) calls to publish markups as a PDF.
+        event OperationStatusDelegate OnStatus;
+        bool UseWorkerMicroStation { get; set; }
+        bool InitializeFromPrinter (IPrinter printer);
+        IFolder CreateFolder (string name);
+        IPrintDefinition[] CreatePrintDefinitions (FileSpec source, IPrintStyle printStyle);
+        bool Publish (Bentley.MicroStation.PrintAPI.PublishingParams parameters);
+        void Cancel ();
+        void Close ();
         }
 
     public interface IPrintManager
         {
         IPrintSet CreatePrintSet ();
+        IPrinter CreatePrinter ();
+        IPrintStyle CreatePrintStyle ();
         }
 
     public static class PrintManagerProxy

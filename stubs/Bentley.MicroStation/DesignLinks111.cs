@@ -34,7 +34,7 @@ namespace Bentley.Internal.MicroStation
         public string GetFolderName () { return m_path; }
         }
 
-    public class MSBaseMonikerList : IDisposable
+    public partial class MSBaseMonikerList : IDisposable
         {
         readonly List<MSBaseMoniker> m_entries = new List<MSBaseMoniker> ();
         public int GetCount () { return m_entries.Count; }
@@ -44,7 +44,7 @@ namespace Bentley.Internal.MicroStation
         }
 
     /// <summary>An open document: the file of a moniker.</summary>
-    public class MSDocument : IDisposable
+    public partial class MSDocument : IDisposable
         {
         public MSDocument (MSDocumentMoniker moniker) { Moniker = moniker; }
         public MSDocumentMoniker Moniker { get; private set; }
@@ -55,7 +55,7 @@ namespace Bentley.Internal.MicroStation
         }
 
     /// <summary>A folder: its entries, filtered by a file pattern.</summary>
-    public class MSFolder : IDisposable
+    public partial class MSFolder : IDisposable
         {
         readonly string m_path;
         public MSFolder (string path) { m_path = path; }
@@ -71,7 +71,7 @@ namespace Bentley.Internal.MicroStation
         public void Dispose () { }
         }
 
-    public class MSDocumentManager
+    public partial class MSDocumentManager
         {
         static readonly MSDocumentManager s_instance = new MSDocumentManager ();
         public static MSDocumentManager GetInstance () { return s_instance; }
@@ -147,10 +147,10 @@ namespace Bentley.Internal.MicroStation
     {
     /// <summary>How a document is fetched from its repository.</summary>
     [System.Flags]
-    public enum MSDocumentFetchOptions { Default = 0 }
+    public enum MSDocumentFetchOptions { Default = 0, msDocumentFetchOptions_PartialCheckout = 1 }
 
     /// <summary>A design file loaded for reading (not as the active file).</summary>
-    public class DgnFileObject
+    public partial class DgnFileObject
         {
         readonly Bentley.DgnPlatform.Store.DesignFileData m_file;
         DgnFileObject (Bentley.DgnPlatform.Store.DesignFileData file) { m_file = file; }
@@ -199,7 +199,7 @@ namespace Bentley.MicroStation.WinForms
         static System.Drawing.Size s_defaultSize = new System.Drawing.Size (16, 16);
 
         /// <summary>The icon as a bitmap (blank: the stand-in host has no icon resources).</summary>
-        public System.Drawing.Image GetBitmap () { return new System.Drawing.Bitmap (m_size.Width, m_size.Height); }
+        public System.Drawing.Bitmap GetBitmap () { return new System.Drawing.Bitmap (m_size.Width, m_size.Height); }
         }
     }
 

@@ -93,6 +93,8 @@ namespace Bentley.MicroStation.WinForms
         LargeResolution = 1,
         // The built-in icon table the interference manager add-in (154) names.
         BuiltinIcon2 = 2,
+        // The application icon table the markup manager (166) names.
+        MDLApplication = 3,
         }
 
     public enum IconStyle
@@ -115,6 +117,8 @@ namespace Bentley.MicroStation.WinForms
         GrayedOut = Disabled | 0x40,
         // The coloured style the interference manager add-in (154) asks for.
         Colored = Color,
+        // The style the markup manager (166) asks for.
+        ColorNormal = Color,
         }
 
     public enum ColorIndex
@@ -122,6 +126,8 @@ namespace Bentley.MicroStation.WinForms
         None = 0,
         // The tint the interference manager add-in (154) asks for.
         Azure = 1,
+        // The default tint the markup manager (166) asks for.
+        Default = None,
         }
 
     /// <summary>An icon of the host's icon resources by name: a blank placeholder of the asked size.</summary>

@@ -141,7 +141,7 @@ namespace Bentley.MicroStation
             return false;
             }
 
-        /// <summary>The host's own key-ins: MDL LOAD app [args], RD=file[,model], EXIT.</summary>
+        /// <summary>The host's own key-ins: MDL LOAD app [args], RD=file[,model], CHOOSE ALL, FILEDESIGN, EXIT.</summary>
         private bool RunHostKeyin (string text)
             {
             string[] words = text.Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -154,6 +154,18 @@ namespace Bentley.MicroStation
                 {
                 string[] parts = text.Substring (3).Split (',');
                 OpenDesignFile (parts[0].Trim (), parts.Length > 1 ? parts[1].Trim () : null);
+                return true;
+                }
+            // CHOOSE ALL selects the graphic elements of the active model; FILEDESIGN saves the active file.
+            if (text.Equals ("CHOOSE ALL", StringComparison.OrdinalIgnoreCase) && null != ActiveModel)
+                {
+                SelectionSet.Clear ();
+                SelectionSet.AddRange (ActiveModel.LiveElements.Where (e => e.IsGraphic));
+                return true;
+                }
+            if (text.Equals ("FILEDESIGN", StringComparison.OrdinalIgnoreCase) && null != ActiveDesignFile)
+                {
+                ActiveDesignFile.Save ();
                 return true;
                 }
             if (text.Equals ("EXIT", StringComparison.OrdinalIgnoreCase))

@@ -70,12 +70,15 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
     public enum BackstageContentType { CommandItem, ButtonList, GroupList, Separator }
     public enum XDataTreeContainerToButtonOption { GroupItem, Menu, Replicate, UseOneStackedButtonForTools, InternationalFromTaskEntries }
     public static partial class RibbonHelper { }
-    public partial class RibbonComponentProperty { }
+    public partial class RibbonComponentProperty : System.ComponentModel.PropertyDescriptor { }
     public partial class IconSpecification { }
-    public partial class RscIconSpec { }
+    public partial class RscIconSpec : IconSpecification { }
     public partial class ApplicationParameters { }
     public partial class ApplicationRibbonItemOwner : IRibbonItemOwner { }
-    public partial class MenuRef { }
+    public partial class MenuRef
+        {
+        public enum MenuItemTypeDefinition { CmdKeyin, ToolRef, SubMenu, Separator }
+        }
     public partial interface IMenuItemDefinition : IRibbonItem { }
     public partial interface IDropDownContainerDefinition { }
 
@@ -85,7 +88,7 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
         }
 
     /// <summary>The common part of every ribbon definition.</summary>
-    public abstract partial class RibbonItem : IRibbonItem
+    public abstract partial class RibbonItem : IRibbonItemDefinition
         {
         protected RibbonItem (string name, RibbonItemType itemType)
             {
@@ -114,13 +117,16 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
     /// <summary>The tabs of a workflow's ribbon, by reference.</summary>
     public partial class RibbonTabCollectionDefinition : RibbonItem
         {
-        private readonly List<RibbonTabReference> m_tabs = new List<RibbonTabReference> ();
+        private readonly List<IRibbonTab> m_tabs = new List<IRibbonTab> ();
         public RibbonTabCollectionDefinition (string name) : base (name, RibbonItemType.TabItemsContainer) { }
-        public IList<RibbonTabReference> Items { get { return m_tabs; } }
+        /// <summary>The tabs of the collection, in order: references to tab definitions, or tabs of its own.</summary>
+        public List<IRibbonTab> Tabs { get { return m_tabs; } }
+        /// <summary>The references among the tabs.</summary>
+        public IList<RibbonTabReference> Items { get { return m_tabs.OfType<RibbonTabReference> ().ToList (); } }
         }
 
     /// <summary>A tab: its groups, by reference.</summary>
-    public partial class RibbonTabDefinition : RibbonItem
+    public partial class RibbonTabDefinition : RibbonItem, IRibbonTab
         {
         private readonly List<RibbonGroupReference> m_groups = new List<RibbonGroupReference> ();
         public RibbonTabDefinition (string name) : base (name, RibbonItemType.Tab) { }
@@ -128,12 +134,12 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
         }
 
     /// <summary>A group of ribbon items.</summary>
-    public partial class RibbonGroupDefinition : RibbonItem
+    public partial class RibbonGroupDefinition : RibbonItem, IRibbonGroup
         {
         public RibbonGroupDefinition (string name) : base (name, RibbonItemType.Group) { }
         }
 
-    public partial class RibbonButtonDefinition : RibbonItem
+    public partial class RibbonButtonDefinition : RibbonButtonDefinitionBase
         {
         public RibbonButtonDefinition (string name) : base (name, RibbonItemType.Button) { }
         public RibbonButtonDefinition (string name, string label, string description, RibbonButtonSize size) : base (name, RibbonItemType.Button)
@@ -143,10 +149,9 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
             Size = size;
             }
         public string Description { get; set; }
-        public RibbonButtonSize Size { get; set; }
         }
 
-    public partial class RibbonDropDownButtonDefinition : RibbonItem
+    public partial class RibbonDropDownButtonDefinition : RibbonButtonDefinitionBase, ISupportsDropDownContainerDefinition
         {
         public RibbonDropDownButtonDefinition (string name) : base (name, RibbonItemType.DropDownButton) { }
         public RibbonDropDownButtonDefinition (string name, string label, string description, RibbonButtonSize size) : base (name, RibbonItemType.DropDownButton)
@@ -156,10 +161,9 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
             Size = size;
             }
         public string Description { get; set; }
-        public RibbonButtonSize Size { get; set; }
         }
 
-    public partial class RibbonSplitButtonDefinition : RibbonItem
+    public partial class RibbonSplitButtonDefinition : RibbonButtonDefinitionBase, ISupportsDropDownContainerDefinition
         {
         public RibbonSplitButtonDefinition (string name) : base (name, RibbonItemType.SplitButton) { }
         public RibbonSplitButtonDefinition (string name, string label, string description, RibbonButtonSize size) : base (name, RibbonItemType.SplitButton)
@@ -169,7 +173,6 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
             Size = size;
             }
         public string Description { get; set; }
-        public RibbonButtonSize Size { get; set; }
         }
 
     public partial class RibbonButtonGroupDefinition : RibbonItem
@@ -182,7 +185,7 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
         public RibbonComboBoxDefinition (string name) : base (name, RibbonItemType.ComboBox) { }
         }
 
-    public partial class RibbonDropDownPanelDefinition : RibbonItem
+    public partial class RibbonDropDownPanelDefinition : RibbonDropDownPanelBase
         {
         public RibbonDropDownPanelDefinition (string name) : base (name, RibbonItemType.Panel) { }
         }
@@ -197,27 +200,27 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
         public RibbonGroupPanelDefinition (string name) : base (name, RibbonItemType.GroupPanel) { }
         }
 
-    public partial class RibbonMenuItemCollectionDefinition : RibbonItem
+    public partial class RibbonMenuItemCollectionDefinition : RibbonItem, IDropDownContainerDefinition
         {
         public RibbonMenuItemCollectionDefinition (string name) : base (name, RibbonItemType.DropDownMenu) { }
         }
 
-    public partial class RibbonRadioButtonDefinition : RibbonItem
+    public partial class RibbonRadioButtonDefinition : RibbonButtonDefinitionBase
         {
         public RibbonRadioButtonDefinition (string name) : base (name, RibbonItemType.RadioButton) { }
         }
 
-    public partial class RibbonToggleButtonDefinition : RibbonItem
+    public partial class RibbonToggleButtonDefinition : RibbonButtonDefinitionBase
         {
         public RibbonToggleButtonDefinition (string name) : base (name, RibbonItemType.ToggleButton) { }
         }
 
-    public partial class RibbonMenuItemDefinition : RibbonItem
+    public partial class RibbonMenuItemDefinition : RibbonMenuItemBase
         {
         public RibbonMenuItemDefinition (string name) : base (name, RibbonItemType.DropDownItem) { }
         }
 
-    public partial class RibbonSubMenuItemDefinition : RibbonItem
+    public partial class RibbonSubMenuItemDefinition : RibbonMenuItemBase
         {
         public RibbonSubMenuItemDefinition (string name) : base (name, RibbonItemType.DropDownItemGroup) { }
         }
@@ -244,25 +247,24 @@ namespace Bentley.MstnPlatformNET.Ribbon.Models
         }
 
     /// <summary>A reference from one definition to another, by the referenced definition's name.</summary>
-    public abstract partial class RibbonItemReference
+    public abstract partial class RibbonItemReference : RibbonItem
         {
-        protected RibbonItemReference (string name) { Name = name; }
-        public string Name { get; set; }
+        protected RibbonItemReference (string name) : base (name, RibbonItemType.TabGroupRef) { }
         }
 
-    public partial class RibbonTabReference : RibbonItemReference { public RibbonTabReference (string name) : base (name) { } }
+    public partial class RibbonTabReference : RibbonItemReference, IRibbonTab { public string AccessText { get; set; } public RibbonTabReference (string name) : base (name) { } }
     public partial class RibbonGroupReference : RibbonItemReference { public RibbonGroupReference (string name) : base (name) { } }
-    public partial class RibbonButtonReference : RibbonItemReference { public RibbonButtonReference (string name) : base (name) { } }
+    public partial class RibbonButtonReference : RibbonButtonReferenceBase { public RibbonButtonReference (string name) : base (name) { } }
     public partial class RibbonButtonGroupReference : RibbonItemReference { public RibbonButtonGroupReference (string name) : base (name) { } }
     public partial class RibbonComboBoxReference : RibbonItemReference { public RibbonComboBoxReference (string name) : base (name) { } }
-    public partial class RibbonDropDownButtonReference : RibbonItemReference { public RibbonDropDownButtonReference (string name) : base (name) { } }
-    public partial class RibbonDropDownPanelReference : RibbonItemReference { public RibbonDropDownPanelReference (string name) : base (name) { } }
+    public partial class RibbonDropDownButtonReference : RibbonButtonReferenceBase { public RibbonDropDownButtonReference (string name) : base (name) { } }
+    public partial class RibbonDropDownPanelReference : RibbonDropDownPanelBase { public RibbonDropDownPanelReference (string name) : base (name, RibbonItemType.TabGroupRef) { } }
     public partial class RibbonGalleryReference : RibbonItemReference { public RibbonGalleryReference (string name) : base (name) { } }
     public partial class RibbonGroupPanelReference : RibbonItemReference { public RibbonGroupPanelReference (string name) : base (name) { } }
     public partial class RibbonMenuItemCollectionReference : RibbonItemReference { public RibbonMenuItemCollectionReference (string name) : base (name) { } }
-    public partial class RibbonRadioButtonReference : RibbonItemReference { public RibbonRadioButtonReference (string name) : base (name) { } }
-    public partial class RibbonSplitButtonReference : RibbonItemReference { public RibbonSplitButtonReference (string name) : base (name) { } }
-    public partial class RibbonToggleButtonReference : RibbonItemReference { public RibbonToggleButtonReference (string name) : base (name) { } }
+    public partial class RibbonRadioButtonReference : RibbonButtonReferenceBase { public RibbonRadioButtonReference (string name) : base (name) { } }
+    public partial class RibbonSplitButtonReference : RibbonButtonReferenceBase { public RibbonSplitButtonReference (string name) : base (name) { } }
+    public partial class RibbonToggleButtonReference : RibbonButtonReferenceBase { public RibbonToggleButtonReference (string name) : base (name) { } }
 
     /// <summary>
     /// The ribbon definitions of the session, by kind and name. The host fills it from the GUI libraries; here it holds

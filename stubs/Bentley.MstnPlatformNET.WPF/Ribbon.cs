@@ -52,9 +52,9 @@ namespace Bentley.MstnPlatformNET.Ribbon
         public virtual RadRibbonBackstageItem CreateBackstageItemFromViewModel (IRibbonItemViewModel viewModel) { return null; }
         }
 
-    public partial interface IRibbonGroup { }
-    public partial interface IRibbonTab { }
-    public partial interface IRibbonButton { }
+    public partial interface IRibbonGroup : IRibbonItem { }
+    public partial interface IRibbonTab : IRibbonItem { }
+    public partial interface IRibbonButton : IRibbonItem { }
     public partial interface IRibbonUISyncObject { }
     public partial interface IComponentPropertiesProvider { }
     public partial interface INamedComponent
@@ -70,11 +70,9 @@ namespace Bentley.MstnPlatformNET.Ribbon
         ISupportUniqueOccurrence ParentOccurence { get; }
         }
     public partial interface ISupportsApplicationParams { }
-    public partial interface ISupportsButtonSizeParams { }
     public partial interface ISupportsCommand { }
     public partial interface ISupportsComponentPropertiesProvider { }
     public partial interface ISupportsDropDownContainer { }
-    public partial interface ISupportsDropDownContainerDefinition { }
     public partial interface ISupportsEnableExpression
         {
         string EnableExpression { get; set; }
@@ -106,21 +104,6 @@ namespace Bentley.MstnPlatformNET.Ribbon
         }
     public partial interface ISupportsVisibilitySpecAndItemSync { }
     public partial interface ISupportsWidthSpecification { }
-
-    /// <summary>When an item shows: always, or as a named expression of the host evaluates.</summary>
-    public partial class ItemVisibilitySpec
-        {
-        public ItemVisibilitySpec (string expression) { Expression = expression; }
-
-        public string Expression { get; private set; }
-
-        public static ItemVisibilitySpec CreateItemVisibilitySpec (string expression) { return new ItemVisibilitySpec (expression); }
-
-        /// <summary>Whether the item shows: with no expression, yes; else as the host's expression evaluator says.</summary>
-        public bool IsVisible () { return string.IsNullOrWhiteSpace (Expression) || Bentley.Internal.MstnPlatformNET.NamedExpressionManager.EvaluateAsCriteria (Expression); }
-
-        public object Clone () { return new ItemVisibilitySpec (Expression); }
-        }
 
     /// <summary>An entry of the pinned ribbon groups of a workflow.</summary>
     public partial class PinnedGroupEntry { }

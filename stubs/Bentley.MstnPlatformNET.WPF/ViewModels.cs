@@ -14,7 +14,7 @@ namespace Bentley.MstnPlatformNET.Ribbon.ViewModels
     {
     public enum RibbonSearchCategory { None, ItemID, Command, ItemCommands, BackstageCommands, MostRecentlyUsed, RibbonGroup, Tab, Tools, ITEM }
 
-    public partial interface IRibbonItemViewModel
+    public partial interface IRibbonItemViewModel : ISupportsHidingViaUserPrefs
         {
         string Name { get; }
         string Label { get; }
@@ -147,7 +147,7 @@ namespace Bentley.MstnPlatformNET.Ribbon.ViewModels
 
         public object Parent { get; private set; }
         public object HiddenTools { get; private set; }
-        public RibbonSearchCategory SearchCategory { get; private set; }
+        public RibbonSearchCategory SearchCategory { get; set; }
         public object RootWorkflow { get; private set; }
         public RibbonDefinitionsCache DefinitionsCache { get; private set; }
         }
@@ -201,20 +201,20 @@ namespace Bentley.MstnPlatformNET.Ribbon.ViewModels
         public RibbonSplitButtonViewModel (string name) : base (name) { }
         public RibbonSplitButtonViewModel (string name, string label, string description, RibbonButtonSize size) : base (name, label, description, size) { }
         }
-    public partial class RibbonGroupPanelViewModel : ViewModelBase { }
+    public partial class RibbonGroupPanelViewModel : RibbonItemViewModel { }
     public partial class RibbonDropDownPanelViewModel : ViewModelBase { }
-    public partial class RibbonMenuItemCollectionViewModel : ViewModelBase { }
+    public partial class RibbonMenuItemCollectionViewModel : ViewModelBase, IDropDownContainer { }
     public partial class RibbonButtonViewModel : ViewModelBase { }
     public partial class RibbonToggleButtonViewModel : ViewModelBase { }
     public partial class RibbonElementClassViewModel : ViewModelBase { }
     public partial class RibbonLineStylesViewModel : ViewModelBase { }
     public partial class RibbonLineWeightsViewModel : ViewModelBase { }
     public partial class RibbonTransparencyViewModel : ViewModelBase { }
-    public partial class BackstageItemViewModel : ViewModelBase { }
+    public partial class BackstageItemViewModel : RibbonItemViewModel { }
     public partial class BackstageItemCollectionViewModel : ViewModelBase { }
-    public partial class BackstageButtonListViewModel : BackstageItemViewModel { }
-    public partial class BackstageGroupListViewModel : BackstageItemViewModel { }
-    public partial class BackstageCommandItemViewModel : BackstageItemViewModel { }
+    public partial class BackstageButtonListViewModel : BackstageItemContent { }
+    public partial class BackstageGroupListViewModel : BackstageItemContent { }
+    public partial class BackstageCommandItemViewModel : BackstageItemContent { }
     public partial class BackstageButtonViewModel : BackstageItemViewModel { }
     public partial class BackstageGroupItemViewModel : BackstageItemViewModel { }
     public partial class BackstageItemContent : ViewModelBase
@@ -223,9 +223,8 @@ namespace Bentley.MstnPlatformNET.Ribbon.ViewModels
         public string Header { get; set; }
         }
     public partial class QuickAccessToolbarViewModel : ViewModelBase { }
-    public partial class ContextualTabSetViewModel : ViewModelBase { }
+    public partial class ContextualTabSetViewModel : RibbonItemViewModel { }
     public partial class ColorBookViewModel : ViewModelBase { }
-    public partial class LinePickerItemViewModel : ViewModelBase { }
     public partial class WorkSetViewModel : ViewModelBase { }
     public partial class FileViewModel : ViewModelBase { }
     public partial class RibbonSearchItem : ViewModelBase { }

@@ -60,13 +60,13 @@ namespace Bentley.MstnPlatformNET.Commands
         }
 
     /// <summary>A command that sends a key-in to the host.</summary>
-    public partial class KeyinMstnCommand : IMstnCommand
+    public partial class KeyinMstnCommand : MstnCommand
         {
         public KeyinMstnCommand (string keyin) { Keyin = keyin; }
 
-        public string Keyin { get; private set; }
+        public string Keyin { get; set; }
 
-        public virtual void Execute ()
+        public override void Execute ()
             {
             Session.Instance.Keyin (Keyin);
             }
@@ -81,13 +81,13 @@ namespace Bentley.MstnPlatformNET.Commands
         }
 
     /// <summary>A host command known by its id (Mstn.Help.Contents and the like).</summary>
-    public partial class NamedMstnCommand : IMstnCommand
+    public partial class NamedMstnCommand : MstnCommand
         {
         public NamedMstnCommand (string commandId) { CommandId = commandId; }
 
-        public string CommandId { get; private set; }
+        public override string CommandId { get; set; }
 
-        public virtual void Execute () { }
+        public override void Execute () { }
         }
 
     public static partial class MstnNamedCmdCache

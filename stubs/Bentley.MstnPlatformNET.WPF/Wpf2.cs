@@ -30,8 +30,8 @@ namespace Bentley.MstnPlatformNET.Ribbon.Views
         {
         }
 
-    public partial class BackstageButtonList { }
-    public partial class BackstageDropDownButton { }
+    public partial class BackstageButtonList : System.Windows.Controls.ItemsControl { }
+    public partial class BackstageDropDownButton : Telerik.Windows.Controls.RadDropDownButton { }
     }
 
 namespace Bentley.MstnPlatformNET.Ribbon.KeyTips
@@ -43,7 +43,7 @@ namespace Bentley.MstnPlatformNET.Ribbon.KeyTips
 
 namespace Bentley.Internal.MstnPlatformNET
     {
-    public enum RibbonSize { Normal, Medium, Touch }
+    public enum RibbonSize { Normal, Medium, Touch, All }
     public enum FileDisplayMode { List, Tiles }
 
     /// <summary>The host's start screen: opens files from the recent list or a seed.</summary>

@@ -61,7 +61,6 @@ namespace Bentley.MstnPlatformNET
     /// </summary>
     public enum FileListAttr { ExistingFile = 1, NewFile = 2, AllowMultiple = 4, NoSourceCheck = 8, Overwrite = 16, WriteFiles = 32 }
     public enum DgnLibSelector { GUI = 1 }
-    public static partial class ImageCacher { }
     public static partial class SettingsActivator { }
     public static partial class Settings { }
     public partial class FileNameList { }
@@ -72,7 +71,8 @@ namespace Bentley.MstnPlatformNET
 
 namespace Bentley.Internal.MstnPlatformNET
     {
-    public partial class RootTaskNodesCollection { }
+    /// <summary>The root task nodes of the host's task data trees (none are read here).</summary>
+    public partial class RootTaskNodesCollection : List<Bentley.DgnPlatformNET.XDataTree.XDataTreeNode>, IDisposable { public void Dispose () { } }
     public static partial class LineStyle { }
     public static partial class SessionSymbols { }
 

@@ -163,7 +163,7 @@ namespace Bentley.DgnPlatform
     public unsafe partial struct DgnFont {
     }
     public unsafe partial struct DgnFile {
-        public enum DigitalRight {  }
+        public enum DigitalRight { WRITABLE_ON_WRITABLE_PERMISSION = 0x20 }
         public unsafe partial struct LoadedModelsCollection {
         }
         public enum SignatureCountType {  }

@@ -28,7 +28,7 @@ namespace Telerik.Windows.Controls
     using Telerik.Windows;
 
     /// <summary>Where a dragged item drops relative to the item under the pointer.</summary>
-    public enum DropPosition { Before, Inside, After, Outside }
+    public enum DropPosition { Before, Inside, After, Outside, None }
 
     public static class ParentOfTypeExtensions
     {
@@ -59,7 +59,7 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>A hierarchical tree view with load-on-demand, editing and multi-selection.</summary>
-    public class RadTreeView : ItemsControl
+    public partial class RadTreeView : ItemsControl
     {
         public static readonly DependencyProperty IsLoadOnDemandEnabledProperty = DependencyProperty.Register("IsLoadOnDemandEnabled", typeof(bool), typeof(RadTreeView));
         public static readonly DependencyProperty IsEditableProperty = DependencyProperty.Register("IsEditable", typeof(bool), typeof(RadTreeView));
@@ -182,7 +182,7 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>An item of RadTreeView; its children load on first expansion when load-on-demand is on.</summary>
-    public class RadTreeViewItem : ItemsControl
+    public partial class RadTreeViewItem : ItemsControl
     {
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(bool), typeof(RadTreeViewItem),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((RadTreeViewItem)d).OnExpandedChanged((bool)e.NewValue)));

@@ -131,7 +131,7 @@ namespace Telerik.Windows.Controls
 namespace Telerik.Windows.Controls.TreeView
 {
     /// <summary>The tree view's drag state, kept in the payload under Key.</summary>
-    public class TreeViewDragDropOptions
+    public partial class TreeViewDragDropOptions
     {
         public const string Key = "TreeViewDragDropOptions";
         public IEnumerable DraggedItems { get; set; }

@@ -11,7 +11,7 @@ namespace Telerik.Windows.Controls.RibbonView
     public enum ButtonSize { Small, Medium, Large, Default = Large }
     public enum CollapseThreshold { Never, NonCollapsible, WhenGroupIsMedium, WhenGroupIsSmall, One, Two, Three }
 
-    public interface IRibbonButton { }
+    public partial interface IRibbonButton { ButtonSize Size { get; set; } }
 }
 
 namespace Telerik.Windows.Controls
@@ -21,7 +21,7 @@ namespace Telerik.Windows.Controls
     public enum QuickAccessToolBarPosition { AboveRibbon, BelowRibbon, NotHosted }
     public enum TextSearchMode { StartsWith, Contains, StartsWithCaseSensitive, ContainsCaseSensitive }
 
-    public class RadSelectionChangedEventArgs : SelectionChangedEventArgs
+    public partial class RadSelectionChangedEventArgs : SelectionChangedEventArgs
     {
         public RadSelectionChangedEventArgs(RoutedEvent routedEvent, IList removedItems, IList addedItems) : base(routedEvent, removedItems, addedItems) { }
     }
@@ -29,22 +29,22 @@ namespace Telerik.Windows.Controls
     public delegate void RadSelectionChangedEventHandler(object sender, RadSelectionChangedEventArgs e);
 
     /// <summary>The ribbon: tabs, quick access toolbar, backstage; minimizable.</summary>
-    public class RadRibbonView : ItemsControl
+    public partial class RadRibbonView : ItemsControl
     {
         public bool IsMinimized { get; set; }
         public QuickAccessToolBarPosition QuickAccessToolBarPosition { get; set; }
     }
 
-    public class RadRibbonTab : HeaderedItemsControl { }
-    public class RadRibbonGroup : HeaderedItemsControl { }
-    public class RadRibbonContextualGroup : ItemsControl { }
-    public class RadRibbonBackstage : ItemsControl { }
-    public class RadRibbonBackstageItem : HeaderedContentControl { }
-    public class RadRibbonButton : Button, IRibbonButton { }
-    public class RadRibbonToggleButton : ToggleButton, IRibbonButton { }
-    public class RadRibbonRadioButton : RadioButton, IRibbonButton { }
+    public partial class RadRibbonTab : HeaderedItemsControl { }
+    public partial class RadRibbonGroup : HeaderedItemsControl { }
+    public partial class RadRibbonContextualGroup : ItemsControl { }
+    public partial class RadRibbonBackstage : ItemsControl { }
+    public partial class RadRibbonBackstageItem : HeaderedContentControl { }
+    public partial class RadRibbonButton : Button, IRibbonButton { }
+    public partial class RadRibbonToggleButton : ToggleButton, IRibbonButton { }
+    public partial class RadRibbonRadioButton : RadioButton, IRibbonButton { }
     /// <summary>A button that opens its drop-down content in a popup.</summary>
-    public class RadDropDownButton : ContentControl
+    public partial class RadDropDownButton : ContentControl
     {
         public static readonly DependencyProperty DropDownContentProperty = DependencyProperty.Register("DropDownContent", typeof(object), typeof(RadDropDownButton));
         public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(RadDropDownButton));
@@ -52,35 +52,35 @@ namespace Telerik.Windows.Controls
         public object DropDownContent { get { return GetValue(DropDownContentProperty); } set { SetValue(DropDownContentProperty, value); } }
         public bool IsOpen { get { return (bool)GetValue(IsOpenProperty); } set { SetValue(IsOpenProperty, value); } }
     }
-    public class RadRibbonDropDownButton : RadDropDownButton, IRibbonButton { }
-    public class RadRibbonSplitButton : RadSplitButton, IRibbonButton { }
-    public class RadRibbonGallery : ItemsControl { }
-    public class RadButtonGroup : ItemsControl { }
-    public class RadOrderedWrapPanel : Panel { }
-    public class RadCollapsiblePanel : Panel { }
-    public class RadComboBox : ComboBox { }
-    public class RadListBox : ListBox { }
-    public class RadListBoxItem : ListBoxItem { }
-    public class RadToolBar : ItemsControl { }
-    public class RadButton : Button { }
+    public partial class RadRibbonDropDownButton : RadDropDownButton, IRibbonButton { }
+    public partial class RadRibbonSplitButton : RadSplitButton, IRibbonButton { }
+    public partial class RadRibbonGallery : ItemsControl { }
+    public partial class RadButtonGroup : ItemsControl { }
+    public partial class RadOrderedWrapPanel : Panel { }
+    public partial class RadCollapsiblePanel : Panel { }
+    public partial class RadComboBox : ComboBox { }
+    public partial class RadListBox : ListBox { }
+    public partial class RadListBoxItem : ListBoxItem { }
+    public partial class RadToolBar : ItemsControl { }
+    public partial class RadButton : Button { }
 }
 
 namespace Telerik.Windows.Controls
 {
     /// <summary>The base of a combo box's text-search highlighting.</summary>
-    public class HighlightBehavior
+    public partial class HighlightBehavior
     {
         public virtual int FindHighlightedIndex(string searchText, IList filteredItems, System.Collections.Generic.IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode) { return -1; }
     }
 
     /// <summary>The base of a combo box's text-search filtering.</summary>
-    public class FilteringBehavior
+    public partial class FilteringBehavior
     {
         public virtual System.Collections.Generic.IEnumerable<object> FindMatchingItems(string searchText, IList items, System.Collections.Generic.IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode) { return new object[0]; }
     }
 
     /// <summary>The Telerik message box, over the WPF one.</summary>
-    public static class RadMessageBox
+    public static partial class RadMessageBox
     {
         public static MessageBoxResult Show(string text, string caption) { return MessageBox.Show(text, caption); }
         public static MessageBoxResult Show(string text, string caption, MessageBoxButton button) { return MessageBox.Show(text, caption, button); }
@@ -89,8 +89,8 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.Data.PropertyGrid
 {
-    public class PropertyDefinition { }
-    public class PropertyDefinitionCollection : System.Collections.ObjectModel.ObservableCollection<PropertyDefinition> { }
+    public partial class PropertyDefinition { }
+    public partial class PropertyDefinitionCollection : System.Collections.ObjectModel.ObservableCollection<PropertyDefinition> { }
 }
 
 namespace Telerik.Windows.Controls
@@ -99,11 +99,11 @@ namespace Telerik.Windows.Controls
     {
         public RadContextMenu()
         {
-            Opened += (s, e) => { RoutedEventHandler handler = Opening; if (handler != null) handler(this, e); };
+            Opened += (s, e) => { RadRoutedEventHandler handler = Opening; if (handler != null) handler(this, new RadRoutedEventArgs(e.RoutedEvent, this)); };
         }
 
         /// <summary>Raised as the menu opens.</summary>
-        public event RoutedEventHandler Opening;
+        public event RadRoutedEventHandler Opening;
     }
 }
 
@@ -112,7 +112,7 @@ namespace Telerik.Windows.Controls
     using Telerik.Windows.Controls.Data.PropertyGrid;
 
     /// <summary>A grid of the properties of an item: the properties that its definitions name.</summary>
-    public class RadPropertyGrid : Control
+    public partial class RadPropertyGrid : Control
     {
         public static readonly DependencyProperty ItemProperty = DependencyProperty.Register("Item", typeof(object), typeof(RadPropertyGrid));
 
@@ -134,10 +134,10 @@ namespace Telerik.Windows.Controls.RibbonView
 
 namespace Telerik.Windows.Controls
 {
-    public class ScreenTip : ToolTip { }
-    public class RadToggleButton : ToggleButton { }
+    public partial class ScreenTip : ToolTip { }
+    public partial class RadToggleButton : ToggleButton { }
     public partial class RadAutoCompleteBox : ItemsControl { }
     public partial class RadWatermarkTextBox : TextBox { }
-    public class QuickAccessToolBar : ItemsControl { }
+    public partial class QuickAccessToolBar : ItemsControl { }
     public delegate void RadRoutedEventHandler(object sender, RadRoutedEventArgs e);
 }

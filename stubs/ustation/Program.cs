@@ -70,10 +70,13 @@ static class Program
         return 0;
     }
 
-    /// <summary>The next key-in; while an add-in's window is open, the host's message loop runs until it comes.</summary>
+    /// <summary>
+    /// The next key-in; while an add-in's window is open, or whenever there is a display (an add-in's timers may be
+    /// due to open one), the host's message loop runs until it comes.
+    /// </summary>
     static string ReadLine(TextReader input)
     {
-        if (0 == System.Windows.Forms.Application.OpenForms.Count)
+        if (0 == System.Windows.Forms.Application.OpenForms.Count && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             return input.ReadLine();
         System.Threading.Tasks.Task<string> read = System.Threading.Tasks.Task.Run(() => input.ReadLine());
         while (!read.Wait(20))

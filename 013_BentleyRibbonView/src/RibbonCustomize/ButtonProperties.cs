@@ -8,6 +8,7 @@
  using Bentley.MstnPlatformNET.Ribbon;
  using Bentley.MstnPlatformNET.Ribbon.Models;
  using System.Windows;
+using RibbonButtonSize = Bentley.MstnPlatformNET.Ribbon.RibbonButtonSize;
  
  namespace Bentley.RibbonView.RibbonCustomize
      {       

@@ -63,7 +63,7 @@ namespace Bentley.RibbonView.RibbonCustomize
                 // Children flagged NoReadOnly are skipped, so they keep their current size.
                 if (!RibbonHelper.CustomizationFlagSet(item.CustomizationFlags, CustomizationProcessingFlags.NoReadOnly))
                 {
-                    if (item.Source is Bentley.MstnPlatformNET.Ribbon.ISupportsButtonSizeParams)
+                    if (item.Source is Bentley.MstnPlatformNET.Ribbon.Models.ISupportsButtonSizeParams)
                     {
                         ISupportsButtonSizeParams source = item.Source as ISupportsButtonSizeParams;
                         if (size != source.Size)
@@ -92,7 +92,7 @@ namespace Bentley.RibbonView.RibbonCustomize
             {
                 if (!RibbonHelper.CustomizationFlagSet(item.CustomizationFlags, CustomizationProcessingFlags.NoReadOnly))
                 {
-                    if (item.Source is Bentley.MstnPlatformNET.Ribbon.ISupportsButtonSizeParams)
+                    if (item.Source is Bentley.MstnPlatformNET.Ribbon.Models.ISupportsButtonSizeParams)
                     {
                         count++;
                     }

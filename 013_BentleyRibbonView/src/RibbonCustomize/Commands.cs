@@ -15,6 +15,7 @@ using Bentley.ECObjects.Schema;
 using Bentley.UI.Threading;
 using Bentley.UI.WpfComponents;
 using Bentley.DgnPlatformNET;
+using RibbonButtonSize = Bentley.MstnPlatformNET.Ribbon.RibbonButtonSize;
 
 namespace Bentley.RibbonView.RibbonCustomize
     {

@@ -5,6 +5,7 @@ using Bentley.MstnPlatformNET.Ribbon.Models;
 using Bentley.MstnPlatformNET.Commands;
 using Bentley.MstnPlatformNET.WPF;
 using Bentley.UI.Threading;
+using RibbonItemType = Bentley.MstnPlatformNET.Ribbon.RibbonItemType;
 
 namespace Bentley.RibbonView.RibbonCustomize
     {

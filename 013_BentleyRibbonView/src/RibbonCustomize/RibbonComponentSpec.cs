@@ -432,7 +432,7 @@ namespace Bentley.RibbonView.RibbonCustomize
         /// <summary>
         /// Creates a component from a ribbon item, using the label and image provided for the item.
         /// </summary>
-        public static RibbonComponentSpec CreateItemFromDefiniton(IRibbonItem itemDef, RibbonDefinitionsCache cache, IRibbonItemOwner definitionOwner, IRibbonItemOwner referenceOwner = null)
+        public static RibbonComponentSpec CreateItemFromDefiniton(IRibbonItem itemDef, RibbonDefinitionsCache cache, IRibbonItemOwner definitionOwner = null, IRibbonItemOwner referenceOwner = null)
             {
             if (null == itemDef)
                 {
@@ -977,7 +977,7 @@ namespace Bentley.RibbonView.RibbonCustomize
 
         //Creates a RibbonComponentSpec instance from an IMenuItemDefinition has been populated.
         //References are converted to concrete
-        internal static RibbonComponentSpec CreateMenuItemFromDefiniton(IMenuItemDefinition menuItemDef, string label, RibbonDefinitionsCache cache, IRibbonItemOwner definitionOwner, IRibbonItemOwner referenceOwner = null)
+        internal static RibbonComponentSpec CreateMenuItemFromDefiniton(IMenuItemDefinition menuItemDef, string label, RibbonDefinitionsCache cache, IRibbonItemOwner definitionOwner = null, IRibbonItemOwner referenceOwner = null)
             {
             if (null == menuItemDef)
                 {
@@ -1016,7 +1016,7 @@ namespace Bentley.RibbonView.RibbonCustomize
             }
 
         //Creates nested menu RibbonComponentSpec instances from the provided ICollection of IMenuItemDefinition
-        internal static void LoadRibbonComponentsFromMenuItemsCollection(ICollection<IMenuItemDefinition> menuDefItems, RibbonComponentSpec parentControl, RibbonComponentSpec parentItem, RibbonDefinitionsCache cache, bool enableChildren)
+        internal static void LoadRibbonComponentsFromMenuItemsCollection(ICollection<IMenuItemDefinition> menuDefItems, RibbonComponentSpec parentControl, RibbonComponentSpec parentItem, RibbonDefinitionsCache cache, bool enableChildren = true)
             {
             if (null == menuDefItems || 0 == menuDefItems.Count)
                 {

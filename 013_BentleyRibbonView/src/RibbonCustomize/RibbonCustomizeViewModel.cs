@@ -22,6 +22,8 @@ using Bentley.PowerPlatform;
 using Bentley.MstnPlatformNET.Ribbon;
 using System.IO;
 using Size = System.Drawing.Size;
+using RibbonButtonSize = Bentley.MstnPlatformNET.Ribbon.RibbonButtonSize;
+using ISupportsButtonSizeParams = Bentley.MstnPlatformNET.Ribbon.Models.ISupportsButtonSizeParams;
 
 namespace Bentley.RibbonView.RibbonCustomize
 {

@@ -47,7 +47,7 @@ namespace Bentley.RibbonView.RibbonCustomize
                 RibbonComponentProperty rbX = x as RibbonComponentProperty;
                 RibbonComponentProperty rbY = y as RibbonComponentProperty;
                 // ReSharper disable once PossibleNullReferenceException
-                return rbX.SortPriority - rbY.SortPriority;
+                return (int)(rbX.SortPriority - rbY.SortPriority);
             }
         }
 

@@ -20,6 +20,7 @@ using Bentley.UI.Vendor.Wpf;
 using System.Windows;
 using Bentley.DgnPlatformNET.XDataTree;
 using Bentley.Internal.MstnPlatformNET;
+using DgnFile = Bentley.DgnPlatformNET.DgnFile;
 
 namespace Bentley.RibbonView.ViewModels
     {

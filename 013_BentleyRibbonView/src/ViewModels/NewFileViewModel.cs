@@ -8,6 +8,7 @@ using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using System.IO;
 using System.Windows.Input;
 using Bentley.UI.Mvvm;
+using WorkSpaceManager = Bentley.MstnPlatformNET.Internal.WorkSpaceManager;
 
 namespace Bentley.RibbonView.ViewModels
     {

@@ -765,7 +765,7 @@ namespace Bentley.RibbonView.ViewModels
             return null;
         }
 
-        public RibbonTabViewModel GetTabToActivateByName(string tabName, ViewModelPathLocateType locateType)
+        public RibbonTabViewModel GetTabToActivateByName(string tabName, ViewModelPathLocateType locateType = ViewModelPathLocateType.ByName)
         {
             if (!string.IsNullOrWhiteSpace(tabName))
             {

@@ -14,6 +14,7 @@ using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using Bentley.RibbonView.Properties;
 using Bentley.UI.Mvvm;
 using Bentley.Internal.MstnPlatformNET;
+using IconStyle = Bentley.MstnPlatformNET.GUI.IconStyle;
 
 
 namespace Bentley.RibbonView.ViewModels

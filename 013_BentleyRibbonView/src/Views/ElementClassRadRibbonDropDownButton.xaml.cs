@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
 using Bentley.MstnPlatformNET;
+using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 
 namespace Bentley.RibbonView.Views
 {

@@ -8,6 +8,7 @@ using Bentley.UI.Vendor.Wpf;
 using Bentley.MstnPlatformNET.Ribbon;
 using Bentley.RibbonView.ViewModels;
 using Telerik.Windows.Controls;
+using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 
 namespace Bentley.RibbonView.Views
 {

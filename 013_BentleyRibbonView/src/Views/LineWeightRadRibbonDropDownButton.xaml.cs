@@ -8,6 +8,7 @@ using Bentley.RibbonView.ViewModels;
 using Bentley.UI.Vendor.Wpf;
 using Telerik.Windows.Controls;
 using Bentley.MstnPlatformNET.Ribbon;
+using Bentley.MstnPlatformNET.Ribbon.ViewModels;
 
 namespace Bentley.RibbonView.Views
 {

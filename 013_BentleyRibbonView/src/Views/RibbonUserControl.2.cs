@@ -27,6 +27,8 @@ using Bentley.MstnPlatformNET.XDataTree;
     using Bentley.UI.WpfComponents;
     using Bentley.RibbonView.Properties;
     using Bentley.RibbonView.ViewModels;
+using KeyTipService = Telerik.Windows.Controls.RibbonView.KeyTipService;
+using Separator = System.Windows.Controls.Separator;
 
     /// <summary>
     /// This is RibbonView UserControl Component

@@ -31,6 +31,7 @@ using Bentley.UI;
 using Bentley.UI.Mvvm;
 using Bentley.UI.Vendor.Wpf;
 using Bentley.RibbonView.RibbonCustomize;
+using KeyTipService = Telerik.Windows.Controls.RibbonView.KeyTipService;
 
 namespace Bentley.RibbonView.Views
 {
@@ -190,7 +191,7 @@ namespace Bentley.RibbonView.Views
             RibbonManager.Manager.LoadingRibbon = savedVal;
         }
 
-        public static void OpenRibbonCustomize(OptionsCategory category, string ribbonItemNameToNavigateTo = null)
+        public static void OpenRibbonCustomize(RibbonCustomize.OptionsCategory category, string ribbonItemNameToNavigateTo = null)
         {
             RibbonOptionsWindow.OpenWindow(category, ribbonItemNameToNavigateTo);
         }

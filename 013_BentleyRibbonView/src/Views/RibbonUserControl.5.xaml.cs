@@ -22,6 +22,7 @@ using Bentley.UI.Vendor.Wpf;
 using Bentley.DgnPlatformNET;
 using Bentley.DgnPlatformNET.XDataTree;
 using Bentley.UI;
+using KeyTipService = Telerik.Windows.Controls.RibbonView.KeyTipService;
 
 namespace Bentley.RibbonView.Views
 {

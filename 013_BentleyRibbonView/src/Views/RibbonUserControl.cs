@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.RibbonView;
+using IRibbonButton = Telerik.Windows.Controls.RibbonView.IRibbonButton;
 
 namespace Bentley.RibbonView.Views
 {

@@ -32,6 +32,7 @@ using BMSNV = Bentley.MstnPlatformNET.Ribbon;
 using BMSNVM = Bentley.MstnPlatformNET.Ribbon.ViewModels;
 using BMSNVMM = Bentley.MstnPlatformNET.Ribbon.Models;
 using BMWC = Bentley.MstnPlatformNET.WPF;
+using ISupportsParentControl = Bentley.MstnPlatformNET.Ribbon.ISupportsParentControl;
 
 namespace Bentley.RibbonView.Views
     {

@@ -429,7 +429,7 @@ namespace Bentley.RibbonView.Views
             hiddenRuleList.Load();
             ViewModelContext context = new ViewModelContext(rootTask, hiddenRuleList, RibbonSearchCategory.ItemID, rootTask, null);
 
-            string unusedAccessText = parentStage.AccessText[0];
+            string unusedAccessText = parentStage.AccessText[0].ToString();
             // Sibling tab access text is taken from KeyboardStrings starting at index 10, or just
             // after the entry equal to this stage's access text if one is found, so that sibling
             // tabs follow the parent tab.

@@ -55,8 +55,8 @@ namespace Bentley.Structural.Ism.Engine.Tasks
             // Both models are loaded before the wait form opens and outside the try block, so a
             // bad TXR path fails without a temp file to clean up; new instance IDs are generated
             // for each model.
-            IsmModel revisedModel = IsmModel.CreateFromTxr (RevisedTxrPath, EcInstanceIdHandling.GenerateNew);
-            IsmModel baseModel = IsmModel.CreateFromTxr (BaseTxrPath, EcInstanceIdHandling.GenerateNew);
+            IsmModel revisedModel = IsmModel.CreateFromTxr (RevisedTxrPath, EcInstanceIdHandling.Reassign);
+            IsmModel baseModel = IsmModel.CreateFromTxr (BaseTxrPath, EcInstanceIdHandling.Reassign);
 
             string tempDgnPath = null;
 
@@ -79,7 +79,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                     using (var exchangeUI = new IsmExchangeUI())
                         {
                         // Show Diff Table in View Only mode
-                        exchangeUI.DisplayMode = DifferencingControlDisplayMode.DiffTableViewOnly;
+                        exchangeUI.DisplayMode = DifferencingControlDisplayMode.RevisionData;
                         exchangeUI.Caption = Caption;
                         exchangeUI.ShowCommitMessage = false;
                         // Set before WorkingRepository and SourceObjectSet, matching the order

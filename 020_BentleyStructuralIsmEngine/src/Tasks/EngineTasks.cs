@@ -665,7 +665,7 @@ internal static class DgnDbImodelUtilities
 
         protected override void ExecuteInternal()
         {
-            ExchangeUtilities.DgnToTxr(DgnPath, null, null, null, TxrPath, EcInstanceIdHandling.ConvertToIsm);
+            ExchangeUtilities.DgnToTxr(DgnPath, null, null, null, TxrPath, EcInstanceIdHandling.LeaveUntouched);
         }
     }
 

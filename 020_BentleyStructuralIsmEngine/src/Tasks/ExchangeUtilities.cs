@@ -42,7 +42,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                     filterDllPath, 
                     filterClassName, 
                     filterInitializer, 
-                    EcInstanceIdHandling.UseExisting
+                    EcInstanceIdHandling.LeaveUntouched
                     );
                 WriteModelToTxr (sourceModel, txrPath);
                 }
@@ -213,9 +213,9 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                 {
                 // The three lists are taken before CommitChangeSet, so they reflect the change set
                 // as accepted rather than the repository after the commit.
-                deletedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.Deleted | ChangeSetEnumeratorFlags.InstancesOnly));
-                addedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.AddedInstance | ChangeSetEnumeratorFlags.InstancesOnly));
-                modifiedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.ModifiedInstance | ChangeSetEnumeratorFlags.InstancesOnly));
+                deletedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.ExcludeNonDeletedElements));
+                addedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.ExcludeModifiedElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements));
+                modifiedInstances = new List<IECInstance> (acceptedChangeSet.GetEnumerable (ChangeSetEnumeratorFlags.ExcludeNewElements | ChangeSetEnumeratorFlags.ExcludeExistingElements | ChangeSetEnumeratorFlags.ExcludeDeletedElements));
 
                 // Commit ChangeSet
                 workingRepository.CommitChangeSet (acceptedChangeSet, false, null, false);
@@ -249,7 +249,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                 null,
                 null,
                 updatedAppTxrPath,
-                EcInstanceIdHandling.UseExisting
+                EcInstanceIdHandling.LeaveUntouched
                 );
             }
 

@@ -92,7 +92,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                         this.FilterClassName,
                         this.FilterInitializer,
                         filteredPath,
-                        EcInstanceIdHandling.Discard);
+                        EcInstanceIdHandling.Reassign);
                 }
                 catch
                 {

@@ -84,7 +84,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
                     // CreateNew gives the filtered instances fresh ids for the source object set.
                     IsmModel targetModel = ExchangeUtilities.CreateFilteredModel(targetRepository, this.FilterDllPath, this.FilterClassName,
-                            this.FilterInitializer, EcInstanceIdHandling.CreateNew);
+                            this.FilterInitializer, EcInstanceIdHandling.Reassign);
                     List<IECInstance> sourceInstances = targetModel.CreateEcInstanceList(true);
                     ISourceObjectSet targetSos = targetRepository.GetSourceObjectSet(sourceInstances, null, true);
 
@@ -183,7 +183,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                         // No filter here, because the working repository already holds only the
                         // accepted data.
                         ExchangeUtilities.DgnToTxr(workingFile, null, null, null,
-                            TargetFilteredTxrPath, EcInstanceIdHandling.Discard);
+                            TargetFilteredTxrPath, EcInstanceIdHandling.Reassign);
                     }
                     finally
                     {

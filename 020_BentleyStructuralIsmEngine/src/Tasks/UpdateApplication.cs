@@ -66,7 +66,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 					FilterDllPath,
 					FilterClassName,
 					FilterInitializer,
-					EcInstanceIdHandling.Use
+					EcInstanceIdHandling.LeaveUntouched
 					);
 
 				// load repository objects
@@ -75,7 +75,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 				// load updated applicaiton model
 				var updatedModel = IsmModel.CreateFromTxr(
 					AppTxrPath,
-					EcInstanceIdHandling.IgnoreAndCreate
+					EcInstanceIdHandling.Reassign
 					);
 
 				var updatedInstanceList = updatedModel.CreateEcInstanceList(true);

@@ -73,7 +73,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 						FilterDllPath,
 						FilterClassName,
 						FilterInitializer,
-						EcInstanceIdHandling.Use
+						EcInstanceIdHandling.LeaveUntouched
 						);
 
 					// load repository objects
@@ -82,7 +82,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 					// load updated applicaiton model
 					var updatedModel = IsmModel.CreateFromTxr(
 						AppTxrPath,
-						EcInstanceIdHandling.IgnoreAndCreate
+						EcInstanceIdHandling.Reassign
 						);
 
 					var updatedInstances = updatedModel.CreateEcInstanceList(true);

@@ -56,11 +56,11 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
         /// <summary>
         /// Subclasses override this to change how property values are compared when the change set
-        /// is built; Smart is the default.
+        /// is built; Standard is the default.
         /// </summary>
         protected virtual IsmPropertyComparer.ComparerMode GetComparerMode()
         {
-            return IsmPropertyComparer.ComparerMode.Smart;
+            return IsmPropertyComparer.ComparerMode.Standard;
         }
         #endregion // Task API
 
@@ -79,14 +79,14 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
                 // Determine what data the filter would extract from the stored DB
                 IsmModelFilter filter = new IsmModelFilter(FilterDllPath, FilterClassName, FilterInitializer);
-                IsmModel filteredDbDataModel = IsmModel.CreateFromTxr(AppTxrPath, EcInstanceIdHandling.Discard);
+                IsmModel filteredDbDataModel = IsmModel.CreateFromTxr(AppTxrPath, EcInstanceIdHandling.Reassign);
                 // With no effective filter, the whole TXR model is used as the source data.
                 if (filter.HasEffectiveFilter)
                 {
-                    IsmModel dbModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.Discard);
+                    IsmModel dbModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.Reassign);
                     // Changes are tracked so the edits the filter makes to the stored model can be
                     // captured as a list of changes.
-                    dbModel.TrackChanges(ModelChangeHandling.MergeIntoModel);
+                    dbModel.TrackChanges(ModelChangeHandling.ReverseFilter);
 
                     filter.FilterModel(IsmApiImplementation.GetApi(), dbModel);
 
@@ -96,7 +96,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
                     // Undoing the filter's changes on the TXR model is meant to restore the stored
                     // data the filter removed, so the commit below does not delete it.
-                    filteredDbDataModel.UndoChanges(trackedModelChanges, ModelChangeHandling.MergeIntoModel);
+                    filteredDbDataModel.UndoChanges(trackedModelChanges, ModelChangeHandling.ReverseFilter);
                     // Undo may leave objects that are no longer valid; they are removed before the
                     // model is updated.
                     filteredDbDataModel.RemoveInvalidObjects(null);
@@ -107,7 +107,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 
                 // This scratch model is read after the filter step, so it holds the unfiltered
                 // repository data to compare against.
-                IsmModel dgnRepoScratchModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.Discard);
+                IsmModel dgnRepoScratchModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.Reassign);
                 ISourceObjectSet sos = repository.GetSourceObjectSet(filteredDbDataModel, dgnRepoScratchModel, false);
                 using (ChangeSet changeSet = sos.CreateChangeSet(false))
                 {

@@ -74,17 +74,17 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 					var modelFilter = new IsmModelFilter(FilterDllPath, FilterClassName, FilterInitializer);
 
 					// load applicaiton model
-					var applicationModel = IsmModel.CreateFromTxr(AppTxrPath, EcInstanceIdHandling.IgnoreAndCreate);
+					var applicationModel = IsmModel.CreateFromTxr(AppTxrPath, EcInstanceIdHandling.Reassign);
 
 					// apply filter
 					if (modelFilter.HasEffectiveFilter)
 						{
 						// The repository model is filtered only to record which objects the filter
 						// removes; those removals are then undone on the application model.
-						var repositoryModel = IsmModel.CreateFromRepository(ecrep, null, EcInstanceIdHandling.IgnoreAndCreate);
+						var repositoryModel = IsmModel.CreateFromRepository(ecrep, null, EcInstanceIdHandling.Reassign);
 
 						// filter repository model objects which were filtered in the application
-						repositoryModel.TrackChanges(ModelChangeHandling.DestroyDirectlyRelatedObjects);
+						repositoryModel.TrackChanges(ModelChangeHandling.ReverseFilter);
 
 						modelFilter.FilterModel(
 							IsmApiImplementation.GetApi(),
@@ -97,7 +97,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 						repositoryModel.StopTrackingChanges();
 
 						// reverting the changes instead of writing another filtered repository copy
-						applicationModel.UndoChanges(undoList, ModelChangeHandling.DestroyDirectlyRelatedObjects);
+						applicationModel.UndoChanges(undoList, ModelChangeHandling.ReverseFilter);
 						// Undoing the removals can leave dangling objects, so invalid ones are
 						// dropped and the model is refreshed.
 						applicationModel.RemoveInvalidObjects(null);
@@ -106,7 +106,7 @@ namespace Bentley.Structural.Ism.Engine.Tasks
 						}
 
 					// load repository model
-					var fullRepositoryModel = IsmModel.CreateFromRepository(ecrep, null, EcInstanceIdHandling.IgnoreAndCreate);
+					var fullRepositoryModel = IsmModel.CreateFromRepository(ecrep, null, EcInstanceIdHandling.Reassign);
 
 					copyPath = IsmUtilities.GenerateRandomTempDgnPath();
 					// Review happens on a writable temporary copy so the real repository stays

@@ -28,14 +28,14 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                     ismRepository.OpenConnection (true);
 
                     // Read instances
-                    var model = IsmModel.CreateFromRepository (ismRepository, null, EcInstanceIdHandling.UseExisting);
+                    var model = IsmModel.CreateFromRepository (ismRepository, null, EcInstanceIdHandling.LeaveUntouched);
                     var instanceList = model.CreateEcInstanceList (true);
 
                     // Display in Diff Table
                     using (var exchangeUI = new IsmExchangeUI())
                         {
                         // Show in View only mode
-                        exchangeUI.DisplayMode = DifferencingControlDisplayMode.ViewOnly;
+                        exchangeUI.DisplayMode = DifferencingControlDisplayMode.RevisionData;
                         exchangeUI.Caption = caption;
                         exchangeUI.WorkingRepository = ismRepository;
                         exchangeUI.UseAlwaysReject = false;

@@ -1624,7 +1624,7 @@ System.GC.SuppressFinalize(this);
 
 
         [StructLayout(LayoutKind.Explicit, Pack = 16)]
-public struct
+public partial struct
     DisplayStyleFlags
 {
     [FieldOffset(0)]

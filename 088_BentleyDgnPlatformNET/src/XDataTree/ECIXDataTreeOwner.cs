@@ -8,7 +8,7 @@ namespace Bentley.DgnPlatformNET.XDataTree
 	/// Holds a raw pointer to the platform owner; this class does not free it, so the platform
 	/// object must outlive the wrapper.
 	/// </summary>
-	public class ECIXDataTreeOwner
+	public partial class ECIXDataTreeOwner
 		{
 
 		private unsafe Bentley.DgnPlatform.XDataTreeOwner*	m_dataTreeOwner;

@@ -228,6 +228,31 @@ namespace Bentley
                 AdapterCLR.sdaiAdd(aggr, SdaiPrimitiveType.INSTANCE, target.GetSdaiInstance());
         }
 
+        /// <summary>Appends a REAL to the aggregate attribute, creating it first.</summary>
+        unsafe public void AddAggrBN(string attrName, double value)
+        {
+            Sdai_Id_aggr* aggr = GetOrCreateAggrBN(attrName);
+            if (null != aggr)
+                AdapterCLR.sdaiAdd(aggr, SdaiPrimitiveType.REAL, value);
+        }
+
+        /// <summary>The REALs of an aggregate attribute, in order; an unset one gives an empty list.</summary>
+        unsafe public List<double> GetAggrRealsBN(string attrName)
+        {
+            List<double> list = new List<double>();
+            Sdai_Id_aggr* aggr = GetAggrBN(attrName);
+            if (null == aggr)
+                return list;
+            Sdai_ItrId* itr = AdapterCLR.sdaiCreateIterator(aggr);
+            AdapterCLR.sdaiBeginning(itr);
+            double d;
+            while (AdapterCLR.sdaiNext(itr) != 0)
+                if (null != AdapterCLR.sdaiGetAggrByIterator(itr, SdaiPrimitiveType.REAL, &d))
+                    list.Add(d);
+            AdapterCLR.sdaiDeleteIterator(itr);
+            return list;
+        }
+
         /// <summary>
         /// The same, for a reference list whose map gives its select and where options; the member is appended as
         /// by the plain form.

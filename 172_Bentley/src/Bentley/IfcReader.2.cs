@@ -85,7 +85,21 @@ namespace Bentley
 		unsafe void ReadInstanceProperty(IfcModel ifcModel, IfcInstance ifcInstance, IECInstance ecInstance, IECProperty ecProperty, ref Bentley.Internal.MicroStation.Elements.Element element)
 		{
 			if (!(ecProperty.Type is IECPrimitiveType))
+			{
+				// An array reads the attribute's list: points from the entities it refers to, numbers from its REALs.
+				IECArrayValue array = ecInstance[ecProperty.Name] as IECArrayValue;
+				if (null != array && ((IECArrayType)ecProperty.Type).ElementType == ECObjects.ECObjects.PointType)
+				{
+					foreach (IfcInstance member in ifcInstance.GetRefsBN(ecProperty.Name) ?? new List<IfcInstance>())
+						array.Add().NativeValue = ReadPoint(member);
+				}
+				else if (null != array)
+				{
+					foreach (double d in ifcInstance.GetAggrRealsBN(ecProperty.Name))
+						array.Add().DoubleValue = d;
+				}
 				return;
+			}
 			List<string[]> maps = m_transform.PropMapValue(ecInstance, ecProperty.Name);
 			if (null == maps)
 			{
@@ -97,7 +111,16 @@ namespace Bentley
 			foreach (string[] map in maps)
 			{
 				IfcWhereClauseList where = m_transform.ParseWhereClause(map[2]);
-				if (type == ECObjects.ECObjects.DoubleType)
+				if (type == ECObjects.ECObjects.PointType)
+				{
+					IfcInstance point = ifcInstance.GetRefBN(map[0]);
+					if (null != point)
+					{
+						value.NativeValue = ReadPoint(point);
+						return;
+					}
+				}
+				else if (type == ECObjects.ECObjects.DoubleType)
 				{
 					double d;
 					if (0 == ifcInstance.GetAttrBNWhere(map[0], &d, where))
@@ -139,6 +162,13 @@ namespace Bentley
 		/// <summary>
 		/// A new instance gets a unique id until its IFC identity (InitializeECInstance) replaces it.
 		/// </summary>
+		/// <summary>The point an IfcCartesianPoint's Coordinates or an IfcDirection's DirectionRatios give (missing ones 0).</summary>
+		static Bentley.Geometry.DPoint3d ReadPoint(IfcInstance point)
+		{
+			List<double> c = point.GetAggrRealsBN(point.IsKindOfBN("ifcdirection") ? "DirectionRatios" : "Coordinates");
+			return new Bentley.Geometry.DPoint3d(c.Count > 0 ? c[0] : 0, c.Count > 1 ? c[1] : 0, c.Count > 2 ? c[2] : 0);
+		}
+
 		void SetInstanceDefaults(IECInstance ecInstance)
 		{
 			ecInstance.InstanceId = Guid.NewGuid().ToString();

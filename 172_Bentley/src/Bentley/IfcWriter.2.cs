@@ -41,6 +41,15 @@ namespace Bentley
             }
             if (!(ecProperty.Type is IECPrimitiveType))
             {
+                // An array is written as the attribute's list: points as IfcCartesianPoint instances, numbers as REALs.
+                IECArrayValue array = ecInstance[ecProperty.Name] as IECArrayValue;
+                for (int i = 0; null != array && i < array.Count; i++)
+                {
+                    if (array[i].NativeValue is Bentley.Geometry.DPoint3d)
+                        ifcInstance.AddAggrBN(ecProperty.Name, WritePoint(pIfcModel, "Points", (Bentley.Geometry.DPoint3d)array[i].NativeValue));
+                    else
+                        ifcInstance.AddAggrBN(ecProperty.Name, array[i].DoubleValue);
+                }
                 return 0;
             }
             List<string[]> maps = m_transform.PropMapValue(ecInstance, ecProperty.Name);
@@ -66,6 +75,10 @@ namespace Bentley
                 {
                     continue;
                 }
+                else if (type == ECObjects.ECObjects.PointType)
+                {
+                    ifcInstance.PutAttrBN(map[0], WritePoint(pIfcModel, map[0], (Bentley.Geometry.DPoint3d)value.NativeValue));
+                }
                 else if (type == ECObjects.ECObjects.DoubleType)
                 {
                     ifcInstance.PutAttrBN(map[0], value.DoubleValue / pIfcModel.GetUnitConversion(ecProperty));
@@ -84,6 +97,19 @@ namespace Bentley
                 }
             }
             return 0;
+        }
+
+        /// <summary>
+        /// A point property's value as the entity its attribute refers to: an IfcDirection (DirectionRatios) for an
+        /// axis, direction or orientation, else an IfcCartesianPoint (Coordinates).
+        /// </summary>
+        private static IfcInstance WritePoint(IfcModel pIfcModel, string attrName, Bentley.Geometry.DPoint3d point)
+        {
+            bool direction = attrName.Contains("Axis") || attrName.Contains("Direction") || attrName == "Orientation";
+            IfcInstance ifcPoint = pIfcModel.CreateInstanceBN(direction ? "IfcDirection" : "IfcCartesianPoint");
+            foreach (double coordinate in new[] { point.X, point.Y, point.Z })
+                ifcPoint.AddAggrBN(direction ? "DirectionRatios" : "Coordinates", coordinate);
+            return ifcPoint;
         }
     }
 }

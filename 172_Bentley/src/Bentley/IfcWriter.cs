@@ -60,6 +60,7 @@ namespace Bentley
                 return 0x8000;
             }
 
+            modelRef = AsModelRef(modelRef);
             IfcSession ifcSession = new IfcSession(ifcVersion, modelRef);
 
             ifcSession.Open();
@@ -190,6 +191,9 @@ namespace Bentley
                         while (enumerator.MoveNext())
                         {
                             IECRelationshipInstance rel = enumerator.Current;
+                            // A relationship that the instance only receives is written from its source.
+                            if (ReferenceEquals(rel.Target, ecInstance) && !ReferenceEquals(rel.Source, ecInstance))
+                                continue;
 
                             /* parse for each relationship type. */
                             if (rel.ClassDefinition.Is(this.m_schema.GetClass("Ref")))

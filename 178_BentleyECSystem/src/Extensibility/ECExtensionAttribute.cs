@@ -5,7 +5,7 @@ namespace Bentley.ECSystem.Extensibility
     /// This attribute must be placed on any extension class.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
-    public class ECExtensionAttribute : System.Attribute
+    public partial class ECExtensionAttribute : System.Attribute
     {
     }
 }

@@ -68,7 +68,7 @@ namespace Bentley.MicroStation.Templates.Support
         {
         private readonly ECXDataTreeNodeCollection m_nodes = new ECXDataTreeNodeCollection ();
         private readonly List<IECInstance> m_instances = new List<IECInstance> ();
-        private List<IECInstance> m_originalInstances = new List<IECInstance> ();
+        private ECInstanceList m_originalInstances = new ECInstanceList ();
 
         public ECXDataTreeNode (string name, bool allowChildren, IECXDataTreeNodeCollectionOwner parent)
             {
@@ -89,7 +89,7 @@ namespace Bentley.MicroStation.Templates.Support
         /// <summary>The id of the element that stores the node (0 until it is written).</summary>
         public ulong ElementID { get; set; }
         public List<IECInstance> ECInstanceList { get { return m_instances; } }
-        public List<IECInstance> OriginalECInstanceList { get { return m_originalInstances; } }
+        public ECInstanceList OriginalECInstanceList { get { return m_originalInstances; } }
         public bool IsReadOnly { get { return ParentDgnFile.IsReadOnly; } }
         public bool IsInActiveFile { get { return ParentDgnFile.IsActiveFile; } }
         public bool AllowsExports { get { return ParentDgnFile.AllowsExports; } }
@@ -131,7 +131,7 @@ namespace Bentley.MicroStation.Templates.Support
             element.XAttributes.RemoveAll (x => x.HandlerMajor == ECXDataTree.DataTreeMajorId);
             element.XAttributes.Add (new XAttributeData { HandlerMajor = ECXDataTree.DataTreeMajorId, HandlerMinor = ParentTree.HandlerIdMinor,
                 Data = Encoding.UTF8.GetBytes (ToXml ().ToString (SaveOptions.DisableFormatting)) });
-            m_originalInstances = m_instances.ToList ();
+            m_originalInstances = new ECInstanceList (); m_originalInstances.AddRange (m_instances);
             }
 
         /// <summary>Deletes the node's element and those of its children from the design file, and the node from its parent.</summary>
@@ -177,7 +177,7 @@ namespace Bentley.MicroStation.Templates.Support
                     value[(string)property.Attribute ("Name")].StringValue = property.Value;
                 m_instances.Add (value);
                 }
-            m_originalInstances = m_instances.ToList ();
+            m_originalInstances = new ECInstanceList (); m_originalInstances.AddRange (m_instances);
             }
         }
 
@@ -201,7 +201,8 @@ namespace Bentley.MicroStation.Templates.Support
         public string TreeName { get; private set; }
         public ushort HandlerIdMinor { get; private set; }
         public string PathSeparator { get; set; }
-        public List<DgnFileEntry> FileList { get { return m_files; } }
+        /// <summary>The files the tree is read from (the active file's entry, read on first use, among them).</summary>
+        public List<DgnFileEntry> FileList { get { DgnFileEntry active = CurrentFile; return m_files; } }
 
         /// <summary>The entry of the active design file, or null when no file is open.</summary>
         public DgnFileEntry CurrentFile
@@ -259,11 +260,10 @@ namespace Bentley.MicroStation.Templates.Support
             m_files.Clear ();
             }
 
-        /// <summary>The node at a path (names joined by the separator, case ignored) among the nodes given, else those of the active file.</summary>
-        public ECXDataTreeNode FindNodeByPath (string path, ECXDataTreeNodeCollection nodes)
+        /// <summary>The node at a path (names joined by the separator, case ignored) under the owner given (a file entry or node), else in the active file.</summary>
+        public ECXDataTreeNode FindNodeByPath (string path, IECXDataTreeNodeCollectionOwner owner)
             {
-            if (null == nodes)
-                nodes = null == CurrentFile ? new ECXDataTreeNodeCollection () : CurrentFile.Nodes;
+            ECXDataTreeNodeCollection nodes = null != owner ? owner.Nodes : null == CurrentFile ? new ECXDataTreeNodeCollection () : CurrentFile.Nodes;
             ECXDataTreeNode found = null;
             foreach (string name in path.Trim ('"').Split (new[] { PathSeparator }, StringSplitOptions.RemoveEmptyEntries))
                 {

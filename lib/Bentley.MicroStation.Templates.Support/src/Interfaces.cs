@@ -33,6 +33,11 @@ namespace Bentley.MicroStation.Templates.Support
     public interface IECXDataTreeNodeCollectionOwner
         {
         ECXDataTreeNodeCollection Nodes { get; }
+        ECXDataTree ParentTree { get; }
+        bool IsInActiveFile { get; }
+        bool IsReadOnly { get; }
+        string DgnFileName { get; }
+        int GetNodeCount (bool includeSubTrees);
         }
 
     public enum ReturnStatus
@@ -43,6 +48,9 @@ namespace Bentley.MicroStation.Templates.Support
         Failure = 1,
         FAILURE = 1,
         ERROR = 32768,
+        RETURN_STATUS_SUCCESS = 0,
+        RETURN_STATUS_ERROR = 32768,
+        GENERAL_ERROR = 32768,
         GENERAL = 32768,
         RETURN = 32769,
         }

@@ -35,6 +35,7 @@ namespace Bentley.MicroStation.Templates.Support
             string[] names = { "ElementTemplates", "ToolBoxes", "Tasks", "MainTasks", "Menus", "ContextMenus", "ViewPopupMenus", "TentativePopupMenus" };
             for (int i = 0; i < names.Length; i++)
                 s_dataTrees[i + 1] = new ECXDataTree (names[i], (ushort)(i + 1));
+            s_dataTrees[IconDataTreeKey] = new ECXDataTree ("Icons", IconDataTreeKey);
             }
 
         /// <summary>The data trees by their minor handler id.</summary>

@@ -63,3 +63,37 @@ namespace Bentley.MicroStation.Templates.Support
             }
         }
     }
+
+namespace Bentley.MicroStation.Templates.Support
+    {
+    public static partial class ExportXML
+        {
+        /// <summary>Writes an HTML report of the active file's nodes of the trees (all trees when none are given): per tree, its nodes by path with their property values.</summary>
+        public static void GenerateHTMLReport (string fileName, List<ECXDataTree> trees)
+            {
+            if (null == trees)
+                trees = TemplateExtensionManager.DataTrees.Values.ToList ();
+            XElement body = new XElement ("body");
+            foreach (ECXDataTree tree in trees)
+                {
+                body.Add (new XElement ("h2", tree.TreeName));
+                XElement table = new XElement ("table", new XAttribute ("border", 1));
+                if (null != tree.CurrentFile)
+                    foreach (ECXDataTreeNode node in tree.CurrentFile.AllNodes ())
+                        table.Add (new XElement ("tr", new XElement ("td", node.FullPath),
+                            new XElement ("td", string.Join ("; ", node.ECInstanceList.SelectMany (i => i.ClassDefinition.Where (p => !i[p.Name].IsNull)
+                                .Select (p => p.Name + "=" + i[p.Name].StringValue))))));
+                body.Add (table);
+                }
+            new XDocument (new XElement ("html", new XElement ("head", new XElement ("title", "Data tree report")), body)).Save (fileName);
+            }
+
+        /// <summary>Asks for the report's file, then writes it.</summary>
+        public static void ProcessGenerateReport (string title, List<ECXDataTree> trees)
+            {
+            using (System.Windows.Forms.SaveFileDialog dialog = new System.Windows.Forms.SaveFileDialog { Title = title, Filter = "HTML|*.htm;*.html" })
+                if (System.Windows.Forms.DialogResult.OK == dialog.ShowDialog ())
+                    GenerateHTMLReport (dialog.FileName, trees);
+            }
+        }
+    }

@@ -839,7 +839,7 @@ public class CreateMarkupParams
 	#endregion Private data members
 	}
 
-internal abstract class InstanceCollector
+internal abstract partial class InstanceCollector
 	{
 	protected abstract bool CollectCallback (InstStore.IECInstance ecInstance, object userObj);
 

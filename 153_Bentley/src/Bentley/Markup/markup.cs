@@ -327,7 +327,7 @@ namespace Bentley.Markup
             // Create a logger so AddIn.Load() will not create a default logger
             s_log = LoggerFactory.createLogger("Markup");
 
-            ECXAttributes.ECXAttributes.Initialize();
+            global::Bentley.ECXAttributes.ECXAttributes.Initialize();
 
             IntPtr hInstance = new IntPtr(Module1.mdlSystem_getCurrMdlDesc());
             return AddIn.Load(stringArgv, hInstance);
@@ -1127,7 +1127,7 @@ namespace Bentley.Markup
     /// comment for each change and records whether anything changed. The target is changed in
     /// place.
     /// </summary>
-    internal class MarkupDataUpdater
+    internal partial class MarkupDataUpdater
     {
         bool m_hasChange;
         List<String> m_auditComments;

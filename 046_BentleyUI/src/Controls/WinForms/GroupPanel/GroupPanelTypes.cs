@@ -12,7 +12,8 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         OpenNoHeader,
         Expanded = Open,
         Collapsed = Closed,
-        AnimatedMaximized = Open
+        AnimatedMaximized = Open,
+        Default = Open, None = Closed
     }
 
     /// <summary>Why a GroupPanel's display state changes.</summary>
@@ -49,7 +50,7 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         LeftRightWrap,
         StrictTopDownFitted,
         TopDownWrap,
-        SingleSection = SingleColumn, HorizontalPopout = StrictLeftRight, ThreeEqualPanels = StrictTopDownFitted
+        SingleSection = SingleColumn, HorizontalPopout = StrictLeftRight, ThreeEqualPanels = StrictTopDownFitted, Numbered = StrictTopDown
     }
 
     /// <summary>Which part of a GroupHeader a click hit.</summary>

@@ -15,7 +15,7 @@ namespace Bentley.Ustn.Element
 {
 	[StructLayout(LayoutKind.Sequential, Size = 20), NativeCppClass, DebugInfoInPDB, 
 	MiscellaneousBits(65)]
-	internal struct XAttributeHandle
+	internal partial struct XAttributeHandle
 	{
 		[SpecialName]
 		public unsafe static void CopyFrom(XAttributeHandle* target, 
@@ -49,7 +49,7 @@ namespace Bentley.Memory
 namespace Bentley.Markup
 {
 	/// <summary>The MarkupConfig class represents markup config property values.</summary>
-	public sealed class MarkupConfigProperty
+	public sealed partial class MarkupConfigProperty
 	{
 		private const string AttributeDisplayLabel = "displayLabel";
 		private const string AttributeConstrained = "constrained";
@@ -159,7 +159,7 @@ namespace Bentley.Markup
 	}
 
 	/// <summary>The MarkupConfig class represents markup config property values. The class is factory only, meaning it reads config values from resource files defined in markup.mvba, and will not read anything from user settings. To read user settings, please use MarkupExtensionProperty.</summary>
-	public sealed class MarkupConfig
+	public sealed partial class MarkupConfig
 	{
 		private static List<string> s_propertyNameList;
 
@@ -227,7 +227,7 @@ namespace Bentley.Markup
 		}
 	}
 
-	public class ManagedMarkupTxn : IDisposable
+	public partial class ManagedMarkupTxn : IDisposable
 	{
 		private unsafe MarkupTxn* m_nativeTxn;
 
@@ -711,16 +711,16 @@ namespace Bentley.Markup
 
 	/// <summary>The PersistentSettings class represents persistent general settings.
 	/// These are stored in the markup.settings.xml and mapped to a key/value dictionary.</summary>
-	public sealed class PersistentSettings
+	public sealed partial class PersistentSettings
 	{
 		private string m_file;
 		private Dictionary<string, string> m_dictionary;
 
-		// The settings of the file named (nothing in the add-in writes the file, so they start empty each session).
+		// The settings of the file named, as Save last wrote them (none when it has not).
 		public PersistentSettings(string file)
 		{
 			m_file = file;
-			m_dictionary = new Dictionary<string, string>();
+			m_dictionary = Load(file);
 		}
 
 		/// <summary>sets the string value to dictionary.</summary>
