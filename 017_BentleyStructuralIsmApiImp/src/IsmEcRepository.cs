@@ -70,14 +70,13 @@ namespace Bentley.Structural.Ism.ApiImp
             IsmExceptionHelper.CheckForNullArgument(connection, "connection");
 
             string schemaName = IsmSchema.EcSchemaName;
-            // Read version 1 and write version 0 with a compatible match accept any schema whose
-            // major version is 1; the checks that follow then reject versions that are neither
-            // current nor historical.
+            // Any version the repository holds is located; the checks that follow then reject versions that are
+            // neither current nor historical.
             var readVersion = 1;
             var writeVersion = 0;
 
             var schemaContext = PersistenceServiceFactory.GetService().GetSchemaContext(connection);
-            IECSchema ecSchema = ECObjects.ECObjects.LocateSchema(schemaName, readVersion, writeVersion, SchemaMatchType.LatestReadCompatible, null, schemaContext);
+            IECSchema ecSchema = ECObjects.ECObjects.LocateSchema(schemaName, readVersion, writeVersion, SchemaMatchType.Latest, null, schemaContext);
             if (ecSchema == null)
             {
                 string msg = string.Format("ISM EC schema not found in '{0}'", connection.DisplayLabel);

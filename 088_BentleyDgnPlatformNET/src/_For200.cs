@@ -115,13 +115,21 @@ namespace Bentley.DgnPlatformNET
             {
             if (viewNumber < 0 || viewNumber > 7)
                 return null;
-            return new ViewInfo ((Bentley.DgnPlatform.ViewInfo*)NativeHeapBlock (64), this);
+            return new ViewInfo (NewViewInfoBlock (), this);
             }
 
         /// <summary>Puts the view at that number (the stand-in keeps no view settings).</summary>
         public ViewGroupStatus SetViewInfo (ViewInfo viewInfo, int viewNumber)
             {
             return null == viewInfo || viewNumber < 0 || viewNumber > 7 ? ViewGroupStatus.BadArgument : ViewGroupStatus.Success;
+            }
+
+        /// <summary>A view's native block, with the block of its geometry (origin, delta, active depth) beside it.</summary>
+        internal static Bentley.DgnPlatform.ViewInfo* NewViewInfoBlock ()
+            {
+            Bentley.DgnPlatform.ViewInfo* viewInfo = (Bentley.DgnPlatform.ViewInfo*)NativeHeapBlock (64);
+            Bentley.DgnPlatform.Store.NativeBag.Set (viewInfo, "ViewGeomInfo", (IntPtr)NativeHeapBlock (512));
+            return viewInfo;
             }
 
         internal static void* NativeHeapBlock (int size)
@@ -137,7 +145,7 @@ namespace Bentley.DgnPlatformNET
         {
         public static ViewInfo Create (bool is3d)
             {
-            return new ViewInfo ((Bentley.DgnPlatform.ViewInfo*)ViewGroup.NativeHeapBlock (64), null);
+            return new ViewInfo (ViewGroup.NewViewInfoBlock (), null);
             }
 
         /// <summary>The name of a standard view: its enum name.</summary>

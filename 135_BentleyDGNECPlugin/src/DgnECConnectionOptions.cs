@@ -6,14 +6,17 @@ namespace Bentley.DGNECPlugin
     public enum ReferenceModelScopeOptions
     {
         All,
-        None
+        None,
+        OnlyConnectionModel = None
     }
 
     /// <summary>Whether a connection looks for component types (schemas) when it opens.</summary>
     public enum DiscoverComponentTypesOptions
     {
         All,
-        None
+        None,
+        DiscoverOnlyGenericECPersistence,
+        DiscoverOnlyMinimalECPersistence
     }
 
     /// <summary>How property enablers take part in searches on a connection.</summary>
@@ -27,7 +30,7 @@ namespace Bentley.DGNECPlugin
     /// The options of a connection to the DGN EC plug-in, carried to the repository service as a connection info,
     /// one field an option (the option's name as its value; Yes/No for the two switches).
     /// </summary>
-    public class DgnECConnectionOptions
+    public partial class DgnECConnectionOptions
     {
         public DgnECConnectionOptions()
         {

@@ -16,7 +16,7 @@ namespace Bentley.DGNECPlugin
     /// Locations of the repositories that the DGN EC plug-in opens: a design file and one of its models,
     /// written as "file,model" (the form of the host's RD= key-in).
     /// </summary>
-    public static class ECRepositoryConnectionHelper
+    public static partial class ECRepositoryConnectionHelper
     {
         /// <summary>The location of the host's active model.</summary>
         public static string ActiveModelLocation

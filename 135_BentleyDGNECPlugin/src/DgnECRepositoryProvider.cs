@@ -61,8 +61,14 @@ namespace Bentley.DGNECPlugin
         public override RepositoryConnection Open(ECSession session, string location, ConnectionInfo connectionInfo, IExtendedParameters extendedParameters)
         {
             // The model must exist: a location naming a missing file or model fails here.
-            ECRepositoryConnectionHelper.GetModel(location);
+            if (DgnECPersistence.ConnectionLocation_DgnModelRefP_as_IntPtr == location)
+                ECRepositoryConnectionHelper.GetModel(extendedParameters);
+            else
+                ECRepositoryConnectionHelper.GetModel(location);
             RepositoryConnection connection = new RepositoryConnection(session, GetIdentifier(session, location, extendedParameters), connectionInfo, location);
+            if (null != extendedParameters)
+                foreach (string key in extendedParameters.Keys)
+                    connection.ExtendedDataValueSetter[key] = extendedParameters[key];
             lock (s_connections)
                 s_connections.Add(connection);
             return connection;
@@ -72,6 +78,7 @@ namespace Bentley.DGNECPlugin
         {
             lock (s_connections)
                 s_connections.Remove(connection);
+            Utils.CloseDgnRepositoryConnection(connection);
         }
     }
 }

@@ -2,7 +2,7 @@ using MicroStation = Bentley.MicroStation;
 
 namespace Bentley.DGNECPlugin
 {
-    internal static class Utils
+    public static partial class Utils
     {
         /// <summary>Whether the host's active model can't be written (its design file is read-only).</summary>
         public static bool ActiveModelIsReadOnly

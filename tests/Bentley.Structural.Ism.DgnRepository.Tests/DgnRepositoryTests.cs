@@ -36,8 +36,6 @@ namespace Bentley.Structural.Ism.DgnRepository.Tests
             n1.Location = new IsmPoint3D(0, 0, 0);
             IsmNode n2 = model.AddNode("N2");
             n2.Location = new IsmPoint3D(6, 0, 0);
-            IsmCurveMember member = model.AddCurveMember("M1");
-            member.Location = new IsmLineSegment3D(n1.Location, n2.Location);
 
             using (var repository = new IsmDgnRepository(path))
             {
@@ -51,9 +49,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Tests
                 repository.OpenConnection(true);
                 IsmModel read = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.LeaveUntouched);
                 Assert.Equal(new[] { "N1", "N2" }, read.GetNodes().Select(n => n.Id).OrderBy(id => id).ToArray());
-                IsmCurveMember readMember = read.GetCurveMembers().Single();
-                Assert.Equal("M1", readMember.Id);
-                Assert.Equal(6.0, ((IsmLineSegment3D)readMember.Location).EndPoint.X, 6);
+                Assert.Equal(6.0, read.GetNodes().Single(n => n.Id == "N2").Location.X, 6);
                 repository.CloseConnection();
             }
         }

@@ -94,7 +94,7 @@ namespace Bentley.Structural.Ism.Engine.Tests
     {
         /// <summary>
         /// A frame of two nodes and a member is written as a TXR; the engine opens that model and writes it into a
-        /// repository design file, then opens the repository and writes its members back to a TXR, which the
+        /// file-system repository, then opens the repository and writes its members back to a TXR, which the
         /// application reads: the node count, the member's length and the second node's height.
         /// </summary>
         public string[] ModelThroughEngine()
@@ -105,7 +105,7 @@ namespace Bentley.Structural.Ism.Engine.Tests
 
             string dir = Path.Combine(Path.GetTempPath(), "ism-engine-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string txr = Path.Combine(dir, "frame.txr"), dgn = Path.Combine(dir, "frame.mism.dgn"), back = Path.Combine(dir, "back.txr");
+            string txr = Path.Combine(dir, "frame.txr"), fsr = Path.Combine(dir, "frame.fsr"), back = Path.Combine(dir, "back.txr");
 
             Api5.IIsmModel model = api.CreateModel();
             Api5.IIsmNode n1 = model.AddNode("N1");
@@ -120,9 +120,9 @@ namespace Bentley.Structural.Ism.Engine.Tests
             using (var factory = new ChannelFactory<IIsmIpcServiceContract>("IsmEngine"))
             {
                 IIsmIpcServiceContract engine = factory.CreateChannel();
-                string error = engine.TxrToDgn(1, txr, dgn, "frame");
+                string error = engine.TxrToFsr(1, txr, fsr);
                 if (error != null) return new[] { error };
-                error = engine.DgnToTxr(2, dgn, back);
+                error = engine.FsrToTxr(2, fsr, back);
                 if (error != null) return new[] { error };
             }
 

@@ -228,7 +228,7 @@ public class ProStructuresDgnECPluginExtension : DgnECPluginExtension
 	/// </summary>
 	protected void removeAllProStructuresPropertyEnablers()
 		{
-		List <IPropertyEnabler > originalList = PropertyManager.Instance.ElementPropertyEnablers;
+		IList <BaseElementPropertyEnabler > originalList = PropertyManager.Instance.ElementPropertyEnablers;
 		for (int i = 0; i < originalList.Count; i++)
 			{
 			IElementPropertyEnabler iterEnabler = originalList [i] as IElementPropertyEnabler;

@@ -6,11 +6,10 @@ using Bentley.DGNECPlugin;
 using Bentley.ECObjects.Instance;
 using Bentley.Ustn.Element;
 using Bentley.Ustn;
-using Bentley.MicroStation.AddIn;
+using static Bentley.MicroStation.AddIn;
 using Bentley.ECObjects.Schema;
 using Bentley.ECObjects;
 using Bentley.Internal.MicroStation;
-using ECPluginCommon = Bentley.DGNECPlugin.Common;
 
 namespace Bentley.MicroStation.PublishDgn.ProStructures
 {
