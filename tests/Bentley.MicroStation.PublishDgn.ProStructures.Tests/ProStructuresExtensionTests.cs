@@ -27,6 +27,8 @@ namespace Bentley.MicroStation.PublishDgn.ProStructures.Tests
             internal static readonly IECSchema Schema = new ECSchemaXmlStringReader("<ECSchema schemaName=\"ProStructures\" nameSpacePrefix=\"ps\" version=\"02.00\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">"
                 + "<ECClass typeName=\"Plates\" isDomainClass=\"True\" /></ECSchema>").Deserialize();
 
+            public int GetPriority(object context) { return 0; }
+
             public IECSchema LocateSchema(string schemaName, int versionMajor, int versionMinor, SchemaMatchType matchType, IECSchema parentSchema, object context)
             {
                 return "ProStructures" == schemaName ? Schema : null;
