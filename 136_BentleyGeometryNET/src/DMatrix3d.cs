@@ -289,5 +289,29 @@ namespace Bentley.GeometryNET
             {
             return FromColumns (a * b.ColumnX, a * b.ColumnY, a * b.ColumnZ);
             }
+
+        /// <summary>Product of two matrices.</summary>
+        public static DMatrix3d Multiply (DMatrix3d a, DMatrix3d b)
+            {
+            return a * b;
+            }
+
+        /// <summary>This matrix times the vector.</summary>
+        public DVector3d Multiply (DVector3d vector)
+            {
+            return this * vector;
+            }
+
+        /// <summary>Diagonal scale matrix.</summary>
+        public static DMatrix3d Scale (double scaleX, double scaleY, double scaleZ)
+            {
+            return new DMatrix3d (scaleX, 0, 0, 0, scaleY, 0, 0, 0, scaleZ);
+            }
+
+        /// <summary>Sets the three columns.</summary>
+        public void SetColumns (DVector3d columnX, DVector3d columnY, DVector3d columnZ)
+            {
+            this = FromColumns (columnX, columnY, columnZ);
+            }
         }
     }

@@ -10,6 +10,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
     using DEllipse3d = Bentley.GeometryNET.DEllipse3d;
     using DPoint3d = Bentley.GeometryNET.DPoint3d;
     using DSegment3d = Bentley.GeometryNET.DSegment3d;
+    using Geometry = Bentley.Geometry.Geometry;
     /// <summary>
     /// Computes end placements and orientation vectors along member centre-line curves, plus key
     /// points on arcs; every method is static and reports failure through its return value.
@@ -138,7 +139,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                     DVector3d startTangent;
                     DVector3d sum, planeNormal;
                     DEllipse3d arc = new DEllipse3d();
-                    if (!curvePrimitive.TryGetArc(ref arc))
+                    if (!curvePrimitive.TryGetArc(out arc))
                     {
                         return false;
                     }
@@ -311,7 +312,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                 if (CurvePrimitive.CurvePrimitiveType.Arc == curvePrimitiveType)
                 {
                     DEllipse3d arc = new DEllipse3d();
-                    if (!curvePrimitive.TryGetArc(ref arc))
+                    if (!curvePrimitive.TryGetArc(out arc))
                     {
                         return false;
                     }

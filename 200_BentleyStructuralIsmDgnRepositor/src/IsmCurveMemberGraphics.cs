@@ -31,6 +31,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
     using DPoint2d = Bentley.GeometryNET.DPoint2d;
     using DPoint3d = Bentley.GeometryNET.DPoint3d;
     using DSegment3d = Bentley.GeometryNET.DSegment3d;
+    using DRange3d = Bentley.GeometryNET.DRange3d;
     /// <summary>
     /// The CurveMemberGraphics class contains all of the code that is necessary
     /// to create MicroStation element graphics for curve member instances.
