@@ -45,6 +45,8 @@ namespace Bentley.Structural.Ism.IfcIO
             // Platform initialisation happens per instance, in the constructor, before any DGN
             // file work.
             DgnPlatformLib.Initialize(m_session, true);
+            // the host's EC XAttribute storage, which 172 reads and writes the design file's instances through
+            Bentley.ECXAttributes.ECXAttributes.Initialize();
         }
 
         /// <summary>

@@ -241,11 +241,21 @@ namespace Bentley.DGNECPlugin
         {
             object modelRef = null != extendedParameters && extendedParameters.ContainsKey(DgnECPersistence.ConnectionExtendedParameterKey_DgnModelRefP_as_IntPtr)
                 ? extendedParameters[DgnECPersistence.ConnectionExtendedParameterKey_DgnModelRefP_as_IntPtr] : null;
+            // or the cache (DgnCache*) of a model, as 172 hands it in
+            object cache = null != extendedParameters && extendedParameters.ContainsKey(DgnECPersistence.ConnectionExtendedParameterKey_DgnCacheP_as_IntPtr)
+                ? extendedParameters[DgnECPersistence.ConnectionExtendedParameterKey_DgnCacheP_as_IntPtr] : null;
             Bentley.DgnPlatform.Store.ModelData model = modelRef is IntPtr && IntPtr.Zero != (IntPtr)modelRef
-                ? Bentley.Ustn.NativeObjects.Target(((IntPtr)modelRef).ToPointer()) as Bentley.DgnPlatform.Store.ModelData : null;
+                ? Bentley.Ustn.NativeObjects.Target(((IntPtr)modelRef).ToPointer()) as Bentley.DgnPlatform.Store.ModelData
+                : cache is IntPtr && IntPtr.Zero != (IntPtr)cache ? (Bentley.Ustn.NativeObjects.Target(((IntPtr)cache).ToPointer()) as Bentley.Ustn.CacheSection)?.Model : null;
             if (null == model)
                 throw new ArgumentException("No model at the model ref handed in");
             return model;
+        }
+
+        /// <summary>The model ref (DgnModelRef*) of a model.</summary>
+        internal static unsafe IntPtr ModelRefOf(Bentley.DgnPlatform.Store.ModelData model)
+        {
+            return new IntPtr(Bentley.Ustn.NativeObjects.Ptr<byte>(model));
         }
     }
 }

@@ -61,7 +61,8 @@ namespace Bentley.DGNECPlugin
         public override RepositoryConnection Open(ECSession session, string location, ConnectionInfo connectionInfo, IExtendedParameters extendedParameters)
         {
             // The model must exist: a location naming a missing file or model fails here.
-            if (DgnECPersistence.ConnectionLocation_DgnModelRefP_as_IntPtr == location)
+            bool cacheHandedIn = DgnECPersistence.ConnectionLocation_DgnCacheP_as_IntPtr == location;
+            if (DgnECPersistence.ConnectionLocation_DgnModelRefP_as_IntPtr == location || cacheHandedIn)
                 ECRepositoryConnectionHelper.GetModel(extendedParameters);
             else
                 ECRepositoryConnectionHelper.GetModel(location);
@@ -69,6 +70,9 @@ namespace Bentley.DGNECPlugin
             if (null != extendedParameters)
                 foreach (string key in extendedParameters.Keys)
                     connection.ExtendedDataValueSetter[key] = extendedParameters[key];
+            // the connection is rooted at the model of the cache handed in
+            if (cacheHandedIn)
+                connection.ExtendedDataValueSetter[DgnECPersistence.ConnectionExtendedParameterKey_DgnModelRefP_as_IntPtr] = ECRepositoryConnectionHelper.ModelRefOf(ECRepositoryConnectionHelper.GetModel(extendedParameters));
             lock (s_connections)
                 s_connections.Add(connection);
             return connection;

@@ -45,6 +45,7 @@ namespace Bentley.Structural.Ism.IfcIO.Tests
                 n2.Location = api.GeometryApi.NewPoint3D(6, 0, 0);
                 Api5.IIsmCurveMember member = model.AddCurveMember("M1");
                 member.Location = api.GeometryApi.NewLineSegment3D(n1.Location, n2.Location);
+                member.Orientation = api.GeometryApi.NewPoint3D(0, 0, 1);
                 member.Section = model.AddTableSection("AISC", "W10X49");
                 member.Material = model.AddSteel("A992");
                 string txr = Path.Combine(dir, "frame.txr"), ifc = Path.Combine(dir, "frame.ifc"), back = Path.Combine(dir, "back.txr");
@@ -76,10 +77,10 @@ namespace Bentley.Structural.Ism.IfcIO.Tests
 
     public class IfcRoundTripTests
     {
-        // WIP: the export stops in 172's IfcWriter.WriteModel, which opens the temporary design file's model through the
-        // "Bentley.DGNECPlugin" provider (135), while the file was made through "Bentley.DgnECPlugin3" (036): under Mono
-        // the two assemblies' names differ only in case, so 135 never loads beside 036 and its provider is not found.
-        [Fact(Skip = "WIP: 135 (Bentley.DGNECPlugin) does not load beside 036 (Bentley.DgnECPlugin) under Mono")]
+        // WIP: 135 now loads beside 036 and the export writes its file, but with the member (which needs an orientation to be
+        // exported) the export loops in 017: the section perimeter (IsmPerimeterSurface2D) read back from the TXR holds a
+        // nested geometry without its IsmGeometryType tag, and InternalForceGetProperty and ForceClearProperty call each other.
+        [Fact(Skip = "WIP: the section perimeter read back from TXR loops in 017 (nested geometry without its IsmGeometryType tag)")]
         public void ModelWrittenToIfcAndImportedAgain_KeepsItsNodesAndMember()
         {
             string dir = Path.Combine(Path.GetTempPath(), "ism-ifc-roundtrip-" + Guid.NewGuid().ToString("N"));

@@ -40,8 +40,9 @@ namespace Bentley.ECSystem.Extensibility
         private const string EXTENSION_DISCOVERY_COMPATIBILITY = "08.11.00.00";
 
         private static Dictionary<Type, List<Type>> m_interfaceMap = new Dictionary<Type, List<Type>>();
-        private static Dictionary<String, Assembly> m_loadMap = new Dictionary<string, Assembly> ( StringComparer.OrdinalIgnoreCase );
-        private static Dictionary<string, Assembly> m_loadNameMap = new Dictionary<string, Assembly> ( StringComparer.OrdinalIgnoreCase );
+        // Paths and names match exactly: two files whose names differ only in case (036's Bentley.DgnECPlugin, 135's Bentley.DGNECPlugin) are two assemblies.
+        private static Dictionary<String, Assembly> m_loadMap = new Dictionary<string, Assembly> ( StringComparer.Ordinal );
+        private static Dictionary<string, Assembly> m_loadNameMap = new Dictionary<string, Assembly> ( StringComparer.Ordinal );
         private static Dictionary<Type, object> m_sharedTypeMap = new Dictionary<Type, object>();
         private static List<string> m_supportingPaths = new List<string>();
         private static List<string> m_suppressResolveList = new List<string>();
@@ -556,7 +557,7 @@ namespace Bentley.ECSystem.Extensibility
                 {
                 return null;
                 }
-            // path stays as given: the cache maps ignore case, and an upper-cased path names no file on a case-sensitive file system
+            // path stays as given: an upper-cased path names no file on a case-sensitive file system
 
             if (m_loadMap.ContainsKey(path))
                 {
@@ -918,6 +919,8 @@ namespace Bentley.ECSystem.Extensibility
                         // returns null for it instead of probing supporting paths.
                         m_suppressResolveList.Add(assemName.FullName);
                         loadedAssem = System.Reflection.Assembly.Load(assemName);
+                        if (loadedAssem.GetName().Name != assemName.Name)
+                            loadedAssem = LoadFromOwnFile(path, assemName);
                         m_loadNameMap[assemName.Name] = loadedAssem;
                         }
                     }
@@ -1065,7 +1068,7 @@ namespace Bentley.ECSystem.Extensibility
                         AssemblyName name = AssemblyName.GetAssemblyName ( file );
                         if ( m_loadNameMap.ContainsKey ( name.Name ) )
                             continue;
-                        Assembly assembly = AppDomain.CurrentDomain.GetAssemblies ( ).FirstOrDefault ( a => a.GetName ( ).Name == name.Name ) ?? Assembly.LoadFrom ( file );
+                        Assembly assembly = AppDomain.CurrentDomain.GetAssemblies ( ).FirstOrDefault ( a => a.GetName ( ).Name == name.Name ) ?? LoadFromOwnFile ( file, name );
                         if ( ReferencesThisAssembly ( assembly ) )
                             found.Add ( file );
                         }
@@ -1081,6 +1084,22 @@ namespace Bentley.ECSystem.Extensibility
                 s_findingExtensions = false;
                 }
             return found;
+            }
+
+        /// <summary>
+        /// Mono hands back a loaded assembly whose simple name differs only in case: a file that such an assembly has
+        /// the name of, or that a loaded assembly references by such a name, is loaded as its own assembly.
+        /// </summary>
+        private static Assembly LoadFromOwnFile ( string file, AssemblyName name )
+            {
+            bool namesake = AppDomain.CurrentDomain.GetAssemblies ( ).Any ( a => !a.IsDynamic && a.GetReferencedAssemblies ( ).Concat ( new[] { a.GetName ( ) } )
+                .Any ( r => r.Name != name.Name && String.Equals ( r.Name, name.Name, StringComparison.OrdinalIgnoreCase ) ) );
+            if ( !namesake )
+                return Assembly.LoadFrom ( file );
+            // loaded already (by the discovery of its folder), or from its own file; in an application domain of its own
+            // Mono's LoadFile hands back the namesake too, and then the file's bytes are loaded
+            Assembly own = AppDomain.CurrentDomain.GetAssemblies ( ).FirstOrDefault ( a => a.GetName ( ).Name == name.Name ) ?? Assembly.LoadFile ( file );
+            return own.GetName ( ).Name == name.Name ? own : Assembly.Load ( File.ReadAllBytes ( file ) );
             }
 
         /// <summary>
@@ -1347,7 +1366,6 @@ namespace Bentley.ECSystem.Extensibility
             {
             EnforceInitialized();
             Assembly found = null;
-            // Names match without regard to case, because the map uses OrdinalIgnoreCase.
             m_loadNameMap.TryGetValue(assemblyName, out found); // Doesn't throw KeyNotFoundException if key is not found.
             return found;
             }
