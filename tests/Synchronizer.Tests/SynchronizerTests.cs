@@ -29,14 +29,15 @@ namespace Bentley.Structural.Ism.Synchronizer.Tests
             program.Start();
 
             string[] message = null;
-            for (int i = 0; i < 600 && null == message && program.IsAlive; i++)
+            // Every box the program shows is closed (the first one's text is the answer), until the program ends.
+            for (int i = 0; i < 600 && program.IsAlive; i++)
             {
                 Thread.Sleep(100);
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
                 if (null != box)
                     box.Invoke((Action)(() =>
                     {
-                        message = new[] { box.Text, (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box) };
+                        message = message ?? new[] { box.Text, (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box) };
                         box.Close();
                     }));
             }
