@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.ServiceModel;
+using System.ServiceModel.Configuration;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -232,6 +234,10 @@ namespace Bentley.Structural.Ism.ApiImp
 			if (engineToRun == null)
 				IsmExceptionHelper.Throw(new Exception("\"ISM_ENGINE_PATH\" environment variable needs to be set in ISM configuration file"));
 
+			// Mono takes the program's folder (its application base) from the path as written, so it
+			// needs this system's separators.
+			engineToRun = engineToRun.Replace('\\', Path.DirectorySeparatorChar);
+
 			string engineMsConfig = Environment.GetEnvironmentVariable("ISM_MSCONFIG_PATH");
 
 			s_engineProcess = new Process();
@@ -351,7 +357,11 @@ namespace Bentley.Structural.Ism.ApiImp
 
 			// The startup timeout is in seconds, so 120 means a wait of 120000 ms for the engine's
 			// ready signal.
-			bool eventReceived = serverWaitEvent.WaitOne(s_engineStartupTimeInSeconds * 1000, false);
+			// Mono shares no named events between processes and has no named-pipe client: there the
+			// engine is reached over the net.tcp endpoint of its own configuration, and it is ready
+			// once it answers.
+			bool onMono = Type.GetType("Mono.Runtime") != null;
+			bool eventReceived = onMono ? WaitForEngineOverTcp() : serverWaitEvent.WaitOne(s_engineStartupTimeInSeconds * 1000, false);
 			serverWaitEvent.Close();
 
 			if (!eventReceived)
@@ -366,6 +376,8 @@ namespace Bentley.Structural.Ism.ApiImp
 				IsmLogger.error(logMessage);
 				IsmExceptionHelper.Throw(throwMessage);
 			}
+			if (onMono)
+				return;
 
 			// Security is off on this local pipe. Send and receive are unbounded because UI
 			// requests can stay open for as long as the user keeps a dialog up.
@@ -384,6 +396,36 @@ namespace Bentley.Structural.Ism.ApiImp
 			// The channel opens on its first call. The responsiveness ping after startup is that
 			// first call.
 			s_serviceProxy = pipeFactory.CreateChannel();
+		}
+
+		/// <summary>
+		/// Pings the started engine over the net.tcp endpoint of the engine's configuration until it
+		/// answers, it exits or the startup time has passed; an answering channel becomes the service proxy.
+		/// </summary>
+		private static bool WaitForEngineOverTcp()
+		{
+			var engineConfiguration = ServiceModelSectionGroup.GetSectionGroup(
+				ConfigurationManager.OpenExeConfiguration(Environment.GetEnvironmentVariable("ISM_ENGINE_PATH").Replace('\\', Path.DirectorySeparatorChar)));
+			ServiceEndpointElement tcpEndpoint = engineConfiguration.Services.Services[0].Endpoints[0];
+			var tcpBinding = new NetTcpBinding();
+			engineConfiguration.Bindings.NetTcpBinding.Bindings[tcpEndpoint.BindingConfiguration].ApplyConfiguration(tcpBinding);
+			var tcpFactory = new ChannelFactory<IIsmIpcServiceContract>(tcpBinding, new EndpointAddress(tcpEndpoint.Address));
+			DateTime giveUpAt = DateTime.Now.AddSeconds(s_engineStartupTimeInSeconds);
+			while (DateTime.Now < giveUpAt && !s_engineProcess.HasExited)
+			{
+				try
+				{
+					s_serviceProxy = tcpFactory.CreateChannel();
+					s_serviceProxy.StillAliveAndKicking(NextServiceRequestId);
+					return true;
+				}
+				catch (Exception)
+				{
+					// not listening yet: Mono's channel fails with a socket error when it is created
+					Thread.Sleep(500);
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

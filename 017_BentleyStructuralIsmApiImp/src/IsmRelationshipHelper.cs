@@ -532,6 +532,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 IECInstance newSource = sourceInstance;
                 IECInstance newTarget = targetInstances[i];
                 IECRelationshipInstance newRelationship = (IECRelationshipInstance)relationshipClass.CreateInstance();
+                ((IECInstance)newRelationship).InstanceId = System.Guid.NewGuid().ToString();
                 object oldSourceValue;
                 object oldTargetValue;
                 // For a new link, the "old" values are read before it is hooked in, so the change

@@ -293,6 +293,13 @@ namespace Bentley.Structural.Ism.Engine
                 // only opens it, so a launcher that has already given up makes OpenExisting fail.
                 ewh = EventWaitHandle.OpenExisting(serverEventName);
             }
+            catch (WaitHandleCannotBeOpenedException) when (Type.GetType("Mono.Runtime") != null)
+            {
+                // Mono's named events do not reach other processes: its launcher waits for the
+                // service to answer instead.
+                IsmLogger.info("No server ready event \"" + serverEventName + "\" in this process: the launcher pings the service.");
+                return;
+            }
             catch (Exception e)
             {
                 IsmExceptionHelper.Throw(new Exception("Could not open server ready event \"" + serverEventName + "\". (Probably Structural Synchronizer was too slow starting up.)", e));

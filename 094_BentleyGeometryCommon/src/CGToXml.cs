@@ -324,6 +324,11 @@ public class CGToXml : AbstractSerializer
         {
         // This always returns true, so callers always go on to write the object's members.
         StartElement(name);
+        // the geometry's named text values (such as a caller's tag of what the geometry stands for) go with it, nested ones too
+        if (g is Bentley.Collections.IExtendable)
+            foreach (var value in ((Bentley.Collections.IExtendable)g).ExtendedData)
+                if (value.Value is string)
+                    mWriter.WriteAttributeString("ExtendedData." + value.Key, (string)value.Value);
         return true;
         }
 

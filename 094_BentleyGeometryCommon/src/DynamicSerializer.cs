@@ -14,7 +14,6 @@ namespace Bentley.Geometry.Common
     public static class DynamicSerializer
     {
         const string ElementName = "CommonGeometry";
-        const string ExtendedDataPrefix = "ExtendedData.";
         static bool s_registered;
 
         /// <summary>
@@ -41,11 +40,6 @@ namespace Bentley.Geometry.Common
             {
                 writer.WriteStartElement (ElementName);
                 DynamicXmlSerializer.WriteTypeAttribute (writer, obj);
-                // the geometry's named text values (such as a caller's tag of what the geometry stands for) go with it
-                if (obj is IExtendable)
-                    foreach (var value in ((IExtendable)obj).ExtendedData)
-                        if (value.Value is string)
-                            writer.WriteAttributeString (ExtendedDataPrefix + value.Key, (string)value.Value);
                 new CGToXml (writer, "__cgdefault").Serialize ((IGeometry)obj, parameters, writer);
                 writer.WriteEndElement ();
             }
@@ -60,16 +54,8 @@ namespace Bentley.Geometry.Common
                     reader.Read ();
                     return null;
                 }
-                var extendedData = new System.Collections.Generic.Dictionary<string, string> ();
-                for (bool more = reader.MoveToFirstAttribute (); more; more = reader.MoveToNextAttribute ())
-                    if (reader.Name.StartsWith (ExtendedDataPrefix))
-                        extendedData[reader.Name.Substring (ExtendedDataPrefix.Length)] = reader.Value;
-                reader.MoveToElement ();
                 reader.ReadStartElement ();
                 IGeometry geometry = new XmlToCG (mFactory).Deserialize (type, reader, parameters);
-                foreach (var value in extendedData)
-                    if (geometry is IExtendable)
-                        ((IExtendable)geometry).ExtendedDataValueSetter.Add (value.Key, value.Value);
                 reader.MoveToContent ();
                 reader.ReadEndElement ();
                 return geometry;

@@ -3321,7 +3321,16 @@ object untypedResult;
             // real element.
             if (xmlToCG.mReader.IsStartElement () && sParseTable_IGeometry.ContainsKey (xmlToCG.mReader.Name))
                 {
+                // the geometry's named text values that CGToXml writes as ExtendedData.<key> attributes
+                var extendedData = new System.Collections.Generic.Dictionary<string, string> ();
+                for (bool more = xmlToCG.mReader.MoveToFirstAttribute (); more; more = xmlToCG.mReader.MoveToNextAttribute ())
+                    if (xmlToCG.mReader.Name.StartsWith ("ExtendedData."))
+                        extendedData[xmlToCG.mReader.Name.Substring ("ExtendedData.".Length)] = xmlToCG.mReader.Value;
+                xmlToCG.mReader.MoveToElement ();
                 ok = sParseTable_IGeometry[xmlToCG.mReader.Name] (xmlToCG, out result);
+                foreach (var value in extendedData)
+                    if (result is IExtendable)
+                        ((IExtendable)result).ExtendedDataValueSetter.Add (value.Key, value.Value);
                 if (ok)
                     return true;
                 }

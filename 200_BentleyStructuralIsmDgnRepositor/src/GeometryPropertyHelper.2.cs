@@ -46,7 +46,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         }
 
         /// <summary>True when the vector is a closed path, or a single open path whose ends meet (it is then made an outer loop).</summary>
-        private static bool CloseCurveVector(CurveVector curveVector)
+        internal static bool CloseCurveVector(CurveVector curveVector)
         {
             if (null == curveVector)
                 return false;

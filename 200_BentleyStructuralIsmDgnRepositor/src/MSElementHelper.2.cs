@@ -58,6 +58,49 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         {
         }
 
+        /// <summary>
+        /// The surfaces of the host solid kernel's bodies into components: a swept profile as its solid of projection;
+        /// of a Boolean body, a union draws both operands and a difference, intersection or cut its first (the stand-in
+        /// kernel evaluates no boundary). False when nothing is drawn.
+        /// </summary>
+        public static bool ConstructSolidSurfaces(ElementAgenda* components, DgnModel dgnModel, Bentley.bentley_containers.DVectorList* solids)
+        {
+            return ConstructBodies(components, dgnModel, DgnPlatformNativeModule.SolidList(solids));
+        }
+
+        private static bool ConstructBodies(ElementAgenda* components, DgnModel dgnModel, List<object> bodies)
+        {
+            bool drawn = false;
+            foreach (object body in bodies)
+            {
+                SolidGeometryHelper.SolidSweep sweep = body as SolidGeometryHelper.SolidSweep;
+                DgnPlatformNativeModule.SolidBoolean operation = body as DgnPlatformNativeModule.SolidBoolean;
+                DPoint3d start = DPoint3d.Zero, end = null == sweep ? start : DPoint3d.Add(start, sweep.Vector);
+                if (null != sweep)
+                    drawn |= ConstructSolidOfProjection(components, dgnModel, sweep.Base, ref start, ref end);
+                else if (null != operation)
+                    drawn |= ConstructBodies(components, dgnModel, operation.Left) | (0 == operation.Operation && ConstructBodies(components, dgnModel, operation.Right));
+            }
+            return drawn;
+        }
+
+        /// <summary>A line-string element through the points into components, in no model until a cell definition takes it.</summary>
+        public static bool ConstructLineString(ElementAgenda* components, IList<DPoint3d> points)
+        {
+            if (points.Count < 2)
+                return false;
+            ElementData line = new ElementData { Type = LineStringElementType, Points = new double[3 * points.Count] };
+            for (int i = 0; i < points.Count; i++)
+            {
+                line.Points[3 * i] = points[i].X;
+                line.Points[3 * i + 1] = points[i].Y;
+                line.Points[3 * i + 2] = points[i].Z;
+            }
+            SetRange(line);
+            components->Insert((ElementRefBase*)NativeStore.ElementP(line), null, false);
+            return true;
+        }
+
         /// <summary>A line-string element through the points of the curve vector, added to the model and put into eeh.</summary>
         public static bool ConstructCurve(EditElementHandle* eeh, DgnModel dgnModel, CurveVector curve)
         {

@@ -84,7 +84,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
     /// <summary>
     /// Encapsulates a bounded member feature instance.
     /// </summary>
-    class BoundedMemberFeature : MemberFeature
+    partial class BoundedMemberFeature : MemberFeature
     {
         #region Constructors/Initializers
         /// <summary>
@@ -126,8 +126,8 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         {
             // The placement size of 24 bytes must match the native list layout, since the
             // constructor runs in this raw block.
-            bentley_containers.SolidEntityList* solidsMemory = (bentley_containers.SolidEntityList*)Module1.@new (24ul);
-            bentley_containers.SolidEntityList* solids = null;
+            bentley_containers.DVectorList* solidsMemory = (bentley_containers.DVectorList*)Module1.@new (24ul);
+            bentley_containers.DVectorList* solids = null;
             // The flag is set only after construction returns, so the finally block frees the raw
             // memory only when construction threw.
             bool solidsConstructed = false;
@@ -150,8 +150,8 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
             // The results list is built the same way as the solids list and has the same ownership
             // rules.
-            bentley_containers.SolidEntityList* resultsMemory = (bentley_containers.SolidEntityList*)Module1.@new (24ul);
-            bentley_containers.SolidEntityList* results = null;
+            bentley_containers.DVectorList* resultsMemory = (bentley_containers.DVectorList*)Module1.@new (24ul);
+            bentley_containers.DVectorList* results = null;
             bool resultsConstructed = false;
             try {
                 if (null != resultsMemory) {
@@ -183,7 +183,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <summary>
         /// Gets the maintained collection of solids for this member feature.
         /// </summary>
-        unsafe public bentley_containers.SolidEntityList* Solids { get { return (bentley_containers.SolidEntityList*)m_solids.ToPointer (); } }
+        unsafe public bentley_containers.DVectorList* Solids { get { return (bentley_containers.DVectorList*)m_solids.ToPointer (); } }
 
         /// <summary>
         /// Gets or set a value indicating whether this instance has been modified.
@@ -193,7 +193,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         /// <summary>
         /// Gets the maintained collection of solid entities for the results of using this member feature.
         /// </summary>
-        unsafe public bentley_containers.SolidEntityList* Results { get { return (bentley_containers.SolidEntityList*)m_results.ToPointer (); } }
+        unsafe public bentley_containers.DVectorList* Results { get { return (bentley_containers.DVectorList*)m_results.ToPointer (); } }
         #endregion
         #region BoundedMemberFeature Methods
         /// <summary>
@@ -202,7 +202,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
         public override unsafe void Clear ()
         {
             // Each pointer is reset to zero after destruction so a second Clear call does nothing.
-            bentley_containers.SolidEntityList* solids = (bentley_containers.SolidEntityList*)m_solids.ToPointer ();
+            bentley_containers.DVectorList* solids = (bentley_containers.DVectorList*)m_solids.ToPointer ();
             if (null != solids) {
                 // The second argument asks the native destructor to also free the memory block.
                 Module1.DestroySolidEntityList (solids, 1u);
@@ -210,7 +210,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
             m_solids = new IntPtr (0);
 
-            bentley_containers.SolidEntityList* results = (bentley_containers.SolidEntityList*)m_results.ToPointer ();
+            bentley_containers.DVectorList* results = (bentley_containers.DVectorList*)m_results.ToPointer ();
             if (null != results) {
                 Module1.DestroySolidEntityList (results, 1u);
             }
@@ -260,7 +260,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
     /// Encapsulates a half plane member feature instance.
     /// This is used only for unbounded subtractions.
     /// </summary>
-    class HalfPlaneMemberFeature : MemberFeature
+    partial class HalfPlaneMemberFeature : MemberFeature
     {
         #region Constructors/Initializers
         /// <summary>
@@ -407,9 +407,9 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                                 m_features.Add (extrusion);
                             }
                             break;
-                        case GeometryPropertyHelper.GeometryType.BooleanSolid:
-                        case GeometryPropertyHelper.GeometryType.Sphere:
-                        case GeometryPropertyHelper.GeometryType.TorusPipe:
+                        case GeometryPropertyHelper.GeometryType.SolidUnion:
+                        case GeometryPropertyHelper.GeometryType.SolidIntersection:
+                        case GeometryPropertyHelper.GeometryType.SolidDifference:
                             // addition or subtraction
                             BoundedMemberFeature addOrDel = BoundedMemberFeature.CreateFromBoolean (dgnModel, instance, geometry, ref toWorld);
                             if (null != addOrDel) {
@@ -451,7 +451,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                     // become the top end.
 
                     // Extrusion base, bottom end
-                    DPoint3d baseStart = new DPoint3d (0.0);
+                    DPoint3d baseStart = DPoint3d.Zero;
                     // For example, with base start (0,0,0) and vector (0,0,5), the top end starts
                     // at (0,0,5).
                     if (!bounded.ExtrusionBase.GetStartPoint (out baseStart)) {

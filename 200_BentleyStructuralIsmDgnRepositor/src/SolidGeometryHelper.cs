@@ -3,6 +3,7 @@ using DgnPlatformNET = Bentley.DgnPlatformNET;
 using Common = Bentley.Geometry.Common;
 using IsmSupport = Bentley.Structural.Ism.DgnRepository.Support;
 using Containers = Bentley.bentley_containers;
+using static DgnPlatformNativeModule;
 
 
 namespace Bentley.Structural.Ism.DgnRepository.Support

@@ -14,12 +14,14 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 	using Dgn = Bentley.DgnPlatformNET;
 	using Geom = Bentley.GeometryNET;
 	using CurveVector = Bentley.GeometryNET.CurveVector;
+	using Convert = System.Convert;
+	using DPoint3d = Bentley.GeometryNET.DPoint3d;
 
 	/// <summary>
 	/// This class provides static methods for working with shared cells that support the SteelJoist and SteelJoistGirder families.
 	/// </summary>
 
-	internal partial class SteelJoistTemplate
+	internal unsafe partial class SteelJoistTemplate
 		{
 		#region Construction
 		/// <summary>

@@ -78,6 +78,25 @@ public class CommonGeometryTests
     }
 
     [Fact]
+    public void BinaryRoundTripKeepsTextTagsOfNestedGeometry()
+    {
+        // 017 tags each geometry with what it stands for; a surface's loop read back without its tag can't be turned back.
+        ILineStringConstruction loop = F.NewLineString();
+        loop.AddPoint(new DPoint3d(0, 0, 0));
+        loop.AddPoint(new DPoint3d(1, 0, 0));
+        ((Bentley.Collections.IExtendable)loop).ExtendedDataValueSetter.Add("IsmGeometryType", "IsmPolyline2D");
+        IGroupConstruction group = F.NewGroup();
+        group.AddMember(loop);
+        ((Bentley.Collections.IExtendable)group).ExtendedDataValueSetter.Add("IsmGeometryType", "IsmMultiSurface2D");
+        CommonGeometryBinarySerializer serializer = new CommonGeometryBinarySerializer();
+
+        IGroup copy = (IGroup)serializer.DeserializeGeometry(serializer.SerializeGeometry(group));
+
+        Assert.Equal("IsmMultiSurface2D", ((Bentley.Collections.IExtendable)copy).ExtendedData["IsmGeometryType"]);
+        Assert.Equal("IsmPolyline2D", ((Bentley.Collections.IExtendable)copy.Members().Single()).ExtendedData["IsmGeometryType"]);
+    }
+
+    [Fact]
     public void CopyWithTransformMovesAndScalesGeometry()
     {
         DTransform3d transform = new DTransform3d(2, 0, 0, 10, 0, 2, 0, 20, 0, 0, 2, 30);

@@ -36,6 +36,9 @@ namespace Bentley.Structural.Ism.DgnRepository.Tests
             n1.Location = new IsmPoint3D(0, 0, 0);
             IsmNode n2 = model.AddNode("N2");
             n2.Location = new IsmPoint3D(6, 0, 0);
+            IsmCurveMember m1 = model.AddCurveMember("M1");
+            m1.Location = new IsmLineSegment3D(n1.Location, n2.Location);
+            m1.Orientation = new IsmPoint3D(0, 0, 1);
 
             using (var repository = new IsmDgnRepository(path))
             {
@@ -50,6 +53,11 @@ namespace Bentley.Structural.Ism.DgnRepository.Tests
                 IsmModel read = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.LeaveUntouched);
                 Assert.Equal(new[] { "N1", "N2" }, read.GetNodes().Select(n => n.Id).OrderBy(id => id).ToArray());
                 Assert.Equal(6.0, read.GetNodes().Single(n => n.Id == "N2").Location.X, 6);
+                IsmCurveMember member = read.GetCurveMembers().Single();
+                Assert.Equal(6.0, member.Location.Length, 6);
+                // Its ends are the nodes' locations (the host stand-in's design file keeps no node-member relationship).
+                Assert.Equal(0.0, member.Location.StartPoint.Distance(read.GetNodes().Single(n => n.Id == "N1").Location), 6);
+                Assert.Equal(0.0, member.Location.EndPoint.Distance(read.GetNodes().Single(n => n.Id == "N2").Location), 6);
                 repository.CloseConnection();
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.ServiceModel;
@@ -11,63 +12,68 @@ using Api5 = Bentley.Structural.Ism.Api_5_0;
 namespace Bentley.Structural.Ism.Engine.Tests
 {
     /// <summary>
-    /// The engine as a launching application starts it: the ISM_* variables, a ready event, and IsmEngine.RunAsServer
-    /// on its own (the server's main) thread, in an application domain whose configuration is this assembly's
-    /// App.config (the service's net.tcp endpoint). The client talks to it through the IPC contract over net.tcp.
+    /// The engine as README's server command starts it: Synchronizer.exe -icalledfromism in a process of its own, with
+    /// the ISM_* variables of a launching application (this process). Its service listens on the net.tcp endpoint of
+    /// 207's App.config, which the client endpoint of this assembly's App.config names.
     /// </summary>
-    public class EngineSession : MarshalByRefObject
+    public static class EngineProcess
     {
-        private Thread _server;
-        private Exception _serverFailure;
-        private ChannelFactory<IIsmIpcServiceContract> _factory;
-        private IIsmIpcServiceContract _engine;
-        private int _requestId;
-
-        private static void SetServerEnvironment(string ipcVersion)
+        /// <summary>The variables a launching application (this process) sets for its engine.</summary>
+        private static Dictionary<string, string> Variables(string ipcVersion)
         {
-            Environment.SetEnvironmentVariable("ISM_API_VERSION", "5");
-            Environment.SetEnvironmentVariable("ISM_APPLICATION_NAME", "IsmEngine.Tests");
-            Environment.SetEnvironmentVariable("ISM_APPLICATION_PID", Process.GetCurrentProcess().Id.ToString());
-            Environment.SetEnvironmentVariable("ISM_IPC_VERSION", ipcVersion);
-            Environment.SetEnvironmentVariable("ISM_IPC_PIPE_NAME", "ISM_PIPE_TESTS" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("ISM_DISABLE_SPLASHSCREEN", "1");
+            return new Dictionary<string, string>
+            {
+                { "ISM_API_VERSION", "5" }, { "ISM_APPLICATION_NAME", "IsmEngine.Tests" },
+                { "ISM_APPLICATION_PID", Process.GetCurrentProcess().Id.ToString() }, { "ISM_IPC_VERSION", ipcVersion },
+                { "ISM_IPC_PIPE_NAME", "ISM_PIPE_TESTS" + Guid.NewGuid().ToString("N") },
+                { "ISM_IPC_SERVER_EVENT_NAME", "ISM_EVENT_TESTS" + Guid.NewGuid().ToString("N") }, { "ISM_DISABLE_SPLASHSCREEN", "1" },
+            };
+        }
+
+        public static Process Start()
+        {
+            string bin = Path.GetDirectoryName(typeof(EngineProcess).Assembly.Location);
+            var start = new ProcessStartInfo(Path.Combine(bin, "../../../../../207_BentleyStructuralIsmSynchronizer/bin/Debug/net48/Synchronizer.exe"), "-icalledfromism") { UseShellExecute = false };
+            foreach (var variable in Variables("2.0"))
+                start.EnvironmentVariables[variable.Key] = variable.Value;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(start);
         }
 
         /// <summary>The message of starting the server with an IPC contract version it does not know.</summary>
-        public string StartWithUnknownIpcVersion()
+        public static string StartWithUnknownIpcVersion()
         {
-            SetServerEnvironment("1.0");
+            foreach (var variable in Variables("1.0"))
+                Environment.SetEnvironmentVariable(variable.Key, variable.Value);
             try { IsmEngine.RunAsServer(); return null; }
             catch (Exception e) { return e.Message; }
         }
+    }
 
-        public void Start()
+    /// <summary>
+    /// The application's side, in a domain of its own: the 5.0 API through its entry point (which loads 021, which
+    /// loads 017), and the engine's contract over the configuration's net.tcp client endpoint.
+    /// </summary>
+    public class ClientSession : MarshalByRefObject
+    {
+        private ChannelFactory<IIsmIpcServiceContract> _factory;
+        private IIsmIpcServiceContract _engine;
+        private int _requestId = 100;
+
+        /// <summary>Waits until the engine's service answers (the engine started in another process).</summary>
+        public void Connect()
         {
-            SetServerEnvironment("2.0");
-            string eventName = "ISM_EVENT_TESTS" + Guid.NewGuid().ToString("N");
-            Environment.SetEnvironmentVariable("ISM_IPC_SERVER_EVENT_NAME", eventName);
-            using (var ready = new EventWaitHandle(false, EventResetMode.ManualReset, eventName))
-            {
-                _server = new Thread(() =>
-                {
-                    try { IsmEngine.RunAsServer(); }
-                    catch (Exception e) { _serverFailure = e; }
-                });
-                _server.IsBackground = true;
-                _server.Start();
-                if (!WaitHandle.WaitAny(new WaitHandle[] { ready }, TimeSpan.FromSeconds(60)).Equals(0))
-                    throw new Exception("The engine did not signal ready: " + _serverFailure);
-            }
-
             _factory = new ChannelFactory<IIsmIpcServiceContract>("IsmEngine");
-            _engine = _factory.CreateChannel();
+            for (DateTime giveUp = DateTime.Now.AddSeconds(60); ; Thread.Sleep(500))
+            {
+                try { _engine = _factory.CreateChannel(); _engine.StillAliveAndKicking(++_requestId); return; }
+                catch (Exception) { if (DateTime.Now > giveUp) throw; }
+            }
         }
 
-        public void Stop()
+        public void Exit()
         {
             _engine.Exit(++_requestId);
-            _server.Join(TimeSpan.FromSeconds(30));
-            _factory.Close();
         }
 
         /// <summary>The engine's answer to opening a repository that is not there, and whether it still serves after it.</summary>
@@ -84,14 +90,7 @@ namespace Bentley.Structural.Ism.Engine.Tests
         {
             return _engine.TxrToFsr(++_requestId, null, Path.Combine(Path.GetTempPath(), "x.fsr"));
         }
-    }
 
-    /// <summary>
-    /// The application's side, in a domain of its own: the 5.0 API through its entry point (which loads 021, which
-    /// loads 017), and the engine's contract over the configuration's net.tcp client endpoint.
-    /// </summary>
-    public class ClientSession : MarshalByRefObject
-    {
         /// <summary>
         /// A frame of two nodes and a member is written as a TXR; the engine opens that model and writes it into a
         /// file-system repository, then opens the repository and writes its members back to a TXR, which the
@@ -117,14 +116,8 @@ namespace Bentley.Structural.Ism.Engine.Tests
             // The entry point loads 017 by its path, so its model class is reached through the model's own type.
             model.GetType().GetMethod("WriteTxr").Invoke(model, new object[] { txr });
 
-            using (var factory = new ChannelFactory<IIsmIpcServiceContract>("IsmEngine"))
-            {
-                IIsmIpcServiceContract engine = factory.CreateChannel();
-                string error = engine.TxrToFsr(1, txr, fsr);
-                if (error != null) return new[] { error };
-                error = engine.FsrToTxr(2, fsr, back);
-                if (error != null) return new[] { error };
-            }
+            string error = _engine.TxrToFsr(++_requestId, txr, fsr) ?? _engine.FsrToTxr(++_requestId, fsr, back);
+            if (error != null) return new[] { error };
 
             Type ismModel = model.GetType();
             object leaveIds = Enum.Parse(ismModel.Assembly.GetType(typeof(EcInstanceIdHandling).FullName), "LeaveUntouched");
@@ -137,7 +130,7 @@ namespace Bentley.Structural.Ism.Engine.Tests
 
     public sealed class EngineFixture : IDisposable
     {
-        public EngineSession Session { get; private set; }
+        private readonly Process _engine;
 
         public ClientSession Client { get; private set; }
 
@@ -145,19 +138,18 @@ namespace Bentley.Structural.Ism.Engine.Tests
 
         public EngineFixture()
         {
-            var tests = typeof(EngineSession).Assembly;
+            var tests = typeof(ClientSession).Assembly;
             var setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(tests.Location), ConfigurationFile = tests.Location + ".config" };
-            AppDomain domain = AppDomain.CreateDomain("ism-engine", null, setup);
-            Session = (EngineSession)domain.CreateInstanceAndUnwrap(tests.FullName, typeof(EngineSession).FullName);
             Client = (ClientSession)AppDomain.CreateDomain("ism-application", null, setup).CreateInstanceAndUnwrap(tests.FullName, typeof(ClientSession).FullName);
-            UnknownIpcVersionMessage = Session.StartWithUnknownIpcVersion();
-            Session.Start();
+            UnknownIpcVersionMessage = EngineProcess.StartWithUnknownIpcVersion();
+            _engine = EngineProcess.Start();
+            Client.Connect();
         }
 
         public void Dispose()
         {
-            // The domain is left to the process's end: unloading it under Mono while WCF threads wind down can abort.
-            Session.Stop();
+            Client.Exit();
+            if (!_engine.WaitForExit(30000)) _engine.Kill();
         }
     }
 
@@ -179,8 +171,8 @@ namespace Bentley.Structural.Ism.Engine.Tests
         [Fact]
         public void FailingTasks_AnswerWithTheirErrorAndTheEngineServesOn()
         {
-            Assert.False(string.IsNullOrEmpty(_fixture.Session.MissingRepository()));
-            Assert.Contains("TxrPath", _fixture.Session.MissingParameter());
+            Assert.False(string.IsNullOrEmpty(_fixture.Client.MissingRepository()));
+            Assert.Contains("TxrPath", _fixture.Client.MissingParameter());
         }
 
         [Fact]

@@ -117,6 +117,14 @@ namespace IsmEditor.Tests
                 Assert.Equal(nodes[0].Location.X, member.Location.StartPoint.X, 9);
                 Assert.Equal(nodes[1].Location.X, member.Location.EndPoint.X, 9);
                 Assert.True(nodes[1].Location.X > 0);
+
+                // saved through the engine (to the file that Save As's dialog returns) and opened again
+                string saved = Path.Combine(Path.GetTempPath(), "ism-editor-" + Guid.NewGuid().ToString("N") + ".ism.dgn");
+                DataManagement.Instance.SaveAs(saved);
+                editor.Window.OpenFile(saved);
+                Assert.Equal(saved, DataManagement.Instance.RepositoryPath);
+                Assert.Equal(2, DataManagement.Instance.Model.GetNodes().Count());
+                Assert.Equal(20, ((IIsmCurveMember)DataManagement.Instance.Model.GetObjects(IsmObjectType.CurveMember).Single()).Location.Length, 9);
             }
         }
 
