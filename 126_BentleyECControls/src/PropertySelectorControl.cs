@@ -936,7 +936,14 @@ namespace Bentley.EC.Controls
             IntPtr useHWFocus = (IntPtr) (m_hideWaterMarkOnFocus ? 0 : 1);
             // Reading Handle creates the window handle if it does not exist yet, so setting the
             // watermark during construction forces handle creation.
-            SendMessage(Handle, EM_SETCUEBANNER, useHWFocus, watermarkText);
+            try
+                {
+                SendMessage(Handle, EM_SETCUEBANNER, useHWFocus, watermarkText);
+                }
+            catch (EntryPointNotFoundException)
+                {
+                // Mono's text box is no Windows edit control: it has no cue banner, and the box shows no watermark.
+                }
             }
 
         public static void SetWatermark(System.Windows.Forms.TextBox textBox, string watermarkText)

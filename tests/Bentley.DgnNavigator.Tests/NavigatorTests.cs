@@ -130,8 +130,9 @@ namespace Bentley.DgnNavigator.Tests
 
         /// <summary>
         /// The browser toolbar's isolate button, run through the command executor the EC system finds, toggles the
-        /// viewer panel published under the view-context key and checks the button; without a viewer panel, or for a
-        /// command the viewer has not, the executor runs nothing.
+        /// viewer panel published under the view-context key and checks the button; without one in its parameters it
+        /// acts on the viewer that the control shows for the file (published on the connection); a command the viewer
+        /// has not runs nothing.
         /// </summary>
         [Fact]
         public void TheIsolateCommand_TogglesTheViewerAndChecksItsToolbarButton_AndNeedsAViewer ()
@@ -154,7 +155,7 @@ namespace Bentley.DgnNavigator.Tests
             Assert.False (viewer.ViewPanel.Isolate);
             Assert.False (button.Checked);
 
-            Assert.False (executor.ExecuteCommand (connection, isolate, ExtendedParameters.Create ()));
+            Assert.True (executor.ExecuteCommand (connection, isolate, ExtendedParameters.Create ()));
             Assert.False (executor.ExecuteCommand (connection, "NoSuchCommand", parameters));
             viewer.Dispose ();
             }

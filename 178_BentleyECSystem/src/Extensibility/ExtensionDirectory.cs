@@ -1277,6 +1277,14 @@ namespace Bentley.ECSystem.Extensibility
                 implTypes = new List<Type>(0);
                 }
 
+            // A registered implementation that another one derives from comes before it, so the derived one refines the
+            // base's result (a view provider and the configurable one it extends).
+            var ordered = new List<Type>(implTypes.Count);
+            foreach (Type type in implTypes)
+                foreach (Type baseType in implTypes.Where(b => b.IsAssignableFrom(type)).OrderBy(b => implTypes.Count(a => a.IsAssignableFrom(b))))
+                    if (!ordered.Contains(baseType))
+                        ordered.Add(baseType);
+            implTypes = ordered;
             var implInstances = new ArrayList(implTypes.Count);
             for (int ii = 0; ii < implTypes.Count; ii++)
                 {
