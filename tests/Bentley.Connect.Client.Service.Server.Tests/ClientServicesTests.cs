@@ -49,6 +49,10 @@ namespace Bentley.Connect.Client.Service.Server.Tests
             AppDomain.CurrentDomain.TypeResolve += (s, e) => AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => !a.IsDynamic && a.GetType(e.Name) != null);
             // On a thread of their own, as Mono's WCF leaves a completed transaction scope on the thread that opens
             // the hosts, which the database's connections would then refuse.
+            // Mono's configuration sets up a section's element types unguarded, and the services open their hosts on
+            // threads of their own: the service model's sections are read here once first.
+            foreach (string section in new[] { "behaviors", "bindings", "services", "client" })
+                System.Configuration.ConfigurationManager.GetSection("system.serviceModel/" + section);
             var start = new Thread(Services.StartApplicationBackgroundServices);
             start.Start();
             start.Join();
