@@ -144,7 +144,7 @@ namespace Bentley.IModel.ViewImporter
 
                             if (null != changeSetInstance)
                             {
-                                changeSetToCommit.Add(changeSetInstance);
+                                changeSetToCommit.Add(changeSetInstance, ChangeSetElementState.New);
                             }
                         }
                     }

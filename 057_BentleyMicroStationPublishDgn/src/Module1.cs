@@ -1,6 +1,6 @@
 // The publish add-in's native half (its C++/CLI Module1), which is not shipped: the calls the managed code makes into it.
 // The importer program and the package protection library are outside engines; here there is no importer, no
-// CONNECT sign-in, and a package password is accepted when it is not empty.
+// cloud sign-in, and a package password is accepted when it is not empty.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -27,7 +27,7 @@ internal static unsafe class Module1
         manager?.ResetToDefaults();
     }
 
-    /// <summary>Whether CONNECT sharing can be offered: no sign-in service here.</summary>
+    /// <summary>Whether cloud sharing can be offered: no sign-in service here.</summary>
     internal static bool uv()
     {
         return false;

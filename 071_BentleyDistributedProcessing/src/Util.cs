@@ -128,7 +128,7 @@ namespace Bentley.DistributedProcessing
         /// <summary>
         /// The range of product versions a job accepts, from the versions named in its product
         /// string: two give [first, second], one gives [it, any later], none gives any version.
-        /// Example: "MicroStation 8.11.7-8.11.9" gives [8.11.7, 8.11.9].
+        /// Example: "Designer 8.11.7-8.11.9" gives [8.11.7, 8.11.9].
         /// </summary>
         public static Version[] ResolveVersion(string product)
         {

@@ -69,6 +69,12 @@ namespace Bentley.DgnPlatformNET.Elements
         public LineElement (DgnModel dgnModel, Element templateElement, Bentley.GeometryNET.DSegment3d segment) : base (dgnModel, MSElementType.Line, new[] { segment.StartPoint, segment.EndPoint }) { }
         }
 
+    public partial class ExtendedNonGraphicsElement
+        {
+        /// <summary>A new non-graphic element (type 66, no points) for the model: the holder of instances stored on their own.</summary>
+        internal ExtendedNonGraphicsElement (DgnModel model) : base (model, MSElementType.MicroStation, new Bentley.GeometryNET.DPoint3d[0]) { }
+        }
+
     public partial class LineStringBaseElement
         {
         internal LineStringBaseElement (DgnModel model, MSElementType type, IEnumerable<Bentley.GeometryNET.DPoint3d> points) : base (model, type, points) { }

@@ -150,22 +150,29 @@ namespace Bentley.DgnPlatformNET.DgnEC
             instance.InstanceId = stored.InstanceId;
             }
 
-        /// <summary>An instance with no element of its own: the design file keeps instances on elements only.</summary>
+        /// <summary>An instance with no element of its own: kept on a non-graphic element added to the model for it.</summary>
         public static void InsertDgnECDInstance (IECInstance instance, DgnModel dgnModel)
             {
-            throw new NotSupportedException ("The design file keeps EC instances on elements only: name the element for instance " + instance.InstanceId);
+            Element host = new ExtendedNonGraphicsElement (dgnModel);
+            if (StatusInt.Success != host.AddToModel ())
+                throw new InvalidOperationException ("No element could be added to hold instance " + instance.InstanceId);
+            InsertDgnECDInstance (instance, host);
             }
 
-        /// <summary>Replaces the stored values of the instance of the same id on its element.</summary>
+        /// <summary>
+        /// Sets the instance's values over the stored values of the instance of the same id on its element: a change
+        /// set's modified instance holds only the values that change, and the others stay.
+        /// </summary>
         public static StatusInt UpdateInstance (IECInstance instance, DgnModel dgnModel)
             {
             DgnECDInstance stored = FindInstance (dgnModel, instance.InstanceId);
             if (null == stored)
                 return UpdateOperationInstanceNotFound;
+            ECInstanceHelper.CopyInstanceData (instance, stored, instance.Where (value => !value.IsNull).Select (value => value.AccessString).ToList ());
             Element element = stored.Element;
             int index = Manager.IndexOnElement (element, instance.InstanceId);
             int status;
-            fixed (char* xml = new Bentley.ECObjects.XML.ECInstanceXmlStringWriter ().Serialize (instance))
+            fixed (char* xml = new Bentley.ECObjects.XML.ECInstanceXmlStringWriter ().Serialize (stored))
                 status = Module1.ElementRef_ReplaceECInstance (element.NativeElementRef, index, xml);
             return 0 == status ? StatusInt.Success : (StatusInt)status;
             }

@@ -53,6 +53,10 @@ namespace Bentley.Connect.Client
         public MainWindow()
         {
             InitializeComponent();
+            // The tray's hidden window (update notices, the menu reset and the sign-in/EULA messaging window that
+            // sign-in goes through) is created here, after this window has become the application's main window and
+            // before this window's fuller tray menu replaces the one it builds.
+            new MainAppWindow();
             InitializeMenu();
             // The three named events must exist before the Init*EventThread calls below. Those
             // calls open the events with EventWaitHandle.OpenExisting, which throws if no event by

@@ -153,14 +153,15 @@ namespace Bentley.Licensing.LicenseManagement
         }
 
         /// <summary>
-        /// Imports a signed policy token: refused when its signature does not check against the
-        /// certificate, when it has expired, or when it belongs to another machine. A checkout is
-        /// stored with its products; any other policy is stored for its user.
+        /// Imports a signed policy token: refused when the certificate is not trusted, when its
+        /// signature does not check against the certificate, when it has expired, or when it belongs
+        /// to another machine. A checkout is stored with its products; any other policy is stored
+        /// for its user.
         /// </summary>
         public ImportPolicyStatus ImportPolicy(string policyToken, X509Certificate2 certificate, bool isCheckout = false)
         {
             var policy = PolicyTokenHelper.GetPolicyFromToken(_buddiProvider, policyToken, certificate, false)?.Item1;
-            if (policy == null)
+            if (policy == null || !PolicyTokenHelper.IsTrustedSigningCertificate(certificate))
                 return ImportPolicyStatus.InvalidSignature;
 
             var helper = new PolicyHelper(policy);

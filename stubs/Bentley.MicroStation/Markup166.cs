@@ -54,7 +54,7 @@ namespace Bentley.MicroStation
         public event ReloadEventHandler ReloadEvent;
         }
 
-    /// <summary>The status of the host's document-management (ProjectWise) calls.</summary>
+    /// <summary>The status of the host's document-management calls.</summary>
     public enum PWStatus { OK = 0 }
     }
 

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using Bentley.Licensing.ActivationWizard.Messages;
 using Bentley.Licensing.ActivationWizard.ViewModels;
+using Bentley.Licensing.Common;
 using Bentley.Licensing.Service.License;
 using Microsoft.Win32;
 using Xunit;
@@ -45,7 +46,7 @@ namespace ActivationWizard.Tests
 
         /// <summary>
         /// What App.ImportMode does with the files of its command line, then the wizard's Next: the page the wizard
-        /// shows, the statuses the import page hands to the final page, and the page shown after it.
+        /// shows, the statuses the import page hands to the final page, and the page shown after it with its text.
         /// </summary>
         public string Import(params string[] files)
         {
@@ -60,7 +61,22 @@ namespace ActivationWizard.Tests
             var message = (DataMessage)page.OnExitToNext();
             string statuses = string.Join(",", ((System.Collections.IEnumerable)message.Data).Cast<object>());
             main.NextCmd();
-            return $"{shown} {message.RequestType} {statuses} {main.ActiveViewModel.GetType().Name}";
+            return $"{shown} {message.RequestType} {statuses} {main.ActiveViewModel.GetType().Name}: {((FinalMessageOnlyViewModel)main.ActiveViewModel).FinalDisplayMessage}";
+        }
+
+        /// <summary>The choice page's choices with the named-access-key form open or not, as App sets it.</summary>
+        public int[] Choices(bool namedAccessKeyFormAccessible)
+        {
+            bool previous = MachineConfiguration.NamedAccessKeyFormAccessible;
+            MachineConfiguration.NamedAccessKeyFormAccessible = namedAccessKeyFormAccessible;
+            try
+            {
+                return ((RadioViewModel)new MainViewModel().ActiveViewModel).Choices.Keys.ToArray();
+            }
+            finally
+            {
+                MachineConfiguration.NamedAccessKeyFormAccessible = previous;
+            }
         }
 
         /// <summary>The wizard's Next on its import page with no file: it stays there.</summary>
@@ -103,7 +119,7 @@ namespace ActivationWizard.Tests
         }
 
         // A licence file that is no signed policy is refused by the service; the wizard hands the refusal on to its
-        // final page.
+        // final page, which shows it.
         [Fact]
         public void ImportedFileThatIsNoSignedPolicyIsRefused()
         {
@@ -111,7 +127,7 @@ namespace ActivationWizard.Tests
             File.WriteAllText(file, "\"not.a.token\"\n\"bm90IGEgY2VydGlmaWNhdGU=\"\n");
             try
             {
-                Assert.Equal("ImportPolicyViewModel ImportReserved Error FinalMessageOnlyViewModel", m_session.Import(file));
+                Assert.Equal("ImportPolicyViewModel ImportReserved Error FinalMessageOnlyViewModel: The licence file could not be imported.", m_session.Import(file));
             }
             finally
             {
@@ -123,8 +139,17 @@ namespace ActivationWizard.Tests
         [Fact]
         public void MissingFileIsNotFoundAndNoFileStaysOnThePage()
         {
-            Assert.Equal("ImportPolicyViewModel ImportReserved FileNotFound FinalMessageOnlyViewModel", m_session.Import("/tmp/no-such-licence-file.belic"));
+            Assert.Equal("ImportPolicyViewModel ImportReserved FileNotFound FinalMessageOnlyViewModel: The licence file was not found.", m_session.Import("/tmp/no-such-licence-file.belic"));
             Assert.Equal("ImportPolicyViewModel", m_session.NextWithoutFiles());
+        }
+
+        // The choice page offers the named access key only where App has opened its form (after its administrator
+        // check). (In the service's domain: a wizard made where no service ran kept the later import from its client.)
+        [Fact]
+        public void NamedAccessKeyIsOfferedOnlyWhenItsFormIsOpen()
+        {
+            Assert.Equal(new[] { 2, 3 }, m_session.Choices(false));
+            Assert.Equal(new[] { 2, 3, 4 }, m_session.Choices(true));
         }
     }
 }

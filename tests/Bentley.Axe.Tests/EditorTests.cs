@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Bentley.Axe;
 using Xunit;
@@ -17,8 +18,8 @@ namespace Bentley.Axe.Tests
             form.Controls.Add(editor.ToolBar = new ToolBar());
             form.Controls.Add(editor.StatusBar = new StatusBar());
             editor.Form = form;
-            editor.NavigatorTabControl = new TabControl();
-            editor.ViewerTabControl = new TabControl();
+            form.Controls.Add(editor.NavigatorTabControl = new TabControl());
+            form.Controls.Add(editor.ViewerTabControl = new TabControl());
             editor.NavigatorMainMenu = new MainMenu();
             editor.ViewMainMenu = new MainMenu();
             editor.NavigatorContextMenu = new ContextMenu();
@@ -36,11 +37,28 @@ namespace Bentley.Axe.Tests
             DefaultEditorImpl editor = Open("editor.xml", "-new");
 
             Assert.Equal("Axe example", editor.Form.Text);
-            Assert.Equal(5, editor.Extensions.Count);
+            Assert.Equal(6, editor.Extensions.Count);
             Assert.IsType<TreeViewNavigator>(Assert.Single(editor.Navigators));
             Assert.Equal("plant", editor.DocumentWithFocus.DocumentElement.Name);
             Assert.Equal(3, editor.DocumentWithFocus.DocumentElement.ChildNodes.Count);
         }
+
+        /// <summary>Choosing a pump in the tree shows its attributes, each row as the example's renderer draws it.</summary>
+        [Fact]
+        public void Choosing_a_pump_lists_its_attributes_by_name_and_value()
+        {
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(EditorTests).Assembly.Location));
+            DefaultEditorImpl editor = Open("editor.xml", "-new");
+            editor.Form.Show();
+            TreeView tree = All(editor.NavigatorTabControl).OfType<TreeView>().Single();
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "pump P-101");
+
+            ListView attributes = All(editor.ViewerTabControl).OfType<ListView>().Single();
+            Assert.Equal(new[] { "tag = 'P-101'", "flow = '12.5'" }, attributes.Items.Cast<ListViewItem>().Select(i => i.Text));
+            editor.Form.Dispose();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
         [Fact]
         public void A_command_line_argument_splits_into_token_and_argument()

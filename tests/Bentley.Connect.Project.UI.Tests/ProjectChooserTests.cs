@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using Bentley.Connect.Project.UI;
@@ -92,6 +93,17 @@ namespace Bentley.Connect.Project.UI.Tests
             Assert.Null(lists[1]);
             Assert.Equal(ViewFilterType.Recent, Assert.Single(filters));
             Assert.Equal(new[] { "An unexpected error occurred." }, errors);
+        }
+
+        [Fact]
+        public void GridColumnsAreHeadedByTheChooserTexts()
+        {
+            // The grid heads each generated column with the text that the property's Display attribute names.
+            var headers = typeof(ProjectData).GetProperties()
+                .Select(p => (DisplayAttribute)Attribute.GetCustomAttribute(p, typeof(DisplayAttribute)))
+                .Where(d => d != null).OrderBy(d => d.GetOrder()).Select(d => d.GetName());
+
+            Assert.Equal(new[] { "Favorite", "Number", "Name", "Location", "Industry", "Asset Type" }, headers);
         }
     }
 }

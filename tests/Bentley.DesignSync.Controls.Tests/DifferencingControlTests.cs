@@ -97,6 +97,10 @@ namespace Bentley.DesignSync.Controls.Tests
 
             Assert.Equal(new Dictionary<string, string> { ["a"] = "Modified/Undecided", ["b"] = "Modified/Undecided", ["e"] = "Added/Undecided", ["d"] = "Deleted/Undecided" }, Rows());
             Assert.Equal("Modified 2, Added 1, Deleted 1, Unchanged 1", StatusBar());
+            // The list takes the most of the control's height; the buttons' row lies below it, inside the control.
+            Control close = control.Controls.Find("RejectButton", true).Single();
+            Assert.True(Grid.Height > control.Height / 2, "list height " + Grid.Height);
+            Assert.InRange(control.PointToClient(close.PointToScreen(new System.Drawing.Point(0, close.Height))).Y, control.PointToClient(Grid.PointToScreen(new System.Drawing.Point(0, Grid.Height))).Y + close.Height, control.Height);
 
             // The properties tab shows the changed property of the pump selected in the objects grid, new value first.
             Grid.CurrentRow = Grid.Rows.Single(r => (string) r.Cells["ObjectLabel"].Value == "a");

@@ -42,8 +42,8 @@ namespace ViewImporterTests
 
         private string Path_ (string name) { return Path.Combine (m_folder, name); }
 
-        /// <summary>A design file whose default model holds two pipes carrying Pipe instances, saved.</summary>
-        private string MakeDesignFile (string name)
+        /// <summary>A design file whose default model holds pipes (two unless lengths are given) carrying Pipe instances, saved.</summary>
+        private string MakeDesignFile (string name, params double[] lengths)
             {
             string path = Path_ (name);
             DgnFileStatus status;
@@ -55,7 +55,7 @@ namespace ViewImporterTests
                 Assert.Equal (DgnFileStatus.Success, owner.DgnFile.LoadDgnFile (out forWrite));
                 StatusInt modelStatus;
                 DgnModel model = owner.DgnFile.LoadRootModelById (out modelStatus, owner.DgnFile.DefaultModelId, true, false, false);
-                foreach (double length in new[] { 10.0, 8.5 })
+                foreach (double length in lengths.Length > 0 ? lengths : new[] { 10.0, 8.5 })
                     {
                     Element line = DgnCommonGeometry.IGeometryToElement (model, new LineSegment (new Point (0, 0, 0), new Point (length, 0, 0)));
                     Assert.Equal (StatusInt.Success, line.AddToModel ());
@@ -123,6 +123,18 @@ namespace ViewImporterTests
             Assert.True (output.Contains ("Imported: [2] elements"), output);
             }
         
+        [Fact]
+        public void ARowWhoseElementTheTargetLacks_IsStoredOnItsOwn ()
+            {
+            string imodel = MakeDesignFile ("plant.i.dgn", 10.0, 8.5, 7.0);
+            string target = MakeDesignFile ("target.dgn");
+            int exitCode;
+            string output = RunImporter (out exitCode, imodel, target, WriteView (), "PipeView");
+
+            Assert.True (0 == exitCode, output);
+            Assert.True (output.Contains ("Imported: [3] elements"), output);
+            }
+
         [Fact]
         public void MissingArguments_AreRefusedWithTheUsage ()
             {

@@ -88,6 +88,18 @@ namespace Bentley.Licensing.LicenseManagement.Tests
             Assert.Null(PolicyTokenHelper.GetPolicyFromToken(null, UnsignedToken(policy), signer));
         }
 
+        // A granting policy signed with a self-made key, its own certificate beside it, is refused
+        // by the import: that certificate is neither the policy service's nor trusted here.
+        [Fact]
+        public void PolicyFileSignedWithASelfMadeCertificateIsRefused()
+        {
+            var signer = SigningCertificate();
+            var file = Path.Combine(_folder, "policy.txt");
+            File.WriteAllLines(file, new[] { Signed(GrantingPolicy(), signer), Convert.ToBase64String(signer.RawData) });
+
+            Assert.Equal(ImportPolicyStatus.InvalidSignature, Assert.Single(new ImportCheckoutHandler().ImportPolicyFromFile(file)));
+        }
+
         private static string Signed(Policy policy, X509Certificate2 certificate)
         {
             var unsigned = UnsignedToken(policy);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using Bentley.Licensing.Client.API.V1;
 using Bentley.Licensing.ClientTests;
 using Xunit;
@@ -47,6 +49,30 @@ namespace Bentley.Licensing.LicenseTool.Tests
                 return $"{((IEnumerable)Get(viewModel, "StructuralProducts")).Cast<object>().Count()} {result}";
             }
         }
+
+        /// <summary>
+        /// The main window's Import Policy File after its file dialog (which needs WPF): the import it runs through the
+        /// service, and the status bar's text when it ends.
+        /// </summary>
+        public static string ImportPolicyFile(string file)
+        {
+            object viewModel = Activator.CreateInstance(s_tool.GetType("Bentley.Licensing.LicenseTool.ViewModels.MainWindowViewModel"));
+            Func<ServiceClientAPI, List<int>> import = api => api.ImportPolicyFile(file);
+            ((Task)viewModel.GetType().GetMethod("ImportPolicy", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, new object[] { import })).Wait();
+            return (string)Get(viewModel, "StatusText");
+        }
+    }
+
+    public class LicenseToolPagesTests
+    {
+        // Every page the tool's code loads (its main window, which App makes, among them) is compiled at that URI.
+        [Fact]
+        public void PagesAreCompiledAtTheUrisTheCodeLoads()
+        {
+            string[] pages = Wpf.Pages.Tests.CompiledPages.Of("Bentley.Licensing.LicenseTool.exe");
+            Assert.Contains("/Bentley.Licensing.LicenseTool;component/src/views/mainwindow.xaml -> src/views/mainwindow.baml", pages);
+            Assert.DoesNotContain(pages, p => p.EndsWith(" -> missing"));
+        }
     }
 
     public class LicenseToolTests : IClassFixture<ServiceFixture>
@@ -66,6 +92,13 @@ namespace Bentley.Licensing.LicenseTool.Tests
         {
             Assert.Equal("0 ", m_session.Run(Jobs, "AvailableProducts"));
             Assert.Equal("0 -1", m_session.Run(Jobs, "Reserve", 1000, "1.0.0.0", 3));
+        }
+
+        // A policy file that isn't there is reported as not found in the status bar.
+        [Fact]
+        public void ImportingAMissingPolicyFileReportsIt()
+        {
+            Assert.Equal("File not found", m_session.Run(Jobs, "ImportPolicyFile", "/tmp/no-such-policy-file.belic"));
         }
 
         // Without the service (its install location gone) the product list and the checkout fail with the client

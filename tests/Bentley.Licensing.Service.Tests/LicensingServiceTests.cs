@@ -103,12 +103,12 @@ namespace Bentley.Licensing.Service.Tests
             Assert.Equal("NotEntitled " + Guid.Empty, m_session.StartLicense(1000));
         }
 
-        // The same refusal for the product's status; a product the service does not know is an error.
+        // The same refusal for the product's status, asked with no version as the client API asks it,
+        // for a product that no start has stored a status for, so the service works it out afresh.
         [Fact]
-        public void ProductStatusIsNotEntitledAndUnknownProductIsAnError()
+        public void ProductStatusIsNotEntitled()
         {
-            Assert.Equal("NotEntitled", m_session.Status(1000));
-            Assert.Equal("Error", m_session.Status(987654));
+            Assert.Equal("NotEntitled", m_session.Status(987654));
         }
     }
 }

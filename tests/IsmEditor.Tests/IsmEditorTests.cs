@@ -40,8 +40,8 @@ namespace IsmEditor.Tests
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", Private);
                 Messages.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                // a message box answers OK; the file dialog that follows a missing file is cancelled
-                form.DialogResult = text != null ? DialogResult.OK : DialogResult.Cancel;
+                // a message box and the save's comment form answer OK; the file dialog that follows a missing file is cancelled
+                form.DialogResult = text != null || form is DesignHistoryCommentForm ? DialogResult.OK : DialogResult.Cancel;
             }
         }
 
@@ -125,6 +125,27 @@ namespace IsmEditor.Tests
                 Assert.Equal(saved, DataManagement.Instance.RepositoryPath);
                 Assert.Equal(2, DataManagement.Instance.Model.GetNodes().Count());
                 Assert.Equal(20, ((IIsmCurveMember)DataManagement.Instance.Model.GetObjects(IsmObjectType.CurveMember).Single()).Location.Length, 9);
+
+                // File > Save into the reopened repository: a third node is added once, the others stay once each
+                editor.ShowType("Node");
+                editor.Click("m_addObjectMenuItem");
+                editor.Edit(2, "Name", "N3");
+                editor.Edit(2, "Location", "40,0,0");
+                editor.Click("m_saveMenuItem");
+                var revision = DataManagement.IsmApi.GetDesignHistory(saved).Last();
+                Assert.Equal("1.2", revision.MajorVersion + "." + revision.MinorVersion);
+                DataManagement.Instance.Close();
+                editor.Window.OpenFile(saved);
+                Assert.Equal(new[] { "M1", "N1", "N2", "N3" }, DataManagement.Instance.Model.GetObjects().Select(o => o.Name).OrderBy(n => n));
+
+                // a deleted and a renamed object are saved onto the stored ones
+                DataManagement.Instance.DeleteObject(DataManagement.Instance.Model.GetNodes().Single(n => n.Name == "N3"));
+                DataManagement.Instance.Model.GetNodes().Single(n => n.Name == "N1").Name = "N4";
+                editor.Click("m_saveMenuItem");
+                DataManagement.Instance.Close();
+                editor.Window.OpenFile(saved);
+                Assert.Equal(new[] { "M1", "N2", "N4" }, DataManagement.Instance.Model.GetObjects().Select(o => o.Name).OrderBy(n => n));
+                Assert.DoesNotContain(editor.Messages, m => m.StartsWith("An error occurred"));
             }
         }
 

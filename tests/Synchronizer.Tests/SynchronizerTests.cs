@@ -112,11 +112,11 @@ namespace Bentley.Structural.Ism.Synchronizer.Tests
             {
                 var controls = All(window).ToList();
                 string view = controls.Where(c => c.GetType().Name == "DgnNavigatorPanel" && c.Visible).Select(c => c.Name).FirstOrDefault();
-                // the differencing control's object list (a grid of the toolkit's stand-in): its cells' values
+                // the differencing control's object list (a grid of the toolkit's stand-in): each row's short id and type,
+                // read by column: the host orders the columns only until a window has saved its settings file
                 var listed = new List<string>();
                 foreach (dynamic row in ((dynamic)controls.Single(c => c.Name == "ObjectsRadGrid")).Rows)
-                    foreach (dynamic cell in row.Cells)
-                        listed.Add(Convert.ToString(cell.Value));
+                    listed.Add(Convert.ToString(row.Cells["ShortId"].Value) + " " + Convert.ToString(row.Cells["ObjectType"].Value));
                 window.Close();
                 return new[] { window.Text, view, string.Join(",", listed) };
             }));
@@ -125,7 +125,7 @@ namespace Bentley.Structural.Ism.Synchronizer.Tests
             Assert.StartsWith(repository + " [ISM ", shown[0]);
             Assert.Equal("DgnViewPort", shown[1]);
             // the member C1: its short id in the TXR, and its class
-            Assert.Equal(new[] { "466-787", "IsmCurveMember" }, shown[2].Split(',').Take(2));
+            Assert.Contains("466-787 IsmCurveMember", shown[2].Split(','));
             Directory.Delete(dir, true);
         }
 

@@ -106,8 +106,9 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                 repository.ComparerMode = this.GetComparerMode();
 
                 // This scratch model is read after the filter step, so it holds the unfiltered
-                // repository data to compare against.
-                IsmModel dgnRepoScratchModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.Reassign);
+                // repository data to compare against. Its instances keep their ids in the file, so
+                // the change set's updates and deletes name the stored instances.
+                IsmModel dgnRepoScratchModel = IsmModel.CreateFromRepository(repository, null, EcInstanceIdHandling.LeaveUntouched);
                 ISourceObjectSet sos = repository.GetSourceObjectSet(filteredDbDataModel, dgnRepoScratchModel, false);
                 using (ChangeSet changeSet = sos.CreateChangeSet(false))
                 {

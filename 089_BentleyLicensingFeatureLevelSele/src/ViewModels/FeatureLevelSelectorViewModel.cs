@@ -198,8 +198,8 @@ namespace Bentley.Licensing.FeatureLevelSelector.ViewModels
 					}
 				}
 				// A non-zero quantity saves at once. A zero quantity saves only in ELS or E365
-				// mode, or when the dialog returns Checkout; any other dialog result leaves the
-				// default unchanged.
+				// mode, or when the dialog returns Ok (its Yes button); any other dialog result
+				// leaves the default unchanged.
 				if (SelectedProduct.Quantity != 0)
 				{
 					ProductViewModel pvmDefault = SelectedProduct;
@@ -213,7 +213,7 @@ namespace Bentley.Licensing.FeatureLevelSelector.ViewModels
 					// contract information or its mode is null, which never matches.
 					if (e365Licensemodes.Contains(GetLicensingMode(), StringComparer.OrdinalIgnoreCase))
 					{
-						selected = DialogSelection.Checkout;
+						selected = DialogSelection.Ok;
 					}
 					else
 					{
@@ -221,7 +221,7 @@ namespace Bentley.Licensing.FeatureLevelSelector.ViewModels
 						//Check for license that is available, prompt to ask to check for a license.
 						selected = new UIManager().ShowCustomDialog(Process.GetCurrentProcess().MainWindowHandle, "", "", Resources.DefaultFeatures_FeatureLevelSelection, TimeSpan.FromMinutes(10), Resources.Yes, Resources.No, Resources.Administrators, URLManager.GetUrl("ConnectPortalAdminList", "https://connect.bentley.com/?showAdmin=true", UrlCache.GetBUDDIRegionCode()), false);
 					}
-					if (selected == DialogSelection.Checkout)// Yes
+					if (selected == DialogSelection.Ok)// Yes
 					{
 						ProductViewModel pvmDefault = SelectedProduct;
 						SetDefault(pvmDefault);

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Linq;
 using System.Threading.Tasks;
+using Bentley.Licensing.Client.API.Utils;
+using Bentley.Licensing.Client.API.V1;
 using Bentley.Licensing.LicenseTool.LicenseEvents;
 using Bentley.Licensing.LicenseTool.Messages;
 using Bentley.Licensing.LicenseTool.Views;
@@ -33,6 +38,20 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
             CommandLogComment = new RelayCommand(() => Open(new LogCommentView { DataContext = new LogCommentViewModel() }, Properties.Resources.LogComment_Title));
             CommandLogViewer = new RelayCommand(() => Open(new LogViewerView { DataContext = new LogViewerViewModel(new LicenseEventReceiver()) }, Properties.Resources.Main_LogViewer, false));
             CommandDefaultFeatures = new RelayCommand(() => Open(new DefaultFeaturesView { DataContext = new DefaultFeaturesViewModel() }, Properties.Resources.DefaultFeatures_Title));
+            CommandImportPolicyFile = new RelayCommand(() =>
+            {
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "*.belic;*.zip|*.belic;*.zip" };
+                if (dialog.ShowDialog() == true)
+                    ImportPolicy(api => api.ImportPolicyFile(dialog.FileName));
+            });
+            CommandImportPolicyFolder = new RelayCommand(() =>
+            {
+                using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
+                    if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        ImportPolicy(api => api.ImportPolicyFromFolder(dialog.SelectedPath));
+            });
+            CommandSendLogs = new RelayCommand(() => SendLogs());
+            CommandActivationWizard = new RelayCommand(OnActivationWizard);
         }
 
         public RelayCommand CommandLoad { get; private set; }
@@ -40,11 +59,78 @@ namespace Bentley.Licensing.LicenseTool.ViewModels
         public RelayCommand CommandLogComment { get; private set; }
         public RelayCommand CommandLogViewer { get; private set; }
         public RelayCommand CommandDefaultFeatures { get; private set; }
+        public RelayCommand CommandImportPolicyFile { get; private set; }
+        public RelayCommand CommandImportPolicyFolder { get; private set; }
+        public RelayCommand CommandSendLogs { get; private set; }
+        public RelayCommand CommandActivationWizard { get; private set; }
 
         /// <summary>Asks the application for a window showing the view.</summary>
         private void Open(object view, string title, bool modal = true)
         {
             MessengerInstance.Send(new OpenWindowMessage { Content = view, WindowTitle = title, IsModal = modal, Parent = GetType() });
+        }
+
+        /// <summary>
+        /// Imports through the licensing service and reports in the status bar: its answer per file is 0 imported,
+        /// 1 expired, 2 another machine's, 4 not found, else failed.
+        /// </summary>
+        private Task ImportPolicy(Func<ServiceClientAPI, List<int>> import)
+        {
+            StatusText = Properties.Resources.ImportPolicy_Working;
+            return Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    List<int> statuses;
+                    using (var api = new ServiceClientAPI())
+                        statuses = import(api);
+                    switch (statuses.Count == 0 ? -1 : statuses.FirstOrDefault(s => s != 0))
+                    {
+                        case 0: StatusText = statuses.Count > 1 ? Properties.Resources.ImportPolicy_Bulk : Properties.Resources.ImportPolicy_Success; break;
+                        case 1: StatusText = Properties.Resources.ImportPolicy_PolicyExpired; break;
+                        case 2: StatusText = Properties.Resources.ImportPolicy_InvalidMachine; break;
+                        case 4: StatusText = Properties.Resources.ImportPolicy_FileNotFound; break;
+                        default: StatusText = Properties.Resources.ImportPolicy_Failed; break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    s_logger.Error("Failed to import the policy.\n" + ex);
+                    StatusText = Properties.Resources.ImportPolicy_Failed;
+                }
+            });
+        }
+
+        private Task SendLogs()
+        {
+            StatusText = Properties.Resources.SendLogs_Working;
+            return Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    using (var api = new ServiceClientAPI())
+                        StatusText = api.SendLogsNow() ? Properties.Resources.SendLogs_Success : Properties.Resources.SendLogs_Error;
+                }
+                catch (Exception ex)
+                {
+                    s_logger.Error("Failed to send the logs.\n" + ex);
+                    StatusText = Properties.Resources.SendLogs_Error;
+                }
+            });
+        }
+
+        /// <summary>Starts the activation wizard from the licensing service's install folder.</summary>
+        private void OnActivationWizard()
+        {
+            try
+            {
+                Process.Start(LicenseServiceInfo.GetActivationWizardPath());
+            }
+            catch (Exception ex)
+            {
+                s_logger.Error("Failed to start the activation wizard.\n" + ex);
+                StatusText = Properties.Resources.Error;
+            }
         }
 
         public string StatusText

@@ -1,6 +1,6 @@
-// Which Bentley programs are running in this session, written from its caller (UpdateListViewModel, which
-// will not update the client itself while another Bentley product runs): the executables whose company is
-// Bentley, less the ones the caller names (the client's own programs).
+// Which of the maker's programs are running in this session, written from its caller (UpdateListViewModel, which
+// will not update the client itself while another of the maker's products runs): the executables whose company is
+// the maker's, less the ones the caller names (the client's own programs).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

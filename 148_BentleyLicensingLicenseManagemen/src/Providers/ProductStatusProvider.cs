@@ -175,7 +175,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
             DateTime startTime = _dbManager.GetOfflineGracePeriodStartTime(
                 context.Product.Id,
                 context.Product.FeatureString,
-                context.Product.Version.GetVersionString(),
+                context.Product.Version?.GetVersionString(),
                 context.ImsId);
             if (DateTime.MinValue != startTime)
             {

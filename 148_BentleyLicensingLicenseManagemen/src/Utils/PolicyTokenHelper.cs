@@ -73,6 +73,21 @@ namespace Bentley.Licensing.LicenseManagement.Utils
         }
 
         /// <summary>
+        /// A certificate that comes with an imported policy counts only when it chains to a root
+        /// this machine trusts or is the policy service's signing certificate.
+        /// </summary>
+        public static bool IsTrustedSigningCertificate(X509Certificate2 certificate)
+        {
+            using (var chain = new X509Chain())
+            {
+                if (chain.Build(certificate))
+                    return true;
+            }
+            var signing = GetPolicyTokenSigningCertificate().GetAwaiter().GetResult();
+            return signing != null && signing.Thumbprint == certificate.Thumbprint;
+        }
+
+        /// <summary>
         /// Checks the token's signature against the certificate and returns its data claim (the
         /// Base64 of UTF-8 JSON). Throws when the token is unsigned, signed by another key, from
         /// another issuer, expired (unless ignoreLifetime), or has no data claim.

@@ -2,7 +2,7 @@ namespace Bentley.Cloud.ThickClient.Util
 {
     /// <summary>
     /// The User-Agent product token a desktop client sends with its cloud requests, for example
-    /// "Bentley-CONNECT-LicClient/10.2.1.5".
+    /// "Maker-LicClient/10.2.1.5".
     /// </summary>
     public class ClientUserAgent
     {

@@ -1,6 +1,8 @@
 using Bentley.Licensing.ActivationWizard.Messages;
 using Bentley.Licensing.ActivationWizard.Properties;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Bentley.Licensing.ActivationWizard.Utils.Model;
 
 namespace Bentley.Licensing.ActivationWizard.ViewModels
@@ -31,7 +33,8 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
 
 		/// <summary>
 		/// The closing text depends on RequestType and on Data, which must be a bool for Register
-		/// and NamedAccessKey or the cast throws. Other request types leave the message empty.
+		/// and NamedAccessKey, or the import's statuses for ImportReserved, or the cast throws. Other request types
+		/// leave the message empty.
 		/// </summary>
 		public override void OnEnterFromPrev(object msgObj)
 		{
@@ -85,7 +88,31 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
 							}
 
 							break;
+						case WizardRequest.ImportReserved:
+							{
+								// The import page's statuses, worded as the import switch words them.
+								var statuses = (List<ImportPolicyStatus>)msg.Data;
+								int succeeded = statuses.Count(status => status == ImportPolicyStatus.Success);
+								if (statuses.Count > 1)
+								{
+									_finalDisplayMessage = string.Format(Resources.CheckoutImport_Batch, succeeded, statuses.Count - succeeded);
+								}
+								else
+								{
+									switch (statuses.FirstOrDefault(status => status != ImportPolicyStatus.Success))
+									{
+										case ImportPolicyStatus.Success: _finalDisplayMessage = statuses.Any() ? Resources.CheckoutImport_Success : Resources.CheckoutImport_Fail; break;
+										case ImportPolicyStatus.FileNotFound: _finalDisplayMessage = Resources.CheckoutImport_FileNotFound; break;
+										case ImportPolicyStatus.Expired: _finalDisplayMessage = Resources.CheckoutImport_Expired; break;
+										case ImportPolicyStatus.InvalidMachine: _finalDisplayMessage = Resources.CheckoutImport_InvalidMachine; break;
+										default: _finalDisplayMessage = Resources.CheckoutImport_Fail; break;
+									}
+								}
+							}
+
+							break;
 					}
+					OnPropertyChanged(nameof(FinalDisplayMessage));
 				});
 			}
 			catch

@@ -1,8 +1,10 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using Bentley.Licensing.ActivationWizard.Messages;
 using Bentley.Licensing.ActivationWizard.Utils.Model;
 using Bentley.Licensing.Client.API.V1;
+using Bentley.Licensing.Helpers;
 
 namespace Bentley.Licensing.ActivationWizard.ViewModels
 {
@@ -17,7 +19,15 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
         public ImportPolicyViewModel(BaseViewModel parentViewModel, string title, string description)
             : base(parentViewModel, title, description)
         {
+            AddPoliciesCommand = new CommandHandler(AddPolicies, true);
+            RemoveSelectedPoliciesCommand = new CommandHandler(() => FileNames.Remove(SelectedFileName), true);
         }
+
+        public ICommand AddPoliciesCommand { get; }
+
+        public ICommand RemoveSelectedPoliciesCommand { get; }
+
+        public string SelectedFileName { get; set; }
 
         public ObservableCollection<string> FileNames
         {
@@ -30,6 +40,15 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
         }
 
         public override bool CanAdvance => FileNames.Any();
+
+        /// <summary>Adds the licence files that the user picks to those given on the command line.</summary>
+        private void AddPolicies()
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "*.belic;*.zip|*.belic;*.zip", Multiselect = true };
+            if (dialog.ShowDialog() == true)
+                foreach (string file in dialog.FileNames.Except(FileNames).ToList())
+                    FileNames.Add(file);
+        }
 
         /// <summary>Each file's import statuses, handed on as the page's result.</summary>
         public override object OnExitToNext()

@@ -100,6 +100,9 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
                 return;
 
             object data = current.OnExitToNext();
+            // A page that answers false (the named access key page with a blank name) stays.
+            if (data is false)
+                return;
             BaseViewModel next = FindPage(nextType);
             ActiveViewModel = next;
             next.OnEnterFromPrev(data);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Bentley.Licensing.ActivationWizard.Properties;
+using Bentley.Licensing.Common;
 
 namespace Bentley.Licensing.ActivationWizard.ViewModels
 {
@@ -13,6 +14,9 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
         public RadioViewModel(BaseViewModel parentViewModel, string title, string description)
             : base(parentViewModel, title, description)
         {
+            // The named access key is offered only where App (after its administrator check) has opened its form.
+            if (MachineConfiguration.NamedAccessKeyFormAccessible)
+                Choices.Add(4, Resources.Choice_NamedAccessKey);
         }
 
         /// <summary>The choices this wizard has pages for, by page index.</summary>
@@ -20,7 +24,6 @@ namespace Bentley.Licensing.ActivationWizard.ViewModels
         {
             { 2, Resources.Choice_ImportPolicy },
             { 3, Resources.Choice_RegisterServer },
-            { 4, Resources.Choice_NamedAccessKey },
         };
 
         public int SelectedNextPageIndex

@@ -1,5 +1,5 @@
 // The EULA page that Messaging.xaml shows and the main navigation names ("../Views/LicenseAgreement.xaml"); its
-// XAML and code-behind are in no file. Its data is the locator's LicenseAgreement view model (its HTML and the
+// code-behind (the XAML, LicenseAgreement.xaml, holds the controls its view model binds). Its data is the locator's LicenseAgreement view model (its HTML and the
 // accept command, which keeps the EULA check in force).
 using System.Windows;
 using System.Windows.Controls;
@@ -10,6 +10,7 @@ namespace Bentley.Connect.Client.Views
     {
         public LicenseAgreement()
         {
+            InitializeComponent();
             var locator = Application.Current?.Resources["Locator"] as ViewModel.ViewModelLocator;
             if (locator != null)
                 DataContext = locator.LicenseAgreement;

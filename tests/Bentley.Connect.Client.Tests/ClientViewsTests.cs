@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Net;
+using System.Reflection;
+using Microsoft.Practices.ServiceLocation;
+using Bentley.Connect.Client.Framework;
+using Bentley.Connect.Client.ViewModel;
+using Xunit;
+
+namespace Bentley.Connect.Client.Tests
+{
+    /// <summary>
+    /// What the client's windows are built on, without the windows (WPF does not run under Mono): the application's
+    /// "Locator" gives the main window its view model, and the client exports the view creator that 182's
+    /// ExternalViewManager composes from the entry assembly.
+    /// </summary>
+    public class ClientViewsTests
+    {
+        [Fact]
+        public void LocatorGivesTheMainWindowItsViewModelAndSetsTheServiceLocator()
+        {
+            // The update check that the locator starts asks its directory service through a refused local port.
+            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:9");
+            Manager.InitializeApplicationSettingsStorage();
+            var locator = new ViewModelLocator();
+
+            MainWindowViewModel main = locator.Main;
+            Assert.Same(main, ServiceLocator.Current.GetInstance<MainWindowViewModel>());
+            // What MainWindow's load runs (its navigation into the window's frame needs WPF).
+            Assert.True(main.WindowLoadedCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void EveryPageTheCodeNamesIsCompiledThere()
+        {
+            string[] pages = Wpf.Pages.Tests.CompiledPages.Of("Bentley.Connect.Client.exe");
+            Assert.Contains("Views/MainWindow.xaml -> views/mainwindow.baml", pages);
+            Assert.Contains("../Views/LoginControl.xaml -> views/logincontrol.baml", pages);
+            Assert.Equal(new string[0], Array.FindAll(pages, p => p.EndsWith(" -> missing")));
+        }
+
+        [Fact]
+        public void FrameworksViewManagerTakesTheClientsViewCreator()
+        {
+            // ExternalViewManager composes the entry assembly (here the test runner, which exports none); under Mono the
+            // client's assembly can't be catalogued whole without WPF, so its export is handed to the same import.
+            var type = typeof(Manager).Assembly.GetType("Bentley.Connect.Client.Framework.ExternalViewManager");
+            object manager = Activator.CreateInstance(type, true);
+            Assert.Null(type.GetProperty("ViewCreator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager));
+
+            new CompositionContainer(new TypeCatalog(typeof(ExternalViewCreate))).ComposeParts(manager);
+            Assert.IsType<ExternalViewCreate>(type.GetProperty("ViewCreator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager));
+        }
+    }
+}
