@@ -475,6 +475,12 @@ namespace Bentley.Connect.Client.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>A double-clicked project is chosen through the view model's command (this window, the project).</summary>
+        void ProjListView_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            (DataContext as ViewModel.ProjectChooserViewModel).AssociateProjectCommand.Execute(new object[] { this, ProjListView.SelectedItem });
+        }
     }
     /// <summary>
     /// Interaction logic for Trials.xaml
