@@ -38,6 +38,10 @@ namespace Bentley.Connect.Client.Tests
             Assert.Contains("Views/MainWindow.xaml -> views/mainwindow.baml", pages);
             Assert.Contains("../Views/LoginControl.xaml -> views/logincontrol.baml", pages);
             Assert.Equal(new string[0], Array.FindAll(pages, p => p.EndsWith(" -> missing")));
+            // The sign-in control makes its own view model its DataContext: its settings come from the page's.
+            string login = Wpf.Pages.Tests.CompiledPages.Text("Bentley.Connect.Client.exe", "views/logincontrol.baml");
+            foreach (string setting in new[] { "SSOControlVisibility", "ImsRoot", "ProductId" })
+                Assert.Contains("DataContext." + setting, login);
         }
 
         [Fact]
