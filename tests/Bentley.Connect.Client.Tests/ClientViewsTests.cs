@@ -45,6 +45,16 @@ namespace Bentley.Connect.Client.Tests
         }
 
         [Fact]
+        public void TheProjectChoosersSearchBoxRunsTheServerSearchAndTheListShowsItsResults()
+        {
+            string chooser = Wpf.Pages.Tests.CompiledPages.Text("Bentley.Connect.Client.exe", "views/projectchooserdialog.baml");
+            // In the page's order: the box's text is SearchText and its Enter runs the server search; the list shows the
+            // search's results while the view is SearchResults.
+            Assert.Matches("(?s)txtUserEntry.*SearchText.*Enter.*ExecuteServerSearchCommand.*ProjListView", chooser);
+            Assert.Matches("(?s)ProjListView.*ProjectListView.*SearchResults.*ProjectSearchListCollectionView", chooser);
+        }
+
+        [Fact]
         public void FrameworksViewManagerTakesTheClientsViewCreator()
         {
             // ExternalViewManager composes the entry assembly (here the test runner, which exports none); under Mono the
