@@ -161,14 +161,14 @@ namespace Bentley.DgnPlatformNET.DgnEC
 
         /// <summary>
         /// Sets the instance's values over the stored values of the instance of the same id on its element: a change
-        /// set's modified instance holds only the values that change, and the others stay.
+        /// set's modified instance holds only the values that change (a cleared one as a null value), and the others stay.
         /// </summary>
         public static StatusInt UpdateInstance (IECInstance instance, DgnModel dgnModel)
             {
             DgnECDInstance stored = FindInstance (dgnModel, instance.InstanceId);
             if (null == stored)
                 return UpdateOperationInstanceNotFound;
-            ECInstanceHelper.CopyInstanceData (instance, stored, instance.Where (value => !value.IsNull).Select (value => value.AccessString).ToList ());
+            ECInstanceHelper.CopyInstanceData (instance, stored, instance.Select (value => value.AccessString).ToList ());
             Element element = stored.Element;
             int index = Manager.IndexOnElement (element, instance.InstanceId);
             int status;
@@ -193,10 +193,18 @@ namespace Bentley.DgnPlatformNET.DgnEC
             Manager.ObtainDgnECRelationshipEnabler (dgnModel.GetDgnFile (), relationship.ClassDefinition as IECRelationshipClass).UpdateRelationship (relationship, dgnModel, false);
             }
 
-        /// <summary>Deletes the model's instance of that id from its element.</summary>
+        /// <summary>
+        /// Deletes the model's instance of that id from its element. The persistence wrote the instance onto its element as
+        /// the element's owner (036's ECInstanceOwnsElementAccessor: the default), so the element leaves the model with it
+        /// once it holds no other instance.
+        /// </summary>
         public static void DeleteInstance (IECInstance instance, DgnModel dgnModel)
             {
-            DeleteInstance ((IECInstance)FindInstance (dgnModel, instance.InstanceId) ?? instance, dgnModel, false);
+            IECInstance held = (IECInstance)FindInstance (dgnModel, instance.InstanceId) ?? instance;
+            DeleteInstance (held, dgnModel, false);
+            Element element = ((IDgnECInstance)held).Element;
+            if (0 == Module1.ElementRef_GetECInstanceCount (element.NativeElementRef))
+                element.DeleteFromModel ();
             }
         }
     }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.Editor;
 using Xunit;
@@ -131,20 +132,29 @@ namespace IsmEditor.Tests
                 editor.Click("m_addObjectMenuItem");
                 editor.Edit(2, "Name", "N3");
                 editor.Edit(2, "Location", "40,0,0");
+                editor.ShowType("CurveMember");
+                editor.Edit(0, "Camber", "1");
                 editor.Click("m_saveMenuItem");
                 var revision = DataManagement.IsmApi.GetDesignHistory(saved).Last();
                 Assert.Equal("1.2", revision.MajorVersion + "." + revision.MinorVersion);
                 DataManagement.Instance.Close();
                 editor.Window.OpenFile(saved);
                 Assert.Equal(new[] { "M1", "N1", "N2", "N3" }, DataManagement.Instance.Model.GetObjects().Select(o => o.Name).OrderBy(n => n));
+                Assert.NotNull(((IIsmCurveMember)DataManagement.Instance.Model.GetObjects(IsmObjectType.CurveMember).Single()).Camber);
 
-                // a deleted and a renamed object are saved onto the stored ones
+                // a deleted object, a renamed one and an emptied value are saved onto the stored ones
                 DataManagement.Instance.DeleteObject(DataManagement.Instance.Model.GetNodes().Single(n => n.Name == "N3"));
                 DataManagement.Instance.Model.GetNodes().Single(n => n.Name == "N1").Name = "N4";
+                editor.ShowType("CurveMember");
+                editor.Edit(0, "Camber", "");
                 editor.Click("m_saveMenuItem");
                 DataManagement.Instance.Close();
                 editor.Window.OpenFile(saved);
                 Assert.Equal(new[] { "M1", "N2", "N4" }, DataManagement.Instance.Model.GetObjects().Select(o => o.Name).OrderBy(n => n));
+                Assert.Null(((IIsmCurveMember)DataManagement.Instance.Model.GetObjects(IsmObjectType.CurveMember).Single()).Camber);
+                // the deleted node's element left the design file with it (the stand-in's XML marks it deleted): each live graphic element holds an object
+                Assert.All(XDocument.Load(saved).Descendants("Element").Where(e => (bool)e.Attribute("IsGraphic") && !(bool)e.Attribute("Deleted")),
+                    e => Assert.NotNull(e.Element("EcInstance")));
                 Assert.DoesNotContain(editor.Messages, m => m.StartsWith("An error occurred"));
             }
         }
