@@ -60,6 +60,9 @@ namespace Bentley.DesignSync.DesignViewer.Starter.Tests
 
         void AnswerDialog(object sender, EventArgs e)
         {
+            // Mono raises Idle on every thread that pumps messages, the wait form's too: dialogs are answered on the viewer's.
+            if (form.InvokeRequired)
+                return;
             Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form && f.Visible && f.Modal);
             if (dialog != null && dialogHandlers.Count > 0)
             {

@@ -174,7 +174,7 @@ namespace Bentley.UI.Controls.WinForms
                     s_thread.IsBackground = true;
                     // The apartment state must be set before Start.
                     s_thread.SetApartmentState(ApartmentState.MTA);
-                    // The lock is held while waiting up to 10000 ms (10 s) for OnHandleCreated. On
+                    // The lock is held while waiting up to 10000 ms (10 s) for OnShown. On
                     // timeout ShowForm returns anyway, and the form may still appear later.
                     s_thread.Start();
 
@@ -210,15 +210,16 @@ namespace Bentley.UI.Controls.WinForms
         }
 
         /// <summary>
-        /// Called when the form has had it's handle created when calling ShowForm()
+        /// Called when the form is first shown when calling ShowForm()
         /// </summary>
-        protected override void OnHandleCreated(EventArgs e)
+        protected override void OnShown(EventArgs e)
         {
-            TraceMsg("OnHandleCreated: Signal form created event");
-            // The handle now exists, so other threads can Invoke onto the form. This fires when
-            // the handle is created, which can be before the form is visible.
+            TraceMsg("OnShown: Signal form created event");
+            // The handle now exists and is known to be this thread's, so other threads Invoke onto the form.
+            // (Mono raises OnHandleCreated and OnLoad before InvokeRequired knows the form's thread, so a CloseForm
+            // right after ShowForm closed and disposed the form on the caller's thread, and a later one aborted this one.)
             s_formCreatedEvent.Set();
-            base.OnHandleCreated(e);
+            base.OnShown(e);
         }
 
         /// <summary>
