@@ -1003,11 +1003,17 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
                     _inDeleteMode = (action.ActionType == ActionType.Delete);
 
                     // Deferred action types are collected once per type and run after all the
-                    // immediate actions. The copy made here carries only the ActionType.
-                    // Parameter, Operation and Value are not copied, so only the first branch of
-                    // ApplyCutsAction that configures the tool is skipped for it.
+                    // immediate actions. The copy made here carries only the ActionType, so each
+                    // original action is first applied with a non-final call to set its options
+                    // on the shared tool.
                     if (BatchAction.ActionsToApplyOnceAfterFetchingParameters.Contains(action.ActionType))
                     {
+                        action.ApplyAction(pieceView, _results, this, false, out _tempLogMessages);
+                        if (_tempLogMessages != null && _tempLogMessages.Count > 0)
+                        {
+                            logMessages.AddRange(_tempLogMessages);
+                        }
+
                         bool _actionIsDeferred = false;
                         foreach (var action2 in _uniqueDeferredActions)
                         {
