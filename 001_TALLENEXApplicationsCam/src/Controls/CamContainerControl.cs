@@ -38,6 +38,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
     private SnapsManager mSnapsManager = null;
     private bool m3DInitialised = false;
     private bool mShowFaceLabels = false;
+    private int mPerpendicularPlateIndx = -1;
 
     private TALLENEX.Shared.Graphics3D.View3DControl CAM3DView;
 
@@ -120,13 +121,16 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         Infragistics.Win.Office2007ColorTable.ColorSchemeChanged += new EventHandler(Office2007ColorTable_ColorSchemeChanged);
 
         // Rotate is the starting 3D tool, the same one Escape falls back to.
-        CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
-        CAM3DView.MouseMove += new MouseEventHandler(CAM3DView_MouseMove);
-        CAM3DView.MouseUp += new MouseEventHandler(CAM3DView_MouseUp);
-        CAM3DView.MouseDown += new MouseEventHandler(CAM3DView_MouseDown);
-        CAM3DView.PickDrawEvent += new PickDrawEventHandler(CAM3DView_PickDrawEvent);
-        CAM3DView.PickResultEvent += new PickResultEventHandler(CAM3DView_PickResultEvent);
-        CAM3DView.KeyDown += new KeyEventHandler(CAM3DView_KeyDown);
+        if (CAM3DView != null)
+        {
+            CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
+            CAM3DView.MouseMove += new MouseEventHandler(CAM3DView_MouseMove);
+            CAM3DView.MouseUp += new MouseEventHandler(CAM3DView_MouseUp);
+            CAM3DView.MouseDown += new MouseEventHandler(CAM3DView_MouseDown);
+            CAM3DView.PickDrawEvent += new PickDrawEventHandler(CAM3DView_PickDrawEvent);
+            CAM3DView.PickResultEvent += new PickResultEventHandler(CAM3DView_PickResultEvent);
+            CAM3DView.KeyDown += new KeyEventHandler(CAM3DView_KeyDown);
+        }
     }
     /// <summary>
     /// On failure a message is shown, CAM3DView stays null and false is returned.
@@ -188,7 +192,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
             }
             else
             {
-                CAM3DView.SelectUserTool(new SelectionTool(CAM3DView));
+                CAM3DView?.SelectUserTool(new SelectionTool(CAM3DView));
             }
             mMeasureToolEnabled = value;
         }
@@ -202,7 +206,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         {
             if (value)
             {
-                CAM3DView.SelectUserTool(new PanTool(CAM3DView));
+                CAM3DView?.SelectUserTool(new PanTool(CAM3DView));
                 MeasureToolEnabled = false;
             }
         }
@@ -216,7 +220,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         {
             if (value)
             {
-                CAM3DView.SelectUserTool(new ZoomTool(CAM3DView));
+                CAM3DView?.SelectUserTool(new ZoomTool(CAM3DView));
                 MeasureToolEnabled = false;
             }
         }
@@ -230,7 +234,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         {
             if (value)
             {
-                CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
+                CAM3DView?.SelectUserTool(new RotateTool(CAM3DView));
                 MeasureToolEnabled = false;
             }
         }
@@ -554,7 +558,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         mMeasureEndPos = Vector3.Zero;
         mMeasureDragPos = Vector3.Zero;
         mMeasuringActive = false;
-        CAM3DView.SelectUserTool(new WindowInTool(CAM3DView));
+        CAM3DView?.SelectUserTool(new WindowInTool(CAM3DView));
     }
     /// <summary>
     /// Needs solids. It clears any measurement and fits the camera to the uncut bounds under the
@@ -572,7 +576,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
             PieceView pieceView = mCamControl.PieceView;
 
             if (pieceView != null)
-                CAM3DView.Camera.FitBox(pieceView.SolidModel.UnCutBounds.GetTransformedBox(PieceTransformations.StandardPieceRotation), true);
+                CAM3DView?.Camera.FitBox(pieceView.SolidModel.UnCutBounds.GetTransformedBox(PieceTransformations.StandardPieceRotation), true);
         }
     }
     /// <summary>
@@ -580,7 +584,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
     /// </summary>
     internal void Invalidate3DView()
     {
-        CAM3DView.Invalidate();
+        CAM3DView?.Invalidate();
 
         mCopeEditControl.Invalidate3DView();
     }
@@ -1413,6 +1417,7 @@ public class CamContainerControl : System.Windows.Forms.UserControl
                             case SnapGroupType.Face:
                                 {
                                     uint startingIndex = (uint)pickResult.GetMinDepthChild();
+                                    mPerpendicularPlateIndx = plateIndx;
                                     // Drops a perpendicular from the start point onto the hit
                                     // triangle's plane. When no plane meets the ray, the drag
                                     // point keeps its last value but the view still redraws.
@@ -1431,8 +1436,8 @@ public class CamContainerControl : System.Windows.Forms.UserControl
     /// <summary>
     /// Builds the plane of the triangle that starts at startingindices in a plate's index list. It
     /// casts a ray from startpoint along the triangle normal and returns startpoint moved the hit
-    /// distance along that normal. Plates are tried in order and the first hit wins; null when none
-    /// is hit.
+    /// distance along that normal. Only the plate of the last face pick is used; null when it is
+    /// not hit.
     /// </summary>
     private Vector3? GetPerpendicular3DCoord(uint startingindices, Vector3 startpoint)
     {
@@ -1442,6 +1447,9 @@ public class CamContainerControl : System.Windows.Forms.UserControl
         {
             for (int plateIndx = 0; plateIndx < regenerator.RendrablePlates.Count; plateIndx++)
             {
+                if (plateIndx != mPerpendicularPlateIndx)
+                    continue;
+
                 RenderableSolid plateToPickResult = regenerator.RendrablePlates[plateIndx].RenderableSolid;
 
                 if (plateToPickResult != null)
