@@ -1129,7 +1129,8 @@ namespace TALLENEX.Applications.Cam.Controls
 						ScribeWWeldMarkingData groupData = prevGroupData.Clone () as ScribeWWeldMarkingData;
 
 						using (PropertiesForm form = new PropertiesForm (this, groupData)) {
-							form.ShowDialog (this); // Always update values
+							if (form.ShowDialog (this) == DialogResult.OK)
+								scribe.GroupData = groupData;
 						}
 					}
 				}
@@ -1151,7 +1152,8 @@ namespace TALLENEX.Applications.Cam.Controls
 							ScribeLayoutMarkingData groupData = prevGroupData.Clone () as ScribeLayoutMarkingData;
 
 							using (PropertiesForm form = new PropertiesForm (this, groupData)) {
-								form.ShowDialog (this); // Always update values
+								if (form.ShowDialog (this) == DialogResult.OK)
+									scribe.GroupData = groupData;
 							}
 						}
 					}
