@@ -2035,7 +2035,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         // Captured before mActive is cleared. When the solid was just restored,
                         // the indices found below already refer to the restored loops and are not
-                        // gathered again.
+                        // gathered again until the first insertion.
                         bool regenerateProfile = mCutOffFaceGeometry[faceType].mActive;
                         if (mCutOffFaceGeometry[faceType].mActive)
                         {
@@ -2209,6 +2209,7 @@ namespace TALLENEX.Applications.Cam
                                     int insertionStart = RemoveEdgesFromLoop(profileLoop, cutStartEdgeIdx, cutStopEdgeIdx);
 
                                     profileLoop.Edges.InsertRange(insertionStart, profileEdges);
+                                    regenerateProfile = false;
                                 }
                             }
                         }
