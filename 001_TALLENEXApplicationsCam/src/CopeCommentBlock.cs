@@ -64,9 +64,8 @@ namespace TALLENEX.Applications.Cam
 				{
 					if( !lFoundStart )
 					{
-						// This test must run first: the versioned begin token starts with the same
-						// text as the unversioned one, so a versioned begin line also matches here
-						// and is read as version 0.
+						// The unversioned token is tested first. A versioned begin line does not
+						// contain it ("CUT_TYPES", not "CUTS"), so it reaches the second test.
 						if( jComment.Contains( ms_BeginTokenPreVersionNumbers ) )
 						{
 							mVersion = 0;
@@ -144,12 +143,11 @@ namespace TALLENEX.Applications.Cam
 		{
 			int lVersionNumber = -1;
 
-			// The search uses the unversioned token, which is a prefix of the versioned one, so
-			// the text after it begins with "_TYPES".
-			int lStartIndex = line.IndexOf( ms_BeginTokenPreVersionNumbers );
+			// The search uses the versioned token, so the text after it holds the version marker.
+			int lStartIndex = line.IndexOf( ms_BeginToken );
 			if( lStartIndex >= 0 )
 			{
-				string lFutureString = line.Substring( lStartIndex + ms_BeginTokenPreVersionNumbers.Length );
+				string lFutureString = line.Substring( lStartIndex + ms_BeginToken.Length );
 				int lVersionIndex = lFutureString.IndexOf( "V" );
 				if( lVersionIndex >= 0 && (lVersionIndex + 1 < lFutureString.Length) )
 				{
