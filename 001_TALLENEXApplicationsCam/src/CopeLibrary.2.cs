@@ -304,9 +304,17 @@ namespace TALLENEX.Applications.Cam
 		{
 			List<int> numIntersectionsForEachInnerPlate =
 				GetNumIntersectionsToInnerPlateForEdgeOnFaces(extractedCopeEdges, copePattern, cope, copeSide, delegateParams);
-			// This is true whenever any plate was tested, even if its count is zero. It only tests
-			// whether candidates exist, not whether they actually intersect.
-			return (numIntersectionsForEachInnerPlate.Count > 0);
+			// This is true when the edge crosses at least one face of any tested inner plate.
+			bool result = false;
+			foreach (int numIntersections in numIntersectionsForEachInnerPlate)
+			{
+				if (numIntersections > 0)
+				{
+					result = true;
+					break;
+				}
+			}
+			return result;
 		}
 
 		public bool DelegateMatch_EdgeIntersectsBothFacesOfAnyInnerPlate(
@@ -595,9 +603,9 @@ namespace TALLENEX.Applications.Cam
 						// for any other span.
 						int edgeIndex = copePattern.ProfilePatterns[face].Span == CopeSpan.Bot ?
 										(edges.Count - 1) - edgeOffsetFromEnd : edgeOffsetFromEnd;
-						// Only the upper bound is checked. For a Bot span with an offset larger
+						// Both bounds are checked. For a Bot span with an offset larger
 						// than the edge count, the index goes negative.
-						if (edgeIndex < edges.Count)
+						if ((edgeIndex >= 0) && (edgeIndex < edges.Count))
 						{
 							List<Edge2D> edgesToTest = new List<Edge2D>();
 							edgesToTest.Add(edges[edgeIndex]);
