@@ -644,7 +644,7 @@ namespace TALLENEX.Applications.Cam
             mBuildCopePattern.AddProfilePattern(mNotchSquareRatholeCentreBFProfileCutThrough);
             AddCentreNotch(mNotchSquareCentreBFComponents);
 
-            mBuildCopePattern = new CopePattern(IDNotchCentreRathole_WF_Full_I, CutTypeFlags.CentreNotchSquare, mProfilesI, mSidesLeftRight, mCopingAxisWeb, CopePattern.Flags.None);
+            mBuildCopePattern = new CopePattern(IDNotchCentreRathole_WF_Full_I, CutTypeFlags.CentreNotchSquareFullDepth, mProfilesI, mSidesLeftRight, mCopingAxisWeb, CopePattern.Flags.None);
             mBuildCopePattern.AddProfilePattern(mNotchSquareRatholeCentreWFProfileCutThrough);
             mBuildCopePattern.AddProfilePattern(mNotchSquareRatholeCentreWRProfileCutThrough);
             AddCentreNotch(mNotchSquareCentreWFComponents);

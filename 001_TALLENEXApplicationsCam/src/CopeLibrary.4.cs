@@ -368,7 +368,7 @@ namespace TALLENEX.Applications.Cam
 
 			//full depth on WF
 			mBuildCopePattern = new CopePattern(IDNotchCentre_WF_Full_I,
-				CutTypeFlags.CentreNotchSquare,
+				CutTypeFlags.CentreNotchSquareFullDepth,
 				mProfilesI, mSidesLeftRight, mCopingAxisWeb, CopePattern.Flags.None);
 
 			// profiles
