@@ -165,7 +165,7 @@ namespace TALLENEX.Applications.Cam
             // This falls back to the outer bounds when the name is not a nested one or when the
             // nested bounds returned false.
             if (!retVal) {
-                double webThickness = nlRadius24Var.Value;
+                double webThickness = nlWidthVar.Value;
                 retVal = Bounds_HFNR01 (var, var.Name, webThickness, bf12Var.Value, bf23Var.Value, bf34Var.Value, bf45Var.Value, ref min, ref max);
             }
             return retVal;
@@ -378,9 +378,9 @@ namespace TALLENEX.Applications.Cam
                         // limit, and one wholly left becomes the left limit. A cut that spans the
                         // centre changes neither.
                         if (extremes[0].X > curSpan)
-                            rightLimit = extremes[0].X;
+                            rightLimit = System.Math.Min (rightLimit, extremes[0].X);
                         else if (extremes[1].X < curSpan)
-                            leftLimit = extremes[1].X;
+                            leftLimit = System.Math.Max (leftLimit, extremes[1].X);
                     }
                 }
 
@@ -415,6 +415,7 @@ namespace TALLENEX.Applications.Cam
                 // the radius must not go negative. Height 0.2 and width 0.3 give a largest radius
                 // of 0.15.
                 max = System.Math.Min (heightVar.Value, widthVar.Value * 0.5);
+                retVal = true;
             }
             return retVal;
         }
