@@ -285,9 +285,9 @@ namespace TALLENEX.Applications.Cam
                                 double angleT1InDegrees = angleT1 * 180 / Math.PI;
                                 double angleT2InDegrees = angleT2 * 180 / Math.PI;
                                 // Direction of the lead-in line, start to end, in degrees in the
-                                // range -180 to 180, compared directly with the tangent angle; no
-                                // wrap-around is applied, so a tangent just past 180 compares as a
-                                // difference near 360 and fails.
+                                // range -180 to 180, compared with the tangent angle; the
+                                // difference is wrapped so that angles either side of 180 compare
+                                // as close.
                                 double edgeToEdgeAngle = Math.Atan2(edgeEnd.Y - edgeStart.Y, edgeEnd.X - edgeStart.X) * 180 / Math.PI;
                                 double expectedAngle;
                                 // Left and right copes are mirror images, so the arc is approached
@@ -304,7 +304,8 @@ namespace TALLENEX.Applications.Cam
                                 // A tolerance of 1 degree. For example, a line at 44.5 degrees
                                 // against a tangent at 45.2 degrees passes; at 46.1 degrees it
                                 // fails.
-                                if (Math.Abs(edgeToEdgeAngle - expectedAngle) > tolerance)
+                                double startAngleDiff = Math.Abs(edgeToEdgeAngle - expectedAngle) % 360;
+                                if (Math.Min(startAngleDiff, 360 - startAngleDiff) > tolerance)
                                 {
                                     isValidMatch = false;
                                 }
@@ -330,7 +331,8 @@ namespace TALLENEX.Applications.Cam
                                     expectedAngle = angleT2InDegrees;
                                 }
 
-                                if (Math.Abs(edgeToEdgeAngle - expectedAngle) > tolerance)
+                                double endAngleDiff = Math.Abs(edgeToEdgeAngle - expectedAngle) % 360;
+                                if (Math.Min(endAngleDiff, 360 - endAngleDiff) > tolerance)
                                 {
                                     isValidMatch = false;
                                 }
