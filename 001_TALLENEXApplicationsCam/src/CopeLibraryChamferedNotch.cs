@@ -212,8 +212,8 @@ namespace TALLENEX.Applications.Cam
         }
 
         /// <summary>
-        /// Accepts the shape only when cope edges were extracted on at least two faces; one face or
-        /// none is rejected. The pattern, side, cope and parameters are not consulted.
+        /// Accepts the shape only when cope edges were extracted on at least one face; none is
+        /// rejected. The pattern, side, cope and parameters are not consulted.
         /// </summary>
         public bool DelegateMatch_ChamferedNotch(
                         Dictionary<FaceType, List<Geometry.Edge2D>> extractedCopeEdges,
@@ -222,7 +222,7 @@ namespace TALLENEX.Applications.Cam
                         CopeSide copeSide,
                         List<ValueType> delegateParams)
         {
-            return extractedCopeEdges.Count > 1;
+            return extractedCopeEdges.Count > 0;
         }
 
         #endregion
