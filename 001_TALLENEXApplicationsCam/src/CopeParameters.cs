@@ -526,9 +526,9 @@ namespace TALLENEX.Applications.Cam
             // does not linger.
             mCope.ClearDetectedHaunch(editedFace);
 
-            // The opposite side comes from this cope's own side, not from the edited side. So
-            // edgesA and edgesB can be the same side when the two differ.
-            CopeSide oppositeSide = mCopeSide == CopeSide.Left ? CopeSide.Right : CopeSide.Left;
+            // The opposite side comes from the edited side, so edgesA and edgesB are taken from
+            // opposite sides.
+            CopeSide oppositeSide = editedCopeSide == CopeSide.Left ? CopeSide.Right : CopeSide.Left;
 
             List<Edge2D> edgesA = mCope.EdgesForFace(editedFace, editedCopeSide);
             List<Edge2D> edgesB = mCope.EdgesForFace(editedFace, oppositeSide);
