@@ -134,7 +134,7 @@ namespace TALLENEX.Applications.Cam
 					foreach(var boundsComponent in mPattern.BoundsComponents)
 					{
 						CopeEdgeComponent copeComponent = mCopeParameters.EdgeComponents[boundsComponent];
-						Edge2D edge = copeComponent.FindAssociatedEdge(false).Clone();
+						Edge2D edge = copeComponent.FindAssociatedEdge(false)?.Clone();
 						if(edge != null)
 						{
 							CopeEdgeComponent.Component type = copeComponent.ComponentType;
@@ -226,7 +226,7 @@ namespace TALLENEX.Applications.Cam
 				foreach (string componentName in mPattern.DiagramComponents)
 				{
 					CopeEdgeComponent component = mCopeParameters.EdgeComponents[componentName];
-					Edge2D baseEdge = component.FindAssociatedEdge(false).Clone();
+					Edge2D baseEdge = component.FindAssociatedEdge(false)?.Clone();
 					if (baseEdge != null)
 					{
 						// A MidOrigin component replaces the running bounds outright. X runs from
