@@ -188,6 +188,10 @@ namespace TALLENEX.Applications.Cam
                 Dictionary<FaceType, List<Edge2D>> scribeLines = new Dictionary<FaceType, List<Edge2D>>();
 
                 //get the cope parameters and block the cope
+                if (this.mCope.SelectedParameters == null)
+                {
+                    return success;
+                }
                 int paramUid = this.mCope.SelectedParameters.UID;
                 CopeSide side = this.mCope.SelectedSide;
                 FaceType face = this.mCope.SelectedFace;
@@ -600,28 +604,31 @@ namespace TALLENEX.Applications.Cam
 
         private bool IsScribeInsideProfileContours(Scribe scribe, List<List<Vector2>> contourEnclosingPolys)
         {
-            // An empty enclosing list or a scribe with no parts counts as outside, so the scribe
-            // is dropped. This holds for any face whose contours are all outlines.
-            bool inside = (contourEnclosingPolys.Count > 0) && (scribe.Parts.Count > 0);
+            // A scribe with no parts counts as outside, so the scribe is dropped. An empty
+            // enclosing list places no limit on the scribe.
+            bool inside = (scribe.Parts.Count > 0);
+            bool insideAny = (contourEnclosingPolys.Count == 0);
             foreach (List<Vector2> poly in contourEnclosingPolys)
             {
-                // Every edge end must be inside every enclosing polygon. The break only leaves the
-                // edge loop; the other parts and polys are still checked, but the result stays
+                // Every edge end must be inside one enclosing polygon. The break only leaves the
+                // edge loop; the other parts are still checked, but that polygon's result stays
                 // false.
+                bool insidePoly = true;
                 foreach (ScribePart sp in scribe.Parts)
                 {
                     foreach (StruCam.ContourEdge cEdge in sp.Contour.Edges)
                     {
                         if (!Shared.Geometry.Functions.PointInPoly2D(poly, cEdge.Start) || !Shared.Geometry.Functions.PointInPoly2D(poly, cEdge.End))
                         {
-                            inside = false;
+                            insidePoly = false;
                             break;
                         }
                     }
                 }
+                insideAny |= insidePoly;
             }
 
-            return inside;
+            return inside && insideAny;
         }
 
         /// <summary>
@@ -1134,23 +1141,21 @@ namespace TALLENEX.Applications.Cam
                     if (Shared.Geometry.Functions.LineIntersectsWithCircle(ls, dirVector, pos, radius, out result1, out result2))
                     {
                         // The intersection points are turned into fractions of the edge length. A
-                        // point lies on the segment only when its distances to both ends add up to
-                        // the length. With a length of 10 and distances 3 and 7, the fraction is
-                        // 0.3 and the sum is 1.0, so it is kept. With distances 12 and 2, the sum
-                        // is 1.4, so it is dropped.
+                        // point lies on the segment only when it lies between both ends along the
+                        // edge direction. With a length of 10 and distances 3 and 7, the fraction
+                        // is 0.3, so it is kept. With distances 12 and 2, it lies past the end, so
+                        // it is dropped.
                         double len = scribeEdge.DirectionVector.Length;
                         double lenS1 = (result1 - ls).Length / len;
-                        double lenE1 = (result1 - le).Length / len;
-                        // Rounding can make a sum for a point on the segment a little above 1.0,
-                        // which drops that crossing. No tolerance is applied here.
-                        if (lenS1 + lenE1 <= 1.0)
+                        // The projections onto the edge direction decide whether the point lies
+                        // between the ends.
+                        if (((result1 - ls) % dirVector) >= 0.0 && ((result1 - le) % dirVector) <= 0.0)
                         {
                             intersections.Add(lenS1);
                         }
 
                         double lenS2 = (result2 - ls).Length / len;
-                        double lenE2 = (result2 - le).Length / len;
-                        if (lenS2 + lenE2 <= 1.0)
+                        if (((result2 - ls) % dirVector) >= 0.0 && ((result2 - le) % dirVector) <= 0.0)
                         {
                             intersections.Add(lenS2);
                         }
