@@ -87,6 +87,20 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         [Fact]
+        public void CommandLineBatch_ExtendLeftLengthensThePiece()
+        {
+            string outFolder = Directory.CreateDirectory(Path.Combine(mFolder, "out")).FullName;
+            List<string> arguments = new List<string> { "in=" + WritePlate(), "outtype=.nc1", "outpath=" + outFolder, "select=dimensions", "action=extendleft", "length=100" };
+            using (CamForm form = new CamForm(null, new List<List<string>> { arguments }))
+            {
+                typeof(CamForm).GetMethod("RunCommandLineBatchProcessors", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+            }
+
+            // The piece length is the tenth line of the ST block.
+            Assert.Equal("  600.00", File.ReadAllLines(Path.Combine(outFolder, "plate.nc1"))[9]);
+        }
+
+        [Fact]
         public void Batch_RefusesAFileOfTheWrongFormat()
         {
             string bad = Path.Combine(mFolder, "bad.nc1");

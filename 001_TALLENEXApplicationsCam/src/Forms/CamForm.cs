@@ -293,6 +293,8 @@ namespace TALLENEX.Applications.Cam.Forms
                         String parameter = command[0];
                         String value = command[1];
 
+                        HandleBatchOperationParameters(parameter, value, ref operations, ref currentOperation, ref currentAction);
+
                         if (parameter == BatchParameter_FileIn)
                         {
                             // Handle input files
@@ -417,7 +419,7 @@ namespace TALLENEX.Applications.Cam.Forms
         /// operation, committing its pending action, and starts a new one. "action" commits the
         /// pending action and starts another under the open operation. "length" sets the value of a
         /// pending extend action. Returns true for "select" and "action" only. A value matching no
-        /// known feature or action leaves the operation's feature or the action's parameter at its
+        /// known feature or action leaves the operation's feature or the action's type at its
         /// default.
         /// </summary>
         private bool HandleBatchOperationParameters(string parameter, string value, ref List<BatchOperation> batchOperations, ref BatchOperation currentOperation, ref BatchAction currentAction)
@@ -464,21 +466,21 @@ namespace TALLENEX.Applications.Cam.Forms
                     }
 
                     // An action under an operation that is not piece dimensions is still created,
-                    // with no parameter assigned.
+                    // with its type left at the default.
                     currentAction = new BatchAction();
                     if (currentOperation.Feature == FeatureType.PieceDimensions)
                     {
                         if (value == BatchAction_ExtendLeft)
                         {
-                            currentAction.Parameter = ActionType.ExtendLeft;
+                            currentAction.ActionType = ActionType.ExtendLeft;
                         }
                         if (value == BatchAction_ExtendRight)
                         {
-                            currentAction.Parameter = ActionType.ExtendRight;
+                            currentAction.ActionType = ActionType.ExtendRight;
                         }
                         if (value == BatchAction_ExtendCentre)
                         {
-                            currentAction.Parameter = ActionType.ExtendCentre;
+                            currentAction.ActionType = ActionType.ExtendCentre;
                         }
                     }
                 }
@@ -490,6 +492,8 @@ namespace TALLENEX.Applications.Cam.Forms
                     // Text that fails to parse in the current culture gives 0.
                     double number = 0;
                     double.TryParse(value, out number);
+                    currentAction.Parameter = ExtendLengthParameters.Length;
+                    currentAction.Operation = ActionOperation.Add;
                     currentAction.Value = number;
                 }
             }
@@ -2190,6 +2194,7 @@ namespace TALLENEX.Applications.Cam.Forms
                 else if (result == DialogResult.Yes)
                 {
                     SaveFile();
+                    cancel = mCamContainerControl.CamControl.CanUndo || mCamContainerControl.CamPropertiesControl.PropertiesChanged;
                 }
             }
 
