@@ -137,14 +137,14 @@ namespace TALLENEX.Applications.Cam.Geometry
 			int insertEdgeIndex;
 			// After a wrapped removal the start of the list has shifted, so the new edges are
 			// appended at the end to stay between the surviving neighbours.
-			if (needToWrap || index >= mEdges.Count - 1)
+			if (needToWrap || index >= mEdges.Count)
 			{
 				insertEdgeIndex = mEdges.Count;
 				mEdges.AddRange(newEdges);
 			}
 			else
 			{
-				insertEdgeIndex = index + 1;
+				insertEdgeIndex = index;
 				mEdges.InsertRange(insertEdgeIndex, newEdges);
 			}
 
