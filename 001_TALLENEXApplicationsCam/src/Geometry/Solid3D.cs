@@ -752,7 +752,7 @@ namespace TALLENEX.Applications.Cam.Geometry
                 {               
                     // This moves the hole centre onto the face the ray hit, whatever the offset of
                     // the profile origin.
-                    holeCentre += direction * ((double)startpoffset);
+                    holeCentre += direction * ((double)startpoffset - 0.2f);
                 }
 
                 Vector3 holeEndPos = holeCentre + startpos;
