@@ -434,6 +434,8 @@ namespace TALLENEX.Applications.Cam
                         //Reset the row count
                         expectedArrayRows = currentRow.Count;
                         currentArrayRows = 0;
+                        arrayColumnGaps.Clear();
+                        arrayRowGaps.Clear();
                     }
 
                     if (i != 0)
