@@ -144,8 +144,8 @@ namespace TALLENEX.Applications.Cam
 
         public bool SavePieceAsFenice(string filename, string machineParameterFileName)
         {
-            // Starts true and is only ever and-ed with each left/right side's result, so one
-            // unmapped side makes the whole save report false.
+            // Starts true and is only ever and-ed with each side's and end's result, so one
+            // unmapped side or end makes the whole save report false.
             bool saveResult = true;
             FenicePiece macroPiece = new FenicePiece();
        
@@ -387,6 +387,7 @@ namespace TALLENEX.Applications.Cam
 
                 endCutoutsCanBeMade &= sideCutOutsCanBeMade;
             }
+            saveResult &= endCutoutsCanBeMade;
 
             FeniceData macroData = new FeniceData();
             macroData.Pieces.Add(macroPiece);
