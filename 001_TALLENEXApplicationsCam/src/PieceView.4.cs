@@ -325,11 +325,17 @@ namespace TALLENEX.Applications.Cam
                 double paramValue;
                 int nearestOuterSegment;
                 int nearestInnerSegment;
-                // Searching uses externalPoints, a copy of the outline taken before any seam was
-                // added. For a second hole the indices can point at the wrong points of
-                // output.ProfilePoints once earlier tongues have been inserted.
+                // externalPoints is refreshed from output.ProfilePoints before each search, so the
+                // indices match the outline with any earlier tongues already inserted.
+                externalPoints = output.ProfilePoints.Select(p => new Vector2(p.X, p.Y)).ToList();
                 GetNearestSegments(externalPoints, internalProfile, out paramValue, out nearestOuterSegment,
                     out nearestInnerSegment);
+                if (nearestOuterSegment < 0)
+                {
+                    // No seam position was found, so the hole is output as its own profile.
+                    outputPiece.Profiles.Add(internalProfile);
+                    continue;
+                }
 
                 var seamMidPoint = new Pair(0, 0);
                 Pair externalStart, externalEnd;
