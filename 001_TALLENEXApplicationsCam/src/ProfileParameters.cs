@@ -238,6 +238,7 @@ namespace TALLENEX.Applications.Cam
             }
 
             clone.DefaultEdgesApplied = mDefaultEdgesApplied;
+            clone.BevelsInternalFaces = mBevelsInternalFaces;
 
             List<Geometry.Edge2D> geometryClone = null;
             if (mGeneratedPartEdges != null)
