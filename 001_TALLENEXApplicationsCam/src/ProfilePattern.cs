@@ -98,9 +98,9 @@ namespace TALLENEX.Applications.Cam
                 }
                             
                 Vector2 size = buildCopeParams.PieceView.GetProfileView(mFaceType).ProfileSize;
-                // The chain point starts at the first edge's start going forwards, or its end
+                // The chain point starts at the first walked edge's start going forwards, or its end
                 // going backwards, so generated optional edges join onto that vertex.
-                Vector2 prevEdgeEndPoint = patInc > 0 ? edges[0].StartVertex.Position : edges[0].EndVertex.Position;
+                Vector2 prevEdgeEndPoint = patInc > 0 ? edges[0].StartVertex.Position : edges[edges.Count - 1].EndVertex.Position;
 
                 int index = startIndex;
                 int patIndex = patStartIndex;
@@ -194,9 +194,9 @@ namespace TALLENEX.Applications.Cam
                             }                            
                         }
 
-                        // Only a matched or tested edge moves the chain point; the generated
+                        // Only a matched edge moves the chain point; the generated
                         // optional edge has already moved it.
-                        if (edge != null)
+                        if (edge != null && edgeParameters != null)
                         {
                             prevEdgeEndPoint = (patInc > 0) ? edge.EndVertex.Position : edge.StartVertex.Position;
                         }
