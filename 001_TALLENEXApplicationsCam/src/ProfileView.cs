@@ -750,7 +750,7 @@ namespace TALLENEX.Applications.Cam {
           badEdge0.EndVertex.Position = bestNotchIntersectPoint;
           v0Vertex = new Vertex2D(badEdge0.EndVertex.Position);
           notch0 = new Edge2D(v0Vertex, bestNotchVertex, new Bevel2D(), new Bevel2D());
-          bestNotch = new Edge2D(v0Vertex, new Vertex2D(bestNotchIntersectPoint), new Bevel2D(), new Bevel2D());
+          bestNotch = new Edge2D(v0Vertex, v1Vertex, new Bevel2D(), new Bevel2D());
         }
       }
 
@@ -1041,7 +1041,7 @@ namespace TALLENEX.Applications.Cam {
                 }
               }
               else if (alignSide == ProfileSide.Right && maxEdgeX >= bestAlignPos) {
-                if (minEdgeX == bestAlignPos) {
+                if (maxEdgeX == bestAlignPos) {
                   // check above and below - one will be part of the other loop
                   bool belowEdge = axisPos == mProfileSize.Y;
                   bool nextEdge = edgeIdxNr == edgeIdx + 1 || (edgeIdxNr == 0 && edgeIdx == profileLoop.Edges.Count - 1);
@@ -1050,12 +1050,12 @@ namespace TALLENEX.Applications.Cam {
                   if ((belowEdge && nextEdge) || (!belowEdge && prevEdge)) {
                     // we trust that this is the part of the loop below
                     edgeIdx = edgeIdxNr;
-                    bestAlignPos = minEdgeX;
+                    bestAlignPos = maxEdgeX;
                   }
                 }
                 else {
                   edgeIdx = edgeIdxNr;
-                  bestAlignPos = minEdgeX;
+                  bestAlignPos = maxEdgeX;
                 }
               }
               else if (alignSide == ProfileSide.Top && minEdgeY <= bestAlignPos) {
@@ -1929,7 +1929,7 @@ namespace TALLENEX.Applications.Cam {
                       double theta1 = Math.Atan2(split.Points[segmentIdx].Position.Y - circleCentreY, split.Points[segmentIdx].Position.X - circleCentreX);
                       double theta2 = Math.Atan2(split.Points[segmentIdx + 1].Position.Y - circleCentreY, split.Points[segmentIdx + 1].Position.X - circleCentreX);
 
-                      if (absRad * Math.Sign((double)1) < 0) {
+                      if (split.Points[segmentIdx].Radius < 0) {
                         // When the segment crosses the ±π seam of Atan2, one angle is unwrapped by
                         // 2π so the sweep takes the short way. Example: theta1 170° and theta2
                         // -170° move theta2 to 190°, giving a 20° sweep.
@@ -3059,7 +3059,7 @@ namespace TALLENEX.Applications.Cam {
           InternalPlatesVisible = false;
           if (topSelected) {
             AddInternalPlateMarkers(InternalFaceType.WebRear, 0, InternalFaceType.WebRearInside, webThickness);
-            AddInternalPlateMarkers(InternalFaceType.WebFrontInside, profileSizeX - webThickness, InternalFaceType.WebFrontInside, profileSizeX);
+            AddInternalPlateMarkers(InternalFaceType.WebFrontInside, profileSizeX - webThickness, InternalFaceType.WebFront, profileSizeX);
           }
           else if (botSelected) {
             AddInternalPlateMarkers(InternalFaceType.WebFront, 0, InternalFaceType.WebFrontInside, webThickness);
