@@ -613,11 +613,10 @@ namespace TALLENEX.Applications.Cam
                         double newValueStart;
                         double newValueEnd;
                         bool startWasChopped;
-                        // This call always passes true for the left shift flag in place of
-                        // shiftLeftFeatures.
-                        ChopExtendTool.ChopExtendPosition(startPos.Y, out newValueStart, out startWasChopped, leftOrigin, leftDistance, true, rightOrigin, rightDistance, shiftRightFeatures, true);
+                        // This call passes shiftLeftFeatures for the left shift flag.
+                        ChopExtendTool.ChopExtendPosition(startPos.Y, out newValueStart, out startWasChopped, leftOrigin, leftDistance, shiftLeftFeatures, rightOrigin, rightDistance, shiftRightFeatures, true);
                         startPos.Y = newValueStart;
-                        ChopExtendTool.ChopExtendPosition(endPos.Y, out newValueEnd, out startWasChopped, leftOrigin, leftDistance, true, rightOrigin, rightDistance, shiftRightFeatures, true);
+                        ChopExtendTool.ChopExtendPosition(endPos.Y, out newValueEnd, out startWasChopped, leftOrigin, leftDistance, shiftLeftFeatures, rightOrigin, rightDistance, shiftRightFeatures, true);
                         endPos.Y = newValueEnd;
 
                         mContour.SetEdge(edgeIdx, new ContourEdge(startPos, endPos));
