@@ -42,10 +42,12 @@ namespace TALLENEX.Applications.Cam
             SettingsFile settings = new SettingsFile(optionsFile);
             if (settings.Read())
             {
-                // The casts assume both keys exist and hold doubles; a missing key or another type
-                // will throw here rather than falling back to the defaults.
-                minangle = (double)settings["MachineMitreMinCutAngle"];
-                maxangle = (double)settings["MachineMitreMaxCutAngle"];
+                // A missing key leaves its default in place; a value of any numeric type is
+                // converted.
+                if (settings.Contains("MachineMitreMinCutAngle"))
+                    minangle = Convert.ToDouble(settings["MachineMitreMinCutAngle"]);
+                if (settings.Contains("MachineMitreMaxCutAngle"))
+                    maxangle = Convert.ToDouble(settings["MachineMitreMaxCutAngle"]);
             }
 
             mPieceView = pieceView;
