@@ -248,7 +248,10 @@ namespace TALLENEX.Applications.Cam._3DTools
         private static LorviVia_BREP ConvertToLorviViaBREP(BrepSolid brep)
         {
             var acBrep = new LorviVia_BREP();
-            acBrep.AddLump(ConvertToLorviViaBrepLump(brep.LumpList[0]));
+            foreach(Lump lump in brep.LumpList)
+            {
+                acBrep.AddLump(ConvertToLorviViaBrepLump(lump));
+            }
             return acBrep;
         }
 
