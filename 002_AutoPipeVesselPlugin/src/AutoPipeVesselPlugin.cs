@@ -95,6 +95,7 @@ namespace AutoPipeVesselPlugin
         /// <returns></returns>
         public bool Pull(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 // check projectId NOTE: this must go inside try/catch in order to call SetSyncError
@@ -176,6 +177,7 @@ namespace AutoPipeVesselPlugin
                 {
                     throw new Exception("timeout: not able to acquire a lock.");
                 }
+                lockTaken = true;
 
                 // copy over to tempfolder to write to cache later
                 m_syncAPI.ClearFolder(tempFolder_unzip);
@@ -186,17 +188,18 @@ namespace AutoPipeVesselPlugin
                 Directory.Delete(tempFolder_downloaded, true);
 
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 // update local access time and flag need-refresh
                 return
-                    m_syncAPI.UpdateLocalTime(DateTimeOffset.Parse(pref.LastModified), m_productId, m_productVersion, projectId, false) // update ExpireDate_Server for PrefSyncType.Project.  assumption that server's ModifiedDate has already been changed successfully in ClearFolderAndUploadFiles
+                    m_syncAPI.UpdateLocalTime(DateTimeOffset.Parse(pref.LastModified, null, System.Globalization.DateTimeStyles.AssumeUniversal), m_productId, m_productVersion, projectId, false) // update ExpireDate_Server for PrefSyncType.Project.  assumption that server's ModifiedDate has already been changed successfully in ClearFolderAndUploadFiles
                     && m_syncAPI.SetRefreshNeeded(m_productId, m_productVersion, projectId);
             }
             catch (Exception ex)
             {
-                // Runs even when the lock was never taken. EndCriticalSection swallows the
-                // over-release, so this is harmless.
-                EndCriticalSection(projectId);
+                // Releases the lock only when this call took it and has not released it yet.
+                if (lockTaken)
+                    EndCriticalSection(projectId);
 
                 // This exact message means the content has not changed, so only a refresh is
                 // flagged and no error is recorded.
@@ -284,6 +287,7 @@ namespace AutoPipeVesselPlugin
         /// <returns></returns>
         public bool RefreshPrefsFromCache(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 // locate temp paths
@@ -300,6 +304,7 @@ namespace AutoPipeVesselPlugin
                 {
                     throw new Exception("timeout: not able to acquire a lock.");
                 }
+                lockTaken = true;
 
                 // confirm tempFolder has the content pushed by Pull                
                 if (!Directory.Exists(tempFolder_unzip))
@@ -341,6 +346,7 @@ namespace AutoPipeVesselPlugin
                 // The lock is released before the scratch folder is deleted. Only the shared cache
                 // reads need protection.
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 Directory.Delete(tempFolder_unzip_temp, true);
 
@@ -348,7 +354,8 @@ namespace AutoPipeVesselPlugin
             }
             catch (Exception ex)
             {
-                EndCriticalSection(projectId);
+                if (lockTaken)
+                    EndCriticalSection(projectId);
 
                 m_syncAPI.SetSyncError(m_productId, m_productVersion, projectId);
                 LoggerManager.GetLogger().Error(string.Format("APVPlugin.RefreshPrefsFromCache: {0}", ex.Message));
@@ -364,6 +371,7 @@ namespace AutoPipeVesselPlugin
         /// <returns></returns>
         public bool RefreshPrefBlobsFromCache(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 // locate temp paths
@@ -375,6 +383,7 @@ namespace AutoPipeVesselPlugin
                 {
                     throw new Exception("timeout: not able to acquire a lock.");
                 }
+                lockTaken = true;
 
                 // confirm tempFolder has the content pushed by Pull                
                 if (!Directory.Exists(tempFolder))
@@ -394,12 +403,14 @@ namespace AutoPipeVesselPlugin
                 }
 
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 return m_syncAPI.SetStatusUpToDate(m_productId, m_productVersion, projectId);
             }
             catch (Exception ex)
             {
-                EndCriticalSection(projectId);
+                if (lockTaken)
+                    EndCriticalSection(projectId);
 
                 m_syncAPI.SetSyncError(m_productId, m_productVersion, projectId);
                 LoggerManager.GetLogger().Error(string.Format("APVPlugin.RefreshPrefBlobsFromCache: {0}", ex.Message));

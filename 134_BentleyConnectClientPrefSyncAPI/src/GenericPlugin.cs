@@ -63,6 +63,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         /// </summary>
         public bool Pull(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 if (String.IsNullOrEmpty(projectId))
@@ -118,6 +119,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 // the cache stays untouched if the download fails.
                 if (!StartCriticalSection(projectId, TIMEOUT))
                     throw new Exception("timeout: not able to acquire a lock.");
+                lockTaken = true;
 
                 // Do not update finalFolder before download has happened!
                 m_syncAPI.ClearFolder(finalFolder);
@@ -126,18 +128,19 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 // and is cleared on the next pull.
                 Directory.Delete(dlFolder, true);
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 // The local timestamp is recorded and a refresh is flagged only after the cache
                 // holds the new zip.
-                return m_syncAPI.UpdateLocalTime(DateTimeOffset.Parse(pref.LastModified), m_productId, m_productVersion,
+                return m_syncAPI.UpdateLocalTime(DateTimeOffset.Parse(pref.LastModified, null, System.Globalization.DateTimeStyles.AssumeUniversal), m_productId, m_productVersion,
                         projectId, false)
                     && m_syncAPI.SetRefreshNeeded(m_productId, m_productVersion, projectId);
             }
             catch (Exception e)
             {
-                // This runs even when the lock was never taken; EndCriticalSection swallows the
-                // SemaphoreFullException that an extra release raises.
-                EndCriticalSection(projectId);
+                // Releases the lock only when this call took it and has not released it yet.
+                if (lockTaken)
+                    EndCriticalSection(projectId);
 
                 // An exception carrying exactly "same etag" means the content is already current,
                 // so only a refresh is flagged and no error is recorded.
@@ -257,6 +260,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         // tempFolder will contain only zipped data folder
         public bool RefreshPrefsFromCache(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 String tempFolder = Path.Combine(m_tempFolder, projectId);
@@ -266,6 +270,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
                 if (!StartCriticalSection(projectId, TIMEOUT))
                     throw new Exception("timeout: not able to acquire a lock.");
+                lockTaken = true;
 
                 if (!Directory.Exists(tempFolder))
                     throw new Exception(String.Format("!Directory.Exists ({0})", tempFolder));
@@ -291,6 +296,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                     throw new Exception(String.Format("!m_syncAPI.CopyFolder ({0},{1})", tempUnzipFolder, finalFolder));
 
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 // Deleted after the lock is released; a failure here lands in the catch and marks
                 // a sync error even though the copy already succeeded.
@@ -300,7 +306,8 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             }
             catch (Exception e)
             {
-                EndCriticalSection(projectId);
+                if (lockTaken)
+                    EndCriticalSection(projectId);
 
                 m_syncAPI.SetSyncError(m_productId, m_productVersion, projectId);
                 LoggerManager.GetLogger().Error(String.Format("Plugin.RefreshPrefsFromCache({0},{1}): {2}", m_productId, m_productVersion, e.Message));
@@ -311,6 +318,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         // called by BuddiSyncManager when product comes to foreground
         public bool RefreshPrefBlobsFromCache(string projectId = null)
         {
+            bool lockTaken = false;
             try
             {
                 String tempFolder = Path.Combine(m_tempFolder, projectId);
@@ -318,6 +326,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
                 if (!StartCriticalSection(projectId, TIMEOUT))
                     throw new Exception("timeout: not able to acquire a lock.");
+                lockTaken = true;
 
                 if (!Directory.Exists(tempFolder))
                     throw new Exception(String.Format("!Directory.Exists ({0})", tempFolder));
@@ -330,12 +339,14 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                     throw new Exception(String.Format("!m_syncAPI.CopyFolder ({0},{1})", tempFolder, finalFolder));
 
                 EndCriticalSection(projectId);
+                lockTaken = false;
 
                 return m_syncAPI.SetStatusUpToDate(m_productId, m_productVersion, projectId);
             }
             catch (Exception e)
             {
-                EndCriticalSection(projectId);
+                if (lockTaken)
+                    EndCriticalSection(projectId);
                 m_syncAPI.SetSyncError(m_productId, m_productVersion, projectId);
                 LoggerManager.GetLogger().Error(String.Format("Plugin.RefreshPrefBlobsFromCache({0},{1}): {2}", m_productId, m_productVersion, e.Message));
                 return false;
@@ -411,7 +422,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             if (!m_semaphoreForCache.ContainsKey(ownerId))
                 m_semaphoreForCache[ownerId] = new Semaphore(0, 1);
             // A release with no matching wait would overflow the 1-slot semaphore; that exception
-            // is ignored so catch blocks can release unconditionally.
+            // is ignored.
             try
             {
                 m_semaphoreForCache[ownerId].Release(1);
