@@ -94,7 +94,9 @@ namespace AutoPipeVesselPlugin
                     if (subKey.Name.ToLower().Contains(APP_NAME))
                     {
                         RegistryKey subKey2 = subKey.OpenSubKey("Common");
-                        object regValue = subKey2.GetValue("Version");
+                        object regValue = subKey2 == null ? null : subKey2.GetValue("Version");
+                        if (regValue == null)
+                            continue;
                         NORLANIAVersion newVersion = new NORLANIAVersion(regValue.ToString());
                         // Only the first two version parts are kept, so builds that share a major
                         // and minor version collapse into one entry.
@@ -104,7 +106,7 @@ namespace AutoPipeVesselPlugin
             }
             catch (Exception)
             {
-                // Returns the versions gathered so far. A missing key or value ends the scan
+                // Returns the versions gathered so far. A missing base key ends the scan
                 // without an error.
                 return vset;
             }
