@@ -71,5 +71,16 @@ namespace Bentley.Building.Services.Geom.Tests
             DPoint3d[] plain = SquareXY(0, 0, 1);
             Assert.Same(plain, PolygonBoolean.RemoveBridgesGetHoles(plain, holes));
         }
+
+        [Fact]
+        public void ExtentOfASquareWithARepeatedCornerIsTheGrownSquare()
+        {
+            // The corner (12,10) is given twice, a zero-length edge.
+            DPoint3d[] square = { new DPoint3d(10, 10, 0), new DPoint3d(12, 10, 0), new DPoint3d(12, 10, 0),
+                                  new DPoint3d(12, 12, 0), new DPoint3d(10, 12, 0) };
+            DPoint3d[] extent = Poly.ExtentXY(square, 1);
+            Assert.Equal(16, Area(extent), 6);
+            Assert.Equal("13,13,0 13,9,0 9,13,0 9,9,0", Corners(extent));
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace Bentley.Building.Services.Geom
             DVector3d[] vNormalUL = new DVector3d[2];	// User normal U, L
             for (i1 = 0; i1 < Poly.Length; i1++)
             {
+                int iStart = i1;
                 // Form the normals to the edge going just in reverse to the edge.
                 // Depending on the circumstances I can only do this in plane if the 
                 // vertices represent a monotone polygon.  Might not need to be a strict
@@ -52,7 +53,8 @@ namespace Bentley.Building.Services.Geom
                 DPoint3d pt = Poly[i1];
                 vOffset.ScaleInPlace(dOffset / dCorr);
                 pt = pt + vOffset;
-                xPointA[i1] = pt;
+                for (int k = iStart; k <= i1; k++)
+                    xPointA[k] = pt;
                 // Moves the current edge's normal into slot 0, ready to serve as the previous
                 // normal for the next vertex.
                 vNormalUL[0] = vNormalUL[1];
