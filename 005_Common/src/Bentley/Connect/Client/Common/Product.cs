@@ -57,7 +57,9 @@ namespace Bentley.Connect.Client.Common
                     try
                     {
                         stream = wc.OpenRead(filename);
-                        Image img = Image.FromStream(stream);
+                        Image img;
+                        using (Image streamImg = Image.FromStream(stream))
+                            img = new Bitmap(streamImg);
                         img.Tag = filename;
 
                         // Size the image to the requested size
