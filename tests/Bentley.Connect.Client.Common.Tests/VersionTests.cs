@@ -19,6 +19,17 @@ namespace Bentley.Connect.Client.Common.Tests
         }
 
         [Fact]
+        public void Versions_are_equal_and_ordered_by_their_parts()
+        {
+            Assert.NotEqual(new Version("1.23.4.5"), new Version("12.3.4.5"));
+            Assert.True(new Version("1.23.4.5") != new Version("12.3.4.5"));
+            Assert.True(new Version("1.10.0.0").CompareTo(new Version("2.0.0.0")) < 0);
+            Assert.Equal(new Version("10.3.0.45"), new Version("10.03.00.045"));
+            Assert.True(new Version("22.3.0.123456").Equals(new Version("22.3.0.123456")));
+            Assert.False(new Version("10.3") == null);
+        }
+
+        [Fact]
         public void Reading_stops_at_the_first_part_that_is_not_a_number()
         {
             var version = new Version("10.x.3.4");

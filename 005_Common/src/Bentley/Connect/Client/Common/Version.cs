@@ -279,13 +279,17 @@ namespace Bentley.Connect.Client.Common
         ///  Compares two Versions.
         /// </summary>
         /// <param name="obj">The other version.</param>
-        /// <returns>The comparison of the integer values.</returns>
+        /// <returns>The comparison of the release, major, minor and build numbers, in that order.</returns>
         public int CompareTo(object obj)
         {
             if (obj is Version)
             {
                 Version version = (Version)obj;
-                return IntValue.CompareTo(version.IntValue);
+                int result = m_releaseVersion.CompareTo(version.m_releaseVersion);
+                if (result == 0) result = m_majorVersion.CompareTo(version.m_majorVersion);
+                if (result == 0) result = m_minorVersion.CompareTo(version.m_minorVersion);
+                if (result == 0) result = m_buildVersion.CompareTo(version.m_buildVersion);
+                return result;
             }
             else
             {
@@ -301,7 +305,11 @@ namespace Bentley.Connect.Client.Common
         /// <returns>True if both versions are equal. Else false.</returns>
         public static bool operator ==(Version a, Version b)
         {
-            if (a.IntValue != b.IntValue)
+            if (ReferenceEquals(a, b))
+                return true;
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+                return false;
+            if (a.CompareTo(b) != 0)
                 return false;
 
             return true;
@@ -315,7 +323,7 @@ namespace Bentley.Connect.Client.Common
         /// <returns>True if both versions are unequal. Else false.</returns>
         public static bool operator !=(Version a, Version b)
         {
-            if (a.IntValue == b.IntValue) return false;
+            if (a == b) return false;
 
             return true;
         }
@@ -423,16 +431,16 @@ namespace Bentley.Connect.Client.Common
 
             Version other = (Version)obj;
 
-            return IntValue == other.IntValue;
+            return CompareTo(other) == 0;
         }
 
         /// <summary>
         /// Override for Hashcode.
         /// </summary>
-        /// <returns>Int value of version.</returns>
+        /// <returns>Hash of the version components.</returns>
         public override int GetHashCode()
         {
-            return IntValue;
+            return unchecked(((m_releaseVersion * 31 + m_majorVersion) * 31 + m_minorVersion) * 31 + m_buildVersion);
         }
 
         /// <summary>
