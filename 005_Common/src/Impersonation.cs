@@ -6,7 +6,7 @@ using System.IO;
 internal class Impersonation
 {
     [DllImport("advapi32.dll", SetLastError = true)]
-    private static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword, int dwLogonType, int dwLogonProvider, out Int32 phToken);
+    private static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword, int dwLogonType, int dwLogonProvider, out IntPtr phToken);
 
     [DllImport("kernel32.dll")]
     private static extern int GetLastError();
@@ -17,7 +17,7 @@ internal class Impersonation
 
     public void ImpersonateOrchestrationUser()
     {
-        Int32 userToken = 0;
+        IntPtr userToken = IntPtr.Zero;
 
         string path = @"c:\temp\identity.dat";
         string xpath = @"c:\temp\identity.xxx";
@@ -68,7 +68,7 @@ internal class Impersonation
             throw new System.Exception("Failed to login orchestration user, error code " + ret);
         }
 
-        WindowsIdentity newId = new WindowsIdentity(new System.IntPtr(userToken));
+        WindowsIdentity newId = new WindowsIdentity(userToken);
         UserImpersonation = newId.Impersonate();
         WindowsPrincipal newPrinciple = new WindowsPrincipal(newId);
         OriginalPrincipal = System.Threading.Thread.CurrentPrincipal;
@@ -88,14 +88,14 @@ internal class Impersonation
 
     public static void SetOrchestrationIdentity(string Username, string domain, string password)
     {
-        StreamWriter ssw = new StreamWriter("c:\\temp\\identity.xxx", false);
+        StreamWriter ssw = new StreamWriter("c:\\temp\\identity.dat", false);
         ssw.WriteLine(Username);
         ssw.WriteLine(domain);
-        ssw.WriteLine(password);
+        ssw.WriteLine(new Crypto().Encrypt(password));
         ssw.Close();
 
-        // delete the encrypted file if it is there,
-        // it is recreated on the next impersonation.
-        File.Delete("c:\\temp\\identity.dat");
+        // delete the unencrypted file if it is there,
+        // the encrypted file now holds the credentials.
+        File.Delete("c:\\temp\\identity.xxx");
     }
 }
