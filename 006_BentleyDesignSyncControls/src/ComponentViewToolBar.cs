@@ -332,11 +332,11 @@ namespace Bentley.DesignSync.Controls
                     }
 
                 UpdateView();
-                // Zooms to the point only when zoom mode is on and all three coordinates are
-                // non-zero. A point with any zero coordinate, including the origin, is ignored.
+                // Zooms to the point only when zoom mode is on and at least one coordinate is
+                // non-zero. The origin is treated as no point and is ignored.
                 if (btn_Zoom.Checked)
                     {
-                    if (zoomInPoint.x != 0 && zoomInPoint.y != 0 && zoomInPoint.z != 0)
+                    if (zoomInPoint.x != 0 || zoomInPoint.y != 0 || zoomInPoint.z != 0)
                         ZoomAtPoint(zoomInPoint);
                     }
                 }
