@@ -1003,7 +1003,7 @@ namespace Bentley.DesignSync.Controls
                 ObjectsRadGrid.ViewCellFormatting += new CellFormattingEventHandler(ObjectsRadGrid_ViewCellFormatting);
             }
 
-            m_objectGridEventsSubscribed = true;
+            m_objectGridEventsSubscribed = enable;
         }
 
         /// <summary>
