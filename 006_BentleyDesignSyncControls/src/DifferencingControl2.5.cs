@@ -719,7 +719,7 @@ namespace Bentley.DesignSync.Controls
                 objectStatus = CreateObjectStatusInstance(ecKey);
                 // if Undecided option is not enabled for the host, preselect the undecided
                 // object as Accepted
-                if (!m_hostApplication.UndecideOptionEnabled()
+                if (null != objectStatus && !m_hostApplication.UndecideOptionEnabled()
                     && AcceptState.Undecided == objectStatus.AcceptedState)
                 {
                     objectStatus.AcceptedState = AcceptState.Accepted;
