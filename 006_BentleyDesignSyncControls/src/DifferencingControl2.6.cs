@@ -470,7 +470,7 @@ namespace Bentley.DesignSync.Controls
             finally
                         {
                 m_ignoreGridViewCellValueChangeEvent = false;
-                m_gridRowManager.ActiveList.RaiseListChangedEvents = false;
+                m_gridRowManager.ActiveList.RaiseListChangedEvents = true;
                         }
 
             RefreshVisibleRows();
