@@ -638,7 +638,7 @@ namespace Bentley.DesignSync.Controls
 
                 }
 
-            m_objectGridEventsSubscribed = true;
+            m_objectGridEventsSubscribed = enable;
             }
 
         /// <summary>
@@ -1299,8 +1299,8 @@ namespace Bentley.DesignSync.Controls
                 if (this.PropertiesRadGrid.MasterTemplate.Columns.Contains(PRIORITYANDCATEGORY_COLUMNNAME))
                     this.PropertiesRadGrid.MasterTemplate.Columns.Remove(PRIORITYANDCATEGORY_COLUMNNAME);                
                 PropertiesRadGrid.TableElement.EndUpdate();
-                if (PropertiesRadGrid.GroupDescriptors.Contains(CATEGORYNAME_COLUMNNAME))
-                    PropertiesRadGrid.GroupDescriptors.Remove(CATEGORYNAME_COLUMNNAME);
+                if (PropertiesRadGrid.GroupDescriptors.Contains(PRIORITYANDCATEGORY_COLUMNNAME))
+                    PropertiesRadGrid.GroupDescriptors.Remove(PRIORITYANDCATEGORY_COLUMNNAME);
 
                 PropertiesRadGrid.GroupSummaryEvaluate -= new GroupSummaryEvaluateEventHandler(PropertiesRadGrid_GroupSummaryEvaluate);
                 }
