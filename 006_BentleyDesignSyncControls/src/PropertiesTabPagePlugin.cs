@@ -297,7 +297,7 @@ namespace Bentley.DesignSync.Controls
                 {
                     // Handlers receive a read-only wrapper, so they cannot change the selection
                     // list.
-                    ReadOnlyCollection<IECKey> selectedECKeys = new ReadOnlyCollection<IECKey>(m_selectedECKeys);
+                    ReadOnlyCollection<IECKey> selectedECKeys = new ReadOnlyCollection<IECKey>(SelectedECKeys);
                     PropertyAcceptedStateValidatingEventArgs valArgs = new PropertyAcceptedStateValidatingEventArgs(selectedECKeys, propertyName, newValue, oldValue);
                     PropertyAcceptStateValidating(this, valArgs);
                     if (valArgs.Cancel)

@@ -503,7 +503,7 @@ namespace Bentley.DesignSync.Controls
                     {
                     // the user wants to know what is about to change and may 
                     // want to cancel the event
-                    ReadOnlyCollection<IECKey> readOnlySelected = new ReadOnlyCollection<IECKey>(m_selectedECKeys);
+                    ReadOnlyCollection<IECKey> readOnlySelected = new ReadOnlyCollection<IECKey>(m_selectedECKeys ?? new List<IECKey>());
                     PropertyAcceptedStateValidatingEventArgs eventArgs = new PropertyAcceptedStateValidatingEventArgs(readOnlySelected, propertyName, newValue, oldValue);
                     PropertyAcceptStateValidating(this, eventArgs);
                     if (eventArgs.Cancel)
