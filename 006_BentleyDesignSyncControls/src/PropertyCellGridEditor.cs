@@ -151,7 +151,7 @@ namespace Bentley.DesignSync.Controls
                 gridView.RowFormatting += new RowFormattingEventHandler(gridView_RowFormatting);
                 }
 
-            m_objectGridEventsSubscribed = true;
+            m_objectGridEventsSubscribed = enable;
             }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace Bentley.DesignSync.Controls
                             if (0 != String.Compare(oldNode.InnerText, newNode.InnerText))
                                 set.DifferencingStatus = DiffStatus.Modified;
                             }
-                        else if (oldNode != null || newNode == null)
+                        else if (oldNode != null || newNode != null)
                             {
                             set.DifferencingStatus = DiffStatus.Modified;
                             }
