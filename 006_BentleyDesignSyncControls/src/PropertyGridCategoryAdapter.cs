@@ -223,6 +223,8 @@ namespace Bentley.DesignSync.Controls
                 {
                 if (!customAttributes["Name"].IsNull)
                     name = customAttributes["Name"].StringValue;
+                if (customAttributes["Description"].IsNull && !customAttributes["Standard"].IsNull)
+                    name = GetCategoryName((PropertyCategory)customAttributes["Standard"].IntValue);
                 }
 
             // Must fall back the same way as CreateCategory, because CategorizeProperty looks up

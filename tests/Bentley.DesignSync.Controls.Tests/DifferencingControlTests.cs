@@ -35,6 +35,8 @@ namespace Bentley.DesignSync.Controls.Tests
         class Host : IHostAppDifferencingControl
         {
             public bool AlwaysReject, Undecide = true;
+            public DifferencingControlDisplayOptions Options;
+            public override DifferencingControlDisplayOptions GetDisplayOptions() => Options;
             public override IApplicationSettings<string, object> Settings => null;
             public override bool AlwaysRejectOptionEnabled() => AlwaysReject;
             public override bool UndecideOptionEnabled() => Undecide;
@@ -157,6 +159,20 @@ namespace Bentley.DesignSync.Controls.Tests
             update.PerformClick();
 
             Assert.True(update.Enabled);
+        }
+
+        [Fact]
+        public void PropertiesOfOneStandardCategoryAreGroupedUnderIt()
+        {
+            ECObjects.UI.ECPropertyPane.SetCategory(pump["Tag"], ECObjects.UI.ECPropertyPane.PropertyCategory.General);
+            ECObjects.UI.ECPropertyPane.SetCategory(pump["Flow"], ECObjects.UI.ECPropertyPane.PropertyCategory.General);
+            Show(Compare(), new Host { Options = DifferencingControlDisplayOptions.SortByECCategory });
+
+            // The added pump shows both its properties.
+            Grid.CurrentRow = Grid.Rows.Single(r => (string) r.Cells["ObjectLabel"].Value == "e");
+
+            var properties = ((RadGridView) control.Controls.Find("PropertiesRadGrid", true).Single()).Rows;
+            Assert.Equal(new[] { "Flow General", "Tag General" }, properties.Select(r => r.Cells["PropertyName"].Value + " " + r.Cells["CategoryName"].Value).OrderBy(t => t));
         }
     }
 }
