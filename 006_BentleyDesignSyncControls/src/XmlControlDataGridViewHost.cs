@@ -419,7 +419,7 @@ namespace Bentley.DesignSync.Controls
                             if (string.Compare(oldDocNode.InnerText, newDocNode.InnerText) != 0)
                                 DisplayRowModified(curNode);
                         }
-                        else if ((null != oldDocNode) || (null == newDocNode))
+                        else if ((null != oldDocNode) || (null != newDocNode))
                         {
                             DisplayRowModified(curNode);
                         }
