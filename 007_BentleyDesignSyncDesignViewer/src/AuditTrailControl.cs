@@ -554,7 +554,7 @@ namespace Bentley.DesignSync.DesignViewer
                 // exactly two are selected.
                 string targetRevision = csList.SelectedItems[1].Tag as string;
                 // Determine lastRevisionIndex
-                if (Convert.ToDouble(sourceRevision) > Convert.ToDouble(targetRevision))
+                if (CompareRevisionNumber(sourceRevision, targetRevision) == -1)
                     ViewDifferences(sourceRevision, targetRevision);
                 else
                     ViewDifferences(targetRevision, sourceRevision);
@@ -620,7 +620,7 @@ namespace Bentley.DesignSync.DesignViewer
 
                 // The lower revision always goes first in the comment, so the example above reads
                 // as a merge of 1.2 through 1.4.
-                if (Convert.ToDouble(fromRevision) < Convert.ToDouble(toRevision))
+                if (CompareRevisionNumber(fromRevision, toRevision) == 1)
                     mergeComments = AVStrings.MERGE_OF_STRING + " " + fromRevision + " " + AVStrings.THROUGH_STRING + " " + toRevision;
                 else
                     mergeComments = AVStrings.MERGE_OF_STRING + " " + toRevision + " " + AVStrings.THROUGH_STRING + " " + fromRevision;
@@ -632,7 +632,7 @@ namespace Bentley.DesignSync.DesignViewer
                     {
                         // Uses the same ordering as the comment, so MergeRevisions always receives
                         // the lower revision first.
-                        if (Convert.ToDouble(fromRevision) < Convert.ToDouble(toRevision))
+                        if (CompareRevisionNumber(fromRevision, toRevision) == 1)
                             m_designSyncConnection.MergeRevisions(fromRevision, toRevision, mergeComments);
                         else
                             m_designSyncConnection.MergeRevisions(toRevision, fromRevision, mergeComments);
