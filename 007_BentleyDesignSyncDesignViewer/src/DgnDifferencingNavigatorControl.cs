@@ -126,6 +126,9 @@ namespace Bentley.DesignSync.DesignViewer
                     {
                         this.Controls.Add (splitter1);
                         this.Controls.Add (this.panel2);
+                        this.splitter1.BringToFront ();
+                        this.panel2.BringToFront ();
+                        this.panel1.Dock = DockStyle.Left;
                     }
 
                     if (false == this.panel2.Controls.Contains (this.m_dgnNavigatorControl))
