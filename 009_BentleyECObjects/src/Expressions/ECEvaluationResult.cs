@@ -457,8 +457,9 @@ namespace Bentley.ECObjects.Expressions
 				if (Category == ResultCategory.PrimitiveProperty)
 					{
 					// The cached expression value is cleared so the next read reconverts from the
-					// new native value. m_nativeValue itself is not refreshed here.
+					// new native value, which is read back from the property.
 					this.m_propertyValue.NativeValue = value;
+					this.m_nativeValue = this.m_propertyValue.NativeValue;
 					this.m_expressionValue = null;
 					return;
 					}
@@ -582,10 +583,9 @@ namespace Bentley.ECObjects.Expressions
 						throw new ECExpressionsException.EvaluatorException("ECObjects.GetLocalizedString (NoECType)");
 
 				SetExpressionTypeInformation ();
-				// This overwrites whatever SetExpressionTypeInformation chose, so on first use the
-				// property's own type is returned even when the expression value is a converted
-				// string. Later calls return that cached type.
-				return m_expressionECType = m_propertyValue.Type;
+				// Returns the type chosen by SetExpressionTypeInformation, which later calls
+				// return from the cache.
+				return m_expressionECType;
 				}
 			}
 

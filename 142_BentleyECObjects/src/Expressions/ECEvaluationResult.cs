@@ -653,12 +653,13 @@ namespace Bentley.ECObjects.Expressions
                     return;
                     }
 
-                // After a primitive property is written, the cached expression value is cleared.
-                // The next ExpressionValue read then converts from the new stored value rather
-                // than returning the stale one.
+                // After a primitive property is written, the native value is read back and the
+                // cached expression value is cleared. The next ExpressionValue read then converts
+                // from the new stored value rather than returning the stale one.
                 if (m_category == ResultCategory.PrimitiveProperty)
                     {
                     m_propertyValue.NativeValue = value;
+                    m_nativeValue = m_propertyValue.IsNull ? null : m_propertyValue.NativeValue;
                     m_expressionValue = null;
                     return;
                     }
@@ -827,10 +828,9 @@ namespace Bentley.ECObjects.Expressions
 
                 SetExpressionTypeInformation ();
 
-                // After the conversion, this overwrites whatever type the conversion chose with
-                // the schema type. The next call returns the cached value, which may differ from a
-                // type chosen by an earlier ExpressionValue read.
-                return m_expressionECType = m_propertyValue.Type;
+                // Returns the type chosen by the conversion, which later calls return from the
+                // cache.
+                return m_expressionECType;
                 }
             }
         
