@@ -59,6 +59,27 @@ namespace Bentley.ECObjects.Tests
         }
 
         [Fact]
+        public void BracketReadsAValueOfANamespace()
+        {
+            ECContext constants = new ECContext();
+            constants.AddSymbol(new ValueSymbol("Rate", 2.5));
+            context.AddSymbol(new NamespaceSymbol("Consts", constants));
+
+            Assert.Equal(5.0, new ECEvaluator(context).EvaluateValueExpression("Consts[\"Rate\"] * 2").DoubleValue, 6);
+        }
+
+        [Fact]
+        public void ValueWrittenThroughAResultIsReadBack()
+        {
+            ECEvaluationResult width = ECEvaluator.Evaluate(ECEvaluator.ParseValueExpressionAndCreateTree("this.Width"), context);
+            width.NativeValue = 7.0;
+
+            Assert.Equal(7.0, box["Width"].DoubleValue);
+            Assert.Equal(7.0, width.NativeValue);
+            Assert.Equal(7.0, width.DoubleValue, 6);
+        }
+
+        [Fact]
         public void SyntaxErrorsAndUnknownProperties()
         {
             // Legacy options throw on a syntax error; the default options hand it back in the result.

@@ -272,12 +272,9 @@ namespace Bentley.ECObjects.Expressions
         //
         public override ECEvaluationResult GetValue(ECContext context)
             {
-            // The value is built from the property value of the reference, so a bracket expression
-            // used as a value reads the element or member it reached.
-            ECEvaluationResult reference = GetReference(context);
-            IECPropertyValue value = reference.PropertyValue;
-
-            return new ECEvaluationResult(value);
+            // The value is taken from the reference in the same way as DotNode does, so a bracket
+            // expression used as a value reads the element or member it reached.
+            return DotNode.GetNodeValue(this, context);
             }
 
         //-------------------------------------------------------------------

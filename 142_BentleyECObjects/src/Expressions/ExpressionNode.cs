@@ -296,10 +296,6 @@ namespace Bentley.ECObjects.Expressions
             return new IntegerLiteralNode(value);
             }
 
-        /// <summary>
-        /// The long literal has its own node type, but its result is typed as IntegerType like the
-        /// int literal.
-        /// </summary>
         internal static Node CreateLongLiteral(long value)
             {
             return new LongLiteralNode(value);
@@ -483,9 +479,8 @@ namespace Bentley.ECObjects.Expressions
         /// <returns>Result containing the long value.</returns>
         public override ECEvaluationResult GetValue(ECContext context, EvaluationOptions options)
             {
-            // The result is typed as IntegerType even though it holds a long, so later operations
-            // see the same type as for an int literal.
-            return new ECEvaluationResult(ECObjects.IntegerType, m_value);
+            // The long value is wrapped with LongType.
+            return new ECEvaluationResult(ECObjects.LongType, m_value);
             }
 
 		/// <summary>
@@ -1048,12 +1043,9 @@ namespace Bentley.ECObjects.Expressions
         /// <returns>value based on object references</returns>
         public override ECEvaluationResult GetValue(ECContext context, EvaluationOptions options)
             {
-            // Unlike DotNode, no category check is made here. The property value of the reference
-            // is wrapped directly as a non-temporary property result.
-            ECEvaluationResult r = GetReference(context, options);
-            IECPropertyValue valueValue = r.PropertyValue;
-
-            return ECEvaluationResult.CreatePropertyResult(valueValue, this, options, false);
+            // The value is taken from the reference in the same way as DotNode does, so a bracket
+            // expression used as a value reads the element or member it reached.
+            return DotNode.GetNodeValue(this, context, options);
             }
 
 		/// <summary>
