@@ -100,9 +100,9 @@ namespace Bentley.ECObjects.Expressions
             // lookup, which is never cached, so each call repeats it.
             m_failedStringLookup = true;
 
-            // Null or empty arguments leave types null, which asks for a method taking no
+            // Null or empty arguments leave types empty, which asks for a method taking no
             // parameters.
-            Type[] types = null;
+            Type[] types = Type.EmptyTypes;
 
             if (null != arguments)
                 {

@@ -65,7 +65,7 @@ namespace Bentley.ECObjects.Expressions
 
             m_failedStringLookup = true;
 
-            Type[] argTypes = null;
+            Type[] argTypes = Type.EmptyTypes;
             if (null != arguments && arguments.Length > 0)
                 {
                 int cArgs = arguments.Length;
