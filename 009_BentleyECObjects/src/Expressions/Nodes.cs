@@ -241,8 +241,8 @@ namespace Bentley.ECObjects.Expressions
 			
 		public override ECEvaluationResult GetValue(ECContext context)
 			{
-			// The long value is wrapped with IntegerType, not LongType.
-			return new ECEvaluationResult (ECObjects.IntegerType, m_value);
+			// The long value is wrapped with LongType.
+			return new ECEvaluationResult (ECObjects.LongType, m_value);
 			}
 
 		public override void ResetValue()
