@@ -113,7 +113,7 @@ namespace Bentley.ECObjects.Expressions
                 return ecValue;
 
             l = Convert.ToInt64(v);
-            return new ECEvaluationResult(ECObjects.DoubleType, l);
+            return new ECEvaluationResult(ECObjects.LongType, l);
             }
 
         internal static ECEvaluationResult ConvertToDouble(ECEvaluationResult ecValue)

@@ -143,7 +143,7 @@ namespace Bentley.ECObjects.Expressions
                 return ecValue;
 
             long i = Convert.ToInt64(clrValue);
-            return new ECEvaluationResult(ECObjects.DoubleType, i);
+            return new ECEvaluationResult(ECObjects.LongType, i);
             }
 
         internal static ECEvaluationResult ConvertToDouble(ECEvaluationResult ecValue)
