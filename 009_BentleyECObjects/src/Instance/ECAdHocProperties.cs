@@ -594,14 +594,14 @@ namespace Bentley.ECObjects.Instance
                     {
                     IECPropertyValue name = structValue[AdhocDefinition.NameProperty];
                     // Fills the cache with every record, so the enumerator yields cached entries,
-                    // including any remembered null misses, sorted by name.
+                    // skipping any remembered null misses, sorted by name.
                     if (!m_cache.ContainsKey(name.StringValue))
                         {
                         m_cache.Add(name.StringValue, new ECAdhocValue(m_instance, AdhocDefinition, structValue));
                         }
                     }
                 }
-            return m_cache.Values.GetEnumerator();
+            return m_cache.Values.Where(v => v != null).GetEnumerator();
             }
 
         #endregion
