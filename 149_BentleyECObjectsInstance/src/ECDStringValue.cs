@@ -152,9 +152,9 @@ namespace Bentley.ECObjects.Instance
         public override double DoubleValue {
             // Unlike TryGetDoubleValue, this throws when the text is null or cannot be parsed.
             get { return ECObjects.StringToDouble(StringValue); }
-            // value.ToString() uses the current culture, so the decimal separator stored here
-            // depends on the machine.
-            set { StringValue = value.ToString(); }
+            // Formats with the invariant culture, so StringToDouble parses the text back
+            // regardless of the user's locale.
+            set { StringValue = value.ToString(CultureInfo.InvariantCulture); }
             }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
@@ -102,6 +103,40 @@ namespace Bentley.ECObjects.Tests
             Assert.Throws<ECObjectsException.PropertyNotFound>(() => instance["Pressure"]);
             Assert.Null(instance.FindPropertyValue("Pressure", false, false, false));
             Assert.Null(instance.GetPropertyValue("Inlet.Colour"));
+        }
+
+        [Fact]
+        public void DoubleOnAStringPropertyReadsBackUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                IECInstance instance = pump.CreateInstance();
+                StandaloneECDInstance buffered = new StandaloneECDInstance(pump);
+                instance["Name"].DoubleValue = 1.5;
+                buffered["Name"].DoubleValue = 1.5;
+
+                Assert.Equal(1.5, instance["Name"].DoubleValue);
+                Assert.Equal(1.5, buffered["Name"].DoubleValue);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void MemoryBufferArrayMembersAreDistinct()
+        {
+            StandaloneECDInstance instance = new StandaloneECDInstance(pump);
+            IECArrayValue notes = (IECArrayValue)instance["Notes"];
+            notes.Add().StringValue = "first";
+            notes.Add().StringValue = "second";
+
+            Assert.False(notes[0].Equals(notes[1]));
+            Assert.True(notes[1].Equals(instance["Notes[1]"]));
+            Assert.Equal(notes[1].GetHashCode(), instance["Notes[1]"].GetHashCode());
         }
 
         [Fact]

@@ -189,9 +189,9 @@ namespace Bentley.ECObjects.Instance
             get { return ECObjects.StringToDouble (this.StringValue); }
             set
                 {
-                // Formats with the current culture, while the getter parses with StringToDouble.
-                // Round-tripping therefore depends on that culture.
-                this.StringValue = value.ToString ();
+                // Formats with the invariant culture, so the getter's StringToDouble can parse
+                // the text back regardless of the user's locale.
+                this.StringValue = value.ToString (CultureInfo.InvariantCulture);
                 }
             }
 

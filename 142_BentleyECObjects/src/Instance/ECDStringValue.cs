@@ -141,9 +141,9 @@ namespace Bentley.ECObjects.Instance
             set
                 {
                 double valueAs = value;
-                // Formats with the current culture, while parsing goes through StringToDouble, so
-                // round trips may differ between cultures.
-                StringValue = valueAs.ToString();
+                // Formats with the invariant culture, so StringToDouble parses the text back
+                // regardless of the user's locale.
+                StringValue = valueAs.ToString(CultureInfo.InvariantCulture);
                 }
             }
 

@@ -2284,9 +2284,9 @@ namespace Bentley.ECObjects.Instance
         public override double DoubleValue
             {
             get { return ECObjects.StringToDouble(StringValue); }
-            // The double is stored as culture-dependent "g" text. A reader on a machine with a
-            // different decimal separator may fail to parse it.
-            set { StringValue = value.ToString(); }
+            // Formats with the invariant culture, so StringToDouble parses the text back
+            // regardless of the user's locale.
+            set { StringValue = value.ToString(CultureInfo.InvariantCulture); }
             }
 
         /// <inheritdoc/>

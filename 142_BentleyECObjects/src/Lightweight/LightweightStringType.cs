@@ -186,9 +186,9 @@ namespace Bentley.ECObjects.Lightweight
             if (null == m_setDelegate)
                 throw new ECObjectsException.ReadOnly (propVal);
                     
-            // double.ToString uses the current culture, so 1.5 may be stored as "1,5" under a
-            // comma-decimal culture.
-            string strValue = value.ToString();
+            // Formats with the invariant culture, so GetDoubleValue's StringToDouble parses the
+            // text back regardless of the user's locale.
+            string strValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             propVal.Validate (strValue);
             m_setDelegate(instanceData, propertyData, arrayIndex, propVal, strValue);
             }
