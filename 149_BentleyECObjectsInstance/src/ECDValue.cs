@@ -401,14 +401,16 @@ namespace Bentley.ECObjects.Instance
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool Equals (object obj)
             {
-            // Equality ignores array index and parent, so two members of the same array in one
-            // instance compare equal. GetHashCode includes those fields, so equal values may hash
-            // differently.
+            // Equality takes the array index and the parent as GetHashCode does, so two members
+            // of the same array in one instance are distinct.
             ECDValue    otherValue = obj as ECDValue;
             if (otherValue == null)
                 return false;
                 
             if (this.m_propertyLayout != otherValue.m_propertyLayout)
+                return false;
+
+            if (this.m_arrayIndex != otherValue.m_arrayIndex || !object.Equals (this.m_parentPropertyValue, otherValue.m_parentPropertyValue))
                 return false;
                 
             if (this.m_instance != otherValue.m_instance)

@@ -107,6 +107,8 @@ public abstract class ECDValue : IECPropertyValue, IECGeometryPropertyValueProvi
         ECDValue other = obj as ECDValue;
         if (other == null) return false;
         if ((object) m_propertyLayout != (object) other.m_propertyLayout) return false;
+        if (m_arrayIndex != other.m_arrayIndex) return false;
+        if (!Object.Equals (m_parentPropertyValue, other.m_parentPropertyValue)) return false;
 
         if (! ((object) m_instance == (object) other.m_instance))
             return false;

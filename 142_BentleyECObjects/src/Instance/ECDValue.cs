@@ -72,6 +72,9 @@ namespace Bentley.ECObjects.Instance
             if ( m_propertyLayout != value.m_propertyLayout )
                 return false;
 
+            if ( m_arrayIndex != value.m_arrayIndex || !object.Equals ( m_parentPropertyValue, value.m_parentPropertyValue ) )
+                return false;
+
             return ( m_instance == value.m_instance );
             }
 
