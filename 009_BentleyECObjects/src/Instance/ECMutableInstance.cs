@@ -67,8 +67,11 @@ namespace Bentley.ECObjects.Instance
                 IECRelationshipClass newRelationship = newClass as IECRelationshipClass;
                 // Constraint classes are mapped recursively through this method, so relationships
                 // nested in constraints are handled the same way.
-                ApplyNewConstraintClassesToConstraint (newRelationship.Source, sourceClassConstraints, classMappingDelegate, propertyMappingDelegate, mappingContext);
-                ApplyNewConstraintClassesToConstraint (newRelationship.Target, targetClassConstraints, classMappingDelegate, propertyMappingDelegate, mappingContext);                
+                if (null != newRelationship)
+                    {
+                    ApplyNewConstraintClassesToConstraint (newRelationship.Source, sourceClassConstraints, classMappingDelegate, propertyMappingDelegate, mappingContext);
+                    ApplyNewConstraintClassesToConstraint (newRelationship.Target, targetClassConstraints, classMappingDelegate, propertyMappingDelegate, mappingContext);                
+                    }
                 }
 
             return newClass;

@@ -85,11 +85,13 @@ namespace Bentley.ECObjects.Instance
 
             if (needConstraintCollections)
                 {
-                // Assumes that a relationship source class maps to a relationship target class.
-                // Otherwise targetRelationshipClass is null and the next line throws.
+                // The constraints are rebuilt only when the target is a relationship class.
                 IECRelationshipClass targetRelationshipClass = targetClass as IECRelationshipClass;
-                ApplyNewConstraintClassesToConstraint (targetRelationshipClass.Source, sourceRelationshipConstraintClasses, classMappingDelegate, propertyMappingDelegate, mappingContext);
-                ApplyNewConstraintClassesToConstraint (targetRelationshipClass.Target, targetRelationshipConstraintClasses, classMappingDelegate, propertyMappingDelegate, mappingContext);
+                if (targetRelationshipClass != null)
+                    {
+                    ApplyNewConstraintClassesToConstraint (targetRelationshipClass.Source, sourceRelationshipConstraintClasses, classMappingDelegate, propertyMappingDelegate, mappingContext);
+                    ApplyNewConstraintClassesToConstraint (targetRelationshipClass.Target, targetRelationshipConstraintClasses, classMappingDelegate, propertyMappingDelegate, mappingContext);
+                    }
                 }
 
             return targetClass;
