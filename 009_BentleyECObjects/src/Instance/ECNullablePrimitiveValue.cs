@@ -158,7 +158,10 @@ namespace Bentley.ECObjects.Instance
                 // The read-only check comes before validation and before the cast to T.
                 CheckReadOnly();
                 Validate(value);
-                InternalValue = (T)value;
+                if (value == null)
+                    SetToNull();
+                else
+                    InternalValue = (T)value;
                 }
             }
 
