@@ -216,8 +216,8 @@ namespace Bentley.ECObjects.Instance
                 {
                 if (true == bracketSeperated)
                     {
-                    return ((IECArrayValue)returnValue).FindPropertyValue(remainingaccessString, createArrayIfNotFound ? createStructIfNotFound : createPropertyIfNotFound, 
-                        createArrayIfNotFound, createArrayIfNotFound ? createStructIfNotFound : createArrayIfNotFound);
+                    return ((IECArrayValue)returnValue).FindPropertyValue(remainingaccessString, createArrayIfNotFound ? createArrayIfNotFound : createPropertyIfNotFound, 
+                        createArrayIfNotFound ? createArrayIfNotFound : createStructIfNotFound, createArrayIfNotFound);
                     }
                 if (true == dotSeperated)
                     {
