@@ -136,10 +136,10 @@ namespace Bentley.ECObjects.Instance
 
             // Source and Target are read directly here.
             output.WriteLine("{0}IECRelationshipInstance of Class {1}", linePrefix, ClassDefinition.Name );
-            output.WriteLine("{0}Source Class <{1}>", linePrefix, m_source.ClassDefinition.Name);
-            output.WriteLine("{0}Source InstanceID <{1}>", linePrefix, m_source.InstanceId);
-            output.WriteLine("{0}Target Class <{1}>", linePrefix, m_target.ClassDefinition.Name);
-            output.WriteLine("{0}Target InstanceID <{1}>", linePrefix, m_target.InstanceId);
+            output.WriteLine("{0}Source Class <{1}>", linePrefix, (null == m_source) ? null : m_source.ClassDefinition.Name);
+            output.WriteLine("{0}Source InstanceID <{1}>", linePrefix, (null == m_source) ? null : m_source.InstanceId);
+            output.WriteLine("{0}Target Class <{1}>", linePrefix, (null == m_target) ? null : m_target.ClassDefinition.Name);
+            output.WriteLine("{0}Target InstanceID <{1}>", linePrefix, (null == m_target) ? null : m_target.InstanceId);
             // Base properties are nested two spaces under the relationship header.
             base.Dump(output, linePrefix + "  ");
             }

@@ -138,12 +138,11 @@ namespace Bentley.ECObjects.Instance
 
             output.WriteLine("{0}IECRelationshipInstance of Class {1}", linePrefix, ClassDefinition.Name);
 
-            // Dump assumes both ends are set. A fresh instance with no source or target throws
-            // NullReferenceException here.
-            output.WriteLine("{0}Source Class <{1}>", linePrefix, m_source.ClassDefinition.Name);
-            output.WriteLine("{0}Source InstanceID <{1}>", linePrefix, m_source.InstanceId);
-            output.WriteLine("{0}Target Class <{1}>", linePrefix, m_target.ClassDefinition.Name);
-            output.WriteLine("{0}Target InstanceID <{1}>", linePrefix, m_target.InstanceId);
+            // An end that is not set yet is written as empty.
+            output.WriteLine("{0}Source Class <{1}>", linePrefix, (null == m_source) ? null : m_source.ClassDefinition.Name);
+            output.WriteLine("{0}Source InstanceID <{1}>", linePrefix, (null == m_source) ? null : m_source.InstanceId);
+            output.WriteLine("{0}Target Class <{1}>", linePrefix, (null == m_target) ? null : m_target.ClassDefinition.Name);
+            output.WriteLine("{0}Target InstanceID <{1}>", linePrefix, (null == m_target) ? null : m_target.InstanceId);
 
             // Base properties are indented two spaces under the relationship header.
             base.Dump(output, linePrefix + "  ");
