@@ -42,7 +42,8 @@ namespace Bentley.ECObjects.Instance
                 // re-enumerable.
                 m_accessStringsToIgnore = new System.Collections.Specialized.StringCollection ();
                 foreach (IECAdhocProperties prop in adhocPropertyContainers)
-                    m_accessStringsToIgnore.Add (prop.AdhocContainer.AccessString);
+                    if (null != prop.AdhocContainer)
+                        m_accessStringsToIgnore.Add (prop.AdhocContainer.AccessString);
                 }
 
             // Adhoc container enumerator is already positioned at BOF.
