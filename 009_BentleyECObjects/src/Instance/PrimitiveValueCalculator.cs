@@ -110,7 +110,7 @@ namespace Bentley.ECObjects.Instance
                 {
                 // Assigning the value already held is a no-op, even when the specification cannot
                 // be set.
-                if (!value.Equals(Owner.InternalValueWithoutNullCheck))
+                if (!Owner.HasValue || !value.Equals(Owner.InternalValueWithoutNullCheck))
                     {
                     CalculatedECPropertyEvaluator evaluator = CalculatedECPropertyEvaluator.GetFromProperty(Owner.Property);
                     if (!evaluator.Specification.CanBeSet)
