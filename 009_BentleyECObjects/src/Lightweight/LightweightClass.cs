@@ -134,10 +134,10 @@ namespace Bentley.ECObjects.Lightweight
         /// <param name="propertyData">Information identifying the ECProperty in the custom data object.</param>
         /// <param name="arrayIndex">The zero-based index if the value is an array, otherwise -1.</param>
         /// <param name="propVal">The property value IECPropertyValue instance that was requested.</param>
-        public string GetXmlStringValue(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal)
+        public virtual string GetXmlStringValue(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal)
             {
-            // Not virtual, so a subclass cannot supply an XML string here; only
-            // TryGetXmlStringValue can be overridden.
+            // A struct has no XML string value; subclasses that map real data override this
+            // method or TryGetXmlStringValue.
             throw new ECObjectsException.CantConvert("Struct", "XmlString");
             }
 
@@ -327,9 +327,9 @@ namespace Bentley.ECObjects.Lightweight
         /// <param name="propVal">The property value IECPropertyValue instance that was requested.</param>
         /// <param name="value">The value to assign to the datum.</param>
         /// <exception cref="ECObjectsException.CantConvert">Structs can't be converted to any other type.</exception>
-        public void SetXmlStringValue(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal, string value)
+        public virtual void SetXmlStringValue(object instanceData, object propertyData, int arrayIndex, IECPropertyValue propVal, string value)
             {
-            // Not virtual, so XML string setting always fails for this class.
+            // A struct cannot take an XML string value; subclasses that map real data override this.
             throw new ECObjectsException.CantConvert("XmlString", "Struct");
             }
 
