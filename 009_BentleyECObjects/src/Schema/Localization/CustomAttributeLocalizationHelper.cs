@@ -120,7 +120,7 @@ namespace Bentley.ECObjects.Schema.Localization
                 }
 
             // Deserializing ResourceManager is expensive.  We can get everything by deserializing the ResourceSet.
-            ResourceSet rset = supportResources.ResourceManager.GetResourceSet(null, false, true);
+            ResourceSet rset = supportResources.ResourceManager.GetResourceSet(CultureInfo.CurrentUICulture, false, true);
             if (rset == null)
                 {
                 return;
