@@ -152,8 +152,11 @@ namespace Bentley.ECObjects.Schema.Localization
             // Like a Singleton pattern, references change but the object is still in memory and accessible.
             // To guarantee correctness in a project swap, the cache of ResourceSets must not persist across projects.
             //
-            if (m_resourceSetCache.ContainsKey(culture.Name))
-                return m_resourceSetCache[culture.Name];
+            lock (s_lock)
+                {
+                if (m_resourceSetCache.ContainsKey(culture.Name))
+                    return m_resourceSetCache[culture.Name];
+                }
 
             // The invariant culture has no external file and is never cached. It always yields
             // null here.
