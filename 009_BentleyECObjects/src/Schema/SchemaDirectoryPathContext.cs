@@ -65,8 +65,8 @@ namespace Bentley.ECObjects.Schema
 
         private void AddDirectoryPathToLocater(string directory)
         {
-            // The check is a substring test on the joined search path, so a directory whose text
-            // appears inside an already registered path is also treated as present and is skipped.
+            // The check compares the directory against each registered directory, so only an
+            // exact match is treated as present and is skipped.
             if (PathRegisteredWithFileLocater(directory))
             {
                 return;
@@ -91,7 +91,12 @@ namespace Bentley.ECObjects.Schema
             if (string.IsNullOrEmpty(FileLocater.SearchPath))
                 return false;
 
-            return FileLocater.SearchPath.Contains(directory);
+            foreach (string registered in FileLocater.GetDirectories())
+            {
+                if (string.Equals(registered, directory, StringComparison.Ordinal))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
