@@ -80,5 +80,22 @@ namespace Bentley.ECObjects.Tests
             ECObjectsException invalid = Assert.Throws<ECObjectsException.InvalidECNameException>(() => new ECProperty("Room Number", ECObjects.IntegerType));
             Assert.Contains("Room Number", invalid.Message);
         }
+
+        [Fact]
+        public void MergedSchemaKeepsPartialBaseClassAndForeignStructProperty()
+        {
+            ECSchema extra = new ECSchema("PlantExtra", 1, 0, "px");
+            ECClass tower = new ECClass("Tower");
+            tower.Add(new ECProperty("Location", address));
+            ECClass annex = new ECClass("Annex");
+            annex.AddBaseClass(tower);
+            extra.AddClass(annex);
+            extra.AddClass(tower);
+
+            IECSchema merged = new SchemaMerger().MergePartialSchemas(new IECSchema[] { extra }, "Merged", 1, 0, "mg");
+
+            Assert.Same(merged["Tower"], Assert.Single(merged["Annex"].BaseClasses));
+            Assert.Same(address, merged["Tower"]["Location"].Type);
+        }
     }
 }

@@ -109,7 +109,7 @@ namespace Bentley.ECObjects.Schema
             return m_mergedSchema;
             }
 
-        private static void MergeBaseClasses (IList<IECSchema> schemasList, IECClass sourceClass, IECClass targetClass)
+        private void MergeBaseClasses (IList<IECSchema> schemasList, IECClass sourceClass, IECClass targetClass)
             {
             if (!sourceClass.HasBaseClasses)
                 return;
@@ -133,8 +133,13 @@ namespace Bentley.ECObjects.Schema
                     {
                     if (!targetClass.HasBaseClasses || !ECClassHelper.Contains(targetClass.BaseClasses, baseClass))
                         {
-                        // Copy the base class.
-                        baseClassCopy = GetClassCopy(baseClass);
+                        // Reuse the merged copy of the base class, or copy it over.
+                        baseClassCopy = m_mergedSchema[baseClass.Name];
+                        if (baseClassCopy == null)
+                            {
+                            baseClassCopy = GetClassCopy(baseClass);
+                            m_mergedSchema.AddClass(baseClassCopy);
+                            }
                         targetClass.AddBaseClass(baseClassCopy);
                         }
                     }
@@ -390,9 +395,6 @@ namespace Bentley.ECObjects.Schema
                 if (targetProperty.ClassDefinition.Schema != sourceClass.Schema)
                     continue;
 
-                // Remove the property and then add it again...
-                targetClass.Remove (targetProperty.Name);
-
                 structType = null;
                 if (ECTypeHelper.IsArray (targetProperty.Type, out structType))
                     baseStructClass = (IECClass)structType;
@@ -401,6 +403,9 @@ namespace Bentley.ECObjects.Schema
 
                 if (baseStructClass.Schema != sourceClass.Schema)
                     continue;
+
+                // Remove the property and then add it again...
+                targetClass.Remove (targetProperty.Name);
 
                 // Reusing a struct by name means two partial schemas that share a struct name
                 // share one merged struct.
