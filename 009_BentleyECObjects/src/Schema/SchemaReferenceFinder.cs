@@ -454,7 +454,7 @@ namespace Bentley.ECObjects.Schema
                     }
                 }
 
-                return true;
+                return 0 == this.SearchErrors.Count;
             }
 
             List<string> localReferences = new List<string>();
