@@ -94,7 +94,10 @@ namespace Bentley.ECObjects.Schema
             // read. An empty or null directory skips both files and falls through to the empty
             // set.
             if ((!String.IsNullOrEmpty (this.m_resourceFilePath)) && (File.Exists (binaryExtFilePath)))
-                return new System.Resources.ResourceSet (new ResourceReader (binaryExtFilePath));
+                {
+                using (ResourceReader reader = new ResourceReader (binaryExtFilePath))
+                    return new System.Resources.ResourceSet (reader);
+                }
 
             if ((!String.IsNullOrEmpty (this.m_resourceFilePath)) && (File.Exists (xmlExtFilePath)))
                 return new System.Resources.ResourceSet (new ResXResourceReader (xmlExtFilePath));
