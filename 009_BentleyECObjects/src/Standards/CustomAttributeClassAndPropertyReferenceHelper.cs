@@ -107,7 +107,7 @@ namespace Bentley.ECObjects.Standards
                 customAttributeClasses = CustomAttributeClassesBySchema[customAttributeClass.Schema];
                 }
 
-            // The class list itself can get a duplicate entry, because it is not checked.
+            // AddClassToLists also skips a class that is already in the class list.
             AddClassToLists(customAttributeClass, customAttributeClasses);
             }
 
@@ -155,7 +155,7 @@ namespace Bentley.ECObjects.Standards
                 }
 
             // A class is listed for its schema only when it has both reference attributes.
-            if (classReferenceAttributeInstance != null && propertyReferenceAttributeInstance != null)
+            if (classReferenceAttributeInstance != null && propertyReferenceAttributeInstance != null && !customAttributeClasses.Contains(ecClass))
                 {
                 customAttributeClasses.Add(ecClass);
                 }
