@@ -119,7 +119,7 @@ namespace Bentley.ECObjects.Standards
                         {
                         string nameOnly;
                         int readMajor, readMinor;
-                        s_standardSchemaNames = new Dictionary<string, bool>();
+                        Dictionary<string, bool> names = new Dictionary<string, bool>();
                         foreach (string full in GetFullSchemaNames)
                             {
                             // Full names that fail to parse are skipped, so they never count as
@@ -128,9 +128,10 @@ namespace Bentley.ECObjects.Standards
                                 {
                                 // Add throws if two full names share a bare name, for example two
                                 // versions of one schema.
-                                s_standardSchemaNames.Add(nameOnly, true);
+                                names.Add(nameOnly, true);
                                 }
                             }
+                        s_standardSchemaNames = names;
                         }
                     }
                 }
@@ -157,19 +158,20 @@ namespace Bentley.ECObjects.Standards
                         {
                         // The capacity must equal the number of Add calls below, which is 12. The
                         // bool values are never read; only the keys decide the result.
-                        s_originalStandardSchemaFullNames = new Dictionary<string, bool>(12); // 12 => Set this to the number you are going to add below.
-                        s_originalStandardSchemaFullNames.Add("Bentley_Standard_CustomAttributes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("Bentley_Standard_Classes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("Bentley_Common_Classes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("Dimension_Schema.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("iip_mdb_customAttributes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("KindOfQuantity_Schema.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("rdl_customAttributes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("SIUnitSystemDefaults.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("Unit_Attributes.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("Units_Schema.01.00", true);
-                        s_originalStandardSchemaFullNames.Add("USCustomaryUnitSystemDefaults.01.00", false);
-                        s_originalStandardSchemaFullNames.Add("EditorCustomAttributes.01.00", false);
+                        Dictionary<string, bool> fullNames = new Dictionary<string, bool>(12); // 12 => Set this to the number you are going to add below.
+                        fullNames.Add("Bentley_Standard_CustomAttributes.01.00", false);
+                        fullNames.Add("Bentley_Standard_Classes.01.00", false);
+                        fullNames.Add("Bentley_Common_Classes.01.00", false);
+                        fullNames.Add("Dimension_Schema.01.00", false);
+                        fullNames.Add("iip_mdb_customAttributes.01.00", false);
+                        fullNames.Add("KindOfQuantity_Schema.01.00", false);
+                        fullNames.Add("rdl_customAttributes.01.00", false);
+                        fullNames.Add("SIUnitSystemDefaults.01.00", false);
+                        fullNames.Add("Unit_Attributes.01.00", false);
+                        fullNames.Add("Units_Schema.01.00", true);
+                        fullNames.Add("USCustomaryUnitSystemDefaults.01.00", false);
+                        fullNames.Add("EditorCustomAttributes.01.00", false);
+                        s_originalStandardSchemaFullNames = fullNames;
                         }
                     }
                 }
