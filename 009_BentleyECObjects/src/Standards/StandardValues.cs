@@ -289,7 +289,7 @@ namespace Bentley.ECObjects.Standards
                     // uses "this" relative to that property.
                     IEnumerable<CalculatedECPropertyRequiredPropertyAccessor> requiredPropertyAccessors =
                         GetRequiredProperties(requiredPropertyAccessor.Property,
-                        requiredPropertyAccessor.CalculatedPropertyRequirements.ECExpression);
+                        Get(requiredPropertyAccessor.Property).ECExpression);
                     foreach (CalculatedECPropertyRequiredPropertyAccessor subRequiredPropertyAccessor in
                         requiredPropertyAccessors)
                     {

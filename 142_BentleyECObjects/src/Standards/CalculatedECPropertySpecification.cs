@@ -282,7 +282,7 @@ namespace Bentley.ECObjects.Standards
                 if (ExistsOn(reqProp.Property))
                     {
                     //Validate for circular references
-                    IEnumerable<CalculatedECPropertyRequiredPropertyAccessor> subProperties = GetRequiredProperties(reqProp.Property, reqProp.CalculatedPropertyRequirements.ECExpression);
+                    IEnumerable<CalculatedECPropertyRequiredPropertyAccessor> subProperties = GetRequiredProperties(reqProp.Property, Get(reqProp.Property).ECExpression);
                     // Catches a two-step cycle, where A depends on B and B depends on A. Longer
                     // chains are reached through the recursive call below.
                     foreach (CalculatedECPropertyRequiredPropertyAccessor subProp in subProperties)
