@@ -199,7 +199,7 @@ namespace Bentley.ECObjects.Transformation
 		internal static PropertyMap GetPropertyMapping( XmlNode propertyNode )
 			{
 			// A null node yields an empty map, which IsPropertyNull treats as null.
-			if( null == propertyNode )
+			if( null == propertyNode || null == propertyNode.Attributes )
 				return new PropertyMap();
 			PropertyMap propertyMap = new PropertyMap();
 			if( null != propertyNode.Attributes.GetNamedItem( Transformation.TransformationConstants.SOURCE_PROPERTY_NAME ) )

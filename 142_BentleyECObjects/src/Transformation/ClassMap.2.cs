@@ -206,7 +206,7 @@ namespace Bentley.ECObjects.Transformation
             XmlNode propertyNode
             )
             {
-            if (propertyNode == null)
+            if (propertyNode == null || propertyNode.Attributes == null)
                 {
                 // A null node gives an empty map whose PropertyType is None, which IsPropertyNull
                 // treats as absent.
