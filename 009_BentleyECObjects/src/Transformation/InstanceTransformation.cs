@@ -239,9 +239,11 @@ namespace Bentley.ECObjects.Transformation
 				{
 				targetPropertyValue.DoubleValue = sourcePropertyValue.DoubleValue;
 				}
-			// This runs after the typed copies as well, so every non-null value is also written
-			// through StringValue.
-			targetPropertyValue.StringValue = sourcePropertyValue.StringValue;
+			else
+				{
+				// Any other non-null value is written through StringValue.
+				targetPropertyValue.StringValue = sourcePropertyValue.StringValue;
+				}
 			}
 
 		/// <summary>
