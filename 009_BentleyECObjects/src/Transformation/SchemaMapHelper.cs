@@ -127,6 +127,14 @@ namespace Bentley.ECObjects.Transformation
                 return 1;
             }
 
+            // Get schema map object into a string
+            string result; 
+            // Serialization runs before the old file is deleted, so a serialization
+            // failure leaves any previous file at the path untouched.
+            int status = WriteSchemaMapToString(schemaMapObject, out result);
+            if (status != 0)
+                return status;
+
             // An existing file is deleted before writing. The second check catches a file that
             // still exists after Delete returns.
             if (System.IO.File.Exists(path))
@@ -139,9 +147,10 @@ namespace Bentley.ECObjects.Transformation
                 return 20;
             }
 
-            // A bare file name gives an empty directory path, which makes CreateDirectory throw
-            // ArgumentException and so returns 13.
+            // A bare file name gives an empty directory path, which is taken as the current directory.
             string directoryPath = System.IO.Path.GetDirectoryName(path);
+            if (directoryPath == string.Empty)
+                directoryPath = System.IO.Directory.GetCurrentDirectory();
             try
             {
                 // CreateDirectory does nothing if the directory already exists; the Exists check
@@ -160,14 +169,6 @@ namespace Bentley.ECObjects.Transformation
             {
                 return 13;
             }
-
-            // Get schema map object into a string
-            string result; 
-            // Serialization runs only after the old file has been deleted, so a serialization
-            // failure leaves no file at the path.
-            int status = WriteSchemaMapToString(schemaMapObject, out result);
-            if (status != 0)
-                return status;
 
             //Write schema map string to the specified file
             System.IO.StreamWriter sw = new System.IO.StreamWriter(path);

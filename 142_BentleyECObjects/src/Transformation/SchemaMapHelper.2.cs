@@ -175,8 +175,14 @@ namespace Bentley.ECObjects.Transformation
             if (schemaMapObject == null)
                 return ((int)ECObjectsStatus.NullSource);
 
-            // Any existing file is deleted up front, so it is gone even if a later step fails and
-            // nothing gets written.
+            string xmlString;
+            // Serialization runs before any existing file is deleted, so a failure here leaves
+            // that file in place.
+            int status = WriteSchemaMapToString (schemaMapObject, out xmlString);
+            if (status != (int)ECObjectsStatus.Success)
+                return status;
+
+            // Any existing file is deleted before the directory is checked.
             if (System.IO.File.Exists (path))
                 System.IO.File.Delete (path);
 
@@ -185,10 +191,11 @@ namespace Bentley.ECObjects.Transformation
             if (System.IO.File.Exists (path))
                 return ((int)ECObjectsStatus.TargetFileAlreadyExists);
 
-            // A path with no directory part gives an empty or null directory, which
-            // CreateDirectory rejects with ArgumentException, so this path is reported as
-            // DirectoryNotFound.
+            // A path with no directory part gives an empty directory, which is taken as the
+            // current directory.
             string directory = System.IO.Path.GetDirectoryName (path);
+            if (directory == string.Empty)
+                directory = System.IO.Directory.GetCurrentDirectory ();
 
             try
                 {
@@ -208,13 +215,6 @@ namespace Bentley.ECObjects.Transformation
                 {
                 return (int)ECObjectsStatus.DirectoryNotFound;
                 }
-
-            string xmlString;
-            // Serialization runs only after the directory exists, so a failure here can leave a
-            // created directory behind with no file in it.
-            int status = WriteSchemaMapToString (schemaMapObject, out xmlString);
-            if (status != (int)ECObjectsStatus.Success)
-                return status;
 
             // StreamWriter writes UTF-8; if Write throws, the writer is not closed on that path.
             System.IO.StreamWriter sw = new System.IO.StreamWriter (path);
