@@ -43,6 +43,7 @@ namespace Bentley.ECObjects.Transformation
 
         private static Object s_lock = new Object ();
         private static ECContext s_transformContext;
+        private static volatile bool s_symbolsPublished;
         private static NamespaceSymbol s_transformNamespaceSymbol;
         private static StaticMethodWithContextSymbol s_getParsedMethodSymbol;
         private static StaticMethodWithContextSymbol s_getMappedValue;
@@ -84,15 +85,14 @@ namespace Bentley.ECObjects.Transformation
             {
             // Double-checked locking: the shared context and symbols are built once per process
             // and then reused by every caller.
-            if (null == s_transformContext)
+            if (!s_symbolsPublished)
                 {
                 lock (s_lock)
                     {
-                    if (s_transformContext == null)
+                    if (!s_symbolsPublished)
                         {
-                        // s_transformContext is assigned before the symbols are added, so another
-                        // thread that passes the unlocked null check can publish
-                        // s_transformNamespaceSymbol while it is still null or only partly filled.
+                        // s_symbolsPublished is set only after everything below has run, so no
+                        // thread publishes s_transformNamespaceSymbol before it is complete.
                         s_transformContext = new ECContext();
 
                         TypeIdentifier typeOfTransformEnvironment = new TypeIdentifier(typeof(TransformationSymbolHelper));
@@ -121,6 +121,7 @@ namespace Bentley.ECObjects.Transformation
                         // run.
                         ExceptionPolicyConfiguration.AddHandlingPolicy("SilentExceptionHandler", new SilentExceptionHandler());
                         ExceptionPolicyConfiguration.AddThrowingPolicy("SilentExceptionThrower", new SilentExceptionThrower());
+                        s_symbolsPublished = true;
                         }
                     }
                 }

@@ -49,6 +49,7 @@ namespace Bentley.ECObjects.Transformation
         /// once per process.
         /// </summary>
         private static ECContext                            s_transformContext;
+        private static volatile bool                        s_symbolsPublished;
         private static NamespaceSymbol                      s_transformNamespaceSymbol;
         private static StaticMethodWithContextSymbol        s_getParsedMethodSymbol;
         private static StaticMethodWithContextSymbol        s_getMappedValue;
@@ -56,7 +57,7 @@ namespace Bentley.ECObjects.Transformation
         private static StaticMethodWithContextSymbol        s_convertFromUnit;
         
         /// <summary>
-        /// Guards the one-time build; the outer null check skips locking after the first call.
+        /// Guards the one-time build; the outer flag check skips locking after the first call.
         /// </summary>
         private static object                               s_lock = new object ();
         private string                                      m_providerName;
@@ -100,13 +101,13 @@ namespace Bentley.ECObjects.Transformation
 
         private static void PublishTransformSymbols (ref ECContext context)
             {
-            // Double-checked locking; s_transformContext is assigned first, so another thread can
-            // see it non-null and add a still-null namespace symbol.
-            if (null == s_transformContext)
+            // Double-checked locking; s_symbolsPublished is set only after the build below is
+            // complete, so no thread adds a null or partly built namespace symbol.
+            if (!s_symbolsPublished)
                 {
                 lock (s_lock)
                     {
-                    if (null == s_transformContext)
+                    if (!s_symbolsPublished)
                         {
                         s_transformContext = new ECContext ();
                         TypeIdentifier transformationSymbolTypeIdentifier = new TypeIdentifier (typeof (TransformationSymbolHelper));
@@ -129,6 +130,7 @@ namespace Bentley.ECObjects.Transformation
                         // those helpers are thrown under policy names that are not yet registered.
                         ExceptionPolicyConfiguration.AddHandlingPolicy ("SilentExceptionHandler", new SilentExceptionHandler ());
                         ExceptionPolicyConfiguration.AddThrowingPolicy ("SilentExceptionThrower", new SilentExceptionThrower ());
+                        s_symbolsPublished = true;
                         }
                     }
                 }
