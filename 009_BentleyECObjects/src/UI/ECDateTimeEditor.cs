@@ -41,10 +41,10 @@ namespace Bentley.ECObjects.UI
             calendar.Margin = new Padding(1); ;
             table.RowCount = 2;
             table.ColumnCount = 1;
-            // Both controls are placed in column 0, in rows 1 and 2 of a table that declares two
+            // Both controls are placed in column 0, in rows 0 and 1 of a table that declares two
             // rows.
-            table.Controls.Add(calendar, 1, 0);
-            table.Controls.Add(picker, 2, 0);
+            table.Controls.Add(calendar, 0, 0);
+            table.Controls.Add(picker, 0, 1);
             // Fixed height, since AutoSize is off and the drop-down takes its size from the table.
             table.Size = new Size(calendar.Width - 19, 188);
             table.AutoSize = false;
@@ -69,10 +69,11 @@ namespace Bentley.ECObjects.UI
                 }
             if (editorService != null)
                 {
-                // value must be a boxed DateTime; a null or other type throws
-                // InvalidCastException.
-                calendar.SetDate((DateTime)value);
-                picker.Value = (DateTime)value;
+                // A null, non-DateTime or out-of-range value starts the controls at the current
+                // date and time.
+                DateTime initialDate = (value is DateTime && (DateTime)value >= calendar.MinDate && (DateTime)value <= calendar.MaxDate) ? (DateTime)value : DateTime.Now;
+                calendar.SetDate(initialDate);
+                picker.Value = initialDate;
                 // Blocks until the drop-down closes.
                 editorService.DropDownControl(table);
                 resultDate = calendar.SelectionStart;
