@@ -600,9 +600,13 @@ namespace Bentley.Units.Core
             unitSpec.ClassName = this.ClassName;
             unitSpec.PropertyName = this.PropertyName;
             // The getter may look the kind up by name. A null result is ignored by the setter, so
-            // the copy then has no kind name.
+            // a kind or dimension the copy did not get here is copied by name.
             unitSpec.KindOfQuantity = this.KindOfQuantity;
             unitSpec.Unit = this.Unit;
+            if (null == unitSpec.KindOfQuantity)
+                unitSpec.KindOfQuantityName = this.KindOfQuantityName;
+            if (null == unitSpec.DimensionName)
+                unitSpec.DimensionName = this.DimensionName;
             if (this.AllowableUnits != null)
                 {
                 unitSpec.AllowableUnits = new List<Unit>(this.AllowableUnits);

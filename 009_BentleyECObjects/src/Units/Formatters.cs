@@ -516,8 +516,9 @@ namespace Bentley.ECObjects.Units
         #endregion
 
         /// <summary>
-        /// The copy goes through the property setters, so its dimension is derived again from the
-        /// kind of quantity and unit and the consistency checks run again.
+        /// The copy goes through the property setters, so the consistency checks run again. A kind
+        /// of quantity or dimension the copy did not get that way is copied by name, so names the
+        /// library does not know yet are kept.
         /// </summary>
         public UnitSpecification Duplicate()
         {
@@ -526,6 +527,10 @@ namespace Bentley.ECObjects.Units
             unitSpec.PropertyName = PropertyName;
             unitSpec.KindOfQuantity = KindOfQuantity;
             unitSpec.Unit = Unit;
+            if (null == unitSpec.KindOfQuantity)
+                unitSpec.KindOfQuantityName = KindOfQuantityName;
+            if (null == unitSpec.DimensionName)
+                unitSpec.DimensionName = DimensionName;
 
             if (null != AllowableUnits)
             {
@@ -594,11 +599,11 @@ namespace Bentley.ECObjects.Units
             if (null == unitSpecB) { throw ThrowingPolicy.Apply(new ArgumentNullException("unitSpecB")); }
 
             // same KOQ or Base KOQ (using the latter accounts for rounding)
-            if (unitSpecA.KindOfQuantity == unitSpecB.KindOfQuantity) { return true; }
+            if ((null != unitSpecA.KindOfQuantity) && (unitSpecA.KindOfQuantity == unitSpecB.KindOfQuantity)) { return true; }
 
             KindOfQuantity koqA = unitSpecA.BaseKindOfQuantity;
             KindOfQuantity koqB = unitSpecB.BaseKindOfQuantity;
-            if (koqA == koqB) { return true; }
+            if ((null != koqA) && (koqA == koqB)) { return true; }
 
             // same Unit instance or can convert
             if ((null != unitSpecA.Unit) && (null != unitSpecB.Unit))
