@@ -464,10 +464,11 @@ namespace Bentley.Units.Core
                 notify.ControlBox = false;
                 notify.ShowDialog();
 
-                // Only the apply-to-all flag is taken from this dialog; m_addMissingElements keeps
-                // its earlier value. A ticked box therefore makes later ElementShouldBeAdded calls
-                // return that earlier value without asking.
+                // A ticked box stores "add" as the remembered answer for all later missing
+                // elements.
                 m_applyUsersChoiceToAllMissingElements = notify.CheckBoxChecked;
+                if (notify.CheckBoxChecked)
+                    m_addMissingElements = true;
                 }
             }
 

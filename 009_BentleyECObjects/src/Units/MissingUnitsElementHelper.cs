@@ -414,9 +414,8 @@ namespace Bentley.ECObjects.Units
             /// <param name="caption">The caption.</param>
             private static void NotifyUser (string caption, string message)
                 {
-                // The dialog appears only while no remembered choice exists. It sets only the
-                // "apply to all" flag and leaves the add flag alone, so ticking the box keeps
-                // whatever add or reject answer was last stored.
+                // The dialog appears only while no remembered choice exists. Ticking the box
+                // stores "add" as the remembered answer for all later missing elements.
                 if (!m_applyUsersChoiceToAllMissingElements)
                     {
                     string checkBoxText = LocalizableStrings.AddMissingElement_DontShowAgainCheckBoxText;
@@ -429,6 +428,8 @@ namespace Bentley.ECObjects.Units
 
                     box.ShowDialog ();
                     m_applyUsersChoiceToAllMissingElements  = box.CheckBoxChecked;
+                    if (box.CheckBoxChecked)
+                        m_addMissingElements                = true;
                     }
                 }
 
