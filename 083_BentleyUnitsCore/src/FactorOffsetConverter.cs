@@ -24,11 +24,6 @@ namespace Bentley.Units.Core
                 {
                 throw ThrowingPolicy.Apply(new ArgumentException("Conversion Factor can not be zero", "factor"));                
                 }
-            // Zero offset is rejected, so a factor-only unit has to use FactorConverter instead.
-            if (0 == offset)
-                {
-                throw ThrowingPolicy.Apply(new ArgumentException("Conversion Offset can not be zero", "offset"));
-                }
 
             m_factor = factor;
             m_offset = offset;          

@@ -78,6 +78,22 @@ namespace Bentley.Units.Core.Tests
             }
 
         [Fact]
+        public void FactorOffsetConverter_ZeroOffset_ConvertsByFactorAlone()
+            {
+            var unit = new Unit("DOUBLE_METRE", StandardDimensions.L, StandardUnitSystems.Si, StandardUnits.METRE, 2.0, 0.0);
+            Assert.Equal(10.0, unit.ConvertFrom(5.0, StandardUnits.METRE), 9);
+            }
+
+        [Fact]
+        public void UnitSpecification_Duplicate_KeepsKindOfQuantityNameTheLibraryLacks()
+            {
+            UnitSpecification spec = UnitSpecification.CreateProperty("Pipe", "Length", "PIPE_LENGTH");
+            UnitSpecification copy = spec.Duplicate();
+            Assert.Equal("PIPE_LENGTH", copy.KindOfQuantityName);
+            Assert.Equal(spec, copy);
+            }
+
+        [Fact]
         public void MissingUnit_ThrowsOrIsAddedAsPlaceholder()
             {
             Assert.Null(LibraryUnits.Current.GetUnit("FURLONG"));

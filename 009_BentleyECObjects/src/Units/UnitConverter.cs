@@ -123,11 +123,6 @@ namespace Bentley.ECObjects.Units
                 {
                 throw ThrowingPolicy.Apply(new ArgumentException("Conversion Factor can not be zero", "factor"));
                 }
-            // A zero offset also throws, so both values must be nonzero.
-            if (0 == offset)
-                {
-                throw ThrowingPolicy.Apply(new ArgumentException("Conversion Offset can not be zero", "offset"));
-                }
 
             m_factor = factor;
             m_offset = offset;
