@@ -16,6 +16,7 @@ namespace Bentley.ECObjects.Units
         {
         private static object syncRoot = new Object();
         private static UnitsLibrary CurrentManager = null;
+        private static volatile bool s_initialized = false;
         private Dictionary<string, Dimension> m_dimensions;
         private Dictionary<string, Unit> m_units;
         private Dictionary<string, UnitSystem> m_unitSystems;
@@ -41,9 +42,9 @@ namespace Bentley.ECObjects.Units
             get
                 {
 
-                // The outer check skips the lock once the library exists. The inner check handles
+                // The outer check skips the lock once the library is fully initialized. The inner check handles
                 // a thread that waited on the lock while another thread was creating the instance.
-                if (CurrentManager == null)
+                if (!s_initialized)
                     {
                     lock (syncRoot)
                         {
@@ -55,10 +56,19 @@ namespace Bentley.ECObjects.Units
                             // step. Unit systems are set up first, then dimensions, units and
                             // kinds of quantity.
                             CurrentManager = new UnitsLibrary();
-                            CurrentManager.InitializeUnitSystems();
-                            CurrentManager.InitializeDimensions();
-                            CurrentManager.InitializeUnits();
-                            CurrentManager.InitializeKindOfQuantity();
+                            try
+                                {
+                                CurrentManager.InitializeUnitSystems();
+                                CurrentManager.InitializeDimensions();
+                                CurrentManager.InitializeUnits();
+                                CurrentManager.InitializeKindOfQuantity();
+                                }
+                            catch
+                                {
+                                CurrentManager = null;
+                                throw;
+                                }
+                            s_initialized = true;
                             }
                         }
                     }
@@ -82,6 +92,7 @@ namespace Bentley.ECObjects.Units
                         // holds the old instance then sees empty collections rather than stale
                         // entries.
                         CurrentManager.ClearCaches();
+                        s_initialized = false;
                         CurrentManager = null;
                         }
                     }
