@@ -557,16 +557,20 @@ namespace Bentley.ECObjects.XML
                 }
             else if (schema != null && schemaLookup != null)
                 {
-                // Replacing with a supplemented instance happens outside the lock.
-                if (schema.IsSupplemented && !schemaLookup.IsSupplemented)
+                // Replacing with a supplemented instance happens under the same lock as other writers.
+                lock (cache)
                     {
-                    // update the cache with the supplemented schema
-                    cache[fileNameTemplate] = schema;
-                    }
-                else
-                    {
-                    // another thread beat us to it; make sure that thread's version stays in the cache
-                    schema = schemaLookup;
+                    cache.TryGetValue(fileNameTemplate, out schemaLookup);
+                    if (schema.IsSupplemented && !schemaLookup.IsSupplemented)
+                        {
+                        // update the cache with the supplemented schema
+                        cache[fileNameTemplate] = schema;
+                        }
+                    else
+                        {
+                        // another thread beat us to it; make sure that thread's version stays in the cache
+                        schema = schemaLookup;
+                        }
                     }
                 }
             }

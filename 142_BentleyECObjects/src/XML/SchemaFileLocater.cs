@@ -608,11 +608,15 @@ namespace Bentley.ECObjects.XML
                 if (schema != null && cachedSchema != null)
                     {
                     // A supplemented schema replaces an unsupplemented one so callers get the
-                    // merged definitions. This write happens outside the lock.
-                    if (schema.IsSupplemented && !cachedSchema.IsSupplemented)
+                    // merged definitions. This write happens under the same lock as the others.
+                    lock (cache)
                         {
-                        cache[fileNameTemplate] = schema;
-                        return;
+                        cache.TryGetValue(fileNameTemplate, out cachedSchema);
+                        if (schema.IsSupplemented && !cachedSchema.IsSupplemented)
+                            {
+                            cache[fileNameTemplate] = schema;
+                            return;
+                            }
                         }
                     // The cached instance wins even if the caller passed a different one, keeping
                     // references consistent.
