@@ -137,6 +137,22 @@ namespace Bentley.ModelingFramework.MicrostationTools.Tests
         }
 
         [Fact]
+        public void EditsWithoutADisplayUnitAreKeptAsTyped()
+        {
+            // A weight has a unit but no display unit.
+            new EcLabel("Weight", m_beam).SetValueString(95);
+            Assert.Equal(95, m_beam["Weight"].DoubleValue);
+
+            // Units taken again from a property that has lost its unit.
+            Label label = new Label(1500, 3);
+            label.SetUnitsFromECProperty(m_beam, m_beam["Length"]);
+            PerInstanceUnitOverrides.RemoveUnitOverride(m_beam, "Length");
+            label.SetUnitsFromECProperty(m_beam, m_beam["Length"]);
+            label.Edited(3.5);
+            Assert.Equal(3.5, label.PropertyValue);
+        }
+
+        [Fact]
         public void EcLabelOfAPropertyWithoutUnitOrNotDoubleShowsThePlainNumber()
         {
             m_beam["Length"].DoubleValue = 1500;

@@ -353,9 +353,13 @@ namespace Bentley.ModelingFramework.MicrostationTools
                     UnitsNet2.DisplayUnitSpecification displayUnitSpec = Bentley.ECObjects.Units.UnitDisplayPreferences.Current.GetDisplayUnitSpecification(propVal, unitSpec, CultureInfo.CurrentCulture);
                     if (null != displayUnitSpec && null != displayUnitSpec.DisplayUnit)
                     {
-                        // When no display unit exists, m_value is not updated here, so the last
-                        // write stores whatever m_value already holds rather than dValue.
                         m_value = unitSpec.Unit.ConvertFrom(dValue, displayUnitSpec.DisplayUnit);
+                    }
+                    else
+                    {
+                        // When no display unit exists, dValue is already in the stored unit and
+                        // is taken as is.
+                        m_value = dValue;
                     }
                     propVal.DoubleValue = m_value;
                 }
