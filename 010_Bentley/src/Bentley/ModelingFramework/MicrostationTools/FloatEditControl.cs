@@ -77,10 +77,9 @@ namespace Bentley.ModelingFramework.MicrostationTools
             // value.
             editor.ShowDialog();
 
-            double currValue = m_value;
-            // The editor holds a display-unit value while currValue is in the stored unit, so with
-            // a unit conversion active this test can report a change even when the user left the
-            // value untouched.
+            double currValue = this.GetDisplayValue(m_value);
+            // The editor holds a display-unit value, so currValue is converted to the display unit
+            // before the two are compared.
             if (currValue != editor.PropertyValue)
             {
                 SetFromDisplayValue(editor.PropertyValue);
@@ -184,9 +183,9 @@ namespace Bentley.ModelingFramework.MicrostationTools
             if (null == m_unitSpec || null == m_unitSpec.Unit)
             {
                 m_value = dValue;
+                return;
             }
-            // With no stored unit but a display unit still set, m_unitSpec.Unit is dereferenced
-            // below, so setting a display unit requires a stored unit.
+            // Only reached with a stored unit, so m_unitSpec.Unit can be dereferenced below.
             if (null != m_displayUnitSpec && null != m_displayUnitSpec.DisplayUnit)
             {
                 // Example: 1.5 entered in metres with a stored unit of millimetres stores 1500.
