@@ -38,5 +38,16 @@ namespace Bentley.ModelingFramework.MicrostationTools.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void TheBoxOpensAboveTheGivenScreenPoint()
+        {
+            using (FloatEditor editor = new FloatEditor(2))
+            {
+                editor.globalLocation = new System.Drawing.Point(300, 200);
+                editor.globalLocation = new System.Drawing.Point(300, 200);
+                Assert.Equal(new System.Drawing.Point(300, 185), editor.Location);
+            }
+        }
     }
 }

@@ -89,13 +89,13 @@ namespace Bentley.ModelingFramework.MicrostationTools
 			get {return this.Location;}
 			set
 			{
-				// The offset (default 0,-15) is added before converting, and the result is
-				// converted with this form's own client-to-screen mapping. The getter returns the
+				// The offset (default 0,-15) is added to the given screen point, and the result is
+				// used as this form's location. The getter returns the
 				// screen location without removing the offset, so it does not round-trip.
 				value.X = m_offSetPoint.X + value.X;
 				value.Y = m_offSetPoint.Y + value.Y;
 
-        Point scrLoc = this.PointToScreen(value);
+        Point scrLoc = value;
         value = scrLoc;
 
         this.Location = scrLoc;
