@@ -833,12 +833,16 @@ namespace Bentley.ModelingFramework.MicrostationTools
         /// </summary>
         /// <param name="shapePoints">The outline of the manipulator.</param>
         /// <param name="color">the display color</param>
-        public ThreeDManipulator(DragEndType dragType, DPoint3d[] shapePoints, DPoint3d manipulatorOrigin, int color, int dragIndex) : base(false)
+        public ThreeDManipulator(DragEndType dragType, DPoint3d[] shapePoints, DPoint3d manipulatorOrigin, int color, int dragIndex) : base(manipulatorOrigin)
         {
             var passEx = false;
             try
             {
                 this.m_dragIndex = dragIndex;
+                this.m_accudrawOrigin = manipulatorOrigin;
+                // A custom shape manipulator is not selectable.
+                this.AllowSelect = false;
+                this.SelectState = BaseManipulator.ControlsSelectState.CONTROL_SELECT_Never;
                 this.m_hasDirectionLockVectors = false;
                 this.m_isUseDefinedColor = false;
                 this.m_colorIndex = color;
