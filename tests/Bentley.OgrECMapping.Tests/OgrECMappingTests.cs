@@ -107,6 +107,34 @@ namespace Bentley.OgrECMapping.Tests
         }
 
         [Fact]
+        public void AFeatureWithoutAnElevationKeepsItsOwnHeight()
+        {
+            OGRDataSource* ds = OGRDataSourceMethods.Create("wells.shp");
+            OGRLayer* wells = OGRDataSourceMethods.CreateLayer(ds, "Wells", OGRwkbGeometryType.wkbPoint);
+            OGRLayer.AddField(wells, "Elev", OGRFieldType.OFTReal);
+            OGRFeature* high = OGRLayer.CreateFeature(wells);
+            OGRFeature.SetField(high, 0, 100.0);
+            OGRFeature.SetGeometryDirectly(high, (OGRGeometry*)Ogr.NewPoint(3, 4, 12.5));
+            OGRFeature* plain = OGRLayer.CreateFeature(wells);
+            OGRFeature.SetGeometryDirectly(plain, (OGRGeometry*)Ogr.NewPoint(5, 6, 7));
+            using (OgrECMapping mapping = new OgrECMapping(ds))
+            {
+                mapping.ElevationPropertyNames = new Dictionary<string, string> { { "Elev", null } };
+                mapping.SymbologySettings = new Dictionary<string, Dictionary<string, uint>>
+                    { { "Wells", new Dictionary<string, uint> { { "color", 3 } } } };
+                List<IECInstance> read = ReadAll(mapping.GetInstanceCursorForAllInstancesOfSearchClasses(new ECQuery(mapping.Schema["Wells"])));
+
+                var heights = read.Select(w =>
+                {
+                    DPoint3d xyz;
+                    ((ICoordinate)w[OgrECMapping.GEOMETRY_PROPERTY].NativeValue).GetCoordinate(out xyz);
+                    return xyz.Z;
+                });
+                Assert.Equal(new[] { 100.0, 7 }, heights);
+            }
+        }
+
+        [Fact]
         public void PolygonRingsBecomeThePatchLoopsAndMultiPolygonsASurfaceGroup()
         {
             using (OgrECMapping mapping = NewMapping())

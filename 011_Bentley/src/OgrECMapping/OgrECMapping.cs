@@ -141,6 +141,11 @@ namespace Bentley.OgrECMapping
                         extendedParamContext.ApplyElevation = true;
 
                     }
+                    else
+                    {
+                        extendedParamContext = NamedValueAccessor<OgrToCgConversionContextAccessor, OgrToCgConversionContext>.GetFrom(extendedParams);
+                        extendedParamContext.ApplyElevation = false;
+                    }
                     return extendedParams;
                 }
                 havePreConfiguredExtendedParameters = false;
