@@ -1370,6 +1370,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                         // carries over from the previous port.
                         deprecatedQueryHitList = new Hashtable();
                         messageOut = "";
+                        jointFound = false;
                         
                         if (  JointValidation.GetJointClassName(autoFittingInfo.EndPrep, portEndPrep, ref deprecatedQueryHitList, ref messageOut, false, false)  )
                         {
@@ -1719,7 +1720,8 @@ namespace Bentley.OpenPlant.Modeler.Api
                                 if (0 != instanceList.Count)
                                 {
                                     retVal = classNameList[index2];
-                                    instance.Value = _classNameLibrary.GetDisplayName("Bend", shape, retVal);
+                                    if (null != instance)
+                                        instance.Value = _classNameLibrary.GetDisplayName("Bend", shape, retVal);
                                     break;
                                 }
                             }
