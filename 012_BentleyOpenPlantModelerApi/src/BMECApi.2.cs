@@ -1113,10 +1113,9 @@ namespace Bentley.OpenPlant.Modeler.Api
                             if (null != port.Instance.GetPropertyValue(endPrepPropName))
                             {
                                 IECPropertyValue pValue1 = port.Instance.FindPropertyValue(endPrepPropName);
-                                // Every mapped port value is copied as a double through
-                                // DoubleValue. A port property that is not numeric does not fit
-                                // this mapping.
-                                propInstance.NativeValue = pValue1.DoubleValue;
+                                // Every mapped port value is copied through its native value, so
+                                // string and numeric port properties keep their own type.
+                                propInstance.NativeValue = pValue1.NativeValue;
                             }
                         }
 
