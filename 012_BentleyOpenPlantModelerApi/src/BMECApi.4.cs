@@ -709,7 +709,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                         query = QueryHelper.CreateQueryForInstanceId(instance.ClassDefinition, instance.InstanceId, true);
                         QueryHelper.SelectAllRelatedInstances(query, true, depth);
                     }
-                    using (QueryResults queryResults = ExecuteQuery(Connection, query, -1, null))
+                    using (QueryResults queryResults = ExecuteQuery(Connection, query, -1, extendedParameters))
                     {
                         // Only the first result is used. An empty result sets foundInstance to
                         // null, and the finally block then restores the input.
