@@ -243,11 +243,11 @@ namespace Bentley.OpenPlant.Modeler.Api
             if (configValue != "")
             {
                 double tmp = 0;
-                if (double.TryParse(configValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out tmp))
+                if (double.TryParse(configValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tmp))
                 {
                     dVal = tmp;
                 }
-                else if (double.TryParse(configValue.Replace(".", ","), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out tmp))
+                else if (double.TryParse(configValue.Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tmp))
                 {
                     dVal = tmp;
                 }
