@@ -574,13 +574,13 @@ namespace Bentley.OpenPlant.Modeler.Api
             try
             {
                 // Every relationship of the given class leaving objFrom is first committed as
-                // Modified, and then a copy from objTo to each old target is committed as Added.
+                // Deleted, and then a copy from objTo to each old target is committed as Added.
                 // Only forward relationships are recreated: the target is always taken as the far
                 // end.
                 foreach (IECRelationshipInstance item in objFrom.Instance.GetRelationshipInstances())
                 {
                     if (InstanceDefinedAsClass(item, relName, true)) {
-                        changeSet.Add(item, ChangeSetElementState.Modified);
+                        changeSet.Add(item, ChangeSetElementState.Deleted);
 
                         targetList.Add(item.Target);
                         if (null == relClass)
