@@ -768,7 +768,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
 							// Empty and "0" values are left out of the file and come back absent
 							// on reload. "0" is dropped, but "0.0" is written.
-							if (0 != property.Value.Length && "0" != property.Value)
+							if (!String.IsNullOrEmpty(property.Value) && "0" != property.Value)
 							{
 								xmlWriter.WriteStartElement("Property");
 
