@@ -893,11 +893,11 @@ namespace Bentley.OpenPlant.Modeler.Api {
 							// into the target type, so a value that cannot be parsed throws. The
 							// exception is logged and rethrown.
 							if( null == (v2	= sourceComponent.Instance.GetPropertyValue( ppropertyInfo.Name ) ) ) {
-								return;
+								continue;
 							}
 
 							if( v2.IsNull ) {
-								return;
+								continue;
 							}
 
 							string nativeValue	= v2.StringValue;
@@ -1212,7 +1212,7 @@ namespace Bentley.OpenPlant.Modeler.Api {
 
 			// Peer classes are the other classes derived directly or indirectly from the first
 			// base class, leaving this class out. A class with no base class gives an empty list.
-			if( null != Instance.ClassDefinition.BaseClasses[0]) {
+			if( null != Instance.ClassDefinition.BaseClasses.FirstOrDefault()) {
 				var baseClass			= Instance.ClassDefinition.BaseClasses[0];
 				var analyzer			= new ECSchemaAnalyzer( new IECSchema[] { baseClass.Schema } );
 				ECSchemaAnalyzer.ECClassDescriptor desc	= analyzer.GetClassDescriptor( baseClass );
