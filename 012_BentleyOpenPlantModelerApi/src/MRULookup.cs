@@ -50,7 +50,10 @@ namespace Bentley.OpenPlant.Modeler.Api
                             try
                                 {
                                 xmlReader.MoveToContent();
-                                value = xmlReader.ReadElementString();
+                                if (xmlReader.ReadToDescendant("Value"))
+                                    {
+                                    value = xmlReader.ReadElementString();
+                                    }
                                 }
                             catch (XmlException )
                                 {
