@@ -30,8 +30,8 @@ namespace Bentley.RibbonView
 
         public void RefreshLevelDisplay()
         {
-            // Iterates the cached field directly, so it throws if the levels were never loaded.
-            foreach(var dgnLevel in m_DgnLevels)
+            // Reads through DgnLevels, so the list is loaded or refreshed before syncing.
+            foreach(var dgnLevel in DgnLevels)
             {
                 dgnLevel.SyncLevelDisplaySetting();
             }
