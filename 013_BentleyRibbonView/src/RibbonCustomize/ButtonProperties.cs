@@ -573,7 +573,7 @@ using RibbonButtonSize = Bentley.MstnPlatformNET.Ribbon.RibbonButtonSize;
                 ThicknessConverter converter = new ThicknessConverter ();
                 try
                     {
-                    oldThickness = (Thickness)converter.ConvertFromString (Margin);
+                    oldThickness = (Thickness)converter.ConvertFromInvariantString (Margin);
                     }
                 catch  // don't worry about a bad string used from the text control
                     {}
