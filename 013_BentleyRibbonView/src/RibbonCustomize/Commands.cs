@@ -212,7 +212,7 @@ namespace Bentley.RibbonView.RibbonCustomize
                     tabDefinition.Label = source.XDataTreeViewModelNode.DataTreeNode.Name;
 
                     // Create a task group for the contents. 
-                    string suggestedId = source.XDataTreeViewModelNode.DataTreeNode.Name.Substring(0, 2);
+                    string suggestedId = source.XDataTreeViewModelNode.DataTreeNode.Name.Substring(0, Math.Min(2, source.XDataTreeViewModelNode.DataTreeNode.Name.Length));
                     ICollection<RibbonGroupDefinition> groupDefinitions = RibbonHelper.CreateRibbonGroupDefinitionsFromXDataTreeNode(source.XDataTreeViewModelNode.DataTreeNode, RibbonButtonSize.Small, suggestedId);
                     if (null == groupDefinitions)
                         {

@@ -1751,14 +1751,14 @@ namespace Bentley.RibbonView.RibbonCustomize
 
             // A Tasks tab is built from its data-tree node. Its groups get priorities 100, 200,
             // 300 and so on in collection order. The short name is the first two characters of the
-            // node name, so that name must have at least two characters.
+            // node name, or the whole name if it is shorter.
             if (tabRibbonItem.RibbonComponentType == RibbonComponentType.Tasks)
             {
                 tabDef = new RibbonTabDefinition(tabRibbonItem.Name);
                 tabDef.SortPriority = tabPriority;
                 tabDef.Label = tabRibbonItem.Label;
 
-                string shortName = tabRibbonItem.XDataTreeViewModelNode.DataTreeNode.Name.Substring(0, 2);
+                string shortName = tabRibbonItem.XDataTreeViewModelNode.DataTreeNode.Name.Substring(0, Math.Min(2, tabRibbonItem.XDataTreeViewModelNode.DataTreeNode.Name.Length));
                 ICollection <RibbonGroupDefinition> groupCollection = RibbonHelper.CreateRibbonGroupDefinitionsFromXDataTreeNode(tabRibbonItem.XDataTreeViewModelNode.DataTreeNode, RibbonButtonSize.Small, shortName);
                 if (groupCollection != null)
                 {
