@@ -44,6 +44,11 @@ namespace Bentley.RibbonView.RibbonCustomize
             {
                 var targetItem = parameter as RibbonComponentSpec;
 
+                if (targetItem == null)
+                {
+                    return false;
+                }
+
                 // Items provided by the application can never be imported.
                 if (targetItem.IsApplicationProvided)
                 {
@@ -76,7 +81,7 @@ namespace Bentley.RibbonView.RibbonCustomize
 
                     // For commands, only the parent chain is checked for locks; the command's own
                     // lock is the application flag above.
-                    if (IsTargetContainerLocked(targetItem.Parent))
+                    if (targetItem.Parent != null && IsTargetContainerLocked(targetItem.Parent))
                     {
                         return false;
                     }
