@@ -292,6 +292,9 @@ namespace Bentley.RibbonView.RibbonCustomize
                 if (prop.Name.Equals("CommandName") && !AllowsCmdName)
                     continue;
 
+                if (prop.Name.Equals("IconName") && !AllowsIconName)
+                    continue;
+
                 key   = string.Format("PROPERTY_{0}", prop.Name);
                 label = Bentley.RibbonView.Properties.Resources.ResourceManager.GetString(key, Bentley.RibbonView.Properties.Resources.Culture);
                 
