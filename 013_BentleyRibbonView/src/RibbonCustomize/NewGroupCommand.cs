@@ -125,7 +125,7 @@ namespace Bentley.RibbonView.RibbonCustomize
                 }
             // Gives the new group a definition source so it is a real group definition, not only a
             // tree node.
-            newGroup.Source = new MstnPlatformNET.Ribbon.Models.RibbonGroupDefinition(Resources.RibbonCustomize_NewGroup);
+            newGroup.Source = new MstnPlatformNET.Ribbon.Models.RibbonGroupDefinition(newGroup.Name);
             ParentDialogVm.IsDirty = true;
             // Pumps pending dispatcher work so the new tree node is realized before edit mode is
             // switched on for it.
