@@ -124,11 +124,10 @@ namespace Bentley.RibbonView.RibbonCustomize
                 newItem.IsSelected = true;
                 }
             // The definition type follows the container: under a Group it becomes a Group panel,
-            // otherwise a Panel. The label passed here is the plain resource text, not the unique
-            // label.
+            // otherwise a Panel. The definition takes the item's unique name.
             RibbonGroupPanelType groupPanelType = RibbonComponentType.Group == parent.RibbonComponentType ? 
                     RibbonGroupPanelType.Group : RibbonGroupPanelType.Panel;
-            newItem.Source = new RibbonGroupPanelDefinition(Properties.Resources.RibbonCustomize_NewPanel,
+            newItem.Source = new RibbonGroupPanelDefinition(newItem.Name,
                     groupPanelType);
 
             this.ParentDialogVm.IsDirty = true;
