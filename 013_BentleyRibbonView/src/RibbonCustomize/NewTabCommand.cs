@@ -112,7 +112,7 @@ namespace Bentley.RibbonView.RibbonCustomize
             newTab.IsCustom = true;
             // Gives the new tab a definition source so it is a real tab definition, not only a
             // tree node.
-            newTab.Source = new MstnPlatformNET.Ribbon.Models.RibbonTabDefinition(Resources.RibbonCustomize_NewTab);
+            newTab.Source = new MstnPlatformNET.Ribbon.Models.RibbonTabDefinition(newTab.Name);
             ParentDialogVm.IsDirty = true;
             // Pumps pending dispatcher work so the new tree node is realized before edit mode is
             // switched on for it.
