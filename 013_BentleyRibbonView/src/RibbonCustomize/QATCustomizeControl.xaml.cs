@@ -473,7 +473,7 @@ namespace Bentley.RibbonView.RibbonCustomize
       {
         foreach (RibbonComponentSpec item in targetParent.Items)
         {
-          if (item.Name.Equals(sourceItem.Name))
+          if (!object.ReferenceEquals(item, sourceItem) && item.Name.Equals(sourceItem.Name))
           {
             return false;
           }
