@@ -935,9 +935,8 @@ namespace Bentley.RibbonView.RibbonCustomize
                             if (null != btnDef.VisibilitySpec)
                                 menuItemDef.VisibilitySpec = btnDef.VisibilitySpec.Clone() as ItemVisibilitySpec;
 
-                            // menuItemDef.Command is dereferenced here even when the button had no
-                            // command.
-                            return new RibbonComponentSpec(menuItemDef.Name, menuItemDef.Label, menuItemDef, RibbonComponentType.MenuItem, menuItemDef.Command.SmallImage);
+                            // A button with no command gives a menu item with no image.
+                            return new RibbonComponentSpec(menuItemDef.Name, menuItemDef.Label, menuItemDef, RibbonComponentType.MenuItem, null != menuItemDef.Command ? menuItemDef.Command.SmallImage : null);
                             }
                         }
                     break;
@@ -999,7 +998,7 @@ namespace Bentley.RibbonView.RibbonCustomize
             else
                 {
                 var typedMenuItemDef = menuItemDef as RibbonMenuItemDefinition;
-                spec = new RibbonComponentSpec(typedMenuItemDef.Name, label, menuItemDef, RibbonComponentType.MenuItem, typedMenuItemDef.Command.SmallImage);
+                spec = new RibbonComponentSpec(typedMenuItemDef.Name, label, menuItemDef, RibbonComponentType.MenuItem, null != typedMenuItemDef.Command ? typedMenuItemDef.Command.SmallImage : null);
                 }
 
             // The flags are always reset to None before the properties are applied, so only the
