@@ -207,12 +207,14 @@ namespace Bentley.RibbonView.RibbonCustomize
             }
 
         /// <summary>
-        /// Throws if the category is missing or its page does not implement IOptionsDialog, because
-        /// the results are used without null checks.
+        /// Clears the selection if the category is missing; throws if its page does not implement
+        /// IOptionsDialog, because the cast result is used without a null check.
         /// </summary>
         internal void SelectCategory (OptionsCategory category, string ribbonItemNameToExpand)
             {
             m_viewModel.SelectedItem = m_viewModel.Items.Find (x => x.Category == category);
+            if (m_viewModel.SelectedItem == null)
+                return;
             IOptionsDialog optionsDialog = m_viewModel.SelectedItem.Content as IOptionsDialog;
             optionsDialog.NameOfRibbonItemToExpand = ribbonItemNameToExpand;
             }
@@ -265,8 +267,10 @@ namespace Bentley.RibbonView.RibbonCustomize
         /// <param name="ribbonItemName">The name of the ribbon item to select</param>
         private void SelectRibbonItem (string ribbonItemName)
             {
-            // Assumes the selected page implements IOptionsDialog; this throws if no page is
+            // Assumes the selected page implements IOptionsDialog; does nothing if no page is
             // selected.
+            if (m_viewModel.SelectedItem == null)
+                return;
             IOptionsDialog optionsDialog = m_viewModel.SelectedItem.Content as IOptionsDialog;
             optionsDialog.SelectRibbonItem (ribbonItemName);
             // Blocks the UI thread for 200 ms after selection, which also delays anything queued
