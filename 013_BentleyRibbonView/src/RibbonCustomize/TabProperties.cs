@@ -147,11 +147,11 @@ namespace Bentley.RibbonView.RibbonCustomize
                                     }
                                 }
 
-                            // AccessText has its own lock flag, separate from the combined label
+                            // AccessText is locked by its own flag or by the combined label
                             // and access-text flag.
                             if (prop.Name.Equals("AccessText"))
                                 {
-                                if (this.Flags.CustomizationFlagSet(CustomizationProcessingFlags.NoAccessTextChange)){
+                                if (this.Flags.CustomizationFlagSet(CustomizationProcessingFlags.NoAccessTextChange) || this.Flags.CustomizationFlagSet(CustomizationProcessingFlags.NoAccessTextOrLabelChange)){
                                     readonlyProperty = true;
                                     }
                                 }
