@@ -803,6 +803,8 @@ namespace Bentley.RibbonView
 					return groupViewModel3D;
 
 				string fallbackWorkflow = GetFallBackWorkflowName(false);
+				if (fallbackWorkflow == null)
+					return null;
 				// Stops when the dimension-dependent fallback equals the one just tried, or equals
 				// the workflow being searched, so no workflow is searched twice.
 				if (fallbackWorkflow.Equals(fallbackWorkflow3D, StringComparison.CurrentCultureIgnoreCase))
@@ -858,6 +860,8 @@ namespace Bentley.RibbonView
 
 			if (fallbackWorkflowStr.Equals(fallbackWorkflow3dStr, StringComparison.CurrentCultureIgnoreCase))
 				return null;
+			if (fallbackWorkflowStr.Equals(workflow, StringComparison.CurrentCultureIgnoreCase))
+				return null;
 
 			return GetRibbonGroupViewModel(fallbackWorkflowStr, tabName, groupName, locateType, out locatedGroupPath);
 		}
@@ -903,7 +907,7 @@ namespace Bentley.RibbonView
 
 			// The workflow part of the path definitions may not correspond to the selected base directory because the as-located path doesn't need to contain the workflow file name, in cases when there are same-named tabs and groups in different workflows, the method should pass an additional criteria - the workflow to search in (from the path)
 			// Workaround: If the workflow location in the string is set to *, consider it different from the workflow as located and place it in the active workflow
-			string workflowName = string.Copy(pathSplit[0].Equals("*") ? ActiveWorkflow : pathSplit[0]);
+			string workflowName = string.Copy((pathSplit[0].Equals("*") ? ActiveWorkflow : pathSplit[0]) ?? string.Empty);
 
 			string tabName = pathSplit[1];
 			string groupName = pathSplit[2];
