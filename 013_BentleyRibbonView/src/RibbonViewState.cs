@@ -401,6 +401,10 @@ namespace Bentley.RibbonView
       IECArrayType overridenGroupList = new ECArrayType(overridenGroup);
       ribbonStateClass.Add(new ECProperty(s_propname_OverrideSizeGroupArray, overridenGroupList));
 
+      schema.AddClass(workflowTab);
+      schema.AddClass(mruEntry);
+      schema.AddClass(pinnedGroup);
+      schema.AddClass(overridenGroup);
       schema.AddClass(ribbonStateClass);
       // Called after the last class is added, so the trim covers the full set of classes.
       schema.TrimToSize();
