@@ -142,6 +142,16 @@ namespace Bentley.RibbonView.ViewModels
                 // Depth counts from the root at 0, so a template two folders down gets LevelIndex
                 // 2.
                 template.LevelIndex         = template.Parent.LevelIndex + 1;
+                UpdateDescendantLevels (template);
+                }
+            }
+
+        private static void UpdateDescendantLevels (TemplateViewModel node)
+            {
+            foreach (TemplateViewModel child in node.Items)
+                {
+                child.LevelIndex = node.LevelIndex + 1;
+                UpdateDescendantLevels (child);
                 }
             }
         #endregion Events
