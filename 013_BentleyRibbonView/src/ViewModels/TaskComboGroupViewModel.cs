@@ -197,6 +197,7 @@ namespace Bentley.RibbonView.ViewModels
             hiddenToolsList.Load();
 
             ViewModelContext vmContext = new ViewModelContext(groupViewModel, hiddenToolsList, context.SearchCategory, context.RootWorkflow, context.DefinitionsCache);
+            groupViewModel.TaskGroupContext = vmContext;
             return groupViewModel;
         }
         #endregion
