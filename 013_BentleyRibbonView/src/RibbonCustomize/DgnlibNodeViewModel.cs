@@ -242,9 +242,10 @@ namespace Bentley.RibbonView.RibbonCustomize
             IECInstance uiInst = dtNode.GetECInstanceByClassName(DgnlibUserInterfaceManager.BaseClassName);
             if (null == uiInst)
                 return null;
-            // StringValue is read without a null check, so an instance lacking UIType is not
-            // handled here.
+            // An instance lacking UIType counts as missing data.
             var uiTypeString = uiInst["UIType"].StringValue;
+            if (null == uiTypeString)
+                return null;
             if (uiTypeString.Equals("ApplicationToolRef", StringComparison.InvariantCultureIgnoreCase))
             {
                 /// got to the real data instance! Do any referenced tools fail? return null - TBD!

@@ -113,7 +113,7 @@ namespace Bentley.RibbonView.ViewModels
 			RscIconSpec rscIconSpec_1;
 			// Only ToolContainer nodes can supply an icon; any other UIType, or ShowIcon set to
 			// false, falls through to the blank menu image.
-			if (uiType.Equals("ToolContainer", StringComparison.InvariantCultureIgnoreCase))
+			if (string.Equals(uiType, "ToolContainer", StringComparison.InvariantCultureIgnoreCase))
 			{
 				bool boo;
 				boo = Bentley.ECObjects.Instance.ECInstanceHelper.GetInstanceBoolValue(taskContainerInst, "ToolContainer.ShowIcon", defaultValue: true);
