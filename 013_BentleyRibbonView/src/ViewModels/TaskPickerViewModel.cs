@@ -113,6 +113,7 @@ namespace Bentley.RibbonView.ViewModels
             set
                 {
                 m_RootTaskPath = value;
+                m_visibleRootTasks = null;
                 m_ActiveTask = null;
                 SyncActiveTask();               // This should cause us to reload the Task list with a different RootTasks
                                                 // due to the change in the RootTaskPath property value and try to sync the
