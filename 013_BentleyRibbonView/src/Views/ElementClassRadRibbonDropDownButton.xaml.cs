@@ -133,10 +133,11 @@ namespace Bentley.RibbonView.Views
 
         private void ElementClassListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A mouse press sets the flag before the click changes the selection, so this resets
-            // it; closing afterwards then commits nothing unless another press or Enter sets it
-            // again.
-            m_classSelected = false;
+            // A mouse press sets the flag before the click changes the selection, so the flag is
+            // kept while the button is down; a change made otherwise resets it, and closing
+            // afterwards then commits nothing unless another press or Enter sets it again.
+            if (Mouse.LeftButton != MouseButtonState.Pressed)
+                m_classSelected = false;
         }
 
         private void DropDownButton_PreviewKeyDown(object sender, KeyEventArgs e)
