@@ -98,9 +98,8 @@ namespace Bentley.RibbonView.Views
                 {
                 // set selected item and close
                 ElementTemplatePickerViewModel vm = this.DataContext as ElementTemplatePickerViewModel;
-                // SelectedTemplate is dereferenced without a null check, so Return assumes
-                // something is selected.
-                if (!vm.SelectedTemplate.IsFolder)
+                // Return acts only when a template that is not a folder is selected.
+                if (vm.SelectedTemplate != null && !vm.SelectedTemplate.IsFolder)
                     {
                     vm.ActiveTemplate = vm.SelectedTemplate;
                     e.Handled = true;
