@@ -620,10 +620,9 @@ namespace Bentley.RibbonView.Views
             foreach (IRibbonItemViewModel itemViewModel in m_contextualTabViewModels)
                 {
                 ContextualTabSetViewModel tabSetViewModel = itemViewModel as ContextualTabSetViewModel;
-                // This checks only whether a set with the given name exists in the collection,
-                // ignoring case in the current culture. It does not look at the set's IsActive
-                // value.
-                if ((null != tabSetViewModel) && tabSetViewModel.Name.Equals(tabName, StringComparison.CurrentCultureIgnoreCase))
+                // This checks whether a set with the given name exists in the collection,
+                // ignoring case in the current culture, and whether that set is active.
+                if ((null != tabSetViewModel) && tabSetViewModel.IsActive && tabSetViewModel.Name.Equals(tabName, StringComparison.CurrentCultureIgnoreCase))
                     return true;
                 }
             return false;
@@ -661,7 +660,7 @@ namespace Bentley.RibbonView.Views
                 if (item is RadRibbonTab)
                     {
                     RadRibbonTab rrt = item as RadRibbonTab;
-                    if (rrt.ContextualGroupName.Equals(inString))
+                    if (string.Equals(rrt.ContextualGroupName, inString))
                         return;
                     }
                 }
