@@ -164,7 +164,7 @@ namespace Bentley.RibbonView.Views
                                 {
                                     // A group that was already added as a pinned group is skipped
                                     // here, so it never appears twice on the tab.
-                                    if (GroupProcessedInPinnedList(childVm.Name, tabVm.PinnedGroups))
+                                    if (GroupProcessedInPinnedList(childVm, tabVm.PinnedGroups))
                                         continue;
 
                                     if (automaticKeyTips)
