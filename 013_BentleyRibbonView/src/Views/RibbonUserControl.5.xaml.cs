@@ -243,7 +243,10 @@ namespace Bentley.RibbonView.Views
                         return StatusInt.Error;
                     }
 
-                    groupVm.VisibilitySpec.InHiddenToolRsc = false;
+                    if (null != groupVm.VisibilitySpec)
+                    {
+                        groupVm.VisibilitySpec.InHiddenToolRsc = false;
+                    }
                     popupRibbonGroup.Visibility = Visibility.Visible;
                 }
 
@@ -441,7 +444,7 @@ namespace Bentley.RibbonView.Views
             }
             XDataTreeNode targetTreeNode = UserInterfaceMgr.GetEffectiveTaskContainerNode(tn);
 
-            return PopupDgnlibToolContainer(tn, autoSizeThreshold);
+            return PopupDgnlibToolContainer(targetTreeNode ?? tn, autoSizeThreshold);
         }
 
         /// <summary>
