@@ -87,6 +87,8 @@ namespace Bentley.RibbonView.Views
         static TaskNodeViewModel GetUserSelectedTaskModel (FrameworkElement d)
         {
             TaskNodeViewModel phase = null;
+            if (d == null)
+                return null;
             if (d is TextBlock)
                 return (d as TextBlock).DataContext as TaskNodeViewModel;
 
