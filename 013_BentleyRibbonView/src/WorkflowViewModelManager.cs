@@ -41,8 +41,15 @@ namespace Bentley.RibbonView {
             bool wasLoadingRibbon = RibbonManager.Manager.LoadingRibbon;
 
             RibbonManager.Manager.LoadingRibbon = true;
-            var vm = TabCollectionViewModel.CreateFromDefinition(tabCollection, cache, workflowVm);
-            RibbonManager.Manager.LoadingRibbon = wasLoadingRibbon;
+            TabCollectionViewModel vm;
+            try
+                {
+                vm = TabCollectionViewModel.CreateFromDefinition(tabCollection, cache, workflowVm);
+                }
+            finally
+                {
+                RibbonManager.Manager.LoadingRibbon = wasLoadingRibbon;
+                }
 
             // Only a successful build is cached, so a failed name is tried again next time.
             if (vm != null)
