@@ -29,9 +29,9 @@ namespace ZensaTia
 		{
 			get
 			{
-				// A new wrapper is made on each read, and a null slot gives a wrapper over null
-				// rather than null itself. Two reads of one slot give different objects.
-				return new CIIsmCurve3D(mArray[Index]);
+				// A new wrapper is made on each read, and a null slot gives null.
+				// Two reads of one slot give different objects.
+				return mArray[Index] == null ? null : new CIIsmCurve3D(mArray[Index]);
 			}
 			set
 			{

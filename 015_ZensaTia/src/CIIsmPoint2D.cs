@@ -192,7 +192,7 @@ namespace ZensaTia
             // Each get allocates a new wrapper, so two reads of one index give distinct objects
             // around the same point. Index checks come from the CLR array and throw
             // IndexOutOfRangeException.
-            get { return new CIIsmPoint2D(mArray[Index]); }
+            get { return mArray[Index] == null ? null : new CIIsmPoint2D(mArray[Index]); }
             // A null value throws on GetInterface, so a slot cannot be cleared through this
             // setter.
             set { mArray[Index] = (value.GetInterface()); }
@@ -389,7 +389,7 @@ namespace ZensaTia
 
         public ZensaTia.IIsmPoint3D this[int Index]
         {
-            get { return new CIIsmPoint3D(mArray[Index]); }
+            get { return mArray[Index] == null ? null : new CIIsmPoint3D(mArray[Index]); }
             set { mArray[Index] = (value.GetInterface()); }
         }
 

@@ -26,14 +26,13 @@ namespace ZensaTia
 		}
 		
 		/// <summary>
-		/// Each read builds a new wrapper; an empty slot gives a wrapper around null instead of
-		/// null.
+		/// Each read builds a new wrapper; an empty slot gives null.
 		/// </summary>
 		public IIsmSurface2D this[int Index]
 		{
 		    get
 			{
-				return new CIIsmSurface2D(mArray[Index]);
+				return mArray[Index] == null ? null : new CIIsmSurface2D(mArray[Index]);
 			}
 			// A null value throws on GetInterface, so a slot cannot be cleared through this
 			// setter.

@@ -836,7 +836,7 @@ namespace ZensaTia
         {
             // Builds a new wrapper on each read, so repeated reads of one index are never
             // reference-equal. An index outside 0 to Length-1 throws IndexOutOfRangeException.
-            get { return new CIIsmCurve2D(mArray[Index]); }
+            get { return mArray[Index] == null ? null : new CIIsmCurve2D(mArray[Index]); }
             // value must be non-null, because it is unwrapped before it is stored.
             set { mArray[Index] = value.GetInterface(); }
         }
