@@ -314,9 +314,8 @@ public class CIIsmPerpendicularRebar : ITypeCast, IIsmPerpendicularRebar
 	{
 		get
 		{
-			// The cast is to IIsmObject, which in this file resolves to the wrapper-side interface
-			// rather than the model-side one named in the other casts.
-			return ((IIsmObject)mIIsmPerpendicularRebar).IsmType;
+			// The cast is to the model-side IIsmObject, as in the other casts.
+			return ((Bentley.Structural.Ism.Api_5_0.IIsmObject)mIIsmPerpendicularRebar).IsmType;
 		}
 	}
 
