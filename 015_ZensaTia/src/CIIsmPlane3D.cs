@@ -42,9 +42,8 @@ public class CIIsmPlane3D : ITypeCast, IIsmPlane3D
 	{
 		get
 		{
-			// The cast is to the wrapper-side IIsmSurface3D, unlike the model-side casts used by
-			// the other members.
-			return ((IIsmSurface3D)mIIsmPlane3D).SurfaceType;
+			// The cast is to the model-side IIsmSurface3D, like the casts used by the other members.
+			return ((Bentley.Structural.Ism.Api_5_0.IIsmSurface3D)mIIsmPlane3D).SurfaceType;
 		}
 	}
 

@@ -58,5 +58,23 @@ namespace ZensaTia.Tests
             Assert.Null(casting.As(node, typeof(IIsmCurveMember).GUID));
             Assert.Null(model.FindObject("N9"));
         }
+
+        [Fact]
+        public void APlaneReadsItsSurfaceType()
+        {
+            IIsmGeometryApi geometry = Api.GeometryApi;
+            IIsmPlane3D plane = geometry.NewPlane3D(geometry.NewPoint3D(0, 0, 0), geometry.NewPoint3D(0, 0, 1));
+
+            Assert.Equal(Bentley.Structural.Ism.Api_5_0.IsmSurface3DType.Plane, ((IIsmSurface3D)plane).SurfaceType);
+        }
+
+        [Fact]
+        public void ANewArrayGivesNullForItsUnsetSlots()
+        {
+            var types = new DataTypes();
+
+            Assert.Null(types.Create_IIsmCurve3D_Array(2)[0]);
+            Assert.Null(types.Create_IIsmPoint3D_Array(2)[1]);
+        }
     }
 }
