@@ -272,7 +272,7 @@ using WellaNor;
 /// </returns>
         IList_IIsmStandardsError_ IIsmObject.StandardsCheck(WellaNor.IEnumerable_string_ skipChecks)
         {
-            return new CIList_IIsmStandardsError_(mIIsmSurfaceMemberOpening.StandardsCheck(skipChecks.GetInterface()));
+            return new CIList_IIsmStandardsError_(mIIsmSurfaceMemberOpening.StandardsCheck(skipChecks == null ? null : skipChecks.GetInterface()));
         }
 /// <summary>
 /// Assigns this object to a sub-structure.
