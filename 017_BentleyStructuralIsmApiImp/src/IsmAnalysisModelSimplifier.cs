@@ -1254,7 +1254,7 @@ namespace Bentley.Structural.Ism.ApiImp
                             // normal and the line direction is roughly 84 degrees off the normal,
                             // and a line closer than that to lying in the plane would give an
                             // intersection far away or none.
-                            double angle = plane.Normal.DotProduct(alignmentLine1.UnitVector());
+                            double angle = Math.Abs(plane.Normal.DotProduct(alignmentLine1.UnitVector()));
                             if (angle <= 0.1)
                             {
                                 // Line isn't all that perpendicular to plane; it either goes into or out of the plane
