@@ -937,9 +937,9 @@ namespace Bentley.Structural.Ism.ApiImp
                     int helperBoundaryMatchingPointIndex = helperBoundary.IndexOf(helperBoundaryMatchingPoint);
 
                     indexBefore = helperBoundaryMatchingPointIndex - 1 < 0 ? helperBoundary.Count - 1 : helperBoundaryMatchingPointIndex - 1;
-                    // indexAfter wraps with modulus Count - 1, unlike indexBefore, which wraps to
+                    // indexAfter wraps to 0 past the last point, as indexBefore wraps to
                     // Count - 1.
-                    indexAfter = (helperBoundaryMatchingPointIndex + 1) % (helperBoundary.Count - 1);
+                    indexAfter = (helperBoundaryMatchingPointIndex + 1) % helperBoundary.Count;
                 }
                 else
                 {
