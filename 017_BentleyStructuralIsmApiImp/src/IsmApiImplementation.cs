@@ -322,7 +322,7 @@ namespace Bentley.Structural.Ism.ApiImp
         }
         public static void EnsureInMicrostationProcess()
         {
-            if (IsApplicationProcess)
+            if (!IsMicrostationProcess)
             {
                 string exceptionText = @"This operation is unavailable outside of Microstation process.";
                 IsmExceptionHelper.Throw(exceptionText);
