@@ -280,8 +280,9 @@ namespace Bentley.Structural.Ism.ApiImp
                 sb.Append(string.Format("<Weights> "));
                 foreach (var weight in weights)
                 {
-                    // Values are appended with no separator between them.
+                    // Each value is followed by a space so the values stay separable.
                     sb.Append(weight.ToString(fp1F, CultureInfo.InvariantCulture));
+                    sb.Append(" ");
                 }
                 sb.Append(string.Format("</Weights> "));
             }
@@ -292,6 +293,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 foreach (var knot in knots)
                 {
                     sb.Append(knot.ToString(fp1F, CultureInfo.InvariantCulture));
+                    sb.Append(" ");
                 }
                 sb.Append(string.Format("</Knots> "));
             }
