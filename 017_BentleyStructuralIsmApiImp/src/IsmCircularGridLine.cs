@@ -117,9 +117,9 @@ namespace Bentley.Structural.Ism.ApiImp
                 if (rAxis == null || tAxis == null || origin == null || 
                     !radius.HasValue || !minAngleRad.HasValue || !maxAngleRad.HasValue) return null;
 
-                // Compared in API units before conversion. Equal limits also return null, so a
+                // Compared in API units before conversion. Equal limits return null, so a
                 // zero-length sweep never reaches the arc constructor.
-                if (maxAngleRad <= minAngleRad) return null;
+                if (maxAngleRad == minAngleRad) return null;
 
                 double startAngle = IsmUnitConverter.ApiToInternalAngle(minAngleRad.Value);
                 double maxAngle = IsmUnitConverter.ApiToInternalAngle(maxAngleRad.Value);
