@@ -554,6 +554,7 @@ namespace Bentley.Structural.Ism.ApiImp
                 currentAxes = currentAxes.ParallelAxesTransform(lastEndDirection,
                                                                 curveEndDir);
                 lastEndDirection = curveEndDir;
+                lengthToGo += regionLength;
             }
             // Reached only when the length is beyond the summed region lengths, or when there are
             // no regions; the axes at the curve's end, or the supplied axes, are returned.
