@@ -214,7 +214,7 @@ namespace Bentley.Structural.Ism.ApiImp
             double dxBC = cx - bx;
             double dyBC = cy - by;
 
-            bool pointBetween = ((dxAB * dxAC + dyAB * dyAC) >= 0 && (dxBC * -dxAB + dyBC * -dyAB) >= 0);
+            bool pointBetween = ((dxAB * dxAC + dyAB * dyAC) >= 0 && (dxBC * -dxAB + dyBC * -dyAB) >= 0) && (dxAB != 0 || dyAB != 0);
             if (pointBetween)
                 return Math.Abs(SignedLinePointDistance(ax, ay, bx, by, cx, cy));
 
