@@ -969,8 +969,13 @@ namespace Bentley.Structural.Ism.ApiImp
 
             if (endOfCenterROnPlane == null || endOfrAxisOnPlane == null || endOfsAxisOnPlane == null) return null;
             
-            var rAdjusted = endOfrAxisOnPlane.Minus(endOfCenterROnPlane); // vector from center to point A
-            var sAdjusted = endOfsAxisOnPlane.Minus(endOfCenterROnPlane); // vector from center to point B
+            var rConjugate = endOfrAxisOnPlane.Minus(endOfCenterROnPlane); // vector from center to point A
+            var sConjugate = endOfsAxisOnPlane.Minus(endOfCenterROnPlane); // vector from center to point B
+            // The projected axes are conjugate half-diameters. The principal half-axes lie at the
+            // parameter where the squared distance from the center is extreme.
+            var t0 = 0.5 * Math.Atan2(2 * rConjugate.DotProduct(sConjugate), rConjugate.DotProduct(rConjugate) - sConjugate.DotProduct(sConjugate));
+            var rAdjusted = rConjugate.Times(Math.Cos(t0)).Plus(sConjugate.Times(Math.Sin(t0))); // principal half-axis
+            var sAdjusted = sConjugate.Times(Math.Cos(t0)).Minus(rConjugate.Times(Math.Sin(t0))); // perpendicular principal half-axis
 
             var rRadius = rAdjusted.Magnitude(); // distance((center, pointA))
             var sRadius = sAdjusted.Magnitude(); // distance((center, pointB))
@@ -987,7 +992,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // Use the projection on plane along the direction to for a cylinder loead across the plane, get the curve projection on cylinder, since we know
             // this cylinder's root location and radii will cause the root locations of the arc, casted vertically down to the planes plane, to likewise
             // lie flat on the plane.
-            var curve = GetCurveOnCylindricalSurface(ellSurface, start, end, endOfCenterProjectedOnPlane.Minus(plane.Origin));
+            var curve = GetCurveOnCylindricalSurface(ellSurface, start, end, plane.Normal.CrossProduct(end.Minus(start)));
             if (curve == null) return null;
             if (curve is IsmLineSegment3D) return curve; // no need to further process a line segment.
             
