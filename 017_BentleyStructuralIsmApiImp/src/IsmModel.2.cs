@@ -733,11 +733,13 @@ namespace Bentley.Structural.Ism.ApiImp
         public IsmTableSection FindTableSection(string standardsOrganization, string revision, string manufacturer, string sectionName)
         {
             IsmSpcSections.EnsureSectionRevisionAndManufacturerSet(ref revision, ref manufacturer);
-            // The mapping result is discarded, so the id is built from the caller's names, with
-            // revision and manufacturer normalised, rather than from the catalogue's canonical
-            // names.
-            IsmSpcSections.MapTableSection(standardsOrganization, revision, manufacturer, sectionName);
-            var id = IsmIdGenerator.CalculateTableSectionId(standardsOrganization, revision, manufacturer, sectionName);
+            // When the catalogue knows the section, the id is built from its canonical names, as in
+            // AddTableSection. Otherwise the caller's names are used, with revision and
+            // manufacturer normalised.
+            var mapping = IsmSpcSections.MapTableSection(standardsOrganization, revision, manufacturer, sectionName);
+            var id = mapping != null
+                ? IsmIdGenerator.CalculateTableSectionId(mapping.StandardsOrganization, mapping.Revision, mapping.Manufacturer, mapping.SectionName)
+                : IsmIdGenerator.CalculateTableSectionId(standardsOrganization, revision, manufacturer, sectionName);
             return FindTableSection(id);
         }
 
