@@ -633,23 +633,30 @@ namespace Bentley.Structural.Ism.ApiImp
             // The relationship instance has information that reside in the source. The object is not yet wrapped inside IsmObject wrapper.
             // Let's find the wrapping object, and set that pair of relationships to point to the IsmObject.
             string id = relationship.Source["Id"].StringValue;
-            // The indexer throws KeyNotFoundException if the unwrapped end's Id has no object in
-            // the model.
-            IsmObject sourceIsmObject = m_idObjectDictionary[id];
-            IsmRelationshipHelper.RawSwapRelationshipViaSource(relationship, sourceIsmObject.EcInstance, this);
+            // An unwrapped end whose Id has no object in the model is left for
+            // RemoveUnpatchableRelationships.
+            IsmObject sourceIsmObject;
+            if (m_idObjectDictionary.TryGetValue(id, out sourceIsmObject))
+             {
+              IsmRelationshipHelper.RawSwapRelationshipViaSource(relationship, sourceIsmObject.EcInstance, this);
+             }
            }
           if (!IsInstanceWrapped(relationship.Target))
            {
             // The relationship instance has information that reside in the target. The object is not yet wrapped inside IsmObject wrapper.
             // Let's find the wrapping object, and set that pair of relationships to point to the IsmObject.
             string id = relationship.Target["Id"].StringValue;
-            // The indexer throws KeyNotFoundException if the unwrapped end's Id has no object in
-            // the model.
-            IsmObject targetIsmObject = m_idObjectDictionary[id];
-            IsmRelationshipHelper.RawSwapRelationshipViaTarget(relationship, targetIsmObject.EcInstance, this);
+            // An unwrapped end whose Id has no object in the model is left for
+            // RemoveUnpatchableRelationships.
+            IsmObject targetIsmObject;
+            if (m_idObjectDictionary.TryGetValue(id, out targetIsmObject))
+             {
+              IsmRelationshipHelper.RawSwapRelationshipViaTarget(relationship, targetIsmObject.EcInstance, this);
+             }
            }
          }
        }
+      RemoveUnpatchableRelationships();
      }    // CleanRelationshipsAfterRepositoryRead
     #endregion
 

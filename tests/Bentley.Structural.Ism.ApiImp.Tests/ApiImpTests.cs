@@ -121,6 +121,61 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
             return new[] { section.Shape.Area, a.Union(b).Area, a.Intersection(b).Area, a.Subtract(b).Area, a.Intersection(apart) == null ? 1.0 : 0.0 };
         }
 
+        /// <summary>
+        /// The r axis carried along a chain of unit segments along x, then y, then z, from r = x at the start to the
+        /// length 1.5, in the second segment (what perpendicular rebar takes its bar axes from).
+        /// </summary>
+        public double[] ChainAxesAtLength()
+        {
+            var geometry = _api.GeometryApi;
+            var chain = (IsmCurve3D)geometry.NewCurveChain3D(new Api5.IIsmCurve3D[] { geometry.NewLineSegment3D(0, 0, 0, 1, 0, 0),
+                geometry.NewLineSegment3D(1, 0, 0, 1, 1, 0), geometry.NewLineSegment3D(1, 1, 0, 1, 1, 1) });
+            IsmPoint3D r = chain.TransformAxesFromStartToLength(new IsmAxesOrientation3D(1, 0, 0, 0, 1, 0), 1.5).RAxis;
+            return new[] { r.X, r.Y, r.Z };
+        }
+
+        /// <summary>
+        /// Openings in a slab (the plane z = 0) cut by a circle of radius 1 about (0, 0, 5) projected along (1, 0, -1): first
+        /// the circle turned 45 degrees about z, then unturned with the slab's origin at the projected centre (5, 0, 0). For
+        /// each, the distances from (5, 0, 0) and the heights of the opening boundary's points at eighths of its length.
+        /// </summary>
+        public double[][] ObliqueOpenings()
+        {
+            var geometry = _api.GeometryApi;
+            double h = Math.Sqrt(0.5);
+            Func<Api5.IIsmPoint3D, Api5.IIsmPoint3D, double[]> open = (origin, rAxis) =>
+            {
+                var slab = geometry.NewTrimmedSurface3D(geometry.NewPlane3D(origin, geometry.NewPoint3D(0, 0, 1)),
+                    geometry.NewClosedPolyline3D(new double[] { -10, 10, 10, -10 }, new double[] { -10, -10, 10, 10 }, new double[] { 0, 0, 0, 0 }));
+                var circle = geometry.NewCircularArc3D(geometry.NewPoint3D(0, 0, 5), 1, rAxis, geometry.NewPoint3D(0, 0, 1), 0, 2 * Math.PI);
+                var opening = slab.CreateOpeningLocation(circle, geometry.NewPoint3D(h, 0, -h));
+                if (opening == null)
+                    return null;
+                var centre = geometry.NewPoint3D(5, 0, 0);
+                return Enumerable.Range(0, 8).Select(i => opening.Boundaries[0].PointAlongRatio(i / 8.0))
+                    .SelectMany(p => new[] { Math.Round(p.Distance(centre), 9), Math.Round(p.Z, 9) + 0.0 }).ToArray();
+            };
+            return new[] { open(geometry.NewPoint3D(0, 0, 0), geometry.NewPoint3D(h, h, 0)), open(geometry.NewPoint3D(5, 0, 0), geometry.NewPoint3D(1, 0, 0)) };
+        }
+
+        /// <summary>
+        /// The frame written to a TXR and read back without its steel, as a repository read of some type names gives it:
+        /// the objects left, and whether the member still has a material.
+        /// </summary>
+        public string[] FrameReadWithoutSteel()
+        {
+            string txr = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txr");
+            try
+            {
+                ((IsmModel)BuildFrame()).WriteTxr(txr);
+                var instances = IsmTxrIO.ReadTxr(txr, false).Where(i => i.ClassDefinition.Name != "IsmSteel").ToList();
+                var model = new IsmModel(instances, EcInstanceIdHandling.LeaveUntouched);
+                var member = (IsmCurveMember)model.FindObject("M1");
+                return model.GetObjects().Select(o => o.Id).OrderBy(i => i).Concat(new[] { (member.Material == null).ToString() }).ToArray();
+            }
+            finally { File.Delete(txr); }
+        }
+
         public string[] ApiVersions()
         {
             return new[] { _api.ImplementationVersion(), (_api is Api3.IIsmApi).ToString(), (_api is Bentley.Structural.Ism.Api_4_0.IIsmApi).ToString() };
@@ -205,6 +260,26 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
             Assert.Equal((2 * 10 * 0.56 + (9.98 - 2 * 0.56) * 0.34) * 0.0254 * 0.0254, areas[0], 9);
             Assert.Equal(new[] { 7.0, 1.0, 3.0 }, areas.Skip(1).Take(3).Select(v => Math.Round(v, 9)).ToArray());
             Assert.Equal(1.0, areas[4]); // shapes that don't meet have no intersection
+        }
+
+        [Fact]
+        public void AxesAlongACurveChain_FollowTheSegmentAtTheLength()
+        {
+            Assert.Equal(new[] { 0.0, 1, 0 }, _session.ChainAxesAtLength().Select(v => Math.Round(v, 9) + 0.0).ToArray());
+        }
+
+        [Fact]
+        public void CircleProjectedObliquelyOntoASlab_CutsACircularOpening()
+        {
+            double[] circle = Enumerable.Range(0, 8).SelectMany(i => new[] { 1.0, 0 }).ToArray();
+            foreach (double[] opening in _session.ObliqueOpenings())
+                Assert.Equal(circle, opening);
+        }
+
+        [Fact]
+        public void ModelReadWithoutARelatedObject_DropsTheRelationship()
+        {
+            Assert.Equal(new[] { "{TS}{AISC}{}{}{W10X49}", "M1", "N1", "N2", "True" }, _session.FrameReadWithoutSteel());
         }
 
         [Fact]
