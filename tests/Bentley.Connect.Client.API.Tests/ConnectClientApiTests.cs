@@ -39,7 +39,8 @@ namespace Bentley.Connect.Client.API.Tests
 
         public void Stop()
         {
-            m_host.Abort();
+            // Closed, not aborted: under Mono an aborted net.tcp listener may accept again on its stopped socket, which ends the process.
+            m_host.Close();
             SetRunning(false);
             using (var key = Registry.LocalMachine.CreateSubKey(InstallKey))
             {

@@ -54,7 +54,8 @@ namespace Bentley.Recommendation.API.V1.Tests
 
         public void StopService()
         {
-            m_host.Abort();
+            // Closed, not aborted: under Mono an aborted net.tcp listener may accept again on its stopped socket, which ends the process.
+            m_host.Close();
         }
 
         public string[] Recommendations()
