@@ -119,9 +119,9 @@ namespace Bentley.Structural.Ism.ApiImp
         }
         public double GroupBarMass
         {
-            // For a continuous bar this multiplies the typical length by BarCount even though the
-            // spiral is drawn as a single chain with one piece fewer than BarCount.
-            get { return (IndividualBarMass * BarCount); }
+            // For a continuous bar this multiplies the typical length by SpaceCount, matching the
+            // spiral drawn as a single chain with one piece per space.
+            get { return (IndividualBarMass * (m_isContinuousBar ? SpaceCount : BarCount)); }
         }
         #endregion Public Properties
         

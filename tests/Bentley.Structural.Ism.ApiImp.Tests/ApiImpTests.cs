@@ -176,6 +176,40 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
             finally { File.Delete(txr); }
         }
 
+        /// <summary>The member's stored volume before and after it is lengthened from 6 to 6.01, each time after the model is updated.</summary>
+        public double[] VolumesOfALengthenedMember()
+        {
+            var model = BuildFrame();
+            var member = (Api5.IIsmCurveMember)model.FindObject("M1");
+            ((IsmModel)model).UpdateModel();
+            double before = member.AutoVolume.Value;
+            member.Location = _api.GeometryApi.NewLineSegment3D(0, 0, 0, 6.01, 0, 0);
+            ((IsmModel)model).UpdateModel();
+            return new[] { before, member.AutoVolume.Value };
+        }
+
+        /// <summary>A spiral tie 1 long at a pitch of 0.1: its spaces, and its group mass in bar masses.</summary>
+        public double[] SpiralMassInBars()
+        {
+            var geometry = _api.GeometryApi;
+            var spiral = (Api5.IIsmSpiralTieRebar)IsmWrapper.CreateAndWrapInstance(Api5.IsmObjectType.SpiralTieRebar, "R1", (IsmModel)_api.CreateModel());
+            spiral.LayoutPath = geometry.NewLineSegment3D(0, 0, 0, 1, 0, 0);
+            spiral.SetSAxisTAxis(geometry.NewPoint3D(0, 1, 0), geometry.NewPoint3D(0, 0, 1));
+            spiral.Spacing = 0.1;
+            spiral.Diameter = 0.3;
+            var geom = new IsmPerpendicularRebarGeometry(((IsmObject)spiral).EcInstance);
+            return new[] { geom.SpaceCount, geom.GroupBarMass / geom.IndividualBarMass };
+        }
+
+        /// <summary>A 4 x 3 slab's location typed in the property editor as XML: its boundary's length.</summary>
+        public double SlabLocationTyped()
+        {
+            var slab = _api.CreateModel().AddSurfaceMember("S1");
+            slab.SetUserValueString("Location", "<TrimmedSurface3D><IsmPlane3D><Point3D x=\"0\" y=\"0\" z=\"0\"/><Point3D x=\"0\" y=\"0\" z=\"1\"/></IsmPlane3D>" +
+                "<Polyline3D><Point3D x=\"0\" y=\"0\" z=\"0\"/><Point3D x=\"4\" y=\"0\" z=\"0\"/><Point3D x=\"4\" y=\"3\" z=\"0\"/><Point3D x=\"0\" y=\"3\" z=\"0\"/><Point3D x=\"0\" y=\"0\" z=\"0\"/></Polyline3D></TrimmedSurface3D>");
+            return slab.Location.Boundaries[0].Length;
+        }
+
         public string[] ApiVersions()
         {
             return new[] { _api.ImplementationVersion(), (_api is Api3.IIsmApi).ToString(), (_api is Bentley.Structural.Ism.Api_4_0.IIsmApi).ToString() };
@@ -280,6 +314,25 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
         public void ModelReadWithoutARelatedObject_DropsTheRelationship()
         {
             Assert.Equal(new[] { "{TS}{AISC}{}{}{W10X49}", "M1", "N1", "N2", "True" }, _session.FrameReadWithoutSteel());
+        }
+
+        [Fact]
+        public void LengthenedMember_VolumeFollowsTheLength()
+        {
+            double[] volumes = _session.VolumesOfALengthenedMember();
+            Assert.Equal(6.01 / 6, volumes[1] / volumes[0], 9);
+        }
+
+        [Fact]
+        public void SpiralTie_WeighsOnePiecePerSpace()
+        {
+            Assert.Equal(new[] { 10.0, 10.0 }, _session.SpiralMassInBars().Select(v => Math.Round(v, 9)).ToArray());
+        }
+
+        [Fact]
+        public void SlabLocation_TypedAsXml_IsKept()
+        {
+            Assert.Equal(14.0, _session.SlabLocationTyped(), 9);
         }
 
         [Fact]
