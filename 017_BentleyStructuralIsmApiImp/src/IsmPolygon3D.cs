@@ -477,10 +477,14 @@ namespace Bentley.Structural.Ism.ApiImp
 		/// <remarks>This could be changed to something faster, but we would need to duplicate more logic from RayStrikesPolygon.</remarks>
 		public bool ContainsPlanePoint(IsmPoint3D point)
 		{
-			// The point is projected onto the plane first, so distance from the plane does not
-			// affect the result here.
+			// The point is projected onto the plane first; if the projection moves it more than the
+			// length tolerance, it is not close to the plane.
 			IsmPlane3D plane = Plane();
 			IsmPoint3D planePoint = plane.ClosestPoint(point);
+			if (!planePoint.Equals(point, 0.0, IsmTolerances.LengthToleranceInApiUnits))
+			{
+				return false;
+			}
 			return ContainsKnownPlanePoint(planePoint);
 		}
 
