@@ -959,8 +959,12 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public IsmPolyline3D Closed ()
             {
-            // The first point is always appended again, so the result has one more point than this
-            // polyline.
+            // The first point is appended again unless the last point already repeats it, in which
+            // case the result has the same points as this polyline.
+            IsmPoint3D first = m_points[0];
+            IsmPoint3D last = m_points[m_points.Length - 1];
+            if (first.X == last.X && first.Y == last.Y && first.Z == last.Z)
+                return new IsmPolyline3D (m_points, IsmPolylineCreationFlags.None);
             return new IsmPolyline3D (m_points, IsmPolylineCreationFlags.AddPointToClose);
             }
 
