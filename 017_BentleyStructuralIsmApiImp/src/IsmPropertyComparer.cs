@@ -198,6 +198,7 @@ namespace Bentley.Structural.Ism.ApiImp
             {
                 args.Equal = false;
                 args.Processed = true;
+                return;
             }
 
             // the only double tolerance in all circumstances we want to allow is this tiny value - if we're willing to
