@@ -250,13 +250,14 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public virtual void PropertyChangedIndirectly(IsmPropertyInfo info, object oldValue, object newValue)
         {
-            // A null model is only logged here. The model calls that follow still dereference
-            // Model, so callers must make sure the object is still in a model.
+            // A null model is logged here and the change is not reported, since the object is no
+            // longer in a model.
             if (Model == null)
             {
                 IsmLogger.error("Model is null in IsmPropertyHolder.PropertyChangedIndirectly");
                 IsmLogger.error("   IsmObject = " + ((IsmObject)this).TypeAndIdString);
                 IsmLogger.error("   Property = " + info.PropertyName);
+                return;
             }
             bool addToModel = true;
                 //If it's a reference list we need to determine if it's a controlling reference list.
@@ -617,10 +618,8 @@ namespace Bentley.Structural.Ism.ApiImp
             bool changedValue = false;
             if (oldValue.HasValue && newValue.HasValue)
             {
-                // The change check uses a fixed 0.0001 absolute tolerance and no proportional
-                // tolerance, whatever tolerance arguments are passed in. Example: 1.00000 to
-                // 1.00005 counts as unchanged.
-                changedValue = (!IsmMath.DoubleEquals(oldValue.Value, newValue, 0.0, 0.0001));
+                // The change check uses the proportional and absolute tolerances passed in.
+                changedValue = (!IsmMath.DoubleEquals(oldValue.Value, newValue, proportionalTolerance, absoluteTolerance));
             }
             else
             {
