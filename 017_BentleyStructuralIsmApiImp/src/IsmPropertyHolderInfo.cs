@@ -55,7 +55,10 @@ namespace Bentley.Structural.Ism.ApiImp
             // Holders built with a null class name cannot be found by class name.
             if (info.ECClass != null)
             {
-                EcClassNameToIsmTypeDic.Add(info.ECClass.Name, info.IsmType);
+                lock (EcClassNameToIsmTypeDic)
+                {
+                    EcClassNameToIsmTypeDic.Add(info.ECClass.Name, info.IsmType);
+                }
             }
             System.Threading.Interlocked.Increment(ref s_currentPropertyHolderInfoCount);
         }
@@ -81,11 +84,14 @@ namespace Bentley.Structural.Ism.ApiImp
         /// </summary>
         public static IsmObjectType? GetIsmObjectTypeByECClassName(string className)
         {
-            if (!EcClassNameToIsmTypeDic.ContainsKey(className))
+            lock (EcClassNameToIsmTypeDic)
             {
-                return null;
+                if (!EcClassNameToIsmTypeDic.ContainsKey(className))
+                {
+                    return null;
+                }
+                return EcClassNameToIsmTypeDic[className];
             }
-            return EcClassNameToIsmTypeDic[className];
         }
 
         public static IsmPropertyInfo GetInfoForTypeAndProperty(IsmObjectType ismType, string ismPropertyName)
