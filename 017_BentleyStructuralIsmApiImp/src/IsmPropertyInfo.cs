@@ -454,7 +454,7 @@ namespace Bentley.Structural.Ism.ApiImp
             newValue = InternalForceGetProperty(ecInstance);
             // The new value is compared against the value fetched back from the instance, not
             // against the argument. The notice therefore reports what was actually stored.
-            if (oldValue != newValue)
+            if (!object.Equals(oldValue, newValue))
                 NotifyPropertyChanged(ecInstance, oldValue, newValue, changeIndex);
         }
 
