@@ -383,8 +383,8 @@ namespace Bentley.Structural.Ism.ApiImp
                     return AciHookExtension (detailingCode, hookType);
                 case IsmRebarDetailingCode.Cebfib:
                 default:
-                    // Codes other than ACI return half of the ACI extension.
-                    return AciHookExtension (IsmRebarDetailingCode.Aci, hookType) / 2.0;
+                    // Codes other than ACI return the ACI extension.
+                    return AciHookExtension (IsmRebarDetailingCode.Aci, hookType);
                 }
             }
 
