@@ -210,6 +210,7 @@ namespace Bentley.Structural.Ism.ApiImp
             IsmPoint3D orientationPoint = IsmEcPropertyHelper.ReadPoint3DProperty(args.OriginalInstance, "Orientation");
 
             IsmCurve3D location = IsmEcPropertyHelper.ReadCurve3DProperty(args.OriginalInstance, "Location");
+            bool rotationFolded = false;
             // Orientation is rotated only when all three inputs exist. Otherwise the old
             // orientation is copied as is.
             if (null != location && null != orientationPoint && rotationRad.HasValue)
@@ -232,18 +233,19 @@ namespace Bentley.Structural.Ism.ApiImp
 
                     // this is the new orientation
                     orientationPoint = orientationPointNew;
+                    rotationFolded = true;
                 }
             }
 
-            // The rotation is now folded into the orientation, so it is reset to zero to avoid
-            // being applied twice.
+            // When the rotation was folded into the orientation, it is reset to zero to avoid
+            // being applied twice. Otherwise it is copied as is.
             if (rotationRad.HasValue)
             {
                 // set rotation to zero
                 IECPropertyValue newRotationPv = args.NewInstance["Rotation"];
                 if (null != newRotationPv)
                 {
-                    newRotationPv.DoubleValue = 0.0;
+                    newRotationPv.DoubleValue = rotationFolded ? 0.0 : rotationRad.Value;
                 }
             }
 
