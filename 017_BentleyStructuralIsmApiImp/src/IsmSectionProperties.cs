@@ -42,7 +42,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // swapped.
             bool expectedToBeZero = false;
 
-            // A negative angle is left unchanged. Only zero and positive values are handled.
+            // A negative angle is reflected the same way but kept negative.
             if (null != AngleXtoU) // can do
             {
                 // The angle is reflected across the Y axis by subtracting it from a half turn. For
@@ -53,6 +53,8 @@ namespace Bentley.Structural.Ism.ApiImp
                     expectedToBeZero = true;
                 else if (AngleXtoU > 0)
                     impSps.AngleXtoU = halfCircle - (double)AngleXtoU;
+                else
+                    impSps.AngleXtoU = -halfCircle - (double)AngleXtoU;
             }
 
             // When set, TanAngleXtoU replaces the decision made from AngleXtoU and is negated.
