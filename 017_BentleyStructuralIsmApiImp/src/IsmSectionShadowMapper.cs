@@ -247,7 +247,9 @@ namespace Bentley.Structural.Ism.ApiImp
                     return false;
                 }
 
-                return false;
+                ReplaceSection(regularSection, existingSameName);
+                regularSection.RemoveFromModel();
+                return true;
             }
             else
             {
