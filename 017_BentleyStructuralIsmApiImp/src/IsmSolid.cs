@@ -348,9 +348,9 @@ namespace Bentley.Structural.Ism.ApiImp
 				testU = new IsmPoint3D(randomU.NextDouble(), randomU.NextDouble(), randomU.NextDouble());
 			}
 			IsmPoint3D testV = testU.UnitVector();
-			// Ray length is the bounding box diagonal, so from a point inside the box the segment
-			// always reaches past the far side of this solid.
-			double solidDiag = m_boundingBox.MaxPoint.Minus(m_boundingBox.MinPoint).Magnitude();
+			// Ray length is the bounding box diagonal plus the point's distance to the box's minimum
+			// corner, so from any point the segment always reaches past the far side of this solid.
+			double solidDiag = m_boundingBox.MaxPoint.Minus(m_boundingBox.MinPoint).Magnitude() + m_boundingBox.MinPoint.Distance(point);
 			IsmPoint3D bigTestV = testV.Times(solidDiag);
 			IsmPoint3D endPoint = point.Plus(bigTestV);
 
