@@ -337,9 +337,13 @@ namespace Bentley.Structural.Ism.ApiImp
             //  I think the BHP profiles are probably the ASC profiles still.  I would need to look them up
             // to see what their profiles resolve to in the ASC spreadsheet.
             var property = SpcManager.TablePropertyTypes["DeckManufacturer"].AvailableValues[properOrganization];
-            // This assumes the manufacturer row has a Versions value. Empty entries are dropped,
+            // A manufacturer row without a Versions value yields no revisions. Empty entries are dropped,
             // so an input such as "A,,B" yields two revisions.
             string availableVersionsCSV = property.Properties["Versions"].SValue;
+            if (null == availableVersionsCSV)
+                {
+                return new List<string>();
+                }
             string[] revisions = availableVersionsCSV.Split (new char[] {','},StringSplitOptions.RemoveEmptyEntries);
             return new List<string> (revisions);
             }
