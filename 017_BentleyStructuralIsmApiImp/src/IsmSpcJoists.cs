@@ -231,9 +231,9 @@ namespace Bentley.Structural.Ism.ApiImp
                 return new List<string>();
             }
 
-            // The catalog is indexed with the caller's organization string rather than
-            // mappedOrganization.
-            SpcTableProperty tableProperty = SpcManager.TablePropertyTypes["JoistSpec"].AvailableValues[organization];
+            // The catalog is indexed with mappedOrganization rather than the caller's
+            // organization string.
+            SpcTableProperty tableProperty = SpcManager.TablePropertyTypes["JoistSpec"].AvailableValues[mappedOrganization];
             string versions = tableProperty.Properties["Versions"].SValue;
             // Versions are stored as one comma-separated value. Empty pieces are dropped, so an
             // empty value yields an empty list.
