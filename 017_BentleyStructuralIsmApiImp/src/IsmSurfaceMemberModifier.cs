@@ -147,8 +147,11 @@ namespace Bentley.Structural.Ism.ApiImp
 
          // Direction and plane are judged against the parent surface member's boundary, not
          // against this modifier's own location.
-         checkResults.CheckBoundaryDirectionMatch ("Boundary.Direction", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary direction must match Surface Member Boundary direction.");
-         checkResults.CheckBoundaryPlaneMatch     ("Boundary.Plane", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary plane must match Surface Member Boundary plane.");
+         if (SurfaceMember != null)
+            {
+            checkResults.CheckBoundaryDirectionMatch ("Boundary.Direction", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary direction must match Surface Member Boundary direction.");
+            checkResults.CheckBoundaryPlaneMatch     ("Boundary.Plane", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary plane must match Surface Member Boundary plane.");
+            }
 
          checkResults.CheckNonNull      ("PlacementSurface.Required", this, PlacementSurface, "PlacementSurface must be set.");
          checkResults.CheckUnitVector   ("RAxisOrientation.UnitVector", this, RAxisOrientation, "RAxisOrientation must be unit vector.");
@@ -156,7 +159,7 @@ namespace Bentley.Structural.Ism.ApiImp
 
          // Explicitly avoiding checking RAxisOrientation is perpendiculaor to PlacementSurface|SurfaceMember
 
-         IsmSurfaceMemberMaterial mat = Material != null ? Material : SurfaceMember.Material;
+         IsmSurfaceMemberMaterial mat = Material != null || SurfaceMember == null ? Material : SurfaceMember.Material;
          if (mat != null && mat.IncludesThickness)        // Materials that include thickness imply the thickness, so an explicit one is flagged
                checkResults.CheckNull      ("Thickness.NotRequired", this, Thickness, "Thickness should not be set as thickness is implied by material.");
 
@@ -474,6 +477,8 @@ namespace Bentley.Structural.Ism.ApiImp
             return;
 
          // Circular and elliptical cylinders are supported
+         if (!(parentSurface is IsmCylinder3D || parentSurface is IsmEllipticalCylinder3D) || !(modifierSurface is IsmCylinder3D || modifierSurface is IsmEllipticalCylinder3D))
+            return;
          double parentRadius = parentSurface is IsmCylinder3D ? (parentSurface as IsmCylinder3D).Radius : (parentSurface as IsmEllipticalCylinder3D).RAxisRadius;
          double modifierRadius = modifierSurface is IsmCylinder3D ? (modifierSurface as IsmCylinder3D).Radius : (modifierSurface as IsmEllipticalCylinder3D).RAxisRadius;
 
