@@ -161,8 +161,11 @@ namespace Bentley.Structural.Ism.ApiImp
 
             // Direction and plane are checked against the parent surface member's planar boundary,
             // so the opening is judged relative to its parent, not on its own.
-            checkResults.CheckBoundaryDirectionMatch("Boundary.Direction", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary direction must match Surface Member Boundary direction.");
-            checkResults.CheckBoundaryPlaneMatch("Boundary.Plane", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary plane must match Surface Member Boundary plane.");
+            if (SurfaceMember != null)
+            {
+                checkResults.CheckBoundaryDirectionMatch("Boundary.Direction", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary direction must match Surface Member Boundary direction.");
+                checkResults.CheckBoundaryPlaneMatch("Boundary.Plane", this, SurfaceMember.PlanarBoundary, PlanarBoundary, "Boundary plane must match Surface Member Boundary plane.");
+            }
         }
 
 
@@ -538,6 +541,8 @@ namespace Bentley.Structural.Ism.ApiImp
                     // Opening lies in curved surface of surface member.
                     // Currently can only fix cylindrical and elliptical cylindrical.
                     // Only moves radially toward or away from centerline, so direction depends on this vs. surface member surface size.
+                    if (!(smSurface is IsmCylinder3D || smSurface is IsmEllipticalCylinder3D) || !(myTrimmedSurface is IsmCylinder3D || myTrimmedSurface is IsmEllipticalCylinder3D))
+                        return;
                     double smCylinderRadius = smSurface is IsmCylinder3D ? (smSurface as IsmCylinder3D).Radius : (smSurface as IsmEllipticalCylinder3D).RAxisRadius;
                     double myCylinderRadius = myTrimmedSurface is IsmCylinder3D ? (myTrimmedSurface as IsmCylinder3D).Radius : (myTrimmedSurface as IsmEllipticalCylinder3D).RAxisRadius;
                     // The difference is signed: with a surface member radius of 5.0 and an opening
