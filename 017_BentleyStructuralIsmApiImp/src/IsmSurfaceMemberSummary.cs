@@ -1272,6 +1272,7 @@ namespace Bentley.Structural.Ism.ApiImp
         private List<IsmPoint2D> ProjectPointsTo2DSpace(IList<IsmPoint3D> controlPoints)
         {
             List<IsmPoint2D> result = new List<IsmPoint2D>();
+            m_transitionPoints.Clear();
 
             // Each point's X is the arc length from angle 0 to the point's angle on the cached
             // ellipse, and Y is its local Z. This needs m_cachedEllipse3D to be set by ProjectTo2D
