@@ -828,8 +828,8 @@ namespace Bentley.Structural.Ism.ApiImp
                 IsmTestResult currentChild = m_children[ii];
                 bool isMatch = pathRegex.IsMatch(currentChild.Path) &&
                                comparisonRegex.IsMatch(currentChild.Comparison) &&
-                               expectedRegex.IsMatch(currentChild.Expected) &&
-                               actualRegex.IsMatch(currentChild.Actual);
+                               expectedRegex.IsMatch(currentChild.Expected ?? "") &&
+                               actualRegex.IsMatch(currentChild.Actual ?? "");
                 if (isMatch)
                 {
                     this.RemoveChild(currentChild);
