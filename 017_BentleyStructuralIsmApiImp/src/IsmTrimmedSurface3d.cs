@@ -166,9 +166,9 @@ namespace Bentley.Structural.Ism.ApiImp
             IsmGeometric.CheckAtElementType(reader, "TrimmedSurface3D");
             reader.ReadStartElement();
             IsmSurface3D surface = (IsmSurface3D) IsmGeometryParser.ParseXml(reader);
-            // Every remaining node is parsed as a curve until EOF, so there must be no trailing
-            // content. A boundary count other than 1 or 2 is rejected by the list constructor.
-            while (!reader.EOF)
+            // Every remaining element is parsed as a curve until the closing tag. A boundary count
+            // other than 1 or 2 is rejected by the list constructor.
+            while (reader.IsStartElement())
             {
                 IsmCurve3D curve = (IsmCurve3D) IsmGeometryParser.ParseXml(reader);
                 curves.Add(curve);
