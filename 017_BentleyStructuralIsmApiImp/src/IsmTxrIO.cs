@@ -226,6 +226,8 @@ namespace Bentley.Structural.Ism.ApiImp
                     settings.CloseInput = false;
                     settings.CheckCharacters = false;
 
+                    try
+                    {
                     using (XmlReader reader = XmlReader.Create(readStream, settings))
                     {
                         reader.ReadStartElement("ECInstances");
@@ -241,9 +243,13 @@ namespace Bentley.Structural.Ism.ApiImp
                             readData.AddInstance(obj);
                         }
                     }
-                    // Must follow the last AddInstance, because the background loop stops waiting
-                    // only once this flag is set.
-                    readData.LastInstanceAdded();
+                    }
+                    finally
+                    {
+                        // Must follow the last AddInstance, because the background loop stops waiting
+                        // only once this flag is set.
+                        readData.LastInstanceAdded();
+                    }
 
                     // Wait for everything to finish up
                     threadRunner.Finish();
