@@ -402,12 +402,11 @@ public class IsmDgnRepository : IsmEcRepository
                     {
                     if (null != postCommitUpdates && postCommitUpdates.HasChanges)
                         {
-                        // The graphics producer is notified with the original change set, not
-                        // postCommitUpdates, so it only ever sees the caller's instances, even
-                        // around the second write.
-                        m_grfxProducer.NotifyCommittingChangeSet(changeSet);
+                        // The graphics producer is notified with postCommitUpdates around the
+                        // second write, so it sees the instances actually being written.
+                        m_grfxProducer.NotifyCommittingChangeSet(postCommitUpdates);
                         DSConnection.UpdateRepository(postCommitUpdates, null, WriteModifiers.None, null, null, null, null, null, false);
-                        m_grfxProducer.NotifyCommittedChangeSet(changeSet);
+                        m_grfxProducer.NotifyCommittedChangeSet(postCommitUpdates);
                         }
                     }
                 }
