@@ -505,7 +505,7 @@ namespace Bentley.Structural.Ism.Editor
             DataColumn column = args.Column;
             DataRow row = args.Row;
             object proposedValue = args.ProposedValue;
-            if (proposedValue == null)
+            if (proposedValue == null || proposedValue == DBNull.Value)
                 proposedValue = "";
 
 

@@ -61,8 +61,8 @@ namespace IsmEditor.Tests
             Application.DoEvents();
         }
 
-        /// <summary>Types a value into a cell of the upper property table.</summary>
-        public void Edit(int row, string property, string value)
+        /// <summary>Types a value into a cell of the upper property table (DBNull.Value: what the grid stores for an emptied cell).</summary>
+        public void Edit(int row, string property, object value)
         {
             DataGridView table = Window.TopPropertyTable;
             table.Rows[row].Cells[table.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == property).Index].Value = value;
@@ -156,6 +156,24 @@ namespace IsmEditor.Tests
                 Assert.All(XDocument.Load(saved).Descendants("Element").Where(e => (bool)e.Attribute("IsGraphic") && !(bool)e.Attribute("Deleted")),
                     e => Assert.NotNull(e.Element("EcInstance")));
                 Assert.DoesNotContain(editor.Messages, m => m.StartsWith("An error occurred"));
+            }
+        }
+
+        [Fact]
+        public void EmptiedCell_ClearsTheProperty()
+        {
+            using (var editor = new EditorSession())
+            {
+                editor.Click("m_newMenuItem");
+                editor.ShowType("CurveMember");
+                editor.Click("m_addObjectMenuItem");
+                editor.Edit(0, "Camber", "1");
+                var member = (IIsmCurveMember)DataManagement.Instance.Model.GetObjects(IsmObjectType.CurveMember).Single();
+                Assert.NotNull(member.Camber);
+
+                editor.Edit(0, "Camber", DBNull.Value);
+                Assert.Null(member.Camber);
+                Assert.DoesNotContain(editor.Messages, m => m.StartsWith("Could not modify"));
             }
         }
 
