@@ -145,8 +145,10 @@ namespace Bentley.Structural.Ism.Engine
             // sees no mismatch and does not refresh again.
             this.ApplyStatusColorTransparency = m_lastApplyStatusColorTransparency = transparency;
 
-            // Requires that ColorCodeComponents has already stored the overrides; while
-            // m_instanceViewOverrides is still null, this loop throws.
+            // Until ColorCodeComponents has stored the overrides there is nothing to refresh; the
+            // transparency kept above is applied when they arrive.
+            if (m_instanceViewOverrides == null)
+                return;
             foreach (DesignSync.Interfaces.InstanceViewOverrides instanceViewOverrides in m_instanceViewOverrides)
             {
                 // Cleared first so that turning transparency off removes an earlier 50 percent
