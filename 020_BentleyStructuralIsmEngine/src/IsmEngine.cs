@@ -115,7 +115,7 @@ namespace Bentley.Structural.Ism.Engine
             if (!s_isInitialized)
             {
                 // Disable behavior in WIP that removes duplicate rows from query results
-                Environment.SetEnvironmentVariable("WIP_RemoveDuplicatesFromQueryResults", "1");
+                Environment.SetEnvironmentVariable("WIP_RemoveDuplicatesFromQueryResults", "0");
 
                 int apiVersion;
 
