@@ -200,9 +200,9 @@ namespace Bentley.Structural.Ism.Engine
                 // end fails with a null reference.
                 string relInstSourceSyncId = relInstance.Source.GetAsString("SyncId");
                 string relInstTargetSyncId = relInstance.Target.GetAsString("SyncId");
-                // For example, source "A" and target "B" give "A|B". Two relationships between the
-                // same pair share one key.
-                return String.Format("{0}|{1}", relInstSourceSyncId, relInstTargetSyncId);
+                // For example, class "R" with source "A" and target "B" gives "R|A|B", so two
+                // relationships of different classes between the same pair keep their own keys.
+                return String.Format("{0}|{1}|{2}", relInstance.ClassDefinition.Name, relInstSourceSyncId, relInstTargetSyncId);
             }
 
             string syncId = instance.GetAsString("SyncId");
