@@ -19,26 +19,25 @@ namespace Bentley.Structural.Ism.Engine
             TreeNode ty = (TreeNode)y;
 
             
-            // Default is ordered before anything it is compared with.
+            // Default is ordered before anything else it is compared with.
             if (tx.Text == "Default")
             {
-                return -1;
+                return ty.Text == "Default" ? 0 : -1;
             }
             if (ty.Text == "Default")
             {
-                return 0;
+                return 1;
             }
             
             // Only top-level nodes or siblings are ordered by text; pairs from different branches
             // compare equal so their relative order is left alone.
             if (tx.Parent == null || tx.Parent.Nodes.Contains(ty))
             {
-                // Equal texts return -1, not 0, so a comparer pair can disagree with itself for
-                // duplicate names.
+                // Equal texts return 0, so duplicate names compare equal.
                 if (string.Compare(tx.Text, ty.Text) > 0)
                     return 1;
                 
-                return -1;
+                return string.Compare(tx.Text, ty.Text) < 0 ? -1 : 0;
             }
 			else // nodes on seperate branches will be equal for the sorting
 			{
