@@ -89,13 +89,13 @@ namespace Bentley.Structural.Ism.Engine.Tasks
                         {
                             IsmLogger.error(ex, "Bad ApplicationId in IsmCustomDataUtilities.GetCustomDataIds()", null);
                             // If the GUID is invalid or unavailable, return an invalid GUID
-                            this.ApplicationId[index] = new Guid("00000000 - 0000 - 0000 - 0000 - 000000000000");
+                            this.ApplicationId[index] = Guid.Empty;
                         }
                     }
                     else
                     {
                         IsmLogger.error("Missing ApplicationId in IsmCustomDataUtilities.GetCustomDataIds()");
-                        this.ApplicationId[index] = new Guid("00000000 - 0000 - 0000 - 0000 - 000000000000");
+                        this.ApplicationId[index] = Guid.Empty;
                     }
 
                     if (!instance["ApplicationName"].IsNull)
