@@ -26,13 +26,15 @@ namespace Bentley.Structural.Ism.GeometryUtils
         /// </summary>
         unsafe void CleanupUnmanagedResources (bool disposing)
             {
-            if (disposing)
+            if (disposing && IntPtr.Zero != m_gpa)
                 {
                 GraphicsPointArray* gpa = (GraphicsPointArray*) m_gpa.ToPointer ();
                 void* startIndices = m_startIndices.ToPointer ();
 
                 ISMGraphicsPointArrayFree (gpa);
                 Freef ((f*) startIndices);
+                m_gpa = IntPtr.Zero;
+                m_startIndices = IntPtr.Zero;
                 }
             }
 
@@ -192,7 +194,7 @@ namespace Bentley.Structural.Ism.GeometryUtils
                 throw new Exception ("Invalid Region Operation - cannot Offset Region with multiple solids.");
                 }
 
-            if (HoleCount(0) > 1)
+            if (HoleCount(0) > 0)
                 {
                 Debug.Assert (false);
                 throw new Exception ("Invalid Region Operation - cannot Offset Region with holes.");
