@@ -8,14 +8,14 @@ internal class Module1 {
     internal static unsafe void AppendValueElement(System.Text.StringBuilder builder, sbyte* startSpaces, sbyte* name, double value1, double value2, double value3) {
         string str = new string(startSpaces);
         string str2 = new string(name);
-        // string.Format uses the current culture, so decimal commas can make values ambiguous with
+        // Values are formatted with the invariant culture, so the decimal point never clashes with
         // the "," separator.
-        builder.Append(string.Format("{0}<{1}>{2}", str, str2, value1));
+        builder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}<{1}>{2}", str, str2, value1));
         if (value2 != double.MaxValue) {
-            builder.Append(string.Format(",{0}", value2));
+            builder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, ",{0}", value2));
         }
         if (value3 != double.MaxValue) {
-            builder.Append(string.Format(",{0}", value3));
+            builder.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, ",{0}", value3));
         }
         builder.Append(string.Format("</{0}>\n", str2));
     }
