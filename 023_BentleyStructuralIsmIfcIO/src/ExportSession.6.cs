@@ -397,12 +397,12 @@ namespace Bentley.Structural.Ism.IfcIO {
             IsmPoint3D startPoint, endPoint;
             // First reflect gridline about the grid R axis if the grid T axis points downwards.
             if (grid.TAxis.Z < 0.0) {
-                // The reflection is done about the global origin, before the grid origin is
-                // subtracted below, so the grid origin itself is not mirrored.
-                var mirroredStartPoint = GetMirroredPointAboutAxis (line.StartPoint, grid.RAxis);
-                var mirroredEndPoint = GetMirroredPointAboutAxis (line.EndPoint, grid.RAxis);
-                startPoint = mirroredStartPoint.Minus(grid.Origin);
-                endPoint = mirroredEndPoint.Minus(grid.Origin);
+                // The grid origin is subtracted first, so the reflection is done about an axis
+                // through the grid origin.
+                var mirroredStartPoint = GetMirroredPointAboutAxis (line.StartPoint.Minus(grid.Origin), grid.RAxis);
+                var mirroredEndPoint = GetMirroredPointAboutAxis (line.EndPoint.Minus(grid.Origin), grid.RAxis);
+                startPoint = mirroredStartPoint;
+                endPoint = mirroredEndPoint;
             }
             else {
                 startPoint = line.StartPoint.Minus(grid.Origin);
@@ -540,14 +540,13 @@ namespace Bentley.Structural.Ism.IfcIO {
         }
 
         private void TransformUnitVectorToSpherical(double x, double y, double z, out double azimuth, out double inclination){
-            // Only the sign and size of y matter on this branch. A unit vector along +Y gives PI
-            // and one along -Y gives -PI, which is not the PI/2 branch that
-            // TransformPointToSpherical uses. Because Atan has no quadrant fix here, vectors with
-            // negative x get the same azimuth as the opposite vector.
+            // A unit vector along +Y gives PI/2 and one along -Y gives -PI/2, as in
+            // TransformPointToSpherical. PI is added when x is negative so that the azimuth lands
+            // in the correct half-plane.
             if (x == 0.0)
-                azimuth = y * System.Math.PI;
+                azimuth = (System.Math.PI / 2.0) * System.Math.Sign(y);
             else
-                azimuth = System.Math.Atan(y / x);
+                azimuth = System.Math.Atan(y / x) + (x < 0.0 ? System.Math.PI : 0.0);
             // z must lie in [-1, 1], otherwise Acos returns NaN, so callers must pass unit
             // vectors.
             inclination = System.Math.Acos(z);
