@@ -717,9 +717,9 @@ namespace Bentley.Structural.Ism.IfcIO
 
             bool senseAgreement = true;
             double Trim1 = arc.StartAngle;
-            // This trim receives the sweep itself rather than StartAngle plus sweep, unlike the 2D
-            // overload, which writes a normalized end angle.
-            double Trim2 = arc.SweepAngle;
+            // This trim receives the normalized end angle, StartAngle plus sweep, as in the 2D
+            // overload.
+            double Trim2 = IsmMath.NormalizeAngle(Trim1 + arc.SweepAngle);
 
             // Create an IfcTrimmedCurve to define an arc with circle trim points
 
