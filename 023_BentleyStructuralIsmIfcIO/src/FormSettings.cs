@@ -147,7 +147,7 @@ namespace Bentley.Structural.Ism.IfcIO {
 
         private double GetDouble(string text) {
             System.Double val;
-            if (System.Double.TryParse(text, out val)) {
+            if (System.Double.TryParse(text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out val)) {
                 return val;
             }
 
@@ -174,7 +174,7 @@ namespace Bentley.Structural.Ism.IfcIO {
             System.Double val;
             // Accepts 0 to 100 percent, so the stored fraction stays between 0 and 1. Cancelling
             // keeps focus in the box until the value is valid.
-            if (!System.Double.TryParse(m_txtTabeSectionGeometryTolerance.Text, out val) || val < 0 || val > 100) {
+            if (!System.Double.TryParse(m_txtTabeSectionGeometryTolerance.Text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out val) || val < 0 || val > 100) {
                 System.Windows.Forms.MessageBox.Show(Bentley.Structural.Ism.IfcIO.Resources.Msg_GeometryToleranceNotValid, Bentley.Structural.Ism.IfcIO.Resources.DialogTitle_OperationSettings, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 e.Cancel = true;
             }
