@@ -48,7 +48,7 @@ namespace Bentley.Structural.Ism.IfcIO
                 var nativeModel = model.GetNative();
 
                 // Write file
-                var ifcWriter = new IfcWriter(Schema, GetIFCSchemaTransformFilePath(IFCVERSION.IFC4), GetIFCSchemaRoseFolderPath());
+                var ifcWriter = new IfcWriter(Schema, GetIFCSchemaTransformFilePath(GetIFCVersion()), GetIFCSchemaRoseFolderPath());
                 int ret = ifcWriter.Write(ifcPath, nativeModel, GetIFCVersion(), Progress, instances);
 
                 // The IFC writer reports success with a return code of zero.
