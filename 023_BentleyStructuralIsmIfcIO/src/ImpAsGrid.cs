@@ -108,7 +108,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
             // Sweep is recomputed as end minus start, so it equals the original sweep because both
             // angles are shifted by the same rotation.
-            ismCustomGridLine.Location = new IsmCircularArc3D(circularArcs.IsmCircularArc3D.Center.Minus(ismCustomGrid.Origin), circularArcs.IsmCircularArc3D.Radius, circularArcs.IsmCircularArc3D.RAxis, circularArcs.IsmCircularArc3D.TAxis, systemStartAngle, systemEndAngle - systemStartAngle);
+            ismCustomGridLine.Location = new IsmCircularArc3D(circularArcs.IsmCircularArc3D.Center.Minus(ismCustomGrid.Origin), circularArcs.IsmCircularArc3D.Radius, ismCustomGrid.RAxis, ismCustomGrid.TAxis, systemStartAngle, systemEndAngle - systemStartAngle);
 
             if (circularArcs.Tag != null)
                 ismCustomGridLine.Name = circularArcs.Tag;
