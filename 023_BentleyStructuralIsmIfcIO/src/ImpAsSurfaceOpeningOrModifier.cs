@@ -130,9 +130,9 @@ namespace Bentley.Structural.Ism.IfcIO
             nicheDepth = 0;
             nicheOffset = 0;
 
-            // When the setting trusts the recess type, recessed uses are imported as openings
-            // without any geometric check.
-            if (Settings.Default.TrustRecessObjectType && (m_featureUse == (IsmFeatureSubtractionUse.ISMSUBUSE_Recessed)))
+            // When the setting trusts the recess type, uses other than a recess (Modifier) are
+            // imported as openings without any geometric check.
+            if (Settings.Default.TrustRecessObjectType && (m_featureUse != (IsmFeatureSubtractionUse.Modifier)))
                 {
                 return ImportAs.Opening;
                 }
