@@ -38,7 +38,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         /// <summary>
         /// Builds walls only for a straight extrusion with an axis. Sloped or twisted extrusions go
-        /// to ImportCustomWall and then still reach CreateWall.
+        /// to ImportCustomWall only.
         /// </summary>
         protected override void CreateObjects (ImpRepresentationItem.ISweptSolidModel solid)
             {
@@ -100,8 +100,9 @@ namespace Bentley.Structural.Ism.IfcIO
             else
                 { // Different top and bottom.
                 // Sloped extrusion; depending on the setting this may add solid or curve-member
-                // objects, and the wall surfaces below are created as well.
+                // objects, and no wall surfaces are created.
                 ImportCustomWall(solid);
+                return;
                 }
             CreateWall(axis, reshape);
             }
@@ -169,9 +170,9 @@ namespace Bentley.Structural.Ism.IfcIO
                 lineDist = Math.Abs(circles[0].Radius - circles[1].Radius);
             else
                 {
-                // The gap is taken as the first ellipse's X radius minus the second's Y radius,
+                // The gap is taken as the first ellipse's X radius minus the second's X radius,
                 // and the line-length checks below compare against this value.
-                lineDist = Math.Abs(ellipses[0].XAxisRadius - ellipses[1].YAxisRadius);
+                lineDist = Math.Abs(ellipses[0].XAxisRadius - ellipses[1].XAxisRadius);
 
                 // Check ellipse foci height is the same for both ellipses:
                 if (Math.Abs(lineDist - ellipses[0].YAxisRadius - ellipses[1].YAxisRadius) > precission)
@@ -240,9 +241,9 @@ namespace Bentley.Structural.Ism.IfcIO
 
         private bool IsSquare(IsmCurve2D perim, double precission)
             {
-            // The profile must have a length of exactly 5 to pass; other lengths are rejected
+            // The profile must have exactly 5 control points to pass; other counts are rejected
             // before any corner is tested.
-            if (perim.Length != 5)
+            if (perim.MappedToXYPlane().ControlPoints().Count != 5)
             return false;
 
             List<IsmPoint3D> cps = perim.MappedToXYPlane().ControlPoints();
