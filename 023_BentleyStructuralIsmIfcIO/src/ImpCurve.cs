@@ -22,6 +22,8 @@ namespace Bentley.Structural.Ism.IfcIO
         {
             var ifcCurve = ReprItem;
             var curve = Get(ifcCurve, forceToClose);
+            if (curve == null)
+                return null;
             // Closing is added here only for single curves; composite curves are closed inside
             // GetCompositeCurve, so a chain is never closed twice. A gap no larger than Precision
             // counts as already closed.
