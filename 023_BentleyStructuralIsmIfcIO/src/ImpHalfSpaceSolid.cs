@@ -29,9 +29,7 @@ namespace Bentley.Structural.Ism.IfcIO
             ImpPlacement spaceLCS = null;
             if (IfcSchema.isa(baseSurface, "IfcPlane"))
             {
-                // A true AgreementFlag flips only the Z component of the plane's Z axis rather
-                // than negating the whole normal. The two agree only when the plane's axis is
-                // aligned with Z.
+                // A true AgreementFlag negates the whole normal of the plane.
                 if (!CreateHalfPlaneSpace(baseSurface, agrFlag == 0 ? false : true, out halfSpace, out spaceLCS))
                     return null;
             }
@@ -57,6 +55,8 @@ namespace Bentley.Structural.Ism.IfcIO
                 halfSpace = new IsmSpaceIntersection3D(halfSpace, boundSpace);
 
             // The result stays in the item's local frame until this point.
+            if (halfSpace == null)
+                return null;
             return halfSpace.InGlobalCoordinates(Placement.LCS);
         }
 
@@ -77,7 +77,7 @@ namespace Bentley.Structural.Ism.IfcIO
             var origin = placement.LCS.Origin;
             var normal = placement.LCS.TAxis;
             if (agreementFlag)
-                normal = new IsmPoint3D(normal.X, normal.Y, -normal.Z);
+                normal = new IsmPoint3D(-normal.X, -normal.Y, -normal.Z);
             ismHalfPlane = new IsmHalfPlaneSpace3D(origin, normal);
             return true;
         }
@@ -102,7 +102,7 @@ namespace Bentley.Structural.Ism.IfcIO
             var surfBound = new IsmPerimeterSurface2D(boundary);
             IsmPoint3D boundingBoxMiddle;
             var halfSize = GetMaxDistance(toCutObject, out boundingBoxMiddle);
-            var middle = Placement.LCS.ToLocalCoordinates(boundingBoxMiddle);
+            var middle = boundingBoxMiddle != null ? Placement.LCS.ToLocalCoordinates(boundingBoxMiddle) : lcs.LCS.Origin;
             // The prism keeps the boundary's XY origin but is centred at the member's mid height,
             // so a depth equal to the member height covers it.
             var originBoundary = new IsmPoint3D(lcs.LCS.Origin.X, lcs.LCS.Origin.Y, middle.Z);
