@@ -156,7 +156,7 @@ namespace Bentley.Structural.Ism.IfcIO
           // <<bottom part>>                                                              
           IsmPoint2D [] pts4 = new IsmPoint2D []
           {
-            new IsmPoint2D (-flgWidth / 2.0 + flgThickness + filletRadius,    -depth / 2.0 + edgeRadius + flgSlopeDim), 
+            new IsmPoint2D (-flgWidth / 2.0 + webThickness + filletRadius,    -depth / 2.0 + edgeRadius + flgSlopeDim), 
             new IsmPoint2D (flgWidth / 2.0 - edgeRadius,                     -depth / 2.0 + edgeRadius), 
           };
           shape.Add (new IsmPolyline2D (pts4, IsmPolylineCreationFlags.None));    // <4 -- 3>
