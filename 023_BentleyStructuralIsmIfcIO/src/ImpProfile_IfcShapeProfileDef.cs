@@ -39,8 +39,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         public void SetHollowCircleDimensions ()
           {
-          // Passes Radius where the solid circle setter elsewhere is given twice the radius.
-          m_section.SetHollowCircleDimensions (m_sessionUnits.Length(m_profileDef["Radius"]), m_sessionUnits.Length(m_profileDef["WallThickness"]));
+          m_section.SetHollowCircleDimensions (2.0 * m_sessionUnits.Length(m_profileDef["Radius"]), m_sessionUnits.Length(m_profileDef["WallThickness"]));
           }
 
         public void SetLShapeDimensions ()
@@ -70,7 +69,7 @@ namespace Bentley.Structural.Ism.IfcIO
 
         public void SetSolidCircleDimensions ()
           {
-          m_section.SetSolidCircleDimensions (m_sessionUnits.Length(m_profileDef["Radius"]));
+          m_section.SetSolidCircleDimensions (2.0 * m_sessionUnits.Length(m_profileDef["Radius"]));
           }
 
         public void SetSolidRectangledimensions ()
