@@ -52,6 +52,7 @@ namespace Bentley.Structural.Ism.IfcIO {
             IsmPlacementSurface baseSurfacePlacement;
             // With no section, the path uses the unshifted profile LCS.
             CreateSweptPath(null, out path, out baseSurfacePlacement);
+            if (path == null) return null;
 
             IsmExtrusionPlacement extrPlacement;
             // The base surface is mapped to the side the extrusion grows from: a base at the top
@@ -60,7 +61,7 @@ namespace Bentley.Structural.Ism.IfcIO {
                 case IsmPlacementSurface.TopSurface3D:
                     extrPlacement = IsmExtrusionPlacement.Bottom;
                     break;
-                case IsmPlacementSurface.BottomSurface2D:
+                case IsmPlacementSurface.BottomSurface3D:
                     extrPlacement = IsmExtrusionPlacement.Top;
                     break;
                 default:
