@@ -126,8 +126,8 @@ namespace Bentley.Structural.Ism.IfcIO
             if (!SelectIfcFileForExport (ref defFilePath))
                 return false;
 
-            // Export errors are logged and swallowed inside, so true means only that the user
-            // chose a path.
+            // Export errors are logged and rethrown inside, so true means the export
+            // completed.
             DgnToIfc (dgnPath, defFilePath);
             createdIfcPath = defFilePath;
             return true;
@@ -186,6 +186,7 @@ namespace Bentley.Structural.Ism.IfcIO
                 catch (Exception exc)
                     {
                     exportSession.Progress.AddLogMessage (null, Resources.Log_FatalException, exc.Message);
+                    throw;
                     }
                 }
             }
