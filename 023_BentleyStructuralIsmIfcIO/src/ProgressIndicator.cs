@@ -129,6 +129,7 @@ namespace Bentley.Structural.Ism.IfcIO
         public void Start()
         {
             FormThread = new Thread(FormThreadProc);
+            FormThread.SetApartmentState(ApartmentState.STA);
             FormThread.Start();
         }
 
