@@ -257,7 +257,6 @@ namespace Bentley.Structural.Ism.SynchronizerUI
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "IsmTaskMenu";
-            this.Click += new System.EventHandler(this.EditTask_Click);
 			this.m_tasksToolStrip.ResumeLayout(false);
 			this.m_tasksToolStrip.PerformLayout();
 			this.ResumeLayout(false);
