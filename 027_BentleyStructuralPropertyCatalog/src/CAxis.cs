@@ -5,7 +5,7 @@ namespace Bentley.Structural.PropertyCatalog.Client {
   public class CAxis {
     /// <summary>
     /// Holds a 4x4 array: rows 0 to 2 are the axis directions u, v, w and row 3 is the origin, with
-    /// the Z of row 3 set to 1.
+    /// column 3 of row 3 set to 1.
     /// </summary>
     private struct STransformationMatrix {
       private readonly double[,] mValues;
@@ -59,9 +59,9 @@ namespace Bentley.Structural.PropertyCatalog.Client {
 
         this.mValues[3, 0] = Origin.X;
         this.mValues[3, 1] = Origin.Y;
-        // The origin's Z is stored as 1, not as Origin.Z, so a translated point has 1 subtracted
+        // The origin's Z is stored as Origin.Z, so a translated point has it subtracted
         // from its Z in MultiplyBy and added back in DivideBy.
-        this.mValues[3, 2] = 1.0;
+        this.mValues[3, 2] = Origin.Z;
         this.mValues[3, 3] = 1.0;
       }
 

@@ -212,4 +212,31 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
             Assert.Equal(5.0, calculator.ys, 6);
         }
     }
+
+    /// <summary>
+    /// The local axes and the bisection root finder that the section calculators rest on.
+    /// </summary>
+    public class AxisAndRootFinderTests
+    {
+        [Fact]
+        public void CAxis_ToLocal_TakesTheOriginZ()
+        {
+            CAxis axis = new CAxis(new Point2D(1, 2, 3));
+
+            Point2D local = axis.ToLocal(new Point2D(1, 2, 5));
+
+            Assert.Equal(new[] { 0.0, 0.0, 2.0 }, new[] { local.X, local.Y, local.Z });
+        }
+
+        [Fact]
+        public void CBisections_Root_AStepLandingOnTheRootIsTheRoot()
+        {
+            CBisections bisections = new CBisections();
+            bisections.onGetFunctionY = x => x - 1;
+
+            double root;
+            Assert.True(bisections.Root(0, 1, 1e-9, 100, out root));
+            Assert.Equal(1.0, root);
+        }
+    }
 }
