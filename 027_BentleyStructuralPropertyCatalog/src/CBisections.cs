@@ -21,8 +21,12 @@ namespace Bentley.Structural.PropertyCatalog.Client {
         Delta = -Delta;
       }
       for (int i = 0; i < MaxIterations; i++) {
-        // A product of exactly zero is not a sign change, so stepping continues even when a sample
-        // hits the root.
+        // A sample that lands exactly on the root is returned at once; otherwise stepping continues
+        // until the sign changes.
+        if (Y1 == 0 || Y2 == 0) {
+          Xf = Y1 == 0 ? X1 : X2;
+          return true;
+        } //End if
         if (Y1 * Y2 < 0) {
           break;
         } //End if
