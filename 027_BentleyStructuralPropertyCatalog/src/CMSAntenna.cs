@@ -401,7 +401,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     SpcKindOfQuantity k = null;
                     CatalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue(m.KindOfQuantity, out k);
                     //get the allowed unit for the property based on the kind of quantity and the client unit system
-                    string tempUnit = k.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
+                    string tempUnit = k == null ? null : k.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
                     if (string.IsNullOrEmpty(tempUnit))
                     {
                         tempUnit = p.NativeUnit;
