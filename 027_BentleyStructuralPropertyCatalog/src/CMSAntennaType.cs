@@ -141,6 +141,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 {
                     SpcTablePropertyType tType = null;
                     _masterTblPropertyTypeList.TryGetValue(spTP.Type.ID, out tType);
+                    if (tType == null)
+                        continue;
 
                     SpcTableProperty tProp = new SpcTableProperty(_catalogManager, spTP.ID, tType);
                     tProp.Description = spTP.Description;
@@ -564,13 +566,13 @@ namespace Bentley.Structural.PropertyCatalog.Client
             // This lies outside the try block. The row must have an Obsolete column, or the
             // DataRow indexer throws, and its text must read as "True" or "False", or
             // Convert.ToBoolean throws.
-            if (dr["Obsolete"] != null)
+            if (!dr.IsNull("Obsolete"))
             {
                 section.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
             }
 
             // The same rule applies to the Published column.
-            if (dr["Published"] != null)
+            if (!dr.IsNull("Published"))
             {
                 section.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
             }
