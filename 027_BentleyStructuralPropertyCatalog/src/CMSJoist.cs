@@ -260,10 +260,10 @@ namespace Bentley.Structural.PropertyCatalog.Client {
         SpcProperty P1 = _properties.AddProperty(localConvention, p, unitSystem);
         if (this.CatalogManager.ClientInfo.IsFixedUnitMode()) {
           SpcKindOfQuantity koq = null;
-          // koq is used without a null check, so a kind of quantity that is missing from the unit
-          // system will throw.
+          // A kind of quantity that is missing from the unit system leaves koq null, and the
+          // native unit is used.
           CatalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue(P1.KindOfQuantity, out koq);
-          string koqUnitID = koq.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
+          string koqUnitID = koq == null ? null : koq.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
           // Falls back to the native unit when no unit can be built from the client units.
           if (string.IsNullOrEmpty(koqUnitID)) {
             koqUnitID = p.NativeUnit;
@@ -288,6 +288,10 @@ namespace Bentley.Structural.PropertyCatalog.Client {
       // First, re-generates the joist geometry if necessary.
       if (_bGeometryIsDirty) {
         this.GenerateGeometryInternal();
+      }
+      // Then, recalculates the joist properties if necessary.
+      if (_bJoistPropertyIsDirty) {
+        this.CalculateJoistPropertiesInternal();
       }
     }
 
