@@ -144,6 +144,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
+                IfReqUpdateFromServer();
+
                 return _isPublished;
             }
         }
