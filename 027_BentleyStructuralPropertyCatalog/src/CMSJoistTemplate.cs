@@ -407,9 +407,6 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                // The flag is forced on, so every read does a full server refresh whenever
-                // DetailTemplateReceiver is set. That refresh also re-adds all properties.
-                _bNeedUpdateFromServer = true;
                 IfReqUpdateFromServer();
 
                 return _codeBehind;
