@@ -159,9 +159,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 foreach (SCSTableProperty tableProperty in serverData.Properties.InnerCollection.Values)
                 {
                     SpcTablePropertyType tablePropType = null;
-                    // An unknown type ID leaves tablePropType null, and that null is passed into
-                    // the new table property.
+                    // An unknown type ID leaves tablePropType null, and such a property is skipped.
                     _masterTblPropertyTypeList.TryGetValue(tableProperty.Type.ID, out tablePropType);
+                    if (tablePropType == null)
+                        continue;
                     SpcTableProperty temp = new SpcTableProperty(_catalogManager, tableProperty.ID, tablePropType);
                     temp.Description = tableProperty.Description;
                     temp.DisplayName = tableProperty.DisplayName;
@@ -659,15 +660,15 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 }
             }
 
-            // The DataRow indexer never yields null, so these branches always run. The columns
-            // must exist and hold text that parses as "True" or "False" (any case). An empty or
-            // missing value throws out of the method after StartInput and before EndInput.
-            if (dr["Obsolete"] != null)
+            // The columns must exist, and a value that is not DBNull must parse as "True" or
+            // "False" (any case), or it throws out of the method after StartInput and before
+            // EndInput.
+            if (!dr.IsNull("Obsolete"))
             {
                 girder.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
             }
 
-            if (dr["Published"] != null)
+            if (!dr.IsNull("Published"))
             {
                 girder.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
             }
@@ -793,14 +794,14 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 }
             }
 
-            // The columns must exist and hold "True" or "False" text. An empty or DBNull value
-            // throws out of the method after StartInput and before EndInput.
-            if (dr["Obsolete"] != null)
+            // The columns must exist, and a value that is not DBNull must hold "True" or "False"
+            // text, or it throws out of the method after StartInput and before EndInput.
+            if (!dr.IsNull("Obsolete"))
             {
                 joist.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
             }
 
-            if (dr["Published"] != null)
+            if (!dr.IsNull("Published"))
             {
                 joist.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
             }
@@ -917,12 +918,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
             }
 
             // Obsolete and Publish flag
-            if (drJoined["Obsolete"] != null)
+            if (!drJoined.IsNull("Obsolete"))
             {
                 joist.IsObsolete = Convert.ToBoolean(drJoined["Obsolete"].ToString());
             }
 
-            if (drJoined["Published"] != null)
+            if (!drJoined.IsNull("Published"))
             {
                 joist.IsPublished = Convert.ToBoolean(drJoined["Published"].ToString());
             }
@@ -962,12 +963,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             {
                 String strFilter;
 
-                // LIKE with '%' on both sides matches substrings, so adding "10K1" is refused when
-                // "10K12" is already stored. Single quotes are doubled to escape them in the
-                // filter expression. '*' and '%' inside the designation still act as wildcards. A
-                // null designation gives '%%', which matches every row, so any existing row blocks
-                // it.
-                strFilter = "Designation like '%" + (section["Designation"].SValue ?? "").Replace("'", "''") + "%'";
+                // An exact comparison, so adding "10K1" is not refused when only "10K12" is
+                // stored. Single quotes are doubled to escape them in the filter expression. A
+                // null designation gives '', which matches only an empty stored designation.
+                strFilter = "Designation = '" + (section["Designation"].SValue ?? "").Replace("'", "''") + "'";
                 rows = _NonPersistentSectionTable.Select(strFilter);
 
                 if (rows.Length > 0)
@@ -982,22 +981,20 @@ namespace Bentley.Structural.PropertyCatalog.Client
             {
                 if (property.IsInput || property.ID == "Designation")
                 {
-                    // Only properties whose type text equals "System.String" or "System.Double"
-                    // are copied; any other input property leaves its cell empty.
-                    if (String.Compare(property.PropertyType.ToString(), typeof(String).ToString(), false, CultureInfo.InvariantCulture) == 0)
+                    // Only properties whose type maps to String or Double are copied; any other
+                    // input property leaves its cell empty.
+                    if (SpcProperty.GetSystemType(property.PropertyType.ToString()) == typeof(String))
                     {
-                        // Cells are addressed by property ID, but the columns were created under
-                        // DBID. The two must be equal for every input property or this indexer
-                        // throws.
-                        dr[property.ID] = section[property.ID].SValue;
+                        // Cells are addressed by DBID, the name the columns were created under.
+                        dr[property.DBID] = section[property.ID].SValue;
                     }
-                    else if (String.Compare(property.PropertyType.ToString(), typeof(Double).ToString(), false, CultureInfo.InvariantCulture) == 0)
+                    else if (SpcProperty.GetSystemType(property.PropertyType.ToString()) == typeof(Double))
                     {
                         String strValue = section[property.ID].SValue;
                         // Parsed with the invariant culture, so "1.5" works and "1,5" throws. That
                         // exception is not caught, and it escapes before the row is added, leaving
                         // the table unchanged.
-                        dr[property.ID] = Convert.ToDouble(strValue, CultureInfo.InvariantCulture);
+                        dr[property.DBID] = Convert.ToDouble(strValue, CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -1139,11 +1136,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
         }
 
         /// <summary>
-        /// Reads the field directly, so a server-supplied pattern is in effect only after another
-        /// member has triggered the lazy update.
+        /// Triggers the lazy update first, so a server-supplied pattern is in effect.
         /// </summary>
         public bool CheckDesignation(string strDesignation)
         {
+            IfReqUpdateFromServer();
             bool bRlt = false;
 
             RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
@@ -1171,7 +1168,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
         /// <summary>
         /// Triggers the server update only while no detail table has been added. If the update
-        /// supplies none, the dictionary is still null below. Returns the first entry whose
+        /// supplies none, null is returned. Returns the first entry whose
         /// condition is exactly equal, or null when none is.
         /// </summary>
         public CMSDetailTableInfo FindDetailTableInfo(string sCondition)
@@ -1179,6 +1176,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             if (_detailTableInfo == null)
             {
                 this.IfReqUpdateFromServer();
+            }
+            if (_detailTableInfo == null)
+            {
+                return null;
             }
             CMSDetailTableInfo tableInfo = _detailTableInfo.Values.Where((CMSDetailTableInfo tInfo) => {
                     return tInfo.Condition == sCondition; }
