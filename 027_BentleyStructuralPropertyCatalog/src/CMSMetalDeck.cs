@@ -489,7 +489,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     SpcKindOfQuantity kq = null;
                     CatalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue(pr.KindOfQuantity, out kq);
 
-                    string unitID = kq.CreateUnitID(
+                    string unitID = kq == null ? null : kq.CreateUnitID(
                                         CatalogManager.ClientInfo.LengthUnit,
                                         CatalogManager.ClientInfo.ForceUnit,
                                         CatalogManager.ClientInfo.TimeUnit,
