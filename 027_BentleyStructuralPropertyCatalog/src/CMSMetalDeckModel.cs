@@ -223,12 +223,22 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// </summary>
         public void Clear()
         {
-            // Unlike ClearGeometry, this does not flag the parent as dirty. It also leaves the
-            // extents and dimension lines as they were.
+            // Like ClearGeometry, this flags the parent as dirty. It also resets the extents and
+            // dimension lines.
             this._partStore.Clear();
             this._highResBoundaryLines.Clear();
             this._highResBoundary.Clear();
             _bGeomCreated = false;
+            if (_dimensionLines != null)
+            {
+                _dimensionLines.Clear();
+            }
+            MaxX = MaxY = MinX = MinY = 0;
+            if (this._parent != null)
+            {
+                this._parent.GeometryIsDirty = true;
+                this._parent.MetalDeckPropertyIsDirty = true;
+            }
         }
 
         internal void ClearGeometry()
@@ -298,6 +308,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     _highResBoundaryLines.Add(newPtsSet);
                 }
                 _highResBoundary.Clear();
+                if (_dimensionLines != null)
+                {
+                    _dimensionLines.Clear();
+                }
                 // The extents are reset and gathered again from the same parts, so the result
                 // matches the first pass.
                 MaxX = MaxY = Double.MinValue;
