@@ -339,10 +339,6 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                // The update flag is forced on here, so every read re-fetches the whole template
-                // from the server whenever TemplateReceiver is set. That also re-adds the
-                // properties and locks them again.
-                _bNeedUpdateFromServer = true;
                 IfReqUpdateFromServer();
 
                 return _codeBehind;
@@ -652,8 +648,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 foreach (Bentley.Structural.PropertyCatalog.Client.ServiceContract.SCSProperty pt
                             in serverTemplate.Properties.InnerCollection.Values)
                 {
-                    // Properties are added, never cleared. Repeat pulls, such as every CodeBehind
-                    // read, depend on how AddProperty handles an ID that is already present.
+                    // Properties are added, never cleared. A repeat pull depends on how
+                    // AddProperty handles an ID that is already present.
                     _properties.AddProperty(spcLocalConventionDef, SpcCatalogManager.ConvertServerPropertyToClient(pt, _catalogManager.ClientInfo.UnitSystem),
                                             _catalogManager.ClientInfo.UnitSystem);
                 }
@@ -673,8 +669,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
             if (defValue != null && String.Empty != defValue) 
             {
                 string strDefValue = defValue;
-                // "NaN" becomes an empty initializer, which leaves the generated source unable to
-                // compile.
+                // "NaN" becomes an empty value; a double field then gets System.Double.NaN as its
+                // initializer.
                 if (String.IsNullOrEmpty(defValue) || String.Compare(defValue, "NaN", false, System.Globalization.CultureInfo.InvariantCulture) == 0)
                     strDefValue = string.Empty;
 
@@ -683,9 +679,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 switch (t.ToString())
                 {
                     case "System.Double":
-                        sb.AppendFormat("public {0} {1} = {2};", t.ToString(), name, strDefValue);
+                        sb.AppendFormat("public {0} {1} = {2};", t.ToString(), name, String.IsNullOrEmpty(strDefValue) ? "System.Double.NaN" : strDefValue);
                         break;
-                    case "System.Int":
+                    case "System.Int32":
                         sb.AppendFormat("public {0} {1} = {2};", t.ToString(), name, strDefValue);
                         break;
                     case "System.String":
