@@ -122,9 +122,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 foreach (Bentley.Structural.PropertyCatalog.Client.ServiceContract.SCSTableProperty pt in serverType.Properties.InnerCollection.Values)
                 {
                     SpcTablePropertyType ptType = null;
-                    // An unknown type ID leaves ptType null. tableProp.Type.ID on the next use
-                    // then throws.
+                    // An unknown type ID leaves ptType null, and such a property is skipped.
                     m_MasterTblPropertyTypeList.TryGetValue(pt.Type.ID, out ptType); 
+                    if (ptType == null)
+                        continue;
                     SpcTableProperty tableProp = new SpcTableProperty(_catalogManager, pt.ID, ptType);
                     tableProp.Description = pt.Description;
                     tableProp.DisplayName = pt.DisplayName;
@@ -341,9 +342,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                     if (prop.PropertyType == SpcPropertyType.SCDouble)
                     {
-                        // Reads the column again outside the try block, so a missing or DBNull
-                        // column throws here even though the string read above was guarded.
-                        fProp.DNativeData = Convert.ToDouble(dr[prop.DBID],CultureInfo.InvariantCulture);
+                        // Reads the column again outside the try block, so a missing column throws
+                        // here even though the string read above was guarded. A DBNull value
+                        // leaves the double unset.
+                        if (!dr.IsNull(prop.DBID))
+                            fProp.DNativeData = Convert.ToDouble(dr[prop.DBID],CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -352,9 +355,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 }
             }
             // Update stautus
-            if (dr["Obsolete"] != null)
+            if (dr["Obsolete"] != null && dr["Obsolete"] != DBNull.Value)
                 pMetalDeck.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
-            if (dr["Published"] != null)
+            if (dr["Published"] != null && dr["Published"] != DBNull.Value)
                 pMetalDeck.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
 
             pMetalDeck.EndInput();
