@@ -549,7 +549,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
           SpcKindOfQuantity kindOfQTy = null;
           CatalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue(pp.KindOfQuantity, out kindOfQTy);
-          string sUnitID = kindOfQTy.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
+          string sUnitID = kindOfQTy == null ? null : kindOfQTy.CreateUnitID(CatalogManager.ClientInfo.LengthUnit, CatalogManager.ClientInfo.ForceUnit, CatalogManager.ClientInfo.TimeUnit, CatalogManager.ClientInfo.TemperatureUnit, CatalogManager.ClientInfo.AngleUnit);
           if (string.IsNullOrEmpty(sUnitID))
             sUnitID = p.NativeUnit;
           pp.InputUnit = sUnitID;
@@ -1079,6 +1079,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         return;
       }
 
+      CalculateAlphaAndPrincipalMomentOfInertia();
+
       bool bLockOnChangeNotifications = LockOnChangeNotifications;
       LockOnChangeNotifications = true;
 
@@ -1420,7 +1422,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
       SpcProperty pST = null;
       if (!_properties.TryGetValue("ST", out pST)) pST = null;
-      if (pST != null)
+      if (pST != null && pST.DNativeData == null)
       {
         _catalogManager.ClientInfo.UnitSystem.KindOfQuantities.TryGetValue("MomentOfInertia", out kindOfQuantity);
         string sUnitID3 = kindOfQuantity.CreateUnitID(_modelProfileDetailing.LengthUnit);
@@ -1726,8 +1728,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
         _bPlasticNutralAxisAndRelatedPropertiesCalculated = true;
         return;
       }
-      // The X/Y plastic values that are copied into U/V are resolved first.
+      // The X/Y plastic values that are copied into U/V are resolved first, and so is ALPHA.
       CalculatePlasticMomentsXY();
+      CalculateAlphaAndPrincipalMomentOfInertia();
       if (_bPlasticNutralAxisAndRelatedPropertiesCalculated)
         return;
 
@@ -1738,13 +1741,17 @@ namespace Bentley.Structural.PropertyCatalog.Client
          && _properties["ZU"].DNativeData != null && _properties["ZV"].DNativeData != null)
       {
         _bPlasticNutralAxisAndRelatedPropertiesCalculated = true;
+        LockOnChangeNotifications = bLockOnChangeNotifications;
         return;
       }
 
       //Convert angle to rad and sin(alpha) , cos(alpha)
       double? alpha = _properties["ALPHA"].ConvertTo("rad");
       if (alpha == null)
+      {
+        LockOnChangeNotifications = bLockOnChangeNotifications;
         return;
+      }
       double sinAlpha = Math.Sin((double)alpha);
       double cosAlpha = Math.Cos((double)alpha);
 
