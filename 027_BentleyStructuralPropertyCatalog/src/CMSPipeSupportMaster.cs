@@ -59,9 +59,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
         public bool EditPrismaticPipeSupport(string tmpName, CMSPipeSupport oldPipeSupport, CMSPipeSupport newPipeSupport)
         {
-            if (!_PrismaticPipeSupports.Contains(oldPipeSupport))
+            if (_PrismaticPipeSupports.Contains(oldPipeSupport))
             {
-                oldPipeSupport = newPipeSupport;
+                _PrismaticPipeSupports[_PrismaticPipeSupports.IndexOf(oldPipeSupport)] = newPipeSupport;
                 return true;
             }
             return false;
