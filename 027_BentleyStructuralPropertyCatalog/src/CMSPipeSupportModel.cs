@@ -831,7 +831,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                         
                         // Unlike the non-segmented branch, Polygonal is created from points here.
                         // Region types not listed here leave OuterBoundary null, and the
-                        // ShiftOrigin call below would then fail.
+                        // calls below would then fail.
                         if (ps.RegionType == SpcClosedRegionType.Polygonal)
                         {
                             bndryX.OuterBoundary = new SpcClosedRegion(
@@ -884,6 +884,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
                             bndryCoarse.OuterBoundary.Center.Y = ps.Center.Y;                	
                             bndryCoarse.OuterBoundary.A = ps.A;
                             bndryCoarse.OuterBoundary.B = ps.B;
+                        }
+
+                        if (ps.RegionType != SpcClosedRegionType.Polygonal)
+                        {
+                            bndryX.OuterBoundary.Create(ps.HiResBoundaryPoints);
+                            bndryCoarse.OuterBoundary.Create(ps.VeryHighResBoundaryPoints);
                         }
 
                         //shift towards the centroid position
@@ -1039,16 +1045,17 @@ namespace Bentley.Structural.PropertyCatalog.Client
      
                 if (gen.GenerateMesh())
                 {
-                    // Nodes and triangles are appended with no index offset. Triangle indices from
-                    // a later boundary therefore do not point at that boundary's own nodes in
-                    // MeshNodes.
+                    // Nodes and triangles are appended, and triangle indices are offset by the
+                    // number of nodes already stored so they point at this boundary's own nodes
+                    // in MeshNodes.
+                    int nodeOffset = _meshPoints.Count;
                     for (int i = 0; i < gen.PointsCount; i++)
                     {
                         _meshPoints.Add(new Point2D(gen.Points[i].X, gen.Points[i].Y));
                     }
                     for (int i = 0; i < gen.TringlesCount; i++)
                     {
-                        _meshElements.Add(new SpcElement2D(gen.Tringles[i].A, gen.Tringles[i].B,gen.Tringles[i].C,-1));
+                        _meshElements.Add(new SpcElement2D(gen.Tringles[i].A + nodeOffset, gen.Tringles[i].B + nodeOffset,gen.Tringles[i].C + nodeOffset,-1));
                     }
 
                     bRes = true;
