@@ -46,6 +46,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         private double _Mu = 0.3;
         private List<SpcConstructionPoint> _ConstructionBoundary = new List<SpcConstructionPoint>();
         private Dictionary<string, CMSPipeSupportPart> _openings = new Dictionary<string, CMSPipeSupportPart>();
+        private List<string> _generatedOpeningIds = new List<string>();
         //--------------- Dimeansion line implementation block -------------------
         private List<SpcDimensionLine> _dimensionLines = null;
         //-------------------------------------------------------------------------
@@ -317,7 +318,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                if (_area.HasValue && _area.Value == 0.0F)
+                if (!_area.HasValue)
                 {
                     CalculateAreaAndCentroied();
                 }
@@ -355,7 +356,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                if (this._segments.Count > 0) return null;
+                if (this._segments.Count == 0) return null;
                 else return this._segments;
             }
         }
@@ -364,7 +365,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                if (this._segmentNodes.Count > 0) return null;
+                if (this._segmentNodes.Count == 0) return null;
                 else return this._segmentNodes;
             }
         }
@@ -746,7 +747,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 // Nodes are collected first, because the loop below adds to _segmentNodes while it
                 // runs.
                 if (node.StartedBranch.Count == 0 && node.EndedBranch.Count == 0
-                    && node.StartedSegment != null && node.EndedSegment != null && node.RootRadious > 0)
+                    && node.StartedSegment != null && node.EndedSegment != null && node.RootRadious > 0
+                    && node.EndedSegment.EndPoint == node)
                 {
                     bufferSegmentNodes.Add(node);
                 }
@@ -810,7 +812,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                         }
                         else
                         {
-                            SpcSegment segment = new SpcSegment(segmentEnded.EndPoint, nd, segmentEnded.Thickness + ((ctr1 + 1) * thicknessStep));
+                            SpcSegment segment = new SpcSegment(segmentEnded.EndPoint, nd, segmentEnded.Thickness + thicknessStep);
                             ln = segments.AddAfter(ln, segment);
                             segmentEnded = segment;
                             segmentStarted.StartPoint = nd;
@@ -1094,6 +1096,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             base.minX = base.minY = double.MaxValue;
 
             regionPoints.Clear();
+            RemoveGeneratedOpenings();
 
             CreateExtraSegments();
             SpcPointList points = new SpcPointList();
@@ -1179,6 +1182,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                         }
                         _openings.Add(opening.ID, opening);
+                        _generatedOpeningIds.Add(opening.ID);
                     }
                 }
             }
@@ -1194,6 +1198,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             base.maxX = base.maxY = double.MinValue;
             base.minX = base.minY = double.MaxValue;
             regionPoints.Clear();
+            RemoveGeneratedOpenings();
             CreateExtraSegments();
             SpcPointList pointsA = new SpcPointList(); SpcPointList pointsB = new SpcPointList();
             bool AGreaterThanB = false;
@@ -1312,11 +1317,19 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                     }
                     _openings.Add(opening.ID, opening);
+                    _generatedOpeningIds.Add(opening.ID);
                 }
 
 
             }
             regionPoints.AddRange(points);
+        }
+
+        private void RemoveGeneratedOpenings()
+        {
+            foreach (string id in _generatedOpeningIds)
+                _openings.Remove(id);
+            _generatedOpeningIds.Clear();
         }
 
         private void CreatePolygonRegionBoundary()
@@ -1414,12 +1427,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                             if (i == (opening.Points.Count - 1))
                             {
-                                _area += ((opening.Points[i].X * opening.Points[0].Y) - (opening.Points[0].X * opening.Points[i].Y));
+                                _area += 0.5 * ((opening.Points[i].X * opening.Points[0].Y) - (opening.Points[0].X * opening.Points[i].Y));
                                 internalPerimeter += Math.Sqrt((opening.Points[0].X - opening.Points[i].X) * (opening.Points[0].X - opening.Points[i].X) + (opening.Points[0].Y - opening.Points[i].Y) * (opening.Points[0].Y - opening.Points[i].Y));
                             }
                             else
                             {
-                                _area = ((opening.Points[i].X * opening.Points[i + 1].Y) - ((opening.Points[i + 1].X * opening.Points[i].Y)));
+                                _area += 0.5 * ((opening.Points[i].X * opening.Points[i + 1].Y) - ((opening.Points[i + 1].X * opening.Points[i].Y)));
                                 internalPerimeter += Math.Sqrt((opening.Points[i + 1].X - opening.Points[i].X) * (opening.Points[i + 1].X - opening.Points[i].X) + (opening.Points[i + 1].Y - opening.Points[i].Y) * (opening.Points[i + 1].Y - opening.Points[i].Y));
                             }
                         }
@@ -2038,10 +2051,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 {
                     Point2D A = segMent.EndPoint.Coordinate.GetMinus(segMent.StartPoint.Coordinate);
                     // h is the distance from the origin to the segment's line, so h*L/2 is the
-                    // area of the triangle from the origin to the segment. Summed, these give the
-                    // enclosed area of the cell.
+                    // signed area of the triangle from the origin to the segment. Summed, these give
+                    // the enclosed area of the cell.
                     double h = (segMent.StartPoint.Coordinate.X * A.Y - segMent.StartPoint.Coordinate.Y * A.X) / A.Length();
-                    aArea += Math.Abs(h * A.Length() / 2);
+                    aArea += h * A.Length() / 2;
                     sum += segMent.Length / segMent.Thickness;
                     maxThickness = Math.Min(maxThickness, segMent.Thickness);
                 }
@@ -2053,6 +2066,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
             }
 
+            aArea = Math.Abs(aArea);
             mTormod = 0.0;
 
             if (sum > MathEx.ZERO)
