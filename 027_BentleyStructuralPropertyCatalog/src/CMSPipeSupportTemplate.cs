@@ -735,10 +735,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 {
                     case "System.Double":
                         {
-                            strBuilder.AppendFormat("public {0} {1} = {2};", t.ToString(), name, strDefVal);
+                            strBuilder.AppendFormat("public {0} {1} = {2};", t.ToString(), name, string.IsNullOrEmpty(strDefVal) ? "System.Double.NaN" : strDefVal);
                             break;
                         }
-                    case "System.Int":
+                    case "System.Int32":
                         {
                             strBuilder.AppendFormat("public {0} {1} = {2};", t.ToString(), name, strDefVal);
                             break;
