@@ -144,6 +144,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     {
                         SpcTablePropertyType masterTblPropType = null;
                         _masterTblPropertyTypeList.TryGetValue(serverProp.Type.ID, out masterTblPropType);
+                        if (masterTblPropType == null)
+                            continue;
                         //create table property
                         SpcTableProperty tblProp = new SpcTableProperty(_catalogManager, serverProp.ID, masterTblPropType);
                         tblProp.Description = serverProp.Description;
@@ -552,12 +554,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     }                    
                 }
                 //Check if the Pipe Support is Obsolete
-                if (dr["Obsolete"] != null)
+                if (dr["Obsolete"] != null && !string.IsNullOrEmpty(dr["Obsolete"].ToString()))
                 {
                     pipeSR.IsObsolete = System.Convert.ToBoolean(dr["Obsolete"].ToString());
                 }
                 //Check if the Pipe Support is Published
-                if (dr["Published"] != null)
+                if (dr["Published"] != null && !string.IsNullOrEmpty(dr["Published"].ToString()))
                 {
                     pipeSR.IsPublished = System.Convert.ToBoolean(dr["Published"].ToString());
                 }
@@ -611,11 +613,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             else
             {
                 //check for duplicate records insert
-                DataRow[] drsNPPS = _NonPersistentPipeSupportTable.Select("Designation like '%" + EscapeLikeValue(pipeSupport["Designation"].SValue) + "%'");
+                DataRow[] drsNPPS = _NonPersistentPipeSupportTable.Select("Designation like '" + EscapeLikeValue(pipeSupport["Designation"].SValue) + "'");
 
-                // The LIKE test matches anywhere in the designation. Adding "A1" is refused while
-                // "A12" is stored, and the return is then 1 and no row is added. On a successful
-                // add the return is 0.
+                // The test matches the whole designation. When it is already stored the return is
+                // 1 and no row is added. On a successful add the return is 0.
                 if (drsNPPS.Length > 0)
                 {
                     return 1;
@@ -629,16 +630,16 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 {
                     // Values are written only for the two type names matched here. Any other
                     // column in the row stays DBNull.
-                    if (string.Compare(typeof(string).ToString(), prop.PropertyType.ToString(), false, System.Globalization.CultureInfo.InvariantCulture) == 0)
+                    if (SpcProperty.GetSystemType(prop.PropertyType.ToString()) == typeof(string))
                     {
-                        newRow[prop.ID] = pipeSupport[prop.ID].SValue;
+                        newRow[prop.DBID] = pipeSupport[prop.ID].SValue;
                     }
-                    else if (string.Compare(typeof(double).ToString(), prop.PropertyType.ToString(), false, System.Globalization.CultureInfo.InvariantCulture) == 0)
+                    else if (SpcProperty.GetSystemType(prop.PropertyType.ToString()) == typeof(double))
                     {
                         string strVal = pipeSupport[prop.ID].SValue;
                         // Invariant culture means "2.5" parses the same on every machine. A value
                         // that is not numeric throws before the row is added.
-                        newRow[prop.ID] = System.Convert.ToDouble(strVal, System.Globalization.CultureInfo.InvariantCulture);
+                        newRow[prop.DBID] = System.Convert.ToDouble(strVal, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -812,6 +813,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         public bool CheckDesignation(string strDesignation)
         {
             bool bDesValid = false;
+            IfReqUpdateFromServer();
             Regex rexPS = new Regex(_strDesignationPattern, RegexOptions.IgnoreCase);
             bDesValid = rexPS.IsMatch(strDesignation);
             return bDesValid;
