@@ -47,13 +47,13 @@ namespace Bentley.Structural.PropertyCatalog.Client {
         Count2 = SubSegments.Count;
         foreach (SpcSegment Segment in mSegments) {
           if (SubSegments.IndexOf(Segment) == -1) {
-            // Both ends of every segment not yet collected are added, which pulls in every segment
-            // on the first pass whatever its connectivity.
-            if (SubPoints.IndexOf(Segment.StartPoint) == -1) {
+            // A missing end of a segment not yet collected is added only when its other end is
+            // already collected.
+            if ((SubPoints.IndexOf(Segment.StartPoint) == -1) && (SubPoints.IndexOf(Segment.EndPoint) >= 0)) {
               SubPoints.Add(Segment.StartPoint);
             }
 
-            if (SubPoints.IndexOf(Segment.EndPoint) == -1) {
+            if ((SubPoints.IndexOf(Segment.EndPoint) == -1) && (SubPoints.IndexOf(Segment.StartPoint) >= 0)) {
               SubPoints.Add(Segment.EndPoint);
             }
 
@@ -133,6 +133,12 @@ namespace Bentley.Structural.PropertyCatalog.Client {
 
       } catch (Exception E) {
         string Message = E.Message;
+        foreach (SpcSegmentNode Point in SubPoints) {
+          int k = _segmentNodes.IndexOf(Point);
+          if ((k >= 0) && (mw[k] == null)) {
+            mw[k] = 0;
+          }
+        }
       }
     }
 
