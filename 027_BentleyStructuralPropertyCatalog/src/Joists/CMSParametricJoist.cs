@@ -134,13 +134,13 @@ namespace Bentley.Structural.PropertyCatalog.Client.Joists
          */
         internal override bool GenerateGeometryInternal()
         {
+            bool bOldLockNotifications = LockOnChangeNotifications;
             try
             {
                 // Does nothing while input is open or nothing has changed. Notification locking is
-                // then saved and restored on every return path except an exception.
+                // then saved and restored on every return path.
                 if (!_bGeometryIsDirty || IsInInputMode()) return true;
                 // Check  if noifications are locked
-                bool bOldLockNotifications;
                 bOldLockNotifications = LockOnChangeNotifications;
                 LockOnChangeNotifications = true;
 
@@ -227,6 +227,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.Joists
                 string message = exc.Message;
                 Trace.WriteLine("Geometry Generation Failure ----------------");
                 System.Diagnostics.Trace.WriteLine(message);
+                LockOnChangeNotifications = bOldLockNotifications;
                 return false;
             }
         }
