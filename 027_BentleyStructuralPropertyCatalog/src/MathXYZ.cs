@@ -191,6 +191,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 else
                     L2 = Polygon[i + 1];
 
+                if (Point.DistanceToPoint(L1) <= Tolerance)
+                    return true;
+
                 if (MathXYZ.PointWithinCylinder(Point, L1, L2, Tolerance))
                     return true;
             }
@@ -305,9 +308,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
             if (Points.Length < 3)
                 return false;                        
             
-            // The null case is not checked here, so a collinear or non-planar set throws when Axis
-            // is used.
+            // A collinear or non-planar set gives no axis and cannot be offset.
             CAxis Axis = AxisBuilder.Create(Points, Tolerance, false);
+
+            if (Axis == null)
+                return false;
 
             // Normalized is the polygon normal in global coordinates. It is used to build a
             // per-edge frame whose local Z points away from the edge within the plane.
@@ -544,6 +549,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                 if (CAxis != null)
                 {
+                    Point2D CrossValue = PointB.GetMinus(PointA).CrossBy(PointC.GetMinus(PointB));
+
                     PointB = CAxis.ToLocal(PointB);
                     PointA = CAxis.ToLocal(PointA);
                     PointC = CAxis.ToLocal(PointC);
@@ -551,7 +558,6 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     // The signed area gives the winding, so a turn opposite to the winding is
                     // non-convex. It is recomputed on every iteration, which costs O(n²).
                     double dArea = Area(Points);
-                    Point2D CrossValue = PointA.GetMinus(PointB).CrossBy(PointC.GetMinus(PointB));
 
                     if ((CrossValue.Z < 0.0 && dArea > 0.0) ||
                         (CrossValue.Z > 0.0 && dArea < 0.0))
