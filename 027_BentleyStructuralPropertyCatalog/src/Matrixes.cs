@@ -53,12 +53,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 return false;
 
             // Row2 may be swapped in only if it has a usable entry in column Row1. It also must
-            // not already hold a unit pivot on its own diagonal, because that would undo prior
+            // lie below Row1, because swapping in an earlier row would undo prior
             // elimination.
             if (Math.Abs(M[Row2,Row1]) < MathEx.ZERO)
                 return false;
 
-            if (Math.Abs(M[Row2, Row2] - 1) < MathEx.ZERO)
+            if (Row2 < Row1)
                 return false;           
 
             double Swap;
