@@ -139,12 +139,12 @@ namespace Bentley.Structural.PropertyCatalog.Client.MetalDecks
         /// </summary>
         internal override bool GenerateGeometryInternal()
             {
+            var oldLockOnChangeNotifications = this.LockOnChangeNotifications;
             try
                 {
                 if (!_bGeometryIsDirty || this.IsInInputMode())
                     return true;
 
-                var oldLockOnChangeNotifications = this.LockOnChangeNotifications;
                 this.LockOnChangeNotifications = true;
 
                 // The plug-in is loaded once per deck and then reused; it gets the client unit
@@ -204,7 +204,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.MetalDecks
                         // re-entrant call from generating again.
                         _bGeometryIsDirty = false;
                         GeometryPropertyUpdated();
-                        this.LockOnChangeNotifications = true;
+                        this.LockOnChangeNotifications = oldLockOnChangeNotifications;
                         return true;
                         }
                     else
@@ -223,15 +223,16 @@ namespace Bentley.Structural.PropertyCatalog.Client.MetalDecks
                                 }
                             _validationError[iIndex] = strError;
                             }
-                        this.LockOnChangeNotifications = true;
+                        this.LockOnChangeNotifications = oldLockOnChangeNotifications;
                         return false;
                         }
                     }
-                this.LockOnChangeNotifications = true;
+                this.LockOnChangeNotifications = oldLockOnChangeNotifications;
                 return false;
                 }
             catch
                 {
+                this.LockOnChangeNotifications = oldLockOnChangeNotifications;
                 return false;
                 }
             }
