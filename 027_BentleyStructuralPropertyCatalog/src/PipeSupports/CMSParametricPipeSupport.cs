@@ -267,7 +267,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.PipeSupports
                     _calcPlugin.CleanUp();
                     _bGeometryIsDirty = false;
                     GeometryPropertyUpdated();
-                    this.LockOnChangeNotifications = true;
+                    this.LockOnChangeNotifications = oldLockOnChangeNotifications;
                     return true;
                     }
                 else
@@ -288,7 +288,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.PipeSupports
                         }
                     }
                 }
-            this.LockOnChangeNotifications = true;
+            this.LockOnChangeNotifications = oldLockOnChangeNotifications;
             return false;
             }
 
