@@ -88,11 +88,15 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
         {
             SCPartGroup gr = new SCPartGroup(scSection);
             _partGroups.Add(gr.ID, gr);
+            _bGeometryIsDirty = true;
+            _bSectionPropertyIsDirty = true;
             return gr.ID;
         }
 
         public bool DeleteSections(string sectionGrID)
         {
+            _bGeometryIsDirty = true;
+            _bSectionPropertyIsDirty = true;
             return _partGroups.Remove(sectionGrID);
         }
 
@@ -152,12 +156,11 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
                     {
                         foreach (SpcPart o in p.Openings.Values)
                         {
-                            // Opening points are added with the part's own
-                            // AddBoundaryConstructionPoint after NewOpening.
-                            _modelProfileDetailing.NewOpening(part);
+                            // Opening points are added to the opening returned by NewOpening.
+                            var opening = _modelProfileDetailing.NewOpening(part);
                             foreach (SpcConstructionPoint pt in o.ConstructionBoundary)
                             {
-                                part.AddBoundaryConstructionPoint("", pt.X + shiftX, pt.Y + shiftY, pt.RootRadious, pt.Smoothening);
+                                opening.AddBoundaryConstructionPoint("", pt.X + shiftX, pt.Y + shiftY, pt.RootRadious, pt.Smoothening);
                             }
                         }
                     }
@@ -224,16 +227,22 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
         public void Rotate(string grpID, double angleInDegree)
         {
             this._partGroups[grpID].Operations.Add(new SCRotation(angleInDegree));
+            _bGeometryIsDirty = true;
+            _bSectionPropertyIsDirty = true;
         }
 
         public void Move(string grpID, double x, double y)
         {
             this._partGroups[grpID].Operations.Add(new SCTranslation(x, y));
+            _bGeometryIsDirty = true;
+            _bSectionPropertyIsDirty = true;
         }
 
         public void Mirror(string grpID, double x1, double y1, double x2, double y2)
         {
             this._partGroups[grpID].Operations.Add(new SCMirror(x1, y1, x2, y2));
+            _bGeometryIsDirty = true;
+            _bSectionPropertyIsDirty = true;
         }
 
         /// <summary>
