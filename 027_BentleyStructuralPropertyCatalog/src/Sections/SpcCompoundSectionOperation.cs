@@ -180,6 +180,28 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
                     {
                         foreach (SpcConstructionPoint p in o.ConstructionBoundary)
                         {
+                            if (((this._axisEnd.X - this._axisStart.X) != 0))
+                            {
+                                double a1=0, b1=0,c1=0, a2=0, b2=0,Y=0,X=0;
+                                a1 = this._axisEnd.Y - this._axisStart.Y;
+                                b1 = this._axisEnd.X - this._axisStart.X;
+
+                                a2=-1*(a1/b1);
+                                b2 = 1;
+                                c1 = this._axisStart.Y + (a2 * this._axisStart.X);
+                                Y = 2 * (c1 - ((p.X * a2) + (p.Y * b2))) / (Math.Pow(a2, 2) + Math.Pow(b2, 2));
+
+                                X = p.X + (a2 * Y);
+                                Y = p.Y + (b2 * Y);
+
+                                p.X = (float)X;
+                                p.Y = (float)Y;
+                            }
+                            else
+                            {
+                                p.X = ((2 * this._axisStart.X) - p.X);
+                                p.Y = (p.Y);
+                            }
                         }
                     }
                 }
