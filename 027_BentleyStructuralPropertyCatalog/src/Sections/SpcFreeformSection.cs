@@ -146,6 +146,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
             {
                 userdefIns.Add(key, _InsertionPoints[key]);
             }
+            this._InsertionPoints.Clear();
             this.CreateDefaultInsertionPoints();
             _InsertionPoints["BL"].Update(_modelProfileDetailing.MinX, _modelProfileDetailing.MinY);
             _InsertionPoints["BC"].Update((_modelProfileDetailing.MinX + _modelProfileDetailing.MaxX) / 2, _modelProfileDetailing.MinY);
@@ -167,18 +168,13 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
 
             UpdateShearCenterRelatedInsertionPoints();
 
-            // Saved user points win: a key that already exists is overwritten with the saved
-            // coordinates, and a missing key is added back. Standard points recomputed above are
-            // therefore replaced by any saved values for the same key.
+            // Saved points whose key is not a standard one are the user's and are added back; the
+            // standard points keep the values recomputed above.
             foreach (string key in userdefIns.Keys)
             {
                 if (_InsertionPoints[key] == null)
                 {
                     _InsertionPoints.Add(key, userdefIns[key]);
-                }
-                else
-                {
-                    _InsertionPoints[key].Update(userdefIns[key].X, userdefIns[key].Y);
                 }
             }
         }
@@ -259,6 +255,7 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
             if (!CreateProperties())
                 return false;
 
+            this._bGeometryIsDirty = true;
             if (!GenerateGeometryInternal())
                 return false;
 
@@ -372,9 +369,8 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
                 _properties["AYMINUS"].DNativeData = CatalogManager.ClientInfo.UnitSystem.UnitConvert(Math.Abs(_modelProfileDetailing.MinY), _modelProfileDetailing.LengthUnit, _properties["AYMINUS"].NativeUnit);
                 _properties["PEXT"].DNativeData = CatalogManager.ClientInfo.UnitSystem.UnitConvert(_modelProfileDetailing.Perimeter, _modelProfileDetailing.LengthUnit, _properties["PEXT"].NativeUnit);
                 _properties["PINT"].DNativeData = CatalogManager.ClientInfo.UnitSystem.UnitConvert(_modelProfileDetailing.InternalPerimeter, _modelProfileDetailing.LengthUnit, _properties["PINT"].NativeUnit);
-                // Insertion points are cleared before being rebuilt; AddDefaultInsertionPoint then
-                // restores the user points it copied before the clear.
-                this._InsertionPoints.Clear();
+                // Insertion points are cleared before being rebuilt; AddDefaultInsertionPoint copies
+                // the user points, clears, and then restores them.
                 this.AddDefaultInsertionPoint();
                 this._bGeometryIsDirty = false;
                 this.GeometryPropertyUpdated();
