@@ -862,10 +862,9 @@ namespace Bentley.Structural.PropertyCatalog.Client.Sections
                     }
                 }
 
-                // The work runs only when the full property flag is also dirty, yet only the
-                // partial flag is cleared afterwards; when only the partial flag is set, nothing
-                // is done and the flag stays set.
-                if (_calcPlugin != null && _bSectionPropertyIsDirty)
+                // The work runs when the partial property flag is dirty, and that flag is
+                // cleared afterwards.
+                if (_calcPlugin != null && _bSectionPropertyIsPartiallyDirty)
                 {
                     foreach (SpcProperty prop in _properties.Values)
                     {
