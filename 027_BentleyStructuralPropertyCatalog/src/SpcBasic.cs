@@ -254,7 +254,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 		}
 		public static Point2D operator *(Double Scalar, Point2D Point)
 		{
-			return new Point2D(Scalar * Point.X, Scalar * Point.Y);
+			return new Point2D(Scalar * Point.X, Scalar * Point.Y, Scalar * Point.Z);
 		}
 
 		/// <summary>
