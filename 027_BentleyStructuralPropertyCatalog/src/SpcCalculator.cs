@@ -907,9 +907,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             double minAbsCoord = Math.Min(Math.Min(Math.Abs(_model.MaxX), Math.Abs(_model.MinX)),
                     Math.Min(Math.Abs(_model.MaxY), Math.Abs(_model.MinY)));
 
-            // xDelta is 1e-4 of the smallest absolute bounding coordinate. If any bound lies
-            // exactly at 0 the step becomes 0, the derivative is NaN, and the next pass returns
-            // false.
+            // xDelta is 1e-4 of the smallest absolute bounding coordinate, or of the smaller
+            // bounding-box side when a bound lies exactly at 0.
+            if (minAbsCoord == 0)
+                minAbsCoord = Math.Min(_model.MaxX - _model.MinX, _model.MaxY - _model.MinY);
             double xDelta = minAbsCoord * 0.0001;
 
             #region CALCULATE -- DISTANCE AND AREA DISTRIBUTION SLICING WITH A VERTICAL AXIS
@@ -1108,6 +1109,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
             double minAbsCoord = Math.Min(Math.Min(Math.Abs(_model.MaxX), Math.Abs(_model.MinX)),
                         Math.Min(Math.Abs(_model.MaxY), Math.Abs(_model.MinY)));
 
+            if (minAbsCoord == 0)
+                minAbsCoord = Math.Min(_model.MaxX - _model.MinX, _model.MaxY - _model.MinY);
             double xDelta = minAbsCoord * 0.0001;
 
             #region CALCULATE -- DISTANCE AND AREA DISTRIBUTION SLICING WITH A VERTICAL AXIS
@@ -1664,7 +1667,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 }
                 else
                 {
-                    dSinAlpha = -1.0 / Math.Sqrt(2.0);
+                    dSinAlpha = 1.0 / Math.Sqrt(2.0);
                     dCosAlpha = -1.0 / Math.Sqrt(2.0);
                     dAngleRad = 3 * Math.PI / 4;
                     dAngleDeg = 135;
