@@ -23,10 +23,15 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             _model = model;
             _unitSystem = unitSystem;
-            // _segments is always null here, so the parts are always scanned. With several parts,
-            // the segments and nodes of the last part enumerated are kept. The pPart argument is
-            // not read.
-            if (_segments == null)
+            // When pPart is given, its segments and nodes are used. Otherwise the parts are
+            // scanned, and with several parts the segments and nodes of the last part enumerated
+            // are kept.
+            if (pPart != null)
+            {
+                _segments = pPart.SpcSegment;
+                _segmentNodes = pPart.SpcSegmentNodes;
+            }
+            else if (_segments == null)
             {
                 foreach (SpcPart part in model.Parts.Values)
                 {
@@ -778,13 +783,13 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     // This is the signed perpendicular distance from the global origin to the
                     // segment's line, computed as the cross product divided by the length.
                     // Multiplying it by the length and halving it gives the area of the triangle
-                    // the segment sweeps about the origin. The sum of these areas gives the area
-                    // enclosed by the closed cell only if the origin lies inside it, because each
-                    // triangle is taken as an absolute value.
+                    // the segment sweeps about the origin. These signed areas are summed so that
+                    // the parts outside the cell cancel, and the magnitude of the total is the
+                    // enclosed area.
                     double thinwalledSegmentValue =
                         (thinwalledsegment.StartPoint.Coordinate.X * thinwalledSegmentVector.Y -
                         thinwalledsegment.StartPoint.Coordinate.Y * thinwalledSegmentVector.X) / thinwalledSegmentVector.Length();
-                    TwiAreai += Math.Abs(thinwalledSegmentValue * thinwalledSegmentVector.Length() / 2.0);
+                    TwiAreai += thinwalledSegmentValue * thinwalledSegmentVector.Length() / 2.0;
                     // Line integral of ds/t around the closed cell, used in the Bredt formula J =
                     // 4A²/∮ds/t.
                     TwiDiv += thinwalledsegment.Length / thinwalledsegment.Thickness;
@@ -796,6 +801,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     mJ += 1.0 / 3.0 * thinwalledsegment.Length * Math.Pow(thinwalledsegment.Thickness, 3);
                 }
             }
+            TwiAreai = Math.Abs(TwiAreai);
             mTormod = 0;
             if (TwiDiv > MathEx.ZERO)
             {
