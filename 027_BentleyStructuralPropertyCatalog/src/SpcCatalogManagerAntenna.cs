@@ -383,9 +383,6 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                // Every read forces a server refresh, unlike the other getters, which refresh only
-                // when flagged.
-                _bNeedUpdateFromServer = true;
                 IfReqUpdateFromServer();
                 return _codeBehind;
             }
@@ -543,7 +540,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             StringBuilder strCodeBehind = new StringBuilder();
             // A clean code behind that can be fetched from the server is dropped here. The Dirty
-            // check just below then dereferences null.
+            // check just below then skips code generation.
             if (!_codeBehind.Dirty && !string.IsNullOrEmpty(_strCodeBehindLanguage) && !string.IsNullOrEmpty(_strCodeBehindFileName) && CodeBehindReceiver != null)
             {
                 _codeBehind = null;
@@ -552,7 +549,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
             // Each override body comes from the code block with a fixed ID; a missing or empty
             // block yields an empty method.
-            if (_codeBehind.Dirty)
+            if (_codeBehind != null && _codeBehind.Dirty)
             {
                 strCodeBehind.AppendLine("using System;");
                 strCodeBehind.AppendLine("using System.Collections.Generic;");
@@ -701,7 +698,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             CreateCodeBehind(ref strCode);
             // A clean code behind counts as already compiled, so the assembly is treated as
             // loadable without compiling.
-            if (_codeBehind.Dirty)
+            if (_codeBehind != null && _codeBehind.Dirty)
             {
                 // After a failed compile no retry happens until a new code behind is assigned and
                 // the error flag is cleared.
