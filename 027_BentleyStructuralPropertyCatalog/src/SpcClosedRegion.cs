@@ -182,8 +182,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// <param name="y">Ammount of y shifting</param>
         public void ShiftOrigin(double x, double y)
         {
-            // For a CircularShell region, none of the branches below match, so the extents are
-            // left at the sentinel values and nothing moves.
+            // The extents start at the opposite extremes and are recomputed by the branch that
+            // matches the region type.
             maxX = maxY = double.MinValue;
             minX = minY = double.MaxValue;
 
@@ -227,6 +227,17 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 maxY = Math.Max(_center.Y + B, _center.Y - B);
                 minY = Math.Min(_center.Y + B, _center.Y - B);
             }
+            else if (closedRegionType == SpcClosedRegionType.CircularShell)
+            {
+                _center.X += x;
+                _center.Y += y;
+
+                double shellRadius = A + Thickness / 2.0;
+                maxX = Math.Max(_center.X + shellRadius, _center.X - shellRadius);
+                minX = Math.Min(_center.X + shellRadius, _center.X - shellRadius);
+                maxY = Math.Max(_center.Y + shellRadius, _center.Y - shellRadius);
+                minY = Math.Min(_center.Y + shellRadius, _center.Y - shellRadius);
+            }
         }
 
         /// <summary>
@@ -267,9 +278,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             const double angleOfRotation = 0;
 
-            // The extents are reset here but never updated by this loop. After a boundary is built
-            // lazily, MaxX, MinX, MaxY and MinY keep their sentinel values until ShiftOrigin
-            // recomputes them.
+            // The extents are reset here and updated by the loop from each generated point.
             maxX = maxY = double.MinValue;
             minX = minY = double.MaxValue;
 
@@ -297,6 +306,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                 double newX = _center.X + (A * cosOut * cosAlpha - B * sinOut * sinAlpha);
                 double newY = _center.Y + (A * cosOut * sinAlpha + B * sinOut * cosAlpha);
+
+                minX = Math.Min(minX, newX);
+                maxX = Math.Max(maxX, newX);
+                minY = Math.Min(minY, newY);
+                maxY = Math.Max(maxY, newY);
 
                 // An opening is built by inserting each point at the front, so its points end up
                 // in reverse order to an outer boundary built with Add.
@@ -353,6 +367,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
                 double newX = _center.X + (dblRadius * cosOut * cosAlpha - dblRadius * sinOut * sinAlpha);
                 double newY = _center.Y + (dblRadius * cosOut * sinAlpha + dblRadius * sinOut * cosAlpha);
+
+                minX = Math.Min(minX, newX);
+                maxX = Math.Max(maxX, newX);
+                minY = Math.Min(minY, newY);
+                maxY = Math.Max(maxY, newY);
 
                 regionPoints.Add(Convert.ToChar(i + 1).ToString(), newX, newY);
             }
