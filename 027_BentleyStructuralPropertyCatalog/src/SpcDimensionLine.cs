@@ -40,10 +40,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
 		}
 
 		/// <summary>
-		/// This overload registers the entity as cmsLine, not cmsDimentionLine, so code that
-		/// dispatches on entity type treats the two constructors' results differently.
+		/// This overload registers the entity as cmsDimentionLine, like the other constructor, so
+		/// code that dispatches on entity type treats both constructors' results alike.
 		/// </summary>
-		public SpcDimensionLine(string dimensionId, string dimensionText, Double startPointX, Double startPointY, Double endPointX, Double endPointY, float standOff, SpcDimLineEndStyle endStyle, SpcDimLineTextPoint textPoint, SpcDimLineTextDirection textDirection, bool drawExtensionLine) : base(dimensionId, CMSGeomEntityType.cmsLine)
+		public SpcDimensionLine(string dimensionId, string dimensionText, Double startPointX, Double startPointY, Double endPointX, Double endPointY, float standOff, SpcDimLineEndStyle endStyle, SpcDimLineTextPoint textPoint, SpcDimLineTextDirection textDirection, bool drawExtensionLine) : base(dimensionId, CMSGeomEntityType.cmsDimentionLine)
 		{
 			_startPoint     = new SpcPoint();
 			_startPoint.X   = startPointX;
