@@ -133,9 +133,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 
                 if (property.IsVariableProperty)
                 {
-                    // The type is used without a null check, so a material made with only a
-                    // template throws here when it reads a variable property.
-                    if (_type.ID == "AU_STEEL")
+                    // A material made with only a template has no type, so the type check is
+                    // skipped for it.
+                    if (_type != null && _type.ID == "AU_STEEL")
                     {
                         throw new Exception("GetVariableProperty Function should be used to get property for AU-Steel");
                     }
