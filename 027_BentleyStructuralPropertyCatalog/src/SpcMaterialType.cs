@@ -420,13 +420,13 @@ namespace Bentley.Structural.PropertyCatalog.Client
             }
 
             // The indexer throws on a missing column and returns DBNull rather than null for an
-            // empty cell, so this test only guards against a null stored value.
-            if (dr["Obsolete"] != null)
+            // empty cell, so this test checks for both a null stored value and DBNull.
+            if (dr["Obsolete"] != null && dr["Obsolete"] != DBNull.Value)
             {
                 material.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
             }
 
-            if (dr["Published"] != null)
+            if (dr["Published"] != null && dr["Published"] != DBNull.Value)
             {
                 material.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
             }
@@ -460,12 +460,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 material.Properties.AddProperty(null, prop, null);
             }
 
-            if (dr["Obsolete"] != null)
+            if (dr["Obsolete"] != null && dr["Obsolete"] != DBNull.Value)
             {
                 material.IsObsolete = Convert.ToBoolean(dr["Obsolete"].ToString());
             }
 
-            if (dr["Published"] != null)
+            if (dr["Published"] != null && dr["Published"] != DBNull.Value)
             {
                 material.IsPublished = Convert.ToBoolean(dr["Published"].ToString());
             }
