@@ -812,13 +812,13 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 
                 if (m.GenerateMesh() == true)
                 {
+                    int nodeOffset = _meshPoints.Count;
 
                     for (int i = 0; i < m.PointsCount; i++)
                     {
                         // Nodes from every boundary are added to one shared list. Each generator
-                        // starts numbering at 0, so with several boundaries the triangle indices
-                        // of later ones refer to positions within their own generator's nodes, not
-                        // to offsets in _meshPoints.
+                        // starts numbering at 0, so the triangle indices of later boundaries are
+                        // offset by the number of nodes already in _meshPoints.
                         _meshPoints.Add(new Point2D(m.Points[i].X, m.Points[i].Y));
                     }
 
@@ -826,7 +826,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     {
                         // The fourth argument is always -1 here; triangles carry no other marker
                         // from this method.
-                        _meshElements.Add(new SpcElement2D(m.Tringles[i].A, m.Tringles[i].B, m.Tringles[i].C, -1));
+                        _meshElements.Add(new SpcElement2D(m.Tringles[i].A + nodeOffset, m.Tringles[i].B + nodeOffset, m.Tringles[i].C + nodeOffset, -1));
                     }
 
                     success = true;
