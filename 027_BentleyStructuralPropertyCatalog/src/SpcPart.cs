@@ -13,6 +13,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
         private bool _bOpening;
         private SpcPart _parent;
         private Dictionary<string, SpcPart> _openings = new Dictionary<string, SpcPart>();
+        private List<string> _generatedOpeningIds = new List<string>();
         private bool _bSegmented;
         private List<SpcSegmentNode> _segmentNodes;
         private List<SpcSegmentNode> _segmentNodesThin;
@@ -406,10 +407,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             get
             {
-                // The recalculation is triggered only when the area is exactly 0. A null _area
-                // compares false, so the centroid returned before any Area call is the default
-                // point.
-                if ( this._area == 0.0 )
+                // The recalculation is triggered when the area has not been computed yet or is
+                // exactly 0.
+                if ( null == this._area || this._area == 0.0 )
                 {
                     this.CalculateAreaAndCentroied();
                 }
@@ -811,9 +811,11 @@ namespace Bentley.Structural.PropertyCatalog.Client
             foreach ( SpcSegmentNode node in this._segmentNodes )
             {
                 // Only simple through-nodes are rounded: each has exactly one incoming and one
-                // outgoing segment, no branches, and a positive root radius.
+                // outgoing segment, no branches, and a positive root radius. A node already
+                // rounded no longer ends its incoming segment.
                 if ( node.StartedBranch.Count == 0 && node.EndedBranch.Count == 0
-                    && node.StartedSegment != null && node.EndedSegment != null && node.RootRadious > 0 )
+                    && node.StartedSegment != null && node.EndedSegment != null && node.RootRadious > 0
+                    && node.EndedSegment.EndPoint == node )
                     segmentNodesToBe.Add( node );
             }
             foreach ( SpcSegmentNode node in segmentNodesToBe )
@@ -868,7 +870,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                         else
                         {
                             SpcSegment newStSeg = new SpcSegment( orgStartSeg.EndPoint, newPt,
-                                orgStartSeg.Thickness + ( ( i + 1 ) * thickness ) );
+                                orgStartSeg.Thickness + thickness );
                             newStSeg.Closed = orgStartSeg.Closed;
                             llNode = ll.AddAfter( llNode, newStSeg );
                             orgStartSeg = newStSeg;
@@ -1126,6 +1128,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             this.maxX = this.maxY = double.MinValue;
             this.minX = this.minY = double.MaxValue;
             this.regionPoints.Clear();
+            this.RemoveGeneratedOpenings();
             // Fillet segments must be inserted before the outlines are traced, so that the rounded
             // corners become part of the polygon.
             CreateExtraSegments();
@@ -1201,6 +1204,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                             section.AddBoundaryConstructionPoint( "", x, y );
                         }
                         this._openings.Add( section.ID, section );
+                        this._generatedOpeningIds.Add( section.ID );
                     }
                 }
             }
@@ -1212,6 +1216,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             this.maxX = this.maxY = double.MinValue;
             this.minX = this.minY = double.MaxValue;
             this.regionPoints.Clear();
+            this.RemoveGeneratedOpenings();
             this.CreateExtraSegments();
             SpcPointList clippingPointsA = new SpcPointList();
             SpcPointList clippingPointsB = new SpcPointList();
@@ -1319,10 +1324,18 @@ namespace Bentley.Structural.PropertyCatalog.Client
                             section.AddBoundaryConstructionPoint( "", x, y );
                         }
                         this._openings.Add( section.ID, section );
+                        this._generatedOpeningIds.Add( section.ID );
                     }
                 }
             }
             this.regionPoints.AddRange( clippingPoints );
+        }
+
+        private void RemoveGeneratedOpenings()
+        {
+            foreach ( string id in this._generatedOpeningIds )
+                this._openings.Remove( id );
+            this._generatedOpeningIds.Clear();
         }
 
         private void CreatePolygonRegionBoundary()
@@ -1408,7 +1421,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     if ( opn.RegionType == SpcClosedRegionType.Circular || opn.RegionType == SpcClosedRegionType.Elliptical )
                     {
                         // Curved openings are subtracted analytically. Polygon openings instead
-                        // add their shoelace sum unhalved, which relies on their being wound
+                        // add half their shoelace sum, which relies on their being wound
                         // clockwise.
                         this._area = this._area - ( Math.PI * opn.MajorRadius * opn.MinorRadius );
                         if ( opn.MajorRadius == opn.MinorRadius )
@@ -1424,12 +1437,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
                             if ( i == opn.Points.Count - 1 )
                             {
                                 //Area calculation
-                                this._area += ( opn.Points[ i ].X * opn.Points[ 0 ].Y - ( opn.Points[ 0 ].X * opn.Points[ i ].Y ) );
+                                this._area += 0.5 * ( opn.Points[ i ].X * opn.Points[ 0 ].Y - ( opn.Points[ 0 ].X * opn.Points[ i ].Y ) );
                                 iPeri += Math.Sqrt( Math.Pow( opn.Points[ 0 ].X - opn.Points[ i ].X, 2 ) + Math.Pow( opn.Points[ 0 ].Y - opn.Points[ i ].Y, 2 ) );
                             }
                             else
                             {
-                                this._area += ( opn.Points[ i ].X * opn.Points[ i + 1 ].Y - ( opn.Points[ i + 1 ].X * opn.Points[ i ].Y ) );
+                                this._area += 0.5 * ( opn.Points[ i ].X * opn.Points[ i + 1 ].Y - ( opn.Points[ i + 1 ].X * opn.Points[ i ].Y ) );
                                 iPeri += Math.Sqrt( Math.Pow( opn.Points[ i + 1 ].X - opn.Points[ i ].X, 2 ) + Math.Pow( opn.Points[ i + 1 ].Y - opn.Points[ i ].Y, 2 ) );
                             }
                         }
@@ -2041,11 +2054,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 if ( seg.Closed )
                 {
                     Point2D l = seg.EndPoint.Coordinate.GetMinus( seg.StartPoint.Coordinate );
-                    // h is the distance from the global origin to the segment's line. Summing
-                    // |h·L/2| gives the enclosed cell area, assuming the origin lies inside the
-                    // cell.
+                    // h is the signed distance from the global origin to the segment's line.
+                    // Summing h·L/2 gives the signed cell area, wherever the origin lies.
                     double h = ( seg.StartPoint.Coordinate.X * l.Y - seg.StartPoint.Coordinate.Y * l.X ) / l.Length();
-                    A += Math.Abs( h * l.Length() / 2.0 );
+                    A += h * l.Length() / 2.0;
                     Ceq += seg.Length / seg.Thickness;
                     tMin = Math.Min( tMin, seg.Thickness );
                 }
@@ -2056,6 +2068,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 }
             }
 
+            A = Math.Abs( A );
             this.mTormod = 0.0;
             if ( Ceq > MathEx.ZERO )
             {
