@@ -1053,6 +1053,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
             return;
          }
 
+         CalculateAlphaAndPrincipalMomentOfInertia();
+
          bool lock23232 = LockOnChangeNotifications;
 
          LockOnChangeNotifications = true;
@@ -1406,7 +1408,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
          SpcProperty stProperty = null;
          if (!_properties.TryGetValue("ST", out stProperty))
             stProperty = null;
-         if (stProperty != null)
+         if (stProperty != null && stProperty.DNativeData == null)
          {
             // IPC is read in the unit of the "MomentOfInertia" kind of quantity, built on the
             // profile length unit. Dividing by the largest vertex distance gives a length-cubed
@@ -1799,8 +1801,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
             return;
          
          // The plastic moments about x and y are needed first, because for ALPHA of 0 or 90
-         // degrees the u,v values are copied from them.
+         // degrees the u,v values are copied from them; and so is ALPHA.
          CalculatePlasticMomentsXY();
+         CalculateAlphaAndPrincipalMomentOfInertia();
 
          // This repeats the check because the group may already have been flagged while the
          // plastic moments were being calculated.
@@ -1814,6 +1817,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
          if (_properties["UP"].DNativeData != null && _properties["VP"].DNativeData != null && _properties["ZU"].DNativeData != null && _properties["ZV"].DNativeData != null)
          {
             _bPlasticNutralAxisAndRelatedPropertiesCalculated = true;
+            LockOnChangeNotifications = lock23232;
             return;
          }
 
@@ -1829,7 +1833,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             cx = (double)Math.Cos((double)alphaFixedUnit);
          }
          else
+         {
+            LockOnChangeNotifications = lock23232;
             return;
+         }
          // At ALPHA=0 the principal axes are x and y, so the x,y plastic values are copied with
          // unit conversion.
          if (Math.Abs(sx) < 0.0000000001 && Math.Abs(cx - 1.0) < 0.0000000001)
