@@ -138,7 +138,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                     // oSPTT is reset on each pass, so a type ID missing from the master list gives
                     // null rather than the previous iteration's type.
                     oSPTT = null;
-                    _masterTblPropertyTypeList.TryGetValue(oSCSTP.Type.ID, out oSPTT);
+                    if (!_masterTblPropertyTypeList.TryGetValue(oSCSTP.Type.ID, out oSPTT) || oSPTT == null)
+                    {
+                        continue;
+                    }
                     SpcTableProperty oSTP = new SpcTableProperty(_catalogManager, oSCSTP.ID, oSPTT);
                     oSTP.Description = oSCSTP.Description;
                     oSTP.DisplayName = oSCSTP.DisplayName;
@@ -600,11 +603,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
             }
             else
             {
-                // LIKE with % on both sides counts any stored designation that contains the new
-                // one as a duplicate. For example, adding "W10" is refused if "W100" is already
-                // stored. EscapeLikeValue makes quotes and wildcard characters in the designation
-                // literal.
-                String filter = "Designation like '%" + EscapeLikeValue(section["Designation"].SValue) + "%'";
+                // LIKE without wildcards counts only a stored designation equal to the new one as
+                // a duplicate. EscapeLikeValue makes quotes and wildcard characters in the
+                // designation literal.
+                String filter = "Designation like '" + EscapeLikeValue(section["Designation"].SValue) + "'";
                 DataRow[] results = _NonPersistentSectionTable.Select(filter);
                 if (results.Length > 0)
                 {
@@ -621,16 +623,16 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 {
                     if (oSP.IsInput || oSP.ID == "Designation")
                     {
-                        if (string.Compare(typeof(String).ToString(), oSP.PropertyType.ToString(), false, System.Globalization.CultureInfo.InvariantCulture) == 0)
+                        if (typeof(String) == SpcProperty.GetSystemType(oSP.PropertyType.ToString()))
                         {
-                            dr[oSP.ID] = section[oSP.ID].SValue;
+                            dr[oSP.DBID] = section[oSP.ID].SValue;
                         }
-                        else if (string.Compare(typeof(Double).ToString(), oSP.PropertyType.ToString(), false, System.Globalization.CultureInfo.InvariantCulture) == 0)
+                        else if (typeof(Double) == SpcProperty.GetSystemType(oSP.PropertyType.ToString()))
                         {
                             string strVal = section[oSP.ID].SValue;
                             // A non-numeric string throws here. This method has no catch, so the
                             // exception reaches the caller and the row is not added.
-                            dr[oSP.ID] = System.Convert.ToDouble(strVal, System.Globalization.CultureInfo.InvariantCulture);
+                            dr[oSP.DBID] = System.Convert.ToDouble(strVal, System.Globalization.CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -815,9 +817,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
         {
             bool result = false;
             RegexOptions oRO = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
-            // The pattern is read from the field directly, so no server fetch is triggered here. A
+            // The pattern is read through the property, so a pending server fetch runs first. A
             // pattern that is not a valid regular expression throws from the Regex constructor.
-            Regex oReg = new Regex(this._strDesignationPattern, oRO);
+            Regex oReg = new Regex(this.DesignationPattern, oRO);
 
             // IsMatch is unanchored and ignores case. The designation passes if any part of it
             // matches the pattern unless the pattern itself uses ^ and $.
