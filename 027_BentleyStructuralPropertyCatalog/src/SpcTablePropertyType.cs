@@ -163,9 +163,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
 
         public string[] GetParentArray()
         {
-            // Returns null rather than an empty array when empty, and throws if no parent was ever
+            // Returns null rather than an empty array when empty or when no parent was ever
             // added.
-            if (_parentArray.Keys.Count > 0)
+            if (_parentArray != null && _parentArray.Keys.Count > 0)
             {
                 return _parentArray.Keys.ToArray<string>();
             }
