@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 namespace Bentley.Structural.PropertyCatalog.Client
 {
@@ -108,10 +109,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
             double dconvertedVal = 0.0;
             if (_bNonlinearFactor)
             {
-                // Every X in the expression is replaced by the value's text in the current
-                // culture, so a decimal comma culture can produce text the expression parser reads
-                // differently.
-                string strExp = _dConversionExpressionToBase.Replace("X", val.ToString());
+                // Every X in the expression is replaced by the value's text in the invariant
+                // culture, so the decimal separator is always a period.
+                string strExp = _dConversionExpressionToBase.Replace("X", val.ToString(CultureInfo.InvariantCulture));
                 // Parse, Infix2Postfix and EvaluatePostfix must run in this order; Result holds
                 // the value only after the evaluation step.
                 SpcExpression oExp = new SpcExpression();
@@ -136,7 +136,7 @@ namespace Bentley.Structural.PropertyCatalog.Client
             double dconvertedVal = 0.0;
             if (_bNonlinearFactor)
             {
-                string strExp = _dConversionExpressionFromBase.Replace("X", val.ToString());
+                string strExp = _dConversionExpressionFromBase.Replace("X", val.ToString(CultureInfo.InvariantCulture));
                 SpcExpression oExp = new SpcExpression();
                 oExp.Parse(strExp);
                 oExp.Infix2Postfix();
