@@ -233,10 +233,10 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 throw new Exception("Kind of quantity doesn't match");
             }
 
-            // The explicit cast throws InvalidOperationException when the factor is null, even if
-            // the unit is nonlinear and the factor is never used afterwards.
-            double fromConversionFactor = (double)fromUnit.ConversionFactorToBase;
-            double toConversionFactor = (double)toUnit.ConversionFactorToBase;
+            // The explicit cast throws InvalidOperationException when the factor is null for a
+            // linear unit; a nonlinear unit does not read the factor.
+            double fromConversionFactor = fromUnit.NonlinearFactor ? 0 : (double)fromUnit.ConversionFactorToBase;
+            double toConversionFactor = toUnit.NonlinearFactor ? 0 : (double)toUnit.ConversionFactorToBase;
             double convVal = 0;
             if (fromUnit.NonlinearFactor)
             {
@@ -278,8 +278,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 throw new Exception("Units are not of same quantity");
             }
 
-            double fromConversionFactor = (double)fromUnit.ConversionFactorToBase;
-            double toConversionFactor = (double)toUnit.ConversionFactorToBase;
+            double fromConversionFactor = fromUnit.NonlinearFactor ? 0 : (double)fromUnit.ConversionFactorToBase;
+            double toConversionFactor = toUnit.NonlinearFactor ? 0 : (double)toUnit.ConversionFactorToBase;
             convVal = 0;
             if (fromUnit.NonlinearFactor)
             {
