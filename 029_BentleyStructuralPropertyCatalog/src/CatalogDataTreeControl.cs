@@ -2016,7 +2016,9 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         // Sections are the only group that shows the progress bar while loading.
                         if (dbTreenode.Data.ToString() != "Blank")
                         {
-                            System.Threading.Thread th = new System.Threading.Thread(new System.Threading.ThreadStart(ShowProgressBar));
+                            ProgressBar bar = null;
+                            System.Threading.ManualResetEvent barReady = new System.Threading.ManualResetEvent(false);
+                            System.Threading.Thread th = new System.Threading.Thread(new System.Threading.ThreadStart(delegate() { bar = new ProgressBar(); pb = bar; barReady.Set(); bar.ShowDialog(); }));
                             th.Start();
                             if (((DBTreeNode)(node.ParentNode.ParentNode.Tag)).TypeofNode.ToString() == "UserCatalogRoot")
                             {
@@ -2048,8 +2050,9 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
                                 _CreateSectionTree(0, null, _sectionConfuguration, node, sectionTypes);
                             }
+                            barReady.WaitOne();
                             th.Abort();
-                            pb.canclosenow = true;
+                            bar.canclosenow = true;
                         }
                         break;
                     case "MaterialTemplates":
