@@ -42,12 +42,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         private void propertyList1_FocusedRowChanged(object sender, DevExpress.XtraVerticalGrid.Events.FocusedRowChangedEventArgs e)
         {
             var focusedrow = propertyList1.FocusedRow;
-            if (focusedrow.Tag != null)
+            if (focusedrow != null && focusedrow.Tag != null)
             {
 
                 // Material rows also carry their ID as the tag. When the ID is not a deck
                 // property, the ID itself is shown as the description.
-                if (_deck.Properties.ContainsKey(focusedrow.Tag.ToString()))
+                if (_deck != null && _deck.Properties.ContainsKey(focusedrow.Tag.ToString()))
                 {
                     this.labelControl1.Text = _deck.Properties[focusedrow.Tag.ToString()].Description;
                 }
@@ -68,9 +68,9 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             // boundary lines arrives.
             if (!this.sectionPropInit && _deck.Profile != null && _deck.Profile.HighResBoundayLines != null && _deck.Profile.HighResBoundayLines.Count > 0)
             {
-                this.sectionPropInit = true;
-                // A deck with an empty name gets no rows, but the flag is already set, so later
-                // calls only try to refresh values.
+                this.sectionPropInit = string.Empty != _deck.Name;
+                // A deck with an empty name gets no rows and leaves the flag false, so a later
+                // call can still build them.
                 if (string.Empty != _deck.Name)
                 {
                     this.propertyList1.AddCategoryRow("MetalDeck", "Deck Properties", true);
@@ -244,9 +244,10 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
 
         public void InitProperty(SpcMaterial spm)
         {
-            // The list is cleared before material properties are shown. The Material category row
-            // is added only while no deck section has been built.
+            // The list is cleared, and the deck build flag reset, before material properties are
+            // shown. The Material category row is added only while no deck section has been built.
             this.propertyList1.ClearList();
+            this.sectionPropInit = false;
             if (!this.sectionPropInit)
             {
                 this.propertyList1.AddCategoryRow("Material", "MaterialProperties", true);
@@ -265,9 +266,11 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                         this.propertyList1.SetValueInCtrl(a.ID, "Not Calculated");
                         continue;
                     }
-                    // For materials, every value with a unit is formatted from DValue, whatever
-                    // its property type, unless the native data is missing.
-                    this.propertyList1.SetValueInCtrl(a.ID, string.Format("{0:F5}", a.DValue.Value) + " " + a.OutputUnit);
+                    // A double with a unit is formatted from DValue; any other type shows SValue.
+                    if (a.PropertyType == SpcPropertyType.SCDouble)
+                        this.propertyList1.SetValueInCtrl(a.ID, string.Format("{0:F5}", a.DValue.Value) + " " + a.OutputUnit);
+                    else
+                        this.propertyList1.SetValueInCtrl(a.ID, a.SValue);
                 }
                 else
                 {
