@@ -150,7 +150,10 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                         this.propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                         continue;
                     }
-                    this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
+                    if (scp.PropertyType == SpcPropertyType.SCDouble)
+                        this.propertyList1.SetValueInCtrl(scp.ID, scp.DValue.Value.ToString("F5") + " " + scp.OutputUnit);
+                    else
+                        this.propertyList1.SetValueInCtrl(scp.ID, scp.SValue);
                 }
                 else
                 {
