@@ -136,6 +136,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
             this.propertyList1.Name = "propertyList1";
             this.propertyList1.Size = new Size(0xef, 0x25c);
             this.propertyList1.TabIndex = 0;
+            this.propertyList1.FocusedRowChanged += new DevExpress.XtraVerticalGrid.Events.FocusedRowChangedEventHandler(this.propertyList1_FocusedRowChanged);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.Controls.Add(this.splitContainer1);
@@ -264,6 +265,7 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         public void InitProperty(SpcMaterial spm)
         {
             this.propertyList1.ClearList();
+            this.pipeSupportPropInit = false;
             // The "Material" category row is added only while no pipe support rows have been
             // built.
             if (!this.pipeSupportPropInit)
@@ -277,7 +279,8 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 this.propertyList1.AddTextBoxRowUNC("Material", property.ID, property.ID, property.ID, FontStyle.Regular, true, "", "");
                 this.propertyList1.Rows[property.ID].Tag = property.ID;
                 // As for pipe supports, a numeric with no native data shows "Not Calculated".
-                // Otherwise, with a unit, DValue is shown to five decimals followed by the unit.
+                // Otherwise, with a unit, a numeric's DValue is shown to five decimals followed by
+                // the unit, and any other type shows SValue.
                 if (property.OutputUnit.Trim() != "NoUnit")
                 {
                     if (property.PropertyType == SpcPropertyType.SCDouble)
@@ -289,7 +292,14 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                             continue;
                         }
                     }
-                    this.propertyList1.SetValueInCtrl(property.ID, property.DValue.Value.ToString("F5") + " " + property.OutputUnit);
+                    if (property.PropertyType == SpcPropertyType.SCDouble)
+                    {
+                        this.propertyList1.SetValueInCtrl(property.ID, property.DValue.Value.ToString("F5") + " " + property.OutputUnit);
+                    }
+                    else
+                    {
+                        this.propertyList1.SetValueInCtrl(property.ID, property.SValue);
+                    }
                 }
                 else
                 {
@@ -304,11 +314,11 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         private void propertyList1_FocusedRowChanged(object sender, DevExpress.XtraVerticalGrid.Events.FocusedRowChangedEventArgs e)
         {
             DevExpress.XtraVerticalGrid.Rows.BaseRow focusedRow = this.propertyList1.FocusedRow;
-            if (focusedRow.Tag != null)
+            if ((focusedRow != null) && (focusedRow.Tag != null))
             {
                 // A tag that is not a pipe support property ID, such as a material row, shows the
                 // tag itself.
-                if (this._pipeSupport.Properties.ContainsKey(focusedRow.Tag.ToString()))
+                if ((this._pipeSupport != null) && this._pipeSupport.Properties.ContainsKey(focusedRow.Tag.ToString()))
                 {
                     this.labelControl1.Text = this._pipeSupport.Properties[focusedRow.Tag.ToString()].Description;
                 }
