@@ -350,9 +350,13 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                     {
                         propertyList1.SetValueInCtrl(scp.ID, "Not Calculated");
                     }
-                    else
+                    else if (scp.PropertyType == SpcPropertyType.SCDouble)
                     {
                         propertyList1.SetValueInCtrl(scp.ID, String.Format("{0:F5}", scp.DValue.Value) + " " + scp.OutputUnit);
+                    }
+                    else
+                    {
+                        propertyList1.SetValueInCtrl(scp.ID, scp.SValue);
                     }
                 }
                 else
