@@ -216,6 +216,21 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 drawingControl2d1.DisplayDataChanges();
                 if (currentLayer != null)
                 {
+                    if (drawingControl2d1.Drawing.Layers["AxisUV"] == null && _scSection["ALPHA"]?.DNativeData != null)
+                    {
+                        currentLayer = drawingControl2d1.Drawing.Layers.AddLayer("AxisUV", LayerBuilderUVAxis);
+                        currentLayer.Visible = _uvAxisOn;
+                    }
+                    if (drawingControl2d1.Drawing.Layers["AxisPQ"] == null && _scSection["XP"]?.DNativeData != null && _scSection["YP"]?.DNativeData != null)
+                    {
+                        currentLayer = drawingControl2d1.Drawing.Layers.AddLayer("AxisPQ", LayerBuilderPQAxis);
+                        currentLayer.Visible = _pqAxisOn;
+                    }
+                    if (drawingControl2d1.Drawing.Layers["AxisPNA"] == null && _scSection["ALPHA"]?.DNativeData != null && _scSection["UP"]?.DNativeData != null && _scSection["VP"]?.DNativeData != null)
+                    {
+                        currentLayer = drawingControl2d1.Drawing.Layers.AddLayer("AxisPNA", LayerBuilderPNAAxis);
+                        currentLayer.Visible = _pnaAxisOn;
+                    }
                     drawingControl2d1.Drawing.Layers.InvalidateAllLayers();
                     drawingControl2d1.DisplayDataChanges();
                     drawingControl2d1.Refresh();
