@@ -273,9 +273,9 @@ namespace Bentley.Structural.PropertyCatalog.UI
         public bool RemoveRow(string parentRowKey, string rowKey)
         {
             BaseRow parentRow = FindRow(parentRowKey);
-            // The child is also looked up among the top-level rows, so a row that exists only
-            // under its parent is not found and the call returns false.
-            EditorRow row = this.Rows[rowKey] as EditorRow;
+            // The child is looked up by field name anywhere in the grid, then matched among the
+            // parent's children below.
+            EditorRow row = FindRow(rowKey) as EditorRow;
             if (parentRow != null && row != null)
             {
                 if (parentRow.ChildRows.Count > 0)
@@ -290,7 +290,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                             childRow.ChildRows.Clear();
                             // The child row's own children are detached, but only the child's
                             // repository item is removed; theirs stay in RepositoryItems.
-                            this.Rows.Remove(childRow);
+                            parentRow.ChildRows.Remove(childRow);
                             return true;
                         }
                     }
