@@ -43,6 +43,13 @@ namespace Bentley.Structural.PropertyCatalog.UI
         public void Redraw()
         {
             var doUpdate = true;
+            if (this.Width > 0 && this.Height > 0 && _ScreenBmp.Size != this.Size)
+            {
+                _backGScreenBmp.Dispose();
+                _ScreenBmp.Dispose();
+                _backGScreenBmp = new Bitmap(this.Width, this.Height);
+                _ScreenBmp = new Bitmap(this.Width, this.Height);
+            }
             var g = CreateGraphics();
             if (doUpdate)
             {
