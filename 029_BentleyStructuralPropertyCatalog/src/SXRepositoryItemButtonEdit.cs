@@ -42,6 +42,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
                     component.Dispose();
                 }
+                base.Dispose(disposing);
             }
             disposed = true;
         }

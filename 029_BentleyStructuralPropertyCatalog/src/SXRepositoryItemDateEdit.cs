@@ -48,6 +48,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
 
     }

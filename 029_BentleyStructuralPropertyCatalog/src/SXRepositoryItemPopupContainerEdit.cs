@@ -48,6 +48,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             this.disposed = true;
+            base.Dispose(disposing);
         }
     }
 }

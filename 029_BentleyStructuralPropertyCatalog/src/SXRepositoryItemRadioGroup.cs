@@ -97,6 +97,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             this.disposed = true;
+            base.Dispose(disposing);
         }
     }
 }

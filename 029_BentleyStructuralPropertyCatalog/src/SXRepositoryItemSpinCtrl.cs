@@ -58,6 +58,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
 
     }
