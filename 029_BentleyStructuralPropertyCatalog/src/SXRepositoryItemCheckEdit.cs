@@ -145,6 +145,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             this.disposed = true;
+            base.Dispose(disposing);
         }
     }
 }
