@@ -46,6 +46,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
 
     }
