@@ -93,6 +93,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                     this.CloseUp -= new CloseUpEventHandler(OnRepositoryComboCloseup);
                     component.Dispose();
                 }
+                base.Dispose(disposing);
             }
             disposed = true;
         }
@@ -140,6 +141,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
     }
 }
