@@ -5,6 +5,7 @@ using System .Windows .Forms ;
 using DevExpress.XtraEditors;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace Bentley.Structural.PropertyCatalog.UI
 {
@@ -52,8 +53,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
         }
 
         /// <summary>
-        /// This overload never sets units or parentContainer, so a right click with no units set,
-        /// or an Enter press or value change, would have nothing to work on.
+        /// This overload sets no parentContainer, so an Enter press or value change reports
+        /// nothing to a grid.
         /// </summary>
         public SXRepositoryItemTextEditUNC(string curUnit, string curUnitGroup)
         {
@@ -62,6 +63,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
             this.EditValueChanged += new EventHandler(SXRepositoryItemTextEditUNC_EditValueChanged);
             this.curUnit = curUnit;
             this.curUnitGroup = curUnitGroup;
+            units = unitsArr;
             InitCtrl();
         }
         /// <summary>
@@ -141,8 +143,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
             }
         }
         /// <summary>
-        /// Keeps focus in the cell while the last check found an error. Empty text returns before
-        /// hasError is reset, so an old error flag can outlive cleared text.
+        /// Keeps focus in the cell while the last check found an error. Empty text clears the
+        /// error flag.
         /// </summary>
         private void SXRepositoryItemTextEditUNC_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -182,7 +184,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
                     break;
                 case 13://Enter
                     ValidationChecking(sender);
-                    parentContainer.FireRowItemFocusChanged(((TextEdit)sender).Properties.Name, ((TextEdit)sender).Properties.Name);
+                    if (parentContainer != null)
+                        parentContainer.FireRowItemFocusChanged(((TextEdit)sender).Properties.Name, ((TextEdit)sender).Properties.Name);
                     break;
             }
         }
@@ -197,7 +200,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
             if (UNCValueChanged != null)
                 UNCValueChanged(sender, vgEventArgs);
-            parentContainer.RowItemValueChanged(sender, vgEventArgs);
+            if (parentContainer != null)
+                parentContainer.RowItemValueChanged(sender, vgEventArgs);
         }
 
         /// <summary>
@@ -206,10 +210,9 @@ namespace Bentley.Structural.PropertyCatalog.UI
         /// </summary>
         private void ValidationChecking(object sender)
         {
+            hasError = false;
             if (((Control)sender).Text.Length == 0)
                 return;
-
-            hasError = false;
             string validateResult = ValidateEntry(((Control)sender).Text);
             if (!validateResult.Equals(""))
             {
@@ -218,6 +221,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
             }
             else
             {//If text is valid, update row where ctrl is on
+                if (parentContainer == null)
+                    return;
                 DevExpress.XtraVerticalGrid.Rows.BaseRow currRow = parentContainer.GetRowByFieldName(this.Name);
                 // In a multi-property row, only the property with a matching field name is
                 // updated. If none matches, nothing is written, but the change is still reported.
@@ -302,7 +307,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
             {
                 if (strVal.Length > 0)
                 {
-                    value = Convert.ToDouble(strVal);
+                    value = Convert.ToDouble(strVal, CultureInfo.InvariantCulture);
 
                 }
             }
@@ -361,6 +366,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
     }
     /// <summary>
@@ -404,6 +410,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 }
             }
             disposed = true;
+            base.Dispose(disposing);
         }
     }
     /// <summary>
@@ -479,7 +486,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
         }
         private string FormatCoordWOID()
         {
-            string strCoord = string.Format("{0:0.00},{1:0.00},{2:0.00}", X, Y, Z);
+            string strCoord = string.Format(CultureInfo.InvariantCulture, "{0:0.00},{1:0.00},{2:0.00}", X, Y, Z);
             return strCoord;
         }
         /// <summary>
@@ -508,9 +515,12 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 if (strs.Length != 3)
                     return false;
 
-                X = Convert.ToDouble(strs[0].Trim());
-                Y = Convert.ToDouble(strs[1].Trim());
-                Z = Convert.ToDouble(strs[2].Trim());
+                double newX = Convert.ToDouble(strs[0].Trim(), CultureInfo.InvariantCulture);
+                double newY = Convert.ToDouble(strs[1].Trim(), CultureInfo.InvariantCulture);
+                double newZ = Convert.ToDouble(strs[2].Trim(), CultureInfo.InvariantCulture);
+                X = newX;
+                Y = newY;
+                Z = newZ;
             }
             catch
             {
@@ -537,8 +547,9 @@ namespace Bentley.Structural.PropertyCatalog.UI
         }
         private void SXRepositoryItemTextEditCoord_MouseDown(object sender, MouseEventArgs e)
         {
+            if (!isEntered)
+                ((TextEdit)sender).Text = FormatCoordWOID();
             isEntered = true;
-            ((TextEdit)sender).Text = FormatCoordWOID();
         }
     }
 }
