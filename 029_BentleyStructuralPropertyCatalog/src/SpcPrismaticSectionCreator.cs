@@ -436,7 +436,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
             GetInputFieldList();
             pictureEdit1.Image = _currentTemplate.IconLarge;
             gridView1.Columns.Clear();
-            for (int ii = 0; ii < gridView1.RowCount; ++ii)
+            for (int ii = gridView1.RowCount - 1; ii >= 0; --ii)
             {
                 gridView1.DeleteRow(ii);
             }
