@@ -127,9 +127,11 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         if (profile_comboBoxEditSectionType.SelectedItem != null)
                         {
                             spcShape = (profile_comboBoxEditSectionType.SelectedItem as ImageComboBoxItem).Value as SpcShape;
-                            // The row handle is used directly as an index into PrismaticSections.
+                            // The row handle is mapped to its data source row index, which is
+                            // used as an index into PrismaticSections.
                             // This matches the row order CreatePrismaticDataTable builds.
-                            selectedSecList.Add(spcShape.PrismaticSections[rowIndexes[i]]);
+                            DataRow prismaticRow = gridView1.GetDataRow(rowIndexes[i]);
+                            selectedSecList.Add(spcShape.PrismaticSections[prismaticRow.Table.Rows.IndexOf(prismaticRow)]);
                         }
                     }
                     else
@@ -596,7 +598,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 #region Create table rows
 
                 // One row is added per prismatic section, in list order. GetSelectedSections
-                // relies on this when it indexes PrismaticSections by row handle.
+                // relies on this when it indexes PrismaticSections by data source row index.
                 foreach (SpcSection spcSection in spcShape.PrismaticSections)
                 {
                     DataRow dr = prismaticTable.NewRow();

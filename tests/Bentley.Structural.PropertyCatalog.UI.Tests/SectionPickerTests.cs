@@ -84,6 +84,68 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
             return new[] { rows.Columns.Cast<DataGridViewColumn>().Select(c => System.Text.RegularExpressions.Regex.Replace(c.HeaderText, @"\s+", " ").Trim()).ToArray() }
                 .Concat(rows.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray())).ToArray();
         }
+
+        /// <summary>
+        /// Adds user-defined sections UD1, UD2, UD3 of shape I, lists them in the picker's user-defined mode, sorts
+        /// the list by designation, descending, and adds the top row. Gives the listed designations in order, then
+        /// the designations handed on.
+        /// </summary>
+        public string[][] PickSortedUserDefinedSection()
+        {
+            SpcShape shape = _manager.Shapes["I"];
+            SpcSectionTemplate template = _manager.SectionTemplates[shape.DefaultTemplateID];
+            foreach (string name in new[] { "UD1", "UD2", "UD3" })
+            {
+                SpcSection section = Client.Sections.SpcParametricSection.CreateParametricSection(_manager, name, template);
+                section.StartInput();
+                section["d"].DNativeData = 12.2;
+                section["bf"].DNativeData = 6.49;
+                section["tf"].DNativeData = 0.38;
+                section["tw"].DNativeData = 0.23;
+                section["Designation"].SNativeData = name;
+                section.EndInput();
+                shape.AddNewPrismaticSection(shape.ID, section);
+            }
+
+            SpcSectionAndMaterialPicker picker = new SpcSectionAndMaterialPicker();
+            List<SpcSection> added = new List<SpcSection>();
+            picker.SectionsSelected += (sender, sections) => added.AddRange(sections);
+            picker.SetDbManager(_manager);
+            Control sectionPicker = picker.SectionPicker;
+            ((DevExpress.XtraEditors.ComboBoxEdit)sectionPicker.Controls.Find("comboBoxEditShapeType", true)[0]).SelectedIndex = 1;
+            DevExpress.XtraEditors.ImageComboBoxEdit shapes = (DevExpress.XtraEditors.ImageComboBoxEdit)sectionPicker.Controls.Find("profile_comboBoxEditSectionType", true)[0];
+            shapes.SelectedIndex = shapes.Properties.Items.IndexOfValue(shape);
+            ((Button)sectionPicker.Controls.Find("SearchButton", true)[0]).PerformClick();
+            DataGridView rows = (DataGridView)sectionPicker.Controls.Find("profileGrid", true)[0].Controls[0];
+            rows.Sort(rows.Columns["Designation"], System.ComponentModel.ListSortDirection.Descending);
+            rows.ClearSelection();
+            rows.Rows[0].Selected = true;
+            ((Button)sectionPicker.Controls.Find("addProfileButton", true)[0]).PerformClick();
+
+            return new[]
+            {
+                rows.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells["Designation"].Value).ToArray(),
+                added.Select(s => s.Name).ToArray(),
+            };
+        }
+
+        /// <summary>
+        /// Shows the catalogue's material in the given property panel; gives the values of its Name and Fy rows.
+        /// </summary>
+        public string[] ShowMaterial(string panel, string type, string name)
+        {
+            SpcMaterial material = _manager.GetMaterials(type, "RTRIM(Name) = '" + name + "'", "").First();
+            Control control;
+            switch (panel)
+            {
+                case "Material": { var c = new Controls.CMSMaterialPropertyControl(); c.InitProperty(material); control = c; break; }
+                case "Section": { var c = new Controls.SpcSectionPropertyControl(); c.InitProperty(material); control = c; break; }
+                case "Deck": { var c = new Controls.CMSDeckPropertyControl(); c.InitProperty(material); control = c; break; }
+                default: { var c = new Controls.CMSPipeSupportPropertyControl(); c.InitProperty(material); control = c; break; }
+            }
+            PropertyList list = (PropertyList)control.Controls.Find("propertyList1", true)[0];
+            return new[] { "Name", "Fy" }.Select(id => Convert.ToString(list.GetValueFromCtrl(id)).Trim()).ToArray();
+        }
     }
 
     public sealed class PickerServerFixture : IDisposable
@@ -137,6 +199,27 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
             Assert.Equal(4, grid.Length);
             Assert.Equal(14.21, double.Parse(grid[1][1], System.Globalization.CultureInfo.InvariantCulture), 2);
             Assert.All(grid.Skip(1), row => Assert.True(double.Parse(row[2], System.Globalization.CultureInfo.InvariantCulture) > 0));
+        }
+
+        [Fact]
+        public void UserDefinedSections_AddHandsOnTheSelectedRow_WhenTheListIsSorted()
+        {
+            string[][] result = _session.PickSortedUserDefinedSection();
+
+            Assert.Equal(new[] { "UD3", "UD2", "UD1" }, result[0]);
+            Assert.Equal(new[] { "UD3" }, result[1]);
+        }
+
+        [Theory]
+        [InlineData("Material")]
+        [InlineData("Section")]
+        [InlineData("Deck")]
+        [InlineData("PipeSupport")]
+        public void PropertyPanel_ShowsAMaterialsGradeAndStrength(string panel)
+        {
+            string[] values = _session.ShowMaterial(panel, "ASTM", "A992");
+
+            Assert.Equal(new[] { "A992", 50.0.ToString("F5") + " ksi" }, values);
         }
     }
 }
