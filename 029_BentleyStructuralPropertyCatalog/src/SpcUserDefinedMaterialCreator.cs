@@ -61,11 +61,15 @@ namespace Bentley.Structural.PropertyCatalog.UI
              {
                  gridView1.DeleteRow(i);
              }
-             // With no grades the previous data source stays bound.
+             // With no grades the grid is left unbound.
              if ((_currentType.NonPersistantMaterials.Count) > 0)
              {
                  gridControl1.DataSource = CreatePrismaticDataTable();
 
+             }
+             else
+             {
+                 gridControl1.DataSource = null;
              }
              gridView1.OptionsBehavior.Editable = false;
              gridControl1.Refresh();
