@@ -228,8 +228,8 @@ namespace Bentley.STS.Client.Helpers
                 SecurityTokenHandlerCollection handlers = GetSecurityTokenHandlersForRelyingParty(realm);
                 using (XmlReader reader = XmlReader.Create(new StringReader(xmlSerializedToken)))
                 {
-                    handlers.CanReadToken(reader);
-                    token = handlers.ReadToken(reader);
+                    if (handlers.CanReadToken(reader))
+                        token = handlers.ReadToken(reader);
                 }
 
                 if (token == null)
@@ -248,7 +248,8 @@ namespace Bentley.STS.Client.Helpers
                 }
 
                 //Finally validate the token
-                handlers.ValidateToken(token);
+                if (token != null)
+                    handlers.ValidateToken(token);
             }
             return token;
         }
@@ -466,7 +467,7 @@ namespace Bentley.STS.Client.Helpers
                 SecurityTokenResolver tokenResolver = SecurityTokenResolver.CreateDefaultSecurityTokenResolver(
                         new List<SecurityToken>()
                         {
-                            new X509SecurityToken(new X509Certificate2(TokenDecryptionCertificateThumbprint))
+                            new X509SecurityToken(FindCertificateByThumbprint(TokenDecryptionCertificateThumbprint))
                         }.AsReadOnly(), true);
 
                 // Connfigure Token Resovler for Service
@@ -474,6 +475,26 @@ namespace Bentley.STS.Client.Helpers
             }
 
             return tokenHandlers;
+        }
+
+        private static X509Certificate2 FindCertificateByThumbprint(string thumbprint)
+        {
+            foreach (StoreLocation location in new[] { StoreLocation.LocalMachine, StoreLocation.CurrentUser })
+            {
+                X509Store store = new X509Store(StoreName.My, location);
+                try
+                {
+                    store.Open(OpenFlags.ReadOnly);
+                    X509Certificate2Collection found = store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false);
+                    if (found.Count > 0)
+                        return found[0];
+                }
+                finally
+                {
+                    store.Close();
+                }
+            }
+            throw new InvalidOperationException(rpTokenDecryptionCertificateError);
         }
 
 
