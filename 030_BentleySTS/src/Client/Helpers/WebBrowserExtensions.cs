@@ -83,7 +83,8 @@ namespace Bentley.STS.Client.Helpers {
             string url, string regexMatchString, Action<string> callBack)
         {
             BrowserDocumentCompletedEventCount = 0;
-            WebBrowserDocumentCompletedEventHandler handler =
+            WebBrowserDocumentCompletedEventHandler handler = null;
+            handler =
                 (s, e) =>
                 {
                     ++BrowserDocumentCompletedEventCount;
@@ -97,6 +98,7 @@ namespace Bentley.STS.Client.Helpers {
 
                         if (r.Match(htmlString).Success)
                         {
+                            webBrowser.DocumentCompleted -= handler;
                             var wresult = webBrowser.Document.GetElementById("wresult");
                             if (wresult == null)
                                 throw new Exception("wresult missing");
