@@ -350,7 +350,7 @@ namespace Bentley.STS.Client.WPF.Views
             catch (COMException exception)  //only valid for wv2
             {
                 // Only the invalid-window-handle error is swallowed. Any other COM error is logged
-                // and rethrown. After this warning, execution continues to the lock block below.
+                // and rethrown. After this warning, the browser is left uninitialized and URLs stay queued.
                 if (exception.ErrorCode != HandleObtainErrorCode)
                 {
                     Log.ErrorFormat("CoreWebView2 COMs exception: {0}", exception.ToString());
@@ -362,6 +362,7 @@ namespace Bentley.STS.Client.WPF.Views
                 {
                     // Command Line launched - handled through AttachDialog with no window (as thats not supported)
                     Log.Warn("Invalid Window Handle 0x(" + exception.ErrorCode.ToString("X") + "). Possible command line launch.");
+                    return;
                 }
             }
             catch (Exception e)
