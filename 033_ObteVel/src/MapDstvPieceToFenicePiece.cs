@@ -213,7 +213,7 @@ namespace ObteVel
 
                 // A face whose tool set has no scribing tool still adds an entry with its face
                 // code but no points.
-                if (tool.HasScribeTool)
+                if (tool != null && tool.HasScribeTool)
                 {
                     scribeData.ScribingTool = tool.ScribingTool;
 

@@ -75,6 +75,19 @@ EN
             public List<OffLoadCode> OffLoadCodes() { return machine.OffLoadCodes(); }
         }
 
+        // A machine with drills on the flanges only: it has no tool set for the web.
+        private class NoWebToolsMachine : IMachineParameters
+        {
+            private readonly MachineParameters machine = new MachineParameters();
+
+            public ToolSet GetWebToolSet() { return null; }
+            public ToolSet GetTopFlangeToolSet() { return machine.GetTopFlangeToolSet(); }
+            public ToolSet GetBottomFlangeToolSet() { return machine.GetBottomFlangeToolSet(); }
+            public ToolSet GetRearWebToolSet() { return machine.GetRearWebToolSet(); }
+            public StationaryVice GetStationaryVicePosition() { return machine.GetStationaryVicePosition(); }
+            public List<OffLoadCode> OffLoadCodes() { return machine.OffLoadCodes(); }
+        }
+
         private static string TempFile(string name, string text)
         {
             string path = Path.Combine(Path.GetTempPath(), "ObteVel.Tests." + name);
@@ -109,6 +122,17 @@ EN
             Assert.Contains("[LEAD]   SC1 DC  X250.00 Y5.00 DN10  EC-1", lines);
             Assert.Contains("[CUT]   DC X250.00 Y295.00", lines);
             Assert.Equal("MAC:NDI01 A50.00 B8.00", lines.First(l => l.StartsWith("MAC:")));
+            Assert.Equal("P1-1", piece.Mark.Mark);
+        }
+
+        [Fact]
+        public void FaceWithoutToolSetIsLeftUnworkedAndTheRestOfThePieceIsMapped()
+        {
+            DstvData data = DstvData.Load(TempFile("plate-no-web-tools.nc", PlateDstv));
+            FenicePiece piece = new MapDstvPieceToFenicePiece(data, "C100", "P1", new NoWebToolsMachine()).Map();
+
+            Assert.Empty(piece.HoleList);
+            Assert.Empty(piece.ScribeData.Single().ScribePoints);
             Assert.Equal("P1-1", piece.Mark.Mark);
         }
 
