@@ -190,7 +190,12 @@ namespace Bentley.EC.Controls
                 {
                 throw new ArgumentNullException ( "control" );
                 }
-            RemoveField ( control.Name );
+            SuspendLayout();
+            if ( this.Controls.Contains ( control ) )
+                {
+                RemoveRow ( GetRow ( control ) );
+                }
+            ResumeLayout();
             }
 
         /// <summary>

@@ -151,4 +151,26 @@ namespace Bentley.EC.Controls.Tests
                 }
             }
         }
+
+    /// <summary>The fields of the open-repository dialog, one label and field a row.</summary>
+    public class AuthenticationControlTests
+        {
+        [Fact]
+        public void RemovingAFieldWithoutAName_RemovesItsRowOnly ()
+            {
+            using (AuthenticationControl fields = new AuthenticationControl ())
+                {
+                TextBox user = new TextBox { Name = "User" };
+                // A field that a repository's plug-in draws itself need not be named.
+                Control custom = new UserControl ();
+                fields.AddField ("User", user, true);
+                fields.AddField ("Options", custom, false);
+
+                fields.RemoveField (custom);
+                Assert.Equal (2, fields.Count);
+                Assert.Same (user, fields["User"]);
+                Assert.Equal ("User", fields.GetLabel (user).Text);
+                }
+            }
+        }
     }
