@@ -34,7 +34,9 @@ namespace Bentley.EC.Controls
 
         public AutoCompleteEntry()
         {
-
+            m_indent = true;
+            m_selectable = true;
+            m_enabled = true;
         }
 
         /// <summary>
