@@ -244,6 +244,12 @@ namespace Bentley.EC.Controls
                 m_popup.Owner.LostFocus += Owner_LostFocus;
                 }
 
+            public override void ReleaseHandle()
+                {
+                m_popup.Owner.LostFocus -= Owner_LostFocus;
+                base.ReleaseHandle();
+                }
+
             private void Owner_LostFocus(object sender, EventArgs e)
                 {
                 // Focus moving into the popup, such as clicking the list, must not close it.
