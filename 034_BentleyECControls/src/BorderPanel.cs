@@ -27,7 +27,8 @@ namespace Bentley.EC.Controls
             // DrawRectangle covers width plus one pixels, so the size is cut by one to keep the
             // right and bottom edges on the panel.
             Rectangle rc = new Rectangle(0, 0, Width - 1, Height - 1);
-            e.Graphics.DrawRectangle(SystemPens.WindowFrame, rc);
+            using (Pen pen = new Pen(m_borderColor))
+                e.Graphics.DrawRectangle(pen, rc);
         }
     }
 }
