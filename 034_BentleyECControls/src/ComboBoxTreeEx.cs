@@ -352,13 +352,12 @@ namespace Bentley.EC.Controls
             int left = pt.X;
             int top = pt.Y + this.Height;
             int primaryScreenWidth, primaryScreenHeight;
-            Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;
+            Rectangle workingArea = Screen.FromControl(this).WorkingArea;
 
-            primaryScreenWidth = workingArea.Width;
-            primaryScreenHeight = Screen.PrimaryScreen.WorkingArea.Height;
+            primaryScreenWidth = workingArea.Right;
+            primaryScreenHeight = workingArea.Bottom;
 
-            // The form is clamped to the primary screen's working area only. If the control is on
-            // another monitor, the clamp can move the drop-down off that monitor.
+            // The form is clamped to the working area of the screen that holds the control.
             if (left > (primaryScreenWidth - m_treeViewForm.Width))
                 {
                 left = (primaryScreenWidth - m_treeViewForm.Width);
