@@ -3291,7 +3291,7 @@ namespace Bentley.EC.Controls
                     SearchBox searchBox = GetSearchBox();
                     if (null != searchBox)
                         {
-                        m_searchBox = new SearchBox(true);
+                        m_searchBox = searchBox;
                         m_searchBox.ExpandClick += new EventHandler(SearchBoxExpand_Click);
                         m_searchBox.ExecuteSearch += new EventHandler<ExecuteSearchEventArgs>(SearchBoxExecuteSearch);
                         m_searchBox.CancelClick += new EventHandler(SearchBox_CancelClick);
