@@ -265,9 +265,6 @@ namespace Bentley.EC.Controls
                 if (null == m_control.BaseNodeRepositoryConnection)
                     return null;
 
-                if (null != SchemaListChanged)
-                    return null;
-
                 ECSchemaList list = new ECSchemaList();
                 list.AddRange (GetSchemas (m_control.BaseNodeRepositoryConnection));
                 return list;
