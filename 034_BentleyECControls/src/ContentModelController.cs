@@ -613,6 +613,9 @@ namespace Bentley.EC.Controls
                 }
             }
 
+            if (Observer.ModelAdapter.Connection == null)
+                return;
+
             PersistenceService srv = PersistenceServiceFactory.GetService();
             foreach (SearchClass searchClass in searchClasses)
             {
