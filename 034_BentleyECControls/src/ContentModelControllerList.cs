@@ -113,7 +113,8 @@ namespace Bentley.EC.Controls
                 }
                 builder.Append("\r\n");
             }
-            Clipboard.SetText(builder.ToString());
+            if (builder.Length > 0)
+                Clipboard.SetText(builder.ToString());
             Cursor.Current = oldCursor;
         }
 
@@ -425,9 +426,16 @@ namespace Bentley.EC.Controls
             if (-1 == columnIndex || 0 == columnIndex)
                 return;
 
-            // This looks columnIndex up as a collection index, while it came from DisplayIndex in
-            // ListViewColumnRightClick.
-            ColumnHeader columnHeader = List.Columns[columnIndex];
+            // columnIndex came from DisplayIndex in ListViewColumnRightClick, so the header is
+            // found by its DisplayIndex.
+            ColumnHeader columnHeader = null;
+            foreach (ColumnHeader header in List.Columns)
+            {
+                if (header.DisplayIndex == columnIndex)
+                    columnHeader = header;
+            }
+            if (null == columnHeader)
+                return;
 
             // Alignment
             ToolStripMenuItem alignmentMenu = new ToolStripMenuItem(LocalizedStrings.ColumnCustomize_Alignment);
