@@ -718,7 +718,7 @@ namespace Bentley.EC.Controls
             {
                 foreach (DataGridViewCell cell in row.Cells)
                 {
-                    if (cell.Visible && (!searchSelectedCells || cell.Selected) && !(cell is DataGridViewImageCell))
+                    if (cell.Visible && (!searchSelectedCells || cell.Selected) && !(cell is DataGridViewImageCell) && null != cell.Value)
                     {
                         // The match test trims the cell text but the replacement works on the
                         // untrimmed value, so leading and trailing spaces survive the replace.
@@ -2444,6 +2444,11 @@ namespace Bentley.EC.Controls
                 IECInstance[] instances = new IECInstance[numCells];
                 IECPropertyValue[] propertyValues = new IECPropertyValue[instances.Length];
                 PropertyValueColumn column = firstCell.OwningColumn as PropertyValueColumn;
+                if (null == column)
+                {
+                    RightToLeftAwareMessageBox.Show(LocalizedStrings.EditPropertyValueForm_ErrorBulkEdit, LocalizedStrings.EditPropertyValueForm_Title, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
                 FieldDisplayInfo field = column.FieldDisplayInfo;
                 // Instances are loaded heavyweight, while property values come from cache items;
                 // with no cache item that slot stays null.
