@@ -139,6 +139,8 @@ namespace Bentley.EC.Controls
                 if (null == value)
                     throw ThrowingPolicy.Apply (new ArgumentNullException ("Fields"));
 
+                m_fields = value;
+
                 // Read the selections first. Clearing Items below drops each selection, and the
                 // selections are restored by position afterwards.
                 int index1 = this.m_comboBox1.SelectedIndex;
@@ -328,7 +330,7 @@ namespace Bentley.EC.Controls
             // -1 means nothing was selected, as on the first fill, and it becomes None. Restoring
             // is by position, not by name, so if the field list changes order, the same index may
             // point at a different column.
-            if (-1 != index)
+            if (-1 != index && index < comboBox.Items.Count)
                 comboBox.SelectedIndex = index;
             else
                 comboBox.SelectedIndex = 0;
