@@ -471,8 +471,8 @@ namespace Bentley.EC.Controls
             }
 
         /// <summary>
-        /// Only an anchor changes the stack here. Inside a link, other start tags are echoed to the
-        /// writer with their attributes.
+        /// An anchor, or a non-empty bold, font, italic, strikeout or underline tag, changes the
+        /// stack here. Inside a link, other start tags are echoed to the writer with their attributes.
         /// </summary>
         private static ElementType
             RenderElement (XmlTextReader xmlReader, XmlTextWriter xmlWriter, Stack Regions)
@@ -485,6 +485,16 @@ namespace Bentley.EC.Controls
                 case ElementType.Anchor:
                     RenderElementAnchor(xmlReader, Regions, newLinkRegion);
                     break;
+                case ElementType.Bold:
+                case ElementType.Font:
+                case ElementType.Italic:
+                case ElementType.Strikeout:
+                case ElementType.Underline:
+                    if (!EmptyElement)
+                        {
+                        Regions.Push(newLinkRegion.Clone());
+                        }
+                    goto default;
                 default:
                     if (newLinkRegion.IsLink)
                         {
