@@ -479,10 +479,10 @@ namespace Bentley.EC.Controls.ECBSettings
             {
                 string settingsItemName = instace["SettingsItemName"].StringValue;
 
-                // This is the special group method: only the first instance will added
+                // This is the special group method: only the first instance will added, unless a later writable instance replaces a read-only one
                 // Only readOnly or bad data can force to result shrink after grouping
                 // GetSettingsInstancesGrouped is only used by StoreSettings - please take story into account if you want to change this method!
-                if (!results.ContainsKey(settingsItemName))
+                if (!results.ContainsKey(settingsItemName) || (results[settingsItemName].IsReadOnly && !instace.IsReadOnly))
                 {
                     results[settingsItemName] = instace;
                 }
