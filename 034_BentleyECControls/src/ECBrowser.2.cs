@@ -762,7 +762,7 @@ namespace Bentley.EC.Controls
                 // and 10 for the next one.
                 treeDefinition.OrderId = m_treeDefinitionList[index + 1].OrderId;
                 if (intTemp == m_treeDefinitionList[index + 1].OrderId)
-                    m_treeDefinitionList[index + 1].OrderId = m_treeDefinitionList[index + 1].OrderId + 10;
+                    treeDefinition.OrderId = treeDefinition.OrderId + 10;
                 m_treeDefinitionList[index + 1].OrderId = intTemp;
 
                 //Re-orders the datalist
