@@ -281,6 +281,8 @@ namespace Bentley.EC.Controls
         {
             // After this the editor is not bound to a property, so setting Value never writes
             // back.
+            if (m_ecPropertyValue != null)
+                m_ecPropertyValue.Instance.ECPropertyValueChanged -= new ECPropertyValueChangedHandler(this.ECPropertyValueChanged);
             m_ecPropertyValue = null;
             base.InitializeControl(editedType, defaultValue);
         }
