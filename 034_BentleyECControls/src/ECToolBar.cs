@@ -911,6 +911,8 @@ namespace Bentley.EC.Controls
 
             foreach (AUICommandItemList commandList in commandLists)
             {
+                if (commandList == null)
+                    continue;
                 commandList.Updated += m_handler;
                 // Each list overwrites Visible, so the last list's flag decides whether the strip
                 // shows. Handlers are never removed.
