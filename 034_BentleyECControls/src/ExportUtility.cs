@@ -184,7 +184,7 @@ namespace Bentley.EC.Controls
                 int cols = dt.Columns.Count;
                 for (int i=0 ; i<cols ; i++)
                 {
-                    sw.Write(dt.Columns[i].Caption);
+                    sw.Write(ToCsvField(dt.Columns[i].Caption, dt.Columns[i].Caption));
                     if (i < cols - 1)
                         sw.Write(@",");
                 }
@@ -201,9 +201,9 @@ namespace Bentley.EC.Controls
                         {
                             // Prevent auto exponential conversion on numbers when CSV opens in Excel
                             if (dr[i].ToString().StartsWith(@"0", StringComparison.OrdinalIgnoreCase))
-                                sw.Write(@"=""" + dr[i] + @"""");
+                                sw.Write(ToCsvField(dr[i].ToString(), @"=""" + dr[i] + @""""));
                             else
-                                sw.Write(dr[i].ToString());
+                                sw.Write(ToCsvField(dr[i].ToString(), dr[i].ToString()));
                         }
                         if (i < cols - 1)
                             sw.Write(@",");
@@ -231,6 +231,17 @@ namespace Bentley.EC.Controls
             }
             return retVal;
 
+        }
+
+        /// <summary>
+        /// Returns the field text, wrapped in quotes with inner quotes doubled when the value
+        /// contains a comma, a double quote or a line break.
+        /// </summary>
+        private static string ToCsvField(string value, string field)
+        {
+            if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0)
+                return field;
+            return "\"" + field.Replace("\"", "\"\"") + "\"";
         }
 
     }

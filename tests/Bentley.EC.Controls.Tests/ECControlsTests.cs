@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Bentley.EC.Controls.Tests
+    {
+    /// <summary>
+    /// Jobs of the part's own controls and helpers: exporting a content table to CSV, and paging through records with
+    /// the paging control that the grid shows under its rows.
+    /// </summary>
+    public class ECControlsTests
+        {
+        [Fact]
+        public void ExportToCsv_QuotesFieldsThatHoldACommaOrAQuote ()
+            {
+            DataTable table = new DataTable ("Widgets");
+            table.Columns.Add ("Name").Caption = "Name";
+            table.Columns.Add ("Size").Caption = "Size, mm";
+            table.Rows.Add ("widget, large", "10");
+            table.Rows.Add ("12\" pipe", "20");
+            string fileName = Path.Combine (Path.GetTempPath (), "export_" + Guid.NewGuid ().ToString ("N") + ".csv");
+            try
+                {
+                Assert.True (ExportUtility.ExportToCSV (table, fileName));
+                Assert.Equal (new[] { "Name,\"Size, mm\"", "\"widget, large\",10", "\"12\"\" pipe\",20" }, File.ReadAllLines (fileName));
+                }
+            finally
+                {
+                File.Delete (fileName);
+                }
+            }
+
+        [Fact]
+        public void PagingControl_KeepsThePageReachedWithItsButtons_WhenTheBoxIsCleared ()
+            {
+            using (PagingControl paging = new PagingControl ())
+                {
+                paging.PageCount = 10;
+                paging.Value = 1;
+                ToolStrip pager = paging.Controls.OfType<ToolStrip> ().Single ();
+                ToolStripItem next = pager.Items["m_buttonMoveNext"];
+                next.PerformClick ();
+                next.PerformClick ();
+                Assert.Equal (3, paging.Value);
+
+                // An emptied box stands for the page shown; Next then goes on from there.
+                pager.Items["m_textPosition"].Text = string.Empty;
+                Assert.Equal (3, paging.Value);
+                next.PerformClick ();
+                Assert.Equal (4, paging.Value);
+                }
+            }
+        }
+    }
