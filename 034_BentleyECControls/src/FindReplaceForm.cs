@@ -69,8 +69,8 @@ namespace Bentley.EC.Controls
                 // When the Replace button is about to be hidden while it is the checked mode,
                 // check the Find button, so the toolbar does not show a hidden button as the
                 // selected one.
-                if (m_toolStripButtonReplace.Visible && m_toolStripButtonReplace.Checked)
-                    m_toolStripButtonFind.Checked = true;
+                if (!value && m_toolStripButtonReplace.Visible && m_toolStripButtonReplace.Checked)
+                    FindMode = true;
 
                 m_toolStripButtonReplace.Visible = value;
                 // The window title also follows the Replace button's visibility, one title with
@@ -449,7 +449,8 @@ namespace Bentley.EC.Controls
             // box acts like Find Next.
             if (e.KeyChar == Convert.ToChar (Keys.Return, System.Globalization.CultureInfo.InvariantCulture))
                 {
-                FindNextClicked (this, EventArgs.Empty);
+                if (FindNextClicked != null)
+                    FindNextClicked (this, EventArgs.Empty);
                 // Marking the key as handled keeps the Enter from going on to the text box's
                 // default handling.
                 e.Handled = true;
