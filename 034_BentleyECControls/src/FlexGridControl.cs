@@ -114,6 +114,8 @@ namespace Bentley.EC.Controls
         public void MakeCommitOnLeave()
         {
             m_boolCommitOnLeave = true;
+            Grid.Leave -= HandleGrid_Leave;
+            Grid.Leave += HandleGrid_Leave;
         }
         public void FullRefresh()
         {
@@ -283,13 +285,13 @@ namespace Bentley.EC.Controls
         }
 
         /// <summary>
-        /// The model is only stored here; InitializeGrid already ran in the parameterless
-        /// constructor with no model, so no layout or handlers are set up from this constructor.
+        /// The model is assigned through TableModel, so layout and handlers are set up as for any
+        /// later assignment.
         /// </summary>
         public FlexGridControl(ITableEditorModel atablemodel) 
             : this()
         {
-            m_tablemodel = atablemodel;
+            TableModel = atablemodel;
         }
 
         protected override void Dispose(bool disposing)
@@ -389,7 +391,7 @@ namespace Bentley.EC.Controls
                 {
                     int charwidth = ((IFlexGridTableEditorModel)TableModel).RowHeaderColumnWidthInCharacters;
                     //Set the first column as the Row Header Column
-                    Grid.Columns[-1].Width = charwidth;
+                    Grid.RowHeadersWidth = charwidth;
                 }
                 for (int i = 0; i < TableModel.ColumnDefinitions.Count; i++)
                 {
@@ -789,18 +791,21 @@ namespace Bentley.EC.Controls
 
         private void HandleTableModel_PositionChanged(object sender, PositionEventArgs e)
         {
-            // Only a real position (greater than -1) is looked at here; the event is always passed
-            // on to PositionChanged subscribers.
-            if (e.Position > -1)
+            // Only a real position (greater than -1) moves the grid's current cell, and only while
+            // the grid has one; the event is always passed on to PositionChanged subscribers.
+            if (e.Position > -1 && Grid.CurrentCell != null)
             {
                 int row, col;
                 col = Grid.CurrentCell.ColumnIndex;
                 row = e.Position;
+                if (row < Grid.RowCount)
+                    Grid.CurrentCell = Grid[col, row];
             }
             OnPositionChanged(sender, e);
         }
         protected virtual void HandleTableModel_ItemsChanged(object sender, ItemsChangedEventArgs e)
         {
+            HandleGrid_QueryRowCount();
             switch (e.ItemChangeType)
             {
                 case ItemChangeType.ItemsModified:
@@ -816,6 +821,8 @@ namespace Bentley.EC.Controls
                         minRowModified = Math.Min(minRowModified, index);
                         maxRowModified = Math.Max(maxRowModified, index);
                     }
+                    for (int r = Math.Max(minRowModified, 0); r <= maxRowModified && r < Grid.RowCount; r++)
+                        Grid.InvalidateRow(r);
                     break;
                 }
             }
@@ -1022,27 +1029,27 @@ namespace Bentley.EC.Controls
             {
                 // Date and time columns format the value with the current culture's long time or
                 // short date pattern, or the field's custom format string.
-                if (null != avalue)
+                if (avalue is DateTime)
                     switch (((IDateTimeFieldDefinition)fielddef).Format)
                     {
                         case DateTimeFormat.Time:
                             {
                                 e.Value =
-                                    ((DateTime)acolumndef.GetValueAt(e.RowIndex))
+                                    ((DateTime)avalue)
                                     .ToString(CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern);
                                 break;
                             }
                         case DateTimeFormat.Date:
                             {
                                 e.Value =
-                                    ((DateTime)acolumndef.GetValueAt(e.RowIndex))
+                                    ((DateTime)avalue)
                                     .ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
                                 break;
                             }
                         case DateTimeFormat.Custom:
                             {
                                 e.Value =
-                                    ((DateTime)acolumndef.GetValueAt(e.RowIndex))
+                                    ((DateTime)avalue)
                                     .ToString(((IDateTimeFieldDefinition)fielddef).CustomFormat);
                                 break;
                             }
@@ -1053,7 +1060,7 @@ namespace Bentley.EC.Controls
             else if (fielddef is IColorFieldDefinition)
             {
                 IColorFieldDefinition colorfield = (IColorFieldDefinition)fielddef;
-                object cellvalue = acolumndef.GetValueAt(e.RowIndex);
+                object cellvalue = avalue;
                 switch (colorfield.ColorDisplayFormat)
                 {
                     // Argb colour columns show the colour as the cell background and leave the
@@ -1659,6 +1666,7 @@ namespace Bentley.EC.Controls
                     control.TextBox.Validated -= GridFilter_Validated;
                     control.TextBox.KeyUp -= textBox_KeyUp;
                     control.TextBox.KeyDown -= textBox_KeyDown;
+                    control.Dispose();
                 }
                 m_filterControls.Clear();
                 foreach (DataGridViewColumn col in m_dataGridView.Columns)
