@@ -98,7 +98,7 @@ namespace Bentley.EC.Controls
         /// <returns>True if edit search box enabled.</returns>
         internal bool EditSearchResults(RepositoryConnection connection, string nodeKey, IList<ECQuery> queries)
         {
-            if (queries == null)
+            if (queries == null || queries.Count == 0)
             {
                 return false;
             }
@@ -128,8 +128,8 @@ namespace Bentley.EC.Controls
             else
             {
                 // Any other query shape opens the advanced dialog seeded with the first query. An
-                // empty list reaches this branch and queries[0] would throw.
-                using (QueryForm queryForm = new QueryForm(connection, queries[0], m_supportedClasses.ToArray()))
+                // empty list never reaches this branch.
+                using (QueryForm queryForm = new QueryForm(connection, queries[0], m_supportedClasses == null ? null : m_supportedClasses.ToArray()))
                 {
                     queryForm.ShowOnlyClassesWithInstances = InstanceCountHelper.InstanceCountIsSupported(connection);
 
@@ -236,8 +236,8 @@ namespace Bentley.EC.Controls
         private void AdvancedSearch_Click(object sender, EventArgs e)
         {
             // Unlike the edit path, the dialog opens empty. m_supportedClasses is null when the
-            // two-argument constructor is used, and ToArray would then throw.
-            using (QueryForm queryForm = new QueryForm(Connection, m_supportedClasses.ToArray()))
+            // two-argument constructor is used, and null is then passed on.
+            using (QueryForm queryForm = new QueryForm(Connection, m_supportedClasses == null ? null : m_supportedClasses.ToArray()))
             {
                 queryForm.ShowOnlyClassesWithInstances = InstanceCountHelper.InstanceCountIsSupported(Connection);
                 queryForm.StartPosition = FormStartPosition.CenterScreen;
