@@ -246,7 +246,7 @@ namespace Bentley.EC.Controls
             // When clicks do not take focus, the wheel moves the selection one non-group row per
             // notch through OnKeyDown instead of scrolling. The base handler is skipped unless the
             // event can be marked handled.
-            if (m_focusOnMouseClick)
+            if (!m_focusOnMouseClick)
                 {
                 if (e.Delta < 0)
                     {
@@ -602,7 +602,7 @@ namespace Bentley.EC.Controls
             // range.
             int match = text.Length;
             if (MatchText.Length > 0 && showMatchingText)
-                match = MatchText.Length;
+                match = Math.Min(MatchText.Length, text.Length);
 
             List<CharacterRange> characterRange = new List<CharacterRange>();
             characterRange.Add(new CharacterRange(0, match));
