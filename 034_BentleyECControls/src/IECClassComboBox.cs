@@ -89,7 +89,8 @@ namespace Bentley.EC.Controls
                     {
                         // Loads the image before the selection changes, so the selected item is
                         // drawn with its icon at once.
-                        OnImageDisplaying(i);
+                        if (i != null)
+                            OnImageDisplaying(i);
                         this.SelectedIndex = index;
                         break;
                     }
