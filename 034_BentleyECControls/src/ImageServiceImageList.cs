@@ -103,13 +103,16 @@ namespace Bentley.EC.Controls
                 return -1;
 
             ImageMapItem imageMapItem = null;
-            // This lock-free lookup is a fast path. It is repeated under the lock before anything
+            // This lookup is a fast path taken under the lock. It is repeated under the lock before anything
             // is fetched or added.
-            if (m_imageMap.TryGetValue(imageMoniker, out imageMapItem))
+            lock (m_lock)
                 {
-                if (false == imageMapItem.NeedToReload)
+                if (m_imageMap.TryGetValue(imageMoniker, out imageMapItem))
                     {
-                    return m_imageMap[imageMoniker].ImageIndex;
+                    if (false == imageMapItem.NeedToReload)
+                        {
+                        return m_imageMap[imageMoniker].ImageIndex;
+                        }
                     }
                 }
             bool lockTaken = false;
@@ -294,7 +297,7 @@ namespace Bentley.EC.Controls
                             {        // Set overlay to image index 
                             // Add increments m_imageIndex, so the index of the new image is
                             // m_imageIndex - 1.
-                            Add(imageInfo.Image);
+                            Add(imageInfo.Key.Moniker, imageInfo.Image);
                             NativeMethods.ImageList_SetOverlayImage(m_smallImageList.Handle, m_imageIndex - 1, iSlot);
                             NativeMethods.ImageList_SetOverlayImage(m_bigImageList.Handle, m_imageIndex - 1, iSlot);
                             }
@@ -340,7 +343,7 @@ namespace Bentley.EC.Controls
                         }
                     else
                         {        // Set overlay to image index 
-                        Add(imageInfo.Image);
+                        Add(imageInfo.Key.Moniker, imageInfo.Image);
                         imageList.Images.Add(imageInfo.Image);
                         NativeMethods.ImageList_SetOverlayImage(m_smallImageList.Handle, m_imageIndex - 1, iSlot);
                         NativeMethods.ImageList_SetOverlayImage(m_bigImageList.Handle, m_imageIndex - 1, iSlot);
