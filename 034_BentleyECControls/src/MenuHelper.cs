@@ -57,10 +57,11 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
-                    // Only the item given to the constructor is subscribed to Updated. A
-                    // replacement is refreshed once here, and later changes still arrive from the
-                    // original item. Assigning null makes Update throw.
+                    // The Updated subscription moves to the replacement item, which is also
+                    // refreshed once here. Assigning null throws.
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -151,7 +152,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -247,7 +250,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -399,7 +404,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -513,7 +520,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }

@@ -38,9 +38,10 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
-                    // The Updated handler stays attached to the first command and is not moved to
-                    // the new one.
+                    // The Updated handler moves to the new command.
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
