@@ -1766,6 +1766,8 @@ namespace Bentley.EC.Controls
                     NavNode selectedNode = AUISelectionControlAdapter.GetFirstSelectedDisplayItem(kms.SelectionControl) as NavNode;
 
                     m_activeInputControl = m_contentControl;
+                    if (null == selectedNode)
+                        return true;
                     if (selectedNode.IsFileBacked)
                     {
                         m_fileNameTextBox.Text = selectedNode.Label;

@@ -449,7 +449,7 @@ namespace Bentley.EC.Controls
                         // the list unchanged, yet the event still counts as handled.
                         NavNode                 node        = AUISelectionControlAdapter.GetFirstSelectedDisplayItem (kmsEvent.SelectionControl) as NavNode;
     
-                        if (!node.IsFileBacked)
+                        if (null != node && !node.IsFileBacked)
                             {
                             Items.Clear ();
                             NavNodeComboItem nodeItem = new NavNodeComboItem (node, 0, ImageServiceImageList.GetImageIndex (aEvent.RepositoryConnection, node.CollapsedImageID), aEvent.RepositoryConnection);
