@@ -706,10 +706,10 @@ namespace Bentley.EC.Controls
             {
                 if (fontStyle != NavigationControl.GetFontStyleFromFont(treeNode.NodeFont))
                 {
-                    // The old font is disposed before it is copied; the new Font is then built
-                    // from the disposed one.
-                    treeNode.NodeFont.Dispose();
-                    treeNode.NodeFont = new Font(treeNode.NodeFont, fontStyle);
+                    // The new Font is built from the old one, which is disposed once replaced.
+                    Font oldFont = treeNode.NodeFont;
+                    treeNode.NodeFont = new Font(oldFont, fontStyle);
+                    oldFont.Dispose();
                 }
             }
             else
