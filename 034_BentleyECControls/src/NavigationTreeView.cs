@@ -1545,7 +1545,8 @@ namespace Bentley.EC.Controls
                     if (null != this.m_commandItem)
                         this.m_commandItem.Updated += this.m_handler;
                     // Update reads m_commandItem, so it expects a non-null command item.
-                    this.Update();
+                    if (null != this.m_commandItem)
+                        this.Update();
                 }
             }
         }
