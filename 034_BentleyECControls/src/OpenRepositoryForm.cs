@@ -267,7 +267,7 @@ namespace Bentley.EC.Controls
                             {
                                 if (connectionField.Value == connectionFormatField.Values[iVal])
                                 {
-                                    control.Text = connectionFormatField.DisplayValues[iVal];
+                                    control.Text = (null != connectionFormatField.DisplayValues) ? connectionFormatField.DisplayValues[iVal] : connectionFormatField.Values[iVal];
                                 }
                             }
                         }
