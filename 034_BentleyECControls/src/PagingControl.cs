@@ -30,7 +30,7 @@ namespace Bentley.EC.Controls
 
         private int m_pageCount;
         /// <summary>
-        /// Last value set through Value. The Value getter falls back to it when the text is not a
+        /// Last accepted value. The Value getter falls back to it when the text is not a
         /// number, and ValidatePage restores it.
         /// </summary>
         private int m_oldValue;
@@ -273,6 +273,7 @@ namespace Bentley.EC.Controls
             if (value < 1 || value > PageCount)
                 return;
             m_textPosition.Text = Convert.ToString(value);
+            m_oldValue = value;
             OnValueChanged();
             EnableButtonStates();
         }
@@ -292,8 +293,8 @@ namespace Bentley.EC.Controls
         /// </summary>
         private void ValidatePage()
         {
-            // Example: with 10 pages, typing 15 or clearing the box restores the last value set
-            // through Value.
+            // Example: with 10 pages, typing 15 or clearing the box restores the last accepted
+            // value.
             int newValue = m_oldValue;
             if (!String.IsNullOrEmpty(m_textPosition.Text) && Value >= 1 && Value <= PageCount)
             {
