@@ -303,6 +303,11 @@ namespace Bentley.EC.Controls
 
         private void Owner_KeyDown(object sender, KeyEventArgs e)
         {
+            if (!Visible)
+            {
+                return;
+            }
+
             switch (e.KeyCode)
             {
                 case Keys.Up:
@@ -352,7 +357,7 @@ namespace Bentley.EC.Controls
 
         private void Owner_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return && Visible)
             {
                 OnItemSelected();
                 e.Handled = true;
