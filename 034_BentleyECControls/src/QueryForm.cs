@@ -52,6 +52,8 @@ namespace Bentley.EC.Controls
             // Track opening of this dialog when created
             DialogInformation.FeatureTrackOpen(this);
 
+            EventHookManager.RegisterEventHook(this as IEventHookHandler);
+
 
         }
 
