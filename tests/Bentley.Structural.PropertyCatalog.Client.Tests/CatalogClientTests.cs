@@ -74,6 +74,22 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
         }
 
         /// <summary>
+        /// A W section's weight per length W as a client gets it that connects, as the ISM API does, in m and N.
+        /// </summary>
+        public double ReadWeightInSI(string designation)
+        {
+            SpcCatalogManager manager = SpcConnection.Connect(SpcConnection.RegisterClient("SIClientTests", "en-US"), "1.0", "m", "N", "second", "K", "rad");
+            try
+            {
+                return manager.GetSection("W", designation)["W"].DValue.Value;
+            }
+            finally
+            {
+                manager.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Connects where no server listens: null when Connect gives no connection, else the error codes on the
         /// client's error stack.
         /// </summary>
@@ -179,6 +195,13 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
             Assert.Equal(2 * bf * tf + hw * tw, v[4], 6);
             Assert.Equal((bf * d * d * d - (bf - tw) * hw * hw * hw) / 12, v[5], 6);
             Assert.Equal((2 * tf * bf * bf * bf + hw * tw * tw * tw) / 12, v[6], 6);
+        }
+
+        [Fact]
+        public void GetSection_ClientInSIUnits_GetsTheWeightPerLengthInNPerM()
+        {
+            // W10X49 weighs 49 lbf/ft; 1 lbf = 4.4482216152605 N, 1 ft = 0.3048 m.
+            Assert.Equal(49 * 4.4482216152605 / 0.3048, _session.ReadWeightInSI("W10X49"), 6);
         }
 
         [Fact]
