@@ -166,8 +166,8 @@ protected override void Dispose(bool disposing)
 				// The content panel is hidden on every change, whether expanding or collapsing.
 				m_contentPanel.Visible = false; 
 				Visible = value;
-				ResetControlSize();
-				m_expanded = value; }
+				m_expanded = value;
+				ResetControlSize(); }
 			}
 
 		/// <summary>
@@ -490,6 +490,8 @@ protected override void Dispose(bool disposing)
 			if (ExecuteSearch != null)
 				{
 				IList<ECQuery> queries = Queries;
+				if (queries == null)
+					queries = new List<ECQuery>();
 				// The first argument is the number of queries, formatted as invariant text.
 				ExecuteSearchEventArgs execSearchArgs = new ExecuteSearchEventArgs(queries.Count.ToString(System.Globalization.CultureInfo.InvariantCulture), queries);
 				ExecuteSearch(this, execSearchArgs);

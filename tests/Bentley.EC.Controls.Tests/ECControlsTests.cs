@@ -8,8 +8,8 @@ using Xunit;
 namespace Bentley.EC.Controls.Tests
     {
     /// <summary>
-    /// Jobs of the part's own controls and helpers: exporting a content table to CSV, and paging through records with
-    /// the paging control that the grid shows under its rows.
+    /// Jobs of the part's own controls and helpers: exporting a content table to CSV, paging through records with
+    /// the paging control that the grid shows under its rows, and the search bar's expanding and searching.
     /// </summary>
     public class ECControlsTests
         {
@@ -51,6 +51,30 @@ namespace Bentley.EC.Controls.Tests
                 Assert.Equal (3, paging.Value);
                 next.PerformClick ();
                 Assert.Equal (4, paging.Value);
+                }
+            }
+
+        [Fact]
+        public void SearchBar_TakesItsHeightWhenExpanded_AndGivesItBackWhenCollapsed ()
+            {
+            using (SearchBar bar = new SearchBar (null))
+                {
+                bar.Expanded = true;
+                Assert.True (bar.Height > 0);
+                bar.Expanded = false;
+                Assert.Equal (0, bar.Height);
+                }
+            }
+
+        [Fact]
+        public void SearchBar_SearchWithNoClassToSearch_RaisesTheSearchWithNoQueries ()
+            {
+            using (SearchBar bar = new SearchBar (null))
+                {
+                ExecuteSearchEventArgs search = null;
+                bar.ExecuteSearch += (sender, e) => search = e;
+                bar.StartSearch ();
+                Assert.Empty (search.Queries);
                 }
             }
         }
