@@ -113,7 +113,7 @@ namespace Bentley.EC.Controls
         /// </summary>
         public override string ToString() 
         {
-            if (m_showTextWithSchemaDisplayLabel)
+            if (m_showTextWithSchemaDisplayLabel && m_textWithSchemaDisplayLabel != null)
             {
                 return m_textWithSchemaDisplayLabel;
             }
