@@ -656,7 +656,7 @@ namespace Bentley.EC.Controls
             {
             string tooltip = LocalizedStrings.SelectionControl_Name + " " + item.Class.DisplayLabel + "\r\n";
             tooltip += LocalizedStrings.SelectionControl_Description + " " + item.Class.Description + "\r\n";
-            tooltip += LocalizedStrings.SelectionControl_Schema + " " + item.Class.Schema.DisplayLabel;
+            tooltip += LocalizedStrings.SelectionControl_Schema + " " + ((null != item.Class.Schema) ? item.Class.Schema.DisplayLabel : string.Empty);
             return tooltip;
             }
 
