@@ -463,9 +463,9 @@ namespace Bentley.EC.Controls
          ConnectionState state = connectionService.GetState (connection, null);
          RepositoryConnectionServicePolicy policies = connectionService.GetRepositoryPolicy (connection.RepositoryIdentifier, null);
          // The service closes the connection only when the repository policy says it is openable
-         // and the reported state equals ConnectionState.Closed; either way the method returns
+         // and the reported state is not ConnectionState.Closed; either way the method returns
          // true.
-         if (policies.Openable != null && policies.Openable.Supported && state == ConnectionState.Closed)
+         if (policies.Openable != null && policies.Openable.Supported && state != ConnectionState.Closed)
             {
             connectionService.Close(connection, null);
             }
