@@ -83,6 +83,9 @@ namespace Bentley.EC.Controls
                 foreach (TreeDefinitionPersistenceExtension ordered in persistenceTreeProviders)
                     {
                     IEnumerable<TreeDefinitionPersistenceExtension.ConnectionProvider> connectionProviders = ordered.GetConnectionProviders(session, extendedParameters);
+                    if (connectionProviders == null)
+                        continue;
+
                     foreach (TreeDefinitionPersistenceExtension.ConnectionProvider connectionProvider in connectionProviders)
                         {
                         // A provider may return null to mean it has nothing to open; that is
