@@ -680,8 +680,8 @@ namespace Bentley.EC.Controls
                     instanceListSet = propertyPane.InstanceListSet;
                     }
 
-                bool   has2D = instanceListSet.Has2DData;
-                bool   has3D = instanceListSet.Has3DData;
+                bool   has2D = null != instanceListSet && instanceListSet.Has2DData;
+                bool   has3D = null != instanceListSet && instanceListSet.Has3DData;
                 
                 // first, go through and make sure we have asked for an instance for every presentable class -
                 // in case the user gets a context menu but they selected a different object - we want this new
@@ -773,8 +773,8 @@ namespace Bentley.EC.Controls
                     instanceListSet = propertyPane.InstanceListSet;
                     }
 
-                bool   has2D = instanceListSet.Has2DData;
-                bool   has3D = instanceListSet.Has3DData;
+                bool   has2D = null != instanceListSet && instanceListSet.Has2DData;
+                bool   has3D = null != instanceListSet && instanceListSet.Has3DData;
                 
                 // first, go through and make sure we have asked for an instance for every presentable class -
                 // in case the user gets a context menu but they selected a different object - we want this new

@@ -1052,10 +1052,9 @@ namespace Bentley.ECObjects.UI
                     instanceListSet = ecPropertyPane.InstanceListSet;
                 }
 
-                // This is read even when the control is not an ECPropertyPane. In that case
-                // instanceListSet is null here.
-                bool has2D = instanceListSet.Has2DData;
-                bool has3D = instanceListSet.Has3DData;
+                // When the control is not an ECPropertyPane, instanceListSet is null here.
+                bool has2D = null != instanceListSet && instanceListSet.Has2DData;
+                bool has3D = null != instanceListSet && instanceListSet.Has3DData;
 
                 // Every selection class gets an instance first, so properties that were never
                 // toggled still appear in the menu with their default check state.
@@ -1140,8 +1139,8 @@ namespace Bentley.ECObjects.UI
                     instanceListSet = ecPropertyPane.InstanceListSet;
                 }
 
-                bool has2D = instanceListSet.Has2DData;
-                bool has3D = instanceListSet.Has3DData;
+                bool has2D = null != instanceListSet && instanceListSet.Has2DData;
+                bool has3D = null != instanceListSet && instanceListSet.Has3DData;
 
                 CreateInstanceForEachSelectionClass();
 
