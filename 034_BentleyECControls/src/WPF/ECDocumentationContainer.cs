@@ -44,10 +44,11 @@ namespace Bentley.EC.Controls.WPF
             ExampleResult = exampleResult;
             foreach (ECDocumentationParameter parameter in parameters)
                 {
-                // Adding to the list does not trigger regeneration, so FullDocumentation does not
-                // list parameters passed to this constructor until some setter runs again.
+                // Adding to the list does not trigger regeneration, so FullDocumentation is
+                // rebuilt once after all parameters passed to this constructor are added.
                 Parameters.Add(parameter);
                 }
+            GenerateNewDocumentationString();
             }
 
         /// <summary>
