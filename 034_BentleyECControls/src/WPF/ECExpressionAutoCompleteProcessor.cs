@@ -404,6 +404,10 @@ namespace Bentley.EC.Controls.WPF
                 {
                 index = text.Length - 1;
                 }
+            if (index < 0)
+                {
+                return "";
+                }
 
             var guard = index + 1; // +1 in case we are at the end or beginning of text
             // NOTE: We don't care about any part of the text AFTER the index. Only BEFORE.
@@ -1788,6 +1792,7 @@ namespace Bentley.EC.Controls.WPF
         public IList<ECExpressionAutoCompleteEntryInfo> GetAutoCompleteChoices (IList<Node> orderedExpressionSymbols)
             {
             IList<ECExpressionAutoCompleteEntryInfo> autoCompleteList;
+            m_docAccessor = null;
             if (orderedExpressionSymbols.Count == 0)
                 {
                 // Default - show all possible root symbols
