@@ -118,6 +118,11 @@ namespace Bentley.EC.Controls.WPF
                 OnPropertyChanged("Foreground");
                 OnPropertyChanged("DefaultImageSrc");
                 OnPropertyChanged("ExpandedImageSrc");
+                OnPropertyChanged("FontStyle");
+                OnPropertyChanged("FontWeight");
+                OnPropertyChanged("TextDecorators");
+                OnPropertyChanged("ToolTip");
+                OnPropertyChanged("IsCheckBoxVisible");
             }
         }
 
