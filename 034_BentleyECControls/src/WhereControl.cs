@@ -298,7 +298,7 @@ namespace Bentley.EC.Controls
 
         private void Renderer_SizeChanged(object sender, EventArgs e)
         {
-            SetHeight(ScalingHelper.GetScaledInt(m_initialHeight));
+            SetHeight(((Control)sender).Height);
         }
 
         private void m_toolStripButtonWhere_Click(object sender, EventArgs e)
@@ -360,8 +360,8 @@ namespace Bentley.EC.Controls
         private void SetHeight(int panelHeight)
         {
             // Example: top strip 25, panel 24, padding of 2 above and 2 below counted twice as 8,
-            // bottom strip 25 and 2 for the border give 84. Every caller passes the scaled
-            // m_initialHeight, so the renderer's own height never enters this sum.
+            // bottom strip 25 and 2 for the border give 84. Callers pass either the scaled
+            // m_initialHeight or the renderer's own height.
             int newHeight = m_toolStrip.Height + panelHeight + (m_panelContainer.Padding.Vertical * 2) + m_bottomToolStrip.Height + 2;
 
             // only kick off the "SizeChanged" event when the height really changes
