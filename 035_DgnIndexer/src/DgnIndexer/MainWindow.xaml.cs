@@ -318,7 +318,7 @@ namespace DgnIndexer
                 }
 
                 // Getting directory from file.
-                string directoryToFind = System.IO.Path.GetDirectoryName(fileToFind);
+                string directoryToFind = string.IsNullOrEmpty(fileToFind) ? null : System.IO.Path.GetDirectoryName(fileToFind);
                 if(!string.IsNullOrEmpty(directoryToFind))
                 {
                     // Check for the existence of the directory.
