@@ -212,6 +212,12 @@ namespace Bentley.Connect.Advisor.UI
             chmMappedCriteria = chmMappedCriteria.Replace("|", "");
             chmMappedCriteria = chmMappedCriteria.Replace(" NOT ", " ");
             chmMappedCriteria = chmMappedCriteria.Replace("\"", "");
+            //restore qouted criteria
+            int matchCounter = 0;
+            chmMappedCriteria = Regex.Replace(chmMappedCriteria, "/X/", m =>
+            {
+                return qoutedCriteria.ElementAt(matchCounter++).Replace("\"", "");
+            });
             return chmMappedCriteria.ToLower();
         }
 
@@ -235,6 +241,12 @@ namespace Bentley.Connect.Advisor.UI
             pdfMappedCriteria = pdfMappedCriteria.Replace("|", " ");
             pdfMappedCriteria = pdfMappedCriteria.Replace(" NOT ", " ");
             pdfMappedCriteria = pdfMappedCriteria.Replace("\"", " ");
+            //restore qouted criteria
+            int matchCounter = 0;
+            pdfMappedCriteria = Regex.Replace(pdfMappedCriteria, "/X/", m =>
+            {
+                return qoutedCriteria.ElementAt(matchCounter++).Replace("\"", " ");
+            });
             return pdfMappedCriteria.ToLower();
         }
 
