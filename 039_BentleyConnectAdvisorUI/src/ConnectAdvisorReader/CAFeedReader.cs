@@ -730,7 +730,7 @@ namespace Bentley.Connect.Advisor.UI.ConnectAdvisorReader
                     }
                     if (0 > commonItemList[middle].Date.CompareTo(item.Date))
                     {
-                        high = middle - 1;
+                        high = middle;
                     }
                     else
                     {
