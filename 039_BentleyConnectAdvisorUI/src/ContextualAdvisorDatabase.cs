@@ -295,7 +295,7 @@ namespace Bentley.Connect.Advisor.UI
                                 temp_learn += values[Learn_COLUMN].ToString();
                                 temp_learn += ",";
 
-                                temp_products = values[Documentation_COLUMN].ToString();
+                                temp_products += values[Documentation_COLUMN].ToString();
                                 temp_products += ",";
                             }
                         }
@@ -319,7 +319,7 @@ namespace Bentley.Connect.Advisor.UI
                             temp_learn += values[Learn_COLUMN].ToString();
                             temp_learn += ",";
 
-                            temp_products = values[Documentation_COLUMN].ToString();
+                            temp_products += values[Documentation_COLUMN].ToString();
                             temp_products += ",";
                         }
 
