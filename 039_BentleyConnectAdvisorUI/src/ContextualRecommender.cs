@@ -426,7 +426,10 @@ namespace Bentley.Connect.Advisor.UI
                                                             item.Location = createdView["Location"].ToString();
                                                             item.Description = createdView["Description"].ToString();
 
-                                                            chmItemLists.Add(item);
+                                                            lock (m_chmFileReaderLock)
+                                                            {
+                                                                chmItemLists.Add(item);
+                                                            }
                                                         }
                                                     }
                                                 }
