@@ -22,6 +22,7 @@ namespace Bentley.Connect.Advisor.UI.Controls
         /// </summary>
         private static ManualResetEvent mre = new ManualResetEvent(false);
         private string textToRender;
+        private int textRenderVersion;
         private string PDFFileToRender;
         /// <summary>
         /// Shared Random used from thread-pool tasks; its numbers only tag log lines so the start
@@ -159,6 +160,7 @@ namespace Bentley.Connect.Advisor.UI.Controls
             WebBrowserCustom browser = d as WebBrowserCustom;
             if (browser != null && e.NewValue != null && e.OldValue != e.NewValue)
             {
+                int version = ++browser.textRenderVersion;
                 Task.Run(() =>
                 {
                     try
@@ -171,6 +173,7 @@ namespace Bentley.Connect.Advisor.UI.Controls
                         Logger.Info("Manual Reset event OnTextToRenderChanged [WAIT ONE] completed for " + randomNumber.ToString());
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            if (version != browser.textRenderVersion) return;
                             browser.textToRender = e.NewValue.ToString();
                             browser.NavigateToString(browser.textToRender);
                         }));
