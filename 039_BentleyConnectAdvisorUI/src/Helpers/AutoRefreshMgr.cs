@@ -20,6 +20,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                 // gives 5 * 60 * 1000 = 300000. A rate of 0 or less makes the constructor throw,
                 // which is logged here and leaves no timer. The timer is not started here;
                 // StartTimer must be called.
+                DisposeTimer();
                 m_Timer = new System.Timers.Timer(SmartAdvisorInformation.SessionComData.AutoRefreshRate * 60 * 1000);
                 m_Timer.AutoReset = true;
                 m_Timer.Elapsed += TimerElapsedEvent;
