@@ -35,7 +35,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers.Behavior
 
         /// <summary>
         /// Runs once per subscription and then detaches, so later Loaded events do not reapply it.
-        /// It applies the shared val, which holds the last value set through the callback.
+        /// It applies the window's own current ControlBoxState value.
         /// </summary>
         private static readonly RoutedEventHandler UpdateControlBoxWhenLoadedDelegate =
             new RoutedEventHandler((sender, args) =>
@@ -44,7 +44,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers.Behavior
                 {
                     return;
                 }
-                UpateControlBoxState((Window)sender, val);
+                UpateControlBoxState((Window)sender, GetControlBoxState((Window)sender));
                 ((Window)sender).Loaded -= UpdateControlBoxWhenLoadedDelegate;
             });
 
