@@ -117,8 +117,14 @@ namespace Bentley.Connect.Advisor.UI.Helpers
 
         void wClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            // This also fires for a failed or cancelled download; e.Error and e.Cancelled are
-            // never checked, so the "completed" notice appears either way.
+            // This also fires for a failed or cancelled download, so e.Error and e.Cancelled are
+            // checked before the "completed" notice is shown.
+            if (e.Cancelled || e.Error != null)
+            {
+                Logger.Error("FileDownloaderMgr : Download failed for file : " + m_downloadFilePath, e.Error);
+                ShowNotification(Path.GetFileName(m_downloadFilePath) + " Error during download");
+                return;
+            }
             Logger.Debug("FileDownloaderMgr : Download completed successfully for file : " + m_downloadFilePath);
 
             ShowNotification(Path.GetFileName(m_downloadFilePath) + " " + Resources.DownloadCompletedText);
