@@ -50,10 +50,10 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                                     where !string.IsNullOrEmpty(x.SortOrder) && x.SortOrder.All(char.IsDigit)
                                     orderby Convert.ToDouble(x.SortOrder)
                                     select x).ThenBy(item => item.Date).ToList();
-                        // Items with no sort order come first by date ascending; items with
-                        // non-digit sort orders, such as "1a" or "-1", are dropped entirely.
+                        // Items with no numeric sort order, such as "1a" or "-1", come first by
+                        // date ascending.
                         orderedList = (from x in commonItems
-                                       where string.IsNullOrEmpty(x.SortOrder)
+                                       where string.IsNullOrEmpty(x.SortOrder) || !x.SortOrder.All(char.IsDigit)
                                        orderby x.Date
                                        select x).ToList();
                         orderedList.AddRange(tempList);
@@ -68,7 +68,7 @@ namespace Bentley.Connect.Advisor.UI.Helpers
                         // Unnumbered items still lead the descending result, newest first,
                         // followed by numbered items from highest to lowest.
                         orderedList = (from x in commonItems
-                                       where string.IsNullOrEmpty(x.SortOrder)
+                                       where string.IsNullOrEmpty(x.SortOrder) || !x.SortOrder.All(char.IsDigit)
                                        orderby x.Date descending
                                        select x).ToList();
                         orderedList.AddRange(tempList);
