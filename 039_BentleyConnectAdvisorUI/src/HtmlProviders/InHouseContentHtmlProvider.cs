@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows;
 using Bentley.Connect.Advisor.Entity;
@@ -135,7 +136,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
             {
                 markup += @"<!-- title -->
                                 <h4 class=""common-title""" + completedInfo + @" style=""margin-bottom:0px""
-                                    title=""" + restrictedDescription + @""" ><a onclick=""GetVideo('" + item.CourseID + "', '" + item.Type + "', '" + item.SubType + @"')"" 
+                                    title=""" + restrictedDescription + @""" ><a onclick=""GetVideo('" + GetJsArgument(item.CourseID) + "', '" + item.Type + "', '" + item.SubType + @"')"" 
                                        href=""javascript:void(0);"" >" + restrictedTitle + "</a></h4>";
 
             }
@@ -143,7 +144,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
             {
                 markup += @"<!-- title -->
                                 <h4 class=""common-title"" 
-                                    title=""" + restrictedDescription + @""" ><a onclick=""GetVideo('" + item.CourseID + "', '" + item.Type + "', '" + item.SubType + @"')"" 
+                                    title=""" + restrictedDescription + @""" ><a onclick=""GetVideo('" + GetJsArgument(item.CourseID) + "', '" + item.Type + "', '" + item.SubType + @"')"" 
                                        href=""javascript:void(0);"" >" + restrictedTitle + "</a></h4>";
             }
 
@@ -151,13 +152,13 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
             {
                 if (recommendedList.Count == 1)
                 {
-                    markup += @"<h4 class=""common-title-recommend"" title=""" + recommendCaption + @""" >Recommended By: " + recommendedList[0] + "</h4>";
+                    markup += @"<h4 class=""common-title-recommend"" title=""" + WebUtility.HtmlEncode(recommendCaption) + @""" >Recommended By: " + WebUtility.HtmlEncode(recommendedList[0]) + "</h4>";
                 }
                 else
                 {
                     string firstRecommend = recommendedList[0].Split(new char[] { ' ' })[0];
                     string firstRecommendName = string.IsNullOrEmpty(firstRecommend) ? recommendedList[0] : firstRecommend;
-                    markup += @"<h4 class=""common-title-recommend"" title=""" + recommendCaption + @""" >Recommended By: " + firstRecommendName + " and +" + (recommendedList.Count - 1) + "</h4>";
+                    markup += @"<h4 class=""common-title-recommend"" title=""" + WebUtility.HtmlEncode(recommendCaption) + @""" >Recommended By: " + WebUtility.HtmlEncode(firstRecommendName) + " and +" + (recommendedList.Count - 1) + "</h4>";
                 }
             }
 
@@ -182,6 +183,12 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                             ";
 
             return markup;
+        }
+
+        private static string GetJsArgument(object value)
+        {
+            string text = Convert.ToString(value) ?? string.Empty;
+            return WebUtility.HtmlEncode(text.Replace("\\", "\\\\").Replace("'", "\\'"));
         }
 
         private string GetDurationMarkup(string duration)
@@ -252,7 +259,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                                     <h5 class=""common-title-small"" 
                                         title=""" + item.Title.Replace("\"", "&quot;") + @""" ><a class=""common-title-link " + (isExpanded ? "" : "collapsed") + @" pointer"" 
                                            href=""javascript:void(0);"" 
-                                           onclick=""PlayInHouseContentVideo('" + item.CourseID + @"')""
+                                           onclick=""PlayInHouseContentVideo('" + GetJsArgument(item.CourseID) + @"')""
                                            data-toggle=""collapse"" 
                                            data-parent=""#accordion"" 
                                            data-target=""#collapse-content-" + item.CourseID + @""" >" + item.Title.Replace("\"", "&quot;") + @"</a></h5>
