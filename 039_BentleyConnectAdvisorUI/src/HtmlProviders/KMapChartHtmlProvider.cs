@@ -140,14 +140,14 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                 if (knowledgeMapItem.children != null && knowledgeMapItem.children.Count >= 1)
                 {
                     knowledgeMapItem.Status = CourseStatus.NotStarted.ToString();
-                    int count = (from p in knowledgeMapItem.children where p.Status.Equals(CourseStatus.InProgress.ToString()) select p).Count();
+                    int count = (from p in knowledgeMapItem.children where CourseStatus.InProgress.ToString().Equals(p.Status) select p).Count();
                     if (count >= 1)
                     {
                         knowledgeMapItem.Status = CourseStatus.InProgress.ToString();
                     }
                     else
                     {
-                        count = (from p in knowledgeMapItem.children where p.Status.Equals(CourseStatus.Completed.ToString()) select p).Count();
+                        count = (from p in knowledgeMapItem.children where CourseStatus.Completed.ToString().Equals(p.Status) select p).Count();
                         if (count == knowledgeMapItem.children.Count)
                         {
                             knowledgeMapItem.Status = CourseStatus.Completed.ToString();

@@ -339,7 +339,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                                     ? ""
                                     : (CASessionInformation.IsDisplayEntire
                                         ? BaseHtmlProvider.GetSafeString(item.Description)
-                                        : description)) + @"</p>
+                                        : WebUtility.HtmlEncode(description))) + @"</p>
                             </div>
                             ";
 
@@ -561,7 +561,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                     // Completed only if all children are Completed. Any other mix, for example one
                     // Completed and one NotStarted, leaves it NotStarted. Statuses are compared as
                     // exact, case-sensitive enum names.
-                    int count = knowledgeMapItem.children.Where(p => p.Status.Equals(CourseStatus.InProgress.ToString())).Count();
+                    int count = knowledgeMapItem.children.Where(p => CourseStatus.InProgress.ToString().Equals(p.Status)).Count();
                     if (count >= 1)
                     {
                         knowledgeMapItem.Status = CourseStatus.InProgress.ToString();
@@ -569,7 +569,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                     }
                     else
                     {
-                        count = knowledgeMapItem.children.Where(p => p.Status.Equals(CourseStatus.Completed.ToString())).Count();
+                        count = knowledgeMapItem.children.Where(p => CourseStatus.Completed.ToString().Equals(p.Status)).Count();
                         if (count == knowledgeMapItem.children.Count)
                         {
                             knowledgeMapItem.Status = CourseStatus.Completed.ToString();
