@@ -184,7 +184,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
 
                                 <!-- title -->
                                 <h4 class=""common-title common-title-new"" style=""margin-left:0px;""
-                                    title=""" + strTooltip + @""" ><a onclick=""GetLearningPath('" + item.Id + @"', '" + item.Title + @"')""
+                                    title=""" + strTooltip + @""" ><a onclick=""GetLearningPath('" + item.Id + @"', '" + item.Title.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "&quot;") + @"')""
                                        href=""javascript:void(0);"" >" + strTitle + @"</a></h4>
 
                                 <!-- description -->
