@@ -100,7 +100,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
                                 <!-- title -->
                                     <h4 class=""common-title"" 
                                     title=""{fullToolTip}"" ><a onclick=""GetLocalFileContent('{EncodeJsStringAttribute(item.File)}' , {item.PageNumber.ToString()} , '{WebUtility.HtmlEncode(searchStr)}')"" 
-                                       href=""javascript:void(0);"" >{BaseHtmlProvider.GetSafeString(item.Title)}</a></h4>
+                                       href=""javascript:void(0);"" >{BaseHtmlProvider.GetSafeString(restrictedTitle)}</a></h4>
 
                                 <!-- description -->
                                 <p class=""common-description"" title=""{desc.Replace("\"", "&quot;")}"">{(Globals.CASessionInformation.SessionComData.UseCompactUI ? "" : (Globals.CASessionInformation.IsDisplayEntire ? BaseHtmlProvider.GetSafeString(item.Description) : BaseHtmlProvider.GetSafeString(restrictedDescription)))}</p>
