@@ -101,13 +101,13 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
 
             // This holds the serialized SharePoint items and feeds the '#ajax2' tree. Each list
             // uses its own contract resolver, which decides the node fields jsTree receives.
-            string learncustomDataContractResolver = JsonConvert.SerializeObject(sharePointItems, new JsonSerializerSettings { ContractResolver = CustomDataContractResolverForSharepointModules.Instance });
+            string learncustomDataContractResolver = JsonConvert.SerializeObject(sharePointItems, new JsonSerializerSettings { ContractResolver = CustomDataContractResolverForSharepointModules.Instance, StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             // This holds the serialized learn items and feeds the '#ajax1' tree.
-            string sharepointCustomDataContractResolver = JsonConvert.SerializeObject(learnItems, new JsonSerializerSettings { ContractResolver = CustomDataContractResolverForLearnModules.Instance });
+            string sharepointCustomDataContractResolver = JsonConvert.SerializeObject(learnItems, new JsonSerializerSettings { ContractResolver = CustomDataContractResolverForLearnModules.Instance, StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             // Only the root's children are serialized, so the root item itself never appears in
             // the tree. When kMap is null this produces "null", which is not used because of the
             // branch below.
-            string kmapCustomDataContractResolver = JsonConvert.SerializeObject(kMap?.children, new JsonSerializerSettings { ContractResolver = CustomDataContractResolver.Instance });
+            string kmapCustomDataContractResolver = JsonConvert.SerializeObject(kMap?.children, new JsonSerializerSettings { ContractResolver = CustomDataContractResolver.Instance, StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             string kMapArrary;
             // For a null map, a single editable root node is shown. Its single-quoted object form
             // is valid as a JavaScript literal but is not JSON, so it only works because it is
