@@ -150,6 +150,7 @@ namespace Bentley.Connect.Advisor.UI.HtmlProviders
         /// <param name="videoId">The ID of the YouTube video.</param>
         public string GetYouTubeVideoDocument(string videoId)
         {
+            videoId = WebUtility.HtmlEncode(Uri.EscapeDataString(videoId ?? string.Empty));
             string content = $@"
                                                     <object width='100%' height='100%'> 
                                                        <param name='movie' value='https://www.youtube.com/embed/{videoId}' ></param>
