@@ -230,10 +230,15 @@ namespace Bentley.Connect.Advisor.UI.Model
                     }
                     else
                     {
-                        // Drops the last three characters, such as a zone name like "GMT". The
-                        // rest is parsed with the current culture and no zone. For example, "Tue,
-                        // 10 Jun 2003 04:00:00 GMT" is read as 04:00 with an unspecified kind.
-                        m_date = DateTime.Parse(value.Substring(0, (value.Length -3)));
+                        // Parses with invariant culture and converts to UTC using the zone ("GMT"
+                        // or a numeric offset). Otherwise drops the last three characters, such as
+                        // a zone name, and parses the rest with no zone.
+                        DateTime parsed;
+                        if (!DateTime.TryParse(value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AdjustToUniversal, out parsed))
+                        {
+                            parsed = DateTime.Parse(value.Substring(0, (value.Length -3)), DateTimeFormatInfo.InvariantInfo);
+                        }
+                        m_date = parsed;
                     }
 
                 }
