@@ -168,17 +168,20 @@ namespace Bentley.Connect.Advisor.UI
         {               
             get
             {
-                // Output uses the invariant culture, but the setter drops three characters and
-                // parses with the current culture, so a written value need not read back equal.
+                // Output uses the invariant culture, but the setter drops three characters before
+                // parsing, so a written value need not read back equal.
                 return PubDate.ToString(Constants.DateTimeFormator, System.Globalization.DateTimeFormatInfo.InvariantInfo);
             }
 
             set 
             {
                 // The last three characters are dropped before parsing, e.g. a 31-character value
-                // parses its first 28. An empty element or one shorter than three characters
-                // throws ArgumentOutOfRangeException, and unparsable text throws FormatException.
-                PubDate = DateTime.Parse(value.Substring(0, value.Length - 3));
+                // parses its first 28 with the invariant culture. An empty element or one shorter
+                // than three characters is skipped, and unparsable text throws FormatException.
+                if (!string.IsNullOrEmpty(value) && value.Length >= 3)
+                {
+                    PubDate = DateTime.Parse(value.Substring(0, value.Length - 3), System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                }
             }
         }
 
@@ -214,7 +217,10 @@ namespace Bentley.Connect.Advisor.UI
             {
                 // Same trimming and failure rules as PubDateString. A bad lastBuildDate makes the
                 // whole Deserialize call throw.
-                LastBuildDate = DateTime.Parse(value.Substring(0, value.Length - 3));
+                if (!string.IsNullOrEmpty(value) && value.Length >= 3)
+                {
+                    LastBuildDate = DateTime.Parse(value.Substring(0, value.Length - 3), System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                }
             }
         }
 
