@@ -252,7 +252,7 @@ namespace Bentley.Connect.Advisor.UI
                 });
                 // Yields until the task has entered s_cache's monitor, so the method does not
                 // return before the check has taken the lock.
-                while (!locksAcquired)
+                while (!locksAcquired && !task.IsCompleted)
                     System.Threading.Thread.Sleep(0);    //spin wait
                 s_cacheCheckTime = DateTime.UtcNow;
             }

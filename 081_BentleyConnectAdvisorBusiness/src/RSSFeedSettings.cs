@@ -181,7 +181,7 @@ namespace Bentley.Connect.Advisor.Business
                     }
                 });
               
-                while (!locksAcquired) Thread.Sleep(0);//for making job synchronous
+                while (!locksAcquired && !task.IsCompleted) Thread.Sleep(0);//for making job synchronous
 
                 s_cacheCheckTime = DateTime.UtcNow;
             }
