@@ -245,8 +245,8 @@ namespace Bentley.Connect.Advisor.UI
                 //And as always we will set Selected tab to General while closing the tab. So, below if check is next
                 //iteration of logic mentioned is SetSelectedTabInSettings(). To avoid shift of Tab selection from Favorite to
                 //Get setting while again opening the CA.
-                if (sessionData.SmartTab.Equals(Properties.Resources.Feature_ContextualAdvices) ||
-                    sessionData.SmartTab.Equals(Properties.Resources.Feature_SearchResults))
+                if (sessionData != null && (sessionData.SmartTab.Equals(Properties.Resources.Feature_ContextualAdvices) ||
+                    sessionData.SmartTab.Equals(Properties.Resources.Feature_SearchResults)))
                 {
                     // Contextual advice and search results are never stored as the shown feature;
                     // the Recent entry is marked instead so the panel reopens on Recent.
