@@ -3,6 +3,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Threading;
 using System.Collections.Generic;
+using System.Globalization;
 using Bentley.Connect.Advisor.Logging;
 using Bentley.Connect.Advisor.UI.Properties;
 
@@ -144,14 +145,16 @@ namespace Bentley.Connect.Advisor.UI
                     // SELECT * relies on column order: index 0 is Key and index 1 is Value, as
                     // created in CreateAndOpenDb.
                     string sqlString = string.Format(@"SELECT * FROM {0}", KEY_VALUE_TABLE);
-                    SQLiteCommand sqlCommand = new SQLiteCommand(sqlString, m_sqliteConnection);
-                    SQLiteDataReader sqlReader = sqlCommand.ExecuteReader();
-                    relevanceDict = new Dictionary<string, double>();
-                    while (sqlReader.Read())
+                    using (SQLiteCommand sqlCommand = new SQLiteCommand(sqlString, m_sqliteConnection))
+                    using (SQLiteDataReader sqlReader = sqlCommand.ExecuteReader())
                     {
-                        // Dictionary.Add throws on a duplicate key, which the primary key on Key
-                        // rules out.
-                        relevanceDict.Add(sqlReader[0].ToString(), Convert.ToDouble(sqlReader[1]));
+                        relevanceDict = new Dictionary<string, double>();
+                        while (sqlReader.Read())
+                        {
+                            // Dictionary.Add throws on a duplicate key, which the primary key on Key
+                            // rules out.
+                            relevanceDict.Add(sqlReader[0].ToString(), Convert.ToDouble(sqlReader[1], CultureInfo.InvariantCulture));
+                        }
                     }
 
                 }
@@ -174,7 +177,7 @@ namespace Bentley.Connect.Advisor.UI
                 double val;
                 Dictionary<string, double> relevanceDict = new Dictionary<string, double>();
                 TryGetValue(out relevanceDict);
-                if (relevanceDict.TryGetValue("Version_no", out val))
+                if (relevanceDict != null && relevanceDict.TryGetValue("Version_no", out val))
                 {
                     return val.ToString();
                 }
@@ -207,7 +210,7 @@ namespace Bentley.Connect.Advisor.UI
                         double dataVersionValue = 0;
                         // A missing or unparsable version counts as 0.0 and forces a rebuild. The
                         // comparison is "less than", so a file with a newer version is kept.
-                        if (((double.TryParse(FileDataVersion, out dataVersionValue)) ? dataVersionValue : 0.0) < double.Parse(m_databaseVersion))
+                        if (((double.TryParse(FileDataVersion, out dataVersionValue)) ? dataVersionValue : 0.0) < double.Parse(m_databaseVersion, CultureInfo.InvariantCulture))
                         {
                             // The connection is closed inside DeleteDb before the file is removed,
                             // since an open SQLite file cannot be deleted on Windows.
