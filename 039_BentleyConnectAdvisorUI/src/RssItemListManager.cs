@@ -268,7 +268,7 @@ namespace Bentley.Connect.Advisor.UI
         /// <summary>
         /// Each stored entry has the form "TYPE|json", for example "LEARN|{...}". An entry without
         /// '|' throws IndexOutOfRangeException, which the outer catch turns into returning only the
-        /// items parsed so far. JSON containing '|' is cut at that character. Every exception is
+        /// items parsed so far. Only the first '|' separates the type, so JSON may contain '|'. Every exception is
         /// caught here, so this method returns a partial list rather than throwing.
         /// </summary>
         private static List<CommonItem> GetMyFavoriteItems()
@@ -285,7 +285,7 @@ namespace Bentley.Connect.Advisor.UI
                         // stored entries must use exactly those names. Unknown prefixes are logged
                         // and skipped.
                         string listTypeStr = favoriteItem.Split('|')[0];
-                        string json = favoriteItem.Split('|')[1];
+                        string json = favoriteItem.Split(new[] { '|' }, 2)[1];
                         if (listTypeStr == ContentType.LEARN.ToString())
                         {
                             var item = JsonConvert.DeserializeObject<LearnItem>(json);
