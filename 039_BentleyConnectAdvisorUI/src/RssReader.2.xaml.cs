@@ -61,7 +61,7 @@ namespace Bentley.Connect.Advisor.UI
                     if (m_isOnline == false)
                     {
                         System.Threading.Thread.Sleep(DELAY_TIME);
-                        this.webBrowser_Content.NavigateToString(BaseHtmlProvider.GetNoNetworkDocument());
+                        this.Dispatcher.Invoke(() => this.webBrowser_Content.NavigateToString(BaseHtmlProvider.GetNoNetworkDocument()));
                         return;
                     }
 
@@ -783,6 +783,8 @@ namespace Bentley.Connect.Advisor.UI
                 #endregion
 
                 #region update filter only on results found or not searching for 
+                Dispatcher.Invoke(() =>
+                {
                 if (!string.IsNullOrEmpty(rss_SearchBox_Text))
                 {
                     // With results, or with Search returning 0, the category image and the plain
@@ -806,6 +808,7 @@ namespace Bentley.Connect.Advisor.UI
                         ShowHideRightPanel(false);
 
                 }
+                });
                 #endregion
 
                 if (updateUI)
