@@ -118,7 +118,7 @@ namespace Bentley.Connect.Advisor.UI
                     sessionData.ContentList = new List<ContentType> { ContentType.LEARN };
                     sessionData.Sort = SortType.ByRelevanceDescending;
                 }
-                if (GetSelectedFeature.Equals(Properties.Resources.Feature_Suggestions))
+                else if (GetSelectedFeature.Equals(Properties.Resources.Feature_OngoingTraining))
                 {
                     sessionData.ContentList = new List<ContentType> { ContentType.LEARN };
                     sessionData.Sort = SortType.ByDateDescending;
