@@ -305,7 +305,7 @@ namespace Bentley.Connect.Advisor.UI
                     CALogger.Instance.Debug("PDF file search string :" + searchString);
                     CALogger.Instance.Debug("PDF file page number :" + pageNumber);
 
-                    if (string.IsNullOrEmpty(filePath) || filePath.IndexOf('"') >= 0)
+                    if (string.IsNullOrEmpty(filePath) || filePath.IndexOf('"') >= 0 || !filePath.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase))
                     {
                         return;
                     }
