@@ -63,11 +63,19 @@ namespace Bentley.Connect.Advisor.UI
                         string url = BaseHtmlProvider.LearnSearchContentsConnectregion + HelpTopic;
                         string content = "";
 
-                        content = Utilities.GetStringFromUrl(url);
-                        JsonLearnSearchInfo jsonsearchContents = JsonConvert.DeserializeObject<JsonLearnSearchInfo>(content);
+                        JsonLearnSearchInfo jsonsearchContents = null;
+                        try
+                        {
+                            content = Utilities.GetStringFromUrl(url);
+                            jsonsearchContents = JsonConvert.DeserializeObject<JsonLearnSearchInfo>(content);
+                        }
+                        catch (Exception ex)
+                        {
+                            CALogger.Instance.Error("Error while loading learn search contents" + ex);
+                        }
 
                         List<RssFeedItem> lstItems = new List<RssFeedItem>();
-                        if (jsonsearchContents.contents.Count > 0)
+                        if (jsonsearchContents != null && jsonsearchContents.contents != null && jsonsearchContents.contents.Count > 0)
                         {
                             foreach (GetMatchingContents item in jsonsearchContents.contents)
                             {
@@ -149,11 +157,15 @@ namespace Bentley.Connect.Advisor.UI
                         UpdateFeaturesComboBox(searchFeature, " \"" + criteria + "\"", updateUI);
                     }));
 
-                    // Clear the Search Feature if Already Exist.
-                    if (FeedReaderInstances.ContainsKey(searchFeature))
-                        FeedReaderInstances.Remove(searchFeature);
+                    RssFeedReader searchFeedReader = new RssFeedReader();
+                    await Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        // Clear the Search Feature if Already Exist.
+                        if (FeedReaderInstances.ContainsKey(searchFeature))
+                            FeedReaderInstances.Remove(searchFeature);
 
-                    FeedReaderInstances.Add(searchFeature, new RssFeedReader());
+                        FeedReaderInstances.Add(searchFeature, searchFeedReader);
+                    }));
                     GlobalSearchEngine searchEngine = new GlobalSearchEngine();
                     List<Task<List<CommonItem>>> searchTasks = searchEngine.ProcessGlobalSearch(criteria);
 
@@ -172,12 +184,12 @@ namespace Bentley.Connect.Advisor.UI
                                     {
                                         try
                                         {
-                                            // Continuations look the reader up by key when they
-                                            // run, so results go into whichever reader is
-                                            // registered under the search feature at that moment.
-                                            if (FeedReaderInstances.ContainsKey(searchFeature))
+                                            // Continuations load into the reader created for this
+                                            // search, and only while it is still registered under
+                                            // the search feature.
+                                            if (FeedReaderInstances.ContainsKey(searchFeature) && FeedReaderInstances[searchFeature] == searchFeedReader)
                                             {
-                                                RssFeedReader searchReader = FeedReaderInstances[searchFeature];
+                                                RssFeedReader searchReader = searchFeedReader;
                                                 searchReader.LoadCommonUrlDirectly(commonItemsSearcher.Result, searchReader.RegionCommonItems, searchReader.CategoryCommonItems, searchReader.LanguageCommonItems, searchReader.ItemsCategory, searchReader.CommonItemList);
                                                 // Results always load into the reader, but the
                                                 // screen is redrawn only while the search results
