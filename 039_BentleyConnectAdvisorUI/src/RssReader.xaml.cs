@@ -263,9 +263,11 @@ namespace Bentley.Connect.Advisor.UI
                     {
                         Application.Current.Dispatcher.Invoke(() =>
                         {
+                            webBrowser_Content.NavigateToString(Bentley.Connect.Advisor.UI.Properties.Resources.NoResultInfo);
                         });
                     }
-                    else if (Application.Current != null)
+                }
+                else if (Application.Current != null)
                     {
                         Application.Current.Dispatcher.Invoke(
                                     new Action(() =>
@@ -290,7 +292,6 @@ namespace Bentley.Connect.Advisor.UI
                 if (!String.IsNullOrEmpty(sdcobj.searchstr) || sdobj.SmartTab == Bentley.Connect.Advisor.UI.Properties.Resources.Feature_SearchResults)
                 {
                     ProcessGlobalSearch(sdcobj.searchstr, (sdobj.SmartTab == Bentley.Connect.Advisor.UI.Properties.Resources.Feature_SearchResults), true, true);
-                }
                 }
             }
             catch (Exception ex)
@@ -377,9 +378,9 @@ namespace Bentley.Connect.Advisor.UI
                             button_Refresh.IsEnabled = true;
                         }
                         var sess = sdcobj.SessionDataList.Find(x => x.ShowSmartTab && (int)x.TabName == ConnectAdvisorTabControl.SelectedIndex);
-                        string selectedFeature = sess.SmartTab;
+                        string selectedFeature = sess == null ? null : sess.SmartTab;
                         // A saved feature absent from the current cache leaves the UI as it was.
-                        if (FeedReaderInstances.ContainsKey(selectedFeature))
+                        if (selectedFeature != null && FeedReaderInstances.ContainsKey(selectedFeature))
                         {
                             UpdateCurrentUI(FeedReaderInstances[selectedFeature], selectedFeature);//877424: check if the feature exist on the existing CDC cache or not, common ppm file contain all the features from ini/td/others, current existing CC based on the current user scetion
                         }
