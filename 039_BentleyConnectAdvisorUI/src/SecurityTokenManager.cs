@@ -117,6 +117,7 @@ namespace Bentley.Connect.Advisor.UI
                         // This blocks inside s_tokenLock, so every token caller waits up to the
                         // timeout. With 30 seconds configured, the TimeSpan above is 30000 ms.
                         var response = client.PostAsync(Utilities.activeSTSURL, new StringContent(request, Encoding.UTF8, "application/xml")).Result;
+                        response.EnsureSuccessStatusCode();
 
                         var responsestring =  response.Content.ReadAsStringAsync().Result;
                         // An empty body or empty root text leaves the previous token and its
