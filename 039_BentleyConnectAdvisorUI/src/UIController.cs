@@ -814,7 +814,7 @@ namespace Bentley.Connect.Advisor.UI
                         // The window is created on the WPF dispatcher thread, because this method
                         // may be called from a worker task. This call is queued, not run at once,
                         // so m_ConnectAdvisorMainWindow stays null until the dispatcher runs it.
-                        Application.Current.Dispatcher.BeginInvoke((Action)(() => ShowCADialog(ParentWindowHandle)));
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() => ShowCADialog(ParentWindowHandle, search, guids)));
                         if (UserDetails == null)
                         {
                             UserDetails = Manager.GetManager().UserManager.UserInfo;
