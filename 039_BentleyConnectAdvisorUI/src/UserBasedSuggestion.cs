@@ -155,7 +155,7 @@ namespace Bentley.Connect.Advisor.UI
                     coursesMainUrl += "&fq=ReleaseLabel:" + '*' + releaseLabel + '*' ;
                 }
 
-                coursesGUID = Retry.Run(() => Utilities.DeserializeFromUrl(coursesMainUrl, _securityToken), RssItemListManager.MAX_RETRIES, RssItemListManager.HandleFailure);
+                coursesGUID = Retry.Run(() => Utilities.DeserializeFromUrl(coursesMainUrl, coursesToken), RssItemListManager.MAX_RETRIES, RssItemListManager.HandleFailure);
                 CALogger.Instance.Debug($" Fetching courses complete");
             }
             catch (Exception ex)
@@ -465,9 +465,9 @@ namespace Bentley.Connect.Advisor.UI
             try
             {
                 CALogger.Instance.Debug($"Inside FetchOngoingTranings");
-                // Keeps only "In Progress" entries, one per CourseID, taking the first entry in
+                // Keeps only "In Progress" entries, one per ParentCourseID, taking the first entry in
                 // fetched order. The transcript query orders by LastAccessDate descending.
-                List<UserTranscript> inProgressModules = _userTranscripts.Where(m => m.Status.Equals("In Progress")).GroupBy(x => x.CourseID).Select(x => x.FirstOrDefault()).ToList();
+                List<UserTranscript> inProgressModules = _userTranscripts.Where(m => m.Status.Equals("In Progress")).GroupBy(x => x.ParentCourseID).Select(x => x.FirstOrDefault()).ToList();
                 // Drops trainings not accessed in the last 30 days.
                 inProgressModules = inProgressModules.Where(m => m.LastAccessDate > DateTime.Now.AddDays(-30)).ToList();
                 string filterCondition = "CourseID: (";
