@@ -217,6 +217,7 @@ namespace Bentley.Connect.Advisor.UI
             SmartAdvisorInformation.SessionComData.AutoRefresh = checkBox.IsChecked ?? true;
             RefreshRateNumericUpDown.IsEnabled = true;
             AutoRefreshSpinnerLabel.IsEnabled = true;
+            Helpers.AutoRefreshMgr.StartTimer();
         }
 
         private void AutoRefreshCheck_UnChecked(object sender, RoutedEventArgs e)
