@@ -398,17 +398,17 @@ namespace Bentley.Connect.Advisor.UI
                             // A courseID that matches no module does nothing.
                             LearnItem learnItem = m_videoWindow.CourseModules.Find((item) =>
                             {
-                                return item.CourseID.Equals(courseID);
+                                return string.Equals(item.CourseID, courseID);
                             });
                             if (learnItem != null)
                             {
                                 // Types are compared ignoring case. Any type other than Lecture,
                                 // Assessment or Hands-On is ignored.
-                                if (learnItem.CourseType.Equals("Lecture", StringComparison.InvariantCultureIgnoreCase))
+                                if (string.Equals(learnItem.CourseType, "Lecture", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     m_videoWindow.ShowLearnVideo(learnItem);
                                 }
-                                else if (learnItem.CourseType.Equals("Assessment", StringComparison.InvariantCultureIgnoreCase))
+                                else if (string.Equals(learnItem.CourseType, "Assessment", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     // Reference for Monitor: https://docs.microsoft.com/en-us/dotnet/api/system.threading.monitor?view=netframework-4.7
                                     if (Monitor.TryEnter(m_assessmentUrlLock_obj, 0)) // 0 indicates we try only once.
@@ -446,7 +446,7 @@ namespace Bentley.Connect.Advisor.UI
                                         }
                                     }
                                 }
-                                else if (learnItem.CourseType.Equals("Hands-On", StringComparison.InvariantCultureIgnoreCase))
+                                else if (string.Equals(learnItem.CourseType, "Hands-On", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     if (Monitor.TryEnter(m_HandsOnUrlLock_obj, 0))
                                     {
