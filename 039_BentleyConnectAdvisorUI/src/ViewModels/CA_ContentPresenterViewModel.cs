@@ -34,6 +34,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         string m_Feature = string.Empty;
         public static VideoWindow videoWindow = null;
         TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
+        private readonly object m_loadLock = new object();
         ObservableCollection<CommonItem> _contentList = new ObservableCollection<CommonItem>();
         private Entity.Enums.SortType m_sortByType = Entity.Enums.SortType.MostRecent;
         /// <summary>
@@ -261,6 +262,8 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 s_logger.Info("apply button clicked");
                 _contentList.Clear();
             }
+            lock (m_loadLock)
+            {
             if (_contentList.Count == 0 && this.ContentType != null && !_isLoading)
             {
                 s_logger.Info("LoadData called");
@@ -272,6 +275,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                     await GetContentAsync();
                 });
             }
+            }
         }
 
         /// <summary>
@@ -282,7 +286,15 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         {
             this.tcs = new TaskCompletionSource<bool>();
             Task<bool> t = tcs.Task;
+            string loadType = this.ContentType;
             ObservableCollection<CommonItem> ApiCommonItemList = InitList();
+            if (loadType != this.ContentType)
+            {
+                IsLoading = false;
+                LoadData();
+                await t;
+                return;
+            }
             if (ApiCommonItemList.Count > 0)
             {
                 IsLoading = false;
