@@ -345,15 +345,14 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                         // Only SortOrder values made entirely of digits get a numeric rank. For
                         // example, "10" and "9" become 10 and 9, so "9" comes first instead of the
                         // text order "10" then "9". Non-empty values that contain any other
-                        // character, such as "-1" or "2.5", fall into neither group and are left
-                        // out of the result.
+                        // character, such as "-1" or "2.5", are treated as unranked.
                         commonItems1 = commonItems.Where(x => !string.IsNullOrEmpty(x.SortOrder) && x.SortOrder.All(char.IsDigit))
                                .OrderBy(x => Convert.ToDouble(x.SortOrder))
                                .ThenBy(item => item.Date)
                                .ToList();
-                        // Items with no SortOrder are ordered by Date and placed ahead of every
-                        // numbered item.
-                        commonItems2 = commonItems.Where(x => string.IsNullOrEmpty(x.SortOrder))
+                        // Items with no numeric SortOrder are ordered by Date and placed ahead of
+                        // every numbered item.
+                        commonItems2 = commonItems.Where(x => string.IsNullOrEmpty(x.SortOrder) || !x.SortOrder.All(char.IsDigit))
                               .OrderBy(x => x.Date)
                               .ToList();
                         // Unranked items stay first and the numbered ones follow, in both
@@ -370,7 +369,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                                .OrderByDescending(x => Convert.ToDouble(x.SortOrder))
                                .ThenByDescending(item => item.Date)
                                .ToList();
-                        commonItems2 = commonItems.Where(x => string.IsNullOrEmpty(x.SortOrder))
+                        commonItems2 = commonItems.Where(x => string.IsNullOrEmpty(x.SortOrder) || !x.SortOrder.All(char.IsDigit))
                               .OrderByDescending(x => x.Date)
                               .ToList();
                         commonItems2.AddRange(commonItems1);
