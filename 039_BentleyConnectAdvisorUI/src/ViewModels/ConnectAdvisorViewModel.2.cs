@@ -344,9 +344,9 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                         itemSubType = "CHMItem";
                         settingType = findItem.SettingType;
                         itemJsonString = JsonConvert.SerializeObject((CHMItem)findItem);
-                        // The cache lookup is not filtered with OfType and casts each entry that
-                        // has the CHM type and Favorite subtype to CHMItem.
-                        var findCacheItem = CacheProviderRecommendation.GetCommonItemsLists()[feature].FirstOrDefault(item =>
+                        // The cache lookup is filtered with OfType, so only CHMItem entries with
+                        // the CHM type and Favorite subtype are searched.
+                        var findCacheItem = CacheProviderRecommendation.GetCommonItemsLists()[feature].OfType<CHMItem>().FirstOrDefault(item =>
                         {
                             if (item.Type.ToString().Equals(itemType))
                             {
@@ -390,8 +390,8 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                         itemSubType = "PDFItem";
                         settingType = findItem1.SettingType;
                         itemJsonString = JsonConvert.SerializeObject((PDFItem)findItem1);
-                        // Casts each entry that has the CHM type and Favorite subtype to PDFItem.
-                        var findCacheItem = CacheProviderRecommendation.GetCommonItemsLists()[feature].FirstOrDefault(item =>
+                        // Searches only PDFItem entries that have the CHM type and Favorite subtype.
+                        var findCacheItem = CacheProviderRecommendation.GetCommonItemsLists()[feature].OfType<PDFItem>().FirstOrDefault(item =>
                         {
                             if (item.Type.ToString().Equals(itemType))
                             {
