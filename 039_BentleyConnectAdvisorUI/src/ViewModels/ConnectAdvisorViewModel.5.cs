@@ -309,20 +309,19 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         /// Moves the "shown" marker of a tab from its current feature to the given feature, so a
         /// refresh reopens the tab on the feature the user last picked. It needs a currently shown
         /// entry for that tab; if none is found, nothing changes. If no entry matches the new
-        /// feature, the old marker is still cleared and no entry of that tab is marked.
+        /// feature, the old marker is kept.
         /// </summary>
         private void SaveTabState(int tabIndex, string feature)
         {
             //For updating FeatureName value to current selected feature turing refresh
             SessionData sessionData = sdcobj.SessionDataList.Find(x => x.ShowSmartTab == true && (int)x.TabName == tabIndex);
-            if (sessionData != null)
+            SessionData newSessionData = sdcobj.SessionDataList.Find(x => x.SmartTab == feature && (int)x.TabName == tabIndex);
+            if (sessionData != null && newSessionData != null)
             {
+                // The old marker is cleared before the new one is set, so when the same feature
+                // is chosen again its entry stays marked.
                 sessionData.ShowSmartTab = false;
-                // Searched only after the old marker is cleared, so when the same feature is
-                // chosen again its entry is marked once more.
-                sessionData = sdcobj.SessionDataList.Find(x => x.SmartTab == feature && (int)x.TabName == tabIndex);
-                if (sessionData != null)
-                    sessionData.ShowSmartTab = true;
+                newSessionData.ShowSmartTab = true;
             }
         }
 
