@@ -294,9 +294,8 @@ namespace Bentley.Connect.Advisor.UI
                         }
                         dynamic jsonobj = Newtonsoft.Json.Linq.JObject.Parse(jsonstring);
 
-                        // Within the diff range, existing upload slots are overwritten by position
-                        // and new ones are appended. Past that range, the else branch below always
-                        // appends.
+                        // Existing upload slots are overwritten by position and new ones are
+                        // appended, here and past the diff range below.
                         if (SessionDataController.sessionDataUploadObj.SessionDataList.Count > tabcount)
                         {
                             SessionDataController.sessionDataUploadObj.SessionDataList[tabcount] = jsonobj;
@@ -311,7 +310,10 @@ namespace Bentley.Connect.Advisor.UI
                     else
                     {
                         dynamic jsonobj = Newtonsoft.Json.Linq.JObject.Parse(jsonstring);
-                        SessionDataController.sessionDataUploadObj.SessionDataList.Add(jsonobj);
+                        if (SessionDataController.sessionDataUploadObj.SessionDataList.Count > tabcount)
+                            SessionDataController.sessionDataUploadObj.SessionDataList[tabcount] = jsonobj;
+                        else
+                            SessionDataController.sessionDataUploadObj.SessionDataList.Add(jsonobj);
                         tabcount++;
                     }
 

@@ -107,10 +107,13 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                     }
                     else
                     {
-                        // This branch always appends. An upload list that already holds more
-                        // entries than diffjsonstring keeps growing on every save.
+                        // Entries without a stored difference string are replaced in place or
+                        // appended, the same way as above.
                         var sds = JObject.Parse(saveSessionData);
-                        SessionDataManager.sessionDataUploadObj.SessionDataList.Add(sds);
+                        if (SessionDataManager.sessionDataUploadObj.SessionDataList.Count > j)
+                            SessionDataManager.sessionDataUploadObj.SessionDataList[j] = sds;
+                        else
+                            SessionDataManager.sessionDataUploadObj.SessionDataList.Add(sds);
                         j++;
                     }
                 }
