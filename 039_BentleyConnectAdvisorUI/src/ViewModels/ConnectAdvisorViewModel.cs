@@ -520,6 +520,12 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 {
                     SelectedTabIndex = 0;
                 }
+                // Only the four tabs, General to Contextual, are restored. Later names such as
+                // GeneralTab or the default RECENT are no tab of the window and keep index 0.
+                else if (sdcobj.SelectedTab <= TabName.Contextual)
+                {
+                    SelectedTabIndex = (int)Enum.Parse(typeof(TabName), sdcobj.SelectedTab.ToString());
+                }
                 System.Windows.Controls.TabItem t = new System.Windows.Controls.TabItem();
                 // The numeric index is parsed into a TabName member, and that member's name
                 // becomes the tab name. For example, index 0 maps to whichever TabName has the
