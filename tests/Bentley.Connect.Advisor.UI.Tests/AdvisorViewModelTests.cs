@@ -3,6 +3,7 @@ using System.Linq;
 using Bentley.Connect.Advisor.Business.RelevanceCalculation;
 using Bentley.Connect.Advisor.Entity;
 using Bentley.Connect.Advisor.UI.ConnectAdvisorReader;
+using Bentley.Connect.Advisor.UI.Models;
 using Bentley.Connect.Advisor.UI.ViewModels;
 using Xunit;
 using Resources = Bentley.Connect.SmartAdvisor.UI.Properties.Resources;
@@ -11,7 +12,8 @@ namespace Bentley.Connect.Advisor.UI.Tests
 {
     /// <summary>
     /// The advisor UI's logic that runs without WPF (which Mono lacks): the relevance manager's rows over the search
-    /// weights, and the feed reader that the advisor view model fills from each channel's cache.
+    /// weights, the feed reader that the advisor view model fills from each channel's cache, and the knowledge map editor's
+    /// form check.
     /// </summary>
     public class AdvisorViewModelTests
     {
@@ -44,6 +46,19 @@ namespace Bentley.Connect.Advisor.UI.Tests
             Assert.Equal(new[] { untagged }, reader.CategoryCommonItems[Resources.NoTag]);
             Assert.Equal(new[] { tips, untagged }, reader.RegionCommonItems[Resources.NoRegion]);
             Assert.Equal(new[] { tips, untagged }, reader.CommonItemList.Distinct());
+        }
+
+        // Saving a map checks the form first (the save handlers themselves need WPF's MessageBox, which Mono lacks).
+        [Fact]
+        public void AKnowledgeMapWithNoReleaseLabelIsNotSavedAndAsksForOne()
+        {
+            ResourceProvider.Initialize();
+            var viewModel = new EditKnowledgeMapViewModel(1) { SelectedProduct = new Product { ProductID = 1 }, SelectedLevel = "Beginner",
+                SelectedGeneration = "V8i", SeqNo = "1", Title = "Map", Tags = "Intro", Description = "First steps" };
+            viewModel.Dispose();
+
+            Assert.False(viewModel.ValidateViewModelProperties());
+            Assert.Equal("Please Select Release Label.", viewModel.ErrorMessage);
         }
     }
 }

@@ -560,7 +560,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 }
                 submitKMap.ReleaseLabel = submitKMap.ReleaseLabel.TrimEnd(' ');
                 submitKMap.ReleaseLabel = submitKMap.ReleaseLabel.TrimEnd(',');
-                submitKMap.RelatedProducts = SelectedRelatedProducts ;
+                submitKMap.RelatedProducts = SelectedRelatedProducts.Select(o => GetProductHelper.GetProductByName(o).ProductID.ToString()).ToList();
                 submitKMap.Generation = SelectedGeneration;
                 submitKMap.Level = SelectedLevel;
                 submitKMap.SequenceNo = SeqNo;
@@ -758,7 +758,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 ErrorMessage = "Please Enter Product ID.";
                 return false;
             }
-            if(string.IsNullOrEmpty(SelectedReleaseLabels.ToString()))
+            if(SelectedReleaseLabels.Count == 0)
             {
                 ErrorMessage = "Please Select Release Label.";
                 return false;
