@@ -489,7 +489,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
                     ProdItems = CacheProviderKMapRecorder.CommonItemLists.Cast<KnowledgeMapItem>().ToList();
-                    foreach (KnowledgeMapItem obj in ProdItems)
+                    foreach (KnowledgeMapItem obj in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, ProdItems)))
                     {
                         this.GridItems.Add(obj);
                     }
@@ -510,7 +510,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
                     QAitems = CacheProviderKMapRecorder.QACommonItemLists.Cast<KnowledgeMapItem>().ToList();
-                    foreach (var obj in QAitems)
+                    foreach (var obj in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, QAitems)))
                     {
                         if (obj.IsDeleted != true)
                             this.QAGridItems.Add(obj);
