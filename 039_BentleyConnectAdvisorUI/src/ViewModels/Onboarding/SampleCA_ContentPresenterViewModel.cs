@@ -71,7 +71,7 @@
                         if (_contentType != null)
                             if (!_isLoading)
                             {
-                                Task.Run(() => { LoadData(); });
+                                LoadData();
                             }
 
                     return _contentList;
