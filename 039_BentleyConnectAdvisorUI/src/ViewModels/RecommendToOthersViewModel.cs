@@ -544,6 +544,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         {
             CommonItem commonItem = null;
             string recommendedDataID = string.Empty;
+            string originalItemID = ItemID;
 
             try
             {
@@ -692,6 +693,10 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 RecipientItemSource = recipientList;
                 Logger.Error("Failed in AddToRecommendList method", ex);
             }
+            finally
+            {
+                ItemID = originalItemID;
+            }
         }
 
         /// <summary>
@@ -702,6 +707,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         private string InsertItemToRecommendList(ObservableCollection<RecipientData> recipientList, string itemToBeInserted, string itemType)
         {
             string recommendedDataID = string.Empty;
+            string itemId = ItemID;
             try
             {
                 Task.Run(() =>
@@ -715,7 +721,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                             // One row is stored per recipient, each carrying the same serialized
                             // item; a null or empty ID back from the database is treated as a
                             // failed insert for that recipient.
-                            recommendedDataID = RecommendToOthersDatabase.InsertIntoRecommend(ItemType, ItemID, recipient.UserId, int.Parse(Globals.CASessionInformation.ProductId.ToString()), itemToBeInserted, itemType);
+                            recommendedDataID = RecommendToOthersDatabase.InsertIntoRecommend(ItemType, itemId, recipient.UserId, int.Parse(Globals.CASessionInformation.ProductId.ToString()), itemToBeInserted, itemType);
                             if (!string.IsNullOrEmpty(recommendedDataID))
                             {
                                 // Status icons are set through the dispatcher because this loop
