@@ -351,6 +351,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             IsProjectsChannelChecked = true;
             IsAssetsChannelChecked = true;
             ShowLPs = true;
+            IsCheckedShowLPs = true;
             // Restore also switches to the last-session option ("N"), matching the radio buttons
             // set above.
             m_lastsettings= "N";
@@ -380,6 +381,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             {
                 OnClosingWindow(this, null);
             }
+            var previousrefreshrate = Advisor.Entity.Globals.CASessionInformation.SessionComData.AutoRefreshRate;
             // Deep clone so later edits to the local object, such as a reopened dialog or a
             // Restore, do not write straight into the live session data.
             Advisor.Entity.Globals.CASessionInformation.SessionComData = Advisor.Business.Common.ExtensionMethods.DeepClone<SessionCommonData>(localSessionCommonDataObject);
@@ -421,7 +423,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             m_lastsettings = IsLastSettingsChecked ? "N" : "Y";
             Advisor.Entity.Globals.CASessionInformation.UseUserSaved = m_lastsettings;
             var localrefreshrate = localSessionCommonDataObject.AutoRefreshRate;
-            if (localrefreshrate != Advisor.Entity.Globals.CASessionInformation.SessionComData.AutoRefreshRate)
+            if (localrefreshrate != previousrefreshrate)
             {
                 Advisor.Entity.Globals.CASessionInformation.SessionComData.AutoRefreshRate = localSessionCommonDataObject.AutoRefreshRate;
                 AutoRefreshManager.DisposeTimer();
@@ -528,6 +530,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             ShowAssetsChannel = Advisor.Entity.Globals.CASessionInformation.SessionComData.ShowAssetsChannel;
             IsAssetsChannelChecked = Advisor.Entity.Globals.CASessionInformation.SessionComData.ShowAssetsChannel;
             ShowLPs = Advisor.Entity.Globals.CASessionInformation.SessionComData.ShowLPs;
+            IsCheckedShowLPs = Advisor.Entity.Globals.CASessionInformation.SessionComData.ShowLPs;
             // A stored rate of zero is replaced in the session by the default. The numeric box has
             // already been filled from the session above, so it keeps the value it read.
             if (Advisor.Entity.Globals.CASessionInformation.SessionComData.AutoRefreshRate == 0)
