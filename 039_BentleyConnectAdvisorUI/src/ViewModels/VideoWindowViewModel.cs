@@ -265,7 +265,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.AppStarting;
-                        LearnItem learnItem = CourseModules.Find(item => item.CourseID.Equals(courseID));
+                        LearnItem learnItem = CourseModules == null ? null : CourseModules.Find(item => item.CourseID.Equals(courseID));
                         if (learnItem != null && !string.IsNullOrEmpty(learnItem.Title))
                         {
                             // The title keeps its first segment (the course or library name) and
@@ -400,7 +400,7 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(delegate ()
                 {
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-                    SharepointItem sharepointItem = SharepointCourseModules.Find(item => item.UniqueId.Equals(uniqueId));
+                    SharepointItem sharepointItem = SharepointCourseModules == null ? null : SharepointCourseModules.Find(item => item.UniqueId.Equals(uniqueId));
                     if (sharepointItem != null && !string.IsNullOrEmpty(sharepointItem.Title))
                     {
                         string[] titleParts = Title.Split(new string[] { " > " }, StringSplitOptions.None);
