@@ -83,6 +83,7 @@ namespace Bentley.Connect.Advisor.UI.Views
             ConnectAdvisor.StatusBarMessage -= CacheProvider_StatusBarMessage;
             CacheProvider.StatusBarMessage -= CacheProvider_StatusBarMessage;
             KeyboardHandler.Instance.KeyboardPressed -= OnKeyPressed;
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
         }
 
         /// <summary>
@@ -155,6 +156,11 @@ namespace Bentley.Connect.Advisor.UI.Views
             Logger.Info("CONNECT Advisor Window closed");
             try
             {
+                if (m_ParentHwndSource != null)
+                {
+                    m_ParentHwndSource.RemoveHook(new HwndSourceHook(WndProcParent));
+                    m_ParentHwndSource = null;
+                }
                 // The exception is swallowed so that closing always completes.
                 GC.Collect();
             }
@@ -297,6 +303,7 @@ namespace Bentley.Connect.Advisor.UI.Views
             }
             catch(Exception ex)
             {
+                m_SingletonConnectAdvisorMainWindow = null;
                 Logger.Error("ConnectAdvisorMainWindow Window_Closing", ex);
             }
         }
@@ -339,6 +346,7 @@ namespace Bentley.Connect.Advisor.UI.Views
                     if (hwndSrcParent != null)
                     {
                         hwndSrcParent.AddHook(new HwndSourceHook(WndProcParent));
+                        m_ParentHwndSource = hwndSrcParent;
                     }
                     else
                     {
@@ -522,6 +530,7 @@ namespace Bentley.Connect.Advisor.UI.Views
         private static ILog Logger = LogManager.GetLogger(typeof(OnboardingWindow));
         private static ConnectAdvisorMainWindow m_SingletonConnectAdvisorMainWindow = null;
         private static Object s_singletonConstructorClock = new Object();
+        private HwndSource m_ParentHwndSource = null;
         /// <summary>
         /// Sets the minimum and maximum working set sizes of the given process.
         /// </summary>
