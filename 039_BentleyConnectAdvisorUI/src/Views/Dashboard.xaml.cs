@@ -159,12 +159,12 @@ namespace Bentley.Connect.Advisor.UI.Views
 
         private void QAEdit_Button_Click(object sender, RoutedEventArgs e)
         {
-            if (QAKMapItems.SelectedItem == null)
+            if (!(((FrameworkElement)sender).DataContext is KnowledgeMapItem))
             {
                 return;
             }
-            // The selection comes from the grid, not from the clicked row's button.
-            edit_obj = QAKMapItems.SelectedItem as KnowledgeMapItem;
+            // The row comes from the clicked button's DataContext, not from the grid selection.
+            edit_obj = ((FrameworkElement)sender).DataContext as KnowledgeMapItem;
             EditViewModel = new EditKnowledgeMapViewModel(edit_obj);
             var box = new CreateKnowledgeMap(EditViewModel, "Edit Knowledge Map");
             box.Owner = System.Windows.Window.GetWindow(this);
@@ -173,11 +173,11 @@ namespace Bentley.Connect.Advisor.UI.Views
         }
         private void ProdEdit_Button_Click(object sender, RoutedEventArgs e)
         {
-            if (ProdKMapItems.SelectedItem == null)
+            if (!(((FrameworkElement)sender).DataContext is KnowledgeMapItem))
             {
                 return;
             }
-            edit_obj = ProdKMapItems.SelectedItem as KnowledgeMapItem;
+            edit_obj = ((FrameworkElement)sender).DataContext as KnowledgeMapItem;
             EditViewModel = new EditKnowledgeMapViewModel(edit_obj);
             var box = new CreateKnowledgeMap(EditViewModel, "Edit Knowledge Map");
             box.Owner = System.Windows.Window.GetWindow(this);
