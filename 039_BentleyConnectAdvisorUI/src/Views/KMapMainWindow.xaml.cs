@@ -16,16 +16,17 @@ namespace Bentley.Connect.Advisor.UI.Views
         #region Private Data
         private KMapScriptingHelper scriptHelper = new KMapScriptingHelper();        
         /// <summary>
-        /// This is static, so every KMapMainWindow shares it and it outlives a closed window. Only
-        /// scriptHelper_EventDateChanged sets it, so it holds the feature of the last chart shown.
+        /// Each KMapMainWindow has its own. The constructor sets it to the window's feature and
+        /// scriptHelper_EventDateChanged updates it, so it holds the feature of the last chart shown.
         /// </summary>
-        private static string m_CurrentFeature = string.Empty;
+        private string m_CurrentFeature = string.Empty;
         public static KMapMainWindow openWindow = null; 
         #endregion
 
         public KMapMainWindow(string feature)
         {
             InitializeComponent();
+            m_CurrentFeature = feature;
             
             // If feature matches neither constant, Title stays unset.
             if(feature == Bentley.Connect.SmartAdvisor.UI.Properties.Constants.Feature_KnowledgeMap)
