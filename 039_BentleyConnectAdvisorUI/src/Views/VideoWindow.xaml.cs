@@ -59,6 +59,7 @@ namespace Bentley.Connect.Advisor.UI.Views
             VideoWindowViewModel.ToggleModulesPlaylistChanged -= VideoWindowViewModel_ToggleModulesPlaylistChanged;
             VideoWindowViewModel.InvokeScriptInformationBrowser -= VideoWindowViewModel_InvokeScriptInformationBrowser;
             VideoWindowViewModel.CollapseModulesPlaylist -= VideoWindowViewModel_CollapseModulesPlaylist;
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
 
             var viewModel = this.DataContext as VideoWindowViewModel;
             // Assumes DataContext is still the VideoWindowViewModel set in the constructor;
@@ -98,6 +99,7 @@ namespace Bentley.Connect.Advisor.UI.Views
                 m_playListWidth = infoColumnDefinition.Width;
                 m_playListMaxWidth = infoColumnDefinition.MaxWidth;
                 infoColumnDefinition.Width = new GridLength(0);
+                infoColumnDefinition.MinWidth = 0;
             }));
         }
 
