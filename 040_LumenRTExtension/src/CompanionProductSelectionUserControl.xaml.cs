@@ -354,7 +354,7 @@ namespace LumenRTExtension
                                              StringComparison.InvariantCultureIgnoreCase) &&
                                          wixPackageProp.Permanent.Contains("yes"))
                                 {
-                                    companionFeature.IsCompanionProductSelecatable = false;
+                                    companionFeature.IsCompanionFeatureSelecatable = false;
                                     companionFeature.ErrorMessageVisibility = true;
                                     companionFeature.IsSelected = false;
                                     companionFeature.ErrorMessage =

@@ -268,7 +268,7 @@ namespace SetupPagesLib
                                     }
                                     else if (wixPackageProperties.Package.Equals(featVM.PackageID, StringComparison.InvariantCultureIgnoreCase) && wixPackageProperties.Permanent.Contains("yes"))
                                     {
-                                        featVM.IsCompanionProductSelecatable = false;
+                                        featVM.IsCompanionFeatureSelecatable = false;
                                         featVM.ErrorMessageVisibility = true;
                                         featVM.IsSelected = false;
                                         featVM.ErrorMessage = Properties.Resources.CompanionFeature_AlreadyInstalled;
