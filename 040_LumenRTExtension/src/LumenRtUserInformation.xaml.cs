@@ -21,19 +21,23 @@ namespace LumenRTExtension
 
     public class UserInfoViewModel : SetupNotifyPropertyChanged
     {
-        private string _userName = string.Empty;
-        private string _companyName = string.Empty;
+        private string _userName;
+        private string _companyName;
 
         /// <summary>
-        /// The getter always returns the UserName environment variable, not the last value set, and
-        /// returns null if that variable is undefined. LumenRTUserName is written only when the
-        /// field is edited.
+        /// The getter returns the UserName environment variable until a value is set, and
+        /// returns null if that variable is undefined. LumenRTUserName is written with that default
+        /// on first read and whenever the field is edited.
         /// </summary>
         public string UserName
         {
             get
             {
-                _userName = Environment.GetEnvironmentVariable("UserName");
+                if (_userName == null)
+                {
+                    _userName = Environment.GetEnvironmentVariable("UserName");
+                    WixInstallBA.WixInstallBA.SetupModel.SetStringVariable("LumenRTUserName", _userName);
+                }
                 return _userName;
             }
 
@@ -46,14 +50,18 @@ namespace LumenRTExtension
         }
 
         /// <summary>
-        /// Same pattern with USERDOMAIN: LumenRTCompanyName is written only when the field is
-        /// edited.
+        /// Same pattern with USERDOMAIN: LumenRTCompanyName is written with the default on first
+        /// read and whenever the field is edited.
         /// </summary>
         public string CompanyName
         {
             get
             {
-                _companyName = Environment.GetEnvironmentVariable("USERDOMAIN");
+                if (_companyName == null)
+                {
+                    _companyName = Environment.GetEnvironmentVariable("USERDOMAIN");
+                    WixInstallBA.WixInstallBA.SetupModel.SetStringVariable("LumenRTCompanyName", _companyName);
+                }
                 return _companyName;
             }
 

@@ -37,20 +37,34 @@ namespace WixInstallBA.Tests
                 return "no quit: " + string.Join(", ", engine.Calls);
             return string.Join(", ", engine.Calls) + "; package " + engine.PackageRequest + "; state " + WixInstallBA.SetupViewModel.InstallState;
         }
+
+        /// <summary>After a silent run, a user name typed on the visualisation page's user information: the name the
+        /// page then shows, and the bundle variable the installer gets.</summary>
+        public string TypeUserName(string name)
+        {
+            Run(0);
+            var page = new LumenRTExtension.UserInfoViewModel();
+            page.UserName = name;
+            return page.UserName + "; " + WixInstallBA.SetupModel.SafeStringVariable("LumenRTUserName");
+        }
     }
 
     public class SetupTests
     {
-        private static string RunSetup(int executeStatus)
+        private static SetupRunner NewRunner(string domainName)
         {
             Assembly tests = typeof(SetupRunner).Assembly;
-            AppDomain domain = AppDomain.CreateDomain("setup" + executeStatus, null, new AppDomainSetup
+            AppDomain domain = AppDomain.CreateDomain(domainName, null, new AppDomainSetup
             {
                 ApplicationBase = Path.GetDirectoryName(tests.Location),
                 ConfigurationFile = tests.Location + ".config"
             });
-            var runner = (SetupRunner)domain.CreateInstanceAndUnwrap(tests.FullName, typeof(SetupRunner).FullName);
-            return runner.Run(executeStatus);
+            return (SetupRunner)domain.CreateInstanceAndUnwrap(tests.FullName, typeof(SetupRunner).FullName);
+        }
+
+        private static string RunSetup(int executeStatus)
+        {
+            return NewRunner("setup" + executeStatus).Run(executeStatus);
         }
 
         [Fact]
@@ -65,6 +79,12 @@ namespace WixInstallBA.Tests
         {
             const int FatalError = unchecked((int)0x80070643);
             Assert.Equal("Detect, Plan Install, Apply, Quit " + FatalError + "; package Present; state Failed", RunSetup(FatalError));
+        }
+
+        [Fact]
+        public void TypedUserNameStaysShownAndGoesToTheInstaller()
+        {
+            Assert.Equal("jdoe; jdoe", NewRunner("username").TypeUserName("jdoe"));
         }
     }
 }
