@@ -397,7 +397,20 @@ namespace Bentley.IModel.ViewImporter
                         }
                         else
                         {
-                            tableInstance[propName].NativeValue = val;
+                            var propertyValue = tableInstance[propName];
+                            var primitiveType = propertyValue.Property.Type as IECPrimitiveType;
+                            if ((null == primitiveType) || (primitiveType.NativeCLRType == val.GetType()))
+                            {
+                                propertyValue.NativeValue = val;
+                            }
+                            else if ((typeof(string) == primitiveType.NativeCLRType) || !(val is IConvertible))
+                            {
+                                tableInstance.SetAsString(propName, Convert.ToString(val, CultureInfo.InvariantCulture));
+                            }
+                            else
+                            {
+                                propertyValue.NativeValue = Convert.ChangeType(val, primitiveType.NativeCLRType, CultureInfo.InvariantCulture);
+                            }
                         }
                     }
                 }
