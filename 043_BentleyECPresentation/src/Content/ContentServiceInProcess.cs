@@ -252,9 +252,9 @@ namespace Bentley.EC.Presentation.Content
                 }
             }
 
-            // Unlike GetContents, zero containers leaves the out container null, yet the method
-            // still returns Update. That happens when every provider reports NothingToUpdate or
-            // none is eligible.
+            // Unlike GetContents, zero containers leaves the out container null, and the method
+            // then returns NothingToUpdate. That happens when every provider reports NothingToUpdate
+            // or none is eligible.
             if (containers.Count == 1)
             {
                 ContentServiceElementRandomAccessDataSupplierAdapter elementDataSupplier = new ContentServiceElementRandomAccessDataSupplierAdapter(containers[0]);
@@ -264,6 +264,10 @@ namespace Bentley.EC.Presentation.Content
             {
                 AggregateForwardCursorDataSupplier<ContentServiceElement> elementDataSupplier = new AggregateForwardCursorDataSupplier<ContentServiceElement>(new ContentServiceElementAdapter(containers));
                 updatedContentServicePageableContainer = new ContentServicePageableContainer(connection, totalCount, pageSize, elementDataSupplier, contentGroup);
+            }
+            else
+            {
+                return ContentUpdateStatus.NothingToUpdate;
             }
             return ContentUpdateStatus.Update;
         }
