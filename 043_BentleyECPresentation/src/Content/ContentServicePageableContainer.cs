@@ -463,13 +463,19 @@ namespace Bentley.EC.Presentation.Content
                     lastMapperTypeName != element.ElementToDatasetMapperType)
                     {
 
+                    mapper = null;
+                    mapperType = null;
+                    string reworkAssemblyName = null;
                     // An assembly name containing "Presentation3" has that text replaced with
                     // "Presentation.2.0" before it is loaded.
-                    string reworkAssemblyName = ConvertMapperAssemblyName(element.ElementToDatasetMapperAssembly);
                     // Type.GetType is called with throwOnError true, so an unknown mapper type
-                    // throws instead of falling back. Null mapper names from untyped elements
-                    // still produce a type name of ", " plus the assembly.
-                    mapperType = Type.GetType(element.ElementToDatasetMapperType + ", " + reworkAssemblyName, true, true);
+                    // throws instead of falling back. Elements without a mapper assembly name
+                    // skip the lookup.
+                    if (null != element.ElementToDatasetMapperAssembly)
+                        {
+                        reworkAssemblyName = ConvertMapperAssemblyName(element.ElementToDatasetMapperAssembly);
+                        mapperType = Type.GetType(element.ElementToDatasetMapperType + ", " + reworkAssemblyName, true, true);
+                        }
                     if (null != mapperType)
                         {
                         implementations = ExtensionDirectory.GetSharedImplementationsOf(mapperType);

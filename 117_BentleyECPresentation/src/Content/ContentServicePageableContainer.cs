@@ -565,18 +565,21 @@ namespace Bentley.EC.Presentation.Content
                     // Get the element to data row mapper for this element
                     if ( ( lastMapperAssemblyName != contentServiceElement.ElementToDatasetMapperAssembly || lastMapperTypeName != contentServiceElement.ElementToDatasetMapperType ) )
                     {
+                        lastMapper = null;
+                        mapperType = null;
                         // Throws (throwOnError is true) when the mapper type cannot be resolved,
                         // so the null check below is only a guard; the lookup is ignore-case, so
-                        // type names differing only in case resolve to the same type.
-                        mapperType = Type.GetType ( contentServiceElement.ElementToDatasetMapperType + ", " + contentServiceElement.ElementToDatasetMapperAssembly, true, true );
+                        // type names differing only in case resolve to the same type. Elements
+                        // without a mapper assembly name skip the lookup.
+                        if ( null != contentServiceElement.ElementToDatasetMapperAssembly )
+                            mapperType = Type.GetType ( contentServiceElement.ElementToDatasetMapperType + ", " + contentServiceElement.ElementToDatasetMapperAssembly, true, true );
                         if ( null != mapperType )
                         {
                             mapperImpls = ExtensionDirectory.GetSharedImplementationsOf ( mapperType );
                             if ( mapperImpls.Length > 0 )
                             {
                                 // Only the first shared implementation is used; when none is
-                                // registered, lastMapper keeps its previous value rather than
-                                // being reset to null.
+                                // registered, the generic mapping is used.
                                 lastMapper = mapperImpls.GetValue ( 0 ) as IElementToDatasetMapper;
                             }
                         }
