@@ -336,8 +336,13 @@ namespace Bentley.EC.Presentation.Navigation
             foreach (string providerName in providers)
                 {
                 NavigationProvider provider = GetProviderInstance(providerName);
-                // The first provider to return a non-null parent wins. Unlike GetChildren, a
-                // provider name that does not resolve is not checked for null here.
+                // The first provider to return a non-null parent wins. As in GetChildren, a
+                // provider name that does not resolve is skipped.
+                if (provider == null)
+                    {
+                    log(SEVERITY.WARNING, "GetParent can not locate provider: " + providerName, new object[0]);
+                    continue;
+                    }
                 NavNode parentNode = provider.GetParent(connection, ecNavNode, extendedParameters);
                 if (parentNode != null)
                     {

@@ -190,6 +190,11 @@ namespace Bentley.EC.Presentation.Navigation
             foreach (string providerName in providerNames)
             {
                 NavigationProvider provider = GetProviderInstance(providerName);
+                if (provider == null)
+                {
+                    log(SEVERITY.LOG_WARNING, "GetParent can not locate provider: " + providerName);
+                    continue;
+                }
                 // The first provider that returns a non-null parent wins, so provider order
                 // matters.
                 NavNode parent = provider.GetParent(connection, ecNavNode, extendedParameters);
