@@ -290,7 +290,7 @@ namespace Bentley.EC.Presentation.View
 
                 if (null != instanceLabelProp)
                     {
-                    FieldDisplayInfo instanceLabelField = FindFieldByPropertyName(instanceLabelProp, FieldDisplayInfos);
+                    FieldDisplayInfo instanceLabelField = (null == FieldDisplayInfos) ? null : FindFieldByPropertyName(instanceLabelProp, FieldDisplayInfos);
 
                     if (null != instanceLabelField)
                         {

@@ -415,7 +415,7 @@ namespace Bentley.EC.Presentation.View
                 // label field being added.
                 if (null != instanceLabelPropertyName)
                     {
-                    FieldDisplayInfo instanceLabelFieldInfo = FindFieldByPropertyName (instanceLabelPropertyName, FieldDisplayInfos);
+                    FieldDisplayInfo instanceLabelFieldInfo = (null == FieldDisplayInfos) ? null : FindFieldByPropertyName (instanceLabelPropertyName, FieldDisplayInfos);
 
                     // there is already a field for this property
                     if (null != instanceLabelFieldInfo)
