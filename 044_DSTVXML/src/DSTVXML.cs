@@ -1846,11 +1846,11 @@ public class DSTVXML
                     }
                     else
                     {
-                        // The old value is located by text search, so only its first occurrence in
-                        // the line is replaced; if the same text appears earlier on the line (for
-                        // example a mark that also occurs inside the contract), the wrong span is
-                        // rewritten.
-                        int attributeLocation = originalCAMFileElements[attribute.Location].Attribute("line").Value.IndexOf(attribute.Data);
+                        // The old value is located by text search from where it can start (after
+                        // its label on a CAM header line, after the number before it on a DSTV
+                        // signature line), so the same text earlier on the line is left alone.
+                        string originalLine = originalCAMFileElements[attribute.Location].Attribute("line").Value;
+                        int attributeLocation = originalLine.IndexOf(attribute.Data, this.GetValueSearchStart(originalLine, attribute.Type));
                         if (attributeLocation > -1 && !string.IsNullOrEmpty(attribute.Data))
                         {
                             originalCAMFileElements[attribute.Location].Attribute("line").Value = originalCAMFileElements[attribute.Location].Attribute("line").Value.Remove(attributeLocation, attribute.Data.Length).Insert(attributeLocation, attribute.NewData);
@@ -1861,6 +1861,47 @@ public class DSTVXML
         }
 
         this.mXML = XDocumentToXMLDocument(xDocument);
+    }
+
+    /// <summary>
+    /// Gets the position in a line from which a value of the given type is searched.
+    /// </summary>
+    /// <param name="line">The embedded original line.</param>
+    /// <param name="type">The attribute type.</param>
+    /// <returns>Index just after the value's label, or after the number that comes before it, or zero.</returns>
+    private int GetValueSearchStart(string line, StruMISAttribute.AttributeType type)
+    {
+        string label = string.Empty;
+        if (this.mCAMFormat == CAMFormat.CAMv11 || this.mCAMFormat == CAMFormat.CAMv12)
+        {
+            switch (type)
+            {
+                case StruMISAttribute.AttributeType.ContractName:
+                    label = "Contract : ";
+                    break;
+                case StruMISAttribute.AttributeType.Drawing:
+                    label = "Revision : ";
+                    break;
+                case StruMISAttribute.AttributeType.Mark:
+                    label = "Mark : ";
+                    break;
+            }
+        }
+
+        // On a DSTV signature line the Y location follows the first number and the text follows
+        // the fourth, so the search for either starts after that number.
+        if (this.mCAMFormat == CAMFormat.DSTV && (type == StruMISAttribute.AttributeType.ScribeYLocation || type == StruMISAttribute.AttributeType.ScribeText))
+        {
+            MatchCollection numbersAvailable = Regex.Matches(line, @"(-?\d+\.?\d*|\.\d+)");
+            int previous = type == StruMISAttribute.AttributeType.ScribeYLocation ? 0 : 3;
+            if (numbersAvailable.Count > previous)
+            {
+                return numbersAvailable[previous].Index + numbersAvailable[previous].Length;
+            }
+        }
+
+        int labelIndex = label.Length > 0 ? line.IndexOf(label) : -1;
+        return labelIndex > -1 ? labelIndex + label.Length : 0;
     }
 
     /// <summary>

@@ -108,6 +108,29 @@ EN
         }
 
         [Fact]
+        public void AValueThatAlsoStandsEarlierOnItsLineIsReplacedWhereItStands()
+        {
+            var converter = new DSTVXML();
+            converter.LoadFile(TempFile("plate.nc", PlateDstv));
+            converter.CreateDSTVXML();
+            var attributes = converter.GetAllModifiableAttributes();
+            // The Y location 50.00 also stands inside the X location 250.00.
+            attributes.Single(a => a.Type == StruMISAttribute.AttributeType.ScribeYLocation).Data = "60.00";
+            converter.UpdateAllModifiableAttributes(attributes);
+            Assert.Contains("  v    250.00u     60.00      0.00     10 P1-1", OriginalLines(converter.XML));
+
+            var cam = new XmlDocument();
+            cam.LoadXml("<NC-DATA><workpiece drawing='1' /><OriginalFile type='CAMv11'><DataLocation location='0' type='Drawing' data='1' />" +
+                        "<CAMv11 line='Contract : C100 Revision : 1 Mark : A1' /></OriginalFile></NC-DATA>");
+            var editor = new DSTVXML();
+            Assert.True(editor.LoadXML(cam));
+            attributes = editor.GetAllModifiableAttributes();
+            attributes.Single(a => a.Type == StruMISAttribute.AttributeType.Drawing).Data = "2";
+            editor.UpdateAllModifiableAttributes(attributes);
+            Assert.Equal("Contract : C100 Revision : 2 Mark : A1", editor.XML.SelectSingleNode("//CAMv11/@line").Value);
+        }
+
+        [Fact]
         public void MalformedDstvHeaderIsRefused()
         {
             string broken = PlateDstv.Replace("    500.00\r\n", "    five hundred\r\n").Replace("    500.00\n", "    five hundred\n");
