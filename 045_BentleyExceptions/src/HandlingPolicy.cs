@@ -154,10 +154,14 @@ namespace Bentley.Exceptions
 
             //Use stack trace to obtain the module and the specific method of the calling assembly
             StackTrace stackTrace = new StackTrace(1);
-            // StackTrace(1) skips this method's own frame, so frame 0 is the method that called
-            // this overload. The attribute is read from that method's assembly, and JIT inlining
+            // StackTrace(1) skips this method's own frame, and any forwarding HandlingPolicy
+            // overloads are skipped below, so the frame used is the method outside this class that
+            // called Apply. The attribute is read from that method's assembly, and JIT inlining
             // can change which frames appear.
-            StackFrame stackFrame = stackTrace.GetFrame(0);
+            int frameIndex = 0;
+            while (frameIndex < stackTrace.FrameCount - 1 && stackTrace.GetFrame(frameIndex).GetMethod().DeclaringType == typeof(HandlingPolicy))
+                frameIndex++;
+            StackFrame stackFrame = stackTrace.GetFrame(frameIndex);
 
             //Check for a custom attribute requesting a different exception handling policy
             object[] attributes = stackFrame.GetMethod().Module.Assembly.GetCustomAttributes(typeof(ExceptionHandlingPolicyAttribute), true);

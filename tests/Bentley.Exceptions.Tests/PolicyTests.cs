@@ -5,6 +5,9 @@ using Bentley.Logging;
 using Bentley.Logging.Provider;
 using Xunit;
 
+// The policy that HandlingPolicy.Apply(Exception) is to use for exceptions caught in this assembly.
+[assembly: ExceptionHandlingPolicy("Declared")]
+
 namespace Bentley.Exceptions.Tests
 {
     public class PolicyTests
@@ -72,6 +75,22 @@ namespace Bentley.Exceptions.Tests
             ExceptionPolicyConfiguration.AddHandlingPolicy("Broken", new BrokenHandler());
             Assert.True(HandlingPolicy.Apply(new Exception("original"), "Broken"));
             Assert.Contains(s_log.Lines, l => l.Contains("threw an exception while trying to handle"));
+        }
+
+        [Fact]
+        public void ThePolicyTheCallingAssemblyDeclaresHandlesTheException()
+        {
+            var handler = new RecordingHandler();
+            ExceptionPolicyConfiguration.AddHandlingPolicy("Declared", handler);
+            var e = new Exception("declared");
+            Assert.False(HandlingPolicy.Apply(e));
+            Assert.Same(e, handler.Handled);
+        }
+
+        class RecordingHandler : IExceptionHandler
+        {
+            public Exception Handled;
+            public bool HandleException(Exception e) { Handled = e; return false; }
         }
 
         class BrokenHandler : IExceptionHandler
