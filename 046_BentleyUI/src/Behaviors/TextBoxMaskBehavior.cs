@@ -83,10 +83,11 @@ namespace Bentley.UI.Behaviors
 
         private static void MaskChangedCallback (DependencyObject d, DependencyPropertyChangedEventArgs e)
             {
-            if (e.OldValue is TextBox)
+            if (d is TextBox)
                 {
-                (e.OldValue as TextBox).PreviewTextInput -= TextBox_PreviewTextInput;
-                DataObject.RemovePastingHandler (e.OldValue as TextBox, TextBoxPastingEventHandler);
+                (d as TextBox).PreviewTextInput -= TextBox_PreviewTextInput;
+                (d as TextBox).PreviewKeyDown -= TextBox_PreviewKeyDown;
+                DataObject.RemovePastingHandler (d as TextBox, TextBoxPastingEventHandler);
                 }
 
             var _this = d as TextBox;
