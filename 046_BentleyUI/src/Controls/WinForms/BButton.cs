@@ -195,6 +195,7 @@ namespace Bentley.UI.Controls.WinForms
 
                 // Draw the image into the button
                 m_BImageList.Draw(g, corner.X, corner.Y, ImageIndex);
+                g.Dispose();
             }
             else
             {
