@@ -274,7 +274,7 @@ namespace Bentley.UI.Controls.WinForms
                 return;
 
             // If it's the parent row, skip this, we can't select the parent string
-            if (hitInfo.Row <= 0)
+            if (hitInfo.Row < 0)
                 return;
 
             // Do the selection based off what part of the grid got selected here
