@@ -80,9 +80,9 @@ namespace Bentley.UI.Controls.WinForms
         /// </summary>
         public Bitmap CreateBitmap ()
             {
-            // Sized to the current client area; ResizeRedraw repaints but does not rebuild this
-            // bitmap.
-            System.Drawing.Bitmap colorBitmap = new System.Drawing.Bitmap (this.ClientSize.Width, this.ClientSize.Height);
+            // Sized to the current client area (at least one pixel); it is rebuilt whenever the
+            // control is resized.
+            System.Drawing.Bitmap colorBitmap = new System.Drawing.Bitmap (Math.Max (1, this.ClientSize.Width), Math.Max (1, this.ClientSize.Height));
             using (System.Drawing.Graphics graphicsContext = Graphics.FromImage (colorBitmap))
                 {
                 System.Drawing.Pen lt = System.Drawing.Pens.White;
@@ -103,12 +103,26 @@ namespace Bentley.UI.Controls.WinForms
                 drawingRect.Inflate (-1, -1);
                 m_bitmapRect = drawingRect;
 
-                System.Drawing.Drawing2D.LinearGradientBrush colorBrush = 
-                    new System.Drawing.Drawing2D.LinearGradientBrush (drawingRect, m_baseColor, Color.Black, 90.0f);
-                graphicsContext.FillRectangle (colorBrush, drawingRect);
+                // A client area too small for the border leaves no gradient to fill.
+                if (drawingRect.Width > 0 && drawingRect.Height > 0)
+                    {
+                    System.Drawing.Drawing2D.LinearGradientBrush colorBrush = 
+                        new System.Drawing.Drawing2D.LinearGradientBrush (drawingRect, m_baseColor, Color.Black, 90.0f);
+                    graphicsContext.FillRectangle (colorBrush, drawingRect);
+                    }
                 }
             m_colorBitmap = colorBitmap;
             return colorBitmap;
+            }
+
+        /// <summary>
+        /// Called when the control is resized; rebuilds the bitmap to the new client area
+        /// </summary>
+        /// <param name="e">The event arguments</param>
+        protected override void OnResize (System.EventArgs e)
+            {
+            base.OnResize (e);
+            CreateBitmap ();
             }
 
         /// <summary>

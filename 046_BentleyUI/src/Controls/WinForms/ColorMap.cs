@@ -69,8 +69,8 @@ namespace Bentley.UI.Controls.WinForms
         /// <returns>Bitmap created containing colors.</returns>
         public Bitmap CreateBitmap()
         {
-            // The bitmap is sized from the current client area; after a resize it must be rebuilt
-            // or the map and the hit rectangle no longer match the control.
+            // The bitmap is sized from the current client area and is rebuilt whenever the control
+            // is resized, so the map and the hit rectangle match the control.
             Bitmap bitmap = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
@@ -173,6 +173,20 @@ namespace Bentley.UI.Controls.WinForms
             // must have run before the control is painted or clicked.
             this.m_colorBitmap = bitmap;
             return bitmap;
+        }
+
+        /// <summary>
+        /// Rebuilds the bitmap to the new client area when the control is resized.
+        /// </summary>
+        /// <param name="e">Event args.</param>
+        protected override void OnResize(System.EventArgs e)
+        {
+            base.OnResize(e);
+            // An area too small for the border and six hue bands keeps the last bitmap.
+            if (this.ClientSize.Width >= 8 && this.ClientSize.Height >= 3)
+            {
+                this.CreateBitmap();
+            }
         }
 
         /// <summary>
