@@ -197,7 +197,7 @@ namespace Bentley.UI.Controls.WinForms
                 {
                 System.Drawing.Point hitTestPoint = new System.Drawing.Point (eventArgsIn.X, eventArgsIn.Y);
                 TreeNode nodeAtHitPoint = m_treeView.GetNodeAt (hitTestPoint);
-                if (nodeAtHitPoint == m_treeView.SelectedNode)
+                if (null != nodeAtHitPoint && nodeAtHitPoint == m_treeView.SelectedNode)
                     {
                     // GetNodeAt matches the whole row; the bounds test keeps clicks to the left of
                     // the label from closing the drop-down.
@@ -431,6 +431,8 @@ namespace Bentley.UI.Controls.WinForms
                 {
                 // FullPath joins with the tree's PathSeparator, which is assumed here to be a
                 // backslash.
+                if (null == m_treeView.SelectedNode)
+                    return null;
                 string fullPath = m_treeView.SelectedNode.FullPath;
                 if (IgnoreRootInPath)
                     {
@@ -671,13 +673,9 @@ namespace Bentley.UI.Controls.WinForms
             get { return m_treeView.SelectedNode; }
             set
                 {
-                // Unlike the Text setter, this expects a node to be selected afterwards; the
-                // minimal branch reads its text directly.
+                // Unlike the Text setter, this accepts null to clear the selection.
                 m_treeView.SelectedNode = value;
-                if (ShowMinimalPath)
-                    m_button.Text = m_treeView.SelectedNode.Text;
-                else
-                    m_button.Text = GeneratePathText ();
+                m_button.Text = GeneratePathText ();
                 }
             }
 
