@@ -54,5 +54,23 @@ namespace Bentley.UI.Tests
             Assert.Equal("Bolts", combo.SelectedNode.Text);
             Assert.Equal("Root/Parts/Bolts", combo.Text);
         }
+
+        [Fact]
+        public void ClearingTheSelectionEmptiesTheText()
+        {
+            TreeView tree;
+            ComboBoxTree combo = MakeCombo(out tree);
+            combo.SelectedNode = combo.FindNodeByPath("Root/Parts/Bolts");
+
+            combo.SelectedNode = null;
+            Assert.Null(combo.SelectedNode);
+            Assert.Equal("", combo.Text);
+
+            combo.ShowMinimalPath = true;
+            combo.SelectedNode = combo.FindNodeByPath("Root/Parts");
+            Assert.Equal("Parts", combo.Text);
+            combo.SelectedNode = null;
+            Assert.Equal("", combo.Text);
+        }
     }
 }

@@ -358,10 +358,10 @@ namespace Bentley.UI.Controls.WinForms
         /// </summary>
         private String GeneratePathText()
         {
+            if (m_treeView.SelectedNode == null)
+                return null;
             if (m_showMinimalPath)
             {
-                if (m_treeView.SelectedNode == null)
-                    return null;
                 return m_treeView.SelectedNode.Text;
             }
 
@@ -686,7 +686,7 @@ namespace Bentley.UI.Controls.WinForms
                 // The text box is written here as well as in the select callback, so the display
                 // follows a programmatic selection even when leaf-only mode makes that callback
                 // return early.
-                if (this.m_showMinimalPath)
+                if (this.m_showMinimalPath && m_treeView.SelectedNode != null)
                 {
                     m_textBox.Text = m_treeView.SelectedNode.Text;
                     m_label.ImageIndex = m_treeView.SelectedNode.ImageIndex;
