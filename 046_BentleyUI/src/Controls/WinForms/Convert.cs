@@ -573,7 +573,24 @@ namespace Bentley.UI.Controls.WinForms
             int nReturn;
             // Unknown, null or empty names leave the image list unchanged.
             if (-1 != (nReturn = GetNamedImage(nameIn)))
+            {
                 m_imageList.Images.RemoveAt(nReturn);
+                m_imageRegistry.Remove(nameIn);
+                System.Collections.Hashtable shifted = new System.Collections.Hashtable();
+                foreach (System.Collections.DictionaryEntry entry in m_imageRegistry)
+                {
+                    int nIndex = (int)entry.Value;
+                    String strKey = (String)entry.Key;
+                    if (nIndex > nReturn)
+                    {
+                        nIndex--;
+                        if (strKey == "__" + (nIndex + 1).ToString())
+                            strKey = "__" + nIndex.ToString();
+                    }
+                    shifted[strKey] = nIndex;
+                }
+                m_imageRegistry = shifted;
+            }
         }
 
         /// <summary>
@@ -844,7 +861,7 @@ namespace Bentley.UI.Controls.WinForms
                 // Assigning a value equal to the stored one returns early, so ItemChanged fires
                 // only on a real replacement, and Equals is the stored item's own override where
                 // it has one.
-                if (m_list[index].Equals(value))
+                if (object.Equals(m_list[index], value))
                     return;
                 // The old item is read before it is overwritten, so the event can carry both the
                 // old value and the new one.
