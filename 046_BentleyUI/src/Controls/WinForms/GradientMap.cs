@@ -298,6 +298,11 @@ namespace Bentley.UI.Controls.WinForms
             // cleared first.
             this.m_selectedSliders.Clear();
             this.m_gradientKeyColors.Sort(new GradientKeyColorComparer());
+            foreach (SliderControl oldSlider in this.m_sliders)
+            {
+                oldSlider.Dispose();
+            }
+
             this.m_sliders.Clear();
             // Removes every child control, not only sliders.
             this.Controls.Clear();
@@ -672,15 +677,16 @@ namespace Bentley.UI.Controls.WinForms
             if (changedKeyLocation >= control.MinLocation && changedKeyLocation <= control.MaxLocation)
             {
                 int newSliderIndex = this.m_sliders.IndexOf(control);
+                int keyIndex = this.m_gradientKeyColors.IndexOf(colorKey);
                 // Neighbouring sliders' bounds are updated so they cannot cross this key.
                 // Read-only keys have no slider, so neighbours in m_sliders may not be adjacent
                 // keys.
-                if (0 < newSliderIndex)
+                if (0 < newSliderIndex && 0 < keyIndex && this.m_sliders[newSliderIndex - 1].BackingObject == this.m_gradientKeyColors[keyIndex - 1])
                 {
                     this.m_sliders[newSliderIndex - 1].MaxLocation = changedKeyLocation;
                 }
 
-                if (this.m_sliders.Count - 1 > newSliderIndex)
+                if (this.m_sliders.Count - 1 > newSliderIndex && this.m_gradientKeyColors.Count - 1 > keyIndex && this.m_sliders[newSliderIndex + 1].BackingObject == this.m_gradientKeyColors[keyIndex + 1])
                 {
                     this.m_sliders[newSliderIndex + 1].MinLocation = changedKeyLocation;
                 }
@@ -816,6 +822,11 @@ namespace Bentley.UI.Controls.WinForms
         {
             // The bitmap is rebuilt on every paint, so LocationToColor always reads the gradient
             // as last drawn.
+            if (null != this.m_colorBitmap)
+            {
+                this.m_colorBitmap.Dispose();
+            }
+
             this.m_colorBitmap = new Bitmap(this.GradientBitmapRectangle.Width, this.GradientBitmapRectangle.Height);
             Graphics graphics = Graphics.FromImage(this.m_colorBitmap);
             this.DrawGradient(graphics);
