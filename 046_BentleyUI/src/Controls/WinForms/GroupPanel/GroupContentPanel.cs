@@ -172,9 +172,9 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         protected override void OnPaintBackground (PaintEventArgs args)
             {
             base.OnPaintBackground (args);
-            // The renderer paints only in the Closed and OpenNoHeader states. Otherwise only the
+            // The renderer paints in every state except Closed. Otherwise only the
             // base background is drawn.
-            if (GroupDisplayState.Closed == DisplayState || GroupDisplayState.OpenNoHeader == DisplayState)
+            if (GroupDisplayState.Closed != DisplayState)
                 {
                 Renderer.PaintContentBackground (this, args);
                 }
@@ -185,7 +185,7 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         protected override void OnPaint (PaintEventArgs args)
             {
             base.OnPaint (args);
-            if (GroupDisplayState.Closed == DisplayState || GroupDisplayState.OpenNoHeader == DisplayState)
+            if (GroupDisplayState.Closed != DisplayState)
                 {
                 Renderer.PaintContentForeground (this, args);
                 }
