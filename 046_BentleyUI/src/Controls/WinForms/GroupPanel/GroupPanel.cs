@@ -303,15 +303,15 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
 					}
 
 				int actualWidth = 0;
-				if(actualMaximumSize.Width != 0) //homogenize the "unlimited width" value
+				if(actualMaximumSize.Width != 0 && base.MaximumSize.Width != 0) //homogenize the "unlimited width" value
 					actualWidth = Math.Min(base.MaximumSize.Width, actualMaximumSize.Width);
 				else
-					actualWidth = base.MaximumSize.Width;
+					actualWidth = Math.Max(base.MaximumSize.Width, actualMaximumSize.Width);
 
-				// A zero computed height keeps the base maximum height; otherwise the smaller of
+				// A zero height on either side defers to the other; otherwise the smaller of
 				// the two applies.
-				return new Size(actualWidth, actualMaximumSize.Height == 0 ? 
-					base.MaximumSize.Height : Math.Min(base.MaximumSize.Height, actualMaximumSize.Height));
+				return new Size(actualWidth, (actualMaximumSize.Height == 0 || base.MaximumSize.Height == 0) ? 
+					Math.Max(base.MaximumSize.Height, actualMaximumSize.Height) : Math.Min(base.MaximumSize.Height, actualMaximumSize.Height));
 				}
 			set
 				{
