@@ -806,8 +806,8 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
             if (needHScroll)
             {
                 // HORIZONTAL
-                int SmallChange = size.Height / 5;
-                int LargeChange = size.Height;
+                int SmallChange = size.Width / 5;
+                int LargeChange = size.Width;
                 int Minimum = 0;
                 int Maximum = Math.Max(m_hscroll.Minimum, requiredSize.Width - ClientSize.Width) + LargeChange;
 
