@@ -177,7 +177,9 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
                 return new HeaderTitleTextMeasurement(Rectangle.Empty, false);  // nothing to draw...
             int titleWidth, maxTitleWidth;
             bool isTruncated;
-            Size elementSize = TextRenderer.MeasureText(header.Title, CreateHeaderTitleTextFont(header));
+            Size elementSize;
+            using (Font titleTextFont = CreateHeaderTitleTextFont(header))
+                elementSize = TextRenderer.MeasureText(header.Title, titleTextFont);
             titleWidth = elementSize.Width;
             // The title may use the header width less the indicator and 32 px of margin. Example:
             // a 200 px header allows 200 - 12 - 20 - 12 = 156 px. Below 44 px the limit goes

@@ -209,10 +209,10 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
         public virtual bool DoesHeaderTextOverflow(GroupHeader header)
         {
             using (var graphics = header.CreateGraphics())
+            using (var font = CreateHeaderTitleFont(header))
             {
                 var textRectangle = ComputeHeaderTextRectangle(header);
-                // The font made here is a fresh clone and is not disposed.
-                var textWidth = (int)Math.Round(graphics.MeasureString(header.Title, CreateHeaderTitleFont(header)).Width);
+                var textWidth = (int)Math.Round(graphics.MeasureString(header.Title, font).Width);
                 return (textWidth > textRectangle.Width);
             }
         }
