@@ -1,4 +1,6 @@
 using System.Drawing;
+using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Bentley.UI.Controls.WinForms.GroupPanel;
 using Xunit;
@@ -31,6 +33,24 @@ namespace Bentley.UI.Tests
                 Assert.Equal(container.Padding.Top, first.Top);
                 Assert.Equal(first.Bottom + container.InterGroupPadding, second.Top);
                 Assert.Equal(first.Width, second.Width);
+            }
+        }
+
+        [Fact]
+        public void SettingsFileWithUnknownContentIsSetAsideAsBad()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(path, "<GroupPanelPersistentSettings><GroupPanelContainer Key=\"Tools\"><Notes/></GroupPanelContainer></GroupPanelPersistentSettings>");
+            try
+            {
+                Assert.True(Task.Run(() => PersistentSettingsManager.ConfigureInstance(path)).Wait(10000));
+                Assert.True(File.Exists(path + ".bad"));
+            }
+            finally
+            {
+                PersistentSettingsManager.ConfigureInstance(null);
+                File.Delete(path);
+                File.Delete(path + ".bad");
             }
         }
     }

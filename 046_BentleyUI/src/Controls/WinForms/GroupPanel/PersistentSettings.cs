@@ -214,6 +214,8 @@ namespace Bentley.UI.Controls.WinForms.GroupPanel
                             }
                         xreader.ReadEndElement();
                         }
+                    else
+                        throw new InvalidOperationException("Unexpected content in GroupPanelContainer element.");
                     }
                 xreader.ReadEndElement();
                 }
