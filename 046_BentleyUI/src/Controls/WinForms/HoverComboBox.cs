@@ -145,7 +145,7 @@ namespace Bentley.UI.Controls.WinForms
             bool isMouseOverHoveredObject = (m_lastMousePositionOnHover.X != e.MousePosition.X || m_lastMousePositionOnHover.Y != e.MousePosition.Y);
             object item;
             string itemText;
-            if (ShowToolTip)
+            if (ShowToolTip && e.Index >= 0)
             {
                 item = Items[e.Index];
                 itemText = item.ToString();
@@ -242,7 +242,10 @@ namespace Bentley.UI.Controls.WinForms
                 // Keep ItemNearMouse in Bounds
                 if (DropDownStyle == ComboBoxStyle.Simple)
                 {
-                    itemIndexUnderMouse = itemIndexUnderMouse + m_simpleOffset;
+                    if (r <= 0)
+                    {
+                        itemIndexUnderMouse = itemIndexUnderMouse + m_simpleOffset;
+                    }
                     // Caps the index at the last row that fits in DropDownHeight, counted from the
                     // scroll offset.
                     if (itemIndexUnderMouse > DropDownHeight / ItemHeight + m_simpleOffset)
@@ -284,6 +287,7 @@ namespace Bentley.UI.Controls.WinForms
         {
             // Hides the tooltip so it doesn't stay on screen after the list closes.
             m_toolTip.Hide(this);
+            base.OnDropDownClosed(e);
         }
 
         /// <summary>
