@@ -264,7 +264,7 @@ namespace Bentley.UI.Controls.WinForms
 
             // Insert HyperLink marked somewhat funny for later identification,
             // because I intend adding hyperlink graphic.
-            this.SelectedRtf = "{\\rtf1\\ansi Monkey\\v #" + hyperlink + "\\v0}";
+            this.SelectedRtf = "{\\rtf1\\ansi Monkey\\v #" + hyperlink.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}") + "\\v0}";
 
             // Set the position & length of the placeholder text.
             this.SelectionStart = position;
