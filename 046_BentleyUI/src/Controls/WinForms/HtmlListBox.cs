@@ -606,7 +606,7 @@ namespace Bentley.UI.Controls.WinForms
 			// An item string may start with "level;": "2;<b>x</b>" yields the markup "<b>x</b>".
 			// Only the first semicolon is used to split.
 			int indexIndent = itemText.IndexOf(";");
-			if(indexIndent >= 0)
+			if(HasIndentPrefix(itemText, indexIndent))
 				itemText = itemText.Substring(indexIndent+1);
 			
 			return itemText;
@@ -616,16 +616,22 @@ namespace Bentley.UI.Controls.WinForms
 		{
 			string itemText = Items[index].ToString();
 
-			// The part before the first semicolon is converted with Convert.ToInt32, so it must be
-			// an integer. Items without a semicolon have indent 0.
+			// The part before the first semicolon is converted with Convert.ToInt32 when it is
+			// an integer. Items without such a prefix have indent 0.
 			int indexIndent = itemText.IndexOf(";");
-			if(indexIndent >= 0)
+			if(HasIndentPrefix(itemText, indexIndent))
 			{
 				itemText = itemText.Substring(0, indexIndent);
 				return Convert.ToInt32(itemText);
 			}
 
 			return 0;			
+		}
+
+		private static bool HasIndentPrefix(string itemText, int indexIndent)
+		{
+			int level;
+			return indexIndent >= 0 && int.TryParse(itemText.Substring(0, indexIndent), out level);
 		}
 
 		/// <summary>
@@ -963,11 +969,14 @@ namespace Bentley.UI.Controls.WinForms
 									break;
 
 								case ElementType.Image:
-									offsetX += RenderImage((StackItem)stack.Peek(), die, offsetX);
-									// The image frame is pushed only while its start tag is read
-									// and is popped here once drawn. For this reason
-									// RenderEndElement does not pop for images.
-									stack.Pop();
+									if(((StackItem)stack.Peek()).IsImage)
+									{
+										offsetX += RenderImage((StackItem)stack.Peek(), die, offsetX);
+										// The image frame is pushed only while its start tag is read
+										// and is popped here once drawn. For this reason
+										// RenderEndElement does not pop for images.
+										stack.Pop();
+									}
 									break;
 							}
 							break;
@@ -990,6 +999,7 @@ namespace Bentley.UI.Controls.WinForms
 								// The link's width runs from where the anchor started to the
 								// current offset, so it covers the text and any images inside it.
 								linkRegion.InnerHtml = innerHtml.ToString();
+								innerHtml.Length = 0;
 								linkRegion.Bounds = new RectangleF(linkRegion.Bounds.X, linkRegion.Bounds.Y, offsetX - linkRegion.Bounds.X, linkRegion.Bounds.Height);
 								linkedRegions.Add(linkRegion);
 								// The focus rectangle is redrawn on every paint for the link under
