@@ -109,7 +109,7 @@ namespace Bentley.UI.Controls.WinForms
             /// </summary>
             int Margin
             {
-                get { return User32.SendMessage(this.Handle, Enums.EditControlMessages.GETMARGINS, LEFTMARGIN, 0); }
+                get { return User32.SendMessage(this.Handle, Enums.EditControlMessages.GETMARGINS, LEFTMARGIN, 0) & 0xFFFF; }
                 set
                 {
                     // The cached value starts at 0, so a margin is only sent when it changes. A
@@ -146,6 +146,7 @@ namespace Bentley.UI.Controls.WinForms
                 g.FillRectangle(Brushes.White, imgRect);
                 g.DrawImage(image, 0, 0);
                 g.Flush();
+                g.Dispose();
 
                 using (Graphics textbox = Graphics.FromHwnd(this.Handle))
                 {
@@ -160,6 +161,7 @@ namespace Bentley.UI.Controls.WinForms
                         textbox.DrawImage(bmp, 0, 0);
                     }
                 }
+                bmp.Dispose();
             }
 
             /// <summary>
@@ -270,7 +272,8 @@ namespace Bentley.UI.Controls.WinForms
 
         /// <summary>
         /// The edit window exists only after the handle is created and only in DropDown style.
-        /// Before that, a set is ignored and get returns an empty string.
+        /// Before that, a set is kept and applied once the edit window exists, and get returns an
+        /// empty string.
         /// </summary>
         public string PromptText
         {
@@ -284,6 +287,7 @@ namespace Bentley.UI.Controls.WinForms
             {
                 if (this.editWindow != null)
                     this.editWindow.PromptText = value;
+                this.promptText = value;
             }
         }
 
@@ -338,6 +342,7 @@ namespace Bentley.UI.Controls.WinForms
             if (this.DropDownStyle == ComboBoxStyle.DropDown)
             {
                 this.editWindow = new ComboEditWindow(this);
+                this.editWindow.PromptText = this.promptText ?? string.Empty;
             }
         }
 
@@ -448,6 +453,7 @@ namespace Bentley.UI.Controls.WinForms
         #region Members
         private IconComboItem currentItem;
         private ComboEditWindow editWindow;
+        private string promptText = "";
         /// <summary>
         /// Pixels per indent level.
         /// </summary>
