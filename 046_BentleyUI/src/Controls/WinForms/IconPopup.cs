@@ -728,8 +728,7 @@ namespace Bentley.UI.Controls.WinForms
                 TopMost         = true;
 
                 // The form follows the owner's moves, mirrors its visibility and closes when it is
-                // disposed. These handlers are not detached here, so the owner keeps a reference
-                // to this form while both live.
+                // disposed. These handlers are detached in OnClosed, once this form has closed.
                 OwnerDropDown.LocationChanged   += OwnerDropDown_LocationChanged;
                 OwnerDropDown.VisibleChanged    += OwnerDropDown_VisibleChanged;
                 OwnerDropDown.Disposed          += OwnerDropDown_Disposed;
@@ -785,6 +784,18 @@ namespace Bentley.UI.Controls.WinForms
 
             /*--------------------------------------------------------------------------------------**/
             /// <summary>
+            /// Detaches this instance from the OwnerDropDown once the form has closed
+            /// </summary>
+            protected override void OnClosed (EventArgs args)
+                {
+                OwnerDropDown.LocationChanged   -= OwnerDropDown_LocationChanged;
+                OwnerDropDown.VisibleChanged    -= OwnerDropDown_VisibleChanged;
+                OwnerDropDown.Disposed          -= OwnerDropDown_Disposed;
+                base.OnClosed (args);
+                }
+
+            /*--------------------------------------------------------------------------------------**/
+            /// <summary>
             /// Allows this instance to register itself with the AutoPopManager for purposes of
             /// closing the form when users click on other stuff
             /// </summary>
@@ -833,9 +844,9 @@ namespace Bentley.UI.Controls.WinForms
                 if (location.X < screen.WorkingArea.Left)
                     {
                     // When the form is wider than the working area, it is pinned to the left edge
-                    // and its client width is set to the working area width.
+                    // and its client width is capped at the working area width.
                     location.X = screen.WorkingArea.Left;
-                    ClientSize = ControlUtilities.MutateSize (ClientSize, screen.WorkingArea.Width, null);
+                    ClientSize = ControlUtilities.MutateSize (ClientSize, System.Math.Min (ClientSize.Width, screen.WorkingArea.Width), null);
                     }
 
                 // Bound bottom edge
@@ -848,7 +859,7 @@ namespace Bentley.UI.Controls.WinForms
                     location.Y = screen.WorkingArea.Top;
                     // When the form is pinned to the top, its client height is capped at the
                     // working area height, so a form taller than the screen is shrunk to fit.
-                    ClientSize = ControlUtilities.MutateSize (ClientSize, null, System.Math.Min (size.Height, screen.WorkingArea.Height));
+                    ClientSize = ControlUtilities.MutateSize (ClientSize, null, System.Math.Min (ClientSize.Height, screen.WorkingArea.Height));
                     }
 
                 // The form is placed once with all edge corrections applied. Clipping to the right
