@@ -198,7 +198,11 @@ namespace Bentley.UI.Controls.WinForms
                     m_buttonIconDisabledDarkGray.Dispose();
                     m_buttonIconDisabledDarkGray = null;
                 }
-                Redraw();
+                CachedPreferredSize = Size.Empty; // invalidate
+                if( AutoSize )
+                    Size = PreferredSize;
+                else
+                    Redraw();
             }
         }
 
@@ -265,9 +269,9 @@ namespace Bentley.UI.Controls.WinForms
                     return;
                 m_buttonText = value;
                 CachedPreferredSize = Size.Empty; // invalidate
-                // A text change alters the size only when text is shown, because ShowButtonText is
-                // false for null or empty text.
-                if( AutoSize && ShowButtonText )
+                // A text change can alter the size, including when the text becomes null or empty
+                // and ShowButtonText turns false.
+                if( AutoSize )
                     Size = PreferredSize;
                 else
                     Redraw();
