@@ -532,7 +532,7 @@ namespace Bentley.UI.Controls.WinForms
                 = GetCurrentImageIndex(m_buttonState);
 
             // if image index invalid, then don't draw
-            if (nCurrentImageIndex < 0 || nCurrentImageIndex >= this.ImageList.Images.Count )
+            if (null == this.ImageList || nCurrentImageIndex < 0 || nCurrentImageIndex >= this.ImageList.Images.Count )
             {
                 return;
             }
@@ -646,10 +646,10 @@ namespace Bentley.UI.Controls.WinForms
                 = new System.Drawing.Rectangle(0, 0, 0, 0);
 
             rectDestination.Width 
-                = this.ImageList.ImageSize.Width;
+                = (null == this.ImageList) ? 0 : this.ImageList.ImageSize.Width;
 
             rectDestination.Height 
-                = this.ImageList.ImageSize.Height;
+                = (null == this.ImageList) ? 0 : this.ImageList.ImageSize.Height;
 
             // calculate the drawing rectangle.
             System.Drawing.Rectangle rectInner 
@@ -660,7 +660,7 @@ namespace Bentley.UI.Controls.WinForms
 
             // calculate the point where we has to draw the image.
             System.Drawing.Point ptImagePosition 
-                = Calculate_LeftEdgeTopEdge(ImageAlign, rectInner, ImageList.ImageSize.Width, ImageList.ImageSize.Height);
+                = Calculate_LeftEdgeTopEdge(ImageAlign, rectInner, rectDestination.Width, rectDestination.Height);
 
             // set the destination to the calculated position.
             rectDestination.Offset(ptImagePosition);
