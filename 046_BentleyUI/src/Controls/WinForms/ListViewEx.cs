@@ -86,7 +86,10 @@ namespace Bentley.UI.Controls.WinForms
                 // VirtualMode takes the new value only while base.CheckBoxes is assigned, then
                 // goes back to what the caller had set.
                 bool tem = VirtualMode;
-                VirtualMode = value;
+                if (tem || Items.Count == 0)
+                {
+                    VirtualMode = value;
+                }
                 base.CheckBoxes = value;
                 VirtualMode = tem;
             }
@@ -631,8 +634,7 @@ namespace Bentley.UI.Controls.WinForms
                     {
                         info.Item.Checked = !info.Item.Checked;
                         this.Invalidate(info.Item.Bounds);
-                        // ItemChecked is raised explicitly after the state changes.
-                        this.OnItemChecked(new ItemCheckedEventArgs(info.Item));
+                        // Changing Checked raises ItemChecked.
                     }
 
                 }
