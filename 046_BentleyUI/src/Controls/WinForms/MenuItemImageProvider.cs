@@ -686,7 +686,7 @@ namespace Bentley.UI.Controls.WinForms
                 shortcutText = txtShortcut;
                 // An uppercase letter after the first character starts a new key name, so a '+'
                 // goes before it: for example CtrlS becomes Ctrl+S.
-                for (int i = 0; i <= txtShortcut.Length - 1; i++)
+                for (int i = txtShortcut.Length - 1; i >= 0; i--)
                 {
                     if (char.IsUpper(txtShortcut, i) && i > 0)
                     {
