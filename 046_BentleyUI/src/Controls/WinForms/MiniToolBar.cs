@@ -132,12 +132,12 @@ namespace Bentley.UI.Controls.WinForms
         /// <param name="m"></param>
         protected override void WndProc(ref Message m)
             {
-            // MA_NOACTIVATEANDEAT keeps the current window active when the toolbar is clicked and
-            // discards that mouse message. All other messages take the normal path.
-            const int WM_MOUSEACTIVATE = 0x21, MA_NOACTIVATEANDEAT = 0x0004;
+            // MA_NOACTIVATE keeps the current window active when the toolbar is clicked and
+            // still delivers that mouse message. All other messages take the normal path.
+            const int WM_MOUSEACTIVATE = 0x21, MA_NOACTIVATE = 0x0003;
             if (m.Msg == WM_MOUSEACTIVATE)
                 {
-                m.Result = (IntPtr)MA_NOACTIVATEANDEAT;
+                m.Result = (IntPtr)MA_NOACTIVATE;
                 }
             else
                 {
