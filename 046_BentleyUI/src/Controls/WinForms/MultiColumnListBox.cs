@@ -122,7 +122,7 @@ namespace Bentley.UI.Controls.WinForms
                 if (null == args.AffectedItem)
                     throw new ArgumentNullException ("args.AffectedItem");
                 else
-                    m_listBox.Items.Add (args.AffectedItem);
+                    m_listBox.Items.Insert (FindListBoxInsertionIndex (), args.AffectedItem);
                 };
             // A replacement is written at the old item's position in the list box; a null
             // replacement throws instead.
@@ -145,6 +145,14 @@ namespace Bentley.UI.Controls.WinForms
             m_listBox.LostFocus += (object sender, EventArgs args) => { OnLostFocus (args); };
             }
 
+        /* ----------------------------------------------------------------------------------------*/
+        private int FindListBoxInsertionIndex ()
+            {
+            int index = 0;
+            while ((index < m_listBox.Items.Count) && (index < m_items.Count) && ReferenceEquals (m_listBox.Items[index], m_items[index]))
+                ++index;
+            return index;
+            }
         /* ----------------------------------------------------------------------------------------*/
         protected override void Dispose (bool alsoDisposeManagedResources)
             {
@@ -370,16 +378,16 @@ namespace Bentley.UI.Controls.WinForms
                     // Moving with the arrows only previews the row; ItemSelected is raised later
                     // by Enter.
                     m_suppressItemSelectionNotification = true;
-                    // Up at index 0 sets -1 and clears the selection. Down on the last row passes
-                    // Items.Count; how the list box handles that is left to it.
-                    m_listBox.SelectedIndex = m_listBox.SelectedIndex - 1;
+                    // Up at index 0 sets -1 and clears the selection. Down on the last row stays
+                    // on the last row.
+                    m_listBox.SelectedIndex = Math.Max (-1, m_listBox.SelectedIndex - 1);
                     m_suppressItemSelectionNotification = false;
                     args.Handled = true;
                     break;
 
                 case Keys.Down:
                     m_suppressItemSelectionNotification = true;
-                    m_listBox.SelectedIndex = m_listBox.SelectedIndex + 1;
+                    m_listBox.SelectedIndex = Math.Min (m_listBox.Items.Count - 1, m_listBox.SelectedIndex + 1);
                     m_suppressItemSelectionNotification = false;
                     args.Handled = true;
                     break;
@@ -605,11 +613,11 @@ namespace Bentley.UI.Controls.WinForms
             // Synthesize the stretch ratio of the control and compute the exact starting position 
             // of each column.
             double stretchRatio = totalVariableWidth > 0 ? (double) extraSpace / totalVariableWidth : 1.0;
-            // Column 0 starts at 1 pixel. Each later start adds the previous column's scaled
-            // width; the last column's width is never used because it stretches to the edge.
+            // Column 0 starts at 1 pixel. Each later start adds the previous column's width, scaled
+            // if variable; the last column's width is never used because it stretches to the edge.
             m_columnStartingLocations.Add (1);
             for (int i = 1; i < m_columns.Count; ++i)
-                m_columnStartingLocations.Add (m_columnStartingLocations[i - 1] + (int) (stretchRatio * columnWidths[i - 1]));
+                m_columnStartingLocations.Add (m_columnStartingLocations[i - 1] + (m_columns[i - 1].ColumnSizeType == MultiColumnListBoxColumnSizeType.Variable ? (int) (stretchRatio * columnWidths[i - 1]) : columnWidths[i - 1]));
             }
         /* ----------------------------------------------------------------------------------------*/
         protected virtual bool DoesColumnHaveItemWithImages (int columnIndex)
