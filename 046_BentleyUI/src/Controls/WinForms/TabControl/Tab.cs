@@ -1277,9 +1277,9 @@ namespace Bentley.UI.Controls.WinForms.TabControl
 
             // A hot image alone still reserves image space, and it is sized from the normal list
             // when one exists, otherwise from the hot list.
-            bool bHasImage = (m_nImage >= 0 && m_oParent.m_ImageList != null) ||
+            bool bHasImage = m_oParent != null && ((m_nImage >= 0 && m_oParent.m_ImageList != null) ||
                                         (m_nHotImage >= 0 && (m_oParent.m_ImageList != null ||
-                                        m_oParent.m_HotImageList != null));
+                                        m_oParent.m_HotImageList != null)));
 
             int nImgHeight = 0;
             int nImgWidth = 0;
@@ -1460,7 +1460,8 @@ namespace Bentley.UI.Controls.WinForms.TabControl
         internal virtual void Update(int X, int Y, int nHeight, int nMaxWidth, TabState nState)
         {
             // If nothing changed then do not bother updating
-            if (m_nX == X && m_nY == Y && m_nHeight == nHeight)
+            if (m_nX == X && m_nY == Y && m_nHeight == nHeight && m_nState == nState &&
+                !m_bSizeChanged && m_nMaxWidth == nMaxWidth)
                 return;
 
             m_nX = X;
