@@ -376,6 +376,8 @@ namespace Bentley.UI.Controls.WinForms.TabControl
 		}
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
+			base.OnMouseUp (e);
+
 			bool bUpdate = false;
 			if( m_nDSB != SB.None )
 			{
