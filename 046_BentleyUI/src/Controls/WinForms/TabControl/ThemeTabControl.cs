@@ -37,9 +37,9 @@ namespace Bentley.UI.Controls.WinForms.TabControl
         {
             base.OnPaint(e);
 
-            // Checked at each paint, so switching the theme later changes whether custom tabs are
-            // drawn without changing the styles.
-            if (ThemeManager.Instance.IsDarkThemeEnabled)
+            // Custom tabs are drawn whenever the control paints itself, as set at construction,
+            // so switching the theme later does not leave the headers unpainted.
+            if (this.GetStyle(ControlStyles.UserPaint))
             {
                 for (int i = 0; i < this.TabCount; i++)
                 {
