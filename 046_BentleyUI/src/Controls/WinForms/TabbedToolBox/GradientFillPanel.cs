@@ -68,10 +68,10 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
             if (null == this.Blend)
                 return;
 
-            // The gradient spans the clip rectangle rather than the client area, so a partial
-            // repaint stretches the full blend across only the invalidated strip.
+            // The gradient spans the client area, so a partial repaint fills the invalidated
+            // strip with its matching part of the blend.
             LinearGradientBrush linGrBrush =
-                new LinearGradientBrush(e.ClipRectangle,
+                new LinearGradientBrush(this.ClientRectangle,
                                         Color.Empty,
                                         Color.Empty,
                                         this.BlendMode);
@@ -94,14 +94,12 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
                 // would fail here.
                 using (Pen topPen = new Pen(this.Blend.Colors[0]))
                 {
-                    // Left, Top, Right and Bottom are the panel's position in its parent, while
-                    // drawing is in client coordinates, so these lines land where the panel sits
-                    // inside its parent, not at its own edges.
-                    e.Graphics.DrawLine(topPen, this.Left, this.Top, this.Right, this.Top);
+                    // The lines are drawn at the edges of the client area, in client coordinates.
+                    e.Graphics.DrawLine(topPen, this.ClientRectangle.Left, this.ClientRectangle.Top, this.ClientRectangle.Right, this.ClientRectangle.Top);
                 }
                 using (Pen botPen = new Pen(this.Blend.Colors[this.Blend.Colors.Length - 1]))
                 {
-                    e.Graphics.DrawLine(botPen, this.Left, this.Bottom - 1, this.Right, this.Bottom - 1);
+                    e.Graphics.DrawLine(botPen, this.ClientRectangle.Left, this.ClientRectangle.Bottom - 1, this.ClientRectangle.Right, this.ClientRectangle.Bottom - 1);
                 }
             }
         }
