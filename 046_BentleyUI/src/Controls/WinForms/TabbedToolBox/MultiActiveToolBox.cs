@@ -220,6 +220,7 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
                     ctrl.Dispose();
             }
             Controls.Clear();
+            m_activeTab = null;
             ResumeLayout();
         }
 
