@@ -514,7 +514,7 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
                                 // rounded up, and each row is one cell high. For example, with
                                 // m_iconWidth 24 the cell is 30; a 100 px container fits 3 cells
                                 // per row, so 7 children need 3 rows, giving a height of 90.
-                                cellTotalWidth = cellWidth * (int)Math.Ceiling((double)this.m_children.Count / (double)row);
+                                cellTotalWidth = cellWidth * ((this.m_children.Count + row - 1) / row);
                             }
                             catch (ArithmeticException)
                             {
@@ -1405,6 +1405,7 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
 
             if (this.LoadChildren() == 0)
             {
+                this.ResumeLayout(false);
                 return;
             }
 
