@@ -840,9 +840,9 @@ namespace Bentley.UI.Controls.WinForms.TabbedToolBox
         /// <returns>The item index, or -1 on error.</returns>
         public int AddItem(ToolBoxItemBase item)
         {
-            // New items stay hidden until the tab is selected, which matches the IsSelected setter
-            // that toggles item visibility.
-            item.Visible = false;
+            // New items are visible only while the tab is selected, which matches the IsSelected
+            // setter that toggles item visibility.
+            item.Visible = this.m_isSelected;
             item.Dock = DockStyle.Top;
             item.ClientSize = new Size(this.ClientRectangle.Width, item.PreferredHeight);
             #region Subscribe to ToolBoxItemBase events (clicks, double-clicks, mouseenter, etc)
