@@ -90,6 +90,7 @@ namespace Bentley.UI.Controls.WinForms
         #region Private Fields
         private bool m_IsDarkThemeEnabled;
         private object m_activeTheme;
+        private SolidBrush m_selectedListItemBGBrush;
 
         #endregion
 
@@ -137,9 +138,13 @@ namespace Bentley.UI.Controls.WinForms
                 {
                     return SystemBrushes.Highlight;
                 }
-                // A new brush is created on every read while dark; the system brush is returned
-                // otherwise.
-                return new SolidBrush(SelectedListItemBGColor);
+                // One brush is created on the first read while dark and reused; the system brush
+                // is returned otherwise.
+                if (m_selectedListItemBGBrush == null)
+                {
+                    m_selectedListItemBGBrush = new SolidBrush(SelectedListItemBGColor);
+                }
+                return m_selectedListItemBGBrush;
             }
         }
 
@@ -154,8 +159,8 @@ namespace Bentley.UI.Controls.WinForms
                 {
                     return SystemBrushes.HighlightText;
                 }
-                // In the dark theme selected text is drawn black on the selected-item colour.
-                return Brushes.Black;
+                // In the dark theme selected text is drawn white on the selected-item colour.
+                return Brushes.White;
             }
         }
         /// <summary>
