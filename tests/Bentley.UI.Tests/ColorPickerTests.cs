@@ -40,5 +40,32 @@ namespace Bentley.UI.Tests
                 Assert.Equal(1, changes);
             }
         }
+
+        [Fact]
+        public void TooManyDigitsAreIgnoredLikeOtherBadText()
+        {
+            using (var form = new Form())
+            {
+                var picker = new TrueColorPicker(Color.FromArgb(255, 0, 0), 1.0);
+                form.Controls.Add(picker);
+                form.Show();
+                form.Activate();
+
+                // An error in the picker's handler reaches the application's ThreadException.
+                System.Exception error = null;
+                System.Threading.ThreadExceptionEventHandler onError = (sender, e) => error = e.Exception;
+                Application.ThreadException += onError;
+                try { Type(picker, "redTextBox", "99999999999"); }
+                finally { Application.ThreadException -= onError; }
+                Assert.Null(error);
+                Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), picker.SelectedColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void HueOf360IsRedAgain()
+        {
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), Bentley.UI.Drawing.ColorUtilities.ColorFromHSB(360, 1, 1).ToArgb());
+        }
     }
 }

@@ -430,7 +430,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void RedHScrollBar_ValueChanged(Object sender, EventArgs e)
@@ -470,7 +471,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void GreenHScrollBar_ValueChanged(Object sender, EventArgs e)
@@ -510,7 +512,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void BlueHScrollBar_ValueChanged(Object sender, EventArgs e)
@@ -558,7 +561,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void HueHScrollBar_ValueChanged(Object sender, EventArgs e)
@@ -607,7 +611,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void SaturationHScrollBar_ValueChanged(Object sender, EventArgs e)
@@ -658,7 +663,8 @@ namespace Bentley.UI.Controls.WinForms
                     }
                 }
             }
-            catch (FormatException) { };
+            catch (FormatException) { }
+            catch (OverflowException) { };
         }
 
         private void BrightnessHScrollBar_ValueChanged(Object sender, EventArgs e)
