@@ -27,7 +27,7 @@ namespace Bentley.UI.Controls.Wpf    {
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(Object), typeof(CommandSlider), new PropertyMetadata((Object)null));
 
         /// <summary/>
-        private static EventHandler canExecuteChangedHandler;
+        private EventHandler canExecuteChangedHandler;
 
         /// <summary>
         /// Created a new instance of <see cref="CommandSlider"/>.
