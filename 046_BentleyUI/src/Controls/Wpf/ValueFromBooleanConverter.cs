@@ -47,6 +47,8 @@ namespace Bentley.UI.Controls.Wpf
                 result = (bool) value;
             else
                 {
+                if (null == value)
+                    return System.Windows.DependencyProperty.UnsetValue;
                 TypeConverter tc = TypeDescriptor.GetConverter(value);
                 if (null == tc)
                     return System.Windows.DependencyProperty.UnsetValue;
