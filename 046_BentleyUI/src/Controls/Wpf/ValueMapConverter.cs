@@ -69,6 +69,8 @@ namespace Bentley.UI.Controls.Wpf
                 }
             else
                 {
+                if (null == value)
+                    return null;
                 TypeConverter tc = TypeDescriptor.GetConverter(value);
                 if (null == tc)
                     return null;
@@ -100,6 +102,8 @@ namespace Bentley.UI.Controls.Wpf
                 }
             else
                 {
+                if (null == value)
+                    return null;
                 TypeConverter tc = TypeDescriptor.GetConverter(value);
                 if (null == tc)
                     return null;
