@@ -15,13 +15,13 @@ namespace Bentley.UI.Controls.Wpf
         /// <inheritdoc/>
         public object Convert (object[] values, Type targetType, object parameter, CultureInfo culture)
             {
-            // NOTE: If any implicit casts fail from their implicit value to Visibility,
-            //       an InvalidCastException will be raised.
-            foreach (Visibility o in values)
+            // NOTE: Any value that is not a Visibility object
+            //       counts as not visible.
+            foreach (object o in values)
                 {
                 // The result is Visible as soon as any input is Visible. Hidden and Collapsed both
                 // count as not visible, and an empty array gives Collapsed.
-                if (Visibility.Visible == o)
+                if (o is Visibility && Visibility.Visible == (Visibility)o)
                     return Visibility.Visible;
                 }
             return Visibility.Collapsed;
