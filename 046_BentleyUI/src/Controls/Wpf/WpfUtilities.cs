@@ -153,6 +153,12 @@ namespace Bentley.UI.Controls.Wpf
             bool isRegularGrid = null != grid;
             int cols = isRegularGrid ? grid.ColumnDefinitions.Count : uniGrid.Columns;
             int rows = isRegularGrid ? grid.RowDefinitions.Count : uniGrid.Rows;
+            if (!isRegularGrid && 0 == cols)
+                {
+                // A Columns value of zero lets the UniformGrid work out its column count from its children.
+                int count = gridBase.Children.Count;
+                cols = Math.Max(1, 0 < rows ? (count + rows - 1) / rows : (int)Math.Ceiling(Math.Sqrt(count)));
+                }
 
             for (int i = 0; i < gridBase.Children.Count; i++)
                 {
