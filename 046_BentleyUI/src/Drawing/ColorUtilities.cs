@@ -39,6 +39,8 @@ namespace Bentley.UI.Drawing
             // Out-of-range input is clamped, not rejected: hue to 0..360 degrees, saturation and
             // brightness to 0..1.
             hue = Clamp(hue, 0, 360);
+            if ( 360 == hue )
+                hue = 0;
             saturation = Clamp(saturation, 0, 1);
             brightness = Clamp(brightness, 0, 1);
 
