@@ -541,7 +541,10 @@ namespace Bentley.UI.WpfComponents
                     if (methodPopup.IsOpen)
                         CreateParameterTooltip(Key.Left);
                     else if (this.SelectionStart > 0)
+                        {
+                        e.Handled = true;
                         this.SelectionStart--;
+                        }
                     break;
                 case Key.Right:
                     AutoCompleteBoxVisibility = Visibility.Hidden;
@@ -550,7 +553,10 @@ namespace Bentley.UI.WpfComponents
                     if (methodPopup.IsOpen)
                         CreateParameterTooltip(Key.Right);
                     else if (this.SelectionStart < Text.Length - 1)
+                        {
+                        e.Handled = true;
                         this.SelectionStart++;
+                        }
                     break;
                 case Key.Escape:
                     if (autoCompletePopup.IsOpen)
@@ -834,7 +840,7 @@ namespace Bentley.UI.WpfComponents
                 // Set the placement and locations
                 autoCompletePopup.Placement = PlacementMode.Relative;
 
-                if(System.Windows.Application.Current.MainWindow != null)
+                if(System.Windows.Application.Current != null && System.Windows.Application.Current.MainWindow != null)
                     {
                     autoCompletePopup.PlacementTarget = (Panel)System.Windows.Application.Current.MainWindow.Content;
                     }
@@ -914,7 +920,7 @@ namespace Bentley.UI.WpfComponents
         // Get the screen of the parent window
         private System.Windows.Forms.Screen GetScreen()
             {
-            if(System.Windows.Application.Current.MainWindow != null)
+            if(System.Windows.Application.Current != null && System.Windows.Application.Current.MainWindow != null)
                 {
                 return System.Windows.Forms.Screen
                     .FromHandle(
@@ -1301,6 +1307,7 @@ namespace Bentley.UI.WpfComponents
                 {
                 e.Handled = true;
                 int startingPosition = this.SelectionStart;
+                m_caretOffset = 0;
                 while (this.SelectionStart == startingPosition)
                     this.SelectionStart++;
                 }
