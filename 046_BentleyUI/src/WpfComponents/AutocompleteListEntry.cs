@@ -28,7 +28,7 @@ namespace Bentley.UI.WpfComponents
     /// <param name="keywords">Gets or sets filter keywords
     /// if applicable.</param>
     public AutoCompleteListEntry(string name, params string[] keywords)
-      : this(name, (IList<string>)keywords)
+      : this(name, (keywords != null && keywords.Length > 0) ? (IList<string>)keywords : null)
     {
     }
 
@@ -42,7 +42,7 @@ namespace Bentley.UI.WpfComponents
     public AutoCompleteListEntry(string name, IList<string> keywords)
     {
       // The keyword list is stored as given, not copied, so later changes by the caller show
-      // through KeywordStrings. For the params form, that is the array passed in.
+      // through KeywordStrings. For the params form with at least one keyword, that is the array passed in.
       this.m_displayString = name;
       this.m_keywordStrings = keywords;
       this.m_documentationAccessor = string.Empty;
