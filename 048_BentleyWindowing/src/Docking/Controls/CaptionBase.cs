@@ -167,9 +167,9 @@ namespace Bentley.Windowing.Docking.Controls
                             // move inside it stays a click.
                             if (!RectangleToScreen(Bounds).Contains(screenPoint))
                             {
-                                // The offset is the pointer's position inside the caption, so the
+                                // The offset is the press point's position inside the caption, so the
                                 // dragged window keeps the same grab point.
-                                Point offsetLocation = new Point(e.X, e.Y);
+                                Point offsetLocation = PointToClient(_lastPoint);
                                 DragActionStart(screenPoint, offsetLocation);
                             }
                         }
