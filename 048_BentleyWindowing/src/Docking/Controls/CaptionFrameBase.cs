@@ -283,6 +283,9 @@ namespace Bentley.Windowing.Docking.Controls
         /// </summary>
         protected virtual void CheckColors()
         {
+            if (ParentZone == null)
+                return;
+
             var colorScheme = ParentZone.GetColorScheme();
 
             // Every branch below assigns a new blend. The four buttons share this same instance.
