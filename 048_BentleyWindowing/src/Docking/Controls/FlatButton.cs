@@ -378,7 +378,7 @@ namespace Bentley.Windowing.Docking.Controls
         private void PaintUsingImages(PaintEventArgs e)
         {
             // Is there an available image to use for the button?
-            if (_imageList != null)
+            if ((_imageList != null) && (_imageIndexEnabled != -1))
             {
                 Image image = _imageList.Images[_imageIndexEnabled];
 
