@@ -416,9 +416,11 @@ namespace Bentley.Windowing.Docking
                 // causing an error when trying to dispose and item that no longer exists
                 this[i].Dispose ();
                 // Disposing a zone can empty the list, so this stops once the list is empty. If
-                // the list only shrinks, this[i] may be past the end on the next pass.
+                // the list only shrinks, the index is pulled back so it stays within the list.
                 if (Count == 0)
                     break;
+                if (i > Count)
+                    i = Count;
             }
         }
         /// <summary>
