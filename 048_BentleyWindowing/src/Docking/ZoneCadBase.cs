@@ -173,7 +173,8 @@ namespace Bentley.Windowing.Docking
                 // Toolbars always go to the toolbar host, never to the panel area.
                 if (type == WindowContentType.Toolbar)
                 {
-                    _toolBars.GenerateDockTargets(content, sizeInfo, contentDimension, dockTargets);
+                    if (_toolBars != null)
+                        _toolBars.GenerateDockTargets(content, sizeInfo, contentDimension, dockTargets);
                     return;
                 }
 
@@ -331,7 +332,8 @@ namespace Bentley.Windowing.Docking
             // referenced.
             if (hostToolbar != null && ChildZones.Count == 0)
             {
-                _toolBars.Dispose();
+                if (_toolBars != null)
+                    _toolBars.Dispose();
                 _toolBars = null;
                 // Setting the field to null before reassigning it has no separate effect; the
                 // assignment below replaces it directly.
