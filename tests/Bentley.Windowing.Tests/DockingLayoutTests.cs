@@ -119,5 +119,23 @@ namespace Bentley.Windowing.Tests
                 Assert.Equal(DockStyle.Left, alpha.Zone.Dock);
             });
         }
+
+        [Fact]
+        public void ContentRemovedOnCloseStaysUsableAfterItsZoneIsGone()
+        {
+            WithManager((form, manager) =>
+            {
+                Panel panel = new Panel { Size = new Size(200, 300) };
+                WindowContent alpha = manager.DockPanel(panel, "alpha", "Alpha", DockLocation.Left);
+                alpha.Closing += (sender, e) => e.Action = ContentCloseAction.Remove;
+                alpha.Close();
+                Assert.Equal(0, manager.Windows.Count);
+                Assert.False(panel.IsDisposed);
+
+                // The disposed zone no longer follows the content's minimum size.
+                alpha.MinimumSize = new Size(250, 350);
+                Assert.Equal(new Size(250, 350), alpha.MinimumSize);
+            });
+        }
     }
 }

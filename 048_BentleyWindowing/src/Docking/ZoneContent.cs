@@ -195,6 +195,8 @@ namespace Bentley.Windowing.Docking
             {
                 // The host form's zone link is cleared before Close, so the form's closing
                 // handling does not reach back into this zone while it is being disposed.
+                if (null != m_windowContent)
+                    m_windowContent.MinimumSizeChanged -= WindowContentMinimumSizeChanged;
                 m_windowContent = null;
                 if (null != m_floatingHostForm)
                 {
