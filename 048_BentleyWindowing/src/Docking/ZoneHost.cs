@@ -430,7 +430,7 @@ namespace Bentley.Windowing.Docking
             {
                 if (newOwner != null)
                 {
-                    _owner.RemoveChild(this, newOwner.State);
+                    _owner.RemoveChild(this, newOwner.State, floatingBounds);
                 }
                 else
                 {
