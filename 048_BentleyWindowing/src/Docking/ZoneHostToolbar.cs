@@ -467,12 +467,18 @@ namespace Bentley.Windowing.Docking
         // Size of newly created dest is exact replica of the zone
         if (HostType == ZoneHostType.Horizontal)
         {
-          // The closing target is set only for horizontal hosts; vertical hosts reuse the last
-          // rectangles computed in the loop.
+          // The closing target is sized for the host's orientation.
           screen = new Rectangle( Point.Empty, sizeInfo.Horizontal );
 
           rect = screen;
           rect.Width = 30;
+        }
+        else
+        {
+          screen = new Rectangle( Point.Empty, sizeInfo.Vertical );
+
+          rect = screen;
+          rect.Height = 30;
         }
 
         // Calculate the rectangle used for the insertion indicator
