@@ -304,9 +304,9 @@ namespace Bentley.ClashDetection {
       double bLinear = (double)blue * (1.0 / 255.0);
 
       // convert to a sRGB form
-      double r = (rLinear > 0.04045) ? Math.Pow((rLinear + 0.055) * (1 / 1.055), 2.2) : (rLinear * (1 / 12.92));
-      double g = (gLinear > 0.04045) ? Math.Pow((gLinear + 0.055) * (1 / 1.055), 2.2) : (gLinear * (1 / 12.92));
-      double b = (bLinear > 0.04045) ? Math.Pow((bLinear + 0.055) * (1 / 1.055), 2.2) : (bLinear * (1 / 12.92));
+      double r = (rLinear > 0.04045) ? Math.Pow((rLinear + 0.055) * (1 / 1.055), 2.4) : (rLinear * (1 / 12.92));
+      double g = (gLinear > 0.04045) ? Math.Pow((gLinear + 0.055) * (1 / 1.055), 2.4) : (gLinear * (1 / 12.92));
+      double b = (bLinear > 0.04045) ? Math.Pow((bLinear + 0.055) * (1 / 1.055), 2.4) : (bLinear * (1 / 12.92));
 
       // converstion
       double x = g * 0.3576 + r * 0.4124 + b * 0.1805;
@@ -409,7 +409,7 @@ namespace Bentley.ClashDetection {
 
       // Convert XYZ to RGB
       adjustColor[0] = x * 3.241 - y * 1.5374 - z * 0.4986;
-      adjustColor[1] = y * 1.876 - x * 0.9692 - z * 0.0416;
+      adjustColor[1] = y * 1.876 - x * 0.9692 + z * 0.0416;
       // The blue row uses 1.0570 as its Z factor.
       adjustColor[2] = x * 0.0556 - y * 0.204 + z * (1.0570);
 
