@@ -138,8 +138,13 @@ namespace Bentley.QueryWindowsInstaller
 
                 if (null != record)
                     {
-                    return record.GetString (1);
+                    string value = record.GetString (1);
+                    record.Close ();
+                    view.Close ();
+                    return value;
                     }
+
+                view.Close ();
                 }
 
             return string.Empty;
