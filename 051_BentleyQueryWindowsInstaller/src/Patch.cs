@@ -171,8 +171,13 @@ namespace Bentley.QueryWindowsInstaller
                     MsiRecord record = database.Fetch (view);
                     if (null != record)
                         {
-                        return record.GetString (1);
+                        string value = record.GetString (1);
+                        record.Close ();
+                        view.Close ();
+                        return value;
                         }
+
+                    view.Close ();
                     }
                 }
             catch
@@ -205,8 +210,13 @@ namespace Bentley.QueryWindowsInstaller
                     MsiRecord record = database.Fetch (view);
                     if (null != record)
                         {
-                        return record.GetString (1);
+                        string value = record.GetString (1);
+                        record.Close ();
+                        view.Close ();
+                        return value;
                         }
+
+                    view.Close ();
                     }
                 }
             catch
@@ -243,6 +253,10 @@ namespace Bentley.QueryWindowsInstaller
         /// </summary>
         public static Classfication GetClassificationFromString(string classificationName)
             {
+            if (string.IsNullOrEmpty(classificationName))
+                {
+                return Classfication.ServicePack;
+                }
             if (classificationName.StartsWith(Classification_CriticalUpdate, StringComparison.InvariantCultureIgnoreCase))
                 {
                 return Classfication.CriticalUpdate;

@@ -74,5 +74,12 @@ namespace Bentley.QueryWindowsInstaller.Tests
             Assert.Null(QueryWindowsInstaller.GetProduct(BentleyCode, TargetType.TARGETTYPE_MSI));
             Assert.False(new MsiProduct("{00000000-0000-0000-0000-000000000002}").IsInstalled);
         }
+
+        // An empty Classification field in a patch's metadata reads back as null.
+        [Fact]
+        public void APatchWithoutAClassificationCountsAsAServicePack()
+        {
+            Assert.Equal(Classfication.ServicePack, Patch.GetClassificationFromString(null));
+        }
     }
 }
