@@ -1342,7 +1342,7 @@ namespace HealthCheck
                     Log(string.Format(Properties.Resources.UsageMessage, msg));
                 }
 
-                return t != null && statusResult;
+                return t.Result != null && statusResult;
             }
             catch (Exception ex)
             {
