@@ -139,8 +139,19 @@ namespace Bentley.Connect.Client.API
             return Code;
         }
 
-        protected ConnectClientAPIException( System.Runtime.Serialization.SerializationInfo info , System.Runtime.Serialization.StreamingContext context )
+        protected ConnectClientAPIException( System.Runtime.Serialization.SerializationInfo info , System.Runtime.Serialization.StreamingContext context ) : base( info , context )
         {
+            foreach ( System.Runtime.Serialization.SerializationEntry entry in info )
+            {
+                if ( entry.Name == "Code" )
+                    Code = Convert.ToInt32( entry.Value );
+            }
+        }
+
+        public override void GetObjectData( System.Runtime.Serialization.SerializationInfo info , System.Runtime.Serialization.StreamingContext context )
+        {
+            base.GetObjectData( info , context );
+            info.AddValue( "Code" , Code );
         }
 
         /// <summary>

@@ -173,5 +173,19 @@ namespace Bentley.Connect.Client.API.Tests
             m_session.SetRunning(false);
             Assert.Equal(ConnectClientAPIErrorCode.CLIENT_NOT_RUNNING, m_session.UserInformationErrorCode());
         }
+
+        [Fact]
+        public void AnErrorKeepsItsCodeAndDetailWhenSerialized()
+        {
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new ConnectClientAPIException(ConnectClientAPIErrorCode.CLIENT_NOT_RUNNING, "no client"));
+                stream.Position = 0;
+                var back = (ConnectClientAPIException)formatter.Deserialize(stream);
+                Assert.Equal(ConnectClientAPIErrorCode.CLIENT_NOT_RUNNING, back.Code);
+                Assert.Equal("no client", back.Detail);
+            }
+        }
     }
 }
