@@ -226,7 +226,7 @@ namespace Bentley.Connect.Client.API.V2
 
             // Contains uses Equals, so a listener added twice is kept once and gets one call per
             // event.
-            if (!m_listeners.Contains(connectClientEventListener)) m_listeners.Add(connectClientEventListener);
+            lock (m_listeners) { if (!m_listeners.Contains(connectClientEventListener)) m_listeners.Add(connectClientEventListener); }
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Bentley.Connect.Client.API.V2
         {
             if (!m_v1Api.IsDesktopClientApiInstalled())
                 throw new ConnectClientAPIException(10004);
-            if (m_listeners.Contains(connectClientEventListener)) m_listeners.Remove(connectClientEventListener);
+            lock (m_listeners) { if (m_listeners.Contains(connectClientEventListener)) m_listeners.Remove(connectClientEventListener); }
             // The subscription lives only while at least one listener exists. On success the flag
             // is cleared here, not in UnsubscribeFromEventNotifications.
             if (m_listeners.Count == 0 && m_isInstanceRegisteredForEvents)
@@ -257,7 +257,7 @@ namespace Bentley.Connect.Client.API.V2
         void Service.V1.IAPIServiceCallback.NotifyUserLoggedIn()
         {
             m_log.Debug(string.Format("{0}(): User Logged In.", MethodBase.GetCurrentMethod().Name));
-            m_listeners.ForEach((evtListener) =>
+            ListenerSnapshot().ForEach((evtListener) =>
             {
                 try
                 {
@@ -270,7 +270,7 @@ namespace Bentley.Connect.Client.API.V2
         void Service.V1.IAPIServiceCallback.NotifyUserLoggedOut()
         {
             m_log.Debug(string.Format("{0}(): User Logged Out.", MethodBase.GetCurrentMethod().Name));
-            m_listeners.ForEach((evtListener) =>
+            ListenerSnapshot().ForEach((evtListener) =>
             {
                 try
                 {
@@ -288,7 +288,7 @@ namespace Bentley.Connect.Client.API.V2
         void Service.V2.IAPIServiceCallback.EventRaised(int code, string data)
         {
             m_log.Debug(string.Format("{0}(): Id={1}, Data={2}.", MethodBase.GetCurrentMethod().Name, code, data));
-            m_listeners.ForEach((evtListener) =>
+            ListenerSnapshot().ForEach((evtListener) =>
             {
                 try
                 {
@@ -561,7 +561,7 @@ namespace Bentley.Connect.Client.API.V2
         private void NotifyAppStart()
         {
             m_log.Debug(string.Format("{0}(): AppStartEvent.", MethodBase.GetCurrentMethod().Name));
-            m_listeners.ForEach((evtListener) =>
+            ListenerSnapshot().ForEach((evtListener) =>
             {
                 try
                 {
@@ -576,7 +576,7 @@ namespace Bentley.Connect.Client.API.V2
         private void NotifyAppExit()
         {
             m_log.Debug(string.Format("{0}(): AppExitEvent.", MethodBase.GetCurrentMethod().Name));
-            m_listeners.ForEach((evtListener) =>
+            ListenerSnapshot().ForEach((evtListener) =>
             {
                 try
                 {
@@ -584,6 +584,14 @@ namespace Bentley.Connect.Client.API.V2
                 }
                 catch (Exception) { }
             });
+        }
+        /// <summary>
+        /// A copy of the listeners, so a listener that adds or removes listeners while it is told
+        /// of an event does not break the loop that tells the others.
+        /// </summary>
+        private List<IConnectClientEvents> ListenerSnapshot()
+        {
+            lock (m_listeners) return m_listeners.ToList();
         }
         /// <summary>
         /// Cross-user mode detects the client app through a startup lock file, other modes through
