@@ -823,7 +823,7 @@ namespace Bentley.MicroStation.PublishDgn
             this.btnDocBrowse.Enabled = checkBoxCreatePackage.Checked;
 
             ValidateCreateIModelSettings(this.checkBoximodel.Checked);
-            ValidateBentleyConnect(this.checkBoximodel.Checked);
+            ValidateBentleyConnect(this.checkBoxPersonalShare.Checked);
             ValidatePackageSetttings();
             if (!m_loading)
                 m_settingsManager.IsDirty = true;
