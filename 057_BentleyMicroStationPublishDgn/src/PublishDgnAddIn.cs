@@ -735,12 +735,12 @@ namespace Bentley.MicroStation.PublishDgn
 
             lastIndex = 0;
 
-            // The scan stops one character before the end. Whatever is left after the last
+            // The scan covers every character. Whatever is left after the last
             // delimiter is added after the loop.
-            for( index = 0; index < expression.Length - 1; index++ )
+            for( index = 0; index < expression.Length; index++ )
             {
-                if( qualifier != null && string.Compare( expression.Substring( index,
-                                                                               qualifier.Length ), qualifier, ignoreCase ) == 0 )
+                if( qualifier != null && string.Compare( expression, index, qualifier, 0,
+                                                         qualifier.Length, ignoreCase ) == 0 )
                 {
                     // Each qualifier match flips the state, so qualifiers must come in pairs or
                     // the rest of the string counts as one field. For example, "\"x,y\",z" with
@@ -748,19 +748,20 @@ namespace Bentley.MicroStation.PublishDgn
                     isQualified = !isQualified;
                 }
 
-                else if( delimiter != null && string.Compare( expression.Substring( index,
-                                                                                    delimiter.Length ), delimiter, ignoreCase ) == 0 &&
+                else if( delimiter != null && string.Compare( expression, index, delimiter, 0,
+                                                              delimiter.Length, ignoreCase ) == 0 &&
                          !isQualified )
                 {
                     ret.Add( expression.Substring( lastIndex, index - lastIndex ) );
-                    // lastIndex moves one past the match start. For example, "a,b" splits at index
+                    // lastIndex moves past the delimiter. For example, "a,b" splits at index
                     // 1, lastIndex becomes 2, and the result is ["a", "b"].
-                    lastIndex = index + 1;
+                    lastIndex = index + delimiter.Length;
+                    index += delimiter.Length - 1;
                 }
             }
 
             // An empty expression skips the loop and this block, so the result is an empty array.
-            if( lastIndex < expression.Length )
+            if( lastIndex < expression.Length || ret.Count > 0 )
             {
                 ret.Add( expression.Substring( lastIndex,
                                                expression.Length - lastIndex ) );
