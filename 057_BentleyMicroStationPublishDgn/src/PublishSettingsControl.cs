@@ -162,6 +162,8 @@ namespace Bentley.MicroStation.PublishDgn
             {
             //This attribute in the DGNPublish element tells the CIV DGN source to export all content from the DGN Model properties
             m_settingsManager.CurrentPublishSettings.PublishAllContent = false;
+            m_settingsManager.CurrentPublishSettings.PublishDisplayAttachmentsOnly = false;
+            m_settingsManager.CurrentPublishSettings.PublishActiveView = false;
 
             if (contentSettings == PublishContent.AllContent) //All Content
                 {

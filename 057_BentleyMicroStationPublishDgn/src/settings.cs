@@ -54,6 +54,9 @@ namespace Bentley.MicroStation.PublishDgn
                     System.Object objContent = System.Enum.Parse(typeof(PublishContent), value);
                     int content = (int)((PublishContent)objContent);
                     m_contentSettings = (PublishContent)content;
+                    PublishAllContent = false;
+                    PublishDisplayAttachmentsOnly = false;
+                    PublishActiveView = false;
                     switch(content)
                     {
                         case (int)PublishContent.AllContent:

@@ -140,6 +140,15 @@ namespace Bentley.MicroStation.PublishDgn.Tests
         }
 
         [Fact]
+        public void AContentSettingClearsTheFormerContentFlag()
+        {
+            PublishSettings settings = new PublishSettings();
+            settings.ContentSettings = "ActiveView";
+            Assert.True(settings.PublishActiveView);
+            Assert.False(settings.PublishAllContent);
+        }
+
+        [Fact]
         public void AnUnknownContentSettingFallsBackToAllContent()
         {
             PublishSettings settings = new PublishSettings();
