@@ -491,13 +491,14 @@ namespace Bentley.MyComputerECPlugin
                 }
             IECSchema MyCompSchema = Utility.GetMyCompSchema (connection);
             IECInstance DriveInstance = null;
+            String driveInstancePath = null;
+            String selectedType = fileSystemType;
 
             foreach (String fileSysObj in identifierList)
                 {
                 // When the select helper returned no type, as for monikers, the type is worked out
-                // from the first path. Because fileSystemType is not reset inside the loop, that
-                // first path's type is then used for every later path.
-                if (fileSystemType == null)
+                // from each path in turn.
+                if (selectedType == null)
                     {
                     fileSystemType = Utility.GetFileSystemType (fileSysObj);
                     }
@@ -516,14 +517,14 @@ namespace Bentley.MyComputerECPlugin
                             String parentDirType = "Directory";
                             if (Utility.IsDrive (parentDirectory))
                                 parentDirType = "Drive";
-                            // Only the first path's parent is built, and it is reused as the
-                            // target for every later instance. Results from a single parent
-                            // folder, which the related-criterion queries return, all share one
-                            // parent instance.
-                            if (DriveInstance == null)
+                            // A parent is built once and reused while later instances share the
+                            // same parent folder. Results from a single parent folder, which the
+                            // related-criterion queries return, all share one parent instance.
+                            if (DriveInstance == null || parentDirectory != driveInstancePath)
                                 {
                                 DriveInstance = InstanceFromFileSystemObj (connection, parentDirectory, parentDirType,
                                     null, MyCompSchema, loadModifiers);
+                                driveInstancePath = parentDirectory;
                                 }
                             if (DriveInstance != null)
                                 {
@@ -2052,15 +2053,19 @@ namespace Bentley.MyComputerECPlugin
             IECClass directoryClass = s_schema.GetClass ("Directory");
             IEnumerator enumerator = instance.GetRelationshipInstances ().GetRelatedInstances (directoryParentRelationship, RelatedInstanceDirection.Forward, directoryClass).GetEnumerator ();
             // With no parent relationship and no descriptor, there is nothing to move or rename,
-            // so update does nothing. A descriptor with no parent relationship goes on, and then
-            // reads Current with no element.
-            if (!enumerator.MoveNext () && fileResource == null)
+            // so update does nothing. A descriptor with no parent relationship goes on, and keeps
+            // the file's current folder.
+            bool hasParent = enumerator.MoveNext ();
+            if (!hasParent && fileResource == null)
                 {
                 return;
                 }
-            IECInstance parentDir = (IECInstance) enumerator.Current;
-            directoryPath = parentDir.InstanceId;
-            if (enumerator.MoveNext ())
+            if (hasParent)
+                {
+                IECInstance parentDir = (IECInstance) enumerator.Current;
+                directoryPath = parentDir.InstanceId;
+                }
+            if (hasParent && enumerator.MoveNext ())
                 {
                 throw ThrowingPolicy.Apply (new Bentley.ECObjects.ECObjectsException.RelationshipCardinalityViolationException (directoryParentRelationship, directoryParentRelationship.Target, RelationshipEndpoint.Source));
                 }
@@ -2162,19 +2167,23 @@ namespace Bentley.MyComputerECPlugin
             IECRelationshipClass directoryParentRelationship = (IECRelationshipClass) s_schema.GetClass ("DirectoryParent");
             IEnumerator enumerator = instance.GetRelationshipInstances ().GetRelatedInstances (directoryParentRelationship,
                 RelatedInstanceDirection.Forward, instance.ClassDefinition).GetEnumerator ();
-            if (!enumerator.MoveNext () && folderResource == null)
+            bool hasParent = enumerator.MoveNext ();
+            if (!hasParent && folderResource == null)
                 {
                 return;
                 }
-            IECInstance parentDir = (IECInstance) enumerator.Current;
-            directoryPath = parentDir.InstanceId;
+            if (hasParent)
+                {
+                IECInstance parentDir = (IECInstance) enumerator.Current;
+                directoryPath = parentDir.InstanceId;
+                }
             // Unlike UpdateFile, a relative parent path is resolved through the source connection
             // before the folder is checked.
             if (!Path.IsPathRooted (directoryPath))
                 {
                 directoryPath = tryToRootFolderPath (instance, directoryPath, extendedParameters);
                 }
-            if (enumerator.MoveNext ())
+            if (hasParent && enumerator.MoveNext ())
                 {
                 throw ThrowingPolicy.Apply (new Bentley.ECObjects.ECObjectsException.RelationshipCardinalityViolationException (directoryParentRelationship, directoryParentRelationship.Target, RelationshipEndpoint.Source));
                 }

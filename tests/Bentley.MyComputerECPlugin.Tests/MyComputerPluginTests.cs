@@ -94,6 +94,18 @@ namespace Bentley.MyComputerECPlugin.Tests
             }
 
         [Fact]
+        public void MonikerQueryOfAFolderAndAFileInIt_GivesEachItsOwnClassAndParent ()
+            {
+            string sub = Path.Combine (m_root, "Sub");
+            string inner = Path.Combine (sub, "inner.txt");
+            File.WriteAllText (inner, "x");
+
+            List<IECInstance> found = Query (new ECQuery (new MonikerExpression (new[] { sub, inner })));
+            Assert.Equal (new[] { "Directory", "Document" }, found.Select (i => i.ClassDefinition.Name).ToArray ());
+            Assert.Equal (new[] { m_root, sub }, found.Select (i => i.GetRelationshipInstances ().Cast<IECRelationshipInstance> ().Single ().Target.InstanceId).ToArray ());
+            }
+
+        [Fact]
         public void NavigationChildrenOfAFolder_AreItsSubfoldersAndFiles ()
             {
             NavigationService navigation = NavigationServiceFactory.GetService ();
