@@ -196,24 +196,26 @@ namespace Bentley.Geometry
                 double d000 = 0, d001, d010 = 0, d011;
                 // Seed with interval 0 so the loop can carry each interval's values forward as the
                 // previous interval of the next row.
-                EvaluateIntervalFunctionAndDerivatives
+                if (!EvaluateIntervalFunctionAndDerivatives
                             (
                             evaluator, 0,
                             out f0, out d000, out d010,
                             dxRelative
-                            );
+                            ))
+                    return false;
 
                 int k;
                 int i1;
                 for (k = 0; k < mNumX - 2; k++)
                     {
                     i1 = k + 1;
-                    EvaluateIntervalFunctionAndDerivatives
+                    if (!EvaluateIntervalFunctionAndDerivatives
                             (
                             evaluator, i1,
                             out f1, out d001, out d011,
                             dxRelative
-                            );
+                            ))
+                        return false;
                     // Residual for row k is f(interval k+1) - f(interval k); driving it to zero
                     // makes adjacent function values equal.
                     mA.AddToB (k, f1 - f0);
