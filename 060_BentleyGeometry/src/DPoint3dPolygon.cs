@@ -94,6 +94,7 @@ namespace Bentley.Geometry
             }
             int maxAbsCoordinateIndex;
             double maxAbsCoordinate = unnormalized.MaxAbs(out maxAbsCoordinateIndex);
+            maxAbsCoordinate = maxAbsCoordinateIndex == 0 ? unnormalized.x : maxAbsCoordinateIndex == 1 ? unnormalized.y : unnormalized.z;
             DVector3d denominatorVector = sumcx;
             // The dominant normal component is used as weight and denominator, which avoids
             // dividing by a near-zero component.
@@ -257,7 +258,7 @@ namespace Bentley.Geometry
 
             int n = polygonPoints.Length;
             double x0 = transverse.DotVectorToTarget(ref rayOrigin, ref polygonPoints[n - 1]);
-            int i0 = 0, i1;
+            int i0 = n - 1, i1;
 
             // test edgeCoincidence
             int numCoincident = 0;
@@ -455,11 +456,11 @@ namespace Bentley.Geometry
                 {
                     double u = WorldToLocal.MultiplyX(ref Points[iA]) - u0;
                     double v = WorldToLocal.MultiplyX(ref Points[iB]) - u0;
-                    if (Math.Abs(v) < tol)
+                    if (Math.Abs(v) <= tol)
                         return 1;   // vertex on line
                     if (isStartOnLine)
                     {
-                        if (Math.Abs(u) < tol)
+                        if (Math.Abs(u) <= tol)
                             return 1;   // collapsed segment on line
                         if (u * v < 0.0)
                             return 1;   // segment on line
@@ -484,7 +485,7 @@ namespace Bentley.Geometry
                     double vA = WorldToLocal.MultiplyX(ref Points[iA]) - u0;
                     double vB = WorldToLocal.MultiplyX(ref Points[iB]) - u0;
                     double u = vA + a * (vB - vA);
-                    if (Math.Abs(u) < tol)
+                    if (Math.Abs(u) <= tol)
                         return 1;
 
                     IntUtils.SelectAndIncrementCounter(u, ref numMinusToPlus, ref numPlusToMinus);

@@ -100,6 +100,44 @@ public class GeometryTests
     }
 
     [Fact]
+    public void ClosingEdgeCrossingBoundsTheIntersection()
+    {
+        // The line y = 2 crosses the closing edge, from (1,4) back to (0,0), at x = 0.5.
+        DPoint3d[] floor = { new DPoint3d(0, 0, 0), new DPoint3d(4, 0, 0), new DPoint3d(4, 4, 0), new DPoint3d(1, 4, 0) };
+        DPoint3d[] wall = { new DPoint3d(-1, 2, -1), new DPoint3d(5, 2, -1), new DPoint3d(5, 2, 1), new DPoint3d(-1, 2, 1) };
+        DRay3d ray;
+        List<double> parameters = new List<double>();
+        Assert.True(DPoint3dPolygon.PolygonPolygonTransverseIntersection(floor, wall, 1.0e-10, out ray, parameters));
+        Assert.Equal(2, parameters.Count);
+        DPoint3d a = ray.PointAtFraction(parameters[0]), b = ray.PointAtFraction(parameters[1]);
+        Assert.Equal(0.5, Math.Min(a.x, b.x), 9);
+        Assert.Equal(4.0, Math.Max(a.x, b.x), 9);
+    }
+
+    [Fact]
+    public void ClockwisePolygonCentroidLiesInside()
+    {
+        DPoint3d[] square = { new DPoint3d(0, 0, 0), new DPoint3d(0, 1, 0), new DPoint3d(1, 1, 0), new DPoint3d(1, 0, 0) };
+        DPoint3d centroid;
+        DVector3d normal;
+        double area;
+        Assert.True(DPoint3dPolygon.Centroid(square, out centroid, out normal, out area));
+        Assert.Equal(0.5, centroid.x, 12);
+        Assert.Equal(0.5, centroid.y, 12);
+        Assert.Equal(-1.0, normal.z, 12);
+    }
+
+    [Fact]
+    public void PointOnAnEdgeIsOnWithZeroTolerance()
+    {
+        DPoint3d[] square = { new DPoint3d(0, 0, 0), new DPoint3d(1, 0, 0), new DPoint3d(1, 1, 0), new DPoint3d(0, 1, 0) };
+        Assert.Equal(1, DPoint3dPolygonXY.Classify(square, 1.0, 0.5, 0.0));
+        DTransform3d identity = DTransform3d.Identity;
+        DPoint3d onEdge = new DPoint3d(1.0, 0.5, 0.0);
+        Assert.Equal(1, DPoint3dPolygon.ClassifyXYAfterTransform(ref identity, square, ref onEdge, 0.0));
+    }
+
+    [Fact]
     public void DegenerateVectorsAreReported()
     {
         DVector3d zero = DVector3d.Zero;
