@@ -78,11 +78,11 @@ namespace Bentley.Geometry
                 {
                     double u = Points[iA].x - xx;
                     double v = Points[iB].x - xx;
-                    if (Math.Abs(v) < tol)
+                    if (Math.Abs(v) <= tol)
                         return 1;   // vertex on line
                     if (isStartOnLine)
                     {
-                        if (Math.Abs(u) < tol)
+                        if (Math.Abs(u) <= tol)
                             return 1;   // collapsed segment on line
                         if (u * v < 0.0)
                             return 1;   // segment on line
@@ -105,7 +105,7 @@ namespace Bentley.Geometry
                     // Possible proper crossing.
                     double a = -fA / (fB - fA);        // SIGNED area ratio for triangle
                     double u = Points[iA].x + a * (Points[iB].x - Points[iA].x) - xx;
-                    if (Math.Abs(u) < tol)
+                    if (Math.Abs(u) <= tol)
                         return 1;
 
                     IntUtils.SelectAndIncrementCounter(u, ref numMinusToPlus, ref numPlusToMinus);
