@@ -99,9 +99,9 @@ namespace Bentley.Transformation.Denormalization
                 PivotProperty.Compress();
                 }
 
-            // Unlike PivotProperty, UnPivotProperty has no guarding getter; this line throws if it
-            // is already null, for example on a second Compress call.
-            if (!UnPivotProperty.Enabled)
+            // Unlike PivotProperty, UnPivotProperty has no guarding getter, so a null field (for
+            // example on a second Compress call) is treated as disabled.
+            if (null == UnPivotProperty || !UnPivotProperty.Enabled)
                 {
                 UnPivotProperty = null;
                 }
