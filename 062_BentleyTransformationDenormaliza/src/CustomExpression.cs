@@ -156,10 +156,10 @@ namespace Bentley.Transformation.Denormalization
                 {
                 foreach (CustomExpression custom in Expressions)
                     {
-                    // The check is against the incoming headers, not results, so two expressions
-                    // with the same new name both get appended. A name that already matches a
+                    // The check is against the results, so two expressions with the same new
+                    // name share one appended column. A name that already matches a
                     // header reuses that column.
-                    if(!headerIn.Contains(custom.Name))
+                    if(!results.Contains(custom.Name))
                         {
                         results.Add(custom.Name);
                         }

@@ -106,6 +106,19 @@ namespace Bentley.Transformation.Denormalization.Tests
             }
 
         [Fact]
+        public void TwoExpressionsOfOneName_ShareOneColumn ()
+            {
+            RepositoryConnection connection = OpenRepositoryWithWidgets ();
+            string file = WriteTransformation ("Widget");
+            File.WriteAllText (file, File.ReadAllText (file).Replace ("</CustomHeaders>", "</CustomHeaders><CustomHeaders><Name>DoubleSize</Name><Expression>WidgetSize + WidgetSize</Expression><AfterPivot>true</AfterPivot></CustomHeaders>"));
+
+            DataTable table = new Result (connection, file, "Widgets").GetTable ();
+
+            Assert.Equal (new[] { "WidgetName", "WidgetSize", "Kind", "DoubleSize" }, table.Columns.Cast<DataColumn> ().Select (c => c.ColumnName));
+            Assert.Equal (new[] { "20", "40" }, table.Rows.Cast<DataRow> ().Select (r => r["DoubleSize"].ToString ()).OrderBy (s => s));
+            }
+
+        [Fact]
         public void TransformationNamingAClassTheRepositoryLacks_IsRefused ()
             {
             RepositoryConnection connection = OpenRepositoryWithWidgets ();
