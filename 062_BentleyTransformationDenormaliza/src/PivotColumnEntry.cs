@@ -79,8 +79,8 @@ namespace Bentley.Transformation.Denormalization
         public override bool Equals(object obj)
         {
             // Keys match either by Equals or by the same text, so the int 5 and the string "5"
-            // count as equal. A null Key on either side throws NullReferenceException.
-            return obj is PivotColumnEntry && (Key.Equals(((PivotColumnEntry)obj).Key) || Key.ToString().Equals(((PivotColumnEntry)obj).Key.ToString()));
+            // count as equal. A null Key equals only another null Key.
+            return obj is PivotColumnEntry && (object.Equals(Key, ((PivotColumnEntry)obj).Key) || (Key != null && ((PivotColumnEntry)obj).Key != null && Key.ToString().Equals(((PivotColumnEntry)obj).Key.ToString())));
         }
 
         /// <summary> Gets the hash code of this object. </summary>
@@ -90,7 +90,7 @@ namespace Bentley.Transformation.Denormalization
             // The hash comes from the key alone, while Equals also matches by text, so 5 and "5"
             // compare equal but can hash differently; hashed collections may then fail to treat
             // them as one entry.
-            return Key.GetHashCode();
+            return Key == null ? 0 : Key.GetHashCode();
         }
 
         /// <summary> Returns a string representation of this object.</summary>
@@ -100,8 +100,8 @@ namespace Bentley.Transformation.Denormalization
             // NotFound is not serialized and is not copied by the copy constructor, so it is lost
             // on round trip and on copy.
             if(NotFound)
-                return "[NOT FOUND] " + Key.ToString();
-            return Key.ToString();
+                return "[NOT FOUND] " + (Key == null ? string.Empty : Key.ToString());
+            return Key == null ? string.Empty : Key.ToString();
         }
 
         private static bool IsNativeType(object obj)
