@@ -32,14 +32,18 @@ namespace Bentley.Transformation.Denormalization
         {
             DataTable dt = new DataTable();
 
-            // Columns with the same property name are added once, which lines data up by position
-            // only while the names are unique.
+            // Columns with the same property name are added once; the source position of each
+            // added column is kept so the values line up.
+            List<int> sourceIndexes = new List<int>();
+            int index = 0;
             foreach (IECProperty property in Colums)
             {
                 if (!dt.Columns.Contains(property.Name))
                 {
                     dt.Columns.Add(property.Name);
+                    sourceIndexes.Add(index);
                 }
+                index++;
             }
 
             MoveToBeforeFirstRow();
@@ -49,9 +53,8 @@ namespace Bentley.Transformation.Denormalization
                 DataRow dtRow = dt.Rows.Add();
                 for (int i = 0; i < dt.Columns.Count; i++)
                 {
-                    // Values are copied by position, so the columns must stay in the same order as
-                    // the row lists.
-                    dtRow[i] = GetData(i);
+                    // Values are copied from the source position recorded for each column.
+                    dtRow[i] = GetData(sourceIndexes[i]);
                 }
             }
 
@@ -62,13 +65,17 @@ namespace Bentley.Transformation.Denormalization
         {
             tableMetaData = new TableMetaData();
             DataTable dt = new DataTable();
+            List<int> sourceIndexes = new List<int>();
+            int index = 0;
             foreach (IECProperty property in Colums)
             {
                 if (!dt.Columns.Contains(property.Name))
                 {
                     DataColumn columnAdded = dt.Columns.Add(property.Name);
                     tableMetaData.SetColumnMetaData(columnAdded, property);
+                    sourceIndexes.Add(index);
                 }
+                index++;
             }
 
             MoveToBeforeFirstRow();
@@ -78,7 +85,7 @@ namespace Bentley.Transformation.Denormalization
                 DataRow dtRow = dt.Rows.Add();
                 for (int i = 0; i < dt.Columns.Count; i++)
                 {
-                    dtRow[i] = GetData(i);                    
+                    dtRow[i] = GetData(sourceIndexes[i]);
                 }
 
                 // The row index is the position just added, so the backing instances are stored
@@ -182,9 +189,10 @@ namespace Bentley.Transformation.Denormalization
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    // Dictionary.Add throws on duplicate column names, including more than one
-                    // "NULL".
-                    FinalHeadersIndexMap.Add(list[i], i);
+                    // For duplicate column names, including more than one "NULL", the first
+                    // position is kept.
+                    if (!FinalHeadersIndexMap.ContainsKey(list[i]))
+                        FinalHeadersIndexMap.Add(list[i], i);
                 }
 
                 return FinalHeadersIndexMap;

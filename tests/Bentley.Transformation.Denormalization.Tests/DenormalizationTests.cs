@@ -119,6 +119,19 @@ namespace Bentley.Transformation.Denormalization.Tests
             }
 
         [Fact]
+        public void ColumnNamesDifferingOnlyInCase_LeaveLaterColumnsTheirOwnValues ()
+            {
+            RepositoryConnection connection = OpenRepositoryWithWidgets ();
+            string file = WriteTransformation ("Widget");
+            File.WriteAllText (file, File.ReadAllText (file).Replace ("<ClassNameLabel>Kind</ClassNameLabel>", "<ClassNameLabel>widgetname</ClassNameLabel>"));
+
+            DataTable table = new Result (connection, file, "Widgets").GetTable ();
+
+            Assert.Equal (new[] { "WidgetName", "WidgetSize", "DoubleSize" }, table.Columns.Cast<DataColumn> ().Select (c => c.ColumnName));
+            Assert.Equal (new[] { "20", "40" }, table.Rows.Cast<DataRow> ().Select (r => r["DoubleSize"].ToString ()).OrderBy (s => s));
+            }
+
+        [Fact]
         public void TransformationNamingAClassTheRepositoryLacks_IsRefused ()
             {
             RepositoryConnection connection = OpenRepositoryWithWidgets ();
