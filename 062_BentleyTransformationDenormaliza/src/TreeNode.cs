@@ -311,9 +311,9 @@ namespace Bentley.Transformation.Denormalization
                     {
                     if (result.id.Equals(child.id))
                         {
-                        // Removes index i from result's own children, not from this node's, and
-                        // result is the matched node itself.
-                        result.Children.RemoveAt(i);
+                        // Removes the matched child at index i from this node's children; result
+                        // is the matched node itself.
+                        Children.RemoveAt(i);
                         }
                     return result;
                     }
@@ -411,8 +411,8 @@ namespace Bentley.Transformation.Denormalization
         /// <returns>Value is in this or it's children</returns>
         public bool Contains(T value)
             {
-            // Throws when Value is null and value is not, because && binds before ||.
-            if (null == Value && null == value || Value.Equals(value))
+            // A null Value matches only a null value.
+            if (null == Value ? null == value : Value.Equals(value))
                 return true;
 
             foreach (var child in Children)
@@ -436,7 +436,7 @@ namespace Bentley.Transformation.Denormalization
             do
                 {
                 // Walks from this node up to the root, same null rule as Contains.
-                if (null == current.Value && null == value || current.Value.Equals(value))
+                if (null == current.Value ? null == value : current.Value.Equals(value))
                     return true;
 
                 current = current.Father;
