@@ -165,7 +165,7 @@ namespace Bentley.Transformation.Denormalization
 
                     // Skips static settings whose source column is missing from the input header
                     // (index -1).
-                    if (targetRowIndex < 0 || unpivotIndex < 0)
+                    if (targetRowIndex < 0 || unpivotIndex < 0 || targetRowIndex >= row.Count)
                         continue;
 
                     groupCommon[unpivotIndex] = row[targetRowIndex];
@@ -181,6 +181,8 @@ namespace Bentley.Transformation.Denormalization
                     int unpivotIndex = unpivotDestinationIndices[header];
 
                     // Leftover columns always map to themselves, so both lookups succeed.
+                    if (targetRowIndex >= row.Count)
+                        continue;
                     groupCommon[unpivotIndex] = row[targetRowIndex];
                     }
 
