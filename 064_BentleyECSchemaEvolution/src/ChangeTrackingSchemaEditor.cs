@@ -502,7 +502,7 @@ namespace Bentley.EC.SchemaEvolution
                 }
 
             bool saveTrackingAttributes = this.ShouldSaveTrackingAttributes (oldSchemaFullName);
-            string instanceId = InstanceIdWrapper.CreateInstanceID (oldSchemaFullName, string.Empty, string.Empty, false);
+            string instanceId = InstanceIdWrapper.CreateInstanceID (oldSchemaFullName, string.Empty, string.Empty, this.IsSupplemented (oldSchemaFullName));
 
             ECQuery query = ECQueryUtility.CreateQueryForInstance (instanceId, "ECSchemaDef");
             // The tracking state is always selected, so GetSchemaFullNameKey sees the current
@@ -2059,7 +2059,7 @@ namespace Bentley.EC.SchemaEvolution
                             // Properties are looked up by source name in the original class and by
                             // target name in the updated class, because a rename can change the
                             // name.
-                            IECProperty oldProp = originalClass[pMap.SourcePropertyName];
+                            IECProperty oldProp = null == originalClass ? null : originalClass[pMap.SourcePropertyName];
                             IECProperty newProp = updatedClass[pMap.TargetPropertyName];
 
                             if (pMap.MappingType == MappingType.New)
@@ -2318,7 +2318,7 @@ namespace Bentley.EC.SchemaEvolution
             int versionMajor = schemaInstance["VersionMajor"].IntValue;
             int versionMinor = schemaInstance["VersionMinor"].IntValue;
             string fullSchemaName = Bentley.ECObjects.ECObjects.FormatFullSchemaName (name, versionMajor, versionMinor);
-            List<IECInstance> supplementalSchemas = this.GetSupplementalSchemasForPrimary (fullSchemaName);
+            List<IECInstance> supplementalSchemas = this.GetSupplementalSchemasForPrimary (name);
             foreach (IECInstance suppSchemaInstance in supplementalSchemas)
                 {
                 changeSet.Add (suppSchemaInstance, ChangeSetElementState.Existing);
