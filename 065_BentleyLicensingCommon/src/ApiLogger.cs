@@ -239,12 +239,12 @@ namespace Bentley.Licensing.Common
         }
 
         /// <summary>
-        /// The cast throws InvalidCastException for any message that is not a string. The same
+        /// The message is converted with ToString, so any object can be logged. The same
         /// applies to every (object message) overload.
         /// </summary>
         public void Trace(object message)
         {
-            Write(LevelString.TRACE, (string)message);
+            Write(LevelString.TRACE, message?.ToString());
         }
 
         public void Trace(object message, Exception exception)
@@ -294,7 +294,7 @@ namespace Bentley.Licensing.Common
 
         public void Debug(object message)
         {
-            Write(LevelString.DEBUG, (string)message);
+            Write(LevelString.DEBUG, message?.ToString());
         }
 
         public void Debug(object message, Exception exception)
@@ -344,7 +344,7 @@ namespace Bentley.Licensing.Common
 
         public void Info(object message)
         {
-            Write(LevelString.INFO, (string)message);
+            Write(LevelString.INFO, message?.ToString());
         }
 
         public void Info(object message, Exception exception)
@@ -394,7 +394,7 @@ namespace Bentley.Licensing.Common
 
         public void Warn(object message)
         {
-            Write(LevelString.WARNING, (string)message);
+            Write(LevelString.WARNING, message?.ToString());
         }
 
         public void Warn(object message, Exception exception)
@@ -444,7 +444,7 @@ namespace Bentley.Licensing.Common
 
         public void Error(object message)
         {
-            Write(LevelString.ERROR, (string)message);
+            Write(LevelString.ERROR, message?.ToString());
         }
 
         public void Error(object message, Exception exception)
@@ -494,7 +494,7 @@ namespace Bentley.Licensing.Common
 
         public void Fatal(object message)
         {
-            Write(LevelString.FATAL, (string)message);
+            Write(LevelString.FATAL, message?.ToString());
         }
 
         public void Fatal(object message, Exception exception)
