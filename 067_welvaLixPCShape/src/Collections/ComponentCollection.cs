@@ -87,7 +87,7 @@ namespace welvaLix.PC.Shape.Collections
 		/// </summary>
 		public int IndexOf(string LegName)
 		{
-			int B = default(int);
+			int B = -1;
 			var loopTo = this.List.Count - 1;
 			for (int A = 0; A <= loopTo; A++) {
 				if (Strings.Trim(Strings.UCase(((ShapeComponent)this.List[A]).LegName)) == Strings.Trim(Strings.UCase(LegName))) {
