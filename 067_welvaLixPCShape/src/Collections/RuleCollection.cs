@@ -50,7 +50,7 @@ namespace welvaLix.PC.Shape.Collections
         public int IndexOf(string LegName)
         {
             int Index = 0;
-            int Result = 0;
+            int Result = -1;
             int Count = (int)List.Count - 1;
             for (Index = 0; Index <= Count; Index++)
             {
