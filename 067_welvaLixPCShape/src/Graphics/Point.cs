@@ -129,9 +129,9 @@ namespace welvaLix.PC.Shape.Graphics
         {
             // A coordinate outside the int range makes the conversion throw here, before the try
             // block below.
-            int A = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(X));
-            int B = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(Y));
-            int C = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(Z));
+            int A = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(Math.Round(X, 8, MidpointRounding.AwayFromZero)));
+            int B = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(Math.Round(Y, 8, MidpointRounding.AwayFromZero)));
+            int C = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(Math.Round(Math.Round(Z, 8, MidpointRounding.AwayFromZero)));
             int functionReturnValue = 0;
 
 
