@@ -12,11 +12,10 @@ namespace welvaLix.PC.Shape
         }
 
         /// <summary>
-        /// This overload does not assign ReturnCode, so it stays at the enum's default value
-        /// instead of GeneralFailure.
+        /// This overload assigns ReturnCode GeneralFailure rather than the enum's default value.
         /// </summary>
         public RuleViolatedException(string sMessage)
-            : base(sMessage) { }
+            : base(sMessage) { ReturnCode = ShapeReturnCode.GeneralFailure; }
 
         /// <summary>
         /// With no code supplied, callers see GeneralFailure.
