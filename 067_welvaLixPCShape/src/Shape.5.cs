@@ -238,6 +238,7 @@ namespace welvaLix.PC.Shape
                         }
                     }
 
+                    if (legs.Count() > 0)
                     do
                     {
                         // Runs backwards so that removing an item does not skip the next one. The
@@ -569,7 +570,7 @@ namespace welvaLix.PC.Shape
                 {
                     for (i = f_oLegs.IndexOf(sMainLeg); i <= f_oLegs.IndexOf(sGallopLeg) - 1; i++)
                     {
-                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam);
+                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam, f_oLegs[i], f_oLegs[i + 1]);
                     }
                 }
                 if (f_oLegs.IndexOf(sLastLen) >= f_oLegs.IndexOf(sLgths))
@@ -581,12 +582,12 @@ namespace welvaLix.PC.Shape
                         f_oComp = f_oLegs[i];
                         sLastPin = f_oComp.LegName;
                     }
-                    while (Strings.InStr(sLastPin, "-", Microsoft.VisualBasic.CompareMethod.Binary) == 0 || i < 1);
+                    while (Strings.InStr(sLastPin, "-", Microsoft.VisualBasic.CompareMethod.Binary) == 0 && i >= 1);
                     iTopLeg = i + 1;
 
                     for (i = iTopLeg; i <= f_oLegs.IndexOf(sLastLen) - 1; i++)
                     {
-                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam);
+                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam, f_oLegs[i], f_oLegs[i + 1]);
                     }
                 }
 
@@ -594,23 +595,23 @@ namespace welvaLix.PC.Shape
 
                 for (i = f_oLegs.IndexOf(sGallopLeg); i <= f_oLegs.IndexOf(sLgths) - 1; i++)
                 {
-                    dLen1 = dLen1 + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam);
+                    dLen1 = dLen1 + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam, f_oLegs[i], f_oLegs[i + 1]);
                 }
 
-                double dP5Ded = GetAngleDed(GetBendAngle(f_oLegs[f_oLegs.IndexOf(sLgths)], f_oLegs[f_oLegs.IndexOf(sGallopLeg)]), lPinSz, dBarDiam);
+                double dP5Ded = GetAngleDed(GetBendAngle(f_oLegs[f_oLegs.IndexOf(sLgths)], f_oLegs[f_oLegs.IndexOf(sGallopLeg)]), lPinSz, dBarDiam, f_oLegs[f_oLegs.IndexOf(sLgths)], f_oLegs[f_oLegs.IndexOf(sGallopLeg)]);
 
                 if (iCmp > 0)
                 {
                     for (i = f_oLegs.IndexOf(sGallopLeg); i <= f_oLegs.IndexOf(sGallopLeg) + iCmp - 2; i++)
                     {
-                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam);
+                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[i], f_oLegs[i + 1]), lPinSz, dBarDiam, f_oLegs[i], f_oLegs[i + 1]);
                     }
 
                     dTotDed = dTotDed + dP5Ded;
 
-                    if (f_oLegs[iTopLeg].Length > 0)
+                    if (iTopLeg >= 0 && f_oLegs[iTopLeg].Length > 0)
                     {
-                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[f_oLegs.IndexOf("PTL")], f_oLegs[iTopLeg]), lPinSz, dBarDiam);
+                        dTotDed = dTotDed + GetAngleDed(GetBendAngle(f_oLegs[f_oLegs.IndexOf("PTL")], f_oLegs[iTopLeg]), lPinSz, dBarDiam, f_oLegs[f_oLegs.IndexOf("PTL")], f_oLegs[iTopLeg]);
                     }
                 }
                 // The per-cycle deduction dLen1 is counted once per repeat. The closing bend from
@@ -623,6 +624,7 @@ namespace welvaLix.PC.Shape
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
