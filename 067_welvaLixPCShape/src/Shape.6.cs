@@ -40,10 +40,10 @@ namespace welvaLix.PC.Shape
             // entry.
             if (this.LeftEndPrepKey > 0 || (Operators.CompareString(Comps[0].ElemType, ShapeModes.EndPrep, false) == 0))
             {
-                // Outside FullPictureLegNamesRefined, the points go on the only leg when there is
-                // one. Otherwise they go on the leg next to the end-prep entry at index 0, and
-                // only if that leg has a positive length.
-                if (DrawMode != DrawModeTypes.FullPictureLegNamesRefined)
+                // The points go on the only leg when there is one. Otherwise, outside
+                // FullPictureLegNamesRefined, they go on the leg next to the end-prep entry at
+                // index 0, and only if that leg has a positive length.
+                if (DrawMode != DrawModeTypes.FullPictureLegNamesRefined || Comps.Count() == 1)
                 {
                     if (Comps.Count() == 1)
                     {
@@ -74,8 +74,8 @@ namespace welvaLix.PC.Shape
                 }
                 else
                 {
-                    // In FullPictureLegNamesRefined the leg at index 1 is always used, with no
-                    // length or count check. This needs at least two parsed entries.
+                    // In FullPictureLegNamesRefined with two or more parsed entries the leg at
+                    // index 1 is always used, with no length check.
                     Comp = Comps[1];
                     EndType = "S";
                     this.CreateEndPrepPoints(ref Comp, ref EndType);
@@ -90,7 +90,7 @@ namespace welvaLix.PC.Shape
             // it is at Count - 2.
             if (this.RightEndPrepKey > 0 || (Operators.CompareString(Comps[Comps.Count() - 1].ElemType, ShapeModes.EndPrep, false) == 0))
             {
-                if (DrawMode != DrawModeTypes.FullPictureLegNamesRefined)
+                if (DrawMode != DrawModeTypes.FullPictureLegNamesRefined || Comps.Count() == 1)
                 {
                     if (Comps.Count() == 1)
                     {
@@ -115,7 +115,7 @@ namespace welvaLix.PC.Shape
                 }
                 else
                 {
-                    // Same as the start side: no length or count check in
+                    // Same as the start side: no length check in
                     // FullPictureLegNamesRefined.
                     Comp = Comps[Comps.Count() - 2];
                     EndType = "E";
