@@ -228,17 +228,16 @@ namespace welvaLix.PC.Shape
         }
         return false;
       }
-      // This setter never changes Vary. It only overwrites its own value parameter, so assigning
-      // IsVariable has no effect.
+      // This setter stores 1 in Vary for true and 0 for false.
       set
       {
-        if (Vary > 0)
+        if (value)
         {
-          value = true;
+          Vary = 1;
         }
         else
         {
-          value = false;
+          Vary = 0;
         }
       }
     }
