@@ -76,6 +76,22 @@ namespace welvaLix.PC.Shape.Tests
             return finder;
         }
 
+        [Fact]
+        public void PendingUpdateIsMergedIntoALibraryThatIsNotAnRsfFile()
+        {
+            string library = Path.Combine(m_Dir, "shapes.dat");
+            ShapeDataNameCollection shapes = ReadLibrary(out string codes);
+            new ShapeDataLoader().SaveCollectionToXML(library, ref shapes);
+            new ShapeDataLoader().SaveCollectionToXML(library + ".upd", ref shapes);
+
+            var finder = new ShapeFinder();
+            finder.LoadShapesFromXML(library, codes);
+
+            Assert.True(finder.ShapesLoaded());
+            Assert.False(File.Exists(library + ".upd"));
+            Assert.Single(Directory.GetFiles(m_Dir, "shapes.bak_*"));
+        }
+
         private static RebarShapeVertexCollection Bar(params double[] xy)
         {
             var verts = new RebarShapeVertexCollection();

@@ -70,19 +70,19 @@ namespace welvaLix.PC.Shape.ShapeCompare
             {
                 if (disposing)
                 {
-                    m_ShapeDataList.Dispose();
+                    m_ShapeDataList?.Dispose();
                     m_ShapeDataList = null;
 
-                    m_ShapeList.Dispose();
+                    m_ShapeList?.Dispose();
                     m_ShapeList = null;
 
-                    m_OtherShapeList.Dispose();
+                    m_OtherShapeList?.Dispose();
                     m_OtherShapeList = null;
 
-                    m_GeometryMatches.Dispose();
+                    m_GeometryMatches?.Dispose();
                     m_GeometryMatches = null;
 
-                    m_RuleMatches.Dispose();
+                    m_RuleMatches?.Dispose();
                     m_RuleMatches = null;
                 }
             }
@@ -171,6 +171,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             m_StrictShapeTypeChecking = false;
             m_StrictLegTypeChecking = false;
             m_LastLgthTheor = 0.0;
+            m_PCPinSz = 0.0;
 
             m_ThisBarSz = null;
 
@@ -482,8 +483,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
                     // mirrored, instead of being measured.
                     if (Operators.CompareString(currComp.ElemType, ShapeModes.T3, false) == 0 | Operators.CompareString(prevComp.ElemType, ShapeModes.T3, false) == 0)
                     {
-                        currComp.DirectionToNext = AdjacentLegDirection.FlatPosY;
-                        currComp.MirrorDirectionToNext = AdjacentLegDirection.FlatNegY;
+                        Comps[i].DirectionToNext = AdjacentLegDirection.FlatPosY;
+                        Comps[i].MirrorDirectionToNext = AdjacentLegDirection.FlatNegY;
                     }
                     else
                     {
@@ -533,8 +534,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
                 currComp = testComps[i];
                 if (Operators.CompareString(currComp.ElemType, ShapeModes.T3, false) == 0 | Operators.CompareString(prevComp.ElemType, ShapeModes.T3, false) == 0)
                 {
-                    currComp.DirectionToNext = AdjacentLegDirection.FlatPosY;
-                    currComp.MirrorDirectionToNext = AdjacentLegDirection.FlatNegY;
+                    Comps[i].DirectionToPrev = AdjacentLegDirection.FlatPosY;
+                    Comps[i].MirrorDirectionToPrev = AdjacentLegDirection.FlatNegY;
                 }
                 else
                 {
@@ -1631,7 +1632,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
                         comp = withBlock;
                         mirrorComp = testComps[Comps1.Count - i - 1];
                         var builtInEqEnum_0 = ElemTypesEqual(withBlock.ElemType, mirrorComp.ElemType);
-                        if (builtInEqEnum_0 != LegEquality.NotEqual && DirectionsEqual(withBlock.DirectionToNext, mirrorComp.DirectionToPrev))
+                        if (builtInEqEnum_0 != LegEquality.NotEqual && DirectionsEqual(withBlock.MirrorDirectionToNext, mirrorComp.DirectionToPrev))
                         {
                             withBlock.LegEqualityType = builtInEqEnum_0;
                             withBlock.SubstLegName = mirrorComp.LegName;
@@ -2283,9 +2284,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
             string spLeg, heightLeg, diaLeg, pitchLeg, precrosLeg, postCrosLeg, rightCrosLeg;
             ShapeDataNameWorker tmpShape = null;
 
-            // Only spirals with one pitch zone are matched. The zones are read at index 0, so an
-            // empty zone list would fail there.
-            if (SimpleSpiralData.Zones.Count > 1)
+            // Only spirals with one pitch zone are matched. The zones are read at index 0.
+            if (SimpleSpiralData.Zones.Count != 1)
             {
                 return;
             }
@@ -2444,9 +2444,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             isDirty = false;
 
-            // The backup name replaces the .rsf extension with a timestamp suffix, so the name has
-            // no effect when the file does not end in .rsf.
-            existingShapesCopyFileName = Strings.Replace(existingFileName, ".rsf", ".bak_" + Strings.Format(DateAndTime.Now, "yyyyMMdd_HHmm"), 1, -1, CompareMethod.Binary);
+            // The backup name replaces the file's extension with a timestamp suffix.
+            existingShapesCopyFileName = Path.ChangeExtension(existingFileName, ".bak_" + Strings.Format(DateAndTime.Now, "yyyyMMdd_HHmm"));
             shapeDataLoader.LoadCollectionFromXML(existingFileName, ref existingShapes);
             shapeDataLoader.LoadCollectionFromXML(updateFileName, ref updateShapes);
 
@@ -2772,6 +2771,11 @@ namespace welvaLix.PC.Shape.ShapeCompare
         {
             double maxDiaRange = 9999.0;
             m_ThisBarSz = null;
+
+            if (m_BSD == null)
+            {
+                return;
+            }
 
             foreach (BarSize barSz in m_BSD)
             {
@@ -3527,6 +3531,8 @@ namespace welvaLix.PC.Shape.ShapeCompare
 
             // Matching is run again with all matches validated, so the new shape appears among the
             // rule matches the dialog offers.
+            m_RuleMatches.Dispose();
+            m_RuleMatches = new ShapeDataNameWorkerCollection();
             DoPcShapeMatch(m_Comps, ref m_SpiralData, true);
 
             SelectedIndex = -1;
