@@ -1093,7 +1093,12 @@ namespace welvaLix.PC.Shape.ShapeCompare
             // For the first leg, the adjacent direction is read from the neighbour's end back to
             // its start. Both cases therefore point from the far end of the neighbour toward the
             // shared corner.
-            if (Index == 0)
+            if (AdjComp == null)
+            {
+                FirstPointer.Copy(Comp.Coords.GetStart());
+                SecondPointer.Copy(Comp.Coords.GetEnd());
+            }
+            else if (Index == 0)
             {
                 FirstPointer.Copy(AdjComp.Coords.GetEnd());
                 SecondPointer.Copy(AdjComp.Coords.GetStart());
@@ -2168,6 +2173,10 @@ namespace welvaLix.PC.Shape.ShapeCompare
                     Comp.StartPt.CopyTo(ref TmpStart);
                     Comp.EndPt.CopyTo(ref TmpEnd);
                 }
+                else
+                {
+                    TmpEnd = TmpStart;
+                }
                 LegVec = TmpEnd - TmpStart;
 
                 // Zero-length directions are not counted. A direction matches the first stored
@@ -2688,8 +2697,9 @@ namespace welvaLix.PC.Shape.ShapeCompare
                         HeavyComp.Direction = Comp.Direction;
                         // The sweep angle is rounded to whole degrees for drawing.
                         HeavyComp.DwgArcAngle = checked((int)Math.Round(Math.Round(Comp.ArcSweepAngle, 0)));
-                        // The drawn radius is set to the distance between the leg's start and end
-                        // points.
+                        // The drawn radius is set to the distance between the leg's centre and
+                        // start point.
+                        Comp.CenterPt.CopyTo(ref Vertex);
                         Ptr = FirstPt - Vertex;
                         HeavyComp.DwgArcRadius = Ptr.Length;
 
