@@ -2893,7 +2893,11 @@ namespace welvaLix.PC.Shape
 
             // Ordering places ordinary legs first, then CMP, then PTL. Two ordinary legs compare
             // by name, ignoring case.
-            if ((this.LegName.Trim().Equals("CMP")) & (src.LegName.Trim().Equals("PTL")))
+            if ((this.LegName.Trim().Equals(src.LegName.Trim())) & ((this.LegName.Trim().Equals("CMP")) | (this.LegName.Trim().Equals("PTL"))))
+            {
+                ret = 0;
+            }
+            else if ((this.LegName.Trim().Equals("CMP")) & (src.LegName.Trim().Equals("PTL")))
             {
                 ret = -1;
             }
