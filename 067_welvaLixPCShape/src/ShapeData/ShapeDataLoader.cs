@@ -336,8 +336,7 @@ namespace welvaLix.PC.Shape.ShapeData
             }
             catch (Exception exc)
             {
-
-
+                throw;
             }
 
             finally
@@ -566,6 +565,7 @@ namespace welvaLix.PC.Shape.ShapeData
                 lgth2 = 0;
                 H1 = 0;
                 H3 = 0;
+                J1 = 0;
             }
             else
             {
