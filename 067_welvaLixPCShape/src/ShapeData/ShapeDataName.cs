@@ -544,7 +544,7 @@ namespace welvaLix.PC.Shape.ShapeData
 				flag = false;
 				// The loop runs backwards so that removing the current item does not shift the
 				// indexes still to be visited.
-				for (int i = shapeDataComponentCollection.Count - 1; i >= 0; i += -1)
+				for (int i = shapeDataComponentCollection.Count - 1; i >= 0 && this.Legs.Count > 0; i += -1)
 				{
 					// Reading Legs at index 0 relies on the start leg having been found above.
 					ShapeDataComponent comp = shapeDataComponentCollection[i];
