@@ -350,12 +350,13 @@ namespace welvaLix.PC.Shape {
                     if (strN1 == "") {
                         m_Stack.Push("0");
                     } else if (Strings.Left(strN1, 1) == Strings.Chr(170).ToString()) {
-                        // If the leg name or type is invalid, nothing is pushed, so the stack has
-                        // one fewer value than other branches leave.
+                        // If the leg name or type is invalid, the failure marker is pushed.
                         if (ValidateLegNameAndType(Strings.Mid(strN1, 2, Strings.Len(strN1) - 1), "", 
                             Strings.Mid(clsExp.Operand, 2, Strings.Len(clsExp.Operand) - 1)))
                         {
                             m_Stack.Push("1");
+                        } else {
+                            m_Stack.Push(Strings.Chr(255).ToString());
                         }
                     } else if (IsILen(strN1, "DfltKeyIn") == "1") {
                         m_Stack.Push("1");
