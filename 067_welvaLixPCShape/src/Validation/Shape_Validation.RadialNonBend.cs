@@ -545,9 +545,10 @@ namespace welvaLix.PC.Shape.Validation
             }
             // An arc of 2π times the radius or more is a full circle or longer. The longest
             // displayable arc is set against the shortest displayable radius. A radius range
-            // starting at 0 makes the ratio infinite, so this check fails.
-            if ((double)iHighDspLen / (double)iLowRadDspLen >= 2 * (System.Math.PI))
+            // starting at 0, or a calculated arc or radius leg, skips this check.
+            if ((double)iHighDspLen / (double)iLowRadDspLen >= 2 * (System.Math.PI) & iLowRadDspLen > 0 & !Operators.CompareString(ArcLeg.KeyIn, "+", false).Equals(0) & !Operators.CompareString(RadLeg.KeyIn, "+", false).Equals(0))
             {
+                szValidationError = "Leg " + ArcLeg.LegName + " must be less than two times PI times Leg " + RadLeg.LegName + ".";
                 RuleViolatedException ValidationExceptionBasic5 = new RuleViolatedException(szValidationError);
                 objShape.m_ShapeException = new ShapeException(ValidationExceptionBasic5.Message, ChrdHgtLeg.LegName + ", " + RadLeg.LegName);
                 throw ValidationExceptionBasic5;
