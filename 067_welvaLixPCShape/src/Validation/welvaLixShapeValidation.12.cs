@@ -495,9 +495,9 @@ namespace welvaLix.PC.Shape.Validation
             }
             catch (Exception ex)
             {
-                // Any other exception is cleared, and the method then returns bParseResult as it
-                // stood at that point.
+                // Any other exception is cleared, and the method then returns false.
                 ProjectData.SetProjectError(ex);
+                bParseResult = false;
                 ProjectData.ClearProjectError();
 
             }
@@ -697,7 +697,7 @@ namespace welvaLix.PC.Shape.Validation
             }
 
             //check if the stack has only an item and if that item is "1"
-            if (!(welvaLixStack.Count == 1) | !(Operators.CompareString(Utilities.vTStr(welvaLixStack.Peek()), "1", false) == 0) | !(Operators.CompareString(sLookahead, "", false) == 0))
+            if (!(welvaLixStack.Count == 1) || !(Operators.CompareString(Utilities.vTStr(welvaLixStack.Peek()), "1", false) == 0) || !(Operators.CompareString(sLookahead, "", false) == 0))
             {
                 blnExpressionIsValid = false;
                 if (!this.bSuppressError)
