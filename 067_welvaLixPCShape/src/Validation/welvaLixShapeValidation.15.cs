@@ -215,10 +215,9 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             else
                             {
-                                // Utilities.vTStr(255) is used here, where every other branch
-                                // builds Chr(255) directly. The push and compare below only treat
-                                // this as a failure if it produces the same one-character string.
-                                answer = Utilities.vTStr(255);
+                                // Chr(255) is built directly here, as in every other branch, so
+                                // the push and compare below treat this as a failure.
+                                answer = System.Convert.ToString(Strings.Chr(255));
                             }
                         }
                         else if ((Utilities.vInt(op2) != 0) || ((Utilities.vInt(op2) == 0) && (op2 == "0")))
@@ -509,14 +508,18 @@ namespace welvaLix.PC.Shape.Validation
                         // check first operand
                         if (Strings.Left(op1, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
-                            // A failed validation here does not break. answer keeps its initial
-                            // error marker and the second operand is still checked. A passing
-                            // second operand then sets "1", which hides the failure of the first.
+                            // A failed validation here sets the error marker and breaks, so the
+                            // second operand is not checked.
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op1, 2, (Strings.Len(op1) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
                             if (bErrorFlag == true)
                             {
                                 answer = "1";
                                 //indicate that SR is a True answer
+                            }
+                            else
+                            {
+                                answer = System.Convert.ToString(Strings.Chr(255));
+                                break;
                             }
                         }
                         else
@@ -529,12 +532,15 @@ namespace welvaLix.PC.Shape.Validation
                         if (Strings.Left(op2, 1) == System.Convert.ToString(Strings.Chr(170)))
                         {
                             bErrorFlag = ValidateLegNameAndType(Strings.Mid(op2, 2, (Strings.Len(op2) - 1)), "", Strings.Mid(clsExp.Operand, 2, (Strings.Len(clsExp.Operand) - 1)), "");
-                            // A failed second validation only leaves answer unchanged. If the
-                            // first operand passed, answer is already "1", so the failure does not
-                            // show in the pushed result.
+                            // A failed second validation sets the error marker, so the failure
+                            // shows in the pushed result.
                             if (bErrorFlag == true)
                             {
                                 answer = "1";
+                            }
+                            else
+                            {
+                                answer = System.Convert.ToString(Strings.Chr(255));
                             }
                         }
                         else
