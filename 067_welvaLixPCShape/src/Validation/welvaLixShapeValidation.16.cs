@@ -184,17 +184,17 @@ namespace welvaLix.PC.Shape.Validation
 							if (LikeOperator.LikeString(Conversions.ToString(sKeyIn[2]), "[L]", CompareMethod.Binary) || LikeOperator.LikeString(Conversions.ToString(sKeyIn[2]), "[AB]", CompareMethod.Binary) || LikeOperator.LikeString(Conversions.ToString(sKeyIn[2]), "[ST]", CompareMethod.Binary) || ValidateLapCodeKeyInEndPiece(sKeyIn, 2))
 							{
 								result = 2;
-								if (sKeyIn.Length >= 4)
+								if (sKeyIn.Length >= 4 && !ValidateLapCodeKeyInEndPiece(sKeyIn, 2))
 								{
 									if (LikeOperator.LikeString(Conversions.ToString(sKeyIn[3]), "[AB]", CompareMethod.Binary) || LikeOperator.LikeString(Conversions.ToString(sKeyIn[3]), "[ST]", CompareMethod.Binary) || ValidateLapCodeKeyInEndPiece(sKeyIn, 3))
 									{
 										result = 2;
-										if (sKeyIn.Length >= 5)
+										if (sKeyIn.Length >= 5 && !ValidateLapCodeKeyInEndPiece(sKeyIn, 3))
 										{
 											if (LikeOperator.LikeString(Conversions.ToString(sKeyIn[4]), "[ST]", CompareMethod.Binary) || ValidateLapCodeKeyInEndPiece(sKeyIn, 4))
 											{
 												result = 2;
-												if (sKeyIn.Length >= 6)
+												if (sKeyIn.Length >= 6 && !ValidateLapCodeKeyInEndPiece(sKeyIn, 4))
 												{
 													if (ValidateLapCodeKeyInEndPiece(sKeyIn, 5))
 													{
@@ -392,15 +392,15 @@ namespace welvaLix.PC.Shape.Validation
 						int leftIndex = FindAdjLeg(objShape.Components[iComp].Coords.GetStart(), iComp);
 						int rightIndex = FindAdjLeg(objShape.Components[iComp].Coords.GetEnd(), iComp);
 						// Missing or out-of-range neighbours wrap around: the start side falls
-						// back to the last leg (index iLegCount), and the end side falls back to
-						// index 1.
+						// back to the last leg (index iLegCount - 1), and the end side falls back to
+						// the first leg (index 0).
 						if (leftIndex > iLegCount | leftIndex == -1)
 						{
-							leftIndex = iLegCount;
+							leftIndex = iLegCount - 1;
 						}
-						if (rightIndex < 1 | rightIndex == -1)
+						if (rightIndex < 0 | rightIndex == -1)
 						{
-							rightIndex = 1;
+							rightIndex = 0;
 						}
 						if (Operators.CompareString(sType, "", false) == 0)
 						{
