@@ -27,7 +27,7 @@ namespace welvaLix.PC.Shape.Validation
             //Look thru array for Zero Lengths
             i = 0;
             string sIgnoreRuleParse;
-            int[] iZeroLenIndex = new int[1]; 
+            int[] iZeroLenIndex = new int[0]; 
             int intCntCalcLen = 0;
             RuleViolatedException objRuleViolated;
             string sTmpError, sTmpErrAlt, sWrkStr, sOldLegList;
@@ -219,13 +219,13 @@ namespace welvaLix.PC.Shape.Validation
                             }
                             // Errors on legs that are disabled or hidden on screen are neither
                             // kept nor thrown.
-                            if (m_FinalValidation & !(objShape.m_ShapeException == null) & (!objShape.Components[intErrorLegIndex].EnabOnScrn | !objShape.Components[intErrorLegIndex].DspOnScrn))
+                            if (m_FinalValidation & !(objShape.m_ShapeException == null) & intErrorLegIndex >= 0 && (!objShape.Components[intErrorLegIndex].EnabOnScrn | !objShape.Components[intErrorLegIndex].DspOnScrn))
                             {
                                 // Do nothing
                             }
                             else if (m_FinalValidation & !(objShape.m_ShapeException == null) & blnExcepRelatedToDisplay)
                             {
-                                if (objShape.Components[intErrorLegIndex].EnabOnScrn | objShape.Components[intErrorLegIndex].DspOnScrn)
+                                if (intErrorLegIndex < 0 || objShape.Components[intErrorLegIndex].EnabOnScrn | objShape.Components[intErrorLegIndex].DspOnScrn)
                                 {
                                     // Copies the fields rather than the object, because
                                     // objShape.m_ShapeException is replaced by later rules. The
