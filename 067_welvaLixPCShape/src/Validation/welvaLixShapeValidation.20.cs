@@ -135,7 +135,7 @@ namespace welvaLix.PC.Shape.Validation
 				}
 
 				// A zero or negative length fails only in final validation; otherwise "0" is
-				// pushed and the length is pushed again below, so two values reach the stack.
+				// pushed in place of the length, so one value reaches the stack.
 				if ((objShape.Components[iShapeCompIndex].Length <= 0)) {
 					if (m_FinalValidation) {
 						m_LocalMsg = "";
@@ -158,11 +158,13 @@ namespace welvaLix.PC.Shape.Validation
 						objShape.m_ShapeException = new ShapeException(vaidErr.Message, errorLegList);
 						throw vaidErr;
 					}
+					Answer = "0";
 					m_Stack.Push("0");
+				} else {
+					hookLength = objShape.Components[iShapeCompIndex].Length;
+					Answer = vTStr(hookLength);
+					m_Stack.Push(Answer);
 				}
-				hookLength = objShape.Components[iShapeCompIndex].Length;
-				Answer = vTStr(hookLength);
-				m_Stack.Push(Answer);
 			} else if (sOperator == Microsoft.VisualBasic.Strings.Chr(196).ToString()) {
 				//* is Actual Cover
 				op1 = clsExp.Operand;
