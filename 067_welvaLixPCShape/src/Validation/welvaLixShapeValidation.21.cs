@@ -491,13 +491,13 @@ namespace welvaLix.PC.Shape.Validation
                         else
                             Answer = welvaLix.PC.Framework.Utilities.vTStr((object)Convert.aSin(dValue));
                     }
-                    // The radian result is converted to degrees on every path. When Answer is
-                    // still Chr(255), vDbl of the marker feeds this conversion and the marker is
-                    // overwritten. How that resolves depends on vDbl, so a failed arcsine may not
-                    // reach SelectErrorToThrow.
-                    Answer = welvaLix.PC.Framework.Utilities.vTStr(
-                        (object)Convert.RadiansToDegrees(
-                            welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
+                    // The radian result is converted to degrees on every path that produced a
+                    // value. A Chr(255) Answer is kept, so a failed arcsine reaches
+                    // SelectErrorToThrow.
+                    if (Operators.CompareString(Answer, Conversions.ToString(Strings.Chr(255)), false) != 0)
+                        Answer = welvaLix.PC.Framework.Utilities.vTStr(
+                            (object)Convert.RadiansToDegrees(
+                                welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
                 }
                 else if (Operators.CompareString(
                     sOp,
@@ -545,11 +545,12 @@ namespace welvaLix.PC.Shape.Validation
                         else
                             Answer = welvaLix.PC.Framework.Utilities.vTStr((object)Convert.aCos(dValue));
                     }
-                    // This is the same degrees conversion as for arcsine, with the same overwrite
-                    // of a Chr(255) Answer.
-                    Answer = welvaLix.PC.Framework.Utilities.vTStr(
-                        (object)Convert.RadiansToDegrees(
-                            welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
+                    // This is the same degrees conversion as for arcsine, and a Chr(255) Answer
+                    // is kept in the same way.
+                    if (Operators.CompareString(Answer, Conversions.ToString(Strings.Chr(255)), false) != 0)
+                        Answer = welvaLix.PC.Framework.Utilities.vTStr(
+                            (object)Convert.RadiansToDegrees(
+                                welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
                 }
                 else if (Operators.CompareString(
                     sOp,
@@ -587,11 +588,12 @@ namespace welvaLix.PC.Shape.Validation
                     else
                         Answer = welvaLix.PC.Framework.Utilities.vTStr(
                             (object)Convert.aTan(welvaLix.PC.Framework.Utilities.vDbl((object)op1)));
-                    // Arctangent has no domain limit. This conversion also replaces the marker
-                    // left by a leg that failed validation.
-                    Answer = welvaLix.PC.Framework.Utilities.vTStr(
-                        (object)Convert.RadiansToDegrees(
-                            welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
+                    // Arctangent has no domain limit. The marker left by a leg that failed
+                    // validation is kept.
+                    if (Operators.CompareString(Answer, Conversions.ToString(Strings.Chr(255)), false) != 0)
+                        Answer = welvaLix.PC.Framework.Utilities.vTStr(
+                            (object)Convert.RadiansToDegrees(
+                                welvaLix.PC.Framework.Utilities.vDbl((object)Answer)));
                 }
                 else if (Operators.CompareString(
                     sOp,
