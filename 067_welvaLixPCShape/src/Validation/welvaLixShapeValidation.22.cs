@@ -342,15 +342,15 @@ namespace welvaLix.PC.Shape.Validation
                                         {
                                             strReturn = strPlane1;
                                         }
-                                        else if (Strings.InStr("X", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("X", strPlane2, CompareMethod.Binary) > 0)
+                                        else if (Strings.InStr(strPlane1, "X", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "X", CompareMethod.Binary) > 0)
                                         {
                                             strReturn = "YZ";
                                         }
-                                        else if (Strings.InStr("Y", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("Y", strPlane2, CompareMethod.Binary) > 0)
+                                        else if (Strings.InStr(strPlane1, "Y", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "Y", CompareMethod.Binary) > 0)
                                         {
                                             strReturn = "XZ";
                                         }
-                                        else if (Strings.InStr("Z", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("Z", strPlane2, CompareMethod.Binary) > 0)
+                                        else if (Strings.InStr(strPlane1, "Z", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "Z", CompareMethod.Binary) > 0)
                                         {
                                             strReturn = "XY";
                                         }
@@ -398,15 +398,15 @@ namespace welvaLix.PC.Shape.Validation
                                     {
                                         strReturn = strPlane1;
                                     }
-                                    else if (Strings.InStr("X", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("X", strPlane2, CompareMethod.Binary) > 0)
+                                    else if (Strings.InStr(strPlane1, "X", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "X", CompareMethod.Binary) > 0)
                                     {
                                         strReturn = "YZ";
                                     }
-                                    else if (Strings.InStr("Y", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("Y", strPlane2, CompareMethod.Binary) > 0)
+                                    else if (Strings.InStr(strPlane1, "Y", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "Y", CompareMethod.Binary) > 0)
                                     {
                                         strReturn = "XZ";
                                     }
-                                    else if (Strings.InStr("Z", strPlane1, CompareMethod.Binary) > 0 & Strings.InStr("Z", strPlane2, CompareMethod.Binary) > 0)
+                                    else if (Strings.InStr(strPlane1, "Z", CompareMethod.Binary) > 0 & Strings.InStr(strPlane2, "Z", CompareMethod.Binary) > 0)
                                     {
                                         strReturn = "XY";
                                     }
@@ -544,9 +544,8 @@ namespace welvaLix.PC.Shape.Validation
                             Answer = welvaLix.PC.Framework.Utilities.vTStr(Conversions.ToString(Strings.Chr(255)));
                             break;
                         }
-                        // When op2 is not a leg, the failure marker is set but there is no break,
-                        // so execution continues. dLen stays 0, which sends the case to the "0"
-                        // branch below and overwrites the failure.
+                        // When op2 is not a leg, the failure marker is set and the case ends,
+                        // as it does for op1.
                         if (Operators.CompareString(Strings.Left(op2, 1), Conversions.ToString(Strings.Chr(170)), false) == 0)
                         {
                             dLen = DecodeOperand(Strings.Mid(op2, 2, Strings.Len(op2) - 1));
@@ -554,6 +553,7 @@ namespace welvaLix.PC.Shape.Validation
                         else
                         {
                             Answer = welvaLix.PC.Framework.Utilities.vTStr(Conversions.ToString(Strings.Chr(255)));
+                            break;
                         }
                         objDrw5 = new ShapeGraphics();
                         strPlane3 = SolveWhichPlane(op1, op2);
