@@ -118,7 +118,7 @@ namespace welvaLix.PC.Shape.Validation {
                         comps[kIndex].Length = welvaLix.PC.Framework.Utilities.vInt(Convert.SymArith(comps[k1Index].Length / 1000d, 1d));
                         comps[k2index].Length = 0;
                     } else if (!(LikeOperator.LikeString(comps[k1Index].KeyIn, "[+=]", CompareMethod.Binary) | comps[k1Index].KeyIn == "") & !(LikeOperator.LikeString(comps[k2index].KeyIn, "[+=]", CompareMethod.Binary) | comps[k2index].KeyIn == "")) {
-                        comps[k1Index].Length = checked(comps[kIndex].Length * 1000 - comps[k2index].Length);
+                        comps[kIndex].Length = welvaLix.PC.Framework.Utilities.vInt(Convert.SymArith(checked(comps[k1Index].Length + comps[k2index].Length) / 1000d, 1d));
                     }
                 } else if (comps[kIndex].DspOnScrn & comps[k1Index].DspOnScrn & comps[k2index].DspOnScrn) {
                     // All three shown. The branches below go through which of the three were
