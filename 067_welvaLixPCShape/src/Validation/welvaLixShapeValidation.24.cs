@@ -145,7 +145,7 @@ private bool ValidateSpiralLimits(ref Shape ShapeLimits, Tracker[] DimsLimits, r
         throw ex;
     }
 
-    return false;
+    return true;
 }
 }
 }
