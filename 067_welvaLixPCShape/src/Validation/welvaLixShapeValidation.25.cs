@@ -657,7 +657,7 @@ namespace welvaLix.PC.Shape.Validation
                 re = false;
                 // This loop looks for any component already flagged as run-out. It stops at the
                 // first one found.
-                for (u = 0; !re & u < checked(oShape.Components.Count() - 1); u = checked(u + 1))
+                for (u = 0; !re & u < oShape.Components.Count(); u = checked(u + 1))
                 {
                     if (oShape.Components[u].IsRunOut)
                     {
