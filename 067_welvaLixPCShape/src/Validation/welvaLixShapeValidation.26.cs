@@ -75,7 +75,7 @@ namespace welvaLix.PC.Shape.Validation
                         int dummy2 = 0;
                         double BendDeduction = 0;
 
-                        objShape.ParseComponentsToLegsAndWitnesses(ref shpCollection, ref witCollection);
+                        oShape.ParseComponentsToLegsAndWitnesses(ref shpCollection, ref witCollection);
 
                         foreach (ShapeComponent ShapeCompVar_loopVariable in shpCollection)
                         {
@@ -89,7 +89,7 @@ namespace welvaLix.PC.Shape.Validation
 
                         // Only BendDeduction is used from this call; dummy1 and dummy2 are
                         // discarded.
-                        objShape.EvaluateGetBendDeduction(objShape.PinSz, objShape.BarDiam, Shape, BarSize, ref dummy1, ref dummy2, ref BendDeduction);
+                        oShape.EvaluateGetBendDeduction(oShape.PinSz, oShape.BarDiam, Shape, BarSize, ref dummy1, ref dummy2, ref BendDeduction);
                         // Precedence divides only the bend deduction among the runout legs, so
                         // each one gets an equal share added back. For example, a 1000 total, 700
                         // of keyed legs and 2 runouts gives 150 each; a bend deduction of 20
@@ -103,7 +103,7 @@ namespace welvaLix.PC.Shape.Validation
                 {
                     // With no runout legs, the named RunoutLeg's own length is returned. It still
                     // passes through the negative check below.
-                    iRunout = objShape.Components[objShape.Components.IndexOf(RunoutLeg)].Length;
+                    iRunout = oShape.Components[oShape.Components.IndexOf(RunoutLeg)].Length;
                 }
 
                 // A negative runout means the keyed legs alone are longer than the bar's total
@@ -242,15 +242,15 @@ namespace welvaLix.PC.Shape.Validation
         {
             int i;
 
-            for (i = 0; i < objShape.Rules.Count(); i++)
+            for (i = 0; i < CheckShape.Rules.Count(); i++)
             {
-                if (objShape.Rules.get_Item(i).LegName == LegName && Strings.UCase(objShape.Rules.get_Item(i).Equation) == Strings.UCase(LegRule))
+                if (CheckShape.Rules.get_Item(i).LegName == LegName && Strings.UCase(CheckShape.Rules.get_Item(i).Equation) == Strings.UCase(LegRule))
                 {
                     break;
                 }
             }
 
-            if (i >= objShape.Rules.Count())
+            if (i >= CheckShape.Rules.Count())
             {
                 return false;
             }
