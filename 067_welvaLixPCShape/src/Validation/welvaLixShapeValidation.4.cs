@@ -296,7 +296,7 @@ namespace welvaLix.PC.Shape.Validation
 				}
 				case welvaLixShapeValidation.SlopingHookType.ObtuseExclusive:
 					VerHkLen = VerLen + dBendOffset + dPinRad * Convert.Cos(Ang);
-					HorHkLen = HorLen + dBendOffset - dPinRad * Convert.Sin(Ang);
+					HorHkLen = HorLen + dBendOffset - dBendOffset * Convert.Sin(Ang);
 					return;
 				case welvaLixShapeValidation.SlopingHookType.ObtuseInclusive:
 					VerHkLen = VerLen + (dBendOffset - dPinRad * Convert.Cos(Ang));
