@@ -173,7 +173,7 @@ namespace welvaLix.PC.Shape.Validation
 							int iSlashPos = Strings.InStr(sLgsInHypType, "/", Microsoft.VisualBasic.CompareMethod.Binary);
 							if (iSlashPos > 0)
 							{
-								dAngle = Convert.aTan(Utilities.vDbl(Strings.Left(sLgsInHypType, iSlashPos - 1)) / Utilities.vDbl(Strings.Right(sLgsInHypType, Strings.Len(sLgsInHypType) - iSlashPos)));
+								dAngle = Convert.aTan(Utilities.vDbl(Strings.Mid(sLgsInHypType, 2, iSlashPos - 2)) / Utilities.vDbl(Strings.Right(sLgsInHypType, Strings.Len(sLgsInHypType) - iSlashPos)));
 							}
 							else
 							{
@@ -643,11 +643,11 @@ namespace welvaLix.PC.Shape.Validation
 						}
 						if (Operators.CompareString(sLgsInVerType, "<45", false) == 0 | Conversions.ToBoolean(Operators.LikeObject(sLgsInVerType, "[+=]", Microsoft.VisualBasic.CompareMethod.Binary)))
 						{
-							iVerVal = CalculateSlopeMissingValues(ref sObjShape, iHorIndex, iHypVal, iVerVal, sUML, false);
+							iVerVal = CalculateSlopeMissingValues(ref sObjShape, iVerIndex, iHypVal, iHorVal, sUML, false);
 						}
 						if (Conversions.ToBoolean(Operators.LikeObject(sLgsInHypType, "[+=]", Microsoft.VisualBasic.CompareMethod.Binary)))
 						{
-							iHypVal = CalculateSlopeMissingValues(ref sObjShape, iHorIndex, iHypVal, iVerVal, sUML, false);
+							iHypVal = CalculateSlopeMissingValues(ref sObjShape, iHypIndex, iHorVal, iVerVal, sUML, true);
 						}
 					}
 					else //if invalid do the normal calculation
