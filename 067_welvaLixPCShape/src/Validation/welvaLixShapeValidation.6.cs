@@ -115,7 +115,7 @@ namespace welvaLix.PC.Shape.Validation
                     // pass is then marked for another try.
                     if (iVerVal == iHypVal)
                     {
-                        if (!bVerSet)
+                        if (!bVerSet & (iTryCount % 3) == 0)
                         {
                             bVerSet = true;
                             SlopeModifyDimension(iTryCount, 0, ref oShape, iVerIndex, dXVer, sUML, ref iVerVal, ref iSetBackVer, ref sSetBackVer, ref sDspVer, ref bSecondT, ref bVerSet);
@@ -125,7 +125,7 @@ namespace welvaLix.PC.Shape.Validation
 
                     if (iHorVal == iHypVal)
                     {
-                        if (!bHorSet)
+                        if (!bHorSet & (iTryCount % 3) == 2)
                         {
                             bHorSet = true;
                             SlopeModifyDimension(iTryCount, 2, ref oShape, iHorIndex, dXHyp, sUML, ref iHorVal, ref iSetBackHor, ref sSetBackHor, ref sDspHor, ref bContinue, ref bHorSet);
