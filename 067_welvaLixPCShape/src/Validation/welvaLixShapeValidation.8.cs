@@ -336,7 +336,7 @@ namespace welvaLix.PC.Shape.Validation
                 if (Strings.StrComp(locShape.Rules[i].LegName, ArcLegName, CompareMethod.Binary) == 0 & Strings.InStr(locShape.Rules[i].Equation, "DfltSweepAng", CompareMethod.Binary) > 0)
                 {
                     // Mid is 1-based, and position 14 is the first character after the
-                    // 13-character "DfltSweepAng=" prefix.
+                    // 13-character "DfltSweepAng(" prefix; the closing ")" is left out.
                     functionReturnValue = Utilities.vDbl(Strings.Mid(locShape.Rules[i].Equation, 14, Strings.Len(locShape.Rules[i].Equation) - 14));
                     break;
                 }
@@ -497,13 +497,14 @@ namespace welvaLix.PC.Shape.Validation
                 // sagitta ≈ 12.24.
                 dChrdLenP = 2 * iRadVal * Convert.Sin(dAngCurr / 2);
                 dPosCalc = iRadVal * Convert.Cos(dAngCurr / 2);
+                double dBDUsed = dBD;
 
                 // At or beyond a half circle, the bar diameter is no longer added to the chord
                 // height.
                 if (dAngCurr >= Math.PI)
-                    dBD = 0;
+                    dBDUsed = 0;
 
-                dChrdHgtP = iRadVal - dPosCalc + dBD * Convert.Cos(dAngCurr / 2);
+                dChrdHgtP = iRadVal - dPosCalc + dBDUsed * Convert.Cos(dAngCurr / 2);
             }
             catch (Exception ex)
             {
@@ -556,6 +557,7 @@ namespace welvaLix.PC.Shape.Validation
             double dAngCurr = 0;
             double dAngInk = 0, dTempCalc, dTempCalc1 = 0;
             double dNegCalc = 0;
+            double dBDUsed = dBD;
             int m = 0;
 
 
@@ -594,9 +596,9 @@ namespace welvaLix.PC.Shape.Validation
                     dTempCalc1 = dNegCalc;
 
                     if (2 * dAngInk >= Math.PI)
-                        dBD = 0;
+                        dBDUsed = 0;
 
-                    dNegCalc = dBD * Convert.Cos(dAngInk);
+                    dNegCalc = dBDUsed * Convert.Cos(dAngInk);
                     // Here iChrdHgtVal - dNegCalc is a double, so this is the height net of the
                     // bar offset rather than an integer.
                     dTempCalc = 2 * Utilities.vDbl(iChrdHgtVal - dNegCalc) / Utilities.vDbl(iArcVal);
@@ -677,10 +679,11 @@ namespace welvaLix.PC.Shape.Validation
                 dArcP = Utilities.vDbl(iRadVal) * dAngCurr;
                 dPosCalc = Utilities.vDbl(iRadVal) * Convert.Cos(dAngCurr / 2);
 
+                double dBDUsed = dBD;
                 if (dAngCurr >= Math.PI)
-                    dBD = 0;
+                    dBDUsed = 0;
 
-                dChrdHgtP = Utilities.vDbl(iRadVal) - dPosCalc + dBD * Convert.Cos(dAngCurr / 2);
+                dChrdHgtP = Utilities.vDbl(iRadVal) - dPosCalc + dBDUsed * Convert.Cos(dAngCurr / 2);
 
                 // When the arc is taken as greater than pi, the major arc on the same chord is
                 // used: the sweep becomes 2·pi - θ and the height becomes 2R - h.
@@ -728,6 +731,7 @@ namespace welvaLix.PC.Shape.Validation
             double dAngInk = 0;
             double dPosCalc = 0;
             double dNegCalc = 0;
+            double dBDUsed = dBD;
             int i = 0;
 
             // Validity/Round offs
@@ -758,9 +762,9 @@ namespace welvaLix.PC.Shape.Validation
                     dPosCalc = dNegCalc;
 
                     if (dAngCurr >= Math.PI)
-                        dBD = 0;
+                        dBDUsed = 0;
 
-                    dNegCalc = dBD * Convert.Cos(dAngCurr / 2);
+                    dNegCalc = dBDUsed * Convert.Cos(dAngCurr / 2);
                     i = i + 1;
                 } while (System.Math.Abs(dPosCalc - dNegCalc) > .0000001 && i < 100);
             }
