@@ -131,8 +131,8 @@ namespace welvaLix.PC.Shape.Validation
                         break;
                     }
 
-                    // The second display pass forces lengths, so lengths that the rules changed
-                    // are re-read from the key-ins. Any difference sets bItemChanged, which makes
+                    // The second display pass forces lengths, so lengths that the rules changed on
+                    // value key-ins are re-read from the key-ins. Any difference sets bItemChanged, which makes
                     // the outer loop run again.
                     for (i = 0; i <= iCount - 1; i++)
                     {
@@ -273,6 +273,8 @@ namespace welvaLix.PC.Shape.Validation
             // is currently in the length array NOTE: this is throwing unnecessary dim rules at the user
             sUncheckedKeyIn = Strings.UCase(Strings.Trim(objShape.Components[iIndex].KeyIn));
             welvaLix.PC.Common.Dimension.DimensionType DimType = objShape.Components[iIndex].DimType;
+            bool bSecondPass = bForceLength;
+            bool bRuleComputed = LikeOperator.LikeString(sUncheckedKeyIn, "[+=]", CompareMethod.Binary) | Operators.CompareString(sUncheckedKeyIn, "S", false) == 0;
             // The comparison path only runs for a leg that has a key-in and a length greater than
             // 0. Blank or zero-length legs go through the else branch, where the result is only
             // used for change detection.
@@ -309,7 +311,14 @@ namespace welvaLix.PC.Shape.Validation
             {
 
                 iTmp = ProcessDisplayFromKeyIn(objShape.Components[iIndex].KeyIn, DimType, iIndex, sUML, uBMI, BldgCodeKey, LapTblKey);
-                objShape.Components[iIndex].Length = iTmp;
+                if (bSecondPass & bRuleComputed)
+                {
+                    iTmp = objShape.Components[iIndex].Length;
+                }
+                else
+                {
+                    objShape.Components[iIndex].Length = iTmp;
+                }
             }
             else
             {
@@ -317,7 +326,7 @@ namespace welvaLix.PC.Shape.Validation
             }
             // bItemChanged is only ever set to true here, never cleared. Clearing is left to the
             // caller at the start of each pass.
-            if (iTmp2 != iTmp)
+            if (iTmp2 != iTmp & !(bRuleComputed & !bSecondPass))
             {
                 bItemChanged = true;
             }
