@@ -14,7 +14,7 @@ namespace welvaLix.PC.Shape.Validation
 		{
 			int returnValue = 0;
 			double dblSweepAngle = 0;
-			double dblBar = 0;
+			double dblBar = dBD;
 			double dblCorrectedBar = 0;
 			double dblPrev = 0;
 			int iCnt = 0;
@@ -53,13 +53,13 @@ namespace welvaLix.PC.Shape.Validation
 					dblSweepAngle = 2 * Convert.aSin(Utilities.vDbl(iChrdLenVal) / (2 * dRadP));
 					dArcP = (dRadP * dblSweepAngle);
 					dblPrev = dblCorrectedBar;
-					// At or past a half circle the bar correction is dropped. This writes through
-					// ref, so the caller's dBD is also left at 0.
+					// At or past a half circle the bar correction is dropped. dblBar holds it,
+					// so the caller's dBD is left as it was.
 					if (dblSweepAngle >= 3.141592653589793)
-						dBD = 0;
+						dblBar = 0;
 					// The correction is dBD·cos(θ/2) and is taken from the next pass's height, so
 					// its change between passes drives convergence.
-					dblCorrectedBar = (dBD * Convert.Cos(dblSweepAngle / 2));
+					dblCorrectedBar = (dblBar * Convert.Cos(dblSweepAngle / 2));
 					iCnt = iCnt + 1;
 				} while (!((System.Math.Abs(dblPrev - dblCorrectedBar) <= 0.0000001 | iCnt >= 100)));
 				// The loop always yields a sweep below π. For the major arc, the sweep is replaced
@@ -587,12 +587,12 @@ namespace welvaLix.PC.Shape.Validation
 		/// <summary>
 		/// Pythagoras on two leg values. bAdd gives the hypotenuse; otherwise the result is the
 		/// other leg, using Abs so the order of the values does not matter. Equal positive values
-		/// use √(2v²). Example: 30 and 40 added give 50.
+		/// added use √(2v²). Example: 30 and 40 added give 50.
 		/// </summary>
 		protected internal int CalculateSlopeMissingValues(ref Shape oShape, int iIndex, int iVal1, int iVal2, string sUML, bool bAdd)
 		{
 			double dblReturn = 0;
-			if (iVal1 == iVal2 & iVal1 > 0)
+			if (iVal1 == iVal2 & iVal1 > 0 & bAdd)
 			{
 				dblReturn = Convert.Sqrt(System.Math.Pow(iVal1, 2) * 2);
 			}
