@@ -82,9 +82,8 @@ namespace welvaLix.PC.Shape.Validation
                             Expr = Strings.Right(Expr, Expr.Length - 1);
                         }
                         // The scan appends the previous character before reading the next, so the
-                        // loop stops with the Chr(232) marker in OpValue and the character before
-                        // it still in ExprTbl; dropping the last character trims that leftover.
-                        ExprTbl = Strings.Left(ExprTbl, ExprTbl.Length - 1);
+                        // loop stops with the Chr(232) marker in OpValue and ExprTbl holding the
+                        // inner expression without the marker.
                         clsNestedExpr.Operand = m_Expression.Operand;
                         clsNestedExpr.Operator = m_Expression.Operator;
                         clsNestedExpr.PostFix = ExprTbl;
@@ -359,7 +358,7 @@ namespace welvaLix.PC.Shape.Validation
                                 // violation.
                                 if (Strings.Left(OpValue, 1) == Strings.Chr(234) + "")
                                 {
-                                    Expr = Strings.Right(Expr, Expr.Length - 1);
+                                    // The closing marker is stepped past below.
                                 }
                                 else
                                 {
@@ -551,15 +550,11 @@ namespace welvaLix.PC.Shape.Validation
                         sBarMkRef = Strings.Mid(clsExp.Operand, 3, Strings.Len(clsExp.Operand) - 3);
                         Answer = Utilities.vTStr(ProcessCalcRunOut(ref objShape, uBMI.TotalLength, sBarMkRef, ref m_Stack));
 
-                        // ProcessCalcRunOut returns -1 on failure; that case pushes 255 instead of
-                        // the answer.
-                        if (Answer != "-1")
+                        // ProcessCalcRunOut returns -1 on failure; that case turns the answer into
+                        // the error flag.
+                        if (Answer == "-1")
                         {
-                            m_Stack.Push(Answer);
-                        }
-                        else
-                        {
-                            m_Stack.Push(255);
+                            Answer = Strings.Chr(255) + "";
                         }
                         break;
                     }
