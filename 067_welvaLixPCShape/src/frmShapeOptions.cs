@@ -428,9 +428,9 @@ namespace welvaLix.PC.Shape
 
             if (m_ShapeFinder.m_RuleMatches is null)
             {
-                // Close does not stop the rest of this handler from running, so the code below
-                // still runs and uses m_RuleMatches.
+                // Close does not stop the rest of this handler from running, so return at once.
                 Close();
+                return;
             }
 
             m_Button1Left = cmdOk.Left;
@@ -958,10 +958,8 @@ namespace welvaLix.PC.Shape
 
             if (m_Mode != 3)
                 return;
-            // Row 0 and column 0 are skipped, so the first row's name is never checked here.
-            // Column 0 is also skipped even though it may be the bound LegName column, so which
-            // column gets checked depends on the order of the bound columns.
-            if (e.RowIndex <= 0 | e.ColumnIndex <= 0)
+            // Negative row or column indexes (headers) are skipped; every real cell is checked.
+            if (e.RowIndex < 0 | e.ColumnIndex < 0)
                 return;
             if (grdDimensions.DataSource is null)
                 return;
@@ -970,9 +968,9 @@ namespace welvaLix.PC.Shape
             string CurrLegName = e.FormattedValue.ToString().Trim();
             int i = 0;
             FormattedLegName = string.Empty;
-            // The old value is read from column 1 of the row, not from e.ColumnIndex. The
+            // The old value is read from the edited cell of the row. The
             // uniqueness test below only excludes a match against this value.
-            string OldLegName = grdDimensions.Rows[e.RowIndex].Cells[1].FormattedValue.ToString();
+            string OldLegName = grdDimensions.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
             if ((string)CurrLegName == (string)string.Empty)
                 return;
             // The uniqueness test compares the rewritten name, so "b1" clashes with an existing
@@ -1050,9 +1048,9 @@ namespace welvaLix.PC.Shape
             // ************************************
             // Strip out the a, e, o, j, k, r, and index.
             var CurrLegName = grdDimensions.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString();
-            // The result is ignored, so even a failed check writes back the partly stripped name
-            // (the first character removed).
-            ValidateLegName(ref CurrLegName, false);
+            // A failed check leaves the cell and the shape untouched.
+            if (!ValidateLegName(ref CurrLegName, false))
+                return;
             grdDimensions.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = CurrLegName;
 
             // Look for legs with suffix 's' or 'e'
