@@ -153,6 +153,8 @@ namespace Bentley.AppInstall.App.Tests
             string notManifest = Package("other.bai", "not a manifest");
 
             Assert.Equal(87, RunProgram("pipe " + manifest));
+            // 2: the manifest file is not there.
+            Assert.Equal(2, RunProgram("pipe " + Path.Combine(m_folder, "missing.bai") + " " + Hash("missing")));
             Assert.Equal(13, RunProgram("pipe " + manifest + " " + Hash("another manifest")));
             // 276, of which a Linux exit status keeps the low byte.
             Assert.Equal(276 & 0xFF, RunProgram("pipe " + notManifest + " " + Hash("not a manifest")));

@@ -112,9 +112,10 @@ namespace Bentley.AppInstall.App
             string manifestFilePath = Path.Combine(Path.GetTempPath(), args[1]);
             string manifestHash = args[2];
 
-            // A missing manifest returns without setting an exit code, so the process ends with 0.
+            // A missing manifest returns with the file-not-found exit code.
             if (!File.Exists(manifestFilePath))
             {
+                Environment.ExitCode = 2;
                 LogFile.Write(LogLevel.Error, nameof(Main), "Manifest file ('" + manifestFilePath + "') not found.");
                 return;
             }
