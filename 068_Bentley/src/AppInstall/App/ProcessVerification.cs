@@ -99,10 +99,72 @@ namespace Bentley.AppInstall.App
             return null;
         }
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private struct WINTRUST_FILE_INFO
+        {
+            public uint cbStruct;
+            public string pcwszFilePath;
+            public IntPtr hFile;
+            public IntPtr pgKnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct WINTRUST_DATA
+        {
+            public uint cbStruct;
+            public IntPtr pPolicyCallbackData;
+            public IntPtr pSIPClientData;
+            public uint dwUIChoice;
+            public uint fdwRevocationChecks;
+            public uint dwUnionChoice;
+            public IntPtr pFile;
+            public uint dwStateAction;
+            public IntPtr hWVTStateData;
+            public IntPtr pwszURLReference;
+            public uint dwProvFlags;
+            public uint dwUIContext;
+        }
+
+        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+        private static extern int WinVerifyTrust(IntPtr hwnd, ref Guid pgActionID, ref WINTRUST_DATA pWVTData);
+
+        private static bool IsSignatureValid(string filePath)
+        {
+            Guid actionGenericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
+            WINTRUST_FILE_INFO fileInfo = new WINTRUST_FILE_INFO();
+            fileInfo.cbStruct = (uint)Marshal.SizeOf(typeof(WINTRUST_FILE_INFO));
+            fileInfo.pcwszFilePath = filePath;
+
+            IntPtr pFile = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WINTRUST_FILE_INFO)));
+            try
+            {
+                Marshal.StructureToPtr(fileInfo, pFile, false);
+                try
+                {
+                    WINTRUST_DATA data = new WINTRUST_DATA();
+                    data.cbStruct = (uint)Marshal.SizeOf(typeof(WINTRUST_DATA));
+                    data.dwUIChoice = 2;    // WTD_UI_NONE
+                    data.dwUnionChoice = 1; // WTD_CHOICE_FILE
+                    data.pFile = pFile;
+                    return WinVerifyTrust(IntPtr.Zero, ref actionGenericVerifyV2, ref data) == 0;
+                }
+                finally
+                {
+                    Marshal.DestroyStructure(pFile, typeof(WINTRUST_FILE_INFO));
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pFile);
+            }
+        }
+
         internal static string GetFileHash(string filePath)
         {
             try
             {
+                if (!IsSignatureValid(filePath))
+                    return null;
                 X509Certificate certificate = X509Certificate.CreateFromSignedFile(filePath);
                 byte[] hash = certificate.GetCertHash();
                 return BitConverter.ToString(hash).Replace("-", "").ToUpper();
