@@ -124,9 +124,8 @@ namespace Bentley.AppInstall.App
             // Disable the UI for this installer
             _previousUILevel = MsiSetInternalUI(SilentInstallUI.InstalluilevelNone, ref _previousUIPtr);
 
-            // This mask mixes message-type values (high byte) with log-mode bits (low bits), and
-            // it is passed to MsiEnableLog as the log mode.
-            int logMode = InstallmessageFatalexit | InstallmessageError | InstallmessageWarning | InstallmessageUser | InstallmessageInfo | InstallmessageActionstart | InstalllogmodeActiondata | InstallmessageProgress | InstalllogmodeProgress;
+            // This mask combines log-mode bits, and it is passed to MsiEnableLog as the log mode.
+            int logMode = InstalllogmodeFatalexit | InstalllogmodeError | InstalllogmodeWarning | InstalllogmodeUser | InstalllogmodeInfo | InstalllogmodeActionstart | InstalllogmodeActiondata | InstalllogmodeProgress;
 
             if (!string.IsNullOrEmpty(logFilePath))
             {
