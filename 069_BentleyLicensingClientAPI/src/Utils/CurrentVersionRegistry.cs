@@ -138,8 +138,9 @@ public static DateTime InstallDate
         {
         get
             {
-            // The text form of the stored value is parsed with the current culture. A value that
-            // is not a date string is logged and gives DateTime.MinValue.
+            // A numeric stored value is read as seconds since 1970-01-01 UTC; other values are
+            // parsed as text with the current culture. A value that cannot be read is logged and
+            // gives DateTime.MinValue.
             return GetDateTimeValue("InstallDate");
             }
         }
@@ -189,7 +190,12 @@ public static string BuildBranch
                     {
                     if (true == RegValueExists(key, valueName))
                         {
-                        return DateTime.Parse(key.GetValue(valueName).ToString());
+                        object value = key.GetValue(valueName);
+                        if (value is int)
+                            {
+                            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((uint)(int)value);
+                            }
+                        return DateTime.Parse(value.ToString());
                         }
                     }
                 }
