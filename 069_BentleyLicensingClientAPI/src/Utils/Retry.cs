@@ -166,8 +166,8 @@ namespace Bentley.Licensing.Client.API.Utils
                     // With an empty list, every exception is rethrown at once.
                     foreach (Type type in exceptionTypeList)
                     {
-                        // This matches when the listed type is the thrown type or derives from it.
-                        if (e.GetType().IsAssignableFrom(type))
+                        // This matches when the thrown type is the listed type or derives from it.
+                        if (type.IsAssignableFrom(e.GetType()))
                         {
                             found = true;
 
