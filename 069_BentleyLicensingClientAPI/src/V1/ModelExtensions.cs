@@ -222,7 +222,8 @@ namespace Bentley.Licensing.Client.API.V1
                 NeedsAuthentication = ConvertOptionalBool(fromProxyInfo.NeedsAuthentication),
                 Username = fromProxyInfo.Username,
                 Password = null,
-                UseSystemProxy = ConvertOptionalBool(fromProxyInfo.UseSystemProxy)
+                UseSystemProxy = ConvertOptionalBool(fromProxyInfo.UseSystemProxy),
+                UseDefaultCredentials = ConvertOptionalBool(fromProxyInfo.UseDefaultCredentials)
             };
             if (fromProxyInfo.Password != null)
             {
@@ -241,7 +242,7 @@ namespace Bentley.Licensing.Client.API.V1
             {
                 return null;
             }
-            // UseDefaultCredentials is read back here, but the outgoing converter never sets it.
+            // UseDefaultCredentials is read back here, as the outgoing converter sets it.
             ProxyInfo return_info = new ProxyInfo();
             return_info.UseProxy = ConvertOptionalBool(fromProxyInfo.UseProxy);
             return_info.UseSystemProxy = ConvertOptionalBool(fromProxyInfo.UseSystemProxy);
