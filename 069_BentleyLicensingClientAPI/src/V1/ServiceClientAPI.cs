@@ -447,6 +447,27 @@ namespace Bentley.Licensing.Client.API.V1
                     // Free other managed objects that implement
                     // IDisposable only
                     s_applicationHeartbeatMap.Clear(true);
+                    StopEventRefreshTimer();
+                    m_isInstanceRegisteredForEvents = false;
+                    if (m_callbackClient != null)
+                    {
+                        try
+                        {
+                            ((IClientChannel)m_callbackClient).Close();
+                        }
+                        catch (Exception)
+                        {
+                            try
+                            {
+                                ((IClientChannel)m_callbackClient).Abort();
+                            }
+                            catch
+                            {
+                                // ignored
+                            }
+                        }
+                        m_callbackClient = null;
+                    }
                     DisposeCachedChannelAndFactory();
                 }
                 disposed = true;
@@ -1683,8 +1704,8 @@ namespace Bentley.Licensing.Client.API.V1
             }
 
             s_logger.Trace("ServiceClientAPI StartLicenseService() precall IsRunning");
-            // With API caching enabled, this check and the polling below may see a cached value.
-            if (IsRunning())
+            // This check and the polling below always probe the service, bypassing the API cache.
+            if (IsRunning2())
             {
                 s_logger.Trace("ServiceClientAPI StartLicenseService() already running, returning now");
                 return;
@@ -1707,7 +1728,7 @@ namespace Bentley.Licensing.Client.API.V1
             // wait until it is running - it should already be started, but don't trust that fact
             s_logger.Trace("ServiceClientAPI StartLicenseService() after process launch -- check is running");
             int numRetries = 30;
-            bool running = Retry.Do(s_logger, IsRunning, true, TimeSpan.FromSeconds(1), numRetries);
+            bool running = Retry.Do(s_logger, IsRunning2, true, TimeSpan.FromSeconds(1), numRetries);
             if (!running)
             {
                 string msg = string.Format("Could not start {0} after {1} retries ", "license service", numRetries);
