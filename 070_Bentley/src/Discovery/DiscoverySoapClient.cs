@@ -37,7 +37,9 @@ namespace Bentley.Discovery {
             try {
                 return base.Channel.GetUrl(urlName, region);
             } catch (System.IO.FileNotFoundException) {
+                throw;
             } catch (System.Exception) {
+                throw;
             }
             return result;
         }
