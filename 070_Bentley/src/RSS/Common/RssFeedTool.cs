@@ -336,8 +336,8 @@ namespace Bentley.RSS.Common
                 }
                 else
                 {
-                    // With no ':' or ',' the text after the first '$' is the region, so "C1$3$"
-                    // gives "R3$" because only whitespace is trimmed here.
+                    // With no ':' or ',' the text between the first and second '$' is the region,
+                    // so "C1$3$" gives "R3". IsOldCategory lets no such text in without a '$'.
                     urlArray = strCategoryFromFeed.Split('$');
                     r_strCategory = urlArray[0].Trim();
                     string regionCode = string.Format("R{0}", urlArray[1].Trim());
