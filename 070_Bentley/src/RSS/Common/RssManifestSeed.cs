@@ -311,8 +311,8 @@ namespace Bentley.RSS.Common
                 return false;
             }
 
-            // Equal when Text and XmlUrl both match; a null Text or XmlUrl on this outline throws.
-            return (Text.Equals(other.Text) && XmlUrl.Equals(other.XmlUrl));
+            // Equal when Text and XmlUrl both match; two null values count as a match.
+            return (string.Equals(Text, other.Text) && string.Equals(XmlUrl, other.XmlUrl));
         }
         #endregion
 
