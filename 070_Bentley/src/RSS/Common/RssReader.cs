@@ -301,7 +301,7 @@ namespace Bentley.RSS.Common
       /// </summary>
       private void UpdateFeedsOnce()
       {
-         while (!this.Disposing)
+         while (!this.Disposing && !m_endAllThreads)
          {
             if (!m_backgroundWorker.IsBusy && (null == m_asyncResult || m_asyncResult.IsCompleted))
             {
@@ -410,7 +410,7 @@ namespace Bentley.RSS.Common
       private void ShowRssFeedsCrossThread()
       {
          // Show feeds on the UI thread
-         this.BeginInvoke(new MethodInvoker(() =>
+         this.Invoke(new MethodInvoker(() =>
          {
             ShowRssFeeds();
          }));
@@ -1413,7 +1413,7 @@ namespace Bentley.RSS.Common
                   // validate well and avoid false positive offline display.
                   System.Threading.Thread.Sleep(DELAY_TIME);
                   string htmlPageStr = BentleyRSSResourceManager.GetLocalizedString("NoConnectInfo");
-                  webBrowser1.DocumentText = WriteDynamicHtmlDoc(htmlPageStr);
+                  this.BeginInvoke(new MethodInvoker(() => { webBrowser1.DocumentText = WriteDynamicHtmlDoc(htmlPageStr); }));
                   return;
                }
             }
@@ -1438,7 +1438,8 @@ namespace Bentley.RSS.Common
 
                outlineUrl = Utilities.GetOutlineUrl(outline);
                RssFeedReader.Instance.LoadRSSUrlDirectly(outlineUrl, outline.Category, outline.Region, m_regionRssItems, m_categoryRssItems, m_itemsCategory, m_rssItems);
-               bw.ReportProgress((++iterator * 100) / outlines.Outlines.Count);
+               int progress = (++iterator * 100) / outlines.Outlines.Count;
+               this.Invoke(new MethodInvoker(() => BackgroundWorker_ProgressChanged(bw, new ProgressChangedEventArgs(progress, null))));
             }
          }
       }
