@@ -24,6 +24,8 @@ namespace Bentley.DistributedProcessing
         
         private bool m_running;
         
+        private readonly Object m_lock = new Object ();
+        
         public event WriteMessageEventHandler WriteMessageEvent;
         
         /// <summary>
@@ -47,12 +49,15 @@ namespace Bentley.DistributedProcessing
             // overwrite the pending message, which the running worker picks up.
             set
                 {
-                m_latestMessage = value;
-                if (!m_running)
+                lock (m_lock)
                     {
-                    m_running = true;
+                    m_latestMessage = value;
+                    if (!m_running)
+                        {
+                        m_running = true;
 
-                    ThreadPool.QueueUserWorkItem (new WaitCallback (WaitCallback));
+                        ThreadPool.QueueUserWorkItem (new WaitCallback (WaitCallback));
+                        }
                     }
                 }
             }
@@ -68,11 +73,16 @@ namespace Bentley.DistributedProcessing
                 {
                 // A null message stops the worker without raising the event, so assigning null
                 // cancels a pending message.
-                if (null == m_latestMessage)
+                Object message;
+                lock (m_lock)
                     {
-                    m_running = false;
-                    
-                    return;
+                    message = m_latestMessage;
+                    if (null == message)
+                        {
+                        m_running = false;
+                        
+                        return;
+                        }
                     }
                 
                 // On the first call the last time is DateTime.MinValue, so the first message is
@@ -80,14 +90,27 @@ namespace Bentley.DistributedProcessing
                 if (DateTime.Now - m_lastMessageTime > m_interval)
                     {                
                     // The event is raised on the pool thread, so UI handlers must marshal to their
-                    // own thread. With no subscriber this call throws and the catch swallows it.
-                    // m_running then stays true, and no later message is ever delivered.
-                    WriteMessageEvent (this, new WriteMessageEventArgs (m_latestMessage));
-                    // Clearing after delivery lets the next set start a fresh worker rather than
-                    // redeliver this one.
-                    m_latestMessage = null;
-                    m_lastMessageTime = DateTime.Now;
-                    m_running = false;
+                    // own thread. With no subscriber the message is dropped.
+                    WriteMessageEventHandler handler = WriteMessageEvent;
+                    try
+                        {
+                        if (handler != null)
+                            handler (this, new WriteMessageEventArgs (message));
+                        }
+                    finally
+                        {
+                        // Clearing after delivery lets the next set start a fresh worker rather than
+                        // redeliver this one.
+                        lock (m_lock)
+                            {
+                            if (m_latestMessage == message)
+                                m_latestMessage = null;
+                            m_lastMessageTime = DateTime.Now;
+                            m_running = null != m_latestMessage;
+                            if (m_running)
+                                ThreadPool.QueueUserWorkItem (new WaitCallback (WaitCallback));
+                            }
+                        }
                     }
                 else
                     {
