@@ -544,6 +544,7 @@ namespace Bentley.DistributedProcessing
         /// <param name="lockFiles">True is the files should lock while deleting.</param>
         public static void RemoveJobDirectory( string jobId, bool lockFiles )
         {
+            bool jobLocked = false;
             try
             {
 
@@ -551,6 +552,7 @@ namespace Bentley.DistributedProcessing
                 {
                     return;
                 }
+                jobLocked = true;
 
                 // remove the job directory
                 if( lockFiles )
@@ -572,8 +574,11 @@ namespace Bentley.DistributedProcessing
             }
             finally
             {
-                UnlockJob( jobId );
-                JobMessage.GenerateJobIdMessage( JobMessage.JobMessageType.JobDeleted, jobId );
+                if( jobLocked )
+                {
+                    UnlockJob( jobId );
+                    JobMessage.GenerateJobIdMessage( JobMessage.JobMessageType.JobDeleted, jobId );
+                }
             }
         }
 
@@ -1734,8 +1739,8 @@ namespace Bentley.DistributedProcessing
         }
 
         /// <summary>
-        /// The name joins the machine name, process id and this thread's offset, followed by "-bc".
-        /// Example: machine "PC1", pid 412, offset 7 gives "PC14127-bc". Before any marker has been
+        /// The name joins the machine name, process id and this thread's offset with "-", followed by "-bc".
+        /// Example: machine "PC1", pid 412, offset 7 gives "PC1-412-7-bc". Before any marker has been
         /// made on this thread, the table entry is null and adds nothing to the name.
         /// </summary>
         static string GetCurrentBreadCrumbFileName(string filename)
@@ -1743,24 +1748,27 @@ namespace Bentley.DistributedProcessing
             string bcDirectory = FileUtility.GetBreadCrumbFolderName(filename);
 
             // breadcrumb name is the machine name, the process id and the counter of the current thread
-            return Path.Combine( bcDirectory, string.Concat( System.Environment.MachineName, System.Diagnostics.Process.GetCurrentProcess().Id,
+            return Path.Combine( bcDirectory, string.Concat( System.Environment.MachineName, "-", System.Diagnostics.Process.GetCurrentProcess().Id, "-",
                                                              s_offsetTable[ Thread.CurrentThread.ManagedThreadId ], "-bc" ) );
         }
 
         /// <summary>
         /// The offset cycles through 0..99 and is stored per managed thread id, so the current
         /// marker name can be rebuilt later. Example: after offset 99 the next call stores 0. The
-        /// counter is shared by all threads and is not synchronized.
+        /// counter is shared by all threads and is synchronized.
         /// </summary>
         static string GetNewBreadCrumbFileName(string filename)
         {
-            s_offset++;
-            if (s_offset > 99)
+            lock( s_offsetTable )
             {
-                s_offset = 0;
-            }
+                s_offset++;
+                if (s_offset > 99)
+                {
+                    s_offset = 0;
+                }
 
-            s_offsetTable[ Thread.CurrentThread.ManagedThreadId ] = s_offset;
+                s_offsetTable[ Thread.CurrentThread.ManagedThreadId ] = s_offset;
+            }
 
             return GetCurrentBreadCrumbFileName(filename);
         }
@@ -1864,7 +1872,7 @@ namespace Bentley.DistributedProcessing
 
             if (sortedBreadweed == null || sortedBreadweed.Length <= 1)
             {
-                return AcquireWriteLock(filename);
+                return AcquireWriteLockOrRemoveBreadCrumb(filename);
             }
 
             string myBreadweed = GetCurrentBreadCrumbFileName(filename);
@@ -1874,7 +1882,7 @@ namespace Bentley.DistributedProcessing
 
             if (left == null || left == string.Empty)
             {
-                return AcquireWriteLock(filename);
+                return AcquireWriteLockOrRemoveBreadCrumb(filename);
             }
 
             DateTime start      = DateTime.UtcNow;
@@ -1909,7 +1917,20 @@ namespace Bentley.DistributedProcessing
                 throw new Exception( "Our breadcrumb was deleted from out from underneath us.  This wait for lock must fail. " + myBreadweed );
             }
 
-            return AcquireWriteLock(filename);
+            return AcquireWriteLockOrRemoveBreadCrumb(filename);
+        }
+
+        private static Stream AcquireWriteLockOrRemoveBreadCrumb(string filename)
+        {
+            try
+            {
+                return AcquireWriteLock(filename);
+            }
+            catch
+            {
+                RemoveBreadCrumbForFile(filename);
+                throw;
+            }
         }
 
         /// <summary>
