@@ -94,12 +94,14 @@ namespace Bentley.DistributedProcessing {
 		/// </summary>
 		protected void Initialize( string id, string type, string title, string group, JobData data, int limit ) {
 			Id = id;
+			bool locked = false;
 			try {
 				FileUtility.CreateDirectoryStructure();
 
 				// A false result means another process holds the lock for this id, so creation is
 				// refused with an exception.
 				if ( FileUtility.LockJob( Id, FileUtility.JobLockCode.Creating ) ) {
+					locked = true;
 					FileUtility.AddJobToActiveList( Id );
 					FileUtility.CreateJobDirectory( Id );
 					Type = type;
@@ -115,11 +117,13 @@ namespace Bentley.DistributedProcessing {
 					throw new DistributedProcessingException( "Can't create job because a job lock could not be created." );
 				}
 			} finally {
-				// Runs even when creation failed, so the lock is released and a JobCreated message
-				// is sent in both cases.
-				FileUtility.UnlockJob( Id );
-				JobMessage.GenerateJobIdMessage( JobMessage.JobMessageType.JobCreated, Id );
+				// Releases the lock only if this call took it; the JobCreated message is sent only
+				// after creation succeeded.
+				if ( locked ) {
+					FileUtility.UnlockJob( Id );
+				}
 			}
+			JobMessage.GenerateJobIdMessage( JobMessage.JobMessageType.JobCreated, Id );
 		}
 
 
@@ -183,7 +187,7 @@ namespace Bentley.DistributedProcessing {
 			}
 		}
 
-		internal Job() { }
+		internal Job() : this(null) { }
 		#endregion
 
 		/// <summary>

@@ -61,6 +61,9 @@ namespace Bentley.DistributedProcessing.Tests
             listed.UpdateProgress(new JobProgress(40, "copying"));
             Assert.True(WaitFor(() => listed.Progress.PercentComplete == 40));
             Assert.Equal("copying", listed.Progress.Message);
+            // and so does the submitter, through the job it created
+            job.UpdateProgress(new JobProgress(60, "plotting"));
+            Assert.True(WaitFor(() => listed.Progress.PercentComplete == 60));
 
             job.Cancel();
             Assert.Equal(JobStatus.Canceled, listed.Status);
@@ -99,9 +102,10 @@ namespace Bentley.DistributedProcessing.Tests
         public void ListenerPicksUpCreatedJobAndItsCancellation()
         {
             string id = null;
+            int cancellations = 0;
             ManualResetEvent created = new ManualResetEvent(false), canceled = new ManualResetEvent(false);
             JobCreatedEventHandler onCreated = (s, e) => { if (e.JobId == Volatile.Read(ref id)) created.Set(); };
-            JobCanceledEventHandler onCanceled = (s, e) => { if (e.JobId == Volatile.Read(ref id)) canceled.Set(); };
+            JobCanceledEventHandler onCanceled = (s, e) => { if (e.JobId == Volatile.Read(ref id)) { Interlocked.Increment(ref cancellations); canceled.Set(); } };
             JobListener.Instance.Created += onCreated;
             JobListener.Instance.Canceled += onCanceled;
             try
@@ -112,6 +116,9 @@ namespace Bentley.DistributedProcessing.Tests
 
                 job.Cancel();
                 Assert.True(canceled.WaitOne(TimeSpan.FromSeconds(30)));
+                // the listener rescans its messages often; a cancellation is still told once
+                Thread.Sleep(2000);
+                Assert.Equal(1, Volatile.Read(ref cancellations));
             }
             finally
             {
