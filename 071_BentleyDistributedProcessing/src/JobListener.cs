@@ -642,6 +642,9 @@ namespace Bentley.DistributedProcessing
                     return;
                 }
 
+                // Mark the message as having been processed by this listener.
+                FileUtility.WriteValueToXmlFile(filePath, this.m_listenerId, "1");
+
                 // This may be null if the last handler unsubscribed after the check in
                 // CancelThreadRun. The catch below logs that case rather than throwing.
                 this.m_canceled(this, new JobCanceledEventArgs(message.JobId));
