@@ -168,9 +168,16 @@ namespace Bentley.DistributedProcessing
             JobMessage jm = new JobMessage();
 
             jm.m_jobId = StringVal(ht["JobId"]);
-            // An unknown type name makes Enum.Parse throw here, outside the try, and the exception
-            // reaches the polling loop, which stops scanning.
-            jm.m_type = (JobMessageType) System.Enum.Parse(typeof(JobMessage.JobMessageType), StringVal(ht["Type"]));
+            // An unknown type name makes Enum.Parse throw here; the message is logged and ignored.
+            try
+            {
+                jm.m_type = (JobMessageType) System.Enum.Parse(typeof(JobMessage.JobMessageType), StringVal(ht["Type"]));
+            }
+            catch (ArgumentException ex)
+            {
+                Log.Ref.Error(DPLog.Namespaces.Core, "Failed to read message: " + ex.ToString());
+                return null;
+            }
             jm.m_filePath = filePath;
 
             // Both ComputerName and PID must be present for a worker. A PID that is not numeric
