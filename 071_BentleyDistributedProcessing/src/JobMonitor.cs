@@ -44,7 +44,7 @@ namespace Bentley.DistributedProcessing
 
 		public JobMonitor()
 			{
-            // JobListener.Instance is shared. The handlers attached below are never detached in
+            // JobListener.Instance is shared. The handlers attached below are detached in
             // Dispose.
             m_listener = JobListener.Instance;
 			InitializeComponent();
@@ -400,9 +400,9 @@ namespace Bentley.DistributedProcessing
             {
                 foreach(Job job in Job.GetAllJobs())
                 {
-                    // Index 0 is Constants.AllGroup, added first in the constructor, so it matches
-                    // every job. Any other index must equal the job's Group.
-                    if(groupsComboBox.SelectedIndex==0 || job.Group.Equals(groupsComboBox.SelectedItem))
+                    // Index 0 and the Constants.AllGroup entry match every job. Any other entry
+                    // must equal the job's Group.
+                    if(groupsComboBox.SelectedIndex==0 || Constants.AllGroup.Equals(groupsComboBox.SelectedItem) || job.Group.Equals(groupsComboBox.SelectedItem))
                     {
                         AddJobToJobList(job);
                     }
@@ -728,6 +728,8 @@ namespace Bentley.DistributedProcessing
 			{
 			try
 				{
+				if(e.Label==null)
+					return;
 				int newPriority = Convert.ToInt32(e.Label);
 				// Priority must be an integer from 0 to 100 inclusive. Text that is not a number
 				// throws in Convert.ToInt32 and the edit is cancelled in the catch.
@@ -876,6 +878,15 @@ namespace Bentley.DistributedProcessing
 			{
 			if( disposing )
 				{
+				if( m_listener != null )
+					{
+					m_listener.Created         -= new JobCreatedEventHandler(m_listener_Created);
+					m_listener.StatusUpdated   -= new JobStatusUpdateEventHandler(m_listener_StatusUpdated);
+					m_listener.ProgressUpdated -= new JobProgressUpdateEventHandler(m_listener_ProgressUpdated);
+					m_listener.WorkerAdded     -= new WorkerAddedEventHandler(m_listener_WorkerAdded);
+					m_listener.InfoUpdated     -= new JobInfoUpdateEventHandler(m_listener_InfoUpdated);
+					m_listener.WorkerUpdated   -= new WorkerUpdatedEventHandler(m_listener_WorkerUpdated);
+					}
 				if( components != null )
 					components.Dispose();
 				}
