@@ -99,8 +99,12 @@ namespace welvaLix.PC.Common.BarSize
 
             bldgCodeRow = envBldgCode.GetBuildingCode(BldgCodeID);
 
-            // GetBuildingCode returns null for an unknown or ambiguous code, and reading
-            // BldgCodeKey then throws NullReferenceException.
+            // GetBuildingCode returns null for an unknown or ambiguous code, and no bar size
+            // can be resolved then.
+            if (bldgCodeRow == null)
+            {
+                return null;
+            }
             basData.Merge(this.EnvBarSzAdapter.GetBarSize(BarSzID, MatTypeID, bldgCodeRow.BldgCodeKey, StdUnitID));
             if (basData.tasEnvBarSz.Rows.Count == 1)
             {
