@@ -517,7 +517,7 @@ namespace Bentley.Licensing.IMSLoginClient.ViewModel
             ErrorTitle = Properties.Resources.IMSLoginClient_ErrorTitle;
             ProductId = "2572";
             ErrorConnectButton = Properties.Resources.IMSLoginClient_ErrorConnectButton;
-            AutoDetectOrganization = false;
+            AutoDetectOrganization = GetAutoDetectOrganizationValue();
             s_logger.Debug("InitSSOSetup:AutoDetectOrganization=" + AutoDetectOrganization.ToString());
         }
 
