@@ -1443,11 +1443,10 @@ namespace Renbevia.DotNetDSI.DataEngine
             catalogName.Label = "TABLE_CAT";
             catalogName.Name = catalogName.Label;
             catalogName.Size = maxCatalogNameLength;
-            // Only the catalog-only and full tables requests carry catalog values, so this column
-            // is marked null for schema-only, table-type-only and catalog-schema-only requests.
-            // CatalogSchemaOnly leaves TABLE_CAT null here even though its name mentions catalogs,
-            // because only CatalogOnly and Tables are excluded from the null flag.
+            // Only the catalog-only, catalog-schema-only and full tables requests carry catalog
+            // values, so this column is marked null for schema-only and table-type-only requests.
             catalogName.IsNull = (MetadataSourceID.CatalogOnly != metadataSourceID)
+                && (MetadataSourceID.CatalogSchemaOnly != metadataSourceID)
                 && (MetadataSourceID.Tables != metadataSourceID);
             columns.Add(catalogName);
 
@@ -1460,9 +1459,10 @@ namespace Renbevia.DotNetDSI.DataEngine
             schemaName.Label = "TABLE_SCHEM";
             schemaName.Name = schemaName.Label;
             schemaName.Size = maxSchemaNameLength;
-            // TABLE_SCHEM holds values only for SchemaOnly and Tables. Every other enumeration
-            // mode, including CatalogSchemaOnly, marks it null.
+            // TABLE_SCHEM holds values only for SchemaOnly, CatalogSchemaOnly and Tables. Every
+            // other enumeration mode marks it null.
             schemaName.IsNull = (MetadataSourceID.SchemaOnly != metadataSourceID)
+                && (MetadataSourceID.CatalogSchemaOnly != metadataSourceID)
                 && (MetadataSourceID.Tables != metadataSourceID);
             columns.Add(schemaName);
 
