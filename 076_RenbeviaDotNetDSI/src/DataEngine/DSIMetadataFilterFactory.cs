@@ -218,10 +218,10 @@ namespace Renbevia.DotNetDSI.DataEngine
                     MetadataSourceColumnTag.FOREIGN_KEY_CATALOG_NAME, filterValues[3], filters, restrictions);
                 CreateStringFilter(
                     MetadataSourceColumnTag.FOREIGN_KEY_SCHEMA_NAME, filterValues[4], filters, restrictions);
-                // This branch tags position 5 as FOREIGN_KEY_NAME, while the identifier branch
-                // below tags the same position as FOREIGN_KEY_TABLE_NAME.
+                // This branch tags position 5 as FOREIGN_KEY_TABLE_NAME, as the identifier branch
+                // below does for the same position.
                 CreateStringFilter(
-                    MetadataSourceColumnTag.FOREIGN_KEY_NAME, filterValues[5], filters, restrictions);
+                    MetadataSourceColumnTag.FOREIGN_KEY_TABLE_NAME, filterValues[5], filters, restrictions);
 
             }
             else
