@@ -19,12 +19,12 @@ namespace Renbevia.DotNetDSI.DataEngine.Filters
 
             if (null != value)
             {
-                // Splits on commas only and keeps the spaces, so "x, y" gives "x" and " y", and "
-                // y" will not match "y".
+                // Splits on commas and trims the spaces around each entry, so "x, y" gives "x" and
+                // "y".
                 string[] valueList = value.ToString().Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string s in valueList)
                 {
-                    m_Values.Add(s);
+                    m_Values.Add(s.Trim());
                 }
             }
         }
