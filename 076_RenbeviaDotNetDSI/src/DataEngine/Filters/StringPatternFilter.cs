@@ -42,24 +42,24 @@ namespace Renbevia.DotNetDSI.DataEngine.Filters
         {
             // SQL LIKE wildcards become regex: '_' turns into '.', and '%' into "(.)*". For
             // example, "T_B%" becomes "T.B(.)*".
-            string replacementString = value.ToString().Replace( '_', '.' );
+            string escapedValue = Regex.Escape( value.ToString() );
+            string replacementString = escapedValue.Replace( '_', '.' );
             replacementString = replacementString.Replace( "%", "(.)*" );
 
             // The check runs before escapes are undone, so a value holding only escaped wildcards
             // still counts as a pattern.
-            HasPatternFilter = !replacementString.Equals( value.ToString() );
+            HasPatternFilter = !replacementString.Equals( escapedValue );
 
             // An escaped wildcard, written as the escape character followed by the converted form,
-            // is turned back into the literal '_' or '%'. With '\' as escape, "A\_B" gives "A\.B"
+            // is turned back into the literal '_' or '%'. With '\' as escape, "A\_B" gives "A\\.B"
             // and then "A_B".
-            replacementString = replacementString.Replace( escapeChar + ".", "_" );
-            replacementString = replacementString.Replace( escapeChar + "(.)*", "%" );
+            replacementString = replacementString.Replace( Regex.Escape( escapeChar ?? string.Empty ) + ".", "_" );
+            replacementString = replacementString.Replace( Regex.Escape( escapeChar ?? string.Empty ) + "(.)*", "%" );
 
             // Anchoring forces the whole value to match, not a substring, as LIKE does.
             replacementString = "^" + replacementString + "$";
 
-            // Other regex metacharacters in the value are not escaped, so they keep their regex
-            // meaning.
+            // Other regex metacharacters in the value are escaped, so they match literally.
             m_Value = new Regex( replacementString, RegexOptions.IgnoreCase | RegexOptions.Compiled );
         }
 
@@ -85,8 +85,8 @@ namespace Renbevia.DotNetDSI.DataEngine.Filters
                 return false;
             }
 
-            // A non-string data value becomes null through "as", and IsMatch would throw on it.
-            return m_Value.IsMatch( data as string );
+            // A non-string data value never matches.
+            return data is string && m_Value.IsMatch( (string)data );
         }
     }
 }
