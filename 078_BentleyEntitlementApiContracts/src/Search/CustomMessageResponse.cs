@@ -128,7 +128,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// <value>
         ///   <c>true</c> if the details will be deleted; otherwise, the attribute details are updated.
         /// </value>
-        [JsonProperty("deleted", Required = Required.AllowNull)]
+        [JsonProperty("deleted", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "deleted")]
         public bool IsDeleted { get; set; }
     }
