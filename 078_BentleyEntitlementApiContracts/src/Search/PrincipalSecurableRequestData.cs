@@ -46,10 +46,9 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// </summary>
         public void Validate()
         {
-            // The Range(1, 3) on AccessKindOverride is skipped by this overload because
-            // validateAllProperties defaults to false, so ValidateObject only enforces [Required],
-            // which value-type ints and Guids always satisfy.
-            Validator.ValidateObject(this, new ValidationContext(this));
+            // validateAllProperties is set to true so that the Range(1, 3) on AccessKindOverride
+            // is enforced in addition to [Required].
+            Validator.ValidateObject(this, new ValidationContext(this), true);
         }
 
         /// <summary>
@@ -59,10 +58,10 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// <returns>true if all the properties are valid; otherwise, false.</returns>
         public bool TryValidate(List<ValidationResult> results)
         {
-            // Same limitation: without validateAllProperties true, an AccessKindOverride of 0 or 9
-            // returns true; Action has no range attribute at all, so callers must check its 1 to 3
+            // validateAllProperties is true, so an AccessKindOverride of 0 or 9 returns false;
+            // Action has no range attribute at all, so callers must check its 1 to 3
             // values themselves.
-            return Validator.TryValidateObject(this, new ValidationContext(this), results);
+            return Validator.TryValidateObject(this, new ValidationContext(this), results, true);
         }
     }
 
