@@ -55,7 +55,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// <summary>
         /// Gets or sets the UpdateDateTime
         /// </summary>
-        [JsonProperty("updateDateTime", Required = Required.AllowNull)]
+        [JsonProperty("updateDateTime", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "updateDateTime")]
 
         public DateTime UpdateDateTime { get; set; }
