@@ -31,5 +31,15 @@ namespace Bentley.Entitlement.ApiContracts.Tests
             Assert.Equal("Failure", internalError.Message);
             Assert.Null(internalError.RequestId);
         }
+
+        [Fact]
+        public void NullInAKeyThatAllowsNullLeavesANumberOrFlagAtItsDefault()
+        {
+            var securable = JsonConvert.DeserializeObject<UserSecurableResponse>("{\"key\":\"k\",\"pcplId\":\"p\",\"PrincipalType\":\"User\",\"secId\":\"s\",\"ultSAPId\":\"1\",\"cntIso\":\"US\",\"prodId\":null,"
+                + "\"prodName\":null,\"fstr\":null,\"acsKindOvrd\":null,\"ultId\":null,\"ovrdnDate\":null,\"ovrdnBy\":null,\"relType\":null,\"Tags\":\"\",\"updateDateTime\":null,\"deleted\":null}");
+
+            Assert.Equal(0, securable.ProductId);
+            Assert.False(securable.IsDeleted);
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// Gets or sets the total number of unique facets across all documents.
         /// </summary>
         /// <value>The count of unique facets across all documents.</value>
-        [JsonProperty("cnt", Required = Required.AllowNull)]
+        [JsonProperty("cnt", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "cnt")]
         public int FacetCount { get; set; }
 

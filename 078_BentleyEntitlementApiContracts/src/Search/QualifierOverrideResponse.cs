@@ -7,8 +7,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
 
     /// <summary>
     /// The key, SAP id, country, principal and securable fields are required. IsDeleted is a
-    /// non-nullable bool, so an explicit JSON null for deleted causes deserialization to fail even
-    /// though AllowNull permits null.
+    /// non-nullable bool, so an explicit JSON null for deleted is ignored and leaves it false.
     /// </summary>
     [DataContract]
     public class QualifierOverrideResponse
@@ -142,7 +141,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// <summary>
         ///  A value indicating whether this instance is deleted
         /// </summary>
-        [JsonProperty("deleted", Required = Required.AllowNull)]
+        [JsonProperty("deleted", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "deleted")]
         public bool IsDeleted { get; set; }
     }

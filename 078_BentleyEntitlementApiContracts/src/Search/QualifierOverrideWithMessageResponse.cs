@@ -163,7 +163,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         /// <summary>
         /// The JSON key is "deleted", not "isDeleted".
         /// </summary>
-        [JsonProperty("deleted", Required = Required.AllowNull)]
+        [JsonProperty("deleted", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "deleted")]
         public bool IsDeleted { get; set; }
     }

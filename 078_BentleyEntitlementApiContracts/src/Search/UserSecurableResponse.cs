@@ -45,7 +45,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         public string CountryISO { get; set; }
 
         /// <summary>A number that represents an application the user would like to see entitlements for.</summary>
-        [JsonProperty("prodId", Required = Required.AllowNull)]
+        [JsonProperty("prodId", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "prodId")]
         public int ProductId { get; set; }
 
@@ -91,7 +91,7 @@ namespace Bentley.Entitlement.ApiContracts.Search
         [DataMember(Name = "updateDateTime")]
         public DateTimeOffset? UpdateDateTime { get; set; }
 
-        [JsonProperty("deleted", Required = Required.AllowNull)]
+        [JsonProperty("deleted", Required = Required.AllowNull, NullValueHandling = NullValueHandling.Ignore)]
         [DataMember(Name = "deleted")]
         public bool IsDeleted { get; set; }
     }
