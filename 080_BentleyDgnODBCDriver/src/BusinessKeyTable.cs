@@ -73,7 +73,7 @@ namespace Bentley.DgnODBCDriver
 
         protected override void MoveToBeforeFirstRow()
         {
-            this.currentRecord = -1;
+            this.currentRecord = 0;
         }
 
         protected override bool MoveToNextRow()
@@ -98,7 +98,7 @@ namespace Bentley.DgnODBCDriver
         {
             // Rows are read with a one-based offset from currentRecord, so the guard admits
             // positions 1 through Count.
-            if ((this.data.Count >= this.currentRecord) && (this.currentRecord >= 0))
+            if ((this.data.Count >= this.currentRecord) && (this.currentRecord >= 1))
             {
                 BusinessKeyRecord EI = this.data[this.currentRecord - 1];
                 switch (column)

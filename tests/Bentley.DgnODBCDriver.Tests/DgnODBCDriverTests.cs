@@ -79,11 +79,12 @@ namespace DgnODBCDriverTests
             return connection;
             }
 
-        /// <summary>Runs the statement and reads its rows, each value as text.</summary>
-        private static List<string> Select (IConnection connection, string sql, out List<string> columns)
+        /// <summary>Runs the statement (as often as asked, as a host runs a prepared one again) and reads its rows, each value as text.</summary>
+        private static List<string> Select (IConnection connection, string sql, out List<string> columns, int runs = 1)
             {
             IQueryExecutor executor = connection.CreateStatement ().CreateDataEngine ().Prepare (sql);
-            executor.Execute (null, null);
+            for (int run = 0; run < runs; run++)
+                executor.Execute (null, null);
             IResultSet result = (IResultSet)executor.Results[0];
             columns = new List<string> ();
             foreach (IColumn column in result.SelectColumns)
@@ -159,6 +160,10 @@ namespace DgnODBCDriverTests
             Assert.Equal (new[] { Path.GetFileName (m_path) + "|CreationTime|" + File.GetCreationTime (m_path).ToShortDateString () }, rows);
             Assert.Equal (new[] { "Pipe|Tag" }, Select (connection, "SELECT * FROM BusinessKey", out columns));
             Assert.Equal (new[] { "Provenance is to be supported.|||||||" + DateTime.MinValue.ToString (System.Globalization.CultureInfo.InvariantCulture) }, Select (connection, "SELECT * FROM provenance", out columns));
+
+            // Run again, each starts over before its first row.
+            foreach (string table in new[] { "ProvenanceExtension", "BusinessKey", "provenance" })
+                Assert.Equal (Select (connection, "SELECT * FROM " + table, out columns), Select (connection, "SELECT * FROM " + table, out columns, 2));
             }
 
         [Fact]
