@@ -52,7 +52,7 @@ namespace Bentley.DgnODBCDriver
 
         protected override void MoveToBeforeFirstRow()
         {
-            this.currentRecord = -1;
+            this.currentRecord = 0;
         }
 
         protected override bool MoveToNextRow()
