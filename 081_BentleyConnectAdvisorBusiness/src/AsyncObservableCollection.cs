@@ -41,14 +41,14 @@ namespace Bentley.Connect.Advisor.Business
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             // A call on the creating context is sent through the application dispatcher, and the
-            // subscribers get a Reset instead of the original event data.
+            // subscribers get the original event data.
             if (SynchronizationContext.Current == _synchronizationContext)
             {
                 // With no WPF application running, a change made on the creating context raises no
                 // notification at all.
                 if (Application.Current != null)
                 {
-                    Application.Current.Dispatcher.Invoke(new Action(() => base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset))));
+                    Application.Current.Dispatcher.Invoke(new Action(() => base.OnCollectionChanged(e)));
                 }
             }
             else
@@ -81,7 +81,7 @@ namespace Bentley.Connect.Advisor.Business
         /// <param name="e">The event data.</param>
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)
         {
-            // Unlike collection changes, property changes keep their original event data when sent
+            // As with collection changes, property changes keep their original event data when sent
             // through the dispatcher.
             if (SynchronizationContext.Current == _synchronizationContext)
             {
