@@ -185,22 +185,26 @@ namespace Bentley.Connect.Advisor.Business
                     }
 
                     string cmd = string.Format("SELECT * FROM {0} WHERE {1} = @id", KEY_VALUE_TABLE, KEY_COLUMN);
-                    SQLiteCommand query = new SQLiteCommand(cmd, m_sqliteConnection);
-                    query.Parameters.AddWithValue("@id", key);
-                    SQLiteDataReader reader = query.ExecuteReader();
-                    // Key is the primary key, so there is at most one row.
-                    if (reader.Read())
+                    using (SQLiteCommand query = new SQLiteCommand(cmd, m_sqliteConnection))
                     {
-                        // A NULL in Value comes back as DBNull. The cast then throws and is
-                        // counted as an error, not a miss.
-                        value = (string)reader["value"];
-                        ++m_cacheHits;
-                        return true;
-                    }
-                    else
-                    {
-                        ++m_cacheMisses;
-                        return false;
+                        query.Parameters.AddWithValue("@id", key);
+                        using (SQLiteDataReader reader = query.ExecuteReader())
+                        {
+                            // Key is the primary key, so there is at most one row.
+                            if (reader.Read())
+                            {
+                                // A NULL in Value comes back as DBNull. The cast then throws and is
+                                // counted as an error, not a miss.
+                                value = (string)reader["value"];
+                                ++m_cacheHits;
+                                return true;
+                            }
+                            else
+                            {
+                                ++m_cacheMisses;
+                                return false;
+                            }
+                        }
                     }
                 }
                 catch (Exception e)
