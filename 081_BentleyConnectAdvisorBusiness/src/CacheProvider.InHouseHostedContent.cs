@@ -123,6 +123,9 @@ namespace Bentley.Connect.Advisor.Business
                     // Recorded before the build starts, even if the build then fails.
                     recentCacheBuildTime = DateTime.UtcNow;
                     BuildCache();
+                    /* the build failed before setting the cache: revert to what had been cached */
+                    if (cacheData.CommonItemLists == null)
+                        RestoreCache(saveCacheData);
                 }
             }
             catch (Exception)
@@ -154,6 +157,7 @@ namespace Bentley.Connect.Advisor.Business
 
                     /* go! */
                     Dictionary<string, List<CommonItem>> workingCommonItemList = new Dictionary<string, List<CommonItem>>();
+                    bool inHouseContentRetrieved = false;
 
                     System.Threading.Tasks.Parallel.Invoke(
                         () => {
@@ -185,10 +189,8 @@ namespace Bentley.Connect.Advisor.Business
                                                         InHouseHostedContenResults.Distinct().ToList() : new List<CommonItem>());
                                         }
                                     }
-                                    // Fires before SetCache publishes the result. A handler
-                                    // reading the cache from another thread blocks on s_cacheLock
-                                    // until the build ends.
-                                    InHouseHostedContentCacheCompleted?.Invoke(null, null);
+                                    // The completed event fires after SetCache publishes the result.
+                                    inHouseContentRetrieved = true;
                                 }
                                 catch (Exception e)
                                 {
@@ -207,6 +209,8 @@ namespace Bentley.Connect.Advisor.Business
                     cacheBuildCompleted = true;
                     timer.Stop();
                     Logger.Debug("Get All InHouseHostedContent Cache Items took " + Math.Round(timer.Elapsed.TotalSeconds, 5) + " sec");
+                    if (inHouseContentRetrieved)
+                        InHouseHostedContentCacheCompleted?.Invoke(null, null);
                 }
                 catch (Exception e)
                 {
