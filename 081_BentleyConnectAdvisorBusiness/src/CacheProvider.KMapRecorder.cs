@@ -78,9 +78,9 @@ namespace Bentley.Connect.Advisor.Business
                 {
                     QACommonItemLists = Retry.Run(() => KMapRecorderDataManager.CacheKnowledgeMapQA(), ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 });
-                // Only task1 is awaited. The event below fires once CommonItemLists is set, and
-                // QACommonItemLists may still be null at that point.
-                Task.WaitAll(task1);
+                // Both tasks are awaited. The event below fires once CommonItemLists and
+                // QACommonItemLists have been set.
+                Task.WaitAll(task1, task2);
                 
                 // Raised with a null sender and null arguments.
                 KMapRecorderCacheCompleted?.Invoke(null, null);
@@ -98,14 +98,15 @@ namespace Bentley.Connect.Advisor.Business
             new PerformanceLogger("BuildCache in CacheProviderKMapRecorder class");
             try
             {
-                // access keeps the last value assigned. If this call throws, the previous value is
-                // returned, or null if none was ever set.
+                // access keeps the last value assigned. If this call throws, access is cleared and
+                // null is returned.
                 access = Retry.Run(() => KMapRecorderDataManager.GetAccessList(guid), ConnectAdvisorSettings.MaxRetries, FailureHandling.HandleFailure);
                 return access;
             }
             catch (Exception e)
             {
                 Logger.OperationError("Build KMapRecorder cache", e);
+                access = null;
                 return access;
             }
         }
