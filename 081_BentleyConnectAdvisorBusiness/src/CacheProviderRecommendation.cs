@@ -101,6 +101,8 @@ namespace Bentley.Connect.Advisor.Business
                 {
                     recentCacheBuildTime = DateTime.UtcNow;
                     BuildCache();
+                    if (cacheData.CommonItemLists == null)
+                        RestoreCache(oldCacheState);     // build failed; keep the previous state
                 }
             }
             catch (Exception)
@@ -216,8 +218,8 @@ namespace Bentley.Connect.Advisor.Business
                 catch (Exception ex)
                 {
                     // Exceptions are logged and swallowed: the cache stays as it was before the
-                    // build (null after a Server request), and RebuildCacheIfNecessary never sees
-                    // the failure, so it restores nothing.
+                    // build (null after a Server request), and RebuildCacheIfNecessary then
+                    // restores the previous state when it finds the cache null.
                     Logger.Error("build Recommendation cache", ex);
                 }
             }// end of lock
