@@ -125,6 +125,10 @@ namespace Bentley.Connect.Advisor.Business
                 {
                     CacheProviderSharePoint.recentCacheBuildTime = DateTime.UtcNow;
                     BuildCache();
+                    if (cacheData.CommonItemLists == null)
+                    {
+                        RestoreCache(oldCache);
+                    }
                 }
                 // This resets the product so the next GetCommonItemsLists call can set it again.
                 // It is done on both the success path and the failure path.
@@ -187,11 +191,6 @@ namespace Bentley.Connect.Advisor.Business
                                         else
                                             workingCommonItemList.Add(Constants.Feature_Recent, userData != null ? userData.Distinct().ToList() : new List<CommonItem>());
                                     }
-                        // The completed event fires after the Recent entry is added, but before
-                        // SetCache publishes it. A handler that reads the cache at this point
-                        // blocks on s_cacheLock until the build ends.
-                        if (SharePointCacheCompleted != null)
-                            SharePointCacheCompleted(null, null);
 
                                 }
 
@@ -213,11 +212,14 @@ namespace Bentley.Connect.Advisor.Business
                     cacheBuildCompleted = true;
                     timer.Stop();
                     Logger.Debug("[CA-PC]: GetAllProprietaryCacheItems took " + Math.Round(CacheProviderSharePoint.timer.Elapsed.TotalSeconds, 5) + " sec");
+                    // The completed event fires only after SetCache has published the Recent entry.
+                    if (workingCommonItemList.ContainsKey(Constants.Feature_Recent) && SharePointCacheCompleted != null)
+                        SharePointCacheCompleted(null, null);
                 }
                 catch (Exception e)
                 {
-                    // Exceptions do not reach RebuildCacheIfNecessary, so its RestoreCache does
-                    // not run for build failures.
+                    // Exceptions do not reach RebuildCacheIfNecessary; it restores the previous
+                    // cache when no new one was set.
                     Logger.Error("[CA-PC]: build SharePoint cache", e);
                 }
             }
