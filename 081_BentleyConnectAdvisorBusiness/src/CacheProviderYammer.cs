@@ -47,6 +47,7 @@ namespace Bentley.Connect.Advisor.Business
 
         public static DateTime recentCacheBuildTime;
         public static event EventHandler YammerCacheCompleted;
+        static bool s_yammerCacheCompletedPending;
 
         #region Public Functions
 
@@ -67,11 +68,18 @@ namespace Bentley.Connect.Advisor.Business
         #region Private Functions
         private static ReadOnlyDictionary<string, List<CommonItem>> GetCachedCommonItemLists(DataSource datasource = DataSource.All)
         {
+            ReadOnlyDictionary<string, List<CommonItem>> result;
+            bool raiseCompleted;
             lock (s_cacheLock)
             {
                 RebuildCacheIfNecessary(datasource);
-                return cacheData.CommonItemLists;
+                result = cacheData.CommonItemLists;
+                raiseCompleted = s_yammerCacheCompletedPending;
+                s_yammerCacheCompletedPending = false;
             }
+            if (raiseCompleted && YammerCacheCompleted != null)
+                YammerCacheCompleted(null, null);
+            return result;
         }
         private static void RebuildCacheIfNecessary(DataSource datasource = DataSource.All)
         {
@@ -89,6 +97,10 @@ namespace Bentley.Connect.Advisor.Business
                 {
                     CacheProviderYammer.recentCacheBuildTime = DateTime.UtcNow;
                     BuildCache();
+                    if (cacheData.CommonItemLists == null)
+                    {
+                        RestoreCache(oldCache);
+                    }
                 }
             }
             catch (Exception)
@@ -146,10 +158,9 @@ namespace Bentley.Connect.Advisor.Business
                                         else
                                             workingCommonItemList.Add(Constants.Feature_Recent, yammerData != null ? yammerData.Distinct().ToList() : new List<CommonItem>());
                                     }
-                                    // This fires before SetCache runs. A handler that reads this
-                                    // cache waits on s_cacheLock until the build completes.
-                                    if (YammerCacheCompleted != null)
-                                        YammerCacheCompleted(null, null);
+                                    // The completion event is raised after the cache is set and
+                                    // s_cacheLock is released.
+                                    s_yammerCacheCompletedPending = true;
                                 }
                                 catch (Exception e1)
                                 {
