@@ -566,12 +566,12 @@ namespace Bentley.Connect.Advisor.Business.Common
                 // refresh when that data is stale or missing.
                 if (Utilities.LocalBuddiDictionary.Count == 0)
                     CheckBuddiDataStatus();
-            }
 
-            // A null name or an unknown key returns an empty string, not null.
-            if (!string.IsNullOrEmpty(propertyName) && Utilities.LocalBuddiDictionary.ContainsKey(propertyName))
-            {
-                data = Utilities.LocalBuddiDictionary[propertyName];
+                // A null name or an unknown key returns an empty string, not null.
+                if (!string.IsNullOrEmpty(propertyName) && Utilities.LocalBuddiDictionary.ContainsKey(propertyName))
+                {
+                    data = Utilities.LocalBuddiDictionary[propertyName];
+                }
             }
 
             return data;
@@ -585,27 +585,30 @@ namespace Bentley.Connect.Advisor.Business.Common
         /// <returns>URL.</returns>
         public static string GetUrlFromBuddi(string buddiKey)
         {
-            // On a cache miss, the key is first registered as its own discovery name, so later
-            // server refreshes also fetch it.
-            if (!Utilities.LocalBuddiDictionary.ContainsKey(buddiKey))
+            lock (m_buddicacheLock)
             {
-                if (!BuddiConstantsDictionary.ContainsKey(buddiKey))
+                // On a cache miss, the key is first registered as its own discovery name, so later
+                // server refreshes also fetch it.
+                if (!Utilities.LocalBuddiDictionary.ContainsKey(buddiKey))
                 {
-                    BuddiConstantsDictionary[buddiKey] = buddiKey;
-                }
+                    if (!BuddiConstantsDictionary.ContainsKey(buddiKey))
+                    {
+                        BuddiConstantsDictionary[buddiKey] = buddiKey;
+                    }
 
-                string url = GetBuddiUrl(buddiKey, null);
-                // Empty results are not cached, so the next call for the same key looks it up
-                // again.
-                if (!string.IsNullOrEmpty(url))
-                {
-                    Utilities.LocalBuddiDictionary[buddiKey] = url;
-                }
+                    string url = GetBuddiUrl(buddiKey, null);
+                    // Empty results are not cached, so the next call for the same key looks it up
+                    // again.
+                    if (!string.IsNullOrEmpty(url))
+                    {
+                        Utilities.LocalBuddiDictionary[buddiKey] = url;
+                    }
 
-                return url;
+                    return url;
+                }
+                else
+                    return Utilities.LocalBuddiDictionary[buddiKey];
             }
-            else
-                return Utilities.LocalBuddiDictionary[buddiKey];
         }
 
        
