@@ -343,7 +343,7 @@ namespace Bentley.Connect.Advisor.Business.ContextualAdvisor
                                                                     chmItem.Location = dr["Location"].ToString();
                                                                     chmItem.Description = dr["Description"].ToString();
 
-                                                                    chmItemLists.Add(chmItem);
+                                                                    lock (chmItemLists) { chmItemLists.Add(chmItem); }
                                                                 }
                                                             }
                                                         }
