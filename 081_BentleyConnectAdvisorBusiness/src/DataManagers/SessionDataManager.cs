@@ -288,7 +288,8 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
 													 { ContentType.YAMMER_GROUP ,SortType.RECENTLY_ADDED}
 												};
 
-                        sessionDataCombineobj.SessionDataList.Add(recommendedbyOthersObj);
+                        if (!sessionDataCombineobj.SessionDataList.Exists(x => x.SmartTab == Constants.Feature_RecommendedByOthers))
+                            sessionDataCombineobj.SessionDataList.Add(recommendedbyOthersObj);
                         // Favorites becomes its own visible tab, and its sub-type sort orders are
                         // reset. For example, CMCOLLECTION sorts alphabetically and the others by
                         // recently added.
@@ -308,9 +309,10 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                         SessionData contextualsuggestions = sessionDataCombineobj.SessionDataList.Find(x => x.SmartTab == Constants.Feature_ContextualSuggestions);
                         contextualsuggestions.TabName = TabName.SUGGESTIONS;
                         // Only a shown contextual-advice entry is matched here, so stored settings
-                        // holding only hidden ones throw and fall back to defaults.
+                        // holding only hidden ones are left as they are.
                         SessionData contextualAdvices = sessionDataCombineobj.SessionDataList.Find(x => (x.ShowSmartTab && x.SmartTab == Constants.Feature_ContextualAdvices));
-                        contextualAdvices.TabName = TabName.ADVICE;
+                        if (contextualAdvices != null)
+                            contextualAdvices.TabName = TabName.ADVICE;
                     }
                     // Search results gain the Teams conversation and meeting types. Contains keeps
                     // them unique when this runs again.
