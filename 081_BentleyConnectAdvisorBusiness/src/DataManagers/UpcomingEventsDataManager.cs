@@ -178,10 +178,15 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                 var lng = Thread.CurrentThread.CurrentUICulture.Parent.DisplayName;
                 
                 // This reads the shared "Events" cache table, which is also written by
-                // GetUpcomingEvents and GetOnDemandWebinars. A local hit returns whatever content
-                // was cached last, whichever subtype that was.
+                // GetUpcomingEvents and GetOnDemandWebinars. Only cached items stamped as live
+                // webinars are kept from a local hit; the cached JSON leaves SubType out, so in
+                // practice the proxy is asked.
                 if (Entity.Globals.CASessionInformation.GetDataFromLocal)
+                {
                     commonListItems = LocalCacheDatabase.GetEvents();
+                    if (commonListItems != null)
+                        commonListItems = commonListItems.OfType<EventItem>().Where(e => e.SubType == ContentSubType.LiveWebinar).Cast<CommonItem>().ToList();
+                }
                 if (commonListItems == null || commonListItems.Count < 1)
                 {
                     string eventurl = Common.Utilities.rssProxyServiceUrl + "livewebinars?request.BrandNames=" + commaSeparatedBrandNames + "&request.Language=" + lng;
@@ -269,8 +274,14 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
 
                 var lng = Thread.CurrentThread.CurrentUICulture.Parent.DisplayName;
 
+                // The "Events" table is shared as in GetLiveWebinars, so only items stamped as
+                // on-demand webinars are kept from a local hit.
                 if (Entity.Globals.CASessionInformation.GetDataFromLocal)
+                {
                     commonListItems = LocalCacheDatabase.GetEvents();
+                    if (commonListItems != null)
+                        commonListItems = commonListItems.OfType<EventItem>().Where(e => e.SubType == ContentSubType.OnDemandWebinar).Cast<CommonItem>().ToList();
+                }
                 if (commonListItems == null || commonListItems.Count < 1)
                 {
                     string eventurl = Common.Utilities.rssProxyServiceUrl + "onDemandwebinars?request.BrandNames=" + commaSeparatedBrandNames + "&request.Language=" + lng;
@@ -335,17 +346,17 @@ namespace Bentley.Connect.Advisor.Business.DataManagers
                     
 
                 }
+                List<string> brandNames = (commaSeparatedBrandNames ?? string.Empty).Split(',').Select(b => b.Trim()).ToList();
                 foreach (EventItem item in data)
                 {
-                    // The whole argument is compared to the item's brand without splitting on
-                    // commas, so only an exact single-brand match is kept.
-                    if (item.Brand == commaSeparatedBrandNames)
+                    // The argument is split on commas and the item's brand is compared to each
+                    // trimmed name.
+                    if (brandNames.Contains(item.Brand))
                     {
                         commonListItems.Add(item);
                     }
-                    // Items of this brand are always included. If the argument itself equals this
-                    // brand, each such item is added twice.
-                    if (item.Brand == "iTwin Platform")
+                    // Items of this brand are always included, and each is added only once.
+                    else if (item.Brand == "iTwin Platform")
                     {
                         commonListItems.Add(item);
                     }
