@@ -343,6 +343,7 @@ namespace Bentley.Connect.Advisor.Business.DataProviders
             //Reset HTTP Client
             if (httpClient != null)
                 httpClient.Dispose();
+            m_notOnOrAfter = DateTime.MinValue;
 
             if (!String.IsNullOrEmpty(Entity.Globals.CASessionInformation.ProductVersion))
             {
