@@ -149,12 +149,6 @@ namespace Bentley.Connect.Advisor.Business.Database
 						// table is either created or rebuilt.
 						if (!TableExists(m_tableDatabaseVersion, m_sqliteConnection))
 						{
-							// We don't have the table, create it.
-							CreateDatabaseVersionTable();
-							// The version row goes in before the favourites table is migrated. If
-							// UpdateFavoriteTable then fails, the file is still marked as current
-							// and the rebuild is not tried again on a later start.
-							SetDatabaseVersion();
 							// Check if the table exists.
 							if (!TableExists(m_tableFavoriteItem, m_sqliteConnection))
 							{
@@ -167,6 +161,11 @@ namespace Bentley.Connect.Advisor.Business.Database
 								// keeping the rows it already holds.
 								UpdateFavoriteTable();
 							}
+							// We don't have the table, create it.
+							CreateDatabaseVersionTable();
+							// The version row goes in only after the favourites table is migrated.
+							// If UpdateFavoriteTable fails, the rebuild is tried again on a later start.
+							SetDatabaseVersion();
 						}
 						else
 						{
@@ -174,10 +173,6 @@ namespace Bentley.Connect.Advisor.Business.Database
 							// cannot be read, so in those cases the file is left unchanged.
 							if (FetchVersionDiff())
 							{
-								// This adds another row and never updates the existing one.
-								// FetchVersionDiff reads only the highest VersionNumber, so a
-								// repeated row has no effect.
-								SetDatabaseVersion();
 								// Check if the table exists.
 								if (!TableExists(m_tableFavoriteItem, m_sqliteConnection))
 								{
@@ -188,6 +183,10 @@ namespace Bentley.Connect.Advisor.Business.Database
 								{
 									UpdateFavoriteTable();
 								}
+								// This adds another row and never updates the existing one.
+								// FetchVersionDiff reads only the highest VersionNumber, so a
+								// repeated row has no effect.
+								SetDatabaseVersion();
 							}
 						}
 
@@ -325,6 +324,7 @@ namespace Bentley.Connect.Advisor.Business.Database
 			catch (Exception exception)
 			{
 				Logger.Error("execute UpdateFavoriteTable () in MyFavoritesDatabase.cs", exception);
+				throw;
 			}
 		}
 
@@ -612,20 +612,24 @@ namespace Bentley.Connect.Advisor.Business.Database
 						// saved before ReplaceUserEmailIdWithUserGuid still show up.
 						var query = "SELECT * FROM " + m_tableFavoriteItem + " WHERE " + m_columnUserId + " = @" + m_columnUserId  + " OR " + m_columnUserId + " = @UserEmailId;";
 
-						SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection);
-						cmd.Parameters.AddWithValue("@" + m_columnUserId, userID);
-						cmd.Parameters.AddWithValue("@UserEmailId", userEmailId);
-						SQLiteDataReader reader = cmd.ExecuteReader();
-						while (reader.Read())
+						using (SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection))
 						{
-							response = new FavoritesResponse();
-							response.Id = reader[m_columnItemId].ToString();
-							// A NULL SubType comes back as DBNull, and calling ToString on it
-							// gives an empty string.
-							response.ItemSubType = reader[m_columnItemSubType].ToString();
-							response.ItemType = reader[m_columnItemType].ToString();
-							response.ItemJsonString = reader[m_columnItemJsonString].ToString();
-							favoriteItems.Add(response);
+							cmd.Parameters.AddWithValue("@" + m_columnUserId, userID);
+							cmd.Parameters.AddWithValue("@UserEmailId", userEmailId);
+							using (SQLiteDataReader reader = cmd.ExecuteReader())
+							{
+								while (reader.Read())
+								{
+									response = new FavoritesResponse();
+									response.Id = reader[m_columnItemId].ToString();
+									// A NULL SubType comes back as DBNull, and calling ToString on it
+									// gives an empty string.
+									response.ItemSubType = reader[m_columnItemSubType].ToString();
+									response.ItemType = reader[m_columnItemType].ToString();
+									response.ItemJsonString = reader[m_columnItemJsonString].ToString();
+									favoriteItems.Add(response);
+								}
+							}
 						}
 					}
 
@@ -746,15 +750,17 @@ namespace Bentley.Connect.Advisor.Business.Database
 						int VersionNumber = 0;
 						var query = "SELECT " + m_columnDatabaseVersion + " FROM " + m_tableDatabaseVersion + " ORDER BY " + m_columnDatabaseVersion + "  DESC LIMIT 1 ";
 
-						SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection);
-						SQLiteDataReader reader = cmd.ExecuteReader();
-						while (reader.Read())
+						using (SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection))
+						using (SQLiteDataReader reader = cmd.ExecuteReader())
 						{
-							// If the value cannot be parsed, VersionNumber stays 0, which counts
-							// as older than current.
-							Int32.TryParse(reader[m_columnDatabaseVersion].ToString(), out VersionNumber);
-							if (VersionNumber < m_currentFavoriteDatabaseVersion)
-								return true;
+							while (reader.Read())
+							{
+								// If the value cannot be parsed, VersionNumber stays 0, which counts
+								// as older than current.
+								Int32.TryParse(reader[m_columnDatabaseVersion].ToString(), out VersionNumber);
+								if (VersionNumber < m_currentFavoriteDatabaseVersion)
+									return true;
+							}
 						}
 					}
 				}
