@@ -5,8 +5,13 @@ using System.Linq;
 using Bentley.Connect.Advisor.Business;
 using Bentley.Connect.Advisor.Business.Common;
 using Bentley.Connect.Advisor.Business.Database;
+using Bentley.Connect.Advisor.Business.RelevanceCalculation;
 using Bentley.Connect.Advisor.Business.Services;
 using Bentley.Connect.Advisor.Entity;
+using Bentley.Connect.Advisor.Entity.Enums;
+using Bentley.Connect.Advisor.Entity.Globals;
+using Bentley.Connect.Advisor.Entity.Session;
+using Bentley.Connect.Advisor.Entity.YouTubeModel;
 using Bentley.Connect.Client.CloudLib.Tests;
 using Xunit;
 
@@ -106,6 +111,75 @@ namespace Bentley.Connect.Advisor.Business.Tests
             SearchHistoryDatabase.Clear();
             SearchHistoryDatabase.SetSearchString("bridge");
             Assert.Equal(new[] { "bridge" }, SearchHistoryDatabase.GetSearchResults("bri"));
+        }
+    }
+
+    /// <summary>Recommendations by others, merged from the stored rows.</summary>
+    public class RecommendationTests
+    {
+        public RecommendationTests()
+        {
+            LocalListener.ReadDefaultCodePageFirst();
+        }
+
+        static FavoritesResponse Row(ContentType type, string json)
+        {
+            return new FavoritesResponse { Id = "id", ItemType = type.ToString(), ItemJsonString = json };
+        }
+
+        [Fact]
+        public void ItemsOfAnotherTypeWithTheSameTitleStaySeparateAndLaterRowsAreKept()
+        {
+            CASessionInformation.SessionComData = new SessionCommonData();
+            var rows = new List<FavoritesResponse>
+            {
+                Row(ContentType.Community, "{\"Title\":\"Bridge design\",\"Description\":\"\",\"RecommendedBy\":\"Ann\"}"),
+                Row(ContentType.Youtube, "{\"Title\":\"Bridge design\",\"RecommendedBy\":\"Joe\"}"),
+                Row(ContentType.Community, "{\"Title\":\"Culvert tips\",\"Description\":\"\",\"RecommendedBy\":\"Joe\"}"),
+            };
+
+            List<CommonItem> items = RecommendToOthersDatabase.AddToCommonItemsList(false, new List<CommonItem>(), rows, SettingType.Recommendation_Raw);
+
+            Assert.Equal(new[] { "Bridge design", "Bridge design", "Culvert tips" }, items.Select(i => i.Title));
+            Assert.IsType<YouTubeItem>(items[1]);
+        }
+    }
+
+    /// <summary>The relevance score of search results.</summary>
+    public class RelevanceTests
+    {
+        public RelevanceTests()
+        {
+            LocalListener.ReadDefaultCodePageFirst();
+        }
+
+        [Fact]
+        public void ResultsThatMatchEquallyAllScoreTheTopOfTheScale()
+        {
+            Relevance.relevanceDict = new Dictionary<string, double> { { "Comm_Title", 5 }, { "Comm_Multiplier", 1 } };
+            var items = new List<CommonItem>
+            {
+                new RSSItem { Title = "Bridge deck news", Description = "", Link = "http://127.0.0.1/a" },
+                new RSSItem { Title = "Bridge design", Description = "", Link = "http://127.0.0.1/b" },
+            };
+
+            Relevance.GetRelevance(items, "bridge");
+
+            Assert.Equal(new[] { 100.0, 100.0 }, items.Select(i => i.Relevance));
+        }
+    }
+
+    static class LocalListener
+    {
+        /// <summary>
+        /// Content items sanitize their text with AngleSharp, which registers the code-page encodings; Mono
+        /// cannot look up their default code page, which the local server's listener reads once. So the
+        /// listener reads it first, whatever order the test classes run in.
+        /// </summary>
+        public static void ReadDefaultCodePageFirst()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(
+                typeof(System.Net.HttpListener).Assembly.GetType("System.Net.HttpListenerRequestUriBuilder", true).TypeHandle);
         }
     }
 }

@@ -149,15 +149,12 @@ namespace Bentley.Connect.Advisor.Business.Database
                             litem.SubType = ContentSubType.HPCarousel;
                             litem.SettingType = settingType;
 
-                            // Matching is by title alone and across every item already collected,
-                            // not only RSS items. If the match is a different type, the cast below
-                            // throws and the outer catch ends the whole pass, so later rows are
-                            // dropped.
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower()))
+                            // Matching is by title alone, among the RSS items already collected.
+                            if (!commonItems.Exists(x => x is RSSItem && x.Title.ToLower() == litem.Title.ToLower()))
 								commonItems.Add(litem);
 							else
 							{
-                                RSSItem existingItem = (RSSItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower());
+                                RSSItem existingItem = (RSSItem)commonItems.Find(i => i is RSSItem && i.Title.ToLower() == litem.Title.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
 								if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed") )
@@ -174,11 +171,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                             litem.SubType = ContentSubType.HPCarousel;
                             litem.SettingType = settingType;
 
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower()))
+                            if (!commonItems.Exists(x => x is YouTubeItem && x.Title.ToLower() == litem.Title.ToLower()))
                                 commonItems.Add(litem);
                             else
                             {
-                                YouTubeItem existingItem = (YouTubeItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower());
+                                YouTubeItem existingItem = (YouTubeItem)commonItems.Find(i => i is YouTubeItem && i.Title.ToLower() == litem.Title.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                 if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -223,11 +220,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                                 Logger.Error("Error in getting items by unique id in Favorites updation", ex);
                             }
 
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower()))
+                            if (!commonItems.Exists(x => x is Entity.SharepointItem && x.Title.ToLower() == litem.Title.ToLower()))
                                 commonItems.Add(litem);
                             else
                             {
-                                Entity.SharepointItem existingItem = (Entity.SharepointItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower());
+                                Entity.SharepointItem existingItem = (Entity.SharepointItem)commonItems.Find(i => i is Entity.SharepointItem && i.Title.ToLower() == litem.Title.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                 if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -247,11 +244,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                             // Yammer, project and asset entries need both title and description to
                             // match, case-insensitively, before they merge. A null Description on
                             // either side throws.
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
+                            if (!commonItems.Exists(x => x is YammerItem && x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
                                 commonItems.Add(litem);
                             else
                             {
-                                YammerItem existingItem = (YammerItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
+                                YammerItem existingItem = (YammerItem)commonItems.Find(i => i is YammerItem && i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                 if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -275,14 +272,13 @@ namespace Bentley.Connect.Advisor.Business.Database
                                     litem.SubType = ContentSubType.HPCarousel;
                                     litem.SettingType = settingType;
                                     // Events merge only when both title and date match, so the
-                                    // same title on another date shows as a separate item. The
-                                    // cast assumes every earlier item that matches on title is of
-                                    // the same class.
-                                    if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((LiveCoursesItem)x).Date, litem.Date)))
+                                    // same title on another date shows as a separate item. Only
+                                    // earlier items of the same class are compared.
+                                    if (!commonItems.Exists(x => x is LiveCoursesItem && x.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((LiveCoursesItem)x).Date, litem.Date)))
                                         commonItems.Add(litem);
                                     else
                                     {
-                                        LiveCoursesItem existingItem = (LiveCoursesItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((LiveCoursesItem)i).Date, litem.Date));
+                                        LiveCoursesItem existingItem = (LiveCoursesItem)commonItems.Find(i => i is LiveCoursesItem && i.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((LiveCoursesItem)i).Date, litem.Date));
                                         if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                             existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                         if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -296,11 +292,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                                 litem.Id = favorite.Id;
                                 litem.SubType = ContentSubType.HPCarousel;
                                 litem.SettingType = settingType;
-                                if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((EventItem)x).Date, litem.Date)))
+                                if (!commonItems.Exists(x => x is EventItem && x.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((EventItem)x).Date, litem.Date)))
                                     commonItems.Add(litem);
                                 else
                                 {
-                                    EventItem existingItem = (EventItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((EventItem)i).Date, litem.Date));
+                                    EventItem existingItem = (EventItem)commonItems.Find(i => i is EventItem && i.Title.ToLower() == litem.Title.ToLower() && DateTime.Equals(((EventItem)i).Date, litem.Date));
                                     if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                         existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                     if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -318,11 +314,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                             litem.SubType = ContentSubType.HPCarousel;
                             litem.SettingType = settingType;
 
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
+                            if (!commonItems.Exists(x => x is ProjectItem && x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
                                 commonItems.Add(litem);
                             else
                             {
-                                ProjectItem existingItem = (ProjectItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
+                                ProjectItem existingItem = (ProjectItem)commonItems.Find(i => i is ProjectItem && i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                 if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
@@ -339,11 +335,11 @@ namespace Bentley.Connect.Advisor.Business.Database
                             litem.SubType = ContentSubType.HPCarousel;
                             litem.SettingType = settingType;
 
-                            if (!commonItems.Exists(x => x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
+                            if (!commonItems.Exists(x => x is AssetItem && x.Title.ToLower() == litem.Title.ToLower() && x.Description.ToLower() == litem.Description.ToLower()))
                                 commonItems.Add(litem);
                             else
                             {
-                                AssetItem existingItem = (AssetItem)commonItems.Find(i => i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
+                                AssetItem existingItem = (AssetItem)commonItems.Find(i => i is AssetItem && i.Title.ToLower() == litem.Title.ToLower() && i.Description.ToLower() == litem.Description.ToLower());
                                 if (!existingItem.RecommendedBy.Contains(litem.RecommendedBy))
                                     existingItem.RecommendedBy = existingItem.RecommendedBy + ", " + litem.RecommendedBy;
                                 if (!string.IsNullOrEmpty(litem.StatusForRecommend) && litem.StatusForRecommend.ToLower().Equals("viewed"))
