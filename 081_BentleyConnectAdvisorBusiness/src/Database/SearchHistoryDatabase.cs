@@ -358,14 +358,18 @@ namespace Bentley.Connect.Advisor.Business.Database
 						var query = "SELECT " + SearchString_COLUMN + " FROM " + SearchHistory_TABLE + " WHERE (" +
 						SearchString_COLUMN + " LIKE @Criteria) ORDER BY " + SearchCount_COLUMN + " COLLATE NOCASE DESC, " + LastUpdated_COLUMN + " COLLATE NOCASE DESC LIMIT 5;";
 
-						SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection);
-						// A % or _ inside the criteria text acts as a wildcard, not as a literal
-						// character.
-						cmd.Parameters.AddWithValue("@Criteria", "%" + criteria + "%");
-						SQLiteDataReader reader = cmd.ExecuteReader();
-						while (reader.Read())
+						using (SQLiteCommand cmd = new SQLiteCommand(query, m_sqliteConnection))
 						{
-							recents.Add(reader[SearchString_COLUMN].ToString());
+							// A % or _ inside the criteria text acts as a wildcard, not as a literal
+							// character.
+							cmd.Parameters.AddWithValue("@Criteria", "%" + criteria + "%");
+							using (SQLiteDataReader reader = cmd.ExecuteReader())
+							{
+								while (reader.Read())
+								{
+									recents.Add(reader[SearchString_COLUMN].ToString());
+								}
+							}
 						}
 					}
 				}
