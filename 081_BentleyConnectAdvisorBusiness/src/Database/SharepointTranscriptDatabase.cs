@@ -397,6 +397,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                 string status = "Inprogress";
                 try
                 {
+                    lock (m_cacheLock)
                     if (m_sqliteConnection != null)
                     {
                         // An existing local row means UPDATE and a missing row means INSERT. The
@@ -572,6 +573,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                 List<SharepointUserTranscript> sharepointServiceTranscriptRecordList = new List<SharepointUserTranscript>();
                 try
                 {
+                    lock (m_cacheLock)
                     if (m_sqliteConnection != null)
                     {
                         string query =
