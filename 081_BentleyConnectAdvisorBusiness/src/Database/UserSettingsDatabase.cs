@@ -600,10 +600,10 @@ namespace Bentley.Connect.Advisor.Business.Database
                             Globals.CASessionInformation.SavedUploadJson = reader[SavedDataString_COLUMN].ToString();
                             setingsVersion = reader[SettingsVersion_COLUMN].ToString();
                             // UPPER makes the AM/PM marker uppercase before parsing. Parsing uses
-                            // the installed UI culture, not the en-US culture used for writing.
+                            // the same en-US culture used for writing.
                             if (reader[LastUpdated_COLUMN] != null && !string.IsNullOrEmpty(reader[LastUpdated_COLUMN].ToString()))
                             {
-                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), System.Globalization.CultureInfo.InstalledUICulture);
+                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), new CultureInfo("en-US"));
                             }
                             // "Y" means the user-saved JSON wins. Its embedded common data is used
                             // when present, otherwise the separate CommonSessionData column.
@@ -737,7 +737,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                             }
                             if (reader[LastUpdated_COLUMN] != null && !string.IsNullOrEmpty(reader[LastUpdated_COLUMN].ToString()))
                             {
-                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), System.Globalization.CultureInfo.InstalledUICulture);
+                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), new CultureInfo("en-US"));
                             }
                         }
                     }
@@ -814,7 +814,7 @@ namespace Bentley.Connect.Advisor.Business.Database
                             DateTime? lastUpdated = null;
                             if (reader[LastUpdated_COLUMN] != null && !string.IsNullOrEmpty(reader[LastUpdated_COLUMN].ToString()))
                             {
-                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), System.Globalization.CultureInfo.InstalledUICulture);
+                                lastUpdated = Convert.ToDateTime(reader[LastUpdated_COLUMN].ToString(), new CultureInfo("en-US"));
                             }
                             // Rows without a stored time are sent with the current UTC time.
                             UpdateCloudUserSettings(userid, sessionDataCombineObj, sessionDataUploadObj, reader[UseUserSaved_COLUMN].ToString(), sessionComData, lastUpdated != null ? lastUpdated.Value : DateTime.UtcNow, settingsVersion);
