@@ -210,7 +210,7 @@ namespace Bentley.Connect.Advisor.Business
                 Utilities.timer.Stop();
                 Logger.Info("ProcessSharepointSearch completed " + Utilities.timer.Elapsed.Seconds);
 
-                return task.Result;
+                return task.Status == TaskStatus.RanToCompletion ? task.Result : null;
             }
             catch (Exception ex)
             {
@@ -522,7 +522,7 @@ namespace Bentley.Connect.Advisor.Business
                 catch (Exception) { }
             }
 
-            return task.Result;
+            return task.Status == TaskStatus.RanToCompletion ? task.Result : null;
         }
 
         public List<CommonItem> GetSearchDataTaskAsync(string criteria, List<int> installedProductIds, string contentType, CancellationTokenSource cts)
@@ -921,6 +921,8 @@ namespace Bentley.Connect.Advisor.Business
         {
             return Task.Run(() =>
             {
+                Process PDFProc = null;
+                NamedPipeServerStream pdfSearchResultsPipeServer = null;
                 try
                 {
                     // Launch PDF Search seperate process to limit the memory space needed for objects created
@@ -957,13 +959,13 @@ namespace Bentley.Connect.Advisor.Business
                     startInfo.Arguments = booleanSearchProvider.GetPDFMappedCriteria();
                     // The helper is started before the pipe server exists, so it must keep
                     // retrying its connection until the server is created.
-                    Process PDFProc = Process.Start(startInfo);
+                    PDFProc = Process.Start(startInfo);
 
 
                     // The pipe name is fixed and allows one instance, so only one PDF search can
                     // hold it at a time. If a second search tries to create it while the first is
                     // open, the exception lands in the catch below and that search returns null.
-                    NamedPipeServerStream pdfSearchResultsPipeServer = new NamedPipeServerStream("CA_PDF_SearchResults_Pipe", PipeDirection.InOut, 1);
+                    pdfSearchResultsPipeServer = new NamedPipeServerStream("CA_PDF_SearchResults_Pipe", PipeDirection.InOut, 1);
                     StreamReader sr = new StreamReader(pdfSearchResultsPipeServer);
                     StreamWriter sw = new StreamWriter(pdfSearchResultsPipeServer);
 
@@ -1054,6 +1056,15 @@ namespace Bentley.Connect.Advisor.Business
                 {
                     Logger.Error(ex.Message);
                     return null;
+                }
+                finally
+                {
+                    // The pipe and the process handle are released on every path, so the next
+                    // PDF search can create the single-instance pipe again.
+                    if (pdfSearchResultsPipeServer != null)
+                        pdfSearchResultsPipeServer.Dispose();
+                    if (PDFProc != null)
+                        PDFProc.Dispose();
                 }
             });
         }
