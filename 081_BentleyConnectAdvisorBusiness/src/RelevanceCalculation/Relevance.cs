@@ -168,7 +168,7 @@ namespace Bentley.Connect.Advisor.Business.RelevanceCalculation
                             // being lifted to the bottom of the scale.
                             if (item.Relevance == 0)
                                 continue;
-                            item.Relevance = y1 + (item.Relevance - x0) * (y2 - y1) / (x1 - x0);
+                            item.Relevance = (x1 == x0) ? y2 : y1 + (item.Relevance - x0) * (y2 - y1) / (x1 - x0);
                         }
 
                     }
