@@ -200,7 +200,7 @@ namespace Bentley.Connect.Advisor.Business.RelevanceCalculation
 
                 TryGetValue(out relevanceDict);
 
-                if (relevanceDict.TryGetValue("Version_no", out result))
+                if (relevanceDict != null && relevanceDict.TryGetValue("Version_no", out result))
                 {
                     return result.ToString();
                 }
@@ -388,6 +388,7 @@ namespace Bentley.Connect.Advisor.Business.RelevanceCalculation
                     }
                     m_relevanceDbPath = filepath;
 
+                    CloseDb();
                     if (File.Exists(m_relevanceDbPath))
                     {
                         OpenDb();
