@@ -285,7 +285,14 @@ namespace Bentley.Connect.Advisor.Business.Services
 
             // Waits at most 30 seconds; on timeout the task keeps running in the background and
             // its result is discarded.
-            getVideosTask.Wait(30000);
+            try
+            {
+                getVideosTask.Wait(30000);
+            }
+            catch (AggregateException)
+            {
+                // Already logged inside the task; the faulted status below yields null.
+            }
             // Timeout and failure both give null, while no network gives an empty list.
             if (getVideosTask.Status == TaskStatus.RanToCompletion)
             {
