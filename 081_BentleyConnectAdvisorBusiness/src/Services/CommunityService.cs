@@ -92,7 +92,7 @@ namespace Bentley.Connect.Advisor.Business.Services
                     httpClient.Timeout = new TimeSpan(0, 0, 0, 0, (Globals.ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000));
                     // .Result blocks the calling thread, and failures arrive wrapped in
                     // AggregateException.
-                    HttpResponseMessage response = httpClient.GetAsync(url).Result;
+                    HttpResponseMessage response = httpClient.PostAsync(url, contentToSearch).Result;
                     // A non-success status returns null without logging or throwing.
                     if (response.IsSuccessStatusCode)
                     {
