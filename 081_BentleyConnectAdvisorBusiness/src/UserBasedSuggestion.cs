@@ -298,7 +298,7 @@ namespace Bentley.Connect.Advisor.Business
                         int resultCount = 0;
                         int totalResult = 1000;
 
-                        // totalResult is overwritten with the size of the last page, so the loop
+                        // totalResult is set to the number of rows read so far, so the loop
                         // really stops because of the break below when a page comes back short.
                         while (resultCount <= totalResult)
                         {
@@ -318,7 +318,7 @@ namespace Bentley.Connect.Advisor.Business
                                 tmpCourseList = new List<CommonItem>();
                             }
 
-                            totalResult = tmpCourseList.Count;
+                            totalResult = resultCount + tmpCourseList.Count;
 
                             if (tmpCourseList.Count != 0) slicedCoursesList.AddRange(tmpCourseList);
 
@@ -707,7 +707,7 @@ namespace Bentley.Connect.Advisor.Business
                 if (registeredCourses != null)
                     registeredCourses.ForEach(i => i.SubType = ContentSubType.PersonalModules);
 
-                AddToCache(registeredCourses, UIConstants.Feature_Favorite);
+                AddToCache(registeredCourses?.ToList(), UIConstants.Feature_Favorite);
             }
             catch (Exception ex)
             {
@@ -958,7 +958,7 @@ namespace Bentley.Connect.Advisor.Business
                         // The course counts as completed only when every one of its modules is
                         // completed. For example, 3 modules with 3 completed is COMPLETED, and 3
                         // modules with 2 completed stays NOTSTARTED.
-                        if (completedModulesCount == modules.Count)
+                        if (modules.Count > 0 && completedModulesCount == modules.Count)
                         {
                             var status = knowledgeMapTranscripts.Where(p => p.CourseID == userTranscript.CourseID).FirstOrDefault();
                             status.Status = Entity.Enums.CourseStatus.COMPLETED.ToString();
