@@ -65,12 +65,15 @@ namespace Bentley.Units.Core
                 // Custom strings take precedence over resources. Every miss is cached. When the
                 // resource has no entry, the key itself is stored and returned, so later reads of
                 // that key no longer reach the resource manager.
-                if (!m_customStringDictionary.TryGetValue(astringName, out localizedString))
+                lock (m_customStringDictionary)
                     {
-                    localizedString = m_resourceManager.GetString(astringName);
-                    localizedString = (null != localizedString) ? localizedString : astringName;
+                    if (!m_customStringDictionary.TryGetValue(astringName, out localizedString))
+                        {
+                        localizedString = m_resourceManager.GetString(astringName);
+                        localizedString = (null != localizedString) ? localizedString : astringName;
 
-                    m_customStringDictionary.Add(astringName, localizedString);
+                        m_customStringDictionary.Add(astringName, localizedString);
+                        }
                     }
 
                 return localizedString;
@@ -118,12 +121,14 @@ namespace Bentley.Units.Core
         internal void PutString(string astringName, string astringValue)
             {
             // Overwrites any cached or resource-derived value for the key.
-            this.m_customStringDictionary[astringName] = astringValue;
+            lock (m_customStringDictionary)
+                this.m_customStringDictionary[astringName] = astringValue;
             }
 
         internal void RemoveString(string key)
             {
-            this.m_customStringDictionary.Remove(key);
+            lock (m_customStringDictionary)
+                this.m_customStringDictionary.Remove(key);
             }
 
         #endregion
