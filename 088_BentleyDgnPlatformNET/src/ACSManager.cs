@@ -19,7 +19,7 @@ namespace Bentley.DgnPlatformNET
         {
             // The native pointer is read before entering the unsafe block, so the managed viewport
             // must stay reachable until the native call returns.
-            var vpNP = vp.GetNativeP();
+            var vpNP = vp == null ? null : vp.GetNativeP();
             unsafe
             {
                 // The native manager instance is fetched on every call rather than cached in this
@@ -52,7 +52,7 @@ namespace Bentley.DgnPlatformNET
             // Both native pointers are taken up front; the KeepAlive calls below stop either
             // managed owner from being collected before the call returns.
             var auxCoordSysNP = auxCoordSys.GetNativeP();
-            var vpNP = vp.GetNativeP();
+            var vpNP = vp == null ? null : vp.GetNativeP();
             unsafe
             {
                 int ret;
