@@ -131,9 +131,8 @@ namespace Bentley.DgnPlatformNET
         /// </returns>
         public unsafe StatusInt SaveToFile(DgnModelRef modelRef, ACSSaveOptions option)
         {
-            // With allowNull false, the helper dereferences even a null modelRef, unlike
-            // ACSManager.Save, which passes true.
-            var modelRefNP = DgnModelRef.GetNativeDgnModelRefP(modelRef, false);
+            // With allowNull true, as in ACSManager.Save, a null modelRef saves to the file.
+            var modelRefNP = DgnModelRef.GetNativeDgnModelRefP(modelRef, true);
             int ret;
 
             ret = AuxiliaryCoordinateSystemInterop.ImportMethod28(m_native, modelRefNP, (Bentley.DgnPlatform.ACSSaveOptions)option);
@@ -154,7 +153,7 @@ namespace Bentley.DgnPlatformNET
         /// </returns>
         public unsafe StatusInt DeleteFromFile(DgnModelRef modelRef)
         {
-            // Same conversion rule as SaveToFile: allowNull is false here.
+            // Unlike SaveToFile, allowNull is false here.
             var modelRefNP = DgnModelRef.GetNativeDgnModelRefP(modelRef, false);
             int ret;
 
