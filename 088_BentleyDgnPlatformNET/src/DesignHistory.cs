@@ -89,8 +89,8 @@ namespace Bentley.DgnPlatformNET
             {
             if (revisionNumber == null)
                 return false;
-            // This compares the native pointers themselves, not the revision values they point to.
-            bool result = m_native < revisionNumber.m_native;
+            // This compares the revision values the native pointers point to.
+            bool result = *m_native < *revisionNumber.m_native;
             // Keeps the other wrapper alive until the comparison is done, so its finalizer cannot
             // free the native object mid-call.
             GC.KeepAlive (revisionNumber);
@@ -105,7 +105,7 @@ namespace Bentley.DgnPlatformNET
             {
             if (revisionNumber == null)
                 return false;
-            bool result = m_native > revisionNumber.m_native;
+            bool result = *m_native > *revisionNumber.m_native;
             GC.KeepAlive (revisionNumber);
             return result;
             }

@@ -1643,6 +1643,8 @@ namespace Bentley.DgnPlatform.DgnHistory
         public static void* New () { return default; }
         public static global::Bentley.DgnPlatform.DgnHistory.RevisionNumber* RevisionNumberCopyConstruct (void* a0, global::Bentley.DgnPlatform.DgnHistory.RevisionNumber* a1) { return default; }
         public static void RevisionNumberRelease (global::Bentley.DgnPlatform.DgnHistory.RevisionNumber* a0) { }
+        public static bool operator < (RevisionNumber a0, RevisionNumber a1) { return default; }
+        public static bool operator > (RevisionNumber a0, RevisionNumber a1) { return default; }
         }
     }
 namespace Bentley.DgnPlatform
