@@ -115,6 +115,9 @@ namespace Bentley.DgnPlatformNET.DgnEC
                         {
                         return schema;
                         }
+                    // For Latest, only schemas of the requested major version are candidates.
+                    if (matchType == SchemaMatchType.Latest && schema.VersionMajor != versionMajor)
+                        continue;
                     if (null == latestSchema)
                         {
                         latestSchema = schema;
@@ -143,9 +146,10 @@ namespace Bentley.DgnPlatformNET.DgnEC
 
                 if (null != latestSchema)
                     {
-                    // A cached Latest candidate older than the requested minor is rejected, so
-                    // lookup falls through to the delivered files.
-                    if (matchType == SchemaMatchType.Latest && versionMinor > latestSchema.VersionMinor)
+                    // A cached Latest candidate older than the requested minor, or any Exact
+                    // candidate that did not match, is rejected, so lookup falls through to the
+                    // delivered files.
+                    if ((matchType == SchemaMatchType.Latest && versionMinor > latestSchema.VersionMinor) || matchType == SchemaMatchType.Exact)
                         latestSchema = null;
 
                     if (null != latestSchema)
