@@ -229,13 +229,15 @@ namespace Bentley.DgnPlatformNET.DgnEC
                     foreach (DgnRelationChangeRecord changeRecord in changeRecords)
                         {
                         // Target comes from the after state and source and relation id from the
-                        // before state; a missing side leaves those fields null rather than
-                        // failing.
-                        IECClass TargetClass = (null == changeRecord.AfterChangeRelationInfo) ? null : changeRecord.AfterChangeRelationInfo.Target;
-                        string TargetInstanceId = (null == changeRecord.AfterChangeRelationInfo) ? null : changeRecord.AfterChangeRelationInfo.TargetId;
-                        IECClass SourceClass = (null == changeRecord.BeforeChangeRelationInfo) ? null : changeRecord.BeforeChangeRelationInfo.Source;
-                        string SourceInstanceId = (null == changeRecord.BeforeChangeRelationInfo) ? null : changeRecord.BeforeChangeRelationInfo.SourceId;
-                        string relationInstanceId = (null == changeRecord.BeforeChangeRelationInfo) ? null : changeRecord.BeforeChangeRelationInfo.RelationId;
+                        // before state; when one side is missing, the other side supplies those
+                        // fields.
+                        var afterInfo = changeRecord.AfterChangeRelationInfo ?? changeRecord.BeforeChangeRelationInfo;
+                        var beforeInfo = changeRecord.BeforeChangeRelationInfo ?? changeRecord.AfterChangeRelationInfo;
+                        IECClass TargetClass = (null == afterInfo) ? null : afterInfo.Target;
+                        string TargetInstanceId = (null == afterInfo) ? null : afterInfo.TargetId;
+                        IECClass SourceClass = (null == beforeInfo) ? null : beforeInfo.Source;
+                        string SourceInstanceId = (null == beforeInfo) ? null : beforeInfo.SourceId;
+                        string relationInstanceId = (null == beforeInfo) ? null : beforeInfo.RelationId;
 
                         RelationshipChangeRecord relationChangeRec = new RelationshipChangeRecord(changeRecord.ChangeState, changeRecord.ClassOfChange, relationInstanceId, SourceInstanceId, SourceClass, TargetInstanceId, TargetClass);
                         relationshipChangeRecord.Add(relationChangeRec);
