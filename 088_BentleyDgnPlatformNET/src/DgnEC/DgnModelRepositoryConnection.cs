@@ -41,7 +41,7 @@ namespace Bentley.DgnPlatformNET.DgnEC
                 }
 
             // No point in checking our model and its attachments if it isn't in the AttachedModels collection..
-            if (ModelLoadOption.Explicit == ConnectionOptions.LoadModels)
+            if (ModelLoadOption.Explicit != ConnectionOptions.LoadModels)
                 LoadModels ();
 
             DgnFile dgnFile;
