@@ -189,9 +189,9 @@ namespace Bentley.DgnPlatformNET.DgnEC.NativeBacked
             set
             {
                 double test = value;
-                // double.ToString() without a provider uses the current culture, so 1.5 may be
-                // stored as "1,5"; the setter also runs Validate through StringValue.
-                this.StringValue = test.ToString();
+                // Formatted with invariant culture, so 1.5 is stored as "1.5" in every locale; the
+                // setter also runs Validate through StringValue.
+                this.StringValue = test.ToString(CultureInfo.InvariantCulture);
             }
         }
 
