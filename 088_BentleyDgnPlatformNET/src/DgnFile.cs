@@ -36,6 +36,7 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         internal DgnFile(DgnPlatform.DgnFile* peer)
             {
+            m_objectIsValid = true;
             m_native = peer;     
             DgnFile_AddRef(peer);
             }
