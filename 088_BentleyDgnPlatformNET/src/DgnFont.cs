@@ -26,6 +26,7 @@ public unsafe partial class BitMask : IDisposable
     internal static extern void Bmk_setCapacity (Bentley.BitMask* mask, uint capacity);
 
     [DllImport (dllName: "MstnPlatformDotNetNative", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+    [return: MarshalAs (UnmanagedType.U1)]
     internal static extern bool Bmk_getDefaultBitValue (Bentley.BitMask* mask);
 
     [DllImport (dllName: "MstnPlatformDotNetNative", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
