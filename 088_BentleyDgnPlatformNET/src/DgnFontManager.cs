@@ -74,9 +74,9 @@ public static class DgnFontManager
     /// <returns> T_DgnFontPtr of the proper font, or NULL </returns>
     public static unsafe DgnFont GetFontForCodePage(uint fontNumber, uint bigFontNumber, DgnFile dgnFile)
     {
-        // allowNull is false here, so a null dgnFile dereferences its field and throws instead of
-        // reaching the native call, even though the summary describes null as a valid input.
-        Bentley.DgnPlatform.DgnFile* dgnFilePInternal = DgnFile.GetNativeDgnFileP (dgnFile, false);
+        // A null dgnFile is passed on as a null pointer, so the native lookup runs without
+        // substitution as the summary describes.
+        Bentley.DgnPlatform.DgnFile* dgnFilePInternal = DgnFile.GetNativeDgnFileP (dgnFile, true);
 
         Bentley.DgnPlatform.DgnFont* retval = NativeMethods.DgnFontManager_GetFontForCodePage (fontNumber, bigFontNumber, dgnFilePInternal);
         // Keeps dgnFile reachable until the native lookup has finished with its pointer.
