@@ -291,8 +291,8 @@ public class DgnLinkTreeNode : System.IDisposable
     
     private unsafe void PostDispose()
         {
-        // The size passed here is 8 bytes, while the constructor allocated 16.
-        NativeMethods.delete((void*)m_tempNativeOwner, 8ul);
+        // The size passed here matches the 16 bytes the constructor allocated.
+        NativeMethods.delete((void*)m_tempNativeOwner, 16ul);
         m_tempNativeOwner = null;
         }
     
