@@ -520,6 +520,7 @@ public unsafe class LsCachePointComponent : LsCacheComponent
             // xOffset and yOffset place the symbol relative to the stroke, and radians gives its
             // rotation.
             LsCacheSymbolReference managedValue = Convert.LsCacheSymbolReferenceToManaged (NativeMethods.AppendSymbolForStroke (GetNativeLsCachePointComponentP (), native_symbol, xOffset, yOffset, radians, strokeNo), this);
+            System.GC.KeepAlive (symbol);
                 return managedValue;
             }
     } // LsCachePointComponent
