@@ -46,7 +46,7 @@ namespace Bentley.DgnPlatformNET
             get
             {
                 // The native call returns an int; nonzero means active.
-                return 0 != m_native->IsActive();
+                return null != m_native && 0 != m_native->IsActive();
             }
         }
 
@@ -66,7 +66,8 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         public void Deactivate()
         {
-            m_native->Deactivate();
+            if (null != m_native)
+                m_native->Deactivate();
         }
 
         /// <summary>
