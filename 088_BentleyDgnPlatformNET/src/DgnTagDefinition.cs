@@ -59,10 +59,10 @@ namespace Bentley.DgnPlatformNET
                 Name = copy.m_name;
                 StyleName = copy.m_styleName;
                 Prompt = copy.m_prompt;
-                // TagDataType is not copied here, so the copy keeps the default tag type.
+                m_tagType = copy.m_tagType;
                 m_id = copy.m_id;
-                // Goes through the Value setter, so a null or unsupported source value throws.
-                Value = copy.m_value;
+                // Copied directly, so a source whose value was never set copies as unset.
+                m_value = copy.m_value;
                 m_propsMask = copy.m_propsMask;
             }
         }

@@ -169,5 +169,14 @@ namespace DgnPlatformNETTests
                 Assert.Empty(DgnECManager.Manager.GetElementProperties(line, ECQueryProcessFlags.SearchAllClasses));
             }
         }
+
+        [Fact]
+        public void TagDefinitionCopyKeepsTypeAndUnsetValue()
+        {
+            DgnTagDefinition source = new DgnTagDefinition { Name = "Size", TagDataType = TagType.Double };
+            DgnTagDefinition copy = new DgnTagDefinition(source);
+            Assert.Equal(TagType.Double, copy.TagDataType);
+            Assert.Null(copy.Value);
+        }
     }
 }
