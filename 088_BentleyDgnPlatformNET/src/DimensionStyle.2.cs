@@ -1703,7 +1703,7 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// Display style override action id.
         /// </summary>
-        DisplayStyleOverride = 12,
+        DisplayStyleOverride = 7,
         /// <summary>
         /// Area hatch action id.
         /// </summary>
