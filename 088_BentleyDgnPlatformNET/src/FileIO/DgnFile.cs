@@ -139,11 +139,12 @@ namespace Bentley.DgnPlatformNET.FileIO
         unsafe public bool IsShareable { get { return WrapperMethods.IsShareable (GetDgnFileP(false)); } set { WrapperMethods.SetShareable (GetDgnFileP(false), value); } }
 
         /// <summary>
-        /// Takes a native reference for this wrapper; m_objectIsValid is left false here, so every
-        /// member that goes through GetDgnFileP throws on an object built this way.
+        /// Takes a native reference for this wrapper and marks it valid and owning that reference.
         /// </summary>
         unsafe internal DgnFile (Bentley.DgnPlatform.DgnFile* peer)
             {
+            m_objectIsValid = true;
+            m_isOwner = true;
             this.m_native = peer;
             WrapperMethods.AddRef (peer);
             }
