@@ -28,11 +28,12 @@ namespace Bentley.DgnPlatformNET.FileIO
 
 		private void CleanupManaged()
 		{
-			// The field is never cleared after Release, so calling Dispose twice releases the file
-			// twice.
+			// The field is cleared after Release, so calling Dispose twice releases the file only
+			// once.
 			DgnFile dgnFile = this.m_proctoredObject;
 			if (null != dgnFile)
 			{
+				this.m_proctoredObject = null;
 				dgnFile.Release();
 			}
 		}
