@@ -61,7 +61,9 @@ namespace Bentley.DgnPlatformNET
                 unsafe
                 {
                     Module1.hnj(m_native);
+                    m_native = null;
                 }
+                m_requiresDrop = false;
             }
         }
         private void OnDisposingUnmanaged()
