@@ -473,7 +473,10 @@ namespace Bentley.DgnPlatformNET
             {
             // Frees the native iterator with a 64-byte size, which must match the size it was
             // allocated with.
+            if (m_native == null)
+                return;
             CppRuntime.Delete ((void*)m_native, 64ul);
+            m_native = null;
             }
         //-------------------------------------------------------------------------------------------
         //@bsimethod
