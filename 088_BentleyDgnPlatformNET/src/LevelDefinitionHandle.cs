@@ -306,6 +306,8 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         protected virtual unsafe void Dispose([MarshalAs (UnmanagedType.U1)] bool disposing)
             {
+            if (null == m_native)
+                return;
             if (disposing)
                 {
                 Helpers.Free ((void*) m_native);
@@ -314,6 +316,7 @@ namespace Bentley.DgnPlatformNET
                 {
                 FinalizeNative ();
                 }
+            m_native = null;
             }
 
         public void  Dispose()
