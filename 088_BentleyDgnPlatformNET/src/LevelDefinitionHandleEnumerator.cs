@@ -78,6 +78,8 @@ namespace Bentley.DgnPlatformNET
         /// </summary>
         protected virtual unsafe void Dispose([MarshalAs (UnmanagedType.U1)] bool disposing)
             {
+            if (m_native == null)
+                return;
             if (disposing)
                 {
                 Helpers.Free ((void*) m_native);
@@ -86,6 +88,8 @@ namespace Bentley.DgnPlatformNET
                 {
                 FinalizeNative ();
                 }
+            m_native = null;
+            m_haveGoodHandle = false;
             }
 
         public void  Dispose()
