@@ -246,9 +246,9 @@ namespace Bentley.DgnPlatformNET
             int* pNewId = stackalloc int[1];
             pNewId[0] = 0;
 
-			// The native import receives null for the new id, so destinationIndex stays 0 after
-			// this call.
-			RenderStoreImportStatus result = (RenderStoreImportStatus)LxoSetupNetLib.ImportLxoSetup (LxoSetupNetLib.GetSetupManager (), sourcePNative, destPNative, sourceIndex, /* not used */ null);
+			// The native import writes the new setup's index into pNewId, which becomes
+			// destinationIndex after this call.
+			RenderStoreImportStatus result = (RenderStoreImportStatus)LxoSetupNetLib.ImportLxoSetup (LxoSetupNetLib.GetSetupManager (), sourcePNative, destPNative, sourceIndex, pNewId);
             destinationIndex = pNewId[0];
                         
 			// Both files stay reachable until the native import has used their pointers.
