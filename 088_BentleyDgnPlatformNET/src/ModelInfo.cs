@@ -544,10 +544,13 @@ namespace Bentley.DgnPlatformNET
             {
             // Explicit Dispose and the finalizer call different native release routines; the
             // finalizer path must not assume other managed objects are still alive.
+            if (null == m_native)
+                return;
             if (disposing)
                 Methods.ModelInfo_Dispose (m_native);
             else
                 Methods.ModelInfo_DisposeFinalize (m_native);
+            m_native = null;
             }
         /// <summary>
         /// Releases the managed and native resources used by this <see cref="T:Bentley.DgnPlatformNET.ModelInfo"/>.
