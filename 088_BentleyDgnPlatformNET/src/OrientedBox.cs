@@ -26,6 +26,17 @@ public partial class OrientedBox
 
     private unsafe Bentley.DgnPlatform.OrientedBox* m_native;
 
+    private unsafe Bentley.DgnPlatform.OrientedBox* m_allocated;
+
+    /// <summary>
+    /// Frees the unmanaged block allocated by the constructor.
+    /// </summary>
+    unsafe ~OrientedBox()
+        {
+        if (m_allocated != null)
+            System.Runtime.InteropServices.Marshal.FreeHGlobal ((System.IntPtr)m_allocated);
+        }
+
     /// <summary>
     /// </summary>
     /// <returns></returns>
@@ -58,10 +69,11 @@ public partial class OrientedBox
 
             // Both branches reach this line, so succeeded is true whenever no exception is thrown.
             succeeded = true;
+            m_allocated = pNative;
             }
         finally 
             {
-            // The block is freed only when Gpc_ctor throws, so a failed construction does not leak
+            // The block is freed here when Gpc_ctor throws, so a failed construction does not leak
             // it.
             if (!succeeded)  // Clean up the memory if there is an exception.
                 System.Runtime.InteropServices.Marshal.FreeHGlobal ((System.IntPtr)pNative);

@@ -63,6 +63,7 @@ public partial class PointCloudClipProperties: System.IDisposable
         // HandleStatus turns a failing native status into managed handling; unlike the edit
         // methods, no status is returned.
         StatusHandler.HandleStatus ((int)Pc_setClipBoundary (m_native, props.GetNativeP(), pClipBox));
+        GC.KeepAlive (clipBox);
         }
 
     /// <summary>
