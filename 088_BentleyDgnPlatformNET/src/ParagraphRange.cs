@@ -77,11 +77,12 @@ public class ParagraphRange : IDisposable
     
     private unsafe void Unmanaged_Dispose ()
         {
-        // Destroy runs only for a non-null pointer; m_native is not cleared afterwards, so each
-        // instance should be disposed only once.
+        // Destroy runs only for a non-null pointer; m_native is cleared afterwards, so a repeated
+        // dispose does nothing.
         Bentley.DgnPlatform.ParagraphRange* you = m_native;
         if (you != null)
         {
+            m_native = null;
             Module1.ParagraphRange_destroy (you, 1u);
         }
         }
