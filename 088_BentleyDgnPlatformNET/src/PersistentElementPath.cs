@@ -120,9 +120,8 @@ public class ElementCopyContext : IDisposable
     /// </summary>
     public unsafe ElementCopyContext (DgnModelRef dgnModelRef) 
         {
-        // Only 8 bytes are reserved for the native object, so the native type's size must not
-        // exceed this.
-        var memory = (DgnPlatform.ElementCopyContext*) Marshal.AllocHGlobal (8);
+        // The full size of the native type is reserved for the native object.
+        var memory = (DgnPlatform.ElementCopyContext*) Marshal.AllocHGlobal (sizeof (DgnPlatform.ElementCopyContext));
         DgnPlatform.ElementCopyContext* nativeP = null;
         bool constructed = false;
         // If the native constructor throws, the memory is freed here. On success, ownership passes
@@ -157,6 +156,7 @@ public class ElementCopyContext : IDisposable
         // The native destructor runs before the memory is freed, because it still needs the
         // object's storage.
         DgnPlatform.ElementCopyContext* pThis = m_native;
+        m_native = null;
         if (null != pThis)
             {
             DgnPlatform.ElementCopyContext.Destructor (pThis);
