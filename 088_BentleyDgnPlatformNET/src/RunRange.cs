@@ -97,11 +97,12 @@ public class RunRange : IDisposable
     
     private unsafe void Unmanaged_Dispose ()
         {
-        // Destroys only a non-null pointer; the field is not reset, so dispose each instance only
-        // once.
+        // Destroys only a non-null pointer; the field is reset afterwards, so a repeated dispose
+        // does nothing.
         Bentley.DgnPlatform.RunRange* you = m_native;
         if (you != null)
         {
+            m_native = null;
             Module1.RunRange_destroy (you, 1u);
         }
         }
