@@ -1022,13 +1022,13 @@ namespace Bentley.DgnPlatformNET
             get
             {
                 double ret;
-                ret = NativeMethods.VueSettings_GetToleranceOverrideMeters(m_native);
+                ret = NativeMethods.VueSettings_GetPixelStrokeTolerance(m_native);
                 GC.KeepAlive(this);
                 return ret;
             }
             set
             {
-                NativeMethods.VueSettings_SetToleranceOverrideMeters(m_native, value);
+                NativeMethods.VueSettings_SetPixelStrokeTolerance(m_native, value);
                 GC.KeepAlive(this);
             }
         }

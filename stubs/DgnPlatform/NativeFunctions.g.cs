@@ -1369,6 +1369,7 @@ public unsafe partial class DgnPlatformNativeModule
     public static uint VueSettings_GetTexelsPerRayMin (global::Bentley.DgnPlatform.VueSettings* a0) { return default; }
     public static double VueSettings_GetTextureFiltering (global::Bentley.DgnPlatform.VueSettings* a0) { return default; }
     public static double VueSettings_GetTextureQualityThreshold (global::Bentley.DgnPlatform.VueSettings* a0) { return default; }
+    public static double VueSettings_GetPixelStrokeTolerance (global::Bentley.DgnPlatform.VueSettings* a0) { return default; }
     public static double VueSettings_GetToleranceOverrideMeters (global::Bentley.DgnPlatform.VueSettings* a0) { return default; }
     public static void VueSettings_SetAlbedoScale (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
     public static void VueSettings_SetAlignmentQuality (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
@@ -1439,6 +1440,7 @@ public unsafe partial class DgnPlatformNativeModule
     public static void VueSettings_SetTexelsPerRayMin (global::Bentley.DgnPlatform.VueSettings* a0, uint a1) { }
     public static void VueSettings_SetTextureFiltering (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
     public static void VueSettings_SetTextureQualityThreshold (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
+    public static void VueSettings_SetPixelStrokeTolerance (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
     public static void VueSettings_SetToleranceOverrideMeters (global::Bentley.DgnPlatform.VueSettings* a0, double a1) { }
     public static global::Bentley.DgnPlatform.VueSettings* VueSetup_GetSettings (global::Bentley.DgnPlatform.VueSetup* a0) { return default; }
     public static global::Bentley.DgnPlatform.DgnFileLink* WordBookmarkLink_GetFileLink (global::Bentley.DgnPlatform.WordBookmarkLink* a0) { return default; }
