@@ -41,6 +41,7 @@ namespace Bentley.DgnPlatformNET.XDataTree
                 if (null != pTemp)
                     {
                     Bentley.StandardCpp.NativeChildList.Delete(pTemp);
+                    this.m_childNodes = null;
                     }
                 }
             }
