@@ -76,12 +76,15 @@ namespace msclr.interop
             }
 
         /// <summary>
-        /// The pointer is not cleared after FreeHGlobal, so freeing is safe only once.
+        /// The pointer is cleared after FreeHGlobal, so freeing more than once is harmless.
         /// </summary>
         private void FreeString()
             {
             if (_ip != IntPtr.Zero)
+                {
                 Marshal.FreeHGlobal(_ip);
+                _ip = IntPtr.Zero;
+                }
             }
 
         [HandleProcessCorruptedStateExceptions]
