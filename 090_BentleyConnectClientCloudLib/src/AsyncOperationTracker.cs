@@ -39,6 +39,16 @@ namespace Bentley.Connect.Client.CloudLib
             }
         }
 
+        internal static void Fail(Guid id, string errorData)
+        {
+            AsyncOperationInfo info;
+            if (s_operations.TryGetValue(id, out info))
+            {
+                info.ErrorData = errorData;
+                info.Status = AsyncOperationStatus.Error;
+            }
+        }
+
         /// <summary>The operation's state, or null for an id that no operation was started with.</summary>
         public static AsyncOperationInfo GetOperationInfo(Guid id)
         {

@@ -53,6 +53,34 @@ namespace Bentley.Connect.Client.CloudLib.Tests
         }
 
         [Fact]
+        public void A_refused_upload_runs_no_post_transfer_action_and_leaves_the_active_transfers()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var storage = new LocalServer(r => (403, "")))
+                using (var done = new ManualResetEventSlim())
+                {
+                    bool postTransferRan = false;
+                    var transfer = new AsyncFileTransfer(file, new Uri(storage.Url + "/account/share/drawing.dgn?sv=2018-03-28&sig=abc"), () => postTransferRan = true);
+                    IActiveFileTransferCollection active = ActiveFileTransferCollection.GetCollection();
+                    active.AddFileTransfer(transfer);
+                    transfer.FileTransferComplete += (s, e) => done.Set();
+
+                    transfer.UploadFileToBlobAsync();
+
+                    Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+                    Assert.False(postTransferRan);
+                    Assert.DoesNotContain(transfer, active.GetCurrentTransfers());
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void A_missing_file_is_refused()
         {
             Assert.Throws<FileNotFoundException>(() => new AsyncFileTransfer("/nonexistent/" + Guid.NewGuid(), new Uri("http://127.0.0.1/a/b/c"), null));

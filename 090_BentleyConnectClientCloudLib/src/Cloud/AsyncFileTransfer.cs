@@ -166,16 +166,19 @@ namespace Bentley.Connect.Client.CloudLib.Cloud
         {
 
             // Cleared before the post-transfer action and the completion event, so both see the
-            // transfer as finished. e.Error and e.Cancelled are not read, so this path runs the
-            // same way after success, failure or cancellation.
+            // transfer as finished. The post-transfer action runs only after a successful upload;
+            // the completion event fires in every case so the transfer is removed, and carries the
+            // transfer's AsyncCompletedEventArgs so a listener can tell a failed upload.
             this.Transferring = false;
 
-            if (m_postTransferAction != null)
+            if (e.Error != null || e.Cancelled)
+                s_logger.Error(String.Format("Transfer failed or was cancelled [{0}]", this.FullFilePath), e.Error);
+            else if (m_postTransferAction != null)
                 m_postTransferAction();
 
             // ActiveFileTransferCollection listens here and removes the transfer by FullFilePath.
             if (this.FileTransferComplete != null)
-                this.FileTransferComplete(this, new EventArgs());
+                this.FileTransferComplete(this, e);
 
             s_logger.DebugFormat("Transfer completed.");
         }

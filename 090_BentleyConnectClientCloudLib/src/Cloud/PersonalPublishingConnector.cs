@@ -76,7 +76,14 @@ namespace Bentley.Connect.Client.CloudLib.Cloud
                 var details = new FileDetails { LogicalFileName = fileName, Size = new FileInfo(fullPath).Length, DateModified = File.GetLastWriteTimeUtc(fullPath).ToString("o") };
                 AzureFileAccessV2 access = JsonConvert.DeserializeObject<AzureFileAccessV2>(Post("/api/v1/PublishedFiles/FileAccess", details));
                 var transfer = new AsyncFileTransfer(fullPath, new Uri(access.Uri + access.AccessSignature), null, RepositoryType.PersonalShare);
-                transfer.FileTransferComplete += (s, e) => Publish(access.BlobId, fileName, fileDescription, flags, projectGuid);
+                transfer.FileTransferComplete += (s, e) =>
+                {
+                    var result = (System.ComponentModel.AsyncCompletedEventArgs)e;
+                    if (result.Error == null && !result.Cancelled)
+                        Publish(access.BlobId, fileName, fileDescription, flags, projectGuid);
+                    else
+                        SendNotificationMessage("Publishing failed", string.Format("{0} could not be published: {1}", fileName, result.Error?.GetBaseException().Message ?? "the upload was cancelled"));
+                };
                 ActiveFileTransferCollection.GetCollection().AddFileTransfer(transfer);
                 transfer.UploadFileToBlobAsync();
             }

@@ -340,8 +340,14 @@ namespace Bentley.Connect.Client.CloudLib.Cloud
             ActiveFileTransferCollection.GetCollection().AddFileTransfer(transfer);
             transfer.FileTransferComplete += (s, e) =>
             {
-                AsyncOperationTracker.Complete(tracking, created.instanceId);
-                FileCreateComplete?.Invoke(this, new CloudStorageOperationEventArgs(created.instanceId));
+                var result = (System.ComponentModel.AsyncCompletedEventArgs)e;
+                if (result.Error != null || result.Cancelled)
+                    AsyncOperationTracker.Fail(tracking, result.Error?.Message ?? "The upload was cancelled");
+                else
+                {
+                    AsyncOperationTracker.Complete(tracking, created.instanceId);
+                    FileCreateComplete?.Invoke(this, new CloudStorageOperationEventArgs(created.instanceId));
+                }
                 done.Set();
             };
             transfer.UploadFileToBlobAsync();
