@@ -40,6 +40,17 @@ namespace Bentley.Connect.Client.CloudLib.Tests
         }
 
         [Fact]
+        public void A_coordinate_written_with_a_decimal_comma_keeps_its_value()
+        {
+            using (var server = new LocalServer(r => (200, "{\"instances\":[{\"instanceId\":\"p1\",\"properties\":{\"Name\":\"Bridge\",\"Latitude\":\"51,5\",\"Longitude\":\"-0,1278\",\"Status\":1}}]}")))
+            using (IProjectSpaceConnector connector = new ConnectedContextConnector(server.Url, () => "saml", null))
+            {
+                IWSGProjectInfo project = connector.GetProject("p1");
+                Assert.Equal((51.5, -0.1278), (project.Latitude, project.Longitude));
+            }
+        }
+
+        [Fact]
         public void A_registered_project_gets_the_services_id_and_an_unknown_one_cannot_be_removed()
         {
             using (var server = new LocalServer(r => r.Method == "POST"

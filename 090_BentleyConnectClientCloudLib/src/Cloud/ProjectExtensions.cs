@@ -38,7 +38,7 @@ namespace Bentley.Connect.Client.CloudLib.Cloud {
             if (!string.IsNullOrEmpty(proj.properties.Latitude)) {
                 //Note: use Double.TryParse to catch any exceptions and
                 //ensure that we parse this string into a double correctly
-                if (!double.TryParse(proj.properties.Latitude, out latOut)) {
+                if (!double.TryParse(proj.properties.Latitude, NumberStyles.Float, CultureInfo.CurrentCulture, out latOut)) {
                     // A first parse under the current culture failed, so retry with commas turned
                     // into points under en-US, e.g. "51,5074" becomes 51.5074.
                     var convertString = proj.properties.Latitude.Replace(",", ".");
@@ -53,7 +53,7 @@ namespace Bentley.Connect.Client.CloudLib.Cloud {
             if (!string.IsNullOrEmpty(proj.properties.Longitude)) {
                 // Note: use Double.TryParse to catch any exceptions and
                 // ensure that we parse this string into a double correctly
-                if (!double.TryParse(proj.properties.Longitude, out lonOut)) {
+                if (!double.TryParse(proj.properties.Longitude, NumberStyles.Float, CultureInfo.CurrentCulture, out lonOut)) {
                     var convertString = proj.properties.Longitude.Replace(",", ".");
                     if (!double.TryParse(convertString, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out lonOut)) {
                         s_logger.ErrorFormat("Error parsing Longitude double: {0}", proj.properties.Longitude);
