@@ -255,9 +255,8 @@ namespace Bentley.ECSchema.ECPlugin
             }
 
         /// <summary>
-        /// Each call builds a new Table2 and adds it, so a second property selection against a data
-        /// set that already holds Table2 throws DuplicateNameException, which the caller does not
-        /// catch.
+        /// Each call reuses Table2 when the data set already holds it, and otherwise builds a new
+        /// Table2 and adds it.
         /// </summary>
         private void CreateFromECProperty (RepositoryConnection connection, ref DataSet dataSet, SBContentElement sbElement, ECQuery query)
             {
@@ -275,7 +274,7 @@ namespace Bentley.ECSchema.ECPlugin
 
             IECClass            searchedClass           = schema.GetClass (className);
             IECProperty         ecProp            = (IECProperty)sbElement.Element;
-            DataTable           table               = CreateTableAndColumns (query);
+            DataTable           table               = dataSet.Tables.Contains ("Table2") ? dataSet.Tables["Table2"] : CreateTableAndColumns (query);
             DataRow             row                 = table.NewRow();
             // Process each of the columns in the table.
             foreach (DataColumn column in table.Columns)
@@ -283,7 +282,8 @@ namespace Bentley.ECSchema.ECPlugin
 
             table.Rows.Add (row);
 
-            dataSet.Tables.Add (table);
+            if (!dataSet.Tables.Contains ("Table2"))
+                dataSet.Tables.Add (table);
             }
 
         // Data from a Schema Browser Node Selection can include class file names.
