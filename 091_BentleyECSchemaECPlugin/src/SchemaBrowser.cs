@@ -79,8 +79,17 @@ namespace Bentley.ECSchema.ECPlugin
 
             switch (key.ClassName)
                 {
-                case "ECOMSchemaRoot":
+                case "ECOMSchemaBrowser":
                     return CreateRootNode();
+
+                case "ECOMSchemaRoot":
+                    NavNode schemaNode = new NavNode ("BENTLEY.SCHEMABROWSER", "ECOMSchemaRoot", key.InstanceId);
+                    schemaNode.Label = key.InstanceId;
+                    schemaNode.Description = key.InstanceId;
+                    schemaNode.CollapsedImageID = CreateImageKey ("class.gif");
+                    schemaNode.HasChildren = true;
+                    NamedValueAccessor<ParentKey, ECTypedKey>.SetIn (schemaNode, CreateRootNode ().Key);
+                    return schemaNode;
                     
                 case "EC_CLASS":
                     string schemaName, className;

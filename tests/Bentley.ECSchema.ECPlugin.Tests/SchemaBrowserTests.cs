@@ -94,6 +94,20 @@ namespace Bentley.ECSchema.ECPlugin.Tests
             }
 
         [Fact]
+        public void AClassCategory_HasItsSchemaAsParent_AndAViewWithoutContent ()
+            {
+            NavNode browserRoot = ByLabel (Children (Repository ()), "ECSchemas");
+            NavNode category = ByLabel (Children (ByLabel (Children (browserRoot), SchemaFullName)), "Domain Classes");
+
+            NavNode schema = m_navigation.GetParent (m_connection, category, null);
+            Assert.Equal (SchemaFullName, schema.Label);
+            Assert.Equal ("ECSchemas", m_navigation.GetParent (m_connection, schema, null).Label);
+
+            ECView view = ViewServiceFactory.GetService ().GetView (m_connection, new AUISelectionControlAdapter (new[] { category }), null, null, null);
+            Assert.Empty (view.ContentGroups);
+            }
+
+        [Fact]
         public void SchemaBrowserIcons_AreItsEmbeddedImages_AndAnUnknownIconHasNone ()
             {
             NavNode browserRoot = ByLabel (Children (Repository ()), "ECSchemas");
