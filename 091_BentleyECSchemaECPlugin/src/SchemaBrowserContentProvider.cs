@@ -270,7 +270,7 @@ namespace Bentley.ECSchema.ECPlugin
 				// instance id names the property.
 				ECObjects.ECObjects.ParseClassName(out schemaName, out className, ((ECKey)ecTypedKey).InstanceId);
                 //the instance id now contains the schema.class:instanceid
-				IECClass ec = schema.GetClass(schemaName);
+				IECClass ec = schema == null ? SchemaBrowserViewProvider.getDisplayECClass(schemaName) : schema.GetClass(schemaName);
                 // The node's instance id is used directly as the property name in the class
                 // indexer.
                 IECProperty ecProperty = ec[((ECKey)navNode.Key).InstanceId];
@@ -286,7 +286,7 @@ namespace Bentley.ECSchema.ECPlugin
 		private List<object> CreateElementsFromSchema(ECObjects.Schema.ECSchema schema, NavNode navNode, ECQuery query)
 		{
 			if (schema == null)
-				return null;
+				return new List<object>();
 
 			List<object> retList = new List<object>();
 
