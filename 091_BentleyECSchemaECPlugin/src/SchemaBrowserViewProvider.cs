@@ -251,7 +251,7 @@ namespace Bentley.ECSchema.ECPlugin
                         selectedProperties1.Add (ecPropery[str]);
                     }
 
-            if (showECClassPane || showBothPanes)
+            if ((showECClassPane || showBothPanes) && (null != ecClass))
                 foreach (IECProperty prop in ecClass)
                     selectedProperties.Add (prop);
 
