@@ -29,7 +29,8 @@ namespace Bentley.Licensing.LicenseTool.Views
                 return;
             }
 
-            // Passes in the row's background as it is when the row loads.
+            // Passes in the row's default background, without any binding left from a previous item.
+            e.Row.ClearValue(BackgroundProperty);
             var binding = new Binding("Access") { Converter = new AccessToColorConverter(e.Row.Background, null) };
             e.Row.SetBinding(BackgroundProperty, binding);
         }
