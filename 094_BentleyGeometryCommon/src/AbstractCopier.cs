@@ -527,7 +527,7 @@ namespace Bentley.Geometry.Common
             newObj.SetStartBearing(a2);
 
             // get start radius
-            double a3 = this.Handle(g.GetStartRadius(), ScaleMode.InverseLength, factory);
+            double a3 = this.Handle(g.GetStartRadius(), ScaleMode.Length, factory);
             newObj.SetStartRadius(a3);
 
             // get end bearing
@@ -535,7 +535,7 @@ namespace Bentley.Geometry.Common
             newObj.SetEndBearing(a4);
 
             // get end radius
-            double a5 = this.Handle(g.GetEndRadius(), ScaleMode.InverseLength, factory);
+            double a5 = this.Handle(g.GetEndRadius(), ScaleMode.Length, factory);
             newObj.SetEndRadius(a5);
 
             // get active start fraction

@@ -368,11 +368,11 @@ public abstract class AbstractCopier :
             construction.SetPlacement(vGetPlacement);
             Angle vGetStartBearing       = this.Handle( g.GetStartBearing(), ScaleMode.None, factory);
             construction.SetStartBearing(vGetStartBearing);
-            double vGetStartRadius       = this.Handle( g.GetStartRadius(), ScaleMode.InverseLength, factory);
+            double vGetStartRadius       = this.Handle( g.GetStartRadius(), ScaleMode.Length, factory);
             construction.SetStartRadius(vGetStartRadius);
             Angle vGetEndBearing         = this.Handle( g.GetEndBearing(), ScaleMode.None, factory);
             construction.SetEndBearing(vGetEndBearing);
-            double vGetEndRadius         = this.Handle( g.GetEndRadius(), ScaleMode.InverseLength, factory);
+            double vGetEndRadius         = this.Handle( g.GetEndRadius(), ScaleMode.Length, factory);
             construction.SetEndRadius(vGetEndRadius);
             // A fraction of the curve length, which stays the same under uniform scaling.
             double vGetActiveStartFraction = this.Handle( g.GetActiveStartFraction(), ScaleMode.None, factory);
