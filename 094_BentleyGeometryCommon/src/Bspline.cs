@@ -74,9 +74,9 @@ namespace Bentley.Geometry.Common
                     success = BsplineFit.TryCubicFitBessel (gaussKnots, points, m, out knots, out gaussPoints);
                 if (success)
                     {
-                    // The curve is built by the default factory, not by the factory argument; with
-                    // a factory that returns null this method fails.
-                    IBsplineCurveConstruction bs = Factory.DefaultFactory.NewBsplineCurve ();
+                    // The curve is built by the factory argument, or by the default factory when none
+                    // is given; with a factory that returns null this method fails.
+                    IBsplineCurveConstruction bs = (factory ?? Factory.DefaultFactory).NewBsplineCurve ();
                     for (int k = 0; k < knots.Length; k++)
                         bs.AddKnot (knots[k]);
                     for (int k = 0; k < gaussPoints.Length; k++)
