@@ -79,8 +79,9 @@ namespace Bentley.Geometry.Common
         override IPlacement Handle(IPlacement placement, ScaleMode dimension, AbstractFactory factory)
             {
             // The placement is rebuilt with an origin scale of 1.0 rather than returned as is, so
-            // the copy does not share the input placement object; a null placement is not checked
-            // here.
+            // the copy does not share the input placement object; a null placement stays null.
+            if (placement == null)
+                return null;
             return placement.CopyWithScaledOrigin (1.0);
             }
 
@@ -413,15 +414,15 @@ namespace Bentley.Geometry.Common
             out DTransform3d A1
             )
             {
-            // Both branches return A1 = Identity and always return true. The branches differ only
-            // in whether A0 is conjugated by the inverse.
+            // Both branches always return true. With a conjugated A0, A1 carries the frame
+            // transform to the children; otherwise A1 = Identity.
             if (TransformPolicy == TransformPolicyMode.AtLeaves && this.mFrame.bHasInverse)
                 {
                 A0 = DTransform3d.FromProductOf (ref this.mFrame.transform, ref T);
                 // Example: a frame translation by t and a node rotation R give A0 = t*R*t^-1,
                 // which is the rotation about the moved origin.
                 A0 = DTransform3d.FromProductOf (ref A0, ref this.mFrame.inverse);
-                A1 = DTransform3d.Identity;
+                A1 = this.mFrame.transform;
                 }
             else
                 {
@@ -471,8 +472,8 @@ namespace Bentley.Geometry.Common
                     // Recurse down
                     PushCopyState (parentDimension);
                     tg.SetTransform (A0);
-                    // The child geometry is then copied under A1, not the outer frame, so the
-                    // outer transform is not applied twice; A0 already carries it.
+                    // The child geometry is then copied under A1, so together with A0 the
+                    // outer transform is applied exactly once.
                     SetTransform (A1);
 
                     IGeometry c2 = Handle (g.GetGeometry (), ScaleMode.Container, factory);

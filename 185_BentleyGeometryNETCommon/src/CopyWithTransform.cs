@@ -261,12 +261,12 @@ namespace Bentley.GeometryNET.Common
             out DTransform3d A0, out DTransform3d A1)
             {
             // Conjugating, transform * T * inverse, expresses T in the transformed space. The
-            // child is then copied under identity, so the result equals transform * T applied to
+            // child is then copied under transform, so the result equals transform * T applied to
             // the original leaves.
             if (TransformPolicy == TransformPolicyMode.AtLeaves && mFrame.bHasInverse)
                 {
                 A0 = mFrame.transform * T * mFrame.inverse;
-                A1 = DTransform3d.Identity;
+                A1 = mFrame.transform;
                 }
             else
                 {
@@ -312,8 +312,8 @@ namespace Bentley.GeometryNET.Common
                     PushCopyState (parentDimension);
                     newTG.SetTransform (A0);
                     SetTransform (A1);
-                    // The child is copied as a container under A1, which is always the identity as
-                    // GetSplitTransform is written.
+                    // The child is copied as a container under A1, which carries the outer
+                    // transform when A0 is conjugated.
                     IGeometry child = Handle (g.GetGeometry (), ScaleMode.Container, factory);
                     newTG.SetGeometry (child);
                     cloned = newTG;

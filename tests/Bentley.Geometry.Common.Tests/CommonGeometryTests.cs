@@ -112,6 +112,69 @@ public class CommonGeometryTests
     }
 
     [Fact]
+    public void CopyWithTransformKeepsNestedTransformsAndScalesSpiralRadii()
+    {
+        DTransform3d transform = new DTransform3d(2, 0, 0, 10, 0, 2, 0, 20, 0, 0, 2, 30);
+        ITransformedGeometryConstruction shifted = F.NewTransformedGeometry();
+        shifted.SetTransform(new DTransform3d(1, 0, 0, 1, 0, 1, 0, 0, 0, 0, 1, 0));
+        shifted.SetGeometry(F.NewLineSegment(new DPoint3d(0, 0, 0), new DPoint3d(1, 0, 0)));
+        ITransitionSpiralConstruction spiral = F.NewTransitionSpiral();
+        spiral.SetPlacement(new PlacementZX(DPoint3d.Zero));
+        spiral.SetStartRadius(100.0);
+        spiral.SetEndRadius(250.0);
+
+        ITransformedGeometry copy = (ITransformedGeometry)new CopyWithTransform(transform).Copy(shifted);
+        ITransitionSpiral spiralCopy = (ITransitionSpiral)new CopyWithTransform(transform).Copy(spiral);
+
+        DPoint3d start, end;
+        ((ILineSegment)copy.GetGeometry()).GetLineSegment(out start, out end);
+        DTransform3d placed = copy.GetTransform();
+        start.ProductOf(ref placed, ref start);
+        end.ProductOf(ref placed, ref end);
+        AssertPoint(12, 20, 30, start);
+        AssertPoint(14, 20, 30, end);
+        Assert.Equal(200.0, spiralCopy.GetStartRadius(), 12);
+        Assert.Equal(500.0, spiralCopy.GetEndRadius(), 12);
+    }
+
+    [Fact]
+    public void LineSegmentStrokesKeepCollectorListsInStep()
+    {
+        ILineSegment segment = F.NewLineSegment(new DPoint3d(0, 0, 0), new DPoint3d(3, 4, 0));
+        StrokeListCollector withTangents = new StrokeListCollector(false, false, true, false);
+        withTangents.Enable("distance");
+        StrokeListCollector withParents = new StrokeListCollector(true, true, false, false);
+
+        Curve.Stroke(segment, null, withTangents);
+        Curve.Stroke(segment, null, withParents);
+
+        int count = withTangents.Points.Count;
+        Assert.Equal(Enumerable.Repeat(3.0, count), withTangents.Tangents.Select(t => t.x));
+        Assert.Equal(Enumerable.Range(0, count).Select(i => 5.0 * i / (count - 1)), withTangents.Distances);
+        Assert.Equal(Enumerable.Repeat(segment, count), withParents.Parents);
+    }
+
+    [Fact]
+    public void BsplineDerivativeIsWithRespectToCurveFraction()
+    {
+        // Order 2 over knots 0, 0.5, 1: the first span runs 1 unit in half the fraction, the second 2 units.
+        IBsplineCurveConstruction bspline = F.NewBsplineCurve();
+        foreach (double knot in new[] { 0.0, 0.0, 0.5, 1.0, 1.0 })
+            bspline.AddKnot(knot);
+        foreach (double x in new[] { 0.0, 1.0, 3.0 })
+            bspline.AddControlPoint(new DPoint3d(x, 0, 0));
+        bspline.SetOrder(2);
+        bspline.SetClosed(false);
+        IBsplineGetIndexedBezier server = Bspline.GetBezierServer((IBsplineCurveGetIndexedData)bspline);
+        DVector3d first, second;
+
+        AssertPoint(0.5, 0, 0, Curve.PointAtFraction(server, 0.25, out first));
+        Assert.Equal(2.0, first.x, 12);
+        AssertPoint(2.0, 0, 0, Curve.PointAtFraction(server, 0.75, out first, out second));
+        Assert.Equal(4.0, first.x, 12);
+    }
+
+    [Fact]
     public void SquarePolygonAreaAndPerimeter()
     {
         IPolygonConstruction square = F.NewPolygon();
