@@ -358,9 +358,9 @@ namespace Bentley.Geometry.Common
             // but by request, they will be subdivided if too long.
             int numEdge = StrokeOptions.StrokeCountFromEdgeLength(options, segment.Length);
 
-            // Note that this branch, taken when tangents are needed, adds points without tangents,
+            // This branch, taken when tangents are not needed, adds points without tangents,
             // while the else branch adds the constant extent vector as the tangent.
-            if (collector.NeedTangents)
+            if (!collector.NeedTangents)
                 {
                 // (The tangent is always parallel to the line -- no chord error)
                 collector.AddPoint(segment.StartPoint, 0.0);
@@ -394,6 +394,8 @@ namespace Bentley.Geometry.Common
                 // minus start) at every point. It is not normalized.
                 DVector3d tangentA = segment.Extent;
                 collector.AddPoint(segment.StartPoint, 0.0, tangentA);
+                if (needDistances)
+                    collector.AddDistance(0.0);
                 if (numEdge > 1)
                     {
                     double df = 1.0 / numEdge;
@@ -892,13 +894,13 @@ namespace Bentley.Geometry.Common
             double[] param = new double[2];
             int numIntersections = 0;
             // Intersect returning false is read as "the ellipse lies in the plane", so the whole
-            // arc is reported. On success both array slots are appended regardless of
-            // numIntersections, so a tangent or single hit still adds two entries.
+            // arc is reported. On success one entry is appended per reported intersection
+            // (numIntersections).
             if (!DEllipse3d.Intersect(ref ellipse, ref plane, param, intersectionPoints, out numIntersections))
                 intervals.Add(new Bentley.Geometry.DInterval1d(0, 1.0));
             else
                 {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < numIntersections; i++)
                     intervals.Add(new Bentley.Geometry.DInterval1d(param[i], param[i]));
                 }
             }
@@ -1309,12 +1311,12 @@ namespace Bentley.Geometry.Common
             double[] param = new double[2];
             int numIntersections = 0;
             // Same rule as the elliptic arc: a false result from Intersect means the arc lies in
-            // the plane, and otherwise two entries are always appended.
+            // the plane, and otherwise one entry is appended per reported intersection.
             if (!DEllipse3d.Intersect(ref ellipse, ref plane, param, intersectionPoints, out numIntersections))
                 intervals.Add(new Bentley.Geometry.DInterval1d(0, 1.0));
             else
                 {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < numIntersections; i++)
                     intervals.Add(new Bentley.Geometry.DInterval1d(param[i], param[i]));
                 }
             }
@@ -2136,7 +2138,7 @@ namespace Bentley.Geometry.Common
             // Turns the extension code into search limits: extending an end widens that side to -1
             // or 2 (per ClampFraction), and a bounded end stays at 0 or 1.
             fraction0 = Geometry.ClampFraction(-1.0, extend);
-            fraction1 = Geometry.ClampFraction(1.0, extend);
+            fraction1 = Geometry.ClampFraction(2.0, extend);
             }
 
         // Create DSpiral3D for spiral.
@@ -2344,15 +2346,14 @@ namespace Bentley.Geometry.Common
             DSpiral3d spiralXYZ = GetDSpiral3d(client);
             double fraction0, fraction1;
             AssignExtensionFractionLimits(extend, out fraction0, out fraction1);
-            // The search runs on the flattened spiral. The reported point comes from the flat
-            // spiral (z is lost) unless clamping moved the fraction, when it is re-evaluated on
-            // the 3D spiral.
+            // The search runs on the flattened spiral. The reported point is always evaluated on
+            // the 3D spiral at the final fraction, so it keeps its z.
             spiralXY.ClosestActiveFractionAndPoint(ref spacePoint, fraction0, fraction1, out rawFraction, out rawXYZ);
             fraction = Geometry.ClampFraction(rawFraction, extend);
             if (fraction != rawFraction)
                 xyz = spiralXYZ.PointAtActiveFraction(fraction);
             else
-                xyz = rawXYZ;
+                xyz = spiralXYZ.PointAtActiveFraction(rawFraction);
             }
         /// <summary>
         /// Return the fraction and point reached by moving a signed distance along the curve. 
@@ -2655,9 +2656,9 @@ namespace Bentley.Geometry.Common
 
             double df1 = 1.0 / (numPointA - 1);
             double df2 = 1.0 / (numPointB - 1);
-            // Every segment of A is tested against every segment of B, which is O(nA·nB). Each
-            // segment is given a plain None code for A and B here, unlike the arc case, which
-            // adjusts the code per segment.
+            // Every segment of A is tested against every segment of B, which is O(nA·nB). As in
+            // the arc case, the code for A and B is adjusted per segment, so only end segments
+            // extend.
             foreach (DPoint3d xyz1 in curveA.Points())
                 {
                 pointA1 = new DPoint3dDouble(xyz1, i * df1);
@@ -2668,7 +2669,7 @@ namespace Bentley.Geometry.Common
                         {
                         pointB1 = new DPoint3dDouble(xyz2, j * df2);
                         if (j > 0)
-                            IntersectSegmentSegmentXY(curveA, ref pointA0, ref pointA1, extendA, curveB, ref pointB0, ref pointB1, extendB, collector);
+                            IntersectSegmentSegmentXY(curveA, ref pointA0, ref pointA1, Geometry.LineStringExtensionCode(extendA, i - 1, numPointA), curveB, ref pointB0, ref pointB1, Geometry.LineStringExtensionCode(extendB, j - 1, numPointB), collector);
                         pointB0 = pointB1;
                         j++;
                         }
@@ -3018,9 +3019,9 @@ namespace Bentley.Geometry.Common
             Bezier.EvaluateAndDifferentiateInPlace(controlPoints, order, fraction1, 1);
             DPoint3d xyz;
             DPoint4d.TryNormalize(ref controlPoints[0], ref controlPoints[1], out xyz, out derivative);
-            // Scales the derivative from the local parameter to the knot span. This is not the
-            // derivative with respect to global fraction unless the knot range is 0..1.
-            double fractionScale = knot1 - knot0;
+            // Converts the derivative from the local parameter to the global fraction, scaling by
+            // the full knot range over the span width.
+            double fractionScale = (client.KnotAtFraction(1.0) - client.KnotAtFraction(0.0)) / (knot1 - knot0);
             derivative.ScaleInPlace(fractionScale);
             return xyz;
             }
@@ -3046,7 +3047,7 @@ namespace Bentley.Geometry.Common
             // second-derivative input.
             DPoint4d w = order > 2 ? controlPoints[2] : DPoint4d.Zero;      // Ugh -- in case we are really linear!!!
             DPoint4d.TryNormalize(ref controlPoints[0], ref controlPoints[1], ref w, out xyz, out derivative1, out derivative2);
-            double fractionScale = knot1 - knot0;
+            double fractionScale = (client.KnotAtFraction(1.0) - client.KnotAtFraction(0.0)) / (knot1 - knot0);
             derivative1.ScaleInPlace(fractionScale);
             derivative2.ScaleInPlace(fractionScale * fractionScale);
             return xyz;
