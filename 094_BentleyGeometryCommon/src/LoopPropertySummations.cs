@@ -43,6 +43,7 @@ namespace Bentley.Geometry.Common
             // is removed next, so the perimeter does not count the chord.
             AccumulateUnderSegment(ref arcStartPoint, ref arcEndPoint);
             mPerimeter -= arcStartPoint.DistanceXY(ref arcEndPoint);
+            mPerimeter += arc.ArcLength();
             }
 
         // Accumulate signed area and perimeter for a closed loop part that is a single line segment.
