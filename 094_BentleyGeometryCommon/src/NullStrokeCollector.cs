@@ -328,11 +328,13 @@ namespace Bentley.Geometry.Common
         public
         void AddPoint(DPoint3d xyz, double fraction)
             {
-            // This overload does not record the parent, so when mixed with the tangent overloads
-            // the Parents list can fall out of step with Points.
+            // This overload does not record a tangent, so when mixed with the tangent overloads
+            // the tangent lists can fall out of step with Points.
             mPoints.Add (xyz);
             if (mFractions != null)
                 mFractions.Add (fraction);
+            if (mParents != null)
+                mParents.Add (mCurrentParent);
             }
         /// <summary>
         /// Save one point fraction tangent
