@@ -111,7 +111,7 @@ namespace SetupPagesLib
                 flag.Stop();
 
 
-            if (CancelPage.Visibility == Visibility.Visible)
+            if ((Visibility)CancelPage.Dispatcher.Invoke(new Func<Visibility>(() => CancelPage.Visibility)) == Visibility.Visible)
             {
                 flag.Start();
                 WixInstallBA.WixInstallBA.SetupModel.Engine.Log(LogLevel.Standard, "WaitCancelStarted");
