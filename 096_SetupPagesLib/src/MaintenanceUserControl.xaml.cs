@@ -29,22 +29,22 @@ namespace SetupPagesLib
         {
             this.InitializeComponent();
 
-            // Registration happens in the instance constructor, so each new instance replaces the
-            // static fields; the callbacks always read through whichever property was registered
-            // last.
-            s_maitenanceUserControlProperty = DependencyProperty.Register(
+            // Registration happens in the instance constructor, but only the first instance
+            // registers; later instances reuse the static fields, so the callbacks always read
+            // through the single registered property.
+            s_maitenanceUserControlProperty = s_maitenanceUserControlProperty ?? DependencyProperty.Register(
                 "InstallState",
                 typeof(InstallState),
                 typeof(MaintenanceUserControl),
                 new PropertyMetadata(InstallState.Initializing, IsMaintenanceModeOccurredCallback));
 
-            s_maintenanceUserControlPlannedActionProperty = DependencyProperty.Register(
+            s_maintenanceUserControlPlannedActionProperty = s_maintenanceUserControlPlannedActionProperty ?? DependencyProperty.Register(
                 "PlannedAction",
                 typeof(LaunchAction),
                 typeof(MaintenanceUserControl),
                 new PropertyMetadata(LaunchAction.Unknown, IsPlannedActionChangeOccurredCallBack));
 
-            s_maintenanceUserControlActionModifiedProperty = DependencyProperty.Register(
+            s_maintenanceUserControlActionModifiedProperty = s_maintenanceUserControlActionModifiedProperty ?? DependencyProperty.Register(
                     "MaintenanceModeAction",
                     typeof(string),
                     typeof(MaintenanceUserControl),
