@@ -63,12 +63,13 @@ namespace SetupPagesLib {
 
 		/// <summary>
 		/// Returns false with err set for paths that cannot be used as a local cache. A path
-		/// containing '%' returns false but leaves err unchanged.
+		/// containing '%' returns false with the invalid cache path message.
 		/// </summary>
 		public bool DetectIfPathIsValid(string path, ref string err) {
 			try {
 				//The path contains environment variable
 				if (path.Contains('%')) {
+					err = Properties.Resources.ErrorText_InvalidPackageCache;
 					return false;
 				}
 				try {
