@@ -7,6 +7,7 @@ namespace SetupPagesLib
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;
+    using System.Windows.Threading;
     using WixInstallBA;
     // The resolver of download sources under the name the pages give it.
     using ResolveExternalPayload = WixInstallBA.ResolveSource_PreReqService;
@@ -116,6 +117,7 @@ namespace SetupPagesLib
                     break;
                 }
 
+                Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
                 Thread.Sleep(1);
             }
 
