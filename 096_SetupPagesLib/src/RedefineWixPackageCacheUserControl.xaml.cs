@@ -186,12 +186,12 @@ namespace SetupPagesLib {
 							case Error.HkcuFailed:
 								ErrorMsg.Text = Properties.Resources.ErrorText_FaileToRegister;
 								WixInstallBA.WixInstallBA.SetupModel.Engine.Log(LogLevel.Error, Properties.Resources.ErrorText_FaileToRegister);
-								break;
+								return;
 
 							case Error.DeletedBothReg:
 								ErrorMsg.Text = Properties.Resources.ErrorText_FaileToRegister;
 								WixInstallBA.WixInstallBA.SetupModel.Engine.Log(LogLevel.Error, "Failed to create registry so deleting the both registeries");
-								break;
+								return;
 
 							// Both "already available" codes still store the location in the
 							// bundle variable. Only the HKLM case also shows a message to the
