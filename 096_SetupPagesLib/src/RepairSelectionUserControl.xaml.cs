@@ -27,13 +27,16 @@ namespace SetupPagesLib
         private void RepairSelectionPage_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // The back button is hidden only when the page becomes visible with no back page in
-            // the sequence; in every other case, including hiding, cancel is hidden instead.
+            // the sequence; in every other case, including hiding, cancel is hidden instead. Each
+            // branch shows the other button, so a re-shown page always has one of them.
             if (!WixInstallBA.SetupView.IsUISequenceContainsBackPage && (bool)e.NewValue)
             {
                 this.RepairPageBackButton.Visibility = Visibility.Hidden;
+                this.RepairPageCancelButton.Visibility = Visibility.Visible;
             }
             else
             {
+                this.RepairPageBackButton.Visibility = Visibility.Visible;
                 this.RepairPageCancelButton.Visibility = Visibility.Hidden;
             }
         }
