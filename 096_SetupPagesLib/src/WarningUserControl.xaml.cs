@@ -174,7 +174,8 @@ namespace SetupPagesLib
 
             // Reads Visibility, not IsVisible, and waits with no timeout; progress resumes only
             // when the page is hidden and the gate is set.
-            if (WarningPage.Visibility == Visibility.Visible)
+            bool isWarningVisible = (bool)WarningPage.Dispatcher.Invoke(new Func<bool>(() => WarningPage.Visibility == Visibility.Visible));
+            if (isWarningVisible)
             {
                 stopWatch.Start();
                 WixInstallBA.WixInstallBA.SetupModel.Engine.Log(LogLevel.Standard, "WaitWarningStarted");
