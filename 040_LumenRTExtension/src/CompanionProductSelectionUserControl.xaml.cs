@@ -375,7 +375,7 @@ namespace LumenRTExtension
                                 {
                                     if (wixPackageProp.Compressed.Contains("no"))
                                     {
-                                        companionFeature.IsCompanionProductSelecatable = true;
+                                        companionFeature.IsCompanionFeatureSelecatable = true;
                                     }
                                     else if (File.Exists(WixInstallBA.WixInstallBA.SetupModel.SafeStringVariable("WixBundleOriginalSource")))
                                     {

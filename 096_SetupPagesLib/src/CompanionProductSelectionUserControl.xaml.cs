@@ -288,7 +288,7 @@ namespace SetupPagesLib
                                     // every entry with a matching id is applied in turn.
                                     if (wixPackageProperties.Compressed.Contains("no"))
                                     {
-                                        featVM.IsCompanionProductSelecatable = true;
+                                        featVM.IsCompanionFeatureSelecatable = true;
                                     }
                                     else if (File.Exists(SetupModel.SafeStringVariable(@"WixBundleOriginalSource")))
                                     {
