@@ -231,7 +231,10 @@ namespace Bentley.FsrECPlugin
             if (FSPersistenceProvider.SupportsObjectType(connection, key))
             {
                 string folderMoniker = GetMonikerFromFsrKey(connection, key);
-                navNode = GetNodeByMoniker(connection, folderMoniker, extendedParameters);
+                if (null != folderMoniker)
+                {
+                    navNode = GetNodeByMoniker(connection, folderMoniker, extendedParameters);
+                }
             }
             else
             {
