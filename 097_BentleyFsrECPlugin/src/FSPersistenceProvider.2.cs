@@ -514,13 +514,16 @@ namespace Bentley.FsrECPlugin
             {
                 //it may be in the cache already
                 IECInstance cachedInstance = cache.Get(fileBackedInstance.ClassDefinition, fileBackedInstance.InstanceId);
-                FileBackedDescriptor cachedDescriptor = NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.GetFrom(cachedInstance.ExtendedData);
-
-                CheckAndUpdateFileDescriptorRelativePath(connection, cachedInstance, cachedDescriptor, useConnectionWorkingDirectoryIfNotRooted);
-
-                if (File.Exists(cachedDescriptor.RelativePath))
+                if (null != cachedInstance)
                 {
-                    descriptor.RelativePath = cachedDescriptor.RelativePath;
+                    FileBackedDescriptor cachedDescriptor = NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.GetFrom(cachedInstance.ExtendedData);
+
+                    CheckAndUpdateFileDescriptorRelativePath(connection, cachedInstance, cachedDescriptor, useConnectionWorkingDirectoryIfNotRooted);
+
+                    if (File.Exists(cachedDescriptor.RelativePath))
+                    {
+                        descriptor.RelativePath = cachedDescriptor.RelativePath;
+                    }
                 }
             }
 
