@@ -581,18 +581,22 @@ namespace Bentley.FsrECPlugin
 							// agree. A same-named class from another schema does not match.
 							if (forClass.Name == key.ClassName && forClass.Schema.Name == key.SchemaName)
 							{
-								instances.Add(cache.Get(forClass, key.InstanceId, true, pathCache));
+								instance = cache.Get(forClass, key.InstanceId, true, pathCache);
+								if (null != instance)
+									instances.Add(instance);
 							}
 							else if (isPolymorphic)
 							{
-								foreach (IECClass derivedClass in cache.GetDerivedClasses(forClass))
+								foreach (IECClass derivedClass in cache.GetDerivedClasses(forClass) ?? new List<IECClass>())
 								{
 									if (useMaxResults && instances.Count >= maxCount)
 										break;
 
 									if (derivedClass.Name == key.ClassName && derivedClass.Schema.Name == key.SchemaName)
 									{
-										instances.Add(cache.Get(derivedClass, key.InstanceId, true, pathCache));
+										instance = cache.Get(derivedClass, key.InstanceId, true, pathCache);
+										if (null != instance)
+											instances.Add(instance);
 									}
 								}
 							}
@@ -637,7 +641,7 @@ namespace Bentley.FsrECPlugin
 							}
 							else if (isPolymorphic)
 							{
-								foreach (IECClass derivedClass in cache.GetDerivedClasses(forClass))
+								foreach (IECClass derivedClass in cache.GetDerivedClasses(forClass) ?? new List<IECClass>())
 								{
 									if (useMaxResults && instances.Count >= maxCount)
 										break;
@@ -646,7 +650,9 @@ namespace Bentley.FsrECPlugin
 									{
 										// The instance is fetched through the metadata key, and
 										// the derived class serves only as the match test.
-										instances.Add(cache.GetInstance(metaDataFileKey, true, pathCache));
+										instance = cache.GetInstance(metaDataFileKey, true, pathCache);
+										if (null != instance)
+											instances.Add(instance);
 									}
 								}
 							}
