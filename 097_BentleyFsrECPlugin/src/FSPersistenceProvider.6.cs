@@ -117,8 +117,8 @@ namespace Bentley.FsrECPlugin
             foreach (String fullName in schemaFullNamesMarkedForDeletion)
                 {
                 // Deletion runs last so that every map can still read any source schema during
-                // transformation. A schema listed twice would make the second Directory.Delete
-                // throw.
+                // transformation. A schema listed twice finds nothing left to delete the second
+                // time.
                 DeleteSchemaAndInstances (path, fullName, true);
                 }
             }
@@ -303,8 +303,8 @@ namespace Bentley.FsrECPlugin
             {
             // delete the schema file and the instances if they were declared in the xml archive
             String schemaPath = Path.Combine(path, schemaFullName + ".ecschema.xml");
-            // File.Delete does not throw when the file is absent, but Directory.Delete throws
-            // DirectoryNotFoundException when the instance folder does not exist.
+            // File.Delete does not throw when the file is absent; an absent instance folder is
+            // skipped.
             File.Delete(schemaPath);
             if (deleteInstances)
                 {
@@ -312,7 +312,8 @@ namespace Bentley.FsrECPlugin
                 // The instance folder shares the schema's full name, without the ".ecschema.xml"
                 // suffix, beside the schema file. For example, "Pipes.01.00" maps to
                 // "Pipes.01.00.ecschema.xml" and folder "Pipes.01.00".
-                Directory.Delete(instancePath, /* recursive delete */ true);
+                if (Directory.Exists(instancePath))
+                    Directory.Delete(instancePath, /* recursive delete */ true);
                 }
             }
 
