@@ -624,12 +624,12 @@ namespace Bentley.FsrECPlugin
                     targetInstance = fromInstance;
                     }
                 string actualLocation = null;
-                if (NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn(targetInstance.ExtendedData))
+                if (targetInstance != null && NamedValueAccessor<FileBackedDescriptor, FileBackedDescriptor>.IsContainedIn(targetInstance.ExtendedData))
                     {
                     FileResourceManager fileResourceManager = new FileResourceManager(connection);
                     actualLocation = fileResourceManager.GetFileLocation(targetInstance);
                     }
-                else if (NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn(targetInstance.ExtendedData))
+                else if (targetInstance != null && NamedValueAccessor<FolderBackedDescriptor, FolderBackedDescriptor>.IsContainedIn(targetInstance.ExtendedData))
                     {
                     FolderResourceManager folderResourceManager = new FolderResourceManager(connection);
                     actualLocation = folderResourceManager.GetFolderLocation(targetInstance);
