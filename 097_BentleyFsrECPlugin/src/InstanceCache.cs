@@ -242,8 +242,7 @@ namespace Bentley.FsrECPlugin
                 descriptor.loadTime = File.GetLastWriteTime (filePath);
 
                 // The descriptor is put in the cache before the file is read. If parsing throws,
-                // the cached descriptor stays with whatever instances were added before the
-                // failure.
+                // the descriptor is taken out of the cache again.
                 m_cache[qualifiedClassName] = descriptor;
 
                 object schemaContext = PersistenceServiceFactory.GetService().GetSchemaContext (m_connection);
@@ -359,6 +358,7 @@ namespace Bentley.FsrECPlugin
                     // On a parse failure the stream is dropped and closed, then the exception is
                     // rethrown to the caller.
                     descriptor.writeStream = null;
+                    m_cache.Remove (qualifiedClassName);
                     fs.Close ();
                     fs.Dispose ();
                     throw;

@@ -188,6 +188,36 @@ namespace Bentley.FsrECPlugin.Tests
             }
 
         [Fact]
+        public void AWidgetFileThatCannotBeRead_IsNotOverwrittenByALaterInsert ()
+            {
+            RepositoryConnection connection = CreateAndOpen ();
+            Insert (connection, 10, 20, 30);
+            // The second widget's stored body is damaged; the first and third stay readable.
+            string file = Path.Combine (m_root, "FSR", SchemaFullName, "Widget.xml");
+            string[] parts = File.ReadAllText (file).Split (new[] { "</ECInstanceGraph>" }, StringSplitOptions.None);
+            parts[1] = parts[1].Substring (0, parts[1].LastIndexOf ('>') + 1) + "AAAA";
+            string damaged = string.Join ("</ECInstanceGraph>", parts);
+            File.WriteAllText (file, damaged);
+
+            connection = Connections.Open (NewSession (), PluginId, m_root, null, null);
+            Assert.ThrowsAny<Exception> (() => Query (connection, WidgetQuery (connection, RelationalOperator.GT, "Size", 0)));
+            Assert.ThrowsAny<Exception> (() => Insert (connection, 40));
+            Assert.Equal (damaged, File.ReadAllText (file));
+            }
+
+        [Fact]
+        public void AQueryByPermanentMonikers_GivesOnlyTheStoredWidgetsItNames ()
+            {
+            RepositoryConnection connection = CreateAndOpen ();
+            Insert (connection, 10, 20);
+            ECQuery query = new ECQuery (new SearchClass (Widget (connection), true));
+            query.SelectClause.SelectAllProperties = true;
+            // Permanent monikers of a stored widget, of a widget never stored and of an instance of another class.
+            query.WhereClause.Add (new MonikerExpression (new[] { "FsrTest|Widget|w10", "FsrTest|Widget|w99", "Other|Gadget|g1" }.Select (m => "fsr:" + m_root + "|" + m).ToArray ()));
+            Assert.Equal (new[] { "w10" }, Query (connection, query).Select (w => w.InstanceId));
+            }
+
+        [Fact]
         public void FoldersThatAreNoRepository_AreRefused ()
             {
             string missing = Path.Combine (m_root, "missing");
