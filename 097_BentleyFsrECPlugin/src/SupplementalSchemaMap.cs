@@ -110,9 +110,8 @@ namespace Bentley.FsrECPlugin
                     {
                     HandlingPolicy.Apply(ex);
                     // The caller gets a ProgrammerException wrapping the deserialization failure;
-                    // if the policy does not throw, execution falls through and the map starts
-                    // empty.
-                    ThrowingPolicy.Apply(new ProgrammerException("Unable To Deserialize the mapping between primary and supplemental schemas.", ex));
+                    // execution does not continue with an empty map.
+                    throw ThrowingPolicy.Apply(new ProgrammerException("Unable To Deserialize the mapping between primary and supplemental schemas.", ex));
                     }
                 }
             
