@@ -57,7 +57,7 @@ namespace Bentley.Select.Shareable
         /// <param name="IsStreamToBeClosed">True, if output stream is to be closed after writing is done</param>
         public static void CopyStringToStream(string input, Stream output, bool IsStreamToBeClosed)
         {
-            using (StreamWriter streamWriter = new StreamWriter(output))
+            using (StreamWriter streamWriter = new StreamWriter(output, new UTF8Encoding(false), 1024, true))
             {
                 streamWriter.Write(input);
                 streamWriter.Flush();
