@@ -16,7 +16,7 @@ public class RegistryHelper
                     if (i != 0) System.Console.Write(",");
                 }
 
-                regvalue = strValues[0];
+                regvalue = string.Join(",", strValues);
                 break;
 
             case RegistryValueKind.Binary: // REG_BINARY
@@ -28,7 +28,7 @@ public class RegistryHelper
                 break;
 
             default:
-                regvalue = rk.GetValue(value) as string;
+                regvalue = Convert.ToString(rk.GetValue(value));
                 break;
         }
 
