@@ -123,10 +123,10 @@ namespace Bentley.DesignSync
 
             foreach (Bentley.ECObjects.Instance.IECInstance sourceInstance in m_sourceResults)
             {
-                // Dictionary.Add throws on a duplicate key, so every instance in the source
-                // results must have a distinct sync id; the same holds for the target results
-                // below.
-                sourceMap.Add(m_compareCache.GetSyncID(sourceInstance), sourceInstance);
+                // Source results may repeat a sync id, so the source map keeps one entry per id.
+                // Dictionary.Add throws on a duplicate key, so every instance in the target
+                // results below must have a distinct sync id.
+                sourceMap[m_compareCache.GetSyncID(sourceInstance)] = sourceInstance;
             }
             foreach (Bentley.ECObjects.Instance.IECInstance targetInstance in m_targetResults)
             {
