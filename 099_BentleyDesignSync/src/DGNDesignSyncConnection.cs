@@ -487,7 +487,7 @@ namespace Bentley.DesignSync
                     }
 
                     // Execute the graphics inserts/updates/deletes first.
-                    CommitChangeSet(changeSet, commitMessage, writeModifiers, preCommitSequence, postCommitSequence, batchExecutionController, extendedParameters);
+                    CommitChangeSet(transformedChangeSet, commitMessage, writeModifiers, preCommitSequence, postCommitSequence, batchExecutionController, extendedParameters);
 
                     // Now that we have executed the graphics changes execute any extendedData updates via ECDUpdate instances
                     using (ChangeSet setExtendedDataChangeSet = ProcessExtendedDataUpdateDirectives(transformedChangeSet))
