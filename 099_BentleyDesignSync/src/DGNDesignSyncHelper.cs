@@ -87,8 +87,7 @@ namespace Bentley.DesignSync
             {
                 RepositoryConnection connection = null;
                 // When the password open fails, the connection stays null and null is returned.
-                // The file owner is not stored in that case, so CloseConnection will never dispose
-                // it.
+                // The file owner is not stored in that case, so it is disposed here.
                 if (DgnAPiHelper.OpenConnection(fileOwner.DgnFile, location, password))
                 {
                     StatusInt statusInt;
@@ -103,6 +102,10 @@ namespace Bentley.DesignSync
                     // Dictionary.Add throws on a duplicate connection ID. The catch below turns
                     // that into a null return, and the owner is not tracked.
                     s_connectionDgnFileOwnerMap.Add(connection.ConnectionID, fileOwner);
+                }
+                else
+                {
+                    fileOwner.Dispose();
                 }
                 return connection;
             }
