@@ -963,6 +963,11 @@ namespace Bentley.DesignSync
                 return false;
             }
 
+            if (this.GetTransactionLogInstance(revision) == null)
+            {
+                return false;
+            }
+
             // Calculate the revision to be used to store inverted logs
             RevisionNumberInfo nextPossibleRevision = GetNextPossibleRevisionNumber(false);
             string targetRevision = revertToRevision;
