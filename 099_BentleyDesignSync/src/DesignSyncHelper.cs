@@ -867,7 +867,8 @@ namespace Bentley.DesignSync
                     continue;
 
                 IECSchema schema = ECObjects.ECObjects.LocateSchema(schemaName, SchemaMatchType.Exact, null, schemaContext);
-                TryImport(schema, targetConnection);
+                if (schema != null)
+                    TryImport(schema, targetConnection);
                 }
             }
         }
