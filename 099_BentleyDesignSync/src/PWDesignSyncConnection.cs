@@ -80,8 +80,8 @@ namespace Bentley.DesignSync
             {
                 throw new Bentley.ECSystem.Repository.LocationNotFoundException("Repository could not be accessed");
             }
-            // The transformed set is only used to decide what to dispose later. The items are
-            // partitioned from the original changeSet.
+            // The items are partitioned from the transformed set. A set created by the transform
+            // handler is disposed later.
             ECP.ChangeSet transformedChangeSet = changeSet;
             if (null != transformHandler)
             {
@@ -94,11 +94,6 @@ namespace Bentley.DesignSync
             // 01.00. The result is not used further here.
             string schemaName = "IntegratedStructuralModel";
             var designSyncSchema = Bentley.ECObjects.ECObjects.LocateSchema(schemaName + ".01.00", Bentley.ECObjects.Schema.SchemaMatchType.LatestWriteCompatible, null, schemaContext);
-
-            UpdateRepositoryChangeSetCommittedEventArgs eventArgs = new UpdateRepositoryChangeSetCommittedEventArgs();
-            // Subscribers are notified before any data has been written, so the event does not
-            // mean the write succeeded.
-            OnUpdateRepositoryChangeSetCommitted(eventArgs);
 
             if (HostManager.CreateTransactionLogEntries)
             {
@@ -116,9 +111,9 @@ namespace Bentley.DesignSync
                 IList<ECO.IECInstance> deleteInstances = new List<ECO.IECInstance>();
                 // Elements in any state other than Inserted, Modified or Deleted are silently
                 // ignored.
-                foreach (ECO.IECInstance instance in changeSet)
+                foreach (ECO.IECInstance instance in transformedChangeSet)
                 {
-                    ECP.ChangeSetElementState state = changeSet.GetState(instance);
+                    ECP.ChangeSetElementState state = transformedChangeSet.GetState(instance);
                     switch (state)
                     {
                         case ECP.ChangeSetElementState.New:
@@ -146,6 +141,10 @@ namespace Bentley.DesignSync
                 {
                     DeleteItems(deleteInstances);
                 }
+
+                // Subscribers are notified only after all data has been written.
+                UpdateRepositoryChangeSetCommittedEventArgs eventArgs = new UpdateRepositoryChangeSetCommittedEventArgs();
+                OnUpdateRepositoryChangeSetCommitted(eventArgs);
             }
             catch
             {
