@@ -82,6 +82,7 @@ namespace Bentley.DesignSync
             // A fresh tracker per call means instances transformed in an earlier call are
             // transformed again rather than reused.
             m_InstanceTracker = new TransformedInstanceTracker();
+            m_NullTransforms = new System.Runtime.Serialization.ObjectIDGenerator();
 
             foreach (IECInstance sourceInstance in sourceList)
             {
@@ -123,6 +124,7 @@ namespace Bentley.DesignSync
             }
 
             m_InstanceTracker = new TransformedInstanceTracker();
+            m_NullTransforms = new System.Runtime.Serialization.ObjectIDGenerator();
             ChangeSet targetChangeSet = new ChangeSet(false);
             // The first pass transforms everything, including related instances, before any state
             // is copied, so the second pass can look up every target.
@@ -224,6 +226,12 @@ namespace Bentley.DesignSync
             {
                 return m_InstanceTracker.GetTransformedInstance(sourceInstance);
             }
+
+            bool firstNull;
+            if (m_NullTransforms.HasId(sourceInstance, out firstNull) != 0)
+            {
+                return null;
+            }
             
             IECInstance targetInstance = null;
             IECRelationshipInstance sourceRelationshipInstance = sourceInstance as IECRelationshipInstance;
@@ -245,6 +253,10 @@ namespace Bentley.DesignSync
                 {
                     targetTarget = TransformECInstance(sourceTarget);
                 }
+                if (m_InstanceTracker.IsTransformed(sourceInstance))
+                {
+                    return m_InstanceTracker.GetTransformedInstance(sourceInstance);
+                }
                 targetInstance = m_TransformHandler.GetTransformedRelationshipInstance(sourceRelationshipInstance, targetSource, targetTarget);
             }
             else
@@ -252,11 +264,15 @@ namespace Bentley.DesignSync
                 targetInstance = m_TransformHandler.GetTransformedInstance(sourceInstance);
             }
 
-            // Only successful transforms are recorded, so a null result is tried again every time
-            // the same source is reached.
+            // Successful transforms are recorded in the tracker; a null result is remembered
+            // separately so the same source is not tried again.
             if (targetInstance != null)
             {
                 m_InstanceTracker.MarkTransformed(sourceInstance, targetInstance);
+            }
+            else
+            {
+                m_NullTransforms.GetId(sourceInstance, out firstNull);
             }
 
             // Child relationships are transformed even when this instance's target is null, so
@@ -278,6 +294,7 @@ namespace Bentley.DesignSync
         #region Member Variables
         private ITransformHandler m_TransformHandler;
         private TransformedInstanceTracker m_InstanceTracker;
+        private System.Runtime.Serialization.ObjectIDGenerator m_NullTransforms;
         /// <summary>
         /// Unlike the tracker's logger this is per instance and uses the short name
         /// "TransformManager".

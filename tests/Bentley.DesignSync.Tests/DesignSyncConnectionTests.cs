@@ -134,6 +134,68 @@ namespace Bentley.DesignSync.Tests
         }
 
         [Fact]
+        public void UndoingToARevisionTheLogDoesNotHoldIsRefusedAndKeepsTheHistory()
+        {
+            DesignSyncConnection ds = TwoVersions();
+
+            Assert.False(ds.RevertToRevisionNumber("1.0"));
+            Assert.Equal(new[] { "1.1", "1.2", "1.3" }, ds.GetAllTransactionLogInstances().Select(l => l["RevisionNumber"].StringValue).OrderBy(r => r).ToArray());
+            Assert.Equal(new[] { "a", "b", "c", "e" }, Flows(ds).Keys.OrderBy(k => k).ToArray());
+        }
+
+        /// <summary>Copies each instance into the same class; refuses tanks when asked, and a relationship that lost an end.</summary>
+        class CopyHandler : ITransformHandler
+        {
+            readonly bool refuseTanks;
+            public CopyHandler(bool refuseTanks) { this.refuseTanks = refuseTanks; }
+            public IECInstance GetTransformedInstance(IECInstance source)
+            {
+                if (refuseTanks && source.ClassDefinition.Name == "Tank")
+                    return null;
+                IECInstance copy = source.ClassDefinition.CreateInstance();
+                copy.InstanceId = source.InstanceId;
+                return copy;
+            }
+            public IECRelationshipInstance GetTransformedRelationshipInstance(IECRelationshipInstance source, IECInstance from, IECInstance to)
+            {
+                if (from == null || to == null)
+                    return null;
+                IECRelationshipInstance copy = (IECRelationshipInstance)source.ClassDefinition.CreateInstance();
+                copy.Source = from;
+                copy.Target = to;
+                return copy;
+            }
+        }
+
+        [Fact]
+        public void AChangeSetOfRelatedInstancesIsTransformed()
+        {
+            var plant = new Bentley.ECObjects.Schema.ECSchema("Plant", 1, 0, "p");
+            ECClass pump = new ECClass("Pump"), tank = new ECClass("Tank");
+            ECRelationshipClass feeds = new ECRelationshipClass("PumpFeedsTank");
+            feeds.Source.AddClass(pump);
+            feeds.Target.AddClass(tank);
+            foreach (IECClass ecClass in new IECClass[] { pump, tank, feeds })
+                plant.AddClass(ecClass);
+            IECInstance a = pump.CreateInstance(), t = tank.CreateInstance();
+            a.InstanceId = "a";
+            t.InstanceId = "t";
+            IECRelationshipInstance aFeedsT = (IECRelationshipInstance)feeds.CreateInstance();
+            aFeedsT.Source = a;
+            aFeedsT.Target = t;
+            a.GetRelationshipInstances().Add(aFeedsT);
+            t.GetRelationshipInstances().Add(aFeedsT);
+            var changes = new ChangeSet();
+            changes.Add(new[] { a, t }, ChangeSetElementState.New);
+
+            using (ChangeSet copied = DesignSyncHelper.TransformChangeSet(changes, new CopyHandler(false)))
+                Assert.Equal(new[] { "Pump", "Tank", "PumpFeedsTank" }, copied.Cast<IECInstance>().Select(i => i.ClassDefinition.Name));
+            // A handler that refuses tanks leaves out the tank and the relationship to it.
+            using (ChangeSet copied = DesignSyncHelper.TransformChangeSet(changes, new CopyHandler(true)))
+                Assert.Equal(new[] { "Pump" }, copied.Cast<IECInstance>().Select(i => i.ClassDefinition.Name));
+        }
+
+        [Fact]
         public void AnUnknownRepositoryKindOrNoConnectionIsRefused()
         {
             Assert.Throws<ArgumentNullException>(() => DesignSyncConnectionServiceFactory.CreateInstance(new Host(), null));
