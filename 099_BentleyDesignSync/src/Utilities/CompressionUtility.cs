@@ -100,15 +100,15 @@ namespace Bentley.DesignSync.Utilities
                 throw new ArgumentNullException("listOfFiles");
             if (outputPathAndFile == null)
                 throw new ArgumentNullException("outputPathAndFile");
-            // SharpZipLib is loaded from TEMP through reflection; when the file is absent it is
-            // first written from an embedded resource, and the second check catches a failed
-            // write.
+            // SharpZipLib is loaded from TEMP through reflection; when the file is absent or differs
+            // from the embedded resource it is first written from that resource, and the second
+            // check catches a failed write.
             string zipModule = Environment.GetEnvironmentVariable("TEMP") + "\\ICSharpCode.SharpZipLib.dll";
-            if (!File.Exists(zipModule))
+            if (!MatchesEmbeddedModule(zipModule))
             {
                 DeflateCSharpZipModule(zipModule);  // Stream content of DLL using SharpZipLib with MS dll zip to a file
             }
-            if (!File.Exists(zipModule))
+            if (!MatchesEmbeddedModule(zipModule))
                 throw new FileNotFoundException("Unable to defalte Temp Zip Module");
 
             FileStream ostream = File.Create(outputPathAndFile);
@@ -190,11 +190,11 @@ namespace Bentley.DesignSync.Utilities
             if (outputFolder == null)
                 throw new ArgumentNullException("outputFolder");
             string zipModule = Environment.GetEnvironmentVariable("TEMP") + "\\ICSharpCode.SharpZipLib.dll";
-            if (!File.Exists(zipModule))
+            if (!MatchesEmbeddedModule(zipModule))
             {
                 DeflateCSharpZipModule(zipModule);  // Stream content of DLL using SharpZipLib with MS dll zip to a file
             }
-            if (!File.Exists(zipModule))
+            if (!MatchesEmbeddedModule(zipModule))
                 throw new FileNotFoundException("Unable to defalte Temp Zip Module");
 
             FileStream istream = File.OpenRead(zipPathAndFile);
@@ -271,6 +271,27 @@ namespace Bentley.DesignSync.Utilities
             // Clean up zip file
             if (deleteZipFile)
                 File.Delete(zipPathAndFile);
+        }
+        private static bool MatchesEmbeddedModule(string dllPath)
+        {
+            if (!File.Exists(dllPath))
+                return false;
+            using (Stream res = Assembly.GetExecutingAssembly().GetManifestResourceStream("Bentley.DesignSync.ICSharpCode.SharpZipLib.dll"))
+            {
+                if (res == null)
+                    return false;
+                byte[] expected = new byte[res.Length];
+                int read = 0, n;
+                while (read < expected.Length && (n = res.Read(expected, read, expected.Length - read)) > 0)
+                    read += n;
+                byte[] actual = File.ReadAllBytes(dllPath);
+                if (actual.Length != expected.Length)
+                    return false;
+                for (int i = 0; i < actual.Length; i++)
+                    if (actual[i] != expected[i])
+                        return false;
+                return true;
+            }
         }
         private static bool IsInsideFolder(string path, string folder)
         {
