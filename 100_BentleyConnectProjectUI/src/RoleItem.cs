@@ -6,7 +6,7 @@ namespace Bentley.Connect.Project.UI
     /// <summary>
     /// Role item - an identifier with its description
     /// </summary>
-    public class RoleItem
+    public class RoleItem : INotifyPropertyChanged
     {        
         /// <summary>
         /// Setting values through the constructor raises no change notification.
