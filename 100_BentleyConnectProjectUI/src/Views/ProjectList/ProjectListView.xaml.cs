@@ -604,7 +604,7 @@ namespace Bentley.Connect.Project.UI.Views.ProjectList
             // shown are sorted instead.
             IEnumerable<ProjectData> projects = m_viewFilterType == ViewFilterType.Recent && m_mruList != null
                 ? this.ProjectGrid.Items.OfType<ProjectData>()
-                : m_projectList;
+                : (GetFilteredProjectList(m_viewFilterType) ?? m_projectList);
             switch (e.NewSortingState)
             {
                 // Apha sorting a-z applies some custom sorting
