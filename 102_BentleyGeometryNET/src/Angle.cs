@@ -542,10 +542,12 @@ namespace Bentley.GeometryNET
             while (normalizedAngle.Radians <= -2.0 * Math.PI)
                 normalizedAngle.mRadians = normalizedAngle.mRadians + 2.0 * Math.PI;
 
-            // Only the upper half is folded down, so -PI is left as is. The result range is [-PI,
+            // Values above PI are folded down and values below -PI are folded up, so -PI is left as is. The result range is [-PI,
             // PI], with both ends possible.
             if (normalizedAngle.Radians > Math.PI)
                     normalizedAngle.mRadians = normalizedAngle.mRadians - 2.0 * Math.PI;
+            else if (normalizedAngle.Radians < -Math.PI)
+                    normalizedAngle.mRadians = normalizedAngle.mRadians + 2.0 * Math.PI;
 
             return normalizedAngle;
             }
