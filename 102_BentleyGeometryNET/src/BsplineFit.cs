@@ -218,15 +218,19 @@ namespace Bentley.GeometryNET
                     ))
                 return false;
 
-            // There are 4 copies of the first knot, interior knots 1 through n-2, and 4 copies of
-            // the last knot, which makes n+6 entries.
-            splineKnots = new double[numInterpolationPoints + 6];
+            // There are 4 copies of the first knot, interior knots 2 through n-3, and 4 copies of
+            // the last knot, which makes n+4 entries.
+            splineKnots = new double[numInterpolationPoints + 4];
             splinePoints = new DPoint3d[numInterpolationPoints];
             BsplineFit.ExpandKnotArray (interpolationKnots,
                         0, 4,
-                        1, numMinus1End,
+                        2, numInterpolationPoints - 3,
                         numInterpolationPoints - 1, 4, splineKnots
                         );
+            // The end tangent of the cubic is 3 over the span to the nearest interior spline knot
+            // times the first (last) pole step, so the tangent rows take that span.
+            f = 3.0 / (splineKnots[4] - splineKnots[0]);
+            h = 3.0 / (splineKnots[numInterpolationPoints - 1] - splineKnots[numInterpolationPoints + 3]);
 
             for (int i = 2; i < numMinus1End; i++)
                 {

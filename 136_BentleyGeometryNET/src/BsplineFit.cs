@@ -203,14 +203,18 @@ namespace Bentley.GeometryNET
 
 
             // Allocate points and knot vector:
-            int splineNumKnots = numInterpolationPoints + 6;
+            int splineNumKnots = numInterpolationPoints + 4;
             splineKnots = new double[splineNumKnots];
             splinePoints = new DPoint3d[numInterpolationPoints];
 
             int rightKnotIndex = numInterpolationPoints - 1;
 
-            // Form the spline knots (4 copies at the left and right, interior knots copied once)
-            ExpandKnotArray (interpolationKnots, 0, 4, 1, rightKnotIndex - 1, rightKnotIndex, 4, splineKnots);
+            // Form the spline knots (4 copies at the left and right, interior knots 2 through n-3 copied once)
+            ExpandKnotArray (interpolationKnots, 0, 4, 2, rightKnotIndex - 2, rightKnotIndex, 4, splineKnots);
+            // The end tangent of the cubic is 3 over the span to the nearest interior spline knot
+            // times the first (last) pole step, so the tangent rows take that span.
+            fac0 = 3.0 / (splineKnots[4] - splineKnots[0]);
+            fac1 = 3.0 / (splineKnots[numInterpolationPoints - 1] - splineKnots[splineNumKnots - 1]);
 
             TriDiagonalSystem system = new TriDiagonalSystem (numInterpolationPoints);
             // Setup cubic spline at interior points:
