@@ -1279,7 +1279,7 @@ namespace Bentley.GeometryNET
             // vectors perpendicular, which is the principal-axis angle of the ellipse. Below the
             // tolerance the axes are already perpendicular and equal in length, so the ellipse is
             // a circle and any pair is a valid major/minor pair.
-            if ((bb > tol) || (cc > tol))
+            if ((bb > tol) || (Math.Abs(cc) > tol))
             {
                 Angle rotate180 = Angle.FromRadians(Math.Atan2(cc, bb) * 0.5);
                 ShiftAxesInPlace(rotate180);

@@ -1521,7 +1521,7 @@ namespace Bentley.Geometry
             // a major/minor pair, so nothing is rotated.
             angleSmallRatio = Geometry.SmallAngle * sum2;
 
-            if (!(dxy <= angleSmallRatio && da <= angleSmallRatio))
+            if (!(Math.Abs(dxy) <= angleSmallRatio && da <= angleSmallRatio))
             {
                 Angle rotationAngle;
                 rotationAngle = Angle.FromRadians(Math.Atan2(dxy, da) * 0.5);
