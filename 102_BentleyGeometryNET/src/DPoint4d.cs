@@ -563,7 +563,7 @@ namespace Bentley.GeometryNET
             // dW1OverW is -w'/w^2, the factor that x picks up in the quotient-rule derivative of
             // x/w.
             dW1OverW = -wWij * dW1;
-            dW2OverW = -(wWij * dW2 + dW1OverW * dW1 * 2.0) * oneOverW;
+            dW2OverW = -wWij * dW2 - dW1OverW * dW1 * 2.0 * oneOverW;
 
             cartesianPoint.x = homogeneousPoint.x * oneOverW;
             cartesianPoint.y = homogeneousPoint.y * oneOverW;

@@ -738,8 +738,8 @@ namespace Bentley.GeometryNET
             // is later overwritten with it.
             double factor2 = factor1 * 2.0;
             // Despite its name this is the scale applied to the point components in the second
-            // derivative: -(w''/w² - 2w'²/w³)/w... expanded, -(w''/w³) + 2w'²/w³ per component.
-            d2wdu2OriginalZ = -((oneOverW * oneOverW * d2wdu2 + factor2 * dwdu) * oneOverW);
+            // derivative: (1/w)'' = -w''/w² + 2w'²/w³ per component.
+            d2wdu2OriginalZ = -(oneOverW * oneOverW * d2wdu2) - factor2 * dwdu * oneOverW;
 
             wOriginalX = homogeneousPoint.x;
             cartesianPoint.x = wOriginalX * oneOverW;

@@ -160,7 +160,7 @@ namespace Bentley.Geometry
             out DVector3d cartesianDerivative2
             )
             {
-            // Quotient rule for X/w. With u = 1/w, u' = -w'/w^2 and u'' = -(w''/w^2 + 2 u' w')/w,
+            // Quotient rule for X/w. With u = 1/w, u' = -w'/w^2 and u'' = -w''/w^2 - 2 u' w'/w,
             // so the second derivative is X''u + 2X'u' + Xu''. Here this4 = 2u' and this3 = u''.
             double divW      = homogeneousPoint.w;
             double divWprime = homogeneousDerivative1.w;
@@ -194,7 +194,7 @@ namespace Bentley.Geometry
             // W2inv is reused by both the first and second derivative terms.
             double W2inv = Winv * Winv;
             WinvPrime        = - W2inv * (divWprime);
-            this3            = - (W2inv * (divW2prime) + WinvPrime * divWprime * 2.0 ) * Winv;
+            this3            = - W2inv * divW2prime - WinvPrime * divWprime * 2.0 * Winv;
             this4            = WinvPrime * 2.0;
 
             cartesianPoint.x   = Winv * homogeneousPoint.x;
