@@ -379,7 +379,7 @@ namespace Bentley.GeometryNET
 			sine = halfAngle.Sin;
 			// The inverse flag changes only the sign of the weight, and the vector part is
 			// unchanged.
-			wFactor = inverse ? cosine : -cosine;
+			wFactor = inverse ? -cosine : cosine;
 			result = new DQuaternion (vector.x * sine, vector.y * sine, vector.z * sine, wFactor);
 			return true;
 			}

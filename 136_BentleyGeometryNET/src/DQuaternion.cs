@@ -426,9 +426,9 @@ namespace Bentley.GeometryNET
                 // is the same as negating the vector part up to an overall sign, and q and -q
                 // describe the same rotation.
                 if (inverse)
-                    w = cc;
-                else
                     w = - cc;
+                else
+                    w = cc;
                 
                 result = new DQuaternion (axis.x * ss, axis.y * ss, axis.z * ss, w);
                 return true;
