@@ -106,10 +106,9 @@ namespace Bentley.GeometryNET
             // Negative lengths are treated as their magnitude.
             mLength = Math.Abs (length);
             thetaMove = mLength * avgCurvature;
-            // The end bearing moves by length times mean absolute curvature. The sign comes only
-            // from whether the curvature decreases, not from the signs of the curvatures
-            // themselves.
-            if (curvature1 < curvature0)
+            // The end bearing moves by length times mean absolute curvature. The sign follows the
+            // sign of the mean signed curvature.
+            if (curvature0 + curvature1 < 0.0)
                 thetaMove = -thetaMove;
             mTheta1 = Angle.FromRadians(mTheta0.Radians + thetaMove);
             return true;
@@ -356,9 +355,10 @@ namespace Bentley.GeometryNET
             Angle strokeAngle = Angle.FromRadians (stroke);
             accumulator.InitGlobalSum (startFraction, endFraction);
             // Stroke count rounds the turn up to 0.08-rad strokes and is bumped to an even number.
-            // A spiral with no turn gives 0 strokes, so nothing is integrated and the sum stays
-            // zero.
+            // A spiral with no turn but nonzero length takes a single stroke.
             strokeCount = (int)(Math.Abs (thetaB.Radians - thetaA.Radians) / strokeAngle.Radians + 0.9999999999);
+            if (strokeCount == 0 && distanceB != distanceA)
+                strokeCount = 1;
             if ((strokeCount & 1) != 0)
                 strokeCount += 1;
             if (strokeCount > 0)

@@ -126,10 +126,10 @@ namespace Bentley.GeometryNET
             double dTheta = Math.Abs (length);
             this.mLength = dTheta;
             double dTheta1 = dTheta * averageCurvature;
-            // The turn direction comes only from whether curvature decreases. Example: length 10
-            // with curvatures 0 and 0.01 turns by +0.05 rad. With curvatures 0.01 and 0, it turns
-            // by -0.05 rad.
-            if (curvature1 < curvature0)
+            // The turn direction follows the sign of the mean signed curvature. Example: length 10
+            // with curvatures 0 and 0.01, or 0.01 and 0, turns by +0.05 rad; with -0.01 and 0, by
+            // -0.05 rad.
+            if (curvature0 + curvature1 < 0.0)
                 dTheta1 = -dTheta1;
     
             Angle theta1 = Angle.FromRadians (mTheta0.Radians + dTheta1);
@@ -425,10 +425,11 @@ namespace Bentley.GeometryNET
 
             accumulator.InitGlobalSum (startFraction, endFraction);
             // The interval count again follows the turn between the two fractions at
-            // DefaultStrokeAngle per interval, rounded up and made even. Unlike IntegrateToTarget,
-            // zero turn leaves numPass at 0. No intervals are then integrated, and the global sum
-            // stays at its initial zero even when the fractions differ.
+            // DefaultStrokeAngle per interval, rounded up and made even. As in IntegrateToTarget,
+            // zero turn between different fractions still takes one interval.
             numPass = (int)  (Math.Abs(globalAngleB.Radians - globalAngle.Radians) / angleStep.Radians + 0.9999999999);
+            if (numPass == 0 && distanceB != distanceA)
+                numPass = 1;
             if ((numPass & 1) != 0)
                 numPass++;
             if (numPass > 0)

@@ -106,7 +106,7 @@ namespace Bentley.Geometry
 
 	/// <summary>
 	/// End bearing is the start bearing plus length times mean absolute curvature. It turns
-	/// negative when curvature1 &lt; curvature0, whatever the signs of the curvatures themselves.
+	/// negative when the mean signed curvature is negative.
 	/// </summary>
 	public bool		SetBearingCurvatureLengthCurvature
 				    (Angle theta0, double curvature0, double length, double curvature1)
@@ -120,7 +120,7 @@ namespace Bentley.Geometry
 	    averageCurvature = (Math.Abs (curvature0) + Math.Abs (curvature1)) * 0.5;
 	    mLength = Math.Abs (length);
 	    deltaCurvature = mLength * averageCurvature;
-	    if (curvature1 < curvature0)
+	    if (curvature0 + curvature1 < 0.0)
 		deltaCurvature = -deltaCurvature;
 
 	    theta1 = Angle.FromRadians (mTheta0.Radians + deltaCurvature);
@@ -351,9 +351,10 @@ namespace Bentley.Geometry
 	    Angle strokeAngle = DSpiral2d.DefaultStrokeAngle;
 	    accumulator.InitGlobalSum (startFraction, endFraction);
 	    // Each piece turns by at most about 0.08 rad, since the angle span is rounded up. An odd
-	    // count is bumped to even. With equal fractions nStep is 0 and only the init and final
-	    // accept run.
+	    // count is bumped to even. Zero turn between different fractions still takes one piece.
 	    nStep = (int) (Math.Abs (aB.Radians - aTotal.Radians) / strokeAngle.Radians + 0.9999999999);
+	    if (nStep == 0 && intervalLength != total)
+		nStep = 1;
 	    if ((nStep & 0x01) != 0)
 		nStep += 1;
 
