@@ -99,16 +99,15 @@ namespace Bentley.GeometryNET
         {
             var Transform = DTransform3d.Multiply(preTransform, mTransform);
             var T = Transform.Matrix;
-            // With an identity matrix, length is just the fraction span times spiral length; Abs
+            // With an identity matrix, length is just the fraction span times active length; Abs
             // makes reversed fractions give a positive length.
             if (T.IsIdentity()) {
                 double ds = activeFractionB - activeFractionA;
-                return System.Math.Abs(ds * mSpiral.Length);
+                return System.Math.Abs(ds * mSpiral.Length * mBaseFractionPerActiveFraction);
             }
             var accumulator = new DSpiral2d.TransformedSpiralLengthAccumulator(mSpiral, ref Transform);
-            // These fractions go to the integrator unchanged, with no active-to-base mapping
-            // applied.
-            DSpiral2d.IntegrateBetweenFractions(mSpiral, accumulator, activeFractionA, activeFractionB);
+            // These fractions are mapped from active to base fractions before integration.
+            DSpiral2d.IntegrateBetweenFractions(mSpiral, accumulator, ActiveFractionToBaseFraction(activeFractionA), ActiveFractionToBaseFraction(activeFractionB));
             DVector2d global_sum = accumulator.GlobalSum;
             return global_sum.x;
         }
@@ -119,10 +118,10 @@ namespace Bentley.GeometryNET
             if (T.IsIdentity())
             {
                 double ds = activeFractionB - activeFractionA;
-                return System.Math.Abs(ds * mSpiral.Length);
+                return System.Math.Abs(ds * mSpiral.Length * mBaseFractionPerActiveFraction);
             }
             var accumulator = new DSpiral2d.TransformedSpiralLengthAccumulator(mSpiral, ref mTransform);
-            DSpiral2d.IntegrateBetweenFractions(mSpiral, accumulator, activeFractionA, activeFractionB);
+            DSpiral2d.IntegrateBetweenFractions(mSpiral, accumulator, ActiveFractionToBaseFraction(activeFractionA), ActiveFractionToBaseFraction(activeFractionB));
             DVector2d global_sum = accumulator.GlobalSum;
             return global_sum.x;
         }
@@ -162,7 +161,7 @@ namespace Bentley.GeometryNET
             var T = mTransform.Matrix;
             if (T.IsIdentity())
             {
-                double denominatorLength = mSpiral.Length;
+                double denominatorLength = mSpiral.Length * mBaseFractionPerActiveFraction;
                 return Geometry.AdvanceFractionByRatioAndClampTo01(out resultFraction, startFraction,
                                                     signedDistance, denominatorLength, extend);
             }
@@ -179,7 +178,7 @@ namespace Bentley.GeometryNET
             var T = Transform.Matrix;
             if (T.IsIdentity())
             {
-                double denominatorLength = mSpiral.Length;
+                double denominatorLength = mSpiral.Length * mBaseFractionPerActiveFraction;
                 return Geometry.AdvanceFractionByRatioAndClampTo01(out activeResultFraction, activeStartFraction,
                                                     signedDistance, denominatorLength, extend);
             }
