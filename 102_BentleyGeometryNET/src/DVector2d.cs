@@ -1223,14 +1223,17 @@ public struct DVector2d {
                 [Description("Cosine of rotation")] double c, [Description("Sine of rotation")] double s)
         {
         // Every new value is computed into locals before any ref is written. Without that, u.x
-        // would already be overwritten when v.x is formed. The z components are neither read nor
-        // written, so uz and vz leave unchanged.
+        // would already be overwritten when v.x is formed. The z components are rotated the same
+        // way.
         DVector2d u;
         DVector2d v;
         u.x = vx * s + c * ux;
         u.y = uy * c + vy * s;
         v.x = vx * c - s * ux;
         v.y = vy * c - uy * s;
+        double wz = uz * c + vz * s;
+        vz = vz * c - uz * s;
+        uz = wz;
         ux = u.x;
         uy = u.y;
         vx = v.x;

@@ -1838,6 +1838,9 @@ namespace Bentley.Geometry
             // point.
             tempV.x = vx * c - s * ux;
             tempV.y = vy * c - uy * s;
+            double wz = uz * c + vz * s;
+            vz = vz * c - uz * s;
+            uz = wz;
 
             // The outputs are written back only after all four new values exist. This keeps the
             // step correct even when the same variable is passed for more than one ref argument.
