@@ -438,7 +438,7 @@ namespace Bentley.GeometryNET
                         localF -= ((int)(localF / numS)) * numS;
                     double delta = numS - localF;
                     if (delta <= 0.5)
-                        return delta + 0.5;
+                        return 0.5 - delta;
                     else
                         {
                         double distLow = localF + 0.5;

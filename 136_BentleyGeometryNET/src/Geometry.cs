@@ -602,12 +602,12 @@ public struct Geometry
                 deltaUp -= (int) (deltaUp / signedTurns) * signedTurns;
                 }
 
-            // Distance left before the next wrap; if it lands inside the upper half of the element
+            // Distance left before the next wrap; if it lands inside the lower half of the element
             // the wrapped fraction is returned directly.
             var fRemainder = signedTurns - deltaUp;
 
             if (fRemainder <= 0.5)
-                return fRemainder + 0.5;
+                return 0.5 - fRemainder;
 
             // newF stays past 1, alternateF is the same point one period lower, below 0; e.g.
             // period 4, f=3 gives deltaUp 2.5, newF 3, alternateF -1.

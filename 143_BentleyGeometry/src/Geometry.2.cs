@@ -629,7 +629,7 @@ namespace Bentley.Geometry
                 // When the distance back around the circle from the other side lands inside the
                 // range, the equivalent in-range fraction is returned.
                 if (h1 <= 0.5)
-                    return 0.5 + h1;
+                    return 0.5 - h1;
                 // j1 is the forward position after wrapping and k1 is the same angle one full turn
                 // back, so it lies below 0.
                 double j1 = g1 + 0.5;

@@ -118,6 +118,68 @@ namespace Bentley.GeometryNET.Structs.Tests
             }
 
         [Fact]
+        public void BesselCubicFitReproducesAParabola ()
+            {
+            // A parabola lies in the cubic spline space, so the fit gives it back, also at the
+            // points next to the ends that are matched only through the end tangents.
+            DPoint3d[] points = Enumerable.Range (0, 6).Select (i => new DPoint3d (i, i * i, 0)).ToArray ();
+            double[] knots = BsplineFit.ComputeUniformFractionalKnots (points.Length);
+            double[] splineKnots;
+            DPoint3d[] poles;
+            Assert.True (BsplineFit.TryCubicFitBessel (knots, points, points.Length, out splineKnots, out poles));
+            Assert.Equal (poles.Length + 4, splineKnots.Length);
+            double w0, w1, w2, w3;
+            Bspline.CubicWeights (splineKnots, 3, knots[1], out w0, out w1, out w2, out w3);
+            Assert.Equal (points[1].Y, w0 * poles[0].Y + w1 * poles[1].Y + w2 * poles[2].Y + w3 * poles[3].Y, 9);
+            }
+
+        [Fact]
+        public void SpiralBearingLengthAndPointsFollowTheCurvature ()
+            {
+            // Curvature 1/100 easing to 0 over 20 still turns left by 0.1 rad.
+            DClothoid2d spiral = new DClothoid2d ();
+            spiral.SetBearingCurvatureLengthCurvature (Angle.FromRadians (0), 0.01, 20.0, 0.0);
+            Assert.Equal (0.1, spiral.EndBearing.Radians, 12);
+            // The part from fraction 0.2 to 0.6 is 8 long.
+            DTransform3d identity = DTransform3d.Identity;
+            Assert.Equal (8.0, new DSpiral3d (spiral, ref identity, 0.2, 0.6).LengthBetweenActiveFractions (0.0, 1.0), 9);
+            // A spiral with no curvature is a line: its midpoint lies halfway along.
+            DClothoid2d line = new DClothoid2d ();
+            line.SetBearingCurvatureLengthCurvature (Angle.FromRadians (0), 0.0, 20.0, 0.0);
+            Assert.Equal (10.0, line.PointAtFraction (0.5, ref identity).X, 9);
+            }
+
+        [Fact]
+        public void RotationMatrixGivesItsQuaternionAndTheInverse ()
+            {
+            DMatrix3d rotation = DMatrix3d.Rotation (new DVector3d (0, 0, 1), Angle.FromRadians (Math.PI / 2));
+            DQuaternion forward, inverse;
+            Assert.True (DQuaternion.TryByRotMatrix (rotation, false, out forward));
+            Assert.True (forward.AsDMatrix3d.MaxAbsDiff (rotation) < Tol);
+            Assert.True (DQuaternion.TryByRotMatrix (rotation, true, out inverse));
+            Assert.True (inverse.AsDMatrix3d.MaxAbsDiff (rotation.Transpose ()) < Tol);
+            }
+
+        [Fact]
+        public void FractionPastTheEndWrapsOntoTheSweep ()
+            {
+            // On a 270 degree sweep, fraction 1.5 is 405 degrees, the same angle as 45: fraction 1/6.
+            Assert.Equal (1.0 / 6.0, Geometry.NormalizeAndClampFractionToSweep (1.5, ParameterExtensionCode.ExtendNone, Angle.FromRadians (1.5 * Math.PI)), 12);
+            }
+
+        [Fact]
+        public void RationalSecondDerivativeNormalizes ()
+            {
+            // x = t / (1 + t*t) at t = 1: x'' = -1/2.
+            DPoint3d point;
+            DVector3d d1, d2;
+            Assert.True (DPoint4d.TryNormalize (new DPoint4d (1, 0, 0, 2), new DPoint4d (1, 0, 0, 2), new DPoint4d (0, 0, 0, 2), out point, out d1, out d2));
+            Assert.Equal (0.5, point.X, 12);
+            Assert.Equal (0.0, d1.X, 12);
+            Assert.Equal (-0.5, d2.X, 12);
+            }
+
+        [Fact]
         public void ConvexHullDropsInteriorPoints ()
             {
             var points = new List<DPoint2d> { new DPoint2d (0, 0), new DPoint2d (4, 0), new DPoint2d (2, 1), new DPoint2d (4, 4), new DPoint2d (1, 2), new DPoint2d (0, 4), new DPoint2d (4, 0) };
