@@ -145,6 +145,16 @@ namespace Bentley.ECXAttributes.Tests
             }
 
         [Fact]
+        public void FullySpecifiedUpdateAppendsWhereNoInstanceIsStored ()
+            {
+            ECClass widget;
+            Bentley.ECXAttributes.ECXAttributes.ImportSchema (Model, WidgetSchema (0, out widget), false);
+            ElementData line = m_file.Models[0].AddElement (new ElementData { Type = 3 });
+            Bentley.ECXAttributes.ECXAttributes.UpdateInstanceByXAttributeId (NativeObjects.Ptr<IElementRef> (line), Widget (widget, "pump", 7), uint.MaxValue, true, false);
+            Assert.Equal ("pump", Assert.Single (InstancesOn (line))["Name"].StringValue);
+            }
+
+        [Fact]
         public void RemoveInstanceTakesTheIndexedMatchOrAllOfTheClass ()
             {
             ECClass widget;

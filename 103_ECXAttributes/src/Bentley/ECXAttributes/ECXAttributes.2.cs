@@ -388,7 +388,7 @@ namespace Bentley.ECXAttributes
             if (properyValueCount == propertyCountFromClass)
             {
                 // The instance is fully specified, so we just replace it.
-                ReplaceInstanceByXAttributeId(elRef, ecInstance, xAttribId, false, false);
+                ReplaceInstanceByXAttributeId(elRef, ecInstance, xAttribId, appendIfNew, storeSchemaIfAppended);
                 return;
             }
 
