@@ -906,8 +906,7 @@ namespace Bentley.OIDC.Login.Embedded
                 catch (HttpListenerException ex)
                 {
                     // 183 is handled as "listener already exists" and only logged. The wait task
-                    // is not completed on this path, so the await below does not return unless
-                    // something else completes it.
+                    // is then completed with null, so the await below returns.
                     if (ex.ErrorCode == 183)
                     {
                         LogMessage?.Invoke(LogLevel.Warn, $"httplistener already exists.");
@@ -916,6 +915,7 @@ namespace Bentley.OIDC.Login.Embedded
                     {
                         LogMessage?.Invoke(LogLevel.Error, $"Error setting up httplistener (1): {ex}");
                     }
+                    wait.TrySetResult(null);
                 }
                 catch (TaskCanceledException ex)
                 {
@@ -1001,6 +1001,7 @@ namespace Bentley.OIDC.Login.Embedded
                             /// This has to run in its own thread...
                             if (await Task.Run(() => m_customProtocolCallbackWait.WaitOne(500)))
                             {
+                                m_customProtocolCallbackWait.Reset();
                                 // A signal with an empty captured value still completes the wait.
                                 // It completes with that empty value, and only the success page is
                                 // skipped.
