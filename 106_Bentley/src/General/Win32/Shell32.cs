@@ -59,9 +59,9 @@ namespace Bentley.General.Win32
 		}
 
 		// call signature for SHGetFileInfo
-		[DllImport("Shell32.dll", CallingConvention=CallingConvention.StdCall)]
+		[DllImport("Shell32.dll", CallingConvention=CallingConvention.StdCall, CharSet = CharSet.Auto)]
 		public static extern uint SHGetFileInfo
-			([In, MarshalAs(UnmanagedType.LPStr)] string pszPath, uint dwFileAttributes,
+			([In, MarshalAs(UnmanagedType.LPTStr)] string pszPath, uint dwFileAttributes,
 			ref SHFILEINFO psfi, uint cbfileInfo, SHGFI uFlags);
 	}
 }
