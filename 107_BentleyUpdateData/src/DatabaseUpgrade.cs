@@ -118,7 +118,7 @@ namespace Bentley.Update.Data
             Stream r_stream;
             if (!sparams.ScriptIsResource)
             {
-                r_stream = new FileStream(sparams.ScriptFile, FileMode.Open);
+                r_stream = new FileStream(sparams.ScriptFile, FileMode.Open, FileAccess.Read, FileShare.Read);
             }
             else
             {
@@ -176,7 +176,7 @@ namespace Bentley.Update.Data
                         + "Current DB Version: " + currDBVersion + "\n"
                         + "Script Version: " + scriptVersion);
                 }
-                if (VersionCompare(scriptVersion, currDBVersion) > 0)
+                if (VersionCompare(scriptVersion, currDBVersion) > 0 && VersionCompare(scriptVersion, sparams.RequiredVersion) <= 0)
                 {
                     // Counting opens a second stream and skips lineNum lines, so the total covers
                     // only the "GO" lines after the starting header. The count is a progress
@@ -418,6 +418,7 @@ namespace Bentley.Update.Data
                         {
                             LoggerManager.GetLogger().Error("Error Invoking callout method. {0}", methodName);
                             LoggerManager.GetLogger().Error(errEx.ToString());                           
+                            throw;
                         }
 
                     }

@@ -63,6 +63,37 @@ namespace Bentley.Update.Data.Tests
             Assert.ThrowsAny<SQLiteException>(() => Database.INSTANCE.Initialize(m_file));
         }
 
+        [Fact]
+        public void ScriptFileRunsOnlyTheSectionsUpToTheRequiredVersion()
+        {
+            string script = m_file + ".sql";
+            File.WriteAllText(script, "--#1.0\nCREATE TABLE Kept (Id INTEGER)\nGO\n--#1.1\nCREATE TABLE Later (Id INTEGER)\nGO\n");
+            try
+            {
+                for (int run = 0; run < 2; run++)
+                {
+                    var upgrade = new DatabaseUpgrade(new SQLiteConnection("Data Source=" + m_file));
+                    upgrade.DatabaseUpgradeErrorOccurred += (s, e) => { throw e.Exception; };
+                    upgrade.RunScript(new SetupParameters(script, "1.0", Database.SchemaName, false));
+                }
+
+                Assert.Equal("1.0", SchemaVersion());
+                using (var connection = new SQLiteConnection("Data Source=" + m_file))
+                {
+                    connection.Open();
+                    using (var command = connection.CreateCommand())
+                    {
+                        command.CommandText = "SELECT group_concat(name) FROM sqlite_master WHERE name IN ('Kept', 'Later')";
+                        Assert.Equal("Kept", command.ExecuteScalar());
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(script);
+            }
+        }
+
         [Theory]
         [InlineData("1.9", "1.10", -1)]
         [InlineData("2.0", "1.10", 1)]
