@@ -122,6 +122,7 @@ namespace Bentley.EC.AbstractUI {
                     if (!value.SelectClause.SelectAllProperties)
                         SelectedProperties = value.SelectClause.SelectedProperties;
                     SelectAllProperties = value.SelectClause.SelectAllProperties;
+                    m_isPolymorphic = false;
                     RelatedProperties = value.SelectClause.SelectedRelatedInstances;
                     SortOrder = value.OrderBy;
                     m_auiQuery.MaxResults = value.MaxResults;
@@ -1672,7 +1673,7 @@ namespace Bentley.EC.AbstractUI {
                     classes = ECClassHelper.FilterClassesByProperty (classes, expression.LeftSideProperty);
                 } else if (whereCriterion is WhereCriteria) {
                     // The WhereCriterion is another WhereCriteria.
-                    classes.AddRange (GetPotentialClasses (classes, (WhereCriteria)whereCriterion));
+                    classes = GetPotentialClasses (classes, (WhereCriteria)whereCriterion);
                 }
             }
             return classes;

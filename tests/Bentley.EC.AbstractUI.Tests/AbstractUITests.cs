@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bentley.Collections;
 using Bentley.EC.AbstractUI;
+using Bentley.EC.Persistence.Query;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem.Repository;
@@ -101,6 +102,29 @@ namespace Bentley.EC.AbstractUI.Tests
             Assert.Throws<ArgumentNullException>(() => AUICommandExecutor.GetInstance().ExecuteCommand((RepositoryConnection)null, "Rename", null));
             // With no extension registered there is no menu.
             Assert.Null(AUICommandManager.GetInstance().GetCommandItems(null, new Item(), null));
+        }
+
+        [Fact]
+        public void GroupedCriteriaLeaveTheAvailableClassesAsTheyWere()
+        {
+            ECClass pump = new ECClass("Pump"), valve = new ECClass("Valve");
+            ECSchema schema = new ECSchema("Plant", 1, 0, "pl");
+            schema.AddClass(pump);
+            schema.AddClass(valve);
+            AUIQueryBuilder builder = new AUIQueryBuilder(new IECSchema[] { schema });
+            builder.AvailableClasses = new List<IECClass> { pump, valve };
+            ECProperty tag = new ECProperty("Tag", Bentley.ECObjects.ECObjects.StringType);
+            pump.Add(tag);
+            // A saved query whose criterion stands in a group.
+            WhereCriteria group = new WhereCriteria();
+            group.Add(new PropertyExpression(RelationalOperator.EQ, tag, "P-1"));
+            ECQuery query = new ECQuery(pump);
+            query.WhereClause.Add(group);
+            builder.Query = query;
+
+            List<IECClass> potential = builder.GetPotentialClasses();
+            Assert.Equal(potential.Distinct().Count(), potential.Count);
+            Assert.Equal(new IECClass[] { pump, valve }, builder.AvailableClasses);
         }
 
         [Fact]
