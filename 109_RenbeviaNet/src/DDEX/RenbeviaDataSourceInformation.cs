@@ -74,7 +74,7 @@ namespace Renbevia.Net.DDEX
 
                 if (propertyName.Equals("SchemaSupportedInDml", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    uint schemaType = (uint)GetProperty(DotNetDSI.ConnectionPropertyKey.CATALOG_LOCATION);
+                    uint schemaType = (uint)GetProperty(DotNetDSI.ConnectionPropertyKey.SCHEMA_TYPE);
                     return 1 == schemaType;
                 }
 
