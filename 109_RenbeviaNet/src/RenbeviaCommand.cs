@@ -210,9 +210,15 @@ namespace Renbevia.Net
                     {
                         // The statement belongs to the old connection, so it is disposed before
                         // the connection is switched.
+                        if (null != this.m_QueryExecutor)
+                        {
+                            this.m_QueryExecutor.Dispose();
+                            this.m_QueryExecutor = null;
+                        }
                         if (null != this.m_DSIStatement)
                         {
                             this.m_DSIStatement.Dispose();
+                            this.m_DSIStatement = null;
                         }
                         this.m_Connection = renbeviaConn;
                     }
@@ -529,13 +535,13 @@ namespace Renbevia.Net
         protected void CloneFrom(RenbeviaCommand source)
         {
             // Reference fields are shared rather than copied, so the clone and the source use the
-            // same connection, statement, parameters and executor.
+            // same connection and parameters. The clone creates its own statement and executor.
             m_CommandText = source.m_CommandText;
             m_CommandTimeout = source.m_CommandTimeout;
             m_Connection = source.m_Connection;
-            m_DSIStatement = source.m_DSIStatement;
+            m_DSIStatement = null;
             m_Parameters = source.m_Parameters;
-            m_QueryExecutor = source.m_QueryExecutor;
+            m_QueryExecutor = null;
             this.CommandType = source.CommandType;
             this.DesignTimeVisible = source.DesignTimeVisible;
             this.Transaction = source.Transaction;
@@ -649,7 +655,7 @@ namespace Renbevia.Net
 
             foreach (var curParam in context.Outputs)
             {
-                this.Parameters[curParam.Metadata.Number].Value = curParam.Data;
+                this.Parameters[curParam.Metadata.Number - 1].Value = curParam.Data;
             }
         }
 
