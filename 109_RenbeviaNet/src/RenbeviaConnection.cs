@@ -320,6 +320,7 @@ namespace Renbevia.Net
                 }
             }
 
+            this.Transaction = null;
             SetConnectionState(System.Data.ConnectionState.Closed);
         }
 
