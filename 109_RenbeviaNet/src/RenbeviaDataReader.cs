@@ -31,7 +31,7 @@ namespace Renbevia.Net
         private IResultSet m_CurrentResultSet;
         private IRowCountResult m_CurrentRowCountResult;
         /// <summary>
-        /// Caches column Name to ordinal for the current result set, filled lazily by GetOrdinal
+        /// Caches column Label to ordinal for the current result set, filled lazily by GetOrdinal
         /// and cleared whenever the result set changes or the reader closes.
         /// </summary>
         private Dictionary<string, int> m_NameOrdinalMapping = new Dictionary<string, int>();
@@ -249,9 +249,13 @@ namespace Renbevia.Net
         {
             RenbeviaLog.LogFunctionEntrance();
 
-            // Return early if already closed.
+            // Return early if already closed, still closing the connection if behavior specifies to do so.
             if (IsClosed)
             {
+                if (CommandBehavior.CloseConnection == (m_Behavior & CommandBehavior.CloseConnection))
+                {
+                    m_Connection.Close();
+                }
                 return;
             }
 
@@ -352,9 +356,9 @@ namespace Renbevia.Net
             object data = null;
             try
             {
-                // The engine reads the column starting at dataOffset for up to length units, so
-                // the bytes returned already begin at the requested position.
-                this.m_CurrentResultSet.GetData(ordinal, dataOffset, length, out data);
+                // The engine reads the column starting at dataOffset for up to length units (all of
+                // it when buffer is null), so the bytes returned already begin at the requested position.
+                this.m_CurrentResultSet.GetData(ordinal, dataOffset, null == buffer ? -1 : length, out data);
             }
             catch (Renbevia.DotNetDSI.DSIException ex)
             {
@@ -451,7 +455,8 @@ namespace Renbevia.Net
             object data = null;
             try
             {
-                this.m_CurrentResultSet.GetData(ordinal, dataOffset, length, out data);
+                // All of the value is read when buffer is null, so the size reported is its full length.
+                this.m_CurrentResultSet.GetData(ordinal, dataOffset, null == buffer ? -1 : length, out data);
             }
             catch (Renbevia.DotNetDSI.DSIException ex)
             {
@@ -712,9 +717,12 @@ namespace Renbevia.Net
 
             foreach (IColumn column in this.m_CurrentResultSet.SelectColumns)
             {
-                // The cache is keyed by Name but the match below is on Label, so a name that
-                // differs from its label is found by the scan and not by the cache.
-                m_NameOrdinalMapping[column.Name] = ordinal;
+                // The cache is keyed by Label, the same value the match below uses; the first
+                // column with a given label keeps its ordinal.
+                if (!m_NameOrdinalMapping.ContainsKey(column.Label))
+                {
+                    m_NameOrdinalMapping[column.Label] = ordinal;
+                }
 
                 // The match is case-sensitive, and the scan stops at the first match, leaving
                 // later columns out of the cache until a later search.
