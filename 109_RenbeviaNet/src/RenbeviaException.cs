@@ -42,7 +42,12 @@ namespace Renbevia.Net
             get
             {
                 // Reads the static driver, which is null until a connection has loaded one.
-                return RenbeviaConnection.DSIDriver.GetProperty(
+                var driver = RenbeviaConnection.DSIDriver;
+                if (driver == null)
+                {
+                    return base.Source;
+                }
+                return driver.GetProperty(
                     DriverPropertyKey.DSITypeName) as String;
             }
         }
