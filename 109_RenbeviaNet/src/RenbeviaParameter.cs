@@ -133,6 +133,7 @@ namespace Renbevia.Net
 			// these two lines would let a non-null value choose the type first and then be
 			// overwritten.
 			RenbeviaType = type;
+			Size = size;
 			IsNullable = isNullable;
 			SourceColumn = sourceColumn;
 			SourceVersion = sourceVersion;
@@ -165,6 +166,7 @@ namespace Renbevia.Net
 			// As in the overload above, the explicit type must come before Value so the value does
 			// not drive type inference.
 			RenbeviaType = type;
+			Size = size;
 			SourceColumn = sourceColumn;
 			SourceVersion = sourceVersion;
 			SourceColumnNullMapping = sourceColumnNullMapping;
