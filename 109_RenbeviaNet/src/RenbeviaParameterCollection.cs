@@ -77,9 +77,9 @@ namespace Renbevia.Net
         public new RenbeviaParameter this[String parameterName]
         {
             get { return (RenbeviaParameter)m_Parameters[this.IndexOf(parameterName)]; }
-            // Unlike the index setter, this neither checks for null nor updates any IsInCollection
-            // flag, and an unknown name gives index -1, which the list rejects.
-            set { m_Parameters[this.IndexOf(parameterName)] = value; }
+            // Goes through the index setter, which checks for null and updates the IsInCollection
+            // flags; an unknown name gives index -1, which the list rejects.
+            set { this[this.IndexOf(parameterName)] = value; }
         }
 
         #endregion
