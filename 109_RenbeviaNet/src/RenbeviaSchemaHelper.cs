@@ -150,6 +150,7 @@ namespace Renbevia.Net
                                 }
                             }
                         }
+                        rowValues[11] = isFound;
                     }
                 }
                 // IsAutoIncrement reuses the IsAutoUnique value already written to IsRowVersion.
@@ -1265,7 +1266,7 @@ namespace Renbevia.Net
             dataTable.Columns.Add("SCOPE", typeof(System.Int16));
             dataTable.Columns.Add("COLUMN_NAME", typeof(System.String));
             dataTable.Columns.Add("DATA_TYPE", typeof(System.Int16));
-            dataTable.Columns.Add("TYPE_NAME", typeof(System.Int16));
+            dataTable.Columns.Add("TYPE_NAME", typeof(System.String));
             dataTable.Columns.Add("COLUMN_SIZE", typeof(System.Int32));
             dataTable.Columns.Add("BUFFER_LENGTH", typeof(System.Int32));
             dataTable.Columns.Add("DECIMAL_DIGITS", typeof(System.Int16));
