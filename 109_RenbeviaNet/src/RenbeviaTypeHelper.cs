@@ -182,6 +182,8 @@ namespace Renbevia.Net
                     return DbType.Byte;
                 case "System.Guid":
                     return DbType.Guid;
+                case "System.TimeSpan":
+                    return DbType.Time;
                 default:
                     return DbType.Object;
             }
