@@ -110,8 +110,9 @@ namespace welvaLix.Common.RDX
         }
 
         /// <summary>
-        /// Looks for the mark in bar marks, then in bar marks that have vary details, then in mesh
-        /// marks, returning the first match or null. Comparison is ordinal and case-sensitive
+        /// Looks for the mark in bar marks, then in the vary details of bar marks (returning the bar
+        /// mark that holds the matching vary detail), then in mesh marks, returning the first match
+        /// or null. Comparison is ordinal and case-sensitive
         /// because the last argument to CompareString is false.
         /// </summary>
         public welvaLix.Common.RDX.Interfaces.iaSaMark get_BarMark(string Mark)
@@ -123,7 +124,7 @@ namespace welvaLix.Common.RDX
             if (found != null)
                 return found;
             //
-            var mark = m_BarMarks.Where(m => m.VaryDetls.Count > 0).Where(BarMarkExists).FirstOrDefault();
+            var mark = m_BarMarks.Where(m => m.VaryDetls.Count > 0).Where(m => m.VaryDetls.Any(v => Operators.CompareString(v.BarMark, Mark, false) == 0)).FirstOrDefault();
             if (mark != null)
                 return mark;
             //
@@ -189,8 +190,8 @@ namespace welvaLix.Common.RDX
         }
 
         /// <summary>
-        /// Collects marks whose FailedValidation equals 1. A bar mark that has vary details passes
-        /// both bar filters and so appears twice in the result.
+        /// Collects bar and mesh marks whose FailedValidation equals 1, each once. Vary details carry
+        /// no validation state of their own.
         /// </summary>
         public List<welvaLix.Common.RDX.Interfaces.iaSaMark> FailedMarks
         {
@@ -199,9 +200,6 @@ namespace welvaLix.Common.RDX
                 var vBarMarks = new List<welvaLix.Common.RDX.Interfaces.iaSaMark>();
                 //
                 foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_BarMarks.Where(m => m.FailedValidation == 1))
-                    vBarMarks.Add(m);
-                //
-                foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_BarMarks.Where(m => m.VaryDetls.Count > 0).Where(m => m.FailedValidation == 1))
                     vBarMarks.Add(m);
                 //
                 foreach (welvaLix.Common.RDX.Interfaces.iaSaMark m in m_MeshMarks.Where(mm => mm.get_FailedValidation() == 1))
