@@ -334,7 +334,7 @@ namespace welvaLix.Common.RDX
         if (m_RelSubNo != null && m_RelSubNo != "") s += "-" + m_RelSubNo;
         // The revision is appended only when it is above zero, so RelID "12", sub "A", revision 0
         // gives "12-A" and revision 2 gives "12-A-2".
-        if (this.RevNo > 0) s += "-" + this.RevNo;
+        if (m_RevNo > 0) s += "-" + m_RevNo;
 
         return s;
       }
