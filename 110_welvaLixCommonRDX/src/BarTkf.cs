@@ -157,9 +157,9 @@ namespace welvaLix.Common.RDX
 			m_ManualRecutGroup =  Conversions.ToInteger(Common.GetValue(XElem, "ManualRecutGroup"));
 			m_ManualRecutIsStck =  Conversions.ToShort(Common.GetValue(XElem, "ManualRecutIsStock"));
 			m_VaryCodeID =  Common.GetValue(XElem, "VaryCodeID");
-			// VaryIncrementLength is read with a plain integer conversion and does not pass
-			// through UMLToMM.
-			m_VaryIncreLgth =  Conversions.ToInteger(Common.GetValue(XElem, "VaryIncrementLength"));
+			// VaryIncrementLength is a length, so it passes through UMLToMM like the other lengths.
+			lgthText = Common.GetValue(XElem, "VaryIncrementLength");
+			m_VaryIncreLgth =  Common.UMLToMM(ref lgthText, LgthUOM);
 			m_VaryNoEach =  Conversions.ToInteger(Common.GetValue(XElem, "VaryNumberEach"));
 			lgthText = Common.GetValue(XElem, "VarySecondLengthCut");
 			m_VarySecondLgthCut =  Common.UMLToMM(ref lgthText, LgthUOM);
