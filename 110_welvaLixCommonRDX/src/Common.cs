@@ -413,7 +413,7 @@ namespace welvaLix.Common.RDX
 
                 case "C":
                     // Centimetres are rounded to one decimal. 1234 mm gives "123.4".
-                    TempVal = SymArith((double)value / 10.0, 1).ToString();
+                    TempVal = SymArith((double)value / 10.0, 10).ToString();
                 
                     break;
 
@@ -621,10 +621,9 @@ namespace welvaLix.Common.RDX
                             return -1;
                         }
                         // This is plain inch text such as 30"2. Quarters are taken from after the
-                        // quote only when the digit there is greater than 1, so a trailing 1 is
-                        // ignored. Feet and inches are worked out after the result and do not
-                        // change the return value.
-                        if (Strings.Mid(InLgth, eqSize).Length > 1 & Utilities.vInt(Strings.Mid(InLgth,  eqSize + 1)) > 1)
+                        // quote when the digit there is greater than 0. Feet and inches are worked
+                        // out after the result and do not change the return value.
+                        if (Strings.Mid(InLgth, eqSize).Length > 1 & Utilities.vInt(Strings.Mid(InLgth,  eqSize + 1)) > 0)
                             FrctnIn =  Strings.Mid(InLgth, eqSize + 1);
                         if (Utilities.vInt(FrctnIn) > 3)
                         {
@@ -649,7 +648,7 @@ namespace welvaLix.Common.RDX
                         {
                             return -1;
                         }
-                        FrctnIn =  Strings.Mid(InLgth, Decimal + 1);
+                        FrctnIn = Decimal == InLgth.Length ? Strings.Left(InLgth, Decimal - 1) : Strings.Mid(InLgth, Decimal + 1);
                         if (!Information.IsNumeric(FrctnIn))
                         {
                             return -1;
