@@ -318,32 +318,32 @@ namespace welvaLix.Common.RDX
             if (Obj == null) { return false; }
 
             if (Obj is PlacingCode)
-                Common.AddObject<PlacingCode>(ref _PlacingCodes, Obj); 
+                AddObject = Common.AddObject<PlacingCode>(ref _PlacingCodes, Obj); 
             else if (Obj is EndPrep)
-                Common.AddObject<EndPrep>(ref _EndPreps, Obj); 
+                AddObject = Common.AddObject<EndPrep>(ref _EndPreps, Obj); 
             else if (Obj is Coating)
-                Common.AddObject<Coating>(ref _Coatings, Obj); 
+                AddObject = Common.AddObject<Coating>(ref _Coatings, Obj); 
             else if (Obj is Grade)
-                Common.AddObject<Grade>(ref _Grades, Obj); 
+                AddObject = Common.AddObject<Grade>(ref _Grades, Obj); 
             else if (Obj is Spacer)
-                Common.AddObject<Spacer>(ref _Spacers, Obj); 
+                AddObject = Common.AddObject<Spacer>(ref _Spacers, Obj); 
             else if (Obj is ExcuseCode)
-                Common.AddObject<ExcuseCode>(ref _ExcuseCodes, Obj); 
+                AddObject = Common.AddObject<ExcuseCode>(ref _ExcuseCodes, Obj); 
             else if (Obj is AccountingCode)
-                Common.AddObject<AccountingCode>(ref _AccountingCodes, Obj); 
+                AddObject = Common.AddObject<AccountingCode>(ref _AccountingCodes, Obj); 
             else if (Obj is LapTbl)
-                Common.AddObject<LapTbl>(ref _LapTables, Obj); 
+                AddObject = Common.AddObject<LapTbl>(ref _LapTables, Obj); 
             else if (Obj is UnitMeasure)
-                Common.AddObject<UnitMeasure>(ref _UnitsOfMeasure, Obj); 
+                AddObject = Common.AddObject<UnitMeasure>(ref _UnitsOfMeasure, Obj); 
             else if (Obj is ItemClass)
-                Common.AddObject<ItemClass>(ref _ItemClasses, Obj); 
+                AddObject = Common.AddObject<ItemClass>(ref _ItemClasses, Obj); 
             else if (Obj is Item)
-                Common.AddObject<Item>(ref _Items, Obj); 
+                AddObject = Common.AddObject<Item>(ref _Items, Obj); 
             else if (Obj is ShpName)
-                Common.AddObject<ShpName>(ref _Shapes, Obj);
+                AddObject = Common.AddObject<ShpName>(ref _Shapes, Obj);
 
-            // Only the null check above sets the result directly. This line returns the local flag
-            // as it stands after the type dispatch.
+            // The flag is what the list's AddObject returned, so a duplicate or an unlisted type
+            // gives false.
             return AddObject;
         }
         #endregion End Add Object methods
