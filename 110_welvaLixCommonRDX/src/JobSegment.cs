@@ -149,10 +149,12 @@ namespace welvaLix.Common.RDX
 
         public bool AddSubSegment(JobSubSegment Obj)
         {
-            // An empty list takes the first item straight away, so the lookup below finds it and
-            // the call returns false even though it was added.
+            // An empty list takes the first item straight away and reports it as added.
             if (m_SubSegments.Count == 0)
+            {
                 m_SubSegments.Add(Obj);
+                return true;
+            }
             // Duplicates are judged by Utilities.IsEqual, not by reference.
             var Curr = m_SubSegments.Where(new Func<JobSubSegment, bool>(o => Utilities.IsEqual(o, Obj))).FirstOrDefault();
             if (Curr == null)
