@@ -163,8 +163,8 @@ namespace welvaLix.Common.RDX
 			m_ItemCode = Common.GetValue(XElem, "ItemCode");
 			this.m_Qty = Conversions.ToInteger(Common.GetValue(XElem, "Qty"));
 			m_QtyUM = Common.GetValue(XElem, "QtyUM");
-			m_Mult1 = Common.GetValue(XElem, "Multipler1");
-			m_Mult2 = Common.GetValue(XElem, "Multipler2");
+			m_Mult1 = Common.GetValue(XElem, "Multiplier1") ?? Common.GetValue(XElem, "Multipler1");
+			m_Mult2 = Common.GetValue(XElem, "Multiplier2") ?? Common.GetValue(XElem, "Multipler2");
 			m_Notes = Common.GetValue(XElem, "Note");
 			m_PlanMark = Common.GetValue(XElem, "Plan");
 			m_Sect = Common.GetValue(XElem, "Section");
