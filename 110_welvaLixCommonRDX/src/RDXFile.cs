@@ -496,29 +496,29 @@ namespace welvaLix.Common.RDX
 				var AllData = true;
 				if (AllData == _EnvData.PlacingCodes.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.PlacingCodes));
-				else if (AllData == _EnvData.EndPreps.Count > 0)
+				if (AllData == _EnvData.EndPreps.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.EndPreps));
-				else if (AllData == _EnvData.Coatings.Count > 0)
+				if (AllData == _EnvData.Coatings.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.Coatings));
-				else if (AllData == _EnvData.Grades.Count > 0)
+				if (AllData == _EnvData.Grades.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.Grades));
-				else if (AllData == _EnvData.Spacers.Count > 0)
+				if (AllData == _EnvData.Spacers.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.Spacers));
-				else if (AllData == _EnvData.ExcuseCodes.Count > 0)
+				if (AllData == _EnvData.ExcuseCodes.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.ExcuseCodes));
-				else if (AllData == _EnvData.AccountingCodes.Count > 0)
+				if (AllData == _EnvData.AccountingCodes.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.AccountingCodes));
-				else if (AllData == _EnvData.LapTables.Count > 0)
+				if (AllData == _EnvData.LapTables.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.LapTables));
-				else if (AllData == _EnvData.UnitsOfMeasure.Count > 0)
+				if (AllData == _EnvData.UnitsOfMeasure.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.UnitsOfMeasure));
-				else if (AllData == _EnvData.ItemClasses.Count > 0)
+				if (AllData == _EnvData.ItemClasses.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.ItemClasses));
-				else if (AllData == _EnvData.Items.Count > 0)
+				if (AllData == _EnvData.Items.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.Items));
-				else if (AllData == _EnvData.Shapes.Count > 0)
+				if (AllData == _EnvData.Shapes.Count > 0)
 					Detls.AddRange(GetDetls(_EnvData.Shapes));
-				else if (AllData == m_BarLists.Count > 0)
+				if (AllData == m_BarLists.Count > 0)
 					Detls.AddRange(GetDetls(m_BarLists));
 
 				return Detls;
@@ -1914,7 +1914,6 @@ namespace welvaLix.Common.RDX
 				// its six role units, and each item's units and its eight role units. Only the
 				// top-level lists are touched here, not the environments inside bar lists.
 				var OldObj = (RDX.UnitMeasure)ObjectAtIndex(Index);
-				UpdateUnitID(OldObj, (RDX.UnitMeasure)NewObj, UnitsOfMeasure);
 
 				foreach (var UIC in ItemClasses)
                 {
@@ -1955,6 +1954,7 @@ namespace welvaLix.Common.RDX
                 }
 
                 NewObj.AddValidationDetl(Common.ValidationResults.Suspect, Common.ValidationActions.Substituted, -1, ValidationDetl.ErrorField.None, 0, new string[] { LocalizedObjectTypeName, OldObj.UnitMeasID, ((RDX.UnitMeasure)NewObj).UnitMeasID });
+                UpdateUnitID(OldObj, (RDX.UnitMeasure)NewObj, UnitsOfMeasure);
 			}
 			#endregion
 
@@ -2003,10 +2003,11 @@ namespace welvaLix.Common.RDX
 		/// </summary>
 		void UpdateUnitID(RDX.UnitMeasure OldUnit, RDX.UnitMeasure NewObj, List<RDX.UnitMeasure> Units)
 	{
+		var OldID = OldUnit.UnitMeasID;
 		foreach (RDX.UnitMeasure UOM in Units)
 		{
-			if (UOM.UnitMeasID == OldUnit.UnitMeasID) UOM.UnitMeasID = NewObj.UnitMeasID;
-			foreach (RDX.UnitMeasConv UC in UOM.UnitMeasConv.Where(UC => UC.TargetUnitMeasID == OldUnit.UnitMeasID))
+			if (UOM.UnitMeasID == OldID) UOM.UnitMeasID = NewObj.UnitMeasID;
+			foreach (RDX.UnitMeasConv UC in UOM.UnitMeasConv.Where(UC => UC.TargetUnitMeasID == OldID))
 				UC.TargetUnitMeasID = NewObj.UnitMeasID;
 		}
 	}
