@@ -119,7 +119,7 @@ namespace welvaLix.Common.RDX
 			m_BarSzID = Common.GetValue(XElem, "BarSize");
 			m_ShpNameID = Common.GetValue(XElem, "ShapeName");
 			string value = Common.GetValue(XElem, "CutLength");
-			// The length fields (cut, pay, theoretical, BCD, pin size and the second lengths) pass
+			// The length fields (cut, pay, theoretical, BCD, pin size, vary increment and the second lengths) pass
 			// through UMLToMM with LgthUOM. Other numeric fields are parsed as written.
 			m_LgthCut = Common.UMLToMM(ref value, LgthUOM);
 			value = Common.GetValue(XElem, "PayLength");
@@ -143,7 +143,8 @@ namespace welvaLix.Common.RDX
 
 			m_SpacerTypeID = Common.GetValue(XElem, "SpacerTypeID");
 			m_VaryCodeID = Common.GetValue(XElem, "VaryCodeID");
-			m_VaryIncreLgth = Conversions.ToInteger(Common.GetValue(XElem, "VaryIncrementLength"));
+			value = Common.GetValue(XElem, "VaryIncrementLength");
+			m_VaryIncreLgth = Common.UMLToMM(ref value, LgthUOM);
 			m_VaryNoEach = Conversions.ToInteger(Common.GetValue(XElem, "VaryNumberEach"));
 			value = Common.GetValue(XElem, "VarySecondLengthTheor");
 			m_VarySecondLgthTheor = Common.UMLToMM(ref value, LgthUOM);
