@@ -86,9 +86,10 @@ namespace welvaLix.Common.RDX
             m_UnitMeasID = Common.GetValue(XElem, "UnitMeasureID");
 
 
-            // The IsBaseUnit element is parsed as a float into Base. GetXML writes Base back under
-            // the same name, so a unit read and then written keeps the same value.
-            m_Base = Conversions.ToSingle(Common.GetValue(XElem, "IsBaseUnit"));
+            // The IsBaseUnit element is parsed as a boolean into IsBase ("1" and "True" alike; a
+            // missing element reads as false). GetXML writes IsBase back under the same name, so a
+            // unit read and then written keeps the same value.
+            m_IsBase = Conversions.ToBoolean(Common.GetValue(XElem, "IsBaseUnit") ?? "False");
 
             m_MeasTypeID = Common.GetValue(XElem, "UnitTypeID");
 
@@ -204,9 +205,9 @@ namespace welvaLix.Common.RDX
         {
             XElement el = new XElement(XName.Get("UNIT_OF_MEASURE"));
             el.Add(new XElement(XName.Get("UnitMeasureID"), m_UnitMeasID));
-            // Base is written under IsBaseUnit so that it matches the element the XML constructor
+            // IsBase is written under IsBaseUnit so that it matches the element the XML constructor
             // reads.
-            el.Add(new XElement(XName.Get("IsBaseUnit"), m_Base));
+            el.Add(new XElement(XName.Get("IsBaseUnit"), m_IsBase));
             el.Add(new XElement(XName.Get("UnitTypeID"), m_MeasTypeID));
             el.Add(GetConvXML());
             el.Add(m_NonStandardData.GetXML());
