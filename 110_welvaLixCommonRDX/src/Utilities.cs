@@ -650,17 +650,17 @@ namespace welvaLix.Common.RDX
 						try
 						{
 							// A value with more than one property is compared by recursion.
-							// DateTime is excluded and compared with Equals instead.
-							if (TypeDescriptor.GetProperties(RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(SourceObject)))).Count > 1 & prop.PropertyType.ToString().Equals("System.DateTime") == false)
+							// DateTime and a null target value are compared with Equals instead.
+							if (prop.GetValue(RuntimeHelpers.GetObjectValue(TargetObject)) != null && TypeDescriptor.GetProperties(RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(SourceObject)))).Count > 1 & prop.PropertyType.ToString().Equals("System.DateTime") == false)
 							{
 								if (IsEqual(RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(SourceObject))), RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(TargetObject)))) == false)
 									return false;
 							}
 							else
 							{
-								// A null source value throws here, and that exception is swallowed
-								// below, so the property counts as equal.
-								if (prop.GetValue(RuntimeHelpers.GetObjectValue(SourceObject)).Equals(RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(TargetObject)))) == false)
+								// The static Equals accepts a null value on either side, so a null
+								// compares equal only to another null.
+								if (object.Equals(RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(SourceObject))), RuntimeHelpers.GetObjectValue(prop.GetValue(RuntimeHelpers.GetObjectValue(TargetObject)))) == false)
 									return false;
 							}
 						}

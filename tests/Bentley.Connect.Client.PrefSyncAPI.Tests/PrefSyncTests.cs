@@ -139,4 +139,25 @@ namespace Bentley.Connect.Client.PrefSyncAPI.Tests
             Assert.Equal(new[] { "units.cfg" }, Directory.GetFiles(live).Select(Path.GetFileName));
         }
     }
+
+    public class CacheCopyTests
+    {
+        [Fact]
+        public void A_cached_blob_is_copied_into_its_nested_folders()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "prefsync-copy-" + Guid.NewGuid().ToString("N"));
+            string cache = Directory.CreateDirectory(Path.Combine(root, "cache", "a", "bb", "c")).Parent.Parent.Parent.FullName;
+            File.WriteAllText(Path.Combine(cache, "a", "bb", "c", "units.cfg"), "SI");
+            string live = Directory.CreateDirectory(Path.Combine(root, "live")).FullName;
+            try
+            {
+                Assert.True(Utilities.CopyBlobToRootFolder(live, cache, "/a/bb/c/units.cfg"));
+                Assert.Equal("SI", File.ReadAllText(Path.Combine(live, "a", "bb", "c", "units.cfg")));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+    }
 }

@@ -108,4 +108,48 @@ public class RDXFileTests
         Assert.Equal(Common.ValidationResults.Failed, rdx.ValiationStatus);
         Assert.Equal(Common.ValidationResults.NotValidated, rdx.RDXFileValidation[1].ValidationResult);
     }
+
+    [Fact]
+    public void VaryIncrementAndBaseUnitReadBackAsWritten()
+    {
+        var rdx = NewFile();
+        rdx.BarLists[0].BarMarks[0].VaryIncreLgth = 305;
+        string path = TempFile(".RDX");
+        Assert.Equal(RDXFile.ExportErrorCodes.ExportSuccess, rdx.ExportRDX(path, true));
+        var back = new RDXFile();
+        Assert.Equal(RDXFile.ImportErrorCodes.ImportSuccess, back.ImportRDX(XDocument.Load(path), path));
+        Assert.Equal(305, back.BarLists.Single().BarMarks.Single().VaryIncreLgth);
+        Assert.True(new UnitMeasure(new UnitMeasure { UnitMeasID = "EA", IsBase = true }.GetXML(), path).IsBase);
+    }
+
+    [Fact]
+    public void AFailureInALaterListFailsTheFile()
+    {
+        var rdx = NewFile();
+        rdx.Grades[0].AddValidationDetl(Common.ValidationResults.Failed, Common.ValidationActions.None);
+        Assert.Equal(Common.ValidationResults.Failed, rdx.ValiationStatus);
+    }
+
+    [Fact]
+    public void AMarkWithAValueTheOtherLacksIsNoDuplicate()
+    {
+        var bl = new BarList();
+        Assert.True(bl.AddBarMark(new RDXMark { BarMark = "A1" }));
+        Assert.True(bl.AddBarMark(new RDXMark { BarMark = "A1", VaryCodeID = "V" }));
+    }
+
+    [Fact]
+    public void LengthsKeepTheirDecimalQuarterAndTrailingSign()
+    {
+        Assert.Equal("123.4", Common.mmToUML(1234, "C"));
+        string quarter = "30\"1", greater = "1234>";
+        Assert.Equal(768, Common.UMLToMM(ref quarter, "I"));
+        Assert.Equal(1234, Common.UMLToMM(ref greater, "M"));
+    }
+
+    [Fact]
+    public void AReleaseWithoutRevisionLeavesItOut()
+    {
+        Assert.Equal("12-A", new BarListHeader { RelID = "12", RelSubNo = "A" }.Release);
+    }
 }
