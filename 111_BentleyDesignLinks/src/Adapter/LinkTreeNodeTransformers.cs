@@ -161,7 +161,7 @@ namespace Bentley.DesignLinks.Adapter
         {
             ILinkTreeLeaf leaf = node as ILinkTreeLeaf;
             if (null != leaf)
-                return new List<ILinkTreeNode>().GetEnumerator();
+                return new List<ILinkTreeNode>(new ILinkTreeNode[] { leaf }).GetEnumerator();
 
             return null;
         }
