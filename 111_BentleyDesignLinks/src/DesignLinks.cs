@@ -314,6 +314,7 @@ namespace Bentley.DesignLinks
                 // colour after scaling become transparent.
                 resizedbitmap.MakeTransparent(transparentColor);
                 resizedbitmap.Save(memoryStream, ImageFormat.Icon);
+                memoryStream.Position = 0;
                 // The icon is created from the stream before the using block disposes it.
                 icon = new Icon(memoryStream);
                 }
