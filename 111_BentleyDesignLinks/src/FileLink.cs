@@ -72,8 +72,8 @@ namespace Bentley.DesignLinks
                 }
             else
                 {
-                // With no RelativePath, the owning file's own name stands in for it.
-                fileName = Path.GetFileName(owningSpec.GetFilePath());
+                // With no RelativePath, the file name taken from FullPath stands in for it.
+                fileName = Path.GetFileName(link["FullPath"].StringValue);
                 }
             if (!link["FullPath"].IsNull)
                 {
