@@ -19,13 +19,13 @@ namespace Bentley.DesignLinks
         private ILinkTreeLeaf m_treeNode;
 
         /// <summary>
-        /// copyData's path and name must be non-null, because Clone is called on them.
+        /// copyData's path and name may be null; they are copied as null then.
         /// </summary>
         public LinkLinkSet(ILinkTreeLeaf leaf, LinkLinkSet copyData, ILinkTreeSpec dest)
         {
             m_treeNode = leaf;
-            m_linkSetPath = (string)copyData.m_linkSetPath.Clone();
-            m_linkSetName = (string)copyData.m_linkSetName.Clone();
+            m_linkSetPath = (null == copyData.m_linkSetPath) ? null : (string)copyData.m_linkSetPath.Clone();
+            m_linkSetName = (null == copyData.m_linkSetName) ? null : (string)copyData.m_linkSetName.Clone();
             m_linkTreeFileLink = new FileLink(leaf, copyData.m_linkTreeFileLink, dest);
         }
 
