@@ -1303,9 +1303,11 @@ public virtual ILinkTreeSpec FindProjectTree (string treeName, string fileName)
 		status = WriteLinkTreeInternal (tree, ref ctxt);
 
 		// Completion runs whether or not the write succeeded, so the file is always released and
-		// any library read-only flag is restored. Its own status is discarded in favour of the
-		// write status.
-		CompleteTreeAccess (ref ctxt);	// even if failure occurs.
+		// any library read-only flag is restored. Its own status is returned when the write
+		// itself succeeded.
+		int completeStatus = CompleteTreeAccess (ref ctxt);	// even if failure occurs.
+		if (STATUS_SUCCESS == status)
+			status = completeStatus;
 
 		return status;
 		}

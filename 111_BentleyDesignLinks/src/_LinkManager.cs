@@ -143,7 +143,9 @@ namespace Bentley.DesignLinks
                 ctxt.treeWritten = STATUS_SUCCESS == status;
                 ctxt.changeType = ChangeType.Delete;
             }
-            CompleteTreeAccess(ref ctxt);
+            int completeStatus = CompleteTreeAccess(ref ctxt);
+            if (STATUS_SUCCESS == status)
+                status = completeStatus;
             return status;
         }
 
