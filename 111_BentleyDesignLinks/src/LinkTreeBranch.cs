@@ -43,7 +43,7 @@ namespace Bentley.DesignLinks
 			m_handler = source.m_handler;
 			m_childList = new LinkNodeArray ();
 			// this is patch for TR# 79623 Interop Lock exception
-			m_linkSet = source.m_linkSet.Copy (this);
+			m_linkSet = (null == source.m_linkSet) ? null : source.m_linkSet.Copy (this);
 			}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace Bentley.DesignLinks
 			}
 		public override IECInstance ToMonikerECInstance ()
 			{
-			IECInstance treeMonikerInstance = DesignLinks.GetLinkTreeMonikerSchema ().GetClass (DesignLinks.ECCLASS_LinkTreeLeaf).CreateInstance ();
+			IECInstance treeMonikerInstance = DesignLinks.GetLinkTreeMonikerSchema ().GetClass (DesignLinks.ECCLASS_LinkTreeBranch).CreateInstance ();
 			AddDataToMonikerECInstance (treeMonikerInstance);
 			return treeMonikerInstance;
 			}
