@@ -44,11 +44,13 @@ namespace Bentley.DesignLinks
         }
 
         /// <summary>
-        /// The clone shares m_link with the source leaf and is also appended to the same parent.
+        /// The clone gets its own copy of m_link for the given spec and is also appended to the same parent.
         /// </summary>
         public override ILinkTreeNode Copy(ILinkTreeSpec inLinkTreeSpecs)
         {
-            return new LinkTreeLeaf(this);
+            LinkTreeLeaf leaf = new LinkTreeLeaf(this);
+            leaf.m_link = m_link.Copy(leaf, inLinkTreeSpecs);
+            return leaf;
         }
 
         public virtual ILinkHandler GetHandler()
