@@ -40,6 +40,7 @@ namespace Bentley.DesignLinks
         {
             m_tree = nodeIn.m_tree;
             m_parent = nodeIn.m_parent;
+            m_name = nodeIn.m_name;
         }
 
         /// <summary>
@@ -130,7 +131,7 @@ namespace Bentley.DesignLinks
         {
             int Index = FindIndexInParent(this);
 
-            if (Index == -1)
+            if (Index == -1 || m_parent == null)
             {
                 return null;
             }
@@ -149,7 +150,7 @@ namespace Bentley.DesignLinks
         {
             int Index = FindIndexInParent(this);
 
-            if (Index == -1)
+            if (Index <= 0 || m_parent == null)
             {
                 return null;
             }
