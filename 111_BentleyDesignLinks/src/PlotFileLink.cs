@@ -300,6 +300,7 @@ namespace Bentley.DesignLinks
         /// <param name="str"></param>
 		public virtual void SetModelName(string str)
 		{
+			m_modelName = str;
 			if (null != this.ModelLink)
 				ModelLink.SetModelName(str);	
 		}
