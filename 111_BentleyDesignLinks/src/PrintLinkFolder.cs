@@ -31,7 +31,7 @@ namespace Bentley.DesignLinks
 		// Interface methods
 		public virtual ILinkSet Copy(ILinkTreeBranch branch)
 			{
-			return m_linkFolder.Copy(branch);
+			return new PrintLinkFolder(branch, this);
 			} // end Copy()
 
 		public virtual ILinkTreeBranch GetTreeNode()
