@@ -15,9 +15,9 @@ namespace Bentley.DesignLinks
 		public StringUserData (StringUserData sourceP)
 			{
 			m_subID = sourceP.m_subID;
-			// Clone on a string returns the same instance; sourceP.m_stringData must not be null
-			// here.
-			m_stringData = (string) sourceP.m_stringData.Clone ();
+			// Clone on a string returns the same instance, so the reference is shared directly;
+			// sourceP.m_stringData may be null here.
+			m_stringData = sourceP.m_stringData;
 			}
 		// Normal constructor
 		public StringUserData (uint subIDIn, string stringIn)
