@@ -27,7 +27,7 @@ namespace Bentley.DesignLinks
 		public URLLink(ILinkTreeLeaf leaf, URLLink src, ILinkTreeSpec dest)
 			{
 			m_treeNode = leaf;
-			m_URL = src.m_URL.Copy();
+			m_URL = (null != src.m_URL) ? src.m_URL.Copy() : null;
 			} // end Ctor()
 
 		public URLLink(ILinkTreeLeaf leaf)
@@ -85,7 +85,7 @@ namespace Bentley.DesignLinks
 			{
 			string ancestryLevel = DesignLinks.TARGETKEY_Address;
 			string displayType;
-			if (HyperLink.Type.UStation == m_URL.type)
+			if (null != m_URL && HyperLink.Type.UStation == m_URL.type)
 				{
 				displayType = DesignLinks.GetLocalizedString("TXT_LINKTYPE_KEYIN");
 				}

@@ -49,6 +49,39 @@ namespace Bentley.DesignLinks.Tests
         }
 
         [Fact]
+        public void ATreeWhoseLinksAreNotYetSetIsCopied()
+        {
+            string site = CopyOfSite(Path.Combine(Path.GetTempPath(), "dl-" + Guid.NewGuid().ToString("N")), "site.dgn");
+            ILinkManager manager = DesignLinks.GetManager();
+            ILinkTree tree = manager.ReadLinkTree(manager.CreateProjectTreeSpec("Drawings", site), true);
+            foreach (string kind in new[] { DesignLinks.LINK_TYPEKEY_URLLink, DesignLinks.LINK_TYPEKEY_LinkLinkSet })
+            {
+                ILinkTreeLeaf leaf = manager.CreateLink(kind);
+                tree.GetRoot().AddChild(leaf, -1);
+                leaf.SetName(kind);
+                leaf.AddUserData(manager.CreateStringUserData(1, null));
+            }
+            ILinkTreeBranch prints = manager.CreateLinkSet(DesignLinks.LINKSET_TYPEKEY_PrintFolder);
+            tree.GetRoot().AddChild(prints, -1);
+            prints.SetName("Prints");
+
+            ILinkTreeBranch copy = tree.GetRoot().DeepCopy(tree.GetTreeSpec());
+            Assert.Equal(3, copy.GetChildCount());
+            Assert.Null(((IURLLink)((ILinkTreeLeaf)copy.GetChild(0)).GetLink()).GetAddress());
+            Assert.IsAssignableFrom<IPrintLinkFolder>(((ILinkTreeBranch)copy.GetChild(2)).GetLinkSet());
+            Assert.Equal(DesignLinks.ECCLASS_LinkTreeBranch, tree.GetRoot().ToMonikerECInstance().ClassDefinition.Name);
+        }
+
+        [Fact]
+        public void APlotModelLinkStoresTheModelNameItIsGiven()
+        {
+            ILinkTreeLeaf leaf = DesignLinks.GetManager().CreateLink(DesignLinks.LINK_TYPEKEY_PlotModel);
+            IPlotModelLink link = (IPlotModelLink)leaf.GetLink();
+            link.SetModelName("Sheet 1");
+            Assert.Equal("Sheet 1", link.ToECInstance()["ModelName"].StringValue);
+        }
+
+        [Fact]
         public void AReadOnlyFileAndAnUnknownLinkKindAreRefused()
         {
             string dir = Path.Combine(Path.GetTempPath(), "dl-" + Guid.NewGuid().ToString("N"));
