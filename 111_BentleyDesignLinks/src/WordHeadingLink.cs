@@ -119,12 +119,12 @@ namespace Bentley.DesignLinks
         }
 
         /// <summary>
-        /// Always releases at the file level and passes ancestryKey as the object; the target and
-        /// ancestryKey arguments are not used otherwise.
+        /// Always releases the target at the file level; the ancestryKey argument is not used
+        /// otherwise.
         /// </summary>
         public virtual void ReleaseTargetObject(object target, string ancestryKey)
         {
-            m_fileLink.ReleaseTargetObject((object)ancestryKey, DesignLinks.TARGETKEY_File);
+            m_fileLink.ReleaseTargetObject(target, DesignLinks.TARGETKEY_File);
         }
 
         public virtual void ReleaseTargetObject(object target)
