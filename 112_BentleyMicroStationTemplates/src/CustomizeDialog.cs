@@ -449,7 +449,7 @@ namespace Bentley.MicroStation.Templates
 
                 // Insert only when the index lies inside the existing children; the -1 append case
                 // and the last-position case both append.
-                if (nodeCount > 0 && insertIndex < nodeCount)
+                if (nodeCount > 0 && insertIndex >= 0 && insertIndex < nodeCount)
                     {// insert the new node after the selected node.
                     targetTreeNode.Nodes.Insert(insertIndex, newTreeNode);
                     }
