@@ -460,9 +460,9 @@ namespace Bentley.MicroStation.Templates
             }
 			if (null == resultNode)
 			{
-                if (this.ToolBoxTree.GetNodeCount(false) > 0)
+                if (treeView.GetNodeCount(false) > 0)
                 {
-                    this.ToolBoxTree.SelectNode(this.ToolBoxTree.Nodes[0], false, false);
+                    treeView.SelectNode(treeView.Nodes[0], false, false);
                 }
 			}
 			else
