@@ -835,9 +835,9 @@ namespace Bentley.MicroStation.Templates
             if ((null != placementBaseNode) && (null != parent))
                 {
                 string name = CustomizeDialog.GetNextAvailableName (TemplateManager.GetLocalizedString ("LABEL_NewTemplateGroup"), parent);
-                // The new group's data node is created with a sort value one past the current
-                // child count, not newSortValue. The tree insert position comes from newIndex.
-                ECXDataTreeNode newNode = new ECXDataTreeNode (TemplateExtensionManager.ElementTemplateDataTree, name, parent, (parent.GetNodeCount (false) + 1), true);
+                // The new group's data node is created with newSortValue, or one past the child
+                // count when it is appended. The tree insert position comes from newIndex.
+                ECXDataTreeNode newNode = new ECXDataTreeNode (TemplateExtensionManager.ElementTemplateDataTree, name, parent, (0 > newSortValue) ? (parent.GetNodeCount (false) + 1) : newSortValue, true);
 
                 //  Create new tree view node for a new folder group. Set node tag & icon properties...
                 TreeNode newTreeNode = new TreeNode (name);
