@@ -3187,7 +3187,7 @@ namespace Bentley.MicroStation.Templates
 				// span multiple levels.
 				TreeNode	rootNode		= base.Nodes [0];
 				string		savedPath		= pasteLocationTreeNode.FullPath;
-				if (pasteLocationTreeNode.GetNodeCount (false) > 0)
+				if (rootNode.GetNodeCount (false) > 0)
 					this.ClearChildNodes (rootNode);
 				ReconstructMenuDataTree ();
 
