@@ -1099,14 +1099,14 @@ namespace Bentley.MicroStation.Templates
                 if (null != toolBoxEntryNode && ToolBoxEntryNodeType.UserTasksFolder != toolBoxEntryNode.NodeType && 
                     !toolBoxEntryNode.IsReadOnly)
                 {
-                    if (ToolBoxEntryNodeType.MainTask == toolBoxEntryNode.NodeType) treeModified = true;
+                    treeModified = true;
                     toolBoxEntryNode.DataTreeNode.DeleteFromDesignFile(true);
                     DeleteNode(toolBoxEntryNode);
                 }
             }
             marker.Clear();
             EndUpdate();
-            // Selection is restored and task tools refreshed only when a whole task was removed.
+            // Selection is restored and task tools refreshed only when a node was removed.
             if(!treeModified) return;
 
             if (!Focused) Select();
