@@ -262,7 +262,8 @@ namespace Bentley.MicroStation.Templates
         public void ActivateElementTemplate(ECXDataTreeNode templateToActivate, bool fromDialogManager, bool applyToSelectedElements)
             {
             ECXDataTreeNode templateToAssociate = TemplateExtensionManager.ActivateElementTemplateInstance(templateToActivate, fromDialogManager);
-            TemplateExtensionManager.ApplyTemplateToSelectedElements(templateToAssociate);
+            if (applyToSelectedElements)
+                TemplateExtensionManager.ApplyTemplateToSelectedElements(templateToAssociate);
 
             return;
             }
