@@ -116,7 +116,7 @@ namespace Bentley.MicroStation.Templates
             if (null == instance)
                 return null;
 
-            String elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", null);
+            String elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", String.Empty);
 
             // convert TaskRef to actual tool container
             if (elemUIType.Equals("TaskRef") || elemUIType.Equals("MainTaskRef"))
@@ -134,7 +134,7 @@ namespace Bentley.MicroStation.Templates
                 if (null == instance)
                     return null;
 
-                elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", null);
+                elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", String.Empty);
             }
 
             if (!elemUIType.Equals("ToolContainer"))
@@ -158,7 +158,7 @@ namespace Bentley.MicroStation.Templates
                 if (null == instance)
                     continue;
 
-                elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", null);
+                elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", String.Empty);
 
                 // add tool or tool container as a menu item...
                 if (elemUIType.Equals("ToolSeparator"))
@@ -180,7 +180,7 @@ namespace Bentley.MicroStation.Templates
                         if (null == instance)
                             continue;
 
-                        elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", null);
+                        elemUIType = ECInstanceHelper.GetInstanceStringValue(instance, "UIType", String.Empty);
                     }
                 }
 
@@ -290,8 +290,9 @@ namespace Bentley.MicroStation.Templates
         protected override void OnVisibleChanged(EventArgs args)
         {
             base.OnVisibleChanged(args);
-            // Close runs on every visibility change, including right after the menu is shown.
-            this.Close();
+            // Close runs only when the menu becomes hidden, not right after it is shown.
+            if (!this.Visible)
+                this.Close();
         }
     }
 }
