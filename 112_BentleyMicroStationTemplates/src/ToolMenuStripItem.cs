@@ -233,7 +233,8 @@ namespace Bentley.MicroStation.Templates
                 return false;
 
             // Left.task must be non-null here, or Equals throws.
-            if (!left.task.Equals(right.task, StringComparison.CurrentCultureIgnoreCase))
+            if (!("MGDSHOOK" == left.task && "USTN" == right.task) &&
+                !left.task.Equals(right.task, StringComparison.CurrentCultureIgnoreCase))
                 return false;
 
             if (left.rscType != right.rscType)
@@ -275,8 +276,10 @@ namespace Bentley.MicroStation.Templates
             if (null == nodeECInstance)
                 return;
 
-            // UIType may come back null, and the Equals calls below would then throw.
+            // UIType may come back null; such a node produces no item.
             string uiType = ECInstanceHelper.GetInstanceStringValue(nodeECInstance, "UIType", null);
+            if (null == uiType)
+                return;
             string command = toolNode.Name;
             uint commandNumber = 0;
             String taskId = String.Empty;

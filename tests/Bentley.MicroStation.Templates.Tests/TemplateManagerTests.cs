@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Bentley.DgnPlatform.Store;
+using Bentley.MicroStation.Templates.Support;
 using Xunit;
 
 namespace Bentley.MicroStation.Templates.Tests
@@ -144,6 +146,37 @@ namespace Bentley.MicroStation.Templates.Tests
             {
                 Session.Instance.CloseDesignFile();
             }
+        }
+
+        [Fact]
+        public void ANewGroupAfterATemplateSortsBetweenItAndTheNextOne()
+        {
+            Session.Instance.OpenDesignFile(NewDesignFile());
+            TemplateExtensionManager.ElementTemplateDataTree.Empty();
+            try
+            {
+                ElementTemplateTree tree = new ElementTemplateTree(new Panel());
+                tree.Load(true);
+                TreeNode walls = tree.Nodes[0].Nodes[0];
+                Bentley.Internal.MicroStation.UndoMark marker = new Bentley.Internal.MicroStation.UndoMark("test");
+                TreeNode group = tree.CreateNewTemplateGroup(walls.Nodes[0], false, ref marker);
+                int[] sortValues = walls.Nodes.Cast<TreeNode>().Select(n => ((ECXDataTreeNode)n.Tag).SortValue).ToArray();
+                Assert.Same(group, walls.Nodes[1]);
+                Assert.True(sortValues[0] < sortValues[1] && sortValues[1] < sortValues[2], string.Join(",", sortValues));
+            }
+            finally
+            {
+                Session.Instance.CloseDesignFile();
+                TemplateExtensionManager.ElementTemplateDataTree.Empty();
+            }
+        }
+
+        [Fact]
+        public void AToolHiddenUnderTheOtherHostsCoreTaskNameIsHidden()
+        {
+            List<HiddenToolData> hidden = new List<HiddenToolData> { new HiddenToolData("MGDSHOOK", 5, 7) };
+            Assert.True(ToolMenuStripItem.IsUserHiddenItem(hidden, new HiddenToolData("USTN", 5, 7)));
+            Assert.False(ToolMenuStripItem.IsUserHiddenItem(hidden, new HiddenToolData("USTN", 5, 8)));
         }
     }
 }
