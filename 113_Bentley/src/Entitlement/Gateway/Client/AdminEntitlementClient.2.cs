@@ -96,9 +96,9 @@ namespace Bentley.Entitlement.Gateway.Client
             using var requestMessage = new HttpRequestMessage(HttpMethod.Post, apiPath);
             requestMessage.Content = new StringContent(JsonConvert.SerializeObject(requestData), Encoding.UTF8, JsonContentType);
 
-            // The non-generic MakeRequest result is cast to IHttpActionResult inside a new task,
-            // and that task is what gets awaited.
-            return await Task.Factory.StartNew(() => (IHttpActionResult)MakeRequest(m_entitlmentAdminClient, requestMessage, s_logger));
+            // The non-generic MakeRequest result is awaited and its response message is wrapped
+            // in an IHttpActionResult.
+            return new System.Web.Http.Results.ResponseMessageResult(await MakeRequest(m_entitlmentAdminClient, requestMessage, s_logger));
         }
 
         /// <summary>
@@ -116,11 +116,11 @@ namespace Bentley.Entitlement.Gateway.Client
 
         public async Task<IHttpActionResult> GetRequestStatus(string requestId)
         {
-            // The "{requestID}" text is literal and part of the path; the id is appended after it
-            // without escaping. For example, id "42" gives "GetRequestStatus/{requestID}/42".
-            string apiPath = "GetRequestStatus/{requestID}/" + requestId;
+            // The id is appended as the last path segment without escaping. For example, id "42"
+            // gives "GetRequestStatus/42".
+            string apiPath = "GetRequestStatus/" + requestId;
             using var requestMessage = new HttpRequestMessage(HttpMethod.Get, apiPath);
-            return await Task.Factory.StartNew(() => (IHttpActionResult)MakeRequest(m_entitlmentAdminClient, requestMessage, s_logger));
+            return new System.Web.Http.Results.ResponseMessageResult(await MakeRequest(m_entitlmentAdminClient, requestMessage, s_logger));
         }
 
         /// <summary>
