@@ -28,10 +28,10 @@ internal class AdminEntitlementClient : BaseClient, ILegacyClient, IAdminEntitle
     /// <returns>Status of the requested operation</returns>
     public async Task<IHttpActionResult> GetRequestStatus(string requestId)
     {
-        // The literal "{requestId}" segment stays in the path and the id is appended after it, so
-        // the request goes to ".../{requestId}/<id>". The id is not URL-encoded, so characters
+        // The id is appended as the last path segment, so the request goes to
+        // ".../GetRequestStatus/<id>". The id is not URL-encoded, so characters
         // such as '/' or '?' change the path.
-        string relativePath = "entitlement/api/GetRequestStatus/{requestId}/" + requestId;
+        string relativePath = "entitlement/api/GetRequestStatus/" + requestId;
         using (HttpRequestMessage requestMessage = new HttpRequestMessage(HttpMethod.Get, relativePath))
         {
             // Disposing the request message after the await is fine because the response is

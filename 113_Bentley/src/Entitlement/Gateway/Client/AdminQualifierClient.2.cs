@@ -134,9 +134,9 @@ namespace Bentley.Entitlement.Gateway.Client
 
         public async Task<IHttpActionResult> GetRequestStatus(string requestId)
         {
-            // "{requestID}" is a literal segment, not a substituted template; the raw id is
-            // appended. For example, "abc" gives "GetRequestStatus/{requestID}/abc".
-            string apiPath = "GetRequestStatus/{requestID}/" + requestId;
+            // The raw id is appended as the last path segment. For example, "abc" gives
+            // "GetRequestStatus/abc".
+            string apiPath = "GetRequestStatus/" + requestId;
             using var requestMessage = new HttpRequestMessage(HttpMethod.Get, apiPath);
             var responseResult = await MakeRequest<ResponseData>(m_entitlmentAdminQualifierClient, requestMessage, s_logger);
             return new QualifierHttpActionResult<ResponseData> { Result = responseResult };
