@@ -108,5 +108,22 @@ namespace Bentley.Entitlement.Gateway.Client.Tests
 
             await Assert.ThrowsAsync<HttpRequestException>(() => new FacadeClient(FreeUrl(), new AuthData("tok", TokenAuthScheme.Bearer)).GetLicensingModeAsync("KEY-1"));
         }
+
+        [Fact]
+        public async Task RequestStatusAsksForTheIdUnderItsRoute()
+        {
+            var received = new List<Received>();
+            await WithServer(200, "{}", received, url =>
+                new AdminEntitlementClient(url, new AuthData("tok", TokenAuthScheme.Bearer)).GetRequestStatus("42"));
+
+            Assert.Equal("/gateway/entitlement/api/GetRequestStatus/42", Assert.Single(received).PathAndQuery);
+        }
+
+        [Fact]
+        public async Task LoggingClientGivesTheSendFailureItself()
+        {
+            var client = new HttpClient(new HttpClientLoggingHandler(new HttpClientHandler()));
+            await Assert.ThrowsAsync<HttpRequestException>(() => client.GetAsync(FreeUrl()));
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
 using System.Net.Http;
+using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -62,11 +63,12 @@ namespace Bentley.Entitlement.Gateway.Client
 							{
 								LogWebException((WebException)x);
 							}
-							// Returning false for every inner exception makes Handle rethrow, so
-							// this block only logs.
-							return false;
+							// Returning true marks every inner exception handled, so Handle does not
+							// throw and this block only logs.
+							return true;
 						});
-						throw aex.Flatten();
+						ExceptionDispatchInfo.Capture(aex.Flatten().InnerException).Throw();
+						throw;
 					}
 					catch (WebException ex)
 					{
