@@ -244,9 +244,9 @@ namespace Bentley.DgnNavigator
                 }
             else if (commandI == DgnToolBarProvider.COMMAND_ID_CAMERA)
                 {
-                // Several branches below use connection.Session. When the connection is null, as
-                // in the connectionless overload, these branches throw instead of returning false.
-                AUICommandItem item = DgnToolBarProvider.GetCommandItem (connection.Session, DgnToolBarProvider.COMMAND_ID_CAMERA, "DgnViewportToolbar");
+                // Several branches below use connection.Session. The connection is null in the
+                // connectionless overload, so the camera command then returns false.
+                AUICommandItem item = (null == connection) ? null : DgnToolBarProvider.GetCommandItem (connection.Session, DgnToolBarProvider.COMMAND_ID_CAMERA, "DgnViewportToolbar");
                 if (null == item)
                     return false;
                 // The toolbar button gets the new state before the panel does, so the icon matches
@@ -261,19 +261,22 @@ namespace Bentley.DgnNavigator
                 // Flips the panel flag first and then stores the result as the checked state, so
                 // the toolbar always shows the panel's actual value.
                 panel.Isolate = !panel.Isolate;
-                SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Isolate);
+                if (null != connection)
+                    SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Isolate);
                 return true;
                 }
             else if (commandI == DgnToolBarProvider.COMMAND_ID_HIGHLIGHTITEMS)
                 {
                 panel.Highlight = !panel.Highlight;
-                SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Highlight);
+                if (null != connection)
+                    SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Highlight);
                 return true;
                 }
             else if (commandI == DgnToolBarProvider.COMMAND_ID_ZOOMITEMS)
                 {
                 panel.Zoom = !panel.Zoom;
-                SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Zoom);
+                if (null != connection)
+                    SetCommandItemCheckedState (connection.Session, ECB_Toolbar_Context, commandI, panel.Zoom);
                 return true;
                 }
             else if (commandI == DgnToolBarProvider.COMMAND_ID_PRINT)
@@ -381,7 +384,8 @@ namespace Bentley.DgnNavigator
                 // The lock state is saved on the markup toolbar, not on the browser toolbar used
                 // by the other toggles.
                 panel.LockDrawingMode = !panel.LockDrawingMode;
-                SetCommandItemCheckedState (connection.Session, "DgnMarkupToolbar", commandI, panel.LockDrawingMode);
+                if (null != connection)
+                    SetCommandItemCheckedState (connection.Session, "DgnMarkupToolbar", commandI, panel.LockDrawingMode);
                 return true;
                 }
             else if (commandI == MarkupToolBarProvider.COMMAND_ID_DELETEELEMENT)
@@ -414,8 +418,8 @@ namespace Bentley.DgnNavigator
             }
 
         /// <summary>
-        /// Connectionless entry point. The panel can only come from the parameters, and commands
-        /// that need the session fail with a null connection.
+        /// Connectionless entry point. The panel can only come from the parameters; the camera
+        /// command, which needs the session, returns false, and the toggles store no checked state.
         /// </summary>
         public virtual bool ExecuteCommand (String commandId, IExtendedParameters parameters)
             {

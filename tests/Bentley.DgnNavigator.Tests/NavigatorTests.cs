@@ -132,7 +132,7 @@ namespace Bentley.DgnNavigator.Tests
         /// The browser toolbar's isolate button, run through the command executor the EC system finds, toggles the
         /// viewer panel published under the view-context key and checks the button; without one in its parameters it
         /// acts on the viewer that the control shows for the file (published on the connection); a command the viewer
-        /// has not runs nothing.
+        /// has not runs nothing; run without a connection, it still toggles the viewer.
         /// </summary>
         [Fact]
         public void TheIsolateCommand_TogglesTheViewerAndChecksItsToolbarButton_AndNeedsAViewer ()
@@ -157,6 +157,10 @@ namespace Bentley.DgnNavigator.Tests
 
             Assert.True (executor.ExecuteCommand (connection, isolate, ExtendedParameters.Create ()));
             Assert.False (executor.ExecuteCommand (connection, "NoSuchCommand", parameters));
+
+            // Without a connection the toggle still acts on the viewer in the parameters.
+            Assert.True (executor.ExecuteCommand (isolate, parameters));
+            Assert.True (viewer.ViewPanel.Isolate);
             viewer.Dispose ();
             }
 
