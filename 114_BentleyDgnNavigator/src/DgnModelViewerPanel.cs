@@ -173,6 +173,7 @@ namespace Bentley.DgnNavigator
             // height leaves room for the 20-pixel strip plus 1 pixel of padding when the tabs are
             // shown. For example, a height of 300 gives 279 with tabs and 300 without.
             m_viewPanel.Size = new System.Drawing.Size(Width, Height - GetModelListViewHeight() - GetListPadding());
+            base.OnResize(e);
             }
 
         public DgnModelViewerPanel (ECSession ecSession, RepositoryConnection connection, object  hub)
@@ -234,10 +235,9 @@ namespace Bentley.DgnNavigator
                             numberOfVisibleModels++;
                         }
 
-                    // With zero or one visible model the strip is removed. The strip instance
-                    // stays cached, so later syncs still reach it through m_modelList.
-                    if (numberOfVisibleModels < 2)
-                        this.ShowModelTab = false;
+                    // With zero or one visible model the strip is removed, otherwise it is shown.
+                    // The strip instance stays cached, so later syncs still reach it through m_modelList.
+                    this.ShowModelTab = numberOfVisibleModels >= 2;
                     }
                 }
 
@@ -269,8 +269,8 @@ namespace Bentley.DgnNavigator
                     this.ResumeLayout();
 
                     // Recompute the viewport height, since the strip's share of the height just
-                    // changed. The override never reads its argument, so null is accepted.
-                    this.OnResize (null);
+                    // changed. The base class receives the argument, so an empty one is passed.
+                    this.OnResize (EventArgs.Empty);
                     }
                 }
 
