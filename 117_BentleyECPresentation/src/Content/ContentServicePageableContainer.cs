@@ -160,6 +160,7 @@ namespace Bentley.EC.Presentation.Content
                     m_changeSet.Dispose ( );
                 }
 
+                m_hookedInstances = null;
                 m_contentGroup = null;
             }
 
@@ -302,28 +303,15 @@ namespace Bentley.EC.Presentation.Content
 
             if ( null != eil )
             {
-                // Each call attaches new handlers, so fetching the same index twice raises
-                // ContainerModified twice per change on its instances.
+                // Handlers are attached once per instance, so fetching the same index again does
+                // not raise ContainerModified more than once per change.
                 foreach ( IECInstance instance in eil )
                 {
                     // Need to place instance into change set iff necessary
                     AddToChangeSet ( instance );  // add to the changeset if we don't already have it
 
                     // Raise event iff necessary
-                    instance.ECPropertyValueChanged += ( sender, args ) =>
-                    {
-                        if ( args != null && args.PropertyValue != null )
-                        {
-                            RaiseContainerModified ( args.PropertyValue );
-                        }
-                    };
-                    instance.ECArrayCountChanged += ( sender, args ) =>
-                    {
-                        if ( args != null && args.Array != null )
-                        {
-                            RaiseContainerModified ( args.Array );
-                        }
-                    };
+                    HookModificationEvents ( instance );
                 }
             }
 
@@ -363,20 +351,7 @@ namespace Bentley.EC.Presentation.Content
                     AddToChangeSet ( instance );  // add to the changeset if we don't already have it
 
                     // Raise event iff necessary
-                    instance.ECPropertyValueChanged += ( sender, args ) =>
-                    {
-                        if ( args != null && args.PropertyValue != null )
-                        {
-                            RaiseContainerModified ( args.PropertyValue );
-                        }
-                    };
-                    instance.ECArrayCountChanged += ( sender, args ) =>
-                    {
-                        if ( args != null && args.Array != null )
-                        {
-                            RaiseContainerModified ( args.Array );
-                        }
-                    };
+                    HookModificationEvents ( instance );
                 }
             }
 
@@ -872,6 +847,37 @@ namespace Bentley.EC.Presentation.Content
             }
         }
 
+        private void HookModificationEvents ( IECInstance instance )
+        {
+            if ( null == m_hookedInstances )
+            {
+                m_hookedInstances = new HashSet<IECInstance> ( );
+            }
+
+            if ( !m_hookedInstances.Add ( instance ) )
+            {
+                return;
+            }
+
+            WeakReference<ContentServicePageableContainer> weakContainer = new WeakReference<ContentServicePageableContainer> ( this );
+            instance.ECPropertyValueChanged += ( sender, args ) =>
+            {
+                ContentServicePageableContainer container;
+                if ( args != null && args.PropertyValue != null && weakContainer.TryGetTarget ( out container ) && !container.Disposed )
+                {
+                    container.RaiseContainerModified ( args.PropertyValue );
+                }
+            };
+            instance.ECArrayCountChanged += ( sender, args ) =>
+            {
+                ContentServicePageableContainer container;
+                if ( args != null && args.Array != null && weakContainer.TryGetTarget ( out container ) && !container.Disposed )
+                {
+                    container.RaiseContainerModified ( args.Array );
+                }
+            };
+        }
+
         #endregion Internal methods
 
 #region Instance State
@@ -891,6 +897,8 @@ namespace Bentley.EC.Presentation.Content
 
         private bool m_isInstanceBacked;
         private bool? m_hasRelatedFields;
+
+        private HashSet<IECInstance> m_hookedInstances;
 
         private ContentGroupToPresentationInstanceAdapter m_adapter;
 
