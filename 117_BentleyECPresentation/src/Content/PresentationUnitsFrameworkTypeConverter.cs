@@ -63,9 +63,9 @@ namespace Bentley.EC.Presentation.Content
             {
             IECPropertyValue heavyweightPropertyValue = LightweightHelper.GetHeavyweightPropertyValue (propValue);
             UnitSpecification felSpec = GetUnitSpecificationForPropertyValue (heavyweightPropertyValue);
-            // Here the display specification is looked up with the original value, while
-            // ConvertToString uses the full property value.
-            DisplayUnitSpecification unitSpec = UnitDisplayPreferences.Current.GetDisplayUnitSpecification (propValue, felSpec, culture);
+            // Here the display specification is looked up with the full property value, as
+            // ConvertToString does.
+            DisplayUnitSpecification unitSpec = UnitDisplayPreferences.Current.GetDisplayUnitSpecification (heavyweightPropertyValue, felSpec, culture);
 
             // Both the full value and the original value are passed, so parsing can use the units
             // of the one and write back through the other.
