@@ -9,6 +9,7 @@ using Bentley.EC.Presentation.Image;
 using Bentley.EC.Presentation.Navigation;
 using Bentley.EC.AbstractUI;
 using Bentley.EC.Presentation.View;
+using Bentley.ECObjects.Instance;
 using Bentley.ECSystem.Extensibility;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
@@ -89,6 +90,20 @@ namespace Bentley.EC.Presentation.Tests
             Assert.Equal (5, Rows (content.GetAllAsDataSet ()).Length);
         }
 
+        [Fact]
+        public void ContentContainerReportsAChangeOnceHoweverOftenAnElementIsRead ()
+        {
+            IECInstance item = TestPlugin.ItemClass.CreateInstance ();
+            ECInstanceList list = new ECInstanceList { item };
+            ContentServicePageableContainer content = new ContentServicePageableContainer (m_connection, 1, 10, new object[] { list }, new ContentGroup { Name = "Items" });
+            int modified = 0;
+            content.ContainerModified += (container, value) => modified++;
+            content.GetElementAsECInstanceList (0);
+            content.GetElementAsECInstanceList (0);
+            item["Name"].StringValue = "Renamed";
+            Assert.Equal (1, modified);
+        }
+
         static object[] Rows (DataSet dataSet) => dataSet.Tables[0].Rows.Cast<DataRow> ().Select (r => r["Name"]).ToArray ();
 
         [Fact]
@@ -110,6 +125,7 @@ namespace Bentley.EC.Presentation.Tests
             Assert.Equal (new Size (16, 16), service.GetImage (m_connection, new ImageKey ("ImageService://DefaultClassImage", new Size (16, 16))).Image.Size);
             Assert.Equal (new Size (32, 32), service.GetImage (m_connection, new ImageKey ("ImageService://DefaultClassImage", new Size (32, 32))).Image.Size);
             Assert.Null (service.GetImage (m_connection, new ImageKey ("ImageService://NoSuchImage", new Size (16, 16))));
+            Assert.Null (((ImageServiceInProcess) service).GetKeyFromClass (m_connection, "NoSuchSchema", "Item", new Size (16, 16), null));
         }
 
         [Fact]

@@ -227,8 +227,12 @@ namespace Bentley.EC.Presentation.Image
         {
             PersistenceService persist = PersistenceServiceFactory.GetService();
             object context = persist.GetSchemaContext(connection);
-            // A missing schema or class is not checked here before use.
+            // A missing class is not checked here before use.
             IECSchema schema = ECObjects.ECObjects.LocateSchema(schemaName, SchemaMatchType.Exact, null, context);
+            if (null == schema)
+            {
+                return null;
+            }
             IECClass ecClassForIcon = schema[className];
 
             return this.GetKeyFromClass(connection, ecClassForIcon, size, extendedParameters);
