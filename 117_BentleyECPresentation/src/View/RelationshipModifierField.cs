@@ -301,8 +301,10 @@ namespace Bentley.EC.Presentation.View
 			// Conversion uses the invariant culture and throws if the native value cannot become
 			// targetType.
 			object newValue = Convert.ChangeType (relatedPropertyValue.NativeValue, targetType, CultureInfo.InvariantCulture);
-			// Insert at an index past the end throws. Appending therefore works only when
-			// positions are read in order from 0.
+			// Positions not yet read are filled with null, so a position can be read before
+			// the earlier ones.
+			while (valueList.Count < arrayIndex)
+				valueList.Add (null);
 			if (arrayIndex >= valueList.Count)
 				valueList.Insert (arrayIndex, newValue);
 			else
