@@ -84,10 +84,9 @@ namespace Bentley.EC.Plugin
         /// <returns>The hashcode.</returns>
         public int GetHashCode(RepositoryIdentifier obj)
         {
-            // Location always uses the default case-sensitive hash. With a case-insensitive
-            // comparison, equal locations that differ in case can hash differently, so hashed
-            // collections may treat them as distinct.
-            int locationHashCode = obj.Location.GetHashCode();
+            // Location is hashed with the same StringComparison that Equals uses, so equal
+            // locations always hash alike.
+            int locationHashCode = GetLocationComparer(m_locationStringComparison).GetHashCode(obj.Location);
 
             if (!m_includePluginId)
                 return locationHashCode;
@@ -97,6 +96,19 @@ namespace Bentley.EC.Plugin
             return obj.ECPluginID.GetHashCode()
                 ^ locationHashCode;
 
+        }
+
+        private static StringComparer GetLocationComparer(StringComparison comparison)
+        {
+            switch (comparison)
+            {
+                case StringComparison.CurrentCulture: return StringComparer.CurrentCulture;
+                case StringComparison.CurrentCultureIgnoreCase: return StringComparer.CurrentCultureIgnoreCase;
+                case StringComparison.InvariantCulture: return StringComparer.InvariantCulture;
+                case StringComparison.InvariantCultureIgnoreCase: return StringComparer.InvariantCultureIgnoreCase;
+                case StringComparison.OrdinalIgnoreCase: return StringComparer.OrdinalIgnoreCase;
+                default: return StringComparer.Ordinal;
+            }
         }
 
     }
