@@ -35,7 +35,8 @@ namespace Bentley.EC.PluginBuilder.Tests
             // The query module serves the pumps of the classes the query searches.
             EnumerableBasedQueryHandler query = (sender, connection, ecQuery, settings) =>
                 Pumps.Where(pump => ecQuery.SearchClasses.Any(searchClass => searchClass.Class == pump.ClassDefinition));
-            ECPlugin.Register(PluginId, builder => builder.SetDisplayLabel("Pump catalogue").SetSchemaSupport(schema).SetQuerySupport(query));
+            ECPlugin.Register(PluginId, builder => builder.SetDisplayLabel("Pump catalogue").SetSchemaSupport(schema).SetQuerySupport(query)
+                .SetPolicyAssertionSupport(ECPluginBuilder.CommonPolicyAssertion.SupportsWindowsIntegratedAuthentication));
         }
 
         [Fact]
@@ -60,6 +61,23 @@ namespace Bentley.EC.PluginBuilder.Tests
             RepositoryConnection connection = repositories.Open(session, PluginId, "-", null, null);
             repositories.Close(connection, null);
             Assert.Throws<ClosedRepositoryException>(() => PersistenceServiceFactory.GetService().ExecuteQuery(connection, new ECQuery(Pump), new ECQuerySettings(10)));
+        }
+
+        [Fact]
+        public void IntegratedAuthenticationIsAdvertisedAndThePluginStaysVisible()
+        {
+            RepositoryConnectionServicePolicy policy = RepositoryConnectionServiceFactory.GetService().GetProviderPolicy(PluginId, null,
+                RepositoryConnectionServicePolicy.PolicyAssertionNames.SupportsWindowsIntegratedAuthentication, RepositoryConnectionServicePolicy.PolicyAssertionNames.Hidden);
+            Assert.True(policy.SupportsWindowsIntegratedAuthentication.Supported);
+            Assert.False(policy.Hidden?.Supported ?? false);
+        }
+
+        [Fact]
+        public void LocationsThatDifferInCaseOnlyAreOneRepository()
+        {
+            var comparer = new Bentley.EC.Plugin.RepositoryIdentifierEqualityComparer(false, System.StringComparison.OrdinalIgnoreCase);
+            var repositories = new[] { new RepositoryIdentifier(PluginId, @"C:\Data\Pumps", null, null, null), new RepositoryIdentifier(PluginId, @"c:\data\pumps", null, null, null) };
+            Assert.Single(repositories.Distinct(comparer));
         }
     }
 }

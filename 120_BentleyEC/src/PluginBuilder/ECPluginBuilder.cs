@@ -94,7 +94,7 @@ namespace Bentley.EC.PluginBuilder
 						(sender, policy, context) => policy.Hidden = new HiddenPolicyAssertion (true));
 				case CommonPolicyAssertion.SupportsWindowsIntegratedAuthentication:
 					return SetPolicyAssertionSupport<RepositoryConnectionServicePolicy> (RepositoryConnectionServicePolicy.PolicyAssertionNames.SupportsWindowsIntegratedAuthentication,
-						(sender, policy, context) => policy.Hidden = new HiddenPolicyAssertion (true));
+						(sender, policy, context) => policy.SupportsWindowsIntegratedAuthentication = new SupportsWindowsIntegratedAuthenticationPolicyAssertion (true));
 				case CommonPolicyAssertion.SortableQueries:
 					return SetPolicyAssertionSupport<PersistenceServicePolicy> (PersistenceServicePolicy.PolicyAssertionNames.SortableQueries,
 						(sender, policy, context) => policy.SortableQueries = new SortableQueriesPolicyAssertion (true));
