@@ -68,7 +68,11 @@ namespace Bentley.EC.PluginBuilder.Modules
 
             // Returns a copy, so callers cannot change the cache; later changes are made only
             // through verify and invalidate.
-            return new List<RepositoryIdentifier>(GetOrCreateCache(session, extendedParameters));
+            var cache = GetOrCreateCache(session, extendedParameters);
+            lock (cache)
+                {
+                return new List<RepositoryIdentifier>(cache);
+                }
             }
 
         private ICollection<RepositoryIdentifier> GetOrCreateCache (ECSession session, IExtendedParameters extendedParameters)
