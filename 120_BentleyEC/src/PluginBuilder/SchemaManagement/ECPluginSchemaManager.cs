@@ -272,9 +272,9 @@ namespace Bentley.EC.PluginBuilder.SchemaManagement {
             {
             lock (this)
                 {
-                // The lock covers only building the query, which runs lazily; the dictionary is
-                // enumerated later, outside the lock, while the caller iterates.
-                return SchemaDictionary.Values.Select(schemaDescriptor => schemaDescriptor.SchemaFullName);
+                // The names are copied into a list while the lock is held, so the caller
+                // iterates a snapshot rather than the dictionary itself.
+                return SchemaDictionary.Values.Select(schemaDescriptor => schemaDescriptor.SchemaFullName).ToList();
                 }
             }
 
