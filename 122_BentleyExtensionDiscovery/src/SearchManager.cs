@@ -388,12 +388,14 @@ namespace Bentley.ExtensionDiscovery
         
         static private Assembly LoadSearchAssembly(string path)
         {
+            string givenName = path;
             path = ResolvePath(path);
             if (null == path)
                 return null;
             path = path.ToUpperInvariant();
             // An existing file is loaded by its assembly name, not from its path; otherwise the
-            // file name without extension is used as a simple assembly name for the normal probe.
+            // file name without extension is used as a simple assembly name for the normal probe,
+            // and an assembly full name is loaded as given.
             if (File.Exists(path))
             {
                 AssemblyName name = AssemblyName.GetAssemblyName(path);
@@ -401,6 +403,8 @@ namespace Bentley.ExtensionDiscovery
             }
             else
             {
+                if (-1 != givenName.IndexOf(",", StringComparison.Ordinal))
+                    return Assembly.Load(givenName);
                 string name = Path.GetFileNameWithoutExtension(path);
                 return Assembly.Load(name);
             }
