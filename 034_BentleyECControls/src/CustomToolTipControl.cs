@@ -207,9 +207,9 @@ namespace Bentley.EC.Controls
                             int Length;
                             int NextStart;
                             int index;
-                            // Only a newline after the first character ends the current piece; the
-                            // text after it is handled on the next loop.
-                            if ((index = TextBuilder.ToString().IndexOf('\n')) > 0)
+                            // A newline ends the current piece, which is empty when the newline comes
+                            // first; the text after it is handled on the next loop.
+                            if ((index = TextBuilder.ToString().IndexOf('\n')) >= 0)
                                 {
                                 Length = index - start;
                                 NextStart = index + 1;
@@ -256,16 +256,17 @@ namespace Bentley.EC.Controls
                                     drawingFont.Height);
                             LinkRegion newLinkRegion = new LinkRegion();
                             newLinkRegion.Text = text;
-                            newLinkRegion.Bounds =
-                                GetRegionBounds(newLinkRegion.Text, graphics, LinkRegion.IsLink
+                            newLinkRegion.Bounds = text.Length > 0
+                                ? GetRegionBounds(newLinkRegion.Text, graphics, LinkRegion.IsLink
                                     ? m_linkFont
-                                    : drawingFont, bounds);
+                                    : drawingFont, bounds)
+                                : new RectangleF(bounds.X, bounds.Y, 0, drawingFont.Height);
                             newLinkRegion.StartingPosition = (int) x;
                             Regions.Add(newLinkRegion);
                             if (NewlineInserted)
                                 {
                                 x = Padding.Left;
-                                y = y + (charsFitted*drawingFont.Height);
+                                y = y + (Math.Max(charsFitted, 1)*drawingFont.Height);
                                 }
                             else
                                 {
@@ -325,7 +326,9 @@ namespace Bentley.EC.Controls
                             break;
                         case XmlNodeType.Text:
                         case XmlNodeType.Whitespace:
-                            if (!((LinkRegion)Regions2.Peek()).IsLink)
+                            // A run inside a link reuses the region created for its element until
+                            // that region has been added to the list.
+                            if (!((LinkRegion)Regions2.Peek()).IsLink || Regions.Contains(newLinkRegion))
                                 {
                                 newLinkRegion = new LinkRegion();
                                 }
@@ -483,6 +486,10 @@ namespace Bentley.EC.Controls
             switch (elementType)
                 {
                 case ElementType.Anchor:
+                    if (newLinkRegion.IsLink)
+                        {
+                        xmlWriter.WriteStartElement(xmlReader.Name);
+                        }
                     RenderElementAnchor(xmlReader, Regions, newLinkRegion);
                     break;
                 case ElementType.Bold:
@@ -521,15 +528,17 @@ namespace Bentley.EC.Controls
             }
 
         /// <summary>
-        /// An anchor inside a link is ignored and pushes nothing. An anchor outside a link pushes a
-        /// copy of the enclosing state. The copy becomes a link only if it has a text id attribute;
-        /// an anchor without an id stays plain text.
+        /// An anchor inside a link keeps the outer link and pushes a copy of it, which the inner
+        /// anchor's closing tag pops. An anchor outside a link pushes a copy of the enclosing
+        /// state. The copy becomes a link only if it has a text id attribute; an anchor without
+        /// an id stays plain text.
         /// </summary>
         private static void
             RenderElementAnchor (XmlTextReader xmlReader, Stack stack, LinkRegion LinkRegion)
             {
             if (((LinkRegion)stack.Peek()).IsLink)
                 {
+                stack.Push(LinkRegion);
                 return;
                 }
             if (xmlReader.HasAttributes && xmlReader.MoveToFirstAttribute())

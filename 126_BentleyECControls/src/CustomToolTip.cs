@@ -353,11 +353,11 @@ namespace Bentley.EC.Controls
                             {
                             string line;
                             // This searches the whole remaining buffer for a newline. A newline at
-                            // index 0 is not treated as a line break.
+                            // index 0 ends an empty line.
                             int cr = buffer.ToString().IndexOf('\n');
                             int end;
 
-                            if (cr > 0)
+                            if (cr >= 0)
                                 {
                                 line = buffer.ToString(begin, cr - begin);
                                 end = cr + 1;
@@ -404,7 +404,7 @@ namespace Bentley.EC.Controls
                             Rectangle tmpBounds = new Rectangle(ClientRectangle.Left + (int)x, y, clientWidth, font.Height);
                             LinkRegion tmpRegion = new LinkRegion();
                             tmpRegion.Text = line;
-                            tmpRegion.Bounds = GetRegionBounds(tmpRegion.Text, g, region.IsLink ? m_linkFont : font, tmpBounds);
+                            tmpRegion.Bounds = line.Length > 0 ? GetRegionBounds(tmpRegion.Text, g, region.IsLink ? m_linkFont : font, tmpBounds) : new RectangleF(tmpBounds.X, tmpBounds.Y, 0, font.Height);
                             tmpRegion.StartingPosition = (int)x;
 
                             Regions.Add(tmpRegion);
@@ -415,9 +415,9 @@ namespace Bentley.EC.Controls
                                 // below isn't wrong
                                 x = Padding.Left;
                                 // After a break, y advances by the number of lines the measurement
-                                // reported; for example, 2 lines at a font height of 15 move y
-                                // down by 30.
-                                y += lines * font.Height;
+                                // reported, at least one; for example, 2 lines at a font height of 15
+                                // move y down by 30.
+                                y += Math.Max(lines, 1) * font.Height;
                                 }
                             else
                                 {
@@ -478,10 +478,9 @@ namespace Bentley.EC.Controls
 
                         case XmlNodeType.Whitespace:
                         case XmlNodeType.Text:
-                            // Consecutive runs inside one link reuse the same region object, so
-                            // that region holds the last run's text and appears in the list more
-                            // than once.
-                            if (!((LinkRegion)stack.Peek()).IsLink)
+                            // A run inside a link reuses the region created for its element until
+                            // that region has been added to the list.
+                            if (!((LinkRegion)stack.Peek()).IsLink || regions.Contains(region))
                                 {
                                 region = new LinkRegion();
                                 }
@@ -594,6 +593,10 @@ namespace Bentley.EC.Controls
             switch (element)
                 {
                 case ElementType.Anchor:
+                    if (linkRegion.IsLink)
+                        {
+                        xmlWriter.WriteStartElement(xmlReader.Name);
+                        }
                     RenderElementAnchor(xmlReader, stack, linkRegion);
                     break;
 
@@ -638,11 +641,12 @@ namespace Bentley.EC.Controls
         // as the href attribute for other controls
         private static void RenderElementAnchor(XmlTextReader xmlReader, Stack stack, LinkRegion linkRegion)
             {
-            // Nested anchors are ignored and push nothing, while the closing tag of the inner
-            // anchor still pops an entry in RenderEndElement.
+            // Nested anchors keep the outer link and push a copy of it, which the closing tag of
+            // the inner anchor pops in RenderEndElement.
             LinkRegion region = (LinkRegion)stack.Peek();
             if (region.IsLink)
                 {
+                stack.Push(linkRegion);
                 return;
                 }
 

@@ -77,5 +77,19 @@ namespace Bentley.EC.Controls.Tests
                 Assert.Empty (search.Queries);
                 }
             }
+
+        [Fact]
+        public void CustomToolTip_ShowsALinkInsideALink ()
+            {
+            using (Form form = new Form ())
+            using (CustomToolTip tip = new CustomToolTip ())
+                {
+                Label owner = new Label ();
+                form.Controls.Add (owner);
+                tip.Show ("<a id=\"outer\">see <a id=\"inner\">also</a></a>", owner, owner.Bounds);
+                tip.HideToolTip ();
+                Assert.True (tip.Width > 0 && tip.Height > 0);
+                }
+            }
         }
     }
