@@ -50,7 +50,7 @@ namespace Bentley.EC.Controls
         /// <summary>
         /// The executor and the command manager extension are static, so every ECBrowserControl
         /// instance shares them. HandleECBrowserClosing disposes the manager and sets it to null
-        /// for all instances.
+        /// when the last loaded instance closes.
         /// </summary>
         private static IAUICommandExecutorExtension s_commandExecutorExtension = new ECBrowserCommandExecutor();
         internal const string ECB_SETTINGS_FILENAME = "ecbSettings";
@@ -119,6 +119,8 @@ namespace Bentley.EC.Controls
         private bool m_disableExportFunctionality = false;
 
         private static ECBrowserCommandManagerExtension s_commandManagerExtension;
+
+        private static int s_commandManagerUserCount;
 
         // the last time we have had an active tree, needed if someone closes a tree but we have another one opened
         private TreeDefinition m_lastActiveTree;
@@ -438,6 +440,7 @@ namespace Bentley.EC.Controls
 
             ReloadTreeDefinitions();
             ECBrowserCommandManager.RegisterExtension();
+            s_commandManagerUserCount++;
             AUICommandExecutor.GetInstance().RegisterExtension(s_commandExecutorExtension);
             }
 
@@ -780,11 +783,11 @@ namespace Bentley.EC.Controls
                     }
                 
                 // When no tree matched the sender, treeDefinition is still null at this point.
-                if (treeDefinition.NavigationTreeControl != null)
+                if (treeDefinition != null && treeDefinition.NavigationTreeControl != null)
                     {
                     treeDefinition.NavigationTreeControl.Focus();
                     }
-                else  //custom navigation control
+                else if (treeDefinition != null)  //custom navigation control
                     {
                     treeDefinition.Activate(treeDefinition.Session);
                     treeDefinition.CustomNavigationControl.Focus();
@@ -924,8 +927,11 @@ namespace Bentley.EC.Controls
             {
             // Refresh calls are turned back on only inside RefreshContentControl and
             // RefreshContentGridControl. OnTreeDefinitionRefresh calls them only for the active
-            // tree, so after an inactive tree refreshes, the controls stay suppressed until the
-            // next refresh.
+            // tree, so refresh calls are suppressed here only for the active tree.
+            if (!sender.IsActive)
+                {
+                return;
+                }
             if (m_contentControl != null)
                 {
                 m_contentControl.SuppressRefreshCalls = true;
@@ -985,7 +991,12 @@ namespace Bentley.EC.Controls
                 }
             RemoveAllTreeDefinitions();
 
-            if (s_commandManagerExtension != null)
+            if (m_loaded && s_commandManagerUserCount > 0)
+                {
+                s_commandManagerUserCount--;
+                }
+
+            if (s_commandManagerExtension != null && s_commandManagerUserCount == 0)
                 {
                 s_commandManagerExtension.Dispose();
                 s_commandManagerExtension = null;
