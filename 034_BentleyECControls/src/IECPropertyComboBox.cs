@@ -129,6 +129,7 @@ namespace Bentley.EC.Controls
                     GetUniquePropertyName(ref item1);
 
                     PropertyItem item2 = new PropertyItem(property);
+                    item2.ShowDisplayLabel = m_showLabel;
                     GetUniquePropertyName(ref item2);
 
                     this.Items.Add(item2);
@@ -136,7 +137,7 @@ namespace Bentley.EC.Controls
                     return;
                 }
             }
-            this.Items.Add(new PropertyItem(property));
+            this.Items.Add(new PropertyItem(property) { ShowDisplayLabel = m_showLabel });
         }
         
         private void GetUniquePropertyName(ref PropertyItem item)

@@ -63,7 +63,7 @@ namespace Bentley.EC.Controls
             {
                 m_showLabel = value;
                 // The flag is pushed to every existing item so a change applies at once; items
-                // added later keep their own default of true, not this value.
+                // added later take this value when they are created.
                 foreach (PropertyItem item in Items)
                     item.ShowDisplayLabel = value;
                 // Item text is computed in ToString at draw time, so a repaint is needed for the
@@ -174,13 +174,14 @@ namespace Bentley.EC.Controls
                     // becomes e.g. "Length (double) (double)".
                     GetUniquePropertyName(ref pr);
                     PropertyItem item = new PropertyItem(property);
+                    item.ShowDisplayLabel = m_showLabel;
                     GetUniquePropertyName(ref item);
                     Items.Add(item);
                     return;
                 }
             }
 
-            Items.Add(new PropertyItem(property));
+            Items.Add(new PropertyItem(property) { ShowDisplayLabel = m_showLabel });
         }
 
         private void GetUniquePropertyName(ref PropertyItem item)
