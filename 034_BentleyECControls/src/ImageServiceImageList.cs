@@ -185,13 +185,16 @@ namespace Bentley.EC.Controls
         public static int Add(Image image)
             {
             // The same image goes into both lists, each scaled to its ImageSize, so both lists
-            // stay one-to-one with m_imageIndex. This path takes no lock.
-            m_smallImageList.Images.Add(image);
-            m_bigImageList.Images.Add(image);
+            // stay one-to-one with m_imageIndex.
+            lock (m_lock)
+                {
+                m_smallImageList.Images.Add(image);
+                m_bigImageList.Images.Add(image);
 
-            m_listChangeId = Guid.NewGuid().ToString();
+                m_listChangeId = Guid.NewGuid().ToString();
 
-            return m_imageIndex++;
+                return m_imageIndex++;
+                }
             }
 
         /// <summary>
@@ -210,8 +213,11 @@ namespace Bentley.EC.Controls
             {
             // Throws when the moniker is already mapped. The map entry takes the index that Add is
             // about to return.
-            m_imageMap.Add(imageMoniker, new ImageMapItem(m_imageIndex));
-            return Add(image);
+            lock (m_lock)
+                {
+                m_imageMap.Add(imageMoniker, new ImageMapItem(m_imageIndex));
+                return Add(image);
+                }
             }
         #endregion
 

@@ -123,11 +123,14 @@ namespace Bentley.EC.Controls
             {
                 ImageMapItem    item = null;
 
-                // Fast path without the lock: a moniker that is already mapped and not flagged for
+                // Fast path: a moniker that is already mapped and not flagged for
                 // reload returns its cached index.
-                if (m_imageMap.TryGetValue(imageMoniker, out item) && ! item.NeedToReload)
+                lock(m_lock)
                 {
-                    return m_imageMap[imageMoniker].ImageIndex;
+                    if (m_imageMap.TryGetValue(imageMoniker, out item) && ! item.NeedToReload)
+                    {
+                        return m_imageMap[imageMoniker].ImageIndex;
+                    }
                 }
 
                 lock(m_lock)
@@ -215,11 +218,14 @@ namespace Bentley.EC.Controls
         {
             // The same image goes into both lists so one index serves both. Each ImageList scales
             // it to its own ImageSize.
-            m_smallImageList.Images.Add(image);
-            m_bigImageList.Images.Add(image);
-            m_listChangeId = Guid.NewGuid().ToString();
+            lock(m_lock)
+            {
+                m_smallImageList.Images.Add(image);
+                m_bigImageList.Images.Add(image);
+                m_listChangeId = Guid.NewGuid().ToString();
 
-            return m_imageIndex++;
+                return m_imageIndex++;
+            }
         }
 
         /// <summary>
@@ -233,9 +239,12 @@ namespace Bentley.EC.Controls
         { 
             // The entry gets the index Add is about to return. Dictionary.Add throws on a
             // duplicate moniker before any image is appended.
-            m_imageMap.Add(imageMoniker, new ImageMapItem(m_imageIndex));
+            lock(m_lock)
+            {
+                m_imageMap.Add(imageMoniker, new ImageMapItem(m_imageIndex));
             
-            return Add(image);
+                return Add(image);
+            }
         }
         
         /// <summary>
@@ -421,7 +430,9 @@ namespace Bentley.EC.Controls
                 // Assigning the same item again does nothing.
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -495,7 +506,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
@@ -565,7 +578,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
 
@@ -670,7 +685,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
 
@@ -700,7 +717,7 @@ namespace Bentley.EC.Controls
             
             // The image changes only when a non-null image is found. Otherwise the previous image
             // stays.
-            if (null != m_commandItem.CommandArgs && m_commandItem.CommandArgs.ContainsKey (m_commandItem.ImageID ) )
+            if (null != m_commandItem.CommandArgs && null != m_commandItem.ImageID && m_commandItem.CommandArgs.ContainsKey (m_commandItem.ImageID ) )
 			{
 				Image image = (Image) m_commandItem.CommandArgs [m_commandItem.ImageID];
 			    if (null != image)
