@@ -629,8 +629,9 @@ namespace Bentley.EC.Controls
                 {
                 if (fontStyle != GetFontStyleFromFont(treeNode.NodeFont))
                     {
-                    treeNode.NodeFont.Dispose();
-                    treeNode.NodeFont = new Font(treeNode.NodeFont, fontStyle);
+                    Font oldFont = treeNode.NodeFont;
+                    treeNode.NodeFont = new Font(oldFont, fontStyle);
+                    oldFont.Dispose();
                     }
                 }
             else
