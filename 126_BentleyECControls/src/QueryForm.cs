@@ -1118,15 +1118,17 @@ namespace Bentley.EC.Controls
         {
             try
             {
-                // If creating the help provider fails, the field stays null and the next line
-                // throws.
+                // If creating the help provider fails, the error is handled and no help is
+                // shown.
                 if (m_helpProvider == null)
                 {
                     m_helpProvider = new HelpProvider(this, lpHelpFile);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                HandlingPolicy.Apply(ex);
+                return;
             }
 
             m_helpProvider.DisplayContent();
