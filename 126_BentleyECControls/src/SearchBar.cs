@@ -260,6 +260,9 @@ namespace Bentley.EC.Controls
                 // after all criteria exist.
                 ClearCriteria ();
 
+                if (!m_initialized)
+                    Popup_Opened (m_popup, EventArgs.Empty);
+
                 // Only the first query's where clause is turned back into criteria. Criteria that
                 // are not PropertyExpressions are skipped.
                 for (int i = 0; i < value[0].WhereClause.Count; i++)
