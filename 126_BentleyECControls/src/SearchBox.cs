@@ -369,12 +369,13 @@ namespace Bentley.EC.Controls
          m_dropDownMenu.Show (this, 0, 0);
          m_dropDownMenu.Close ();
          
-         // The placeholder is removed so the first subscriber sees an empty menu. This clearing
-         // runs only when the menu is created, so items added on earlier clicks stay in the reused
-         // menu unless a subscriber removes them.
+         // The placeholder is removed so the first subscriber sees an empty menu. The reused menu
+         // is also emptied before every DropDownClick, so items added on earlier clicks do not
+         // carry over.
          m_dropDownMenu.Items.Clear ();
          }
 
+      m_dropDownMenu.Items.Clear ();
       if (DropDownClick != null)
          {
          DropDownClick (this, new DropDownMenuEventArgs (m_dropDownMenu));
