@@ -55,7 +55,9 @@ namespace Bentley.EC.Controls
             {
                 if (m_commandItem != value)
                 {
+                    m_commandItem.Updated -= m_handler;
                     m_commandItem = value;
+                    m_commandItem.Updated += m_handler;
                     Update();
                 }
             }
