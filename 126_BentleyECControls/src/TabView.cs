@@ -365,8 +365,9 @@ namespace Bentley.EC.Controls
                 }
 
                 m_tabControl.Visible = true;
-                if (null != m_tabControl.SelectedTab)
-                    m_activeControl = m_controls[m_tabControl.SelectedTab.Name].Control;
+                ControlInfo controlInfo;
+                if (null != m_tabControl.SelectedTab && m_controls.TryGetValue(m_tabControl.SelectedTab.Name, out controlInfo))
+                    m_activeControl = controlInfo.Control;
             }
             if (LayoutComplete != null)
                 LayoutComplete(this, EventArgs.Empty);
@@ -374,8 +375,9 @@ namespace Bentley.EC.Controls
 
         private void TabControl_SelectedTabChanged(object sender, EventArgs e)
         {
-            if (m_tabControl.SelectedTab != null)
-                m_activeControl = m_controls[m_tabControl.SelectedTab.Name].Control;
+            ControlInfo controlInfo;
+            if (m_tabControl.SelectedTab != null && m_controls.TryGetValue(m_tabControl.SelectedTab.Name, out controlInfo))
+                m_activeControl = controlInfo.Control;
 
             if (null != SelectedTabChanged)
                 SelectedTabChanged(this, EventArgs.Empty);
