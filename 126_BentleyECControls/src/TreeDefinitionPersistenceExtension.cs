@@ -154,7 +154,7 @@ namespace Bentley.EC.Controls
             {
             // This is the comparison List.Sort uses when Persistence orders extensions for
             // loading.
-            return Compare (other, this);
+            return Compare (this, other);
             }
 
         #endregion 
