@@ -44,7 +44,10 @@ internal class PeerData : IDisposable
         // because both paths need the native reference released.
         Bentley.ReleaseMarshaller* m = m_marshaller;
         if (null != m)
+            {
+            m_marshaller = null;
             BSIJNI.ReleaseMarshaller_ScheduleRelease (m, (Bentley.IRefCounted*) m_native);
+            }
         }
 
     public void Dispose ()
