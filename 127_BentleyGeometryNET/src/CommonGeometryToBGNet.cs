@@ -103,7 +103,7 @@ namespace Bentley.GeometryNET
                 weights.Add(pWeight);
             foreach (var pKnotU in cgSurface.KnotUs())
                 knotsU.Add(pKnotU);
-            foreach (var pKnotV in cgSurface.KnotUs())
+            foreach (var pKnotV in cgSurface.KnotVs())
                 knotsV.Add(pKnotV);
 
             // A null knot list lets the library supply its default knots for the given order and
