@@ -15,9 +15,9 @@ public partial class DgnRuledSweep : StronglyTypedSolidPrimitive, IDgnRuledSweep
     [return:MarshalAs(UnmanagedType.U1)]
     public virtual bool GetCapped ()
         {
-        // The capped flag is read through the extrusion detail, not a ruled sweep detail. When
+        // The capped flag is read through the ruled sweep detail. When
         // that detail is unavailable the result is false.
-        DgnExtrusionDetail detail = TryGetDgnExtrusionDetail ();
+        DgnRuledSweepDetail detail = TryGetDgnRuledSweepDetail ();
         if (null != detail)
             return detail.Capped;
         return false;
