@@ -117,9 +117,9 @@ namespace Bentley.GeometryNET
         /// </summary>
         public unsafe uint AddSignedOneBasedNormalIndex (int signedOneBasedIndex)
             {
-            // This calls the same native entry point as the point-index variant, so the index goes
-            // into whatever array that function writes.
-            return global::Module1.ael (m_nativeData.Native, signedOneBasedIndex);
+            // AddNormalIndex adds the 1 back, so the value lands in the normal index array as
+            // given, sign included, and 0 stays a terminator.
+            return AddNormalIndex (unchecked ((uint)(signedOneBasedIndex - 1)));
             }
 
         /// <summary>Add a 1-based index.  This does NOT increment the face index
@@ -129,16 +129,16 @@ namespace Bentley.GeometryNET
         /// </summary>
         public unsafe uint AddSignedOneBasedParamIndex (int signedOneBasedIndex)
             {
-            // Also uses the same native entry point as the point-index variant.
-            return global::Module1.ael (m_nativeData.Native, signedOneBasedIndex);
+            // As for normals, the value lands in the parameter index array as given.
+            return AddParameterIndex (unchecked ((uint)(signedOneBasedIndex - 1)));
             }
 
         /// <summary>Add a 1-based index.  This does NOT increment the face index
         ///</summary>
         public unsafe uint AddSignedOneBasedColorIndex (int signedOneBasedIndex)
             {
-            // Also uses the same native entry point as the point-index variant.
-            return global::Module1.ael (m_nativeData.Native, signedOneBasedIndex);
+            // As for normals, the value lands in the color index array as given.
+            return AddColorIndex (unchecked ((uint)(signedOneBasedIndex - 1)));
             }
 
         /// <summary>
