@@ -312,10 +312,9 @@ namespace Bentley.GeometryNET
             [return: MarshalAs (UnmanagedType.U1)]
             get
                 {
-                // The getter and the setter call different native entry points. A value written
-                // through the setter is therefore not guaranteed to be what the getter reports
-                // afterwards.
-                return BGRANATIVE.BGRA_HAS_POSSIBLESIDEOPPOSITEIN_FACET ((Bentley.PolyfaceQuery*)m_native);
+                // The getter and the setter access the same native two-sided flag, so a value
+                // written through the setter is what the getter reports afterwards.
+                return BGRANATIVE.BGRA_GET_TWOSIDED ((Bentley.PolyfaceQuery*)m_native);
                 }
             [param: MarshalAs (UnmanagedType.U1)]
             set

@@ -299,7 +299,7 @@ public static unsafe class BGRANATIVE
     public static void BGRA_COPYALL_ACTIVEVECTORFLAGS (PolyfaceVectors* v, PolyfaceVectors* source) { PolyfaceVectorsOps.ActivateLike (v, source); }
     public static uint BGRA_GET_NUMBERPERFACE (PolyfaceQuery* q) { return V (q)->numberPerFace; }
     public static void BGRA_SET_NUMBERPERFACE (PolyfaceQuery* q, uint value) { V (q)->numberPerFace = value; }
-    public static bool BGRA_HAS_POSSIBLESIDEOPPOSITEIN_FACET (PolyfaceQuery* q) { return V (q)->twoSided; }
+    public static bool BGRA_GET_TWOSIDED (PolyfaceQuery* q) { return V (q)->twoSided; }
     public static void BGRA_SET_TWOSIDED (PolyfaceQuery* q, bool value) { V (q)->twoSided = value; }
     public static bool BGRA_IS_CLOSED (PolyfaceQuery* q) { return PolyfaceVectorsMarshaler.IsClosedByEdgePairing (q); }
     public static bool BGRA_HAS_FACETS (PolyfaceQuery* q) { return PolyfaceVectorsMarshaler.HasFacets (q); }
