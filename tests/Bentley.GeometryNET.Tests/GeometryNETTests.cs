@@ -49,6 +49,22 @@ namespace Bentley.GeometryNET.Tests
             Assert.Equal (3u, mesh.FacetCount);
             Assert.Equal (-2, mesh.PointIndex.ElementAt (9));
             }
+
+        [Fact]
+        public void SignedOneBasedNormalAndParamIndicesGoToTheirOwnArrays ()
+            {
+            var builder = new PolyfaceConstruction (new FacetOptions ());
+            var xyz = new DPoint3d (1, 2, 3);
+            builder.FindOrAddPoint (ref xyz);
+            builder.AddSignedOneBasedPointIndex (-1);
+            builder.AddSignedOneBasedNormalIndex (2);
+            builder.AddSignedOneBasedParamIndex (3);
+            builder.AddSignedOneBasedNormalIndex (0);
+            PolyfaceHeader mesh = builder.GetClientMesh ();
+            Assert.Equal (new[] { -1 }, mesh.PointIndex.ToArray ());
+            Assert.Equal (new[] { 2, 0 }, mesh.NormalIndex.ToArray ());
+            Assert.Equal (new[] { 3 }, mesh.ParameterIndex.ToArray ());
+            }
         }
 
     public class NativeArrayCollectionTests
@@ -166,6 +182,26 @@ namespace Bentley.GeometryNET.Tests
             Assert.Equal (6, surface.PoleCount);
             Assert.Null (MSBsplineSurface.CreateFromPoles (grid, null, null, 2, 3, false, null, 3, 3, false, true));
             }
+
+        [Fact]
+        public void CommonSurfaceKeepsItsVKnots ()
+            {
+            var common = new Bentley.GeometryNET.Basic.BsplineSurface ();
+            common.SetOrderU (2);
+            common.SetNumUControlPoint (2);
+            common.SetOrderV (3);
+            common.SetNumVControlPoint (3);
+            for (int j = 0; j < 3; j++)
+                for (int i = 0; i < 2; i++)
+                    common.AddControlPoint (new DPoint3d (i, j, 0));
+            foreach (double u in new[] { 0.0, 0.0, 1.0, 1.0 })
+                common.AddKnotU (u);
+            foreach (double v in new[] { 0.0, 0.0, 0.0, 2.0, 2.0, 2.0 })
+                common.AddKnotV (v);
+            MSBsplineSurface surface = CommonGeometryToBGNet.IBsplineSurfaceToMSBsplineSurface (common);
+            Assert.Equal (6, surface.VKnotCount);
+            Assert.Equal (2.0, surface.get_VKnotAt (5));
+            }
         }
 
     public class SolidPrimitiveTests
@@ -187,6 +223,14 @@ namespace Bentley.GeometryNET.Tests
             Assert.True (capped);
             Assert.True (solid.IsSameStructureAndGeometry (SolidPrimitive.CreateDgnCone (detail), 1e-12));
             Assert.Null (solid.TryGetDgnBoxDetail ());
+            }
+
+        [Fact]
+        public void RuledSweepReportsItsCappedFlag ()
+            {
+            var sweep = new DgnRuledSweep ();
+            sweep.SetCapped (true);
+            Assert.True (sweep.GetCapped ());
             }
         }
 
@@ -244,6 +288,19 @@ namespace Bentley.GeometryNET.Tests
             Assert.Equal (4, graph.CountAroundFace (start, Mask.BOUNDARY_EDGE));
             Assert.True (graph.GetMaskAsBool (graph.EdgeMate (start), Mask.EXTERIOR_EDGE));
             Assert.True (Builder.CreateLoop (graph, square.Take (2).ToList (), Mask.NONE, Mask.NONE).IsNullNode);
+            Graph.Free (graph);
+            }
+
+        [Fact]
+        public void RegularizingNullFacesGivesItsMaskBack ()
+            {
+            Graph graph = Graph.CreateGraph ();
+            var square = new List<DPoint3d> { new DPoint3d (0, 0, 0), new DPoint3d (2, 0, 0), new DPoint3d (2, 1, 0), new DPoint3d (0, 1, 0) };
+            Builder.CreateLoop (graph, square, Mask.BOUNDARY_EDGE, Mask.EXTERIOR_EDGE);
+            // More calls than the graph has mask slots.
+            for (int i = 0; i < 20; i++)
+                SimpleBoolOps.RegularizeNullNodeFaces (graph, Mask.BOUNDARY_EDGE, Mask.EXTERIOR_EDGE);
+            Assert.True (graph.GrabMask ().AsBool);
             Graph.Free (graph);
             }
         }

@@ -77,7 +77,7 @@ namespace Bentley.GeometryNET.VU
         //! Scan faces with null child nodes, regularizing out concave intrusions by marking those parts of the intrusion exterior.
         public static unsafe void RegularizeNullNodeFaces ( Graph graph, Mask boundaryMask, Mask exteriorMask )
             {
-            // A grabbed mask is never dropped here, so each call holds one more mask of the graph.
+            // The grabbed mask is dropped before returning, so each call gives its mask back to the graph.
             Mask nodeMask = new Mask (vu_grabMask (graph.mGraph));
             // clear node mask everywhere 
             vu_clearMaskInSet (graph.mGraph, nodeMask.mask);
@@ -125,6 +125,7 @@ namespace Bentley.GeometryNET.VU
                     
                 }
 
+            vu_dropMask (graph.mGraph, nodeMask.mask);
             }
 
         //! Execute one boolean operation on two loops.
