@@ -32,7 +32,7 @@ namespace Bentley.Engagement.UpdateService.V1.Models
         /// </summary>
         public ProductVersion(string versionString)
         {
-            if (versionString.IndexOf('.') == -1)
+            if (!string.IsNullOrEmpty(versionString) && versionString.IndexOf('.') == -1)
             {
                 var ver = new ProductVersion(Convert.ToInt64(versionString));
                 m_releaseVersion = ver.m_releaseVersion;
