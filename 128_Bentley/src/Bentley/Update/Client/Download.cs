@@ -304,6 +304,7 @@ namespace Bentley.Update.Client
                 // raised the event.
                 var args = new DownloadUpdateEventArgs();
                 bool downloadComplete = false;
+                bool allJobsComplete = true;
 
                 foreach (var job in BentleyJobs)
                 {
@@ -313,6 +314,8 @@ namespace Bentley.Update.Client
 
                     if (job.Files != null)
                     {
+                        bool jobComplete = true;
+                        bool jobHasFiles = false;
                         foreach (var file in job.Files)
                         {
                             args.Add(new DownloadUpdate(file.RemoteName, file.LocalName,
@@ -320,12 +323,16 @@ namespace Bentley.Update.Client
                             file.Progress == null ? 0 : file.Progress.BytesTransferred,
                             file.Progress == null ? false : file.Progress.Completed));
 
-                            downloadComplete = file.Progress.BytesTotal == file.Progress.BytesTransferred && file.Progress.BytesTotal != 0;
+                            jobHasFiles = true;
+                            jobComplete = jobComplete && file.Progress.BytesTotal == file.Progress.BytesTransferred && file.Progress.BytesTotal != 0;
                         }
+                        jobComplete = jobComplete && jobHasFiles;
+                        allJobsComplete = allJobsComplete && jobComplete;
+                        downloadComplete = allJobsComplete;
 
                         //The resumed job will not always send the OnJobTransferred event when the job is complete!
                         //Check if all bytes have been transfered and manually call the complete job.
-                        if (downloadComplete && m_isResumedJob)
+                        if (jobComplete && m_isResumedJob)
                         {
                             job.Complete();
                         }
@@ -421,6 +428,7 @@ namespace Bentley.Update.Client
             m_isResumedJob = true;
             foreach (var job in BentleyJobs)
             {
+                UnlinkHandlers(job);
                 LinkHandlers(job);
                 // Makes the current user the job's owner before it is resumed.
                 job.TakeOwnership();
