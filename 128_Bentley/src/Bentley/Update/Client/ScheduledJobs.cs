@@ -88,6 +88,7 @@ namespace Bentley.Update.Client
                 // MinValue lets the first pass meet the 30-minute cycle test at once. The lambda
                 // captures this local, so the value carries over between passes.
                 DateTime lastLoopedInTime = DateTime.MinValue;
+                s_cancelled = false;
                 
                 s_scheduledTask = new Task(() =>
                 {
@@ -163,8 +164,8 @@ namespace Bentley.Update.Client
                         Thread.Sleep(WAIT_TIME_FOR_CLOSE_LOOP);
                     }
                 });
+                s_scheduledTask.Start();
             }
-            s_scheduledTask.Start();
         }
 
 
