@@ -77,13 +77,15 @@ namespace Bentley.Update.Client
                 {
                 // If a window thread already exists, the window is brought forward on its own
                 // dispatcher instead of a second one being opened.
-                if (m_uiThread != null && m_updateClientView != null)
+                if (m_uiThread != null)
                     {
                     Dispatcher dispatcher = Dispatcher.FromThread(m_uiThread);
+                    if (dispatcher != null)
                     dispatcher.BeginInvoke((System.Action)( () => 
                         {
                         lock(m_workingOnWindow)
                         {
+                            if (m_updateClientView != null)
                             m_updateClientView.Activate();
                         }
                     }));
@@ -138,6 +140,7 @@ namespace Bentley.Update.Client
             if(m_uiThread != null)
                 {
                 Dispatcher dispatcher = Dispatcher.FromThread(m_uiThread);
+                if (dispatcher != null)
                 dispatcher.BeginInvoke((System.Action)(() =>
                    {
                        lock(m_workingOnWindow)
