@@ -350,7 +350,7 @@ namespace Bentley.Update.Client
 
             // Computes a percentage, e.g. 512 of 2048 gives 25. The multiply happens first to
             // avoid truncating to zero, and a TotalSize of 0 makes the division throw.
-            this.Progress = e.Progress * 100 / e.TotalSize;
+            this.Progress = (UInt32) ((UInt64) e.Progress * 100 / e.TotalSize);
             }
 
         //================================================================================================================
