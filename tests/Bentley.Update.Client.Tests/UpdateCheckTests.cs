@@ -34,6 +34,7 @@ namespace Bentley.Update.Client.Tests
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "update-client-" + Guid.NewGuid().ToString("N"));
         private string m_manifestHash = Hash(PackageBody);
         private bool m_updateServiceDown;
+        private bool m_architectureGiven = true;
 
         public UpdateCheckTests()
         {
@@ -75,7 +76,7 @@ namespace Bentley.Update.Client.Tests
             if (path == "/updates" && request.Method == "POST")
                 return Tuple.Create(200, "{\"Status\":0,\"Updates\":[{\"PackageID\":42,\"PackageType\":\"Product\",\"Priority\":\"RECOMMENDED_UPDATE\","
                     + "\"DeliverableName\":\"Example Product 2\",\"UpgradeCode\":\"" + UpgradeCode.Trim('{', '}') + "\",\"VersionString\":\"2.0.0.0\","
-                    + "\"Language\":1033,\"PackageArchitecture\":\"X86\",\"ReleaseDate\":\"2026-01-02\",\"URI\":\"" + m_server.Url + "/packages/setup.exe\","
+                    + "\"Language\":1033," + (m_architectureGiven ? "\"PackageArchitecture\":\"X86\"," : "") + "\"ReleaseDate\":\"2026-01-02\",\"URI\":\"" + m_server.Url + "/packages/setup.exe\","
                     + "\"FileHash\":\"" + m_manifestHash + "\"}]}");
             if (path == "/packages/setup.exe")
                 return Tuple.Create(200, PackageBody);
@@ -208,6 +209,15 @@ namespace Bentley.Update.Client.Tests
             Assert.Equal(HttpStatusCode.OK, found.StatusCode);
             Assert.Empty(found.Updates);
             Assert.Empty(found.Products);
+        }
+
+        [Fact]
+        public void ManifestEntryWithoutArchitectureIsStillOffered()
+        {
+            m_architectureGiven = false;
+
+            CheckUpdatePackage update = Assert.Single(Check().Updates);
+            Assert.Equal("42", update.PackageId);
         }
 
         [Fact]

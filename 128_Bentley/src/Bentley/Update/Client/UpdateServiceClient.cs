@@ -547,7 +547,7 @@ namespace Bentley.Update.Client
             {
                 // The package counts as 64-bit only when PackageArchitecture ends with "X64"; any
                 // other value counts as 32-bit.
-                if (installedProduct.IsWin64() == responseItem.PackageArchitecture.EndsWith("X64", StringComparison.InvariantCultureIgnoreCase))
+                if (installedProduct.IsWin64() == (responseItem.PackageArchitecture ?? string.Empty).EndsWith("X64", StringComparison.InvariantCultureIgnoreCase))
                 {
                     updateCategory = UpdateCategory.RECOMMENDED_UPDATE;
                     LoggerManager.GetLogger().Info("GetProductUpdateItems (): Older version is already installed, hence, moving the product to recommended Update. PackageId={0}, ProductName={1}", responseItem.PackageID.ToString(), responseItem.DeliverableName);
@@ -559,7 +559,7 @@ namespace Bentley.Update.Client
             }
             else if(updateCategory == UpdateCategory.RECOMMENDED_UPDATE)
             {
-                if (installedProduct.IsWin64() != responseItem.PackageArchitecture.EndsWith("X64", StringComparison.InvariantCultureIgnoreCase))
+                if (installedProduct.IsWin64() != (responseItem.PackageArchitecture ?? string.Empty).EndsWith("X64", StringComparison.InvariantCultureIgnoreCase))
                 {
                     updateCategory = UpdateCategory.RECOMMENDED_PRODUCT;
                     LoggerManager.GetLogger().Info("GetProductUpdateItems (): Older.1 version is not already installed, hence, moving the product to recommended Product. PackageId={0}, ProductName={1}", responseItem.PackageID.ToString(), responseItem.DeliverableName);
@@ -701,9 +701,9 @@ namespace Bentley.Update.Client
 
         private static Version GetThreeFieldVersion(Version inVersion)
         {
-            // The revision field is forced to 0. Build must be defined: a Version with only two
-            // fields has Build -1, and the constructor rejects that.
-            return new Version(inVersion.Major, inVersion.Minor, inVersion.Build, 0);
+            // The revision field is forced to 0. A Version with only two fields has Build -1,
+            // which is treated as 0 because the constructor rejects negative values.
+            return new Version(inVersion.Major, inVersion.Minor, Math.Max(inVersion.Build, 0), 0);
         }
 
         private static Tuple<string, string> GetNameValue(string commandStr)
