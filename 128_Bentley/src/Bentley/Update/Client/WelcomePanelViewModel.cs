@@ -34,9 +34,9 @@ namespace Bentley.Update.Client
             // Starts in the idle state, showing the button and hiding the progress indicator.
             SetCheckingUpdates(false);
 
-            // When a check is already allowed at construction, the panel opens in the checking
-            // state until CheckUpdateComplete switches it back.
-            if (UpdateClientModel.Model.IsCheckUpdateAllowed)
+            // When a check is not allowed at construction because one is already running, the panel
+            // opens in the checking state until CheckUpdateComplete switches it back.
+            if (!UpdateClientModel.Model.IsCheckUpdateAllowed)
             {
                 SetCheckingUpdates(true);
             }
