@@ -107,9 +107,9 @@ namespace Bentley.Connect.Client
             {
                 string userName = GetUser((String)mo["Antecedent"]);
                 string logonID = GetLogonID((String)mo["Dependent"]);
-                // Add throws on a duplicate key, so two entries mapping to the same logon ID, or
-                // two empty IDs from unmatched text, abort the whole lookup.
-                hashTable.Add(logonID, userName);
+                // The indexer overwrites a duplicate key, so when two entries map to the same logon
+                // ID, or two empty IDs come from unmatched text, the last one is kept.
+                hashTable[logonID] = userName;
             }
 
             return hashTable;
@@ -129,10 +129,8 @@ namespace Bentley.Connect.Client
 
         private static String GetUser(string propertyText)
         {
-            // Only letters, digits, underscore and hyphen are matched (the name also allows
-            // whitespace); a domain or name with other characters is not matched and comes back
-            // empty.
-            string pattern = "Domain=\"(?<domain>[A-Za-z\\d_-]+)\"|Name=\"(?<name>[A-Za-z\\d\\s_-]+)\"";
+            // Domain and name take any characters up to the closing quote.
+            string pattern = "Domain=\"(?<domain>[^\"]+)\"|Name=\"(?<name>[^\"]+)\"";
 
             string domain = string.Empty;
             string name = string.Empty;
