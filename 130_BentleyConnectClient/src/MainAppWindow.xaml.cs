@@ -878,9 +878,8 @@ namespace Bentley.Connect.Client
 
             try
             {
-                // Every call to ResetMenu adds another CheckUpdateBegin handler. Repeated resets
-                // therefore run the token, proxy and package setup more than once per check, and
-                // each run adds the client package again.
+                // Only the first call to ResetMenu adds the CheckUpdateBegin handler, so each check
+                // runs the token, proxy and package setup once and adds the client package once.
                 this.RegisterCheckUpdateBegin();
                 ScheduledJobs.Run(SchedulerSettings.Settings, Bentley.Update.Data.Database.INSTANCE.Settings);
             }
@@ -890,8 +889,13 @@ namespace Bentley.Connect.Client
             }
         }
 
+        private bool m_checkUpdateBeginRegistered = false;
+
         private void RegisterCheckUpdateBegin()
         {
+            if (m_checkUpdateBeginRegistered)
+                return;
+            m_checkUpdateBeginRegistered = true;
             UpdateClientModel.Model.CheckUpdateBegin += new EventHandler<CheckBeginArgs>((object sender, CheckBeginArgs args) =>
             {
                 try
