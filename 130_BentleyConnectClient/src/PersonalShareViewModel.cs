@@ -150,15 +150,15 @@ namespace Bentley.Connect.Client
                 });
             }
 
-            // A new view source is built on every load, so a binding made to an earlier
-            // FileSharesView keeps the old instance; it stays null until the first successful
-            // load.
+            // A new view source is built on every load and announced through a property change;
+            // it stays null until the first successful load.
             _fileSharesView = new CollectionViewSource();
 
             // Sorts by the Name property of PublishedFileViewModel, ascending; the string must
             // match that property name.
             _fileSharesView.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
             _fileSharesView.Source = _personalPublishedFiles;
+            RaisePropertyChanged("FileSharesView");
         }
     }
 
