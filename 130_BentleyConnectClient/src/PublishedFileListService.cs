@@ -59,6 +59,8 @@ namespace Bentley.Connect.Client
                    if (isExecuting) return;
                    LoggerManager.GetLogger().Trace("Refreshing files from server...");
                    isExecuting = true;
+                   try
+                   {
                    var files = Manager.GetManager().UserManager.GetPersonalPublishingFiles();
                    // Both lists are sorted by Id first, so the same files returned in a different
                    // order do not count as a change. Id, Name and Size are compared, so a file
@@ -87,9 +89,13 @@ namespace Bentley.Connect.Client
                                FileListUpdated(this, null);
                        });
                    }
-                   // If fetching or comparing throws, this line is skipped and the flag stays
-                   // true, so later refreshes all return early.
+                   }
+                   finally
+                   {
+                   // The flag is cleared even if fetching or comparing throws, so later
+                   // refreshes still run.
                    isExecuting = false;
+                   }
                });
         }
 
