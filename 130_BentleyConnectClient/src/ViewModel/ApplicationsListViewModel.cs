@@ -121,7 +121,7 @@ namespace Bentley.Connect.Client.ViewModel
         }
 
         /// <summary>
-        /// Each pass over the returned sequence builds new item view models, separate from the ones
+        /// Each call builds new item view models, separate from the ones
         /// in Applications.
         /// </summary>
         public IEnumerable<ApplicationListItemViewModel> GetProducts()
@@ -166,7 +166,7 @@ namespace Bentley.Connect.Client.ViewModel
                     Name = p.GetName(),
                     Icon = p.GetProperty(ProductPropertyEx.PRODUCT_ICON) as System.Drawing.Icon,
                     UpgradeCode = Guid.Parse(p.GetUpgradeCode())
-                });
+                }).ToList();
 
                 return installedProductCollection;
             }
