@@ -385,11 +385,11 @@ namespace Bentley.Connect.Client.ViewModel
             LoadNotificationProperties(true);
             var um = Manager.GetManager().UserManager;
             // The "FF" default stays in place until a user with both names set is loaded.
-            if ((um != null) && (um.FirstName != null) && (um.SurName != null))
+            if ((um != null) && !string.IsNullOrEmpty(um.FirstName) && !string.IsNullOrEmpty(um.SurName))
                 {
                 // Initials are built from the first character of the first name and of the
                 // surname, each upper-cased. Example: "anna" and "smith" give "AS". If the user
-                // manager or either name is null, the previous initials remain.
+                // manager is null or either name is null or empty, the previous initials remain.
                 this.UserInitials = GetUserInitials($"{Bentley.Connect.Client.Framework.Manager.GetManager().UserManager?.FirstName[0]}") +
                                     GetUserInitials($"{Bentley.Connect.Client.Framework.Manager.GetManager().UserManager?.SurName[0]}");
                 }
