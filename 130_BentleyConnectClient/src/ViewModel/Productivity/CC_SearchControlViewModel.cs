@@ -282,6 +282,7 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
             {
                 if (disposing)
                 {
+                    SearchControlViewModel.SearchAction -= SearchControlViewModel_SearchAction;
 
                 }
 
