@@ -46,10 +46,10 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
                 ContentName = (passingParameter as CC_Info).Name;
                 ContentType = (passingParameter as CC_Info).ContentType;
             }
-            SetCallingProductId();
-            // Assigned after SetCallingProductId, so product selection in the constructor's call
-            // runs over the initial empty list.
+            // Assigned before SetCallingProductId, so product selection in the constructor's call
+            // runs over the calling products.
             ProductList = InstalledProductInformation.CallingProducts;
+            SetCallingProductId();
             ((AuthenticatedViewNavigationService)_service).PageChanged += CommonContentViewModel_PageChanged;
         }
 
@@ -188,6 +188,11 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
                 if (disposing)
                 {
                     // Get rid of managed resources 
+                    var navigationService = _service as AuthenticatedViewNavigationService;
+                    if (navigationService != null)
+                    {
+                        navigationService.PageChanged -= CommonContentViewModel_PageChanged;
+                    }
                 }
                 // Get rid of unmanaged resources 
                 this.disposed = true;

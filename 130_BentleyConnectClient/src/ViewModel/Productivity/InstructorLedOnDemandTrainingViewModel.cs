@@ -41,10 +41,10 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
             // Must be set before SetCallingProductId, which compares the current page key against
             // this value.
             ContentType = CC_ContentType.InstructorLedOnDemandTraining.ToString();
-            SetCallingProductId();
-            // Assigned after SetCallingProductId, so the constructor's call still iterates the
-            // initial empty list. Only the search-text branch has an effect at that point.
+            // Assigned before SetCallingProductId, so product selection in the constructor's call
+            // runs over the calling products.
             ProductList = InstalledProductInformation.CallingProducts;
+            SetCallingProductId();
             ((AuthenticatedViewNavigationService)_service).PageChanged += InstructorLedOnDemandTrainingViewModel_PageChanged;
         }
         #endregion Constructor

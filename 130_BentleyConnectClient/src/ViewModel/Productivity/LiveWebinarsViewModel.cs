@@ -31,8 +31,8 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
             // This must be set before SetCallingProductId, which only acts when the current page
             // key equals this content type.
             ContentType = CC_ContentType.LiveWebinars.ToString();
-            SetCallingProductId();
             ProductList = InstalledProductInformation.CallingProducts;
+            SetCallingProductId();
             _service.PageChanged += LiveWebinarsViewModel_PageChanged;
         }
 
