@@ -86,7 +86,10 @@ namespace Bentley.Connect.Client.ViewModel
             if (m_historic.Count > 1)
             {
                 m_historic.RemoveAt(m_historic.Count - 1);
-                NavigateTo(m_historic.Last(), null);
+                var previousPageKey = m_historic.Last();
+                // NavigateTo adds the key to the history again, so it is removed here first.
+                m_historic.RemoveAt(m_historic.Count - 1);
+                NavigateTo(previousPageKey, null);
             }
         }
 

@@ -35,8 +35,11 @@ namespace Bentley.Connect.Client.ViewModel.Productivity.GettingStarted
             if (_historic.Count > 1)
             {
                 _historic.RemoveAt(_historic.Count - 1);
+                var previousPageKey = _historic.Last();
+                // NavigateTo adds the key to the history again, so it is removed here first.
+                _historic.RemoveAt(_historic.Count - 1);
                 // Going back passes no parameter, so Parameter becomes null.
-                NavigateTo(_historic.Last(), null);
+                NavigateTo(previousPageKey, null);
             }
         }
 
