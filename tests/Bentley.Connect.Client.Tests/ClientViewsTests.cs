@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Net;
@@ -65,6 +66,17 @@ namespace Bentley.Connect.Client.Tests
 
             new CompositionContainer(new TypeCatalog(typeof(ExternalViewCreate))).ComposeParts(manager);
             Assert.IsType<ExternalViewCreate>(type.GetProperty("ViewCreator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager));
+        }
+
+        [Fact]
+        public void ASearchPageTellsItsBoundViewOfANewSearchText()
+        {
+            var page = new Bentley.Connect.Client.ViewModel.Productivity.SearchViewModelBase();
+            string changed = null;
+            // A view binds through INotifyPropertyChanged.
+            ((INotifyPropertyChanged)page).PropertyChanged += (s, e) => changed = e.PropertyName;
+            page.TextSearched = "pump";
+            Assert.Equal("TextSearched", changed);
         }
     }
 }

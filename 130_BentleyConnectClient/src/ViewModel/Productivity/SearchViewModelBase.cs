@@ -35,10 +35,14 @@ namespace Bentley.Connect.Client.ViewModel.Productivity
         }
 
         /// <summary>
-        /// This event is declared on this class itself and is separate from the one inherited from
+        /// This event is declared on this class itself and forwards to the one inherited from
         /// ViewModelBase.
         /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
+        public new event PropertyChangedEventHandler PropertyChanged
+        {
+            add { base.PropertyChanged += value; }
+            remove { base.PropertyChanged -= value; }
+        }
 
         #region Disposable
 
