@@ -693,12 +693,12 @@ namespace Bentley.Connect.Client.ViewModel
         }
 
         /// <summary>
-        /// The same local-update-then-service pattern as AddProjectToMRUList. Here, though, the
-        /// collection is read and may be appended to on a thread-pool thread, not on the UI thread.
+        /// The same local-update-then-service pattern as AddProjectToMRUList; the collection is
+        /// read and appended to on the UI thread through m_uiFactory.
         /// </summary>
         private async Task UpdateProjectFavoriteValue(string projectId, bool isFavorite)
         {         
-            await Task.Run(() =>
+            await m_uiFactory.StartNew(() =>
             {
                 var projectRows = from p in ProjectListCollection
                                   where p.Id == projectId
@@ -852,9 +852,8 @@ namespace Bentley.Connect.Client.ViewModel
         /// <returns></returns>
         public async Task LoadProjects()
         {
-            // The same pattern as ExecuteServerSearch. If the service call faults, col stays
-            // empty, and the final continuation still swaps in that empty list and clears the
-            // loading flag.
+            // The same pattern as ExecuteServerSearch. If the service call faults, the error is
+            // logged and a list already loaded is kept; only a first load takes the empty list.
             Application.Current.Dispatcher.Invoke(() => { IsProjectListLoading = true; });
 
             var col = new ObservableCollection<ProjectInfo>();
@@ -877,6 +876,15 @@ namespace Bentley.Connect.Client.ViewModel
             }).ContinueWith(t => Application.Current.Dispatcher.Invoke(() =>
             {
                 s_logger.Debug("Assigning list to ui-bound collection");
+                if (t.IsFaulted)
+                {
+                    s_logger.Error("Error loading projects", t.Exception);
+                    if (ProjectListCollection != null)
+                    {
+                        IsProjectListLoading = false;
+                        return;
+                    }
+                }
                 ProjectListCollection = col;
                 ProjectListCollectionView = CollectionViewSource.GetDefaultView(ProjectListCollection) as CollectionView;
                 // The filter must be set on each new default view. Each load produces a new
