@@ -366,8 +366,10 @@ namespace Bentley.Connect.Client.ViewModels
                 // Switch to background thread since Manager.Logon calls UserProject synchronous query
                 var task = System.Threading.Tasks.Task.Run(() =>
                 {
-                   // Exceptions thrown in this task are not observed, so a failed logon leaves the
-                   // status control visible and nothing is logged.
+                   try
+                   {
+                   // Exceptions thrown in this task are logged, and the sign-on control is shown
+                   // again in place of the status control.
                    Manager.GetManager().Logon(args.Token, args.Principal, true);
 
                    // PostSuccessfulLoginProcess shows message boxes and windows, so it has to run
@@ -376,6 +378,13 @@ namespace Bentley.Connect.Client.ViewModels
                    {
                        PostSuccessfulLoginProcess();
                    });
+                   }
+                   catch (Exception taskEx)
+                   {
+                       LoggerManager.GetLogger().Error(ExceptionHelper.PrintAllExceptions(taskEx));
+                       StopWait();
+                       ShowStatusControl(false);
+                   }
                 });
             }
             catch (Exception ex)
