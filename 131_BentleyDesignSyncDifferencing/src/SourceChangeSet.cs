@@ -88,7 +88,7 @@ namespace Bentley.DesignSync.Differencing
             foreach (IECInstance eachInstance in enumerableChangeSetWithStatus)
                 {
                 if (eachInstance is IECRelationshipInstance)
-                    filteredInstanceKeyList.Add (Bentley.ECExchange.Differencing.Utility.GetSyncKey (eachInstance, true, true));
+                    filteredInstanceKeyList.Add (Bentley.ECExchange.Differencing.Utility.GetSyncKey (eachInstance, true, false));
                 }
             return filteredInstanceKeyList;
             }
@@ -428,6 +428,7 @@ namespace Bentley.DesignSync.Differencing
                         }                    
                     }
                 changeset.MarkModified( sourceInstance, propValuesList);
+                return;
                 }
             else if (changeSetElementState == ChangeSetElementState.New)
                 {
@@ -443,13 +444,13 @@ namespace Bentley.DesignSync.Differencing
                     newInstance.InstanceId = Guid.NewGuid().ToString();
                     }
                 changeset.Add(newInstance, changeSetElementState);
+                return;
                 }
             else
                 {
                 m_logger.debug ("Deleted instance with InstanceID : " + sourceInstance.InstanceId);
                 }
-            // This runs for every state, including after MarkModified and after a new copy has
-            // been added.
+            // This runs only for states other than Modified and New, which return above.
             changeset.Add(sourceInstance, changeSetElementState);
             }
 

@@ -144,6 +144,22 @@ namespace Bentley.DesignSync.Differencing.Tests
         }
 
         [Fact]
+        public void AChangeSetWithoutBaselinesHoldsEachChangeOnce()
+        {
+            var changes = new ChangeSet(true);
+            IECInstance a = Pump("a", 1);
+            changes.Add(new[] { a }, ChangeSetElementState.Existing);
+            a["Flow"].DoubleValue = 10;
+            changes.MarkModified(a);
+            changes.Add(Pump("e", 5), ChangeSetElementState.New);
+
+            ChangeSet result = DifferencingSourceServiceFactory.CreateInstance(changes).CreateChangeSet(false);
+
+            Assert.Equal(2, result.Count);
+            Assert.Equal(ChangeSetElementState.Modified, result.GetState(a));
+        }
+
+        [Fact]
         public void AComparisonWithoutSyncIdsIsRefused()
         {
             var error = Assert.Throws<InvalidOperationException>(() => Compare(applySyncID: false));
