@@ -137,7 +137,6 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 // Wakes a worker blocked on an empty queue so it can see the cleared flag and
                 // exit.
                 s_workerThreadSemaphore.Release(1);
-                s_workerThread = null;
             }
             catch (Exception)
             {
@@ -153,7 +152,16 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             {
                 // The job is only peeked, so it stays persisted while it runs and is removed after
                 // it finishes, whatever the outcome.
-                if (null != (msg = Peek()))
+                try
+                {
+                    msg = Peek();
+                }
+                catch (Exception e)
+                {
+                    LoggerManager.GetLogger().Error(String.Format("PrefSync-JobWorkerThread error: at Peek, {0}", e.ToString()));
+                    msg = null;
+                }
+                if (null != msg)
                 {
                     try
                     {
