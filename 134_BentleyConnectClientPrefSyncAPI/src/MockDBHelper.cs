@@ -209,7 +209,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
             // Does Registration table exist
             m_mockDBManager.Setup(call => call.DoesRegistrationTableExist())
-                .Returns(() => m_regTable==null);
+                .Returns(() => m_regTable!=null);
 
             // Get all prefapps
             m_mockDBManager.Setup(call => call.GetAllPrefApps())
@@ -375,7 +375,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
             // Does file table exist
             m_mockDBManager.Setup(call => call.DoesFileTableExist())
-                .Returns(() => m_fileTable == null);
+                .Returns(() => m_fileTable != null);
 
             // Get all files
             m_mockDBManager.Setup(call => call.GetAllPrefFiles())
@@ -469,7 +469,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             m_mockDBManager.Setup(call => call.IsEmpty(It.IsAny<String>(), It.IsAny<String>(), It.IsAny<String>()))
                 .Returns((String userGuid, String productId, String productVersion) =>
                 {
-                    return (m_jobQueueTable.Count == 0);
+                    return !m_jobQueueTable.Any(val => val.UserGuid == userGuid && val.ProductId == productId && val.ProductVersion == productVersion);
                 });
         }
 
