@@ -33,12 +33,19 @@ namespace Bentley.Connect.Client.PrefSyncAPI.Models
         }
 
         /// <summary>
-        /// Equal instances can return different hash codes here, so hash-based collections will not
-        /// find matches by value.
+        /// Hash code built from the same four fields that Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (PrefId == null ? 0 : PrefId.GetHashCode());
+                hash = hash * 31 + (FileId == null ? 0 : FileId.GetHashCode());
+                hash = hash * 31 + (ETag == null ? 0 : ETag.GetHashCode());
+                hash = hash * 31 + (RelFilePath == null ? 0 : RelFilePath.GetHashCode());
+                return hash;
+            }
         }
     }
 }
