@@ -55,12 +55,20 @@ namespace Bentley.Connect.Client.PrefSyncAPI.Models
         }
 
         /// <summary>
-        /// Uses the reference hash, so equal jobs can hash differently; hash-based collections will
-        /// not treat them as duplicates.
+        /// Combines the fields compared by Equals, so equal jobs hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + Action.GetHashCode();
+                hash = hash * 31 + (ProductId?.GetHashCode() ?? 0);
+                hash = hash * 31 + (ProductVersion?.GetHashCode() ?? 0);
+                hash = hash * 31 + (UserGuid?.GetHashCode() ?? 0);
+                hash = hash * 31 + (ProjectId?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
     }
 }
