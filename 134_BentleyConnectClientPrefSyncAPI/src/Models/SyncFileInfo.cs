@@ -62,7 +62,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return PrefId == null ? 0 : PrefId.GetHashCode();
         }
     }
 
