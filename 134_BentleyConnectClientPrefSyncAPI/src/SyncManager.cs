@@ -39,16 +39,14 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         private string m_lastLoginUserId;
         private JobQueue m_jobQueue;
 
-        private static object s_prefSyncLock;
+        private static readonly object s_prefSyncLock = new object();
 
         public static SyncManager GetSyncManager()
         {
 
             if (s_syncManager == null)
                 s_syncManager = new SyncManager(new SyncAPI());
-            // The lock object is replaced on every call, so a caller holding the previous lock
-            // does not exclude callers that take the new one.
-            s_prefSyncLock = new object();
+            // The lock object is created once and shared by every caller.
             return s_syncManager;
         }
 
@@ -57,7 +55,6 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
             if (s_syncManager == null)
                 s_syncManager = new SyncManager(syncAPI);
-            s_prefSyncLock = new object();
             return s_syncManager;
         }
 
@@ -92,9 +89,12 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 JobEnqueue(job);
             }
 
-            // Reschedules the timer, which must already exist, so Start has to be called before a
-            // login triggers this.
-            SyncAgain();
+            // Reschedules the timer when Start has created it.
+            lock (s_prefSyncLock)
+            {
+                if (m_timer != null)
+                    SyncAgain();
+            }
 
             ApplicationSettings.SetBoolSetting(ConfigurationSettingKeys.KEY_RESET_PREFSYNC, false);
         }
@@ -214,11 +214,11 @@ namespace Bentley.Connect.Client.PrefSyncAPI
 
             m_jobQueue = JobQueue.GetJobQueue(syncAPI);
 
-            // Each instance subscribes again, so after Dispose and recreation older instances
-            // still react to logins.
+            // Each instance subscribes; only the current instance reacts to logins.
             Manager.UserHasLoggedIn += (s, e) => 
             {
-                RedownloadOldJobs();
+                if (ReferenceEquals(s_syncManager, this))
+                    RedownloadOldJobs();
             };
         }
 
@@ -231,11 +231,13 @@ namespace Bentley.Connect.Client.PrefSyncAPI
         private static long GetDefaultTimeInterval()
         {
             // Default of 1800000 ms, 30 minutes, kept when the setting cannot be converted; a
-            // missing setting converts to 0 instead of throwing.
+            // missing setting also keeps the default.
             int prefSyncTime = 1800000;
             try
             {
-                prefSyncTime = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ProfileRegistrationSyncIntervalInSeconds"]) * 1000;
+                string intervalSetting = System.Configuration.ConfigurationManager.AppSettings["ProfileRegistrationSyncIntervalInSeconds"];
+                if (intervalSetting != null)
+                    prefSyncTime = Convert.ToInt32(intervalSetting) * 1000;
             }
             catch (Exception e)
             {
