@@ -70,7 +70,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                 int index = 0;
                 while (true)
                 {
-                    index = relFilePath.IndexOf("\\", index);
+                    index = relFilePath.IndexOf("\\");
                     if (index == -1)
                     {
                         break;
@@ -80,7 +80,7 @@ namespace Bentley.Connect.Client.PrefSyncAPI
                     if (!Directory.Exists(rootFolder))
                         Directory.CreateDirectory(rootFolder);
 
-                    relFilePath = relFilePath.Remove(0, index);
+                    relFilePath = relFilePath.Remove(0, index + 1);
                 }
             }
 
