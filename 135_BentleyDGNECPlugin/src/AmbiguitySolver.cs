@@ -47,19 +47,22 @@ namespace Bentley.DGNECPlugin
             }
 
             RepositoryConnection connection = null;
+            bool eventsDisabled = false;
+            IDictionary<string, InstanceDesriptor> instanceDescriptors = new Dictionary<string, InstanceDesriptor>();
             try
             {
                 WaitForm.ShowForm("Solving ambiguous items...", "This may take a while, depending on file size.");
 
-                IDictionary<string, InstanceDesriptor> instanceDescriptors = new Dictionary<string, InstanceDesriptor>();
                 IList<string> readonlyInstances = new List<string>();
 
                 // Repository events stay off while instances are collected and converted, and are
                 // switched back on with the same descriptors once conversion has run.
                 Module1.DisableRepositoryEvents();
+                eventsDisabled = true;
                 connection = Module1.GetRepositoryConnection();
                 Module1.CollectAmbiguousInstances(connection, instanceDescriptors, readonlyInstances);
                 Module1.ConvertInstances(connection, instanceDescriptors);
+                eventsDisabled = false;
                 Module1.EnableRepositoryEvents(connection, instanceDescriptors);
 
                 WaitForm.CloseForm();
@@ -87,6 +90,8 @@ namespace Bentley.DGNECPlugin
             {
                 // The wait form is closed here too, so the error dialog is not left behind it.
                 WaitForm.CloseForm();
+                if (eventsDisabled)
+                    Module1.EnableRepositoryEvents(connection, instanceDescriptors);
                 MessageBox.Show("Error occurred while solving ambiguous items. Details:\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
