@@ -169,7 +169,7 @@ public class AdjacentIntervalDifferenceEquationNewtonRaphsonSolver
 
             // Convergence needs NumConvergedIterationsRequired consecutive small steps; one large
             // step resets the count.
-            if (xMax < Geometry.SmallAngle)
+            if (xMax < Tolerance)
                 numConverged++;
             else
                 numConverged = 0;
