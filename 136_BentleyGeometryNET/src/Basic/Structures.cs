@@ -380,7 +380,7 @@ namespace Bentley.GeometryNET.Basic
         /// </summary>
         public bool HasClosurePoint()
             {
-            int n = mPoint.Count;
+            int n = GetPointCount ();
 
             if(n > 2)
                 {
@@ -394,7 +394,7 @@ namespace Bentley.GeometryNET.Basic
         // Polygon not necessarily stored with opening and closing points equal ... 
         public IEnumerable<DSegment3d> Edges()
             {
-            int segmentCount = mPoint.Count;
+            int segmentCount = GetPointCount ();
             bool hasClosurePoint = this.HasClosurePoint();
             // A stored closure point repeats the first point, so it adds no edge of its own. For
             // example, A,B,C,A gives 3 edges, and A,B,C also gives 3.
@@ -436,7 +436,7 @@ namespace Bentley.GeometryNET.Basic
 
         public IEnumerable<DPoint3d> PointsWithClosure()
             {
-            int n = mPoint.Count;
+            int n = GetPointCount ();
             bool hasClosurePoint = this.HasClosurePoint ();
             // With no points stored nothing is yielded, so no closing point is invented for an
             // empty polygon.
@@ -462,7 +462,7 @@ namespace Bentley.GeometryNET.Basic
 
         public IEnumerable<DPoint3d> PointsNoClosure ()
             {
-            int n = mPoint.Count;
+            int n = GetPointCount ();
             // Dropping the stored closure point gives the distinct vertices. For example, A,B,C,A
             // yields A, B and C.
             if (this.HasClosurePoint ())
