@@ -230,7 +230,8 @@ namespace Bentley.GeometryNET.Common
             if ((null != valueA) && valueA.GetNormalizedFrame (out frameA) &&
                 (null != valueB) && valueB.GetNormalizedFrame (out frameB))
                 {
-                return frameA.MaxAbsDiff (frameB) <= m_coordinateTolerance;
+                if (frameA.MaxAbsDiff (frameB) <= m_coordinateTolerance)
+                    return true;
                 }
 
             ReportError("Placement");
