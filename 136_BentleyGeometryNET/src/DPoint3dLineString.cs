@@ -156,10 +156,9 @@ namespace Bentley.GeometryNET
 						{
 						magnitude2 = dotProduct / magnitude2;
 						candidate = DPoint3d.Add(points[i], vector, magnitude2);
-						// The candidate is compared using the full 3D distance while vertices were
-						// compared by plan distance, so the two kinds of candidate are ranked on
-						// different measures.
-						d0       = candidate.Distance(spacePoint);
+						// The candidate is compared by plan distance, the same measure used for
+						// vertices.
+						d0       = candidate.DistanceXY(spacePoint);
 
 						if (d0 < d0Candidate)
 							{
