@@ -108,7 +108,7 @@ public static DSegment1d EmptyInterval ()
     {
     DSegment1d  s;
 
-    s.a = s.b = sNegativeInfinity;
+    s.a = s.b = sEmptyCoordinate;
     return s;
     }
 
