@@ -512,10 +512,11 @@ public struct DSegment3d
             double fractionOfB;
             double fractionOfE;
             double fractionOfF;
-            // Parallel case. Each endpoint is projected onto the other segment with both ends
-            // clamped, so every fraction here lies in [0, 1].
-            segmentA.ClosestFractionAndPointXY(segmentB.mStartPoint, true, true, out fractionOfA, out pointAonB);
-            segmentA.ClosestFractionAndPointXY(segmentB.mEndPoint, true, true, out fractionOfB, out pointEonB);
+            // Parallel case. The ends of B are projected onto the unbounded line of A, so their
+            // fractions may lie outside [0, 1]; the ends of A are projected onto B with both ends
+            // clamped.
+            segmentA.ClosestFractionAndPointXY(segmentB.mStartPoint, false, false, out fractionOfA, out pointAonB);
+            segmentA.ClosestFractionAndPointXY(segmentB.mEndPoint, false, false, out fractionOfB, out pointEonB);
             segmentB.ClosestFractionAndPointXY(segmentA.mStartPoint, true, true, out fractionOfE, out pointBonA);
             segmentB.ClosestFractionAndPointXY(segmentA.mEndPoint, true, true, out fractionOfF, out pointFonA);
             result = new DSegment1d (fractionOfA, fractionOfB);
@@ -525,12 +526,11 @@ public struct DSegment3d
             DSegment1d fractionOnA = intervalA;
             // The tolerance is squared once so it can be compared directly with squared distances.
             double tol2 = tolerance * tolerance;
-            // Because the projections are clamped, this test passes only when each end of segment
-            // B lies within tolerance of some point of segment A. Parallel segments offset
-            // sideways, or ends of B running past A, fail it and fall through to the disjoint
-            // result.
-            if (pointAonB.DistanceSquared (segmentB.mStartPoint) <= tol2
-                && pointEonB.DistanceSquared (segmentB.mEndPoint) <= tol2)
+            // This test passes only when each end of segment B lies within tolerance, in plan, of
+            // the line of segment A. Parallel segments offset sideways fail it and fall through to
+            // the disjoint result.
+            if (pointAonB.DistanceSquaredXY (segmentB.mStartPoint) <= tol2
+                && pointEonB.DistanceSquaredXY (segmentB.mEndPoint) <= tol2)
                 {
                 DSegment1d directedOverlapPart, directedAnotherPart;
                 // fractionOnA runs from B's start to B's end measured on A, so its direction
