@@ -212,8 +212,13 @@ namespace Bentley.GeometryNET
                 return true;
                 }
             n = this.aDiag.Length;
-            // The raw product reads x[1], and the tridiagonal loop assumes n >= 2. With n = 1,
-            // x[1] is out of range. The raw branch never checks the state beyond FactorFailed.
+            // The raw product reads x[1], and the tridiagonal loop assumes n >= 2. Order 1 is
+            // handled separately. The raw branch never checks the state beyond FactorFailed.
+            if (n == 1)
+                {
+                this.b[0] = this.x[0] * this.aDiag[0];
+                return true;
+                }
             this.b[0] = this.aRight[0] * this.x[1] + this.x[0] * this.aDiag[0];
             int n1 = n - 1;
             for (int i = 1; i < n1; i++)
@@ -277,8 +282,8 @@ namespace Bentley.GeometryNET
                 j = i - 1;
                 // A zero pivot aDiag[j] stops the factoring. There is no pivoting, so a matrix
                 // that needs row exchanges fails here even if it is nonsingular. After a
-                // successful factor, every pivot except the last has been checked nonzero. The
-                // last diagonal is never checked, and the solves divide by it directly.
+                // successful factor, every pivot has been checked nonzero. The last diagonal is
+                // checked after the loop, and the solves divide by it directly.
                 if (!Geometry.SafeDivide (out a, this.aLeft[i], this.aDiag[j], 0.0))
                     return false;
                 this.aLeft[i] = a;
@@ -286,6 +291,8 @@ namespace Bentley.GeometryNET
                 // 4/2 = 2, and the new diagonal is 5 - 1*2 = 3.
                 this.aDiag[i] -= this.aRight[j] * a;
                 }
+            if (n >= 0 && this.aDiag[n] == 0.0)
+                return false;
 
             this.dataState = DataState.FactorOK;
             return true;
@@ -325,7 +332,7 @@ namespace Bentley.GeometryNET
                 vectorX[i].y -= vectorX[j].y * s;
                 vectorX[i].z -= vectorX[j].z * s;
                 }
-            // Back substitution with U starts at the last row, whose diagonal Factor never tested
+            // Back substitution with U starts at the last row, whose diagonal Factor tested
             // for zero.
             s = 1.0 / this.aDiag[n1];
             vectorX[n1].x *= s;

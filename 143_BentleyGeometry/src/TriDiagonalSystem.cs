@@ -253,6 +253,11 @@ namespace Bentley.Geometry
                 double[] argA2 = this.aRight;
                 double[] argX = this.x;
                 double[] argB = this.b;
+                if (n1 == 1)
+                    {
+                    argB[0] = argX[0] * argA1[0];
+                    return true;
+                    }
                 argB[0] = argA2[0] * argX[1]
                         + argX[0] * argA1[0];
                 int i;
@@ -340,6 +345,10 @@ namespace Bentley.Geometry
                 // Updated pivot: u[i] = d[i] - right[i-1] * l[i].
                 argA1[i] = argA1[i] - aRight[im1] * piv;
                 } 
+            if (n1 >= 0 && argA1[n1] == 0.0)
+                {
+                return false;
+                }
             this.dataState = DataState.FactorOK;
             return true;
             }
@@ -379,8 +388,7 @@ namespace Bentley.Geometry
                 vectorX[i].z = vectorX[i].z - vectorX[im1].z * piv;
                 } 
             double[] argS1 = this.aDiag;
-            // The last pivot was not checked by Factor, so a zero final pivot yields infinities,
-            // not a false return.
+            // Factor checked the last pivot too, so it is nonzero here.
             double invPivot = 1.0 / argS1[n1];
             vectorX[n1].x = vectorX[n1].x * invPivot;
             vectorX[n1].y = vectorX[n1].y * invPivot;
@@ -436,7 +444,7 @@ namespace Bentley.Geometry
 
             argX = this.x;
             double[] argA1 = this.aDiag;
-            // As in the point version, the last pivot is divided without a check.
+            // As in the point version, Factor has checked the last pivot.
             argX[n1] = argX[n1] / argA1[n1];
             argio = n1 - 1;
             if (argio >= 0)

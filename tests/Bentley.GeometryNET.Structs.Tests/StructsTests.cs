@@ -193,6 +193,46 @@ namespace Bentley.GeometryNET.Structs.Tests
             }
 
         [Fact]
+        public void CollinearSegmentsOverlapInPlan ()
+            {
+            // B starts halfway along A and runs past its end, one unit higher.
+            DSegment1d onA, onB;
+            Assert.Equal (2, DSegment3d.IntersectOrOverlapXYBounded (new DSegment3d (0, 0, 0, 10, 0, 0), new DSegment3d (5, 0, 1, 15, 0, 1), 1.0e-10, out onA, out onB));
+            Assert.Equal (0.5, onA.Start, 12);
+            Assert.Equal (1.0, onA.End, 12);
+            Assert.Equal (0.0, onB.Start, 12);
+            Assert.Equal (0.5, onB.End, 12);
+            }
+
+        [Fact]
+        public void LineStringClosestPointXYPrefersTheSegmentNearerInPlan ()
+            {
+            var points = new List<DPoint3d> { new DPoint3d (0, 0, 0), new DPoint3d (10, 0, 100) };
+            DPoint3d spacePoint = new DPoint3d (5, 1, 0), closest;
+            int index;
+            double fraction;
+            Assert.True (DPoint3dLineString.ClosestPointXY (points, ref spacePoint, out closest, out index, out fraction));
+            Assert.Equal (5.0, closest.X, 12);
+            Assert.Equal (0.5, fraction, 12);
+            }
+
+        [Fact]
+        public void SingularTridiagonalSystemFailsToFactor ()
+            {
+            // Rows (1 1) and (1 1): the last pivot is zero.
+            TriDiagonalSystem system = new TriDiagonalSystem (2);
+            system.SetRow (0, 0, 1, 1);
+            system.SetRow (1, 1, 1, 0);
+            Assert.False (system.Factor ());
+            // Order 1: b = 2 * 3.
+            TriDiagonalSystem single = new TriDiagonalSystem (1);
+            single.SetRow (0, 0, 2, 0);
+            single.SetX (0, 3);
+            Assert.True (single.MultiplyAX ());
+            Assert.Equal (6.0, single.GetB (0));
+            }
+
+        [Fact]
         public void ZeroVectorDoesNotNormalize ()
             {
             DVector3d unit;
