@@ -373,9 +373,17 @@ namespace Bentley.Connect.Client.ProjectShareSync
 
         private void SyncAgain()
         {
-            if (m_timer != null)
+            Timer timer = m_timer;
+            if (timer != null)
             {
-                m_timer.Change(GetDefaultTimeInterval(), Timeout.Infinite);
+                try
+                {
+                    timer.Change(GetDefaultTimeInterval(), Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                    // Stop or Dispose released the timer; nothing further is scheduled.
+                }
             }
         }
 
