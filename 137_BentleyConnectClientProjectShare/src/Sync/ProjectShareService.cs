@@ -39,7 +39,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
             // Only folderId is URL-encoded. The timestamp clause is appended as it is, after the
             // closing quote, so it joins the same filter expression.
             var url = _baseUrl + $"v2.4/Repositories/BentleyCONNECT.ProjectShareV2--{ProjectId}/ProjectShare/Item!poly" + "?$filter=startswith(Path, '" +
-                      HttpUtility.UrlEncode(folderId) + "')";
+                      HttpUtility.UrlEncode(folderId.Replace("'", "''")) + "')";
             if (!string.IsNullOrEmpty(modifiedTimeStamp))
                 url += " and ModifiedTimeStamp gt datetime'" + modifiedTimeStamp + "'";
 
@@ -391,7 +391,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
         {
             var url = _baseUrl + $"v2.4/Repositories/BentleyCONNECT.ProjectShareV2--{ProjectId}/ProjectShare/Folder";
             // FolderName and parentId are inserted without escaping, so a quote in the name breaks
-            // the JSON. A space is also written before parentId inside the quotes.
+            // the JSON.
             var command = "{ \n" +
                           "   instance: {  \n" +
                           " schemaName: \"ProjectShare\", \n" +
@@ -407,7 +407,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
                           " relatedInstance: { \n" +
                           " schemaName: \"ProjectShare\", \n" +
                           " className: \"Folder\", \n" +
-                          " instanceId: \" " + parentId + "\", \n" +
+                          " instanceId: \"" + parentId + "\", \n" +
                           " changeState: \"existing\" \n" +
                           " } \n" +
                           " } \n" +
