@@ -59,7 +59,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.DFT
         public void StartStopwatch(string stopwatchName)
         {
             var sw = Stopwatch.StartNew();
-            // Starting the same name twice throws, even after it was stopped.
+            // Starting a name that is still running throws.
             _runningStopwatches.Add(stopwatchName, sw);
         }
 
@@ -73,6 +73,7 @@ namespace Bentley.Connect.Client.ProjectShareSync.DFT
 
             // Only stopped stopwatches appear in the output; a running one is left out.
             _stopwatchesResults[stopwatchName] = sw.ElapsedMilliseconds;
+            _runningStopwatches.Remove(stopwatchName);
         }
 
         public override string ToString()

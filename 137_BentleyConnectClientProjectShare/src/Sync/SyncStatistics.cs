@@ -76,12 +76,13 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
 
     public void StopStopwatch(string stopwatchName)
     {
-      // Stopping again later overwrites the stored result with the new elapsed time, since the
-      // stopwatch stays in the running set.
+      // The stopwatch leaves the running set once stopped, so the same name can be started again
+      // and its next stop overwrites the stored result.
       if (!_runningStopwatches.ContainsKey(stopwatchName)) throw new ArgumentException("stopwatch with such name is not started");
       var stopwatch = _runningStopwatches[stopwatchName];
       stopwatch.Stop();
       _stopwatchesResults[stopwatchName] = stopwatch.ElapsedMilliseconds;
+      _runningStopwatches.Remove(stopwatchName);
     }
 
     /// <summary>
