@@ -33,8 +33,8 @@ namespace Bentley.Connect.Client.ProjectShareSync.projectShareExtensions
             var collection = m_syncProjectDb.GetSyncProjects();
             var projectsWithProjectIdCol = collection.ToList().Find(delegate (System.Collections.Specialized.NameValueCollection row)
             {                
-                // .Value throws when the row has no "projectId" values.
-                return (row.GetValues("projectId")?.Contains(projectId)).Value;
+                // Rows with no "projectId" values do not match.
+                return row.GetValues("projectId")?.Contains(projectId) == true;
             });
 
             // Returns null when no database was opened or no row matches.
