@@ -76,12 +76,12 @@ namespace Garsavia.Central.Client.API.Tests
             }
         }
 
-        static LocalServer ItemServer(Guid uuid, int uploadStatus)
+        static LocalServer ItemServer(Guid uuid, int uploadStatus, string self = "/versions/9")
         {
             LocalServer server = null;
             server = new LocalServer(r =>
                 r.Method == "POST" && r.Path == "/central/items/1/versions"
-                    ? LocalServer.Json("{\"uuid\":\"" + uuid + "\",\"links_self\":{\"href\":\"/versions/9\"},\"links_upload\":{\"href\":\"" + server.Url + "/blob/9\"},\"links_uploaded\":{\"href\":\"/versions/9/uploaded\"}}")
+                    ? LocalServer.Json("{\"uuid\":\"" + uuid + "\",\"links_self\":{\"href\":\"" + self + "\"},\"links_upload\":{\"href\":\"" + server.Url + "/blob/9\"},\"links_uploaded\":{\"href\":\"/versions/9/uploaded\"}}")
                     : r.Path == "/blob/9" ? LocalServer.Json("{}", uploadStatus) : LocalServer.Json("{}"));
             return server;
         }
@@ -121,6 +121,15 @@ namespace Garsavia.Central.Client.API.Tests
             {
                 Assert.Equal(Guid.Empty, UploadVersion(server, "drawing"));
                 Assert.Equal("DELETE /central/versions/9", server.Requests.Last().Method + " " + server.Requests.Last().Path);
+            }
+        }
+
+        [Fact]
+        public void AFailedUploadWhoseVersionCannotBeDeletedStillGivesNoVersion()
+        {
+            using (var server = ItemServer(Guid.NewGuid(), 500, "http://127.0.0.1:" + LocalServer.FreePort() + "/versions/9"))
+            {
+                Assert.Equal(Guid.Empty, UploadVersion(server, "drawing"));
             }
         }
     }

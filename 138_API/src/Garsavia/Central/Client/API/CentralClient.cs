@@ -490,7 +490,17 @@ namespace Garsavia.Central.Client.API
             {
                 // The result of this delete is ignored, and it does not replace the error recorded
                 // by the failed upload.
-                await request.DeleteAsync(GetEndPoint(new_version_links.links_self.href)).ConfigureAwait(false);
+                try
+                {
+                    await request.DeleteAsync(GetEndPoint(new_version_links.links_self.href)).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    if (LogExceptions)
+                    {
+                        log.Error($"CentralClient::{nameof(UploadNewItemVersion)}", ex);
+                    }
+                }
 
                 return Guid.Empty;
             }
@@ -773,7 +783,14 @@ namespace Garsavia.Central.Client.API
                                 var stream = await response.Content.ReadAsStreamAsync();
                                 using (MemoryStream ms = new MemoryStream())
                                 {
-                                    stream.CopyTo(ms);
+                                    using (var cts = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(progressHandler.CancellationToken))
+                                    {
+                                        cts.CancelAfter(client.Timeout);
+                                        using (cts.Token.Register(() => response.Dispose()))
+                                        {
+                                            await stream.CopyToAsync(ms, 81920, cts.Token).ConfigureAwait(false);
+                                        }
+                                    }
                                     var result = ms.ToArray();
                                     return Tuple.Create(FileTransferStatus.OK, string.Empty, result);
                                 }
