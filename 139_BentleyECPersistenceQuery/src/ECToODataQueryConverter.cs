@@ -395,8 +395,17 @@ namespace Bentley.EC.WsgInteroperability
                 return "''";
 
             // Single quotes are doubled, so O'Brien becomes 'O''Brien'.
-            value = value.Replace("'", "''");
+            value = EscapeQueryValue(value.Replace("'", "''"));
             return String.Format(CultureInfo.InvariantCulture, "'{0}'", value);
+        }
+
+        /// <summary>
+        /// '%', '+', '&amp;' and '#' have a meaning of their own in a URL query, so inside a literal
+        /// they are escaped; "A+B&amp;C" becomes "A%2BB%26C".
+        /// </summary>
+        private static string EscapeQueryValue(string value)
+        {
+            return value.Replace("%", "%25").Replace("+", "%2B").Replace("&", "%26").Replace("#", "%23");
         }
 
         /// <summary>
@@ -491,7 +500,7 @@ namespace Bentley.EC.WsgInteroperability
             // K, so a UTC value reads like datetime'2001-02-03T04:05:06.0000000Z'.
             var dateValue = value as DateTime?;
             if (dateValue != null)
-                return String.Format(CultureInfo.InvariantCulture, "datetime'{0}'", dateValue.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffK"));
+                return String.Format(CultureInfo.InvariantCulture, "datetime'{0}'", EscapeQueryValue(dateValue.Value.ToString("yyyy-MM-ddTHH:mm:ss.fffffffK")));
 
             var booleanValue = value as bool?;
             if (booleanValue != null)
@@ -506,7 +515,7 @@ namespace Bentley.EC.WsgInteroperability
 
             var doubleValue = value as double?;
             if (doubleValue != null)
-                return String.Format(CultureInfo.InvariantCulture, "{0}d", doubleValue);
+                return EscapeQueryValue(String.Format(CultureInfo.InvariantCulture, "{0}d", doubleValue));
 
             return value.ToString();
         }

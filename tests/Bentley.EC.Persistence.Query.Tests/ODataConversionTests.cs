@@ -37,6 +37,15 @@ namespace Bentley.EC.Persistence.Query.Tests
         }
 
         [Fact]
+        public void PlusAndAmpersandInAValueAreEscaped()
+        {
+            ECQuery query = new ECQuery(pump);
+            query.WhereClause.Add(new PropertyExpression(RelationalOperator.EQ, pump["Name"], "A+B&C"));
+
+            Assert.Equal("/Plant/Pump?$select=$id&$filter=Name+eq+'A%2BB%26C'", query.ToODataQueryUrl().ToString());
+        }
+
+        [Fact]
         public void QueryWithoutClassOrWithNullOrderedComparisonIsRejected()
         {
             Assert.Throws<InvalidInputException>(() => new ECQuery().ToODataQueryUrl());
