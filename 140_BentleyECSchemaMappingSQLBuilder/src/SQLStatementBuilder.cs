@@ -167,7 +167,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                 // flag is still true at this point, so the existing entries are cleared and
                 // refilled with the full, unfiltered column set. This undoes any filtered list
                 // written while caching was off.
-                if (value == false)
+                if (value == false && null != m_classMap)
                     {
                     BuildStdColumns(m_classMap, null, true);
                     BuildExColumns(m_classMap, null, true);
@@ -422,6 +422,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                 DisableCache = true;
                 BuildStdColumns(classMap, propertiesToSelect, true);
                 result = new ListOfColumns(_classMapStdColumns[classMap]);
+                BuildStdColumns(classMap, null, true);
                 DisableCache = oldcache;
                 }
             return result;
@@ -664,7 +665,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
 
             // if we are requested to select only set of columns then
             // we disable cache temporarily
-            if ( ! DisableCache && propertiesToSelect != null && 0 < propertiesToSelect.Count)
+            if ( ! DisableCache && ((propertiesToSelect != null && 0 < propertiesToSelect.Count) || ! includeInstanceId))
                 {
                 DisableCache = true;
                 _restoreCache = true;
@@ -988,7 +989,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                     TokenSequence ftSeq, stSeq;
                     // Each non-root table gets one ON clause, keyed by the first table of the pair
                     // that is new and not the root. If both tables already have a clause or are
-                    // the root, the condition is ORed onto an existing clause instead.
+                    // the root, the condition is ANDed onto an existing clause instead.
                     if (!joinBuilder.TryGetValue(ft, out ftSeq) && ft != rootTable)
                         {
                         joinBuilder.Add(ft, onClauseBuilder);
@@ -1002,7 +1003,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                         // ftSeq is null when the first table is the root or has not been seen. In
                         // that case the condition is appended to the second table's clause.
                         TokenSequence ts = (null == ftSeq ? stSeq : ftSeq);
-                        ts.AppendLogicalOperator("OR"); // "OR" is temporary workaround, until we know better how to join on multiple columns
+                        ts.AppendLogicalOperator("AND"); // all pairs for one table must hold, as in BuildTablesClause
                         //join table ftSeq defines already, or the one that is root -> defines stSeq
                         ts.AppendSequence(onClauseBuilder);
                         }
@@ -1248,26 +1249,26 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
 
         /// <summary>
         /// Tables that have no outgoing dependency edges are joined in joinBuilder key order. Of
-        /// the tables that do have dependencies, only the last one seen is walked, depth-first, and
+        /// the tables that do have dependencies, each one is walked in turn, depth-first, and
         /// its dependencies are emitted before it.
         /// </summary>
         private static TokenSequence ConstructTableExpression(string rootTable, Dictionary<string, TokenSequence> joinBuilder, Dictionary<string, List<string>> dependencyMap)
             {
             TokenSequence result = new TokenSequence();
             result.AppendTable(rootTable);
-            string nextTable = null;
+            List<string> nextTables = new List<string>();
             foreach (string tableName in joinBuilder.Keys)
                 {
                 if (dependencyMap.ContainsKey(tableName))
                     {
-                    nextTable = tableName;
+                    nextTables.Add(tableName);
                     }
                 else
                     {
                     AddJoinExpression(result, tableName, joinBuilder[tableName]);
                     }
                 }
-            if (null != nextTable)
+            foreach (string nextTable in nextTables)
                 {
                 AddJoinExpressions(result, nextTable, joinBuilder, dependencyMap);
                 }
