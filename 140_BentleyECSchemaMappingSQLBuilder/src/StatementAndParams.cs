@@ -158,9 +158,9 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                 }
             // Searching from index 1 skips an opening quote or bracket at position 0.
             int idx = extracted.IndexOfAny(markers, 1);
-            // A name with no terminator, e.g. "delete from t1" with nothing after, fails
-            // validation.
-            if (idx < 0) return false;
+            // A name with no terminator, e.g. "delete from t1" with nothing after, runs to the
+            // end of the statement.
+            if (idx < 0) idx = extracted.Length;
             // Example: "[t1] (a)" gives idx 3, Substring "[t1", trimmed to "t1"; "t1 set x" gives
             // idx 2 and "t1".
             string tableName = extracted.Substring(0, idx).Trim(markers);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Text.RegularExpressions;
 using Bentley.EC.DBStructure;
@@ -66,5 +67,51 @@ public class SQLStatementBuilderTests
 
         ECRelationshipMap fk = new ECRelationshipMap("WidgetOwner", "Main", RelationshipStoringTypes.FKStored, "widget");
         Assert.Throws<SQLStatementBuilderException>(() => builder.GetInsertStatements(fk));
+        }
+
+    [Fact]
+    public void FilteredColumnListsDoNotStayInTheCache()
+        {
+        SQLStatementBuilder builder = Builder();
+        ECClassMap map = WidgetMap();
+        map.PropertyMaps.Add(new ECPropertyMap("Kind", new TableColumn("widget", "kind")));
+
+        Assert.Equal(new[] { "widget.id", "widget.name" }, builder.GetClassMapStdColumns(map, new[] { "Name" }).ConvertAll(c => c.FullName));
+        Assert.Equal(new[] { "widget.id", "widget.name", "widget.kind" }, builder.GetClassMapStdColumns(map).ConvertAll(c => c.FullName));
+
+        // A select without the instance id leaves the id in later selects.
+        SQLStatementBuilder selecting = Builder();
+        Assert.StartsWith("SELECT [widget].[name] , [widget].[kind] FROM", Sql(selecting.GetSelectStatement(map, null, (ICollection<string>)null, false)));
+        Assert.StartsWith("SELECT [widget].[id] , [widget].[name] , [widget].[kind] FROM", Sql(selecting.GetSelectStatement(map, null)));
+        }
+
+    [Fact]
+    public void JoinOnSeveralColumnsNeedsThemAll()
+        {
+        Table part = new Table("part");
+        part.Columns.Add(new Column("a", DbType.Int32));
+        part.Columns.Add(new Column("b", DbType.Int32));
+        Table detail = new Table("detail");
+        detail.Columns.Add(new Column("a", DbType.Int32));
+        detail.Columns.Add(new Column("b", DbType.Int32));
+        Database db = new Database("Main");
+        db.Tables.Add(part);
+        db.Tables.Add(detail);
+        DatabaseCollection dbs = new DatabaseCollection();
+        dbs.Add(db);
+        ECClassMap map = new ECClassMap("Part", "Main", "part", "detail");
+        map.Instance.ID.Columns.Add(new TableColumn("part", "a"));
+        map.SelectStatement.InnerJoins.Add(new InnerJoinElement(new TableColumn("detail", "a"), new TableColumn("part", "a")));
+        map.SelectStatement.InnerJoins.Add(new InnerJoinElement(new TableColumn("detail", "b"), new TableColumn("part", "b")));
+
+        var noRelatedClasses = new Dictionary<ECClassMap, Dictionary<ECClassMap, TokenSequence>>();
+        Assert.Equal("SELECT [part].[a] FROM [part] INNER JOIN [detail] ON ( [detail].[a] = [part].[a] ) AND ( [detail].[b] = [part].[b] )",
+                     Sql(new SQLStatementBuilder(dbs, new DBOptions()).GetSelectStatement(map, noRelatedClasses, null)));
+        }
+
+    [Fact]
+    public void DeleteWithoutWhereNamesItsTable()
+        {
+        Assert.True(StatementAndParams.EnsureValidTable("DELETE FROM widget", "widget"));
         }
     }
