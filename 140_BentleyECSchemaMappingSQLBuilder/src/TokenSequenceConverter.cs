@@ -219,7 +219,10 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                         // Surrounding single quotes are removed and quoting is redone by
                         // ToEmbeddedValue.
                         string strValue = t.Value.ToString().Trim('\'');
-                        sb.Append(ToEmbeddedValue(strValue, isStringClassMap));
+                        if (vt.Value == DBNull.Value)
+                            sb.Append("NULL");
+                        else
+                            sb.Append(ToEmbeddedValue(strValue, isStringClassMap));
                         }
                     else
                         {
@@ -372,7 +375,7 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                             // quoted.
                             if (tableColumnToken.HasAlias)
                                 {
-                                sb.Append (GetSubstitutedTableName(classMap, tableColumnToken.TableColumn.TableName, m_databases));
+                                sb.Append (tableColumnToken.TableColumn.TableName);
                                 }
                             else
                                 {
