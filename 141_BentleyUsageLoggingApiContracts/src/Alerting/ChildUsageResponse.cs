@@ -9,11 +9,17 @@ namespace Bentley.UsageLogging.ApiContracts.Alerting
     [DataContract]
     public class ChildUsageResponse
     {
+        [DataMember]
         public int MasterId { get; set; }
+        [DataMember]
         public int ProductId { get; set; }
+        [DataMember]
         public string DisplayName { get; set; }
+        [DataMember]
         public string MachineName { get; set; }
+        [DataMember]
         public string UserName { get; set; }
+        [DataMember]
         public Guid ImsId { get; set; }
     }
 }
