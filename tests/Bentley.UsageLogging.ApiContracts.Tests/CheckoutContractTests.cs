@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Bentley.UsageLogging.ApiContracts.Checkout;
 using Bentley.UsageLogging.ApiContracts.Common;
 using Newtonsoft.Json;
@@ -34,6 +36,18 @@ namespace Bentley.UsageLogging.ApiContracts.Tests
             Assert.Equal(3, response.Result);
             Assert.Equal(new Guid("6f1c1d5e-2b7a-4c51-9a8e-0c4f7a3b2d10"), response.RequestId);
             Assert.Throws<JsonSerializationException>(() => JsonConvert.DeserializeObject<ApiResponseResult<int, ApiResponseStatus>>("{\"msg\":\"x\"}"));
+        }
+
+        [Fact]
+        public void UnknownUsageTypeIsReportedAsAValidationError()
+        {
+            var request = new CheckoutRequestBase { UltimateId = "1001", UsageType = "Production" };
+            var errors = new List<ValidationResult>();
+            Assert.True(Validator.TryValidateObject(request, new ValidationContext(request), errors, true));
+
+            request.UsageType = "Rental";
+            Assert.False(Validator.TryValidateObject(request, new ValidationContext(request), errors, true));
+            Assert.Contains("'Rental'", Assert.Single(errors).ErrorMessage);
         }
     }
 }

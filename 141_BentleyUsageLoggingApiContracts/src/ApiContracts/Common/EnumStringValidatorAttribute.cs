@@ -30,8 +30,7 @@ namespace ApiContracts.Common
             if (_allowedStrings.Contains((string)value))
                 return ValidationResult.Success;
 
-            throw new ValidationException("Invalid value",
-                new Exception($"'{value}' is not a valid UsageType"));
+            return new ValidationResult($"Invalid value: '{value}' is not a valid UsageType");
         }
     }
 }
