@@ -9,7 +9,9 @@ namespace Bentley.UsageLogging.ApiContracts.LogProcessorSettings
     [DataContract]
     public class LogProcessorSettingsResponse
     {
+        [DataMember]
         public int Status { get; set; }
+        [DataMember]
         public string Message { get; set; }
     }
 }
