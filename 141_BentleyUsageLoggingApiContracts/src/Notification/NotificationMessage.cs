@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -122,7 +123,8 @@ namespace Bentley.UsageLogging.ApiContracts.Notification
                     NotificationData?.ActionLink == other.NotificationData?.ActionLink &&
                     NotificationData?.ButtonText == other.NotificationData?.ButtonText &&
                     NotificationData?.FooterText == other.NotificationData?.FooterText &&
-                    NotificationData?.IconUrl == other.NotificationData?.IconUrl && RecipientList == RecipientList);
+                    NotificationData?.IconUrl == other.NotificationData?.IconUrl &&
+                    (RecipientList == other.RecipientList || (RecipientList != null && other.RecipientList != null && RecipientList.SequenceEqual(other.RecipientList))));
         }
 
         public override bool Equals(object obj)
