@@ -350,7 +350,11 @@ namespace Bentley.ECObjects
 
             // StringWriter.Encoding is UTF-16, so the text is hashed as UTF-16 bytes. Switching
             // writers or encodings changes every hash.
-            byte[] serializedECSchemaHash = hash.ComputeHash(sw.Encoding.GetBytes(serializedECSchemaString));
+            byte[] serializedECSchemaHash;
+            lock (hash)
+                {
+                serializedECSchemaHash = hash.ComputeHash(sw.Encoding.GetBytes(serializedECSchemaString));
+                }
 
             // The result is the version prefix, then the options string, then the 20 SHA-1 bytes
             // as 40 lowercase hex characters. For example, "001v" + options + "a94a8fe5...".
