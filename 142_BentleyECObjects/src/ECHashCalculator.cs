@@ -54,7 +54,7 @@ namespace Bentley.ECObjects
         private const string s_hashVersionString = "001v";
         /// <summary>
         /// This single instance is shared by all callers. HashAlgorithm.ComputeHash keeps internal
-        /// state, so concurrent calls on it are not coordinated here.
+        /// state, so calls on it are serialized with a lock on this instance.
         /// </summary>
         private static HashAlgorithm hash = new SHA1CryptoServiceProvider();
 
@@ -343,7 +343,11 @@ namespace Bentley.ECObjects
         {
             string classesString = sw.ToString();
 
-            byte[] bytesHashed = hash.ComputeHash(sw.Encoding.GetBytes(classesString));
+            byte[] bytesHashed;
+            lock (hash)
+            {
+                bytesHashed = hash.ComputeHash(sw.Encoding.GetBytes(classesString));
+            }
 
             StringBuilder builder = new StringBuilder();
 
