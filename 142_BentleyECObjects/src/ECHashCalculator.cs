@@ -559,10 +559,10 @@ namespace Bentley.ECObjects
         /// <returns>The EC hash.</returns>
         public static string ObtainECHash(IECSchema ecSchema, ECHashCalculatorOptions options)
         {
-            // The hash cached on the object is returned whatever options are passed now. If an
-            // earlier call used other options, its hash comes back unchanged.
+            // The hash cached on the object is returned only when its options part matches the
+            // options passed now; else it is computed again.
             string hash = "";
-            if (!TryGetFrom(ecSchema, out hash))
+            if (!TryGetFrom(ecSchema, out hash) || !hash.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), StringComparison.Ordinal))
             {
                 hash = ECHashCalculator.GetHash(ecSchema, options);
                 SetIn(ecSchema, hash);
@@ -578,7 +578,7 @@ namespace Bentley.ECObjects
         public static string ObtainECHash(IECClass ecClass, ECHashCalculatorOptions options)
         {
             string hash = "";
-            if (!TryGetFrom(ecClass, out hash))
+            if (!TryGetFrom(ecClass, out hash) || !hash.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), StringComparison.Ordinal))
             {
                 hash = ECHashCalculator.GetHash(ecClass, options);
                 SetIn(ecClass, hash);
@@ -594,7 +594,7 @@ namespace Bentley.ECObjects
         public static string ObtainECHash(IECProperty ecProperty, ECHashCalculatorOptions options)
         {
             string hash = "";
-            if (!TryGetFrom(ecProperty, out hash))
+            if (!TryGetFrom(ecProperty, out hash) || !hash.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), StringComparison.Ordinal))
             {
                 hash = ECHashCalculator.GetHash(ecProperty, options);
                 SetIn(ecProperty, hash);

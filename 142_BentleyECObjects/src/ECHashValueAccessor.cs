@@ -9,15 +9,15 @@ namespace Bentley.ECObjects
     internal class ECHashValueAccessor : NamedValueAccessor<ECHashValueAccessor, string>
         {
         /// <summary>
-        /// The cache key does not include the options, so a hash cached under one set of options is
-        /// returned for a later call made with different options.
+        /// A cached hash is used only when its options part matches the options asked for; else
+        /// the hash is computed again and stored in its place.
         /// </summary>
         public static string ObtainECHash(IECSchema ecSchema, ECHashCalculatorOptions options)
             {
             string result = "";
-            // Computes and stores the hash only on the first request for this schema; later
-            // requests return the stored string.
-            if (!TryGetFrom(ecSchema, out result))
+            // Computes and stores the hash on the first request for this schema and options; later
+            // requests with the same options return the stored string.
+            if (!TryGetFrom(ecSchema, out result) || !result.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), System.StringComparison.Ordinal))
                 {
                 result = ECHashCalculator.GetHash(ecSchema, options);
                 SetIn(ecSchema, result);
@@ -27,7 +27,7 @@ namespace Bentley.ECObjects
         public static string ObtainECHash(IECClass ecClass, ECHashCalculatorOptions options)
             {
             string result = "";
-            if (!TryGetFrom(ecClass, out result))
+            if (!TryGetFrom(ecClass, out result) || !result.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), System.StringComparison.Ordinal))
                 {
                 result = ECHashCalculator.GetHash(ecClass, options);
                 SetIn(ecClass, result);
@@ -37,7 +37,7 @@ namespace Bentley.ECObjects
         public static string ObtainECHash(IECProperty ecProperty, ECHashCalculatorOptions options)
             {
             string result = "";
-            if (!TryGetFrom(ecProperty, out result))
+            if (!TryGetFrom(ecProperty, out result) || !result.StartsWith(ECHashCalculator.HashVersion + options.OptionsString(), System.StringComparison.Ordinal))
                 {
                 result = ECHashCalculator.GetHash(ecProperty, options);
                 SetIn(ecProperty, result);
