@@ -920,6 +920,12 @@ namespace Bentley.ECObjects
             public InvalidECNameException(string message, string name, Exception innerException) : base(ECObjects.BuildLocalizedMessage(message, name), innerException)
                 {
                 }
+            /// <summary>
+            /// Takes text that is already built and passes it on without localization.
+            /// </summary>
+            internal InvalidECNameException(Exception innerException, string builtMessage) : base(builtMessage, innerException)
+                {
+                }
             protected InvalidECNameException(SerializationInfo serializationInfo, StreamingContext streamingContext) : base(serializationInfo, streamingContext)
                 {
                 }
@@ -948,20 +954,19 @@ namespace Bentley.ECObjects
             public InvalidTypeNameException(string messageKey, Exception innerException) : base(messageKey, innerException) { }
 
             /// <summary>
-            /// The base receives text that is already built. That text then goes through the base's
-            /// GetLocalizedString(message) path, so the finished message is itself used as a lookup
-            /// key. Note the order of arguments: the invalid name is {0} and the schema is {1}.
+            /// The base receives text that is already built and uses it as the message as is.
+            /// Note the order of arguments: the invalid name is {0} and the schema is {1}.
             /// </summary>
             public InvalidTypeNameException(string schemaName, string invalidName, Exception innerException) :
-                    base(ECObjects.BuildLocalizedMessage(InvalidType_OnClass, invalidName, schemaName), innerException)
+                    base(innerException, ECObjects.BuildLocalizedMessage(InvalidType_OnClass, invalidName, schemaName))
                 {
                 }
             /// <summary>
             /// For the property case the format arguments are schema, class, property and invalid
-            /// name, in parameter order. The result also passes through the base's key lookup.
+            /// name, in parameter order. The result is also used as the message as is.
             /// </summary>
             public InvalidTypeNameException(string schemaName, string className, string propertyName, string invalidName, Exception innerException) :
-                    base(ECObjects.BuildLocalizedMessage(InvalidType_OnProperty, schemaName, className, propertyName, invalidName), innerException)
+                    base(innerException, ECObjects.BuildLocalizedMessage(InvalidType_OnProperty, schemaName, className, propertyName, invalidName))
                 {
                 }
 
