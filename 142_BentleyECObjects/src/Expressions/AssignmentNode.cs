@@ -107,8 +107,9 @@ namespace Bentley.ECObjects.Expressions
                 case ResultCategory.PointMember:
                     // Get the existing value
                     right = PerformOperation (m_subtype, left, right, options);
-                    // The assert checks only debug builds; in release an exception result reaching
-                    // DoubleValue below is not guarded.
+                    // An exception result is returned before anything reaches DoubleValue below.
+                    if (right.IsException)
+                        return right;
                     Debug.Assert (!right.IsException);
 
                     // Point members hold a single coordinate, so only the double form is stored.
@@ -120,7 +121,9 @@ namespace Bentley.ECObjects.Expressions
                     // Get the existing value
                     bool handled = false;
                     right = PerformOperation (m_subtype, left, right, options);
-					// Same debug-only check as for point members.
+					// Same check as for point members.
+					if (right.IsException)
+						return right;
 					Debug.Assert(!right.IsException);
 
                     // Extended types choose the write path: coordinates keep the expression value,
