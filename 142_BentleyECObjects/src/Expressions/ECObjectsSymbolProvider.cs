@@ -105,16 +105,16 @@ namespace Bentley.ECObjects.Expressions
             TypeIdentifier helperType = new TypeIdentifier (typeof (ECObjectsSymbolProvider.ECSymbolsHelper));
 
             // Lock while creating the method symbol
-            if (s_getRelatedInstanceMethodSymbol == null)
+            if (s_isOfClassMethodSymbol == null)
                 {
                 // The outer test avoids taking the lock once the symbols exist, and the inner test
                 // stops a second thread from rebuilding them after waiting on the lock.
                 lock (s_methodSymbolLock)
                     {
-                    // The outer test checks the first symbol assigned and this one the last, so a
-                    // thread that sees a non-null label symbol knows the four before it were
+                    // The outer test and this one both check the last symbol assigned, so a
+                    // thread that sees a non-null IsOfClass symbol knows the four before it were
                     // already set inside the lock.
-                    if (s_getInstanceLabelMethodSymbol == null)
+                    if (s_isOfClassMethodSymbol == null)
                         {
                         s_getRelatedInstanceMethodSymbol = new InstanceListMethodSymbol (GetRelatedInstanceMethodName, helperType, GetRelatedInstanceMethodName);
                         s_getInstanceIdMethodSymbol = new InstanceListMethodSymbol (GetInstanceIdMethodName, helperType, GetInstanceIdMethodName);
@@ -381,15 +381,15 @@ namespace Bentley.ECObjects.Expressions
                 // Does this accessor use the new format?
                 //    specifies using the form [RelationshipClassSchemaName.RelationshipClassName]:[RelationshipClassDirection]:[PseudonymForRelatedClass]
                 IECSchema schema = parentInstance.ClassDefinition.Schema;
-                // The accessor must contain at least two colons, e.g. "S.Rel:1:Target"; with
-                // fewer, indexing relClass[1] or relClass[2] throws IndexOutOfRangeException.
+                // The lookup needs at least two colons, e.g. "S.Rel:1:Target"; with fewer, only
+                // the pseudo-instance fallback below applies.
                 string[] relClass = instanceAccessorToUse.Split (':');
                 string relationshipClassName = relClass[0];
-                string relationshipDirection = relClass[1];
-                string relatedClassName = relClass[2];
+                string relationshipDirection = relClass.Length > 1 ? relClass[1] : null;
+                string relatedClassName = relClass.Length > 2 ? relClass[2] : null;
                 // When both names resolve in the parent's own schema, the specifier handles the
                 // lookup and only the first related instance is returned.
-                if ((null != schema[relationshipClassName]) && (null != schema[relatedClassName]))
+                if ((null != relatedClassName) && (null != schema[relationshipClassName]) && (null != schema[relatedClassName]))
                     {
                     RelatedClassSpecifier relClassSpec = new RelatedClassSpecifier (schema, null, instanceAccessorToUse);
                     relInstanceEnumerator = parentInstance.GetRelationshipInstances ().GetRelatedInstances (relClassSpec.RelationshipClass, relClassSpec.RelatedDirection, relClassSpec.RelatedClass).GetEnumerator ();
@@ -409,13 +409,12 @@ namespace Bentley.ECObjects.Expressions
                         //    that the left side matches the RelationshipClass, 'relInstance'
                         if (relInstance.ClassDefinition.Name.Equals (relationshipClassName))
                             {
-                            // The first relationship of the right class whose related class cannot
-                            // be resolved ends the whole search with null, skipping the
-                            // pseudo-instance fallback.
+                            // A relationship of the right class whose related class cannot be
+                            // resolved is skipped and the search moves on to the next one.
                             relatedClass = GetRelatedClassDefinition (relInstance, relationshipDirection, relatedClassName);
                             if (null == relatedClass) //If unable to retrieve related class definition, relInstance is not the record of interest.
                                 {
-                                return null;
+                                continue;
                                 }
                             //    that the right side matches the className. (Right-side: direction 'Forward' from left to right)
                             if (relationshipDirection == "1")
