@@ -527,18 +527,18 @@ namespace Bentley.ECObjects.Expressions
                 IECClass relatedClassDefinition = null;
                 IECSchema ecSchema = ecInstance.ClassDefinition.Schema;
 
-                // The accessor needs at least two colons, e.g. "ViewAttachment:RefersToView:2"
-                // gives parts "ViewAttachment", "RefersToView" and "2"; fewer parts throw
-                // IndexOutOfRangeException here.
+                // The lookup needs at least two colons, e.g. "ViewAttachment:RefersToView:2"
+                // gives parts "ViewAttachment", "RefersToView" and "2"; with fewer parts only
+                // the comma fallback below applies.
                 string[] parts = accessor.Split (new char[] { ':' });
                 string ecRelationshipClass = parts [0];
-                string relatedInstanceDirection = parts [1];
-                string accessorRelatedClass = parts [2];
+                string relatedInstanceDirection = parts.Length > 1 ? parts [1] : null;
+                string accessorRelatedClass = parts.Length > 2 ? parts [2] : null;
 
                 // Backwards compatibility for GetRelatedInstance on relationship classes.
                 // The ECProperty name could be identical to the related accessor relationship string,
                 //  which would be incorrect since they are two difference concepts.
-                if (ecSchema [ecRelationshipClass] != null && ecSchema [accessorRelatedClass] != null)
+                if (accessorRelatedClass != null && ecSchema [ecRelationshipClass] != null && ecSchema [accessorRelatedClass] != null)
                     {
                     RelatedClassSpecifier relatedPair = new RelatedClassSpecifier(ecSchema, null, accessor);
                     inst = ecInstance.GetRelationshipInstances().GetRelatedInstances (relatedPair.RelationshipClass, relatedPair.RelatedDirection, relatedPair.RelatedClass).GetEnumerator ();
@@ -551,7 +551,7 @@ namespace Bentley.ECObjects.Expressions
                         return ecList;
                         }
                     }
-                else
+                else if (accessorRelatedClass != null)
                     {
                     // Navigation properties handled here, '#' prefix indicates the property is a related instance in an instance query.
                     IECRelationshipInstanceCollection  inRelCollection = ecInstance.GetRelationshipInstances ();
@@ -564,11 +564,11 @@ namespace Bentley.ECObjects.Expressions
                             }
                         
                         relatedClassDefinition = GetRelatedClassDefinition(rel, relatedInstanceDirection, accessorRelatedClass);
-                        // A missing related class ends the whole lookup with null, even if later
-                        // relationships or the comma fallback could have produced a result.
+                        // A relationship whose related class cannot be resolved is skipped, and the
+                        // search moves on to the next one.
                         if (relatedClassDefinition == null)
                             {
-                            return null;
+                            continue;
                             }
                 
                         // The accessor string direction tells us which direction we are navigating the relationship.                                                        
