@@ -65,6 +65,9 @@ namespace Bentley.ECObjects.Expressions
                 ECInstanceList   list = null;
                 IECInstance      instance = null;
 
+                if (null == context)
+                    context = new ECContext ();
+
                 // The sources are tried in a fixed priority order: delegate, existing context
                 // list, context object as a list, then context object as a single instance. The
                 // first non-null source wins, and only one symbol is added. If none applies,
