@@ -141,7 +141,7 @@ namespace Bentley.ECObjects.Expressions
                     return obj as Symbol;
                 }
 
-            Symbol propertySymbol;            
+            Symbol propertySymbol = null;            
             if (null != m_instanceList)
                 {
                 // Instances are tried in list order and the first one with the property wins.
@@ -158,19 +158,20 @@ namespace Bentley.ECObjects.Expressions
 
                         // When a property is missing but nulls are allowed, a temporary
                         // null-valued symbol is returned so evaluation can go on.
-                        if (allowNullProperty)
+                        if (allowNullProperty && null == propertySymbol)
                             {
                             propertyValue = Node.CreateNullPropertyValue (m_instanceList, symbolName);
                             if (null != propertyValue)
                                 {
                                 propertySymbol = new PropertyValueSymbol (symbolName, propertyValue) { IsTemporary = true };
-                                return propertySymbol;
                                 }
                             }
                         }
                     catch
                         {}
                     }
+                if (null != propertySymbol)
+                    return propertySymbol;
                 }
 
             if (useOuterIfNecessary && null != Outer)
@@ -449,9 +450,9 @@ namespace Bentley.ECObjects.Expressions
             // To find those methods we need to get their params.  If the arguments list is empty or null, or its
             // call hasn't been generated, then just getting the method by name will find it.
 
-            Type[] argTypes = null;
-            // With null or empty arguments the types stay null and the lookup matches by name
-            // only.
+            Type[] argTypes = Type.EmptyTypes;
+            // With null or empty arguments the types stay empty and the lookup matches a
+            // parameterless method.
             if (null != arguments && 0 < arguments.Length)
                 {
                 int argCount = arguments.Length;
@@ -535,7 +536,7 @@ namespace Bentley.ECObjects.Expressions
             // To find those methods we need to get their params.  If the arguments list is empty or null, or its
             // call hasn't been generated, then just getting the method by name will find it.
 
-            Type[] argTypes = null;
+            Type[] argTypes = Type.EmptyTypes;
             if (null != arguments && 0 < arguments.Length)
                 {
                 int argCount = arguments.Length;
