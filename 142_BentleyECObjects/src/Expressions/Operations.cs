@@ -139,7 +139,7 @@ namespace Bentley.ECObjects.Expressions
             {
             object clrValue = ecValue.ExpressionValue;
 
-            if (clrValue is int)
+            if (clrValue is long)
                 return ecValue;
 
             long i = Convert.ToInt64(clrValue);
@@ -864,9 +864,13 @@ namespace Bentley.ECObjects.Expressions
             switch (commonType)
                 {
                 case TypeCode.Integer:
+                    if (0 == right.IntValue)
+                        return ThrowDivideByZero();
                     return new ECEvaluationResult(ECObjects.IntegerType, left.IntValue / right.IntValue);
 
                 case TypeCode.Long:
+                    if (0 == right.LongValue)
+                        return ThrowDivideByZero();
                     return new ECEvaluationResult(ECObjects.LongType, left.LongValue / right.LongValue);
 
                 case TypeCode.Double:
