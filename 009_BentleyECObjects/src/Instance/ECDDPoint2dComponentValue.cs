@@ -112,9 +112,9 @@ namespace Bentley.ECObjects.Instance
                 return false;
                 }
 
-            // "f" gives two decimals in the current culture, so 3.14159 becomes "3.14". This is
-            // lossy, which is why XmlStringValue uses "r".
-            stringValue = this.DoubleValue.ToString ("f");
+            // Round-trip invariant format, the same as XmlStringValue, so the text reads back as
+            // the same double.
+            stringValue = this.DoubleValue.ToString ("r", NumberFormatInfo.InvariantInfo);
             return true;
             }
 
@@ -252,7 +252,7 @@ namespace Bentley.ECObjects.Instance
             {
             get
                 {
-                return this.DoubleValue.ToString ("f");
+                return this.DoubleValue.ToString ("r", NumberFormatInfo.InvariantInfo);
                 }
             set
                 {

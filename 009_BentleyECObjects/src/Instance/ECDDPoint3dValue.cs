@@ -103,9 +103,8 @@ namespace Bentley.ECObjects.Instance
                 }
 
             value = this.DoubleValue;
-            // The "f" format uses the current culture and two decimals, so 1.005 may show as
-            // "1.00" or "1,00". Use XmlStringValue for exact text.
-            stringValue = value.ToString ("f");
+            // Round-trip invariant format, as XmlStringValue, so the text reads back as the same double.
+            stringValue = value.ToString ("r", NumberFormatInfo.InvariantInfo);
             return true;
             }
 
@@ -272,7 +271,7 @@ namespace Bentley.ECObjects.Instance
                 { 
                 double dValue = this.DoubleValue;
 
-                return dValue.ToString ("f");
+                return dValue.ToString ("r", NumberFormatInfo.InvariantInfo);
                 }
 
             set 

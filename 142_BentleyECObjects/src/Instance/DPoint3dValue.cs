@@ -730,8 +730,7 @@ namespace Bentley.ECObjects.Instance
             {
             get
                 {
-                // Round-trip invariant format, unlike StringValue, which uses "f" and the current
-                // culture.
+                // Round-trip invariant format, the same as StringValue.
                 return DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
                 }
             set
@@ -744,9 +743,8 @@ namespace Bentley.ECObjects.Instance
             {
             get
                 {
-                // "f" keeps two decimals and uses the current culture, so this text may not read
-                // back as the same double.
-                return DoubleValue.ToString ("f");
+                // Round-trip invariant format, so the text reads back as the same double.
+                return DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
                 }
             set
                 {
@@ -762,7 +760,7 @@ namespace Bentley.ECObjects.Instance
                 return false;
                 }
 
-            stringValue = DoubleValue.ToString ("f");
+            stringValue = DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
             return true;
             }
 

@@ -663,8 +663,7 @@ namespace Bentley.ECObjects.Instance
             {
             get
                 {
-                // Round-trip invariant format, unlike StringValue, which uses "f" and the current
-                // culture.
+                // Round-trip invariant format, the same as StringValue.
                 return DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
                 }
             set
@@ -679,9 +678,8 @@ namespace Bentley.ECObjects.Instance
             {
             get
                 {
-                // "f" keeps two decimals by default and uses the current culture, so 1.005 shows
-                // as "1.00" or "1,00" and may not read back as the same double.
-                return DoubleValue.ToString ("f");
+                // Round-trip invariant format, so the text reads back as the same double.
+                return DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
                 }
             set
                 {
@@ -697,7 +695,7 @@ namespace Bentley.ECObjects.Instance
                 return false;
                 }
 
-            stringValue = DoubleValue.ToString ("f");
+            stringValue = DoubleValue.ToString ("r", CultureInfo.InvariantCulture);
             return true;
             }
 
