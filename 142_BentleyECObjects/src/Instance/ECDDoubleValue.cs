@@ -135,9 +135,9 @@ namespace Bentley.ECObjects.Instance
                     return false;
                     }
             double dv  = this.InternalValue;
-            // Unlike StringValue, this uses the current culture, so the decimal separator may
-            // differ from the getter's output.
-            stringValue = dv.ToString("g");
+            // Like StringValue, this uses the invariant culture, so the decimal separator
+            // matches the getter's output.
+            stringValue = dv.ToString("g", NumberFormatInfo.InvariantInfo);
             return true;
             }
 
