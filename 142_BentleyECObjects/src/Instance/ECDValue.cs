@@ -59,9 +59,8 @@ namespace Bentley.ECObjects.Instance
             }
 
         /// <summary>
-        /// Equality compares only layout and instance, while GetHashCode also mixes in the array
-        /// index and parent, so two array elements of one property compare equal even though their
-        /// hash codes may differ.
+        /// Equality compares layout, instance, array index and parent, the same fields that
+        /// GetHashCode mixes in.
         /// </summary>
         public override bool Equals ( object obj )
             {
