@@ -192,8 +192,10 @@ namespace Bentley.ECObjects.Instance
 
                 if (doesInherit)
                     {
-                    // No change notice is raised here, unlike SetToNull.
+                    // As in SetToNull, the owning instance is told of the change when attached to one.
                     m_commonGeometryValue = value;
+                    if (null != this.Instance)
+                        this.Instance.OnECPropertyValueChanged(this);
                     }
                 else
                     throw ThrowingPolicy.Apply(new ECObjectsException.NotDerivedClass(value.GetType().FullName, primitiveType.Name, "NotDerivedClassExceptionMessage"));
