@@ -41,7 +41,8 @@ namespace Bentley.ECObjects.Instance
             // The new object shares the container's list rather than copying it. Every call
             // through either object sees the same links. SynchronizedCollection locks on
             // container.SyncRoot, so both objects use one lock.
-            m_relInstanceList = new System.Collections.Generic.SynchronizedCollection<RelationshipInstanceWrapper> (container.SyncRoot, container.m_relInstanceList);
+            List<RelationshipInstanceWrapper> containerList = container.m_relInstanceList as List<RelationshipInstanceWrapper>;
+            m_relInstanceList = containerList != null ? new System.Collections.Generic.SynchronizedCollection<RelationshipInstanceWrapper> (container.SyncRoot, containerList) : container.m_relInstanceList;
             RelationshipDelayInstantiated = container.RelationshipDelayInstantiated;
             // Delegates are immutable. These fields get the subscriber lists as they stand now,
             // and handlers added to the container later are not raised by this object.
@@ -58,15 +59,26 @@ namespace Bentley.ECObjects.Instance
 
         public void Clear ()
         {
-            // Removes back to front so each removed wrapper can be passed to RelationshipRemoved
-            // once it has already left the list. Handlers see the list without it.
-            for (int i = m_relInstanceList.Count - 1; i >= 0; i--)
+            try
             {
-                RelationshipInstanceWrapper instanceWrapper = m_relInstanceList[i];
+                if (IsSynchronized)
+                    System.Threading.Monitor.Enter (SyncRoot);
 
-                m_relInstanceList.RemoveAt (i);
-                if (RelationshipRemoved != null)
-                    RelationshipRemoved (this, new ECRelationshipInstanceEventArgs (instanceWrapper, Owner, this));
+                // Removes back to front so each removed wrapper can be passed to RelationshipRemoved
+                // once it has already left the list. Handlers see the list without it.
+                for (int i = m_relInstanceList.Count - 1; i >= 0; i--)
+                {
+                    RelationshipInstanceWrapper instanceWrapper = m_relInstanceList[i];
+
+                    m_relInstanceList.RemoveAt (i);
+                    if (RelationshipRemoved != null)
+                        RelationshipRemoved (this, new ECRelationshipInstanceEventArgs (instanceWrapper, Owner, this));
+                }
+            }
+            finally
+            {
+                if (IsSynchronized)
+                    System.Threading.Monitor.Exit (SyncRoot);
             }
         }
 
@@ -243,15 +255,18 @@ namespace Bentley.ECObjects.Instance
 
         public bool Remove (IECRelationshipInstance relationshipInstance)
         {
-            return TraverseMatchesInCollection (relationshipInstance, (IECRelationshipInstance lookingForRelationshipInstance, int indexInCollection, RelationshipInstanceWrapper wrapperInCollection) =>
+            bool removed = false;
+            TraverseMatchesInCollection (relationshipInstance, (IECRelationshipInstance lookingForRelationshipInstance, int indexInCollection, RelationshipInstanceWrapper wrapperInCollection) =>
             {
                 m_relInstanceList.RemoveAt (indexInCollection);
+                removed = true;
                 if (RelationshipRemoved != null)
                     RelationshipRemoved (this, new ECRelationshipInstanceEventArgs (wrapperInCollection, Owner, this));
                 // Returning false keeps the traversal going, so every matching entry is removed,
                 // not just the first.
                 return false;
             });
+            return removed;
         }
 
         public bool Contains (IECRelationshipClass relClass, RelatedInstanceDirection direction, IECInstance relatedInstance, string relationshipInstanceID)
@@ -944,9 +959,9 @@ namespace Bentley.ECObjects.Instance
                     // The descriptor is dropped only after the instance is fully set up. The
                     // property getters switch to reading m_relationshipInstance once m_descriptor
                     // is null, so that field must already hold the finished instance when they do.
-                    m_descriptor = null;
-
                     m_relationshipInstance = instance;
+
+                    m_descriptor = null;
 
                     // The event is raised while the wrapper's lock is still held. A handler that
                     // calls back into this wrapper on the same thread re-enters the lock and sees
