@@ -59,11 +59,11 @@ namespace Bentley.ECObjects.Instance
                 throw new ECObjectsException.ArgumentError ("CantBeNullExceptionMessage", "container");
 
             m_owner = container.m_owner;
-            // SynchronizedCollection copies the source list's items into a new list and locks on
-            // the source's SyncRoot. The new collection therefore shares its lock with the source,
-            // but adding or removing items in one does not change the other.
-            m_relInstanceList = new System.Collections.Generic.SynchronizedCollection<RelationshipInstanceWrapper> (
-                container.SyncRoot, container.m_relInstanceList);
+            // SynchronizedCollection wraps the source's own list and locks on the source's
+            // SyncRoot, so both collections share one list and one lock.
+            List<RelationshipInstanceWrapper> containerList = container.m_relInstanceList as List<RelationshipInstanceWrapper>;
+            m_relInstanceList = null != containerList ? new System.Collections.Generic.SynchronizedCollection<RelationshipInstanceWrapper> (
+                container.SyncRoot, containerList) : container.m_relInstanceList;
 
             // Delegates are immutable, so each handler list is copied as it stands now. Handlers
             // added to either collection later are not seen by the other.
@@ -88,14 +88,25 @@ namespace Bentley.ECObjects.Instance
         public void Clear ()
             {
             // Items are removed one at a time from the end, and RelationshipRemoved is raised once
-            // per item after it has left the list. This overload does not take SyncRoot.
-            for (int i = m_relInstanceList.Count - 1; i >= 0; i--)
+            // per item after it has left the list. Like the other overloads, this takes SyncRoot.
+            try
                 {
-                RelationshipInstanceWrapper wrapper = m_relInstanceList[i];
-                m_relInstanceList.RemoveAt (i);
+                if (IsSynchronized)
+                    System.Threading.Monitor.Enter (this.SyncRoot);
 
-                if (null != m_relationshipRemoved)
-                    m_relationshipRemoved (this, new ECRelationshipInstanceEventArgs (wrapper, Owner, this));
+                for (int i = m_relInstanceList.Count - 1; i >= 0; i--)
+                    {
+                    RelationshipInstanceWrapper wrapper = m_relInstanceList[i];
+                    m_relInstanceList.RemoveAt (i);
+
+                    if (null != m_relationshipRemoved)
+                        m_relationshipRemoved (this, new ECRelationshipInstanceEventArgs (wrapper, Owner, this));
+                    }
+                }
+            finally
+                {
+                if (IsSynchronized)
+                    System.Threading.Monitor.Exit (this.SyncRoot);
                 }
             }
 
@@ -327,13 +338,17 @@ namespace Bentley.ECObjects.Instance
             {
             // The delegate removes each match and returns false, so every matching wrapper is
             // removed.
-            return TraverseMatchesInCollection (relationshipInstance, delegate (IECRelationshipInstance lookingForRelationshipInstance, int indexInCollection, RelationshipInstanceWrapper wrapperInCollection)
+            bool removedInstance = false;
+            TraverseMatchesInCollection (relationshipInstance, delegate (IECRelationshipInstance lookingForRelationshipInstance, int indexInCollection, RelationshipInstanceWrapper wrapperInCollection)
                 {
+                removedInstance = true;
                 m_relInstanceList.RemoveAt (indexInCollection);
                 if (null != m_relationshipRemoved)
                     m_relationshipRemoved (this, new ECRelationshipInstanceEventArgs (wrapperInCollection, Owner, this));
                 return false;
                 });
+
+            return removedInstance;
             }
 
         /// <summary>
@@ -1045,11 +1060,11 @@ namespace Bentley.ECObjects.Instance
                             break;
                         }
 
-                    // The descriptor is cleared before the instance is stored. From then on,
+                    // The instance is stored before the descriptor is cleared. From then on,
                     // RelationshipClass, RelatedInstance and InstanceID read from the instance
                     // instead.
-                    m_descriptor = null;
                     m_relationshipInstance = relationshipInstance;
+                    m_descriptor = null;
 
                     // RelationshipDelayInstantiated is raised while this wrapper's lock is still
                     // held. Another thread asking for the same wrapper waits until the handlers
