@@ -67,11 +67,12 @@ namespace Bentley.ECObjects.Instance
         public IECStructValue Add(string memberType)
             {
             // be expensive about finding the right type here, we can check the qualified name, since we know the schema, then by className on arrayType and fall back to a search over arrayType's schema hierarchy
-            IECSchema mySchema = ((IECNamedValueContainer) Instance).ClassDefinition.Schema;
+            IECInstance ownerInstance = Instance;
+            IECSchema mySchema = null != ownerInstance ? ((IECNamedValueContainer) ownerInstance).ClassDefinition.Schema : null;
 
-            // The lookup by name through the owning instance's schema comes first; this assumes
-            // the instance is a named value container and throws otherwise.
-            IECClass wantedClass = mySchema.GetClass (memberType, SchemaReferenceSearchType.BaseClasses);
+            // The lookup by name through the owning instance's schema comes first when there is an
+            // owning instance; this assumes it is a named value container and throws otherwise.
+            IECClass wantedClass = null != mySchema ? mySchema.GetClass (memberType, SchemaReferenceSearchType.BaseClasses) : null;
             if (null != wantedClass)
                 return Add (wantedClass);
 
