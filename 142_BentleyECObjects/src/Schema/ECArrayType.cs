@@ -94,7 +94,7 @@ namespace Bentley.ECObjects.Schema
                 return false;   // can't override with wrong kind of type
             }
             // The decision is delegated to the element type's own CanOverride rules.
-            if (ElementType.CanOverride(overrideType))
+            if (ElementType.CanOverride(((IECArrayType)overrideType).ElementType))
             {
                 return true;    // overriding element type will allow this
             }
