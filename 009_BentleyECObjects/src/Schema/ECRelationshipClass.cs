@@ -64,7 +64,6 @@ namespace Bentley.ECObjects.Schema
             // AddClass clears it before adding a new class.
             m_source = new ECRelationshipConstraint(this);
             // The target constraint is built with isMultiple true and can hold several classes.
-            // RoleLabel also uses this flag to choose the target resource key over the source one.
             m_target = new ECRelationshipConstraint(this, true);
             }
 

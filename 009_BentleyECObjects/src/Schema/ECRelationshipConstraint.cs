@@ -571,9 +571,8 @@ namespace Bentley.ECObjects.Schema
                     if (containerSchema != null)
                     {
                         string roleLabel;
-                        // The flag picks the key, and Initialize gives only the target constraint
-                        // isMultiple true.
-                        if (IsMultiple)
+                        // The key follows whether this constraint is the source or the target.
+                        if (m_relClass.Target == (IECRelationshipConstraint)this)
                             roleLabel = (RelationshipClass.Schema as IHaveResources).ResourceManager.GetString(SchemaResourceStringFormater.FormatRelationshipClassTargetRoleLabel(RelationshipClass.Schema.FullName, RelationshipClass.Name), CultureInfo.CurrentUICulture);
                         else
                             roleLabel = (RelationshipClass.Schema as IHaveResources).ResourceManager.GetString(SchemaResourceStringFormater.FormatRelationshipClassSourceRoleLabel(RelationshipClass.Schema.FullName, RelationshipClass.Name), CultureInfo.CurrentUICulture);

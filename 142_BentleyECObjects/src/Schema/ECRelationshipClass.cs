@@ -50,8 +50,7 @@ namespace Bentley.ECObjects.Schema
         /// </summary>
         private void Initialize ()
             {
-            // The Source constraint holds a single class and the Target holds many. RoleLabel also
-            // picks its resource key from this flag.
+            // The Source constraint holds a single class and the Target holds many.
             this.m_source = new ECRelationshipConstraint(this, false);
             this.m_target = new ECRelationshipConstraint(this, true);
             }

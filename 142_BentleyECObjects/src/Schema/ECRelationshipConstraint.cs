@@ -274,13 +274,13 @@ namespace Bentley.ECObjects.Schema
                     }
 
                 // The computed label may still be replaced by a schema resource string. The key
-                // for that string depends on IsMultiple, not on whether this constraint is the
-                // source or the target.
+                // for that string depends on whether this constraint is the source or the
+                // target.
                 var schemaResoursManager = RelationshipClass?.Schema as IHaveResources;
                 if (RelationshipClass != null && RelationshipClass.Schema != null && schemaResoursManager != null && schemaResoursManager.ResourceManager != null)
                     {
                     string localizedRoleLabel;
-                    if (IsMultiple)
+                    if (object.ReferenceEquals(m_relClass.Target, this))
                         localizedRoleLabel = GetLocalizedString(SchemaResourceStringFormatter.FormatRelationshipClassTargetRoleLabel(RelationshipClass.Schema.FullName, RelationshipClass.Name), roleLabel);
                     else
                         localizedRoleLabel = GetLocalizedString(SchemaResourceStringFormatter.FormatRelationshipClassSourceRoleLabel(RelationshipClass.Schema.FullName, RelationshipClass.Name), roleLabel);
