@@ -69,14 +69,14 @@ namespace Bentley.ECObjects.Schema
                 targetInstance = endpointInstance;
             }
 
-            // Both endpoints must be non-null here, or this throws NullReferenceException. The
+            // An endpoint that is still null is skipped. The
             // Contains check keeps one instance from listing the same relationship twice.
-            if (!sourceInstance.GetRelationshipInstances().Contains(relationshipInstance))
+            if (sourceInstance != null && !sourceInstance.GetRelationshipInstances().Contains(relationshipInstance))
             {
                 sourceInstance.GetRelationshipInstances().Add(relationshipInstance);
             }
 
-            if (!targetInstance.GetRelationshipInstances().Contains(relationshipInstance))
+            if (targetInstance != null && !targetInstance.GetRelationshipInstances().Contains(relationshipInstance))
             {
                 targetInstance.GetRelationshipInstances().Add(relationshipInstance);
             }
