@@ -24,9 +24,12 @@ namespace Bentley.ECObjects.Schema
         /// </summary>
         public KeyedList<T> Clone() 
             {
-            // Shallow copy: the clone keeps the same item storage and lookup dictionary, so
-            // changes through either list show in both.
-            return (KeyedList<T>) this.MemberwiseClone();
+            // Shallow copy: the clone holds the same items in its own storage and lookup
+            // dictionary, so adding or removing items in either list does not affect the other.
+            KeyedList<T> clone = new KeyedList<T>();
+            foreach (T item in this)
+                clone.Add (item);
+            return clone;
             }
 
         /// <summary>
