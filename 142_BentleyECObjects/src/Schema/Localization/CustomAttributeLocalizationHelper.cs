@@ -135,7 +135,7 @@ namespace Bentley.ECObjects.Schema.Localization
             if (null == localization || null == localization.ResourceManager)
                 return;
             // The set for the current UI culture is loaded, with fallback to parent cultures.
-            ResourceSet set = localization.ResourceManager.GetResourceSet(null, false, true);
+            ResourceSet set = localization.ResourceManager.GetResourceSet(CultureInfo.CurrentUICulture, false, true);
             if (null == set)
                 return;
             foreach (DictionaryEntry resource in set)
