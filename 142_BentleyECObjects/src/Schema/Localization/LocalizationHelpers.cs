@@ -396,9 +396,9 @@ namespace Bentley.ECObjects.Schema.Localization
 
             if (null == shr || null == shr.ResourceManager) return;
 
-            // createIfNotExists is false and tryParents is true. The invariant culture is used, so
+            // createIfNotExists is false and tryParents is true. The current UI culture is used, so
             // a set is returned only if one is already loaded or reachable through fallback.
-            ResourceSet set = shr.ResourceManager.GetResourceSet(null, false, true);
+            ResourceSet set = shr.ResourceManager.GetResourceSet(CultureInfo.CurrentUICulture, false, true);
             if (null == set) return;
 
             foreach (DictionaryEntry entry in set)
