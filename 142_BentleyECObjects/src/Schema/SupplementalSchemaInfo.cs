@@ -213,8 +213,14 @@ namespace Bentley.ECObjects.Schema
             if (string.IsNullOrEmpty (supplementedSchemaIdentifier))
                 ThrowingPolicy.Apply (new ArgumentNullException ("supplementedSchemaIdentifier"));
 
-            primarySchemaFullName = supplementedSchemaIdentifier.Substring (0, supplementedSchemaIdentifier.IndexOf ("::", StringComparison.CurrentCulture));
-            string suppPortion = supplementedSchemaIdentifier.Substring (supplementedSchemaIdentifier.IndexOf ("::", StringComparison.CurrentCulture) + 2);
+            int separator = supplementedSchemaIdentifier.IndexOf ("::", StringComparison.CurrentCulture);
+            if (separator < 0)
+                {
+                primarySchemaFullName = supplementedSchemaIdentifier.TrimEnd (':');
+                return new string[0];
+                }
+            primarySchemaFullName = supplementedSchemaIdentifier.Substring (0, separator);
+            string suppPortion = supplementedSchemaIdentifier.Substring (separator + 2);
             return suppPortion.Split (new char[]{':'});
             }
         }
