@@ -299,16 +299,21 @@ namespace Bentley.ECObjects.Schema
                     }
                 }
 
-            // Both flags are reset after BuildSchema, but not if it throws. A failed update leaves
-            // the builder in update mode for its next call.
+            // Both flags are reset after BuildSchema, even if it throws.
             m_supplementPrimarySchemaInsteadOfCopy = true;
             // With this flag set and m_classesToUpdate not null, only the listed classes are
             // visited. An empty list therefore merges schema-level attributes only.
             m_onlyUpdateSpecifiedClasses = true;
-            BuildSchema(primarySchema, supplementalSchemaList, schemaContext);
-            m_supplementPrimarySchemaInsteadOfCopy = false;
-            m_onlyUpdateSpecifiedClasses = false;
-            m_classesToUpdate = null;
+            try
+                {
+                BuildSchema(primarySchema, supplementalSchemaList, schemaContext);
+                }
+            finally
+                {
+                m_supplementPrimarySchemaInsteadOfCopy = false;
+                m_onlyUpdateSpecifiedClasses = false;
+                m_classesToUpdate = null;
+                }
             }
 
         /// <summary>
@@ -322,8 +327,14 @@ namespace Bentley.ECObjects.Schema
         public void UpdateSchema(ref IECSchema primarySchema, IEnumerable<IECSchema> supplementalSchemaList, object schemaContext)
             {
             m_supplementPrimarySchemaInsteadOfCopy = true;
-            BuildSchema(primarySchema, supplementalSchemaList, schemaContext);
-            m_supplementPrimarySchemaInsteadOfCopy = false;
+            try
+                {
+                BuildSchema(primarySchema, supplementalSchemaList, schemaContext);
+                }
+            finally
+                {
+                m_supplementPrimarySchemaInsteadOfCopy = false;
+                }
             }
 
         /// <summary>
