@@ -45,8 +45,8 @@ namespace Bentley.ECObjects.Standards
         private List<CalculatedECPropertyRequiredPropertyAccessor> m_additionalPropertyReferences;
         private IList<CalculatedECPropertyRequiredPropertyAccessor> m_structPropertyAccessors;
         /// <summary>
-        /// Set only by the constructor; AddStructPropertyReference does not update it, so a list
-        /// filled only through that method leaves this false.
+        /// Set by the constructor and by AddStructPropertyReference once a nested accessor is
+        /// added.
         /// </summary>
         private bool m_isStructProperty;
         #endregion
@@ -97,8 +97,8 @@ namespace Bentley.ECObjects.Standards
                 m_isRelatedProperty = true;
                 }
 
-            // As with the path, an empty list is stored as null and IsStructProperty is fixed
-            // here.
+            // As with the path, an empty list is stored as null; IsStructProperty is set here and
+            // again by AddStructPropertyReference.
             if ((structPropertyAccessors == null) || (structPropertyAccessors.Count == 0))
                 {
                 m_isStructProperty = false;
@@ -284,10 +284,11 @@ namespace Bentley.ECObjects.Standards
                 }
             if (null == m_structPropertyAccessors)
                 {
-                // The list is created on demand, but m_isStructProperty is left unchanged.
+                // The list is created on demand.
                 m_structPropertyAccessors = new List<CalculatedECPropertyRequiredPropertyAccessor>();
                 }
             m_structPropertyAccessors.Add(structPropertyReference);
+            m_isStructProperty = true;
             }
         #endregion
 
