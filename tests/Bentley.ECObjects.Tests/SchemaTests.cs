@@ -1,5 +1,7 @@
 using Bentley.ECObjects;
+using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
+using Bentley.ECObjects.Standards;
 using Xunit;
 
 // The schema locaters of ECObjects (and the standard schemas they load on first use) are process-wide and not
@@ -50,6 +52,38 @@ namespace Bentley.ECObjects.Tests
             Assert.Same(hasRooms, Assert.Single(plant.GetRelationshipClasses(building, RelationshipEndpoint.Source, null, null)));
             Assert.Empty(plant.GetRelationshipClasses(building, RelationshipEndpoint.Target, null, null));
             Assert.Same(hasRooms, Assert.Single(plant.GetRelationshipClasses(room, RelationshipEndpoint.Either, building, null)));
+        }
+
+        [Fact]
+        public void HelperSetsSourceOfANewRelationship()
+        {
+            IECRelationshipInstance buildingHasRooms = (IECRelationshipInstance)hasRooms.CreateInstance();
+            IECInstance office = building.CreateInstance();
+            office.InstanceId = "b1";
+
+            ECRelationshipHelper.SetSource(buildingHasRooms, office);
+
+            Assert.Same(office, buildingHasRooms.Source);
+            Assert.Contains(buildingHasRooms, office.GetRelationshipInstances());
+        }
+
+        [Fact]
+        public void StructArrayOutsideAnInstanceAddsItsElementStruct()
+        {
+            IECProperty addresses = new ECProperty("Addresses", new ECArrayType(address));
+            ECStructArrayValue array = new ECStructArrayValue(addresses, null);
+
+            Assert.NotNull(array.Add("Address"));
+            Assert.Equal(1, array.Count);
+        }
+
+        [Fact]
+        public void ImageSpecificationFindsAnExtraStateByItsBareName()
+        {
+            var hover = new System.Collections.Generic.Dictionary<string, string> { { "Hover", "HoverIcon" } };
+            CustomImageSpecification images = new CustomImageSpecification("Icon", "", "", hover);
+
+            Assert.Equal("HoverIcon", images.GetImageMonikerForState("Hover"));
         }
 
         [Fact]

@@ -180,9 +180,9 @@ namespace Bentley.ECObjects.Standards
 
         /// <summary>
         /// The three standard states are added first, so extra pairs with the same prefixed key
-        /// replace them. Keys from the extra pairs are stored exactly as given, without the prefix.
-        /// A bare key such as "Hover" is therefore written under that exact name, while
-        /// GetImageMonikerForState("Hover") looks up "Moniker_Hover".
+        /// replace them. Keys from the extra pairs are stored with the prefix added, so a bare key
+        /// such as "Hover" is stored as "Moniker_Hover", which GetImageMonikerForState("Hover")
+        /// looks up.
         /// </summary>
         public CustomImageSpecification(string defaultImageMoniker, string expandedImageMoniker, string collapsedImageMoniker, IDictionary<string, string> otherStateMonikerPairs)
             {
@@ -193,7 +193,7 @@ namespace Bentley.ECObjects.Standards
                 return;
             foreach (var key in otherStateMonikerPairs.Keys)
                 {
-                m_monikersByState[key] = otherStateMonikerPairs[key];
+                m_monikersByState[GetValidPropertyName(key)] = otherStateMonikerPairs[key];
                 }
             }
 
