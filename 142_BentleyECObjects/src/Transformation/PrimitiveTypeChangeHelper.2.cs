@@ -79,23 +79,25 @@ namespace Bentley.ECObjects.Transformation
                 {
                     if (s_compatibleTypes == null)
                     {
-                        // The field is assigned before its entries are added, so a thread that
-                        // skips the lock can see a partly filled table.
-                        s_compatibleTypes = new Dictionary<IECType, List<IECType>>(4);
+                        // The table is filled in a local and assigned to the field last, so a
+                        // thread that skips the lock never sees a partly filled table.
+                        Dictionary<IECType, List<IECType>> compatibleTypes = new Dictionary<IECType, List<IECType>>(4);
                         List<IECType> longTypeList = new List<IECType>(1);
                         longTypeList.Add(ECObjects.LongType);
-                        s_compatibleTypes.Add(ECObjects.DateTimeType, longTypeList);
+                        compatibleTypes.Add(ECObjects.DateTimeType, longTypeList);
                         List<IECType> stringTypeList = new List<IECType>(1);
                         stringTypeList.Add(ECObjects.StringType);
-                        s_compatibleTypes.Add(ECObjects.DoubleType, stringTypeList);
+                        compatibleTypes.Add(ECObjects.DoubleType, stringTypeList);
                         List<IECType> intTypeList = new List<IECType>(3);
                         intTypeList.Add(ECObjects.LongType);
                         intTypeList.Add(ECObjects.DoubleType);
                         intTypeList.Add(ECObjects.StringType);
-                        s_compatibleTypes.Add(ECObjects.IntegerType, intTypeList);
+                        compatibleTypes.Add(ECObjects.IntegerType, intTypeList);
                         List<IECType> longTypeList2 = new List<IECType>(1);
                         longTypeList2.Add(ECObjects.StringType);
-                        s_compatibleTypes.Add(ECObjects.LongType, longTypeList2);
+                        compatibleTypes.Add(ECObjects.LongType, longTypeList2);
+                        System.Threading.Thread.MemoryBarrier();
+                        s_compatibleTypes = compatibleTypes;
                     }
                 }
             }
@@ -109,18 +111,20 @@ namespace Bentley.ECObjects.Transformation
                 {
                     if (s_convertibleTypes == null)
                     {
-                        // The same early-publication rule applies to this table and to the
+                        // The same fill-then-publish rule applies to this table and to the
                         // transformable one.
-                        s_convertibleTypes = new Dictionary<IECType, List<IECType>>(2);
+                        Dictionary<IECType, List<IECType>> convertibleTypes = new Dictionary<IECType, List<IECType>>(2);
                         List<IECType> intTypeList = new List<IECType>(4);
                         intTypeList.Add(ECObjects.IntegerType);
                         intTypeList.Add(ECObjects.LongType);
                         intTypeList.Add(ECObjects.DoubleType);
                         intTypeList.Add(ECObjects.StringType);
-                        s_convertibleTypes.Add(ECObjects.BooleanType, intTypeList);
+                        convertibleTypes.Add(ECObjects.BooleanType, intTypeList);
                         List<IECType> stringTypeList = new List<IECType>(1);
                         stringTypeList.Add(ECObjects.StringType);
-                        s_convertibleTypes.Add(ECObjects.DateTimeType, stringTypeList);
+                        convertibleTypes.Add(ECObjects.DateTimeType, stringTypeList);
+                        System.Threading.Thread.MemoryBarrier();
+                        s_convertibleTypes = convertibleTypes;
                     }
                 }
             }
@@ -135,28 +139,30 @@ namespace Bentley.ECObjects.Transformation
                     if (s_transformableTypes == null)
                     {
                         // The capacity is only a hint; four source types are added below.
-                        s_transformableTypes = new Dictionary<IECType, List<IECType>>(6);
+                        Dictionary<IECType, List<IECType>> transformableTypes = new Dictionary<IECType, List<IECType>>(6);
                         List<IECType> intTypeList = new List<IECType>(3);
                         intTypeList.Add(ECObjects.IntegerType);
                         intTypeList.Add(ECObjects.LongType);
                         intTypeList.Add(ECObjects.BooleanType);
-                        s_transformableTypes.Add(ECObjects.DoubleType, intTypeList);
+                        transformableTypes.Add(ECObjects.DoubleType, intTypeList);
                         List<IECType> booleanTypeList = new List<IECType>(1);
                         booleanTypeList.Add(ECObjects.BooleanType);
-                        s_transformableTypes.Add(ECObjects.IntegerType, booleanTypeList);
+                        transformableTypes.Add(ECObjects.IntegerType, booleanTypeList);
 
                         List<IECType> longTypeList = new List<IECType>(3);
                         longTypeList.Add(ECObjects.IntegerType);
                         longTypeList.Add(ECObjects.DoubleType);
                         longTypeList.Add(ECObjects.BooleanType);
-                        s_transformableTypes.Add(ECObjects.LongType, longTypeList);
+                        transformableTypes.Add(ECObjects.LongType, longTypeList);
 
                         List<IECType> stringTypeList = new List<IECType>(4);
                         stringTypeList.Add(ECObjects.IntegerType);
                         stringTypeList.Add(ECObjects.LongType);
                         stringTypeList.Add(ECObjects.DoubleType);
                         stringTypeList.Add(ECObjects.BooleanType);
-                        s_transformableTypes.Add(ECObjects.StringType, stringTypeList);
+                        transformableTypes.Add(ECObjects.StringType, stringTypeList);
+                        System.Threading.Thread.MemoryBarrier();
+                        s_transformableTypes = transformableTypes;
                     }
                 }
             }
