@@ -112,9 +112,11 @@ namespace Bentley.ECObjects.Transformation
         public void Add (IECSchemaMap item)
             {
             m_schemaMapList.Add (item);
+            item.SetSchemaMapCollection (this);
             // Merges the new map's value maps into the shared set, so lookups see them as soon as
             // the map is added.
-            m_valueMapCollection.AddValueMaps (item.ValueMapCollection);
+            if (item.ValueMapCollection != null)
+                m_valueMapCollection.AddValueMaps (item.ValueMapCollection);
             }
 
         public void Clear ()
