@@ -205,10 +205,10 @@ namespace Bentley.ECObjects.UI
                 // changed...
                 if (m_newlyAdded)
                     {
-                    // The flag is cleared here so a second EndEdit on the same row reports
-                    // ItemChanged instead of ItemAdded again.
+                    // The flag is cleared here; the add itself was already reported from
+                    // BeginEdit, so this commit reports ItemChanged.
                     m_newlyAdded = false;
-                    m_adapter.ListChanged (m_adapter, new ListChangedEventArgs (ListChangedType.ItemAdded, m_arrayIndex, m_arrayIndex));
+                    m_adapter.ListChanged (m_adapter, new ListChangedEventArgs (ListChangedType.ItemChanged, m_arrayIndex, m_arrayIndex));
                     }
                 else
                     m_adapter.ListChanged (m_adapter, new ListChangedEventArgs (ListChangedType.ItemChanged, m_arrayIndex, m_arrayIndex));
