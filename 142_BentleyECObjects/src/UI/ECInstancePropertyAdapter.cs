@@ -484,7 +484,7 @@ namespace Bentley.ECObjects.UI
                 {
                 // DPoint3d is a struct, so this is a copy; a change has to be written back as a
                 // whole point.
-                DPoint3d point = (DPoint3d)m_instance [m_accessString].NativeValue;
+                DPoint3d point = (m_instance [m_accessString].NativeValue as DPoint3d?) ?? new DPoint3d ();
                 switch (m_componentIndex)
                     {
                     case 0: return point.x;
@@ -504,7 +504,7 @@ namespace Bentley.ECObjects.UI
                 // Reading, changing one field and writing back the whole point keeps the other two
                 // components as they were. The value must already be a boxed double or the cast
                 // throws.
-                DPoint3d point = (DPoint3d)m_instance [m_accessString].NativeValue;
+                DPoint3d point = (m_instance [m_accessString].NativeValue as DPoint3d?) ?? new DPoint3d ();
                 switch (m_componentIndex)
                     {
                     case 0: point.x = (double)value; break;
