@@ -2486,11 +2486,12 @@ namespace Bentley.ECObjects.UI
             }
 
             /// <summary>
-            /// Adds one row per object list. The element at the current count is read before the
-            /// count is increased. After each row is added, the loop stops scanning that list.
+            /// Adds the element at the current count to each list's matching instance, then adds
+            /// the row and raises the count once.
             /// </summary>
             internal void AddArrayMember()
             {
+                IECPropertyValue memberPropertyValue = null;
                 foreach (ObjectSetAccessor accessor in m_accessorList)
                 {
                     foreach (ECInstanceList instanceList in accessor.ObjectSet)
@@ -2510,24 +2511,31 @@ namespace Bentley.ECObjects.UI
                                 if (null != arrayValue)
                                 {
                                     Console.WriteLine ("Adding Array Member {0}", m_memberCount);
-                                    IECPropertyValue memberPropertyValue = arrayValue[m_memberCount];
-                                    AddProperty (GetPropertyDescriptor (memberPropertyValue, m_memberCount));
-                                    m_memberCount++;
-                                    ClearCachedValues();
+                                    IECPropertyValue addedValue = arrayValue[m_memberCount];
+                                    if (null == memberPropertyValue)
+                                        memberPropertyValue = addedValue;
                                     break;
                                 }
                             }
                         }
                     }
                 }
+
+                if (null != memberPropertyValue)
+                {
+                    AddProperty (GetPropertyDescriptor (memberPropertyValue, m_memberCount));
+                    m_memberCount++;
+                    ClearCachedValues();
+                }
             }
 
             /// <summary>
-            /// Removes the row and the element at index for each list's matching instance, then
-            /// lowers the count.
+            /// Removes the element at index for each list's matching instance, then removes the
+            /// row and lowers the count once.
             /// </summary>
             internal void RemoveArrayMember (int index)
             {
+                bool removed = false;
                 foreach (ObjectSetAccessor accessor in m_accessorList)
                 {
                     foreach (ECInstanceList instanceList in accessor.ObjectSet)
@@ -2547,15 +2555,20 @@ namespace Bentley.ECObjects.UI
                                 if (null != arrayValue)
                                 {
                                     Console.WriteLine ("Removing Array Member {0}", index);
-                                    m_propertyDescriptors.RemoveAt (index);
                                     arrayValue.RemoveAt (index);
-                                    m_memberCount--;
-                                    ClearCachedValues();
+                                    removed = true;
                                     break;
                                 }
                             }
                         }
                     }
+                }
+
+                if (removed)
+                {
+                    m_propertyDescriptors.RemoveAt (index);
+                    m_memberCount--;
+                    ClearCachedValues();
                 }
             }
 
@@ -2954,6 +2967,7 @@ namespace Bentley.ECObjects.UI
                                 }
 
                                 propertyValue.NativeValue = structValue;
+                                break;
                             }
                         }
                     }
