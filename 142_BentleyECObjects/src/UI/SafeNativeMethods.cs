@@ -20,6 +20,6 @@ namespace Bentley.ECObjects.UI
         /// lParam.
         /// </summary>
         [DllImport ("user32.dll", CharSet = CharSet.Ansi, BestFitMapping = false, ThrowOnUnmappableChar = true)]
-        internal static extern IntPtr SendMessage ([In] IntPtr hWnd, int msg, IntPtr wParam, [In, MarshalAs (UnmanagedType.LPTStr)] string lParam); 
+        internal static extern IntPtr SendMessage ([In] IntPtr hWnd, int msg, IntPtr wParam, [In, MarshalAs (UnmanagedType.LPStr)] string lParam); 
         }
     }
