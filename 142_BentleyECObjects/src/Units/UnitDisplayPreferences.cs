@@ -76,13 +76,13 @@ namespace Bentley.ECObjects.Units
                 IECSchema ecSchema = propVal.Instance.ClassDefinition.Schema;
                 if (ecSchema != null)
                     {
-                    // The key grows as the loop runs: with possible keys "A" and "B" and schema
-                    // "S", the lookups are "SA" and then "SAB", never "SB".
+                    // Each possible key is prefixed with the schema full name: with possible keys
+                    // "A" and "B" and schema "S", the lookups are "SA" and then "SB".
                     string tempKeyToSearchForPreference = ecSchema.FullName;
 
                     foreach (string key in possibleKeys)
                         {
-                        tempKeyToSearchForPreference += key;
+                        tempKeyToSearchForPreference = ecSchema.FullName + key;
                         if (m_displayPreferences.TryGetValue(tempKeyToSearchForPreference, out dus))
                             return dus;
                         }
