@@ -424,7 +424,10 @@ namespace Bentley.ECObjects.Units
                     // labels are applied at build time.
                     if (null == unitToCustomize)
                         {
-                        BuildUnitFromECClass (schema, unitsClass, newUnits, true);
+                        if (false == newUnits.ContainsKey (unitName))
+                            {
+                            BuildUnitFromECClass (schema, unitsClass, newUnits, true);
+                            }
                         continue;
                         }
 
