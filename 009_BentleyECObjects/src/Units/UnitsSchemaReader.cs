@@ -55,9 +55,7 @@ namespace Bentley.ECObjects.Units
                     if (unitSpecificationAttr != null)
                         {
                         UnitSpecification unitSpecification = GetUnitSpecificationFromValueContainer(unitSpecificationAttr);
-                        // The names are set after GetUnitSpecificationFromValueContainer has
-                        // already validated the object. The class-level override checks there
-                        // therefore never see these names.
+                        // The names of where the attribute sits replace any names read from it.
                         unitSpecification.ClassName = ecclass.Name;
                         unitSpecification.PropertyName = prop.Name;
                         unitSpecifications.Add(unitSpecification);
@@ -84,6 +82,18 @@ namespace Bentley.ECObjects.Units
             if (unitSpecificationVC == null)
                 {
                 return unitSpecification;
+                }
+
+            var classNameProp = unitSpecificationVC.GetPropertyValue(UnitsConstants.ClassName);
+            if (classNameProp != null)
+                {
+                unitSpecification.ClassName = classNameProp.StringValue;
+                }
+
+            var propertyNameProp = unitSpecificationVC.GetPropertyValue(UnitsConstants.PropertyName);
+            if (propertyNameProp != null)
+                {
+                unitSpecification.PropertyName = propertyNameProp.StringValue;
                 }
 
             var dimProp = unitSpecificationVC.GetPropertyValue(UnitsConstants.DimensionName);

@@ -120,6 +120,18 @@ namespace Bentley.ECObjects.Units
             //the property/class name for Unit specifications (and the schema name for Unit Specification References)
             //Nevertheless we don't want to error if people make these widgets manually and forget to fill everything
             //in.
+            IECPropertyValue unitSpecificationClassNameProperty = unitSpecificationVC.GetPropertyValue(UnitsConstants.ClassName);
+            if (null != unitSpecificationClassNameProperty && !unitSpecificationClassNameProperty.IsNull)
+                {
+                unitSpec.ClassName = unitSpecificationClassNameProperty.StringValue;
+                }
+
+            IECPropertyValue unitSpecificationPropertyNameProperty = unitSpecificationVC.GetPropertyValue(UnitsConstants.PropertyName);
+            if (null != unitSpecificationPropertyNameProperty && !unitSpecificationPropertyNameProperty.IsNull)
+                {
+                unitSpec.PropertyName = unitSpecificationPropertyNameProperty.StringValue;
+                }
+
             IECPropertyValue unitSpecificationDimensionProperty = unitSpecificationVC.GetPropertyValue(UnitsConstants.DimensionName);
             if (null != unitSpecificationDimensionProperty && !unitSpecificationDimensionProperty.IsNull)
                 {
