@@ -1262,6 +1262,7 @@ namespace Bentley.ECObjects.XML
                         var countElements = ExceptionThrowingReadCount();
                         switch (itemSize)
                             {
+                            case ValueType.BoolCode:
                             case ValueType.ByteCode:
                                 m_stream.Seek (countElements, System.IO.SeekOrigin.Current);
                                 break;
