@@ -810,7 +810,7 @@ namespace Bentley.ECObjects.XML
 
                 CharContentRefToken contentToken;
                 contentToken.type   = TokenType.CharContentRefCode;
-                index               = IndexOfString (attributeValue);
+                index               = IndexOfString (attributeValue ?? string.Empty);
                 length              = 1 + InsertCount (&contentToken.stringIndex, index);
                 WriteBytes ((byte *) &contentToken, length);
 
