@@ -151,7 +151,7 @@ namespace Bentley.ECObjects.XML
                     }
                 else
                     {
-                    if (m_doingLegacyStructDeserialization)
+                    if (m_doingLegacyStructDeserialization || null == containingInstance)
                         {
                         // Do nothing, this just means there was some extraneous node in the Xml
                         }
