@@ -290,10 +290,14 @@ namespace Bentley.ECObjects.XML
                 {
                 // Comments still left under keys that matched no element are written here, so they
                 // are kept even though their original place is unknown.
-                foreach (List<string> commentCollection in commentContainer.CommentsByElementName.Values)
+                List<string> commentKeys = new List<string>(commentContainer.CommentsByElementName.Keys);
+                foreach (string commentKey in commentKeys)
                     {
-                    foreach (string comment in commentCollection)
+                    if (accessString.Length > 0 && !commentKey.StartsWith(accessString + ".", StringComparison.Ordinal))
+                        continue;
+                    foreach (string comment in commentContainer.CommentsByElementName[commentKey])
                         writer.WriteComment(comment);
+                    commentContainer.CommentsByElementName.Remove(commentKey);
                     }
                 }
 
