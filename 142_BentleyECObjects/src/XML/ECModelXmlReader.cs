@@ -18,6 +18,7 @@ namespace Bentley.ECObjects.XML
 
 		private object				m_schemaContext;
 		private IECModel		m_model;
+		private IECModel		m_suppliedModel;
 
 		#region Constructors
 		public ECModelXmlReader ()
@@ -28,7 +29,7 @@ namespace Bentley.ECObjects.XML
 		/// <param name="model"></param>
 		public ECModelXmlReader (IECModel model)
 		{
-			m_model = model;
+			m_model = m_suppliedModel = model;
 		}
 
 		/// <param name="schemaContext"></param>
@@ -43,7 +44,7 @@ namespace Bentley.ECObjects.XML
 		public ECModelXmlReader (object schemaContext, IECModel model)
 		{
 			m_schemaContext = schemaContext;
-			m_model = model;
+			m_model = m_suppliedModel = model;
 		}
 		#endregion
 
@@ -55,6 +56,7 @@ namespace Bentley.ECObjects.XML
 		{
 			// With no model supplied, one is built from the Type attribute; a model passed in is
 			// filled in as it is and its name fields are left alone.
+			m_model = m_suppliedModel;
 			if (m_model == null)
 				FindModel(doc);
 
