@@ -158,10 +158,10 @@ namespace Bentley.ECObjects.XML
             finally
                 {
                 // Per-call state is cleared here, so one writer instance can serialize several
-                // schemas one after another but not two at once. The reference prefix map is not
-                // cleared, and a later schema without references would reuse the previous schema's
-                // prefixes.
+                // schemas one after another but not two at once. The reference prefix map is
+                // cleared as well, so a later schema without references starts with no prefixes.
                 m_schema = null;
+                m_referencedSchemaNamespaceMap = null;
                 m_classes = null;
                 m_alreadySerializedClasses = null;
                 // Reset resource manager if there is one.
@@ -573,6 +573,7 @@ namespace Bentley.ECObjects.XML
             
             foreach (IECRelationshipConstraint constraint in constraints)
                 {
+                SerializeCustomAttributeDependencies(writer, constraint);
                 foreach (IECRelationshipConstraintClass constraintClass in constraint.GetClasses())
                     {
                     SerializeClass(writer, constraintClass.Class);
