@@ -260,13 +260,12 @@ namespace Bentley.GeometryNET
             xx  = 1.0;
             knot = p;
 
-            if (numDerivative > knot)
-                numDerivative = knot;
+            int numScaled = numDerivative > knot ? knot : numDerivative;
 
             // The k-th derivative at the start is p(p-1)...(p-k+1)/s^k times the k-th forward
             // difference. xx accumulates that factor. Example: p = 3, s = 0.5 gives 6, then 24,
             // then 48.
-            for (i = 1; i <= numDerivative; i++)
+            for (i = 1; i <= numScaled; i++)
                 {
                 xx = j * (1.0 / s) * xx;
                 j--;
@@ -276,7 +275,7 @@ namespace Bentley.GeometryNET
                 points[i].w *= xx;
                 }
 
-            // This loop never runs, because numDerivative was already capped at knot.
+            // Derivatives above the degree are zero.
             for (i = knot + 1; i <= numDerivative; i++)
                 points[i] = new DPoint4d (0,0,0,0);
             }

@@ -230,14 +230,15 @@ public static partial class Bezier
 	multi = degree;
 	currBez = 1.0;
 	h = degree;
-	if (numDerivative > h)
-	    numDerivative = h;
+	int numScaled = numDerivative;
+	if (numScaled > h)
+	    numScaled = h;
 
 	// For the k-th derivative the k-th difference is scaled by
 	// degree*(degree-1)*...*(degree-k+1)/tau^k, built up one factor per pass. When f is 0.5 on a
 	// cubic, the first derivative is 3 times the first difference divided by 0.5.
 	double oneOverTau = 1.0 / tau;
-	for (k = 1; k <= numDerivative; k++)
+	for (k = 1; k <= numScaled; k++)
 	    {
 	    currBez = (multi * oneOverTau) * currBez;
 	    multi--;
@@ -247,8 +248,8 @@ public static partial class Bezier
 	    points[k].w *= currBez;
 	    }
 
-	// numDerivative is already capped at h, so this loop never runs and no entry is zeroed.
-	for (k = h + 1; k <= numDerivative; k++)
+	// Derivatives above the degree are zero, for entries the array holds.
+	for (k = h + 1; k <= numDerivative && k < points.Length; k++)
 	    {
 	    points[k] = DPoint4d.Zero;
 	    }
