@@ -79,15 +79,15 @@ namespace Bentley.Geometry
         }
 
     /// <summary>
-    /// Return an interval whose a,b limits are both the very large negative value.
+    /// Return an interval whose a,b limits are both the empty coordinate value.
     /// </summary>
     public DInterval1d EmptyInterval ()
         {
-        // Both limits are set to sNegativeInfinity, which is not sEmptyCoordinate, so IsEmpty
-        // returns false for this result.
+        // Both limits are set to sEmptyCoordinate, so IsEmpty
+        // returns true for this result.
         DInterval1d emptyInterval;
-        emptyInterval.a = sNegativeInfinity;
-        emptyInterval.b = sNegativeInfinity;
+        emptyInterval.a = sEmptyCoordinate;
+        emptyInterval.b = sEmptyCoordinate;
         return emptyInterval;
         }
     /// <summary>
