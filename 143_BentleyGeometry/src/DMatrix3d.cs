@@ -2275,7 +2275,7 @@ namespace Bentley.Geometry
             // The normalized cross-product length is the sine of the angle between the inputs. The
             // frame is built only when both inputs are nonzero and not within MediumRelTol of
             // parallel. Otherwise the result is the identity and false.
-            if (ax != 0.0 && ay != 0.0 && rxy > e * ax * ay)
+            if (ax != 0.0 && ay != 0.0 && rxy > e)
             {
                 // The Y column is rebuilt as Z cross X. It is therefore exactly perpendicular to X
                 // and stays on the same side of X as YVector.
