@@ -303,8 +303,8 @@ namespace Bentley.GeometryNET
 			DVector3d temp;
 			temp = DVector3d.Add (crossProduct, quat0.mVector, quat1.mW, quat1.mVector,
 						quat0.mW);
-			mVector = temp;
 			mW = quat0.mW * quat1.mW - quat0.mVector.DotProduct (quat1.mVector);
+			mVector = temp;
 			}
 		/// <summary>
 		/// Returns a quaternion that rotates one vector to match a second vector

@@ -403,13 +403,13 @@ namespace Bentley.Geometry
         { 
             DVector3d crossProduct = new DVector3d ();
             crossProduct.CrossProduct (ref Quat0.mVector, ref Quat1.mVector);
+            double w = Quat0.mW * Quat1.mW - Quat0.mVector.DotProduct (ref Quat1.mVector);
             // This is the Hamilton product: vector = v0 x v1 + w1*v0 + w0*v1, and w = w0*w1 -
             // v0.v1. The order of factors matters because the cross product is not commutative.
             mVector.SumOf (ref crossProduct, ref Quat0.mVector, Quat1.mW, ref Quat1.mVector, Quat0.mW);
-            // Both factors are read in full before mW is written. If this instance is also Quat0
-            // or Quat1, though, mVector has already been replaced on the line before, so the dot
-            // product uses the new vector.
-            mW = Quat0.mW * Quat1.mW - Quat0.mVector.DotProduct (ref Quat1.mVector);
+            // Both factors are read in full before mW is written. The dot product is taken
+            // before mVector is replaced, so this instance may also be Quat0 or Quat1.
+            mW = w;
         }
         /// <summary>
         /// Define quaternion to carry vectorU to vectorV.  If one or both vectors are zero, return as zero.
