@@ -119,7 +119,8 @@ namespace Bentley.GeometryNET
                     result += function.Eval (i * localLength + x);
                 // Midpoint rule: the values are summed and then multiplied by the common
                 // sub-interval length once.
-                result *= localLength;
+                if (subCount > 0)
+                    result *= localLength;
                 }
             else if (numGaussPoints <= 2)
                 {

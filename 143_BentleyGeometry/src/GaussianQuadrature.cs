@@ -91,7 +91,8 @@ namespace Bentley.Geometry
                     sum += F.Eval(i * length + midPoint);
                 }
                 // The midpoint sum is scaled once by the interval length at the end, not per term.
-                sum = sum * length;
+                if (numInterval > 0)
+                    sum = sum * length;
             }
             else if (numGaussPoints <= 2)
             {
