@@ -1528,6 +1528,7 @@ namespace Bentley.GeometryNET
             if (magnitude == 0.0)
             {
                 zVector.z = 1.0;
+                magH = 0.015625;
                 ok = false;
             }
             alternateAxis.z = 0.0;

@@ -2251,6 +2251,7 @@ namespace Bentley.Geometry
 					if (0.0 == zLength) {
 						pZAxis.z = 1.0; // arbitrary;
 						zLength = 1.0;
+						zzmag = zLength * 0.015625;
 						retval = false;
 					}
 
@@ -2318,6 +2319,7 @@ namespace Bentley.Geometry
 					if (0.0 == zLength)
 						{
 						pZAxis.z = 1.0; // arbitrary;
+						zzmag = 0.015625;
 						retval = false;
 						}
 
