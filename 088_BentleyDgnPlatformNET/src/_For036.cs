@@ -114,10 +114,13 @@ namespace Bentley.DgnPlatformNET.DgnEC
             {
             Dictionary<InstanceCountClassSpecifier, int> counts = new Dictionary<InstanceCountClassSpecifier, int> ();
             List<DgnECDInstance> instances = ModelInstances (dgnModel);
+            // Each class is given back by its schema's full name, as the count query's ECSchemaName gives it.
             foreach (InstanceCountClassSpecifier specifier in requestedClasses)
-                counts[specifier] = instances.FindAll (i => i.ClassDefinition.Name == specifier.ClassName && i.ClassDefinition.Schema.Name == specifier.SchemaName).Count;
-            // None requested (a count query not constrained to classes): every class the model's instances have, by
-            // its schema's full name, as the count query's ECSchemaName gives it.
+                {
+                List<DgnECDInstance> found = instances.FindAll (i => i.ClassDefinition.Name == specifier.ClassName && i.ClassDefinition.Schema.Name == specifier.SchemaName);
+                counts[0 == found.Count ? specifier : new InstanceCountClassSpecifier (found[0].ClassDefinition.Schema.FullName, specifier.ClassName)] = found.Count;
+                }
+            // None requested (a count query not constrained to classes): every class the model's instances have.
             if (0 == requestedClasses.Count)
                 foreach (var group in instances.GroupBy (i => i.ClassDefinition.Schema.FullName + "|" + i.ClassDefinition.Name))
                     counts[new InstanceCountClassSpecifier (group.First ().ClassDefinition.Schema.FullName, group.First ().ClassDefinition.Name)] = group.Count ();

@@ -252,11 +252,11 @@ namespace Bentley.EC.Persistence.Query
                         if (null == wc[j])
                             break;
 
-                        // This is a direct cast, so a non-criteria entry here throws instead of
-                        // being skipped.
-                        WhereCriteria subWC = (WhereCriteria)wc[j];
+                        // A non-criteria entry here stops the scan of this group like any other
+                        // shape mismatch.
+                        WhereCriteria subWC = wc[j] as WhereCriteria;
 
-                        if ((2 != subWC.Count) || !(subWC[0] is Expression))
+                        if ((null == subWC) || (2 != subWC.Count) || !(subWC[0] is Expression))
                             {
                             break;
                             }
@@ -274,9 +274,9 @@ namespace Bentley.EC.Persistence.Query
                             if ((1 != wcClasses.Count) || !(wcClasses[0] is Expression))
                                 return false;
                             Expression ecClassNameExpression = (Expression)wcClasses[0];
-                            // Only an EQ test is accepted, so the IN list built by
-                            // CreateInstanceCountQuery makes this return false.
-                            if (ecClassNameExpression.LeftSideString != "ECClassName" || ecClassNameExpression.Operator != RelationalOperator.EQ)
+                            // An EQ test or the IN list built by CreateInstanceCountQuery is
+                            // accepted.
+                            if (ecClassNameExpression.LeftSideString != "ECClassName" || (ecClassNameExpression.Operator != RelationalOperator.EQ && ecClassNameExpression.Operator != RelationalOperator.IN))
                                 return false;
                             string schemaName = ecSchemaNamExpression.RightSide.ToString();
                             string classNames = ecClassNameExpression.RightSideString;
