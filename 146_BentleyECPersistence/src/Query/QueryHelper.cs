@@ -923,9 +923,9 @@ namespace Bentley.EC.Persistence.Query
 
         /// <summary>
         /// Like the general walk, but follows only Holding or Embedding relationships, and only in
-        /// their strength direction. Unlike that walk, ecClass is never pushed onto classStack
-        /// here, and relationships are not pushed either. Repeated visits are therefore stopped
-        /// only by maxDepth and by entries the caller has pushed.
+        /// their strength direction. Unlike that walk, relationships are not pushed onto
+        /// classStack. ecClass is pushed while its relationships are walked, so a path that leads
+        /// back to it ends at the Contains check.
         /// </summary>
         private static void SelectLogicalChildInstances(RepositoryConnection connection, Dictionary<IECSchema, Dictionary<IECClass, bool>> connectionSelectableClasses,  IECClass ecClass, bool isPolymorphic,
                                              SelectCriteria selectCriteria, IECSchema schema, bool selectAllProperties, int maxDepth, Stack<IECClass> classStack, string padding)
@@ -942,6 +942,8 @@ namespace Bentley.EC.Persistence.Query
             // -- Done when have recursive loop
             if (classStack.Contains(ecClass))
                 return;
+
+            classStack.Push(ecClass);
 
             Dictionary<IECClass, bool> schemaSelectableClsses = GetSelectableClassesForSchema(connection, schema, connectionSelectableClasses);
 
@@ -969,6 +971,7 @@ namespace Bentley.EC.Persistence.Query
                     }
                 }
             }
+            classStack.Pop();
         }
         /// <summary>
         /// This method will modify the ECQuery.Select.SelectAlRelatedInstances to all depths.
@@ -1626,8 +1629,8 @@ namespace Bentley.EC.Persistence.Query
             if (null == query)
                 throw (ThrowingPolicy.Apply(new System.ArgumentNullException("query")));
 
-            // The flag is cleared on the top level even when skipPolymorphicClasses leaves no
-            // properties to list. In that case the top level selects nothing.
+            // The flag is cleared on the top level, but kept when a polymorphic search class is
+            // skipped, so the properties of derived classes are not lost.
             bool selectAll = query.SelectClause.SelectAllProperties;
             query.SelectClause.SelectAllProperties = false;
 
@@ -1652,6 +1655,8 @@ namespace Bentley.EC.Persistence.Query
                             }
                         }
                     }
+                    else
+                        query.SelectClause.SelectAllProperties = true;
                 }
             }
 
