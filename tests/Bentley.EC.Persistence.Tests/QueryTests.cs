@@ -64,6 +64,32 @@ namespace Bentley.EC.Persistence.Tests
         }
 
         [Fact]
+        public void NestedCriteriaKeepTheirGroupingInECSql()
+        {
+            WhereCriteria either = new WhereCriteria(new PropertyExpression(RelationalOperator.EQ, widget["Name"], "a"));
+            either.Add(new PropertyExpression(RelationalOperator.EQ, widget["Name"], "b"));
+            either.SetLogicalOperatorBefore(1, LogicalOperator.OR);
+            WhereCriteria where = new WhereCriteria(new PropertyExpression(RelationalOperator.GT, widget["Size"], 5));
+            where.Add(either);
+            where.Add(new WhereCriteria());
+
+            // The empty group adds nothing, and the OR stays inside its group.
+            Assert.Equal("(w.[Size] > 5 ) AND ((w.[Name] = 'a' ) OR (w.[Name] = 'b' ) ) ",
+                         where.ToECSql(widget, new Dictionary<string, string> { { "PersTest.Widget", "w" } }));
+        }
+
+        [Fact]
+        public void ExpandingSelectAllKeepsItForASkippedPolymorphicClass()
+        {
+            ECQuery query = new ECQuery(new SearchClass(widget, true));
+            query.SelectClause.SelectAllProperties = true;
+
+            QueryHelper.ExpandSelectAllCriteria(query, false, true);
+
+            Assert.True(query.SelectClause.SelectAllProperties);
+        }
+
+        [Fact]
         public void QueryOfAnUnknownClassFails()
         {
             Assert.Throws<ECObjectsException.ClassNotFound>(() => QueryHelper.CreateQuery(schema, "Gadget"));

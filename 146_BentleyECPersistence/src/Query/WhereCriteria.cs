@@ -370,14 +370,18 @@ namespace Bentley.EC.Persistence.Query
             StringBuilder sb = new StringBuilder();
             for(int i = 0; i < Count; i++)
                 {
-                sb.Append (this[i].ToECSql (ecClass, classToAliasMap));
-                    
-                // Append the next operator if there is one
-                if(i < Count - 1)
-                    sb.Append (GetLogicalOperatorAfter(i).ToString() + " ");
+                string childSql = this[i].ToECSql (ecClass, classToAliasMap);
+                if (string.IsNullOrEmpty (childSql))
+                    continue;
+
+                // Append the operator before this child if an earlier child was appended
+                if(sb.Length > 0)
+                    sb.Append (GetLogicalOperatorBefore(i).ToString() + " ");
+
+                sb.Append ("(" + childSql + ") ");
                 }
             
-            return sb.ToString();
+            return sb.Length == 0 ? null : sb.ToString();
             }
 
         /// <summary>
