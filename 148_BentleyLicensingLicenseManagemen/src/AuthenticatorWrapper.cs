@@ -170,26 +170,26 @@ namespace Bentley.Licensing.LicenseManagement
 		}
 
 		/// <summary>
-		/// These four calls throw NullReferenceException when no authenticator exists.
+		/// These four calls return false or null when no authenticator exists.
 		/// </summary>
 		public bool IsOIDCNotExpired(string token)
         {
-			return _ccAuthenticator.IsOIDCNotExpired(token);
+			return _ccAuthenticator != null && _ccAuthenticator.IsOIDCNotExpired(token);
 		}
 
 		public bool IsSAMLNotExpired(string token)
 		{
-			return _ccAuthenticator.IsSAMLNotExpired(token);
+			return _ccAuthenticator != null && _ccAuthenticator.IsSAMLNotExpired(token);
 		}
 
 		public IMSUserInfo GetOIDCUserInfo(string token)
         {
-			return _ccAuthenticator.GetOIDCUserInfo(token);
+			return _ccAuthenticator?.GetOIDCUserInfo(token);
         }
 
 		public IMSUserInfo GetSAMLUserInfo(string token)
 		{
-			return _ccAuthenticator.GetSAMLUserInfo(token);
+			return _ccAuthenticator?.GetSAMLUserInfo(token);
 		}
 
         public void ClearCachedTokens(bool isLogin = false)
