@@ -36,9 +36,9 @@ namespace Bentley.Licensing.LicenseManagement
 			}
 
 			ICloudBlob blob = new CloudBlockBlob(new Uri(blobUri), new StorageCredentials(epAccessKey));
-			// The returned task is not awaited, so the method returns before the upload finishes
-			// and upload failures never reach the caller.
-			blob.UploadFromByteArrayAsync(buffer, 0, buffer.Length, null, blobRequestOptions, null, CancellationToken.None);
+			// The returned task is waited on, so the method returns only after the upload finishes
+			// and upload failures reach the caller.
+			blob.UploadFromByteArrayAsync(buffer, 0, buffer.Length, null, blobRequestOptions, null, CancellationToken.None).GetAwaiter().GetResult();
 		}
 	}
 }
