@@ -30,9 +30,9 @@ namespace Bentley.Licensing.LicenseManagement
                 if (!m_container.TryGetValue(key, out value))
                 {
                     value = new List<Product>();
-                    // If another thread stored a list first, that list is overwritten, so the two
-                    // threads may hold different lists.
-                    m_container.AddOrUpdate(key, value, (k, ov) => value);
+                    // If another thread stored a list first, that list is kept and returned, so the
+                    // two threads hold the same list.
+                    value = m_container.GetOrAdd(key, value);
                 }
 
                 return value;
