@@ -283,7 +283,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
             foreach (var securableGroup in securablesList)
             {
                 // if we are calling fetch for the entitlement we provided
-                if (securableGroup.Exists(securable => products.Any(product => securable.ProductId == product.ProductId && securable.FeatureString.Equals(product.Features, StringComparison.OrdinalIgnoreCase))))
+                if (securableGroup.Exists(securable => products.Any(product => securable.ProductId == product.ProductId && securable.FeatureString.Equals(product.Features ?? string.Empty, StringComparison.OrdinalIgnoreCase))))
                 {
                     var result = await fetch(securableGroup);
                     var policy = result.Policy;
@@ -429,6 +429,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
 
         private async Task<Policy> InternalGetPolicyOnBehalfOfAsync(int productId, string featureString, Version version, Guid imsId, string hostName, Func<Policy> getLocal, Func<List<RequestedSecurable>, Task<FetchPolicyResult>> fetch, List<RequestedSecurable> securables, bool isCheckedOut)
         {
+            featureString = featureString ?? string.Empty;
             var logDetails = $"product Id = {productId}, FeatureString = {featureString ?? ""}";
             Logger.Info($"GetPolicyOnBehalfOf - Searching for policy with {logDetails}");
 
@@ -521,8 +522,8 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 .Where(p => {
                     var nonProjectProducts = new PolicyHelper(p).GetNonProjectProducts();
                     // A policy is kept if it covers at least one requested product. A null feature
-                    // string in the batch throws here.
-                    bool retVal = nonProjectProducts.Any(x => products.Any(y => y.ProductId == x.Item1 && y.Features.ToLowerInvariant() == x.Item2));
+                    // string in the batch is treated as empty.
+                    bool retVal = nonProjectProducts.Any(x => products.Any(y => y.ProductId == x.Item1 && (y.Features ?? string.Empty).ToLowerInvariant() == x.Item2));
                     return retVal;
                 })
                 .OrderByDescending(p => p.PolicyCreatedOn) // sort by newest
@@ -540,7 +541,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 foreach (var policy in matchingPolicies)
                 {
                     var nonProjectProducts = new PolicyHelper(policy).GetNonProjectProducts();
-                    if (nonProjectProducts.Any(x => product.ProductId == x.Item1 && product.Features.ToLowerInvariant() == x.Item2))
+                    if (nonProjectProducts.Any(x => product.ProductId == x.Item1 && (product.Features ?? string.Empty).ToLowerInvariant() == x.Item2))
                     {
                         exists = true;
                         break;
