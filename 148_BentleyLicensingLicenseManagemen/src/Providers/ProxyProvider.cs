@@ -86,6 +86,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                     //Revert back to the default proxy
                     if (_defaultProxy != null)
                         WebRequest.DefaultWebProxy = _defaultProxy;
+                    UrlCache.Proxy = null;
                 }
             }
             catch (Exception e)
@@ -274,8 +275,15 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 WebRequest.DefaultWebProxy = testProxy;
 
                 // An empty URL makes the ping hit the usage logging endpoint.
-                var result = GetResponseNoEx("");
-                WebRequest.DefaultWebProxy = origDefaultProxy;
+                HttpStatusCode result;
+                try
+                {
+                    result = GetResponseNoEx("");
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = origDefaultProxy;
+                }
                 Logger.TraceFormat("TestProxy: Ping result is {0}", result);
                 return result;
             }
