@@ -1295,10 +1295,9 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                     var fileName = virtualCSV.Key.Split(':');
                     // The key is built as "ProductId:UltimateId" by CreateVirtualCSVFile, so
                     // splitting on ':' gives the product id first and the ultimate id second;
-                    // UltimateId is parsed with int.Parse, so a value beyond the int range throws
-                    // here and ends the whole loop through the outer catch.
+                    // UltimateId is parsed with long.Parse to match its type.
                     int productId = int.Parse(fileName[0]);
-                    long ultimateId = int.Parse(fileName[1]);
+                    long ultimateId = long.Parse(fileName[1]);
                     // Usages are matched back to their CSV by product and ultimate id, so this
                     // list can include usages that were skipped as MarkedForDeletion or that
                     // failed to build a line; they are still notified with the file's outcome.
@@ -1470,9 +1469,8 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 {
                     var split = fileName.Split(':');
                     int productId = int.Parse(split[0]);
-                    // int.Parse here throws if the ultimate id exceeds the int range, unlike
-                    // UploadFileCSV which uses long.Parse.
-                    long ultimateId = int.Parse(split[1]);
+                    // The ultimate id is parsed with long.Parse, as in UploadFileCSV.
+                    long ultimateId = long.Parse(split[1]);
                     var uploadSuccess = UploadVirtualCSV(currentVCSV, productId, ultimateId);
                     if (!uploadSuccess)
                     {
@@ -1494,7 +1492,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
                 {
                     var split = fileName.Split(':');
                     int productId = int.Parse(split[0]);
-                    long ultimateId = int.Parse(split[1]);
+                    long ultimateId = long.Parse(split[1]);
                     // Once one upload fails, the && short-circuits and the remaining files are not
                     // attempted.
                     success = success && UploadVirtualCSV(currentVCSV, productId, ultimateId);
@@ -1507,7 +1505,7 @@ namespace Bentley.Licensing.LicenseManagement.Providers
         {
             var split = fileName.Split(':');
             int productId = int.Parse(split[0]);
-            long ultimateId = int.Parse(split[1]);
+            long ultimateId = long.Parse(split[1]);
             var success = UploadVirtualCSV(virtualCSV, productId, ultimateId);
             if (!success)
             {
