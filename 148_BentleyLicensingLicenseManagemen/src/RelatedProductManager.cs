@@ -124,9 +124,13 @@ namespace Bentley.Licensing.LicenseManagement
 
             try
             {
-                // No lock is taken here, unlike in AddRelatedProducts. SingleOrDefault throws if
+                // The same lock as AddRelatedProducts guards the lookup. SingleOrDefault throws if
                 // more than one group holds the product, which the catch logs.
-                var productSet = _relatedProducts.SingleOrDefault(set => set.Keys.Contains(primaryProduct, new ProductComparer()));
+                ConcurrentDictionary<Product, byte> productSet;
+                lock (_relatedProducts)
+                {
+                    productSet = _relatedProducts.SingleOrDefault(set => set.Keys.Contains(primaryProduct, new ProductComparer()));
+                }
                 if (productSet?.Keys != null)
                 {
                     relatedProducts = productSet.Keys.ToList();
