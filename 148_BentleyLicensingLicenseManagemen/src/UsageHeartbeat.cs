@@ -50,7 +50,23 @@ namespace Bentley.Licensing.LicenseManagement
 
             // A due time and period of -1 keep the timer idle until Start or Update gives it an
             // interval.
-            m_timerTask = new System.Threading.Timer(PostUsageLogs, null, -1, -1);
+            m_timerTask = new System.Threading.Timer(OnBeat, null, -1, -1);
+        }
+
+        /// <summary>
+        /// Timer callback. A beat that throws is logged, as an exception left on a pool thread
+        /// ends the process; a direct call of PostUsageLogs still throws to its caller.
+        /// </summary>
+        private void OnBeat(object state)
+        {
+            try
+            {
+                PostUsageLogs(state);
+            }
+            catch (Exception ex)
+            {
+                s_logger.Error("Usage heartbeat failed", ex);
+            }
         }
 
         /// <summary>
@@ -60,7 +76,7 @@ namespace Bentley.Licensing.LicenseManagement
 
         private static readonly object postLock = new object();
         /// <summary>
-        /// Timer callback. The lock keeps overlapping beats serial, so the skip check and the
+        /// Posts one beat. The lock keeps overlapping beats serial, so the skip check and the
         /// update of s_lastBeat happen together.
         /// </summary>
         internal void PostUsageLogs(object state)
