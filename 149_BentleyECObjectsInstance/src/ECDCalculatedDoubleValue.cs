@@ -43,10 +43,8 @@ namespace Bentley.ECObjects.Instance
                 return;
 
             m_calculating = true;
-            // The guard flag is not reset inside a finally block, so an exception thrown from
-            // Calculate leaves later calculations permanently skipped.
-            Calculate(evaluator);
-            m_calculating = false;
+            try { Calculate(evaluator); }
+            finally { m_calculating = false; }
             }
 
         #region IECCalculatedDoubleValue Implementation

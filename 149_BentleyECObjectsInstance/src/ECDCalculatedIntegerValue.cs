@@ -40,10 +40,8 @@ namespace Bentley.ECObjects.Instance
                 return;
 
             m_calculating = true;
-            // The guard flag is not reset inside a finally block, so an exception thrown from
-            // Calculate leaves it set and all later calculations are skipped.
-            Calculate(evaluator);
-            m_calculating = false;
+            try { Calculate(evaluator); }
+            finally { m_calculating = false; }
             }
 
         /// <summary>

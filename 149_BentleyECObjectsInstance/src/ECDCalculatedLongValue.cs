@@ -43,10 +43,16 @@ namespace Bentley.ECObjects.Instance
                 return;
 
             m_calculating = true;
-            // The guard flag is not reset inside a finally block, so an exception thrown from
-            // Calculate leaves later calculations permanently skipped.
-            Calculate(evaluator);
-            m_calculating = false;
+            // The guard flag is reset inside a finally block, so an exception thrown from
+            // Calculate does not leave later calculations permanently skipped.
+            try
+                {
+                Calculate(evaluator);
+                }
+            finally
+                {
+                m_calculating = false;
+                }
             }
 
         #region IECCalculatedLongValue Implementation

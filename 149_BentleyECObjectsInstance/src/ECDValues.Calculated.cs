@@ -17,8 +17,8 @@ namespace Bentley.ECObjects.Instance
 				if (CalculatedPropertyState.UnCalculated == State || evaluator.Specification.IsDefaultValueOnly == false)
 					{
 					m_calculating = true;
-					Calculate (evaluator);
-					m_calculating = false;
+					try { Calculate (evaluator); }
+					finally { m_calculating = false; }
 					}
 				}
 		}

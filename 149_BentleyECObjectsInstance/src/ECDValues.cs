@@ -1206,8 +1206,8 @@ namespace Bentley.ECObjects.Instance
 				return;
 
 			m_calculating = true;
-			Calculate (evaluator);
-			m_calculating = false;
+			try { Calculate (evaluator); }
+			finally { m_calculating = false; }
 			}
 
 /// <summary>

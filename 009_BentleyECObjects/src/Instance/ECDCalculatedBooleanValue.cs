@@ -34,8 +34,8 @@ namespace Bentley.ECObjects.Instance
                 if (CalculatedPropertyState.NotCalculatedYet == this.State || !evaluator.Specification.IsDefaultValueOnly)
                     {
                     m_calculating = true;
-                    Calculate (evaluator);
-                    m_calculating = false;
+                    try { Calculate (evaluator); }
+                    finally { m_calculating = false; }
                     }
                 }
             }

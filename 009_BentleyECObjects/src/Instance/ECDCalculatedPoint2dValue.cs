@@ -37,8 +37,8 @@ namespace Bentley.ECObjects.Instance
                 if (State == CalculatedPropertyState.NotCalculatedYet || !evaluator.Specification.IsDefaultValueOnly)
                     {
                     m_calculating = true;
-                    this.Calculate (evaluator);
-                    m_calculating = false;
+                    try { this.Calculate (evaluator); }
+                    finally { m_calculating = false; }
                     }
                 }
             }

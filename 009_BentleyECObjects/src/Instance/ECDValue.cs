@@ -462,11 +462,9 @@ namespace Bentley.ECObjects.Instance
             CalculatedECPropertyEvaluator spec = CalculatedECPropertyEvaluator.GetFromProperty (Property);
             if (CalculatedPropertyState.NotCalculatedYet == State || !spec.Specification.IsDefaultValueOnly) // if just evaluate once then we need to do it the first time
                 {
-                // The flag is reset only if Calculate returns normally. If Calculate throws, later
-                // reads skip calculation for this value.
                 m_calculating = true;
-                Calculate (spec);
-                m_calculating = false;
+                try { Calculate (spec); }
+                finally { m_calculating = false; }
                 }
             }
         /// <summary>
@@ -768,9 +766,8 @@ namespace Bentley.ECObjects.Instance
                 }
 
             double v = InternalValue;
-            // Unlike StringValue, this formats with the current culture, so the decimal separator
-            // can differ.
-            stringValue = v.ToString ("g");
+            // Like StringValue, this formats with the invariant culture.
+            stringValue = v.ToString ("g", NumberFormatInfo.InvariantInfo);
             return true;
             }
         /// <summary>
@@ -828,8 +825,8 @@ namespace Bentley.ECObjects.Instance
             if (CalculatedPropertyState.NotCalculatedYet == State || !spec.Specification.IsDefaultValueOnly) // if just evaluate once then we need to do it the first time
                 {
                 m_calculating = true;
-                Calculate (spec);
-                m_calculating = false;
+                try { Calculate (spec); }
+                finally { m_calculating = false; }
                 }
             }
         /// <summary>
@@ -1190,8 +1187,8 @@ namespace Bentley.ECObjects.Instance
             if (CalculatedPropertyState.NotCalculatedYet == State || !spec.Specification.IsDefaultValueOnly) // if just evaluate once then we need to do it the first time
                 {
                 m_calculating = true;
-                Calculate (spec);
-                m_calculating = false;
+                try { Calculate (spec); }
+                finally { m_calculating = false; }
                 }
             }
         /// <summary>
