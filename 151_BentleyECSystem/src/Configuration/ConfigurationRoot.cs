@@ -44,6 +44,7 @@ namespace Bentley.ECSystem.Configuration
         /// </summary>
         private static XmlNode m_root = null;
         private static XmlNode m_appSettings = null;
+        private static NameValueCollection m_appSettingOverrides = new NameValueCollection();
         private static string m_configFile;
         /// <summary>
         /// Set only when an ecconfig file with an appSettings element was loaded; it makes app
@@ -71,7 +72,7 @@ namespace Bentley.ECSystem.Configuration
 
                 // LoadECConfigFile returns false when no file was found, or when the file had no
                 // appSettings, so m_root is then replaced from the app config.
-                if (LoadECConfigFile())
+                if (LoadECConfigFile() && m_root != null)
                     return;
 
                 m_root = ConfigurationManager.GetSection("ECConfiguration") as XmlNode;
@@ -246,8 +247,10 @@ namespace Bentley.ECSystem.Configuration
                     }
                 }
 
-            // Falls back to the .NET appSettings when the ecconfig file lacks the key or its value
-            // attribute.
+            // Falls back to values set in memory, then the .NET appSettings, when the ecconfig file
+            // lacks the key or its value attribute.
+            if (appSetting == null)
+                appSetting = m_appSettingOverrides[name];
             if (appSetting == null)
                 appSetting = ConfigurationManager.AppSettings[name];
 
@@ -315,11 +318,11 @@ namespace Bentley.ECSystem.Configuration
                     }
                 }
 
-            // Keys missing from the ecconfig file are written to the in-memory .NET appSettings
-            // only; nothing is saved to a file.
+            // Keys missing from the ecconfig file are held in memory only; nothing is saved to a
+            // file.
             if (!configFileSetting)
                 {
-                ConfigurationManager.AppSettings[name] = value;
+                m_appSettingOverrides[name] = value;
                 }
             }
 

@@ -63,8 +63,9 @@ namespace Bentley.ECSystem.Configuration
 
                 // When the EC file loads but has no appSettings section this also falls back,
                 // replacing any ECConfiguration root read from that file with the app domain
-                // section.
-                if (!LoadECConfigFile())
+                // section; a file with appSettings but no ECConfiguration takes the root from there
+                // too, while its appSettings stay in use.
+                if (!LoadECConfigFile() || m_root == null)
                     {
                     //load the .Net configuration and attempt to read our section
                     m_root      =   ConfigurationManager.GetSection("ECConfiguration") as XmlNode;
@@ -137,8 +138,8 @@ namespace Bentley.ECSystem.Configuration
                     throw ThrowingPolicy.Apply(new ArgumentNullException("path"));
                 }
 
-            // m_root stays null only if initialization failed, or if an EC file loaded without an
-            // ECConfiguration element; callers then get null, not an empty list.
+            // m_root stays null only if initialization failed; callers then get null, not an
+            // empty list.
             if ( m_root == null )
                 return null;
 
@@ -263,12 +264,13 @@ namespace Bentley.ECSystem.Configuration
                         s     =   attr.Value;
                     }
                 }
-            //maintain a behavioural look up as support for app.config settings too
-            if ( s == null )
-                s             =   ConfigurationManager.AppSettings[name];
+            // Values set in memory come next, then app.config settings.
             if ( s == null )
                 lock ( s_setAppSettings )
                     s_setAppSettings.TryGetValue(name, out s);
+            //maintain a behavioural look up as support for app.config settings too
+            if ( s == null )
+                s             =   ConfigurationManager.AppSettings[name];
 
             return s;
             }
@@ -339,20 +341,12 @@ namespace Bentley.ECSystem.Configuration
                         }
                     }
                 }
-            // ConfigurationManager.AppSettings is normally read-only, so this fallback can throw
-            // at run time.
+            // ConfigurationManager.AppSettings is read-only, so the value is kept here for
+            // GetAppSetting.
             if ( !didSet )
                 {
-                try
-                    {
-                    ConfigurationManager.AppSettings[name]      =   value;
-                    }
-                catch ( NotSupportedException )
-                    {
-                    // Mono's AppSettings collection is read-only: the value is kept here for GetAppSetting.
-                    lock ( s_setAppSettings )
-                        s_setAppSettings[name]                  =   value;
-                    }
+                lock ( s_setAppSettings )
+                    s_setAppSettings[name]                  =   value;
                 }
             }
 
@@ -510,8 +504,8 @@ namespace Bentley.ECSystem.Configuration
                     Trace.WriteLine(error);
                     Logger.Instance.error(error);
                     }
-                // Success depends on appSettings only; an EC file with appSettings but no
-                // ECConfiguration element returns true with m_root null.
+                // Success depends on appSettings only; for an EC file with appSettings but no
+                // ECConfiguration element the caller takes the root from the app domain.
                 if ( m_appSettings != null )
                     {
                     useECConfigFile = true;
