@@ -145,8 +145,8 @@ namespace Bentley.ECSystem
         /// <exception cref="ProgrammerException">If providersInNewOrder does not contain one and only one element for each provider in this ECService.</exception>
         public void ReorderProviders(ICollection<ECPluginIdentifier> providersInNewOrder)
         {
-            // Only the count and membership are checked. A list that repeats one ID and leaves
-            // another out passes, and that leaves a provider out of the order.
+            // The count, membership and coverage of every registered ID are checked, so no
+            // provider is left out of the order.
             if (providersInNewOrder == null)
                 throw ThrowingPolicy.Apply(new ArgumentNullException("providersInNewOrder"));
 
@@ -154,6 +154,15 @@ namespace Bentley.ECSystem
             // registrations of the same object.
             if (providersInNewOrder.Count != m_providersInOrder.Count)
                 throw ThrowingPolicy.Apply(new ProgrammerException("The reordered list of providers must have the same number of elements as the original list.  Orignal: {0}, Reordered: {1}", m_providersInOrder.Count, providersInNewOrder.Count));
+
+            List<string> newOrderIDs = new List<string>(providersInNewOrder.Count);
+            foreach (var pi in providersInNewOrder)
+                newOrderIDs.Add(pi.ECPluginID);
+            foreach (string registeredID in m_providerMap.Keys)
+            {
+                if (!newOrderIDs.Contains(registeredID))
+                    throw ThrowingPolicy.Apply(new ProgrammerException("The reordered list must contain every provider in the original list.  \nProvider missing from reordered list: {0}", registeredID));
+            }
 
             // The old lists are replaced before the loop is validated. If an unknown ID throws
             // partway through, the service is left holding a partial order.
