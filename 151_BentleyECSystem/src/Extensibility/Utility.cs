@@ -73,9 +73,8 @@ namespace Bentley.ECSystem.Extensibility
                         {
                         object[] paramList = new object [typeConfig.Attributes.Count];
                         int i = 0;
-                        // Attributes are matched to parameters by name, but values are stored in
-                        // attribute order, so the attribute order must follow the constructor's
-                        // parameter order.
+                        // Attributes are matched to parameters by name, and each value is stored at
+                        // its parameter's position, so attribute order in config does not matter.
                         foreach(XmlAttribute att in typeConfig.Attributes)
                             {
                             ParameterInfo param = GetParameter (att.Name, paramArray);
@@ -86,7 +85,8 @@ namespace Bentley.ECSystem.Extensibility
                             // Values are converted with the invariant culture, so numbers in
                             // config must use "." as the decimal separator whatever the machine
                             // locale.
-                            paramList [i++] = Convert.ChangeType (att.Value, param.ParameterType, CultureInfo.InvariantCulture);
+                            paramList [param.Position] = Convert.ChangeType (att.Value, param.ParameterType, CultureInfo.InvariantCulture);
+                            i++;
                             }
 
                         if (i == paramList.Length)

@@ -64,10 +64,10 @@ namespace Bentley.ECSystem.Extensibility
                         if (null == parameter)
                             break;
 
-                        // Arguments are filled in attribute order, not parameter order. The values
-                        // are converted with the invariant culture, and a failed conversion goes
-                        // to the catch and returns null.
-                        args[j] = Convert.ChangeType (param.Value, parameter.ParameterType, CultureInfo.InvariantCulture);
+                        // Each argument goes to its parameter's position, whatever the attribute
+                        // order. The values are converted with the invariant culture, and a failed
+                        // conversion goes to the catch and returns null.
+                        args[parameter.Position] = Convert.ChangeType (param.Value, parameter.ParameterType, CultureInfo.InvariantCulture);
                         j++;
                         }
 
