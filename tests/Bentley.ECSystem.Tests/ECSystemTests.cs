@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Bentley.ECSystem;
 using Bentley.ECSystem.Extensibility;
+using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
 using Xunit;
@@ -61,6 +62,15 @@ namespace Bentley.ECSystem.Tests
             Assert.False (service.IsProviderRegistered ("NoSuchPlugin"));
             Assert.Throws<ProviderNotFoundException> (() => service.Open (session, "NoSuchPlugin", Path.GetTempPath (), null, null));
             SessionManager.CloseSession (session);
+            }
+
+        [Fact]
+        public void UnhandledFailureWithoutExceptionReportsItsError ()
+            {
+            var result = new ExecutionResult<int> (new List<ECOperation> (), 1, new ExecutionError ("Disk full", -1), "Test.Plugin");
+
+            var e = Assert.Throws<BatchExecutionTerminatedException> (() => new BatchExecutionController<int> (false).RaiseExecutionResultAvailable (result));
+            Assert.Contains ("Disk full", e.Message);
             }
 
         [Fact]

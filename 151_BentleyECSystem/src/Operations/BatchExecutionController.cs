@@ -87,6 +87,8 @@ namespace Bentley.ECSystem.Operations
                     // set.
                     if(null != result.Error.InnerException)
                         message += "\nInner Exception:\n" + result.Error.InnerException.Message + "\n" + result.Error.InnerException.StackTrace;
+                    else
+                        message += "\nError:\n" + result.Error.ErrorMessage;
 	                throw ThrowingPolicy.Apply (new BatchExecutionTerminatedException (message, result.Error.InnerException));
 	                }
 	            }
