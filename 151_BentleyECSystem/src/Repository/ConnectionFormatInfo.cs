@@ -42,11 +42,12 @@ namespace Bentley.ECSystem.Repository
         private ConnectionFormatFieldInfo[] m_fields;
 
         /// <summary>
-        /// Neither of these fields carries a DataMember attribute, so the browsing type and the
-        /// read-only flag are not part of the data contract and keep their default values after a
-        /// round trip.
+        /// The browsing type and the read-only flag are part of the data contract, so they keep
+        /// their values after a round trip.
         /// </summary>
+        [DataMember(Name = "LocationBrowsingType")]
         LocationBrowsingType    m_locationBrowsing;
+        [DataMember(Name = "IsReadOnly")]
         bool                    m_locationIsReadOnly;
 
         public ConnectionFormatFieldInfo[] Fields
@@ -89,10 +90,11 @@ namespace Bentley.ECSystem.Repository
         public String FileFilter { get { return m_fileFilter; } set { m_fileFilter = value; } }
 
         /// <summary>
-        /// The file filter and the location are not data members. When an instance is built by
-        /// deserialization, constructors and field initializers do not run, so these two fields can
-        /// be null instead of these defaults.
+        /// The file filter is a data member; the location is not. When an instance is built by
+        /// deserialization, constructors and field initializers do not run, so the location can be
+        /// null instead of this default.
         /// </summary>
+        [DataMember(Name = "FileFilter")]
         private string m_fileFilter = "*.*";        // default
         private string m_location = string.Empty;        // default
 
