@@ -53,9 +53,8 @@ namespace Bentley.ECSystem.Repository
         };
 
         /// <summary>
-        /// This field is null after CloseChannel. Methods that call CheckChannelState first get a
-        /// fresh or repaired client; the policy methods below do not, and they fail on a null
-        /// client.
+        /// This field is null after CloseChannel. Every call runs CheckChannelState first and so
+        /// gets a fresh or repaired client.
         /// </summary>
         private RepositoryConnectionServiceWCFClient m_wcfClient;
 
@@ -197,12 +196,14 @@ namespace Bentley.ECSystem.Repository
             }  // Open
 
         /// <summary>
-        /// Pre and post close events bracket the remote close. The channel state is not checked
-        /// here. If the remote close throws, the post event is not fired. A null connection throws
+        /// Pre and post close events bracket the remote close. The channel state is checked
+        /// before any event. If the remote close throws, the post event is not fired. A null connection throws
         /// before any event.
         /// </summary>
         public override void Close (RepositoryConnection connection, IExtendedParameters contextData)
             {
+            CheckChannelState ();
+
             CloseConnectionPreEvent preEvent = new CloseConnectionPreEvent(connection.Session, connection);
             preEvent.Trigger(false);
 
@@ -259,104 +260,118 @@ namespace Bentley.ECSystem.Repository
             return m_wcfClient.GetECPluginIdentifier (session, pluginID);
             }
 
-        /// <summary>
-        /// This and the policy lookups below go straight to the current client, without
-        /// CheckChannelState. Unlike the calls above, they therefore do not reopen a closed
-        /// channel.
-        /// </summary>
         public override RepositoryConnectionServicePolicy GetProviderPolicy (string pluginID, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetProviderPolicy (pluginID, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetProviderPolicy(string pluginID, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetProviderPolicy(pluginID, contextData, policyAssertions);
             }
 
         public override RepositoryConnectionServicePolicy GetRepositoryPolicy (RepositoryIdentifier repositoryIdentifier, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetRepositoryPolicy (repositoryIdentifier, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetRepositoryPolicy(RepositoryIdentifier repositoryIdentifier, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetRepositoryPolicy(repositoryIdentifier, contextData, policyAssertions);
             }
 
         public override RepositoryConnectionServicePolicy GetRepositoryConnectionPolicy (RepositoryConnection repositoryConnection, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetRepositoryConnectionPolicy (repositoryConnection, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetRepositoryConnectionPolicy(RepositoryConnection repositoryConnection, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetRepositoryConnectionPolicy(repositoryConnection, contextData, policyAssertions);
             }
 
 
         public override RepositoryConnectionServicePolicy GetClassPolicy (RepositoryConnection repositoryConnection, IECClass ecClass, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetClassPolicy (repositoryConnection, ecClass, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetClassPolicy(RepositoryConnection repositoryConnection, IECClass ecClass, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetClassPolicy(repositoryConnection, ecClass, contextData, policyAssertions);
             }
         public override IDictionary<IECClass, RepositoryConnectionServicePolicy> GetClassesPolicy (RepositoryConnection repositoryConnection, ICollection<IECClass> ecClasses, IExtendedParameters extendedParameters)
             {
+            CheckChannelState();
             return m_wcfClient.GetClassesPolicy (repositoryConnection, ecClasses, extendedParameters);
             }
 
         public override IDictionary<IECClass, RepositoryConnectionServicePolicy> GetClassesPolicy(RepositoryConnection repositoryConnection, ICollection<IECClass> ecClasses, IExtendedParameters extendedParameters, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetClassesPolicy(repositoryConnection, ecClasses, extendedParameters, policyAssertions);
             }
 
         public override RepositoryConnectionServicePolicy GetInstancePolicy (RepositoryConnection repositoryConnection, ECTypedKey typedKey, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancePolicy (repositoryConnection, typedKey, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetInstancePolicy(RepositoryConnection repositoryConnection, ECTypedKey typedKey, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancePolicy(repositoryConnection, typedKey, contextData, policyAssertions);
             }
 
         public override IDictionary<ECTypedKey, RepositoryConnectionServicePolicy> GetInstancesPolicy (RepositoryConnection repositoryConnection, ICollection<ECTypedKey> typedKeys, IExtendedParameters extendedParameters)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancesPolicy (repositoryConnection, typedKeys, extendedParameters);
             }
 
         public override IDictionary<ECTypedKey, RepositoryConnectionServicePolicy> GetInstancesPolicy(RepositoryConnection repositoryConnection, ICollection<ECTypedKey> typedKeys, IExtendedParameters extendedParameters, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancesPolicy(repositoryConnection, typedKeys, extendedParameters, policyAssertions);
             }
 
 
         public override RepositoryConnectionServicePolicy GetInstancePolicy (RepositoryConnection repositoryConnection, IECInstance instance, IExtendedParameters contextData)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancePolicy (repositoryConnection, instance, contextData);
             }
 
         public override RepositoryConnectionServicePolicy GetInstancePolicy(RepositoryConnection repositoryConnection, IECInstance instance, IExtendedParameters contextData, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancePolicy(repositoryConnection, instance, contextData, policyAssertions);
             }
 
         public override IDictionary<IECInstance, RepositoryConnectionServicePolicy> GetInstancesPolicy (RepositoryConnection repositoryConnection, ICollection<IECInstance> instances, IExtendedParameters extendedParameters)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancesPolicy (repositoryConnection, instances, extendedParameters);
             }
 
         public override IDictionary<IECInstance, RepositoryConnectionServicePolicy> GetInstancesPolicy(RepositoryConnection repositoryConnection, ICollection<IECInstance> instances, IExtendedParameters extendedParameters, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetInstancesPolicy(repositoryConnection, instances, extendedParameters, policyAssertions);
             }
 
         public override IEnumerable<IECClass> GetClassesSupportingPolicyAssertions (RepositoryConnection repositoryConnection, ICollection<IECSchema> schemas, IExtendedParameters extendedParameters, params string[] policyAssertions)
             {
+            CheckChannelState();
             return m_wcfClient.GetClassesSupportingPolicyAssertions (repositoryConnection, schemas, extendedParameters, policyAssertions);
             }
         #endregion
