@@ -102,7 +102,10 @@ namespace Bentley.ECSystem.ServiceModel
 			if (disposing)
 				{
 				if (null != m_proxy)
+					{
 					((IDisposable) m_proxy).Dispose();
+					m_proxy = null;
+					}
 				}
 			}
 		#endregion IDisposable Members
