@@ -88,6 +88,10 @@ namespace Bentley.ECSystem.ServiceModel
 					{
 					Abort();
 					}
+				catch (System.TimeoutException)
+					{
+					Abort();
+					}
 				}
 			else
 				Abort();

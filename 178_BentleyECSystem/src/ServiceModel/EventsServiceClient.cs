@@ -60,14 +60,15 @@ namespace Bentley.ECSystem.ServiceModel
             }
 
         /// <summary>
-        /// Disposing any instance disposes the shared static proxy, and m_proxy is not cleared, so
-        /// other instances keep a disposed channel.
+        /// Disposing any instance disposes the shared static proxy and clears m_proxy, so the next
+        /// client built opens a new channel.
         /// </summary>
         protected virtual void Dispose(bool disposing)
             {
             if (disposing && null != m_proxy)
                 {
                 ((IDisposable)m_proxy).Dispose();
+                m_proxy = null;
                 }
             }
 
@@ -158,6 +159,10 @@ namespace Bentley.ECSystem.ServiceModel
                     Close ();
                     }
                 catch (System.ServiceModel.CommunicationException)
+                    {
+                    Abort ();
+                    }
+                catch (TimeoutException)
                     {
                     Abort ();
                     }
