@@ -250,6 +250,7 @@ namespace Bentley.Markup
 				{
 					Module1.EndMarkupTransaction(ptr);
 					Module1.delete((void*)ptr);
+					m_nativeTxn = null;
 				}
 			}
 		}
@@ -646,6 +647,8 @@ namespace Bentley.Markup
 				{
 					Module1.msDgnFile_release((DgnFile*)file);
 				}
+				m_model = null;
+				m_freeWorking = false;
 			}
 		}
 
