@@ -16,7 +16,7 @@ namespace Bentley.ClashDetection
     /// Type of dialog that holds the advanced settings. 
     /// Used to hide or make visible all the advanced settings.
     /// </summary>
-    internal sealed class AdvancedSettingsDialog : Adapter
+    internal sealed partial class AdvancedSettingsDialog : Adapter
     {
         InterferenceManagerDialog   m_parentDialog;
         CheckBox                    m_suppressTouching;
