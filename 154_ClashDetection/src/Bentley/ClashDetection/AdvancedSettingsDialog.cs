@@ -92,11 +92,15 @@ namespace Bentley.ClashDetection
                 m_useElementClearance.AutoSize = true;
                 m_useElementClearance.Text = Utility.GetLocalizedString("Label_UseElementClearance");
                 m_useElementClearance.Click += new EventHandler(UseElementClearanceClickHandler);
+                panel.Controls.Add(m_useElementClearance);
+                panel.SetColumnSpan(m_useElementClearance, 2);
 
                 m_clearancePropertyLabel = Module1.createLabel("Label_ClearanceProperty");
                 m_clearanceProperty = new ValidatedTextBox();
                 m_clearanceProperty.Anchor = AnchorStyles.Left;
                 m_clearanceProperty.Validating += new CancelEventHandler(ClearancePropertyValidatingHandler);
+                panel.Controls.Add(m_clearancePropertyLabel);
+                panel.Controls.Add(m_clearanceProperty);
 
                 // discovery limit
                 m_discoveryLimit = new ValidatedTextBox();
