@@ -941,9 +941,9 @@ namespace Bentley.ClashDetection
                 {
                     // Is the target group the root? Only allowed for tool mode that included the root group
                     InterferenceResultGroup rootGroup = GetActiveRootGroup();
-                    // rootGroup is not null-checked here. A drag starts only when an active root
-                    // exists, but the selection could change during the drag.
-                    if ( (targetGroup != rootGroup) && !rootGroup.IsAncestorOf(targetGroup) )
+                    // rootGroup may be null when there is no active root, for example when the
+                    // selection changed or the drag came from another window.
+                    if ( (null == rootGroup) || ((targetGroup != rootGroup) && !rootGroup.IsAncestorOf(targetGroup)) )
                     {
                         e.Effect = DragDropEffects.None;
                     }
@@ -1861,8 +1861,12 @@ namespace Bentley.ClashDetection
             }
             else if (ClashTreeNodeType.Report == targetNode.NodeType)
             {
-                // A report node maps to its view root. This assumes the report is loaded.
-                targetGroup = ((JobHandle)targetNode.Tag).GetReport().View.Root;
+                // A report node maps to its view root. A report that is not loaded yields null.
+                InterferenceReport report = ((JobHandle)targetNode.Tag).GetReport();
+                if (null != report)
+                {
+                    targetGroup = report.View.Root;
+                }
             }
 
             return targetGroup;

@@ -939,8 +939,8 @@ namespace Bentley.ClashDetection
                 {
                     // Validate drop target group is current root or a descendant
                     InterferenceResultGroup rootGroup = GetActiveRootGroup ();
-                    // When no group is active, rootGroup is null and this throws.
-                    if (dropTargetGroup != rootGroup && !rootGroup.IsAncestorOf (dropTargetGroup))
+                    // When no group is active, rootGroup is null and nothing can be dropped.
+                    if (null == rootGroup || (dropTargetGroup != rootGroup && !rootGroup.IsAncestorOf (dropTargetGroup)))
                     {
                         e.Effect = DragDropEffects.None;
                     }
@@ -1735,9 +1735,10 @@ namespace Bentley.ClashDetection
             }
             else if (targetNode.NodeType == ClashTreeNodeType.Report)
             {
-                // For a report node the target is its view root; GetReport must not return null
-                // here.
-                targetGroup = ((JobHandle)targetNode.Tag).GetReport ().View.Root;
+                // For a report node the target is its view root; a report not loaded gives none.
+                InterferenceReport report = ((JobHandle)targetNode.Tag).GetReport ();
+                if (null != report)
+                    targetGroup = report.View.Root;
             }
             return targetGroup;
         }   // GetGroupFromNode
