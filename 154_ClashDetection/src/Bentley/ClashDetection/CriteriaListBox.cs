@@ -38,7 +38,7 @@ namespace Bentley.ClashDetection
             // based off of MouseDownArea, the point on which dragging started.
             int length = m_MouseDownArea.Height / 2;
             int width  = m_MouseDownArea.Width / 2;
-            int hover  = IndexFromPoint ( m_MouseDownArea.X - width, m_MouseDownArea.Y - length  );
+            int hover  = IndexFromPoint ( m_MouseDownArea.X + width, m_MouseDownArea.Y + length  );
 
             if ( -1 != hover )
                 {
