@@ -316,7 +316,7 @@ namespace Bentley.ClashDetection
         public static void RulesSelectSet(string unparsed)
         {
             const string useageDetails = "CLASHDETECTION RULES SELECTSET <NameOfRuleSet>";
-            string unquoted = KeyinCommands.Unquote(unparsed);
+            string unquoted = KeyinCommands.Unquote(unparsed ?? String.Empty);
             string[] split = unquoted.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             // No words after unquoting, for example an empty or all-blank argument, shows the
             // usage text and stops.
@@ -510,7 +510,7 @@ namespace Bentley.ClashDetection
         /// </summary>
         public static void ElementClearanceProperty(string unparsed)
         {
-            unparsed = KeyinCommands.Unquote(unparsed);
+            unparsed = KeyinCommands.Unquote(unparsed ?? String.Empty);
 
             if (String.IsNullOrEmpty(unparsed))
             {

@@ -539,7 +539,7 @@ namespace Bentley.ClashDetection
             const string useage = "CLASHDETECTION RULES SELECTSET <NameOfRuleSet>";
             // Outer quotes are trimmed before splitting, and only the first word is used, so a
             // rule set name with spaces is cut at the first space.
-            string unquoted = Unquote(unparsed);
+            string unquoted = Unquote(unparsed ?? String.Empty);
             string[] parts = unquoted.Split(new char[] {' ', '\t'}, StringSplitOptions.RemoveEmptyEntries);
 
             // there are certain arguments required for the process to make sense
@@ -857,7 +857,7 @@ namespace Bentley.ClashDetection
 		///</notes>
 		public static void ElementClearanceProperty(string unparsed)
 		{
-            unparsed = Unquote(unparsed);
+            unparsed = Unquote(unparsed ?? String.Empty);
             // Checked after unquoting, so an argument of only quotes or whitespace counts as
             // missing.
             if (String.IsNullOrEmpty(unparsed))
