@@ -15,8 +15,13 @@ internal class CriteriaReader
     {
         if (reader.IsStartElement () && reader.Name.Equals (groupElement))
         {
-            // An empty group element like <Levels/> is not handled specially here, so reading its
-            // content runs on into the next node.
+            // An empty group element like <Levels/> has no content and no end tag, so it is only
+            // stepped over.
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             reader.Read();
             if (reader.IsStartElement ())
             {
