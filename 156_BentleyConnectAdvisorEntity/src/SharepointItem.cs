@@ -203,16 +203,19 @@ namespace Bentley.Connect.Advisor.Entity
             }
             set
             {
-                // A parsed value goes to UTC; if that step throws, the value is parsed a second
-                // time without conversion, and a null or unparseable string throws from the catch
-                // block to the caller.
+                // A parsed value goes to UTC. Parsing uses the current thread culture first, then
+                // the invariant culture; a null or unparseable string leaves the previous date.
                 try
                 {
                     m_date = DateTime.Parse(value).ToUniversalTime();
                 }
                 catch (Exception)
                 {
-                    m_date = DateTime.Parse(value);
+                    DateTime parsed;
+                    if (DateTime.TryParse(value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None, out parsed))
+                    {
+                        m_date = parsed.ToUniversalTime();
+                    }
                 }
 
             }

@@ -126,13 +126,17 @@ namespace Bentley.Connect.Advisor.Entity.LearnModel
             set {
                 try {
                     // A null value leaves the previous date in place. Parsing uses the current
-                    // thread culture.
+                    // thread culture first, then the invariant culture.
                     if (value != null)
                     {
                         m_lastupdateddate = DateTime.Parse(value);
                     }                   
                 }catch (Exception) {
-                    m_lastupdateddate = DateTime.Parse(value);
+                    DateTime parsed;
+                    if (DateTime.TryParse(value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None, out parsed))
+                    {
+                        m_lastupdateddate = parsed;
+                    }
                 }
             }
         }
