@@ -229,12 +229,20 @@ namespace Bentley.Connect.Advisor.Entity
             {
                 // A two-letter code becomes the culture display name in the .NET UI language, e.g.
                 // "de" gives "German" on an English system. Null becomes "", and longer values
-                // such as "en-US" are kept as given. An unknown two-letter code throws from the
-                // setter.
+                // such as "en-US" are kept as given. An unknown two-letter code is kept as given.
                 if(value == null || value.Length == 2)
                 {
                     if (!string.IsNullOrEmpty(value))
-                        m_language = new CultureInfo(value).DisplayName;
+                    {
+                        try
+                        {
+                            m_language = new CultureInfo(value).DisplayName;
+                        }
+                        catch (ArgumentException)
+                        {
+                            m_language = value;
+                        }
+                    }
                     else
                         m_language = "";
                 }
@@ -331,8 +339,8 @@ namespace Bentley.Connect.Advisor.Entity
                     if (!string.IsNullOrEmpty(value))
                     {
                         // Relies on EventType or CourseType having been set first. If m_eventType
-                        // is still null the call throws, and the catch leaves the country empty.
-                        if (m_eventType.Equals("Virtual Classroom"))
+                        // is still null the country code is resolved as usual.
+                        if ("Virtual Classroom".Equals(m_eventType))
                         {
                             countryDisplayName = "Virtual";
                         }
