@@ -19,7 +19,7 @@ namespace Bentley.Connect.Advisor.Entity
     {
         public List<ProductAttribute> docs { get; set; }
 
-        [JsonProperty("@onumFound")]
+        [JsonProperty("numFound")]
         public int numFound { get; set; }
     }
 
