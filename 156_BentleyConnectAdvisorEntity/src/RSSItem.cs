@@ -73,7 +73,7 @@ namespace Bentley.Connect.Advisor.Entity
                     // The catch then sets Relevance to 0.0, as it does for any text double.Parse
                     // rejects.
                     if (rawItem.SearchFields.Where(p => p.Name == "score").FirstOrDefault().Value != null)
-                        Relevance = double.Parse(rawItem.SearchFields.Where(p => p.Name == "score").FirstOrDefault().Value);
+                        Relevance = double.Parse(rawItem.SearchFields.Where(p => p.Name == "score").FirstOrDefault().Value, CultureInfo.InvariantCulture);
                 }
             }
             catch (Exception ex)

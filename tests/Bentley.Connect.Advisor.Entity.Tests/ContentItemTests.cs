@@ -41,6 +41,25 @@ namespace Bentley.Connect.Advisor.Entity.Tests
         }
 
         [Fact]
+        public void Service_dates_and_scores_read_the_same_in_a_german_culture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var course = Newtonsoft.Json.JsonConvert.DeserializeObject<LearnModel.LearnItem>("{\"LastUpdatedDate\":\"12/31/2020 10:00:00\"}");
+                var post = new RSSItem(new CommunitiesRawItem { SearchFields = new[] { new SearchField { Name = "score", Value = "1.5" } } });
+
+                Assert.Equal("Dec 31, 2020", course.LastUpdatedDate);
+                Assert.Equal(1.5, post.Relevance);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void A_long_description_is_cut_after_a_whole_word()
         {
             Assert.Equal("Hello...", StringHelper.GetRestrictedString("<p>Hello</p> world again", 5));
