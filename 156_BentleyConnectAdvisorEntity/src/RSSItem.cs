@@ -401,7 +401,7 @@ namespace Bentley.Connect.Advisor.Entity
             {
                 try
                 {
-                    m_date = DateTime.Parse(value);
+                    m_date = DateTime.Parse(value, CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

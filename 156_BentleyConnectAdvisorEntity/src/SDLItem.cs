@@ -205,7 +205,7 @@ namespace Bentley.Connect.Advisor.Entity
             {
                 // Drops the last three characters before parsing. A value shorter than three
                 // characters throws, and there is no fallback date.
-                m_date = DateTime.Parse(value.Substring(0, value.Length - 3));
+                m_date = DateTime.Parse(value.Substring(0, value.Length - 3), CultureInfo.InvariantCulture);
             }
         }
 

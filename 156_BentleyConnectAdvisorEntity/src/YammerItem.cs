@@ -126,7 +126,7 @@ namespace Bentley.Connect.Advisor.Entity
                     {
                         // A string shorter than three characters makes Substring throw, and that
                         // exception is caught below too.
-                        m_date = DateTime.Parse(value.Substring(0, value.Length - 3));
+                        m_date = DateTime.Parse(value.Substring(0, value.Length - 3), DateTimeFormatInfo.InvariantInfo);
                     }
                 }
                 catch (Exception)

@@ -144,8 +144,7 @@ namespace Bentley.Connect.Advisor.Entity.YouTubeModel
         [JsonProperty(PropertyName = "PublishedDate")]
         public String PublishedDate
         {
-            // Written out in the invariant format and read back by DateTime.Parse with the current
-            // culture, so a round trip relies on the two agreeing.
+            // Written out and read back in the invariant format.
             get
             {
                 return m_date.ToString(Bentley.Connect.SmartAdvisor.UI.Properties.Constants.DateTimeFormatter2, DateTimeFormatInfo.InvariantInfo);
@@ -157,7 +156,7 @@ namespace Bentley.Connect.Advisor.Entity.YouTubeModel
                     // Shares m_date with Date, so whichever of Date and PublishedDate the
                     // serializer sets last decides the value; a parse failure becomes the local
                     // current time.
-                    m_date = DateTime.Parse(value);
+                    m_date = DateTime.Parse(value, DateTimeFormatInfo.InvariantInfo);
                 }
                 catch (Exception)
                 {
