@@ -176,12 +176,11 @@ namespace Bentley.UsageLogging.Client.Implementation
 		{
 			this.Logger.Debug("Get Machine list by key");
 			var relativeUrl = "machineSvcByKey/{key}";
-			// The key is placed into the path as given; a null key makes Replace throw.
-			relativeUrl = relativeUrl.Replace(ApiParameters.Key, key);
+			// The key is encoded before it is placed into the path.
+			relativeUrl = relativeUrl.Replace(ApiParameters.Key, WebUtility.UrlEncode(key));
 
-			// Encoding is applied to the whole relative URL after substitution, not just to the
-			// key.
-			using (var req = new HttpRequestMessage(HttpMethod.Get, WebUtility.UrlEncode(relativeUrl)))
+			// Encoding is applied only to the key, not to the whole relative URL.
+			using (var req = new HttpRequestMessage(HttpMethod.Get, relativeUrl))
 			{
 				var response = await this.MakeRequest<ApiResponseResult<ConcurrentMachineRecords, ApiResponseStatus>>(req);
 
