@@ -41,10 +41,11 @@ namespace Bentley.UsageLogging.Client.Implementation
             string route = "available/{ultimateId}".Replace("{ultimateId}", ultimateId.ToString());
             if (!string.IsNullOrEmpty(machineName))
             {
-                // The machine name is appended without URL encoding, so names containing '&', '#',
-                // '?' or spaces change the query. includeRestrictions is accepted but never sent.
-                route += "?machineName=" + machineName;
+                // The machine name is URL encoded, so names containing '&', '#', '?' or spaces
+                // stay inside their own query value.
+                route += "?machineName=" + Uri.EscapeDataString(machineName);
             }
+            route = NetworkHelper.AddQueryParameter(route, "includeRestrictions", includeRestrictions);
             using (HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, route))
             {
                 return await MakeRequest<IEnumerable<AvailableCheckoutResponse>>(req);
