@@ -30,8 +30,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var endpoint = $"ultimateId/{{ultimateId}}"
             .Replace("{ultimateId}",ultimateId.ToString());
             // The continuation token is added only when non-empty, so the first page is requested
-            // without it. The token is appended as given, with no URL escaping.
-            endpoint = String.IsNullOrEmpty(continuoustoken) ? endpoint : endpoint + "?continuoustoken=" + continuoustoken;
+            // without it. The token is URL-escaped before it is appended.
+            endpoint = String.IsNullOrEmpty(continuoustoken) ? endpoint : endpoint + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
             using (var req = new HttpRequestMessage(HttpMethod.Get, endpoint))
             { 
                 return await MakeRequest<PagingWebApiResult<System.Collections.Generic.IEnumerable<CheckoutRecordResponse>>>(req);
