@@ -161,11 +161,11 @@ namespace Bentley.UsageLogging.Client.Implementation
 
             var path = $"jobs";
 
-            // The continuation token goes into the query string exactly as given, with no URL
-            // encoding. An empty or null token leaves only pageSize, for example
+            // The continuation token is URL-encoded before it goes into the query string.
+            // An empty or null token leaves only pageSize, for example
             // "jobs?pageSize=1000".
             path = !string.IsNullOrEmpty(continuoustoken)
-                ? $"{path}?pageSize={pageSize}&continuoustoken={continuoustoken}"
+                ? $"{path}?pageSize={pageSize}&continuoustoken={Uri.EscapeDataString(continuoustoken)}"
                 : $"{path}?pageSize={pageSize}";
             
             using (var req = new HttpRequestMessage(HttpMethod.Get, $"{path}"))
@@ -228,7 +228,7 @@ namespace Bentley.UsageLogging.Client.Implementation
             var path = "jobs/ultimate/{ultimateId}".Replace("{ultimateId}", ultimateId.ToString());
 
             path = !string.IsNullOrEmpty(continuoustoken)
-                ? $"{path}?pageSize={pageSize}&continuoustoken={continuoustoken}"
+                ? $"{path}?pageSize={pageSize}&continuoustoken={Uri.EscapeDataString(continuoustoken)}"
                 : $"{path}?pageSize={pageSize}";
 
             using (var req = new HttpRequestMessage(HttpMethod.Get, $"{path}"))
@@ -253,7 +253,7 @@ namespace Bentley.UsageLogging.Client.Implementation
             var path = "{jobStatus}/jobs".Replace("{jobStatus}", jobStatus);
 
             path = !string.IsNullOrEmpty(continuoustoken)
-                ? $"{path}?pageSize={pageSize}&continuoustoken={continuoustoken}"
+                ? $"{path}?pageSize={pageSize}&continuoustoken={Uri.EscapeDataString(continuoustoken)}"
                 : $"{path}?pageSize={pageSize}";
             
             using (var req = new HttpRequestMessage(HttpMethod.Get, $"{path}"))
