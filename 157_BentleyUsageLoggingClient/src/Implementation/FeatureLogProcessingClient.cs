@@ -113,6 +113,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
 
             using (var requestMessage = new HttpRequestMessage(HttpMethod.Post, "verifyEnumerationForHour"))
             {
+                requestMessage.Content = new StringContent(JsonConvert.SerializeObject(verificationSettings), Encoding.UTF8, JsonContentType);
                 requestMessage.Headers.Add("ServiceApiKey", "<SERVICE_API_KEY>");
                 return await MakeRequest<FeatureLogVerificationResponse>(requestMessage);
             }
@@ -150,6 +151,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
 
             using (var requestMessage = new HttpRequestMessage(HttpMethod.Post, "verifyConversionForHour"))
             {
+                requestMessage.Content = new StringContent(JsonConvert.SerializeObject(verificationSettings), Encoding.UTF8, JsonContentType);
                 requestMessage.Headers.Add("ServiceApiKey", "<SERVICE_API_KEY>");
                 return await MakeRequest<FeatureLogVerificationResponse>(requestMessage);
             }
