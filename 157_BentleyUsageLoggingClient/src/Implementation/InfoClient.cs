@@ -45,7 +45,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
             // The continuation token is appended as a query string only when it is non-empty. For
             // example, a null token leaves "features" unchanged, and a token "abc" gives
             // "features?continuoustoken=abc".
-            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + continuoustoken;
+            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
 
         
             using (var req = new HttpRequestMessage(HttpMethod.Get, path)) {
@@ -82,7 +82,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
             // The id is substituted into the path as given. For example, "u1" gives
             // "studentproductusage/u1".
             string path = "studentproductusage/{id}".Replace("{id}", id);
-            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + continuoustoken;
+            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
 
             using (var req = new HttpRequestMessage(HttpMethod.Get, path)) {
                 return await MakeRequest<PagingWebApiResult<List<UserUsageResponse>>>(req);
@@ -147,7 +147,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
             // For example, id "42" with token "t" gives "features/42?continuoustoken=t", and the
             // same id with no token gives "features/42".
             string path = "features/{id}".Replace("{id}", id);
-            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + continuoustoken;
+            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
 
         
             using (var req = new HttpRequestMessage(HttpMethod.Get, path)) {
@@ -169,7 +169,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
             string path = "products";
             // Without a token the first page is requested. Passing the token from a previous
             // result asks for the next page.
-            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + continuoustoken;
+            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
         
             using (var req = new HttpRequestMessage(HttpMethod.Get, path)) {
                 return await MakeRequest<PagingWebApiResult<List<ProductsTableResponse>>>(req);
@@ -205,7 +205,7 @@ namespace Bentley.UsageLogging.Client.Implementation {
             // For example, id "42" gives "products/42", with "?continuoustoken=..." added only
             // when a token is supplied.
             string path = "products/{id}".Replace("{id}", id);
-            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + continuoustoken;
+            path = String.IsNullOrEmpty(continuoustoken) ? path : path + "?continuoustoken=" + Uri.EscapeDataString(continuoustoken);
 
         
             using (var req = new HttpRequestMessage(HttpMethod.Get, path)) {
