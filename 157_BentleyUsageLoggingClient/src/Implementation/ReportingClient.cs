@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.IdentityModel.Tokens;
@@ -76,8 +77,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "peakusageprodsum/{ultimateId}/{countryIso}/{startDate}/{endDate}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"));
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 
 
             // The relative URL is resolved against whatever base address BaseClient sets up. The
@@ -115,8 +116,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "peakusage/{ultimateId}/{countryIso}/{startDate}/{endDate}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"));
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 
 
             // The keys have no '$' prefix. The service must accept top, skip and orderby under
@@ -187,8 +188,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "peakusage/{ultimateId}/{countryIso}/{startDate}/{endDate}/{productId}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"))
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
                                     .Replace("{productId}", productId.ToString());
 
 
@@ -249,8 +250,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "peakusage/{ultimateId}/{countryIso}/{startDate}/{endDate}/{productId}/{featureString}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"))
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
                                     .Replace("{productId}", productId.ToString())
                                     .Replace("{featureString}", featureString);
 
@@ -308,8 +309,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "hourlyusage/{ultimateId}/{countryIso}/{startDate}/{endDate}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"));
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 
             Dictionary<string, string> odataQueryOptions = new Dictionary<string, string>();
 
@@ -364,8 +365,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "hourlyusage/{ultimateId}/{countryIso}/{startDate}/{endDate}/{productId}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"))
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
                                     .Replace("{productId}", productId.ToString());
 
             Dictionary<string, string> odataQueryOptions = new Dictionary<string, string>();
@@ -420,8 +421,8 @@ namespace Bentley.UsageLogging.Client.Implementation
             var relativeUrl = "hourlyusage/{ultimateId}/{countryIso}/{startDate}/{endDate}/{productId}/{featureString}"
                                     .Replace("{ultimateId}", ultimateId.ToString())
                                     .Replace("{countryIso}", countryIso)
-                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd"))
-                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd"))
+                                    .Replace("{startDate}", startDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
+                                    .Replace("{endDate}", endDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture))
                                     .Replace("{productId}", productId.ToString())
                                     .Replace("{featureString}", featureString);
 
