@@ -180,9 +180,9 @@ namespace Bentley.ClashDetection
             m_obstructingCheckbox.AutoSize = true;
             m_obstructingCheckbox.Anchor = AnchorStyles.Left;
             m_obstructingCheckbox.Text = Utility.GetLocalizedString("Label_IncludeOccludingElements");
-            // The checkbox is checked from ExcludeOccludingElements as it is, and its handler
-            // writes Checked back unchanged, so the two values stay equal.
-            m_obstructingCheckbox.Checked = (bool)m_viewerState.ExcludeOccludingElements.GetValue();
+            // The checkbox shows the inverse of ExcludeOccludingElements, and its handler
+            // writes the inverse of Checked back, so the label matches the setting.
+            m_obstructingCheckbox.Checked = !(bool)m_viewerState.ExcludeOccludingElements.GetValue();
             m_obstructingCheckbox.CheckStateChanged += new System.EventHandler(OccludingElements_CheckStateChanged);
             m_obstructingCheckbox.ResumeLayout(false);
             surroundingsHighlightingControl.Controls.Add(m_obstructingCheckbox, 0, 1);
@@ -330,7 +330,7 @@ namespace Bentley.ClashDetection
             m_viewerState.NeighborhoodExtent.SetValue(m_backupHighlightValue);
             m_viewerState.ZoomOnlySelectedView.SetValue(m_backupSelectedView);
             m_viewerState.AnimateTransitions.SetValue(m_backupAnimateZoom);
-            m_viewerState.ExcludeOccludingElements.SetValue(m_backupShowObstructing);
+            m_viewerState.ExcludeOccludingElements.SetValue(!m_backupShowObstructing);
 
             m_viewerState.EndMultipleSettingsUpdate();
             }
@@ -384,7 +384,7 @@ namespace Bentley.ClashDetection
         /// <param name="e">Event args.</param>
         private void OccludingElements_CheckStateChanged(object sender, System.EventArgs e)
             {
-            m_viewerState.ExcludeOccludingElements.SetValue(m_obstructingCheckbox.Checked);
+            m_viewerState.ExcludeOccludingElements.SetValue(!m_obstructingCheckbox.Checked);
             }
 
         /// <summary>
