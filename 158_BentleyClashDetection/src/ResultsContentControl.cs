@@ -137,6 +137,15 @@ namespace Bentley.ClashDetection
                 m_elementInfoPanel.Dispose();
                 m_elementInfoGroupPanel = null;
 
+                if (null != m_activeGroup)
+                    {
+                    m_activeGroup.AddedChildGroups       -= new GroupEventHandler(activeGroup_AddedChildGroups);
+                    m_activeGroup.RemovedChildGroups     -= new GroupEventHandler(activeGroup_RemovedChildGroups);
+                    m_activeGroup.AddedChildResults      -= new ResultEventHandler(activeGroup_AddedChildResults);
+                    m_activeGroup.RemovedChildResults    -= new ResultEventHandler(activeGroup_RemovedChildResults);
+                    m_activeGroup = null;
+                    }
+
                 DisposeViewer();
                 DisposeState();
                 }

@@ -93,6 +93,16 @@ namespace Bentley.ClashDetection.Tests
             }
 
         [Fact]
+        public void ResultsControl_Disposed_NoLongerFollowsItsGroup ()
+            {
+            ResultsContentControl control = new ResultsContentControl (this);
+            Assert.True (control.Initialize (m_report, m_report.View.Root));
+            control.Dispose ();
+
+            Assert.NotNull (m_report.View.Root.CreateChildGroup ());
+            }
+
+        [Fact]
         public void ResultsControl_WithoutAGroup_IsDisabled ()
             {
             using (ResultsContentControl control = new ResultsContentControl (this))
