@@ -889,8 +889,8 @@ namespace Bentley.ClashDetection
             if (null == m_resultsObserver)
                 return;
 
-            // A lone selection of row 0 is left alone. Several selected rows are cleared first. A
-            // single selection elsewhere is not cleared, so row 0 is added to it.
+            // A lone selection of row 0 is left alone. Any other selection is cleared first, so
+            // only row 0 ends up selected.
             if (1 == m_resultsObserver.SelectedIndicesCount)
                 {
                 IEnumerator<int> e = m_resultsObserver.SelectedIndices.GetEnumerator ();
@@ -901,7 +901,7 @@ namespace Bentley.ClashDetection
                         return; // only item selected is the first one, so do nothing
                     }
                 }
-            else if (m_resultsObserver.SelectedIndicesCount > 1)
+            if (m_resultsObserver.SelectedIndicesCount > 0)
                 m_resultsGrid.Grid.ClearSelection ();
 
             SelectResultsRow (0);
