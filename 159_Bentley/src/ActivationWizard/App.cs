@@ -632,7 +632,7 @@ namespace ActivationWizard
                             // Split on the first ':' only, so the feature string may itself
                             // contain ':'.
                             string[] productIdAndFeatureString = item.Split(new[] { ':' }, 2);
-                            productIdAndFeatureString[0] = productIdAndFeatureString[0].Replace(":", string.Empty);
+                            productIdAndFeatureString[0] = productIdAndFeatureString[0].Replace(":", string.Empty).TrimStart('-', '/');
                             int pId = Int32.Parse(productIdAndFeatureString[0]);
                             argumentProduct.Add(new AvailableProduct() { FeatureString = productIdAndFeatureString[1], Id = pId });
                         }
