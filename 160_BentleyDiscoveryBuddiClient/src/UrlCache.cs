@@ -179,7 +179,10 @@ namespace Bentley.Discovery.Buddi.Client
             }
 
             s_logger.DebugFormat("UseSSL enabled. Overwriting http to https for {0}", urlName);
-            urlNameFromCache = urlNameFromCache.ToLower().Replace("http", "https");
+            if (urlNameFromCache.StartsWith("http:", StringComparison.OrdinalIgnoreCase))
+            {
+                urlNameFromCache = "https" + urlNameFromCache.Substring(4);
+            }
             s_logger.DebugFormat("URL for {0} = {1}", urlName, urlNameFromCache);
             return urlNameFromCache;
         }
