@@ -247,9 +247,12 @@ namespace Bentley.MicroStation.PublishDgn.ProStructures
 
             persistenceStrategyList = new List<PersistenceStrategy>();
 
-            // The dictionary indexer throws KeyNotFoundException for a connection with no recorded
-            // strategy, so the null check below only catches an entry stored as null.
-            proStructuresPersistenceStrategy = s_mapConnectionsToStrategies[repositoryConnection];
+            // A connection with no recorded strategy, or a map not yet created, leaves the strategy
+            // null, so the check below returns an empty list.
+            if (null != s_mapConnectionsToStrategies)
+            {
+                s_mapConnectionsToStrategies.TryGetValue(repositoryConnection, out proStructuresPersistenceStrategy);
+            }
 
             if (null == proStructuresPersistenceStrategy)
             {
@@ -272,9 +275,11 @@ namespace Bentley.MicroStation.PublishDgn.ProStructures
 
             persistenceStrategyList = new List<PersistenceStrategy>();
 
-            // As with the attached event, a connection missing from the map throws here rather
-            // than returning an empty list.
-            proStructuresPersistenceStrategy = s_mapConnectionsToStrategies[repositoryConnection];
+            // As with the attached event, a connection missing from the map returns an empty list.
+            if (null != s_mapConnectionsToStrategies)
+            {
+                s_mapConnectionsToStrategies.TryGetValue(repositoryConnection, out proStructuresPersistenceStrategy);
+            }
 
             if (null == proStructuresPersistenceStrategy)
             {
@@ -295,9 +300,12 @@ namespace Bentley.MicroStation.PublishDgn.ProStructures
 
             proStructuresPersistenceStrategy = null;
 
-            // Throws if the connection was never given a strategy or was already removed by
+            // Nothing is done if the connection was never given a strategy or was already removed by
             // HandleRepositoryConnectionClosing.
-            proStructuresPersistenceStrategy = s_mapConnectionsToStrategies[repositoryConnection];
+            if (null != s_mapConnectionsToStrategies)
+            {
+                s_mapConnectionsToStrategies.TryGetValue(repositoryConnection, out proStructuresPersistenceStrategy);
+            }
 
             if (null == proStructuresPersistenceStrategy)
             {
@@ -309,9 +317,8 @@ namespace Bentley.MicroStation.PublishDgn.ProStructures
 
         internal static void HandleRepositoryConnectionClosing( DgnRepositoryConnection repositoryConnection )
         {
-            // The map is created lazily in GetPersistenceStrategies, so this throws
-            // NullReferenceException if no connection has been given a strategy yet.
-            if ( s_mapConnectionsToStrategies.ContainsKey(repositoryConnection) )
+            // The map is created lazily in GetPersistenceStrategies, so it may not exist yet.
+            if ( null != s_mapConnectionsToStrategies && s_mapConnectionsToStrategies.ContainsKey(repositoryConnection) )
             {
                 s_mapConnectionsToStrategies.Remove(repositoryConnection);
             }
