@@ -503,7 +503,8 @@ namespace Bentley.DgnNavigator
                         throw new ClosedRepositoryException ();
                         }
 
-                    m_itemsPanel.ItemsTree.DisableExportFunctionality = !dgnHost.ExportAllowed;
+                    if (null != dgnHost)
+                        m_itemsPanel.ItemsTree.DisableExportFunctionality = !dgnHost.ExportAllowed;
                    
                     // The markup control is bound to the connection, so it is always rebuilt for
                     // the new file. CreateMarkupControl builds nothing unless the file is an
@@ -1057,12 +1058,15 @@ namespace Bentley.DgnNavigator
                     DgnFileStatus status = DgnFileStatus.Success;
                     DgnDocument newDgnDoc = DgnDocument.CreateForNewFile (out status, saveFileDialog.FileName, null, DEFDGNFILE_ID, Path.GetFileName (saveFileDialog.FileName), DgnDocument.CreateOption.Fail);
                     // Only AccessViolation is reported to the user. Any other status goes on to
-                    // the save.
+                    // the save when a new document was created.
                     if ((int)DgnFileStatus.AccessViolation == (int) status)
                         {
                         MessageBox.Show (m_resourceManager.GetString ("ErrorMessage_AccessViolation"), m_resourceManager.GetString ("Information"), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                         return false;
                         }
+
+                    if (null == newDgnDoc)
+                        return false;
 
                     DgnRepositoryConnection dgnConnection = null;
                     if (!NamedValueAccessor<DgnRepositoryConnectionAccessor, DgnRepositoryConnection>.TryGetFrom (m_connection, out dgnConnection)) // return null if the specified connection is not a DgnRepositoryConnection.
