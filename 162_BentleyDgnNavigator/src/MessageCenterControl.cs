@@ -53,10 +53,10 @@ namespace Bentley.DgnNavigator
         /// <param name="m"></param>
         protected override void WndProc(ref Message m)
             {
-            // Precondition: this control must be hosted directly in a Popup, or popup is null
-            // here. Messages the popup handles for resizing are not passed on to the base.
+            // Unless this control is hosted directly in a Popup, popup is null here and
+            // messages go straight to the base. Messages the popup handles for resizing are not passed on to the base.
             Popup popup = Parent as Popup;
-            if ( popup.ProcessResizing(ref m) )
+            if ( null != popup && popup.ProcessResizing(ref m) )
                 {
                 return;
                 }
