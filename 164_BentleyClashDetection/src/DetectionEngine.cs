@@ -413,10 +413,11 @@ namespace Bentley.ClashDetection
             // instances are loaded.
             if (null != relClassContainer && null != relClassContainer.Class)
                 {
-                // The cast yields null when the class is not a relationship class. The Is call
-                // below then dereferences it, which happens only if some instance has
-                // relationships.
+                // The cast yields null when the class is not a relationship class, and the result
+                // is then false.
                 IECRelationshipClass relationshipClass = relClassContainer.Class as IECRelationshipClass;
+                if (null == relationshipClass)
+                    return false;
                 IList<IECInstance> ecInstanceList;
                 IECPropertyValue itemProperty = null;
                 IECPropertyValue relatedToItemProperty = null;
