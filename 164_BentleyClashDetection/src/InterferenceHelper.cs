@@ -290,7 +290,7 @@ namespace Bentley.ClashDetection
         /// <summary>
         /// Update all of the properties which will in affect reset the interference job. 
         /// </summary>
-        All = 0xFFFFF,
+        All = 0xFFFFF | ClusteringTolerance | PointDiscoveryLimit,
     };
 
 #endregion
