@@ -252,8 +252,8 @@ namespace Bentley.ClashDetection
             
             m_interferences = new ReadOnlyInterferenceResultCollection (new List<InterferenceResult>());
             m_interferenceResultView = new InterferenceResultView(this);
-            // No EC instance is created in this constructor, so m_ecInstance is still null here
-            // and SetStatus returns without storing anything.
+            // The EC instance is created here so the initial status has an instance to land in.
+            this.SetECInstance(CreateECInstance());
             SetStatus(EngineStatus.NotStarted);
             
             }
@@ -280,10 +280,12 @@ namespace Bentley.ClashDetection
             if (!reader.ReadState.Equals (ReadState.EndOfFile))
                 {
                 // Each View element is read into the same view object, so when several are present
-                // the last one read wins. The view's own read status is ignored here.
+                // the last one read wins. A View that fails to read and is still current is skipped.
                 while (reader.IsStartElement (InterferenceResultView.s_viewXmlNode))
                     {
-                    m_interferenceResultView.ReadXml(reader);
+                    if (ReadStatus.Success != m_interferenceResultView.ReadXml(reader) &&
+                        reader.IsStartElement (InterferenceResultView.s_viewXmlNode))
+                        reader.Skip();
 
                     if (reader.ReadState.Equals (ReadState.EndOfFile))
                         break;

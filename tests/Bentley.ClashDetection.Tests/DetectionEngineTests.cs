@@ -79,6 +79,24 @@ namespace Bentley.ClashDetection.Tests
             }
 
         [Fact]
+        public void StoredReport_WithAViewOfANewerVersion_StillReadsItsClashes ()
+            {
+            InterferenceReport report = new DetectionEngine (NewJob (1)).Process ();
+            MemoryStream written = new MemoryStream ();
+            report.WriteToStream (written);
+            XElement xml = XElement.Load (new MemoryStream (written.ToArray ()));
+            xml.Element ("Views").Element ("View").SetAttributeValue ("version", "2.0");
+            MemoryStream stored = new MemoryStream ();
+            xml.Save (stored);
+            stored.Position = 0;
+
+            InterferenceReport read = new InterferenceReport (report.Job, stored, DgnModelRef.FromModel (m_model));
+
+            Assert.True (read.IsValid);
+            Assert.Single (read.Interferences);
+            }
+
+        [Fact]
         public void Process_ClearanceReachesTheSeparateElement ()
             {
             InterferenceReport report = new DetectionEngine (NewJob (100)).Process ();
