@@ -32,6 +32,7 @@ namespace Bentley.ClashDetection
 
             IECInstance instance;
             String xmlPart;
+            List<InterferenceResult> readItems = new List<InterferenceResult>();
             ECInstanceXmlReader ecInstanceReader = new ECInstanceXmlReader(InterferenceSchemaHelper.GetECSchema());
             if (ReadState.EndOfFile != reader.ReadState)
             {
@@ -49,13 +50,16 @@ namespace Bentley.ClashDetection
                         {
                             if (count > 0)
                             {
-                                // If the user stops, items read so far are cleared, which also
-                                // removes items that were kept when clearCollection was false, and
+                                // If the user stops, only the items read in this call are removed,
+                                // so items kept when clearCollection was false remain, and
                                 // the read ends by throwing InsufficientMemoryException, not by
                                 // returning a status.
                                 if (!MicroStationDLLWrapper.ContinueProcessing(1))
                                 {
-                                    collection.Clear();
+                                    foreach (InterferenceResult readItem in readItems)
+                                    {
+                                        collection.Remove(readItem);
+                                    }
                                     throw new InsufficientMemoryException();
                                 }
                             }
@@ -67,7 +71,9 @@ namespace Bentley.ClashDetection
                         xmlPart = reader.ReadOuterXml();
                         instance = ecInstanceReader.Deserialize(xmlPart);
 
-                        collection.Add(new InterferenceResult(instance, model));
+                        InterferenceResult newItem = new InterferenceResult(instance, model);
+                        collection.Add(newItem);
+                        readItems.Add(newItem);
                     }
                     else
                     {
