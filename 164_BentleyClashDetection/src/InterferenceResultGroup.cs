@@ -1231,9 +1231,12 @@ namespace Bentley.ClashDetection
                 while (reader.IsStartElement(s_groupXmlNode))
                 {
                     InterferenceResultGroup newGroup = new InterferenceResultGroup(m_view);
-                    // The result of reading a nested group is not checked, so a malformed nested
-                    // group is still added to the list.
-                    newGroup.ReadXmlGroup(reader);
+                    // A nested group that fails to read stops the whole read and is not added to
+                    // the list.
+                    if (false == newGroup.ReadXmlGroup(reader))
+                    {
+                        return false;
+                    }
                     // The group is added to the raw list with no handler hooked up; ReadXml hooks
                     // up handlers for the whole tree once reading is done.
                     m_childGroups.Add(newGroup);
