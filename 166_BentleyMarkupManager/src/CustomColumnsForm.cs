@@ -251,8 +251,10 @@ namespace Bentley.MarkupManager
                 o.CustomDisplayIndex = o.CustomDisplayIndex - 1;
                 CustomColumnInfo prevO = (CustomColumnInfo) m_listViewColumn.Items[idx-1];
                 prevO.CustomDisplayIndex = prevO.CustomDisplayIndex + 1;
+                m_ignoreNotifications = true;
                 m_listViewColumn.Items.RemoveAt ( idx);
                 m_listViewColumn.Items.Insert ( idx - 1, o );
+                m_ignoreNotifications = false;
                 m_listViewColumn.Items[idx - 1].Selected = true;
                 m_listViewColumn.Items[idx - 1].EnsureVisible ();
                 }
@@ -278,8 +280,10 @@ namespace Bentley.MarkupManager
                 o.CustomDisplayIndex = o.CustomDisplayIndex + 1;
                 CustomColumnInfo prevO = (CustomColumnInfo)m_listViewColumn.Items[idx + 1];
                 prevO.CustomDisplayIndex = prevO.CustomDisplayIndex - 1;
+                m_ignoreNotifications = true;
                 m_listViewColumn.Items.RemoveAt(idx);
                 m_listViewColumn.Items.Insert(idx + 1, o);
+                m_ignoreNotifications = false;
                 m_listViewColumn.Items[idx + 1].Selected = true;
                 m_listViewColumn.Items[idx + 1].EnsureVisible ();
                 }
