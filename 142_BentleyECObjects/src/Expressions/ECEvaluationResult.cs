@@ -703,9 +703,8 @@ namespace Bentley.ECObjects.Expressions
         internal bool ExpressionValueMatchesType (Type nativeType)
             {
             object val = this.ExpressionValue;
-            // This compares the value itself with the Type object and never compares the value's
-            // runtime type.
-            return null != val && val.Equals (nativeType);
+            // This compares the value's runtime type with the given type.
+            return null != val && nativeType == val.GetType ();
             }
 
         /// <summary>
