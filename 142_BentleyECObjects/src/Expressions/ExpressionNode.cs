@@ -731,8 +731,9 @@ namespace Bentley.ECObjects.Expressions
                 case ResultCategory.StructProperty:
                     return node.HandleException(ECObjects.GetLocalizedString ("StructValue"), options);
                 // A null result passes through as a value, so that under AllowNull an unset
-                // property evaluates instead of failing.
+                // property evaluates instead of failing. An error result keeps its own message.
                 case ResultCategory.Null:
+                case ResultCategory.Exception:
                     return r;
                 default:
                     // Any category not listed above, for example a method symbol, is reported as
