@@ -1084,6 +1084,7 @@ namespace Bentley.Geometry
                     {
                         fraction = 1.0;
                         distMin = currentDistance;
+                        ClosePoint = testPoint;
                     }
                 }
 
@@ -1256,8 +1257,8 @@ namespace Bentley.Geometry
                         {
                             fractionA[NumIntersection] = fractionAtAngle[sca];
                             pointA[NumIntersection] = pointAatAngle[sca];
-                            fractionB[NumIntersection] = fractionBtAngle[sca];
-                            pointB[NumIntersection] = pointBatAngle[sca];
+                            fractionB[NumIntersection] = fractionBtAngle[bIntersects - i];
+                            pointB[NumIntersection] = pointBatAngle[bIntersects - i];
                             NumIntersection++;
                         }
                     }

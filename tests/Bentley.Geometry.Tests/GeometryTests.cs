@@ -151,6 +151,29 @@ public class GeometryTests
     }
 
     [Fact]
+    public void LongPerpendicularVectorsMakeAFrame()
+    {
+        DVector3d x = new DVector3d(0, 1.0e7, 0), y = new DVector3d(-1.0e7, 0, 0);
+        DMatrix3d frame = DMatrix3d.Identity;
+        Assert.True(frame.InitOrthogonalFrameFromXYVectors(ref x, ref y));
+        Assert.Equal(1.0, frame.ColumnX.y, 12);
+        Assert.Equal(-1.0, frame.ColumnY.x, 12);
+    }
+
+    [Fact]
+    public void BoundedArcClosestPointAtTheEnd()
+    {
+        // Quarter circle from (1,0) to (0,1); the point lies just past the end.
+        DEllipse3d arc = new DEllipse3d(0, 0, 1, 0, 0, 1, Angle.FromRadians(0), Angle.FromRadians(Math.PI / 2));
+        DPoint3d space = new DPoint3d(-0.1, 2, 0), close;
+        double fraction;
+        arc.ClosestFractionAndPoint(ref space, true, out fraction, out close);
+        Assert.Equal(1.0, fraction);
+        Assert.Equal(0.0, close.x, 12);
+        Assert.Equal(1.0, close.y, 12);
+    }
+
+    [Fact]
     public void SingularMatrixHasNoInverse()
     {
         DMatrix3d inverse = DMatrix3d.Identity;
