@@ -1061,6 +1061,7 @@ namespace Bentley.MarkupManager
                         // Related-file lookups are grouped into one batch file-access session,
                         // which must be ended once both searches are done.
                         MarkupAddin.BeginBatchFileAccess();
+                        s_app.m_relatedMarkupHarvestList.Clear();
 
                         // Configured paths are searched with subfolders. The master and review
                         // folders are searched without them.
@@ -1073,8 +1074,11 @@ namespace Bentley.MarkupManager
                     }
                     else
                     {
+                        s_app.m_markupHarvestList.Clear();
                         HarvestMarkupsInPath(useablePathList, true);
                         HarvestMarkupsInPath(overlayAndReviewFilePaths, false);
+
+                        s_app.m_justRelatedMarkupsHarvested = false;
                     }
 
                     // Cleared after either kind of harvest, so later calls reuse the cached list
