@@ -2882,9 +2882,10 @@ namespace Bentley.MarkupManager
             ListViewItem markupItem = new ListViewItem();
             markupItem.UseItemStyleForSubItems = true;
             // The tag is the single source for id, file, directory and attach state:
-            // "id;file;dir;" plus "Related" when related. Every parser in this form depends on
-            // this exact field order. The trailing ';' is always written, so the state suffix
-            // after the last ';' is an empty string for unrelated markups.
+            // "id;file;dir;" plus "Related" when related, or "Attached" when also attached. Every
+            // parser in this form depends on this exact field order. The trailing ';' is always
+            // written, so the state suffix after the last ';' is an empty string for unrelated
+            // markups.
             markupItem.Tag = strMarkupID + ";" + strFilename + ";" + strPath + ";";
             if (isRelated)
                 {
@@ -2915,6 +2916,10 @@ namespace Bentley.MarkupManager
                 // subitem as slot displayIndex - 1 above, because SubItems[0] is the item text.
                 ListViewEditSubItem subItem = item.SubItems[displayIndex] as ListViewEditSubItem;
                 subItem.SetImageIndex (attached);
+                if (isRelated)
+                    {
+                    item.Tag = strMarkupID + ";" + strFilename + ";" + strPath + ";" + "Attached";
+                    }
                 }
             // Outside a markup model, the open-markup preference is dropped at the first added
             // item. Selection then falls back to m_lastSelectedMarkupId.
