@@ -319,7 +319,8 @@ namespace Bentley.MarkupManager
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            // Only the OK button saves. Cancel or closing the dialog discards m_settings.
+            // OK saves, as does Yes before a template edit. Cancel or closing the dialog discards
+            // m_settings.
             this.m_settings.WriteToStorage(Markup.MarkupAddin.PersistentSettings);
         }
 
@@ -543,7 +544,7 @@ namespace Bentley.MarkupManager
         /// <summary>
         /// Compares the dialog state with the stored settings before a template is opened. Cancel
         /// stops the edit, while any other answer continues, including No and the OK shown when
-        /// saving is impossible. Nothing is written here.
+        /// saving is impossible. Yes writes the dialog settings before continuing.
         /// </summary>
         private ContinueStatus HandleUnsavedSettings()
         {
@@ -561,6 +562,10 @@ namespace Bentley.MarkupManager
                 string message = MarkupManagerAddIn.GetLocalizedString("MSG_SaveSettingsBeforeEdit");
 
                 result = MessageBox.Show(message, title, MessageBoxButtons.YesNoCancel);
+                if (DialogResult.Yes == result)
+                {
+                    this.m_settings.WriteToStorage(Markup.MarkupAddin.PersistentSettings);
+                }
             }
             else
             {
