@@ -86,12 +86,15 @@ namespace Bentley.MarkupManager
             StartOperationThread(firstInstance);  // if we did not create the form, StartOperationThread will wait for operation to complete
 
             // Show modally (may hang here)
-            if (m_printProgressAndCancelForm != null)
+            PrintProgressAndCancelForm form = m_printProgressAndCancelForm;
+            if (form != null)
             {                
+                // If End ran before the dialog appeared, the dialog is closed once it is shown.
+                form.Shown += delegate { if (m_printProgressAndCancelForm != form) form.Close(); };
                 // If the operation thread has already exited, the dialog is not shown. Otherwise
                 // ShowDialog returns when End closes the form.
                 if (m_operationThread.IsAlive)
-                    m_printProgressAndCancelForm.ShowDialog();
+                    form.ShowDialog();
                 
                 // The reference is dropped so a later RunModal creates a fresh dialog.
                 m_printProgressAndCancelForm = null;
