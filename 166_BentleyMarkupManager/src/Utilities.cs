@@ -267,9 +267,18 @@ namespace Bentley.MarkupManager
             // seperate path from file name
             char[] splitBackSlashOrForwardSlash = new[] { '\\', '/' };
             // The last backslash or forward slash splits folder from file name, so "C:\a\b.csv"
-            // gives the folder "C:\a"; a bare file name with no slash has index -1 and makes
-            // Substring throw.
+            // gives the folder "C:\a"; a bare file name with no slash is reported as an invalid
+            // path.
             int lastindex = exportFilePath.LastIndexOfAny(splitBackSlashOrForwardSlash);
+            if (lastindex < 0)
+            {
+                System.Windows.Forms.MessageBox.Show(
+                    MarkupManagerAddIn.GetLocalizedString("ERR_MarkupExportFilePathInvalid"),
+                    MarkupManagerAddIn.GetLocalizedString("STR_Error"),
+                    System.Windows.Forms.MessageBoxButtons.OK
+                );
+                return ;
+            }
             string pathOfFileFromArgs = exportFilePath.Substring(0, lastindex);
 
             // get folder containing file
