@@ -650,7 +650,7 @@ namespace DistributedProcessingController
                                 continue;
                             }
 
-                            string keyinFile = CreateKeyinFile(jobData["DesignFile"][0], jobData["Model"][0],
+                            string keyinFile = CreateKeyinFile(null != jobData["DesignFile"] ? jobData["DesignFile"][0] : null, null != jobData["Model"] ? jobData["Model"][0] : null,
                                 jobData["Keyins"], jobData["RequiredApps"], null != jobData["NoFilesNeeded"]);
 
                             //Use the configured override product if it exists, otherwise the controller's product.

@@ -155,6 +155,36 @@ public class ControllerTests
         }
     }
 
+    [Fact]
+    public void JobThatNeedsNoFilesRunsWithoutADesignFile()
+    {
+        string shared = Path.Combine(Path.GetTempPath(), "dpc-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(shared);
+        Settings.Instance.SharedDirectory = shared;
+        Job job = Job.CreateNewJob("MicroStationKeyin", "No files", Constants.AllGroup, null, 1);
+        JobData data = job.Data;
+        data["Product"] = new[] { "ustation" };
+        data["NoFilesNeeded"] = new[] { "true" };
+        data["RequiredApps"] = new[] { string.Empty };
+        data["Keyins"] = new[] { string.Empty };
+        job.Data = data;
+
+        Controller controller = new Controller();
+        controller.ProcessorsState = ProcessorState.ManuallyStarted;
+        try
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && JobStatus.Complete != job.Status; Thread.Sleep(500))
+            {
+            }
+        }
+        finally
+        {
+            controller.ProcessorsState = ProcessorState.ManuallyStopped;
+        }
+
+        Assert.Equal(JobStatus.Complete, job.Status);
+    }
+
     static Process StartController(string exe)
     {
         ProcessStartInfo info = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\"");
