@@ -134,9 +134,9 @@ namespace Bentley.IModel.Core.BusinessData
                                         }
                                         else if (Instance[p.Name].ContainedValues.ElementAt(ii).IsArray)
                                         {
-                                            for (int j = 0; j < newInstance[p.Name].ContainedValues.Count(); j++)
+                                            for (int j = 0; j < newInstance[p.Name].ContainedValues.ElementAt(i).ContainedValues.Count(); j++)
                                             {
-                                                Instance[p.Name].ContainedValues.ElementAt(j).NativeValue = newInstance[p.Name].ContainedValues.ElementAt(j).NativeValue;
+                                                Instance[p.Name].ContainedValues.ElementAt(ii).ContainedValues.ElementAt(j).NativeValue = newInstance[p.Name].ContainedValues.ElementAt(i).ContainedValues.ElementAt(j).NativeValue;
                                             }
                                         }
                                         ii++;
