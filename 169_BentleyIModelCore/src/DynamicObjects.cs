@@ -14,8 +14,8 @@ namespace Bentley.IModel.Core
 {
     /// <summary>
     /// Lazily runs a query for the stored instances of one class and yields each as a Dynamics
-    /// object, page by page. Each full enumeration runs the query afresh, because the results are
-    /// disposed once the last page has been read.
+    /// object, page by page. Each enumeration runs the query afresh and disposes its results when
+    /// it ends.
     /// </summary>
     class DynamicObjects : IEnumerable<Dynamics>
     {
@@ -42,27 +42,32 @@ namespace Bentley.IModel.Core
 
         public IEnumerator<Dynamics> GetEnumerator()
         {
-            // A query is run only when no result set is held. That happens on first use and again
-            // after a completed enumeration has released its results.
+            // A query is run when no result set is held. Each enumeration takes the result set
+            // for itself, so the next enumeration runs its own query.
             if (null == this.m_container)
             {
                 this.GetItems();
             }
-            // This rewinds to the first page, so an enumeration that starts while results are
-            // already held begins from the start rather than from wherever paging stopped.
-            this.m_container.FirstPage();
-            for (int i = 0; i < this.m_container.PageCount; i++)
-            {
-                foreach (IECInstance eInstance in this.m_container.ElementsInCurrentPage)
-                {
-                    yield return new Dynamics(this.Class.Schema.IModel, eInstance);
-                }
-                this.m_container.NextPage();
-            }
-            // The results are released only when enumeration runs to the end. If a caller stops
-            // early, the result set stays open until a later full pass completes.
-            this.m_container.Dispose();
+            Bentley.EC.Persistence.QueryResults container = this.m_container;
             this.m_container = null;
+            try
+            {
+                // This rewinds to the first page, so the enumeration begins from the start.
+                container.FirstPage();
+                for (int i = 0; i < container.PageCount; i++)
+                {
+                    foreach (IECInstance eInstance in container.ElementsInCurrentPage)
+                    {
+                        yield return new Dynamics(this.Class.Schema.IModel, eInstance);
+                    }
+                    container.NextPage();
+                }
+            }
+            finally
+            {
+                // The results are released when enumeration ends, whether it completes or stops early.
+                container.Dispose();
+            }
         }
 
         private void GetItems()
