@@ -478,7 +478,7 @@ namespace Bentley.IModel.Core
                     // throw, and that exception is swallowed by the caller.
                     string elemValue = reader.ReadElementString(elemName);
 
-                    document.DocumentInfo.Add(elemName, elemValue);
+                    document.DocumentInfo.Add(XmlConvert.DecodeName(elemName), elemValue);
                 }
             }
         }
@@ -577,9 +577,9 @@ namespace Bentley.IModel.Core
         {
             foreach (KeyValuePair<string, string> element in document.DocumentInfo)
             {
-                // Keys become element names, so each key must be a valid XML name, or the write
-                // throws.
-                writer.WriteElementString(element.Key, element.Value);
+                // Keys become element names. Characters not allowed in an XML name are encoded,
+                // and the reader decodes them back.
+                writer.WriteElementString(XmlConvert.EncodeLocalName(element.Key), element.Value);
             }
         }
 

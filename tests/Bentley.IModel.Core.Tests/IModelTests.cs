@@ -81,6 +81,35 @@ namespace IModelCoreTests
             }
 
         [Fact]
+        public void EmbeddedDocument_KeepsMetaDataWhoseNameIsNoXmlName ()
+            {
+            string imodel = Path_ ("plant.i.dgn");
+            File.WriteAllText (imodel, "");
+            string file = Path_ ("spec.txt");
+            File.WriteAllText (file, "spec");
+            EmbeddedDocument document = new EmbeddedDocument (file);
+            document.AddMetaData ("Document Type", "Reference File");
+
+            Assert.True (EmbeddedDocument.EmbedDocument (imodel, document));
+            Assert.Equal ("Reference File", EmbeddedDocument.GetEmbeddedDocuments (imodel).Single ().DocumentInfo["Document Type"]);
+            }
+
+        [Fact]
+        public void ClassObjectsOfTheIModel_CanBeEnumeratedWithinAnEnumerationOfThemselves ()
+            {
+            IModel imodel = IModel.Create (Path_ ("plant.i.dgn"), MakeSeed ());
+            try
+                {
+                IEnumerable<Bentley.IModel.Core.BusinessData.Dynamics> pipes = ((dynamic) imodel).Pipe;
+                Assert.Equal (4, pipes.SelectMany (p => pipes).Count ());
+                }
+            finally
+                {
+                imodel.Close ();
+                }
+            }
+
+        [Fact]
         public void Create_RefusesAMissingSeedASeedThatIsNoDesignFileAndAnExistingTarget ()
             {
             FileNotFoundException missing = Assert.Throws<FileNotFoundException> (() => IModel.Create (Path_ ("a.i.dgn"), Path_ ("none.dgn")));
