@@ -106,7 +106,7 @@ namespace Bentley.IModel.Core.IMSLogin
 
 		internal XmlElement getXmlElement ( XmlDocument xmlDocument, string elementName )
 			{
-			return xmlDocument.FirstChild[ elementName ];
+			return xmlDocument.DocumentElement[ elementName ];
 			}
 
 		internal void Close ()
