@@ -769,7 +769,14 @@ namespace Bentley.IModel.Core
                 CreateNoWindow = true
             };
 
-            Process.Start(info);
+            using (Process process = Process.Start(info))
+            {
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new IOException(String.Format("Failed to create output file {0}.", filePathName));
+                }
+            }
 
 
 
@@ -988,6 +995,8 @@ namespace Bentley.IModel.Core
 
                     foreach (DgnAttachment attachment in model.GetDgnAttachments())
                     {
+                        if (attachment == null || attachment.GetDgnModel() == null)
+                            continue;
                         LevelCache attachedLevels = attachment.GetDgnModel().GetFileLevelCache();
                         foreach (LevelHandle level in attachedLevels.GetHandles())
                         {
