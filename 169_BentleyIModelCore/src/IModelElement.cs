@@ -89,6 +89,11 @@ namespace Bentley.IModel.Core
             set
                 {
                 Element replacednewElement;
+                if (null == value)
+                    {
+                    element.DeleteFromModel();
+                    return;
+                    }
                 // A new element is built from the geometry and swapped in for the old one, so the
                 // stored reference must follow it or later edits would target the replaced
                 // element.
@@ -320,8 +325,9 @@ namespace Bentley.IModel.Core
                         textBlock.AppendText(value);
                         textEdit.ReplaceTextPart(textPartId, textBlock);
                         // The edit takes effect only when the element is replaced in the model;
-                        // the stored element reference is not updated.
+                        // the stored element reference is then re-read by id.
                         textEdit.ReplaceInModel(Element);
+                        element = model.DgnConnection.DgnModel.FindElementById(element.ElementId);
                         }
                     }
                 }
