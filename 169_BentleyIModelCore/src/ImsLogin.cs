@@ -56,9 +56,10 @@ namespace Bentley.IModel.Core
         /// <param name="token_saml"></param>
         internal ImsLogin(string token_saml)
         {
-            // A session built this way has no name, password or realm, so do_login throws, and
-            // token_encoded stays null, so addAuthHeader adds nothing.
+            // A session built this way has no name, password or realm, so do_login throws; the
+            // encoded token is taken from the given SAML token instead.
             this.token_saml = token_saml;
+            token_encoded = LoginUtilities.Base64Encode(token_saml);
         }
 
         /// <summary>

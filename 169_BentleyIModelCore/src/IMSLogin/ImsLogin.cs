@@ -58,6 +58,7 @@ namespace Bentley.IModel.Core.IMSLogin
 		internal ImsLogin ( string token_saml )
 			{
 			this.token_saml = token_saml;
+			token_encoded = EncryptionUtility.Encode ( token_saml );
 			}
 
         private void InitializeSTSClient()
