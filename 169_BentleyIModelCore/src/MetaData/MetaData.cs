@@ -136,7 +136,7 @@ namespace Bentley.IModel.Core.MetaData
         internal static void HandleCreateRelationships(Bentley.ECObjects.Schema.IECSchema schema, CustomAttribute.IModelRelationAttribute relationship, Bentley.ECObjects.Schema.IECClass SourceClass, Bentley.ECObjects.Schema.IECClass TargetClass)
             {
             // A relationship class is shared by name: a second member with the same relationship
-            // name only adds another target class, and its source class is not added.
+            // name only adds another target class: the Source constraint holds a single class.
             bool doesNotExist = true;
             // Check to see if this relationship instance already exists, just update the target
             foreach (Bentley.ECObjects.Schema.ECRelationshipClass r in schema.GetRelationshipClasses())
@@ -414,6 +414,9 @@ namespace Bentley.IModel.Core.MetaData
                 case "System.DateTime":
                     return Bentley.ECObjects.ECObjects.DateTimeType;
                 default:
+                    ecClass = schema.GetClass(t.Name) as Bentley.ECObjects.Schema.ECClass;
+                    if (ecClass != null)
+                        return ecClass;
                     // Create the new class as a struct
                     ecClass = new Bentley.ECObjects.Schema.ECClass(t.Name, true);
                     schema.AddClass(ecClass);
@@ -720,8 +723,14 @@ namespace Bentley.IModel.Core.MetaData
                 }
             // struct names cannot have certain characters so filter them out
             name = new string (Array.FindAll<char>(name.ToCharArray(), (c => (char.IsLetterOrDigit(c) || char.IsWhiteSpace(c) || c == '_'))));
-            Bentley.ECObjects.Schema.ECClass structClass = new Bentley.ECObjects.Schema.ECClass (name, true);
-            // A new struct class is added on every call even when one of this name exists.
+            Bentley.ECObjects.Schema.ECClass structClass = schema.GetClass(name) as Bentley.ECObjects.Schema.ECClass;
+            if (structClass != null)
+                {
+                classToCreate.Add (new Bentley.ECObjects.Schema.ECProperty (accessname, structClass));
+                return;
+                }
+            structClass = new Bentley.ECObjects.Schema.ECClass (name, true);
+            // A new struct class is added only when no class of this name exists yet.
             schema.AddClass (structClass);
 
             // Create the new struct, add handle the fields of the struct, then the properties of the struct
