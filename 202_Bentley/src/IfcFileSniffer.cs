@@ -55,6 +55,13 @@ namespace Bentley
 
       if (m_pFileName != null)
         pProductName = GetLineContaining("FILE_NAME");
+      // Takes the text between the first pair of single quotes, as getIfcVersionStringRaw does.
+      if (pProductName != null && pProductName.IndexOf('\'') >= 0)
+      {
+        pProductName = pProductName.Remove(0, pProductName.IndexOf('\'') + 1);
+        if (pProductName.IndexOf('\'') >= 0)
+          pProductName = pProductName.Remove(pProductName.IndexOf('\''));
+      }
 
       return pProductName;
     }

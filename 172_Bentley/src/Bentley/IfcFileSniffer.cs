@@ -47,8 +47,8 @@ namespace Bentley
         }
 
         /// <summary>
-        /// Returns the whole FILE_NAME header line, quotes included, because the IndexOf result is
-        /// unused.
+        /// Returns the text between the first two quotes of the FILE_NAME header line. With only one
+        /// quote, everything after it is returned.
         /// </summary>
         public string getProductName()
         {
@@ -59,7 +59,17 @@ namespace Bentley
                 line = GetLineContaining("FILE_NAME");
                 if (null != line)
                 {
-                    line.IndexOf('\'');
+                    int i = line.IndexOf('\'');
+                    if (0 <= i)
+                    {
+                        line = line.Remove(0, i + 1);
+
+                        i = line.IndexOf('\'');
+                        if (0 <= i)
+                        {
+                            line = line.Remove(i);
+                        }
+                    }
                 }
             }
             return line;
