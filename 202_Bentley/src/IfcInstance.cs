@@ -222,7 +222,7 @@ namespace Bentley
 					return targets[0].GetAttrBN(attrName, enm, choices);
 				}
 			}
-			return 0;
+			return 32768;
 		}
         public System.String GetClassName()
         {

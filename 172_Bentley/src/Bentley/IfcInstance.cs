@@ -265,8 +265,8 @@ namespace Bentley
 			if (null != candidates)
 				return candidates[0].GetAttrBN(attrName, enm, choices);
 
-			// Unlike the other overloads, a null candidate list returns 0 here instead of 32768.
-			return 0;
+			// As in the other overloads, a null candidate list returns 32768.
+			return 32768;//BSIERROR
 		}
 		unsafe public String GetClassName()
 		{
@@ -296,14 +296,14 @@ namespace Bentley
 					}
 					else
 					{
-						*pString = 0x30;
+						*pString = 0;
 					}
 					Marshal.FreeHGlobal(iPtr);
 
 				}
 				else
 				{
-					*pString = 0x30;
+					*pString = 0;
 				}
 			}
 		}
@@ -332,14 +332,14 @@ namespace Bentley
 					}
 					else
 					{
-						*((short*) pUNIString) = 0x30;
+						*((short*) pUNIString) = 0;
 					}
 					Marshal.FreeHGlobal(iPtr);
 
 				}
 				else
 				{
-					*((short*) pUNIString) = 0x30;
+					*((short*) pUNIString) = 0;
 				}
 			}
 		}
