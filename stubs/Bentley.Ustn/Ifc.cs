@@ -63,11 +63,11 @@ namespace Bentley.Ustn
         /// <summary>Milliseconds of the host's clock.</summary>
         public static double osTime_getCurrentMillis () { return s_clock.Elapsed.TotalMilliseconds; }
 
-        /// <summary>Writes a message to the host's message output (standard output here).</summary>
+        /// <summary>Writes a printf-style message (%% gives %) to the host's message output (standard output here).</summary>
         public static void mdlOutput_printf (int priority, sbyte* message)
             {
             if (null != message)
-                Console.WriteLine (Marshal.PtrToStringAnsi ((IntPtr)message));
+                Console.WriteLine (Marshal.PtrToStringAnsi ((IntPtr)message).Replace ("%%", "%"));
             }
 
         /// <summary>Updates the completion bar of a progress dialog with its message and percent.</summary>

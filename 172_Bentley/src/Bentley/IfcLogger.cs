@@ -195,7 +195,7 @@ namespace Bentley
 
                 // Errors also go to the application message output as an ANSI copy, which is freed
                 // right after printing.
-                IntPtr pCharMsg = Marshal.StringToHGlobalAnsi(Msg);
+                IntPtr pCharMsg = Marshal.StringToHGlobalAnsi(Msg.Replace("%", "%%"));
                 Module1.mdlOutput_printf(1, (sbyte*)pCharMsg);
                 Marshal.FreeHGlobal(pCharMsg);
             }
@@ -210,7 +210,7 @@ namespace Bentley
                 Msg = Msg + detail;
                 if (m_LogProvider != null)
                     m_LogProvider.logMessage(m_Context, (SEVERITY)LogSeverity.Error, Msg);
-                IntPtr pCharMsg = Marshal.StringToHGlobalAnsi(Msg);
+                IntPtr pCharMsg = Marshal.StringToHGlobalAnsi(Msg.Replace("%", "%%"));
                 Module1.mdlOutput_printf(1, (sbyte*)pCharMsg);
                 Marshal.FreeHGlobal(pCharMsg);
             }
