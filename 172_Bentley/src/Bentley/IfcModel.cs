@@ -222,8 +222,8 @@ namespace Bentley
 		}
 		public double GetDegreeCelsiusPerTemperatureMeasure(double val)
 		{
-			// With val 1.0 this gives the factor minus 273.15, so for kelvin units the METRE-style
-			// "conversion" below is negative, not a scale factor.
+			// With val 1.0 this gives the factor minus 273.15, so the result includes an offset
+			// and is not a scale factor.
 			return m_kelvinPerTemperatureMeasure * val - 273.15;
 		}
         public double GetUnitConversion(IECProperty pProp)
@@ -253,7 +253,7 @@ namespace Bentley
 						}
 						else if(unitName.StringValue == "DEGREE_CELSIUS")
 						{
-							defaultConversion = GetDegreeCelsiusPerTemperatureMeasure(1.0);
+							defaultConversion = m_kelvinPerTemperatureMeasure;
 						}
 						else if(unitName.StringValue == "METRE_SQUARED")
 						{
