@@ -55,12 +55,15 @@ namespace Bentley
 					filename = inFileName + ".ifc";
 				}
 				session.Open();
+				try
+				{
 				progress.ReportProgress("FileParsing", 4);
 
                 // Dependency tracking stays off for the whole import and is switched back on after
-                // the model is closed; an exception thrown from the parse skips the re-enable and
-                // the session close.
+                // the model is closed, and also when the parse throws.
                 Module1.mdlDependency_setTrackingDisabled(1);
+				try
+				{
 
 				ifcmodel = session.ReadModel(filename);
 				m_model = ifcmodel;
@@ -79,8 +82,16 @@ namespace Bentley
 					readstatus = 0;	// success
 				}
 
+				}
+				finally
+				{
                 Module1.mdlDependency_setTrackingDisabled(0);
+				}
+				}
+				finally
+				{
 				session.Close();
+				}
 			}
 			return readstatus;
 		}
