@@ -35,10 +35,9 @@ namespace Bentley
         readonly Dictionary<IfcInstance, IfcInstance> m_styleMap = new Dictionary<IfcInstance, IfcInstance>();
         readonly Dictionary<IfcInstance, List<IfcInstance>> m_openingMap = new Dictionary<IfcInstance, List<IfcInstance>>();
         /// <summary>
-        /// Holds element refs as int; zero means not cached, so a ref whose low 32 bits are zero is
-        /// looked up again on every call.
+        /// Holds the found element refs at full pointer width; a failed lookup is not cached.
         /// </summary>
-        readonly Dictionary<IECSchema, int> m_schemaMap = new Dictionary<IECSchema, int>();
+        readonly Dictionary<IECSchema, nint> m_schemaMap = new Dictionary<IECSchema, nint>();
         readonly Dictionary<int, string> m_presentationLayerAssignments = new Dictionary<int, string>();
 
         public IfcSwizzler(nint modelRef)
@@ -311,7 +310,7 @@ namespace Bentley
         public unsafe IElementRef* GetSchemaElementRef (IECSchema ecSchema)
         { 
             IElementRef* pRet;
-            int tempIntRet = 0;
+            nint tempIntRet = 0;
             m_schemaMap.TryGetValue(ecSchema, out tempIntRet);
             if (tempIntRet != 0)
                 return (IElementRef*)tempIntRet;
@@ -319,8 +318,8 @@ namespace Bentley
             // The stored schema is matched by name and major and minor version in the cache of
             // this model.
             pRet = (IElementRef*)Bentley.ECXAttributes.ECXAttributes.FindStoredSchemaElementRef (new IntPtr ((void*)Module1.mdlModelRef_getCache ((DgnModelRef*) m_pModelRef)), ecSchema.Name, ecSchema.VersionMajor, ecSchema.VersionMinor);
-            if (0 != (int)pRet){
-                m_schemaMap.Add(ecSchema, (int)pRet);
+            if (null != pRet){
+                m_schemaMap.Add(ecSchema, (nint)pRet);
             }
             return pRet;
         }
