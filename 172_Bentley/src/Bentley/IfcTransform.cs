@@ -177,10 +177,9 @@ namespace Bentley
                             // ReferenceListMapItem.
                             if (members != null && members[0] == reqRefName && null != source.Target)
                             {
-                                // The indexer throws KeyNotFoundException when the target id is
-                                // not among allInstances, so the null check below only catches
-                                // entries stored as null.
-                                IECInstance childInstance = allInstances[source.Target.InstanceId];
+                                // Targets that are not among allInstances are skipped.
+                                IECInstance childInstance = null;
+                                allInstances.TryGetValue(source.Target.InstanceId, out childInstance);
                                 if (null != childInstance)
                                 {
                                     list.Add(childInstance);
@@ -278,19 +277,16 @@ namespace Bentley
             {
                 string key = className + "." + xPath;
                 // Check built indices.
-                if (m_dimIndices.ContainsKey(key))
+                // instance must not be null at this point, or reading InstanceId throws.
+                if (m_dimIndices.ContainsKey(key) && m_dimIndices[key].ContainsKey(instance.InstanceId))
                 {
-                    // instance must not be null at this point, or reading InstanceId throws.
-                    if (m_dimIndices[key].ContainsKey(instance.InstanceId))
-                    {
-                        m_dimIndices[key].TryGetValue(instance.InstanceId, out dim);
-                    }
+                    m_dimIndices[key].TryGetValue(instance.InstanceId, out dim);
                 }
                 else
                 {
-                    // Used when BuildDimensionalityIndices has not produced a table for this key,
-                    // for example before it runs or for keys whose path is not indexable. The raw
-                    // value then applies to every instance.
+                    // Used when the built indices hold no value for this instance, for example
+                    // before BuildDimensionalityIndices runs or for keys whose path is not
+                    // indexable. The raw value then applies as the class default.
                     if (m_dimMap.ContainsKey(key))
                     {
                         m_dimMap.TryGetValue(key, out dim);
@@ -393,6 +389,8 @@ namespace Bentley
         public void Clear()
         {
             m_schemas.Clear();
+            m_dimMap.Clear();
+            m_dimIndices.Clear();
             m_typeMap.Clear();
             m_typeMapI.Clear();
             m_relMap.Clear();
