@@ -63,5 +63,15 @@ namespace Bentley.Collections.Tests
             Assert.Throws<ArgumentException>(() => bag.Add("k1", 0));
             Assert.Equal(0, OptimizedDictionary<object>.GetToReadAndRemoveNamedValues(null).Count);
         }
+
+        [Fact]
+        public void OptimizedDictionaryValuesContainsValuesThatCannotBeOrdered()
+        {
+            Bag bag = new Bag();
+            Speed speed = new Speed();
+            bag.Add("s", speed);
+            Assert.False(bag.Values.Contains(new Speed()));
+            Assert.True(bag.Values.Contains(speed));
+        }
     }
 }

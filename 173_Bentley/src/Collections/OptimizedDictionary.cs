@@ -931,9 +931,8 @@ namespace Bentley.Collections
                 switch (m_optimizedCollection.m_state & 3)
                 {
                     case OptimizedDictionary<T>.MODE_SINGLE_KEY:
-                        // Equality here is decided by Comparer<T>.Default returning 0, not by
-                        // Equals.
-                        if (Comparer<T>.Default.Compare(item, (T)m_optimizedCollection.m_data.Value) == 0)
+                        // Equality here is decided by EqualityComparer<T>.Default.
+                        if (EqualityComparer<T>.Default.Equals(item, (T)m_optimizedCollection.m_data.Value))
                             return true;
                         break;
 
@@ -945,7 +944,7 @@ namespace Bentley.Collections
                             KeyValuePair<string,T>[] pairs = (KeyValuePair<string,T>[])m_optimizedCollection.m_data.Value;
                             for (int index=0;index<=count;index++)
                             {
-                                if (pairs[index].Key != null && Comparer<T>.Default.Compare(item, pairs[index].Value) == 0)
+                                if (pairs[index].Key != null && EqualityComparer<T>.Default.Equals(item, pairs[index].Value))
                                     return true;
                             }
                         }
@@ -953,8 +952,7 @@ namespace Bentley.Collections
 
                     case OptimizedDictionary<T>.MODE_DICTIONARY:
                         // Dictionary mode searches its values with the dictionary's own
-                        // Values.Contains, which uses the default equality comparer rather than
-                        // Comparer<T>.Default.
+                        // Values.Contains, which uses the same default equality comparer.
                         return ((Dictionary<string,T>)m_optimizedCollection.m_data.Value).Values.Contains(item);
                 }
                 return false;
