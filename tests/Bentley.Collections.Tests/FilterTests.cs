@@ -17,6 +17,12 @@ namespace Bentley.Collections.Tests
         }
 
         [Fact]
+        public void EmptyStringFilterReplacesNothing()
+        {
+            Assert.Equal("abc", new StringFilter("").Replace("abc", "x"));
+        }
+
+        [Fact]
         public void NumberAndRegexFiltersMatch()
         {
             NumberFilter numbers = new NumberFilter("1-10,>20");

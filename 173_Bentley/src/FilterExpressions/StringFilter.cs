@@ -703,9 +703,12 @@ namespace Bentley.FilterExpressions
             m_filterExpression = filterExpression;
             m_regexOptions = regexOptions;
             // The expression and options must be assigned before this lookup, because Equals and
-            // GetHashCode read them. A hit here skips parsing without locking.
-            if (m_cachedComplexFilters.TryGetValue(this, out m_complexFilters))
-                return;
+            // GetHashCode read them. A hit here skips parsing.
+            lock (m_cachedComplexFilters)
+                {
+                if (m_cachedComplexFilters.TryGetValue(this, out m_complexFilters))
+                    return;
+                }
 
             //Use this lock object to prevent execution of multiple threads over this small code block.
             bool lockTaken = false;
@@ -764,7 +767,7 @@ namespace Bentley.FilterExpressions
 
             // The whole filter must pass first. The single regex then rewrites every match in
             // input, and replacement follows .NET substitution syntax such as $1 or ${digits}.
-            if (CanReplace () && Pass (input))
+            if (CanReplace () && Pass (input) && m_complexFilters.Count > 0)
                 return m_complexFilters[0].Replace (input, replacement);
 
             return input;
