@@ -80,6 +80,10 @@ namespace Bentley.Serialization
             // Uses the parameters on top of this thread's context stack. These are null when no
             // SerializationExtendedParametersContext is open on the thread.
             m_wrappedInstance = DynamicXmlSerializer.Deserialize (reader, SerializationExtendedParametersContext.ExtendedParameters);
+
+            // Consumes the wrapper's end tag so the caller continues after this element.
+            reader.MoveToContent ();
+            reader.ReadEndElement ();
             }
 
         public void WriteXml (XmlWriter writer)
