@@ -1798,9 +1798,9 @@ namespace Bentley.EC.Persistence
                                 }
                             if (null != baselineRelInstance)
                                 {
-                                if (false == readBaselineInstance.GetRelationshipInstances().Contains(baselineRelInstance))
+                                if (false == baselineInstance.GetRelationshipInstances().Contains(baselineRelInstance))
                                     {
-                                    readBaselineInstance.GetRelationshipInstances().Add(baselineRelInstance);
+                                    baselineInstance.GetRelationshipInstances().Add(baselineRelInstance);
                                     }
 
                                 }
