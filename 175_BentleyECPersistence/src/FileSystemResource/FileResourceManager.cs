@@ -172,7 +172,8 @@ namespace Bentley.EC.Persistence.FileSystemResource
                 return new List<string> ();
 
             // Matches names of the form "~name.ext~N", the same shape Backup writes.
-            return System.IO.Directory.GetFiles (directoryPart, "~" + fileNamePart + "~*");
+            string extensionPart = System.IO.Path.GetExtension (fileNamePart);
+            return System.IO.Directory.GetFiles (directoryPart, "~" + System.IO.Path.GetFileNameWithoutExtension (fileNamePart) + (string.IsNullOrEmpty (extensionPart) ? "." : extensionPart) + "~*");
             }
 
         /// <summary>
