@@ -641,11 +641,13 @@ namespace Bentley.EC.Persistence.FileSystemResource
             private static XmlNode GetNode(XmlNode parentNode, string nodeName, string nodeID)
             {
                 // Element names and ID attributes are compared ignoring case, and the first match
-                // wins. Each child is cast to XmlElement, so a comment or text child under the
-                // parent would fail here.
+                // wins. Children that are not elements, such as comments or text, are skipped.
                 foreach (XmlNode node in parentNode.ChildNodes)
                 {
-                    string id = (node as XmlElement).GetAttribute(ID);
+                    XmlElement element = node as XmlElement;
+                    if (element == null)
+                        continue;
+                    string id = element.GetAttribute(ID);
                     if (string.Equals(nodeName, node.Name, StringComparison.OrdinalIgnoreCase) &&
                         string.Equals(id, nodeID, StringComparison.OrdinalIgnoreCase))
                     {
