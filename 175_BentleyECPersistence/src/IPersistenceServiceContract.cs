@@ -137,6 +137,7 @@ namespace Bentley.EC.Persistence
         /// <param name="loadModifiers"> The load modifiers. </param>
         /// <param name="extendedParameters"> The extended parameters. </param>
         /// <returns>ICollection of QueryResults.</returns>
+        [OperationContract]
         [FaultContract(typeof(ExceptionSerializationInfo))]
         [AddClientParameterInspectorBehavior(typeof(CreateProxyRepositoryConnectionParameterInspector))]
         ICollection<QueryResults> ExecuteQueries(RepositoryConnection connection, IEnumerable<ECQuery> queries, int pageSize, LoadModifiers loadModifiers, IExtendedParameters extendedParameters);
