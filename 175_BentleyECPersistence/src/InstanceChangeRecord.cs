@@ -507,6 +507,7 @@ namespace Bentley.EC.Persistence
                             // We don't know why but sometimes when we create a new instance and save it within the same transaction we get three 
                             // events: new/modified/modified rather than new/modified. We should be sensofor only loggining those events if trace 
                             // level is on for update managers
+                            mergedRecordsDictionary.Add(changeRecord.InstanceIdBeforeChange, existingChangeRecord);
                             if (Log.isSeverityEnabled(SEVERITY.eWARNING))
                                 {
                                 Log.warning("InstanceChangeRecordHelper.MergeChangeRecords: we should not get an event for new instance after modified or new event. Previous record: " + existingChangeRecord.ToString());
