@@ -89,10 +89,6 @@ namespace Bentley.EC.Persistence
 
                 // Instantiates a new instance with a populated schema map
                 schemaContext = new SchemaContext (connection);
-                // Stored before the remote call fills the schema map, so a later lookup on this
-                // connection finds this same instance. If the fetch below throws, the stored
-                // context stays behind with whatever part of the map was filled.
-                connection.ExtendedDataValueSetter["Bentley.EC.Persistence:schema"] = schemaContext;
 
                 CheckChannelState();
 
@@ -104,6 +100,9 @@ namespace Bentley.EC.Persistence
                     var descriptor = new SchemaDescriptor (schemaName, null, null);
                     schemaContext.SchemaMap[descriptor.Name] = descriptor;
                     }
+                // Stored only once the remote call has filled the schema map, so a lookup on this
+                // connection never finds a partly filled map and a failed fetch caches nothing.
+                connection.ExtendedDataValueSetter["Bentley.EC.Persistence:schema"] = schemaContext;
 
                 #endregion
 
@@ -277,6 +276,7 @@ namespace Bentley.EC.Persistence
         protected override IECSchema GetSchema (RepositoryConnection connection, SchemaDescriptor descriptor, out bool failedToFindProvider)
             {
             failedToFindProvider = false;
+            CheckChannelState();
             return m_wcfClient.LocateSchema (connection, descriptor.Name, descriptor.VersionMajor, descriptor.VersionMinor);
             }
         #endregion

@@ -120,12 +120,6 @@ namespace Bentley.EC.Persistence
                 // schema map and its own failed lookups.
                 schemaContext = new SchemaContext (connection);
 
-                // The context is stored on the connection before the remote call fills it, so a
-                // reentrant callback or another thread on this connection finds the same context
-                // instead of building a second one. If the remote call throws, the stored context
-                // keeps whatever schema entries were added before the failure.
-                connection.ExtendedDataValueSetter[SchemaContextKey] = schemaContext;
-
                 // Refreshes the client before use, because a closed or faulted channel may have
                 // been replaced; every remote call below is preceded by this.
                 CheckChannelState ();
@@ -140,6 +134,10 @@ namespace Bentley.EC.Persistence
 
                     schemaContext.SchemaMap[schemaDescriptor.Name] = schemaDescriptor;
                     }
+
+                // The context is stored on the connection only after the remote call has filled
+                // it, so other threads never see a partly filled map and a failed call caches nothing.
+                connection.ExtendedDataValueSetter[SchemaContextKey] = schemaContext;
                 }
 
             return schemaContext;
@@ -500,6 +498,7 @@ namespace Bentley.EC.Persistence
 
             // The remote fetch always asks for the descriptor's version, not the caller's, so a
             // compatible match loads the version the host listed.
+            CheckChannelState ();
             IECSchema       schema = m_wcfClient.LocateSchema (schemaContext.Connection, schemaName, schemaDescriptor.VersionMajor, schemaDescriptor.VersionMinor);
 
             // A null result is remembered as a failure, so a missing schema costs one round trip
