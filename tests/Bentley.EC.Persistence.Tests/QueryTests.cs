@@ -79,6 +79,23 @@ namespace Bentley.EC.Persistence.Tests
         }
 
         [Fact]
+        public void SiblingRelatedCriteriaJoinFromTheSearchClass()
+        {
+            ECRelationshipClass holds = new ECRelationshipClass("Holds");
+            holds.Source.AddClass(widget);
+            holds.Target.AddClass(widget);
+            schema.AddClass(holds);
+            ECQuery query = new ECQuery(widget);
+            query.WhereClause.Add(new RelatedCriterion(new QueryRelatedClassSpecifier(holds, RelatedInstanceDirection.Forward, widget)));
+            query.WhereClause.Add(new RelatedCriterion(new QueryRelatedClassSpecifier(holds, RelatedInstanceDirection.Backward, widget)));
+
+            // Each join gets its own aliases, and the second one starts again from the search class c0.
+            string ecsql = query.ToECSqlString(0);
+            Assert.Contains("rel1 ON c0.ECInstanceId = rel1.TargetECInstanceId", ecsql);
+            Assert.Contains("[PersTest].[Widget] c2 ON c2.ECInstanceId = rel1.SourceECInstanceId", ecsql);
+        }
+
+        [Fact]
         public void ExpandingSelectAllKeepsItForASkippedPolymorphicClass()
         {
             ECQuery query = new ECQuery(new SearchClass(widget, true));

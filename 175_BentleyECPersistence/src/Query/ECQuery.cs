@@ -34,6 +34,7 @@ namespace Bentley.EC.Persistence.Query
         private OrderByCriterion m_sort;
         string m_substringPreFilter;
         private OptimizedDictionary<object> m_extendedData;
+        private int m_joinAliasCount;
 
         /// <summary> Constructs a new ECQuery </summary>
         public ECQuery () {}
@@ -601,11 +602,11 @@ namespace Bentley.EC.Persistence.Query
                 List<IECClass> listOfClasses = new List<IECClass>();
 
                 
-                // A backward related criteria with SelectAllProperties takes its properties from
-                // the related class. Every other case, including forward related criteria, scans
-                // the query's search classes.
+                // A related criteria with SelectAllProperties takes its properties from the
+                // related class in either direction. Otherwise the query's search classes are
+                // scanned.
                 RelatedInstanceSelectCriteria relatedSelectCriteria = givenSelectClause as RelatedInstanceSelectCriteria;
-                if (null != relatedSelectCriteria && relatedSelectCriteria.RelatedClassSpecifier.RelatedDirection == RelatedInstanceDirection.Backward)
+                if (null != relatedSelectCriteria)
                     {
                     IECClass relatedClass = relatedSelectCriteria.RelatedClassSpecifier.RelatedClass;
                     listOfClasses.Add(relatedClass);
@@ -786,6 +787,7 @@ namespace Bentley.EC.Persistence.Query
 
             // StringBuilder to hold the join string
             StringBuilder joinString = new StringBuilder ();
+            m_joinAliasCount = 0;
             BuildJoinString (joinString, WhereClause, 0, classToAliasMap);
             
             if (joinString.Length > 0)
@@ -875,20 +877,19 @@ namespace Bentley.EC.Persistence.Query
                     // Forward direction joins the relationship on its Source end and reaches the
                     // related class through its Target end; backward swaps the two. At depth 0
                     // this gives "rel0" joined to "c0" and a new class alias "c1".
-                    joinString.AppendFormat (CultureInfo.InvariantCulture, "INNER JOIN [{0}].[{1}] rel{2} ON c{2}.ECInstanceId = rel{2}.{3}ECInstanceId AND c{2}.GetECClassId() = rel{2}.{3}ECClassId ", 
-                        relatedCriterion.RelatedClassSpecifier.RelationshipClass.Schema.Name, relatedCriterion.RelatedClassSpecifier.RelationshipClass.Name, depth, direction);
+                    int joinIndex = m_joinAliasCount++;
+                    joinString.AppendFormat (CultureInfo.InvariantCulture, "INNER JOIN [{0}].[{1}] rel{4} ON c{2}.ECInstanceId = rel{4}.{3}ECInstanceId AND c{2}.GetECClassId() = rel{4}.{3}ECClassId ", 
+                        relatedCriterion.RelatedClassSpecifier.RelationshipClass.Schema.Name, relatedCriterion.RelatedClassSpecifier.RelationshipClass.Name, depth, direction, joinIndex);
                     joinString.AppendFormat (CultureInfo.InvariantCulture, "INNER JOIN [{0}].[{1}] c{2} ON c{2}.ECInstanceId = rel{3}.{4}ECInstanceId AND c{2}.GetECClassId() = rel{3}.{4}ECClassId ",
-                        relatedCriterion.RelatedClassSpecifier.RelatedClass.Schema.Name, relatedCriterion.RelatedClassSpecifier.RelatedClass.Name, depth + 1, depth, relDirection);
+                        relatedCriterion.RelatedClassSpecifier.RelatedClass.Schema.Name, relatedCriterion.RelatedClassSpecifier.RelatedClass.Name, joinIndex + 1, joinIndex, relDirection);
                     // Aliases are keyed by "SchemaName.ClassName", so a class met twice keeps only
-                    // its deepest alias, and a related class equal to the search class replaces
+                    // its last alias, and a related class equal to the search class replaces
                     // "c0".
-                    classToAliasMap[relatedCriterion.RelatedClassSpecifier.RelationshipClass.Schema.Name + "." + relatedCriterion.RelatedClassSpecifier.RelationshipClass.Name] = "rel" + depth.ToString(CultureInfo.InvariantCulture);
-                    classToAliasMap[relatedCriterion.RelatedClassSpecifier.RelatedClass.Schema.Name + "." + relatedCriterion.RelatedClassSpecifier.RelatedClass.Name] = "c" + (depth + 1).ToString(CultureInfo.InvariantCulture);
-                    // The assignment raises depth for this call and for every later related
-                    // criterion in this loop, so a second sibling criterion joins from the alias
-                    // of the previous one; the aliases c0, rel0, c1, rel1, c2 form one chain, not
-                    // a tree.
-                    BuildJoinString( joinString, relatedCriterion.RelatedWhereCriteria, depth = depth + 1, classToAliasMap );
+                    classToAliasMap[relatedCriterion.RelatedClassSpecifier.RelationshipClass.Schema.Name + "." + relatedCriterion.RelatedClassSpecifier.RelationshipClass.Name] = "rel" + joinIndex.ToString(CultureInfo.InvariantCulture);
+                    classToAliasMap[relatedCriterion.RelatedClassSpecifier.RelatedClass.Schema.Name + "." + relatedCriterion.RelatedClassSpecifier.RelatedClass.Name] = "c" + (joinIndex + 1).ToString(CultureInfo.InvariantCulture);
+                    // Each join takes a new alias index, so sibling criteria all join from the
+                    // parent alias and nested criteria join from their own related class alias.
+                    BuildJoinString( joinString, relatedCriterion.RelatedWhereCriteria, joinIndex + 1, classToAliasMap );
                     }
                 }
             }
