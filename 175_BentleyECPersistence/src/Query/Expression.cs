@@ -205,7 +205,7 @@ namespace Bentley.EC.Persistence.Query
                     {
                     if (null == m_rhsIndex)
                         {
-                        m_rhsIndex = new Dictionary<object, object>();
+                        Dictionary<object, object> index = new Dictionary<object, object>();
 
                         if (m_rhs.GetType().IsArray)
                             {
@@ -220,13 +220,14 @@ namespace Bentley.EC.Persistence.Query
                                         {
                                         value = "$NullValueToken$";
                                         }
-                                    if (!m_rhsIndex.ContainsKey(value))
+                                    if (!index.ContainsKey(value))
                                         {
-                                        m_rhsIndex.Add(value, value);
+                                        index.Add(value, value);
                                         }
                                     }
                                 }
                             }
+                        m_rhsIndex = index;
                         }
                     }
                 }
@@ -279,7 +280,7 @@ namespace Bentley.EC.Persistence.Query
                     return true;
                     }
 
-                if (value.NativeValue.Equals(expectedValue))
+                if (null != value.NativeValue && value.NativeValue.Equals(expectedValue))
                     {
                     return true;
                     }
@@ -380,7 +381,7 @@ namespace Bentley.EC.Persistence.Query
                     for (int i = 0; i < ecKeyExpression.ECKeySet.Length; i++)
                         {
                         ECKey key = ecKeyExpression.ECKeySet[i];
-                        if (i > 0 && key.ClassName != schemaClassKey.ClassName && key.SchemaName != schemaClassKey.SchemaName)
+                        if (i > 0 && (key.ClassName != schemaClassKey.ClassName || key.SchemaName != schemaClassKey.SchemaName))
                             {
                             continue;
                             }
