@@ -241,11 +241,11 @@ namespace Bentley.EC.Persistence.Query
 
                         }
                     }
-                // Top-level criteria must be joined by OR. An AND between them means the classes
+                // Top-level criteria must be joined by AND. An OR between them means the classes
                 // do not bound the result, so the method returns false.
                 if (i > 0)
                     {
-                    if (where.GetLogicalOperatorBefore (i) != LogicalOperator.OR)
+                    if (where.GetLogicalOperatorBefore (i) != LogicalOperator.AND)
                         {
                         return false;
                         }
