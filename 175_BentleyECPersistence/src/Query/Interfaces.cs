@@ -293,7 +293,10 @@ namespace Bentley.EC.Persistence.Query
             System.Text.StringBuilder retVal = new System.Text.StringBuilder();
             for (int i = 0; i < Count; i++)
             {
-                retVal.Append(this[i].ToECSql(ecClass, classToAliasMap));
+                String childSql = this[i].ToECSql(ecClass, classToAliasMap);
+                if (childSql != null)
+                    childSql = "(" + childSql + ") ";
+                retVal.Append(childSql);
                 if (i < Count - 1)
                     retVal.Append(GetLogicalOperatorAfter(i).ToString() + " ");
             }
