@@ -982,9 +982,9 @@ namespace Bentley.EC.Persistence.Query
 
         /// <summary>
         /// Like the walk for all related instances but follows only Embedding and Holding
-        /// relationships, and only in their strength direction. This version never pushes ecClass
-        /// or the relationship onto the stack, so the checks against the stack only see entries
-        /// from elsewhere, and the depth limit is what ends recursion.
+        /// relationships, and only in their strength direction. This version pushes ecClass while
+        /// its relationships are visited but never the relationship, so a class already on the
+        /// current path is not followed again.
         /// </summary>
         private static void SelectLogicalChildInstances(RepositoryConnection connection, Dictionary<IECSchema, Dictionary<IECClass, bool>> connectionSelectableClasses, IECClass ecClass, bool isPolymorphic, SelectCriteria selectCriteria, IECSchema schema, bool selectAllProperties, int maxDepth, Stack<IECClass> classStack, string padding)
             {
@@ -1001,6 +1001,8 @@ namespace Bentley.EC.Persistence.Query
             // Track classes we've seen already to avoid infinite loops
             if (classStack.Contains(ecClass))
                 return;
+
+            classStack.Push(ecClass);
 
             Dictionary<IECClass, bool> schemaSelectableClsses = GetSelectableClassesForSchema(connection, schema, connectionSelectableClasses);
 
@@ -1032,6 +1034,7 @@ namespace Bentley.EC.Persistence.Query
                         }
                     }
                 }
+            classStack.Pop();
             }
 
         /// <summary>
@@ -1897,7 +1900,7 @@ namespace Bentley.EC.Persistence.Query
                         }
 
                     // add the rest of the string
-                    if (startCharIndex < (finalFilterStringList[i].Length - 1))
+                    if (startCharIndex < finalFilterStringList[i].Length)
                         strToAdd += finalFilterStringList[i].Substring(startCharIndex);
 
                     if (foundRangeExpressios)
