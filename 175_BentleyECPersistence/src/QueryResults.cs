@@ -292,6 +292,15 @@ namespace Bentley.EC.Persistence
 			return ecClass.Name + "-" + property.Name;
 			}
 
+		static private string ChildTablenameForStructOrArrayProperty(DataTable table, IECClass ecClass, IECProperty property, string columnPrefix)
+			{
+			// Properties of related classes live in the parent's table, so their child tables are
+			// named per parent table.
+			if (String.IsNullOrEmpty(columnPrefix))
+				return TablenameForStructOrArrayProperty(ecClass, property);
+			return table.TableName + "-" + columnPrefix + property.Name;
+			}
+
 		static string RelationNameToSecondaryTable(DataTable primaryTable, DataTable secondaryTable)
 			{
 			return primaryTable.TableName + "_to_" + secondaryTable.TableName;
@@ -336,7 +345,7 @@ namespace Bentley.EC.Persistence
 					}
 				else if (property.Type is IECClass)
 					{
-					string tableName = TablenameForStructOrArrayProperty(ecClass, property);
+					string tableName = ChildTablenameForStructOrArrayProperty(table, ecClass, property, columnPrefix);
 					DataTable secondaryTable = dataSet.Tables[tableName];
 					if (null == secondaryTable)
 						{
@@ -361,7 +370,7 @@ namespace Bentley.EC.Persistence
 				else if (property.Type is IECArrayType)
 					{
 					IECType elementType = (property.Type as IECArrayType).ElementType;
-					string tableName = TablenameForStructOrArrayProperty(ecClass, property);
+					string tableName = ChildTablenameForStructOrArrayProperty(table, ecClass, property, columnPrefix);
 					DataTable secondaryTable = dataSet.Tables[tableName];
 					if (null == secondaryTable)
 						{
@@ -469,7 +478,7 @@ namespace Bentley.EC.Persistence
 					}
 				else if (property.Type is IECClass)
 					{
-					string tableName = TablenameForStructOrArrayProperty(ecClass, property);
+					string tableName = ChildTablenameForStructOrArrayProperty(instanceTable, ecClass, property, columnPrefix);
 					DataTable secondaryTable = dataSet.Tables[tableName];
 					if (null == secondaryTable)
 						{
@@ -498,7 +507,7 @@ namespace Bentley.EC.Persistence
 				else if (property.Type is IECArrayType)
 					{
 					IECType elementType = (property.Type as IECArrayType).ElementType;
-					string tableName = TablenameForStructOrArrayProperty(ecClass, property);
+					string tableName = ChildTablenameForStructOrArrayProperty(instanceTable, ecClass, property, columnPrefix);
 					DataTable secondaryTable = dataSet.Tables[tableName];
 					if (null == secondaryTable)
 						{
