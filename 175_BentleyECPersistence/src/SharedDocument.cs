@@ -95,7 +95,7 @@ namespace Bentley.EC.Persistence
                     if (type != null)
                     {
                         PropertyInfo hresultPropertyInfo = type.GetProperty("HResult",
-                                                                            BindingFlags.Instance | BindingFlags.NonPublic);
+                                                                            BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                         const int sharingViolationConstant = unchecked((int)0x80070020);
                         if (hresultPropertyInfo != null)
                         {
