@@ -115,6 +115,7 @@ namespace Bentley.EC.Persistence
                    }
                catch (XmlException ex)
                    {
+                   m_loadTimeStamp = DateTime.MinValue;
                    // When a default string exists the read is retried once outside the retry loop;
                    // any failure of that second load propagates directly.
                    if (HandleXmlReadError(ex))
@@ -263,6 +264,7 @@ namespace Bentley.EC.Persistence
                    }
                catch (XmlException ex)
                    {
+                   m_loadTimeStamp = DateTime.MinValue;
                    if (HandleXmlReadError(ex))
                         {
                         // The retry path reopens the file after HandleXmlReadError closed and
@@ -276,6 +278,12 @@ namespace Bentley.EC.Persistence
                         }
                     else
                         {
+                        if (null != m_lockStream)
+                            {
+                            m_lockStream.Close ();
+                            m_lockStream = null;
+                            File.SetAttributes( m_fileName, m_attributes );
+                            }
                         throw;
                         }
                    }
