@@ -25,6 +25,7 @@ namespace Bentley.Licensing.Database
     /// The layout must match the native struct; set dwOSVersionInfoSize to the struct size before
     /// calling RtlGetVersion, or the call fails.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     internal struct OSVERSIONINFOEX
     {
         public UInt32 dwOSVersionInfoSize;
