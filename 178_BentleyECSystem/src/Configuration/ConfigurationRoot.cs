@@ -245,8 +245,6 @@ namespace Bentley.ECSystem.Configuration
                 {
                     throw ThrowingPolicy.Apply(new ArgumentNullException("name"));
                 }
-            if ( m_root == null )
-                return null;
             XmlNode cutNode             =   null;
             String s                    =   null;
             //Lets look through the ecconfigfile appSettings file for the key first.
@@ -322,9 +320,6 @@ namespace Bentley.ECSystem.Configuration
                 {
                     throw ThrowingPolicy.Apply(new ArgumentNullException("value"));
                 }
-            // Returns quietly without storing anything when no configuration is loaded.
-            if ( m_root == null )
-                return;
             XmlNode cutNode        =   null;
             bool didSet            =   false;
             if ( useECConfigFile )
@@ -544,7 +539,10 @@ namespace Bentley.ECSystem.Configuration
                 {
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt,3);
+                if ( Parameter != null && !Txt.StartsWith("-", StringComparison.Ordinal) && !Txt.StartsWith("/", StringComparison.Ordinal) )
+                    Parts = new string[]{ Txt };
+                else
+                    Parts = Spliter.Split(Txt,3);
 
                 // Only the first value for a parameter is kept; later duplicates are skipped.
                 switch(Parts.Length)
