@@ -157,8 +157,8 @@ namespace Bentley.ECSystem.Configuration
                                 //Start by checking the attributes
                                 if (field.HasAttribute("name"))
                                     fieldInfo.ID                    =   field.Attributes["name"].Value;
-                                //This way the InnerText is typically ignored
-                                fieldInfo.Value                    =   field.Value;
+                                //The InnerText supplies the field value
+                                fieldInfo.Value                    =   field.InnerText;
                                     
                                 //Add to collection of connection fields within this credential element
                                 fieldsInfo.Add(fieldInfo);
