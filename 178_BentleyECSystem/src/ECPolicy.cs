@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
@@ -61,9 +62,9 @@ namespace Bentley.ECSystem
                 return;
 
             // Check, lock, check again, so two threads constructing the same type the first time
-            // do not both run reflection and write the cache. The unlocked ContainsKey read and
-            // the write to the shared dictionary are not guarded by one common lock.
-            lock (policyType)
+            // do not both run reflection and write the cache. The writes take one common lock, and
+            // the concurrent dictionary keeps the unlocked reads safe.
+            lock (s_initializedPolicies)
                 {
                 //If we've already initialized this class type, ignore this constructor, we've already setup the initial values
                 if (s_initializedPolicies.ContainsKey (policyType.FullName))
@@ -473,7 +474,7 @@ namespace Bentley.ECSystem
         /// <summary>
         /// Per-type name-to-type maps, shared by all instances and keyed by the full type name.
         /// </summary>
-        private static Dictionary<string, PolicyAssertionToTypeMap> s_initializedPolicies = new Dictionary<string, PolicyAssertionToTypeMap> ();
+        private static ConcurrentDictionary<string, PolicyAssertionToTypeMap> s_initializedPolicies = new ConcurrentDictionary<string, PolicyAssertionToTypeMap> ();
 
 
         /// <summary>
