@@ -910,6 +910,11 @@ namespace Bentley.ECSystem.Extensibility
                 if (File.Exists(path))
                     {
                     loadedAssem = GetLoadedAssembly(path);
+                    if (null != loadedAssem)
+                        {
+                        // Already loaded and mapped, so it is not processed again.
+                        return loadedAssem;
+                        }
 
                     if (null == loadedAssem)
                         {
