@@ -280,6 +280,11 @@ namespace Bentley.ECSystem
             // The new remote supplier is forward-only, so loading restarts from the first page.
             // Pages already cached are kept.
             m_lastPageLoaded = -1;
+            if (m_supplierAllElementsEnumerator != null)
+                {
+                m_supplierAllElementsEnumerator.Dispose ();
+                m_supplierAllElementsEnumerator = null;
+                }
 
             if (null != Session)
             {
