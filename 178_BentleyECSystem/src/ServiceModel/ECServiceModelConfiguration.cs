@@ -34,9 +34,11 @@ namespace Bentley.ECSystem.ServiceModel
                 }
             foreach (ChannelEndpointElement channelEndpoint in clientSection.Endpoints)
                 {
-                // Matches when contractType implements an interface with the endpoint's contract
+                // Matches when contractType is, or implements, an interface with the endpoint's contract
                 // name; the first matching endpoint in configuration order wins.
-                if (contractType.GetInterface (channelEndpoint.Contract) != null)
+                if (contractType.FullName == channelEndpoint.Contract
+                    || contractType.Name == channelEndpoint.Contract
+                    || contractType.GetInterface (channelEndpoint.Contract) != null)
                     {
                     return channelEndpoint;
                     }
