@@ -22,8 +22,8 @@ namespace Bentley.ECSystem.ServiceModel
     {
 
         /// <summary>
-        /// Shared by all subscribers. The list itself has no locking around Add, Remove or
-        /// iteration.
+        /// Shared by all subscribers. Add, Remove and iteration are done while holding a lock
+        /// on the list itself.
         /// </summary>
         private List<IEventHookTriggerCallback> m_callbackList = new List<IEventHookTriggerCallback>();
 
@@ -38,6 +38,8 @@ namespace Bentley.ECSystem.ServiceModel
             // subscribes twice on the same channel is stored only once.
             IEventHookTriggerCallback callback = OperationContext.Current.GetCallbackChannel<IEventHookTriggerCallback>();
 
+            lock (m_callbackList)
+            {
             if (!m_callbackList.Contains(callback))
             {
                 // The Closing handler is attached only on the first subscription for a channel,
@@ -47,6 +49,7 @@ namespace Bentley.ECSystem.ServiceModel
                 //  We add this because it didn't seem as though IExtensibilityObject.Closing event was
                 // getting fired when the service channel was closing (meaning we can't unsubscribe).
                 OperationContext.Current.Channel.Closing += new EventHandler(ClientChannelClosing);
+            }
             }
         }
 
@@ -59,7 +62,10 @@ namespace Bentley.ECSystem.ServiceModel
 
             // Removing a callback that isn't in the list does nothing. The Closing handler stays
             // attached, but when it fires it only removes again.
-            m_callbackList.Remove(callback);
+            lock (m_callbackList)
+            {
+                m_callbackList.Remove(callback);
+            }
         }
 
         #endregion IEventsServiceContract Members
@@ -78,13 +84,35 @@ namespace Bentley.ECSystem.ServiceModel
             {
                 case 2:
                     {
-                        // Callbacks run one after another on the caller's thread. An exception
-                        // from one subscriber stops delivery to the rest and propagates to the
-                        // caller.
-                        m_callbackList.ForEach(
+                        // Callbacks run one after another on the caller's thread. A subscriber
+                        // whose channel fails is dropped from the list and delivery continues
+                        // with the rest.
+                        List<IEventHookTriggerCallback> callbacks;
+                        lock (m_callbackList)
+                        {
+                            callbacks = new List<IEventHookTriggerCallback>(m_callbackList);
+                        }
+                        callbacks.ForEach(
                                                 callback =>
                                                     {
-                                                        callback.EventHookTrigger(application, hookCode, args);
+                                                        try
+                                                        {
+                                                            callback.EventHookTrigger(application, hookCode, args);
+                                                        }
+                                                        catch (CommunicationException)
+                                                        {
+                                                            lock (m_callbackList)
+                                                            {
+                                                                m_callbackList.Remove(callback);
+                                                            }
+                                                        }
+                                                        catch (TimeoutException)
+                                                        {
+                                                            lock (m_callbackList)
+                                                            {
+                                                                m_callbackList.Remove(callback);
+                                                            }
+                                                        }
                                                     }
                                                 );
 
@@ -119,7 +147,10 @@ namespace Bentley.ECSystem.ServiceModel
         {
             // This assumes the sender is the same object that GetCallbackChannel returned.
             // Otherwise the cast fails or nothing is removed.
-            m_callbackList.Remove((IEventHookTriggerCallback)sender);
+            lock (m_callbackList)
+            {
+                m_callbackList.Remove((IEventHookTriggerCallback)sender);
+            }
         }
     }
 }
