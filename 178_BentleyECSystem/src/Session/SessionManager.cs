@@ -281,8 +281,11 @@ namespace Bentley.ECSystem.Session
             }
 
             ECSession session = null;
-            // Read without taking the lock; returns null when the ID is unknown.
-            m_allSessions.TryGetValue(sessionID, out session);
+            // Read under the lock; returns null when the ID is unknown.
+            lock (m_allSessions)
+            {
+                m_allSessions.TryGetValue(sessionID, out session);
+            }
             return session;
         }
 
