@@ -45,9 +45,9 @@ namespace Bentley.Recommendation.Service
             // A null or empty body makes DeserializeObject return null, so the next line would
             // throw NullReferenceException rather than the message below.
             DataVersionResponse response = JsonConvert.DeserializeObject<DataVersionResponse>(jsonString);
-            // Only negative codes are rejected; zero passes through and Records is returned as
-            // deserialized, false by default.
-            if (response.ErrorCode < 0)
+            // Zero and negative codes are rejected; only a positive code returns Records as
+            // deserialized.
+            if (response.ErrorCode <= 0)
             {
                 string message = string.Format("Error in converting JSON into DataVersionResponse. Error Code = {0} \"{1}\"",
                     response.ErrorCode, response.ErrorMessage);
