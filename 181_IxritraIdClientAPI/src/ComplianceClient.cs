@@ -31,8 +31,8 @@ namespace Ixritra.Id.Client.API
 		private readonly string ComplianceUrl = "/api/compliance";
 
 		/// <summary>
-		/// The first placeholder takes the xid identifier and the second the machine id; both are
-		/// inserted without URL encoding.
+		/// The first placeholder takes the xid identifier and the second the machine id; the machine
+		/// id is URL-encoded before it is inserted.
 		/// </summary>
 		private readonly string DeleteComplianceEntryUrl = "/api/compliance?xidIdentifier={0}&machineId={1}";
 
@@ -127,7 +127,7 @@ namespace Ixritra.Id.Client.API
 			// so an id ending in "==" is sent without those two characters.
 			machineId = machineId.TrimEnd('=');
 			// The xid identifier is always sent empty, so deletion is keyed only by machine id.
-			var response = await WrapCallAsync(sessionToken, () => request.DeleteAsync(string.Format(DeleteComplianceEntryUrl, string.Empty, machineId)));
+			var response = await WrapCallAsync(sessionToken, () => request.DeleteAsync(string.Format(DeleteComplianceEntryUrl, string.Empty, Uri.EscapeDataString(machineId))));
 
 			if (!response.IsSuccessStatusCode)
 			{

@@ -96,6 +96,17 @@ namespace Ixritra.Id.Client.API.Tests
         }
 
         [Fact]
+        public void ClearingAMachineEncodesThePlusAndSlashOfItsId()
+        {
+            using (var server = new LocalServer(r => LocalServer.Json("{}")))
+            using (var client = new ComplianceClient(server.Url))
+            {
+                Assert.True(client.ClearAsync(Live(), "a+b/c=").Result);
+                Assert.Equal("/api/compliance?xidIdentifier=&machineId=a%2Bb%2Fc", server.Requests.Single().Path);
+            }
+        }
+
+        [Fact]
         public void ABatchOfActivitiesIsSentCompressed()
         {
             using (var server = new LocalServer(r => LocalServer.Json("{}")))
