@@ -915,8 +915,8 @@ namespace Bentley.Connect.Client.Framework
             if (projectInfo == null)
                 return null;
 
-            // The result can be null on error, and the indexer writes below would then throw.
-            Dictionary<string, string> translatedProperties = GetTranslatedProjectProperties();
+            // The result can be null on error; an empty dictionary then stands in, so the keys are the names.
+            Dictionary<string, string> translatedProperties = GetTranslatedProjectProperties() ?? new Dictionary<string, string>();
 
             // we need to add Id, IsFavorite,  and, IsMRU- as they are not part of the standard properties
             translatedProperties["Id"] = Properties.Resources.Property_Id;
@@ -1765,7 +1765,7 @@ namespace Bentley.Connect.Client.Framework
                 {
                     if (!Manager.GetManager().UseSAML)
                         csc.TokenAuthenticationScheme = "Bearer";
-                    return csc.GetSetting(settingName, (string)null);
+                    return csc.GetSetting(settingName, defaultValue);
                 }
             }
             catch (Exception exc)
@@ -2548,10 +2548,14 @@ namespace Bentley.Connect.Client.Framework
                         else
                         {
                             // On success the next fire time is recomputed from the new ValidTo
-                            // with a fresh random deduction. A negative value here is passed
-                            // straight to Timer.Change, which accepts only -1 as a negative
-                            // period.
+                            // with a fresh random deduction. A zero or negative value falls back
+                            // to the same 60/20 minute rule used after a failed refresh.
                             m_timerInterval = SecurityToken.ValidTo - new System.TimeSpan(0,VaryTokenEndTimeDeduction(TokenRefreshEndTimeSubtractMinutes),0) - DateTime.Now.ToUniversalTime();
+                            if (m_timerInterval <= TimeSpan.Zero)
+                            {
+                                double remaining = (SecurityToken.ValidTo - DateTime.Now.ToUniversalTime()).TotalMinutes;
+                                m_timerInterval = (remaining > 120.0) ? TimeSpan.FromMinutes(60) : TimeSpan.FromMinutes(20);
+                            }
                             m_timerFireTime = DateTime.Now.Add(m_timerInterval);
                             s_logger.DebugFormat("m_timerInterval (Refresh) Interval: {0}", m_timerInterval.ToString());
                             s_logger.DebugFormat("Will refresh security token @ {0} ", (DateTime.Now.ToUniversalTime() + m_timerInterval).ToLocalTime().ToString("MM-dd-yyyyTHH:mm:ss"));
@@ -2589,14 +2593,13 @@ namespace Bentley.Connect.Client.Framework
             Random varTime = global::RandomProvider.GetThreadRandom();
 
             // Next(1, 10) returns 1 to 9, so the deduction shrinks by 60 to 540 minutes. With a
-            // deduction under 540 minutes the result can be negative, which moves the fire time
-            // past the token end. InitializeRefreshCycle then sees a positive interval and does
-            // not clamp it.
+            // deduction under 540 minutes the result could reach zero or below, which would move
+            // the fire time to or past the token end, so the deduction is then used as given.
             int variHours = varTime.Next(1, 10);
             int variMinutes = variHours * 60;
             int variablExpirationMinutes = tokenRefreshEndTimeInMinutes - variMinutes;
             s_logger.Debug($"VaryTokenEndTimeDeduction: varyHours = {variHours}, varyMinutes = {variMinutes}, variableDeductionInMinutes={variablExpirationMinutes}");
-            return variablExpirationMinutes;
+            return variablExpirationMinutes > 0 ? variablExpirationMinutes : tokenRefreshEndTimeInMinutes;
         }
 
         /// <summary>
