@@ -143,5 +143,11 @@ namespace Bentley.Connect.Client.Framework.Tests
                 Assert.False(Manager.GetManager().UserLoginSucceeded);
             }
         }
+
+        [Fact]
+        public void An_offline_identity_service_fails_the_oidc_discovery_in_the_caller()
+        {
+            Assert.ThrowsAny<Exception>(() => Oidc.OidcUtils.GetOidcConfiguration("http://127.0.0.1:" + LocalServer.FreePort() + "/"));
+        }
     }
 }

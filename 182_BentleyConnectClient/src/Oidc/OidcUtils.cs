@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Security.Claims;
 using System.Threading;
+using System.Runtime.ExceptionServices;
 using System.Web.Script.Serialization;
 
 namespace Bentley.Connect.Client.Oidc
@@ -25,16 +26,28 @@ namespace Bentley.Connect.Client.Oidc
             // avoids calling .Result on a thread with a synchronization context that the
             // continuation would need.
             ManualResetEvent resetEvent = new ManualResetEvent(false);
+            Exception fetchError = null;
             ThreadPool.QueueUserWorkItem(
                 (arg) =>
                 {
-                    // If this throws, Set is never reached and WaitOne below blocks forever.
-                    oidConfiguration = GetOidcConfigurationAsync(oauthHost).Result;
-                    
-                    resetEvent.Set();
+                    // If this throws, the exception is kept and raised again on the calling thread.
+                    try
+                    {
+                        oidConfiguration = GetOidcConfigurationAsync(oauthHost).Result;
+                    }
+                    catch (Exception ex)
+                    {
+                        fetchError = ex;
+                    }
+                    finally
+                    {
+                        resetEvent.Set();
+                    }
                 });
             // Wait for event (async method) to complete in background while returning control to main thread
             resetEvent.WaitOne();
+            if (fetchError != null)
+                ExceptionDispatchInfo.Capture(fetchError).Throw();
 
             return oidConfiguration;
         }
