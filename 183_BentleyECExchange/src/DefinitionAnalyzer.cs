@@ -54,26 +54,34 @@ namespace Bentley.ECExchange
             // connections in it.
             m_temporarySession = SessionManager.CreateSession();
             
-            // A connection passed in by the caller stays owned by the caller: the close flag is
-            // not set, so Dispose leaves it open.
-            if (sourceConnection != null)
-                m_sourceConnection = sourceConnection;
-            else
-                ConnectToSource();
+            try
+            {
+                // A connection passed in by the caller stays owned by the caller: the close flag is
+                // not set, so Dispose leaves it open.
+                if (sourceConnection != null)
+                    m_sourceConnection = sourceConnection;
+                else
+                    ConnectToSource();
 
-            // The target is connected after the source; if this throws, the source connection and
-            // the session opened above are not closed, since the object is never returned to be
-            // disposed.
-            if (targetConnection != null)
-                m_targetConnection = targetConnection;
-            else
-                ConnectToTarget();
+                // The target is connected after the source; if this throws, the source connection and
+                // the session opened above are closed by the catch below before the exception is
+                // passed on.
+                if (targetConnection != null)
+                    m_targetConnection = targetConnection;
+                else
+                    ConnectToTarget();
 
-            // get the information about common schemas and classes
-            DetermineCommonSchemas();
+                // get the information about common schemas and classes
+                DetermineCommonSchemas();
 
-            // create the units mananagers to translate unit names into Unit objects
-            m_unitsManager.CreateUnitsManagers(m_sourceConnection, m_targetConnection);
+                // create the units mananagers to translate unit names into Unit objects
+                m_unitsManager.CreateUnitsManagers(m_sourceConnection, m_targetConnection);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }  
      
         /// <summary>
@@ -467,8 +475,8 @@ namespace Bentley.ECExchange
 
             //Find out what ECSchemas are supported by both source and target repository
             List<string> srcShortNames = new List<string>();
-            // Full names carry a version; only the short name is kept, so two versions of one
-            // schema in the source give two equal entries here.
+            // Full names carry a version; only the short name is kept, and each short name is
+            // listed once even when the source holds several versions of one schema.
             foreach(string fullName in m_persistenceService.GetSchemaFullNames(m_sourceConnection))
             {                
                 string schemaName;
@@ -476,7 +484,8 @@ namespace Bentley.ECExchange
                 int versionMinor;
                 // versionRead and versionMinor are parsed but not used.
                 ECObjects.ECObjects.ParseFullSchemaName(out schemaName, out versionRead, out versionMinor, fullName);
-                srcShortNames.Add(schemaName);
+                if (!srcShortNames.Contains(schemaName))
+                    srcShortNames.Add(schemaName);
             }
 
             List<string> tgtShortNames = new List<string>();
