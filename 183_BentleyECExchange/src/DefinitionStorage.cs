@@ -142,11 +142,16 @@ namespace Bentley.ECExchange
         }
 
         /// <summary>
-        /// Replaces by id, and adds when the id is absent. If Add then throws on a name clash, the
-        /// old entry has already been removed.
+        /// Replaces by id, and adds when the id is absent. A name clash with another definition
+        /// throws before the old entry is removed.
         /// </summary>
         internal void Update(Definition definition)
         {
+            Definition named;
+            if (m_definitionNames.TryGetValue(definition.Name, out named) && named.Id != definition.Id)
+            {
+                throw ThrowingPolicy.Apply(new ECExchangeDefinitionAlreadyExistsException(string.Format(CultureInfo.InvariantCulture, LocalizedStrings.SessionWithName0AlreadyExists, definition.Name)));
+            }
             if (m_definitionGuids.ContainsKey(definition.Id)) 
             {
                 this.Remove(definition.Id);
@@ -300,7 +305,7 @@ namespace Bentley.ECExchange
 
             // OpenOrCreate never creates here, because the file's existence was checked just
             // above.
-            using (var stream = File.Open(m_definitionFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
+            using (var stream = File.Open(m_definitionFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
             {
                 var reader = new XmlTextReader(stream);
                 reader.XmlResolver = null;
@@ -357,6 +362,10 @@ namespace Bentley.ECExchange
                 while (true)
                 {
                     reader.MoveToContent();
+                    if (reader.NodeType == XmlNodeType.None)
+                    {
+                        return;
+                    }
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {
                         break;
@@ -364,18 +373,22 @@ namespace Bentley.ECExchange
 
                     var ser = new XmlSerializer(typeof (Definition));
                     Definition newDefinition = null;
+                    string definitionXml = null;
 
                     try
                     {
-                        // A definition that fails to deserialize is skipped by a single Read. This
-                        // moves the reader on by one node, not necessarily past the whole bad
-                        // element.
-                        newDefinition = ser.Deserialize(reader) as Definition;
+                        // The whole element is read first, so a definition that fails to
+                        // deserialize is skipped as a whole.
+                        definitionXml = reader.ReadOuterXml();
+                        newDefinition = ser.Deserialize(new StringReader(definitionXml)) as Definition;
                     }
                     catch (Exception)
                     {
                         // if this definition cannot be deserialized it is dropped
-                        reader.Read();
+                        if (string.IsNullOrEmpty(definitionXml))
+                        {
+                            reader.Read();
+                        }
                     }
 
                     if (newDefinition != null)
