@@ -137,6 +137,11 @@ namespace Bentley.ECExchange.Differencing
                     if ( !addedNotRelationshipsPairs.ContainsKey(key) )
                         {
                         IECInstance instance = CloneInstance(template, pair);
+                        // The clone starts as a copy of the target instance. Only the differing
+                        // values, or the ones a CopyModifiedValues handler picks, are copied over
+                        // from the source.
+                        if ( DiffStatus.Modified == status )
+                            CopyPropertyValues(_comparer.SourceSet.GetInstance(key), instance);
                         RaiseInstancePreprocess(instance, status);
                         // Only New instances are remapped, because Modified and Deleted instances
                         // keep the identity they already have in the target.
@@ -144,11 +149,6 @@ namespace Bentley.ECExchange.Differencing
                             remapper.Process(instance);
                         ToChangeSet(changeSet, instance, status);
                         addedNotRelationshipsPairs.Add(key, instance);
-                        // The clone starts as a copy of the target instance. Only the differing
-                        // values, or the ones a CopyModifiedValues handler picks, are copied over
-                        // from the source.
-                        if ( DiffStatus.Modified == status )
-                            CopyPropertyValues(_comparer.SourceSet.GetInstance(key), instance);
                         // This records deleted objects so the relationship pass can skip
                         // relationships attached to them.
                         if ( status == DiffStatus.Deleted )
@@ -185,12 +185,12 @@ namespace Bentley.ECExchange.Differencing
                 // Constraints are replaced before preprocessing and remapping, so handlers and the
                 // remapper see the relationship already attached to the cloned ends.
                 SetConstraints(newRelationship, addedNotRelationshipsPairs);
+                if ( DiffStatus.Modified == status )
+                    CopyPropertyValues(pair.Source.Instance, newRelationship);
                 RaiseInstancePreprocess(newRelationship, status);
                 if ( DiffStatus.New == status && remapper != null)
                     remapper.Process(newRelationship);
                 ToChangeSet(changeSet, newRelationship, status);
-                if ( DiffStatus.Modified == status )
-                    CopyPropertyValues(pair.Source.Instance, newRelationship);
                 }
 
             return changeSet;
@@ -404,6 +404,13 @@ namespace Bentley.ECExchange.Differencing
                     }
             // Candidates that the source repository still returns were not really deleted, so they
             // move to rejectedKeys. Whatever remains is returned as deleted.
+            foreach (List<ECKey> keyGroup in GroupKeys(intersection.Keys).Values)
+                if ( GetClass(connection, keyGroup[0].SchemaName, keyGroup[0].ClassName) == null )
+                    foreach (ECKey key in keyGroup)
+                        {
+                        rejectedKeys.Add(key);
+                        intersection.Remove(key);
+                        }
             var queryResults = QueryInstancesWithSpecifiedKeys(connection, intersection.Keys);
             try
                 {
@@ -424,8 +431,8 @@ namespace Bentley.ECExchange.Differencing
                     // disposed whether enumeration finishes or throws.
                     if (queryResults != null) queryResults.Dispose();
                 }
-            // Keys whose class cannot be queried produce no query and no results, so they stay in
-            // the intersection and are returned as deleted.
+            // Keys whose class cannot be queried were moved to rejectedKeys before querying, so
+            // they are not returned as deleted.
             return new List<ECKey>(intersection.Keys);
             }
 
