@@ -19,9 +19,9 @@ namespace Bentley.ECExchange.Differencing
     {
         private readonly IECInstance m_instance;
         /// <summary>
-        /// Read-only, so a handler cannot change the status through these arguments.
+        /// Writable, so a handler can change the status through these arguments.
         /// </summary>
-        private readonly DiffStatus m_status;
+        private DiffStatus m_status;
 
         /// <summary>
         /// Constructs a new instance of InstancePreprocessEventArgs.
@@ -47,12 +47,13 @@ namespace Bentley.ECExchange.Differencing
         }
 
         /// <summary>
-        /// Gets the preset operation instruction for the instance, based on target vs source 
+        /// Gets or sets the preset operation instruction for the instance, based on target vs source 
         /// content, and up to date mapping values.
         /// </summary>
         public DiffStatus DiffStatus
         {
             get {return this.m_status;}
+            set {this.m_status = value;}
         }
     }
 }
