@@ -56,6 +56,7 @@ namespace Bentley.ECExchange
       private SyncIDMap m_syncIDMap;
       private ExchangeUnitsManager m_unitsManager = null;
       private InstanceTransformationChain m_instanceTransformationChain = new InstanceTransformationChain();
+      private uint m_recursionDepth = 1;
 
       /// <summary>
       /// Event raised to report engine progress.
@@ -1367,8 +1368,29 @@ namespace Bentley.ECExchange
             {
             Query recursiveQuery = m_definition.Queries[instancePair.Key];
 
+            // Self-recursion increases the depth; a different sub-query starts its own depth count.
+            uint savedDepth = m_recursionDepth;
+            if (instancePair.Key == query.Name)
+               {
+               if (m_recursionDepth + 1 > query.MaxRecursionLevel)
+                  throw ThrowingPolicy.Apply(new RecursionLevelExceededException(LocalizedStrings.ExceededMaximumSubQueryDepth + query.MaxRecursionLevel));
+               m_recursionDepth++;
+               }
+            else
+               {
+               m_recursionDepth = 1;
+               }
+
             // Execute the recursive query, which is stored in the map key Name in this loop.
-            Dictionary<ECKey, object> relatedInstanceKeys = ExecuteQueryAndRelatedSubQueries(connection, recursiveQuery, instancePair.Value, resultsSet.ChildResults);
+            Dictionary<ECKey, object> relatedInstanceKeys;
+            try
+               {
+               relatedInstanceKeys = ExecuteQueryAndRelatedSubQueries(connection, recursiveQuery, instancePair.Value, resultsSet.ChildResults);
+               }
+            finally
+               {
+               m_recursionDepth = savedDepth;
+               }
 
             // Fewer keys than requested ids means some related instances were not selected by the
             // sub-query, so relationships to them are pruned from the parent results.

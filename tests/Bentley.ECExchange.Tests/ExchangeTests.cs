@@ -26,6 +26,10 @@ namespace Bentley.ECExchange.Tests
     <ECProperty propertyName=""Name"" typeName=""string"" />
     <ECProperty propertyName=""Size"" typeName=""int"" />
   </ECClass>
+  <ECRelationshipClass typeName=""WidgetLinksWidget"" isDomainClass=""True"" strength=""referencing"" strengthDirection=""forward"">
+    <Source cardinality=""(0,N)"" polymorphic=""True""><Class class=""Widget"" /></Source>
+    <Target cardinality=""(0,N)"" polymorphic=""True""><Class class=""Widget"" /></Target>
+  </ECRelationshipClass>
 </ECSchema>";
         private readonly string m_root;
         private readonly string m_source;
@@ -124,6 +128,98 @@ namespace Bentley.ECExchange.Tests
             RepositoryConnection target = Connections.Open (SessionManager.CreateSession (), PluginId, m_target, null, null);
             using (QueryResults results = Persistence.ExecuteQuery (target, AllWidgets (target), -1))
                 Assert.Equal (new[] { "widget 10", "widget 20" }, results.ElementsInAllPages.Select (w => w["Name"].StringValue).OrderBy (n => n));
+            }
+
+        [Fact]
+        public void QuerySourceRepository_StopsARecursiveQueryAtItsMaximumLevel ()
+            {
+            PrepareRepositoriesAndDefinition (false);
+            // Two widgets that link to each other, and a query that follows the links recursively.
+            RepositoryConnection source = Connections.Open (SessionManager.CreateSession (), PluginId, m_source, null, null);
+            ECQuery query = AllWidgets (source);
+            IECClass widget = query.SearchClasses[0].Class;
+            IECRelationshipClass links = (IECRelationshipClass)widget.Schema["WidgetLinksWidget"];
+            using (QueryResults results = Persistence.ExecuteQuery (source, query, -1))
+            using (ChangeSet changeSet = new ChangeSet ())
+                {
+                IECInstance[] widgets = results.ElementsInAllPages.ToArray ();
+                foreach (int i in new[] { 0, 1 })
+                    {
+                    IECRelationshipInstance link = (IECRelationshipInstance)links.CreateInstance ();
+                    link.Source = widgets[i];
+                    link.Target = widgets[1 - i];
+                    changeSet.Add (link, ChangeSetElementState.New);
+                    }
+                Persistence.CommitChangeSet (source, changeSet);
+                }
+            query.SelectClause.SelectedRelatedInstances.Add (new RelatedInstanceSelectCriteria (new QueryRelatedClassSpecifier (links, RelatedInstanceDirection.Forward, widget), true));
+            Connections.Close (source, null);
+            Definition definition = LoadDefinition (m_definitionFile);
+            Query linked = new Query ("Linked", "linked widgets", query);
+            definition.Queries.Add (linked);
+            linked.AddRelationship ("Linked", "WidgetLinksWidget", SchemaFullName, RelatedInstanceDirection.Forward, "Widget", 5);
+
+            Engine engine = new Engine (definition);
+            Assert.True (engine.Initialize ());
+            try
+                {
+                Assert.Throws<RecursionLevelExceededException> (() => engine.QuerySourceRepository ("Linked"));
+                }
+            finally
+                {
+                engine.Uninitialize ();
+                }
+            }
+
+        [Fact]
+        public void Initialize_RunsAgainAfterUninitialize ()
+            {
+            PrepareRepositoriesAndDefinition (false);
+
+            Engine engine = new Engine (LoadDefinition (m_definitionFile));
+            Assert.True (engine.Initialize ());
+            engine.Uninitialize ();
+            Assert.True (engine.Initialize ());
+            engine.Uninitialize ();
+            }
+
+        [Fact]
+        public void LoadDefinition_KeepsTheDefinitionsAfterOneThatCannotBeRead ()
+            {
+            PrepareRepositoriesAndDefinition (false);
+            // A definition without its options, stored before the good one.
+            string text = File.ReadAllText (m_definitionFile);
+            File.WriteAllText (m_definitionFile, text.Insert (text.IndexOf ("<Definition"), "<Definition name=\"Broken\"><Schema>ExTest.01.00</Schema><Queries /></Definition>"));
+
+            Assert.Equal (SchemaFullName, LoadDefinition (m_definitionFile).SchemaName);
+            }
+
+        [Fact]
+        public void Update_ToATakenNameKeepsTheStoredDefinition ()
+            {
+            PrepareRepositoriesAndDefinition (false);
+            Definition definition = LoadDefinition (m_definitionFile);
+            DefinitionManager.Instance.Add ((Definition)definition.Clone ("Other"));
+
+            definition.Name = "Other";
+            Assert.Throws<ECExchangeDefinitionAlreadyExistsException> (() => DefinitionManager.Instance.Update (definition));
+            Assert.True (DefinitionManager.Instance.Contains ("CopyWidgets"));
+            }
+
+        [Fact]
+        public void SchemaMappings_AllLoadBackFromTheMappingFile ()
+            {
+            SchemaMapManager mappings = new SchemaMapManager ();
+            mappings.AddMapping ("Plant", "PlantA").AddMapClass ("Pump", "PumpA");
+            mappings.AddMapping ("Plant", "PlantB");
+            mappings.AddMapping ("Pipe", "PipeA");
+            string file = Path.Combine (m_root, "mappings.xml");
+            mappings.SaveMapping (file);
+
+            SchemaMapManager loaded = new SchemaMapManager (file);
+            Assert.Equal ("PumpA", loaded.GetMapping ("Plant", "PlantA").GetMappedClassName ("Pump"));
+            Assert.NotNull (loaded.GetMapping ("Plant", "PlantB"));
+            Assert.NotNull (loaded.GetMapping ("Pipe", "PipeA"));
             }
 
         [Fact]
