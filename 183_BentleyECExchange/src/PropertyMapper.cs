@@ -141,9 +141,9 @@ namespace Bentley.ECExchange
                 throw ThrowingPolicy.Apply(new ArgumentNullException("inputValue"));
                 }
 
-            // The "as" cast gives null for a non-string input, so such values reach Regex.Split as
-            // null rather than as their text.
-            string sourceValue = inputValue as string;
+            // A non-string input is converted to its invariant-culture text before it reaches
+            // Regex.Split.
+            string sourceValue = inputValue as string ?? Convert.ToString(inputValue, CultureInfo.InvariantCulture);
             // The pattern is compiled on every call, so an invalid pattern only shows up here, at
             // transfer time, not in the constructor or ReadXml.
             Regex regex = new Regex(m_pattern);
