@@ -210,7 +210,7 @@ namespace Bentley.ECExchange
                 {
                 // When schemas are imported during the exchange, the target is not required to
                 // have them yet, so the schema check is skipped.
-                if (!m_collection._owner.Options.ImportSchemas) // assume that any schemas will be made available on target during exchange
+                if (null == m_collection || null == m_collection._owner || !m_collection._owner.Options.ImportSchemas) // assume that any schemas will be made available on target during exchange
                     ValidateECQueryAgainstConnection (targetPersistenceService, Name, GetECQuery (sourceConnection), targetConnection);
 
                 // Comparing differences means running the query on the target too, so it must also
