@@ -101,10 +101,10 @@ namespace Bentley.ECExchange
                     writer.WriteStartElement(m_csField);
                     writer.WriteAttributeString(m_csName, fieldInfo.ID);
 
-                    // The encryption decision uses the plugin ID of the identifier, so writing any
-                    // field throws when no identifier is set. ReadXml makes the same decision by
+                    // The encryption decision uses the plugin ID of the identifier; when no
+                    // identifier is set the value is written as is. ReadXml makes the same decision by
                     // the same key, and the two must match or the value will not round-trip.
-                    if (SecurityManager.IsFieldEncryptionNeeded(m_repositoryIdentifier.ECPluginID, fieldInfo.ID))
+                    if (null != m_repositoryIdentifier && SecurityManager.IsFieldEncryptionNeeded(m_repositoryIdentifier.ECPluginID, fieldInfo.ID))
                         {
                         // Encrypt here and Decrypt in ReadXml must use the same second argument.
                         writer.WriteString(SecurityManager.Encrypt(fieldInfo.Value, "ECObject"));
@@ -150,8 +150,8 @@ namespace Bentley.ECExchange
                 location = string.Empty;
                 }
 
-            // Without a provider ID no identifier is built, and any field read below then throws
-            // when the encryption check uses the plugin ID.
+            // Without a provider ID no identifier is built, and the fields below are then read
+            // as is, as WriteXml wrote them.
             if (!string.IsNullOrEmpty(providerID))
                 {
                 m_repositoryIdentifier = new RepositoryIdentifier(providerID,
@@ -184,7 +184,7 @@ namespace Bentley.ECExchange
                     fieldInfo.ID = reader.GetAttribute(m_csName);
                     // Same key as in WriteXml, so a value is decrypted exactly when it was
                     // encrypted on write.
-                    if (SecurityManager.IsFieldEncryptionNeeded(m_repositoryIdentifier.ECPluginID, fieldInfo.ID))
+                    if (null != m_repositoryIdentifier && SecurityManager.IsFieldEncryptionNeeded(m_repositoryIdentifier.ECPluginID, fieldInfo.ID))
                         {
                         fieldInfo.Value = SecurityManager.Decrypt(reader.ReadString(), "ECObject");
                         }
