@@ -123,9 +123,13 @@ namespace Bentley.ECExchange
                 throw ThrowingPolicy.Apply(new ArgumentNullException("targetSchemaName"));
                 }
 
-            // A new inner dictionary replaces any earlier one, so this drops every other target
-            // mapped from the same source schema.
-            Dictionary<string, SchemaMapping> mapping = new Dictionary<string, SchemaMapping>();
+            // An existing inner dictionary is reused, so other targets mapped from the same
+            // source schema are kept.
+            Dictionary<string, SchemaMapping> mapping;
+            if (!m_schemaMap.TryGetValue(sourceSchemaName, out mapping))
+                {
+                mapping = new Dictionary<string, SchemaMapping>();
+                }
             mapping[targetSchemaName] = new SchemaMapping(sourceSchemaName, targetSchemaName);
 
             m_schemaMap[sourceSchemaName] = mapping;
@@ -163,7 +167,7 @@ namespace Bentley.ECExchange
         private void Initialize(string mappingFile)
             {
             // Retrieve mapping file
-            FileStream fs = File.Open(mappingFile, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
+            FileStream fs = File.Open(mappingFile, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             try
                 {
