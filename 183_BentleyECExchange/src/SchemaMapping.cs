@@ -206,8 +206,9 @@ namespace Bentley.ECExchange
             ReadClasses(reader, SchemaMapping.TAG_CLASSES, m_classes);
             ReadClasses(reader, SchemaMapping.TAG_RELATIONSHIPS, m_relationships);
 
-            // Leaves the reader on the SchemaMapping end tag, which XmlSerializer then consumes.
+            // Consumes the SchemaMapping end tag so the caller continues at the next sibling.
             reader.MoveToContent();
+            reader.ReadEndElement();
             }
 
         public void WriteXml(System.Xml.XmlWriter writer)
