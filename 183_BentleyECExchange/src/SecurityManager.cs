@@ -22,7 +22,7 @@ namespace Bentley.ECExchange
 
         public static string Encrypt (string source, string key)
             {
-            byte[] sourceData = Encoding.ASCII.GetBytes (source);
+            byte[] sourceData = Encoding.UTF8.GetBytes (source);
             byte[] keyData = MakeKeyLegal (key);
 
             DESCryptoServiceProvider algorithm = new DESCryptoServiceProvider ();
@@ -37,14 +37,7 @@ namespace Bentley.ECExchange
 
             byte[] retVal = resultStream.GetBuffer ();
 
-            int lastNonZero = retVal.Length - 1;
-            for (; lastNonZero >= 0; lastNonZero--)
-                {
-                if (retVal[lastNonZero] != 0)
-                    break;
-                }
-
-            return Convert.ToBase64String (retVal, 0, lastNonZero + 1);
+            return Convert.ToBase64String (retVal, 0, (int)resultStream.Length);
             }
 
         public static string Decrypt (string source, string key)
