@@ -105,6 +105,8 @@ namespace Bentley.ECExchange
 
       void GrabTargetRepositoryInfo ()
         {
+        m_targetSchemas.Clear ();
+        m_schemasToReclassify.Clear ();
         if (m_targetRepositoryConnection == null)
           return;
 
