@@ -98,12 +98,14 @@ namespace Bentley.ECExchange.Differencing
             if(!applySyncID && (!handleReferenceTypeRelationships || asRelationship == null))
                 return key;
 
-            // The key of a reference-type relationship is the source key's ID followed by the
-            // target key's ID. For example, "A1" and "B2" give "A1B2". The ends are resolved with
-            // the relationship flag off, so the recursion stops after one level.
+            // The key of a reference-type relationship is the length of the source key's ID, a
+            // colon, the source key's ID and the target key's ID. For example, "A1" and "B2" give
+            // "2:A1B2". The ends are resolved with the relationship flag off, so the recursion
+            // stops after one level.
             if (asRelationship != null && handleReferenceTypeRelationships && RelationshipTypeAccessor.IsOfReferenceType(asRelationship))
             {
-                return new ECKey(key.SchemaName, key.ClassName, GetSyncKey(asRelationship.Source, applySyncID, false).InstanceId + GetSyncKey(asRelationship.Target, applySyncID, false).InstanceId);
+                string sourceID = GetSyncKey(asRelationship.Source, applySyncID, false).InstanceId ?? "";
+                return new ECKey(key.SchemaName, key.ClassName, sourceID.Length.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":" + sourceID + GetSyncKey(asRelationship.Target, applySyncID, false).InstanceId);
             }
 
             string syncIDOfInstance = SyncIDAccessor.GetSyncID(instance);

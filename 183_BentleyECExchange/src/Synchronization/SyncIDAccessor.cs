@@ -52,13 +52,14 @@ namespace Bentley.ECExchange.Synchronization
 		/// the specimen's sunchronization ID property is invalid</returns>
 		public static String GetSyncID(IECInstance instance, bool handleReferenceTypeRelationships)
 		{
-			// A reference type relationship has no sync id of its own; its id is the source id
-			// followed by the target id, e.g. "A1" and "B2" give "A1B2".
+			// A reference type relationship has no sync id of its own; its id is the length of the
+			// source id, a colon, the source id and the target id, e.g. "A1" and "B2" give "2:A1B2".
+			// If either end has no sync id, the relationship has none either.
 			if (handleReferenceTypeRelationships)
 			{
 				IECRelationshipInstance relationship = instance as IECRelationshipInstance;
 				if (relationship != null && RelationshipTypeAccessor.IsOfReferenceType(relationship))
-					return GetSyncID(relationship.Source) + GetSyncID(relationship.Target);
+					return JoinSyncIDs(GetSyncID(relationship.Source), GetSyncID(relationship.Target));
 			}
 
 			// Without the flag, relationships are read like ordinary instances through their class
@@ -74,6 +75,13 @@ namespace Bentley.ECExchange.Synchronization
             }
 
             return null;
+        }
+
+        private static String JoinSyncIDs(String sourceID, String targetID)
+        {
+            if (sourceID == null || targetID == null)
+                return null;
+            return sourceID.Length.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":" + sourceID + targetID;
         }
         #endregion
 
