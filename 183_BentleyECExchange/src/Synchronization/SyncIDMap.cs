@@ -194,9 +194,8 @@ namespace Bentley.ECExchange.Synchronization
         /// added to the map</returns>
         public String GetInstanceID(IECInstance instance)
         {
-            // Uses the plain overload, so reference relationships are not looked up by combined
-            // endpoint ids here.
-            String syncID = SyncIDAccessor.GetSyncID(instance);
+            // Uses the same reference relationship setting as when instances are added.
+            String syncID = SyncIDAccessor.GetSyncID(instance, _handleReferenceTypeRelationships);
             if (syncID != null)
                 return GetInstanceID(instance.ClassDefinition, syncID);
             else
@@ -235,9 +234,8 @@ namespace Bentley.ECExchange.Synchronization
         /// <returns>Returns a unique key for the input parameters</returns>
         private static string GetKey(IECClass ecClass, string syncID)
         {
-            // Parts are joined with no separator, e.g. schema "S", class "AB", sync id "1" gives
-            // the same key as class "A", sync id "B1".
-            return (ecClass.Schema != null ? ecClass.Schema.Name : "") + ecClass.Name + syncID;
+            // Parts are joined with a separator, so schema, class and sync id stay distinct.
+            return (ecClass.Schema != null ? ecClass.Schema.Name : "") + ":" + ecClass.Name + ":" + syncID;
         }
         #endregion
     }
