@@ -21,7 +21,8 @@ namespace Bentley.ECExchange.Units
         private ExchangeUnitsManager    m_exchangeUnits     = null;
         
         /// <summary>
-        /// True if ECNames and Schema have units.
+        /// True if ECNames and Schema have units. Starts true, since per-value unit overrides
+        /// inside instances are not seen here (see Engine.Initialize).
         /// </summary>
         private bool                    m_hasUnits          = true;
 
@@ -83,17 +84,17 @@ namespace Bentley.ECExchange.Units
                                 return false;
 
                             schemaAnalyzer = new ECSchemaAnalyzer(false, schemaUnitsManager.DomainSchema);
-                            m_exchangeUnits.m_schemasAnalyzers.Add(queryClass.Schema.FullName, schemaAnalyzer);
+                            m_exchangeUnits.m_schemasAnalyzers.Add(queryClass.Schema.Name, schemaAnalyzer);
                         }
 
                         // Any exception while analyzing derived classes is swallowed, and the
                         // class itself is still checked below.
-                        descriptor      = schemaAnalyzer.GetClassDescriptor(schemaUnitsManager.DomainSchema.Name, queryClass.Name);
+                        descriptor      = schemaAnalyzer.GetClassDescriptor(queryClass.Schema.Name, queryClass.Name);
                         
                         derivedClasses  = descriptor.GetDerivedClasses();
-                        foreach (SearchClass searhClass in derivedClasses)
+                        foreach (IECClass derivedClass in derivedClasses)
                         {
-                            compatible  = UnitsCompatible(queryClass);
+                            compatible  = UnitsCompatible(derivedClass);
                             if (compatible == false)
                                 return false;
                         }
