@@ -25,8 +25,8 @@ namespace Bentley.ECExchange.Units
         public IDictionary<String, ECSchemaAnalyzer> m_schemasAnalyzers = new Dictionary<String, ECSchemaAnalyzer>();
 
         /// <summary>
-        /// Cache keyed by "ClassName.PropertyName" without the schema name, so equal class and
-        /// property names in two schemas share one entry.
+        /// Cache keyed by "SchemaName.ClassName.PropertyName", so equal class and property names
+        /// in two schemas keep separate entries.
         /// </summary>
         IDictionary<String, SourceTargetUnits> m_classPrpertyUnitsCache = new Dictionary<String, SourceTargetUnits>();
 
@@ -306,14 +306,14 @@ namespace Bentley.ECExchange.Units
         public SourceTargetUnits GetPropertySchemaUnits(IECClass propertyClass, IECProperty property)
             {
             SourceTargetUnits sourceTargetUnits;
-            if (!m_classPrpertyUnitsCache.TryGetValue(propertyClass.Name + "." + property.Name, out sourceTargetUnits))
+            if (!m_classPrpertyUnitsCache.TryGetValue(propertyClass.Schema.Name + "." + propertyClass.Name + "." + property.Name, out sourceTargetUnits))
                 {
                 sourceTargetUnits = new SourceTargetUnits();
                 sourceTargetUnits.SourceUnits = GetUnitFromManager(UnitsManagerRepositoryType.Source, propertyClass.Schema.Name, propertyClass.Name, property.Name);
                 sourceTargetUnits.TargetUnits = GetUnitFromManager(UnitsManagerRepositoryType.Target, propertyClass.Schema.Name, propertyClass.Name, property.Name);
                 // On the first call both source and target lookups must succeed before caching; an
                 // exception leaves no entry.
-                m_classPrpertyUnitsCache.Add(propertyClass.Name + "." + property.Name, sourceTargetUnits);
+                m_classPrpertyUnitsCache.Add(propertyClass.Schema.Name + "." + propertyClass.Name + "." + property.Name, sourceTargetUnits);
                 return sourceTargetUnits;
                 }
             return sourceTargetUnits;
@@ -397,9 +397,9 @@ namespace Bentley.ECExchange.Units
                     IECClass structClass = type as IECClass;
                     foreach (IECProperty subProperty in structClass)
                         {
-                        // At top level the access string starts with the struct class name; nested
+                        // At top level the access string starts with the struct property name; nested
                         // levels append ".SubName" to the current path.
-                        String subPropAccessString = String.IsNullOrEmpty(accessString) ? structClass.Name + "." + subProperty.Name : accessString + "." + subProperty.Name;
+                        String subPropAccessString = String.IsNullOrEmpty(accessString) ? property.Name + "." + subProperty.Name : accessString + "." + subProperty.Name;
 
                         TransformUnits(sourceInstance, subProperty, subPropAccessString);
                         }
@@ -429,7 +429,7 @@ namespace Bentley.ECExchange.Units
         /// <param name="transformRelated">True if related instances should be transformed</param>
         public void TransformUnits(IECInstance instance, Boolean transformRelated)
             {
-            TransformUnits(instance, transformRelated, null);
+            TransformUnits(instance, transformRelated, new ProcessedInstanceTracker());
             }
 
         /// <param name="instance">Instance to be transformed.</param>
@@ -454,7 +454,7 @@ namespace Bentley.ECExchange.Units
                     TransformUnits(related, true, processed);
                     // The relationship instance's own properties are converted without following
                     // further relationships.
-                    TransformUnits(relationshipInstance, false);
+                    TransformUnits(relationshipInstance, false, processed);
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace Bentley.ECExchange.Units
         /// </summary>
         public void ConvertTargetToSchemaLevelUnits(IECInstance targetInstance, Boolean convertRelated)
             {
-            ConvertTargetToSchemaLevelUnits(targetInstance, convertRelated, null);
+            ConvertTargetToSchemaLevelUnits(targetInstance, convertRelated, new ProcessedInstanceTracker());
             }
 
         /// <summary>
@@ -511,7 +511,7 @@ namespace Bentley.ECExchange.Units
                     {
                     IECInstance related = (targetInstance == relationshipInstance.Source) ? relationshipInstance.Target : relationshipInstance.Source;
                     this.ConvertTargetToSchemaLevelUnits(related, true, processed);
-                    this.ConvertTargetToSchemaLevelUnits(relationshipInstance, false);
+                    this.ConvertTargetToSchemaLevelUnits(relationshipInstance, false, processed);
                     }
                 }
             }
