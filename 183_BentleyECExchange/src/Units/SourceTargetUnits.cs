@@ -66,9 +66,8 @@ namespace Bentley.ECExchange.Units
         {
             get
             {
-                // Both units null means there is nothing to convert; only one null falls through
-                // and dereferences the null side below.
-                if ((m_sourceUnits == null) && (m_targetUnits == null))
+                // Either unit null means there is nothing to convert.
+                if ((m_sourceUnits == null) || (m_targetUnits == null))
                     return false;
 
                 // Comparison is by unit name only, so two unit objects with the same name never
