@@ -338,19 +338,19 @@ namespace Bentley.ConfigurableECPlugin
             if ("Locate" == commandID)
                 {
                 IList<AUIDisplayItem> selectedItems = ExtractSelectedItems(parameters);
-                return null != selectedItems && LocateCommand(connection, selectedItems[0], parameters);
+                return null != selectedItems && 0 < selectedItems.Count && LocateCommand(connection, selectedItems[0], parameters);
                 }
 
             if ("FocusItem" == commandID)
                 {
                 IList<AUIDisplayItem> selectedItems = ExtractSelectedItems(parameters);
-                return null != selectedItems && FocusCommand(connection, selectedItems[0], parameters, true);
+                return null != selectedItems && 0 < selectedItems.Count && FocusCommand(connection, selectedItems[0], parameters, true);
                 }
 
             if ("UnFocusItem" == commandID)
                 {
                 IList<AUIDisplayItem> selectedItems = ExtractSelectedItems(parameters);
-                return null != selectedItems && UnFocusCommand(connection, selectedItems[0], parameters);
+                return null != selectedItems && 0 < selectedItems.Count && UnFocusCommand(connection, selectedItems[0], parameters);
                 }
 
             return false;
