@@ -674,10 +674,18 @@ namespace Bentley.ConfigurableECPlugin
             }
         /// <summary>
         /// Recurses through the related graph of the instances shown, adding one field per visible
-        /// property at each hop. The accessor grows by one relationship specifier per hop. The
-        /// recursion keeps comparing against the original parent, and there is no cycle guard.
+        /// property at each hop. The accessor grows by one relationship specifier per hop. Each
+        /// hop compares against the instance it was reached from, and instances already on the
+        /// current path are not followed again.
         /// </summary>
         private void LoadRelatedFieldsFromResults(ref ContentGroup contentGroup, IECRelationshipInstanceCollection results, IECInstance parent, string parentAccessor, List<IECInstance> categories, ConfigurableNavigationProvider.ShowHiddenTypesOption showHiddenTypesOption, RepositoryConnection connection, bool flatView)
+            {
+            List<IECInstance> path = new List<IECInstance>();
+            path.Add(parent);
+            LoadRelatedFieldsFromResults(ref contentGroup, results, parent, parentAccessor, categories, showHiddenTypesOption, connection, flatView, path);
+            }
+
+        private void LoadRelatedFieldsFromResults(ref ContentGroup contentGroup, IECRelationshipInstanceCollection results, IECInstance parent, string parentAccessor, List<IECInstance> categories, ConfigurableNavigationProvider.ShowHiddenTypesOption showHiddenTypesOption, RepositoryConnection connection, bool flatView, List<IECInstance> path)
             {
             List<FieldDisplayInfo> relatedProperties = new List<FieldDisplayInfo>();
             bool showHidden = (ConfigurableNavigationProvider.ShowHiddenTypesOption.Hide != showHiddenTypesOption);
@@ -688,6 +696,8 @@ namespace Bentley.ConfigurableECPlugin
                 RelatedInstanceDirection direction = (relationshipInstance.Source == parent ? RelatedInstanceDirection.Forward : RelatedInstanceDirection.Backward);
 
                 IECInstance relatedInstance = (relationshipInstance.Source == parent ? relationshipInstance.Target : relationshipInstance.Source);
+                if (path.Contains(relatedInstance))
+                    continue;
                 
                 string value;
                 if (!string.IsNullOrEmpty(parentAccessor))
@@ -705,7 +715,9 @@ namespace Bentley.ConfigurableECPlugin
                     }
                 // Recursive call
                 IECRelationshipInstanceCollection relationshipsCollection = relatedInstance.GetRelationshipInstances();
-                LoadRelatedFieldsFromResults(ref contentGroup, relationshipsCollection, parent, value, categories, showHiddenTypesOption, connection, flatView);
+                path.Add(relatedInstance);
+                LoadRelatedFieldsFromResults(ref contentGroup, relationshipsCollection, relatedInstance, value, categories, showHiddenTypesOption, connection, flatView, path);
+                path.RemoveAt(path.Count - 1);
                 }
 
                        // sort the properties and add to group
