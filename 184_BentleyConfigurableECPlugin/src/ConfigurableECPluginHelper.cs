@@ -150,11 +150,11 @@ namespace Bentley.ConfigurableECPlugin
                 {
                     return null;
                 }
-                // Only the custom-attribute and CFG "off" values pass this check; any other value,
-                // including the ECSettings one, returns null here, so the ECSettings skip below is
-                // only reached with an empty option.
+                // Only the custom-attribute, CFG and ECSettings "off" values pass this check; any
+                // other value returns null here.
                 if (!(TopLevelClassFilterOptions_CustomAttributeFilterOff.ToUpperInvariant() == topLevelClassFilterOption.ToUpperInvariant() ||
-                    TopLevelClassFilterOptions_CFGFilterOff.ToUpperInvariant() == topLevelClassFilterOption.ToUpperInvariant()))
+                    TopLevelClassFilterOptions_CFGFilterOff.ToUpperInvariant() == topLevelClassFilterOption.ToUpperInvariant() ||
+                    TopLevelClassFilterOptions_ECSettingsFilterOff.ToUpperInvariant() == topLevelClassFilterOption.ToUpperInvariant()))
                 {
                     return null;
                 }
