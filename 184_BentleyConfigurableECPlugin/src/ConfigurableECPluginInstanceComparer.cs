@@ -12,8 +12,8 @@ using Bentley.Exceptions;
 namespace Bentley.ConfigurableECPlugin
 {
     /// <summary>
-    /// Compares instances by a label property, naturally or ordinally. A null label on either side
-    /// always returns 1, so the comparison is not symmetric.
+    /// Compares instances by a label property, naturally or ordinally. A null label sorts after
+    /// any non-null label, and two null labels compare as equal.
     /// </summary>
     class ConfigurableInstanceComparer : IComparer<IECInstance>
     {
@@ -35,8 +35,12 @@ namespace Bentley.ConfigurableECPlugin
                     return String.Compare(x[m_labelPropName].StringValue, y[m_labelPropName].StringValue, StringComparison.Ordinal);
                 return m_naturalComparer.Compare(x[m_labelPropName].StringValue, y[m_labelPropName].StringValue);
             }
-            else
+            else if (x[m_labelPropName].IsNull && y[m_labelPropName].IsNull)
+                return 0;
+            else if (x[m_labelPropName].IsNull)
                 return 1;
+            else
+                return -1;
         }
     }
 
