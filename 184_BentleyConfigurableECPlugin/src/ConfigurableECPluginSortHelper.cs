@@ -140,9 +140,9 @@ namespace Bentley.ConfigurableECPlugin
                                     if (cacheRelationshipHierarchy)
                                     {
                                         realChildNode.HasChildren = true;
-                                        // The recursive call receives relationshipInstance where
-                                        // GetRelatedNodes expects the parent instance.
-                                        NamedValueAccessor<PredefinedQueryResultsNodesCache, List<NavNode>>.SetIn (realChildNode.ExtendedDataValueSetter, GetRelatedNodes(connection, realChildNode, relationshipInstance, showRelationshipClasses, naturalHierarchy, cacheRelationshipHierarchy, extendedParameters));
+                                        // The recursive call receives the child's related instance
+                                        // from the relationship as the parent instance.
+                                        NamedValueAccessor<PredefinedQueryResultsNodesCache, List<NavNode>>.SetIn (realChildNode.ExtendedDataValueSetter, GetRelatedNodes(connection, realChildNode, ConfigurableECPluginHelper.GetRelatedInstance(relDirection, relationshipInstance), showRelationshipClasses, naturalHierarchy, cacheRelationshipHierarchy, extendedParameters));
                                     }
                                 }
                             }
