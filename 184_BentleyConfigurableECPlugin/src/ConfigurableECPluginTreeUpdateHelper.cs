@@ -27,22 +27,24 @@ namespace Bentley.ConfigurableECPlugin
 
         private static void TimeHasElapsed (Object sender, ElapsedEventArgs elapsedEventArgs)
             {
-            foreach (var navigationControl in s_navigationControlsToRefresh)
+            // The list is shared with UpdateTree, so it is copied and cleared under a lock. A
+            // control queued after this point restarts the timer and is refreshed on its next tick.
+            List<NavigationControl> controlsToRefresh;
+            lock (s_navigationControlsToRefresh)
+                {
+                controlsToRefresh = new List<NavigationControl>(s_navigationControlsToRefresh);
+                s_navigationControlsToRefresh.Clear();
+                // Stop the timer from firing again - we'll restart it when something changes again.
+                s_navigationControlRefreshTimer.Stop();
+                }
+
+            foreach (var navigationControl in controlsToRefresh)
                 {
                 // System.Timers.Timer raises Elapsed on a thread-pool thread, so each refresh is
                 // marshalled to the control's UI thread with Invoke. Invoke blocks until the
-                // refresh has run, so every listed control is refreshed before the list is
-                // cleared.
+                // refresh has run.
                 navigationControl.Invoke(new EventHandler(delegate (Object e, EventArgs h) { navigationControl.Refresh(); }));
                 }
-
-            // Clearing after the loop lets a control that was queued several times within one
-            // interval get refreshed together with the rest. The list is shared with UpdateTree
-            // and is not locked, so an Add made while this loop runs can break the enumeration or
-            // be cleared without a refresh.
-            s_navigationControlsToRefresh.Clear();
-            // Stop the timer from firing again - we'll restart it when something changes again.
-            s_navigationControlRefreshTimer.Stop();
             }
 
         #endregion Static
@@ -117,10 +119,13 @@ namespace Bentley.ConfigurableECPlugin
                 // A query-based tree is not patched node by node. It is queued here and gets a
                 // full refresh once the 300 ms timer fires. A control that is already queued is
                 // added again, so it can be refreshed more than once in the same tick.
-                s_navigationControlsToRefresh.Add(navigationControl);
-                // Start has no effect on a timer that is already running, so changes that arrive
-                // in a burst share the one pending tick instead of pushing it back.
-                s_navigationControlRefreshTimer.Start();
+                lock (s_navigationControlsToRefresh)
+                    {
+                    s_navigationControlsToRefresh.Add(navigationControl);
+                    // Start has no effect on a timer that is already running, so changes that arrive
+                    // in a burst share the one pending tick instead of pushing it back.
+                    s_navigationControlRefreshTimer.Start();
+                    }
                 return;
                 }
 
@@ -308,8 +313,8 @@ namespace Bentley.ConfigurableECPlugin
 
             IList<NavNode> searchNodesToReplace = new List<NavNode>();
             // The keys are the parent nodes. Dictionary.Add throws on a duplicate key, so each
-            // parent can take only one new child per record. Several root classes found for one
-            // parent would make Add throw on the second one. At root level every entry gets its
+            // parent can take only one new child per record. Further root or child classes found
+            // for one parent are skipped once it has an entry. At root level every entry gets its
             // own new dummy key, so several entries can coexist there.
             IDictionary<NavNode, NavNode> nodesToAdd = new Dictionary<NavNode, NavNode>();
 
@@ -554,7 +559,7 @@ namespace Bentley.ConfigurableECPlugin
                         FindRootClassesToAdd(instClass, new string[]{instClass.Schema.FullName}, ref rootClassesToAdd);
                         foreach (IECClass rootECClass in rootClassesToAdd)
                             {
-                            if (false == classNames.Contains(rootECClass.Name))
+                            if (false == classNames.Contains(rootECClass.Name) && false == nodesToAdd.ContainsKey(currentNavNode))
                                 {
                                 NavNode navNode = NavigationNodeCreationHelper.CreateClassNavigationNode(rootECClass, true);
                                 // Currently create class nodes never have a manually set SelectedStyle or HasChildren style,
@@ -619,7 +624,7 @@ namespace Bentley.ConfigurableECPlugin
                     FindChildClassesToAdd(instanceChangeRecord.ClassOfInstance, currentNavNode.Key.ClassName, ref childClassesToAdd);
                     foreach (IECClass childECClass in childClassesToAdd)
                         {
-                        if (false == classNames.Contains(childECClass.Name))
+                        if (false == classNames.Contains(childECClass.Name) && false == nodesToAdd.ContainsKey(currentNavNode))
                             {
                             NavNode navNode = NavigationNodeCreationHelper.CreateClassNavigationNode(childECClass, true);
                             // Currently create class nodes never have a manually set SelectedStyle or HasChildren style,
