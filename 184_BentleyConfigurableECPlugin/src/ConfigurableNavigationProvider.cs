@@ -2357,9 +2357,11 @@ namespace Bentley.ConfigurableECPlugin
                 query.WhereClause.Add( new ECInstanceIdExpression( new string[] { ecMoniker.InstanceID } ) );
                 using ( QueryResults instances = PersistenceServiceFactory.GetService().ExecuteQuery( connection, query, 1, extendedParameters ) )
                     {
-                    // The instance is read by index 0, so the instance ID must exist in the
-                    // repository.
-                    IECInstance instance = instances[ 0 ];
+                    // An instance ID that is not in the repository gives no node. An unsized
+                    // result (Count -1) is read, and gives null when it is empty.
+                    IECInstance instance = 0 == instances.Count ? null : instances[ 0 ];
+                    if ( null == instance )
+                        return null;
                     navNode = CreateInstanceNavNode( instance );
                     }
                 }

@@ -105,5 +105,22 @@ namespace Bentley.ConfigurableECPlugin.Tests
             Assert.Equal (new[] { "Widget" }, Labels (Children (Repository (), ExtendedParameters.Create ())));
             Assert.Equal (new[] { "widget 10", "widget 20" }, Labels (Children (Repository (), Config (1 /*hide schemas*/, 1 /*hide classes*/, 1))));
             }
+
+        [Fact]
+        public void MonikerOfAnInstanceNotStored_GivesNoNode ()
+            {
+            NavNode widget = Children (Repository (), Config (1 /*hide schemas*/, 1 /*hide classes*/, 1)).First ();
+            string moniker = m_navigation.GetMonikerByNode (m_connection, widget);
+            Assert.Equal ("w10", m_navigation.GetNodeByMoniker (m_connection, moniker).Key.InstanceId);
+            Assert.Null (m_navigation.GetNodeByMoniker (m_connection, moniker.Replace ("InstanceId=w10;", "InstanceId=w30;")));
+            }
+
+        [Fact]
+        public void LocateWithNothingSelected_IsNotHandled ()
+            {
+            IExtendedParameters parameters = ExtendedParameters.Create ();
+            parameters["DisplayItemsKey"] = new List<Bentley.EC.AbstractUI.AUIDisplayItem> ();
+            Assert.False (new CommandExecutor ().ExecuteCommand (m_connection, "Locate", parameters));
+            }
         }
     }
