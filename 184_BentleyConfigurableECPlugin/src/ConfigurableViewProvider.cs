@@ -326,7 +326,7 @@ namespace Bentley.ConfigurableECPlugin
                             {
                                 ECQuery srcQuery = null;
                                 bool useCachedNodes = false;
-                                if( extendedParameters.ContainsKey( "ConfigurableNavigationProviderQuery" ) )
+                                if( extendedParameters != null && extendedParameters.ContainsKey( "ConfigurableNavigationProviderQuery" ) )
                                 {
                                     ECQuery outsideQuery = (ECQuery)extendedParameters["ConfigurableNavigationProviderQuery"];
                                     if( outsideQuery != null )
