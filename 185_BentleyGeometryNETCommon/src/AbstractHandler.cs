@@ -494,9 +494,8 @@ namespace Bentley.GeometryNET.Common
             double             radius;
             Angle          sweep, stAngle;
             geom.GetCircularArc (out placement, out radius, out stAngle, out sweep);
-            // Arc length is radius times sweep in radians; a negative sweep gives a negative
-            // contribution.
-            AddLength (radius * sweep.Radians);
+            // Arc length is radius times the magnitude of the sweep in radians.
+            AddLength (radius * Math.Abs (sweep.Radians));
             }
 
         ///<summary>
@@ -552,7 +551,7 @@ namespace Bentley.GeometryNET.Common
         ///<param name="geom"></param>
         public override void Handle (ICurveGroup geom)
             {
-            foreach (IPrimitiveCurve c in geom.Curves ())
+            foreach (IGeometry c in geom.Curves ())
                 Handle (c);
             }
 
@@ -562,9 +561,8 @@ namespace Bentley.GeometryNET.Common
         ///<param name="geom"></param>
         public override void Handle (IGroup geom)
             {
-            // The foreach casts every member to IPrimitiveCurve, so a member that is not one
-            // throws InvalidCastException.
-            foreach (IPrimitiveCurve c in geom.Members ())
+            // Every member goes through the general IGeometry dispatch.
+            foreach (IGeometry c in geom.Members ())
                 Handle (c);
             }
         
@@ -577,7 +575,7 @@ namespace Bentley.GeometryNET.Common
             // The exterior loop is counted before the holes; both are dispatched through the
             // general handler.
             Handle (geom.GetExteriorLoop ());
-            foreach (IPrimitiveCurve c in geom.HoleLoops ())
+            foreach (IGeometry c in geom.HoleLoops ())
                 Handle (c);
             }
         
@@ -587,7 +585,7 @@ namespace Bentley.GeometryNET.Common
         ///<param name="geom"></param>
         public override void Handle (ISurfaceGroup geom)
             {
-            foreach (IPrimitiveCurve c in geom.Surfaces ())
+            foreach (IGeometry c in geom.Surfaces ())
                 Handle (c);
             }
     
