@@ -86,9 +86,8 @@ public class ClosestStrokeSearcher : IStrokeCollector
             else
                 segment.ClosestFractionAndPoint (ref this.mSpacePoint, true, true,
                         out fractionAlongSegment, out closePoint);
-            // The full 3D distance is compared even in xy mode, so in that mode the xy-nearest
-            // point on each segment is ranked by its 3D distance.
-            double d = mSpacePoint.Distance(ref closePoint);
+            // In xy mode the candidates are ranked by their xy distance, ignoring z.
+            double d = this.mXYOnly ? mSpacePoint.DistanceXY(ref closePoint) : mSpacePoint.Distance(ref closePoint);
             if (!mFound || d < mMinDistance)
                 {
                 mMinDistance = d;
@@ -98,7 +97,7 @@ public class ClosestStrokeSearcher : IStrokeCollector
                 mClosestFraction = (1 - fractionAlongSegment) * mSavedFraction
                                         + fractionAlongSegment * fraction;
                 this.mClosestPoint = closePoint;
-                // mClosestParent is never assigned, so GetClosestPoint always reports it as null.
+                mClosestParent = mCurrentParent;
                 mClosestSegment = segment;
                 mFound = true;
                 }
