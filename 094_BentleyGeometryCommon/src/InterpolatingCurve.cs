@@ -281,10 +281,7 @@ namespace Bentley.Geometry.Common
         public const int Default = 0;
         public const int Uniform = 1;
         public const int ChordLength = 2;
-        /// <summary>
-        /// Centrepital and ArcLength share the value 3, so a stored 3 cannot tell them apart.
-        /// </summary>
         public const int Centrepital = 3;
-        public const int ArcLength = 3;
+        public const int ArcLength = ChordLength;
     }
 }

@@ -54,7 +54,7 @@ namespace Bentley.GeometryNET.Common
         /// <summary>
         /// Alternate term for arc length distribution.
         /// </summary>
-        public const int ArcLength = 3;
+        public const int ArcLength = ChordLength;
     }
 
     }

@@ -17,8 +17,7 @@ namespace Bentley.GeometryNET.Common
         /// </summary>
         private int mEndConditionCode;
         /// <summary>
-        /// Stored as given. In CurveKnotCondition, Centrepital and ArcLength share the value 3, so
-        /// a stored 3 cannot tell them apart.
+        /// Stored as given.
         /// </summary>
         private int mKnotCode;
         /// <summary>
