@@ -69,7 +69,7 @@ namespace Bentley.GeometryNET.Common
     /// </summary>
     public bool HasClosurePoint()
     {
-      int n = mPoint.Count;
+      int n = GetPointCount();
       if (n > 2)
       {
         DPoint3d pointN= mPoint[n - 1];
@@ -84,9 +84,9 @@ namespace Bentley.GeometryNET.Common
     /// </summary>
     public IEnumerable<DSegment3d> Edges()
     {
-      int n = mPoint.Count;
+      int n = GetPointCount();
       bool hasClosure;
-      int numEdge = mPoint.Count;
+      int numEdge = GetPointCount();
       if (HasClosurePoint ())
         {
         numEdge = n - 1;
@@ -121,7 +121,7 @@ namespace Bentley.GeometryNET.Common
 
     public IEnumerable<DPoint3d> PointsWithClosure()
     {
-      int n = mPoint.Count;
+      int n = GetPointCount();
       bool hasClosure = HasClosurePoint();
       if (n <= 0)
         yield break;
@@ -142,7 +142,7 @@ namespace Bentley.GeometryNET.Common
 
     public IEnumerable<DPoint3d> PointsNoClosure()
     {
-      int n = mPoint.Count;
+      int n = GetPointCount();
       if (HasClosurePoint ())
         n--;
 
