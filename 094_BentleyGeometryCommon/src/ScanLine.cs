@@ -132,9 +132,9 @@ namespace Bentley.Geometry.Common
         /// <returns>Signed altitude relative to the scan line.</returns>
         public double Altitude(ref DPoint3d xyz)
             {
-            // This is zero along a line through the reference point. With slope s, a point (1, -s)
+            // This is zero along a line through the reference point. With slope s, a point (1, s)
             // away from the reference sits at altitude 0.
-            return xyz.y - mRefPoint.y + (xyz.x - mRefPoint.x) * mSlope;
+            return xyz.y - mRefPoint.y - (xyz.x - mRefPoint.x) * mSlope;
             }
         /// <summary>
         ///

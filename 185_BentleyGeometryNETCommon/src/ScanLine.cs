@@ -112,7 +112,7 @@ struct ScanLine
     {
         // Zero on the scan line through the reference point; the sign tells which side xyz lies
         // on.
-        return xyz.Y - mRefPoint.Y + (xyz.X - mRefPoint.X) * mSlope;
+        return xyz.Y - mRefPoint.Y - (xyz.X - mRefPoint.X) * mSlope;
     }
 
     public bool RecordRefPointHit(ref DPoint3d xyz)

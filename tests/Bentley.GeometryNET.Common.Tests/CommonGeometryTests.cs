@@ -115,5 +115,30 @@ namespace Bentley.GeometryNET.Common.Tests
             // Geometry that is no curve has no curve proxy.
             Assert.Null (GeometryProxy.BoundedParametricCurveProxy (sFactory.NewSphere (new PlacementZX (DPoint3d.Zero), 1.0)));
             }
+
+        [Fact]
+        public void StrokeListKeepsParentsAndOutboundTangentsInStep ()
+            {
+            ILineSegment segment = sFactory.NewLineSegment (new DPoint3d (0, 0, 0), new DPoint3d (3, 4, 0));
+            var collector = new StrokeListCollector (false, true, false, true);
+            Curve.Stroke (segment, null, collector);
+            Assert.Equal (Enumerable.Repeat<IGeometry> (segment, collector.Points.Count), collector.Parents);
+            Assert.Equal (collector.Points.Count, collector.OutboundTangents.Count);
+            }
+
+        [Fact]
+        public void PointInArcPatchIsInsideWhenTheScanLineMeetsAVertex ()
+            {
+            // Three quarters of the unit circle closed by a chord; the horizontal scan line through
+            // (-0.2, 0) meets the vertex (1, 0), so the test retries on a sloped line.
+            ICurveChainConstruction loop = sFactory.NewCurveChain ();
+            loop.AddCurve (sFactory.NewCircularArc (new PlacementZX (DPoint3d.Zero), 1.0, Angle.FromDegrees (0), Angle.FromDegrees (270)));
+            loop.AddCurve (sFactory.NewLineSegment (new DPoint3d (0, -1, 0), new DPoint3d (1, 0, 0)));
+            ISurfacePatchConstruction patch = sFactory.NewSurfacePatch ();
+            patch.SetExteriorLoop (loop);
+            InOnOut where;
+            Assert.True (Surface.TryInOutXY (patch, new DPoint3d (-0.2, 0, 0), out where));
+            Assert.Equal (InOnOut.In, where);
+            }
         }
     }
