@@ -448,7 +448,7 @@ namespace Bentley.Geometry.Common
         /// Return true if the list of zero or more tangents has been initialised.  That is, the caller still controls that property.
         /// </summary>
         public
-        bool NeedTangents { get { return !(mTangents == null); } }
+        bool NeedTangents { get { return !(mTangents == null && mOutboundTangents == null); } }
 
         /// <summary>
         /// Return true if the list of zero or more distances has been initialised.  That is, the caller still controls that property.

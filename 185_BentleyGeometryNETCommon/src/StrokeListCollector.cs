@@ -155,11 +155,13 @@ namespace Bentley.GeometryNET.Common
     /// <param name="fraction"></param>
     public void AddPoint (DPoint3d xyz, double fraction)
         {
-        // This overload does not record tangents or parents, so if those are enabled their lists
+        // This overload does not record tangents, so if those are enabled their lists
         // can fall out of index alignment with Points.
         mPoints.Add (xyz);
         if (mFractions != null)
               mFractions.Add (fraction);
+        if (mParents != null)
+            mParents.Add (mCurrentParent);
         }
 
     /// <summary>
@@ -273,9 +275,8 @@ namespace Bentley.GeometryNET.Common
         {
         get
             {
-            // Enabling only the outbound tangent does not make this true, so strokers may not
-            // supply tangents for it.
-            return mTangents != null;
+            // Enabling either the inbound or the outbound tangent makes this true.
+            return mTangents != null || mOutboundTangents != null;
             }
         }
 
