@@ -1958,13 +1958,12 @@ namespace Bentley.GeometryNET.Common.Test
                             new DVector3d(0, ay, 0),
                             Angle.Zero,
                             Angle.PI)));
-                // The chord joins (x1, y1) and (x2, y1), the bottom corners of the box around the
-                // ellipse, while the half ellipse from 0 to pi ends at (x0 - ax, y0); the two meet
-                // only when ay is 0.
+                // The chord joins (x1, y0) and (x2, y0), the two ends of the half ellipse from 0
+                // to pi, so the loop closes.
                 dgnCurveVectorConstruct.AddMember(
                     mFactory.NewLineSegment(
-                        new DPoint3d(x1, y1, 0.0),
-                        new DPoint3d(x2, y1, 0.0)));
+                        new DPoint3d(x1, y0, 0.0),
+                        new DPoint3d(x2, y0, 0.0)));
             }
 
             // The validation result is ignored.
@@ -2299,7 +2298,7 @@ namespace Bentley.GeometryNET.Common.Test
                 placement.GetNormalizedFrame(out localToWorld);
                 // The second contour sits one unit along the local z axis from the first, because
                 // the translation is applied before the placement frame.
-                localToOther = DTransform3d.FromTranslation(0, 0, 1) * localToWorld;
+                localToOther = localToWorld * DTransform3d.FromTranslation(0, 0, 1);
 
                 var points = new List<DPoint3d>();
                 points.Add(new DPoint3d(0, 0, 0));
