@@ -30,6 +30,8 @@ namespace Bentley.Licensing.Service
             // on to run the service.
             try
             {
+                s_logger.DebugFormat("Locking FileLock='{0}'...", myLock.FilePath);
+                myLock.Lock();
                 //Startup event
                 SessionEvents.CreateStartupEvent();
                 s_logger.Info("CONNECTION Client started.");
