@@ -17,9 +17,10 @@ namespace Bentley.Entitlement.PolicyEntities
         public EnterpriseUltimatePolicyDataToken CurrentUltimateTokens { get; private set; }
 
         /// <summary>
-        /// Unlike its neighbours this property has no DataMember attribute, so it is left out of
+        /// Like its neighbours this property has a DataMember attribute, so it is included in
         /// DataContract serialization.
         /// </summary>
+        [DataMember]
         public List<EnterpriseUltimateProjectsToken> ProjectUltimatesTokens { get; private set; }
 
         [DataMember]
