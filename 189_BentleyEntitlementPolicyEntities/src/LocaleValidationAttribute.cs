@@ -14,7 +14,7 @@ namespace Bentley.Entitlement.PolicyEntities
     {
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
-            if (this.IsLocaleValid(value.ToString()))
+            if (this.IsLocaleValid(value?.ToString()))
             {
                 return ValidationResult.Success;
             }
