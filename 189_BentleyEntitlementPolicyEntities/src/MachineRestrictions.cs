@@ -238,6 +238,7 @@ namespace Bentley.Entitlement.PolicyEntities
 
         [JsonProperty(PropertyName = "mchName")]
         [ProtoMember(1)]
+        [DataMember]
         public String MachineName { get; set; }
 
         [ProtoMember(2)]
@@ -395,6 +396,7 @@ namespace Bentley.Entitlement.PolicyEntities
         public String Version { get; set; }
 
         [ProtoMember(5)]
+        [DataMember]
         [JsonProperty(PropertyName = "canDelete")]
         public bool CanDelete { get; set; }
     }
