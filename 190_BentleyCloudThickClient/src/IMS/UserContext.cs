@@ -230,14 +230,14 @@ namespace Bentley.Cloud.ThickClient.IMS
                     refreshCalls =
                          () =>
                          {
-                             // The stored token is replaced by the result even when it is null. A
-                             // failed attempt therefore leaves SecurityToken null, and the getters
-                             // below then see no claims. Passing ignoreCache as false can return
-                             // the same cached token without contacting the server.
-                             this.SecurityToken = GetDelegateToken(this.TokenRelyingParty, ignoreCache);
-                             if (this.SecurityToken == null)
+                             // The stored token is replaced only by a non-null result, so a failed
+                             // attempt keeps the current token for the next try. Passing ignoreCache
+                             // as false can return the same cached token without contacting the server.
+                             SecurityToken refreshed = GetDelegateToken(this.TokenRelyingParty, ignoreCache);
+                             if (refreshed == null)
                                  return (-1);
 
+                             this.SecurityToken = refreshed;
                              return 0;
                          };
 
@@ -513,10 +513,10 @@ namespace Bentley.Cloud.ThickClient.IMS
                     return IMSUserInfo.SiteName;
 
                 // These lists are built from claims. GetClaimValueList returns null when there are
-                // no claims, so foreach throws here in that case.
+                // no claims, and the list is then empty.
                 List<string> sites = new List<string>();
 
-                foreach (string site in GetClaimValueList("http://schemas.bentley.com/ws/2011/03/identity/claims/site"))
+                foreach (string site in GetClaimValueList("http://schemas.bentley.com/ws/2011/03/identity/claims/site") ?? Enumerable.Empty<string>())
                 {
                     sites.Add(site);
                 }
@@ -533,7 +533,7 @@ namespace Bentley.Cloud.ThickClient.IMS
 
                 List<string> roles = new List<string>();
 
-                foreach (string role in GetClaimValueList("http://schemas.microsoft.com/ws/2008/06/identity/claims/role"))
+                foreach (string role in GetClaimValueList("http://schemas.microsoft.com/ws/2008/06/identity/claims/role") ?? Enumerable.Empty<string>())
                 {
                     roles.Add(role);
                 }
@@ -547,7 +547,7 @@ namespace Bentley.Cloud.ThickClient.IMS
             {
                 List<string> entitlements = new List<string>();
 
-                foreach (string entitlement in GetClaimValueList("http://schemas.bentley.com/ws/2011/03/identity/claims/entitlement"))
+                foreach (string entitlement in GetClaimValueList("http://schemas.bentley.com/ws/2011/03/identity/claims/entitlement") ?? Enumerable.Empty<string>())
                 {
                     entitlements.Add(entitlement);
                 }
