@@ -87,10 +87,14 @@ namespace Bentley.EC.AbstractUI
 
             foreach (IAUIDragNDropExecutor extension in m_extensions)
                 {
-                return extension.ExecuteCommand(session, args, context);
+                IDataObject result = extension.ExecuteCommand(session, args, context);
+                if (result != null)
+                    {
+                    return result;
+                    }
                 }
 
-            // Reached only when no extension is registered.
+            // Reached when no extension is registered or every extension returns null.
             return null;
             }
 
