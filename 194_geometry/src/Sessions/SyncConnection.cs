@@ -139,6 +139,7 @@ using value;
     // The order matters: the session must exist before DesignSyncHelper.Open, and the repository
     // connection before the sync service is made from it.
     m_batchExecutionController = new BatchExecutionController<IECInstance>(false);
+    m_batchExecutionController.ExecutionResultAvailable += batchController_ExecutionResultAvailable;
     m_session = new Session();
     connection_ = new DesignSyncConnection();
     dgn_connection_ = new RepositoryConnection();
