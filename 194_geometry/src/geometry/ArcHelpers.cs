@@ -183,7 +183,7 @@ public struct ArcHelpers
 
         // IsTurn is false only when both the placement sweep and the measured sweep are positive.
         cls.IsTurn = Sc > 0 && sweep_1.Item1 > 0 ? false : true;
-        cls.Delta = sweep_1.Item1 * dir;
+        cls.Delta = sweep.Degrees;
         cls.StaStart = start_point.Item1;
         cls.StaEnd = end_point.Item1;
         cls.DirStart = sweep_1.Item2;
@@ -268,7 +268,7 @@ public struct ArcHelpers
 
         // IsTurn is false only when both sweeps are positive.
         cls.IsTurn = Sc > 0 && sweep_1.Item1 > 0 ? false : true;
-        cls.Delta = sweep_1.Item1 * dir;
+        cls.Delta = sweep.Degrees;
         cls.StaStart = start_point.Item1;
         cls.StaEnd = end_point.Item1;
         cls.DirStart = sweep_1.Item2;
