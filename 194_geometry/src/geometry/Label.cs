@@ -115,7 +115,9 @@ namespace geometry
 
 			Label label = new Label();
 
-			var t2 = new Bentley.Geometry.DPoint3d(0, 0, 0);
+			Bentley.Geometry.DTransform3d frame;
+			p.GetNormalizedFrame(out frame);
+			var t2 = frame.Translation;
 			var t1 = Item.MetricToUor(t2);
 
 			label.origin_ = WPoint3d.toPoint(t1);
