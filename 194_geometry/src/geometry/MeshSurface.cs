@@ -44,14 +44,15 @@ namespace geometry
         }
 
         /// <summary>
-        /// No 0 terminator is added, so faces built through this stay unseparated in the index
-        /// list.
+        /// A 0 terminator is added after the three indexes, so each face built through this is
+        /// separated in the index list.
         /// </summary>
         public void AddCoordIndexes(int idx1, int idx2, int idx3)
         {
             indexes_.Add(idx1);
             indexes_.Add(idx2);
             indexes_.Add(idx3);
+            indexes_.Add(0);
         }
         unsafe private void AddPositions(tps.ie.DexSurface* s)
         {
