@@ -136,7 +136,7 @@ namespace geometry
             try
             {
                 // The level id set at import is replaced here by the id passed in for export.
-                if (Symbology != null) Symbology.Level.Id = (uint)levelid;
+                if (Symbology != null && Symbology.Level != null) Symbology.Level.Id = (uint)levelid;
 
                 IECClass cls = schema[FieldName];
 
