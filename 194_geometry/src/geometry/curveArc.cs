@@ -164,7 +164,7 @@ public sealed class CurveArc : Item, CurveItem
         double sweep   
         )
     {
-        // The centre is (Sc, Hc, 0) and the normal is (1,0,0); the start and sweep arguments are
+        // The centre is (Sc, Hc, 0) and the normal is (0,0,1); the start and sweep arguments are
         // in radians.
         CurveArc cls = new CurveArc();
         cls.radius_ = radius;
@@ -173,7 +173,7 @@ public sealed class CurveArc : Item, CurveItem
         cls.origin_ = origin;
 
 
-        DVector3d vecZ = new DVector3d(1.0, 0.0, 0.0);
+        DVector3d vecZ = new DVector3d(0.0, 0.0, 1.0);
         cls.vecZ_ = vecZ;
         DVector3d vecX = new DVector3d(radius, 0.0, 0.0);
         cls.vecX_ = vecX;
