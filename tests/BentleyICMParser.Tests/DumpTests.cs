@@ -27,7 +27,7 @@ namespace BentleyICMParserTests
         public void Dispose() { Directory.Delete(m_folder, true); }
 
         // Runs the tool as its own process (it reads its schema beside itself) in the temporary folder; gives its output.
-        static string Run(string folder, params string[] args)
+        static string Run(string folder, int exitCode, params string[] args)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Exe + "\" " + string.Join(" ", args))
             { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = folder };
@@ -35,7 +35,7 @@ namespace BentleyICMParserTests
             {
                 string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
+                Assert.Equal(exitCode, p.ExitCode);
                 return output;
             }
         }
@@ -76,7 +76,7 @@ namespace BentleyICMParserTests
         public void Dump_WritesTheFilesCivilInstancesAsXml()
         {
             string dgn = MakeDesignFile("road.dgn", "Main Street", "Ring Road");
-            string output = Run(m_folder, "dump", "-i=" + dgn);
+            string output = Run(m_folder, 0, "dump", "-i=" + dgn);
             // With no -o the output is the input's name with .dump.
             Assert.True(File.Exists(Path.Combine(m_folder, "road.dump")), output);
             string xml = File.ReadAllText(Path.Combine(m_folder, "road.dump"));
@@ -86,13 +86,13 @@ namespace BentleyICMParserTests
         }
 
         [Theory]
-        [InlineData("frob", "error: invalid action 'frob'")]
-        [InlineData("dump -x", "error: unrecognized argument '-x'")]
-        [InlineData("dump", "error: the argument -i is required")]
-        [InlineData("dump -i=missing.dgn", "File 'missing.dgn' doesn't exist")]
-        public void TheStartRefusesWhatItCannotRun(string args, string message)
+        [InlineData("frob", "error: invalid action 'frob'", 0)]
+        [InlineData("dump -x", "error: unrecognized argument '-x'", 0)]
+        [InlineData("dump", "error: the argument -i is required", 0)]
+        [InlineData("dump -i=missing.dgn", "File 'missing.dgn' doesn't exist", 1)]
+        public void TheStartRefusesWhatItCannotRun(string args, string message, int exitCode)
         {
-            Assert.Contains(message, Run(m_folder, args));
+            Assert.Contains(message, Run(m_folder, exitCode, args));
             Assert.Empty(Directory.GetFiles(m_folder));
         }
     }

@@ -108,9 +108,9 @@ namespace msclr.interop
 
 		public HGlobalStringNode(sbyte** _to_object, string _from_object)
 		{
-			// The string is marshalled as UTF-16, so the sbyte* handed back points to wide
-			// characters, not single-byte text.
-			_ip = Marshal.StringToHGlobalUni(_from_object);
+			// The string is marshalled as ANSI, so the sbyte* handed back points to single-byte
+			// text.
+			_ip = Marshal.StringToHGlobalAnsi(_from_object);
 			*_to_object = (sbyte*)_ip.ToPointer();
 		}
 
@@ -415,7 +415,7 @@ namespace handler
 				controller = new icm.Controller();
 				string file = ifile_;
 				// open must come before DumpIcmFile. When either throws, Dispose is skipped and
-				// the error is only logged.
+				// the error is logged.
 				controller.open(file);
 				string output = ofile_;
 				controller.DumpIcmFile(output);
@@ -424,9 +424,10 @@ namespace handler
 			catch (Exception e)
 			{
 				icm.Log.Error("Error while dumping data to xml from '" + ifile_ + "' file. " + e.ToString());
+				return false;
 			}
 
-			// Always returns true, so callers cannot tell from the result whether the dump worked.
+			// Returns true only when the dump completed; failures return false above.
 			return true;
 		}
 	} // class DumpHandler
@@ -999,7 +1000,7 @@ namespace symb
 				mode_ = (int)ExtendedData.getInt32(geometry, "fillMode", 0);
 			}
 		}
-		public AreaStyle(int style, bool @is) : base(style, @is) { }
+		public AreaStyle(int style, bool @is) : base(style, @is) { style_ = style; is_ = @is; }
 
 		/// <summary>
 		/// Maps the fill enum to the integer stored in extended data; fromInt is its inverse, and
@@ -1047,8 +1048,8 @@ namespace symb
 			if (geom != null)
 			{
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", style_);
-				// Always written as false, whatever IsFillByLayer holds.
-				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", false);
+				// Written from IsFillByLayer.
+				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", is_);
 				geom.ExtendedDataValueSetter.Add("fillMode", mode_);
 			}
 		}
