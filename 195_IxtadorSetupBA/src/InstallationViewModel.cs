@@ -399,7 +399,8 @@ namespace Ixtador.Setup.BA
                 }
             }
             else if (LaunchAction.Modify == IxtadorBA.Model.Command.Action ||       // Same version modify 
-                     root.State == InstallationState.DetectedPresent)
+                     (this.stateAfterLanguageSelect_ == InstallationState.DetectedPresent &&   // Installed, full UI, no layout
+                      Display.Full == IxtadorBA.Model.Command.Display && LaunchAction.Layout != IxtadorBA.Model.Command.Action))
             {
                 root.State = InstallationState.DetectedPresent;
                 InitializeSetup();
