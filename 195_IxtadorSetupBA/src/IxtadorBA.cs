@@ -170,6 +170,11 @@ namespace Ixtador.Setup.BA
                         }
                     }));
                 }
+                else
+                {
+                    // Plan the layout with the default non-UI path.
+                    Plan(Model.Command.Action);
+                }
             }
             else
             {
