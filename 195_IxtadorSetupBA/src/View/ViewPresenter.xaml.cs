@@ -8,7 +8,7 @@ namespace Ixtador.Setup.BA.View
 {
     public partial class ViewPresenter : UserControl
     {
-        private Stack<UserControl> views = new Stack<UserControl>();
+        private Queue<UserControl> views = new Queue<UserControl>();
         public UserControl CurrentView { get; set; }
 
         public ViewPresenter()
@@ -18,7 +18,7 @@ namespace Ixtador.Setup.BA.View
 
         public void ShowView(UserControl newView)
         {
-            views.Push(newView);
+            views.Enqueue(newView);
             System.Threading.Tasks.Task.Factory.StartNew(() => {
                 ShowNewView();
             });
@@ -48,7 +48,7 @@ namespace Ixtador.Setup.BA.View
 
         private void ShowNextView()
         {
-            UserControl newView = views.Pop();
+            UserControl newView = views.Dequeue();
             newView.Loaded += newView_Loaded;
             contentPresenter.Content = newView;
         }
