@@ -236,7 +236,7 @@ namespace Bentley.Axe
 			if (this.Undoing || this.Redoing)
 				throw new Exception("Attempt to undo while undo or redo in progress.");
 			
-			if (m_currentGroup == null && m_undoStack.Count < 1)
+			if ((m_currentGroup == null || m_currentGroup.Count < 1) && m_undoStack.Count < 1)
 				return;
 			
 			m_undoing = true;
