@@ -235,10 +235,10 @@ using System.Text;
                             XPathNodeIterator iterator = (XPathNodeIterator) o;
                             if ( iterator != null ) {
                                 // Only the first node's value is returned. If the set is empty
-                                // MoveNext returns false, and Current then points at the context
-                                // node instead of a result.
-                                iterator.MoveNext();
-                                return iterator.Current.Value;
+                                // MoveNext returns false and null is returned.
+                                if ( iterator.MoveNext() ) {
+                                    return iterator.Current.Value;
+                                }
                             }
                         } else {
                             // Boolean and number results are turned into text with ToString, so
@@ -595,9 +595,7 @@ using System.Text;
                 // Only the first node of the result is used. A node that comes from a navigator
                 // not backed by an XmlNode yields null.
                 XPathNodeIterator iterator = navigator.Select( expr );
-                if ( iterator != null ) {
-                    iterator.MoveNext();
-
+                if ( iterator != null && iterator.MoveNext() ) {
                     IHasXmlNode hasXmlNode = iterator.Current as IHasXmlNode;
                     if ( hasXmlNode != null ) {
                         retNode = hasXmlNode.GetNode();
@@ -793,15 +791,15 @@ using System.Text;
         public static bool DeleteNodeIfPossible( XmlNode node, bool delElemWithOnlyText ) {
             bool deleted = false;
 
-            // Attributes and text nodes are always removed. A text node is removed by clearing its
-            // parent's InnerText, which also clears every other child of that parent.
+            // Attributes and text nodes are always removed. A text node is removed from its
+            // parent on its own, leaving the parent's other children in place.
             if ( node is XmlAttribute ) {
                 XmlAttribute attr = (XmlAttribute) node;
                 attr.OwnerElement.RemoveAttribute( attr.LocalName, attr.NamespaceURI );
                 deleted = true;
             }
             else if ( node is XmlText ) {
-                node.ParentNode.InnerText = null;
+                node.ParentNode.RemoveChild( node );
                 deleted = true;
             }
             else if ( node is XmlElement ) {

@@ -89,5 +89,23 @@ namespace Bentley.Axe.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        /// <summary>A column whose select finds nothing shows no value, not the row node's own text.</summary>
+        [Fact]
+        public void A_select_that_finds_nothing_gives_no_value()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<pump>P-101</pump>");
+            Assert.Null(Utility.StringFromXPath(doc.DocumentElement, "flow", null));
+        }
+
+        [Fact]
+        public void Deleting_a_text_node_keeps_its_sibling_elements()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<pump>P-101<flow>12.5</flow></pump>");
+            Assert.True(Utility.DeleteNodeIfPossible(doc.DocumentElement.FirstChild));
+            Assert.Equal("<pump><flow>12.5</flow></pump>", doc.DocumentElement.OuterXml);
+        }
     }
 }
