@@ -180,7 +180,7 @@ namespace Bentley.Axe
 
           // With row-select, only matching nodes are listed. Otherwise all attributes are listed
           // first, then all child nodes.
-          if (m_rowSelect != null)
+          if (m_rowSelect != null && m_rowSelect.Trim().Length > 0)
           {
             // List all children that match the selection expression
             XmlNodeList rows = m_xmlNode.SelectNodes(m_rowSelect,m_editor.NamespaceManager);
