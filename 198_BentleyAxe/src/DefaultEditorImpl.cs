@@ -116,8 +116,14 @@ namespace Bentley.Axe
             if (!m_handlingEvent && m_LoadExternalString != null)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_LoadExternalString(this, eventArgs);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -665,7 +671,7 @@ namespace Bentley.Axe
             else 
             {
                 sourceFile = Path.GetFullPath (
-                    myRoot.BaseURI.Replace("file:///","").
+                    doc.DocumentElement.BaseURI.Replace("file:///","").
                                    Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar)
                 );
             }
@@ -1652,7 +1658,14 @@ namespace Bentley.Axe
 
                         if (foundCmd == command)
                         {
-                            clCommand.CommandLineInvoke( arg );
+                            try
+                            {
+                                failed = clCommand.CommandLineInvoke( arg );
+                            }
+                            catch
+                            {
+                                failed = true;
+                            }
                             cmdLineFound = true;
                             // Removing during the foreach is allowed only because the loop breaks
                             // right after.
@@ -1663,6 +1676,10 @@ namespace Bentley.Axe
 
                     if (cmdLineFound)
                     {
+                        if (failed && CommandLineOnly)
+                        {
+                            Console.WriteLine( msgError );
+                        }
                         continue;
                     }
                 }
@@ -2395,11 +2412,12 @@ namespace Bentley.Axe
             EventArgs args 
         )
         {
-            // A call from another thread is marshalled to the UI thread. Execution then continues
-            // here as well, so the command also runs on the calling thread.
+            // A call from another thread is marshalled to the UI thread, and the command runs
+            // only there.
             if( m_form.InvokeRequired ) 
             {
                 m_form.Invoke( new EventHandler( HandleMenuCommand ), new object[2]{ sender, args } );
+                return;
             }
 
             MenuItem mi = sender as MenuItem;
@@ -2439,7 +2457,8 @@ namespace Bentley.Axe
             if( m_form.InvokeRequired ) 
             {
                 m_form.Invoke( new EventHandler( 
-                    HandleMenuCommand ), new object[2]{ sender, args } );
+                    HandleViewMenuCommand ), new object[2]{ sender, args } );
+                return;
             }
 
             MenuItem mi = sender as MenuItem;
@@ -2722,8 +2741,14 @@ namespace Bentley.Axe
             if (m_BeforeSelect != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_BeforeSelect (this, ref newSelection, ref cancel);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2737,8 +2762,14 @@ namespace Bentley.Axe
             if (m_AfterSelect != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_AfterSelect (this, newSelection);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2756,8 +2787,14 @@ namespace Bentley.Axe
             if (m_BeforeAdd != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_BeforeAdd (this, ref document, ref cancel);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
         
@@ -2772,8 +2809,14 @@ namespace Bentley.Axe
             if (m_AfterAdd != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_AfterAdd (this, document);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2791,8 +2834,14 @@ namespace Bentley.Axe
             if (m_BeforeRemove != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_BeforeRemove (this, ref document, ref cancel);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2807,8 +2856,14 @@ namespace Bentley.Axe
             if (m_AfterRemove != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_AfterRemove (this, document);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2821,8 +2876,14 @@ namespace Bentley.Axe
             if (m_SelectionRendered != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_SelectionRendered (this);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
@@ -2835,8 +2896,14 @@ namespace Bentley.Axe
             if (m_ExtensionsHaveLoaded != null && !m_handlingEvent)
             {
                 m_handlingEvent = true;
+                try
+                {
                     m_ExtensionsHaveLoaded (this);
-                m_handlingEvent = false;
+                }
+                finally
+                {
+                    m_handlingEvent = false;
+                }
             }
         }
 
