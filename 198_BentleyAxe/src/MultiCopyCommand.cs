@@ -62,8 +62,8 @@ namespace Bentley.Axe
             try
             {
                 string final = "";       // string to send to clipBoard
-                // Walks the list from the end, so the clipboard text joins the nodes in reverse
-                // order of selection.
+                // Walks the list from the end, each node's text going in front, so the clipboard
+                // text keeps the nodes in order of selection.
                 for (int i = node.ViewSelection.Count - 1; i >= 0; i--)
                 {
                     ISelection invokedNode = (ISelection)node.ViewSelection[i];
@@ -72,7 +72,7 @@ namespace Bentley.Axe
 
                     if (xmlNode != null)
                     {
-                        final += xmlNode.OuterXml;
+                        final = xmlNode.OuterXml + final;
 
 
                         // Send to clipboard

@@ -56,7 +56,7 @@ namespace Bentley.Axe
 
                     if (invokedNode.XmlNode != null)
                     {
-                        final += invokedNode.XmlNode.OuterXml;
+                        final = invokedNode.XmlNode.OuterXml + final;
 
                         // Each node is deleted through the base command, so read-only nodes and
                         // masks still apply, though their text is still copied.
