@@ -75,8 +75,17 @@ namespace Bentley.Axe
 			//"@name='classname' and @...'"
 			StringBuilder  sb = new StringBuilder();
 			sb.Append("@");
-			// Only the local name is used, so a prefixed attribute matches by local name alone.
-			sb.Append(attr.LocalName);
+			// A prefixed attribute is matched by local name and namespace URI.
+			if (attr.NamespaceURI.Length > 0)
+			{
+				sb.Append("*[local-name()=");
+				sb.Append(XPathLiteral(attr.LocalName));
+				sb.Append(" and namespace-uri()=");
+				sb.Append(XPathLiteral(attr.NamespaceURI));
+				sb.Append("]");
+			}
+			else
+				sb.Append(attr.LocalName);
 			sb.Append("=");
 			sb.Append(XPathLiteral(attr.Value));
 			return sb.ToString();
@@ -89,6 +98,9 @@ namespace Bentley.Axe
 			bool first = true;
 			foreach(XmlAttribute attr in node.Attributes)
 			{
+				// Namespace declarations are not attributes in XPath.
+				if (attr.Prefix == "xmlns" || attr.Name == "xmlns")
+					continue;
 				if (!first)
 					sb.Append(" and ");
 				first = false;
@@ -146,7 +158,7 @@ namespace Bentley.Axe
 				string value;
 				// if selected element has attributes, create criteria for them and test whether
 				// this old element is found within the new tree.
-				if (node.XmlNode.Attributes.Count > 0)
+				if (node.XmlNode.Attributes != null && node.XmlNode.Attributes.Count > 0)
 				{
 					value = CreateAttributesCriteria(node.XmlNode);
 					if (value.Length > 0)
