@@ -696,7 +696,7 @@ namespace Bentley.Axe
 			newXPathStr += "/";
 			newXPathStr += xmlNode.Name;
 
-			if(0 < xmlNode.Attributes.Count)
+			if(null != xmlNode.Attributes && 0 < xmlNode.Attributes.Count)
 			{
 				// use the attributes for the "natural key"
 				//
@@ -934,6 +934,10 @@ namespace Bentley.Axe
 
         private void HandleLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
+            if (e.Label == null)
+            {
+                return;
+            }
             if (m_editor.UndoManager != null)
             {
                 m_editor.UndoManager.StartGroup(m_labelEditMessage);
