@@ -220,13 +220,15 @@ namespace Bentley.Axe
 		private void AfterAdd(IEditor editor, XmlDocument document)
 		{
 			SetManagerIfNull();
-			m_manager.Add(document);
+			if (m_manager != null)
+				m_manager.Add(document);
 		}
         
 		private void AfterRemove(IEditor editor, XmlDocument document)
 		{
 			SetManagerIfNull();
-			m_manager.Remove(document);
+			if (m_manager != null)
+				m_manager.Remove(document);
 		}
 	}
 }
