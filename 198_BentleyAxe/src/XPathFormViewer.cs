@@ -1297,7 +1297,8 @@ namespace Bentley.Axe
 
             // Only changes at or below the selected node matter. Inserted nodes are judged by the
             // parent they are being inserted into.
-            if ( e.Action != XmlNodeChangedAction.Insert && !IsChildOrSelf( OriginalNode, e.Node ) )
+            if ( e.Action != XmlNodeChangedAction.Insert && !IsChildOrSelf( OriginalNode, e.Node )
+                && !( e.Action == XmlNodeChangedAction.Remove && IsChildOrSelf( OriginalNode, e.OldParent ) ) )
                 return;
             if ( e.Action == XmlNodeChangedAction.Insert && !IsChildOrSelf( OriginalNode, e.NewParent ) )
                 return;
