@@ -50,6 +50,7 @@ namespace Bentley.RCM.TDS
             {
                 Module1.ReleaseGridControl(local_opGridData);
                 Module1.delete(local_opGridData, 96uL);
+                this._opGridData = null;
             }
             DFilter oLocalFilter = this._oDFilter;
             if (null != oLocalFilter)
