@@ -152,12 +152,14 @@ namespace Bentley.RCM.TDS
             Interlocked.Increment(ref _refStringCounter);
             if (_refString != null)
             {
+                if (*(UInt64*)pio_cRef == (UInt64)_refString)
+                    *(UInt64*)pio_cRef = 0;
                 System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)_refString);
                 _refString = null;
             }
 
             // A null string frees whatever the caller's slot currently holds and writes 0, so the
-            // slot must hold either 0 or memory that FreeMemory accepts.
+            // slot must hold 0, the previous buffer (cleared above) or memory that FreeMemory accepts.
             if (pi_string == null)
             {
                 if (*(UInt64*)pio_cRef != 0)

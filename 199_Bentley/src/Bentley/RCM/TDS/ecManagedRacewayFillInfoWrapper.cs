@@ -105,6 +105,8 @@ namespace Bentley.RCM.TDS
             Interlocked.Increment(ref _refStringCounter);
             if (_refString != null)
             {
+                if (*(UInt64*)pio_cRef == (UInt64)_refString)
+                    *(UInt64*)pio_cRef = 0;
                 System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)_refString);
                 _refString = null;
             }
