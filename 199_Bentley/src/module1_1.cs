@@ -332,11 +332,15 @@ internal unsafe partial class Module1 {
     /// Hands a managed string to native code through a char** slot. Any buffer from the previous
     /// call is always freed first, so a pointer produced by an earlier call stops being valid once
     /// this runs again. A non-null value is copied into a new HGlobal block that this module keeps
-    /// ownership of. A null value frees whatever the slot currently points to with FreeMemory and
-    /// sets the slot to null, so that slot must hold memory from that allocator or be null.
+    /// ownership of. A null value frees whatever the slot currently points to with FreeMemory,
+    /// unless it is the buffer from the previous call, and sets the slot to null, so that slot must
+    /// hold memory from that allocator, that buffer, or be null.
     /// </summary>
     internal static void ToRefString(string value, char** @ref) {
         if (refStringBuffer != null) {
+            if (*@ref == refStringBuffer) {
+                *@ref = null;
+            }
             Marshal.FreeHGlobal((System.IntPtr)refStringBuffer);
             refStringBuffer = null;
         }
