@@ -32,6 +32,8 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                 return DTransform3d.Identity;
             }
 
+            T1Axis.NormalizeInPlace();
+
             return ConstructEndTransform(ref origin, ref orientVec, ref T1Axis);
         }
 
