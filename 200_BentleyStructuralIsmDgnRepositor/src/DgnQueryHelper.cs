@@ -65,6 +65,9 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
                 }
             }
 
+            relatedInstanceCriteria.SelectAllProperties = false;
+            relatedInstanceCriteria.SelectedProperties = selectedProperties;
+
             return true;
 
         } // SetupRelatedInstancePropertySelection()
