@@ -46,9 +46,13 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 
 			Geom.DMatrix3d invert = new Geom.DMatrix3d();
 
-			// The columns are X, the orientation vector and the tangent, so the frame is
-			// orthonormal only if orientVec is unit and perpendicular to the tangent.
-			invert.SetColumns (xAxis, orientVec, zAxis);
+			// The Y axis is the part of the orientation vector perpendicular to the tangent, made unit.
+			Geom.DVector3d    			yAxis = new Geom.DVector3d();
+			if (!zAxis.TryNormalizedCrossProduct (xAxis, out yAxis))
+				return false;
+
+			// The columns are X, Y and the tangent, which form an orthonormal frame.
+			invert.SetColumns (xAxis, yAxis, zAxis);
 
 			// The template solid is one ISM unit tall in DGN units, so scaling Z by the length
 			// divided by the factor stretches it to the full segment.
