@@ -73,6 +73,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 				// Marks the level cache for the next SaveChanges; the new level is not written to
 				// the file here.
 				s_cacheNeedsRewrite = true;
+				s_filesNeedingRewrite.Add (dgnFile);
 
 				return editHandle.GetLevelId ();
 				}
@@ -105,6 +106,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 				{
 				cache.RemoveLevel (null, handle);
 				s_cacheNeedsRewrite = true;
+				s_filesNeedingRewrite.Add (dgnFile);
 				}
 
 			return;
@@ -112,6 +114,7 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 		#endregion
 
 		static bool s_cacheNeedsRewrite = false;
+		static HashSet<DgnFile> s_filesNeedingRewrite = new HashSet<DgnFile> ();
 
 		/// <summary>
 		/// Commit changes made to the dgnFile since the last time SaveChanges() was called.
@@ -143,7 +146,8 @@ namespace Bentley.Structural.Ism.DgnRepository.Support
 					return false;
 					}
 				}
-			s_cacheNeedsRewrite = false;
+			s_filesNeedingRewrite.Remove (dgnFile);
+			s_cacheNeedsRewrite = s_filesNeedingRewrite.Count > 0;
 
 			return true;
 			}
