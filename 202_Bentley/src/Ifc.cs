@@ -214,9 +214,9 @@ public sealed unsafe class IfcTransform
                     { refMap = RefListMapValue(relationshipInstance.ClassDefinition.Name); }
                   if ((null != refMap) && refMap[0] == reqRefName && null != relationshipInstance.Target)
                   { 
-                    // This indexer throws KeyNotFoundException if the target is not among the
-                    // model instances.
-                    IECInstance instance = allInstances[relationshipInstance.Target.InstanceId];
+                    // Targets that are not among the model instances are skipped.
+                    IECInstance instance = null;
+                    allInstances.TryGetValue(relationshipInstance.Target.InstanceId, out instance);
                     if (null != instance) 
                       { retList.Add(instance); }
                   }
@@ -293,10 +293,8 @@ public sealed unsafe class IfcTransform
             string id = String.Concat(String.Concat(className, "."), xPath);
             {
 
-            if (m_dimIndices.ContainsKey(id)) 
-                { if (m_dimIndices[id].ContainsKey(instance.InstanceId))
+            if (m_dimIndices.ContainsKey(id) && m_dimIndices[id].ContainsKey(instance.InstanceId))
                   { m_dimIndices[id].TryGetValue(instance.InstanceId, out dim);}
-                }
             else  if (m_dimMap.ContainsKey(id))
             m_dimMap.TryGetValue(id, out dim);
             }
@@ -356,11 +354,13 @@ public sealed unsafe class IfcTransform
     }
 
     /// <summary>
-    /// m_dimMap and m_dimIndices are not cleared here.
+    /// Resets the transform structures, the dimensionality values and indices included.
     /// </summary>
     public void Clear()
     { 
       m_schemas.Clear();
+      m_dimMap.Clear();
+      m_dimIndices.Clear();
       m_typeMap.Clear();
       m_typeMapI.Clear();
       m_relMap.Clear();

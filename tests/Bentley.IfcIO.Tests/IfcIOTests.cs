@@ -223,6 +223,21 @@ namespace Bentley.IfcIO.Tests
         }
 
         [Fact]
+        public void WriteOfAWallWhoseStoreyIsNotWrittenSucceedsUnderADimensionalityPath()
+        {
+            string transformFile = NewFile("dim.xml");
+            File.WriteAllText(transformFile, Transform.Replace("<ReferenceMapItem ", "<Dimensionality xPath='Wall.ContainedIn.Height' dim='2' /><ReferenceMapItem "));
+            IECInstance wall = New("Wall", "w1");
+            IECRelationshipInstance rel = (IECRelationshipInstance)m_schema.GetClass("WallInStorey").CreateInstance();
+            rel.Source = wall;
+            rel.Target = New("Storey", "s1");
+            wall.GetRelationshipInstances().Add(rel);
+
+            IfcTransform transform = new IfcTransform(transformFile, m_modelRef, false);
+            Assert.Equal(0, new IfcWriter(m_schema, transform).Write(NewFile("wall.ifc"), m_modelRef, IFCVERSION.IFC2x3, new IfcProgress(true), new[] { wall }));
+        }
+
+        [Fact]
         public void ReadRefusesMissingAndForeignFiles()
         {
             IfcReader reader = new IfcReader(m_schema, NewTransform());
