@@ -253,13 +253,13 @@ namespace Bentley
 					}
 					else
 					{
-						*@string = (sbyte) '0';
+						*@string = (sbyte) '\0';
 					}
 					Marshal.FreeHGlobal(unmanagedString);
 				}
 				else
 				{
-					*@string = (sbyte) '0';
+					*@string = (sbyte) '\0';
 				}
 			}
 		}
@@ -535,15 +535,15 @@ namespace Bentley
             int result = 32768;
             if (null == whereClause)
             {
-                result = GetAttrBN(attrName, value);
+                result = GetAttrBNLOGICAL(attrName, value);
             }
             else
             {
                 List<IfcInstance> targets = GetCandidates(whereClause);
                 if (null != targets)
                 {
-                    // Here only the resolved target reads the value as LOGICAL; without clauses
-                    // the plain reader is used.
+                    // The resolved target reads the value as LOGICAL, as this instance does
+                    // without clauses.
                     result = targets[0].GetAttrBNLOGICAL(attrName, value);
                 }
             }
