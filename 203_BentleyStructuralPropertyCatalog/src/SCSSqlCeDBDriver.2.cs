@@ -32,13 +32,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                DataSet ds = new DataSet();
-                _dbConnection = new SqlCeConnection(strConnectionString);
-                _dbConnection.Open();
+                using (_dbConnection = new SqlCeConnection(strConnectionString))
+                {
+                    _dbConnection.Open();
 
-                secAdapter = new SqlCeDataAdapter(strSQL, _dbConnection);
-                secAdapter.Fill(ds);
-                _dbConnection.Close();
-                return ds;
+                    secAdapter = new SqlCeDataAdapter(strSQL, _dbConnection);
+                    secAdapter.Fill(ds);
+                    _dbConnection.Close();
+                    return ds;
+                }
             }
 
             catch(SqlCeException sqlex)
@@ -62,13 +64,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
         {
             try
             {
-                SqlCeConnection dbConnection = new SqlCeConnection(strConnectionString);
-                dbConnection.Open();
+                using (SqlCeConnection dbConnection = new SqlCeConnection(strConnectionString))
+                {
+                    dbConnection.Open();
 
-                SqlCeCommand secDMLCommand = new SqlCeCommand(strDMLQuery, dbConnection);
-                secDMLCommand.ExecuteNonQuery();
-                dbConnection.Close();
-                return true;
+                    SqlCeCommand secDMLCommand = new SqlCeCommand(strDMLQuery, dbConnection);
+                    secDMLCommand.ExecuteNonQuery();
+                    dbConnection.Close();
+                    return true;
+                }
 
             }
             catch (SqlCeException sqlex1)
@@ -156,9 +160,9 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
                                         strSQLInsert += dcolumn.ColumnName;
                                         strFieldType = dictTableColumns[dcolumn.ColumnName];
 
-                                        // Only float, bit and nvarchar columns are emitted. A
-                                        // column of any other type gets just a comma, which leaves
-                                        // the column and value lists with different lengths.
+                                        // Float, bit and nvarchar columns have their own handling.
+                                        // A column of any other type is passed as a parameter with
+                                        // the row's value.
                                         switch (strFieldType)
                                         {
                                             case "float":
@@ -180,13 +184,22 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
                                             case "bit":
                                                 // Inserts ignore the row's bit values: Obsolete is
                                                 // always 0 and Published is always 1. Any other bit
-                                                // column gets an empty value.
+                                                // column is passed as a parameter with the row's value.
                                                 if (dcolumn.ColumnName == "Obsolete") { strValues += 0; }
-                                                if (dcolumn.ColumnName == "Published") { strValues += 1; }
+                                                else if (dcolumn.ColumnName == "Published") { strValues += 1; }
+                                                else
+                                                {
+                                                    strValues += "@p" + insertParameters.Count;
+                                                    insertParameters.Add(new SqlCeParameter("@p" + insertParameters.Count, drow[dcolumn.ColumnName]));
+                                                }
                                                 break;
                                             case "nvarchar":
                                                 strValues += "@p" + insertParameters.Count;
                                                 insertParameters.Add(new SqlCeParameter("@p" + insertParameters.Count, Convert.ToString(drow[dcolumn.ColumnName])));
+                                                break;
+                                            default:
+                                                strValues += "@p" + insertParameters.Count;
+                                                insertParameters.Add(new SqlCeParameter("@p" + insertParameters.Count, drow[dcolumn.ColumnName]));
                                                 break;
 
                                         }
