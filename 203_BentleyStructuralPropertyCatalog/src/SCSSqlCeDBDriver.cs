@@ -36,12 +36,14 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                 System.Data.DataSet dtSet = new DataSet();
-                _dbConnection = new SqlCeConnection(strConnectionString);
-                _dbConnection.Open();
-                secAdapter = new SqlCeDataAdapter(strSQL, _dbConnection);
-                secAdapter.Fill(dtSet);
-                _dbConnection.Close();
-                return dtSet;
+                using (_dbConnection = new SqlCeConnection(strConnectionString))
+                {
+                    _dbConnection.Open();
+                    secAdapter = new SqlCeDataAdapter(strSQL, _dbConnection);
+                    secAdapter.Fill(dtSet);
+                    _dbConnection.Close();
+                    return dtSet;
+                }
             }
             catch (System.Data.SqlServerCe.SqlCeException ex)
             {
@@ -64,11 +66,13 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
         {
             try
             {
-                SqlCeConnection dbConnection = new SqlCeConnection(strConnectionString);
-                dbConnection.Open();
-                SqlCeCommand sqlCommand = new SqlCeCommand(strDMLQuery, dbConnection);
-                sqlCommand.ExecuteNonQuery();
-                dbConnection.Close();
+                using (SqlCeConnection dbConnection = new SqlCeConnection(strConnectionString))
+                using (SqlCeCommand sqlCommand = new SqlCeCommand(strDMLQuery, dbConnection))
+                {
+                    dbConnection.Open();
+                    sqlCommand.ExecuteNonQuery();
+                    dbConnection.Close();
+                }
 
               
                 return true;
@@ -175,8 +179,14 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
                                         // whatever the row holds.
                                         if (InnerDataColumn.ColumnName == "Obsolete")
                                             columnValues = columnValues + 0.ToString();
-                                        if (InnerDataColumn.ColumnName == "Published")
-                                            columnValues = columnValues + 1.ToString(); ;
+                                        else if (InnerDataColumn.ColumnName == "Published")
+                                            columnValues = columnValues + 1.ToString();
+                                        else
+                                        {
+                                            columnValues = columnValues + "@p" + insertParameters.Count;
+                                            insertParameters.Add(new SqlCeParameter("@p" + insertParameters.Count,
+                                                InnerDataRow[InnerDataColumn.ColumnName]));
+                                        }
                                         break;
                                     case "nvarchar":
                                         columnValues = columnValues + "@p" + insertParameters.Count;
@@ -184,6 +194,9 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
                                             System.Convert.ToString(InnerDataRow[InnerDataColumn.ColumnName])));
                                         break;
                                     default:
+                                        columnValues = columnValues + "@p" + insertParameters.Count;
+                                        insertParameters.Add(new SqlCeParameter("@p" + insertParameters.Count,
+                                            InnerDataRow[InnerDataColumn.ColumnName]));
                                         break;
                                 }
                                 // Every included column gets a trailing comma, and the last one is
