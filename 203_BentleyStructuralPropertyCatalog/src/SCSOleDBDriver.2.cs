@@ -19,14 +19,16 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                 DataSet ds = new DataSet();
-                OleDbConnection secConnection = new OleDbConnection(strConnectionString);                
-                secConnection.Open();
+                using (OleDbConnection secConnection = new OleDbConnection(strConnectionString))
+                {
+                    secConnection.Open();
 
-                OleDbDataAdapter secAdapter = new OleDbDataAdapter(strSQL, secConnection);
+                    OleDbDataAdapter secAdapter = new OleDbDataAdapter(strSQL, secConnection);
 
-                secAdapter.Fill(ds);
-                secConnection.Close();
-                return ds;
+                    secAdapter.Fill(ds);
+                    secConnection.Close();
+                    return ds;
+                }
             }
             catch (OleDbException oedbex)
             {
@@ -49,13 +51,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
         {
             try
             {
-                OleDbConnection secConnection = new OleDbConnection(strConnectionString);                
-                secConnection.Open();
+                using (OleDbConnection secConnection = new OleDbConnection(strConnectionString))
+                {
+                    secConnection.Open();
 
-                OleDbCommand secDMLCommand = new OleDbCommand(strDMLQuery, secConnection);
-                secDMLCommand.ExecuteNonQuery();
-                secConnection.Close();
-                return true;
+                    OleDbCommand secDMLCommand = new OleDbCommand(strDMLQuery, secConnection);
+                    secDMLCommand.ExecuteNonQuery();
+                    secConnection.Close();
+                    return true;
+                }
 
             }
             catch (OleDbException oedbex1)

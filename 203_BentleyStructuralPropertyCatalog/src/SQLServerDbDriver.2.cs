@@ -19,13 +19,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                 DataSet ds = new DataSet();
-                SqlConnection dbConnection = new SqlConnection(strConnectionString);
-                dbConnection.Open();
+                using (SqlConnection dbConnection = new SqlConnection(strConnectionString))
+                {
+                    dbConnection.Open();
 
-                SqlDataAdapter dbAdapter = new SqlDataAdapter(strSQL, dbConnection);
-                dbAdapter.Fill(ds);
-                dbConnection.Close();
-                return ds;
+                    SqlDataAdapter dbAdapter = new SqlDataAdapter(strSQL, dbConnection);
+                    dbAdapter.Fill(ds);
+                    dbConnection.Close();
+                    return ds;
+                }
             }
 
             catch(SqlException sqlex)
@@ -47,13 +49,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
         {
             try
             {
-                SqlConnection dbConnection = new SqlConnection(strConnectionString);
-                dbConnection.Open();
+                using (SqlConnection dbConnection = new SqlConnection(strConnectionString))
+                {
+                    dbConnection.Open();
 
-                SqlCommand dbDMLCommand = new SqlCommand(strDMLQuery, dbConnection);
-                dbDMLCommand.ExecuteNonQuery();
-                dbConnection.Close();
-                return true;
+                    SqlCommand dbDMLCommand = new SqlCommand(strDMLQuery, dbConnection);
+                    dbDMLCommand.ExecuteNonQuery();
+                    dbConnection.Close();
+                    return true;
+                }
 
             }
             catch (SqlException dbex1)
