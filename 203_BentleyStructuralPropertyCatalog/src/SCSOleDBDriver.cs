@@ -27,13 +27,15 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                 System.Data.DataSet dtSet = new DataSet();
-                OleDbConnection dbConnection = new OleDbConnection(strConnectionString);
-                dbConnection.Open();
-                OleDbDataAdapter secAdapter = new OleDbDataAdapter(strSQL, dbConnection);
-                // Fill adds one table to the DataSet for each result set that strSQL returns.
-                secAdapter.Fill(dtSet);
-                dbConnection.Close();
-                return dtSet;
+                using (OleDbConnection dbConnection = new OleDbConnection(strConnectionString))
+                using (OleDbDataAdapter secAdapter = new OleDbDataAdapter(strSQL, dbConnection))
+                {
+                    dbConnection.Open();
+                    // Fill adds one table to the DataSet for each result set that strSQL returns.
+                    secAdapter.Fill(dtSet);
+                    dbConnection.Close();
+                    return dtSet;
+                }
             }
             catch (System.Data.OleDb.OleDbException ex)
             {
@@ -58,12 +60,14 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             // a statement that matched no rows.
             try
             {
-                OleDbConnection dbConnection = new OleDbConnection(strConnectionString);
-                dbConnection.Open();
-                OleDbCommand oleComman = new OleDbCommand(strDMLQuery, dbConnection);
-                oleComman.ExecuteNonQuery();
-                dbConnection.Close();
-                return true;
+                using (OleDbConnection dbConnection = new OleDbConnection(strConnectionString))
+                using (OleDbCommand oleComman = new OleDbCommand(strDMLQuery, dbConnection))
+                {
+                    dbConnection.Open();
+                    oleComman.ExecuteNonQuery();
+                    dbConnection.Close();
+                    return true;
+                }
             }
             catch (System.Data.OleDb.OleDbException ex)
             {

@@ -15,12 +15,14 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
             try
             {
                 System.Data.DataSet dtSet = new DataSet();
-                SqlConnection dbConnection = new SqlConnection(strConnectionString);
-                dbConnection.Open();
-                SqlDataAdapter secAdapter = new SqlDataAdapter(strSQL, dbConnection);
-                secAdapter.Fill(dtSet);
-                dbConnection.Close();
-                return dtSet;
+                using (SqlConnection dbConnection = new SqlConnection(strConnectionString))
+                using (SqlDataAdapter secAdapter = new SqlDataAdapter(strSQL, dbConnection))
+                {
+                    dbConnection.Open();
+                    secAdapter.Fill(dtSet);
+                    dbConnection.Close();
+                    return dtSet;
+                }
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
@@ -39,12 +41,14 @@ namespace Bentley.Structural.PropertyCatalog.DBDriver
            // Any failure gives false. True does not mean that any row was changed.
            try
            {
-               SqlConnection dbConnection = new SqlConnection(strConnectionString);
-               dbConnection.Open();
-               SqlCommand SQlCommand = new SqlCommand(strDMLQuery, dbConnection);
-               SQlCommand.ExecuteNonQuery();
-               dbConnection.Close();
-               return true;
+               using (SqlConnection dbConnection = new SqlConnection(strConnectionString))
+               using (SqlCommand SQlCommand = new SqlCommand(strDMLQuery, dbConnection))
+               {
+                   dbConnection.Open();
+                   SQlCommand.ExecuteNonQuery();
+                   dbConnection.Close();
+                   return true;
+               }
            }
            catch (System.Data.SqlClient.SqlException ex)
            {
