@@ -73,6 +73,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         /// <param name="strTemplateID">Template id</param>
         public void AddTemplateID(string strTemplateID)
         {
+            if (_joistTemplateIDList == null)
+                _joistTemplateIDList = new List<string>();
             // A linear scan keeps IDs unique in insertion order; the check is exact and
             // case-sensitive.
             IEnumerable<string> firstTemplateID = _joistTemplateIDList.Where(
