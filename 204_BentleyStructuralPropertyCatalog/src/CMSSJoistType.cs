@@ -162,7 +162,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             {
                 // The setter rebuilds from the array, and a duplicate ID in the input throws from
                 // Dictionary.Add partway through, leaving a partial set.
-                _detailTableInfo.Clear();
+                _detailTableInfo = new Dictionary<string, CMSSDetailTableInfo>();
                 foreach (CMSSDetailTableInfo detailTableInfo in value)
                 {
                     AddDetailTableInfo(detailTableInfo.ID, detailTableInfo.Condition, detailTableInfo.TableName);
