@@ -85,6 +85,11 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         /// <param name="strTemplateID">Template id</param>
         public void AddTemplateID(string strTemplateID)
         {
+            if (_MetalDeckTemplateIDList == null)
+            {
+                _MetalDeckTemplateIDList = new List<string>();
+            }
+
             // A linear, case-sensitive scan keeps IDs unique in insertion order.
             IEnumerable<string> firstTemplateID = _MetalDeckTemplateIDList.Where(
                 s => s == strTemplateID);
