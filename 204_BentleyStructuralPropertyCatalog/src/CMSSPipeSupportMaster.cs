@@ -168,6 +168,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         /// <param name="strTemplateID"></param>
         public void AddTemplateID(string strTemplateID)
         {
+            if (_sectionTemplateIDList == null)
+            {
+                _sectionTemplateIDList = new List<string>();
+            }
             var templateIDs = from string val in _sectionTemplateIDList where val == strTemplateID select val;
             if (templateIDs.Count<string>() == 0)
             {
