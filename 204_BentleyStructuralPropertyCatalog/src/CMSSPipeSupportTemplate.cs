@@ -239,13 +239,18 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             {
                 return _ignoreStockPropertyList;
             }
-            // Copies the incoming items into the existing list instead of replacing it; a null
-            // value makes AddRange throw.
+            // Copies the incoming items into the existing list instead of replacing it; a
+            // deserialized template has no list yet, so one is made, and a null value leaves it
+            // empty.
             set
             {
-                if (_ignoreStockPropertyList != null)
+                if (_ignoreStockPropertyList == null)
                 {
-                    _ignoreStockPropertyList.Clear();
+                    _ignoreStockPropertyList = new List<string>();
+                }
+                _ignoreStockPropertyList.Clear();
+                if (value != null)
+                {
                     _ignoreStockPropertyList.AddRange(value);
                 }
             }

@@ -239,15 +239,19 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         {
             get { return _ignoreStockPropertyList; }
             // The setter copies the given items into the existing list and does not keep the
-            // caller's list. Later changes to the source list are not seen here, and a null value
-            // makes AddRange throw.
+            // caller's list. Later changes to the source list are not seen here. A deserialized
+            // template has no list yet, so one is made, and a null value leaves it empty.
             set
             {
-                if (_ignoreStockPropertyList != null)
+                if (_ignoreStockPropertyList == null)
                 {
-                    // The list is cleared before the copy, so setting the property replaces the
-                    // contents and does not add to them.
-                    _ignoreStockPropertyList.Clear();
+                    _ignoreStockPropertyList = new List<string>();
+                }
+                // The list is cleared before the copy, so setting the property replaces the
+                // contents and does not add to them.
+                _ignoreStockPropertyList.Clear();
+                if (value != null)
+                {
                     _ignoreStockPropertyList.AddRange(value);
                 }
             }

@@ -885,6 +885,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
         public void AddTemplateID(string strTemplateID)
         {
+            if (_sectionTemplateIDList == null)
+            {
+                _sectionTemplateIDList = new List<string>();
+            }
             // Keeps the list free of duplicates; the comparison is ordinal and case-sensitive.
             if (_sectionTemplateIDList.Where(s => s == strTemplateID).Count() == 0)
             {
@@ -1060,11 +1064,15 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             set
             {
                 // Copies into the existing list instead of replacing it, so references taken from
-                // the getter keep seeing current contents. A null value makes AddRange throw
-                // ArgumentNullException.
-                if (_ignoreStockPropertyList != null)
+                // the getter keep seeing current contents. A deserialized template has no list
+                // yet, so one is made, and a null value leaves it empty.
+                if (_ignoreStockPropertyList == null)
                 {
-                    _ignoreStockPropertyList.Clear();
+                    _ignoreStockPropertyList = new List<string>();
+                }
+                _ignoreStockPropertyList.Clear();
+                if (value != null)
+                {
                     _ignoreStockPropertyList.AddRange(value);
                 }
             }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Runtime.Serialization;
 using Bentley.Structural.PropertyCatalog.ServerData;
 using Xunit;
 
@@ -56,6 +58,29 @@ namespace Bentley.Structural.PropertyCatalog.ServerData.Tests
             Assert.False(result.Successful);
             Assert.Null(result.Table);
             Assert.Throws<KeyNotFoundException>(() => server.QuerySingleSection("HP", "HP10X42"));
+        }
+
+        [Fact]
+        public void ATemplateReadFromTheWireKeepsItsIgnoredStockProperties()
+        {
+            // The service reads a template that a client sends (UpdateSCSTemplates) with the data
+            // contract serializer, which runs no constructor or field initializer.
+            SCSSectionTemplate section = new SCSSectionTemplate();
+            section.IgnoreStockProperty.Add("J");
+            Assert.Equal(new[] { "J" }, RoundTrip(section).IgnoreStockProperty);
+
+            CMSSPipeSupportTemplate pipeSupport = new CMSSPipeSupportTemplate();
+            pipeSupport.IgnoreStockProperty.Add("J");
+            Assert.Equal(new[] { "J" }, RoundTrip(pipeSupport).IgnoreStockProperty);
+        }
+
+        private static T RoundTrip<T>(T template)
+        {
+            DataContractSerializer serializer = new DataContractSerializer(typeof(T));
+            MemoryStream stream = new MemoryStream();
+            serializer.WriteObject(stream, template);
+            stream.Position = 0;
+            return (T)serializer.ReadObject(stream);
         }
     }
 }
