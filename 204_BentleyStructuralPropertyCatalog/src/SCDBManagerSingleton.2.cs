@@ -20,15 +20,15 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         /// <returns>true on success. </returns>
         private bool LoadDatabaseList(ScoreConfigData configData)
         {
-            // If _databseListStore has an entry for this version the
+            // If _databseListStore has a non-empty entry for this version the
             // database list has already been loaded and does not need
-            // to be loaded again.
-            if (_databseListStore.ContainsKey(configData.Version))
+            // to be loaded again; an empty one is loaded again.
+            if (_databseListStore.ContainsKey(configData.Version) && _databseListStore[configData.Version].Count > 0)
                 return true;
             // Create a new _databaseList.
             SCSDatabaseCollection _databaseList = new SCSDatabaseCollection();
-            // Add the new list to _databseListStore.
-            _databseListStore.Add(configData.Version, _databaseList);
+            // Put the new list in _databseListStore.
+            _databseListStore[configData.Version] = _databaseList;
 
             // File path name of the file containing the list of databases.
             string strFilePathName =
@@ -226,15 +226,14 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             XmlNodeList unitSystemNodes = doc.GetElementsByTagName("UnitSystem");
                             foreach (XmlNode node in unitSystemNodes)
                             {
-                                // Every ID listed in the unit system file must also appear in the
-                                // translation file. A missing entry makes the indexer throw
-                                // KeyNotFoundException, and the catch below then returns false (or
-                                // rethrows when RaiseHiddenExceptions is set). If the translation
-                                // file failed to load, every lookup misses, so nothing loads at
-                                // all.
+                                // Translations are applied only when the translation file has an
+                                // entry for the unit system ID; otherwise the defaults are kept.
                                 SCSUnitSystem unitSystem = unitSystems.Add(node.Attributes["ID"].Value.ToString());
-                                unitSystem.Name = unitSystemTranslations[unitSystem.UnitSystemID][0];
-                                unitSystem.Description = unitSystemTranslations[unitSystem.UnitSystemID][1];
+                                if (unitSystemTranslations.ContainsKey(unitSystem.UnitSystemID))
+                                {
+                                    unitSystem.Name = unitSystemTranslations[unitSystem.UnitSystemID][0];
+                                    unitSystem.Description = unitSystemTranslations[unitSystem.UnitSystemID][1];
+                                }
 
                                 if (node != null)
                                 {
@@ -272,7 +271,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                                 kindOfQuantity.BaseUnit = aliasKindOfQuantity.BaseUnit;
                                                 kindOfQuantity.IDGenString = aliasKindOfQuantity.IDGenString;
                                                 kindOfQuantity.Tolerance = aliasKindOfQuantity.Tolerance;
-                                                if (kindOfQuantitiesTranslations [unitSystem.UnitSystemID ].ContainsKey ( kindOfQuantity.ID))
+                                                if (kindOfQuantitiesTranslations.ContainsKey(unitSystem.UnitSystemID) && kindOfQuantitiesTranslations [unitSystem.UnitSystemID ].ContainsKey ( kindOfQuantity.ID))
                                                 {
                                                     kindOfQuantity.DisplayName = kindOfQuantitiesTranslations[unitSystem.UnitSystemID][kindOfQuantity.ID][0];
                                                     string description = kindOfQuantitiesTranslations[unitSystem.UnitSystemID][kindOfQuantity.ID][1];
@@ -290,7 +289,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                             else
                                             {
                                                 kindOfQuantity.BaseUnit = kindOfQuantitynode.Attributes["base"].Value.ToString();
-                                                if (kindOfQuantitiesTranslations[unitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
+                                                if (kindOfQuantitiesTranslations.ContainsKey(unitSystem.UnitSystemID) && kindOfQuantitiesTranslations[unitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
                                                 {
                                                     kindOfQuantity.DisplayName = kindOfQuantitiesTranslations[unitSystem.UnitSystemID][kindOfQuantity.ID][0];
                                                     string description = kindOfQuantitiesTranslations[unitSystem.UnitSystemID][kindOfQuantity.ID][1];
@@ -378,7 +377,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                                                         break;
                                                                 }
                                                             }
-                                                            if (unitsTranslations[unitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
+                                                            if (unitsTranslations.ContainsKey(unitSystem.UnitSystemID) && unitsTranslations[unitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
                                                             {
                                                                 Dictionary<string, string[]> unitTranslations = unitsTranslations[unitSystem.UnitSystemID][kindOfQuantity.ID];
                                                                 if (unitTranslations.ContainsKey(unit.ID))
