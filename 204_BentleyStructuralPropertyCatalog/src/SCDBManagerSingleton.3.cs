@@ -230,10 +230,13 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         }
 
                         // CreatePipeSupportTemplateFromFile returns null when its definition file
-                        // fails to load or has no ID, and the member accesses that follow then
-                        // throw, which ends the whole loop through the outer catch rather than
-                        // skipping one template.
+                        // fails to load or has no ID, and only that template is then skipped.
                         CMSSPipeSupportTemplate pipeSupportTemplate = this.CreatePipeSupportTemplateFromFile(configData, psMasterID, pipeSupportMasterCollection, psTemplateUnitSystemString, localLegConvention, strCulture, psDefinitionFile, pipeCategory);
+                        if (pipeSupportTemplate == null)
+                        {
+                            continue;
+                        }
+
                         if (!string.IsNullOrEmpty(imageFileName_L))
                         {
                             pipeSupportTemplate.IconLarge = imageFileName_L;
@@ -748,13 +751,19 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             {
                                 // The parent must appear earlier in the file, because only masters
                                 // already added can be found; otherwise null is returned and the
-                                // ID assignment below throws.
+                                // master is skipped.
                                 pipeSupportMaster = this.CreatePipeSupportMasterFromParent(parentID, pipeSupports);
                             }
                             else
                             {
                                 pipeSupportMaster = this.CreatePipeSupportMasterFromFile(configData, strCulture, psMasterDefFile);
                             }
+
+                            if (pipeSupportMaster == null)
+                            {
+                                continue;
+                            }
+
                             pipeSupportMaster.ID = psMasterID;
                             pipeSupportMaster.DefaultTemplate = defaultPsTemplate;
                             pipeSupportMaster.IsPublished = published;

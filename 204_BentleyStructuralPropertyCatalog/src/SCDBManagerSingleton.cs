@@ -876,12 +876,12 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
         private bool LoadDatabaseList(ScoreConfigData configData)
         {
-            if (_databseListStore.ContainsKey(configData.Version))
+            if (_databseListStore.ContainsKey(configData.Version) && _databseListStore[configData.Version].Count > 0)
             {
                 return true;
             }
             SCSDatabaseCollection dbCollection = new SCSDatabaseCollection();
-            _databseListStore.Add(configData.Version, dbCollection);
+            _databseListStore[configData.Version] = dbCollection;
 
             string strFileName = configData.DataDir + configData.DbconnectionFile;
 
@@ -1066,8 +1066,11 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     foreach (XmlNode nodeUnitSystem in document.GetElementsByTagName("UnitSystem"))
                     {
                         SCSUnitSystem scsUnitSystem = unitSystems.Add(nodeUnitSystem.Attributes["ID"].Value);
-                        scsUnitSystem.Name = localUnitSystems[scsUnitSystem.UnitSystemID][0];
-                        scsUnitSystem.Description = localUnitSystems[scsUnitSystem.UnitSystemID][1];
+                        if (localUnitSystems.ContainsKey(scsUnitSystem.UnitSystemID))
+                        {
+                            scsUnitSystem.Name = localUnitSystems[scsUnitSystem.UnitSystemID][0];
+                            scsUnitSystem.Description = localUnitSystems[scsUnitSystem.UnitSystemID][1];
+                        }
                         if (nodeUnitSystem != null)
                         {
                             foreach (XmlNode nodeKOQ in nodeUnitSystem.ChildNodes)
@@ -1087,7 +1090,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                         kindOfQuantity.BaseUnit = koqAlias.BaseUnit;
                                         kindOfQuantity.IDGenString = koqAlias.IDGenString;     //  overwriter unitIDGenExpression from the actual kind of quantity.
                                         kindOfQuantity.Tolerance = koqAlias.Tolerance;
-                                        if (localKOQs[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
+                                        if (localKOQs.ContainsKey(scsUnitSystem.UnitSystemID) && localKOQs[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
                                         {
                                             kindOfQuantity.DisplayName = localKOQs[scsUnitSystem.UnitSystemID][kindOfQuantity.ID][0];
                                             string strDescription = localKOQs[scsUnitSystem.UnitSystemID][kindOfQuantity.ID][1];
@@ -1105,7 +1108,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                     else
                                     {
                                         kindOfQuantity.BaseUnit = nodeKOQ.Attributes["base"].Value;
-                                        if (localKOQs[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
+                                        if (localKOQs.ContainsKey(scsUnitSystem.UnitSystemID) && localKOQs[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
                                         {
                                             kindOfQuantity.DisplayName = localKOQs[scsUnitSystem.UnitSystemID][kindOfQuantity.ID][0];
                                             string strDescription = localKOQs[scsUnitSystem.UnitSystemID][kindOfQuantity.ID][1];
@@ -1179,7 +1182,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                                         }
                                                     }
 
-                                                    if (localUnits[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
+                                                    if (localUnits.ContainsKey(scsUnitSystem.UnitSystemID) && localUnits[scsUnitSystem.UnitSystemID].ContainsKey(kindOfQuantity.ID))
                                                     {
                                                         var localUnit = localUnits[scsUnitSystem.UnitSystemID][kindOfQuantity.ID];
                                                         if (localUnit.ContainsKey(unit.ID))
@@ -1846,6 +1849,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         pipeSupportMasterCollection,
                         strUnitSystem, localconvention, strCulture,
                         strDefinitionFile, categoryPipeSupport);
+                        if (null == CMSSPipeSupportTemplate)
+                        {
+                            continue;
+                        }
 
                         if (!string.IsNullOrEmpty(strLargeIcon))
                         {
@@ -2250,6 +2257,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             else
                             {
                                 scsPipeSupport = CreatePipeSupportMasterFromFile(configData, strCulture, strFilePathName);
+                            }
+                            if (null == scsPipeSupport)
+                            {
+                                continue;
                             }
 
                             scsPipeSupport.ID = strPipeSupportID;
