@@ -30,12 +30,15 @@ namespace Bentley.ECSystem.ServiceModel
         #region IEventsServiceContract Members
         public void    Subscribe ()
             {
+            if (null == m_proxy)
+                m_proxy = new EventsServiceProxy (new System.ServiceModel.InstanceContext (this));
             m_proxy.Subscribe ();
             }
 
         public void    Unsubscribe ()
             {
-            m_proxy.Unsubscribe ();
+            if (null != m_proxy)
+                m_proxy.Unsubscribe ();
             }
 
         #endregion
@@ -61,7 +64,7 @@ namespace Bentley.ECSystem.ServiceModel
 
         /// <summary>
         /// Disposing any instance disposes the shared static proxy and clears m_proxy, so the next
-        /// client built opens a new channel.
+        /// client built, or the next Subscribe, opens a new channel.
         /// </summary>
         protected virtual void Dispose(bool disposing)
             {
