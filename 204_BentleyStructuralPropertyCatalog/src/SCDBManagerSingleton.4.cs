@@ -158,7 +158,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             //Names and Descriptions
                             if (MaterialncDescriptionList.ContainsKey(materialTemplate.ID))
                             {
-                                materialTemplate.DisplayName = MaterialncDescriptionList[id][0].Trim();
+                                materialTemplate.DisplayName = MaterialncDescriptionList[materialTemplate.ID][0].Trim();
                                 string strDescription = MaterialncDescriptionList[materialTemplate.ID][1];
                                 if (!string.IsNullOrEmpty(strDescription))
                                 {
@@ -580,7 +580,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             if (SectionDescriptionList.ContainsKey(sectionTemplateId))
                             {
                                 sectionTemplate.DisplayName = SectionDescriptionList[sectionTemplateId][0].Trim();
-                                string strDescription = SectionDescriptionList[sectionTemplate.ID][1];
+                                string strDescription = SectionDescriptionList[sectionTemplateId][1];
                                 if (!string.IsNullOrEmpty(strDescription))
                                 {
                                     sectionTemplate.Description = strDescription;
