@@ -648,8 +648,9 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 				// template was loaded with.
 				String sectionTemplateTransKitDir = configData.DataDir + "SectionTemplates\\Transkit\\en-US\\";
 
-				// When the SectionTemplates directory is missing, nothing is written, yet the
-				// method still returns the directory path as on success.
+				// The SectionTemplates and translation directories are created when missing, so the
+				// definition files the index refers to are always written.
+				System.IO.Directory.CreateDirectory(sectionTemplateTransKitDir);
 				if (System.IO.Directory.Exists(sectionTemplateDir))
 				{
 					// Create XML declaration
