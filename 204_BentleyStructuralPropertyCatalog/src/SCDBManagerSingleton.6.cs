@@ -229,7 +229,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         if (transkitMetalDeckTemplate.ContainsKey(strID))
                         {
                             MetalDeckTemplate.DisplayName = transkitMetalDeckTemplate[strID][0].Trim();
-                            String description = transkitMetalDeckTemplate[MetalDeckTemplate.ID][1];
+                            String description = transkitMetalDeckTemplate[strID][1];
                             if (!String.IsNullOrEmpty(description))
                             {
                                 MetalDeckTemplate.Description = description;
@@ -372,7 +372,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                 {
                                     case "Definition":
                                         {
-                                            strDefinitionFile = myNode.InnerText;
+                                            strDefinitionFile = myNodeChild.InnerText;
                                             break;
                                         }
                                 }
