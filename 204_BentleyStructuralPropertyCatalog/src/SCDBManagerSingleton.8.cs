@@ -617,6 +617,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             {
                 if (RaiseHiddenExceptions)
                     throw new Exception(fe.Message, fe);
+
+                lStatus = 2; // exception when reading the configuration file.
             }
 
 
@@ -944,7 +946,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
 
 					// Published default unpublished
-					if(!string.IsNullOrEmpty(nd.Attributes["Published"].Value.ToString()))   
+					if(nd.Attributes["Published"] != null && !string.IsNullOrEmpty(nd.Attributes["Published"].Value.ToString()))   
 					{
 						published = Convert.ToBoolean(nd.Attributes["Published"].Value.Trim());
 					}
