@@ -539,6 +539,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     throw new System.Exception(e.Message, e);
                 }
+                status = 1;
             }
             return status;
         }
@@ -736,7 +737,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     prefixToCheck += value.ToString();
                     if (!string.IsNullOrEmpty(prefixToCheck))
                     {
-                        availableVersions = availableVersions.Where(v => v.StartsWith(prefixToCheck, StringComparison.InvariantCultureIgnoreCase)).ToList();
+                        availableVersions = availableVersions.Where(v => v.StartsWith(prefixToCheck, StringComparison.InvariantCultureIgnoreCase)
+                            && (v.Length == prefixToCheck.Length || v[prefixToCheck.Length] == '.')).ToList();
                     }
                 }
             }
@@ -787,7 +789,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                     string strShapeID = shape.Attributes["ID"].Value.Trim();
 
-                    if (!string.IsNullOrEmpty(shape.Attributes["Published"].Value.ToString()))
+                    if (shape.Attributes["Published"] != null && !string.IsNullOrEmpty(shape.Attributes["Published"].Value.ToString()))
                     {
                         isPublished = Convert.ToBoolean(shape.Attributes["Published"].Value.Trim());
                     }
@@ -829,7 +831,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                 string iName = (nodeObject as XmlNode).Name;
                                 if (iName == "Definition")
                                 {
-                                    strFilePathName = shape.InnerText;
+                                    strFilePathName = (nodeObject as XmlNode).InnerText;
                                 }
                             }
 
@@ -1677,7 +1679,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                         if (localMaterialTemplates.ContainsKey(scsMaterialTemplate.ID))
                         {
-                            scsMaterialTemplate.DisplayName = localMaterialTemplates[srtMaterialTemplateID][0].Trim();
+                            scsMaterialTemplate.DisplayName = localMaterialTemplates[scsMaterialTemplate.ID][0].Trim();
                             string strDescription = localMaterialTemplates[scsMaterialTemplate.ID][1];
                             if (!string.IsNullOrEmpty(strDescription))
                             {
@@ -1886,7 +1888,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         if (localSectionTemplates.ContainsKey(strSectionTemplateID))
                         {
                             CMSSPipeSupportTemplate.DisplayName = localSectionTemplates[strSectionTemplateID][0].Trim();
-                            string strDescription = localSectionTemplates[CMSSPipeSupportTemplate.ID][1];
+                            string strDescription = localSectionTemplates[strSectionTemplateID][1];
                             if (!string.IsNullOrEmpty(strDescription))
                             {
                                 CMSSPipeSupportTemplate.Description = strDescription;
@@ -2501,7 +2503,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                         if (localMaterialTemplates.ContainsKey(scsMaterialTemplate.ID))
                         {
-                            scsMaterialTemplate.DisplayName = localMaterialTemplates[srtMaterialTemplateID][0].Trim();
+                            scsMaterialTemplate.DisplayName = localMaterialTemplates[scsMaterialTemplate.ID][0].Trim();
                             string strDescription = localMaterialTemplates[scsMaterialTemplate.ID][1];
                             if (!string.IsNullOrEmpty(strDescription))
                             {
@@ -2830,7 +2832,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         if (localSectionTemplates.ContainsKey(strSectionTemplateID))
                         {
                             CMSSSectionTemplate.DisplayName = localSectionTemplates[strSectionTemplateID][0].Trim();
-                            string strDescription = localSectionTemplates[CMSSSectionTemplate.ID][1];
+                            string strDescription = localSectionTemplates[strSectionTemplateID][1];
                             if (!string.IsNullOrEmpty(strDescription))
                             {
                                 CMSSSectionTemplate.Description = strDescription;
@@ -3679,9 +3681,11 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                     //save to the local data files
                     SectionTemplateFileContent.Save(configData.DataDir + configData.SectionTemplateFile);
+                }
 
                     string targetRootDir = configData.DataDir + "SectionTemplates\\";
                     string targetUSDir = configData.DataDir + "SectionTemplates\\Transkit\\en-US\\";
+                    Directory.CreateDirectory(targetUSDir);
 
                     if (Directory.Exists(targetRootDir))
                     {
@@ -3728,8 +3732,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         //Write the definition file and the local file
                         sectionTemplateFile.Save(targetRootDir + scsSectionTemplate.DefinitionFile);
                         localFile.Save(targetUSDir + scsSectionTemplate.DefinitionFile);
-                    }
-                }//End Save section Template File
+                    }//End Save section Template File
             }
             catch (System.Exception e)
             {
@@ -4219,7 +4222,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         if (localMetalDeckTemplates.ContainsKey(strSectionTemplateID))
                         {
                             CMSSSectionTemplate.DisplayName = localMetalDeckTemplates[strSectionTemplateID][0].Trim();
-                            string strDescription = localMetalDeckTemplates[CMSSSectionTemplate.ID][1];
+                            string strDescription = localMetalDeckTemplates[strSectionTemplateID][1];
                             if (!string.IsNullOrEmpty(strDescription))
                             {
                                 CMSSSectionTemplate.Description = strDescription;
@@ -4340,7 +4343,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                 string iName = (nodeObject as XmlNode).Name;
                                 if (iName == "Definition")
                                 {
-                                    strFilePathName = Shape.InnerText;
+                                    strFilePathName = (nodeObject as XmlNode).InnerText;
                                 }
                             }
 
@@ -4353,6 +4356,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             else if (string.IsNullOrEmpty(strParentID))
                             {
                                 scsShape = CreateMasterMetalDeckTemplateFromFile(configData, strCulture, strFilePathName);
+                            }
+                            else
+                            {
+                                scsShape = CreateMetalDeckMasterTemplateFromParent(strParentID, metalDeckMaterTemplates);
                             }
 
                             scsShape.ID = strShapeID;
@@ -4380,6 +4387,19 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
 
             return status;
+        }
+
+        private CMSSMetalDeckMasterTemplate CreateMetalDeckMasterTemplateFromParent(string parentID, CMSSMetalDeckMasterTemplateCollection masters)
+        {
+            CMSSMetalDeckMasterTemplate result = new CMSSMetalDeckMasterTemplate();
+            if (masters.ContainsKey(parentID))
+            {
+                foreach (SCSProperty p in masters[parentID].Properties.Values)
+                {
+                    result.Properties.AddProperty(null, p, null);     //p.clone will create a new instance.
+                }
+            }
+            return result;
         }
 
         private CMSSMetalDeckMasterTemplate CreateMasterMetalDeckTemplateFromFile(ScoreConfigData configData, string strCulture, string strFilePathName)
@@ -5076,7 +5096,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             if (localMetalDeckTemplates.ContainsKey(strSectionTemplateID))
                             {
                                 CMSSSectionTemplate.DisplayName = localMetalDeckTemplates[strSectionTemplateID][0].Trim();
-                                string strDescription = localMetalDeckTemplates[CMSSSectionTemplate.ID][1];
+                                string strDescription = localMetalDeckTemplates[strSectionTemplateID][1];
                                 if (!string.IsNullOrEmpty(strDescription))
                                 {
                                     CMSSSectionTemplate.Description = strDescription;
@@ -5203,7 +5223,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                                 string iName = (nodeObject as XmlNode).Name;
                                 if (iName == "Definition")
                                 {
-                                    strFilePathName = Shape.InnerText;
+                                    strFilePathName = (nodeObject as XmlNode).InnerText;
                                 }
                             }
 
@@ -5216,6 +5236,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             else if (string.IsNullOrEmpty(strParentID))
                             {
                                 scsShape = CreateMasterJoistTemplateFromFile(configData, strCulture, strFilePathName);
+                            }
+                            else
+                            {
+                                scsShape = CreateJoistMasterTemplateFromParent(strParentID, joistMaterTemplates);
                             }
 
                             scsShape.ID = strShapeID;
@@ -5243,6 +5267,19 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
 
             return status;
+        }
+
+        private CMSSJoistMasterTemplate CreateJoistMasterTemplateFromParent(string parentID, CMSSJoistMasterTemplateCollection masters)
+        {
+            CMSSJoistMasterTemplate result = new CMSSJoistMasterTemplate();
+            if (masters.ContainsKey(parentID))
+            {
+                foreach (SCSProperty p in masters[parentID].Properties.Values)
+                {
+                    result.Properties.AddProperty(null, p, null);     //p.clone will create a new instance.
+                }
+            }
+            return result;
         }
 
         private CMSSJoistMasterTemplate CreateMasterJoistTemplateFromFile(ScoreConfigData configData, string strCulture, string strFilePathName)
@@ -5488,8 +5525,9 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                     document.Save(strFilePath);
                     documentLocal.Save(strFilePathLocal);
+                    return true;
                 }
-                return true;
+                return false;
             }
             catch (System.Exception e)
             {
