@@ -34,7 +34,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         {
             XmlElement xdb = doc.CreateElement("Database");
             xdb.SetAttribute("name", _name);
-            XmlElement xConnection = doc.CreateElement("Connection");
+            XmlElement xConnection = doc.CreateElement("ConnectionString");
             xConnection.InnerText = _ConnectionString;
             xdb.AppendChild(xConnection);
            
@@ -138,7 +138,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
         public string UpdateDBusingDataTable(DataTable deltaDataTable, string strConnectionString)
         {
-            return _driver.UpdateDBusingDataTable(deltaDataTable, _ConnectionString);
+            return _driver.UpdateDBusingDataTable(deltaDataTable, strConnectionString);
         }
 
         public bool ExecuteDMLQuery(string strDMLQuery)
