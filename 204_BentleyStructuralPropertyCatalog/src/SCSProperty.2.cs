@@ -52,6 +52,19 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         Dictionary<string, string> _attributes;
 
         private bool _bLocked = false;
+        private bool _bDeserializing = false;
+
+        [OnDeserializing]
+        private void OnDeserializingMethod(StreamingContext context)
+        {
+            _bDeserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserializedMethod(StreamingContext context)
+        {
+            _bDeserializing = false;
+        }
 
         public SCSProperty()
         {
@@ -134,8 +147,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         }
 
         /// <summary>
-        /// Writes are silently ignored while the property is locked, including during
-        /// deserialization if IsLocked arrives first.
+        /// Writes are silently ignored while the property is locked, except during
+        /// deserialization.
         /// </summary>
         [DataMemberAttribute]
         public string SValue
@@ -146,7 +159,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             }
             set
             {
-                if (!IsLocked)
+                if (!IsLocked || _bDeserializing)
                     _stringValue = value;
             }
         }

@@ -81,7 +81,6 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 			set { _strDBID = value; }
 		}
 
-		[DataMember]
 		public string SValue
 		{
 			get { return _stringValue; }
@@ -595,6 +594,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 		private string _strKindOfQuantity = String.Empty;
 		private SCSPropertyType _dataType;
 		private string _strDisplayUnit = String.Empty;
+		// Serialized as the field, so a locked property keeps its value when read back.
+		[DataMember(Name = "SValue")]
 		private string _stringValue = String.Empty;
 		private string _Unit = String.Empty;
 		private string _UnitSystem = String.Empty;
