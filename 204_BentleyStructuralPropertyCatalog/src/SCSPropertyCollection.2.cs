@@ -24,11 +24,11 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
 
         /// <summary>
-        /// This constructor does not create InnerCollection, so any member that uses it throws
-        /// until the dictionary is assigned.
+        /// This constructor creates an empty InnerCollection and stores the given callbacks.
         /// </summary>
         public SCSPropertyCollection(OnModified callback1, OnBeforeRemove callback2)
         {
+            InnerCollection = new Dictionary<string, SCSProperty>();
             OnModifiedDelegate = callback1;
             OnBeforeRemoveDelegate = callback2;
         }
