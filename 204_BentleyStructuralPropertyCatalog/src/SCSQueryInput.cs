@@ -69,7 +69,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 }
                 if (String.IsNullOrEmpty(strSortOrder) == false)
                 {
-                    strSQL = strSQL + strSortOrder;
+                    strSQL = strSQL + " order by " + strSortOrder;
                 }
                 aSCSQueryInputUnit.SQLStatement = strSQL;
             }
@@ -79,26 +79,23 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     string strSQL = String.Empty;
                     bool bFirstOne = true;
+                    string strWhere = (string.IsNullOrEmpty(strCondition) == false) ? " where " + strCondition + " and obsolete =0" : " where obsolete = 0";
                     foreach (SCSTypeInfo aSCSTypeInfo in idx.TypeInfoList)
                     {
                         {
                             if (bFirstOne == true)
                             {
-                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                                 bFirstOne = false;
                                 iCount++;
                             }
                             else
                             {
-                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                                 iCount++;
                             }
                         }
                     }//foreach
-                    if (string.IsNullOrEmpty(strCondition) == false)
-                    {
-                        strSQL = strSQL + " where " + strCondition;
-                    }
                     strSQL = strSQL + " order by FORCED_ORDER";
                     if (String.IsNullOrEmpty(strSortOrder) == false)
                     {
@@ -146,6 +143,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     string strSQL = String.Empty;
                     bool bFirstOne = true;
+                    string strWhere = (string.IsNullOrEmpty(strCondition) == false) ? " where " + strCondition + " and obsolete =0" : " where obsolete = 0";
                     foreach (SCSTypeInfo aSCSTypeInfo in idx.TypeInfoList)
                     {
                         if (aSCSTypeInfo.TypeID.Contains("CELLULAR"))
@@ -155,20 +153,16 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
                         if (bFirstOne == true)
                         {
-                            strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                            strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                             bFirstOne = false;
                             iCount++;
                         }
                         else
                         {
-                            strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                            strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                             iCount++;
                         }
                     }//foreach
-                    if (string.IsNullOrEmpty(strCondition) == false)
-                    {
-                        strSQL = strSQL + " where " + strCondition;
-                    }
                     strSQL = strSQL + " order by FORCED_ORDER";
                     if (String.IsNullOrEmpty(strSortOrder) == false)
                     {
@@ -200,7 +194,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 }
                 if (String.IsNullOrEmpty(strSortOrder) == false)
                 {
-                    strSQL = strSQL + strSortOrder;
+                    strSQL = strSQL + " order by " + strSortOrder;
                 }
                 aSCSQueryInputUnit.SQLStatement = strSQL;
             }
@@ -210,6 +204,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     string strSQL = String.Empty;
                     bool bFirstOne = true;
+                    string strWhere = (string.IsNullOrEmpty(strCondition) == false) ? " where " + strCondition + " and obsolete =0" : " where obsolete = 0";
                     foreach (SCSTypeInfo aSCSTypeInfo in idx.TypeInfoList)
                     {
                         if (aSCSTypeInfo.TypeID.Contains("LIGHT"))
@@ -217,36 +212,28 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             strPart1 = strPart1Org.Replace("RTRIM([Name]) as Name ", "RTRIM(name)+ '-' +RTRIM(DensityName) as Name ");
                             if (bFirstOne == true)
                             {
-                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER  FROM [" + aSCSTypeInfo.DBTableName + "],  [ConcreteDensityTable]";
+                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER  FROM [" + aSCSTypeInfo.DBTableName + "],  [ConcreteDensityTable]" + strWhere;
                                 bFirstOne = false;
                             }
                             else
                             {
-                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER  FROM [" + aSCSTypeInfo.DBTableName + "],  [ConcreteDensityTable]";
+                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER  FROM [" + aSCSTypeInfo.DBTableName + "],  [ConcreteDensityTable]" + strWhere;
                             }
                         }
                         else
                         {
                             if (bFirstOne == true)
                             {
-                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                                strSQL = strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                                 bFirstOne = false;
                             }
                             else
                             {
-                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]";
+                                strSQL = strSQL + " UNION " + strPart1 + ", '" + aSCSTypeInfo.TypeID + "' as CATALOG_TYPE, " + iCount.ToString() + " as FORCED_ORDER FROM [" + aSCSTypeInfo.DBTableName + "]" + strWhere;
                             }
                         }
                         iCount++;
                     }//foreach
-                    if (string.IsNullOrEmpty(strCondition) == false)
-                    {
-                        strSQL = strSQL + " where " + strCondition + " and obsolete =0";
-                    }
-                    else
-                    {
-                        strSQL = strSQL + " where obsolete = 0";
-                    }
                     strSQL = strSQL + " order by FORCED_ORDER";
                     if (String.IsNullOrEmpty(strSortOrder) == false)
                     {

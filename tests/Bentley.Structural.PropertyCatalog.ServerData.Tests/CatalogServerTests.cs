@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
 using Bentley.Structural.PropertyCatalog.ServerData;
 using Xunit;
 
@@ -61,6 +64,42 @@ namespace Bentley.Structural.PropertyCatalog.ServerData.Tests
         }
 
         [Fact]
+        public void AQueryFiltersEveryTypeItSpansAndSorts()
+        {
+            SpcServerContract server = Connect();
+
+            SCSQueryResult shallow = server.QuerySection("W,S", "", "d < 9", "", false);
+            Assert.True(shallow.Successful);
+            Assert.Equal(new[] { "S8X23" }, Designations(shallow));
+
+            SCSQueryResult sorted = server.QuerySection("W", "", "", "d desc", false);
+            Assert.True(sorted.Successful);
+            Assert.Equal(new[] { "W14X22", "W12X26", "W10X49" }, Designations(sorted));
+        }
+
+        [Fact]
+        public void AClientFileLikeTheServerFileIsUpToDate()
+        {
+            SpcServerContract server = Connect();
+            string file = SCDBManagerSingleton.Instance.GetDataDir("1.0") + "Shapes.xml";
+            using (MD5 md5 = MD5.Create())
+            using (FileStream stream = File.OpenRead(file))
+            {
+                string hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", string.Empty);
+                Assert.True(server.CheckFileMD5("%DataDir%Shapes.xml", hash));
+            }
+        }
+
+        [Fact]
+        public void ALockedPropertyReadFromTheWireKeepsItsValue()
+        {
+            SCSProperty property = new SCSProperty("d");
+            property.SValue = "12.2";
+            property.Lock();
+            Assert.Equal("12.2", RoundTrip(property).SValue);
+        }
+
+        [Fact]
         public void ATemplateReadFromTheWireKeepsItsIgnoredStockProperties()
         {
             // The service reads a template that a client sends (UpdateSCSTemplates) with the data
@@ -72,6 +111,11 @@ namespace Bentley.Structural.PropertyCatalog.ServerData.Tests
             CMSSPipeSupportTemplate pipeSupport = new CMSSPipeSupportTemplate();
             pipeSupport.IgnoreStockProperty.Add("J");
             Assert.Equal(new[] { "J" }, RoundTrip(pipeSupport).IgnoreStockProperty);
+        }
+
+        private static string[] Designations(SCSQueryResult result)
+        {
+            return result.Table.Rows.Cast<DataRow>().Select(r => (string)r["Designation"]).ToArray();
         }
 
         private static T RoundTrip<T>(T template)
