@@ -450,8 +450,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     }
                 }
                 // REC_ID, Obsolete and Published are always added. With no matching fields the
-                // result is "REC_ID, , Obsolete, Published", which has an empty slot.
-                sb.Insert(0, "REC_ID,");
+                // result is "REC_ID , Obsolete, Published".
+                sb.Insert(0, sb.Length > 0 ? "REC_ID," : "REC_ID");
                 sb.Append(" , Obsolete, Published");
             }
 
