@@ -42,12 +42,23 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
 
 		/// <summary>
 		/// Must be called inside a duplex session, because the callback channel comes from the
-		/// current operation context. Each call adds another handler to the static event.
+		/// current operation context. Repeated calls keep a single handler on the static event.
 		/// </summary>
 		public void RegisterClient()
 		{
 			callback = OperationContext.Current.GetCallbackChannel<ISpcAdminCallback>();
+			SCDBManagerSingleton.LogMessage -= new DBManagerLogMessage(OnLogMessage);
 			SCDBManagerSingleton.LogMessage += new DBManagerLogMessage(OnLogMessage);
+			IContextChannel channel = OperationContext.Current.Channel;
+			channel.Closed -= OnChannelEnded;
+			channel.Faulted -= OnChannelEnded;
+			channel.Closed += OnChannelEnded;
+			channel.Faulted += OnChannelEnded;
+		}
+
+		private void OnChannelEnded(object sender, EventArgs e)
+		{
+			UnRegisterClient();
 		}
 		
 		public void UnRegisterClient()
