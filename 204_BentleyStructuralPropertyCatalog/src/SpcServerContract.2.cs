@@ -196,7 +196,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         private string ByteArrayToString(Byte[] arrInput)
         {
             StringBuilder sOutput = new StringBuilder(arrInput.Length);
-            for (int i = 0; i < arrInput.Length - 1; i++)
+            for (int i = 0; i < arrInput.Length; i++)
             {
                 sOutput.Append(arrInput[i].ToString("X2"));
             }
@@ -206,6 +206,12 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         private static string EscapeSqlText(string value)
         {
             return value == null ? null : value.Replace("'", "''");
+        }
+
+        private bool IsInDataDir(string strPathFileName)
+        {
+            string dataDir = Path.GetFullPath(SCDBManagerSingleton.Instance.GetDataDir(_dataVersion)).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            return Path.GetFullPath(strPathFileName).StartsWith(dataDir, StringComparison.OrdinalIgnoreCase);
         }
         #endregion // Private Functions
 
@@ -615,6 +621,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     result.Successful = false;
                     result.QueryID = "";
                     result.DataCount = 0;
+                    return result;
                 }
 
                 result.QueryID = Guid.NewGuid().ToString();
@@ -882,6 +889,9 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     strPathFileName = (strFileName.Replace("%DataDir%", SCDBManagerSingleton.Instance.GetDataDir(_dataVersion)));
                 }
+
+                if (!IsInDataDir(strPathFileName))
+                    return transferInfo;
 
                 FileInfo FileToDownload = new FileInfo(strPathFileName);
 
@@ -1255,6 +1265,9 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     strPathFileName = (strFileName.Replace("%DataDir%", SCDBManagerSingleton.Instance.GetDataDir(_dataVersion)));
                 }
+
+                if (!IsInDataDir(strPathFileName))
+                    return transferInfo;
 
                 FileInfo FileToDownload = new FileInfo(strPathFileName);
 
@@ -1934,7 +1947,15 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         }
                         else if (cuts[i].Contains("G"))
                         {
-                            where = where + " and Gage = " + (cuts[i].TrimStart(new char[] { 'G' }));
+                            if (cuts[i].Contains("X"))
+                            {
+                                string temp = cuts[i].TrimStart(new char[] { 'G' });
+                                string[] temps = temp.Split('X');
+                                where = where + " and Gage = " + temps[0];
+                                where = where + " and FPGage = " + temps[1];
+                            }
+                            else
+                                where = where + " and Gage = " + (cuts[i].TrimStart(new char[] { 'G' }));
                         }
                         else if (cuts[i].Contains("CW"))
                         {
@@ -1976,7 +1997,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 if ("" == strGage)
                     return retVal;
 
-                string sql = "SELECT Thickness from [" + TableName + "] where name = " + strGage;
+                string sql = "SELECT Thickness from [" + TableName + "] where name = '" + EscapeSqlText(strGage) + "'";
 
                 DataTable dTable = SCDBManagerSingleton.Instance.FireQuery_DataTable(_dataVersion, _ContractInfo.MaterialTypes[TableName].DBConnectionName, sql);
 
@@ -2152,7 +2173,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 try
                 {
                     scQueryInput.AddToDBConnectionInfo("JoistDatabase", "[JOIST_DEFAULT_PROPERTIES]","");
-                    scQueryInput.AddQueryString("select * ", "JoistDepth = " + joistDepth + " Types = " + strType , "");
+                    scQueryInput.AddQueryString("select * ", "JoistDepth = " + joistDepth + " and Types = '" + EscapeSqlText(strType) + "'", "");
                     dTable = SCDBManagerSingleton.Instance.FindDataSet(_dataVersion, scQueryInput);
                 }
                 catch
@@ -2207,6 +2228,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     result.Successful = false;
                     result.QueryID = "";
                     result.DataCount = 0;
+                    return result;
                 }
 
                 result.QueryID = Guid.NewGuid().ToString();
@@ -2651,6 +2673,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 }
             }
 
+            strFinalCondition = strCondition;
             scQueryInput.AddQueryString(sql, strFinalCondition, strSortOrder);
 
             return scQueryInput;
