@@ -7,6 +7,7 @@ using System.ServiceModel;
 using System.Security.Cryptography;
 
 using System.IO;
+using System.Globalization;
 
 using System.Data;
 
@@ -227,7 +228,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         private string ByteArrayToString(byte[] arrInput)
         {
             StringBuilder sb = new StringBuilder(arrInput.Length);
-            for (int i = 0; i < arrInput.Length - 1; i++)
+            for (int i = 0; i < arrInput.Length; i++)
             {
                 sb.Append(arrInput[i].ToString("X2"));
             }
@@ -238,6 +239,22 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         private static string EscapeSqlLiteral(string value)
         {
             return value == null ? value : value.Replace("'", "''");
+        }
+
+        //returns a plain numeric value for SQL, or NULL when the value is not a plain number
+        private static string SqlNumber(string value)
+        {
+            decimal d;
+            return decimal.TryParse(value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite |
+                NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out d) ? value : "NULL";
+        }
+
+        //checks that a file path lies inside the data directory of the current data version
+        private bool IsInDataDir(string fileFullName)
+        {
+            string dataDir = Path.GetFullPath(SCDBManagerSingleton.Instance.GetDataDir(_dataVersion))
+                .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return Path.GetFullPath(fileFullName).StartsWith(dataDir, StringComparison.OrdinalIgnoreCase);
         }
 
         #endregion
@@ -328,6 +345,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     tempFilter.Copy(filter);
                     this._filters.Add(filter.Name, tempFilter);
                     this._activeFilter = tempFilter;
+                }
+                else if (filter != null && !String.IsNullOrEmpty(filter.Name))
+                {
+                    this._activeFilter = this._filters[filter.Name];
                 }
 
                 _ContractInfo.Initialize();
@@ -659,6 +680,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     queryResult.Successful = false;
                     queryResult.QueryID = "";
                     queryResult.DataCount = 0;
+                    return queryResult;
                 }
 
                 queryResult.QueryID = Guid.NewGuid().ToString();
@@ -924,7 +946,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     fileFullName = strFileName.Replace("%DataDir%", SCDBManagerSingleton.Instance.GetDataDir(_dataVersion));
                 }
                 FileInfo oFile = new FileInfo(fileFullName);
-                if (oFile.Exists)
+                if (oFile.Exists && IsInDataDir(fileFullName))
                 {
                     sInfo = new SCSFileTransferInfo();
                     sInfo.FileTransferID = System.Guid.NewGuid().ToString();
@@ -1324,9 +1346,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             lock (_syncObject)
             {
                 scsSectionType.Template = _ContractInfo.SectionTemplates[scsSectionType.TemplateID];
-                SCDBManagerSingleton.Instance.SaveNewSectionType(_dataVersion, scsSectionType);
-
-                return true;
+                return SCDBManagerSingleton.Instance.SaveNewSectionType(_dataVersion, scsSectionType);
             }
         }
 
@@ -1346,6 +1366,10 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     fileFullName = strFileName.Replace("%DataDir%",
                         SCDBManagerSingleton.Instance.GetDataDir(_dataVersion));
+                }
+                if (!IsInDataDir(fileFullName))
+                {
+                    return sInfo;
                 }
                 FileInfo oFile = new FileInfo(fileFullName);
                 if (oFile.Exists)
@@ -1988,7 +2012,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     {
                         if (designationParts[i].Contains("D"))
                         {
-                            strTempCondition = strTempCondition + " and D = " + designationParts[i].TrimStart(new char[] { 'D' });
+                            strTempCondition = strTempCondition + " and D = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'D' }));
 
                         }
                         else if (designationParts[i].Contains("G"))
@@ -1996,21 +2020,21 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                             if (designationParts[i].Contains('X'))
                             {
                                 string[] gages = designationParts[i].TrimStart(new char[] { 'G' }).Split(new char[] { 'X' });
-                                strTempCondition = strTempCondition + " and Gage = " + gages[0];
-                                strTempCondition = strTempCondition + " and FPGage = " + gages[1];
+                                strTempCondition = strTempCondition + " and Gage = " + SqlNumber(gages[0]);
+                                strTempCondition = strTempCondition + " and FPGage = " + SqlNumber(gages[1]);
                             }
                             else
                             {
-                                strTempCondition = strTempCondition + " and Gage = " + designationParts[i].TrimStart(new char[] { 'G' });
+                                strTempCondition = strTempCondition + " and Gage = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'G' }));
                             }
                         }
                         else if (designationParts[i].Contains("CW"))
                         {
-                            strTempCondition = strTempCondition + " and CW = " + designationParts[i].Substring(2);
+                            strTempCondition = strTempCondition + " and CW = " + SqlNumber(designationParts[i].Substring(2));
                         }
                         else if (designationParts[i].Contains("T"))
                         {
-                            strTempCondition = strTempCondition + " and T = " + designationParts[i].TrimStart(new char[] { 'T' });
+                            strTempCondition = strTempCondition + " and T = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'T' }));
                         }
                     }
                     CMSSMetalDeckType curMDType = _ContractInfo.MetalDeckTypes[key.Trim()];
@@ -2064,22 +2088,30 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     {
                         if (designationParts[i].Contains("D"))
                         {
-                            strTempCondition = strTempCondition + " and D = " + designationParts[i].TrimStart(new char[] { 'D' });
+                            strTempCondition = strTempCondition + " and D = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'D' }));
 
                         }
                         else if (designationParts[i].Contains("G"))
                         {
-                            strTempCondition = strTempCondition + " and Gage = " + designationParts[i].TrimStart(new char[] { 'G' });
-
+                            if (designationParts[i].Contains('X'))
+                            {
+                                string[] gages = designationParts[i].TrimStart(new char[] { 'G' }).Split(new char[] { 'X' });
+                                strTempCondition = strTempCondition + " and Gage = " + SqlNumber(gages[0]);
+                                strTempCondition = strTempCondition + " and FPGage = " + SqlNumber(gages[1]);
+                            }
+                            else
+                            {
+                                strTempCondition = strTempCondition + " and Gage = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'G' }));
+                            }
                         }
                         else if (designationParts[i].Contains("CW"))
                         {
-                            strTempCondition = strTempCondition + " and CW = " + designationParts[i].Substring(2);
+                            strTempCondition = strTempCondition + " and CW = " + SqlNumber(designationParts[i].Substring(2));
 
                         }
                         else if (designationParts[i].Contains("T"))
                         {
-                            strTempCondition = strTempCondition + " and T = " + designationParts[i].TrimStart(new char[] { 'T' });
+                            strTempCondition = strTempCondition + " and T = " + SqlNumber(designationParts[i].TrimStart(new char[] { 'T' }));
 
                         }
                     }
@@ -2116,7 +2148,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 {
                     return thickness;
                 }                
-                string strSQLCmd = "SELECT Thickness from [" + mtName + "] where name = " + strGage;
+                string strSQLCmd = "SELECT Thickness from [" + mtName + "] where name = " + SqlNumber(strGage);
                 DataTable dt = SCDBManagerSingleton.Instance.FireQuery_DataTable(_dataVersion,
                     _ContractInfo.MaterialTypes[mtName].DBConnectionName, strSQLCmd);
                 if (dt != null && dt.Rows.Count == 1)
@@ -2192,7 +2224,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                         strSQLCmd = strSQLCmd + "where [" + curType.DBTableName + "].Designation = [" + strLoadSpecTable + "].Designation and" + strTempCondition;
                         if (!String.IsNullOrEmpty(strSpan))
                         {
-                            strSQLCmd = strSQLCmd + "and span = " + strSpan;
+                            strSQLCmd = strSQLCmd + "and span = " + SqlNumber(strSpan);
                         }
                     }
                     else
@@ -2308,7 +2340,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                 try
                 {
                     strConditionList.AddToDBConnectionInfo("JoistDatabase", "[JOIST_DEFAULT_PROPERTIES]", "");
-                    strConditionList.AddQueryString("select * ", "JoistDepth = " + joistDepth + " Types = " + strType, "");
+                    strConditionList.AddQueryString("select * ", "JoistDepth = " + joistDepth + " and Types = '" + EscapeSqlLiteral(strType) + "'", "");
                     dt = SCDBManagerSingleton.Instance.FindDataSet(_dataVersion, strConditionList);
                 }
                 catch
@@ -2369,6 +2401,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     queryResult.Successful = false;
                     queryResult.QueryID = "";
                     queryResult.DataCount = 0;
+                    return queryResult;
                 }
 
                 queryResult.QueryID = Guid.NewGuid().ToString();
@@ -2475,6 +2508,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     queryResult.Successful = false;
                     queryResult.QueryID = "";
                     queryResult.DataCount = 0;
+                    return queryResult;
                 }
 
                 queryResult.QueryID = Guid.NewGuid().ToString();
@@ -2777,7 +2811,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             string strCurTemplID = String.Empty;
             CMSSAntennaType curType = new CMSSAntennaType();
             SCSQueryInput curInput = new SCSQueryInput();
-            string strConditionString = String.Empty;
+            string strConditionString = strCondition;
 
             if (strTypes.Length == 1)
             {
