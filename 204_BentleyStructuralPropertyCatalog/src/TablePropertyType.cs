@@ -243,16 +243,18 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             if (ContainsKey(strID))
             {
                 // The replacement is stored under the given key even if its own ID differs. It
-                // reports the Add operation and leaves the modified flag unchanged.
+                // reports the Add operation and sets the modified flag.
                 this[strID] = scTablePropertyType;
                 if (OnModifiedDelegate != null && !_bLockEvent)
                 {
                     OnModifiedDelegate.Invoke((int)SCSTablePropertyTypeCollectionChangeOperations.Add, strID);
                 }
+                _bModified = true;
+                return true;
             }
 
-            // This returns true even when the ID was not present and nothing was replaced.
-            return true;
+            // This returns false when the ID was not present and nothing was replaced.
+            return false;
         }
 
         #region ITrackable Members
