@@ -1312,7 +1312,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
             XmlElement database = doc.CreateElement("Database");
             database.SetAttribute("name", _name);
 
-            XmlElement connection = doc.CreateElement("Connection");
+            XmlElement connection = doc.CreateElement("ConnectionString");
             connection.InnerText = _ConnectionString;
             database.AppendChild(connection);
             return database;
@@ -1431,7 +1431,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         #region UpdateDBusingDataTable
         public string UpdateDBusingDataTable(System.Data.DataTable deltaDataTable, String strConnectionString)
         {
-            string strDBResponse = _driver.UpdateDBusingDataTable(deltaDataTable, _ConnectionString);
+            string strDBResponse = _driver.UpdateDBusingDataTable(deltaDataTable, strConnectionString);
             return strDBResponse;
         }
         #endregion
