@@ -147,7 +147,7 @@ namespace AltaRel.DrawingControl2d {
 		protected internal override void Draw(Layer layer) {
 			if (State == null)
 				return;
-			BasicDraw(layer);
+			m_drawOverride.Invoke(layer);
 		}
 
 		protected void BasicDraw(Layer layer) {

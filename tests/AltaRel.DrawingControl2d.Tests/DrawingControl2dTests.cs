@@ -32,6 +32,13 @@ namespace AltaRel.DrawingControl2d.Tests
             public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
         }
 
+        class AddMode : AddItemMouseMode
+        {
+            public AddMode(AddItemFeedback feedback) : base(null, new AddItemModeData(1, 2)) { SetFeedback(feedback); }
+
+            public void Redraw() { RedrawFeedback(); }
+        }
+
         const int PenId = 1, BrushId = 1;
         readonly Form form = new Form { ClientSize = new Size(200, 200) };
         readonly TestControl control = new TestControl { Dock = DockStyle.Fill };
@@ -125,6 +132,39 @@ namespace AltaRel.DrawingControl2d.Tests
             control.Drag(new Point(2, 2), new Point(120, 120));
             Assert.NotNull(boxed);
             Assert.Equal(new object[] { "A" }, boxed.GetLayerItems("shapes").Items.ToArray());
+        }
+
+        [Fact]
+        public void ArcClick_HitsOnlyTheDrawnPartOfTheEllipse()
+        {
+            control.Drawing.Layers.AddLayer("arcs", layer => layer.AddArc("arc", PenId, new RectangleF(0, 0, 100, 100), 0, 270));
+            control.DisplayDataChanges();
+            var arcMode = new QueryItemMouseMode(new[] { "arcs" }, MousePickFlags.LClick, null);
+            arcMode.eventLClick += args => clicked = args;
+            control.Drawing.MouseMode = arcMode;
+            // Screen (167,167) is world (85.2,85.2), on the arc at 45 degrees; (167,33) is at 315, on the undrawn quarter.
+            Assert.Equal("arc", ClickedId(167, 167));
+            Assert.Null(ClickedId(167, 33));
+        }
+
+        [Fact]
+        public void AddItemFeedback_DrawsThroughItsOverride_AlsoAfterEndingAMouseAreaThatWasNeverStarted()
+        {
+            int draws = 0;
+            var mode = new AddMode(new AddItemFeedback { DrawOverride = layer => draws++ });
+            control.Drawing.MouseMode = mode;
+            mode.Redraw();
+            Assert.Equal(1, draws);
+            mode.EndMouseArea(false, Keys.None);
+            mode.Redraw();
+            Assert.Equal(2, draws);
+        }
+
+        [Fact]
+        public void DefaultStringFormat_StaysNearAligned_WhileTheRotatedFormatIsCentred()
+        {
+            Assert.Equal(StringAlignment.Near, control.Drawing.DefaultStringFormat.Alignment);
+            Assert.Equal(StringAlignment.Center, control.Drawing.RotatedStringFormat.Alignment);
         }
 
         [Fact]
