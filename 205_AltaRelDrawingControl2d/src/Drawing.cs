@@ -23,7 +23,7 @@ namespace AltaRel.DrawingControl2d
 			m_allowedNavigation = NavigationFlags.None;
 			m_drawingAxes = DrawingAxes.YDown;
 			m_defaultTextFormat = StringFormat.GenericDefault;
-			m_rotatedTextFormat = StringFormat.GenericDefault;	// for text that follows drawing rotation, centering text
+			m_rotatedTextFormat = (StringFormat)StringFormat.GenericDefault.Clone();	// for text that follows drawing rotation, centering text
 			// Centering is applied only to the rotated format; the default format keeps its own
 			// alignment.
 			m_rotatedTextFormat.Alignment = StringAlignment.Center;
