@@ -286,6 +286,7 @@ namespace AltaRel.DrawingControl2d
 			InvalidateDrawingRect();
 			// Going home also applies the new drawing rect from the new autoscale mode.
 			Home();
+			InvalidateBackBuffer(false);
 		}
 		//-----------------------------------------------------------------------
 
