@@ -336,8 +336,23 @@ namespace AltaRel.DrawingControl2d
 			double ydiff = (yp - dy);
 			double dist = Math.Sqrt(xdiff * xdiff + ydiff * ydiff);
 
-			// startAngle and sweepAngle are not checked here; the whole ellipse is tested, and the
-			// arc's own bound check is what limits hits to the drawn part.
+			// Only the part of the ellipse between startAngle and startAngle + sweepAngle is
+			// tested; a sweep of a full turn or more covers the whole ellipse.
+			if (Math.Abs(sweepAngle) < 360.0f)
+			{
+				double deg = rad * 180.0 / Math.PI;
+				double start = sweepAngle < 0.0f ? startAngle + sweepAngle : startAngle;
+				double offset = (deg - start) % 360.0;
+				if (offset < 0.0)
+				{
+					offset += 360.0;
+				}
+				if (offset > Math.Abs(sweepAngle))
+				{
+					return false;
+				}
+			}
+
 			return dist < m_penWidth * 0.5 + m_tolerance;
 		}
 
