@@ -616,9 +616,12 @@ namespace AltaRel.DrawingControl2d
 		{
 			if (!SameGuide(point))
 				return false; 
-			// Identity is compared by reference. The other point must be a GuidedIdentifiedPoint,
-			// or the cast throws.
-			return m_identifiedPoint == ((GuidedIdentifiedPoint)point).ModelPoint; 
+			// Identity is compared by reference. A plain GuidedPoint is compared as GuidedPoint
+			// compares it.
+			GuidedIdentifiedPoint other = point as GuidedIdentifiedPoint;
+			if (other == null)
+				return base.Equals(point);
+			return m_identifiedPoint == other.ModelPoint; 
 		}
 	}
 
