@@ -280,7 +280,7 @@ namespace AltaRel.DrawingControl2d
 				DeactivateFeedback();
 
 			m_feedback = m_usurpedFeedback;
-			if (m_usurpedWasActive)
+			if (m_usurpedWasActive && m_feedback != null)
 				m_feedback.Activate();
 		}
 
@@ -352,11 +352,11 @@ namespace AltaRel.DrawingControl2d
 		/// <param name="keys">Get keyboard and query for ctrl, alt shift etc.</param>
 		public void EndMouseArea(bool process, Keys keys)
 		{
-			// The saved feedback is restored before the area is checked, so it is put back even
-			// when no area is in progress.
-			RestoreUsurpedFeedback();
+			// The saved feedback is restored only when an area is in progress, before it is
+			// processed.
 			if (m_mouseArea == null)
 				return;
+			RestoreUsurpedFeedback();
 
 			if (process)
 				ProcessMouseArea(keys);
