@@ -196,7 +196,7 @@ namespace AltaRel.DrawingControl2d
 				AutoSelectionEventArgs args = null;
 				if (ActiveInDrawing != null)
 				{
-					// Selection in every layer of the mode is cleared first; later steps may
+					// Selection in every layer outside the mode is cleared first; later steps may
 					// replace these args with a more specific change.
 					if (ActiveInDrawing.ClearSelectionInAllLayers(Layers))
 						args = new AutoSelectionEventArgs(SelectionChange.Cleared);
