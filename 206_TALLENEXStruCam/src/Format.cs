@@ -93,9 +93,7 @@ namespace TALLENEX.StruCam
             }
             else if (numberOfDecimalPlaces > 9)
             {
-                double mmValueToInches = number * StruCamConstants.MMTOINCHES;
-                mmValueToInches = RoundInchToPrecision(mmValueToInches, numberOfDecimalPlaces);
-                mmValueToInches = mmValueToInches * StruCamConstants.MMPERINCH;
+                double mmValueToInches = RoundInchToPrecision(number, numberOfDecimalPlaces);
 
                 int numberOfDecimalPlaces32 = numberOfDecimalPlaces / 4;
 
