@@ -275,15 +275,15 @@ namespace TALLENEX.StruCam
                     if (i == (pts - 1))
                     {
                         thisPoint = 0;
-                        p1 = 1;
-                        p2 = 2;
+                        p1 = 1 % pts;
+                        p2 = 2 % pts;
                     }
                     else
                         if (i == (pts - 2))
                         {
                             thisPoint = pts - 1;
                             p1 = 0;
-                            p2 = 1;
+                            p2 = 1 % pts;
                         }
                         else
                             if (i == (pts - 3))
@@ -998,15 +998,15 @@ namespace TALLENEX.StruCam
 
         /// <summary>
         /// Builds a full circle as two half arcs: one from point 0 to the point diametrically
-        /// opposite it, and one back. The centre comes from points 0, n/2+1 and n-1. Example: with
-        /// n = 8, mid is 5. Three points or fewer add nothing.
+        /// opposite it, and one back. The centre comes from points 0, n/2 and n-1. Example: with
+        /// n = 8, mid is 4. Three points or fewer add nothing.
         /// </summary>
         static void CreateBevelledCircle(List<BevelPoint> points, CompositeCurve contour)
         {
             int n = points.Count;
             if (n > 3)
             {
-                int mid = n / 2 + 1;
+                int mid = n / 2;
                 double xcentre;
                 double ycentre;
                 double radius;
