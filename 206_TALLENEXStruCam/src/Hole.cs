@@ -678,12 +678,14 @@ namespace TALLENEX.StruCam
         {
             var isValid = true;
 
-            // A slot or virtual hole is valid only when slots are included. Every other hole
-            // returns true.
+            // A slot or virtual hole is valid only when slots are included. The hole code and
+            // face must also be in the supplied lists.
             if (!bIncludedSlots && (IsSlot || IsVirtual))
             {
                 return false;
             }
+
+            isValid = IsToolValid(HoleCode, strHoles) && IsFaceValid(Face, strFaces);
 
             return isValid;
         }
