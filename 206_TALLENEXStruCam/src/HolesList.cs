@@ -159,15 +159,21 @@ namespace TALLENEX.StruCam
         /// </summary>
         public void ConvertSlotsToTwoHoles()
         {
+            var newHoles = new List<Hole>();
+
             // Set the virtual flags
             foreach (var hole in this)
             {
-                // Every hole in the list is marked virtual, not only the slots.
-                if (!hole.IsVirtual)
+                // Only slots are marked virtual, and each gets a real hole at either end.
+                if (hole.IsSlot && !hole.IsVirtual)
                 {
                     hole.IsVirtual = true;
+                    newHoles.Add(new Hole(mPiece) { X = hole.X, Y = hole.Y, Diameter = hole.Diameter, HoleCode = hole.HoleCode, Face = hole.Face, ToolType = hole.ToolType });
+                    newHoles.Add(new Hole(mPiece) { X = hole.SlotX, Y = hole.SlotY, Diameter = hole.Diameter, HoleCode = hole.HoleCode, Face = hole.Face, ToolType = hole.ToolType });
                 }
             }
+
+            AddRange(newHoles);
         }
 
         /// <summary>
