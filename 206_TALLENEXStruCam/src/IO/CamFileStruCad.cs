@@ -816,6 +816,10 @@ namespace TALLENEX.StruCam.IO
             // Rows hold x, face, y, reference letter, diameter, tool, code and an optional slot id
             // in column 7.
             int lineIndex = FindStruCadBlock("X-ABS", 0);
+            if (lineIndex < 0)
+            {
+                return;
+            }
 
             int nHoles = mCamFile.WordGetInteger(lineIndex - 1, 0);
 
