@@ -161,7 +161,7 @@ namespace TALLENEX.StruCam
                     str1 = trimmedLine;
                 }
 
-                var parameterPos = line.IndexOf(mParameterSeparator);
+                var parameterPos = str1.IndexOf(mParameterSeparator);
 
                 // A line with no separator is dropped silently.
                 if (parameterPos >= 0)
