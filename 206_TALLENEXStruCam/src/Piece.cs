@@ -690,7 +690,7 @@ namespace TALLENEX.StruCam
             {
                 // Tries the current top face and then each rotation by one face; after a failed
                 // match the ends are swapped and the same rotations are tried again.
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < NUMBEROFROTATIONS; i++)
                 {
                     if (IdenticalProfilesAndHoles(otherPiece) == true)
                     {
@@ -703,7 +703,7 @@ namespace TALLENEX.StruCam
                 if (bOtherPieceRotated == false)
                 {
                     this.FlipH();
-                    for (int i = 0; i < 3; i++)
+                    for (int i = 0; i < NUMBEROFROTATIONS; i++)
                     {
                         if (IdenticalProfilesAndHoles(otherPiece) == true)
                         {
@@ -961,8 +961,8 @@ namespace TALLENEX.StruCam
             for (int pointIndex = 0; pointIndex < otherNumberOfVertices; pointIndex++)
             {
                 ShapeProfileVertex point2 = otherProfile.Vertices[pointIndex];
-                otherProfilePoint = new Pair(point1.X, point1.Y);
-                otherProfilePoint.Set(point1.X, point1.Y);
+                otherProfilePoint = new Pair(point2.X, point2.Y);
+                otherProfilePoint.Set(point2.X, point2.Y);
                 if (Utility.Checks.TolEQ(thisProfilePoint.X, otherProfilePoint.X, TOLD2) && Utility.Checks.TolEQ(thisProfilePoint.Y, otherProfilePoint.Y, TOLD2))
                 {
                     bPointFound = true;
@@ -989,10 +989,10 @@ namespace TALLENEX.StruCam
                 }
 
                 point2 = otherProfile.Vertices[otherIndex];
-                thisProfilePoint.X = point2.X;
-                thisProfilePoint.Y = point2.Y;
+                otherProfilePoint.X = point2.X;
+                otherProfilePoint.Y = point2.Y;
 
-                if (Utility.Checks.TolEQ(point2.X, point2.X, TOLD2) && Utility.Checks.TolEQ(thisProfilePoint.Y, thisProfilePoint.Y, TOLD2))
+                if (Utility.Checks.TolEQ(thisProfilePoint.X, otherProfilePoint.X, TOLD2) && Utility.Checks.TolEQ(thisProfilePoint.Y, otherProfilePoint.Y, TOLD2))
                 {
                     sense = 1;
                 }
@@ -1011,7 +1011,7 @@ namespace TALLENEX.StruCam
                     otherProfilePoint.X = point2.X;
                     otherProfilePoint.Y = point2.Y;
 
-                    if (Utility.Checks.TolEQ(thisProfilePoint.X, thisProfilePoint.X, TOLD2) && Utility.Checks.TolEQ(otherProfilePoint.Y, otherProfilePoint.Y, TOLD2))
+                    if (Utility.Checks.TolEQ(thisProfilePoint.X, otherProfilePoint.X, TOLD2) && Utility.Checks.TolEQ(thisProfilePoint.Y, otherProfilePoint.Y, TOLD2))
                     {
                         sense = -1;
                     }
@@ -1038,7 +1038,7 @@ namespace TALLENEX.StruCam
                     }
                     else
                     {
-                        if (otherIndex - 1 <= 0)
+                        if (otherIndex - 1 < 0)
                         {
                             otherIndex = otherNumberOfVertices - 2;
                         }
@@ -1051,7 +1051,7 @@ namespace TALLENEX.StruCam
                     point2 = otherProfile.Vertices[otherIndex];
                     otherProfilePoint.X = point2.X;
                     otherProfilePoint.Y = point2.Y;
-                    if (!Utility.Checks.TolEQ(thisProfilePoint.X, thisProfilePoint.X, TOLD2) || !Utility.Checks.TolEQ(otherProfilePoint.Y, otherProfilePoint.Y, TOLD2))
+                    if (!Utility.Checks.TolEQ(thisProfilePoint.X, otherProfilePoint.X, TOLD2) || !Utility.Checks.TolEQ(thisProfilePoint.Y, otherProfilePoint.Y, TOLD2))
 
                     {
                         return false;
@@ -1188,9 +1188,9 @@ namespace TALLENEX.StruCam
                             }
                             else
                             {
-                                // Going backwards, index 0 is skipped in favour of the last point,
-                                // so the ring steps over its start while walking in reverse.
-                                if (otherIndex - 1 <= 0)
+                                // Going backwards, the walk wraps from index 0 to the last point,
+                                // so the ring is followed past its start in reverse.
+                                if (otherIndex - 1 < 0)
                                 {
                                     otherIndex = profPointsCount - 1;
                                 }
@@ -1568,11 +1568,14 @@ namespace TALLENEX.StruCam
                         {
                             string searchStr = "%USER" + substr;
                             // The two digits index UserAttributes directly, so %USER05 needs at
-                            // least six attributes or this throws.
-                            string value = this.UserAttributes[valueInt];
-                            markTemplate = markTemplate.Replace(searchStr, value);
-                            start = start + value.Length;
-                            bReplaced = true;
+                            // least six attributes or the tag is left as it is.
+                            if (valueInt < this.UserAttributes.Count)
+                            {
+                                string value = this.UserAttributes[valueInt];
+                                markTemplate = markTemplate.Replace(searchStr, value);
+                                start = start + value.Length;
+                                bReplaced = true;
+                            }
                         }
                     }
                     // When the digits do not parse, the search moves past this tag so the loop

@@ -160,5 +160,73 @@ namespace TALLENEX.StruCam.Tests
             Assert.Equal("007", Format.IntToString(7, 3, '0'));
             Assert.Equal("3.375", Format.Dbl16thsToString(3.375));
         }
+
+        [Fact]
+        public void CamFileWithoutHoleBlockGivesPieceWithNoHoles()
+        {
+            string[] noHoles = new string[PlateCam.Length - 4];
+            Array.Copy(PlateCam, noHoles, noHoles.Length);
+
+            Piece piece = ReadPiece(noHoles, out bool processed);
+
+            Assert.True(processed);
+            Assert.Empty(piece.HoleList);
+            Assert.Single(piece.Profiles);
+        }
+
+        [Fact]
+        public void ImperialPrecisionRoundsMillimetresToSixteenthsOfAnInch()
+        {
+            // 100 mm is 62.99 sixteenths of an inch, so 63 sixteenths: 100.0125 mm.
+            Assert.Equal("100.0125", Format.DblToString(100, 0, ' ', 16));
+        }
+
+        [Fact]
+        public void IndentedParLineKeepsItsName()
+        {
+            ParData par = new ParData(string.Empty, '*', '=') { LineEndMarker = true };
+            par.ProcessLine("   %UNITS=MM *");
+
+            Assert.Equal("MM", par.GetParameterValue("%UNITS"));
+        }
+
+        // A piece whose contour has the given corners and whose shape profile is the same ring
+        // closed by repeating its first corner.
+        private static Piece PieceWithShapes(params double[] xy)
+        {
+            Piece piece = new Piece();
+            Profile contour = new Profile(piece) { Face = Face.Web };
+            for (int i = 0; i <= xy.Length; i += 2)
+            {
+                int j = i % xy.Length;
+                if (i < xy.Length)
+                    contour.ProfilePoints.Add(new ProfilePoint(piece, Face.Web, new Pair(xy[j], xy[j + 1])));
+                piece.ShapeProfileData.Vertices.Add(new ShapeProfileVertex { X = xy[j], Y = xy[j + 1] });
+            }
+            piece.Profiles.Add(contour);
+            return piece;
+        }
+
+        [Fact]
+        public void IdenticalChecksTellSameShapesFromDifferentOnes()
+        {
+            Piece piece = PieceWithShapes(0, 0, 500, 0, 500, 200, 0, 200);
+            // The same ring walked the other way round from another corner.
+            Piece reversed = PieceWithShapes(500, 200, 500, 0, 0, 0, 0, 200);
+
+            Assert.False(piece.IdenticalSection(PieceWithShapes(0, 0, 600, 0, 600, 300, 0, 300)));
+            Assert.True(piece.IdenticalSection(reversed));
+            Assert.True(piece.IdenticalProfiles(reversed));
+        }
+
+        [Fact]
+        public void MarkTextLeavesUserTagWithoutAttribute()
+        {
+            Piece piece = ReadPiece(PlateCam, out bool processed);
+
+            string text = piece.GetTextFromTextTemplate("%MARK %USER00 %USER05", Path.Combine(Path.GetTempPath(), "no-model"), true);
+
+            Assert.Equal("P1 PHASE1 %USER05", text);
+        }
     }
 }
