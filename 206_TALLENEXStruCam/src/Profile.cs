@@ -1018,8 +1018,9 @@ namespace TALLENEX.StruCam
 			{
 				for (int i =0; i<Number; i++)
 				{
-					// The loop tests angleData[Startpoint], but Startpoint is never changed. Every
-					// pass therefore looks at the same neighbours of index 0.
+					// Each pass tests angleData[Startpoint] and its neighbours, with Startpoint
+					// following index i.
+					Startpoint = i;
 					if (angleData[Startpoint].ArcVertex == VertexType.StartOfArc)
 					{
 						// Loop round nice and simply
@@ -1086,6 +1087,7 @@ namespace TALLENEX.StruCam
 			{
 				for (int i =0; i<Number; i++)
 				{
+					Startpoint = i;
 					if (angleData[Startpoint].ArcVertex == VertexType.StartOfArc) 
 					{
 						// Loop round nice and simply
