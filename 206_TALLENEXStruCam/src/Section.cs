@@ -71,9 +71,9 @@ namespace TALLENEX.StruCam
         public IList<double> Parameters
         {
             get { return mParameters; }
-			// If the assigned list is not a List<double>, the field becomes null and every
-			// dimension accessor then fails.
-			set { mParameters = value as List<double>; }
+			// If the assigned list is not a List<double>, its values are copied into a new
+			// List<double>.
+			set { mParameters = value as List<double> ?? (value != null ? new List<double>(value) : null); }
         }
 
 		public double Depth
