@@ -69,7 +69,7 @@ namespace TALLENEX.StruCam
         /// <summary>
         /// Gets or sets the Vertices.
         /// </summary>
-        public IList<ShapeProfileVertex> Vertices { get { return mVertices; } set { mVertices = value as List<ShapeProfileVertex>; } }
+        public IList<ShapeProfileVertex> Vertices { get { return mVertices; } set { mVertices = value == null ? null : (value as List<ShapeProfileVertex> ?? new List<ShapeProfileVertex>(value)); } }
 
         /// <summary>
         /// Gets or sets the HolesReversed.
