@@ -50,6 +50,7 @@ namespace WixInstallBA
         public int Result { get; set; }
 
         private Dictionary<string, bool> _storedFeatureState;
+        private bool _isCompletelyDisabled;
 
         public bool IsThisAddedPackage { get { return _isThisAddedPackage; } }
         public string AddedPackageSourcePath { get { return _addedPackagePath; } }
@@ -186,6 +187,7 @@ namespace WixInstallBA
             IsChecked = _storedFeatureState["IsChecked"];
             IsSelectionEnabled = _storedFeatureState["IsSelectionEnabled"];
             IsExpanded = _storedFeatureState["IsExpanded"];
+            _isCompletelyDisabled = false;
             SetupModel.Engine.Log(LogLevel.Standard, string.Format(Id + " RestoreFeatureState: AfterAction Visible={0}; IsChecked={1}, IsSelectionEnabled={2}, IsExpanded={3}",
                 IsVisible,
                 IsChecked,
@@ -222,9 +224,12 @@ namespace WixInstallBA
         /// </summary>
         public void CompletelyDisableFeatureFromAnyService()
         {
-            // Called on every disable, so a second disable in a row stores the already-disabled
-            // values and the earlier visible state is lost.
-            StoreFeatureState();
+            // Stored only on the first disable in a row, so the earlier visible state is kept.
+            if (!_isCompletelyDisabled)
+            {
+                StoreFeatureState();
+            }
+            _isCompletelyDisabled = true;
 
             SetupModel.Engine.Log(LogLevel.Standard, string.Format(Id + "CompletelyDisableFeatureFromAnyService: BeforeAction Visible={0}; IsChecked={1}, IsSelectionEnabled={2}, IsExpanded={3}",
                 IsVisible,

@@ -17,9 +17,11 @@ namespace WixInstallBA.Tests
     /// </summary>
     public class SetupRunner : MarshalByRefObject
     {
+        private StandInEngine m_engine;
+
         public string Run(int executeStatus)
         {
-            var engine = new StandInEngine("CorePackage", executeStatus);
+            var engine = m_engine = new StandInEngine("CorePackage", executeStatus);
             object command = new Command();
             typeof(Command).GetField("display", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(command, Display.None);
             var commandValue = (Command)command;
@@ -46,6 +48,27 @@ namespace WixInstallBA.Tests
             var page = new LumenRTExtension.UserInfoViewModel();
             page.UserName = name;
             return page.UserName + "; " + WixInstallBA.SetupModel.SafeStringVariable("LumenRTUserName");
+        }
+
+        /// <summary>After a silent run, the engine asks for the source of the bundle's container, which no
+        /// package plan names, with a download URL at hand.</summary>
+        public string ResolveContainerSource()
+        {
+            Run(0);
+            return m_engine.Application.OnResolveSource("WixAttachedContainer", null, null, "https://example.test/setup.cab").ToString();
+        }
+
+        /// <summary>A layout feature whose condition fails, disabled again by a change of action, then shown
+        /// again by a layout action (which restores it): whether it is visible and checked.</summary>
+        public string DisableTwiceAndRestoreFeature()
+        {
+            Run(0);
+            var layout = new FeatureNodeLayout { Id = "CorePackage", Display = "yes", Selected = "yes", Optional = "yes", Expanded = "yes" };
+            layout.FeatureConditions = new System.Collections.Generic.List<FeatureCondition> { new FeatureCondition { Condition = "CoreWanted" } };
+            var feature = new FeatureViewModel(layout, null, null);
+            WixInstallBA.SetupModel.PlannedAction = LaunchAction.Modify;
+            WixInstallBA.SetupModel.PlannedAction = LaunchAction.Layout;
+            return feature.IsVisible + " " + feature.IsChecked;
         }
     }
 
@@ -85,6 +108,18 @@ namespace WixInstallBA.Tests
         public void TypedUserNameStaysShownAndGoesToTheInstaller()
         {
             Assert.Equal("jdoe; jdoe", NewRunner("username").TypeUserName("jdoe"));
+        }
+
+        [Fact]
+        public void ContainerSourceNoPlanNamesIsDownloaded()
+        {
+            Assert.Equal("Download", NewRunner("container").ResolveContainerSource());
+        }
+
+        [Fact]
+        public void FeatureDisabledTwiceIsRestoredToItsLayoutState()
+        {
+            Assert.Equal("True True", NewRunner("feature").DisableTwiceAndRestoreFeature());
         }
     }
 }
