@@ -773,7 +773,7 @@ namespace WixInstallBA
                         continue;
 
                     bool isLayoutProperty = false;
-                    if (LayoutSettings.Properties != null)
+                    if (LayoutSettings != null && LayoutSettings.Properties != null)
                     {
                         foreach (Property property in LayoutSettings.Properties)
                         {
