@@ -220,10 +220,17 @@ namespace WixInstallBA
             {
                 _currentPage.Visibility = Visibility.Hidden;
             }
-            // FindNextDisplayPage can return null if no page qualifies, and the following line
-            // relies on it returning a page.
-            _currentPage = FindNextDisplayPage();
-            _currentPage.Visibility = Visibility.Visible;
+            // FindNextDisplayPage can return null if no page qualifies; the current page is then
+            // shown again.
+            Grid nextDisplayPage = FindNextDisplayPage();
+            if (nextDisplayPage != null)
+            {
+                _currentPage = nextDisplayPage;
+            }
+            if (_currentPage != null)
+            {
+                _currentPage.Visibility = Visibility.Visible;
+            }
         }
 
         public void ShowPage(string pageName)
