@@ -907,8 +907,8 @@ namespace WixInstallBA
         /// </summary>
         private void DetectPackageComplete(object sender, DetectPackageCompleteEventArgs e)
         {
-            // Every detected package overwrites SetupModel.Result, so a later successful package
-            // replaces an earlier failure code.
+            // Every detected package writes SetupModel.Result; its setter keeps an earlier failure
+            // code when a later package succeeds.
             SetupModel.Result = e.Status;
 
             //To identify user context installation, the product code of a possible per-user install is looked up
@@ -1281,9 +1281,10 @@ namespace WixInstallBA
             lock (this)
             {
                 // Counts one more resolve attempt for this package or container. The entry is
-                // seeded to 0 in PlanPackageBegin; an id that was never planned has no entry, and
-                // the indexer then throws KeyNotFoundException.
-                _downloadRetries[e.PackageOrContainerId] = _downloadRetries[e.PackageOrContainerId] + 1;
+                // seeded to 0 in PlanPackageBegin; an id that was never planned starts from 0.
+                int previousRetries;
+                _downloadRetries.TryGetValue(e.PackageOrContainerId, out previousRetries);
+                _downloadRetries[e.PackageOrContainerId] = previousRetries + 1;
                 SetupModel.Engine.Log(LogLevel.Standard, string.Format("ResolveSource: Retries value {0}", _downloadRetries[e.PackageOrContainerId]));
                 FeatureViewModel featureViewModel = null;
                 FeatureIdToFeatureViewModelMap.TryGetValue(e.PackageOrContainerId, out featureViewModel);
