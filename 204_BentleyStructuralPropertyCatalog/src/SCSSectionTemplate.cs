@@ -45,8 +45,8 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
         private string _strBaseDataVersion;
 
         /// <summary>
-        /// Created at field initialization and never reassigned, so the IgnoreStockProperty setter
-        /// always finds a list to copy into.
+        /// Created at field initialization. Serialization skips that initializer, so the
+        /// IgnoreStockProperty setter creates the list when it is missing.
         /// </summary>
         private List<string> _ignoreStockPropertyList = new List<string>();
 
