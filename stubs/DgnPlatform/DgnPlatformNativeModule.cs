@@ -1,7 +1,7 @@
 // Stands in for the CAD platform's native core: the module-level native functions that Bentley.DgnPlatformNET (088)
 // calls through its Module1 and NativeMethods classes (both derive from this class). The functions on the
 // design-file / model / element / XAttribute / EC path work over Bentley.DgnPlatform.Store; the rest, generated
-// from 088's call sites into NativeFunctions.g*.cs, give plain results.
+// from 088's call sites into NativeFunctions.cs, give plain results.
 using System;
 
 public unsafe partial class DgnPlatformNativeModule

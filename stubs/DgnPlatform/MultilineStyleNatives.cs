@@ -1,4 +1,4 @@
-// Stands in for the CAD platform's native core: multiline styles (088's MultilineStyle, files M..Z). A multiline
+// Stands in for the CAD platform's native core: multiline styles (088's MultilineStyle). A multiline
 // style is an entry of the design file's "MultilineStyle" named table (DesignFileData.Entry(table, name)): the
 // enumeration opens each entry by name, a setting that is set is kept in the open copy, and Add / ReplaceSettings
 // write it back. Profiles and caps (the drawn lines) are not kept: the stand-in draws nothing.

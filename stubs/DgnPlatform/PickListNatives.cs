@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's native core: pick lists and text table styles, their libraries and comparisons,
-// that 088 (files M..Z) calls. A pick list is an entry of the design file's "PickList" named table, a text table
+// that 088 calls. A pick list is an entry of the design file's "PickList" named table, a text table
 // style one of its "TextTableStyle" table (DesignFileData.Entry(table, name)); a library holds the open copies of a
 // file's entries, and saving it writes each back by name. Two objects kept as named-table entries compare by their settings (the id
 // only when judgeId, the file only when judgeDgnFile); other native objects compare by their property bags.

@@ -1,4 +1,4 @@
-// Stands in for the CAD platform's native core: the native values that 088's wrapper helpers (files M..Z) read —
+// Stands in for the CAD platform's native core: the native values that 088's wrapper helpers read —
 // the session's list of managed singletons (the handles of the managed ACS and transaction managers, set once
 // wrapped) and an element id's value.
 using System;
@@ -40,4 +40,4 @@ namespace Bentley.ECObjects
     }
 
 // A smart pointer block (DgnTextStylePtr, ViewInfoPtr …) holds the address of its object in its first pointer-sized
-// bytes: NativeInterop.IsValid / Get (NativeFunctions.g.cs) read it there; null when no object is held.
+// bytes: NativeInterop.IsValid / Get (NativeFunctions.cs) read it there; null when no object is held.

@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's native core: the parse-result details and parameter definitions that 088's
-// parameter expression parser (files M..Z) reads. Plain: the stand-in has no parametric solver, so a parameter
+// parameter expression parser reads. Plain: the stand-in has no parametric solver, so a parameter
 // definition's type is read from its property bag (0 when unset).
 using Bentley.DgnPlatform.Store;
 

@@ -1,5 +1,5 @@
-// Stands in for the CAD platform's native core: the native functions behind 088's material settings and map layers
-// (files M..Z) that nobody else wrote. A colour or point that is set is kept in the native object's property bag
+// Stands in for the CAD platform's native core: the native functions behind 088's material settings and map layers.
+// A colour or point that is set is kept in the native object's property bag
 // (Bentley.DgnPlatform.Store.NativeBag) and read back by the getters; the texture, rendering and procedure work of materials is not done here.
 using Bentley.DgnPlatform.Store;
 

@@ -1,4 +1,4 @@
-// Stands in for the CAD platform's native core: text styles (088's DgnTextStyle, files M..Z). A text style is an
+// Stands in for the CAD platform's native core: text styles (088's DgnTextStyle). A text style is an
 // entry of the design file's "TextStyle" named table (DesignFileData.Entry(table, name)): the enumeration opens
 // each entry by name, a setting that is set is kept in the open copy, and Add / ReplaceSettings write it back.
 using System;

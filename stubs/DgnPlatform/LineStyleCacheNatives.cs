@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's native core: native functions and enums that Bentley.DgnPlatformNET (088) calls (signatures
-// from its call sites, helper a): plain results (default value, no effect).
+// from its call sites): plain results (default value, no effect).
 #pragma warning disable 0108, 0114
 public unsafe partial class DgnPlatformNativeModule
     {

@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's native core: model-info and level-handle settings that 088's ModelInfo and
-// ViewGroup (files M..Z) set and nobody else wrote; what is set is kept in the model info's property bag and read back.
+// ViewGroup set; what is set is kept in the model info's property bag and read back.
 using Bentley.DgnPlatform.Store;
 
 namespace Bentley.DgnPlatform

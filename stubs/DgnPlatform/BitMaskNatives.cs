@@ -1,5 +1,5 @@
 // Stands in for the CAD platform's native core: native functions and enums that Bentley.DgnPlatformNET (088) calls (signatures
-// from its call sites, helper b): plain results (default value, no effect), except the settings of materials' procedures and
+// from its call sites): plain results (default value, no effect), except the settings of materials' procedures and
 // formatters, which are kept in the native object's property bag (Bentley.DgnPlatform.Store.NativeBag) so that what is set is read back.
 #pragma warning disable 0108, 0114
 public unsafe partial class DgnPlatformNativeModule
