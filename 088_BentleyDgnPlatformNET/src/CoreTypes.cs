@@ -1,5 +1,5 @@
-// Managed value and base types of Bentley.DgnPlatformNET that its files use and the first commit lacks,
-// written from their callers: status, ids, the element base classes and the EC instance interfaces.
+// Managed value and base types of Bentley.DgnPlatformNET that its files use, written from their callers: status,
+// ids, the element base classes and the EC instance interfaces.
 using System;
 using System.Runtime.InteropServices;
 using Bentley.ECObjects.Instance;

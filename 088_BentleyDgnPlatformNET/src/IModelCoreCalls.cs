@@ -1,4 +1,4 @@
-// Members of Bentley.DgnPlatformNET that Bentley.IModel.Core (169) calls and that this part lacked, over the
+// Members of Bentley.DgnPlatformNET that Bentley.IModel.Core (169) calls, over the
 // CAD platform stand-in (stubs/DgnPlatform): its design files hold no text, fill, colour tables or complex children,
 // so those members answer as for an element without them.
 using System;

@@ -1,4 +1,4 @@
-// What 010 (Bentley.ModelingFramework.MicrostationTools) calls on DgnECInstance and 088 lacked: a length in millimetres
+// What 010 (Bentley.ModelingFramework.MicrostationTools) calls on DgnECInstance: a length in millimetres
 // as units of resolution (UORs). The native core stand-in's design files (stubs/DgnPlatform, Bentley.DgnPlatform.Store)
 // carry no units-of-resolution scale, so a model there holds one UOR per millimetre.
 namespace Bentley.DgnPlatformNET

@@ -1,4 +1,4 @@
-// The conversions from native values to managed ones that 088's own classes (files M..Z) call and nobody wrote.
+// The conversions from native values to managed ones that 088's own classes call.
 // Named groups, model refs, model infos, fonts and character streams are wrapped for real; views' camera and
 // map values and materials' previews and palette lists stay plain (the stand-in has no views or renderer).
 using System;

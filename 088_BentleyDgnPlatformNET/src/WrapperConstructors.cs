@@ -1,4 +1,4 @@
-// The constructors that 088's own classes (files M..Z) call and nobody wrote: each wraps the native object it is
+// The constructors that 088's own classes call: each wraps the native object it is
 // given and keeps the managed owner that it is handed as its container.
 using System;
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-// Members that Bentley.DgnPlatformNET's own classes (files A..L) call and nobody wrote, with the signatures their call sites
+// Members that Bentley.DgnPlatformNET's own classes call, with the signatures their call sites
 // give (generated): plain results (default value, no effect) unless a body says otherwise; the settings of formatters, parsers and materials'
 // procedures are kept in the native object's property bag (Bentley.DgnPlatform.Store.NativeBag), so what is set is read back.
 // Rendering, textures, printing, solids and views stay plain.

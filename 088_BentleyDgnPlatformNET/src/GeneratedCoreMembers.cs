@@ -1,7 +1,7 @@
-// Members that Bentley.DgnPlatformNET's core classes (DgnEC, XDataTree, Elements, files, models, levels, Module1) call and
-// nobody wrote, with the signatures their call sites give (generated): plain results (default value, no effect). The
-// design file, model, element and EC-on-element work that jobs run through is written by hand in _DgnEC.a.cs,
-// _Elements.a.cs, _Decl.a.cs and stubs/DgnPlatform/StoreNatives.cs, CoreNatives.a.cs.
+// Members that Bentley.DgnPlatformNET's core classes (DgnEC, XDataTree, Elements, files, models, levels, Module1) call,
+// with the signatures their call sites give (generated): plain results (default value, no effect). The
+// design file, model, element and EC-on-element work that jobs run through is written by hand in ElementECInstances.cs,
+// ElementsFromGeometry.cs, InterfaceImplementations.cs and stubs/DgnPlatform/StoreNatives.cs, CoreNatives.cs.
 #pragma warning disable 0108, 0114
 unsafe partial class ReachableAttachmentsScope
     {

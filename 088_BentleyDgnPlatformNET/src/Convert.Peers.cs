@@ -1,4 +1,4 @@
-// Conversions between the native core's values and 088's managed ones that Convert's callers use and nobody wrote:
+// Conversions between the native core's values and 088's managed ones that Convert's callers use:
 // points, colors, strings and vectors are copied; native objects are wrapped in (or looked up as) their managed peers.
 using System;
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-// Members that 088's classes (files A..L) call and nobody wrote, written by hand where the generated form would not do:
+// Members that 088's classes call, written by hand where the generated form would not do:
 // constructors of the item-type containers, the colour of a colour-book entry, the scale enumeration, value forms of
 // converters, the light manager's native pointer. Item-type libraries, lights and scales of the CAD host's own
 // tables are not kept by the stand-in core: their native calls give plain results.

@@ -1,5 +1,5 @@
-// The members that 088's classes owe to their interfaces and abstract bases and that the first commit doesn't
-// hold. Where the class's job runs over the stand-in's design file (EC values, element EC instances, change
+// The members that 088's classes owe to their interfaces and abstract bases.
+// Where the class's job runs over the stand-in's design file (EC values, element EC instances, change
 // records) they do that work; enumerators over native collections that the stand-in has no store for (views,
 // view groups, levels' native iterators, pick lists, text table styles, raster clips, unit tables, line style
 // components) are empty, and formatting, display rules and parameter transforms that only the native core would
@@ -425,7 +425,7 @@ namespace Bentley.DgnPlatformNET
             if (!m_haveFirst)
                 {
                 m_list = new List<PersistentElementRefHolder> ();
-                // A list of the stand-in's design file is its model (see stubs/DgnPlatform/CoreNatives.a.cs).
+                // A list of the stand-in's design file is its model (see stubs/DgnPlatform/CoreNatives.cs).
                 foreach (IntPtr listP in new[] { (IntPtr)m_controlElements, (IntPtr)m_graphicElements })
                     {
                     if (IntPtr.Zero == listP) continue;

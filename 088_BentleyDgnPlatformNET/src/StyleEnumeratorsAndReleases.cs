@@ -1,4 +1,4 @@
-// Members of 088's own classes (files M..Z) that their other members call and nobody wrote: releases of the
+// Members of 088's own classes that their other members call: releases of the
 // stand-in's native blocks, the text style enumeration over the design file's named "TextStyle" table, unit
 // comparison by scale, and the copy of a raster transparent colour from its native definition.
 using System;

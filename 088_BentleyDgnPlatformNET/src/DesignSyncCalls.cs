@@ -1,5 +1,5 @@
-// Members of Bentley.DgnPlatformNET that the DesignSync design-file connection (099, Bentley.DesignSync) calls and
-// that this part lacked, over the CAD platform stand-in (stubs/DgnPlatform). The design history is the stand-in's
+// Members of Bentley.DgnPlatformNET that the DesignSync design-file connection (099, Bentley.DesignSync) calls,
+// over the CAD platform stand-in (stubs/DgnPlatform). The design history is the stand-in's
 // (DesignHistoryStore): revisions with their numbers, users and descriptions, but no element changes. Its design
 // files hold no complex children, so an element has no parent.
 using System;

@@ -1,5 +1,5 @@
-// The native entry points that 088's own classes (files M..Z) call through interop holder classes that nobody
-// declared (generated from their call sites, then edited): a setting that is set is kept in the native object's
+// The native entry points that 088's own classes call through interop holder classes
+// (generated from their call sites, then edited): a setting that is set is kept in the native object's
 // property bag (Bentley.DgnPlatform.Store.NativeBag) and read back; raster clips, sub-entities, presentations
 // and notifications stay plain (the stand-in has no renderer, solid kernel or notification centre).
 #pragma warning disable 0108, 0114

@@ -1,4 +1,4 @@
-// Members that Bentley.DgnPlatformNET's own classes (files M..Z) call and nobody wrote, with the signatures their call
+// Members that Bentley.DgnPlatformNET's own classes call, with the signatures their call
 // sites give (generated, then edited): a native object's settings are kept in its property bag
 // (Bentley.DgnPlatform.Store.NativeBag), so what is set is read back; freeing a stand-in native block is left to the bag.
 // Materials' texture and procedure work, views, rendering and printing stay plain (failure status / empty).

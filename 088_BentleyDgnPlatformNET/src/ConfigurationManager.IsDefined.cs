@@ -1,4 +1,4 @@
-// Members of Bentley.DgnPlatformNET that the ribbon add-in (013, Bentley.RibbonView) calls and that this part lacked:
+// Members of Bentley.DgnPlatformNET that the ribbon add-in (013, Bentley.RibbonView) calls:
 // whether a configuration variable is defined (at any level, or in the environment), and defined as true.
 using System;
 
