@@ -1,5 +1,5 @@
 // The link interfaces that the link classes implement and their callers use, each a link (ILink) joined to the
-// descriptor of its target (the descriptors stand in LinkManager.2.cs and beside it).
+// descriptor of its target (the descriptors stand in LinkManager.Interfaces.cs and beside it).
 namespace Bentley.DesignLinks
 {
     public interface IFileLink : ILink, IFileDescriptor { }
