@@ -1,4 +1,4 @@
-// The last of the ICM tool's own types and members that its files use and the first commit lacks, written from
+// More of the ICM tool's own types and members that its files use and that are not shipped with it, written from
 // their callers: the design-file items read for import, the EC relationships written on export, the repository
 // instance, the level table written on export and the element lookup of the vision.
 using System;

@@ -1,4 +1,4 @@
-// Types of the ICM tool that its files use and that the first commit lacks, written from their callers.
+// Types of the ICM tool that its files use and that are not shipped with it, written from their callers.
 using System.Collections.Generic;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;

@@ -1,4 +1,4 @@
-// More of the ICM tool's own types that its files use and the first commit lacks, written from their callers.
+// More of the ICM tool's own types that its files use and that are not shipped with it, written from their callers.
 using System;
 using Bentley.Geometry;
 using Bentley.Geometry.Common;

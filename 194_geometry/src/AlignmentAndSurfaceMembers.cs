@@ -1,4 +1,4 @@
-// Constructors and members of the ICM tool's partial classes that the first commit lacks, written from their callers.
+// Constructors and members of the ICM tool's partial classes that are not shipped with it, written from their callers.
 using System.Collections.Generic;
 
 namespace geometry.ieimport
