@@ -2,7 +2,7 @@
 // commands) that the ribbon add-in (013) calls: plain properties, collections and events; no rendering, no host.
 // The host's builders and look-ups answer nothing (null, false, an empty list); where the callers do not fix a
 // member's type it is dynamic, and arguments the host only receives are taken as object. Members whose shape the
-// callers fix, and those with behaviour, are in RibbonView013Extra.cs and RibbonView013Types.cs.
+// callers fix, and those with behaviour, are in RibbonTypedMembers.cs and RibbonBaseTypes.cs.
 
 using System;
 using System.Collections.Generic;
