@@ -1,7 +1,7 @@
 // The schedule linker's native half (C++, not shipped) as the managed code calls it through Module1: task records,
 // task property formats and animator times, the linker settings kept with the animation model, the file prompt,
 // the elements that hold an EC instance, shared cells on a level, and the progress dialog. What it asks of the host
-// goes through the host stand-in (stubs/Bentley.MicroStation/ScheduleLinker150.cs).
+// goes through the host stand-in (stubs/Bentley.MicroStation/ScheduleLinkerNativeModule.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
