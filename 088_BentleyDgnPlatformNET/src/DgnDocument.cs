@@ -175,17 +175,17 @@ return __retval;
             }
 
 
-        public unsafe void SetReadOnly ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        public unsafe void SetReadOnly ([MarshalAs(UnmanagedType.U1)] bool readOnly)
 
             {
-            Bentley.DgnPlatformNET.Module1.gez(m_native, A_0);
+            Bentley.DgnPlatformNET.Module1.gez(m_native, readOnly);
             }
 
 
-        public unsafe void SetScratchFile ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        public unsafe void SetScratchFile ([MarshalAs(UnmanagedType.U1)] bool scratchFile)
 
             {
-            Bentley.DgnPlatformNET.Module1.gey(m_native, A_0);
+            Bentley.DgnPlatformNET.Module1.gey(m_native, scratchFile);
             }
         /// <summary>
         /// must be declared as private to block managed derivation. unmanaged code assumes instance contains only one pointer to native class.
@@ -209,12 +209,12 @@ return __retval;
         /// <summary>
         /// The native version of the Dispose method
         /// </summary>
-        /// <param name="A_0">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
+        /// <param name="disposing">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
            {
            // True means Dispose() was called from code; false means the finalizer path.
-           if (A_0)
+           if (disposing)
              {
              OnDispose ();
              }

@@ -32,10 +32,10 @@ namespace Bentley.DgnPlatformNET
             {
             // allowNull is false, so a null document throws before the native call is made.
             Bentley.DgnPlatform.DgnDocument* _compareDocument = DgnDocument.GetNativeDgnDocumentP (compareDocument,false);
-            bool __result0 = Bentley.DgnPlatformNET.Module1.gej(m_native, _compareDocument);
+            bool inSameRepository = Bentley.DgnPlatformNET.Module1.gej(m_native, _compareDocument);
 // Keeps the document reachable until the native call has returned.
 GC.KeepAlive (compareDocument);
-return __result0;
+return inSameRepository;
             }
         
         unsafe Bentley.DgnPlatform.DgnFolder *m_native;
@@ -53,11 +53,11 @@ return __result0;
         
         /// <summary>The native version of the Dispose method
         /// </summary>
-        /// <param name="A_0">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
+        /// <param name="disposing">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
            {
-           if (A_0)
+           if (disposing)
                 {
                 OnDispose ();
                 }

@@ -54,10 +54,10 @@ namespace Bentley.DgnPlatformNET
             {
             // The argument must not be null; reading m_native on it throws.
             Bentley.DgnPlatform.DgnFolderMoniker* _anotherMoniker = anotherMoniker.m_native;
-            int __result0 = Bentley.DgnPlatformNET.Module1.ggl((Bentley.DgnPlatform.DgnBaseMoniker*)m_native, (Bentley.DgnPlatform.DgnBaseMoniker*)_anotherMoniker);
+            int comparison = Bentley.DgnPlatformNET.Module1.ggl((Bentley.DgnPlatform.DgnBaseMoniker*)m_native, (Bentley.DgnPlatform.DgnBaseMoniker*)_anotherMoniker);
             // Keeps the other moniker reachable until the native compare has returned.
             GC.KeepAlive (anotherMoniker);
-            return __result0;
+            return comparison;
             }
 
         /// <summary>
@@ -69,10 +69,10 @@ namespace Bentley.DgnPlatformNET
             {
             // The argument must not be null.
             Bentley.DgnPlatform.DgnFolderMoniker* _anotherMoniker = anotherMoniker.m_native;
-            int __result0 = Bentley.DgnPlatformNET.Module1.ggk((Bentley.DgnPlatform.DgnBaseMoniker*)m_native, (Bentley.DgnPlatform.DgnBaseMoniker*)_anotherMoniker);
+            int comparison = Bentley.DgnPlatformNET.Module1.ggk((Bentley.DgnPlatform.DgnBaseMoniker*)m_native, (Bentley.DgnPlatform.DgnBaseMoniker*)_anotherMoniker);
             // Keeps the other moniker alive across the native call.
             GC.KeepAlive (anotherMoniker);
-            return __result0;
+            return comparison;
             }
             
         unsafe Bentley.DgnPlatform.DgnFolderMoniker *m_native;

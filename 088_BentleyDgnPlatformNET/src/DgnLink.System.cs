@@ -41,8 +41,7 @@ internal sealed partial class WordHeadingLink : DgnPlatformNET.DgnLink
             // Each call builds a fresh DgnFileLink wrapper around the native result, so two calls
             // give two distinct managed objects.
             var   __unmanagedReturn = NativeMethods.WordHeadingLink_GetFileLink((Bentley.DgnPlatform.WordHeadingLink*)this.GetNativeP());
-            DgnFileLink ___retVal = new DgnFileLink (__unmanagedReturn);
-            return ___retVal;
+            return new DgnFileLink (__unmanagedReturn);
         }
     
     public unsafe void SetBranch (DgnLinkTreeBranch branch )
@@ -57,8 +56,7 @@ internal sealed partial class WordHeadingLink : DgnPlatformNET.DgnLink
         {
         
             var   __unmanagedReturn = NativeMethods.WordHeadingLink_GetTargetType((Bentley.DgnPlatform.WordHeadingLink*)this.GetNativeP());
-            WordRegionType ___retVal = (WordRegionType) __unmanagedReturn;
-            return ___retVal;
+            return (WordRegionType) __unmanagedReturn;
         }
     
     public unsafe Int32 Match
@@ -69,8 +67,7 @@ internal sealed partial class WordHeadingLink : DgnPlatformNET.DgnLink
                 var   __unmanagedReturn = NativeMethods.WordHeadingLink_GetMatch((Bentley.DgnPlatform.WordHeadingLink*)this.GetNativeP());
                 // The unchecked cast keeps the bit pattern, so a native value above Int32.MaxValue
                 // comes back negative.
-                Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-                return ___retVal;
+                return unchecked((Int32)__unmanagedReturn);
             }
         }
 
@@ -145,16 +142,14 @@ internal sealed partial class WordBookmarkLink : DgnPlatformNET.DgnLink
         {
         
             var   __unmanagedReturn = NativeMethods.WordBookmarkLink_GetFileLink((Bentley.DgnPlatform.WordBookmarkLink*)this.GetNativeP());
-            DgnFileLink ___retVal = new DgnFileLink (__unmanagedReturn);
-            return ___retVal;
+            return new DgnFileLink (__unmanagedReturn);
         }
     
     public unsafe WordRegionType GetTargetType ()
         {
         
             var   __unmanagedReturn = NativeMethods.WordBookmarkLink_GetTargetType((Bentley.DgnPlatform.WordBookmarkLink*)this.GetNativeP());
-            WordRegionType ___retVal = (WordRegionType) __unmanagedReturn;
-            return ___retVal;
+            return (WordRegionType) __unmanagedReturn;
         }
     
     public unsafe Int32 Match
@@ -164,8 +159,7 @@ internal sealed partial class WordBookmarkLink : DgnPlatformNET.DgnLink
             
                 var   __unmanagedReturn = NativeMethods.WordBookmarkLink_GetMatch((Bentley.DgnPlatform.WordBookmarkLink*)this.GetNativeP());
                 // Unchecked cast: a native value above Int32.MaxValue wraps to a negative Match.
-                Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-                return ___retVal;
+                return unchecked((Int32)__unmanagedReturn);
             }
         }
 
@@ -477,8 +471,7 @@ internal sealed partial class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
                 {
                 return null;
                 }
-            DgnLink ___retVal = Convert.DgnLinkToManaged (__unmanagedReturn);
-            return ___retVal;
+            return Convert.DgnLinkToManaged (__unmanagedReturn);
         }
     
     public unsafe bool GetValidFlag ()
@@ -490,8 +483,7 @@ internal sealed partial class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
                 return false;
                 }
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeLeaf_GetValidFlag((Bentley.DgnPlatform.DgnLinkTreeLeaf*)native);
-            Boolean ___retVal =  __unmanagedReturn;
-            return ___retVal;
+            return __unmanagedReturn;
         }
     
     public unsafe void SetValidFlag (Boolean val )
@@ -514,8 +506,7 @@ internal sealed partial class DgnLinkTreeLeaf : DgnPlatformNET.DgnLinkTreeNode
                 return -1;
                 }
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeLeaf_GetSequenceNumber((Bentley.DgnPlatform.DgnLinkTreeLeaf*)native);
-            Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-            return ___retVal;
+            return unchecked((Int32)__unmanagedReturn);
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -585,16 +576,14 @@ internal sealed partial class DgnLinkTreeBranch : DgnPlatformNET.DgnLinkTreeNode
             // The unchecked widening turns a negative index into a huge UInt64; for example, -1
             // becomes 0xFFFFFFFFFFFFFFFF.
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeBranch_AddChild((Bentley.DgnPlatform.DgnLinkTreeBranch*)this.GetNativeDgnLinkTreeNodeP(), __unmanaged_newNode, unchecked((System.UInt64)index));
-            DgnLinkAddChildStatus ___retVal = (DgnLinkAddChildStatus) __unmanagedReturn;
-            return ___retVal;
+            return (DgnLinkAddChildStatus) __unmanagedReturn;
         }
     
     public unsafe int GetChildCount ()
         {
         
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeBranch_GetChildCount((Bentley.DgnPlatform.DgnLinkTreeBranch*)this.GetNativeDgnLinkTreeNodeP());
-            Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-            return ___retVal;
+            return unchecked((Int32)__unmanagedReturn);
         }
     
     public unsafe DgnLinkTreeNode GetChild (int iChild )
@@ -602,8 +591,7 @@ internal sealed partial class DgnLinkTreeBranch : DgnPlatformNET.DgnLinkTreeNode
         
             // A negative iChild wraps to a huge unsigned index in the same way.
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeBranch_GetChild((Bentley.DgnPlatform.DgnLinkTreeBranch*)this.GetNativeDgnLinkTreeNodeP(), unchecked((System.UInt64)iChild));
-            DgnLinkTreeNode ___retVal = Convert.DgnLinkTreeNodeToManaged (__unmanagedReturn);
-            return ___retVal;
+            return Convert.DgnLinkTreeNodeToManaged (__unmanagedReturn);
         }
     
     public unsafe StatusInt DropChild (int iChild )
@@ -619,8 +607,7 @@ internal sealed partial class DgnLinkTreeBranch : DgnPlatformNET.DgnLinkTreeNode
         {
         
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeBranch_GetLinkSet((Bentley.DgnPlatform.DgnLinkTreeBranch*)this.GetNativeDgnLinkTreeNodeP());
-            DgnLinkSet ___retVal = Convert.DgnLinkSetToManaged (__unmanagedReturn);
-            return ___retVal;
+            return Convert.DgnLinkSetToManaged (__unmanagedReturn);
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -677,8 +664,7 @@ internal sealed partial class DgnLinkTreeSpec : System.IDisposable
         {
         
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeSpec_GetTypeKey(this.m_native);
-            DgnLinkTreeKey ___retVal = (DgnLinkTreeKey) __unmanagedReturn;
-            return ___retVal;
+            return (DgnLinkTreeKey) __unmanagedReturn;
         }
     
     public unsafe int Compare (DgnLinkTreeSpec otherSpec )
@@ -687,8 +673,7 @@ internal sealed partial class DgnLinkTreeSpec : System.IDisposable
             // A null otherSpec throws before the native compare is called.
             Bentley.DgnPlatform.DgnLinkTreeSpec*   __unmanaged_otherSpec = otherSpec.m_native;
             var   __unmanagedReturn = NativeMethods.DgnLinkTreeSpec_Compare(this.m_native, __unmanaged_otherSpec);
-            Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-            return ___retVal;
+            return unchecked((Int32)__unmanagedReturn);
         }
     
     public unsafe ElementId GetElementId ()
@@ -702,9 +687,9 @@ internal sealed partial class DgnLinkTreeSpec : System.IDisposable
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose(System.Boolean A_0)
+    protected void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -780,14 +765,13 @@ internal sealed partial class DgnLinkTree : System.IDisposable
         {
         
             var   __unmanagedReturn = NativeMethods.DgnLinkTree_GetTreeId(this.m_native);
-            Int32 ___retVal = unchecked((Int32)__unmanagedReturn);
-            return ___retVal;
+            return unchecked((Int32)__unmanagedReturn);
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose(System.Boolean A_0)
+    protected void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -845,9 +829,9 @@ internal sealed class DgnLinkValidationCenter : System.IDisposable
         }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose(System.Boolean A_0)
+    protected void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -909,8 +893,7 @@ internal sealed class DgnLinkTreeChangeEvent : System.IDisposable
             {
             
                 var   __unmanagedReturn = NativeMethods.DgnLinkTreeChangeEvent_GetChangeType(this.m_native);
-                DgnLinkChangeType ___retVal = (DgnLinkChangeType) __unmanagedReturn;
-                return ___retVal;
+                return (DgnLinkChangeType) __unmanagedReturn;
             }
         }
     
@@ -920,8 +903,7 @@ internal sealed class DgnLinkTreeChangeEvent : System.IDisposable
             {
             
                 var   __unmanagedReturn = NativeMethods.DgnLinkTreeChangeEvent_GetTreeSpec(this.m_native);
-                DgnLinkTreeSpec ___retVal = Convert.DgnLinkTreeSpecToManaged (__unmanagedReturn);
-                return ___retVal;
+                return Convert.DgnLinkTreeSpecToManaged (__unmanagedReturn);
             }
         }
     
@@ -931,15 +913,14 @@ internal sealed class DgnLinkTreeChangeEvent : System.IDisposable
             {
             
                 var   __unmanagedReturn = NativeMethods.DgnLinkTreeChangeEvent_GetActionProgress(this.m_native);
-                DgnLinkActionProgress ___retVal = (DgnLinkActionProgress) __unmanagedReturn;
-                return ___retVal;
+                return (DgnLinkActionProgress) __unmanagedReturn;
             }
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose(System.Boolean A_0)
+    protected void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -998,9 +979,9 @@ internal abstract class DgnLinkNodeChangeHandler : System.IDisposable
         }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(System.Boolean A_0)
+    protected virtual void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -1054,9 +1035,9 @@ internal class DgnLinkTreeChangeHandler : System.IDisposable
         }
     
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose(System.Boolean A_0)
+    protected virtual void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -1115,15 +1096,14 @@ internal sealed class DgnLinkNodeChangeEvent : System.IDisposable
             {
             
                 var   __unmanagedReturn = NativeMethods.DgnLinkNodeChangeEvent_GetChangeType(this.m_native);
-                DgnLinkChangeType ___retVal = (DgnLinkChangeType) __unmanagedReturn;
-                return ___retVal;
+                return (DgnLinkChangeType) __unmanagedReturn;
             }
         }
 
     [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-    protected void Dispose(System.Boolean A_0)
+    protected void Dispose(System.Boolean disposing)
         {
-        if (A_0)
+        if (disposing)
             {
             
             // PreDispose
@@ -1180,8 +1160,7 @@ internal partial class DgnLinkManager
             Bentley.DgnPlatform.DgnLink* __unmanaged_link = link.GetNativeP();
             Bentley.DgnPlatform.DgnLinkValidationCenter* __unmanaged_logger = DgnLinkValidationCenter.GetNativDgnLinkValidationCenterP (logger, false);
             var   __unmanagedReturn = NativeMethods.DgnLinkManager_ValidateLinkTarget(__unmanaged_link, __unmanaged_logger);
-            Boolean ___retVal =  __unmanagedReturn;
-            return ___retVal;
+            return __unmanagedReturn;
         }
     
     public static unsafe StatusInt AddNodeChangeHandler(DgnLinkNodeChangeHandler nodeChangeHandler)

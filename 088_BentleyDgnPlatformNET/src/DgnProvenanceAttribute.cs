@@ -27,10 +27,10 @@ namespace Bentley.DgnPlatformNET
             /// Disposes of this object's unmanaged resources
             /// </summary>
             [HandleProcessCorruptedStateExceptions]
-            protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+            protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
                 {
                 // True means Dispose() was called from code; false means the finalizer path.
-                if (A_0)
+                if (disposing)
                     {
                     OnDispose ();
                     }

@@ -79,8 +79,8 @@ namespace Bentley.DgnPlatformNET
            //<summary>
 		   //The native version of the Dispose method
 		   //</summary>
-		   //@param A_0 True if user called Dispose(), false if .NET garbage collector called Finalize().
-           protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+		   //@param disposing True if user called Dispose(), false if .NET garbage collector called Finalize().
+           protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
               {
               }
            //<summary>

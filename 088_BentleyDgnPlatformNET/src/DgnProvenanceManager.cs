@@ -55,12 +55,12 @@ namespace Bentley.DgnPlatformNET
            //<summary>
 		   //The native version of the Dispose method
 		   //</summary>
-		   //@param A_0 True if user called Dispose(), false if .NET garbage collector called Finalize().
+		   //@param disposing True if user called Dispose(), false if .NET garbage collector called Finalize().
            [HandleProcessCorruptedStateExceptions]
-           protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+           protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
               {
               // True means Dispose() was called from code; false means the finalizer path.
-              if (A_0)
+              if (disposing)
                 {
                 OnDispose ();
                 }

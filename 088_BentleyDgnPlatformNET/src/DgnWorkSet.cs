@@ -77,11 +77,11 @@ namespace Bentley.DgnPlatformNET
         /// <summary>
         /// The native version of the Dispose method
         /// </summary>
-        /// <param name="A_0">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
+        /// <param name="disposing">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
            {
-           if (A_0)
+           if (disposing)
                 {
                 OnDispose ();
                 }

@@ -10,17 +10,17 @@ namespace Bentley.DgnPlatformNET
     internal class DisposableList<T> : List<T>, IDisposableEnumerable<T> where T: IDisposable
         {
         /// <summary> Release the memory associated with the unmanaged objects in the collection </summary>
-        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1)] bool disposing)
             {
             // Only an explicit dispose walks the items, since in the finalizer path they may
             // already have been finalized.
-            if (A_0)
+            if (disposing)
                 {
-                foreach(T temp in this)
+                foreach(T item in this)
                     {
                     // Always succeeds, because T is constrained to IDisposable; the check only
                     // skips null entries.
-                    var disposable = temp as IDisposable;
+                    var disposable = item as IDisposable;
                     if (disposable != null)
                         {
                         disposable.Dispose ();

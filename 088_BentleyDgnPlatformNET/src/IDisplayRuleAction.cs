@@ -35,12 +35,12 @@ namespace Bentley.DgnPlatformNET
 
         #region Bridge To CPP Functionality
         /// <summary>The native version of the Dispose method</summary>
-        /// <param name="A_0">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
+        /// <param name="disposing">True if user called Dispose(), false if .NET garbage collector called Finalize().</param>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose ([MarshalAs(UnmanagedType.U1)] bool disposing)
             {
             // True means Dispose() was called from code; false means the finalizer path.
-            if (A_0)
+            if (disposing)
                 {
                 OnDispose();
                 }

@@ -53,9 +53,9 @@ namespace Bentley.DgnPlatformNET
 			}
         
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool A_0)
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool disposing)
             {
-            if (A_0)
+            if (disposing)
                 {
                 _DisposeManaged();
                 }
@@ -134,9 +134,9 @@ namespace Bentley.DgnPlatformNET
 			}        
          
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool A_0)
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool disposing)
             {
-            if (A_0)
+            if (disposing)
                 {
                 _DisposeManaged();
                 }
@@ -228,10 +228,10 @@ namespace Bentley.DgnPlatformNET
 			}        
         
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool A_0)
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1) ] bool disposing)
             {
             // True comes from Dispose(), false from finalization.
-            if (A_0)
+            if (disposing)
                 {
                 _DisposeManaged();
                 }

@@ -69,11 +69,11 @@ namespace Bentley.DgnPlatformNET
         }
 
         [HandleProcessCorruptedStateExceptionsAttribute]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // True comes from explicit Dispose and runs DtorNoFree; false comes from the finalizer
             // and runs NativeDispose.
-            if (A_0)
+            if (disposing)
             {
                 this.DtorNoFree();
             }
@@ -149,11 +149,11 @@ namespace Bentley.DgnPlatformNET
         }
 
         [HandleProcessCorruptedStateExceptionsAttribute]
-        unsafe protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        unsafe protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both paths free the same marshaller data; the only difference is that the explicit
             // path calls the release directly.
-            if (A_0)
+            if (disposing)
             {
                 GCHandleUtilities.FreeMarshaller(m_data);
             }
@@ -243,10 +243,10 @@ namespace Bentley.DgnPlatformNET
         }
 
         [HandleProcessCorruptedStateExceptionsAttribute]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // An explicit Dispose runs DtorNoFree; finalization runs NativeDispose.
-            if (A_0)
+            if (disposing)
             {
                 this.DtorNoFree();
             }

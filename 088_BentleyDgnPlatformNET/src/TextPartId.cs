@@ -43,11 +43,11 @@ namespace Bentley.DgnPlatformNET
         }
         
         [HandleProcessCorruptedStateExceptionsAttribute]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // A true argument means an explicit Dispose call and runs DtorNoFree; a false one
             // comes from finalization and runs NativeDispose.
-            if (A_0)
+            if (disposing)
             {
                 this.DtorNoFree();
             }

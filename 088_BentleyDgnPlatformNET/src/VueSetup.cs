@@ -88,9 +88,9 @@ namespace Bentley.DgnPlatformNET
         /// native resources are released.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
             {
-            if (A_0)
+            if (disposing)
                 {
                 ReleaseManagedAndNativeResources();
                 }

@@ -41,11 +41,11 @@ DisposeNativeResources(false);
 [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 protected virtual void Dispose(
 [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-bool A_0)
+bool disposing)
 {
 // True means an explicit Dispose call and false means a finalizer call. Each path releases the
 // native data in its own way.
-if (A_0)
+if (disposing)
 {
 ReleaseOnDispose();
 }

@@ -1010,17 +1010,17 @@ public
     SetAttachMoniker(
 
     Bentley.DgnPlatformNET.DgnDocumentMoniker
-        A_0)
+        dgnDocumentMoniker)
 {
-// The native moniker pointer is taken without ownership. KeepAlive below keeps A_0 from being
-// collected until the native call has used it.
-var gen =
-DgnDocumentMoniker.GetNativeDgnDocumentMonikerP(A_0, false);
+// The native moniker pointer is taken without ownership. KeepAlive below keeps
+// dgnDocumentMoniker from being collected until the native call has used it.
+var nativeMoniker =
+DgnDocumentMoniker.GetNativeDgnDocumentMonikerP(dgnDocumentMoniker, false);
     Bentley.DgnPlatform.DgnAttachment.SetAttachMoniker(
     GetDgnAttachmentP()
 ,
-    gen);
-    GC.KeepAlive(A_0);
+    nativeMoniker);
+    GC.KeepAlive(dgnDocumentMoniker);
     
 }
 
@@ -1060,14 +1060,14 @@ public
     SetScaleMode(
 
     Bentley.DgnPlatformNET.DgnAttachment.ScaleMode
-        A_0)
+        scaleMode)
 {
     Bentley.DgnPlatform.DgnAttachment.SetScaleMode(
     GetDgnAttachmentP()
 ,
 
     (Bentley.DgnPlatform.DgnAttachment.ScaleMode)
-        A_0);
+        scaleMode);
 
 
     
@@ -1096,13 +1096,13 @@ public
 
     [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         System.Boolean
-        A_0)
+        doLock)
 {
     Bentley.DgnPlatform.DgnAttachment.SetLocateLock(
     GetDgnAttachmentP()
 ,
 
-        A_0);
+        doLock);
 
 
     
@@ -1117,13 +1117,13 @@ public
 
     [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         System.Boolean
-        A_0)
+        doLock)
 {
     Bentley.DgnPlatform.DgnAttachment.SetSnapLock(
     GetDgnAttachmentP()
 ,
 
-        A_0);
+        doLock);
 
 
     
@@ -1181,13 +1181,13 @@ public
 
     [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         System.Boolean
-        A_0)
+        doesLevelControlDisplay)
 {
     Bentley.DgnPlatform.DgnAttachment.SetLevelControlsDisplay(
     GetDgnAttachmentP()
 ,
 
-        A_0);
+        doesLevelControlDisplay);
 
 
     
@@ -1207,7 +1207,7 @@ public
         viewGroup)
 {
 // The view group is passed with true, unlike the moniker above, which is passed with false.
-var gen =
+var nativeViewGroup =
 ViewGroup.GetNativeViewGroupP(viewGroup, true);
         System.Int32
             retVal;
@@ -1221,7 +1221,7 @@ ViewGroup.GetNativeViewGroupP(viewGroup, true);
 ,
 
         nestDepth,
-            gen)
+            nativeViewGroup)
 ;
 
 
@@ -1586,9 +1586,9 @@ GC.KeepAlive(dgnFile);
 [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
 protected virtual void Dispose(
 [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-bool A_0)
+bool disposing)
 {
-if (A_0)
+if (disposing)
 {
     unsafe
     {
