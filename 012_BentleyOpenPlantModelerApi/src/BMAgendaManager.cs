@@ -140,12 +140,12 @@ namespace Bentley.OpenPlant.Modeler.Api
                 ChangeSet changeSet = new ChangeSet();
                 //Create Network System Instance
 
-                RelatedInstanceArgs args1 = new RelatedInstanceArgs(instance, api.NetworkSysInfo.NetworkSystem,
+                RelatedInstanceArgs systemArgs = new RelatedInstanceArgs(instance, api.NetworkSysInfo.NetworkSystem,
                                                                     api.NetworkSysInfo.
                                                                         NetworkSystemToNetworkSegmentRelation,
                                                                     RelatedInstanceDirection.Backward);
 
-                List<IECInstance> systems = api.FindRelatedInstances(args1);
+                List<IECInstance> systems = api.FindRelatedInstances(systemArgs);
 
                 BMECInstanceManager manager = BMECInstanceManager.Instance;
 
@@ -155,18 +155,18 @@ namespace Bentley.OpenPlant.Modeler.Api
 
                 changeSet.Add(seg, ChangeSetElementState.New);
 
-                foreach (IECInstance instance2 in systems)
+                foreach (IECInstance relatedSystem in systems)
                 {
                     IECRelationshipInstance rel =
                         ((IECRelationshipClass) manager.Schema.GetClass(
                              api.NetworkSysInfo.NetworkSystemToNetworkSegmentRelation)).CreateInstance() as
                         IECRelationshipInstance;
 
-                    IECInstance system = CreatePipeline(instance2);
+                    IECInstance system = CreatePipeline(relatedSystem);
                     rel.Source = system;
                     rel.Target = seg;
 
-                    changeSet.Add(rel as IECInstance, ChangeSetElementState.New);
+                    changeSet.Add(rel, ChangeSetElementState.New);
                 }
                 api.BMPersistenceService.CommitChangeSet(api.Connection, changeSet);
                 changeSet.Dispose();
@@ -181,10 +181,10 @@ namespace Bentley.OpenPlant.Modeler.Api
         /// </summary>
         private IECInstance CreateInstance(IECInstance instance)
         {
-            IECInstance instance1 = QueryInstance(instance.ClassDefinition.Name, "NAME",
+            IECInstance localInstance = QueryInstance(instance.ClassDefinition.Name, "NAME",
                                                   instance["NAME"].StringValue);
 
-            if ((null == instance1))
+            if ((null == localInstance))
             {
                 ChangeSet changeSet = new ChangeSet();
                 //Create Network System Instance
@@ -193,16 +193,16 @@ namespace Bentley.OpenPlant.Modeler.Api
 
                 //IECInstance
 
-                instance1 = (IECInstance) ((ICloneable) instance).Clone();
-                instance1.InstanceId = "new instance";
+                localInstance = (IECInstance) ((ICloneable) instance).Clone();
+                localInstance.InstanceId = "new instance";
 
-                changeSet.Add(instance1, ChangeSetElementState.New);
+                changeSet.Add(localInstance, ChangeSetElementState.New);
 
                 api.BMPersistenceService.CommitChangeSet(api.Connection, changeSet);
                 changeSet.Dispose();
             }
 
-            return instance1;
+            return localInstance;
         }
 
         /// <summary>
@@ -243,27 +243,27 @@ namespace Bentley.OpenPlant.Modeler.Api
                     string[] classRel = (associations[i] as string).Split(separators,
                                                                           StringSplitOptions.RemoveEmptyEntries);
 
-                    RelatedInstanceArgs args2 = new RelatedInstanceArgs(instance, classRel[0],
+                    RelatedInstanceArgs componentArgs = new RelatedInstanceArgs(instance, classRel[0],
                                                                         classRel[1],
                                                                         RelatedInstanceDirection.Backward);
 
-                    List<IECInstance> components = api.FindRelatedInstances(args2);
-                    foreach (IECInstance instance1 in components)
+                    List<IECInstance> components = api.FindRelatedInstances(componentArgs);
+                    foreach (IECInstance relatedComponent in components)
                     {
-                        if (api.InstanceDefinedAsClass(instance1, classRel[0], true))
+                        if (api.InstanceDefinedAsClass(relatedComponent, classRel[0], true))
                         {
                             IECRelationshipInstance rel =
-                                ((IECRelationshipClass)manager.Schema.GetClass(classRel[1]) as IECRelationshipClass)
+                                ((IECRelationshipClass)manager.Schema.GetClass(classRel[1]))
                                 .
                                     CreateInstance() as IECRelationshipInstance;
 
                             // Each component is committed separately by CreateInstance, before the
                             // relationships in this change set.
-                            IECInstance comp = CreateInstance(instance1);
+                            IECInstance comp = CreateInstance(relatedComponent);
                             rel.Source = comp;
                             rel.Target = sys;
 
-                            changeSet.Add(rel as IECInstance, ChangeSetElementState.New);
+                            changeSet.Add(rel, ChangeSetElementState.New);
                         }
                     }
                 }
@@ -422,22 +422,22 @@ namespace Bentley.OpenPlant.Modeler.Api
                 {
                     string[] classRel = (associations[i] as string).Split(separators, StringSplitOptions.RemoveEmptyEntries);
 
-                    RelatedInstanceArgs args2 = new RelatedInstanceArgs(instance, classRel[0],
+                    RelatedInstanceArgs componentArgs = new RelatedInstanceArgs(instance, classRel[0],
                         classRel[1], RelatedInstanceDirection.Backward);
 
-                    List<IECInstance> components = api.FindRelatedInstances(args2);
-                    foreach (IECInstance instance1 in components)
+                    List<IECInstance> components = api.FindRelatedInstances(componentArgs);
+                    foreach (IECInstance relatedComponent in components)
                     {
-                        if (api.InstanceDefinedAsClass(instance1, classRel[0], true))
+                        if (api.InstanceDefinedAsClass(relatedComponent, classRel[0], true))
                         {
                             IECRelationshipInstance rel =
-                                 ((IECRelationshipClass)manager.Schema.GetClass(classRel[1]) as IECRelationshipClass).CreateInstance() as IECRelationshipInstance;
+                                 ((IECRelationshipClass)manager.Schema.GetClass(classRel[1])).CreateInstance() as IECRelationshipInstance;
 
-                            IECInstance comp = CreateInstance(instance1);
+                            IECInstance comp = CreateInstance(relatedComponent);
                             rel.Source = comp;
                             rel.Target = sys;
 
-                            changeSet.Add(rel as IECInstance, ChangeSetElementState.New);
+                            changeSet.Add(rel, ChangeSetElementState.New);
                         }
                     }
                 }
@@ -481,22 +481,22 @@ namespace Bentley.OpenPlant.Modeler.Api
                 {
                     string[] classRel = (associations[i] as string).Split(separators, StringSplitOptions.RemoveEmptyEntries);
 
-                    RelatedInstanceArgs args2 = new RelatedInstanceArgs(instance, classRel[0],
+                    RelatedInstanceArgs componentArgs = new RelatedInstanceArgs(instance, classRel[0],
                         classRel[1], RelatedInstanceDirection.Backward);
 
-                    List<IECInstance> components = api.FindRelatedInstances(args2);
-                    foreach (IECInstance instance1 in components)
+                    List<IECInstance> components = api.FindRelatedInstances(componentArgs);
+                    foreach (IECInstance relatedComponent in components)
                     {
-                        if (api.InstanceDefinedAsClass(instance1, classRel[0], true))
+                        if (api.InstanceDefinedAsClass(relatedComponent, classRel[0], true))
                         {
                             IECRelationshipInstance rel =
-                                 ((IECRelationshipClass)manager.Schema.GetClass(classRel[1]) as IECRelationshipClass).CreateInstance() as IECRelationshipInstance;
+                                 ((IECRelationshipClass)manager.Schema.GetClass(classRel[1])).CreateInstance() as IECRelationshipInstance;
 
-                            IECInstance comp = CreateInstance(instance1);
+                            IECInstance comp = CreateInstance(relatedComponent);
                             rel.Source = comp;
                             rel.Target = sys;
 
-                            changeSet.Add(rel as IECInstance, ChangeSetElementState.New);
+                            changeSet.Add(rel, ChangeSetElementState.New);
                         }
                     }
                 }
@@ -672,13 +672,13 @@ namespace Bentley.OpenPlant.Modeler.Api
         /// </summary>
         private IECInstance CreateLineFromReferencedFile(IECInstance instLine)
         {
-            IECInstance local;
-            IECRelationshipInstance local2;
+            IECInstance localLine;
+            IECRelationshipInstance localRelationship;
             BMECApi api = BMECApi.Instance;
 
             //These are for the related instance adding to the line
             IEnumerator<IECRelationshipInstance> enumerator;
-            int num;
+            int relationIndex;
 
             //Retrieve the items that are associated and add them locally
             //Each object in the associations lists is in the format:
@@ -699,9 +699,9 @@ namespace Bentley.OpenPlant.Modeler.Api
             {
                 // This split keeps empty parts. An entry without '|' has no second part and throws
                 // IndexOutOfRangeException.
-                string[] temp = associations[i].ToString().Split(separators);
-                relationClasses.Add(temp[0]);
-                relationNames.Add(temp[1]);
+                string[] parts = associations[i].ToString().Split(separators);
+                relationClasses.Add(parts[0]);
+                relationNames.Add(parts[1]);
             }
 
             //Make the line local, clear the data that is local from
@@ -713,22 +713,22 @@ namespace Bentley.OpenPlant.Modeler.Api
             ChangeSet changeSet = new ChangeSet();
 
             //Find out if we have a line already and use it if so
-            local = QueryInstance(instLine.ClassDefinition.Name, "NAME",
+            localLine = QueryInstance(instLine.ClassDefinition.Name, "NAME",
                instLine["NAME"].StringValue);
 
 
             //Create the line locally for insertion
-            if (null == local)
+            if (null == localLine)
             {
-                local = (IECInstance)((ICloneable)instLine).Clone();
-                local.InstanceId = "new instance";
-                changeSet.Add(local, ChangeSetElementState.New);
+                localLine = (IECInstance)((ICloneable)instLine).Clone();
+                localLine.InstanceId = "new instance";
+                changeSet.Add(localLine, ChangeSetElementState.New);
             }
             else  //We have to populate the existing local line with its related components
             {
                 // An existing local line is filled with its related instances before new
                 // relationships are added to it.
-                local = api.FindAllInformationOnInstance(local, true);
+                localLine = api.FindAllInformationOnInstance(localLine, true);
             }
 
             enumerator = instLine.GetRelationshipInstances().GetEnumerator();
@@ -742,15 +742,15 @@ namespace Bentley.OpenPlant.Modeler.Api
                     // IndexOf returns the first match, so when one relationship name is paired
                     // with several classes only the first class is checked. Relationships not in
                     // the association list are skipped.
-                    num = relationNames.IndexOf(rel.ClassDefinition.Name);
-                    if (num < 0)
+                    relationIndex = relationNames.IndexOf(rel.ClassDefinition.Name);
+                    if (relationIndex < 0)
                     {
                         continue;
                     }
-                    string expected = relationClasses[num].ToString();
+                    string expected = relationClasses[relationIndex].ToString();
                     bool hasChanges;
                     IECInstance related = null;
-                    local2 = (IECRelationshipInstance)rel.ClassDefinition.CreateInstance();
+                    localRelationship = (IECRelationshipInstance)rel.ClassDefinition.CreateInstance();
                     // The side is chosen by exact class name. When the source is not the expected
                     // class, the target is taken as the related item without being checked.
                     if (rel.Source.ClassDefinition.Name == expected)
@@ -763,9 +763,9 @@ namespace Bentley.OpenPlant.Modeler.Api
                         // copy in its own change set, so related items are persisted before this
                         // change set.
                         related = CreateInstance(related);
-                        hasChanges = Module1.ael(local, related, rel.ClassDefinition, RelatedInstanceDirection.Backward);
-                        local2.Source = related;
-                        local2.Target = local;
+                        hasChanges = Module1.ael(localLine, related, rel.ClassDefinition, RelatedInstanceDirection.Backward);
+                        localRelationship.Source = related;
+                        localRelationship.Target = localLine;
                     }
                     else
                     {
@@ -774,14 +774,14 @@ namespace Bentley.OpenPlant.Modeler.Api
                         api.ClearOPMSData(related);
 
                         related = CreateInstance(related);
-                        hasChanges = Module1.ael(local, related, rel.ClassDefinition, RelatedInstanceDirection.Forward);
-                        local2.Target = related;
-                        local2.Source = local;
+                        hasChanges = Module1.ael(localLine, related, rel.ClassDefinition, RelatedInstanceDirection.Forward);
+                        localRelationship.Target = related;
+                        localRelationship.Source = localLine;
                     }
                     // The relationship is queued only when ael returns false.
                     if (!hasChanges)
                     {
-                        changeSet.Add(local2 as IECInstance, ChangeSetElementState.New);
+                        changeSet.Add(localRelationship, ChangeSetElementState.New);
                     }
                 }
             }
@@ -801,7 +801,7 @@ namespace Bentley.OpenPlant.Modeler.Api
 
             changeSet.Dispose();
 
-            return local;
+            return localLine;
         }
 
         /// <summary>
@@ -827,14 +827,14 @@ namespace Bentley.OpenPlant.Modeler.Api
                 temp = "_TEMP";
             }
             string unique = lineNumber + temp;
-            int num = 1;
+            int suffix = 1;
 
             // Each candidate costs a query on this class's NUMBER. With NUMBER "L-100" the
             // candidates run "L-100_TEMP", "L-100_TEMP1", "L-100_TEMP2" until one is unused.
             while (null != QueryInstance(ecInstance.ClassDefinition.Name, "NUMBER", unique))
             {
-                unique = lineNumber + temp + num;
-                num++;
+                unique = lineNumber + temp + suffix;
+                suffix++;
             }
 
             return unique;
