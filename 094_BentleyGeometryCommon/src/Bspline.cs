@@ -300,18 +300,18 @@ namespace Bentley.Geometry.Common
                 /// <remarks>Out of bounds values are clamped and return false: intervalIndex=0 knot0=mKnot0 knot1=knot0+(mKnot1-mKnot0)/mNumBezier when value is below mKnot0, and intervalIndex=mNumBezier-1 knot0=mKnot1-(mKnot1-mKnot0)/mNumBezier knot1=mKnot1 when value is above mKnot1.</remarks>
                 public override bool TryGetIntervalForKnotValue(double targetKnot, out int intervalIndex, out double knot0, out double knot1)
                     {
-                    double num = (this.mKnot1 - this.mKnot0) / this.mNumBezier;
+                    double knotStep = (this.mKnot1 - this.mKnot0) / this.mNumBezier;
                     if (targetKnot < this.mKnot0)
                         {
                         intervalIndex = 0;
                         knot0 = this.mKnot0;
-                        knot1 = this.mKnot0 + num;
+                        knot1 = this.mKnot0 + knotStep;
                         return false;
                         }
                     if (targetKnot > this.mKnot1)
                         {
                         intervalIndex = this.mNumBezier - 1;
-                        knot0 = this.mKnot1 - num;
+                        knot0 = this.mKnot1 - knotStep;
                         knot1 = this.mKnot1;
                         return false;
                         }
@@ -321,8 +321,8 @@ namespace Bentley.Geometry.Common
                     intervalIndex = (int)fraction;
                     if (intervalIndex >= this.mNumBezier)
                         intervalIndex = this.mNumBezier - 1;
-                    knot0 = this.mKnot0 + intervalIndex * num;
-                    knot1 = this.mKnot0 + (intervalIndex + 1) * num;
+                    knot0 = this.mKnot0 + intervalIndex * knotStep;
+                    knot1 = this.mKnot0 + (intervalIndex + 1) * knotStep;
                     if (intervalIndex >= this.mNumBezier - 1)
                         knot1 = this.mKnot1;
                     return true;
@@ -352,16 +352,16 @@ namespace Bentley.Geometry.Common
                             for (i1 = 0; i1 < order; i1++)
                                 this.mCurve.TryGetWeight (bezierIndex + i1, out this.mWeights[i1]);
                             }
-                        double num = (this.mKnot1 - this.mKnot0) / this.mNumBezier;
-                        int num2 = 0;
+                        double knotStep = (this.mKnot1 - this.mKnot0) / this.mNumBezier;
+                        int knotIndex = 0;
                         // Knots at or below index 0 are clamped to mKnot0, repeating the start
                         // knot as a clamped curve needs.
                         for (int i = bezierIndex - order + 1; i <= bezierIndex; i++)
-                            this.mKnots[num2++] = i <= 0 ? this.mKnot0 : this.mKnot0 + i * num;
+                            this.mKnots[knotIndex++] = i <= 0 ? this.mKnot0 : this.mKnot0 + i * knotStep;
                         // Knots at or past mNumBezier are clamped to mKnot1; example with 4
                         // pieces, order 3, piece 3 fills 0.25, 0.5, 0.75, 1, 1, 1.
                         for (int i = bezierIndex + 1; i <= bezierIndex + this.mOrder; i++)
-                            this.mKnots[num2++] = i >= this.mNumBezier ? this.mKnot1 : this.mKnot0 + i * num;
+                            this.mKnots[knotIndex++] = i >= this.mNumBezier ? this.mKnot1 : this.mKnot0 + i * knotStep;
                         knot0 = this.mKnots[order - 1];
                         knot1 = this.mKnots[order];
                         Bentley.Geometry.Bspline.ExtractBezier (this.mPoints, this.mWeights, 0, this.mKnots, order - 1, order, points);

@@ -1347,7 +1347,7 @@ namespace Bentley.Geometry.Common
                 fractionScale = 1.0;
                 return false;
                 }
-            int n = ((ILineString)lineString).GetPointCount();
+            int n = lineString.GetPointCount();
             if (n <= 1)
                 {
                 index0 = 0;
@@ -1473,7 +1473,7 @@ namespace Bentley.Geometry.Common
             int n = 0;
             // The first point only seeds xyz0; lengths accumulate from the second point on, so
             // zero or one point gives 0.
-            foreach (DPoint3d xyz in ((ILineString)client).Points())
+            foreach (DPoint3d xyz in client.Points())
                 {
                 DPoint3d xyz1 = xyz;
                 if (n++ > 0)
@@ -1504,7 +1504,7 @@ namespace Bentley.Geometry.Common
             double result = 0.0;
             DPoint3d xyz0 = new DPoint3d();
             int n = 0;
-            foreach (DPoint3d xyz in ((ILineString)client).Points())
+            foreach (DPoint3d xyz in client.Points())
                 {
                 DPoint3d xyz1 = xyz;
                 if (n++ > 0)
@@ -1594,7 +1594,7 @@ namespace Bentley.Geometry.Common
                 resultFraction = startFraction;
                 return false;
                 }
-            int numPoint = ((ILineString)client).GetPointCount();
+            int numPoint = client.GetPointCount();
             double segmentLength;
             DSegment3d segment;
             int index = index0;
@@ -1727,7 +1727,7 @@ namespace Bentley.Geometry.Common
             {
             fraction = 0;
             xyz = DPoint3d.Zero;
-            int count = ((ILineString)client).GetPointCount();
+            int count = client.GetPointCount();
             DPoint3d point0;
             if (client.TryGetPoint(0, out point0))
                 {
@@ -1789,7 +1789,7 @@ namespace Bentley.Geometry.Common
             {
             fraction = 0;
             xyz = DPoint3d.Zero;
-            int count = ((ILineString)client).GetPointCount();
+            int count = client.GetPointCount();
             DPoint3d point0;
             if (client.TryGetPoint(0, out point0))
                 {
@@ -1932,7 +1932,7 @@ namespace Bentley.Geometry.Common
         public static void Stroke(ILineStringGetIndexedData client, IStrokeOptions options, IStrokeCollector collector)
             {
             bool needDistances = collector.NeedDistances;
-            int n = ((ILineString)client).GetPointCount();
+            int n = client.GetPointCount();
 
             // Fewer than two points produce no strokes and no start or end announcement at all.
             if (n < 2)
@@ -3137,7 +3137,7 @@ namespace Bentley.Geometry.Common
             double result = 0.0;
             int i0, i1;
             double interval0_0, interval0_1, interval1_0, interval1_1;
-            double local0, local1;
+            double localFraction0, localFraction1;
             if (client.TryGetIntervalForKnotValue(knot0, out i0, out interval0_0, out interval0_1)
                         &&
                 client.TryGetIntervalForKnotValue(knot1, out i1, out interval1_0, out interval1_1)
@@ -3147,21 +3147,21 @@ namespace Bentley.Geometry.Common
                 // range.
                 if (i0 == i1)
                     {
-                    Geometry.SafeDivide(out local0, knot0 - interval0_0, interval0_1 - interval0_0, 0.0);
-                    Geometry.SafeDivide(out local1, knot1 - interval0_0, interval0_1 - interval0_0, 0.0);
-                    result = IndexedBezierPartialLength(client, xyOnly, i0, local0, local1);
+                    Geometry.SafeDivide(out localFraction0, knot0 - interval0_0, interval0_1 - interval0_0, 0.0);
+                    Geometry.SafeDivide(out localFraction1, knot1 - interval0_0, interval0_1 - interval0_0, 0.0);
+                    result = IndexedBezierPartialLength(client, xyOnly, i0, localFraction0, localFraction1);
                     }
                 else
                     {
                     // A zero-width start span gives 1.0, so it contributes nothing.
-                    Geometry.SafeDivide(out local0, knot0 - interval0_0, interval0_1 - interval0_0, 1.0);
-                    result += IndexedBezierPartialLength(client, xyOnly, i0, local0, 1.0);
+                    Geometry.SafeDivide(out localFraction0, knot0 - interval0_0, interval0_1 - interval0_0, 1.0);
+                    result += IndexedBezierPartialLength(client, xyOnly, i0, localFraction0, 1.0);
                     for (int i = i0 + 1; i < i1; i++)
                         {
                         result += IndexedBezierPartialLength(client, xyOnly, i, 0.0, 1.0);
                         }
-                    Geometry.SafeDivide(out local0, knot1 - interval1_0, interval1_1 - interval1_0, 0.0);
-                    result += IndexedBezierPartialLength(client, xyOnly, i1, 0.0, local0);
+                    Geometry.SafeDivide(out localFraction0, knot1 - interval1_0, interval1_1 - interval1_0, 0.0);
+                    result += IndexedBezierPartialLength(client, xyOnly, i1, 0.0, localFraction0);
                     }
                 }
 

@@ -138,8 +138,8 @@ namespace Bentley.GeometryNET
 			// The ray in plane0 formed by intersectionof plane 1 defines the unique param 0 along the solution line.
 			// Continuing that ray until plane 1 provides the point.
 			DRay3d ray0 = DRay3d.FromOriginAndDirection (origin0, direction0);
-			double param0;
-			bool result = Intersect (planeB, ray0, out param0, out pointOnLine);
+			double rayFraction;
+			bool result = Intersect (planeB, ray0, out rayFraction, out pointOnLine);
 			DRay3d ray1 =
 				DRay3d.FromOriginAndDirection (
 				pointOnLine,

@@ -38,21 +38,21 @@ public partial class Block : StronglyTypedSolidPrimitive, Bentley.GeometryNET.Co
             Bentley.GeometryNET.DVector3d vectorY = detail.VectorY;
             double xSize = detail.BaseX;
             double ySize = detail.BaseY;
-            DTransform3d local0;
-            DTransform3d local1;
+            DTransform3d localToWorld;
+            DTransform3d worldToLocal;
             bSolidFlag = detail.Capped;
             // A frame can only be built when vectorX and vectorY are independent; if they are not,
             // control falls through to the same exception as missing native data.
-            if (DTransform3d.TryOrthogonalFrameFromOriginAndXYVectors (origin, vectorX, vectorY, out local0, out local1))
+            if (DTransform3d.TryOrthogonalFrameFromOriginAndXYVectors (origin, vectorX, vectorY, out localToWorld, out worldToLocal))
                 {
-                // local1 maps world points into the local frame, so point0.Z is the box height
+                // worldToLocal maps world points into the local frame, so point0.Z is the box height
                 // measured along the frame's Z axis. For example, a top origin 5 units above the
                 // base gives cornerB = (BaseX, BaseY, 5).
-                Bentley.GeometryNET.DPoint3d point0 = local1 * topOrigin;
+                Bentley.GeometryNET.DPoint3d point0 = worldToLocal * topOrigin;
                 Bentley.GeometryNET.DPoint3d point1 = new Bentley.GeometryNET.DPoint3d (0.0, 0.0, 0.0);
                 Bentley.GeometryNET.DPoint3d point2 = new Bentley.GeometryNET.DPoint3d (xSize, ySize, point0.Z);
-                Bentley.GeometryNET.DVector3d zVector = local0.ColumnZ;
-                Bentley.GeometryNET.DVector3d xVector = local0.ColumnX;
+                Bentley.GeometryNET.DVector3d zVector = localToWorld.ColumnZ;
+                Bentley.GeometryNET.DVector3d xVector = localToWorld.ColumnX;
                 cornerA = point1;
                 cornerB = point2;
                 // PlacementZX takes Z before X, so the frame columns are passed in that order.

@@ -37,15 +37,15 @@ public partial class CircularCylinder : SolidPrimitive, Bentley.GeometryNET.Comm
             Bentley.GeometryNET.DVector3d xVector = coneDetail.Vector0;
             Bentley.GeometryNET.DVector3d yVector = coneDetail.Vector90;
             radius = coneDetail.RadiusA;
-            DTransform3d  local0;
-            DTransform3d  local1;
+            DTransform3d  localToWorld;
+            DTransform3d  worldToLocal;
             bSolidFlag = coneDetail.Capped;
             // When the axis vectors cannot form a frame, this returns a null placement and a zero
             // height instead of throwing, unlike Block.
-            if (DTransform3d.TryOrthogonalFrameFromOriginAndXYVectors (origin, xVector, yVector, out local0, out local1))
+            if (DTransform3d.TryOrthogonalFrameFromOriginAndXYVectors (origin, xVector, yVector, out localToWorld, out worldToLocal))
                 {
-                Bentley.GeometryNET.DVector3d vector0 = local0.ColumnX;
-                Bentley.GeometryNET.DVector3d vector1 = local0.ColumnZ;
+                Bentley.GeometryNET.DVector3d vector0 = localToWorld.ColumnX;
+                Bentley.GeometryNET.DVector3d vector1 = localToWorld.ColumnZ;
                 placement = new Bentley.GeometryNET.Common.PlacementZX (origin, vector1, vector0);
                 // The height is the distance between the two centers, so it is never negative; for
                 // example, centers at (0,0,0) and (0,0,4) give a height of 4.

@@ -503,11 +503,11 @@ namespace Bentley.GeometryNET
                 if (aHigh >= aLow1)
                     {
                     aLow = System.Math.Max(aLow1, bLow);
-                    double num;
-                    aHigh = num = System.Math.Min(aHigh, bHigh);
+                    double clippedHigh;
+                    aHigh = clippedHigh = System.Math.Min(aHigh, bHigh);
                     // A non-negative overlap keeps the clipped values. Otherwise execution falls
                     // through to the null reset below.
-                    if (num >= aLow)
+                    if (clippedHigh >= aLow)
                         return;
                     }
                 }
@@ -695,19 +695,19 @@ namespace Bentley.GeometryNET
             double f = 0.5 * (scaleFactor - 1.0);
             double x2 = high.x;
             double x1 = low.x;
-            double num = (x2 - x1) * f;
-            high.x = x2 + num;
-            low.x = x1 - num;
+            double deltaX = (x2 - x1) * f;
+            high.x = x2 + deltaX;
+            low.x = x1 - deltaX;
             double y2 = high.y;
             double y1 = low.y;
-            double num1 = (y2 - y1) * f;
-            high.y = y2 + num1;
-            low.y = y1 - num1;
+            double deltaY = (y2 - y1) * f;
+            high.y = y2 + deltaY;
+            low.y = y1 - deltaY;
             double z2 = high.z;
             double z1 = low.z;
-            double num2 = (z2 - z1) * f;
-            high.z = z2 + num2;
-            low.z = z1 - num2;
+            double deltaZ = (z2 - z1) * f;
+            high.z = z2 + deltaZ;
+            low.z = z1 - deltaZ;
             }
 
         /// <summary>

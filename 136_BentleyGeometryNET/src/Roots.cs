@@ -43,20 +43,20 @@ namespace Bentley.GeometryNET
             double q = (2.0 / 27.0 * A * sqA - A * B / 3.0 + C) / 2.0;
             double cbP = p * p * p;
             double d = q * q + cbP;
-            int num;
+            int rootCount;
             if (Math.Abs (d) <= s_relTol * Math.Max (q * q, Math.Abs (cbP)))
                 {
                 if (q == 0.0)
                     {
                     roots[0] = 0.0;
-                    num = 1;
+                    rootCount = 1;
                     }
                 else
                     {
                     double u = Cbrt (-q);
                     roots[0] = 2.0 * u;
                     roots[1] = -u;
-                    num = 2;
+                    rootCount = 2;
                     }
                 }
             else if (d < 0.0)
@@ -66,17 +66,17 @@ namespace Bentley.GeometryNET
                 roots[0] = t * Math.Cos (phi);
                 roots[1] = -t * Math.Cos (phi + Math.PI / 3.0);
                 roots[2] = -t * Math.Cos (phi - Math.PI / 3.0);
-                num = 3;
+                rootCount = 3;
                 }
             else
                 {
                 double sqrtD = Math.Sqrt (d);
                 roots[0] = Cbrt (sqrtD - q) - Cbrt (sqrtD + q);
-                num = 1;
+                rootCount = 1;
                 }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rootCount; i++)
                 roots[i] -= A / 3.0;
-            return num;
+            return rootCount;
             }
 
         /// <summary>Real roots of c0 + ... + c4 t^4 (c4 nonzero), by the resolvent cubic.</summary>
@@ -90,13 +90,13 @@ namespace Bentley.GeometryNET
             double r = -3.0 / 256.0 * sqA * sqA + sqA * B / 16.0 - A * C / 4.0 + D;
             double[] coeffs = new double[4];
             double[] work = new double[3];
-            int num;
+            int rootCount;
             if (Math.Abs (r) <= s_relTol * Math.Max (1.0, Math.Abs (p) + Math.Abs (q)))
                 {
                 // x (x^3 + p x + q) = 0
                 coeffs[0] = q; coeffs[1] = p; coeffs[2] = 0.0; coeffs[3] = 1.0;
-                num = SolveCubic (coeffs, roots);
-                roots[num++] = 0.0;
+                rootCount = SolveCubic (coeffs, roots);
+                roots[rootCount++] = 0.0;
                 }
             else
                 {
@@ -117,16 +117,16 @@ namespace Bentley.GeometryNET
                 double[] quad = new double[3];
                 double[] sub = new double[2];
                 quad[0] = z - u; quad[1] = q < 0.0 ? -v : v; quad[2] = 1.0;
-                num = SolveQuadric (quad, sub);
-                for (int i = 0; i < num; i++) roots[i] = sub[i];
+                rootCount = SolveQuadric (quad, sub);
+                for (int i = 0; i < rootCount; i++) roots[i] = sub[i];
                 quad[0] = z + u; quad[1] = q < 0.0 ? v : -v;
-                int num2 = SolveQuadric (quad, sub);
-                for (int i = 0; i < num2; i++) roots[num + i] = sub[i];
-                num += num2;
+                int secondRootCount = SolveQuadric (quad, sub);
+                for (int i = 0; i < secondRootCount; i++) roots[rootCount + i] = sub[i];
+                rootCount += secondRootCount;
                 }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rootCount; i++)
                 roots[i] -= A / 4.0;
-            return num;
+            return rootCount;
             }
 
         /// <summary>Roots of a power polynomial whose negligible leading terms are dropped; sorted, optionally kept to [0,1].</summary>
@@ -138,19 +138,19 @@ namespace Bentley.GeometryNET
             while (degree > 0 && Math.Abs (c[degree]) <= s_relTol * maxAbs)
                 degree--;
             double[] work = new double[4];
-            int num = 0;
+            int rootCount = 0;
             if (degree == 1)
                 {
                 work[0] = -c[0] / c[1];
-                num = 1;
+                rootCount = 1;
                 }
             else if (degree == 2)
-                num = SolveQuadric (c, work);
+                rootCount = SolveQuadric (c, work);
             else if (degree == 3)
-                num = SolveCubic (c, work);
-            Array.Sort (work, 0, num);
+                rootCount = SolveCubic (c, work);
+            Array.Sort (work, 0, rootCount);
             int count = 0;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rootCount; i++)
                 {
                 double t = work[i];
                 if (restrictTo01)

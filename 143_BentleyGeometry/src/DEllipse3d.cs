@@ -585,12 +585,12 @@ namespace Bentley.Geometry
             DVector3d unitBHead = RayB.NormalizedDirection;
             unitAHead.NegateInPlace();
 
-            double param0, param1;
+            double fractionA, fractionB;
 
             DSegment3d segment;
             // Parallel or colinear rays have no single closest approach, and the instance is left
             // unchanged.
-            if (DRay3d.ClosestApproachSegment(ref RayA, ref RayB, out segment, out param0, out param1))
+            if (DRay3d.ClosestApproachSegment(ref RayA, ref RayB, out segment, out fractionA, out fractionB))
             {
                 // Phi is the interior corner angle, and theta1 = pi - Phi is the turn from the
                 // incoming to the outgoing direction, which is also the fillet sweep.
@@ -1354,13 +1354,13 @@ namespace Bentley.Geometry
           
             dot2 = Math.Sqrt(vol);
             radius = dot2;
-            int flag;
+            int circular;
 
             if (Math.Abs(dot2 - radiusMax) <= Geometry.SmallAngle * radiusMax)
-                flag = 1;
+                circular = 1;
             else
-                flag = 0;
-            return flag != 0;
+                circular = 0;
+            return circular != 0;
         }
         /// <summary>
         /// Test if ellipse is circular, i.e. axes are perpendicular and have the same magnitude.
@@ -1885,7 +1885,7 @@ namespace Bentley.Geometry
             int localStatus = 0;
             double x1 = 0.0, y1 = 0.0;
             double x2 = 0.0, y2 = 0.0;
-            bool flag;
+            bool result;
             double u0, u90;
             double h;
             // With the plane function linear, the ellipse point at (c,s) gives h + u0*c + u90*s.
@@ -1895,11 +1895,11 @@ namespace Bentley.Geometry
             u0 = Plane.Evaluate(ref Ellipse.mVector0);
             u90 = Plane.Evaluate(ref Ellipse.mVector90);
             NumIntersection = Roots.IntersectImplicitLineUnitCircle(ref x2, ref y2, ref x1, ref y1, ref localStatus, h, u0, u90, Geometry.TightRelTol);
-            flag = true;
+            result = true;
             // A status of -2 is the only result that makes the method return false. The doc ties
             // that case to an ellipse lying in the plane. Output arrays need room for 2 entries.
             if (localStatus == -2)
-                flag = false;
+                result = false;
             else if (localStatus > 0
                             && localStatus <= 2)
             {
@@ -1917,7 +1917,7 @@ namespace Bentley.Geometry
                     IntersectionPoint[1] = result1;
                 }
             }
-            return flag;
+            return result;
         }
         /// <summary>
         /// Find ellipse fractions at which the unbounded ellipse tangent vector is perpenndicular to a given vector.

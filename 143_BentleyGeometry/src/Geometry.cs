@@ -36,29 +36,29 @@ namespace Bentley.Geometry
             [Description("Integer tags.")] int* Tag, 
             [Description("Number of entries to sort.")] int n)
         {
-            int num2 = n - 1;
+            int lastIndex = n - 1;
             
-            for (int j=0; j<num2; j=checked(j+1))
+            for (int j=0; j<lastIndex; j=checked(j+1))
             {
-                int num3 = j;
-                double num4 = Key[j];
+                int minIndex = j;
+                double minKey = Key[j];
                 for (int i=j+1; i<n; i=checked(i+1))
                 {
-                    if (Key[i] < num4)
+                    if (Key[i] < minKey)
                     {
-                        num4 = Key[i];
-                        num3 = i;
+                        minKey = Key[i];
+                        minIndex = i;
                     }
                 }
                 // Only a strictly smaller key triggers a swap, so the first of equal minima stays
                 // in place.
-                if (num3 > j)
+                if (minIndex > j)
                 {
-                    Key[num3] = Key[j];
-                    Key[j] = num4;
-                    int num5 = Tag[num3];
-                    Tag[num3] = Tag[j];
-                    Tag[j] = num5;
+                    Key[minIndex] = Key[j];
+                    Key[j] = minKey;
+                    int swapTag = Tag[minIndex];
+                    Tag[minIndex] = Tag[j];
+                    Tag[j] = swapTag;
                 }
             }
         }

@@ -25,13 +25,13 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         private static unsafe int MinCharactersForFormattedNodeId(Graph graph)
         {
-            int num = Module1.wv(graph.mGraph);
-            int num3 = 2;
-            for (int i = 100; i < num; i *= 10)
+            int nodeCount = Module1.wv(graph.mGraph);
+            int fieldWidth = 2;
+            for (int i = 100; i < nodeCount; i *= 10)
             {
-                num3++;
+                fieldWidth++;
             }
-            return num3;
+            return fieldWidth;
         }
 
         public static string FormatNodeId(string name, int nodeId, int fieldWidth)
@@ -63,12 +63,12 @@ namespace Bentley.GeometryNET.VU
 
         public unsafe void ShowFace(Graph graph, Node startNode, string description)
         {
-            int num3 = Module1.xh(startNode.m_pNode);
-            double num = Module1.wu(startNode.m_pNode);
-            string text = ")";
+            int edgeCount = Module1.xh(startNode.m_pNode);
+            double area = Module1.wu(startNode.m_pNode);
+            string closeParen = ")";
             // The header reads e.g. "(FACE name (Area 1.5) (Edges 4)". Nodes follow on separate
             // lines, and this header paren is not closed here.
-            this.mWriter.WriteLine("(FACE " + description + " (Area " + num + text + " (Edges " + num3 + text);
+            this.mWriter.WriteLine("(FACE " + description + " (Area " + area + closeParen + " (Edges " + edgeCount + closeParen);
             int minCharactersForFormattedNodeId = MinCharactersForFormattedNodeId(graph);
             foreach (Node node in graph.NodesAroundFace(startNode))
             {
