@@ -51,13 +51,13 @@ namespace Bentley
 				if (i > 0)
 				{
 					uint cbInstance;
-					uint uint1 = (uint) i;
+					uint memberCount = (uint) i;
 					// Each BOOLEAN takes 4 bytes, so 0x3fffffff is the largest count whose byte
 					// size still fits in a uint. Larger counts request 0xffffffff bytes instead of
 					// wrapping, e.g. 3 members give 12 bytes.
-					if ( uint1 <= 0x3fffffff)
+					if ( memberCount <= 0x3fffffff)
 					{
-						cbInstance = uint1 << 2;
+						cbInstance = memberCount << 2;
 					}
 					else
 					{
@@ -118,12 +118,12 @@ namespace Bentley
 				{
 					uint cbInstance;
 
-					uint uint1 = (uint) i;
+					uint memberCount = (uint) i;
 					// Each REAL takes 8 bytes, so counts above 0x1fffffff would overflow the uint
 					// size and are clamped, e.g. 5 members give 40 bytes.
 					if ((uint) i <= 0x1fffffff)
 					{
-						cbInstance = uint1 << 3;
+						cbInstance = memberCount << 3;
 					}
 					else
 					{
@@ -282,17 +282,17 @@ namespace Bentley
 					sbyte* ptr = (sbyte*)iPtr.ToPointer();
 					if (ptr != null)
 					{
-						sbyte* local = ptr;
-						// num is the distance from the source buffer to the destination, so
-						// writing at local + num copies each byte across, including the
+						sbyte* source = ptr;
+						// offset is the distance from the source buffer to the destination, so
+						// writing at source + offset copies each byte across, including the
 						// terminating zero.
-						long num = pString - ptr;
-						sbyte num2;
+						long offset = pString - ptr;
+						sbyte character;
 						do
 						{
-							*(sbyte*) ((local + num)) = num2 = *(local++);
+							*(source + offset) = character = *(source++);
 						}
-						while (num2 != 0);
+						while (character != 0);
 					}
 					else
 					{
@@ -317,18 +317,18 @@ namespace Bentley
 					char* ptr = (char*)iPtr.ToPointer();
 					if (ptr != null)
 					{
-						char* local = ptr;
+						char* source = ptr;
 						// Subtracting two char pointers gives a count of elements, not bytes, so
-						// local + num lands at the matching destination character.
-						long num = pUNIString - ptr;
-						short num2;
+						// source + offset lands at the matching destination character.
+						long offset = pUNIString - ptr;
+						short character;
 						do
 						{
-							num2 = *((short*) local);
-							*((short*) ((local + num))) = num2;
-							local = (char*) (local + 1);
+							character = *((short*) source);
+							*((short*) ((source + offset))) = character;
+							source = source + 1;
 						}
-						while (num2 != 0);
+						while (character != 0);
 					}
 					else
 					{
@@ -616,7 +616,7 @@ namespace Bentley
 		}
 		public bool HasCandidate(IfcWhereClauseList whereClause, IfcInstance candidate)
 		{
-			bool flag;
+			bool found;
 
 			List<IfcInstance> list = GetCandidates(whereClause);
 
@@ -626,13 +626,13 @@ namespace Bentley
 				{
 					if (current == candidate)
 					{
-						flag = true;
-						return flag;
+						found = true;
+						return found;
 					}
 				}
 			}
-			flag = false;
-			return flag;
+			found = false;
+			return found;
 		}
 		public virtual List<IfcInstance> GetRefsBNDesperately(String attrName)
 		{
