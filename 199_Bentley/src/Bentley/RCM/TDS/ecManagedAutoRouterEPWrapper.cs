@@ -48,7 +48,7 @@ namespace Bentley.RCM.TDS
         {
             if (null != p_NewCaption)
             {
-                ((RadForm)this._oManager).Text = p_NewCaption;
+                this._oManager.Text = p_NewCaption;
             }
         }
 
@@ -59,7 +59,7 @@ namespace Bentley.RCM.TDS
         public string ___getHelpContextId()
         {
             if (_oManager != null && !_oManager.IsDisposed)
-                return ((StandardForm)_oManager).HelpContextId;
+                return _oManager.HelpContextId;
 
             return HelpContextIds.Contents;
         }
@@ -67,7 +67,7 @@ namespace Bentley.RCM.TDS
         public void ___setHelpContextId(string pi_eHelpContextId)
         {
             if (_oManager != null && !_oManager.IsDisposed)
-                ((StandardForm)_oManager).HelpContextId = pi_eHelpContextId;
+                _oManager.HelpContextId = pi_eHelpContextId;
         }
 
         /// <summary>

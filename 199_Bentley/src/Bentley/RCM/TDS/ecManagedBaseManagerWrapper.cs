@@ -256,7 +256,7 @@ namespace Bentley.RCM.TDS
         }
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        unsafe private delegate void CallBackGridOperation(ecR5InteropGridControl.Operation_t* A_0);
+        unsafe private delegate void CallBackGridOperation(ecR5InteropGridControl.Operation_t* operation);
 
 	}
 }

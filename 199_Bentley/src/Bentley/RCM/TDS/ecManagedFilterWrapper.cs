@@ -135,7 +135,7 @@ namespace Bentley.RCM.TDS
         /// </summary>
         private unsafe void _OnDialogClose()
         {
-            ecFilter* pLocalOpFilter = (ecFilter*)this._opFilter;
+            ecFilter* pLocalOpFilter = this._opFilter;
             if (null != pLocalOpFilter)
             {
 				Module1.ReleaseFilter(pLocalOpFilter);
@@ -145,7 +145,7 @@ namespace Bentley.RCM.TDS
 
             if (_oDFilter != null)
             {
-                pLocalOpFilter = (ecFilter*)this._opFilter;
+                pLocalOpFilter = this._opFilter;
                 ecFilter* ptr2 = pLocalOpFilter;
                 if (null != ptr2)
                 {
@@ -220,9 +220,9 @@ namespace Bentley.RCM.TDS
                 Module1.ShiftFilter(_opFilter, _opGridData, pi_iRow, pi_iCol);
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 ReleaseResources();
             }
@@ -238,7 +238,7 @@ namespace Bentley.RCM.TDS
         /// StdCall must match the native side's calling convention for this callback.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        private unsafe delegate void CallBackGridOperation(global::ecR5InteropGridControl.Operation_t* A_0);
+        private unsafe delegate void CallBackGridOperation(global::ecR5InteropGridControl.Operation_t* operation);
         
     }
 }

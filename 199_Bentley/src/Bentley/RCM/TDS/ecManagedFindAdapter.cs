@@ -46,9 +46,9 @@ namespace Bentley.RCM.TDS
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 ReleaseResources();
             }
