@@ -252,23 +252,23 @@ namespace Bentley.ClashDetection
                 DumpDialog dialog = DumpDialog.CreateInstance(InterferenceManagerAddIn.GetInstance());
                 dialog.Text = Utility.GetLocalizedString("DumpDialog_Title");
 
-                StringBuilder text = new StringBuilder();
+                StringBuilder dumpText = new StringBuilder();
                 ElementDumper elementDumper = new ElementDumper(job.ElementSetA, job.ElementSetB);
 
-                text.Append(Utility.GetLocalizedString("GroupHeader_SetA"));
-                text.Append(Environment.NewLine);
-                text.Append("================================");
-                text.Append(Environment.NewLine);
-                text.Append(elementDumper.AList);
-                text.Append(Environment.NewLine);
-                text.Append(Environment.NewLine);
-                text.Append(Utility.GetLocalizedString("GroupHeader_SetB"));
-                text.Append(Environment.NewLine);
-                text.Append("================================");
-                text.Append(Environment.NewLine);
-                text.Append(elementDumper.BList);
+                dumpText.Append(Utility.GetLocalizedString("GroupHeader_SetA"));
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append("================================");
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append(elementDumper.AList);
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append(Utility.GetLocalizedString("GroupHeader_SetB"));
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append("================================");
+                dumpText.Append(Environment.NewLine);
+                dumpText.Append(elementDumper.BList);
 
-                dialog.AppendText(text.ToString());
+                dialog.AppendText(dumpText.ToString());
 
                 ResultsContentControl resultsControl = m_resultsContentControl;
                 if (null != resultsControl)
@@ -518,13 +518,13 @@ namespace Bentley.ClashDetection
 
         private DialogResult PromptForUnsavedChanges(bool allowCancel)
         {
-            string text = Utility.GetLocalizedString("Title_Alert");
+            string title = Utility.GetLocalizedString("Title_Alert");
             string message = Utility.GetLocalizedString("Message_UnsavedChangesAlert");
             MessageBoxButtons buttons = allowCancel ? MessageBoxButtons.YesNoCancel : MessageBoxButtons.YesNo;
             // With Cancel available, Cancel is the default button, so pressing Enter loses
             // nothing; without it, Yes is the default and jobs are saved.
             MessageBoxDefaultButton defaultButton = allowCancel ? MessageBoxDefaultButton.Button3 : MessageBoxDefaultButton.Button1;
-            return System.Windows.Forms.MessageBox.Show(s_Instance, message, text, buttons, MessageBoxIcon.Exclamation, defaultButton);
+            return System.Windows.Forms.MessageBox.Show(s_Instance, message, title, buttons, MessageBoxIcon.Exclamation, defaultButton);
         }
 
         private void SaveAll()
@@ -1421,7 +1421,7 @@ namespace Bentley.ClashDetection
                 // True only while the visualization item is checked, tools are enabled and neither
                 // the results tab nor the rules tab is selected, so the set visualization shows
                 // only on the set creator tab.
-                return (byte)(m_visualizationMenuItem.Checked && ClashTools.ShouldEnable() && (object)m_tabs.SelectedTab != m_resultsTab && (object)m_tabs.SelectedTab != m_rulesTab ? 1 : 0) != 0;
+                return (byte)(m_visualizationMenuItem.Checked && ClashTools.ShouldEnable() && m_tabs.SelectedTab != m_resultsTab && m_tabs.SelectedTab != m_rulesTab ? 1 : 0) != 0;
             }
         }
 
@@ -1481,13 +1481,13 @@ namespace Bentley.ClashDetection
                         MSDgnFile* pDgnFile = Module1.fy();
                         if (!JobHandle.IsFileFormatSupported(pDgnFile))
                         {
-                            string text = Utility.GetLocalizedString("Message_FileFormatNotSupported");
-                            Utility.ShowLocalizedWarningMessage(text, text, true);
+                            string notSupportedMessage = Utility.GetLocalizedString("Message_FileFormatNotSupported");
+                            Utility.ShowLocalizedWarningMessage(notSupportedMessage, notSupportedMessage, true);
                         }
                         if (Module1.hu((DgnFile*)pDgnFile))
                         {
-                            string text2 = Utility.GetLocalizedString("Message_FileReadOnly");
-                            Utility.ShowLocalizedWarningMessage(text2, text2, true);
+                            string readOnlyMessage = Utility.GetLocalizedString("Message_FileReadOnly");
+                            Utility.ShowLocalizedWarningMessage(readOnlyMessage, readOnlyMessage, true);
                         }
                     }
                 }
@@ -2072,15 +2072,15 @@ namespace Bentley.ClashDetection
             PrepareForKeyin();
             if (CanProcessKeyin)
             {
-                string text = DeserializeString(fileName);
-                if (!String.IsNullOrEmpty(text))
+                string serializedRuleSets = DeserializeString(fileName);
+                if (!String.IsNullOrEmpty(serializedRuleSets))
                 {
                     InterferenceJob job = s_Instance.GetActiveJob();
                     if (null != job)
                     {
                         // The property notice is sent before ActiveJobChanged, which rebuilds the
                         // rule editor from the imported rule sets.
-                        job.DeserializeRuleSets(text);
+                        job.DeserializeRuleSets(serializedRuleSets);
                         InterferenceManagerDialog instance = GetInstance();
                         if (null != instance)
                         {
