@@ -22,8 +22,8 @@ internal class InteropFunctions
 		if (0 == *(int*)((byte*)t + 12))
 		{
 			// The field at offset 8 holds a GCHandle to the managed string being converted.
-			IntPtr @as = Marshal.StringToHGlobalAnsi(InteropFunctions.GetRootedString((void*)((byte*)t + 8)));
-			*(int*)((byte*)t + 12) = (int)@as;
+			IntPtr ansiHandle = Marshal.StringToHGlobalAnsi(InteropFunctions.GetRootedString((byte*)t + 8));
+			*(int*)((byte*)t + 12) = (int)ansiHandle;
 		}
 		return (IntPtr)(*(int*)((byte*)t + 12));
 	}
@@ -34,8 +34,8 @@ internal class InteropFunctions
 		{
 			return null;
 		}
-		IntPtr @as = InteropFunctions.GetAnsiHandle(t);
-		return (sbyte*)@as.ToPointer();
+		IntPtr ansiHandle = InteropFunctions.GetAnsiHandle(t);
+		return (sbyte*)ansiHandle.ToPointer();
 	}
 
 	internal static void SetWorkerStatus(int workerStatus)
@@ -94,17 +94,17 @@ internal class InteropFunctions
 			JobData jobData = InteropInstance.m_app.CurrentJob.Data;
 			if (null != jobData)
 			{
-				string text = new string(key);
+				string dataKey = new string(key);
 				// Only keys that already hold an array get the value appended; a missing key is
 				// left absent.
-				string[] array = jobData[text];
+				string[] array = jobData[dataKey];
 				if (null != array)
 				{
 					ArrayList arrayList = new ArrayList(array);
 					arrayList.Add(new string(value));
 					// The extended array is written back and the data reassigned to the job so the
 					// change is stored.
-					jobData[text] = (string[])arrayList.ToArray(typeof(string));
+					jobData[dataKey] = (string[])arrayList.ToArray(typeof(string));
 					InteropInstance.m_app.CurrentJob.Data = jobData;
 				}
 			}
@@ -125,8 +125,8 @@ internal class InteropFunctions
 	/// </summary>
 	internal static unsafe void SetJobStatus(sbyte* jobId, int jobStatus)
 	{
-		string jobId2 = new string(jobId);
-		Job job = Job.GetJob(jobId2);
+		string jobIdString = new string(jobId);
+		Job job = Job.GetJob(jobIdString);
 		if (null != job)
 		{
 			job.Status = (JobStatus)jobStatus;
@@ -148,16 +148,16 @@ internal class InteropFunctions
 		if (null != InteropInstance.m_app && null != InteropInstance.m_app.CurrentWorker && null != InteropInstance.m_app.CurrentJob)
 		{
 			DateTime now = DateTime.Now;
-			LoggingSeverity severity2 = (LoggingSeverity)severity;
-			LogMessage message2 = new LogMessage(severity2, new string(message), now);
-			InteropInstance.m_app.CurrentWorker.LogMessage(message2);
+			LoggingSeverity loggingSeverity = (LoggingSeverity)severity;
+			LogMessage logMessage = new LogMessage(loggingSeverity, new string(message), now);
+			InteropInstance.m_app.CurrentWorker.LogMessage(logMessage);
 		}
 	}
 
 	internal static unsafe void CancelJob(sbyte* jobId)
 	{
-		string jobId2 = new string(jobId);
-		Job job = Job.GetJob(jobId2);
+		string jobIdString = new string(jobId);
+		Job job = Job.GetJob(jobIdString);
 		if (null != job)
 		{
 			job.Cancel();
@@ -183,8 +183,8 @@ internal class InteropFunctions
 	{
 		if (null != InteropInstance.m_app)
 		{
-			string jobId2 = new string(jobId);
-			InteropInstance.m_app.JobId = jobId2;
+			string jobIdString = new string(jobId);
+			InteropInstance.m_app.JobId = jobIdString;
 		}
 	}
 
@@ -192,8 +192,8 @@ internal class InteropFunctions
 	{
 		if (null != InteropInstance.m_app)
 		{
-			string jobId2 = new string(jobId);
-			InteropInstance.m_app.SetPreviewJobId(jobId2);
+			string jobIdString = new string(jobId);
+			InteropInstance.m_app.SetPreviewJobId(jobIdString);
 		}
 	}
 
@@ -207,8 +207,8 @@ internal class InteropFunctions
 
 	internal static unsafe void RemoveJobOutputDirectory(sbyte* jobId)
 	{
-		string jobId2 = new string(jobId);
-		MicroStationKeyinJob.RemoveOutputDirectory(jobId2);
+		string jobIdString = new string(jobId);
+		MicroStationKeyinJob.RemoveOutputDirectory(jobIdString);
 	}
 
 	/// <summary>
@@ -223,18 +223,18 @@ internal class InteropFunctions
 			{
 				try
 				{
-					int num = 0;
+					int processedCount = 0;
 					int i = 0;
-					int num2 = currentJob.Workers.Length;
-					while (i < num2)
+					int workerCount = currentJob.Workers.Length;
+					while (i < workerCount)
 					{
 						if (WorkerStatus.Processed == currentJob.Workers[i].Status)
 						{
-							num++;
+							processedCount++;
 						}
 						i++;
 					}
-					return num;
+					return processedCount;
 				}
 				catch (DirectoryNotFoundException)
 				{
