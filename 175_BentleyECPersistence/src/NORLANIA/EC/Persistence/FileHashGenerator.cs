@@ -49,40 +49,37 @@ namespace NORLANIA.EC.Persistence
             headerSize = ignoreHeaderSize;
             // Bits needed to reach the next 512-bit boundary. The padding plus the 64-bit length
             // must end exactly on a block boundary.
-            long num = 0x200 - ((fileLength * 8) % 0x200);
-            long num2 = 0L;
+            long bitsToBoundary = 0x200 - ((fileLength * 8) % 0x200);
+            long padBits = 0L;
             // When exactly 64 bits remain, the length fills them, but padding needs at least one
             // bit. A whole extra 512-bit block is used instead.
-            if (num == 0x40)
+            if (bitsToBoundary == 0x40)
                 {
-                num2 = 0x200L;
+                padBits = 0x200L;
                 }
-            else if (num > 0x40)
+            else if (bitsToBoundary > 0x40)
                 {
-                // Example: a 10-byte file has 80 bits, so num is 432 and the padding is 368 bits
+                // Example: a 10-byte file has 80 bits, so bitsToBoundary is 432 and the padding is 368 bits
                 // (46 bytes). 10 + 46 + 8 = 64 bytes.
-                long num3 = num - 0x40;
-                num2 = num3;
+                padBits = bitsToBoundary - 0x40;
                 }
             else
                 {
                 // Fewer than 64 bits remain, so the padding spills into the next block. Example: a
-                // 60-byte file has 480 bits, num is 32 and the padding is 480 bits (60 bytes). 60
+                // 60-byte file has 480 bits, bitsToBoundary is 32 and the padding is 480 bits (60 bytes). 60
                 // + 60 + 8 = 128 bytes.
-                long num4 = 0x1c0L + num;
-                num2 = num4;
+                padBits = 0x1c0L + bitsToBoundary;
                 }
-            padBuffer = new System.Collections.BitArray((int)num2, false);
+            padBuffer = new System.Collections.BitArray((int)padBits, false);
             // The first padding bit is 1 and the rest are 0. Bits are read most significant first,
             // so the first padding byte is 0x80.
             padBuffer[0] = true;
-            long num5 = fileLength * 8L;
-            ulong num6 = (ulong)num5;
+            ulong bitLength = (ulong)(fileLength * 8L);
             // The message length in bits, stored as 8 little-endian bytes, is appended after the
             // padding.
             for (int i = 0; i < 8; i++)
                 {
-                this.fileSize[i] = (byte)((num6 >> (8 * i)) & 0xff);
+                this.fileSize[i] = (byte)((bitLength >> (8 * i)) & 0xff);
                 }
             // Check that data + padding + length is a whole number of 64-byte blocks.
             if ((fileLength + (padBuffer.Length / 8) + 8) % 0x40 != 0)
@@ -96,10 +93,10 @@ namespace NORLANIA.EC.Persistence
             long fileLength = fileInfo.Length - headerSize;
             // Total number of 32-bit words to process. Divided by 16, this gives the number of
             // 64-byte blocks.
-            long num2 = ((fileLength + (padBuffer.Length / 8)) + 8) / 4L;
-            uint num3 = 0;
-            uint num4 = 0;
-            uint[] numArray = new uint[0x10];
+            long wordCount = ((fileLength + (padBuffer.Length / 8)) + 8) / 4L;
+            uint padIndex = 0;
+            uint lengthIndex = 0;
+            uint[] words = new uint[0x10];
             byte[] buffer = new byte[0x40];
             FileStream file = null;
             BinaryReader reader = null;
@@ -114,108 +111,108 @@ namespace NORLANIA.EC.Persistence
                 // Skips the header bytes so that they do not count toward the hash.
                 reader.ReadBytes(headerSize);
 
-                for (uint i = 0; i <= ((num2 / 0x10L) - 1L); i++)
+                for (uint i = 0; i <= ((wordCount / 0x10L) - 1L); i++)
                     {
-                    byte[] buffer2;
+                    byte[] chunk;
                     if (!isEndOfFileReached)
                         {
                         try
                             {
                             // Near the end of the file ReadBytes returns fewer than 64 bytes. The
                             // padding and length then fill the rest of the block.
-                            buffer2 = reader.ReadBytes(0x40);
+                            chunk = reader.ReadBytes(0x40);
                             }
                         catch (Exception)
                             {
                             isEndOfFileReached = true;
-                            buffer2 = new byte[0];
+                            chunk = new byte[0];
                             }
                         }
                     else
                         {
-                        buffer2 = new byte[0];
+                        chunk = new byte[0];
                         }
-                    System.Array.Copy(buffer2, 0, buffer, 0, buffer2.Length);
+                    System.Array.Copy(chunk, 0, buffer, 0, chunk.Length);
                     // Fills the block first with the remaining padding bytes, then with the 8
-                    // length bytes. num3 and num4 keep their positions across blocks.
-                    for (int k = buffer2.Length; k < 0x40; k++)
+                    // length bytes. padIndex and lengthIndex keep their positions across blocks.
+                    for (int k = chunk.Length; k < 0x40; k++)
                         {
-                        if ((num3 < (padBuffer.Length / 8)))
+                        if ((padIndex < (padBuffer.Length / 8)))
                             {
-                            buffer[k] = GetByteFromBitArray(num3, padBuffer);
-                            num3++;
+                            buffer[k] = GetByteFromBitArray(padIndex, padBuffer);
+                            padIndex++;
                             }
                         else
                             {
-                            buffer[k] = fileSize[num4];
-                            num4++;
+                            buffer[k] = fileSize[lengthIndex];
+                            lengthIndex++;
                             }
                         }
                     // Reads each group of 4 bytes as a little-endian 32-bit word.
                     for (uint m = 0; m <= 15; m++)
                         {
-                        uint num7 = m * 4;
-                        numArray[m] = (((uint)buffer[num7 + 3]) << 0x18) | (((uint)buffer[num7 + 2]) << 0x10) | (((uint)buffer[num7 + 1]) << 8) | buffer[num7];
+                        uint offset = m * 4;
+                        words[m] = (((uint)buffer[offset + 3]) << 0x18) | (((uint)buffer[offset + 2]) << 0x10) | (((uint)buffer[offset + 1]) << 8) | buffer[offset];
                         }
 
                     // The state from before this block is saved and added back after the three
                     // rounds.
-                    uint base2 = A;
-                    uint num9 = B;
-                    uint num10 = C;
-                    uint num11 = D;
-                    Round1(ref A, B, C, D, 0, 3, numArray);
-                    Round1(ref D, A, B, C, 1, 7, numArray);
-                    Round1(ref C, D, A, B, 2, 11, numArray);
-                    Round1(ref B, C, D, A, 3, 0x13, numArray);
-                    Round1(ref A, B, C, D, 4, 3, numArray);
-                    Round1(ref D, A, B, C, 5, 7, numArray);
-                    Round1(ref C, D, A, B, 6, 11, numArray);
-                    Round1(ref B, C, D, A, 7, 0x13, numArray);
-                    Round1(ref A, B, C, D, 8, 3, numArray);
-                    Round1(ref D, A, B, C, 9, 7, numArray);
-                    Round1(ref C, D, A, B, 10, 11, numArray);
-                    Round1(ref B, C, D, A, 11, 0x13, numArray);
-                    Round1(ref A, B, C, D, 12, 3, numArray);
-                    Round1(ref D, A, B, C, 13, 7, numArray);
-                    Round1(ref C, D, A, B, 14, 11, numArray);
-                    Round1(ref B, C, D, A, 15, 0x13, numArray);
-                    Round2(ref A, B, C, D, 0, 3, numArray);
-                    Round2(ref D, A, B, C, 4, 5, numArray);
-                    Round2(ref C, D, A, B, 8, 9, numArray);
-                    Round2(ref B, C, D, A, 12, 13, numArray);
-                    Round2(ref A, B, C, D, 1, 3, numArray);
-                    Round2(ref D, A, B, C, 5, 5, numArray);
-                    Round2(ref C, D, A, B, 9, 9, numArray);
-                    Round2(ref B, C, D, A, 13, 13, numArray);
-                    Round2(ref A, B, C, D, 2, 3, numArray);
-                    Round2(ref D, A, B, C, 6, 5, numArray);
-                    Round2(ref C, D, A, B, 10, 9, numArray);
-                    Round2(ref B, C, D, A, 14, 13, numArray);
-                    Round2(ref A, B, C, D, 3, 3, numArray);
-                    Round2(ref D, A, B, C, 7, 5, numArray);
-                    Round2(ref C, D, A, B, 11, 9, numArray);
-                    Round2(ref B, C, D, A, 15, 13, numArray);
-                    Round3(ref A, B, C, D, 0, 3, numArray);
-                    Round3(ref D, A, B, C, 8, 9, numArray);
-                    Round3(ref C, D, A, B, 4, 11, numArray);
-                    Round3(ref B, C, D, A, 12, 15, numArray);
-                    Round3(ref A, B, C, D, 2, 3, numArray);
-                    Round3(ref D, A, B, C, 10, 9, numArray);
-                    Round3(ref C, D, A, B, 6, 11, numArray);
-                    Round3(ref B, C, D, A, 14, 15, numArray);
-                    Round3(ref A, B, C, D, 1, 3, numArray);
-                    Round3(ref D, A, B, C, 9, 9, numArray);
-                    Round3(ref C, D, A, B, 5, 11, numArray);
-                    Round3(ref B, C, D, A, 13, 15, numArray);
-                    Round3(ref A, B, C, D, 3, 3, numArray);
-                    Round3(ref D, A, B, C, 11, 9, numArray);
-                    Round3(ref C, D, A, B, 7, 11, numArray);
-                    Round3(ref B, C, D, A, 15, 15, numArray);
-                    A += base2;
-                    B += num9;
-                    C += num10;
-                    D += num11;
+                    uint savedA = A;
+                    uint savedB = B;
+                    uint savedC = C;
+                    uint savedD = D;
+                    Round1(ref A, B, C, D, 0, 3, words);
+                    Round1(ref D, A, B, C, 1, 7, words);
+                    Round1(ref C, D, A, B, 2, 11, words);
+                    Round1(ref B, C, D, A, 3, 0x13, words);
+                    Round1(ref A, B, C, D, 4, 3, words);
+                    Round1(ref D, A, B, C, 5, 7, words);
+                    Round1(ref C, D, A, B, 6, 11, words);
+                    Round1(ref B, C, D, A, 7, 0x13, words);
+                    Round1(ref A, B, C, D, 8, 3, words);
+                    Round1(ref D, A, B, C, 9, 7, words);
+                    Round1(ref C, D, A, B, 10, 11, words);
+                    Round1(ref B, C, D, A, 11, 0x13, words);
+                    Round1(ref A, B, C, D, 12, 3, words);
+                    Round1(ref D, A, B, C, 13, 7, words);
+                    Round1(ref C, D, A, B, 14, 11, words);
+                    Round1(ref B, C, D, A, 15, 0x13, words);
+                    Round2(ref A, B, C, D, 0, 3, words);
+                    Round2(ref D, A, B, C, 4, 5, words);
+                    Round2(ref C, D, A, B, 8, 9, words);
+                    Round2(ref B, C, D, A, 12, 13, words);
+                    Round2(ref A, B, C, D, 1, 3, words);
+                    Round2(ref D, A, B, C, 5, 5, words);
+                    Round2(ref C, D, A, B, 9, 9, words);
+                    Round2(ref B, C, D, A, 13, 13, words);
+                    Round2(ref A, B, C, D, 2, 3, words);
+                    Round2(ref D, A, B, C, 6, 5, words);
+                    Round2(ref C, D, A, B, 10, 9, words);
+                    Round2(ref B, C, D, A, 14, 13, words);
+                    Round2(ref A, B, C, D, 3, 3, words);
+                    Round2(ref D, A, B, C, 7, 5, words);
+                    Round2(ref C, D, A, B, 11, 9, words);
+                    Round2(ref B, C, D, A, 15, 13, words);
+                    Round3(ref A, B, C, D, 0, 3, words);
+                    Round3(ref D, A, B, C, 8, 9, words);
+                    Round3(ref C, D, A, B, 4, 11, words);
+                    Round3(ref B, C, D, A, 12, 15, words);
+                    Round3(ref A, B, C, D, 2, 3, words);
+                    Round3(ref D, A, B, C, 10, 9, words);
+                    Round3(ref C, D, A, B, 6, 11, words);
+                    Round3(ref B, C, D, A, 14, 15, words);
+                    Round3(ref A, B, C, D, 1, 3, words);
+                    Round3(ref D, A, B, C, 9, 9, words);
+                    Round3(ref C, D, A, B, 5, 11, words);
+                    Round3(ref B, C, D, A, 13, 15, words);
+                    Round3(ref A, B, C, D, 3, 3, words);
+                    Round3(ref D, A, B, C, 11, 9, words);
+                    Round3(ref C, D, A, B, 7, 11, words);
+                    Round3(ref B, C, D, A, 15, 15, words);
+                    A += savedA;
+                    B += savedB;
+                    C += savedC;
+                    D += savedD;
                     }
 
                 // Each state word is written as its bytes in little-endian order, giving 32 hex
@@ -249,12 +246,12 @@ namespace NORLANIA.EC.Persistence
         /// Hex digits are written least significant byte first. Example: 0x01020304 becomes
         /// "04030201".
         /// </summary>
-        private static string GetHashString(uint num)
+        private static string GetHashString(uint word)
             {
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             for (int i = 0; i < 4; i++)
                 {
-                builder.Append((((byte)((num >> (8 * i)) & 0xffL))).ToString("X2", System.Globalization.CultureInfo.InvariantCulture));
+                builder.Append((((byte)((word >> (8 * i)) & 0xffL))).ToString("X2", System.Globalization.CultureInfo.InvariantCulture));
                 }
             return builder.ToString();
             }
@@ -298,11 +295,11 @@ namespace NORLANIA.EC.Persistence
         private static byte GetByteFromBitArray(uint bytepos, System.Collections.BitArray ba)
             {
             byte counter = 0;
-            int num = ((int)bytepos) * 8;
+            int firstBit = ((int)bytepos) * 8;
             for (int i = 0; i < 8; i++)
                 {
                 // Builds the byte with the bit at position bytepos*8 as its most significant bit.
-                counter = (byte)(counter + ((byte)(Math.Pow(2.0, (7 - i)) * Convert.ToUInt32(ba[num + i]))));
+                counter = (byte)(counter + ((byte)(Math.Pow(2.0, (7 - i)) * Convert.ToUInt32(ba[firstBit + i]))));
                 }
             return counter;
             }
