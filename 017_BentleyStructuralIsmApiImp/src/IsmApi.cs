@@ -1056,12 +1056,12 @@ namespace Bentley.Structural.Ism.ApiImp
                         {
                             IsmExceptionHelper.Throw("Invalid parameter 0 - expected a valid IIsmModel.");
                         }
-                        double param1 = (double)parameters[1];
-                        double param2 = (double)parameters[2];
-                        double param3 = (double)parameters[3];
-                        bool flag4 = (bool)parameters[4];
-                        bool flag5 = (bool)parameters[5];
-                        return model.FixNodes(param1, param2, param3, flag4, flag5);
+                        double connectivityTolerance = (double)parameters[1];
+                        double nodeMergingTolerance = (double)parameters[2];
+                        double nodeMemberSeparationFactor = (double)parameters[3];
+                        bool ignoreCurveMemberSections = (bool)parameters[4];
+                        bool ignoreSurfaceMemberSections = (bool)parameters[5];
+                        return model.FixNodes(connectivityTolerance, nodeMergingTolerance, nodeMemberSeparationFactor, ignoreCurveMemberSections, ignoreSurfaceMemberSections);
                     }
                 case "Api4.AddMissingNodes":
                     {
@@ -1074,11 +1074,11 @@ namespace Bentley.Structural.Ism.ApiImp
                         {
                             IsmExceptionHelper.Throw("Invalid parameter 0 - expected a valid IIsmModel.");
                         }
-                        double param1 = (double)parameters[1];
-                        double param2 = (double)parameters[2];
-                        bool flag3 = (bool)parameters[3];
-                        bool flag4 = (bool)parameters[4];
-                        return model.AddMissingNodes(param1, param2, flag3, flag4);
+                        double connectivityTolerance = (double)parameters[1];
+                        double nodeMergingTolerance = (double)parameters[2];
+                        bool ignoreCurveMemberSections = (bool)parameters[3];
+                        bool ignoreSurfaceMemberSections = (bool)parameters[4];
+                        return model.AddMissingNodes(connectivityTolerance, nodeMergingTolerance, ignoreCurveMemberSections, ignoreSurfaceMemberSections);
                     }
                 case "Api4.RemoveBadNodes":
                     {
@@ -1091,11 +1091,11 @@ namespace Bentley.Structural.Ism.ApiImp
                         {
                             IsmExceptionHelper.Throw("Invalid parameter 0 - expected a valid IIsmModel.");
                         }
-                        double param1 = (double)parameters[1];
-                        double param2 = (double)parameters[2];
-                        bool flag3 = (bool)parameters[3];
-                        bool flag4 = (bool)parameters[4];
-                        model.RemoveBadNodes(param1, param2, flag3, flag4);
+                        double connectivityTolerance = (double)parameters[1];
+                        double nodeMemberSeparationFactor = (double)parameters[2];
+                        bool ignoreCurveMemberSections = (bool)parameters[3];
+                        bool ignoreSurfaceMemberSections = (bool)parameters[4];
+                        model.RemoveBadNodes(connectivityTolerance, nodeMemberSeparationFactor, ignoreCurveMemberSections, ignoreSurfaceMemberSections);
                         // RemoveBadNodes produces no result, so null is returned to keep the
                         // object return type of Command.
                         return null;

@@ -58,8 +58,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // when c is left of ab, and A must differ from B. Example: a=(0,0), b=(2,0), c=(0,3)
             // gives 12 / 2 = 6, halved by... no halving is needed, the result is 3 per unit of
             // base and the returned value is 6/2 = 3.
-            double num = area / Math.Sqrt(dx * dx + dy * dy);
-            return num;
+            return area / Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary>
@@ -77,10 +76,10 @@ namespace Bentley.Structural.Ism.ApiImp
                     return double.MaxValue;
             }
             double dx = bx - ax;
-            double num2 = cy - ay;
+            double dyToC = cy - ay;
             // This is the x of line ab at height cy. Example: a=(0,0), b=(2,2), cy=1 gives x = 1.
-            double num3 = ax + num2 * (dx / dy);
-            return num3 - cx;
+            double lineX = ax + dyToC * (dx / dy);
+            return lineX - cx;
         }
 
         /// <summary>
@@ -98,9 +97,9 @@ namespace Bentley.Structural.Ism.ApiImp
                     return double.MaxValue;
             }
             double dy = by - ay;
-            double num2 = cx - ax;
-            double num3 = ay + num2 * (dy / dx);
-            return num3 - cy;
+            double dxToC = cx - ax;
+            double lineY = ay + dxToC * (dy / dx);
+            return lineY - cy;
         }
 
         public static double SignedHorSegmentPointDistance(double ax, double ay, double bx, double by, double cx, double cy)
