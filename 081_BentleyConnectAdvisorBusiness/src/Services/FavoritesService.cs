@@ -25,7 +25,7 @@ namespace Bentley.Connect.Advisor.Business.Services
   public static class FavoritesService
   {
     private static ILog Logger = LogManager.GetLogger(typeof (FavoritesService));
-    private static UserInfo userDetails = (UserInfo) null;
+    private static UserInfo userDetails = null;
 
     /// <summary>
     /// Caches the user info on first read and never refreshes it, so a later change of signed-in
@@ -49,24 +49,24 @@ namespace Bentley.Connect.Advisor.Business.Services
     public static List<FavoritesResponse> GetFavorites()
     {
       List<FavoritesResponse> favoritesResponseList = new List<FavoritesResponse>();
-      string empty1 = string.Empty;
-      string empty2 = string.Empty;
-      string empty3 = string.Empty;
+      string serviceUrl = string.Empty;
+      string requestUrl = string.Empty;
+      string authorization = string.Empty;
       if (!Utilities.IsNetworkAvailable(false))
       {
-        FavoritesService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
+        FavoritesService.Logger.Error("Network is not available, unable to ping www.bentley.com");
         return favoritesResponseList;
       }
       try
       {
         // The URL is kept in a local so the catch block can log it even when building the URL or
         // getting the token throws.
-        empty1 = Utilities.productSettingsServiceUrl + "settings/getall";
-        empty2 = empty1 + "?UserId=" + FavoritesService.UserDetails.UserId.ToString() + "&ProductId=" + Constants.CAProductId + "&settingtype=" + SettingType.Favorites.ToString();
-        empty3 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
+        serviceUrl = Utilities.productSettingsServiceUrl + "settings/getall";
+        requestUrl = serviceUrl + "?UserId=" + FavoritesService.UserDetails.UserId.ToString() + "&ProductId=" + Constants.CAProductId + "&settingtype=" + SettingType.Favorites.ToString();
+        authorization = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
         using (HttpClient httpClient = WebClients.GetHttpClient())
         {
-          httpClient.DefaultRequestHeaders.Add("Authorization", empty3);
+          httpClient.DefaultRequestHeaders.Add("Authorization", authorization);
           httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           // The timeout is set in milliseconds, so a setting of 30 gives 30000 ms. A very large
@@ -74,25 +74,25 @@ namespace Bentley.Connect.Advisor.Business.Services
           httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
           // Blocks on the async call with .Result. A failure therefore surfaces as an
           // AggregateException, which the catch below handles.
-          HttpResponseMessage result = httpClient.GetAsync(empty2).Result;
-          string str = result.Content.ReadAsStringAsync().Result;
+          HttpResponseMessage result = httpClient.GetAsync(requestUrl).Result;
+          string responseBody = result.Content.ReadAsStringAsync().Result;
           // The body is deserialized without checking the status code. An error body that is not a
           // JSON list will throw and be handled by the catch.
-          if (!string.IsNullOrEmpty(str))
-            favoritesResponseList = JsonConvert.DeserializeObject<List<FavoritesResponse>>(str);
+          if (!string.IsNullOrEmpty(responseBody))
+            favoritesResponseList = JsonConvert.DeserializeObject<List<FavoritesResponse>>(responseBody);
           if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            FavoritesService.Logger.Debug((object) ("Request URL is : " + empty2));
-            FavoritesService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            FavoritesService.Logger.Debug((object) ("DeserializeFromUrl for Get Favorites returned: " + str));
+            FavoritesService.Logger.Debug("Request URL is : " + requestUrl);
+            FavoritesService.Logger.Debug("Response is : " + result.ToString());
+            FavoritesService.Logger.Debug("DeserializeFromUrl for Get Favorites returned: " + responseBody);
           }
           if (Entity.Globals.CASessionInformation.IsDeveloperMode)
-            ServiceCallsLogger.Log("GET", empty2, result, (object) null);
+            ServiceCallsLogger.Log("GET", requestUrl, result, null);
         }
       }
       catch (Exception ex)
       {
-        FavoritesService.Logger.Error((object) ("Error to Get Favorites List from Product setting Service : " + empty2), ex);
+        FavoritesService.Logger.Error("Error to Get Favorites List from Product setting Service : " + requestUrl, ex);
         if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in GetFavorites of FavoritesService.", ex);
       }
@@ -113,15 +113,15 @@ namespace Bentley.Connect.Advisor.Business.Services
       string itemJsonString,
       string itemSubType)
     {
-      string str1 = string.Empty;
-      string str2 = Utilities.productSettingsServiceUrl + "settings/create";
+      string favoriteId = string.Empty;
+      string requestUrl = Utilities.productSettingsServiceUrl + "settings/create";
       // The token is fetched before the network check, so a token failure here throws to the
       // caller rather than being logged.
-      string str3 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
+      string authorization = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
       if (!Utilities.IsNetworkAvailable(false))
       {
-        FavoritesService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
-        return str1;
+        FavoritesService.Logger.Error("Network is not available, unable to ping www.bentley.com");
+        return favoriteId;
       }
       try
       {
@@ -137,45 +137,45 @@ namespace Bentley.Connect.Advisor.Business.Services
         };
         using (HttpClient httpClient = WebClients.GetHttpClient())
         {
-          httpClient.DefaultRequestHeaders.Add("Authorization", str3);
+          httpClient.DefaultRequestHeaders.Add("Authorization", authorization);
           httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
-          string s = JsonConvert.SerializeObject((object) favoritesRequest);
-          byte[] bytes = Encoding.UTF8.GetBytes(s);
+          string requestJson = JsonConvert.SerializeObject(favoritesRequest);
+          byte[] bytes = Encoding.UTF8.GetBytes(requestJson);
           ByteArrayContent content = new ByteArrayContent(bytes);
           content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-          HttpResponseMessage result = httpClient.PostAsync(str2, (HttpContent) content).Result;
-          string str4 = result.Content.ReadAsStringAsync().Result;
-          if (!string.IsNullOrEmpty(str4))
+          HttpResponseMessage result = httpClient.PostAsync(requestUrl, content).Result;
+          string responseBody = result.Content.ReadAsStringAsync().Result;
+          if (!string.IsNullOrEmpty(responseBody))
           {
             // This throws if the body is JSON null, or if an error body cannot be read as a
             // FavoritesResponse. The throw then propagates through the rethrow below.
-            str1 = JsonConvert.DeserializeObject<FavoritesResponse>(str4).Id;
+            favoriteId = JsonConvert.DeserializeObject<FavoritesResponse>(responseBody).Id;
           }
           if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            FavoritesService.Logger.Debug((object) ("Request URL is : " + str2));
-            FavoritesService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            FavoritesService.Logger.Debug((object) ("PostUserSettings: " + (object) favoritesRequest));
-            ServiceCallsLogger.Log("POST", str2, result, (object) favoritesRequest);
+            FavoritesService.Logger.Debug("Request URL is : " + requestUrl);
+            FavoritesService.Logger.Debug("Response is : " + result.ToString());
+            FavoritesService.Logger.Debug("PostUserSettings: " + favoritesRequest);
+            ServiceCallsLogger.Log("POST", requestUrl, result, favoritesRequest);
           }
           if (result.IsSuccessStatusCode)
           {
-            FavoritesService.Logger.Debug((object) "Post favorites Success");
-            return str1;
+            FavoritesService.Logger.Debug("Post favorites Success");
+            return favoriteId;
           }
-          FavoritesService.Logger.Debug((object) ("Favorite service failed to add row. response code = " + result.StatusCode.ToString()));
+          FavoritesService.Logger.Debug("Favorite service failed to add row. response code = " + result.StatusCode.ToString());
         }
       }
       catch (Exception ex)
       {
-        FavoritesService.Logger.Error((object) ("Error to post Favorites to Product setting Service : " + str2), ex);
+        FavoritesService.Logger.Error("Error to post Favorites to Product setting Service : " + requestUrl, ex);
         if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in SetFavorites ", ex);
         throw;
       }
-      return str1;
+      return favoriteId;
     }
 
     /// <summary>
@@ -185,62 +185,62 @@ namespace Bentley.Connect.Advisor.Business.Services
     /// </summary>
     public static bool RemoveFavorites(string id, string itemType, string itemID, string userID)
     {
-      string str1 = string.Empty;
-      string str2 = string.Empty;
+      string requestUrl = string.Empty;
+      string authorization = string.Empty;
       Dictionary<string, object> dictionary = new Dictionary<string, object>();
       try
       {
-        str1 = Utilities.productSettingsServiceUrl + "settings/DeleteSettingsByParameters";
-        str2 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
+        requestUrl = Utilities.productSettingsServiceUrl + "settings/DeleteSettingsByParameters";
+        authorization = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
         // Unlike the other two methods, the network check runs inside the try, after the token
         // request, so a token failure is caught and returns false.
         if (!Utilities.IsNetworkAvailable(false))
         {
-          FavoritesService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
+          FavoritesService.Logger.Error("Network is not available, unable to ping www.bentley.com");
           return false;
         }
         // Every value is added even when null. The service receives the null values as given, so
         // callers should pass all identifying fields.
-        dictionary.Add("ProductId", (object) Constants.CAProductId);
-        dictionary.Add("SettingType", (object) SettingType.Favorites.ToString());
-        dictionary.Add("UserId", (object) userID);
-        dictionary.Add("ItemType", (object) itemType);
-        dictionary.Add("ItemID", (object) itemID);
-        dictionary.Add("Id", (object) id);
+        dictionary.Add("ProductId", Constants.CAProductId);
+        dictionary.Add("SettingType", SettingType.Favorites.ToString());
+        dictionary.Add("UserId", userID);
+        dictionary.Add("ItemType", itemType);
+        dictionary.Add("ItemID", itemID);
+        dictionary.Add("Id", id);
         ApiSettingsByParametersRequest parametersRequest = new ApiSettingsByParametersRequest()
         {
           Parameters = dictionary
         };
         using (HttpClient httpClient = WebClients.GetHttpClient())
         {
-          httpClient.DefaultRequestHeaders.Add("Authorization", str2);
+          httpClient.DefaultRequestHeaders.Add("Authorization", authorization);
           httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
-          string s = JsonConvert.SerializeObject((object) parametersRequest);
-          byte[] bytes = Encoding.UTF8.GetBytes(s);
+          string requestJson = JsonConvert.SerializeObject(parametersRequest);
+          byte[] bytes = Encoding.UTF8.GetBytes(requestJson);
           ByteArrayContent content = new ByteArrayContent(bytes);
           content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-          HttpResponseMessage result = httpClient.PostAsync(str1, (HttpContent) content).Result;
-          string str3 = result.Content.ReadAsStringAsync().Result;
+          HttpResponseMessage result = httpClient.PostAsync(requestUrl, content).Result;
+          string responseBody = result.Content.ReadAsStringAsync().Result;
           if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            FavoritesService.Logger.Debug((object) ("Request URL is : " + str1));
-            FavoritesService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            FavoritesService.Logger.Debug((object) ("PostUserSettings: User - " + userID + " and Item - " + itemID));
-            ServiceCallsLogger.Log("POST", str1, result, (object) parametersRequest);
+            FavoritesService.Logger.Debug("Request URL is : " + requestUrl);
+            FavoritesService.Logger.Debug("Response is : " + result.ToString());
+            FavoritesService.Logger.Debug("PostUserSettings: User - " + userID + " and Item - " + itemID);
+            ServiceCallsLogger.Log("POST", requestUrl, result, parametersRequest);
           }
           if (result.IsSuccessStatusCode)
           {
-            FavoritesService.Logger.Debug((object) "Delete favorites Success");
+            FavoritesService.Logger.Debug("Delete favorites Success");
             return true;
           }
-          FavoritesService.Logger.Debug((object) ("Favorite service failed to delete row. response code = " + result.StatusCode.ToString()));
+          FavoritesService.Logger.Debug("Favorite service failed to delete row. response code = " + result.StatusCode.ToString());
         }
       }
       catch (Exception ex)
       {
-        FavoritesService.Logger.Error((object) ("Error to Delete Favorites from Product setting Service : " + str1), ex);
+        FavoritesService.Logger.Error("Error to Delete Favorites from Product setting Service : " + requestUrl, ex);
         if (Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in RemoveFavorites ", ex);
       }
