@@ -375,17 +375,17 @@ namespace Bentley.ClashDetection {
     /// New ColorCIEXYZ structure.
     /// </returns>
     private static ColorCIEXYZ LabtoXYZ(double l, double a, double b) {
-      // Undoes XYZtoLab: param0 is f(Y), param1 is f(X) and param2 is f(Z) before the white-point
+      // Undoes XYZtoLab: fy is f(Y), fx is f(X) and fz is f(Z) before the white-point
       // scaling.
-      double param0 = (l + 16.0) / 116.0;
-      double param1 = (a / 500.0) + param0;
-      double param2 = param0 - (b / 200.0);
+      double fy = (l + 16.0) / 116.0;
+      double fx = (a / 500.0) + fy;
+      double fz = fy - (b / 200.0);
 
       // 6/29 (about 0.2069) is where the cube and the linear segment meet, which matches the
       // 0.008856 threshold in Fxyz.
-      double x = (param1 > 6.0 / 29.0) ? (ColorCIEXYZ.D65.X * (param1 * param1 * param1)) : (ColorCIEXYZ.D65.X * (param1 - 16.0 / 116.0) * (1 / 7.787));
-      double y = (param0 > 6.0 / 29.0) ? (ColorCIEXYZ.D65.Y * (param0 * param0 * param0)) : (ColorCIEXYZ.D65.Y * (param0 - 16.0 / 116.0) * (1 / 7.787));
-      double z = (param2 > 6.0 / 29.0) ? (ColorCIEXYZ.D65.Z * (param2 * param2 * param2)) : (ColorCIEXYZ.D65.Z * (param2 - 16.0 / 116.0) * (1 / 7.787));
+      double x = (fx > 6.0 / 29.0) ? (ColorCIEXYZ.D65.X * (fx * fx * fx)) : (ColorCIEXYZ.D65.X * (fx - 16.0 / 116.0) * (1 / 7.787));
+      double y = (fy > 6.0 / 29.0) ? (ColorCIEXYZ.D65.Y * (fy * fy * fy)) : (ColorCIEXYZ.D65.Y * (fy - 16.0 / 116.0) * (1 / 7.787));
+      double z = (fz > 6.0 / 29.0) ? (ColorCIEXYZ.D65.Z * (fz * fz * fz)) : (ColorCIEXYZ.D65.Z * (fz - 16.0 / 116.0) * (1 / 7.787));
 
       return new ColorCIEXYZ(x, y, z);
     }
