@@ -126,29 +126,29 @@ namespace Bentley.ECObjects.Expressions
 
         static void PublishSystemStringGlobals(ECContext systemContext)
             {
-            ECContext str = new ECContext();
-            NamespaceSymbol stringSymbol = new NamespaceSymbol("String", str);
+            ECContext stringContext = new ECContext();
+            NamespaceSymbol stringSymbol = new NamespaceSymbol("String", stringContext);
             systemContext.AddSymbol(stringSymbol);
 
             TypeIdentifier globalTypeId = new TypeIdentifier(typeof(ECGlobalSymbolProvider));
 
             // Each symbol binds by method name to the static methods below. Renaming one of those
             // methods silently breaks its binding.
-            str.AddSymbol(new StaticMethodSymbol("Length", globalTypeId, "Length"));
-            str.AddSymbol(new StaticMethodSymbol("Compare", globalTypeId, "Compare"));
-            str.AddSymbol(new StaticMethodSymbol("CompareI", globalTypeId, "CompareI"));
-            str.AddSymbol(new StaticMethodSymbol("Substring", globalTypeId, "Substring"));
-            str.AddSymbol(new StaticMethodSymbol("ToLower", globalTypeId, "ToLower"));
-            str.AddSymbol(new StaticMethodSymbol("ToUpper", globalTypeId, "ToUpper"));
-            str.AddSymbol(new StaticMethodSymbol("Trim", globalTypeId, "Trim"));
-            str.AddSymbol(new StaticMethodSymbol("IndexOf", globalTypeId, "IndexOf"));
-            str.AddSymbol(new StaticMethodSymbol("LastIndexOf", globalTypeId, "LastIndexOf"));
-            str.AddSymbol(new StaticMethodSymbol("Contains", globalTypeId, "Contains"));
-            str.AddSymbol(new StaticMethodSymbol("ContainsI", globalTypeId, "ContainsI"));
-            str.AddSymbol(new StaticMethodSymbol("ToString", globalTypeId, "ToString"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Length", globalTypeId, "Length"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Compare", globalTypeId, "Compare"));
+            stringContext.AddSymbol(new StaticMethodSymbol("CompareI", globalTypeId, "CompareI"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Substring", globalTypeId, "Substring"));
+            stringContext.AddSymbol(new StaticMethodSymbol("ToLower", globalTypeId, "ToLower"));
+            stringContext.AddSymbol(new StaticMethodSymbol("ToUpper", globalTypeId, "ToUpper"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Trim", globalTypeId, "Trim"));
+            stringContext.AddSymbol(new StaticMethodSymbol("IndexOf", globalTypeId, "IndexOf"));
+            stringContext.AddSymbol(new StaticMethodSymbol("LastIndexOf", globalTypeId, "LastIndexOf"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Contains", globalTypeId, "Contains"));
+            stringContext.AddSymbol(new StaticMethodSymbol("ContainsI", globalTypeId, "ContainsI"));
+            stringContext.AddSymbol(new StaticMethodSymbol("ToString", globalTypeId, "ToString"));
             // Format has overloads for one to four arguments; which overload the binder picks is
             // decided by StaticMethodSymbol.
-            str.AddSymbol(new StaticMethodSymbol("Format", globalTypeId, "Format"));
+            stringContext.AddSymbol(new StaticMethodSymbol("Format", globalTypeId, "Format"));
             }
 
         static public string ToString(object val)
@@ -515,9 +515,9 @@ namespace Bentley.ECObjects.Expressions
                         }
                     }
                 
-                XmlNode doc1 = doc.SelectSingleNode("root");
-                if(null != doc1)
-                    writer.WriteRaw(doc1.InnerXml);
+                XmlNode rootNode = doc.SelectSingleNode("root");
+                if(null != rootNode)
+                    writer.WriteRaw(rootNode.InnerXml);
 
                 fileStream.Close();
                 }
