@@ -72,31 +72,31 @@ namespace TALLENEX.Applications.Cam
                 // IndexOf returns -1 when there is no dot, so the prefix is then empty; otherwise
                 // it keeps everything up to and including the first dot. For example, "-p.q" gives
                 // "-p." here and "p." after the minus signs are stripped below.
-                string str0 = widthExpression0.Substring(0, widthExpression0.IndexOf(".") + 1);
-                string str1 = widthExpression1.Substring(0, widthExpression1.IndexOf(".") + 1);
-                string str2 = heightExpression0.Substring(0, heightExpression0.IndexOf(".") + 1);
+                string prefix0 = widthExpression0.Substring(0, widthExpression0.IndexOf(".") + 1);
+                string prefix1 = widthExpression1.Substring(0, widthExpression1.IndexOf(".") + 1);
+                string prefix2 = heightExpression0.Substring(0, heightExpression0.IndexOf(".") + 1);
 
                 // Replace removes every minus sign in the prefix, not only a leading one.
-                str0 = str0.Replace("-","");
-                str1 = str1.Replace("-","");
-                str2 = str2.Replace("-","");
+                prefix0 = prefix0.Replace("-","");
+                prefix1 = prefix1.Replace("-","");
+                prefix2 = prefix2.Replace("-","");
 
                 // Each entry reads as the diagram name, its index, "=", the prefix, then
                 // "boundsEdge". For example, "p." at index 0 gives name + "0=p.boundsEdge".
                 mDiagramWidthExpressions = new[]
                 {
-                    NotchComponent_DiagramWidthExpression +"0=" +str0+"boundsEdge",
-                    NotchComponent_DiagramWidthExpression+"1="+str1+"boundsEdge",
-                    NotchComponent_DiagramWidthExpression+"2="+str2+"boundsEdge"
+                    NotchComponent_DiagramWidthExpression +"0=" +prefix0+"boundsEdge",
+                    NotchComponent_DiagramWidthExpression+"1="+prefix1+"boundsEdge",
+                    NotchComponent_DiagramWidthExpression+"2="+prefix2+"boundsEdge"
                 };
 
                 // The height diagram entries reuse the same three prefixes as the width entries.
                 // Index 2 comes from the first height expression.
                 mDiagramHeightExpressions = new[]
                 {
-                    NotchComponent_DiagramHeightExpression +"0=" + str0 +"boundsEdge",
-                    NotchComponent_DiagramHeightExpression+"1="+str1+"boundsEdge",
-                    NotchComponent_DiagramHeightExpression+"2="+str2+"boundsEdge"
+                    NotchComponent_DiagramHeightExpression +"0=" + prefix0 +"boundsEdge",
+                    NotchComponent_DiagramHeightExpression+"1="+prefix1+"boundsEdge",
+                    NotchComponent_DiagramHeightExpression+"2="+prefix2+"boundsEdge"
                 };
             }
 

@@ -140,40 +140,40 @@ namespace TALLENEX.StruCam
 
             if (trimmedLine[0] != '*')
             {
-                string str1;
+                string content;
 
                 if (mblnLineEndMarker)
                 {
-                    int p1 = trimmedLine.IndexOf(mLineEndCharacter);
+                    int lineEndPos = trimmedLine.IndexOf(mLineEndCharacter);
 
-                    if (p1 >= 0)
+                    if (lineEndPos >= 0)
                     {
-                        str1 = trimmedLine.Substring(0, p1 - 1);
+                        content = trimmedLine.Substring(0, lineEndPos - 1);
                     }
                     else
                     {
                         // A line without the end marker is kept whole.
-                        str1 = trimmedLine;
+                        content = trimmedLine;
                     }
                 }
                 else
                 {
-                    str1 = trimmedLine;
+                    content = trimmedLine;
                 }
 
-                var parameterPos = str1.IndexOf(mParameterSeparator);
+                var parameterPos = content.IndexOf(mParameterSeparator);
 
                 // A line with no separator is dropped silently.
                 if (parameterPos >= 0)
                 {
                     // Names are trimmed and upper-cased with the invariant culture, so lookups
                     // ignore case. Values are trimmed but keep their case.
-                    var parameter = TrimAndMakeUpper(str1.Substring(0, parameterPos));
+                    var parameter = TrimAndMakeUpper(content.Substring(0, parameterPos));
                     var parameterValue = string.Empty;
 
                     // A separator at or past the end of the kept text gives an empty value instead
                     // of calling Substring out of range.
-                    parameterValue = parameterPos >= str1.Length ? string.Empty : str1.Substring(parameterPos + 1, str1.Length - parameterPos - 1);
+                    parameterValue = parameterPos >= content.Length ? string.Empty : content.Substring(parameterPos + 1, content.Length - parameterPos - 1);
 
                     var parameterString = parameterValue.Trim();
 
