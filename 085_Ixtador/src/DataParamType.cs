@@ -86,18 +86,18 @@ namespace Ixtador
         /// Goes through Equals so that == and Equals cannot disagree. Any change to what counts as
         /// equal belongs in Equals(DataParamType), not here.
         /// </summary>
-        public static bool operator ==(DataParamType param1, DataParamType param2)
+        public static bool operator ==(DataParamType left, DataParamType right)
         {
-            return param1.Equals(param2);
+            return left.Equals(right);
         }
 
         /// <summary>
         /// Written as the exact negation of Equals, so for any pair exactly one of == and != is
         /// true.
         /// </summary>
-        public static bool operator !=(DataParamType param1, DataParamType param2)
+        public static bool operator !=(DataParamType left, DataParamType right)
         {
-            return !param1.Equals(param2);
+            return !left.Equals(right);
         }
 
         /// <summary>
