@@ -354,14 +354,14 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
         private static List<KnowledgeMapChildJsonItem> GetChildList(List<KnowledgeMapItem> knowledgeMapList)
         {
             var childlist = new List<KnowledgeMapChildJsonItem>();
-            foreach (KnowledgeMapItem obj in knowledgeMapList)
+            foreach (KnowledgeMapItem item in knowledgeMapList)
             {
                 var kMapChildItem = new KnowledgeMapChildJsonItem();
-                kMapChildItem.CourseID = obj.CourseID;
-                kMapChildItem.Title = obj.Title;
-                if (obj.children.Count > 0)
+                kMapChildItem.CourseID = item.CourseID;
+                kMapChildItem.Title = item.Title;
+                if (item.children.Count > 0)
                 {
-                    kMapChildItem.Children = GetChildList(obj.children);
+                    kMapChildItem.Children = GetChildList(item.children);
                 }
                 childlist.Add(kMapChildItem);
             }
@@ -465,18 +465,18 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
             var list = FilterByGeneration(SelectedGeneration, ProdItems);
             var FilteredListItems = FilterByReleseLabel(SelectedReleaseLabels, list);
             this.GridItems.Clear();
-            foreach (var obj in FilteredListItems)
+            foreach (var item in FilteredListItems)
             {
-                this.GridItems.Add(obj);
+                this.GridItems.Add(item);
             }
 
             var Qalist = FilterByGeneration(SelectedGeneration, QAitems);
             var QaFilteredListItems = FilterByReleseLabel(SelectedReleaseLabels, Qalist);
             this.QAGridItems.Clear();
-            foreach (var obj1 in QaFilteredListItems)
+            foreach (var item in QaFilteredListItems)
             {
-                if (obj1.IsDeleted != true)
-                    this.QAGridItems.Add(obj1);
+                if (item.IsDeleted != true)
+                    this.QAGridItems.Add(item);
 
             }
         }
@@ -489,9 +489,9 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
                     ProdItems = CacheProviderKMapRecorder.CommonItemLists.Cast<KnowledgeMapItem>().ToList();
-                    foreach (KnowledgeMapItem obj in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, ProdItems)))
+                    foreach (KnowledgeMapItem item in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, ProdItems)))
                     {
-                        this.GridItems.Add(obj);
+                        this.GridItems.Add(item);
                     }
                 }));
             }
@@ -510,10 +510,10 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                 await Application.Current.Dispatcher.BeginInvoke((Action)(() =>
                 {
                     QAitems = CacheProviderKMapRecorder.QACommonItemLists.Cast<KnowledgeMapItem>().ToList();
-                    foreach (var obj in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, QAitems)))
+                    foreach (var item in FilterByReleseLabel(SelectedReleaseLabels, FilterByGeneration(SelectedGeneration, QAitems)))
                     {
-                        if (obj.IsDeleted != true)
-                            this.QAGridItems.Add(obj);
+                        if (item.IsDeleted != true)
+                            this.QAGridItems.Add(item);
                     }
                 }));
             }
