@@ -251,8 +251,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
         internal bool ValidateNumber(string numText)
         {
             Regex regex = new Regex(@"\A\s*-?[0-9]+(\.[0-9]+)?\z");
-            bool flag = regex.IsMatch(numText);
-            return flag;
+            return regex.IsMatch(numText);
         }
         /// <summary>
         /// Returns "" when valid and an error message otherwise. value is reset to 0 first and set
@@ -265,8 +264,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
 
             StringBuilder strB = new StringBuilder();
             value = 0;
-            string str = displText.Trim();
-            int indx = str.IndexOf(' ');
+            string trimmedText = displText.Trim();
+            int indx = trimmedText.IndexOf(' ');
             string strVal, strUnit;
             int[] start_end = new int[2];
             // indx is 0 only for an empty string, because the text was trimmed. Either way, the
@@ -274,14 +273,14 @@ namespace Bentley.Structural.PropertyCatalog.UI
             if (indx < 1)
             {
                 //No space in the given text
-                strVal = str;
+                strVal = trimmedText;
                 strUnit = "";
                 start_end[0] = start_end[1] = 0;
             }
             else
             {
-                strVal = str.Substring(0, indx);
-                strUnit = str.Substring(indx + 1, str.Length - (indx + 1)).Trim();
+                strVal = trimmedText.Substring(0, indx);
+                strUnit = trimmedText.Substring(indx + 1, trimmedText.Length - (indx + 1)).Trim();
                 start_end[0] = indx + 1;
                 start_end[1] = displText.Length;
             }
@@ -344,10 +343,10 @@ namespace Bentley.Structural.PropertyCatalog.UI
             {
                 for (int i = 0; i < strItems.Length; i++)
                 {
-                    string str1 = strItems[i] as string;
+                    string itemText = strItems[i];
                     ToolStripMenuItem menuitem = new ToolStripMenuItem();
-                    menuitem.Name = "menuItem" + str1;
-                    menuitem.Text = str1;
+                    menuitem.Name = "menuItem" + itemText;
+                    menuitem.Text = itemText;
                     contextMenuUCon.Items.Add(menuitem);
                 }
             }
@@ -486,8 +485,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
         }
         private string FormatCoordWOID()
         {
-            string strCoord = string.Format(CultureInfo.InvariantCulture, "{0:0.00},{1:0.00},{2:0.00}", X, Y, Z);
-            return strCoord;
+            return string.Format(CultureInfo.InvariantCulture, "{0:0.00},{1:0.00},{2:0.00}", X, Y, Z);
         }
         /// <summary>
         /// Enter, mouse down and the first key press all switch the text to the bare editable form.

@@ -230,17 +230,17 @@ namespace Bentley.Structural.PropertyCatalog.UI
                 SpcProperty prop = inputList["Designation"];
                 propertyList1.AddTextBoxRow(rowPrefix + prop.DBID, "Name", prop.DBID, FontStyle.Regular, false);
                 propertyList1.SetValueInCtrl(rowPrefix + prop.DBID, _currentSectionName);
-                foreach (SpcProperty prop1 in inputList.Values)
+                foreach (SpcProperty inputProp in inputList.Values)
                 {
-                    if (prop1.IsInput && prop1.ID != "Designation")
+                    if (inputProp.IsInput && inputProp.ID != "Designation")
                     {
-                        propertyList1.AddTextBoxRowUNC(rowPrefix + prop1.DBID, prop1.DBID, prop1.DBID, FontStyle.Regular, false, "", "");
+                        propertyList1.AddTextBoxRowUNC(rowPrefix + inputProp.DBID, inputProp.DBID, inputProp.DBID, FontStyle.Regular, false, "", "");
                         // CellValueChanged uses the tag to look the row up in
                         // tempSection.Properties.
-                        propertyList1.Rows[rowPrefix + prop1.DBID].Tag = prop1.DBID;
+                        propertyList1.Rows[rowPrefix + inputProp.DBID].Tag = inputProp.DBID;
                         // Rows are shown as "value unit", the format that CellValueChanged splits
                         // on spaces.
-                        propertyList1.SetValueInCtrl(rowPrefix + prop1.DBID, prop1.SValue + " " + prop1.OutputUnit);
+                        propertyList1.SetValueInCtrl(rowPrefix + inputProp.DBID, inputProp.SValue + " " + inputProp.OutputUnit);
                     }
                 }
             }
@@ -258,8 +258,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
             {
                 if (table == null)
                 {
-                    string str = "Prismatic_" + _currentShape.ID;
-                    table = new DataTable(str);
+                    string tableName = "Prismatic_" + _currentShape.ID;
+                    table = new DataTable(tableName);
 
                     SpcProperty designationProp = _scoreDBManager.SectionTemplates[_currentShape.DefaultTemplateID].Properties["Designation"];
                     {
@@ -289,21 +289,21 @@ namespace Bentley.Structural.PropertyCatalog.UI
                     DataRow row = table.NewRow();
                     foreach (SpcProperty prop in section.Properties.Values)
                     {
-                        string str1 = prop.DBID;
+                        string dbid = prop.DBID;
                         if (prop.IsInput || prop.DBID == "Designation")
                         {
                             if (prop.PropertyType == SpcPropertyType.SCString)
                             {
-                                string str3 = section[prop.DBID].SValue.ToString();
-                                row[prop.DBID] = str3;
+                                string sValue = section[prop.DBID].SValue.ToString();
+                                row[prop.DBID] = sValue;
                             }
                             else if (prop.PropertyType == SpcPropertyType.SCDouble)
                             {
-                                string str4 = section[prop.DBID].SNativeData;
-                                string[] vals = str4.Split(new char[] { ' ' });
+                                string nativeData = section[prop.DBID].SNativeData;
+                                string[] vals = nativeData.Split(new char[] { ' ' });
                                 double val = Convert.ToDouble(vals[0]);
 
-                                row[prop.DBID] = Convert.ToDouble(str4);
+                                row[prop.DBID] = Convert.ToDouble(nativeData);
                             }
                         }
                     }

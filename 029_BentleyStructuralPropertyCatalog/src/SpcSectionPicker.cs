@@ -610,8 +610,8 @@ namespace Bentley.Structural.PropertyCatalog.UI
                         {
                             if (sp.PropertyType == SpcPropertyType.SCString)
                             {
-                                string str2 = spcSection[sp.DBID].SValue.ToString();
-                                dr[sp.DBID] = str2;
+                                string sValue = spcSection[sp.DBID].SValue.ToString();
+                                dr[sp.DBID] = sValue;
                             }
                             else if (sp.PropertyType == SpcPropertyType.SCDouble)
                             {
