@@ -291,10 +291,10 @@ namespace Bentley.ModelingFramework.MicrostationTools
                         }
                         else//If we do not get back a display spec - just use the actual value
                         {
-                            double vs2 = this.m_value;
+                            double vs = this.m_value;
                             // This has no fixed precision and uses the current culture's default
                             // number format.
-                            valStr = vs2.ToString();
+                            valStr = vs.ToString();
                         }
 
                         valStr += " ";//Appending space for pretty appearence

@@ -97,8 +97,8 @@ namespace Bentley.ModelingFramework.MicrostationTools
         {
             get
             {
-                Bentley.GeometryNET.DPoint3d pt1 = this.ManipulatorOrigin;
-                Bentley.GeometryNET.DVector3d locVector = new Bentley.GeometryNET.DVector3d(m_textPlanePoint, pt1);
+                Bentley.GeometryNET.DPoint3d manipulatorOrigin = this.ManipulatorOrigin;
+                Bentley.GeometryNET.DVector3d locVector = new Bentley.GeometryNET.DVector3d(m_textPlanePoint, manipulatorOrigin);
                 locVector.NormalizeInPlace();
                 return locVector;
             }
