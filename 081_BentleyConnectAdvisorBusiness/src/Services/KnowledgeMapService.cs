@@ -32,18 +32,18 @@ namespace Bentley.Connect.Advisor.Business.Services
     /// </summary>
     public static CommonItem GetCourseByCourseId(string courseId)
     {
-      CommonItem commonItem = (CommonItem) new Entity.LearnModel.LearnItem();
+      CommonItem commonItem = new Entity.LearnModel.LearnItem();
       try
       {
-        KnowledgeMapService.Logger.Debug((object) " Fetching course");
+        KnowledgeMapService.Logger.Debug(" Fetching course");
         string url = Utilities.rssProxyServiceUrl + "coursedetails?request.courseid=" + courseId;
         string securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.rssProxyServiceRelyingPartyUrl);
-        commonItem = Retry.Run<CommonItem>((Func<CommonItem>) (() => CARssProxyService.DeserializeCourseFromUrl(url, securityToken, ContentType.learn.ToString())), ConnectAdvisorSettings.MaxRetries, new Action<Exception>(FailureHandling.HandleFailure));
-        KnowledgeMapService.Logger.Debug((object) " Fetching course complete");
+        commonItem = Retry.Run<CommonItem>(() => CARssProxyService.DeserializeCourseFromUrl(url, securityToken, ContentType.learn.ToString()), ConnectAdvisorSettings.MaxRetries, new Action<Exception>(FailureHandling.HandleFailure));
+        KnowledgeMapService.Logger.Debug(" Fetching course complete");
       }
       catch (Exception ex)
       {
-        KnowledgeMapService.Logger.Error((object) ("Unable to get GetCourseByCourseId " + ex.Message));
+        KnowledgeMapService.Logger.Error("Unable to get GetCourseByCourseId " + ex.Message);
       }
       return commonItem;
     }
@@ -57,23 +57,23 @@ namespace Bentley.Connect.Advisor.Business.Services
     {
       List<KnowledgeMapItem> source = new List<KnowledgeMapItem>();
       List<KnowledgeMapItem> knowledgeMapItemList = new List<KnowledgeMapItem>();
-      string empty1 = string.Empty;
-      string empty2 = string.Empty;
+      string url = string.Empty;
+      string securityToken = string.Empty;
       Dictionary<string, object> dictionary = new Dictionary<string, object>();
       if (!Utilities.IsNetworkAvailable(false))
       {
-        KnowledgeMapService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
+        KnowledgeMapService.Logger.Error("Network is not available, unable to ping www.bentley.com");
         return source;
       }
       try
       {
-        empty1 = Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters";
-        empty2 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
+        url = Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters";
+        securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.productSettingServiceRelyingPartyUrl);
         // The map is shared, so it is stored under a fixed user id rather than the signed-in
         // user's.
-        dictionary.Add("UserId", (object) Constants.dummyUserId);
-        dictionary.Add("ProductId", (object) Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.ProductId.ToString());
-        dictionary.Add("SettingType", (object) SettingType.KnowledgeMap.ToString());
+        dictionary.Add("UserId", Constants.dummyUserId);
+        dictionary.Add("ProductId", Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.ProductId.ToString());
+        dictionary.Add("SettingType", SettingType.KnowledgeMap.ToString());
         ApiSettingsByParametersRequest parametersRequest = new ApiSettingsByParametersRequest()
         {
           Parameters = dictionary,
@@ -81,29 +81,29 @@ namespace Bentley.Connect.Advisor.Business.Services
         };
         using (HttpClient httpClient = WebClients.GetHttpClient())
         {
-          httpClient.DefaultRequestHeaders.Add("Authorization", empty2);
+          httpClient.DefaultRequestHeaders.Add("Authorization", securityToken);
           httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
-          string s = JsonConvert.SerializeObject((object) parametersRequest);
-          byte[] bytes = Encoding.UTF8.GetBytes(s);
+          string requestJson = JsonConvert.SerializeObject(parametersRequest);
+          byte[] bytes = Encoding.UTF8.GetBytes(requestJson);
           ByteArrayContent content = new ByteArrayContent(bytes);
           content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-          HttpResponseMessage result = httpClient.PostAsync(empty1, (HttpContent) content).Result;
+          HttpResponseMessage result = httpClient.PostAsync(url, content).Result;
           // Only 200 counts as success here. Other 2xx codes also return the empty list.
           if (result.StatusCode != HttpStatusCode.OK)
             return source;
-          string str = result.Content.ReadAsStringAsync().Result;
+          string responseText = result.Content.ReadAsStringAsync().Result;
           if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            KnowledgeMapService.Logger.Debug((object) ("Request URL is : " + empty1));
-            KnowledgeMapService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            KnowledgeMapService.Logger.Debug((object) ("FetchKnowledgeMap: " + str));
-            ServiceCallsLogger.Log("POST", empty1, result, (object) parametersRequest);
+            KnowledgeMapService.Logger.Debug("Request URL is : " + url);
+            KnowledgeMapService.Logger.Debug("Response is : " + result.ToString());
+            KnowledgeMapService.Logger.Debug("FetchKnowledgeMap: " + responseText);
+            ServiceCallsLogger.Log("POST", url, result, parametersRequest);
           }
-          if (!string.IsNullOrEmpty(str))
+          if (!string.IsNullOrEmpty(responseText))
           {
-            source = JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(str);
+            source = JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(responseText);
             knowledgeMapItemList = source;
             if (knowledgeMapItemList != null)
             {
@@ -121,7 +121,7 @@ namespace Bentley.Connect.Advisor.Business.Services
       }
       catch (Exception ex)
       {
-        KnowledgeMapService.Logger.Error((object) ("FetchKnowledgeMap : " + empty1), ex);
+        KnowledgeMapService.Logger.Error("FetchKnowledgeMap : " + url, ex);
         if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in FetchKnowledgeMap", ex);
         throw;
@@ -144,8 +144,8 @@ namespace Bentley.Connect.Advisor.Business.Services
         },
         PageSize = 1000
       };
-      string str = AdvisorServiceClient.Post(Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters", Utilities.productSettingServiceRelyingPartyUrl, parametersRequest);
-      List<KnowledgeMapItem> knowledgeMapItemList = string.IsNullOrEmpty(str) ? new List<KnowledgeMapItem>() : JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(str);
+      string responseText = AdvisorServiceClient.Post(Utilities.productSettingsServiceUrl + "settings/GetSettingsByParameters", Utilities.productSettingServiceRelyingPartyUrl, parametersRequest);
+      List<KnowledgeMapItem> knowledgeMapItemList = string.IsNullOrEmpty(responseText) ? new List<KnowledgeMapItem>() : JsonConvert.DeserializeObject<List<KnowledgeMapItem>>(responseText);
       foreach (KnowledgeMapItem knowledgeMapItem in knowledgeMapItemList ?? new List<KnowledgeMapItem>())
       {
         ContentType parsed;

@@ -32,7 +32,7 @@ namespace Bentley.Connect.Advisor.Business.Services
       List<CommonItem> source = new List<CommonItem>();
       if (!Utilities.IsNetworkAvailable(false))
       {
-        LearnService.Logger.Error((object) "Network is not available, unable to ping www.bentley.com");
+        LearnService.Logger.Error("Network is not available, unable to ping www.bentley.com");
         return source;
       }
       try
@@ -44,25 +44,25 @@ namespace Bentley.Connect.Advisor.Business.Services
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           httpClient.Timeout = new TimeSpan(0, 0, 0, 0, ConnectAdvisorSettings.TimeoutForWebServicesInSeconds * 1000);
           HttpResponseMessage result = httpClient.GetAsync(url).Result;
-          string str = result.Content.ReadAsStringAsync().Result;
+          string responseText = result.Content.ReadAsStringAsync().Result;
           if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            LearnService.Logger.Debug((object) ("Request URL is : " + url));
-            LearnService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            LearnService.Logger.Debug((object) ("DeserializeFromUrl for LEARN returned: " + str));
-            ServiceCallsLogger.Log("GET", url, result, (object) null);
+            LearnService.Logger.Debug("Request URL is : " + url);
+            LearnService.Logger.Debug("Response is : " + result.ToString());
+            LearnService.Logger.Debug("DeserializeFromUrl for LEARN returned: " + responseText);
+            ServiceCallsLogger.Log("GET", url, result, null);
           }
-          if (!string.IsNullOrEmpty(str))
+          if (!string.IsNullOrEmpty(responseText))
           {
-            Entity.LearnModel.RootObject rootObject = JsonConvert.DeserializeObject<Entity.LearnModel.RootObject>(str);
+            Entity.LearnModel.RootObject rootObject = JsonConvert.DeserializeObject<Entity.LearnModel.RootObject>(responseText);
             if (rootObject.response != null)
             {
               // If response is present but docs is null, this loop throws, and the exception is
               // rethrown to the caller.
               foreach (Entity.LearnModel.LearnItem doc in rootObject.response.docs)
               {
-                if (!source.Contains((CommonItem) doc))
-                  source.Add((CommonItem) doc);
+                if (!source.Contains(doc))
+                  source.Add(doc);
               }
             }
           }
@@ -70,7 +70,7 @@ namespace Bentley.Connect.Advisor.Business.Services
       }
       catch (Exception ex)
       {
-        LearnService.Logger.Error((object) ("DeserializeFromUrl : " + url), ex);
+        LearnService.Logger.Error("DeserializeFromUrl : " + url, ex);
         if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in DeserializeFromUrl of LearnService", ex);
         throw;
@@ -84,52 +84,52 @@ namespace Bentley.Connect.Advisor.Business.Services
     /// </summary>
     public static bool UpdateTranscriptRecord(int courseId)
     {
-      bool flag = false;
+      bool success = false;
       try
       {
-        string empty1 = string.Empty;
-        string empty2 = string.Empty;
-        string empty3 = string.Empty;
+        string url = string.Empty;
+        string baseUrl = string.Empty;
+        string securityToken = string.Empty;
         string uuid = Manager.GetManager().UserManager.UserId.ToString();
-        empty2 = Utilities.GetTranscriptPostAPIUrl();
-        empty1 = empty2 + "api/v1/TranscriptRecord";
-        empty3 = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.learnAPIRelyingPartyUrl);
+        baseUrl = Utilities.GetTranscriptPostAPIUrl();
+        url = baseUrl + "api/v1/TranscriptRecord";
+        securityToken = "SAML " + SecurityTokenManager.GetSecurityToken(Utilities.learnAPIRelyingPartyUrl);
         TranscriptRecord transcriptRecord = new TranscriptRecord(courseId, uuid);
         // The JSON content type is set on the content itself. Setting Content-Type on request
         // headers is not valid in HttpClient, hence the TryAddWithoutValidation below.
-        StringContent content = new StringContent(JsonConvert.SerializeObject((object) transcriptRecord), Encoding.UTF8, "application/json");
+        StringContent content = new StringContent(JsonConvert.SerializeObject(transcriptRecord), Encoding.UTF8, "application/json");
         // No timeout is set here, so the client's own default applies, unlike the other calls.
         using (HttpClient httpClient = WebClients.GetHttpClient())
         {
-          httpClient.DefaultRequestHeaders.Add("Authorization", empty3);
+          httpClient.DefaultRequestHeaders.Add("Authorization", securityToken);
           httpClient.DefaultRequestHeaders.Add("User-Agent", Manager.GetClientUserAgent().ToString());
           httpClient.DefaultRequestHeaders.Add("Accept-Language", "en");
           httpClient.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "application/json; charset=utf-8");
-          HttpResponseMessage result = httpClient.PostAsync(empty1, (HttpContent) content).Result;
-          string str = result.Content.ReadAsStringAsync().Result;
+          HttpResponseMessage result = httpClient.PostAsync(url, content).Result;
+          string responseText = result.Content.ReadAsStringAsync().Result;
           if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           {
-            LearnService.Logger.Debug((object) ("Request URL is : " + empty1));
-            LearnService.Logger.Debug((object) ("Response is : " + result.ToString()));
-            LearnService.Logger.Debug((object) ("PostTranscriptRecord: User - " + uuid + " and Course - " + courseId.ToString()));
-            ServiceCallsLogger.Log("POST", empty1, result, (object) content);
+            LearnService.Logger.Debug("Request URL is : " + url);
+            LearnService.Logger.Debug("Response is : " + result.ToString());
+            LearnService.Logger.Debug("PostTranscriptRecord: User - " + uuid + " and Course - " + courseId.ToString());
+            ServiceCallsLogger.Log("POST", url, result, content);
           }
           if (result.IsSuccessStatusCode)
           {
-            LearnService.Logger.Debug((object) "Update TranscriptRecord Success");
-            flag = true;
+            LearnService.Logger.Debug("Update TranscriptRecord Success");
+            success = true;
           }
           else
-            LearnService.Logger.Debug((object) ("Update TranscriptRecord Response: " + result.ReasonPhrase));
+            LearnService.Logger.Debug("Update TranscriptRecord Response: " + result.ReasonPhrase);
         }
       }
       catch (Exception ex)
       {
-        LearnService.Logger.Error((object) "UpdateTranscriptRecord", ex);
+        LearnService.Logger.Error("UpdateTranscriptRecord", ex);
         if (Bentley.Connect.Advisor.Entity.Globals.CASessionInformation.IsDeveloperMode)
           ServiceCallsLogger.Error("Failed in UpdateTranscriptRecord of LearnService", ex);
       }
-      return flag;
+      return success;
     }
   }
 }
