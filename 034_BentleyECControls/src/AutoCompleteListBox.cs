@@ -181,8 +181,8 @@ namespace Bentley.EC.Controls
             // line throws.
             if (index == -1)
                 return false;
-            var obj = Items[index] as AutoCompleteEntry;
-            return obj.IsGroup;
+            var entry = Items[index] as AutoCompleteEntry;
+            return entry.IsGroup;
         }
 
         /// <summary>Identifies if the object at the given index can be selected</summary>
@@ -190,8 +190,8 @@ namespace Bentley.EC.Controls
         {
             if (index == -1)
                 return false;
-            var obj = Items[index] as AutoCompleteEntry;
-            return obj.Selectable;
+            var entry = Items[index] as AutoCompleteEntry;
+            return entry.Selectable;
         }
 
         /// <summary>Hide tooltip</summary>
@@ -446,7 +446,7 @@ namespace Bentley.EC.Controls
 
                     // Only a plain left button press is intercepted; with Shift, Ctrl or another
                     // button held, default handling applies.
-                    if (((IntPtr)m.WParam).ToInt32() != MK_LBUTTON)
+                    if (m.WParam.ToInt32() != MK_LBUTTON)
                     {
                         base.WndProc(ref m);
                         break;
@@ -455,16 +455,16 @@ namespace Bentley.EC.Controls
                     // LParam packs the client x into the low 16 bits and y into the high 16 bits.
                     int xPos = m.LParam.ToInt32() & 0xffff;
                     int yPos = m.LParam.ToInt32() >> 16;
-                    int index2 = IndexFromPoint(xPos, yPos);
-                    if (index2 != -1)
+                    int clickedIndex = IndexFromPoint(xPos, yPos);
+                    if (clickedIndex != -1)
                     {
                         // With group selection on, only a click on the expander column toggles a
                         // group. With it off, a click anywhere on a group row toggles it, so
                         // groups are never selected by mouse.
                         if ((GroupSelectionEnabled && ExpanderFromPoint(xPos, yPos) != -1) ||
-                           (!GroupSelectionEnabled && IsGroup(index2)))
+                           (!GroupSelectionEnabled && IsGroup(clickedIndex)))
                         {
-                            ExpanderClicked(index2);
+                            ExpanderClicked(clickedIndex);
                             break;
                         }
 
@@ -472,7 +472,7 @@ namespace Bentley.EC.Controls
                         if (m.Msg == WM_LBUTTONDOWN)
                         {
                             // Default selected index
-                            SelectedIndex = index2;
+                            SelectedIndex = clickedIndex;
                             break;
                         }
                         else
@@ -787,22 +787,22 @@ namespace Bentley.EC.Controls
             // Each part's rectangle extends to the right edge of the bounds so the ellipsis
             // trimming applies against the whole available width.
             rcF.Width = bounds.Right - rcF.X;
-            string str = text.Substring(0, count);
+            string segment = text.Substring(0, count);
             // The match color applies only while matching is enabled and MatchText is not empty.
             using (Brush brush = new SolidBrush((MatchText.Length != 0 && MatchingEnabled) ? MatchColor : textColor))
             {
-                graphics.DrawString(str, this.Font, brush, rcF, m_format);
+                graphics.DrawString(segment, this.Font, brush, rcF, m_format);
             }
 
             // non-match section
             if (text.Length > count)
             {
-                str = text.Substring(count, text.Length - count);
+                segment = text.Substring(count, text.Length - count);
                 rcF = regions[1].GetBounds(graphics);
                 rcF.Width = bounds.Right - rcF.X;
                 using (Brush brush = new SolidBrush(textColor))
                 {
-                    graphics.DrawString(str, this.Font, brush, rcF, m_format);
+                    graphics.DrawString(segment, this.Font, brush, rcF, m_format);
                 }
             }
         }

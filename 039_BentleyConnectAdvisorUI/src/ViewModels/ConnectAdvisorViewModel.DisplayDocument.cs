@@ -226,10 +226,10 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
 
                     // Find returns null when no session data exists for this tab; the resulting
                     // exception is caught and logged below, and no HTML is set.
-                    var obj = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
+                    var sessionData = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
                     // The indexer throws if this tab has no sort setting for the content type,
                     // which also ends in the catch below.
-                    SortType tmpSortType = obj.SortValue[ContentType.Events];
+                    SortType tmpSortType = sessionData.SortValue[ContentType.Events];
 
                     typeItems = Sort(tmpSortType, typeItems);
 
@@ -249,8 +249,8 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                         List<CommonItem> typeItems = itemsList.Where(item => item.Type == type).ToList();
                         itemsList.RemoveAll(x => typeItems.Contains(x));
 
-                        var obj = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
-                        SortType tmpSortType = obj.SortValue[type];
+                        var sessionData = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
+                        SortType tmpSortType = sessionData.SortValue[type];
 
                         typeItems = Sort(tmpSortType, typeItems);
 
@@ -275,10 +275,10 @@ namespace Bentley.Connect.Advisor.UI.ViewModels
                             List<CommonItem> typeItems = itemsList.Where(item => item.SubType == subType).ToList();
                             itemsList.RemoveAll(x => typeItems.Contains(x));
 
-                            var obj = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
+                            var sessionData = sdcobj.SessionDataList.Find(x => x.SmartTab.Equals(GetSelectedFeature));
                             // Favorites sorts by sub-type, using SortValueForSub rather than
                             // SortValue.
-                            SortType tmpSortType = obj.SortValueForSub[subType];
+                            SortType tmpSortType = sessionData.SortValueForSub[subType];
 
                             typeItems = Sort(tmpSortType, typeItems);
 

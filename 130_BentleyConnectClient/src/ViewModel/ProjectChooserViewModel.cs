@@ -246,9 +246,9 @@ namespace Bentley.Connect.Client.ViewModel
                                 // The command parameter must be a two-element object array: the
                                 // dialog Window first, then the chosen ProjectInfo. Any other
                                 // shape throws, and the catch below then clears SelectedProject.
-                                object[] array = (object[])o;
-                                Window window = (Window)array[0];
-                                SelectedProject = (ProjectInfo)array[1];
+                                object[] commandParameters = (object[])o;
+                                Window window = (Window)commandParameters[0];
+                                SelectedProject = (ProjectInfo)commandParameters[1];
 
                                 if (null == SelectedProject)
                                 {
@@ -420,8 +420,8 @@ namespace Bentley.Connect.Client.ViewModel
                             // ProjectListCollection is used without a null check, unlike the
                             // search list on the next line. Running this before the first load
                             // completes throws.
-                            ProjectListCollection.ForEach(p2 => p2.ShowDetails = true);
-                            ProjectSearchListCollection?.ForEach(p2 => p2.ShowDetails = true);
+                            ProjectListCollection.ForEach(project => project.ShowDetails = true);
+                            ProjectSearchListCollection?.ForEach(project => project.ShowDetails = true);
                             s_logger.Debug("Expanding details for all projects");
                         }
                     );
@@ -439,8 +439,8 @@ namespace Bentley.Connect.Client.ViewModel
                     new RelayCommand<object>
                     (o =>
                         {
-                            ProjectListCollection?.ForEach(p2 => p2.ShowDetails = false);
-                            ProjectSearchListCollection?.ForEach(p2 => p2.ShowDetails = false);
+                            ProjectListCollection?.ForEach(project => project.ShowDetails = false);
+                            ProjectSearchListCollection?.ForEach(project => project.ShowDetails = false);
                             s_logger.Debug("Collapsing details for all projects");
                         }
                     );
@@ -712,7 +712,7 @@ namespace Bentley.Connect.Client.ViewModel
                     searchProjRows.ForEach(s => { s.IsFavorite = isFavorite; ProjectListCollection.Add(s); });
                 }
                 else
-                    projectRows.Where(p1 => p1.Id == projectId).ForEach(p2 => p2.IsFavorite = isFavorite);
+                    projectRows.Where(project => project.Id == projectId).ForEach(project => project.IsFavorite = isFavorite);
 
                 m_projectService.UpdateProjectFavoriteValue(projectId, isFavorite);
             });
@@ -811,11 +811,11 @@ namespace Bentley.Connect.Client.ViewModel
                 await m_projectService.FindProject(SearchText).ContinueWith((task) =>
                 {
                     s_logger.Debug("Project list returned from project service. Converting to collection.");
-                    var list = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
+                    var projects = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
                     (
                         x => new ProjectInfo(x)
                     ));
-                    col = list.ToObservableCollection<ProjectInfo>();
+                    col = projects.ToObservableCollection<ProjectInfo>();
                     s_logger.Debug(string.Format("Converted list with {0} projects to collection", col.Count));
                 });
                 s_logger.Debug("FindProject returned");
@@ -865,11 +865,11 @@ namespace Bentley.Connect.Client.ViewModel
                 .ContinueWith((task) =>
                 {
                     s_logger.Debug("Project list returned from project service. Converting to collection.");
-                    var list = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
+                    var projects = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
                     (
                         x => new ProjectInfo(x)
                     ));
-                    col = list.ToObservableCollection<ProjectInfo>();
+                    col = projects.ToObservableCollection<ProjectInfo>();
                     s_logger.Debug(string.Format("Converted list with {0} projects to collection", col.Count));
                 });
                 s_logger.Debug("LoadProjects returned");
@@ -923,11 +923,11 @@ namespace Bentley.Connect.Client.ViewModel
                 .ContinueWith((task) =>
                 {
                     s_logger.Debug("Project list returned from project service. Converting to collection.");
-                    var list = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
+                    var projects = task.Result.ToList().ConvertAll(new Converter<IWSGProjectInfo, ProjectInfo>
                     (
                         x => new ProjectInfo(x)
                     ));
-                    col = list.ToObservableCollection<ProjectInfo>();
+                    col = projects.ToObservableCollection<ProjectInfo>();
                     s_logger.Debug(string.Format("Converted list with {0} projects to collection", col.Count));
                 });
                 s_logger.Debug("FindProject('"+ searchString + "') returned");
@@ -955,9 +955,9 @@ namespace Bentley.Connect.Client.ViewModel
         /// <summary>
         /// Filters project information based off of the current search text.
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="item"></param>
         /// <returns></returns>
-        private bool IsMatchOnSearchText(object obj)
+        private bool IsMatchOnSearchText(object item)
         {
             //if they haven't typed anything into the box yet, return true for everything
             if (string.IsNullOrEmpty(SearchText))
@@ -965,7 +965,7 @@ namespace Bentley.Connect.Client.ViewModel
                 return true;
             }
 
-            var proj = obj as IWSGProjectInfo;
+            var proj = item as IWSGProjectInfo;
             foreach (StringPropertyFilter filter in m_propertyFilters)
             {
                 try
@@ -985,14 +985,14 @@ namespace Bentley.Connect.Client.ViewModel
         /// <summary>
         /// Custom favorites and recents filter.
         /// </summary>
-        /// <param name="obj"></param>
+        /// <param name="item"></param>
         /// <returns></returns>
-        private bool CustomFilter(object obj)
+        private bool CustomFilter(object item)
         {
             bool checkList = false;
             // 'as' gives null for an object that is not an IWSGProjectInfo. That null is
             // dereferenced for every view except the default case.
-            var proj = obj as IWSGProjectInfo;
+            var proj = item as IWSGProjectInfo;
             switch (ProjectListView)
             {
                 case ProjectView.Favorites: checkList = proj.IsFavorite; break;

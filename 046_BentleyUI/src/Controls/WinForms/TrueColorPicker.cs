@@ -408,16 +408,16 @@ namespace Bentley.UI.Controls.WinForms
             if (m_redTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_redTextBox.Text;
+            string input = m_redTextBox.Text;
 
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
                     int n = 0;
                     // Non-numeric text ends in the FormatException catch below. Empty text and
                     // values outside 0..255 also leave the color unchanged.
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     if (0 <= n && n <= 255)
                     {
                         if (!m_synchronizing)
@@ -453,14 +453,14 @@ namespace Bentley.UI.Controls.WinForms
             if (m_greenTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_greenTextBox.Text;
+            string input = m_greenTextBox.Text;
 
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
                     int n = 0;
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     if (0 <= n && n <= 255)
                     {
                         if (!m_synchronizing)
@@ -495,13 +495,13 @@ namespace Bentley.UI.Controls.WinForms
             if (m_blueTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_blueTextBox.Text;
+            string input = m_blueTextBox.Text;
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
                     int n = 0;
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     if (0 <= n && n <= 255)
                     {
                         if (!m_synchronizing)
@@ -535,15 +535,15 @@ namespace Bentley.UI.Controls.WinForms
             if (m_hueTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_hueTextBox.Text;
+            string input = m_hueTextBox.Text;
 
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
 
                     int n = 0;
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     // Accepts 0..360, one more than the hue bar can reach by dragging.
                     if (0 <= n && n <= 360)
                     {
@@ -588,14 +588,14 @@ namespace Bentley.UI.Controls.WinForms
             if (m_saturationTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_saturationTextBox.Text;
+            string input = m_saturationTextBox.Text;
 
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
                     int n = 0;
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     // Unlike the channel boxes, zero is excluded here, and only 1..100 change the
                     // color.
                     if (0 < n && n <= 100)
@@ -641,14 +641,14 @@ namespace Bentley.UI.Controls.WinForms
             if (m_brightnessTextBox == m_synchronizeSourceControl)
                 return;
 
-            string str = m_brightnessTextBox.Text;
+            string input = m_brightnessTextBox.Text;
 
             try
             {
-                if (str.Length > 0)
+                if (input.Length > 0)
                 {
                     int n = 0;
-                    n = Int32.Parse(str);
+                    n = Int32.Parse(input);
                     // Only 1..100 change the color, and zero is ignored.
                     if (0 < n && n <= 100)
                     {
