@@ -457,14 +457,14 @@ namespace Bentley.Axe
             string filespec, 
             char[] separators)
         {
-            ArrayList list = null;
+            ArrayList files = null;
             int index = filespec.IndexOfAny (separators);
             if (index == -1)
             {
                 string[] fullPaths 
                     = Directory.GetFiles (directory, filespec);
-                list = new ArrayList();
-                list.AddRange(fullPaths);
+                files = new ArrayList();
+                files.AddRange(fullPaths);
             }
             else if (index > 0)
             {
@@ -490,18 +490,18 @@ namespace Bentley.Axe
                         fileList = GetFiles (subDir, tail, separators);
                         // The first non-null list is reused as the accumulator; the later lists
                         // are appended to it.
-                        if (list == null)
+                        if (files == null)
                         {
-                            list = fileList;
+                            files = fileList;
                         }
                         else if (fileList != null)
                         {
-                            list.AddRange (fileList);
+                            files.AddRange (fileList);
                         }
                     }
                 }
             }
-            return list;
+            return files;
         }
 
         /// <summary>
@@ -896,7 +896,7 @@ namespace Bentley.Axe
                 // overrides them.
                 GetSettings( GetRegistryKey() );
 
-                XmlElement doc = (XmlElement)m_settings.DocumentElement;
+                XmlElement doc = m_settings.DocumentElement;
                 XmlElement window = (XmlElement)doc.SelectSingleNode(  
                     "child::" + WINDOW_SETTINGS_ELEMENT );
 
@@ -1484,29 +1484,29 @@ namespace Bentley.Axe
 
         protected virtual string GetMessage( EditorMessage message )
         {
-            string text = string.Empty;
+            string messageText = string.Empty;
             switch( message )
             {
             case EditorMessage.Executing:
-                text = "Executing: {0}";
+                messageText = "Executing: {0}";
                 break;
             case EditorMessage.Error_executing:
-                text = "An error occurred when executing: {0}";
+                messageText = "An error occurred when executing: {0}";
                 break;
             case EditorMessage.Skipped_unknown:
-                text = "Skipped unknown option: {0}";
+                messageText = "Skipped unknown option: {0}";
                 break;
             case EditorMessage.Executing_startup:
-                text = "Executing startup commands";
+                messageText = "Executing startup commands";
                 break;
             case EditorMessage.Error_startup:
-                text = "An error occurred when executing one of the startup commands.";
+                messageText = "An error occurred when executing one of the startup commands.";
                 break;
             default:
-                text = message.ToString();
+                messageText = message.ToString();
                 break;
             }
-            return text;
+            return messageText;
         }
 
         /// <summary>
@@ -2134,9 +2134,9 @@ namespace Bentley.Axe
             }
         }
 
-        private bool IsViewItem( object obj )
+        private bool IsViewItem( object item )
         {
-            return m_viewItems.Contains( obj );
+            return m_viewItems.Contains( item );
         }
 
         protected virtual bool TestMask( 
