@@ -457,14 +457,14 @@ namespace Bentley.Structural.PropertyCatalog.Client
         /// </summary>
         public string[] GetSubSystemInfo(string dataVersion, bool bAll)
         {
-            List<string> list = new List<string>();
+            List<string> subSystems = new List<string>();
             if (bAll || _sectionTypes.Count > 0)
-                list.Add("Sections");
+                subSystems.Add("Sections");
             if (bAll || _materialTypes.Count > 0)
-                list.Add("Materials");
+                subSystems.Add("Materials");
             if (bAll || MetalDeckTemplates.Count > 0)
-                list.Add("Metal Decks");
-            return list.ToArray();
+                subSystems.Add("Metal Decks");
+            return subSystems.ToArray();
         }
 
         /// <summary>

@@ -143,8 +143,8 @@ namespace Bentley.EC.Persistence
                        System.Reflection.PropertyInfo propInfo = type.GetProperty("HResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                        if (propInfo != null)
                            {
-                           object obj = propInfo.GetValue(ex, null);
-                           if (obj != null && HRESULT_SHARING_VIOLATION == (int)obj)
+                           object hResult = propInfo.GetValue(ex, null);
+                           if (hResult != null && HRESULT_SHARING_VIOLATION == (int)hResult)
                                {
                                // we are unable to open the file because it is already open by another process
                                System.Threading.Thread.Sleep (1000);
@@ -164,8 +164,8 @@ namespace Bentley.EC.Persistence
                        System.Reflection.PropertyInfo propInfo = type.GetProperty("HResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                        if (propInfo != null)
                            {
-                           object obj = propInfo.GetValue(ex, null);
-                           if (obj != null && HRESULT_COR_E_IO == (int)obj)
+                           object hResult = propInfo.GetValue(ex, null);
+                           if (hResult != null && HRESULT_COR_E_IO == (int)hResult)
                                {
                                // we are unable to open the file because it is already open by another process
                                System.Threading.Thread.Sleep (1000);
@@ -297,18 +297,18 @@ namespace Bentley.EC.Persistence
                        System.Reflection.PropertyInfo propInfo = type.GetProperty("HResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                        if (propInfo != null)
                            {
-                           object obj = propInfo.GetValue(ex, null);
-                           if (obj != null)
+                           object hResult = propInfo.GetValue(ex, null);
+                           if (hResult != null)
                                {
                                { 
                                    if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
-                                       int val = (int)obj;
+                                       int val = (int)hResult;
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(IOException) HResult Value = {0}", val.ToString(System.Globalization.CultureInfo.CurrentCulture)));
                                    }
                                    
                                }
- if (HRESULT_SHARING_VIOLATION == (int)obj)
+ if (HRESULT_SHARING_VIOLATION == (int)hResult)
                                    {
                                    // we are unable to open the file because it is already open by another process
                                    System.Threading.Thread.Sleep (1000);
@@ -349,18 +349,18 @@ namespace Bentley.EC.Persistence
                        System.Reflection.PropertyInfo propInfo = type.GetProperty("HResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                        if (propInfo != null)
                            {
-                           object obj = propInfo.GetValue(ex, null);
-                           if (obj != null)
+                           object hResult = propInfo.GetValue(ex, null);
+                           if (hResult != null)
                                {
                                {
                                    if (Logger.Instance.isSeverityEnabled(Bentley.Logging.SEVERITY.LOG_WARNING))
                                    {
-                                       int val = (int)obj;
+                                       int val = (int)hResult;
                                        Logger.Instance.warning(string.Format(System.Globalization.CultureInfo.CurrentCulture, "SharedXmlDocument.Lock(Exception) HResult Value = {0}", val.ToString(System.Globalization.CultureInfo.CurrentCulture)));
                                    }
 
                                 }
- if (HRESULT_COR_E_IO == (int)obj)
+ if (HRESULT_COR_E_IO == (int)hResult)
                                    {
                                    // we are unable to open the file because it is already open by another process
                                    System.Threading.Thread.Sleep (1000);
