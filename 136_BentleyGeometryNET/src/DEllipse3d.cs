@@ -1282,7 +1282,7 @@ namespace Bentley.GeometryNET
             Angle[] ellipseAAngles;
             Angle[] ellipseBAngles;
             int count;
-            bool flag;
+            bool success;
             // In A's local frame A is the unit circle, so only B's xy components are needed to
             // find where the projections cross.
             DEllipse3d localB = worldToLocal * ellipseB;
@@ -1291,7 +1291,7 @@ namespace Bentley.GeometryNET
             count = 0;
             // The solver returns B's angles and A's angles in parallel arrays. Index i gives one
             // crossing.
-            flag = Polynomials.Trig.SolveUnitCircleEllipseIntersection(localB.mCenter.x, localB.mCenter.y, localB.mVector0.x, localB.mVector0.y, localB.mVector90.x, localB.mVector90.y, ellipseBAngles, ellipseAAngles, out count);
+            success = Polynomials.Trig.SolveUnitCircleEllipseIntersection(localB.mCenter.x, localB.mCenter.y, localB.mVector0.x, localB.mVector0.y, localB.mVector90.x, localB.mVector90.y, ellipseBAngles, ellipseAAngles, out count);
             for (int i = 0; i < count; i++)
             {
                 if (null != fractionA)
@@ -1313,7 +1313,7 @@ namespace Bentley.GeometryNET
                     pointB.Add(pointOnB);
                 }
             }
-            return flag;
+            return success;
         }
 
         /// <summary>Test if ellipse is circular, i.e. axes are perpendicular and have the same magnitude.  Also returns radius and then normal to the plane of the ellipse.</summary>
@@ -1744,7 +1744,7 @@ namespace Bentley.GeometryNET
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Intersect([Description("Ellipse")] DEllipse3d ellipse, [Description("Plane")] DPlane3d plane, [Description("Array (allocated by caller) of 0 to 2 fractional coordinates.")] double[] ellipseFraction, [Description("Array (allocated by caller) of 0 to 2 intersection points.")] DPoint3d[] intersectionPoint, [Description("Number of intersections.")] out int intersectionCount)
         {
-            bool flag;
+            bool success;
             int solutionType;
             double cos0;
             double sin0;
@@ -1759,7 +1759,7 @@ namespace Bentley.GeometryNET
             // The plane's signed altitude along the ellipse is c + a0*cos + a90*sin. Its zeros are
             // the intersections of an implicit line with the unit circle in (cos, sin).
             intersectionCount = Roots.IntersectImplicitLineUnitCircle(out cos0, out sin0, out cos1, out sin1, out solutionType, centerAltitude, altitude0, altitude90, Geometry.TightRelTol);
-            flag = true;
+            success = true;
             // solutionType -2 is the only case reported as failure. Any type other than 1 or 2
             // writes nothing to the arrays.
             if (solutionType != -2)
@@ -1779,9 +1779,9 @@ namespace Bentley.GeometryNET
             }
             else
             {
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         /// <summary>Find ellipse fractions at which the unbounded ellipse tangent vector is perpendicular to a given vector.</summary>
@@ -1794,15 +1794,15 @@ namespace Bentley.GeometryNET
         {
             double radians0;
             double radians1;
-            bool flag;
+            bool success;
             double dot90;
             double dot0 = normal.DotProduct(mVector0);
             dot90 = normal.DotProduct(mVector90);
-            flag = true;
+            success = true;
             if (dot0 == 0 && dot90 == 0)
             {
                 radians0 = 0;
-                flag = false;
+                success = false;
             }
             else
             {
@@ -1825,7 +1825,7 @@ namespace Bentley.GeometryNET
             ellipseFraction[0] = FractionAtAngle(angle0);
             angle1 = Angle.FromRadians(radians1);
             ellipseFraction[1] = FractionAtAngle(angle1);
-            return flag;
+            return success;
         }
 
         /// <summary>Initialize as a circular arc  with given start point, end point, and length.  Return false if the points and vectors are coplanar.</summary>
@@ -1843,14 +1843,14 @@ namespace Bentley.GeometryNET
             int iterations;
             double chordLength;
             double tolerance;
-            bool flag;
+            bool success;
             double ratio;
             double step;
             double residual;
             double centerOffset;
             DMatrix3d frame;
             result = UnitCircle;
-            flag = false;
+            success = false;
             chordLength = startPoint.Distance(endPoint);
             tolerance = Geometry.SmallAngle;
             if (chordLength < arcLength)
@@ -1913,12 +1913,12 @@ namespace Bentley.GeometryNET
                             DVector3d vector90 = vector0.CrossProduct(normal);
                             Angle sweep = Angle.FromRadians(halfAngle * 2);
                             result = new DEllipse3d(center, vector0, vector90, Angle.Zero, sweep);
-                            flag = true;
+                            success = true;
                         }
                     }
                 }
             }
-            return flag;
+            return success;
         }
     }
 }

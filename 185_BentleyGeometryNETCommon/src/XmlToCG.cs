@@ -2862,9 +2862,9 @@ namespace Bentley.GeometryNET.Common
                double radiusZ = 0.0;
                Angle startLatitude = new Angle ();
                Angle latitudeSweep = new Angle ();
-               // b2 is filled from the "capped" tag and passed as the last argument to
+               // bCapped is filled from the "capped" tag and passed as the last argument to
                // NewDgnSphere.
-               bool b2 = false;
+               bool bCapped = false;
 
                xmlToCG.Read ();
                while (xmlToCG.IsStartElement ())
@@ -2885,7 +2885,7 @@ namespace Bentley.GeometryNET.Common
                   if (TagMatch (xmlToCG, "latitudeSweep") && ReadTagAngle (xmlToCG, "latitudeSweep", out latitudeSweep))
                      continue;
 
-                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out b2))
+                  if (TagMatch (xmlToCG, "capped") && ReadTagbool (xmlToCG, "capped", out bCapped))
                      continue;
                   if (!xmlToCG.SkipUnexpectedTag ())
                       {
@@ -2895,7 +2895,7 @@ namespace Bentley.GeometryNET.Common
 
                xmlToCG.ReadEndElement ();
                // Built without validation.
-               result = xmlToCG.mFactory.NewDgnSphere (center, vectorX, vectorZ, radiusXY, radiusZ, startLatitude, latitudeSweep, b2);
+               result = xmlToCG.mFactory.NewDgnSphere (center, vectorX, vectorZ, radiusXY, radiusZ, startLatitude, latitudeSweep, bCapped);
                return true;
             } // end if (Tag == DgnSphere
             return false;

@@ -16,9 +16,9 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         internal unsafe Graph()
         {
-            Bentley._VuSet* numPtr = Module1.adb(0);
-            this.mGraph = numPtr;
-            Module1.abs(numPtr, true);
+            Bentley._VuSet* graphHandle = Module1.adb(0);
+            this.mGraph = graphHandle;
+            Module1.abs(graphHandle, true);
             Module1.aim(this.mGraph, -1);
         }
 
@@ -33,10 +33,10 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public static unsafe void Free(Graph graph)
         {
-            Bentley._VuSet* numPtr = graph.mGraph;
-            if (numPtr != null)
+            Bentley._VuSet* graphHandle = graph.mGraph;
+            if (graphHandle != null)
             {
-                Module1.aij(numPtr);
+                Module1.aij(graphHandle);
                 graph.mGraph = (Bentley._VuSet*)0;
             }
         }
@@ -67,38 +67,38 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public unsafe IEnumerable<Node> AllNodes()
         {
-            Bentley.vuArray* numPtr = Module1.xl(this.mGraph);
-            Module1.xm(numPtr, this.mGraph);
-            System.Collections.Generic.IList<Node> list = CollectNodesFromNativeArray(numPtr);
-            Module1.xp(this.mGraph, numPtr);
-            return list;
+            Bentley.vuArray* nodeArray = Module1.xl(this.mGraph);
+            Module1.xm(nodeArray, this.mGraph);
+            System.Collections.Generic.IList<Node> nodes = CollectNodesFromNativeArray(nodeArray);
+            Module1.xp(this.mGraph, nodeArray);
+            return nodes;
         }
 
         public unsafe IEnumerable<Node> Vertices()
         {
-            Bentley.vuArray* numPtr = Module1.xl(this.mGraph);
-            Module1.ade(numPtr, this.mGraph);
-            System.Collections.Generic.IList<Node> list = CollectNodesFromNativeArray(numPtr);
-            Module1.xp(this.mGraph, numPtr);
-            return list;
+            Bentley.vuArray* nodeArray = Module1.xl(this.mGraph);
+            Module1.ade(nodeArray, this.mGraph);
+            System.Collections.Generic.IList<Node> nodes = CollectNodesFromNativeArray(nodeArray);
+            Module1.xp(this.mGraph, nodeArray);
+            return nodes;
         }
 
         public unsafe IEnumerable<Node> MaskedNodes(Mask mask)
         {
-            Bentley.vuArray* numPtr = Module1.xl(this.mGraph);
-            Module1.acw(numPtr, this.mGraph, mask.mask);
-            System.Collections.Generic.IList<Node> list = CollectNodesFromNativeArray(numPtr);
-            Module1.xp(this.mGraph, numPtr);
-            return list;
+            Bentley.vuArray* nodeArray = Module1.xl(this.mGraph);
+            Module1.acw(nodeArray, this.mGraph, mask.mask);
+            System.Collections.Generic.IList<Node> nodes = CollectNodesFromNativeArray(nodeArray);
+            Module1.xp(this.mGraph, nodeArray);
+            return nodes;
         }
 
         public unsafe IEnumerable<Node> UnMaskedNodes(Mask mask)
         {
-            Bentley.vuArray* numPtr = Module1.xl(this.mGraph);
-            Module1.aik(numPtr, this.mGraph, mask.mask);
-            System.Collections.Generic.IList<Node> list = CollectNodesFromNativeArray(numPtr);
-            Module1.xp(this.mGraph, numPtr);
-            return list;
+            Bentley.vuArray* nodeArray = Module1.xl(this.mGraph);
+            Module1.aik(nodeArray, this.mGraph, mask.mask);
+            System.Collections.Generic.IList<Node> nodes = CollectNodesFromNativeArray(nodeArray);
+            Module1.xp(this.mGraph, nodeArray);
+            return nodes;
         }
 
         /// <summary>
@@ -108,16 +108,16 @@ namespace Bentley.GeometryNET.VU
         public unsafe IEnumerable<NodeData> NodeDataAroundFace(Node startNode)
         {
             Bentley.VuNode* pNode;
-            System.Collections.Generic.List<NodeData> list = new System.Collections.Generic.List<NodeData>();
+            System.Collections.Generic.List<NodeData> nodeData = new System.Collections.Generic.List<NodeData>();
             pNode = startNode.m_pNode;
             do
             {
-                NodeData data2 = new NodeData(this, new Node(pNode));
-                list.Add(data2);
+                NodeData data = new NodeData(this, new Node(pNode));
+                nodeData.Add(data);
                 pNode = Module1.xd(pNode);
             }
             while (pNode != startNode.m_pNode);
-            return list;
+            return nodeData;
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public unsafe void RemoveDanglingEdges()
         {
-            System.Collections.Generic.List<Node> list = new System.Collections.Generic.List<Node>();
+            System.Collections.Generic.List<Node> danglingNodes = new System.Collections.Generic.List<Node>();
             // A scratch mask is taken from the graph the same way GrabMask does it, and is
             // released at the end.
             Mask mask = new Mask(Module1.xk(this.mGraph));
@@ -244,15 +244,15 @@ namespace Bentley.GeometryNET.VU
             {
                 if (this.VertexSuccessor(current) == current)
                 {
-                    list.Add(current);
+                    danglingNodes.Add(current);
                 }
             }
             // Items are taken from the end of the list (LIFO), so each removal costs nothing.
-            while (list.Count > 0)
+            while (danglingNodes.Count > 0)
             {
-                int index = list.Count - 1;
-                Node danglingNode = list[index];
-                list.RemoveAt(index);
+                int index = danglingNodes.Count - 1;
+                Node danglingNode = danglingNodes[index];
+                danglingNodes.RemoveAt(index);
                 Node node = new Node(Module1.xd(danglingNode.m_pNode));
                 Node successor = new Node(Module1.xf(node.m_pNode));
                 // If the neighbour is alone at its vertex there is nothing to twist away. The node
@@ -266,7 +266,7 @@ namespace Bentley.GeometryNET.VU
                     Node newSuccessor = new Node(Module1.xf(node.m_pNode));
                     if (newSuccessor == node)
                     {
-                        list.Add(node);
+                        danglingNodes.Add(node);
                     }
                 }
             }
@@ -363,16 +363,16 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public unsafe bool GetMaskAsBool(Node node, Mask mask)
         {
-            int num;
+            int maskBit;
             if (Module1.xr(node.m_pNode, mask.mask) == 0)
             {
-                num = 0;
+                maskBit = 0;
             }
             else
             {
-                num = 1;
+                maskBit = 1;
             }
-            return (0 != num);
+            return (0 != maskBit);
         }
 
         /// <summary>
@@ -380,16 +380,16 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public unsafe void SetMask(Node node, Mask mask, bool state)
         {
-            int num;
+            int stateValue;
             if (!state)
             {
-                num = 0;
+                stateValue = 0;
             }
             else
             {
-                num = 1;
+                stateValue = 1;
             }
-            Module1.xc(node.m_pNode, mask.mask, num);
+            Module1.xc(node.m_pNode, mask.mask, stateValue);
         }
 
         public unsafe void SetMask(Node node, Mask mask)
@@ -464,14 +464,14 @@ namespace Bentley.GeometryNET.VU
         /// </summary>
         public unsafe double SumFaceAreas(Mask mask, bool enable)
         {
-            double num = 0.0;
+            double totalArea = 0.0;
             if (enable)
             {
                 foreach (Node node in this.Faces())
                 {
                     if (this.CountAroundFace(node, mask) != 0)
                     {
-                        num = Module1.wu(node.m_pNode) + num;
+                        totalArea = Module1.wu(node.m_pNode) + totalArea;
                     }
                 }
             }
@@ -481,11 +481,11 @@ namespace Bentley.GeometryNET.VU
                 {
                     if (this.CountAroundFace(node, mask) == 0)
                     {
-                        num = Module1.wu(node.m_pNode) + num;
+                        totalArea = Module1.wu(node.m_pNode) + totalArea;
                     }
                 }
             }
-            return num;
+            return totalArea;
         }
 
         public unsafe void VertexTwist(Node nodeA, Node nodeB)
