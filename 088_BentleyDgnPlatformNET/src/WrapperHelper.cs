@@ -379,10 +379,10 @@ namespace Bentley.DgnPlatformNET
             }
         internal static unsafe Bentley.DgnPlatformNET.DisplayStyleFlags ConvertDisplayStyleFlagsToManaged(Bentley.DgnPlatform.DisplayStyleFlags* native)
         	{
-        	DisplayStyleFlags ptr = new DisplayStyleFlags();
+        	DisplayStyleFlags flags = new DisplayStyleFlags();
 	        // The native pointer is set with no null check, so a wrapper is always returned.
-	        ptr.SetNative(native);
-	        return ptr;
+	        flags.SetNative(native);
+	        return flags;
 	        }
         internal static unsafe Bentley.DgnPlatformNET.LineStyleParameters ConvertLineStyleParamsToManaged(Bentley.DgnPlatform.LineStyleParams* native)
         	{
@@ -467,7 +467,7 @@ namespace Bentley.DgnPlatformNET
 	        while (loopup < (int) NativeInterop.Size(native))
 		        {
 		        uint *lpTemp = NativeInterop.At(native, (uint) loopup);
-		        destArr[loopup] = (uint) *lpTemp;
+		        destArr[loopup] = *lpTemp;
 		        ++loopup;
 		        }
 	        return destArr;
@@ -900,10 +900,10 @@ namespace Bentley.DgnPlatformNET
         //==========================================
         internal static unsafe Bentley.DgnPlatformNET.ViewFlags ConvertViewFlagsToManaged(Bentley.DgnPlatform.ViewFlags* native)
         	{
-	        ViewFlags ptr = new ViewFlags();
+	        ViewFlags viewFlags = new ViewFlags();
 	        // The native pointer is handed over with no null check.
-	        ptr.SetNativeViewFlags(native);
-	        return ptr;
+	        viewFlags.SetNativeViewFlags(native);
+	        return viewFlags;
 	        }
         internal static unsafe Bentley.DgnPlatformNET.ViewFlags ConvertViewFlagsFromNativePtr(Bentley.DgnPlatform.ViewFlags* native)
         	{
@@ -914,9 +914,9 @@ namespace Bentley.DgnPlatformNET
                 throw Bentley.Exceptions.ThrowingPolicy.Apply(new DgnPlatformNetException("ViewFlags not available"));
 		        }
 
-	        ViewFlags ptr = new ViewFlags();
-	        ptr.SetNativeViewFlags(native);
-	        return ptr;
+	        ViewFlags viewFlags = new ViewFlags();
+	        viewFlags.SetNativeViewFlags(native);
+	        return viewFlags;
 	        }
         internal static unsafe Bentley.DgnPlatformNET.ViewGroupCollection ConvertViewGroupCollectionToManaged(Bentley.DgnPlatform.ViewGroupCollection* native, Bentley.DgnPlatformNET.DgnFile dgnFile)
             {
@@ -1029,8 +1029,7 @@ namespace Bentley.DgnPlatformNET
 		        return System.String.Empty;
 	        else {
 		        // The input is read as a zero-terminated byte string.
-		        string str = new System.String(native);
-		        return str;
+		        return new System.String(native);
 		        }
 	        }
 
@@ -1040,8 +1039,7 @@ namespace Bentley.DgnPlatformNET
 		        return System.String.Empty;
 	        else {
 		        // The input is read as a zero-terminated UTF-16 string.
-		        string str = new System.String(native);
-		        return str;
+		        return new System.String(native);
 		        }
 	        }
 
@@ -1052,8 +1050,7 @@ namespace Bentley.DgnPlatformNET
 	        if (null == pWChar)
 		        return System.String.Empty;
 	        else {
-		        string str = new System.String(pWChar);
-		        return str;
+		        return new System.String(pWChar);
 		        }
 	        }
         #endregion
