@@ -45,8 +45,8 @@ public partial class BMECApi : IDisposable
       // come out with no GUID at all.
       if (instance.ClassDefinition["GUID"] != null)
       {
-        string str = Guid.NewGuid().ToString();
-        instance["GUID"].StringValue = str;
+        string guid = Guid.NewGuid().ToString();
+        instance["GUID"].StringValue = guid;
       }
     }
     else
@@ -443,8 +443,8 @@ public partial class BMECApi : IDisposable
       string key = "TDS___" + BusinessKeyUtility.GetValue(inst);
       // The instance is stored as Base64 text of its binary serialization, because storage values
       // are strings.
-      string str = Convert.ToBase64String(new ECInstanceBinaryWriter().SerializeInstance(inst));
-      return BMDataStorage.GetInstance().AddKeyValuePair(key, str, false);
+      string serializedInstance = Convert.ToBase64String(new ECInstanceBinaryWriter().SerializeInstance(inst));
+      return BMDataStorage.GetInstance().AddKeyValuePair(key, serializedInstance, false);
     }
     return false;
   }
@@ -486,10 +486,10 @@ public partial class BMECApi : IDisposable
     IList<string> allKeys = BMDataStorage.GetInstance().GetAllKeys(false);
     if (0 == allKeys.Count)
       return;
-    foreach (string str in allKeys)
+    foreach (string key in allKeys)
     {
-      if (str.StartsWith("TDS___"))
-        RemoveFromTagDataStore(str, bReleaseTags);
+      if (key.StartsWith("TDS___"))
+        RemoveFromTagDataStore(key, bReleaseTags);
     }
   }
 
@@ -540,7 +540,7 @@ public partial class BMECApi : IDisposable
   public bool IsPDSComponent(IECInstance ecInstance)
   {
     IECPropertyValue propertyValue = ecInstance.GetPropertyValue("PDX_STATE");
-    string str = null;
+    string pdxState = null;
     if (null == propertyValue)
     {
       // A port with no PDX_STATE takes its status from the device that owns it through
@@ -556,17 +556,17 @@ public partial class BMECApi : IDisposable
       return false;
     }
     // A missing, non-string or empty PDX_STATE gives false. Only the three listed states count.
-    if (propertyValue.TryGetStringValue(out str) && 0 != str.Length)
+    if (propertyValue.TryGetStringValue(out pdxState) && 0 != pdxState.Length)
     {
-      string[] strArray = new string[3]
+      string[] pdxStates = new string[3]
       {
         "PDX_ORIGINAL",
         "PDX_UPGRADE_ERROR",
         "PDX_UPGRADED"
       };
-      for (int index = 0; index < strArray.Length; ++index)
+      for (int index = 0; index < pdxStates.Length; ++index)
       {
-        if (strArray[index] == str)
+        if (pdxStates[index] == pdxState)
           return true;
       }
       return false;
@@ -607,7 +607,7 @@ public partial class BMECApi : IDisposable
 
   public bool IsGraphical(IECClass ecClass)
   {
-    bool flag = false;
+    bool isGraphical = false;
     if (null == ecClass)
       return false;
     IECInstance customAttributes = ecClass.GetCustomAttributes("CREATION_ATTRIBUTE");
@@ -617,7 +617,7 @@ public partial class BMECApi : IDisposable
       // The comparison with "nongraphical" ignores case. A missing or null CLASS_NAME makes the
       // class non-graphical.
       if (null != propertyValue && !propertyValue.IsNull && propertyValue.StringValue.ToLower() != "nongraphical")
-        flag = true;
+        isGraphical = true;
     }
     else
     {
@@ -625,10 +625,10 @@ public partial class BMECApi : IDisposable
       switch (ecClass.Name)
       {
         case "INTELLIGENT_LINE":
-          flag = true;
+          isGraphical = true;
           break;
       }
     }
-    return flag;
+    return isGraphical;
   }
 }

@@ -212,12 +212,12 @@ namespace Bentley.OpenPlant.Modeler.Api
             // IDisposable. The returned branch port stays usable.
             portInstances.Clear();
 
-            IDisposable disposable = ((object)relArgs) as IDisposable;
+            IDisposable disposable = relArgs as IDisposable;
             if (null != disposable)
             {
                 disposable.Dispose();
             }
-            disposable = ((object)nsInfo) as IDisposable;
+            disposable = nsInfo as IDisposable;
             if (null != disposable)
             {
                 disposable.Dispose();
@@ -449,10 +449,10 @@ namespace Bentley.OpenPlant.Modeler.Api
                     {
                         // The expression result is cast to string, so a non-string result throws.
                         // It is logged to debug output and rethrown to the caller.
-                        string str = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
+                        string symbology = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
                         // A null or empty result from the expression leaves every element
                         // unchanged.
-                        if (!string.IsNullOrEmpty(str))
+                        if (!string.IsNullOrEmpty(symbology))
                         {
                             // An endPos of -1, or one past the list, is clamped to the list size.
                             // With 5 elements and endPos -1, indexes startPos through 4 are set.
@@ -463,7 +463,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                             }
                             for (int index = startPos; index < endPos; index++)
                             {
-                                graphics[index].SetElementSymbology(str, "");
+                                graphics[index].SetElementSymbology(symbology, "");
                             }
                         }
                     }
@@ -496,10 +496,10 @@ namespace Bentley.OpenPlant.Modeler.Api
                 {
                     try
                     {
-                        string str = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
-                        if (!string.IsNullOrEmpty(str))
+                        string symbology = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
+                        if (!string.IsNullOrEmpty(symbology))
                         {
-                            element.SetElementSymbology(str, "");
+                            element.SetElementSymbology(symbology, "");
                         }
                     }
                     catch (System.Exception exc)
@@ -520,21 +520,21 @@ namespace Bentley.OpenPlant.Modeler.Api
         /// <returns>the symbology string, or null if none</returns>
         public static string GetElementSymbologyString(string NamedExpressionName, object bmECObject)
         {
-            string str = null;
+            string symbology = null;
 
             OpenPlantSymbolProvider.AddOpenPlantSymbolProvider();
             // Returns null for a missing name or an unknown expression. The expression's result
             // may also be null or empty.
             if (string.IsNullOrEmpty(NamedExpressionName))
             {
-                return str;
+                return symbology;
             }
             NamedExpression namedExpression = NamedExpressionManager.GetExpressionByName(NamedExpressionName);
             if (null != namedExpression)
             {
                 try
                 {
-                    str = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
+                    symbology = (string)NamedExpressionManager.EvaluateExpression(namedExpression.Expression, bmECObject, namedExpression.RequiredSymbolSets);
                 }
                 catch (System.Exception exc)
                 {
@@ -543,7 +543,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                     throw;
                 }
             }
-            return str;
+            return symbology;
         }
 
         /// <summary>
@@ -859,7 +859,7 @@ namespace Bentley.OpenPlant.Modeler.Api
                 }
             }
 
-            IDisposable disposable = ((object)systemInfo) as IDisposable;
+            IDisposable disposable = systemInfo as IDisposable;
             if (null != disposable)
             {
                 disposable.Dispose();
