@@ -335,7 +335,7 @@ namespace Bentley.DgnODBCDriver
 
         private string GetStructString(IECPropertyValue propertyValue)
         {
-            string str = null;
+            string joinedValues = null;
             foreach (IECPropertyValue structProperty in propertyValue.ContainedValues)
             {
                 if (structProperty != null)
@@ -347,10 +347,10 @@ namespace Bentley.DgnODBCDriver
                         structProperty.TryGetNativeValue(out strVal);
                     // Struct and array members are joined with " | "; nested members are flattened
                     // recursively in the same way.
-                    str = (str == null) ? strVal.ToString() : str + " | " + strVal.ToString();
+                    joinedValues = (joinedValues == null) ? strVal.ToString() : joinedValues + " | " + strVal.ToString();
                 }
             }
-            return str;
+            return joinedValues;
         }
 
         private string GetStructValueString(IECValueContainer valueContainer, IECClass ecClass)
@@ -525,12 +525,12 @@ namespace Bentley.DgnODBCDriver
 
         private string GetShortLable(string label)
         {
-            string str = null;
+            string shortLabel = null;
 
             if (label != null)
                 foreach (string part in label.Split('_'))
-                    str = str + part[0];
-            return str;
+                    shortLabel = shortLabel + part[0];
+            return shortLabel;
         }
 
         private string GetColumnNameForProperty(IECProperty p)
@@ -586,14 +586,14 @@ namespace Bentley.DgnODBCDriver
 
         private string GetClassNameFromLabel(string label)
         {
-            string str = null;
+            string className = null;
             if (label != null)
             {
                 string[] sp = label.Split('_');
                 if (sp.Length > 0)
-                    str = sp[sp.Length - 1];
+                    className = sp[sp.Length - 1];
             }
-            return str;
+            return className;
         }
 
         private SqlType createColums(IECPrimitiveType t, out long size)
