@@ -171,4 +171,27 @@ namespace Bentley.Connect.Client.ProjectShareSync.Tests
             Assert.Contains(server.Requests, q => q.Path.Contains("/ProjectShare/SyncFolder"));
         }
     }
+
+    public class LocalDirectoryStateTests
+    {
+        [Fact]
+        public void A_script_or_program_is_left_out_of_the_local_listing_whatever_the_case_of_its_extension()
+        {
+            string basePath = Path.Combine(Path.GetTempPath(), "share-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(basePath, "pid"));
+            try
+            {
+                foreach (var file in new[] { "notes.txt", "setup.exe", "SETUP2.EXE", "run.Ps1" })
+                    File.WriteAllText(Path.Combine(basePath, "pid", file), "x");
+                var ignored = new List<string>();
+                var state = new LocalDirectoryState(basePath, ignored.Add);
+
+                state.GetAllLocalFilesAndFolders("pid");
+
+                Assert.Equal(new[] { "pid\\notes.txt" }, state.Files);
+                Assert.Equal(3, ignored.Count);
+            }
+            finally { Directory.Delete(basePath, true); }
+        }
+    }
 }

@@ -20,10 +20,10 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
         public string ProjectName { get; set; }
         public bool WithProjectId { get; set; }
         /// <summary>
-        /// Matched case-sensitively against FileInfo.Extension, which keeps the dot, so ".EXE" or
-        /// ".Ps1" is not in the set and is listed as a normal file.
+        /// Matched against FileInfo.Extension, which keeps the dot, in any case, so ".EXE" or
+        /// ".Ps1" is ignored as well.
         /// </summary>
-        private static HashSet<string> _invalistExtensionsSet = new HashSet<string>(new[] { ".exe", ".pif", ".application", ".gadget", ".msi", ".msp", ".com", ".scr", ".hta", ".cpl", ".msc", ".jar", ".py", ".bat", ".cmd", ".vb", ".vbe", ".js", ".ws", ".wsf", ".wsc", ".wsh", ".scf", ".lnk", ".inf", ".reg", ".docm", ".dotm", ".xlsm", ".xlam", ".pptm", ".potm", ".ppsm", ".sldm", ".pl", ".php", ".rb", ".lua", ".AppleScript", ".sh", ".bash", ".ksh", ".csh", ".ps1" });
+        private static HashSet<string> _invalistExtensionsSet = new HashSet<string>(new[] { ".exe", ".pif", ".application", ".gadget", ".msi", ".msp", ".com", ".scr", ".hta", ".cpl", ".msc", ".jar", ".py", ".bat", ".cmd", ".vb", ".vbe", ".js", ".ws", ".wsf", ".wsc", ".wsh", ".scf", ".lnk", ".inf", ".reg", ".docm", ".dotm", ".xlsm", ".xlam", ".pptm", ".potm", ".ppsm", ".sldm", ".pl", ".php", ".rb", ".lua", ".AppleScript", ".sh", ".bash", ".ksh", ".csh", ".ps1" }, StringComparer.OrdinalIgnoreCase);
 
         public LocalDirectoryState(string basePath, Action<string> logAction)
         {
