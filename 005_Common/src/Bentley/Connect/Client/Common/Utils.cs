@@ -148,11 +148,11 @@ namespace Bentley.Connect.Client.Common
                 // we were sent, we just didn't make it pretty.
             }
 
-            // Close the memory stream.
-            mStream.Close();
-
             // Close the Xml writer.
             tWriter.Close();
+
+            // Close the memory stream.
+            mStream.Close();
 
             // Return the pretty printed xml.
             return ppXML;
