@@ -104,8 +104,10 @@ namespace Bentley.ECObjects.Instance
         [SuppressMessage ("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
         public short GetTypeKindQualifier ()
             {
-            // Always returns the primitive type, whatever the kind. An array kind passed as
-            // qualifier is never returned here.
+            // The array kind for arrays and the primitive type otherwise, as the constructor reads
+            // the qualifier.
+            if (m_typeKind == ValueKind.Array)
+                return (short) (UInt16) m_arrayKind;
             return (short) (UInt16) m_primitiveType;
             }
         };

@@ -167,5 +167,17 @@ namespace Bentley.ECObjects.Tests
             Assert.Equal(2, copy["Stages"].IntValue);
             Assert.Equal("first", copy["Notes[0]"].StringValue);
         }
+
+        [Fact]
+        public void ClassLayoutDumpKeepsTheArrayKinds()
+        {
+            ClassLayout layout = ClassLayout.BuildFromDump(ClassLayout.GetDump(ClassLayout.BuildFromClass(pump, 0, 0)));
+            PropertyLayout notes = null, outlets = null;
+            layout.GetPropertyLayout(ref notes, "Notes");
+            layout.GetPropertyLayout(ref outlets, "Outlets");
+
+            Assert.True(notes.GetTypeDescriptor().IsPrimitiveArray());
+            Assert.True(outlets.GetTypeDescriptor().IsStructArray());
+        }
     }
 }

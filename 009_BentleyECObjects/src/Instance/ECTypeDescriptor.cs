@@ -127,7 +127,10 @@ namespace Bentley.ECObjects.Instance
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
         public short GetTypeKindQualifier()
         {
-            // Always returns the primitive type, whatever the kind.
+            // The array kind for arrays and the primitive type otherwise, as the two-argument
+            // constructor reads the qualifier.
+            if (m_typeKind == ValueKind.Array)
+                return (short)m_arrayKind;
             return (short)m_primitiveType;
         }
     }

@@ -139,12 +139,14 @@ namespace Bentley.ECObjects.Instance
             }
 
         /// <summary>
-        /// Always returns the primitive type, even for arrays, so it does not round-trip the array
-        /// kind accepted by the two-argument constructor.
+        /// Returns the array kind for arrays and the primitive type otherwise, so it round-trips
+        /// the qualifier accepted by the two-argument constructor.
         /// </summary>
         [ SuppressMessage( "Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate" ) ]
         public short GetTypeKindQualifier()
             {
+            if ( m_typeKind == ValueKind.Array )
+                return (short) (ushort) m_arrayKind;
             return (short) (ushort) m_primitiveType;
             }
         }
