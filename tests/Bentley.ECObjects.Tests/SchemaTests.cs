@@ -106,6 +106,25 @@ namespace Bentley.ECObjects.Tests
         }
 
         [Fact]
+        public void NodeTakesAMissingSupplementalFromTheGraphWithItsReferences()
+        {
+            ECSchema common = new ECSchema("Common", 1, 0, "cm");
+            ECClass asset = new ECClass("Asset");
+            common.AddClass(asset);
+            ECSchema supplemental = new ECSchema("PlantSupp", 1, 0, "ps");
+            ECClass extra = new ECClass("Extra");
+            extra.AddBaseClass(asset);
+            supplemental.AddClass(extra);
+            plant.IsSupplemented = true;
+            plant.SetSupplementalInfo(new SupplementalSchemaInfo(plant.FullName, new System.Collections.Generic.Dictionary<string, string> { { "PlantSupp.01.00", "Units" } }));
+
+            SchemaGraphNode node = new SchemaGraphNode(plant, null, new SchemaGraphNode[0], new[] { new SchemaGraphNode(supplemental) });
+
+            Assert.Same(supplemental, Assert.Single(node.SupplementalSchemas));
+            Assert.Same(common, Assert.Single(node.ReferencedSchemas).PrimarySchema);
+        }
+
+        [Fact]
         public void UnknownClassDuplicateAndInvalidNamesAreRejected()
         {
             Assert.Null(plant.GetClass("Tower"));

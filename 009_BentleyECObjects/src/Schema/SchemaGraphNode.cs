@@ -105,13 +105,6 @@ namespace Bentley.ECObjects.Schema
                 m_supplementalSchemas.AddRange(supplementalSchemas);
                 }
 
-            if (validateAllSupplementalsSupplied)
-                {
-                // Missing supplementals are sought with default options, so the locaters in the
-                // options decide whether they can be found.
-                ValidateAllSupplementalsSupplied(graph, new SchemaGraphCreationOptions());
-                }
-
             if (null != referencedSchemas)
                 {
                 // The node keeps its own graph built from the given lists, so later additions do
@@ -130,6 +123,13 @@ namespace Bentley.ECObjects.Schema
             else
                 {
                 m_referencingSchemas = new SchemaGraph();
+                }
+
+            if (validateAllSupplementalsSupplied)
+                {
+                // Missing supplementals are sought with default options, so the locaters in the
+                // options decide whether they can be found.
+                ValidateAllSupplementalsSupplied(graph, new SchemaGraphCreationOptions());
                 }
             }
 
