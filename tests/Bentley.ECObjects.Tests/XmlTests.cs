@@ -50,6 +50,20 @@ namespace Bentley.ECObjects.Tests
             AssertPlantSchema(new ECSchemaXmlStringReader(xml).Deserialize());
         }
 
+        [Fact]
+        public void CustomAttributesAfterAnEmptyCustomAttributesElementAreRead()
+        {
+            const string xml = "<ECSchema schemaName=\"Notes\" nameSpacePrefix=\"n\" version=\"01.00\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">"
+                             + "<ECClass typeName=\"Note\" isCustomAttributeClass=\"True\" isDomainClass=\"False\"><ECProperty propertyName=\"Text\" typeName=\"string\" /></ECClass>"
+                             + "<ECClass typeName=\"Valve\"><ECCustomAttributes />"
+                             + "<ECProperty propertyName=\"Size\" typeName=\"int\"><ECCustomAttributes><Note xmlns=\"Notes.01.00\"><Text>mm</Text></Note></ECCustomAttributes></ECProperty>"
+                             + "</ECClass></ECSchema>";
+
+            IECSchema schema = new ECSchemaXmlStringReader(xml).Deserialize();
+
+            Assert.Equal("mm", schema.GetClass("Valve")["Size"].GetCustomAttributes("Note")["Text"].StringValue);
+        }
+
         static void AssertPumpValues(IECInstance pump)
         {
             Assert.Equal("P-101", pump["Name"].StringValue);

@@ -1184,11 +1184,10 @@ namespace Bentley.ECObjects.XML
         /// <param name="container"></param>
         private void AddCustomAttributesToContainer(IExtendable extendableContainer, IECCustomAttributeContainer container, XmlTextReader reader)
             {
-            // An empty ECCustomAttributes element is consumed here. The caller's Skip then moves
-            // on from the following node.
+            // An empty ECCustomAttributes element is left to the caller's Skip, as the end
+            // element of a full one is.
             if (reader.IsEmptyElement)
                 {
-                reader.Skip();
                 return;
                 }
             reader.ReadStartElement();

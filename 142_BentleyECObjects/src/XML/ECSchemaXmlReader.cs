@@ -1479,9 +1479,9 @@ namespace Bentley.ECObjects.XML
             // ReadStartElement moves past it, and after that they can no longer be read.
             GetAttributes(reader, out unrecognizedAttributes); // we don't know what these are for so don't verify
 
+            // An empty element is left to the caller's Skip, as the end element of a full one is.
             if (reader.IsEmptyElement)
                 {
-                reader.Skip();
                 return;
                 }
 
