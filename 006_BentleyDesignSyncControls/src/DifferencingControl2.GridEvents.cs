@@ -250,10 +250,15 @@ namespace Bentley.DesignSync.Controls
             // get all keys with given status for an ObjectSet
             IList<ECKey> instanceList = m_sourceObjectSet.GetInstanceKeysWithStatus(diffStatus);
             // The extra keys are appended to the list returned by the object set, which mutates
-            // it. This runs before the null check below, so a null list here would throw.
+            // it. A null list is replaced by a new one, so they are listed as
+            // GetInstancesWithStatusForColoring colours them.
             if (DisplayRelationshipsAsProperties && diffStatus == DiffStatus.Modified)
+            {
+                if (instanceList == null)
+                    instanceList = new List<ECKey>();
                 foreach (var key in m_equalInstancesWithModifiedRels)
                     instanceList.Add(key);
+            }
 
             if (instanceList == null)
                 return;
