@@ -1402,11 +1402,11 @@ namespace Bentley.DesignSync.Controls
             if (null == relInstance)
                 return;
 
-            CreatePropertyGridDataItemForRelationship(diffKey, diffStatus, relInstance.Source, DiffResources.SOURCE_STRING);
-            CreatePropertyGridDataItemForRelationship(diffKey, diffStatus, relInstance.Target, DiffResources.TARGET_STRING);
+            CreatePropertyGridDataItemForRelationship(diffKey, diffStatus, relInstance.Source, ECRelationshipEnd.Source, DiffResources.SOURCE_STRING);
+            CreatePropertyGridDataItemForRelationship(diffKey, diffStatus, relInstance.Target, ECRelationshipEnd.Target, DiffResources.TARGET_STRING);
             }
 
-        private PropertyGridDataItem CreatePropertyGridDataItemForRelationship(BECK ecKeyObj, PropertyDiffStatus diffStatus, IECInstance relatedECInstance, string propertyDisplayName)
+        private PropertyGridDataItem CreatePropertyGridDataItemForRelationship(BECK ecKeyObj, PropertyDiffStatus diffStatus, IECInstance relatedECInstance, ECRelationshipEnd relationshipEnd, string propertyDisplayName)
             {
             PropertyGridDataItem dataItem = m_propertyGridDataItemList.CreatePropertyGridDataItem(propertyDisplayName);
             dataItem.DifferencingStatus = diffStatus;
@@ -1431,19 +1431,19 @@ namespace Bentley.DesignSync.Controls
                     AddReleatedECKey(dataItem.NewPropertyValue, newECKey);
                     break;
                 case PropertyDiffStatus.Modified:
-                    IECInstance sourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.Source);
-                    dataItem.NewPropertyValue.DisplayValue = sourceEndpoint == null ? "" : m_hostApplication.GetObjectLabel(sourceEndpoint);
-                    if (null != sourceEndpoint)
+                    IECInstance newEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, relationshipEnd, PropertyValueVersion.Source);
+                    dataItem.NewPropertyValue.DisplayValue = newEndpoint == null ? "" : m_hostApplication.GetObjectLabel(newEndpoint);
+                    if (null != newEndpoint)
                         {
-                        IECKey newKey = Bentley.ECExchange.Differencing.Utility.GetSyncKey(sourceEndpoint, true, true);
+                        IECKey newKey = Bentley.ECExchange.Differencing.Utility.GetSyncKey(newEndpoint, true, true);
                         AddReleatedECKey(dataItem.NewPropertyValue, newKey);
                         }
 
-                    IECInstance oldSourceEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, ECRelationshipEnd.Source, PropertyValueVersion.Target);
-                    dataItem.OldPropertyValue.DisplayValue = oldSourceEndpoint == null ? "" : m_hostApplication.GetObjectLabel(oldSourceEndpoint);
-                    if (null != oldSourceEndpoint)
+                    IECInstance oldEndpoint = m_sourceObjectSet.GetRelationshipEndPoint(ecKeyObj, relationshipEnd, PropertyValueVersion.Target);
+                    dataItem.OldPropertyValue.DisplayValue = oldEndpoint == null ? "" : m_hostApplication.GetObjectLabel(oldEndpoint);
+                    if (null != oldEndpoint)
                         {
-                        IECKey oldKey = Bentley.ECExchange.Differencing.Utility.GetSyncKey(oldSourceEndpoint, true, true);
+                        IECKey oldKey = Bentley.ECExchange.Differencing.Utility.GetSyncKey(oldEndpoint, true, true);
                         AddReleatedECKey(dataItem.OldPropertyValue, oldKey);
                         }
                     break;

@@ -26,6 +26,11 @@ namespace Bentley.DesignSync.Controls.Tests
             "    <ECProperty propertyName=\"Tag\" typeName=\"string\" />" +
             "    <ECProperty propertyName=\"Flow\" typeName=\"double\" />" +
             "  </ECClass>" +
+            "  <ECRelationshipClass typeName=\"PumpFeedsPump\" isDomainClass=\"True\" strength=\"referencing\">" +
+            "    <ECProperty propertyName=\"Rate\" typeName=\"double\" />" +
+            "    <Source cardinality=\"(0,N)\" polymorphic=\"True\"><Class class=\"Pump\" /></Source>" +
+            "    <Target cardinality=\"(0,N)\" polymorphic=\"True\"><Class class=\"Pump\" /></Target>" +
+            "  </ECRelationshipClass>" +
             "</ECSchema>";
 
         readonly IECClass pump;
@@ -108,6 +113,28 @@ namespace Bentley.DesignSync.Controls.Tests
             Grid.CurrentRow = Grid.Rows.Single(r => (string) r.Cells["ObjectLabel"].Value == "a");
             var property = ((RadGridView) control.Controls.Find("PropertiesRadGrid", true).Single()).Rows.Single();
             Assert.Equal(new object[] { "Flow", "10", "1", "Modified" }, new[] { "PropertyName", "PropertyNewValue", "PropertyOldValue", "PropertyChangeType" }.Select(c => property.Cells[c].Value?.ToString()));
+        }
+
+        [Fact]
+        public void AModifiedRelationshipShowsItsSourceAndItsTarget()
+        {
+            // Pump a feeds pump b in both versions, at another rate in the new one.
+            IECInstance[] Version(double rate)
+            {
+                IECInstance a = Pump("a", 1), b = Pump("b", 2);
+                var feeds = (IECRelationshipInstance) pump.Schema["PumpFeedsPump"].CreateInstance();
+                feeds.InstanceId = "r";
+                feeds.Source = a;
+                feeds.Target = b;
+                feeds["Rate"].DoubleValue = rate;
+                return new[] { a, b, feeds };
+            }
+            Show(DifferencingSourceServiceFactory.CreateInstance(new ObjectSetComparer(new HashedObjectSet(null, true, false, Version(20), false),
+                                                                                       new HashedObjectSet(null, true, false, Version(10), false)), null));
+
+            Grid.CurrentRow = Grid.Rows.Single(r => r.Cells["DifferencingStatus"].Value.ToString() == "Modified");
+            var ends = ((RadGridView) control.Controls.Find("PropertiesRadGrid", true).Single()).Rows.Where(r => new[] { "Source", "Target" }.Contains(r.Cells["PropertyName"].Value));
+            Assert.Equal(new[] { "Source a a", "Target b b" }, ends.Select(r => r.Cells["PropertyName"].Value + " " + r.Cells["PropertyNewValue"].Value + " " + r.Cells["PropertyOldValue"].Value));
         }
 
         [Fact]
