@@ -169,13 +169,13 @@ public class IsmCurveForceMemberLoad : IsmForceMemberLoad, IIsmCurveForceMemberL
     /// </summary>
     public bool IsUniformForceAndMoment()
     {
-        // A missing end value counts as non-uniform. A load without moments therefore never
-        // reports uniform, even when both forces are equal.
-        if( Force0 == null || Force1 == null || Moment0 == null || Moment1 == null )
+        // A missing force counts as non-uniform. Moments are optional: a load without moments at
+        // either end is uniform when its forces are, and one moment without the other is not.
+        if( Force0 == null || Force1 == null )
             return false;
         // Uniform means each pair of end values compares equal under IsmPoint3D.Equals; the force
         // pair and the moment pair must both match.
-        return Force0.Equals( Force1 ) && Moment0.Equals( Moment1 );
+        return Force0.Equals( Force1 ) && ( Moment0 == null ? Moment1 == null : Moment0.Equals( Moment1 ) );
     }
     bool IIsmCurveForceMemberLoad.IsUniformForceAndMoment() { return IsUniformForceAndMoment(); }
 
@@ -212,8 +212,8 @@ public class IsmCurveForceMemberLoad : IsmForceMemberLoad, IIsmCurveForceMemberL
     /// </summary>
     public void SetUniformForceAndMoment(IsmPoint3D force, IsmPoint3D moment)
     {
-        // Both ends receive the same argument objects. IsUniformForceAndMoment still returns false
-        // unless all four ends end up non-null.
+        // Both ends receive the same argument objects, so IsUniformForceAndMoment returns true
+        // afterwards unless the force is null.
         Force0 = force;
         Force1 = force;
         Moment0 = moment;

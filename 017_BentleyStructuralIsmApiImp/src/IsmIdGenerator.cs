@@ -84,8 +84,9 @@ namespace Bentley.Structural.Ism.ApiImp
         public static String CalculateSubObjectId(IsmObjectType ismType, Object[] references)
         {
             // Every type listed in HasGeneratedId must have a case here, apart from the four
-            // AnalysisFee types and PointsLoad, which reach the internal error below. Adding a
-            // type to one switch without the other splits the two apart.
+            // AnalysisFee types and PointsLoad, which have no schema class to create and reach the
+            // internal error below. The loads, reaction, features and rebars that the load case and
+            // spanning member add take their id from the first reference as well.
             switch (ismType)
             {
                 case IsmObjectType.SurfaceMemberModifier: return CalculateSurfaceMemberModifierId(references);
@@ -98,12 +99,19 @@ namespace Bentley.Structural.Ism.ApiImp
                 case IsmObjectType.StraightLineMemberLoad: 
                 case IsmObjectType.AnalyticalLineMemberReference:
                 case IsmObjectType.LineMemberLoad:
-                    // The three member-load types share one id rule. Callers must supply distinct
+                case IsmObjectType.PointForceMemberLoad:
+                case IsmObjectType.CurveForceMemberLoad:
+                case IsmObjectType.SurfaceForceMemberLoad:
+                    // The member-load types share one id rule. Callers must supply distinct
                     // reference strings if the ids must differ.
                     return CalculateMemberLoadId(references);
-                case IsmObjectType.LineMemberReaction: return CalculateReactionId(references);
+                case IsmObjectType.LineMemberReaction:
+                case IsmObjectType.PointReaction:
+                    return CalculateReactionId(references);
                 case IsmObjectType.LineSectionFeature:
                 case IsmObjectType.LineSectionSupportFeature: 
+                case IsmObjectType.FeatureAddition:
+                case IsmObjectType.FeatureSubtraction:
                     return CalculateFeatureId(references);
                 case IsmObjectType.RebarSet:
                 case IsmObjectType.RebarSetLocation:
@@ -124,6 +132,22 @@ namespace Bentley.Structural.Ism.ApiImp
                 case IsmObjectType.DeformedRebarBoundary:
                 case IsmObjectType.DeformedRebarSet:
                 case IsmObjectType.DeformedRebarSymbol:
+                case IsmObjectType.AreaSurfaceRebar:
+                case IsmObjectType.ConcentratedSurfaceRebar:
+                case IsmObjectType.CustomPerpendicularRebar:
+                case IsmObjectType.CircleTieRebar:
+                case IsmObjectType.SpiralTieRebar:
+                case IsmObjectType.RectangleTieRebar:
+                case IsmObjectType.LappedTopRectangleTieRebar:
+                case IsmObjectType.DiamondTieRebar:
+                case IsmObjectType.OpenUTieRebar:
+                case IsmObjectType.StraightPerpendicularRebar:
+                case IsmObjectType.CustomParallelRebar:
+                case IsmObjectType.CircleParallelRebar:
+                case IsmObjectType.GridParallelRebar:
+                case IsmObjectType.LayerParallelRebar:
+                case IsmObjectType.RectangleParallelRebar:
+                case IsmObjectType.SingleRebar:
                     return CalculateRebarId(references);
                 case IsmObjectType.BuiltUpSectionComponent: return CalculateBuiltUpSectionComponentId(references);
                 case IsmObjectType.VaryingSectionSegment: return CalculateVaryingSectionSegmentId(references);

@@ -320,10 +320,9 @@ namespace Bentley.Structural.Ism.ApiImp
         /// <returns></returns>
         public bool IsUniformForceAndMoment()
         {
-            // A load without moments is never reported as uniform, even when its three forces are
-            // equal.
-            if (Force0 == null || Force1 == null || Force2 == null ||
-                Moment0 == null || Moment1 == null || Moment2 == null)
+            // A missing force counts as non-uniform. Moments are all-or-none: a load without
+            // moments is uniform when its three forces are equal.
+            if (Force0 == null || Force1 == null || Force2 == null)
             {
                 return false;
             }
@@ -331,7 +330,7 @@ namespace Bentley.Structural.Ism.ApiImp
             // Uniform means all three forces are equal to each other and all three moments are
             // equal to each other.
             return (Force0.Equals(Force1) && Force1.Equals(Force2) &&
-                    Moment0.Equals(Moment1) && Moment1.Equals(Moment2));
+                    (Moment0 == null ? Moment1 == null && Moment2 == null : Moment0.Equals(Moment1) && Moment1.Equals(Moment2)));
         }
 
         /// <summary>

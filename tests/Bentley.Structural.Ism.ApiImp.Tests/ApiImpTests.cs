@@ -210,6 +210,25 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
             return slab.Location.Boundaries[0].Length;
         }
 
+        /// <summary>A reaction added to a load case at the frame's member: its id.</summary>
+        public string ReactionAdded()
+        {
+            var model = BuildFrame();
+            return model.AddLoadCase("LC1").AddPointReaction((Api5.IIsmCurveMember)model.FindObject("M1"), "R1").Id;
+        }
+
+        /// <summary>A curve load and a surface load whose end forces are all equal and that carry no moments: whether each counts as uniform.</summary>
+        public bool[] UniformForcesWithoutMoments()
+        {
+            var model = (IsmModel)_api.CreateModel();
+            var force = new IsmPoint3D(0, 0, -1);
+            var curve = (IsmCurveForceMemberLoad)IsmWrapper.CreateAndWrapInstance(Api5.IsmObjectType.CurveForceMemberLoad, "L1", model);
+            curve.SetUniformForceAndMoment(force, null);
+            var surface = (IsmSurfaceForceMemberLoad)IsmWrapper.CreateAndWrapInstance(Api5.IsmObjectType.SurfaceForceMemberLoad, "L2", model);
+            surface.Force0 = surface.Force1 = surface.Force2 = force;
+            return new[] { curve.IsUniformForceAndMoment(), surface.IsUniformForceAndMoment() };
+        }
+
         public string[] ApiVersions()
         {
             return new[] { _api.ImplementationVersion(), (_api is Api3.IIsmApi).ToString(), (_api is Bentley.Structural.Ism.Api_4_0.IIsmApi).ToString() };
@@ -333,6 +352,18 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
         public void SlabLocation_TypedAsXml_IsKept()
         {
             Assert.Equal(14.0, _session.SlabLocationTyped(), 9);
+        }
+
+        [Fact]
+        public void ReactionAddedToALoadCase_KeepsTheGivenId()
+        {
+            Assert.Equal("R1", _session.ReactionAdded());
+        }
+
+        [Fact]
+        public void EqualForcesWithoutMoments_AreUniform()
+        {
+            Assert.Equal(new[] { true, true }, _session.UniformForcesWithoutMoments());
         }
 
         [Fact]
