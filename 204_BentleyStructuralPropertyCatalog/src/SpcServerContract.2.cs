@@ -2325,6 +2325,7 @@ namespace Bentley.Structural.PropertyCatalog.ServerData
                     result.Successful = false;
                     result.QueryID = "";
                     result.DataCount = 0;
+                    return result;
                 }
 
                 result.QueryID = Guid.NewGuid().ToString();
