@@ -12,6 +12,9 @@ for name in $(grep -oE '"tests\\[^\\"]+\\' All.sln | cut -d'\' -f2 | sort -u); d
   f=$(find "tests/$name/bin" -name "$name.dll" -path '*net48*' 2>/dev/null | head -n 1)
   [ -n "$f" ] && dlls+=("$f")
 done
+# Web calls to the services' own hosts go to a proxy on this machine that refuses them at once, so no run waits on a
+# name lookup that isn't answered; local servers are reached directly.
+export http_proxy=http://127.0.0.1:9 https_proxy=http://127.0.0.1:9 no_proxy=localhost,127.0.0.1
 out=$(mktemp)
 # Each assembly gets its own X server; one whose process ends without its summary line (a crash) counts as one failure.
 # An assembly's run is bounded (180 s; a normal run takes under a minute), so a stalled run fails instead of holding CI up.
