@@ -154,18 +154,18 @@ public static class IsmUserSettings
         {
         return "";
         }
-      using (StreamReader sr = new StreamReader (fullFilePath))
+      try
         {
-        try
+        using (StreamReader sr = new StreamReader (fullFilePath))
           {
           string fileText = sr.ReadToEnd ();
           return fileText;
           }
-        catch (Exception e)
-          {
-          IsmLogger.error (e, "Failed while trying to read " + filePath);
-          return "";
-          }
+        }
+      catch (Exception e)
+        {
+        IsmLogger.error (e, "Failed while trying to read " + filePath);
+        return "";
         }
       }
     private static void WriteFile (string filePath, string data)

@@ -367,6 +367,18 @@ namespace Bentley.Structural.Ism.ApiImp.Tests
         }
 
         [Fact]
+        public void SettingsFileLockedByAnotherWriter_ReadsAsEmpty()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                    Assert.Empty(IsmUserSettings.ReadSettings(path));
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
         public void UnknownApiVersion_IsRefused()
         {
             string message = _session.UnknownVersion();
