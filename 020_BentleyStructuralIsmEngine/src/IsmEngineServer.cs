@@ -477,18 +477,18 @@ namespace Bentley.Structural.Ism.Engine
                 IsmExceptionHelper.ThrowInternalError("Synchronizer is running DoTaskInMainProcess in main thread!");
             }
 
+            // Only the caller that moves the count from 0 to 1 goes on. Any other caller
+            // undoes its increment before failing, ahead of the try, so the finally below
+            // decrements only for the caller that goes on.
+            int tasksRunning = Interlocked.Increment(ref s_tasksBeingProcessed);
+            if (tasksRunning != 1)
+            {
+                Interlocked.Decrement(ref s_tasksBeingProcessed);
+                IsmExceptionHelper.ThrowInternalError("Synchronizer cannot be called to perform multiple tasks simultaneously.");
+            }
+
             try
             {
-                // Only the caller that moves the count from 0 to 1 goes on. Any other caller
-                // undoes its increment before failing; the finally below decrements once more, so
-                // the count can drop below zero after a refused call.
-                int tasksRunning = Interlocked.Increment(ref s_tasksBeingProcessed);
-                if (tasksRunning != 1)
-                {
-                    Interlocked.Decrement(ref s_tasksBeingProcessed);
-                    IsmExceptionHelper.ThrowInternalError("Synchronizer cannot be called to perform multiple tasks simultaneously.");
-                }
-
                 lock (s_lock)
                 {
                     s_nextTaskToDo = task;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.ServiceModel;
 using System.Threading;
 using Bentley.Structural.Ism.ApiImp;
@@ -173,6 +174,31 @@ namespace Bentley.Structural.Ism.Engine.Tests
         {
             Assert.False(string.IsNullOrEmpty(_fixture.Client.MissingRepository()));
             Assert.Contains("TxrPath", _fixture.Client.MissingParameter());
+        }
+
+        [Fact]
+        public void TaskPostedWhileOneRuns_IsRefusedAndTheNextOneStillRuns()
+        {
+            // the server loop of this process, as Run starts it, and its posting calls from client threads
+            Type server = typeof(IsmEngine).Assembly.GetType("Bentley.Structural.Ism.Engine.IsmEngineServer");
+            Action<Action> post = task => { try { server.GetMethod("DoTaskInMainThread").Invoke(null, new object[] { task }); } catch (TargetInvocationException e) { throw e.InnerException; } };
+            Environment.SetEnvironmentVariable("ISM_IPC_VERSION", "2.0");
+            Environment.SetEnvironmentVariable("ISM_IPC_PIPE_NAME", "ISM_PIPE_TESTS" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("ISM_APPLICATION_PID", Process.GetCurrentProcess().Id.ToString());
+            new Thread(() => server.GetMethod("Run").Invoke(null, null)) { IsBackground = true }.Start();
+            Assert.True(SpinWait.SpinUntil(() => server.GetField("s_postedTaskEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null, 30000));
+
+            var running = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            var first = new Thread(() => post(() => { running.Set(); release.WaitOne(); }));
+            first.Start();
+            Assert.True(running.WaitOne(30000));
+            Assert.Contains("multiple tasks", Assert.ThrowsAny<Exception>(() => post(() => { })).Message);
+            release.Set();
+            first.Join();
+            bool ran = false;
+            post(() => { ran = true; server.GetMethod("CloseServerASAP").Invoke(null, null); });
+            Assert.True(ran);
         }
 
         [Fact]
