@@ -286,9 +286,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
                 _properties.TryGetValue(propName, out orgProp);
                 if (orgProp != null && !_InputMode)
                     BeforeGetPropertyValue(orgProp);
-                // The ProfileType value is normalised through CMSDeckPorfileType every time it is
-                // read, and the result is written back into the property.
-                if (orgProp != null && orgProp.ID == "ProfileType")
+                // The ProfileType codes are normalised to type names through CMSDeckPorfileType
+                // when read, and the names are written back into the property.
+                if (orgProp != null && orgProp.ID == "ProfileType" && CMSDeckPorfileType.CanbeUsedAS(orgProp.SValue))
                 {
                     orgProp.SValue = CMSDeckPorfileType.GetProfileType(_properties["ProfileType"].SValue);
                 }
@@ -400,7 +400,9 @@ namespace Bentley.Structural.PropertyCatalog.Client
         }
         public bool CanBeUsedAS(String ProfileType)
         {
-            return CMSDeckPorfileType.CanbeUsedAS(_properties["ProfileType"].SValue);
+            // ProfileType is a type name such as "Composite"; the property holds codes until read.
+            string types = _properties["ProfileType"].SValue;
+            return Array.IndexOf((CMSDeckPorfileType.CanbeUsedAS(types) ? CMSDeckPorfileType.GetProfileType(types) : types).Split(','), ProfileType) >= 0;
         }
         // recaluclate the shape geometry
         /// <summary>
