@@ -787,14 +787,12 @@ namespace Bentley.Structural.PropertyCatalog.Client
         internal void UpdateInLocalCovention()
         {
             SpcLocalConventionDef def = null;
-            // The key is spelled differently from "STRUCT_METAL_DECK" used in
-            // IfReqUpdateFromServer, so the two methods look up separate convention entries.
-            if (_localConvention == null || !_localConvention.Contains("STRUCT_MAETAL_DECK"))
+            if (_localConvention == null || !_localConvention.Contains("STRUCT_METAL_DECK"))
             {
                 return;
             }
 
-            def = _localConvention["STRUCT_MAETAL_DECK"];
+            def = _localConvention["STRUCT_METAL_DECK"];
             foreach (SpcProperty prop in def.Properties.Values)
             {
                 // Stock properties that the template explicitly ignores are neither refreshed nor
