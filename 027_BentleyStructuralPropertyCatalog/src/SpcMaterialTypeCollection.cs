@@ -9,7 +9,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
 {
     /// <summary>
     /// Dictionary of material types keyed by name with modified-state tracking. Types are built
-    /// against the template collection and table property types given at construction.
+    /// against the template collection and table property types given at construction, or else
+    /// the catalog manager's.
     /// </summary>
     class SpcMaterialTypeCollection : Dictionary<string, SpcMaterialType>, ISCTrackable
     {
@@ -34,6 +35,8 @@ namespace Bentley.Structural.PropertyCatalog.Client
         public SpcMaterialTypeCollection(SpcCatalogManager catalogManager, OnModified callback1, OnBeforeRemove callback2)
         {
             _catalogManager = catalogManager;
+            _templates = (SpcMaterialTemplateCollection)catalogManager.MaterialTemplates;
+            _tblPropertyTypeList = (SpcTablePropertyTypeCollection)catalogManager.TablePropertyTypes;
             OnModifiedDelegate = callback1;
             OnBeforeRemoveDelegate = callback2;
         }

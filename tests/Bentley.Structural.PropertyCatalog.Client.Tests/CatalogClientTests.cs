@@ -6,6 +6,7 @@ using System.Reflection;
 using System.ServiceProcess;
 using Bentley.Structural.PropertyCatalog.Calc;
 using Bentley.Structural.PropertyCatalog.Client;
+using Bentley.Structural.PropertyCatalog.Client.MetalDecks;
 using Bentley.Structural.PropertyCatalog.Server;
 using Xunit;
 
@@ -123,6 +124,57 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
                 return null;
             return new[] { material["Fy"].DValue.Value, material["E"].DValue.Value };
         }
+
+        /// <summary>A convention whose metal deck entry holds a string property ProfileType.</summary>
+        private SpcLocalConvention MetalDeckConvention()
+        {
+            Connect();
+            BindingFlags internals = BindingFlags.Instance | BindingFlags.NonPublic;
+            SpcLocalConvention convention = (SpcLocalConvention)Activator.CreateInstance(typeof(SpcLocalConvention), internals, null, new object[] { _manager }, null);
+            SpcLocalConventionDef def = (SpcLocalConventionDef)Activator.CreateInstance(typeof(SpcLocalConventionDef), internals, null, new object[] { _manager }, null);
+            def.Properties.Add("ProfileType", new SpcProperty(_manager.ClientInfo.UnitSystem, "ProfileType", SpcPropertyType.SCString, "", "NoUnit"));
+            convention.Add("STRUCT_METAL_DECK", def);
+            return convention;
+        }
+
+        /// <summary>A free-form deck of profile type codes 01 and 03 (roof, composite).</summary>
+        private CMSFreeFormMetalDeck RoofCompositeDeck()
+        {
+            CMSFreeFormMetalDeck deck = new CMSFreeFormMetalDeck(_manager, "Deck", MetalDeckConvention());
+            deck.StartInput();
+            deck.Properties["ProfileType"].SValue = "0103";
+            return deck;
+        }
+
+        public bool[] DeckCanBeUsedAs(params string[] types)
+        {
+            CMSFreeFormMetalDeck deck = RoofCompositeDeck();
+            return types.Select(deck.CanBeUsedAS).ToArray();
+        }
+
+        public string[] DeckProfileTypeReadTwice()
+        {
+            CMSFreeFormMetalDeck deck = RoofCompositeDeck();
+            return new[] { deck["ProfileType"].SValue, deck["ProfileType"].SValue };
+        }
+
+        /// <summary>A metal deck template's property IDs after it is updated from the metal deck convention.</summary>
+        public string[] MetalDeckTemplatePropertiesFromConvention()
+        {
+            CMSMetalDeckTemplate template = new CMSMetalDeckTemplate(_manager, _manager.CacheLocation, MetalDeckConvention());
+            typeof(CMSMetalDeckTemplate).GetMethod("UpdateInLocalCovention", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(template, null);
+            return template.Properties.Keys.ToArray();
+        }
+
+        /// <summary>Adds a type on the first material template to a material type collection made with callbacks.</summary>
+        public bool AddMaterialTypeToCollectionWithCallbacks()
+        {
+            Connect();
+            Type collectionType = typeof(SpcCatalogManager).Assembly.GetType("Bentley.Structural.PropertyCatalog.Client.SpcMaterialTypeCollection");
+            object collection = collectionType.GetConstructor(new[] { typeof(SpcCatalogManager), collectionType.GetNestedType("OnModified"), collectionType.GetNestedType("OnBeforeRemove") })
+                .Invoke(new object[] { _manager, null, null });
+            return collectionType.GetMethod("Add", new[] { typeof(string), typeof(string) }).Invoke(collection, new object[] { "Test", _manager.MaterialTemplates.Keys.First() }) != null;
+        }
     }
 
     public sealed class CatalogServerFixture : IDisposable
@@ -217,6 +269,30 @@ namespace Bentley.Structural.PropertyCatalog.Client.Tests
         public void GetMaterials_ReadsTheGrade()
         {
             Assert.Equal(new[] { 50.0, 29000.0 }, _session.ReadMaterial("ASTM", "A992"));
+        }
+
+        [Fact]
+        public void MetalDeck_CanBeUsedAs_AnswersForTheRequestedType()
+        {
+            Assert.Equal(new[] { true, false }, _session.DeckCanBeUsedAs("Composite", "Floor"));
+        }
+
+        [Fact]
+        public void MetalDeck_ProfileType_ReadTwiceKeepsTheTypeNames()
+        {
+            Assert.Equal(new[] { "Roof,Composite", "Roof,Composite" }, _session.DeckProfileTypeReadTwice());
+        }
+
+        [Fact]
+        public void MetalDeckTemplate_UpdateInLocalConvention_AddsTheConventionProperties()
+        {
+            Assert.Equal(new[] { "ProfileType" }, _session.MetalDeckTemplatePropertiesFromConvention());
+        }
+
+        [Fact]
+        public void MaterialTypeCollection_MadeWithCallbacks_AddsATypeOnATemplate()
+        {
+            Assert.True(_session.AddMaterialTypeToCollectionWithCallbacks());
         }
 
         [Fact]
