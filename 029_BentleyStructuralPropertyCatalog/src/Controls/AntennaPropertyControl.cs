@@ -147,13 +147,13 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         public void InitProperty(Client.CMSAntenna cmsA)
         {
             _antenna = cmsA;
-            // Rows are built only on the first call; later calls only rewrite values in rows
-            // already created, matched by property ID.
+            // Rows are built only on the first call with a type ID; later calls only rewrite values
+            // in rows already created, matched by property ID.
             if (!sntennaPropInit) // this code should be executed for only one time
             {
-                sntennaPropInit = true;
-                // The flag is set before this check, so if the first antenna has an empty type ID,
-                // no rows are created on this or any later call.
+                // An antenna with an empty type ID gets no rows and leaves the flag false, so a
+                // later antenna builds them.
+                sntennaPropInit = string.Empty != cmsA.AntennaTypeID;
                 if (string.Empty != cmsA.AntennaTypeID)
                 {
                     #region Create OtherProperties
