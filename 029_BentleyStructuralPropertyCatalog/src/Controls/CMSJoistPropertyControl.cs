@@ -56,14 +56,15 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         {
             this._joist = joist;
 
-            // Rows are built only once, on the first joist that has a Profile; every later call
-            // takes the else branch and only rewrites values by property ID. So a later joist's
-            // properties reach the grid only through IDs that already have rows.
+            // Rows are built once, on the first named joist that has a Profile (again after a
+            // material was shown); every later call takes the else branch and only rewrites values
+            // by property ID. So a later joist's properties reach the grid only through IDs that
+            // already have rows.
             if (!sectionPropInit && this._joist.Profile != null)
             {
-                // The flag is set before the name check. After this point no call rebuilds the
-                // rows, whatever the name holds.
-                sectionPropInit = true;
+                // A joist with an empty name gets no rows and leaves the flag false, so a later
+                // joist builds them.
+                sectionPropInit = string.Empty != this._joist.Name;
 
                 if (string.Empty != this._joist.Name)
                 {
@@ -249,8 +250,9 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
         public void InitProperty(Bentley.Structural.PropertyCatalog.Client.SpcMaterial spm)
         {
             this.propertyList1.ClearList();
-            // The "Material" category row is added only while no joist rows have been built. The
-            // rows below are filed under that key either way.
+            sectionPropInit = false;
+            // The joist build flag is reset with the list, so the "Material" category row is
+            // always added and the next joist builds its rows again.
             if (!sectionPropInit)
                 this.propertyList1.AddCategoryRow("Material", "MaterialProperties", true);
 
@@ -264,14 +266,16 @@ namespace Bentley.Structural.PropertyCatalog.UI.Controls
                 this.propertyList1.Rows[item.ID].Tag = item.ID;
                 if (item.OutputUnit.Trim() != "NoUnit")
                 {
-                    // Any other property with a unit is formatted through DValue, so it needs a
-                    // value there.
+                    // A decimal with a unit is formatted through DValue; any other type shows its
+                    // SValue.
                     if (item.PropertyType == SpcPropertyType.SCDouble && !item.DNativeData.HasValue)
                         this.propertyList1.SetValueInCtrl(item.ID, "Not Calculated");
-                    else
+                    else if (item.PropertyType == SpcPropertyType.SCDouble)
                     {
                         this.propertyList1.SetValueInCtrl(item.ID, string.Format("{0:F5}", item.DValue.Value) + " " + item.OutputUnit);
                     }
+                    else
+                        this.propertyList1.SetValueInCtrl(item.ID, item.SValue);
                 }
                 else
                 {
