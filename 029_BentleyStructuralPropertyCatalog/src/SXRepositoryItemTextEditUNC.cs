@@ -498,7 +498,7 @@ namespace Bentley.Structural.PropertyCatalog.UI
         }
         private void SXRepositoryItemTextEditCoord_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            e.Cancel = !ValidateData(((TextEdit)sender).Text);
+            e.Cancel = isEntered && !ValidateData(((TextEdit)sender).Text);
         }
 
         /// <summary>
@@ -536,10 +536,13 @@ namespace Bentley.Structural.PropertyCatalog.UI
             }
         }
         /// <summary>
-        /// Restores the display form from the stored X, Y and Z values.
+        /// Leave comes before Validating: a valid edit is stored first, then the display form is
+        /// restored from X, Y and Z. An invalid edit stays for Validating to cancel.
         /// </summary>
         private void SXRepositoryItemTextEditCoord_Leave(object sender, EventArgs e)
         {
+            if (isEntered && !ValidateData(((TextEdit)sender).Text))
+                return;
             isEntered = false;
             ((TextEdit)sender).Text = FormatCoord();
         }

@@ -146,6 +146,32 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
             PropertyList list = (PropertyList)control.Controls.Find("propertyList1", true)[0];
             return new[] { "Name", "Fy" }.Select(id => Convert.ToString(list.GetValueFromCtrl(id)).Trim()).ToArray();
         }
+
+        private class BareJoist : CMSJoist
+        {
+            public BareJoist(SpcCatalogManager manager, string name, string span) : base(manager, name)
+            {
+                _modelProfile = new CMSJoistModel("in", this);
+                _properties.Add("Span", new SpcProperty(null, "Span", SpcPropertyType.SCString, "", "NoUnit") { Category = SpcPropertyCategory.Common, SNativeData = span });
+            }
+        }
+
+        /// <summary>
+        /// Shows an unnamed joist, a joist, a material and a joist in turn in the joist panel; gives the Span row's
+        /// value after each joist and the Name row's value after the material.
+        /// </summary>
+        public string[] ShowJoistsAndMaterial()
+        {
+            var c = new Controls.CMSJoistPropertyControl();
+            PropertyList list = (PropertyList)c.Controls.Find("propertyList1", true)[0];
+            c.InitProperty(new BareJoist(_manager, "", "0"));
+            c.InitProperty(new BareJoist(_manager, "J1", "10"));
+            string first = Convert.ToString(list.GetValueFromCtrl("Span"));
+            c.InitProperty(_manager.GetMaterials("ASTM", "RTRIM(Name) = 'A992'", "").First());
+            string material = Convert.ToString(list.GetValueFromCtrl("Name")).Trim();
+            c.InitProperty(new BareJoist(_manager, "J2", "20"));
+            return new[] { first, material, Convert.ToString(list.GetValueFromCtrl("Span")) };
+        }
     }
 
     public sealed class PickerServerFixture : IDisposable
@@ -208,6 +234,12 @@ namespace Bentley.Structural.PropertyCatalog.UI.Tests
 
             Assert.Equal(new[] { "UD3", "UD2", "UD1" }, result[0]);
             Assert.Equal(new[] { "UD3" }, result[1]);
+        }
+
+        [Fact]
+        public void JoistPanel_ShowsEachJoistAndMaterialInTurn()
+        {
+            Assert.Equal(new[] { "10", "A992", "20" }, _session.ShowJoistsAndMaterial());
         }
 
         [Theory]
