@@ -57,7 +57,7 @@ namespace Bentley.EC.Persistence.Query
         }
 
         /// <summary>
-        /// Gets and sets sort priority. Lower priorities are sorted first.
+        /// Gets and sets sort priority. Higher priorities are sorted first.
         /// </summary>
         public int SortPriority
         {
