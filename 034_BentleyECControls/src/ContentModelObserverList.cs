@@ -391,6 +391,7 @@ namespace Bentley.EC.Controls
             // refuses Items.Clear on a virtual list).
             m_listView.Columns.Clear();
             m_listView.VirtualListSize = 0;
+            m_imageField = null;
 
             List<FieldDisplayInfo>  fieldDisplayInfos = ModelAdapter.ContentGroup.FieldDisplayInfos;
             if (null != fieldDisplayInfos)
