@@ -25,8 +25,7 @@ namespace Bentley.EC.Controls
         public const string EXTENDEDTYPE_CLASSNAME = "ExtendType";
 
         /// <summary>
-        /// Cached after first use and shared by every caller; nothing here ever assigns it, so it
-        /// starts out null.
+        /// Built on first use and shared by every caller.
         /// </summary>
         private static IECSchema s_editorCustomAttributesSchema = null;
 
@@ -38,6 +37,7 @@ namespace Bentley.EC.Controls
                 // cached schema are never rebuilt.
                 if (s_editorCustomAttributesSchema == null)
                     {
+                    s_editorCustomAttributesSchema = new Bentley.ECObjects.Schema.ECSchema(EDITOR_SCHEMA_NAME, 1, 0);
                     ECClass hideProperty = new ECClass(HIDE_PROPERTY_CLASSNAME, false);
                     hideProperty.IsCustomAttribute = true;
                     s_editorCustomAttributesSchema.AddClass(hideProperty);
