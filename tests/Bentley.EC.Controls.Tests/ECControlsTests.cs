@@ -1,15 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Bentley.EC.Presentation.View;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.Schema;
+using Bentley.UI.Controls.WinForms;
 using Xunit;
 
 namespace Bentley.EC.Controls.Tests
     {
     /// <summary>
     /// Jobs of the part's own controls and helpers: exporting a content table to CSV, paging through records with
-    /// the paging control that the grid shows under its rows, and the search bar's expanding and searching.
+    /// the paging control that the grid shows under its rows, the search bar's expanding and searching, marking a
+    /// property hidden, and a content list reloaded with other fields.
     /// </summary>
     public class ECControlsTests
         {
@@ -90,6 +96,43 @@ namespace Bentley.EC.Controls.Tests
                 tip.HideToolTip ();
                 Assert.True (tip.Width > 0 && tip.Height > 0);
                 }
+            }
+
+        [Fact]
+        public void HideProperty_MarksThePropertyWithTheHideAttribute ()
+            {
+            ECProperty property = new ECProperty ("Name", Bentley.ECObjects.ECObjects.StringType);
+            ECHelper.HideProperty (property);
+            Assert.NotNull (property.GetCustomAttributes ("HideProperty"));
+            }
+
+        [Fact]
+        public void ListObserver_ReloadedWithoutAnImageField_ShowsTheRows ()
+            {
+            ECClass widget = new ECClass ("Widget");
+            widget.Add (new ECProperty ("Name", Bentley.ECObjects.ECObjects.StringType));
+            IECInstance instance = widget.CreateInstance ();
+            instance["Name"].StringValue = "bolt";
+            List<IECInstance> instances = new List<IECInstance> { instance };
+            var session = Bentley.ECSystem.Session.SessionManager.CreateSession ();
+            Func<bool, ContentGroup> group = withImage =>
+                {
+                ContentGroup g = new ContentGroup { FieldDisplayInfos = new List<FieldDisplayInfo> () };
+                if (withImage)
+                    g.FieldDisplayInfos.Add (FieldDisplayInfo.CreateImageFieldByPropertyAccessor ("Icon", "Name"));
+                g.FieldDisplayInfos.Add (new FieldDisplayInfo { Name = "Name", Label = "Name", PropertyAccessor = "Name", Visible = true });
+                return g;
+                };
+            using (ListViewEx list = new ListViewEx ())
+                {
+                InMemoryContentModelAdapter adapter = new InMemoryContentModelAdapter (group (true), session, 1, instances);
+                ContentModelObserverList observer = ContentModelObserverList.Observe (adapter, list);
+                // The next group has no image field, so no image is looked up in its rows.
+                adapter.ContentGroup = group (false);
+                observer.ReloadModel ();
+                Assert.Equal ("bolt", list.Items[0].Text);
+                }
+            Bentley.ECSystem.Session.SessionManager.CloseSession (session);
             }
         }
     }

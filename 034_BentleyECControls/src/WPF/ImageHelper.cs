@@ -62,7 +62,7 @@ namespace Bentley.EC.Controls.WPF
             }
         }
        
-        internal static void MergeImages(BitmapImage bmp1, BitmapImage bmp2)
+        internal static WriteableBitmap MergeImages(BitmapImage bmp1, BitmapImage bmp2)
         {
             WriteableBitmap wbmp1 = new WriteableBitmap(bmp1);
             WriteableBitmap wbmp2 = new WriteableBitmap(bmp2);
@@ -88,6 +88,7 @@ namespace Bentley.EC.Controls.WPF
                     pixels[x + y * copyRect.Width] = pix2[copyRect.X + x + (copyRect.Y + y) * w];
 
             wbmp1.WritePixels(copyRect, pixels, stride * copyRect.Width / w, 0);
+            return wbmp1;
         }
     }
 }
