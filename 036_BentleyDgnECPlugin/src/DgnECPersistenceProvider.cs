@@ -836,15 +836,15 @@ namespace Bentley.DgnECPlugin
                 return;
                 }
             // Classes from supplemental schemas get no assertions, so the policy is left as it
-            // was.
-            if (SupplementalSchemaMetaData.IsSupplemental (ecClass.Schema))
+            // was. A null class stands for any class and gets the general policy.
+            if (ecClass != null && SupplementalSchemaMetaData.IsSupplemental (ecClass.Schema))
                 {
                 return;
                 }
 
-            // The schema lookup in the file runs only when Insertable was asked for. Insertable
+            // The schema lookup in the file runs only when Insertable was asked for a class. Insertable
             // then requires the class's schema to be present with a LatestCompatible match.
-            if (policyAssertions.Contains (PersistenceServicePolicy.PolicyAssertionNames.Insertable))
+            if (ecClass != null && policyAssertions.Contains (PersistenceServicePolicy.PolicyAssertionNames.Insertable))
                 {
                 insertable = DgnECManager.IsSchemaContainedWithinFile (dgnConnection.DgnFile, ecClass.Schema, SchemaMatchType.LatestCompatible); // Check whether schema is contained in the file only if requested
                 }

@@ -173,5 +173,16 @@ namespace DgnECPluginTests
             other.AddClass (valve);
             Assert.Empty (Query (connection, new ECQuery (valve)));
             }
+
+        [Fact]
+        public void NullClass_GetsThePolicyForAnyClass ()
+            {
+            RepositoryConnection connection = Connections.Open (NewSession (), PluginId, m_path + "::Piping", null, null);
+            PersistenceServicePolicy policy = new PersistenceServicePolicy ();
+            DgnECPersistenceProvider.Instance.GetClassPolicy (policy, connection, null,
+                new[] { PersistenceServicePolicy.PolicyAssertionNames.Insertable, PersistenceServicePolicy.PolicyAssertionNames.Updateable }, null);
+            Assert.NotNull (policy.Insertable);
+            Assert.NotNull (policy.Updateable);
+            }
         }
     }
