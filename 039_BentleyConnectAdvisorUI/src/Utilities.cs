@@ -298,12 +298,16 @@ namespace Bentley.Connect.Advisor.UI
                 try
                 {
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                    req.Method = "Get";
+                    req.KeepAlive = false;
+                    // A setting still 0 (none read from the configuration) keeps the request's default timeout.
+                    if (TimeoutForWebServicesInSeconds > 0)
+                    {
+                        req.Timeout = TimeoutForWebServicesInSeconds * 1000;
+                    }
 
                     using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                     {
-                        req.Method = "Get";
-                        req.KeepAlive = false;
-                        req.Timeout = TimeoutForWebServicesInSeconds * 1000;
                         using (System.IO.StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream()))
                         {
                             System.Xml.Serialization.XmlSerializer serializer = SerializerHelper.GetSerializerByType(typeof(RSSXML));

@@ -1,7 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Xunit;
 
@@ -30,6 +33,35 @@ namespace Bentley.Connect.Advisor.UI.Tests
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void FeedRequestGivesUpAfterTheConfiguredTimeout()
+        {
+            // The connectivity probe opens "GoogleURL" (its resource text) as a file in the current folder.
+            string folder = Path.Combine(Path.GetTempPath(), "advisor-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "GoogleURL"), "");
+            string current = Environment.CurrentDirectory;
+            int timeout = Utilities.TimeoutForWebServicesInSeconds;
+            var server = new TcpListener(IPAddress.Loopback, 0); // accepts the connection but never answers
+            server.Start();
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                Utilities.TimeoutForWebServicesInSeconds = 1;
+                Task<RSSXML> read = Task.Run(() => Utilities.DeserializeFromUrl("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/rss"));
+
+                var failure = Assert.Throws<AggregateException>(() => read.Wait(15000));
+                Assert.Equal(WebExceptionStatus.Timeout, ((WebException)failure.InnerException).Status);
+            }
+            finally
+            {
+                server.Stop();
+                Utilities.TimeoutForWebServicesInSeconds = timeout;
+                Environment.CurrentDirectory = current;
+                Directory.Delete(folder, true);
             }
         }
     }
