@@ -103,5 +103,25 @@ namespace Bentley.UI.Tests
                 Assert.True(added.Contains(0));
             }
         }
+
+        class Tree : MultiSelectTreeView
+        {
+            public void Press(Keys key) => OnKeyDown(new KeyEventArgs(key));
+        }
+
+        [Fact]
+        public void AKeyPressedWithNoNodeSelectedReachesKeyDownOnce()
+        {
+            using (var tree = new Tree())
+            {
+                tree.Nodes.Add("Bolt");
+                int keyDowns = 0;
+                tree.KeyDown += (sender, args) => keyDowns++;
+
+                tree.Press(Keys.Down);
+
+                Assert.Equal(1, keyDowns);
+            }
+        }
     }
 }

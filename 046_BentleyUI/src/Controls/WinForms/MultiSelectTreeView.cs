@@ -416,11 +416,10 @@ namespace Bentley.UI.Controls.WinForms
                     return;
                     }
 
-                // Without a current node there is nothing to navigate from, so the base handler
-                // gets the key.
+                // Without a current node there is nothing to navigate from, so the finally block
+                // passes the key to the base handler.
                 if (LastSelectedNode == null)
                     {
-                    base.OnKeyDown(eventArgsIn);
                     return;
                     }
 
