@@ -187,5 +187,14 @@ namespace Bentley.Connect.Client.API.Tests
                 Assert.Equal("no client", back.Detail);
             }
         }
+
+        [Fact]
+        public void EachComClassHasItsOwnProgId()
+        {
+            var progIds = typeof(ConnectClientAPIException).Assembly.GetTypes()
+                .SelectMany(type => type.GetCustomAttributes(typeof(System.Runtime.InteropServices.ProgIdAttribute), false))
+                .Select(attribute => ((System.Runtime.InteropServices.ProgIdAttribute)attribute).Value).ToList();
+            Assert.Equal(progIds.Distinct().Count(), progIds.Count);
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Bentley.Connect.Client.API.V1
     /// are already registered. With no class interface, callers only see the members of
     /// IConnectUserFile.
     /// </summary>
-    [ComVisible(true), Guid("62125EFF-5532-4366-A282-93C317AC0839"), ClassInterface(ClassInterfaceType.None), ProgId("API.V1.FileInfo")]
+    [ComVisible(true), Guid("62125EFF-5532-4366-A282-93C317AC0839"), ClassInterface(ClassInterfaceType.None), ProgId("API.V1.ConnectUserFile")]
     public class ConnectUserFile : IConnectUserFile
     {
         /// <summary>
