@@ -294,14 +294,15 @@ namespace Bentley.Structural.Ism.IfcIO
 
             // loc and dist are fractions of the thickness, measured along the coordinate system's
             // T axis from its origin. For center placement with a thickness of 20, the path runs
-            // from -10 to +10. For top and bottom placement, it runs from 0 to 20.
+            // from -10 to +10. For top placement, it runs from -20 to 0, and for bottom placement
+            // from 0 to 20.
             double loc = 0.0;
             double dist = 0.0;
             switch (placement)
             {
                 case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.Top:
-                loc = 0;
-                dist = 1;
+                loc = -1;
+                dist = 0;
                 break;
 
                 case Bentley.Structural.Ism.Api_5_0.IsmExtrusionPlacement.Center:

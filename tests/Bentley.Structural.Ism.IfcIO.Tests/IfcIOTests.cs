@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Bentley.Structural.Ism.Api_5_0;
 using Bentley.Structural.Ism.ApiImp;
 using Xunit;
@@ -21,6 +22,23 @@ namespace Bentley.Structural.Ism.IfcIO.Tests
         }
 
         public void Dispose() { Directory.Delete(m_dir, true); }
+
+        // An IFC 2x3 file's start: a model context placed at the origin, metres, and a site and building whose element is #20.
+        internal static readonly string[] Head = {
+            "ISO-10303-21;", "HEADER;", "FILE_DESCRIPTION((''),'2;1');", "FILE_NAME('wall.ifc','',(''),(''),'','','');", "FILE_SCHEMA(('IFC2X3'));", "ENDSEC;", "DATA;",
+            "#1=IFCGEOMETRICREPRESENTATIONCONTEXT(ContextType='Model',CoordinateSpaceDimension=3,WorldCoordinateSystem=#2);",
+            "#2=IFCAXIS2PLACEMENT3D(Location=#3);",
+            "#3=IFCCARTESIANPOINT(Coordinates=(0.,0.,0.));",
+            "#4=IFCPROJECT(GlobalId='2EUo263cJN1zzIttGJM3Rv',Name='P',RepresentationContexts=(#1),UnitsInContext=#5);",
+            "#5=IFCUNITASSIGNMENT(Units=(#6));",
+            "#6=IFCSIUNIT(Name=15,UnitType=15);",
+            "#7=IFCSITE(GlobalId='1acbndI37Tf2AKVPc90hXp',CompositionType=1,ObjectPlacement=#8);",
+            "#8=IFCLOCALPLACEMENT(RelativePlacement=#2);",
+            "#9=IFCRELAGGREGATES(GlobalId='2s$6qwBBHPF1PGdJvgGPwZ',RelatingObject=#4,RelatedObjects=(#7));",
+            "#10=IFCBUILDING(GlobalId='3SL1w3CIvbAxK1b634yJTS',CompositionType=1,ObjectPlacement=#11);",
+            "#11=IFCLOCALPLACEMENT(PlacementRelTo=#8,RelativePlacement=#2);",
+            "#12=IFCRELAGGREGATES(GlobalId='1aVUjf6Ut9xL3Jf1iG_x8M',RelatingObject=#7,RelatedObjects=(#10));",
+            "#13=IFCRELCONTAINEDINSPATIALSTRUCTURE(GlobalId='14x5akJTqdmDQGeDFSB7m6',RelatingStructure=#10,RelatedElements=(#20));" };
 
         [Fact]
         public void ImportRefusesAFileThatIsNotIfcAndAMissingFile()
@@ -46,21 +64,7 @@ namespace Bentley.Structural.Ism.IfcIO.Tests
         public void ImportBuildsOneSurfaceMemberOfAWall(string sweep, double thickness, double perimeter)
         {
             string ifc = Path.Combine(m_dir, "wall.ifc"), txr = Path.Combine(m_dir, "wall.txr");
-            File.WriteAllText(ifc, string.Join("\n",
-                "ISO-10303-21;", "HEADER;", "FILE_DESCRIPTION((''),'2;1');", "FILE_NAME('wall.ifc','',(''),(''),'','','');", "FILE_SCHEMA(('IFC2X3'));", "ENDSEC;", "DATA;",
-                "#1=IFCGEOMETRICREPRESENTATIONCONTEXT(ContextType='Model',CoordinateSpaceDimension=3,WorldCoordinateSystem=#2);",
-                "#2=IFCAXIS2PLACEMENT3D(Location=#3);",
-                "#3=IFCCARTESIANPOINT(Coordinates=(0.,0.,0.));",
-                "#4=IFCPROJECT(GlobalId='2EUo263cJN1zzIttGJM3Rv',Name='P',RepresentationContexts=(#1),UnitsInContext=#5);",
-                "#5=IFCUNITASSIGNMENT(Units=(#6));",
-                "#6=IFCSIUNIT(Name=15,UnitType=15);",
-                "#7=IFCSITE(GlobalId='1acbndI37Tf2AKVPc90hXp',CompositionType=1,ObjectPlacement=#8);",
-                "#8=IFCLOCALPLACEMENT(RelativePlacement=#2);",
-                "#9=IFCRELAGGREGATES(GlobalId='2s$6qwBBHPF1PGdJvgGPwZ',RelatingObject=#4,RelatedObjects=(#7));",
-                "#10=IFCBUILDING(GlobalId='3SL1w3CIvbAxK1b634yJTS',CompositionType=1,ObjectPlacement=#11);",
-                "#11=IFCLOCALPLACEMENT(PlacementRelTo=#8,RelativePlacement=#2);",
-                "#12=IFCRELAGGREGATES(GlobalId='1aVUjf6Ut9xL3Jf1iG_x8M',RelatingObject=#7,RelatedObjects=(#10));",
-                "#13=IFCRELCONTAINEDINSPATIALSTRUCTURE(GlobalId='14x5akJTqdmDQGeDFSB7m6',RelatingStructure=#10,RelatedElements=(#20));",
+            File.WriteAllText(ifc, string.Join("\n", Head.Concat(new[] {
                 "#20=IFCWALL(GlobalId='1sZhHBdV7hvkrzMTHe0520',Name='W1',ObjectPlacement=#21,Representation=#22);",
                 "#21=IFCLOCALPLACEMENT(PlacementRelTo=#11,RelativePlacement=#2);",
                 "#22=IFCPRODUCTREPRESENTATION(Representations=(#23,#26));",
@@ -76,13 +80,33 @@ namespace Bentley.Structural.Ism.IfcIO.Tests
                 "#32=IFCCARTESIANPOINT(Coordinates=(4.,-0.1,0.));",
                 "#33=IFCCARTESIANPOINT(Coordinates=(4.,0.1,0.));",
                 "#34=IFCCARTESIANPOINT(Coordinates=(0.,0.1,0.));",
-                "ENDSEC;", "END-ISO-10303-21;"));
+                "ENDSEC;", "END-ISO-10303-21;" })));
 
             Assert.True(IsmIfcIO.IfcToTxr(ifc, txr, null));
 
             var wall = IsmModel.CreateFromTxr(txr, EcInstanceIdHandling.LeaveUntouched).GetObjects(IsmObjectType.SurfaceMember).Cast<IsmSurfaceMember>().Single();
             Assert.Equal(thickness, wall.Thickness.Value, 6);
             Assert.Equal(perimeter, wall.Location.Boundaries[0].Length, 6);
+        }
+
+        // A solid placed Top has its base surface on top: it is written swept up to the base from a thickness below it.
+        [Fact]
+        public void ExportSweepsATopPlacedSolidUpToItsBase()
+        {
+            IIsmGeometryApi g = ((IIsmApi)IsmApiImplementation.GetApi()).GeometryApi;
+            IIsmModel model = IsmApiImplementation.CreateModel();
+            model.AddProxy("X1").SetGeometry(g.NewSolidExtrusion3D(g.NewCoordinateSystem3D(g.NewPoint3D(0, 0, 0), g.NewAxesOrientation3D(1, 0, 0, 0, 1, 0)),
+                g.NewPolygon2D(new double[] { 0, 1, 1, 0 }, new double[] { 0, 0, 1, 1 }), 2, IsmExtrusionPlacement.Top));
+            string ifc = Path.Combine(m_dir, "proxy.ifc");
+            // The export session as the file exports run it, here on the model in memory.
+            using (var session = (IDisposable)Activator.CreateInstance(typeof(IsmIfcIO).Assembly.GetType("Bentley.Structural.Ism.IfcIO.ExportSession")))
+                session.GetType().GetMethod("WriteIfc").Invoke(session, new object[] { model, new IsmIfcExportOptions { IfcPath = ifc } });
+
+            string text = File.ReadAllText(ifc);
+            Func<string, string, string> attr = (id, name) => Regex.Match(text, "\n" + id + @"=\w+\([^\n]*?\b" + name + @"=(#\d+|\([^)]*\)|[^,)]+)").Groups[1].Value;
+            string solid = Regex.Match(text, @"\n(#\d+)=IFCEXTRUDEDAREASOLID\(").Groups[1].Value;
+            Assert.Equal("2.", attr(solid, "Depth"));
+            Assert.Equal("(0.,0.,-2.)", attr(attr(attr(solid, "Position"), "Location"), "Coordinates"));
         }
     }
 }
