@@ -86,14 +86,13 @@ namespace Bentley.Structural.Ism.IfcIO
           }
 
         /// <summary>
-        /// Throws if the operator is missing; callers reach this only on derived definitions that
-        /// have one.
+        /// Not mirrored when the operator is missing, as the parent geometry is then used as it is.
         /// </summary>
         public bool IsMirrored
           {
           get
             {
-            if (m_operator.HasMirroredXAxis ())
+            if (m_operator != null && m_operator.HasMirroredXAxis ())
               return true;
 
             return false;
