@@ -60,10 +60,10 @@ namespace ObteVel.CoordinateSystem
             switch (face)
             {
                 case Face.Left:
-                    edgeTolerance = edgeLimit;
+                    edgeTolerance = header.FlangeWidth - edgeLimit;
                     break;
                 case Face.Right:
-                    edgeTolerance = edgeLimit;
+                    edgeTolerance = header.FlangeWidth - edgeLimit;
                     break;
                 case Face.Top:
                     // Mirrors the bottom limit from the far edge: height 300 with the values above
