@@ -141,11 +141,12 @@ namespace ObteVel
                         double angle = Math.Abs(startAngle - endAngle);
 
                         // A half circle (angle near pi) is ambiguous from two end points and a
-                        // radius, so one more point on the arc is added before the end point.
+                        // radius, so one more point on the arc is added before the end point: a
+                        // quarter turn on from the start, anticlockwise for a positive radius.
                         if (Math.Abs(angle - Math.PI) < TOLD3) // need to insert an additional point on the arc 
                         {
-                            double midPointX = centreX + radius * Math.Cos(Math.PI / 2);
-                            double midPointY = centreY + radius * Math.Sin(Math.PI / 2);
+                            double midPointX = centreX + radius * Math.Cos(startAngle + Math.PI / 2);
+                            double midPointY = centreY + radius * Math.Sin(startAngle + Math.PI / 2);
                             var midshapePoint = new FeniceShapePoint { X = midPointX, Y = midPointY, Radius = radius };
 
                             piecePointShape.ShapePoints.Add(midshapePoint);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using AC.DSTV;
 using ObteVel;
+using ObteVel.CoordinateSystem;
 using ObteVel.EntityClasses;
 using ObteVel.Enums;
 using ObteVel.Interfaces;
@@ -134,6 +135,30 @@ EN
             Assert.Empty(piece.HoleList);
             Assert.Empty(piece.ScribeData.Single().ScribePoints);
             Assert.Equal("P1-1", piece.Mark.Mark);
+        }
+
+        // The plate's right end is a half circle of radius 150 from (500, 0) up to (500, 300): the point added on it lies
+        // on the arc, at its far right.
+        [Fact]
+        public void HalfCircleOfAPlateOutlineGetsItsMiddlePointOnTheArc()
+        {
+            DstvData data = DstvData.Load(TempFile("plate-round-end.nc", PlateDstv.Replace("  v    500.00       0.00      0.00", "  v    500.00       0.00    150.00")));
+            FenicePiece piece = new MapDstvPieceToFenicePiece(data, "C100", "P1", new WebToolsMachine()).Map();
+
+            var mid = piece.ShapePointList.ShapePoints[2];
+            Assert.Equal(650, mid.X, 6);
+            Assert.Equal(150, mid.Y, 6);
+        }
+
+        // A UB's Left and Right faces are its flanges: a scribe keeps the edge limit from both edges of the flange width.
+        [Fact]
+        public void UBFlangeScribesSpanTheFlangeWidthLessTheEdgeLimits()
+        {
+            IFeniceCoordinateSystem ub = FactoryShapeChoice.GetShapeObject(new DstvHeader { Shape = DstvUtility.Shape.UB, ProfileHeight = 300, FlangeWidth = 150 });
+
+            Assert.Equal(5, ub.ScribeBottomLimit(TALLENEX.StruCam.Face.Left, 10, 5));
+            Assert.Equal(145, ub.ScribeTopLimit(TALLENEX.StruCam.Face.Left, 10, 5));
+            Assert.Equal(145, ub.ScribeTopLimit(TALLENEX.StruCam.Face.Right, 10, 5));
         }
 
         [Fact]
