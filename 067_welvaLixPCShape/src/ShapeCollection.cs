@@ -39,7 +39,7 @@ namespace welvaLix.PC.Shape
         /// Forwards to the underlying list copy, which throws if the target array is too small from
         /// iStartIndex on.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -89,7 +89,7 @@ namespace welvaLix.PC.Shape
             bool Contains(Shape value);
 
             [DispId(3)]
-            void CopyTo(Array[] array, int iStartIndex);
+            void CopyTo(Array array, int iStartIndex);
 
             [DispId(4)]
             int IndexOf(Shape Value);

@@ -62,6 +62,17 @@ namespace welvaLix.PC.Shape.Tests
             return shapes;
         }
 
+        [Fact]
+        public void LibraryIsCopiedIntoAnArrayOfItsShapes()
+        {
+            ShapeDataNameCollection shapes = ReadLibrary(out _);
+            var copy = new ShapeDataName[2];
+
+            shapes.CopyTo(copy, 1);
+
+            Assert.Equal("L1", copy[1].ShpNameID);
+        }
+
         /// <summary>Writes the library encrypted, as the program ships it, and loads it into a finder.</summary>
         private ShapeFinder LoadFinder()
         {

@@ -29,7 +29,7 @@ namespace welvaLix.PC.Shape.Collections
 			[DispId(2)]
 			bool Contains(ShapeComponent value);
 			[DispId(3)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 			[DispId(4)]
 			int IndexOf(ShapeComponent Value);
 			/// <summary>
@@ -71,7 +71,7 @@ namespace welvaLix.PC.Shape.Collections
 			return this.List.Contains(value);
 		}
 
-		public void CopyTo(Array[] array, int iStartIndex)
+		public void CopyTo(Array array, int iStartIndex)
 		{
 			this.List.CopyTo((System.Array)array, iStartIndex);
 		}

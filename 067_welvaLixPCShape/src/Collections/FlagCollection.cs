@@ -38,7 +38,7 @@ namespace welvaLix.PC.Shape.Collections
             return List.Contains(value);
         }
 
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -299,7 +299,7 @@ namespace welvaLix.PC.Shape.Collections
             [DispId(2)]
             bool Contains(ShapeFlag value);
             [DispId(3)]
-            void CopyTo(System.Array[] array, int iStartIndex);
+            void CopyTo(System.Array array, int iStartIndex);
             [DispId(4)]
             int IndexOf(ShapeFlag Value);
             [DispId(5)]

@@ -30,7 +30,7 @@ namespace welvaLix.PC.Shape.Collections
 			[DispId(2)]
 			bool Contains(int value);
 			[DispId(3)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 			[DispId(4)]
 			int IndexOf(int Value);
 			[DispId(5)]
@@ -56,7 +56,7 @@ namespace welvaLix.PC.Shape.Collections
 			return this.List.Contains(value);
 		}
 		
-		public void CopyTo(System.Array[] array, int iStartIndex)
+		public void CopyTo(System.Array array, int iStartIndex)
 		{
 			this.List.CopyTo((System.Array)array, iStartIndex);
 		}

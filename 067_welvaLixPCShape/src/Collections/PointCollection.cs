@@ -28,7 +28,7 @@ namespace welvaLix.PC.Shape.Collections
 			[DispId(2)]
 			bool Contains(Graphics.Point value);
 			[DispId(3)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 			[DispId(4)]
 			int IndexOf(Graphics.Point Value);
 			[DispId(5)]
@@ -55,7 +55,7 @@ namespace welvaLix.PC.Shape.Collections
 			return this.List.Contains(value);
 		}
 		
-		public void CopyTo(System.Array[] array, int iStartIndex)
+		public void CopyTo(System.Array array, int iStartIndex)
 		{
 			this.List.CopyTo((System.Array)array, iStartIndex);
 		}

@@ -33,7 +33,7 @@ namespace welvaLix.PC.Shape.Collections
             return List.Contains(value);
         }
 
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -193,7 +193,7 @@ namespace welvaLix.PC.Shape.Collections
             [DispId(2)]
             bool Contains(ShapeRule value);
             [DispId(3)]
-            void CopyTo(System.Array[] array, int iStartIndex);
+            void CopyTo(System.Array array, int iStartIndex);
             [DispId(4)]
             int IndexOf(ShapeRule Value);
             [DispId(5)]

@@ -41,7 +41,7 @@ namespace welvaLix.PC.Shape.Consolidation
             return (this.List.Contains(value));
         }
 
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             this.List.CopyTo(array, iStartIndex);
         }

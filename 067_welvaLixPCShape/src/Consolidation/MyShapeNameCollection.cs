@@ -49,7 +49,7 @@ namespace welvaLix.PC.Shape.Consolidation
         /// <param name="array">The one-dimensional System.Array that is the destination of the elements copied from
         /// System.Collections.CollectionBase.InnerList.  The System.Array must have zero-based indexing.</param>
         /// <param name="iStartIndex">Zero-based index in array at which copying begins.</param>
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
             return;

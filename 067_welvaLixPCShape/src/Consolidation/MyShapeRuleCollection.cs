@@ -21,7 +21,7 @@ namespace welvaLix.PC.Shape.Consolidation
             return List.Contains(value);
         }
 
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }

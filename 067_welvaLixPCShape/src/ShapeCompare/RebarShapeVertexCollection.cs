@@ -74,7 +74,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
         /// Passes straight through to the list's CopyTo, so array must be able to take
         /// RebarShapeVertex elements or the copy throws.
         /// </summary>
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -165,7 +165,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
             [System.Runtime.InteropServices.DispId(3)]
             bool Contains(RebarShapeVertex value);
             [System.Runtime.InteropServices.DispId(4)]
-            void CopyTo(System.Array[] array, int iStartIndex);
+            void CopyTo(System.Array array, int iStartIndex);
             [System.Runtime.InteropServices.DispId(5)]
             int IndexOf(RebarShapeVertex value);
             [System.Runtime.InteropServices.DispId(6)]

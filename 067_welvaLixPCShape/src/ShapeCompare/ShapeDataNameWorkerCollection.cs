@@ -36,7 +36,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 			[DispId(3)]
 			bool Contains(ShapeDataNameWorker value);
 			[DispId(4)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 			[DispId(5)]
 			int IndexOf(ShapeDataNameWorker value);
 			[DispId(6)]
@@ -115,7 +115,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
 			return List.Contains(value);
 		}
 		
-		public void CopyTo(System.Array[] array, int iStartIndex)
+		public void CopyTo(System.Array array, int iStartIndex)
 		{
 			List.CopyTo(array, iStartIndex);
 		}

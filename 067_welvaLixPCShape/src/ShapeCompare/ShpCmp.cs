@@ -146,7 +146,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
         {
             return List.Contains(value);
         }
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }

@@ -101,7 +101,7 @@ namespace welvaLix.PC.Shape.ShapeCompare
         /// <param name="array"></param>
         /// <param name="iStartIndex"></param>
         /// <remarks></remarks>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
 
             List.CopyTo(array, iStartIndex);

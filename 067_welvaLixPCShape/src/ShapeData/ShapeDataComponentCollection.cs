@@ -90,10 +90,10 @@ namespace welvaLix.PC.Shape.ShapeData {
 
 
         /// <summary>
-        /// The array argument is typed Array[], so the items must fit an array whose element type
-        /// is Array.
+        /// The items must fit the array's element type, for example an array of
+        /// ShapeDataComponent.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex) {
+        public void CopyTo(Array array, int iStartIndex) {
             List.CopyTo(array, iStartIndex);
         }
 
@@ -196,7 +196,7 @@ namespace welvaLix.PC.Shape.ShapeData {
             [DispId(1)] void Dispose();
             [DispId(2)] void Add(ShapeDataComponent value);
             [DispId(3)] bool Contains(ShapeDataComponent value);
-            [DispId(4)] void CopyTo(Array[] array, int iStartIndex);
+            [DispId(4)] void CopyTo(Array array, int iStartIndex);
             [DispId(5)] int IndexOf(ShapeDataComponent value);
             [DispId(6)] void Insert(int index, ShapeDataComponent value);
             /// <summary>

@@ -74,10 +74,10 @@ namespace welvaLix.PC.Shape.ShapeData
         }
 
         /// <summary>
-        /// The list holds ShapeDataEq objects, so a destination typed as Array[] will not accept
-        /// them; the copy throws an invalid cast.
+        /// The list holds ShapeDataEq objects, so a destination that cannot hold them makes the
+        /// copy throw an invalid cast.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -221,7 +221,7 @@ namespace welvaLix.PC.Shape.ShapeData
             [System.Runtime.InteropServices.DispId(3)]
             bool Contains(ShapeDataEq value);
             [System.Runtime.InteropServices.DispId(4)]
-            void CopyTo(Array[] array, int iStartIndex);
+            void CopyTo(Array array, int iStartIndex);
             [System.Runtime.InteropServices.DispId(5)]
             int IndexOf(ShapeDataEq value);
             [System.Runtime.InteropServices.DispId(6)]

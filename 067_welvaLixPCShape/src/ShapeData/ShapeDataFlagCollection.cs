@@ -78,10 +78,10 @@ namespace welvaLix.PC.Shape.ShapeData
         }
 
         /// <summary>
-        /// The elements are ShapeDataFlag objects, so copying them into an array of Array fails at
-        /// run time with an invalid cast unless that array can hold them.
+        /// The elements are ShapeDataFlag objects, so copying them fails at run time with an
+        /// invalid cast unless the array can hold them.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -210,7 +210,7 @@ namespace welvaLix.PC.Shape.ShapeData
             [System.Runtime.InteropServices.DispId(3)]
             bool Contains(ShapeDataFlag value);
             [System.Runtime.InteropServices.DispId(4)]
-            void CopyTo(Array[] array, int iStartIndex);
+            void CopyTo(Array array, int iStartIndex);
             [System.Runtime.InteropServices.DispId(5)]
             int IndexOf(ShapeDataFlag value);
             [System.Runtime.InteropServices.DispId(6)]

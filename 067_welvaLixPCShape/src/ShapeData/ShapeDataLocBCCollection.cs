@@ -71,9 +71,9 @@ namespace welvaLix.PC.Shape.ShapeData
             return List.Contains(value);
         }
         /// <summary>
-        /// Takes an array of Arrays and passes it to IList.CopyTo as a plain Array.
+        /// Passes the array to IList.CopyTo, so it must be able to take ShapeDataLocBC elements.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo((Array)array, iStartIndex);
         }
@@ -172,7 +172,7 @@ namespace welvaLix.PC.Shape.ShapeData
 			[DispId(3)]
 			bool Contains(ShapeDataLocBC value);
 			[DispId(4)]
-			void CopyTo(Array[] array, int iStartIndex);
+			void CopyTo(Array array, int iStartIndex);
 			[DispId(5)]
 			int IndexOf(ShapeDataLocBC value);
 			[DispId(6)]

@@ -52,10 +52,9 @@ namespace welvaLix.PC.Shape.ShapeData
         }
 
         /// <summary>
-        /// The target is an array of arrays, and the list items are ShapeDataName, so the copy
-        /// fails unless the array can hold them.
+        /// The list items are ShapeDataName, so the copy fails unless the array can hold them.
         /// </summary>
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
@@ -321,7 +320,7 @@ namespace welvaLix.PC.Shape.ShapeData
             [DispId(3)]
             bool Contains(ShapeDataName value);
             [DispId(4)]
-            void CopyTo(Array[] array, int iStartIndex);
+            void CopyTo(Array array, int iStartIndex);
             [DispId(5)]
             int IndexOf(ShapeDataName value);
             [DispId(6)]

@@ -25,7 +25,7 @@ namespace welvaLix.PC.Shape.ShapeData
             [DispId(3)]
             bool Contains(ShapeDataPoint value);
             [DispId(4)]
-            void CopyTo(System.Array[] array, int iStartIndex);
+            void CopyTo(System.Array array, int iStartIndex);
             [DispId(5)]
             int IndexOf(ShapeDataPoint value);
             [DispId(6)]
@@ -112,7 +112,7 @@ namespace welvaLix.PC.Shape.ShapeData
         /// <param name="array">The one-dimensional System.Array that is the destination of the elements copied from
         /// System.Collections.CollectionBase.InnerList.  The System.Array must have zero-based indexing.</param>
         /// <param name="iStartIndex">Zero-based index in array at which copying begins.</param>
-        public void CopyTo(System.Array[] array, int iStartIndex)
+        public void CopyTo(System.Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
             return;
