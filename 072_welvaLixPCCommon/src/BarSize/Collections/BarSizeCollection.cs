@@ -22,7 +22,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
 			return this.List.Contains(value);
 		}
 
-		public void CopyTo(System.Array[] array, int iStartIndex)
+		public void CopyTo(System.Array array, int iStartIndex)
 		{
 			this.List.CopyTo(array, iStartIndex);
 		}
@@ -103,7 +103,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
 			bool Contains(BarSize value);
 
 			[System.Runtime.InteropServices.DispId(3)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 
 			[System.Runtime.InteropServices.DispId(4)]
 			int IndexOf(BarSize value);

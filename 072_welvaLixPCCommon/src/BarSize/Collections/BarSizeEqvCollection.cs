@@ -22,7 +22,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
 			return this.List.Contains(value);
 		}
 
-		public void CopyTo(System.Array[] array, int iStartIndex)
+		public void CopyTo(System.Array array, int iStartIndex)
 		{
 			this.List.CopyTo(array, iStartIndex);
 		}
@@ -109,7 +109,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
 			bool Contains(BarSizeEqv value);
 
 			[System.Runtime.InteropServices.DispId(3)]
-			void CopyTo(System.Array[] array, int iStartIndex);
+			void CopyTo(System.Array array, int iStartIndex);
 
 			[System.Runtime.InteropServices.DispId(4)]
 			int IndexOf(BarSizeEqv value);

@@ -41,7 +41,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
             [DispId(2)]
             new bool Contains(HookLength value);
             [DispId(3)]
-            new void CopyTo(Array[] array, int iStartIndex);
+            new void CopyTo(Array array, int iStartIndex);
             [DispId(4)]
             new int IndexOf(HookLength value);
             [DispId(5)]
@@ -71,7 +71,7 @@ namespace welvaLix.PC.Common.BarSize.Collections
             return List.Contains(value);
         }
 
-        public void CopyTo(Array[] array, int iStartIndex)
+        public void CopyTo(Array array, int iStartIndex)
         {
             List.CopyTo(array, iStartIndex);
         }
