@@ -47,8 +47,8 @@ namespace welvaLix.PC.Shape.Tests
             Directory.Delete(m_Dir, true);
         }
 
-        /// <summary>L1 with the rule on leg B, leg A keyed in as 1000 and leg B as given, after final validation.</summary>
-        private Shape Validate(string ruleB, string keyInB)
+        /// <summary>L1 with the rule on leg B, leg A keyed in as 1000 and leg B as given, after final validation or an interim one.</summary>
+        private Shape Validate(string ruleB, string keyInB, bool final = true)
         {
             string plain = Path.Combine(m_Dir, "shapes.xml");
             string codes = Path.Combine(m_Dir, "rebarcodes.xml");
@@ -65,7 +65,7 @@ namespace welvaLix.PC.Shape.Tests
             shape.Components[0].KeyIn = "1000";
             shape.Components[1].KeyIn = keyInB;
             shape.Components[1].Length = keyInB == "+" ? 0 : int.Parse(keyInB);
-            shape.PCValidateLegs("R", barSizes[0].BarSzKey, -1, -1, "M", "M", "T", 0, 1, -1, 0, 96, barSizes, true);
+            shape.PCValidateLegs("R", barSizes[0].BarSzKey, -1, -1, "M", "M", "T", 0, 1, -1, 0, 96, barSizes, final);
             return shape;
         }
 
@@ -75,6 +75,8 @@ namespace welvaLix.PC.Shape.Tests
             // The legs meet at 90 degrees.
             Assert.Null(Validate("MinAngle(Dim[A],45)", "1000").ShpException);
             Assert.Contains("must be greater than or equal to 135 degrees", Validate("MinAngle(Dim[A],135)", "1000").ShpException.ExcepMsg);
+            // An interim validation measures the angle on the same legs and works out a plus leg B = A.
+            Assert.Equal(1000, Validate("If(MinAngle(Dim[A],45))Then(Dim[A])Else(Dim[A])EndIf", "+", false).Components[1].Length);
         }
 
         [Fact]

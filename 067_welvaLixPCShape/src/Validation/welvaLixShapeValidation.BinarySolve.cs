@@ -355,12 +355,11 @@ namespace welvaLix.PC.Shape.Validation
                                             strReturn = "XY";
                                         }
                                         // objShape2 is filled from the real shape and scaled only
-                                        // during final validation. Otherwise it stays a new, empty
-                                        // Shape, and the component lookups below run against that.
+                                        // during final validation.
                                         objShape2 = new Shape();
+                                        objShape2.Copy(this.objShape);
                                         if (this.m_FinalValidation)
                                         {
-                                            objShape2.Copy(this.objShape);
                                             objShape2.ScaleShape();
                                         }
                                         dblAngle = objDrw.GetAngleBetweenLegs(objShape2.Components[objShape2.Components.IndexOf(Strings.Mid(op2, 3, Strings.InStr(op2, "]", CompareMethod.Binary) - 3))], objShape2.Components[objShape2.Components.IndexOf(Strings.Mid(clsExp.Operand, 3, Strings.InStr(clsExp.Operand, "]", CompareMethod.Binary) - 3))], objShape2.Components, strReturn);
@@ -411,9 +410,9 @@ namespace welvaLix.PC.Shape.Validation
                                         strReturn = "XY";
                                     }
                                     objShape2 = new Shape();
+                                    objShape2.Copy(this.objShape);
                                     if (this.m_FinalValidation)
                                     {
-                                        objShape2.Copy(this.objShape);
                                         objShape2.ScaleShape();
                                     }
                                     dblAngle = objDrw3.GetAngleBetweenLegs(objShape2.Components[objShape2.Components.IndexOf(Strings.Mid(op2, 3, Strings.InStr(op2, "]", CompareMethod.Binary) - 3))], objShape2.Components[objShape2.Components.IndexOf(Strings.Mid(clsExp.Operand, 3, Strings.InStr(clsExp.Operand, "]", CompareMethod.Binary) - 3))], objShape2.Components, strReturn);
@@ -558,7 +557,7 @@ namespace welvaLix.PC.Shape.Validation
                         objDrw5 = new ShapeGraphics();
                         strPlane3 = SolveWhichPlane(op1, op2);
                         objShape2 = new Shape();
-                        // Unlike "°" and "±", the copy and scale here always happen, regardless of
+                        // Unlike "°" and "±", the scale here always happens, regardless of
                         // m_FinalValidation.
                         objShape2.Copy(objShape);
                         objShape2.ScaleShape();

@@ -871,13 +871,12 @@ namespace welvaLix.PC.Shape.Validation
                              Conversions.ToString(Strings.Chr(241)),
                              false) == 0)
                 {
-                    // During final validation, the length and arc angle come from a scaled copy,
-                    // so the live shape is never rescaled. Otherwise they come from a fresh, empty
-                    // Shape, and a failed component lookup there ends in the catch.
+                    // The length and arc angle come from a copy of the live shape, scaled during
+                    // final validation, so the live shape is never rescaled.
                     objShape_Tmp = new Shape();
+                    objShape_Tmp.Copy(this.objShape);
                     if (this.m_FinalValidation)
                     {
-                        objShape_Tmp.Copy(this.objShape);
                         objShape_Tmp.ScaleShape();
                     }
                     // The name runs from character 3 to the end, which assumes a two-character
