@@ -6,15 +6,15 @@ using System;
 namespace welvaLix.PC.Common.BarSize
 {
     /// <summary>
-    /// Bar size lookups. The ConnString constructor also keeps the string so that building codes
-    /// can be resolved by ID. The transaction constructor does not keep it, so ConnString stays
-    /// null there.
+    /// Bar size lookups. The ConnString constructor also keeps the string, and the transaction
+    /// constructor the transaction, so that building codes can be resolved by ID the same way.
     /// </summary>
     public class EnvBarSz
     {
         private tasEnvBarSzTableAdapter EnvBarSzAdapter;
         private tasEnvBarSzEqvTableAdapter EnvBarSzEqvAdapter;
         private string ConnString;
+        private SqlTransaction Transaction;
 
         public BarSizeDataSet.tasEnvBarSzDataTable GetBarSzData(int BarSizeKey)
         {
@@ -48,6 +48,7 @@ namespace welvaLix.PC.Common.BarSize
         {
             this.EnvBarSzAdapter = new tasEnvBarSzTableAdapter();
             this.EnvBarSzEqvAdapter = new tasEnvBarSzEqvTableAdapter();
+            this.Transaction = transaction;
             this.EnvBarSzAdapter = new tasEnvBarSzTableAdapter(transaction);
             this.EnvBarSzEqvAdapter = new tasEnvBarSzEqvTableAdapter(transaction);
         }
@@ -93,9 +94,9 @@ namespace welvaLix.PC.Common.BarSize
             BarSizeDataSet basData = new BarSizeDataSet();
 
             welvaLix.PC.Common.BuildingCode.DAL.BldgCodeDB.tasEnvBldgCodeRow bldgCodeRow;
-	        // Built from this.ConnString, so it fails when this instance was created from a
-	        // transaction. The lookup also runs outside that transaction.
-	        welvaLix.PC.Common.BuildingCode.EnvBldgCode envBldgCode = new welvaLix.PC.Common.BuildingCode.EnvBldgCode(this.ConnString);
+	        // Built the way this instance was, so an instance made from a transaction looks the
+	        // building code up inside that transaction.
+	        welvaLix.PC.Common.BuildingCode.EnvBldgCode envBldgCode = this.Transaction != null ? new welvaLix.PC.Common.BuildingCode.EnvBldgCode(this.Transaction) : new welvaLix.PC.Common.BuildingCode.EnvBldgCode(this.ConnString);
 
             bldgCodeRow = envBldgCode.GetBuildingCode(BldgCodeID);
 
