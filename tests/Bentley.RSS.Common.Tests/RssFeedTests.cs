@@ -83,6 +83,15 @@ namespace Bentley.RSS.Common.Tests
         }
 
         [Fact]
+        public void FeedWithANumericZoneOrEmptyDatesLoadsAndKeepsTheWallTime()
+        {
+            File.WriteAllText(Path.Combine(m_folder, "zones.xml"), "<rss><channel><title>Zones</title><lastBuildDate></lastBuildDate>"
+                + "<item><title>Offset</title><pubDate>Tue, 10 Jun 2014 04:00:00 +1000</pubDate></item><item><title>Undated</title><pubDate></pubDate></item></channel></rss>");
+            RSSXML feed = Utilities.DeserializeFromUrl(m_server.Url("zones.xml"));
+            Assert.Equal(new[] { new DateTime(2014, 6, 10, 4, 0, 0), DateTime.MinValue }, feed.Channel.Items.Select(i => i.pubDate));
+        }
+
+        [Fact]
         public void OfflineNothingIsRead()
         {
             Subscribe("feed.xml");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Bentley.RSS.Common.Support;
 using System.Xml.Serialization;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace Bentley.RSS.Common
 {
@@ -130,10 +131,10 @@ namespace Bentley.RSS.Common
             // Written back with the localized "DateTimeFormator" pattern under the invariant
             // culture, so the text written need not match the text that was read.
             get { return PubDate.ToString(BentleyRSSResourceManager.GetLocalizedString("DateTimeFormator"), DateTimeFormatInfo.InvariantInfo); }
-            // The last three characters are cut before parsing, so a value ending in " GMT" parses
-            // as "Tue, 10 Jun 2003 04:00:00"; a value shorter than three characters throws, and a
-            // null value throws.
-            set { PubDate = DateTime.Parse(value.Substring(0, value.Length - 3), CultureInfo.InvariantCulture); }
+            // A trailing zone, letters or a numeric offset, is cut before parsing, so a value ending
+            // in " GMT" or " +0000" parses as "Tue, 10 Jun 2003 04:00:00"; an empty value leaves the
+            // date unset.
+            set { if (!string.IsNullOrEmpty(value)) PubDate = DateTime.Parse(Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -153,9 +154,9 @@ namespace Bentley.RSS.Common
         public string LastBuildDateString
         {
             get { return LastBuildDate.ToString(BentleyRSSResourceManager.GetLocalizedString("DateTimeFormator"), DateTimeFormatInfo.InvariantInfo); }
-            // Same rule as PubDateString: the last three characters are dropped before an
-            // invariant-culture parse.
-            set { LastBuildDate = DateTime.Parse(value.Substring(0, value.Length - 3), CultureInfo.InvariantCulture); }
+            // Same rule as PubDateString: a trailing zone is dropped before an invariant-culture
+            // parse, and an empty value leaves the date unset.
+            set { if (!string.IsNullOrEmpty(value)) LastBuildDate = DateTime.Parse(Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -300,9 +301,10 @@ namespace Bentley.RSS.Common
         public string pubDateString
         {
             get { return pubDate.ToString(BentleyRSSResourceManager.GetLocalizedString("DateTimeFormator"), DateTimeFormatInfo.InvariantInfo); }
-            // Drops the last three characters like the channel dates, so "Tue, 10 Jun 2003
-            // 04:00:00 GMT" becomes "Tue, 10 Jun 2003 04:00:00" before parsing.
-            set { pubDate = DateTime.Parse(value.Substring(0, value.Length - 3), CultureInfo.InvariantCulture); }
+            // Drops a trailing zone like the channel dates, so "Tue, 10 Jun 2003 04:00:00 GMT" or
+            // "... -0700" becomes "Tue, 10 Jun 2003 04:00:00" before parsing; an empty value leaves
+            // the date unset.
+            set { if (!string.IsNullOrEmpty(value)) pubDate = DateTime.Parse(Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), CultureInfo.InvariantCulture); }
         }
         /// <summary>
         /// The description of the item.
