@@ -168,19 +168,19 @@ namespace Bentley.Connect.Advisor.UI
         {               
             get
             {
-                // Output uses the invariant culture, but the setter drops three characters before
+                // Output uses the invariant culture, but the setter drops the trailing zone before
                 // parsing, so a written value need not read back equal.
                 return PubDate.ToString(Constants.DateTimeFormator, System.Globalization.DateTimeFormatInfo.InvariantInfo);
             }
 
             set 
             {
-                // The last three characters are dropped before parsing, e.g. a 31-character value
-                // parses its first 28 with the invariant culture. An empty element or one shorter
-                // than three characters is skipped, and unparsable text throws FormatException.
+                // A trailing zone, letters or a numeric offset ("GMT", "+0000"), is dropped before
+                // parsing with the invariant culture. An empty element or one shorter than three
+                // characters is skipped, and unparsable text throws FormatException.
                 if (!string.IsNullOrEmpty(value) && value.Length >= 3)
                 {
-                    PubDate = DateTime.Parse(value.Substring(0, value.Length - 3), System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                    PubDate = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), System.Globalization.DateTimeFormatInfo.InvariantInfo);
                 }
             }
         }
@@ -219,7 +219,7 @@ namespace Bentley.Connect.Advisor.UI
                 // whole Deserialize call throw.
                 if (!string.IsNullOrEmpty(value) && value.Length >= 3)
                 {
-                    LastBuildDate = DateTime.Parse(value.Substring(0, value.Length - 3), System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                    LastBuildDate = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), System.Globalization.DateTimeFormatInfo.InvariantInfo);
                 }
             }
         }

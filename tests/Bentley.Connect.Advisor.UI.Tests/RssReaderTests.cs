@@ -29,6 +29,7 @@ namespace Bentley.Connect.Advisor.UI.Tests
 
                 Assert.Equal(new DateTime(2003, 10, 10, 4, 0, 0), rss.Channel.PubDate);
                 Assert.Equal(DateTime.MinValue, rss.Channel.LastBuildDate);
+                Assert.Equal(rss.Channel.PubDate, ((RSSXML)new XmlSerializer(typeof(RSSXML)).Deserialize(new StringReader(feed.Replace("GMT", "+1000")))).Channel.PubDate);
             }
             finally
             {
