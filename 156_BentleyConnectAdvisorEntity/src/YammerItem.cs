@@ -117,16 +117,15 @@ namespace Bentley.Connect.Advisor.Entity
                 try
                 {
                     // Strings ending in "(UTC)" must match DateTimeFormator exactly; any other
-                    // string drops its last three characters before a free parse.
+                    // string drops a trailing zone (letters or a numeric offset) before a free parse.
                     if (value.EndsWith("(UTC)"))
                     {
                         m_date = DateTime.ParseExact(value, Bentley.Connect.SmartAdvisor.UI.Properties.Constants.DateTimeFormator, DateTimeFormatInfo.InvariantInfo);
                     }
                     else
                     {
-                        // A string shorter than three characters makes Substring throw, and that
-                        // exception is caught below too.
-                        m_date = DateTime.Parse(value.Substring(0, value.Length - 3), DateTimeFormatInfo.InvariantInfo);
+                        // An empty string fails to parse, and that exception is caught below too.
+                        m_date = DateTime.Parse(System.Text.RegularExpressions.Regex.Replace(value, @"\s+([A-Za-z]+|[+-]\d{4})$", ""), DateTimeFormatInfo.InvariantInfo);
                     }
                 }
                 catch (Exception)

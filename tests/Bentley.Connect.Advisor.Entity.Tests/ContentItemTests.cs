@@ -15,10 +15,11 @@ namespace Bentley.Connect.Advisor.Entity.Tests
         public void A_course_item_shows_its_level_and_date()
         {
             var item = new SharepointItem { CourseLevel = "Intermediate" };
-            var post = new YammerItem { LastUpdatedDate = "Mon, 02 Mar 2026 14:05:00 (UTC)" };
+            var post = new YammerItem { Title = "Tip", Description = "", LastUpdatedDate = "Mon, 02 Mar 2026 14:05:00 (UTC)" };
 
             Assert.Equal(2, item.CourseLevelInt);
             Assert.Equal("Mar 02, 2026", post.LastUpdatedDate);
+            Assert.Equal("Mar 02, 2026", Newtonsoft.Json.JsonConvert.DeserializeObject<YammerItem>(Newtonsoft.Json.JsonConvert.SerializeObject(post)).LastUpdatedDate);
         }
 
         [Fact]
