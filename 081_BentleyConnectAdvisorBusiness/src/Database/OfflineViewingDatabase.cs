@@ -27,8 +27,8 @@ namespace Bentley.Connect.Advisor.Business.Database
 
         /// <summary>
         /// The hh and tt parts give a 12-hour clock with an AM/PM marker. Every date column is
-        /// written in this format and parsed back with the same culture, so the stored text only
-        /// round-trips if both sides agree.
+        /// written in this format and parsed back with the invariant culture, so the stored text
+        /// round-trips whatever the machine's culture.
         /// </summary>
         private const string c_dateTimeFormatString = "MM/dd/yyyy hh:mm:ss tt";
         /// <summary>
@@ -420,14 +420,14 @@ namespace Bentley.Connect.Advisor.Business.Database
                     cmd.Parameters.AddWithValue("@ItemJsonString", offlineVideoItem.ItemJsonString);
                     cmd.Parameters.AddWithValue("@Status", offlineVideoItem.Status);
                     cmd.Parameters.AddWithValue("@Path", offlineVideoItem.Path);
-                    // The date is stored as culture-formatted text even though the column is
+                    // The date is stored as invariant-culture text even though the column is
                     // declared DATETIME. This keeps it parseable by GetOfflineItemFromReader.
-                    cmd.Parameters.AddWithValue("@CreatedDate", offlineVideoItem.CreatedDate.ToString(c_dateTimeFormatString, CultureInfo.InstalledUICulture));
+                    cmd.Parameters.AddWithValue("@CreatedDate", offlineVideoItem.CreatedDate.ToString(c_dateTimeFormatString, CultureInfo.InvariantCulture));
                     cmd.Parameters.AddWithValue("@WatchedStatus", offlineVideoItem.WatchedStatus);
                     cmd.Parameters.AddWithValue("@Duration", offlineVideoItem.Duration);
                     cmd.Parameters.AddWithValue("@LastTimeSpent", offlineVideoItem.LastTimeSpent);
-                    cmd.Parameters.AddWithValue("@StartedOnDate", offlineVideoItem.StartedOnDate.ToString(c_dateTimeFormatString, CultureInfo.InstalledUICulture));
-                    cmd.Parameters.AddWithValue("@CompletedOnDate", offlineVideoItem.CompletedOnDate.ToString(c_dateTimeFormatString, CultureInfo.InstalledUICulture));
+                    cmd.Parameters.AddWithValue("@StartedOnDate", offlineVideoItem.StartedOnDate.ToString(c_dateTimeFormatString, CultureInfo.InvariantCulture));
+                    cmd.Parameters.AddWithValue("@CompletedOnDate", offlineVideoItem.CompletedOnDate.ToString(c_dateTimeFormatString, CultureInfo.InvariantCulture));
                     cmd.Parameters.AddWithValue("@SchemaVersion", c_currentOfflineViewingDatabaseVersion.ToString());
 
                     result = cmd.ExecuteNonQuery();
@@ -530,15 +530,15 @@ namespace Bentley.Connect.Advisor.Business.Database
             if (reader[OfflineVideos_COLUMNS.ItemJsonString] != null) offlineVideoItem.ItemJsonString = reader[OfflineVideos_COLUMNS.ItemJsonString].ToString();
             if (reader[OfflineVideos_COLUMNS.Status] != null) offlineVideoItem.Status = reader[OfflineVideos_COLUMNS.Status].ToString();
             if (reader[OfflineVideos_COLUMNS.Path] != null) offlineVideoItem.Path = reader[OfflineVideos_COLUMNS.Path].ToString();
-            // Dates are written with c_dateTimeFormatString and read back with the same culture.
+            // Dates are written with c_dateTimeFormatString and read back with the invariant culture.
             // Both sides must change together, or parsing can fail or swap month and day. A NULL
             // date turns into an empty string here, and Convert.ToDateTime throws on it.
-            if (reader[OfflineVideos_COLUMNS.CreatedDate] != null) offlineVideoItem.CreatedDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.CreatedDate].ToString(), CultureInfo.InstalledUICulture);
+            if (reader[OfflineVideos_COLUMNS.CreatedDate] != null) offlineVideoItem.CreatedDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.CreatedDate].ToString(), CultureInfo.InvariantCulture);
             if (reader[OfflineVideos_COLUMNS.WatchedStatus] != null) offlineVideoItem.WatchedStatus = reader[OfflineVideos_COLUMNS.WatchedStatus].ToString();
             if (reader[OfflineVideos_COLUMNS.Duration] != null) offlineVideoItem.Duration = reader[OfflineVideos_COLUMNS.Duration].ToString();
             if (reader[OfflineVideos_COLUMNS.LastTimeSpent] != null) offlineVideoItem.LastTimeSpent = reader[OfflineVideos_COLUMNS.LastTimeSpent].ToString();
-            if (reader[OfflineVideos_COLUMNS.StartedOnDate] != null) offlineVideoItem.StartedOnDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.StartedOnDate].ToString(), CultureInfo.InstalledUICulture);
-            if (reader[OfflineVideos_COLUMNS.CompletedOnDate] != null) offlineVideoItem.CompletedOnDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.CompletedOnDate].ToString(), CultureInfo.InstalledUICulture);
+            if (reader[OfflineVideos_COLUMNS.StartedOnDate] != null) offlineVideoItem.StartedOnDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.StartedOnDate].ToString(), CultureInfo.InvariantCulture);
+            if (reader[OfflineVideos_COLUMNS.CompletedOnDate] != null) offlineVideoItem.CompletedOnDate = Convert.ToDateTime(reader[OfflineVideos_COLUMNS.CompletedOnDate].ToString(), CultureInfo.InvariantCulture);
             if (reader[OfflineVideos_COLUMNS.SchemaVersion] != null) offlineVideoItem.SchemaVersion = reader[OfflineVideos_COLUMNS.SchemaVersion].ToString();
 
             // Any stored status other than Downloaded is shown as Pending, so only Downloaded and
