@@ -190,6 +190,17 @@ namespace DgnODBCDriverTests
             }
 
         [Fact]
+        public void ProcedureColumnsTags_MatchTheColumnsOfTheirResult ()
+            {
+            // The ADO.NET provider maps a metadata result's columns by this tag list, one tag a column, in order.
+            IResultSet result = new DSIMetadataResultSet (Connect ().CreateStatement (), MetadataSourceID.ProcedureColumns, new DSIEmptyMetadataSource (), new List<Renbevia.DotNetDSI.DataEngine.Filters.IFilter> ());
+            List<MetadataSourceColumnTag> tags = new List<MetadataSourceColumnTag> ();
+            foreach (DSIMetadataColumn column in result.SelectColumns)
+                tags.Add (column.Tag);
+            Assert.Equal (tags, MetadataColumnTagFactory.GetSourceTags (MetadataSourceID.ProcedureColumns));
+            }
+
+        [Fact]
         public void ConnectWithoutTheDataFolder_IsRefused ()
             {
             IConnection connection = NewDriver (BridgePath).CreateEnvironment ().CreateConnection ();

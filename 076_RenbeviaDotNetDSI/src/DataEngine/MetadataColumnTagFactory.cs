@@ -109,8 +109,9 @@ namespace Renbevia.DotNetDSI.DataEngine
         {
             List<MetadataSourceColumnTag> tagList = new List<MetadataSourceColumnTag>();
 
-            // This list must stay in step with GetProcedureColumnsTags. The only difference
-            // between them is TABLE_NAME here against PROCEDURE_NAME there.
+            // This list must stay in step with GetProcedureColumnsTags. The differences are
+            // TABLE_NAME here against PROCEDURE_NAME there, and PROCEDURE_COLUMN_TYPE there after
+            // COLUMN_NAME.
             tagList.Add(MetadataSourceColumnTag.CATALOG_NAME);
             tagList.Add(MetadataSourceColumnTag.SCHEMA_NAME);
             tagList.Add(MetadataSourceColumnTag.TABLE_NAME);
@@ -196,11 +197,12 @@ namespace Renbevia.DotNetDSI.DataEngine
             List<MetadataSourceColumnTag> tagList = new List<MetadataSourceColumnTag>();
 
             // This matches GetColumnsTags except at position three, where PROCEDURE_NAME replaces
-            // TABLE_NAME.
+            // TABLE_NAME, and at position five, where PROCEDURE_COLUMN_TYPE is added.
             tagList.Add(MetadataSourceColumnTag.CATALOG_NAME);
             tagList.Add(MetadataSourceColumnTag.SCHEMA_NAME);
             tagList.Add(MetadataSourceColumnTag.PROCEDURE_NAME);
             tagList.Add(MetadataSourceColumnTag.COLUMN_NAME);
+            tagList.Add(MetadataSourceColumnTag.PROCEDURE_COLUMN_TYPE);
             tagList.Add(MetadataSourceColumnTag.DATA_TYPE);
             tagList.Add(MetadataSourceColumnTag.DATA_TYPE_NAME);
             tagList.Add(MetadataSourceColumnTag.COLUMN_SIZE);
