@@ -31,10 +31,14 @@ namespace Bentley.DgnODBCDriver
         /// </summary>
         static Dictionary<string, RepositoryConnection> Connections;
         /// <summary>
-        /// Also used as a hand-off between UpdateConnectionSettings and the dialog thread: it
+        /// Used as a hand-off between UpdateConnectionSettings and the dialog thread: it
         /// carries the folder in and the chosen file back out.
         /// </summary>
         static string imodelName = "";
+        /// <summary>
+        /// Locked while imodelName carries one request's folder and selection.
+        /// </summary>
+        static readonly object imodelNameLock = new object();
 
         /// <summary>
         /// Returns the cached connection for the file, or opens a new one; returns null if opening
@@ -242,7 +246,7 @@ namespace Bentley.DgnODBCDriver
                 string selectedIModel = "";
                 // Serializes use of the shared imodelName field so concurrent requests do not
                 // overwrite each other's selection.
-                lock (imodelName)
+                lock (imodelNameLock)
                 {
                     imodelName = imodelFile;
                     staThread = new Thread(GetIModel);
