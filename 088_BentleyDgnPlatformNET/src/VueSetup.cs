@@ -61,8 +61,8 @@ namespace Bentley.DgnPlatformNET
             {
             bool ret;
             Bentley.DgnPlatform.DgnFile* pFile = DgnFile.GetNativeDgnFileP(dgnFile, false);
-            GC.KeepAlive(dgnFile);
             ret = NativeMethods.RenderStore_IsInFile((Bentley.DgnPlatform.RenderStore*) m_native, pFile);
+            GC.KeepAlive(dgnFile);
             GC.KeepAlive(this);
             return ret;
             }

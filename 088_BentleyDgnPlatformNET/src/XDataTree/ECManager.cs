@@ -114,10 +114,8 @@ partial class ECStandardTypeConverter : Bentley.ECObjects.UI.ECCustomFormatTypeC
         // The managed options are mapped to native flags one by one, starting from zero when
         // conversions are not suppressed.
         Bentley.ECN.EvaluationOptions ecn = (Bentley.ECN.EvaluationOptions)(evalOptions.SuppressTypeConversions ? Bentley.ECN.EvaluationOptions.SuppressTypeConversions : 0);
-        // Enforcing units also turns on SuppressTypeConversions, even when the caller did not ask
-        // for it.
         if (evalOptions.EnforceUnits)
-            ecn |= Bentley.ECN.EvaluationOptions.SuppressTypeConversions | Bentley.ECN.EvaluationOptions.EnforceUnits;
+            ecn |= Bentley.ECN.EvaluationOptions.EnforceUnits;
         if (evalOptions.EnforceGlobalRepresentation)
             ecn |= Bentley.ECN.EvaluationOptions.EnforceGlobalRepresentation;
 
