@@ -81,13 +81,12 @@ namespace Renbevia.Net.DDEX
                 partialIdentifier.CopyTo(objArray, objArray.Length - partialIdentifier.Length);
             }
             var service2 =  base.Site.GetService( typeof( IVsDataSourceInformation ) ) as IVsDataSourceInformation;
-            // Only slots that already hold a non-empty string are replaced; null or empty leading
-            // parts are left unchanged.
-            if ((0 < objArray.Length) && !string.IsNullOrEmpty((objArray[0] as string)))
+            // Only null or empty leading parts get the defaults; a given catalog or schema stays.
+            if ((0 < objArray.Length) && string.IsNullOrEmpty((objArray[0] as string)))
             {
                 objArray[0] = service2["DefaultCatalog"] as string;
             }
-            if ((1 < objArray.Length) && !string.IsNullOrEmpty((objArray[1] as string)))
+            if ((1 < objArray.Length) && string.IsNullOrEmpty((objArray[1] as string)))
             {
                 objArray[1] = service2["DefaultSchema"] as string;
             }
