@@ -314,6 +314,12 @@ namespace welvaLix.Common.RDX
             { AddObject<ImportObject>(ref RDXObjs,new LapTbl(Elem, FileName, LgthUOM)); }
         }
 
+        public static void LoadUnitsOfMeasure<ImportObject>(IEnumerable<XElement> XElems, ref List<ImportObject> RDXObjs, string FileName) where ImportObject : welvaLix.Common.RDX.Interfaces.iaSaImportObj
+        {
+            foreach (XElement Elem in XElems)
+            { AddObject(ref RDXObjs, new UnitMeasure(Elem, FileName)); }
+        }
+
         public static void LoadItemClasses<ImportObject>(IEnumerable<XElement> XElems, ref List<ImportObject> RDXObjs, string FileName) where ImportObject : welvaLix.Common.RDX.Interfaces.iaSaImportObj
         {
             foreach (XElement Elem in XElems)

@@ -78,6 +78,9 @@ namespace welvaLix.Common.RDX
             if (XElem.Elements("LAP_TABLES").Count() > 0)
                 Common.LoadLapTables<LapTbl>(XElem.Elements("LAP_TABLES").Elements(), ref _LapTables, FileName, LgthUOM);
 
+            if (XElem.Elements("UNITS_OF_MEASURE").Count() > 0)
+                Common.LoadUnitsOfMeasure<UnitMeasure>(XElem.Elements("UNITS_OF_MEASURE").Elements(), ref _UnitsOfMeasure, FileName);
+
             if (XElem.Elements("INVENTORY_ITEM_CLASSES").Count() > 0)
                 Common.LoadItemClasses<ItemClass>(XElem.Elements("INVENTORY_ITEM_CLASSES").Elements(), ref _ItemClasses, FileName);
 

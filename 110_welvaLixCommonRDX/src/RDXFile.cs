@@ -1137,6 +1137,7 @@ namespace welvaLix.Common.RDX
 				List<ExcuseCode> ExCds;
 				List<AccountingCode> AccCds;
 				List<LapTbl> LpTbls;
+				List<UnitMeasure> UOMs;
 				List<ItemClass> ICs;
 				List<Item> Itms;
 				List<ShpName> Shps;
@@ -1213,6 +1214,15 @@ namespace welvaLix.Common.RDX
 					LpTbls = NewEnvData.LapTables;
 					Common.LoadLapTables<LapTbl>(elements, ref LpTbls, FileName, m_LgthUOM);
 					NewEnvData.LapTables = LpTbls;
+				}
+
+				if (RDXDoc.Elements(XName.Get("RDX")).Elements(XName.Get("UNITS_OF_MEASURE")).Count() > 0)
+				{
+					var elements = RDXDoc.Elements(XName.Get("RDX")).Elements(XName.Get("UNITS_OF_MEASURE")).Elements();
+					NewEnvData = _EnvData;
+					UOMs = NewEnvData.UnitsOfMeasure;
+					Common.LoadUnitsOfMeasure<UnitMeasure>(elements, ref UOMs, FileName);
+					NewEnvData.UnitsOfMeasure = UOMs;
 				}
 
 				if (RDXDoc.Elements(XName.Get("RDX")).Elements(XName.Get("INVENTORY_ITEM_CLASSES")).Count() > 0)

@@ -114,11 +114,15 @@ public class RDXFileTests
     {
         var rdx = NewFile();
         rdx.BarLists[0].BarMarks[0].VaryIncreLgth = 305;
+        rdx.AddObject(new UnitMeasure { UnitMeasID = "EA" });
+        rdx.BarLists[0].EnvData.AddObject(new UnitMeasure { UnitMeasID = "FT" });
         string path = TempFile(".RDX");
         Assert.Equal(RDXFile.ExportErrorCodes.ExportSuccess, rdx.ExportRDX(path, true));
         var back = new RDXFile();
         Assert.Equal(RDXFile.ImportErrorCodes.ImportSuccess, back.ImportRDX(XDocument.Load(path), path));
         Assert.Equal(305, back.BarLists.Single().BarMarks.Single().VaryIncreLgth);
+        Assert.Equal("EA", back.UnitsOfMeasure.Single().UnitMeasID);
+        Assert.Equal("FT", back.BarLists.Single().EnvData.UnitsOfMeasure.Single().UnitMeasID);
         Assert.True(new UnitMeasure(new UnitMeasure { UnitMeasID = "EA", IsBase = true }.GetXML(), path).IsBase);
     }
 
