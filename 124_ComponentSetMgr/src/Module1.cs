@@ -1935,8 +1935,8 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Elements are 4-byte pointers. The count is the distance from the first slot to the slot stored
-  /// at +12, divided by 4. An unallocated vector (first == 0) gives 0.
+  /// Elements are 4-byte pointers. The count is the distance from the first slot to the last used
+  /// slot stored at +8, divided by 4. An unallocated vector (first == 0) gives 0.
   /// </summary>
   internal static unsafe uint GetWideVectorSize(std.WidePointerVector* vector)
   {
@@ -1948,15 +1948,15 @@ internal partial class Module1
     }
     else
     {
-      count = *(int*)((nint)vector + 12) - (int)first >> 2;
+      count = *(int*)((nint)vector + 8) - (int)first >> 2;
     }
 
     return (uint)count;
   }
 
   /// <summary>
-  /// This measures to the slot stored at +8, with the same 4-byte element size and the same 0 for
-  /// an unallocated vector.
+  /// This measures to the end of storage stored at +12, with the same 4-byte element size and the
+  /// same 0 for an unallocated vector.
   /// </summary>
   internal static unsafe uint GetWideVectorCapacity(std.WidePointerVector* vector)
   {
@@ -1968,7 +1968,7 @@ internal partial class Module1
     }
     else
     {
-      count = *(int*)((nint)vector + 8) - (int)first >> 2;
+      count = *(int*)((nint)vector + 12) - (int)first >> 2;
     }
 
     return (uint)count;

@@ -282,7 +282,7 @@ internal partial class Module1
         }
         else
         {
-            count = (*(int*)((byte*)vector + 12) - (int)first) >> 2;
+            count = (*(int*)((byte*)vector + 8) - (int)first) >> 2;
         }
         return (uint)count;
     }
@@ -297,7 +297,7 @@ internal partial class Module1
         }
         else
         {
-            count = (*(int*)((byte*)vector + 8) - (int)first) >> 2;
+            count = (*(int*)((byte*)vector + 12) - (int)first) >> 2;
         }
         return (uint)count;
     }
@@ -318,7 +318,7 @@ internal partial class Module1
         }
         else
         {
-            count = (*(int*)((byte*)vector + 12) - (int)first) / 28;
+            count = (*(int*)((byte*)vector + 8) - (int)first) / 28;
         }
         return (uint)count;
     }
@@ -384,7 +384,7 @@ internal partial class Module1
         }
         else
         {
-            count = (*(int*)((byte*)vector + 12) - (int)first) / 60;
+            count = (*(int*)((byte*)vector + 8) - (int)first) / 60;
         }
         return (uint)count;
     }
@@ -399,7 +399,7 @@ internal partial class Module1
         }
         else
         {
-            count = (*(int*)((byte*)vector + 8) - (int)first) / 60;
+            count = (*(int*)((byte*)vector + 12) - (int)first) / 60;
         }
         return (uint)count;
     }
