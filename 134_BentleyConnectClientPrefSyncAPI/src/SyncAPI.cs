@@ -82,8 +82,9 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             // process. The key is "productId_productVersion_projectId", for example "P_10.3_User".
             // A new waiter semaphore starts with one free slot, so the first wait succeeds at
             // once.
-            if (!s_progressSemaphores.ContainsKey(semaphoreName)) s_progressSemaphores[semaphoreName] = new Semaphore(1, 1);
-            return s_progressSemaphores[semaphoreName].WaitOne(timeout);
+            Semaphore semaphore;
+            lock (s_progressSemaphores) { if (!s_progressSemaphores.TryGetValue(semaphoreName, out semaphore)) s_progressSemaphores[semaphoreName] = semaphore = new Semaphore(1, 1); }
+            return semaphore.WaitOne(timeout);
         }
 
         // release or creates a semaphore in our static dictionary for a specified product
@@ -93,10 +94,11 @@ namespace Bentley.Connect.Client.PrefSyncAPI
             // If a release arrives before any waiter has created the semaphore, it is created with
             // zero free slots and then released to one. A later waiter therefore sees exactly one
             // pending signal.
-            if (!s_progressSemaphores.ContainsKey(semaphoreName)) s_progressSemaphores[semaphoreName] = new Semaphore(0, 1);
+            Semaphore semaphore;
+            lock (s_progressSemaphores) { if (!s_progressSemaphores.TryGetValue(semaphoreName, out semaphore)) s_progressSemaphores[semaphoreName] = semaphore = new Semaphore(0, 1); }
             // The count is capped at 1, so repeated status updates collapse into a single pending
             // signal instead of piling up.
-            try { s_progressSemaphores[semaphoreName].Release(1); } catch (SemaphoreFullException) { } // If semaphore has been released already, its fine.
+            try { semaphore.Release(1); } catch (SemaphoreFullException) { } // If semaphore has been released already, its fine.
         }
 
         /// <summary>
