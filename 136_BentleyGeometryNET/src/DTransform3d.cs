@@ -608,7 +608,7 @@ namespace Bentley.GeometryNET
         /// <param name="ray">Resulting ray.</param>
         /// <param name="transform">Transform to apply to ray.</param>
         public void Multiply(
-            DRay3d ray,
+            ref DRay3d ray,
             DTransform3d transform)
             {
             // The target point is transformed and the ray is rebuilt from the two images. This
@@ -625,7 +625,7 @@ namespace Bentley.GeometryNET
         /// <param name="segment">Resulting segment.</param>
         /// <param name="transform">Transform to apply to the segment.</param>
         public void Multiply(
-                    DSegment3d segment,
+                    ref DSegment3d segment,
                     DTransform3d transform)
             {
             transform.Multiply(out segment.mStartPoint, segment.mStartPoint);

@@ -161,6 +161,18 @@ namespace Bentley.GeometryNET.Structs.Tests
             }
 
         [Fact]
+        public void RayAndSegmentMultipliedByTranslationComeBackMoved ()
+            {
+            DTransform3d shift = DTransform3d.FromTranslation (0, 0, 5);
+            DRay3d ray = DRay3d.FromOriginAndDirection (1, 2, 1, 0);
+            shift.Multiply (ref ray, shift);
+            Assert.Equal (5.0, ray.Origin.Z, 12);
+            DSegment3d segment = new DSegment3d (0, 0, 3, 0);
+            shift.Multiply (ref segment, shift);
+            Assert.Equal (5.0, segment.EndPoint.Z, 12);
+            }
+
+        [Fact]
         public void FractionPastTheEndWrapsOntoTheSweep ()
             {
             // On a 270 degree sweep, fraction 1.5 is 405 degrees, the same angle as 45: fraction 1/6.
