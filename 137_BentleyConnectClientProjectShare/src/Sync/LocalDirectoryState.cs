@@ -155,12 +155,13 @@ namespace Bentley.Connect.Client.ProjectShareSync.Sync
 
         /// <summary>
         /// Any existing target is deleted first and its parent folder is created, because File.Move
-        /// throws if the target exists or its folder is missing.
+        /// throws if the target exists or its folder is missing. A target that is the source in
+        /// other letter case is not deleted: on a case-insensitive file system it is the source.
         /// </summary>
         public void MoveFile(string sourceFile, string destinationFile)
         {
             var newFile = GetPathInSystem(destinationFile);
-            if (File.Exists(newFile))
+            if (File.Exists(newFile) && !string.Equals(Path.GetFullPath(newFile), Path.GetFullPath(GetPathInSystem(sourceFile)), StringComparison.OrdinalIgnoreCase))
             {
                 File.Delete(newFile);
             }
