@@ -539,10 +539,15 @@ namespace Bentley.EC.SchemaMapping.SQLBuilder
                             {
                             m_tokens.RemoveAt(i);
                             // After removal, index i holds the following token; a trailing
-                            // separator is removed with the column so no stray comma is left.
+                            // separator is removed with the column, or else the separator before
+                            // a last column, so no stray comma is left.
                             if (i < m_tokens.Count && m_tokens[i] is SeparatorToken)
                                 {
                                 m_tokens.RemoveAt(i);
+                                }
+                            else if (i > 0 && m_tokens[i - 1] is SeparatorToken)
+                                {
+                                m_tokens.RemoveAt(--i);
                                 }
                             // Stops after the first matching name so the same index is not removed
                             // twice.

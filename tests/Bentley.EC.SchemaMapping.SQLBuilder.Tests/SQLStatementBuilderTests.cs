@@ -110,6 +110,16 @@ public class SQLStatementBuilderTests
         }
 
     [Fact]
+    public void DeletingTheLastColumnTakesItsComma()
+        {
+        TokenSequence columns = new TokenSequence();
+        columns.AppendSequenceSeparated(new TokenSequence(typeof(TableColumnToken), new[] { new TableColumn("widget", "id"), new TableColumn("widget", "name") }));
+        columns.AppendReservedWord(SQLReservedWord.FROM);
+        columns.DeleteColumns("widget.name");
+        Assert.Equal("widget.id FROM", string.Join(" ", columns.Tokens));
+        }
+
+    [Fact]
     public void DeleteWithoutWhereNamesItsTable()
         {
         Assert.True(StatementAndParams.EnsureValidTable("DELETE FROM widget", "widget"));
