@@ -51,9 +51,8 @@ using Bentley.UI;
 
     uint GetOffsetToPropertyData() {
 
-      // Only the single byte at index 3 is read. This is the high-order byte of the little-endian
-      // size field at [0], not the whole 32-bit value.
-      return m_data[3];
+      // The whole 32-bit size of the fixed section, written at [0] by InitializeMemory.
+      return ReadUInt (m_data, 0);
         }
 
     /// <summary>

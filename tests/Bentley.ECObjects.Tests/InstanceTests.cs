@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using Bentley.ECObjects;
 using Bentley.ECObjects.Instance;
@@ -41,6 +42,14 @@ namespace Bentley.ECObjects.Tests
             IECInstance instance = pump.CreateInstance();
             Assert.Same(pump, instance.ClassDefinition);
             Assert.Null(instance.GetPropertyValue("Stages"));
+
+            // Enumerating all values yields unset primitives as null values; one kept past the next
+            // step still names its own property.
+            IEnumerator<IECPropertyValue> all = instance.GetEnumerator(true);
+            all.MoveNext();
+            IECPropertyValue unsetName = all.Current;
+            all.MoveNext();
+            Assert.Equal("Name", unsetName.Property.Name);
 
             DateTime installed = new DateTime(2020, 5, 17, 8, 30, 0);
             instance["Name"].StringValue = "P-101";
@@ -140,7 +149,7 @@ namespace Bentley.ECObjects.Tests
         }
 
         [Fact]
-        public void MemoryBufferInstanceStoresValuesAndArrays()
+        public unsafe void MemoryBufferInstanceStoresValuesAndArrays()
         {
             StandaloneECDInstance instance = new StandaloneECDInstance(pump);
             Assert.True(instance["Name"].IsNull);
@@ -166,6 +175,10 @@ namespace Bentley.ECObjects.Tests
             instance["Stages"].IntValue = 9;
             Assert.Equal(2, copy["Stages"].IntValue);
             Assert.Equal("first", copy["Notes[0]"].StringValue);
+
+            // The property data starts right after the fixed section.
+            fixed (byte* data = instance.MemoryBuffer.GetDataBuffer())
+                Assert.Equal(instance.GetClassLayout().GetSizeOfFixedSection(), (uint)(instance.MemoryBuffer.GetPropertyData(data) - data));
         }
 
         [Fact]

@@ -73,18 +73,18 @@ namespace Bentley.ECObjects.Instance
                     m_currentPropertyValue = m_container.GetPropertyValue( prop.Name );
 
                     // The property can exist without a value. Structs and arrays are created
-                    // through the container's indexer; primitives get the shared null value
+                    // through the container's indexer; primitives get a new null value
                     // instead of adding a value to the instance.
                     if( null == m_currentPropertyValue )
                         {
                         // The property can exist without a value. Structs and arrays are created through
-                        // the container's indexer; primitives get the shared null value instead of
+                        // the container's indexer; primitives get a new null value instead of
                         // adding a spurious value to the instance.
                         if (prop.Type is IECClass || prop.Type is IECArrayType)
                             m_currentPropertyValue = m_container[prop.Name];
                         else
                             {
-                            NullPropertyValue nullPropertyValue = NullPropertyValue.SingleInstance;
+                            NullPropertyValue nullPropertyValue = new NullPropertyValue (null, null, -1);
                             nullPropertyValue.SetForProperty(prop, m_container);
                             m_currentPropertyValue = nullPropertyValue;
                             }

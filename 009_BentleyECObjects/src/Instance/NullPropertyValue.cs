@@ -42,11 +42,11 @@ namespace Bentley.ECObjects.Instance
         /// <param name="property">The property which this value represents.</param>
         /// <param name="container">The <see cref="IECValueContainer"/> into which this value can be added.</param>
         /// <param name="arrayIndex">The index of this value if it is an array member.</param>
-        private NullPropertyValue (IECProperty property, IECValueContainer container, int arrayIndex) : base (property, container, arrayIndex) { }
+        internal NullPropertyValue (IECProperty property, IECValueContainer container, int arrayIndex) : base (property, container, arrayIndex) { }
 
         /// <summary>
-        /// The one shared value is re-pointed here without copying, which is why callers must not
-        /// keep it past the next step.
+        /// Points this value at a property and container without copying. The enumerator calls it
+        /// on a new value for each step.
         /// </summary>
         internal void SetForProperty (IECProperty property, IECNamedValueContainer container)
             {

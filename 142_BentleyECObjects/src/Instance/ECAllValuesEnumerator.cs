@@ -93,10 +93,9 @@ namespace Bentley.ECObjects.Instance
                             m_currentPropertyValue = m_container[curProp.Name];
                         else
                             {
-                            // Missing primitives reuse one shared NullPropertyValue that is
-                            // re-pointed at each property. A value kept from an earlier step
-                            // changes on the next step.
-                            NullPropertyValue nullValue = NullPropertyValue.SingleInstance;
+                            // Missing primitives get a new NullPropertyValue for each step, so
+                            // a value kept from an earlier step keeps its property.
+                            NullPropertyValue nullValue = new NullPropertyValue (null, null, -1);
                             nullValue.SetForProperty (curProp, m_container);
                             m_currentPropertyValue = nullValue;
                             }

@@ -406,7 +406,7 @@ namespace Bentley.ECObjects.Instance
         public virtual IEnumerator<IECPropertyValue> GetEnumerator (bool includeAll)
             {
             // With includeAll, properties that have no stored value are also yielded: structs and
-            // arrays are created, and primitives appear as the shared null value.
+            // arrays are created, and primitives appear as null values.
             if (includeAll)
                 return new ECAllValuesEnumerator (this, ClassDefinition);
 

@@ -12,8 +12,8 @@ namespace Bentley.ECObjects.Instance
     internal class NullPropertyValue : ECPropertyValue
         {
         /// <summary>
-        /// One process-wide instance, created lazily with no lock. Every enumerator shares it and
-        /// overwrites its property and container.
+        /// One process-wide instance, created lazily with no lock. The enumerators do not share it:
+        /// each of their steps takes a new value.
         /// </summary>
         internal static NullPropertyValue s_singleInstance;
 
@@ -28,7 +28,7 @@ namespace Bentley.ECObjects.Instance
                 }
             }
 
-        private NullPropertyValue (IECProperty property, IECValueContainer container, int arrayIndex) : base (property, container, arrayIndex)
+        internal NullPropertyValue (IECProperty property, IECValueContainer container, int arrayIndex) : base (property, container, arrayIndex)
             {
             }
 

@@ -584,9 +584,9 @@ namespace Bentley.ECObjects.Lightweight
 				else
 				if (m_includeAll)
 				{
-                    // A single shared null value; like the reused primitive value, it is
-                    // overwritten on the next step.
-                    NullPropertyValue npv = NullPropertyValue.SingleInstance;
+                    // A new null value for each step; unlike the reused primitive value, it is
+                    // not overwritten on the next step.
+                    NullPropertyValue npv = new NullPropertyValue (null, null, -1);
                     npv.SetForProperty(ecProperty, m_container.LWInstance);
                     m_currentPropertyValue = npv;
 				}
