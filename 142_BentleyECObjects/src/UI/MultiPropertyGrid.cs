@@ -156,10 +156,9 @@ namespace Bentley.ECObjects.UI
             get { return (m_lastActiveComponentPropertyGrid); }
             set
                 {
-                // This cast compares the grid reference with the collector reference. The early
-                // return leaves the active grid unchanged only when both are the same object, or
-                // both are null.
-                if ((Object) value == (Object) m_offGridMenuCollector)
+                // Setting the active grid again changes nothing: the menu already follows its
+                // selection through OnSelectedGridItemChanged. Null clears the active grid.
+                if (value == m_lastActiveComponentPropertyGrid)
                     return;
         
                 m_lastActiveComponentPropertyGrid = value;
