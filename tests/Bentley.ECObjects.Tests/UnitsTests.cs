@@ -95,5 +95,37 @@ namespace Bentley.ECObjects.Tests
                 MissingUnitsElementHelper.Reset();
             }
         }
+
+        /// <summary>A supplement giving Pipe.Length the unit <paramref name="unit"/> at the given precedence.</summary>
+        static IECSchema LengthSupplement(string name, string unit, int precedence)
+        {
+            IECSchema supplemental = new ECSchemaXmlStringReader(
+                "<ECSchema schemaName=\"" + name + "\" nameSpacePrefix=\"us\" version=\"01.00\" xmlns=\"http://www.bentley.com/schemas/Bentley.ECXML.2.0\">" +
+                "  <ECSchemaReference name=\"Unit_Attributes\" version=\"01.00\" prefix=\"ua\" />" +
+                "  <ECClass typeName=\"Pipe\" isDomainClass=\"True\">" +
+                "    <ECProperty propertyName=\"Length\" typeName=\"double\">" +
+                "      <ECCustomAttributes><UnitSpecification xmlns=\"Unit_Attributes.01.00\"><UnitName>" + unit + "</UnitName></UnitSpecification></ECCustomAttributes>" +
+                "    </ECProperty>" +
+                "  </ECClass>" +
+                "</ECSchema>").Deserialize();
+            SupplementalSchemaMetaData.SetMetadata(supplemental, new SupplementalSchemaMetaData("UnitsTest", 1, 0, precedence, "Units", false));
+            // The merge copies attributes through a serializer that needs instance ids.
+            supplemental["Pipe"]["Length"].GetCustomAttributes("UnitSpecification").InstanceId = name;
+            return supplemental;
+        }
+
+        [Fact]
+        public void SupplementUnitsMergeByPrecedence()
+        {
+            pipeClass["Length"].GetCustomAttributes("UnitSpecification").InstanceId = "p";
+
+            // A lower-precedence supplement leaves the schema's own unit.
+            IECSchema supplemented = new SupplementedSchemaBuilder().BuildSchema(pipeClass.Schema, new[] { LengthSupplement("SuppA", "METRE", 100) });
+            Assert.Equal("FOOT", supplemented["Pipe"]["Length"].GetCustomAttributes("UnitSpecification")["UnitName"].StringValue);
+
+            // Two supplements of equal precedence that give different units conflict.
+            Assert.Throws<SchemaMergeException>(() => new SupplementedSchemaBuilder().BuildSchema(pipeClass.Schema,
+                new[] { LengthSupplement("SuppA", "METRE", 300), LengthSupplement("SuppB", "INCH", 300) }));
+        }
     }
 }

@@ -153,8 +153,8 @@ namespace Bentley.ECObjects.Units
 
         /// <summary>
         /// Field by field, the first spec passed to MergeUnitSpecification wins wherever it has a
-        /// value. Greater puts the supplemental first and Equal puts the consolidated first. In the
-        /// remaining case DetectConflict throws first if any field is set on both sides with
+        /// value. Greater puts the supplemental first and Lower puts the consolidated first. For
+        /// Equal, DetectConflict throws first if any field is set on both sides with
         /// different values. After that, fields set on both sides are equal, so the argument order
         /// only decides which side fills fields the other lacks.
         /// </summary>
@@ -165,7 +165,7 @@ namespace Bentley.ECObjects.Units
                 {
                 mergedUnitSpec = MergeUnitSpecification(supplementalUnitSpec, consolidatedUnitSpec, "Any");
                 }
-            else if (SupplementedSchemaBuilder.SchemaPrecedence.Equal == supplementalPrecedenceCompairedToConsolidated)
+            else if (SupplementedSchemaBuilder.SchemaPrecedence.Lower == supplementalPrecedenceCompairedToConsolidated)
                 {
                 mergedUnitSpec = MergeUnitSpecification(consolidatedUnitSpec, supplementalUnitSpec, "Any");
                 }
@@ -1411,6 +1411,10 @@ namespace Bentley.ECObjects.Units
             if (null != unitSpecA.DimensionName && null != unitSpecB.DimensionName && unitSpecA.DimensionName != unitSpecB.DimensionName)
                 {
                 throw ThrowingPolicy.Apply(new SchemaMergeException(BuildUnresolvableConflictErrorMessage("DimensionName", unitSpecA, unitSpecB)));
+                }
+            if (null != unitSpecA.Unit && null != unitSpecB.Unit && unitSpecA.Unit != unitSpecB.Unit)
+                {
+                throw ThrowingPolicy.Apply(new SchemaMergeException(BuildUnresolvableConflictErrorMessage("Unit", unitSpecA, unitSpecB)));
                 }
             // Lists are compared without regard to order, e.g. [m, ft] matches [ft, m].
             if (null != unitSpecA.AllowableUnits && null != unitSpecB.AllowableUnits && UnitListsDontMatch(unitSpecA.AllowableUnits, unitSpecB.AllowableUnits))
