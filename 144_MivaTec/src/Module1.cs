@@ -296,7 +296,8 @@ namespace MivaTec
         /// <summary>
         /// The initial values of both ref strings come from the caller's buffers, which are reached
         /// through the char** arguments. Both outer pointers must therefore point at valid
-        /// zero-terminated strings.
+        /// zero-terminated strings. The results are written back as new HGlobal strings whose
+        /// pointers replace the caller's; the caller owns them.
         /// </summary>
         internal unsafe static void ShapeFinderWrapperGetShapeFileBldgCode(MivaTec.ShapeFinderWrapper* t, char** bldgCdName, char** BldgCdVer)
         {
@@ -310,6 +311,8 @@ namespace MivaTec
             IntPtr nativeHandle = *(IntPtr*)ShapeFinderIntPtr;
             GCHandle h = ((GCHandle)(nativeHandle));
             ((welvaLix.PC.Shape.ShapeCompare.ShapeFinder)(h.Target)).GetShapeFileBldgCode(ref BldgCdNameStr, ref BldgCdVerStr);
+            *bldgCdName = (char*)Marshal.StringToHGlobalUni(BldgCdNameStr).ToPointer();
+            *BldgCdVer = (char*)Marshal.StringToHGlobalUni(BldgCdVerStr).ToPointer();
         }
 
         /// <summary>
