@@ -96,6 +96,30 @@ namespace Bentley.EC.Persistence.Tests
         }
 
         [Fact]
+        public void CompiledRelatedCriterionTestsTheRelatedInstance()
+        {
+            ECRelationshipClass holds = new ECRelationshipClass("Holds");
+            holds.Source.AddClass(widget);
+            holds.Target.AddClass(widget);
+            schema.AddClass(holds);
+            IECInstance[] boxes = { TestSchema.Widget(widget, "b1", "box", 1), TestSchema.Widget(widget, "b2", "box", 1) };
+            IECInstance[] held = { TestSchema.Widget(widget, "g", "gear", 7), TestSchema.Widget(widget, "c", "cog", 2) };
+            for (int i = 0; i < 2; i++)
+            {
+                IECRelationshipInstance link = (IECRelationshipInstance)holds.CreateInstance();
+                ECRelationshipHelper.SetSource(link, boxes[i]);
+                ECRelationshipHelper.SetTarget(link, held[i]);
+            }
+            WhereCriteria where = new WhereCriteria(new RelatedCriterion(new QueryRelatedClassSpecifier(holds, RelatedInstanceDirection.Forward, widget),
+                                                                         new WhereCriteria(new PropertyExpression(RelationalOperator.GT, widget["Size"], 5))));
+
+            WhereCriterionEvaluationHandler compiled = new WhereCriterionCompiler().EvaluateWhereCriteria(where);
+
+            // Only the box that holds a widget larger than 5 matches.
+            Assert.Equal(new[] { true, false }, boxes.Select(b => compiled(b, null)));
+        }
+
+        [Fact]
         public void ExpandingSelectAllKeepsItForASkippedPolymorphicClass()
         {
             ECQuery query = new ECQuery(new SearchClass(widget, true));

@@ -381,7 +381,7 @@ namespace Bentley.EC.Persistence.Query
             {
             // The related criterion's own inner conditions are compiled once here, not for each
             // instance.
-            WhereCriterionEvaluationHandler evaluationFunc = relatedCriterion.AcceptEvaluator<WhereCriterionEvaluationHandler> (this);
+            WhereCriterionEvaluationHandler evaluationFunc = relatedCriterion.RelatedWhereCriteria.AcceptEvaluator<WhereCriterionEvaluationHandler> (this);
             if (null == evaluationFunc)
                 {
                 // When the inner criteria give no handler, no instance can match.
