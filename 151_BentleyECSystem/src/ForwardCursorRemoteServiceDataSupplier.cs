@@ -54,9 +54,10 @@ namespace Bentley.ECSystem
                 if (m_disposed)
                     throw new ObjectDisposedException("ForwardCursorRemoteServiceDataSupplier");
 
-                // The page count is read once when enumeration starts; pages are then walked by
-                // calling NextPage, so the service cursor must start on the first page.
+                // The page count is read once when enumeration starts; the service cursor is then
+                // rewound to the first page, and pages are walked by calling NextPage.
                 int pageCount = m_wcfClient.PageCount();
+                m_wcfClient.FirstPage();
                 RepositoryConnectionContext connContext = null;
 
                 try

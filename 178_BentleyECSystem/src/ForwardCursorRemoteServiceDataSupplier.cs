@@ -68,12 +68,13 @@ namespace Bentley.ECSystem
                 //> We use the count of pages to provide the loop limits. We just dont know if the count will
                 //  stay stable.
                 Int32 pageCount             =   m_wcfClient.PageCount();
+                m_wcfClient.FirstPage();
                 //> If there are more than 1, one update will have to be done after the initial retrieval is processed.
                 RepositoryConnectionContext context  =   null;
                 try
                     {
-                    // Each enumeration restarts from the client's current page, so enumerating
-                    // twice continues from where the last pass stopped instead of page one.
+                    // Each enumeration starts from the first page, so enumerating twice, or after
+                    // a pass that stopped early, reads the same pages again.
                     for(int i=0;i<pageCount;i++)
                         {
                         //New implementations of the service agent open the proper connection at the time of operation.
