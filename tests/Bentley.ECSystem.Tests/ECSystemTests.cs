@@ -67,9 +67,9 @@ namespace Bentley.ECSystem.Tests
         [Fact]
         public void UnhandledFailureWithoutExceptionReportsItsError ()
             {
-            var result = new ExecutionResult<int> (new List<ECOperation> (), 1, new ExecutionError ("Disk full", -1), "Test.Plugin");
+            var result = new ExecutionResult<string> (new List<ECOperation> (), null, new ExecutionError ("Disk full", -1), "Test.Plugin");
 
-            var e = Assert.Throws<BatchExecutionTerminatedException> (() => new BatchExecutionController<int> (false).RaiseExecutionResultAvailable (result));
+            var e = Assert.Throws<BatchExecutionTerminatedException> (() => new BatchExecutionController<string> (false).RaiseExecutionResultAvailable (result));
             Assert.Contains ("Disk full", e.Message);
             }
 

@@ -34,10 +34,6 @@ namespace Bentley.ECSystem.Operations
 		    {
             if (operationSequence == null)
                 throw Exceptions.ThrowingPolicy.Apply (new ArgumentNullException ("operationSequence"));
-            // The item must be non-null even for results that have no item, and even for error
-            // results.
-            if (item == null)
-                throw Exceptions.ThrowingPolicy.Apply (new ArgumentNullException ("item"));
             if (pluginID == null)
                 throw Exceptions.ThrowingPolicy.Apply (new ArgumentNullException ("pluginID"));
             
